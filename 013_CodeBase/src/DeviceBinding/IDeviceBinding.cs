@@ -1,0 +1,21 @@
+namespace CodeBase.DeviceBinding
+{
+	using _3S.ElreVia.Core.Objects;
+
+	/// <summary>
+	/// Represents a device whose parameters are bound to properties.
+	/// </summary>
+	public interface IDeviceBinding
+	{
+		/// <summary>
+		/// Gets the meta object of the bound device.
+		/// </summary>
+		IMetaObject MetaObject { get; }
+
+		/// <summary>
+		/// Binds the instance to a device meta object.
+		/// </summary>
+		/// <param name="metaObject">The device meta object.</param>
+		void SetDeviceBinding(IMetaObject metaObject);
+	}
+}

@@ -1,0 +1,10 @@
+namespace CodeBase.DeviceBinding
+{
+	public interface IDeviceIndexed
+	{
+		/// <summary>
+		/// Writable position of the instance among its peers.
+		/// </summary>
+		int Index { get; set; }
+	}
+}

@@ -1,0 +1,30 @@
+namespace CodeBase.DeviceBinding.Verifiers
+{
+	using _3S.ElreVia.Core.Messages;
+
+	/// <summary>
+	/// A check result; IsDeniedSave marks messages that block saving the project.
+	/// </summary>
+	public interface IVerifyMessage
+	{
+		/// <summary>
+		/// Gets the full message.
+		/// </summary>
+		string FullMessage { get; }
+
+		/// <summary>
+		/// Gets the short message.
+		/// </summary>
+		string ShortMessage { get; }
+
+		/// <summary>
+		/// Gets the severity to be reported.
+		/// </summary>
+		Severity Severity { get; }
+
+		/// <summary>
+		/// Gets a indication if this message will denied saving of project.
+		/// </summary>
+		bool IsDeniedSave { get; }
+	}
+}

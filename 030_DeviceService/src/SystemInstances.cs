@@ -1,0 +1,23 @@
+namespace DeviceService
+{
+    using _3S.ElreVia.Core;
+    using _3S.ElreVia.Core.LanguageModel;
+    using _3S.ElreVia.Core.Objects;
+
+    /// <summary>
+    /// Alternative to the <see cref="ISystemInstanceProvider"/> for system instances.
+    /// This would be the preferred way for accessing system instance. This enhances
+    /// readability and hides the type used in the <see cref="ISystemInstanceProvider"/> method signature.
+    /// </summary>
+    internal static class SystemInstances
+    {
+        /// <summary>
+        /// These forward to AP, so callers see the same instances as code that uses AP directly.
+        /// </summary>
+        public static IEngine Engine => AP.Engine;
+
+        public static ILanguageModelManager LanguageModelMgr => AP.LanguageModelMgr;
+
+        public static IObjectManager ObjectMgr => AP.ObjectMgr;
+    }
+}

@@ -1,0 +1,19 @@
+namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers
+{
+    /// <summary>
+    /// Sets parameter values for one operation, in three steps: GetMatch, then Execute, then
+    /// CleanUp.
+    /// </summary>
+    public interface ISetParamValueExecutor
+    {
+        /// <summary>
+        /// True when this executor applies to the device for the given trigger event.
+        /// </summary>
+        bool GetMatch(_3S.ElreVia.DeviceObject.IDeviceObject16 deviceObject, int triggerEventType);
+        void Execute(_3S.ElreVia.DeviceObject.IDeviceObject16 deviceObject, IConfigOperation op);
+        /// <summary>
+        /// Releases whatever Execute left for this operation.
+        /// </summary>
+        void CleanUp(IConfigOperation op);
+    }
+}

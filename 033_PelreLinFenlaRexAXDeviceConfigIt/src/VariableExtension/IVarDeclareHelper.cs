@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.VarDeclObject;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension
+{
+    /// <summary>
+    /// Reads and rewrites variable declarations in an editor or an object.
+    /// </summary>
+    public interface IVarDeclareHelper
+    {
+        /// <summary>
+        /// The modified flag chooses whether the editor's modified declaration object is used.
+        /// </summary>
+        IVarDeclObject2 GetVarDeclObject(IEditor editor, bool modified);
+        IVarDeclObject2 GetVarDeclObject(IObject obj);
+        /// <summary>
+        /// Parser over one declaration object, using the language model to parse it.
+        /// </summary>
+        IVarDeclareObjectParser CreateVarDeclareObjectParser(IVarDeclObject varDeclObj, ILanguageModelManager languageModelManager);
+        IList<IDiaVarDeclaration> Parse(IVarDeclareObjectParser parser);
+        /// <summary>
+        /// Replaces the named variables with varObj; returns false when the replacement fails.
+        /// </summary>
+        bool ReplaceDeclaration(IVarDeclareObjectParser parser, string[] varNames, IDiaVarDeclaration varObj);
+    }
+
+}

@@ -1,0 +1,19 @@
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
+{
+    /// <summary>
+    /// Values passed to the set-comments dialog for a single declared variable.
+    /// </summary>
+    internal interface IArrayCommentsParam
+    {
+        IVariable Variable { get; }
+
+        IMetaObjectStub MetaObjectStub { get; }
+
+        IPreCompileContext CompileContext { get; }
+
+        object VariableNode { get; }
+    }
+}

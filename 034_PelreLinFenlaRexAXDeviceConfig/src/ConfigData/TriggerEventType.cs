@@ -1,0 +1,22 @@
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigData
+{
+    /// <summary>
+    /// Serialized by member name rather than by number, so renaming a member changes the JSON it
+    /// reads and writes.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    internal enum TriggerEventType
+    {
+        None,
+        ObjectAdded,
+        PostObjectAdded,
+        DeviceUpdated,
+        DeviceUpdated2,
+        ObjectPasted,
+        ObjectRemoved,
+        AfterCompile,
+    }
+}

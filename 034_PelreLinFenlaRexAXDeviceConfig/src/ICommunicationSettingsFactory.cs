@@ -1,0 +1,12 @@
+using _3S.ElreVia.DeviceObject;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig
+{
+    /// <summary>
+    /// Creates the communication settings for one device object.
+    /// </summary>
+    internal interface ICommunicationSettingsFactory
+    {
+        ICommunicationSettings Create(IDeviceObject4 deviceObject);
+    }
+}

@@ -1,0 +1,12 @@
+namespace PelreLin.FenlaRex.AXDeviceConfig
+{
+    using _3S.ElreVia.DeviceObject;
+
+    /// <summary>
+    /// Decides whether a device satisfies one configured rule condition.
+    /// </summary>
+    internal interface IConditionMatcher
+    {
+        bool IsMatch(IDeviceObject16 devObj);
+    }
+}

@@ -1,0 +1,12 @@
+using _3S.ElreVia.DeviceObject;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig
+{
+    internal interface IParameterFilterHandler : IParameterHandler
+    {
+        /// <summary>
+        /// Decides whether the given parameter may be hidden.
+        /// </summary>
+        bool CanHideParamter(IDeviceObject devObj, int connectorId, long paramId, string[] componentPath);
+    }
+}

@@ -1,0 +1,13 @@
+using _3S.ElreVia.Controls.Controls;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig
+{
+    // Proxy for TreeTableNode in _3S.ElreVia.DeviceEditor.Nodes.
+    internal interface ITreeTableNodeProxy : IReflectionProxy
+    {
+        /// <summary>
+        /// Maps a row of the tree model to the device parameter it shows.
+        /// </summary>
+        IDeviceParameter GetParameter(ITreeTableNode modelNode);
+    }
+}

@@ -1,0 +1,30 @@
+using PelreLin.FenlaRex.Core.Interface;
+
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.DeviceObject;
+
+
+namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
+{
+
+    /// <summary>
+    /// Validating device after compile
+    /// </summary>
+    [TypeGuid("{0DBD486F-9C78-4638-B939-33C7169C8768}")]
+    public class CompileValidatorBase : ICompileValidator
+    {
+        public virtual MatchCode GetMatch(IDeviceIdentification id)
+        {
+            // No match by default, so the base validator is never selected for any device unless a
+            // subclass overrides GetMatch.
+            return MatchCode.NO_MATCH;
+        }
+
+        public virtual bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
+        {
+            // Accepts every device without messages; subclasses supply the actual checks.
+            return true;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Drawing;
+
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Messages;
+
+using PelreLin.FenlaRex.AXDeviceConfig.Resources;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
+{
+    /// <summary>
+    /// Import category.
+    /// </summary>
+    [TypeGuid("{7AADE813-943E-4C9A-B7AA-A2B6B0DC3B51}")]
+    public sealed class ImportCategory : IMessageCategory
+    {
+        /// <summary>
+        /// Gets text. Used as display name.
+        /// </summary>
+        public string Text
+        {
+            get
+            {
+                // The display name comes from the resource table, so it follows the UI culture
+                // rather than a fixed string. The TypeGuid on the class is the identity the host
+                // uses for this category, so it must stay stable.
+                return Resource.IMPORT_CATEGORY;
+            }
+        }
+
+        /// <summary>
+        /// Gets the category icon. 
+        /// </summary>
+        public Icon Icon
+        {
+            get
+            {
+                // A null icon means the category is shown without an image.
+                return null;
+            }
+        }
+    }
+}

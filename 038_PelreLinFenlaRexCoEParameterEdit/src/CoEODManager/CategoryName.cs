@@ -1,0 +1,32 @@
+namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
+{
+    using System.Xml;
+    using Itf;
+
+    public class CategoryName : ICategoryName
+    {
+        public int LcId { get; set; }
+
+        public string Name { get; set; }
+
+        public void Load(XmlElement nameElement)
+        {
+            if (nameElement == null)
+            {
+                return;
+            }
+
+            // A missing or non-numeric LcId becomes 0.
+            var lcIdAttr = nameElement.GetAttribute("LcId");
+            int.TryParse(lcIdAttr, out var lcId);
+            LcId = lcId;
+
+            // Name is taken only when the first child is a CDATA section; plain text content
+            // leaves Name unset.
+            if (nameElement.ChildNodes.Count > 0 && nameElement.ChildNodes[0].NodeType == XmlNodeType.CDATA)
+            {
+                Name = (nameElement.ChildNodes[0] as XmlCDataSection).Value;
+            }
+        }
+    }
+}

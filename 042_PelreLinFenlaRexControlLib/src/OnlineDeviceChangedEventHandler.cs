@@ -1,0 +1,7 @@
+namespace PelreLin.FenlaRex.ControlLib
+{
+    /// <summary>
+    /// Takes no arguments, so handlers must query the current device themselves.
+    /// </summary>
+    public delegate void OnlineDeviceChangedEventHandler();
+}

@@ -1,0 +1,3 @@
+namespace PelreLin.FenlaRex.Core.Interface
+{
+}

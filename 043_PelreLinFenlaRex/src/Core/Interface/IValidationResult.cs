@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace PelreLin.FenlaRex.Core.Interface
+{
+    /// <summary>
+    /// Collects the messages that a validation run produces.
+    /// </summary>
+    public interface IValidationResult
+    {
+        void AddMessage(_3S.ElreVia.Core.Messages.IMessage message);
+        IList<_3S.ElreVia.Core.Messages.IMessage> Messages { get; }
+    }
+}

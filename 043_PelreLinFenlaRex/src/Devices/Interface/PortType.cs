@@ -1,0 +1,31 @@
+using System;
+
+using _3S.ElreVia.Core.Components;
+
+namespace PelreLin.FenlaRex.Devices.Interface
+{
+    #region Enum
+    /// <summary>
+    /// Port type enum.
+    /// </summary>
+    [TypeGuid("{F4DA096F-0564-49E8-845A-864E1F592EEA}")]
+    public enum PortType
+    {
+        /// <summary>
+        /// Values are implicit and positional, so inserting a member shifts every later value.
+        /// </summary>
+        Unknown,
+        Rs232,
+        Rs422,
+        Rs485,
+        Ethernet,
+        EtherCAT,
+        Can,
+        Eia485,
+        /// <summary>
+        /// Append new members here to keep the existing numbers.
+        /// </summary>
+        Usb,
+    }
+    #endregion
+}

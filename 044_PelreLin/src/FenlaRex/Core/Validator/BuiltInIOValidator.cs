@@ -1,0 +1,34 @@
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.Core.Interface;
+using PelreLin.FenlaRex.Core.Resources;
+using PelreLin.FenlaRex.Core.Utilities;
+using PelreLin.FenlaRex.Devices.Interface;
+
+namespace PelreLin.FenlaRex.Core.Validator
+{
+    [TypeGuid("{65274EFD-1D25-4351-88B8-F3177489B3DE}")]
+    internal class BuiltInIOValidator : FieldbusValidator
+    {
+        /// <summary>
+        /// Claims only built-in IO adapters. An id with no adapter property stays Undefined, so
+        /// this validator is never matched for it.
+        /// </summary>
+        public override MatchCode GetMatch(IDeviceIdentification id)
+        {
+            IDiaFieldbusAdapterProperty property;
+            if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(id, false, out property))
+            {
+                if (property.FieldbusType != FBusType.BuiltIn_IO)
+                {
+                    return MatchCode.Undefined;
+                }
+                return MatchCode.TrueForAll;
+            }
+            return MatchCode.Undefined;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceEditor;
+using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
+using System;
+
+namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A
+{
+    /// <summary>
+    /// Resolves the card's connector, device and I/O application through the editor's frame, which
+    /// may be absent; lookups then yield null or an empty GUID.
+    /// </summary>
+    internal class ConnectorContextBase : IConnectorContext
+    {
+        private readonly IConnectorEditor _editor;
+
+        #region Constructor
+
+        public ConnectorContextBase(IConnectorEditor editor)
+        {
+            _editor = editor;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Returns Guid.Empty when there is no host or the host object is not an IDeviceObject2.
+        /// </summary>
+        public Guid GetAppGuid()
+        {
+            Guid guid = Guid.Empty;
+            IMetaObject host = this.GetHost();
+
+            if (host != null)
+            {
+                var deviceObject = host.Object as _3S.ElreVia.DeviceObject.IDeviceObject2;
+                if (deviceObject != null)
+                {
+                    // Assumes DriverInfo is an IDriverInfo2; any other driver info makes this
+                    // throw rather than return Guid.Empty.
+                    guid = (deviceObject.DriverInfo as _3S.ElreVia.DeviceObject.IDriverInfo2).IoApplication;
+                }
+            }
+            
+            return guid;
+        }
+
+        public _3S.ElreVia.DeviceObject.IDeviceObject GetDevice(bool bToModify)
+        {
+            
+            if (_editor.ConnectorEditorFrame == null)
+            {
+                return null;
+            }
+            return _editor.ConnectorEditorFrame.GetAssociatedDeviceObject(bToModify);
+        }
+
+        public _3S.ElreVia.DeviceObject.IConnector3 GetConnector(bool bToModify)
+        {
+            if (_editor.ConnectorEditorFrame == null)
+            {
+                return null;
+            }
+            // A connector that is not an IConnector3 is returned as null, same as a missing frame.
+            return _editor.ConnectorEditorFrame.GetConnector(_editor.ConnectorId, bToModify) as _3S.ElreVia.DeviceObject.IConnector3;
+        }
+
+        public IConnectorEditorFrame GetConnectorEditorFrame()
+        {
+            return _editor.ConnectorEditorFrame;
+        }
+        
+        /// <summary>
+        /// Read-only lookup, so the connector is never opened for modification here.
+        /// </summary>
+        private IMetaObject GetHost()
+        {
+            var connector = this.GetConnector(false);
+            return connector?.GetHost()?.MetaObject;
+        }
+    }
+}

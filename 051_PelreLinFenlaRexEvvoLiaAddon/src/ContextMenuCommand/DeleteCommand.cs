@@ -1,0 +1,197 @@
+using PelreLin.FenlaRex.Core.Interface;
+using PelreLin.FenlaRex.EvvoLia.Addon.Resources;
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+
+namespace PelreLin.FenlaRex.EvvoLia.Addon.ContextMenuCommand
+{
+    /// <summary>
+    /// 删除命令
+    /// </summary>
+    public class DeleteCommand : ViewModelBase, IContextMenuCommand
+    {
+        /// <summary>
+        /// 右键菜单删除命令构造函数
+        /// </summary>  
+        public DeleteCommand()
+        {
+
+        }
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单所选子节点数据对象
+        /// </summary>
+        private ICalleTiaTreeNodeItem mCalleTiaTreeNodeItem;
+
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单所选子节点数据对象
+        /// </summary>
+        public ICalleTiaTreeNodeItem CalleTiaTreeNodeItem
+        {
+            get
+            {
+                return mCalleTiaTreeNodeItem;
+            }
+
+            // The selection is pushed to the child commands before this command's enabled state is
+            // worked out.
+            set
+            {
+                mCalleTiaTreeNodeItem = value;
+                if (Commands != null)
+                {
+                    foreach (var temp in Commands)
+                    {
+                        temp.CalleTiaTreeNodeItem = value;
+                    }
+                }
+
+                this.SetStatus();
+                RaisePropertyChanged("CalleTiaTreeNodeItem");
+            }
+        }
+
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单快捷键显示文本
+        /// </summary>
+        public string InputGestureText { get; set; } =
+            Resources.Resources.DELETE_COMMAND_INPUT_GESTURE_TEXT;
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单Header是否可选中
+        /// </summary>
+        public bool IsCheckable
+        {
+            get;
+            set;
+        }
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单Header是否显示
+        /// </summary>
+        public bool IsVisible
+        {
+            get;
+            set;
+        } = true;
+
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单命令标识
+        /// </summary>
+        public ICommand Command
+        {
+            get
+            {
+                // A new command is built on each read, with the handler held weakly.
+                return new RelayCommand(OnDeleteBtnClicked, false);
+            }
+        }
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单命令参数
+        /// </summary>
+        public object CommandParameter
+        {
+            get;
+        }
+
+        /// <summary>
+        /// 子命令列表
+        /// </summary>
+        public IList<IContextMenuCommand> Commands
+        {
+            get;
+            set;
+        }
+        private bool isEnable;
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单是否可用
+        /// </summary>
+        public bool IsEnabled
+        {
+            get
+            {
+                return this.isEnable; ;
+            }
+            set
+            {
+                isEnable = value;
+                RaisePropertyChanged("IsEnabled");
+            }
+        }
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单分割线
+        /// </summary>
+        public bool IsSeparator
+        {
+            get;
+            set;
+        }
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单是否是子菜单
+        /// </summary>
+        public bool IsSubItem
+        {
+            get;
+            set;
+        }
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单Header显示文本
+        /// </summary>
+        public string Header { get; set; } =
+            Resources.Resources.DELETE_COMMAND_TEXT;
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单快捷键
+        /// </summary>
+        public KeyGesture KeyGesture { get; set; } =
+            new KeyGesture(Key.Delete);
+        /// <summary>
+        /// CalleTiaTreeVIew右键菜单自动化标识
+        /// </summary>
+        public string AutomationID { get; set; } =
+            Resources.Resources.DELETE_COMMAND_AUTOMATIONID;
+        /// <summary>
+        /// 响应点击删除命令
+        /// </summary>
+        private static void OnDeleteBtnClicked()
+        {
+            // Returns silently when the frame is not an IFrame17 or no toolbox view is open.
+            var frame = APEnvironment.Engine.Frame as _3S.ElreVia.Core.Views.IFrame17;
+            if (frame == null)
+            {
+                return;
+            }
+
+            var views = frame.GetViews(TypeGuidConstants.GUID_CALLETIAFACTORY);
+            if (views.Any())
+            {
+                // Uses the first toolbox view found. The control deletes its own current
+                // selection.
+                var calleTiaForm = views[0] as CalleTiaForm;
+                if (calleTiaForm == null)
+                {
+                    return;
+                }
+                 calleTiaForm.CalleTiaControl.DeleteNode();
+            }   
+        }
+
+        /// <summary>
+        /// 设置工具箱删除右键菜单是否可用
+        /// </summary>
+        private void SetStatus()
+        {
+            // With nothing selected, deleting is disabled.
+            if (this.CalleTiaTreeNodeItem == null)
+            {
+                this.IsEnabled = false;
+                return;
+            }
+            // Whether a node can be deleted is decided by the node itself.
+            this.IsEnabled = CalleTiaTreeNodeItem.EnableDelete;
+        }
+        /// <summary>
+        /// create route command
+        /// </summary>
+        public static readonly RoutedUICommand RUCommand = new RoutedUICommand();
+    }
+}

@@ -1,0 +1,31 @@
+using RALLAVIK.Core;
+using System;
+using System.Linq;
+using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
+using _3S.ElreVia;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.LogicalDevice;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using RALLAVIK.HighSpeedIO;
+
+namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
+    /// <summary>
+    /// Fixes the helper to output channels of type CompareOutput.
+    /// </summary>
+    internal class CompareHelper : CapCmpHelper {
+        internal CompareHelper(IHighSpeedIOConfig hsioCfg, int channelId)
+            : base(hsioCfg, IOType.Output, LogicalChannelType.CompareOutput, channelId) {
+            // Identifiers starting with "Cap" count as capture functions. The comparison is
+            // case-sensitive and ordinal.
+            var captureConfigs = from lfId in hsioCfg.ConfigParser.GetLogicalFunctionIdentifier()
+                                 where lfId.StartsWith("Cap")
+                                 select lfId;
+            // Compare slots are numbered after the capture slots. With 3 capture functions the
+            // first compare slot is 3.
+            StartSlotId = captureConfigs.Count();
+        }
+        internal int StartSlotId { get; private set; }
+    }
+}

@@ -1,0 +1,58 @@
+using FenlaRex.Core.Utilities;
+using System;
+using RALLAVIK.Core;
+using RALLAVIK.Core.LogicalDevice;
+using _3S.ElreVia.Core.LogicalDevice;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
+using RALLAVIK.HighSpeedIO;
+using _3S.ElreVia.Core.ObjectStorage;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceEditor;
+using static RALLAVIK.Core.DeviceModel.AX;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.Online;
+using PelreLin.FenlaRex.FenlaRexConfiguration.Objects.Utilities.Serialization;
+using RALLAVIK.AXDeviceConfig.Itf;
+
+namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
+    public class CounterConfig5 : CounterConfig4 {
+        /// <summary>
+        /// Rows are counter modes and columns are channel IDs. The mode must be 0-5 and the channel
+        /// 0-6, or the lookup throws IndexOutOfRangeException.
+        /// </summary>
+        private readonly bool[][] _counterVisiableMap = new bool[][]{
+            new[] { true,  true,  true,  true,  true,  true,  true  },
+            new[] { true,  true,  false, true,  false, true,  false },
+            new[] { false, false, false, false, false, false, false },
+            new[] { true,  true,  false, false, false, false, false },
+            new[] { true,  true,  false, false, false, false, false },
+            new[] { true,  true,  false, false, false, false, false },
+        };
+
+        public CounterConfig5(string functionIdentifier, IHighSpeedIOConfig hsioCfg)
+            : base(functionIdentifier, hsioCfg) {
+            // Null so that no OC trigger option exists for this type.
+            _externalTriggerUseOc = null;
+        }
+
+        /// <summary>
+        /// Same lookup as the base class, but this table hides every channel in mode 2. In mode 5
+        /// it shows channels 0 and 1.
+        /// </summary>
+        public override bool IsVisible() {
+            if (FunctionType.Equals(LogicalFunctionType.Counter)) {
+                var hsioCfg3 = _highSpeedIOCfg as IHighSpeedIOConfig3;
+                if (hsioCfg3 == null)
+                    throw new InvalidCastException("Failed to cast IHighSpeedIOConfig object to IHighSpeedIOConfig3");
+
+                var currentMode = hsioCfg3.GetCounterMode();
+                // Example: mode 1 with channel 2 gives false.
+                return _counterVisiableMap[currentMode][ChannelId];
+            }
+            else
+                return true;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using FenlaRex.Core.Utilities;
+using RALLAVIK.Core;
+using RALLAVIK.Core.LogicalDevice;
+using _3S.ElreVia.Core.LogicalDevice;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
+using RALLAVIK.HighSpeedIO;
+using _3S.ElreVia.Core.ObjectStorage;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceEditor;
+using static RALLAVIK.Core.DeviceModel.AX;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.Online;
+using PelreLin.FenlaRex.FenlaRexConfiguration.Objects.Utilities.Serialization;
+using RALLAVIK.AXDeviceConfig.Itf;
+
+namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
+    /// <summary>
+    /// Counter that supports an external trigger but not its OC variant.
+    /// </summary>
+    public class CounterConfig6 : Counter {
+        public CounterConfig6(string functionIdentifier, IHighSpeedIOConfig hsioCfg)
+            : base(functionIdentifier, hsioCfg) {
+            // Null so that no OC trigger option exists for this type.
+            _externalTriggerUseOc = null;
+        }
+
+        public override bool SupportExternalTrigger {
+            get { return true; }
+        }
+
+        public override bool SupportExtTriggerUseOC {
+            get { return false; }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using PelreLin.FenlaRex.ModbusEditor.Common;
+using PelreLin.FenlaRex.ModbusEditor.ConfigData.Serialize;
+using PelreLin.FenlaRex.ModbusEditor.Ethernet.View;
+using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.OnlineHelp;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.ModbusEditor.Common.Service;
+using PelreLin.FenlaRex.ModbusEditor.Service;
+
+namespace PelreLin.FenlaRex.ModbusEditor.Com
+{
+    /// <summary>
+    /// Modbus Com config editor page.
+    /// </summary>
+    [TypeGuid("{7674BB94-4E53-423F-A2AA-F083BA7D112C}")]
+    [AssociatedOnlineHelpTopic("BribeLor-AX.chm::/delta_modbus_com.htm")]
+    public class ConnectorEditorPageV2 : DeviceEditorPage<ModbusEditor.Common.Service.ParameterService, ComConfigPageV2>
+    {
+        /// <summary>
+        /// <see cref="ComConfigVMV2"/>
+        /// <see cref="ComConfigPageV2"/>
+        /// </summary>
+        public override void Initialize(IConnectorEditorFrame editorFrame, IConnectorContext connectorContext)
+        {
+            // The page is created before base.Initialize, which may use it. It gets the connector
+            // context only after the base is set up.
+            _configPage = new ComConfigPageV2();
+            base.Initialize(editorFrame, connectorContext);
+            _configPage.Initialize(connectorContext);
+        }
+        public override string PageIdentifier
+        {
+            get
+            {
+                // The page is identified by the adapter id followed by "Page".
+                return ComConstants.COM_PAGE_IDENTIFIER;
+            }
+        }
+
+        public override string PageName
+        {
+            get
+            {
+                return Resources.GENERAL_PAGE_NAME;
+            }
+        }
+    }
+}

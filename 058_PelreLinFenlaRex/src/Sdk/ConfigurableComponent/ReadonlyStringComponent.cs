@@ -1,0 +1,27 @@
+namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
+{
+    /// <summary>
+    /// 装置配置组件，字符串只读类型。
+    /// </summary>
+    public class ReadonlyStringComponent : StringComponent
+    {
+        /// <summary>
+        /// 构造函数。
+        /// </summary>
+        /// <param name="parameterProvider"></param>
+        public ReadonlyStringComponent(IParameterProvider parameterProvider) : base(parameterProvider)
+        {
+        }
+
+        /// <summary>
+        /// 提交更改。
+        /// </summary>
+        /// <returns></returns>
+        public override bool CommitChange()
+        {
+            // Always reports success without writing, so the parameter is never changed through
+            // this component.
+            return true;
+        }
+    }
+}

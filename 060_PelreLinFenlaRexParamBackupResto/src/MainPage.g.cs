@@ -1,0 +1,3 @@
+#pragma warning disable 1591
+
+#pragma warning restore 1591

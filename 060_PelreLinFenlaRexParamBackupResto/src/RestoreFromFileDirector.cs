@@ -1,0 +1,49 @@
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Online;
+using System.Collections.Generic;
+
+namespace PelreLin.FenlaRex.ParamBackupRestore
+{
+    class RestoreFromFileDirector : BackupRestoreDirector
+    {
+        public RestoreFromFileDirector(IOnlineDevice22 onlineDevice, IList<ITargetDevice> targetDevices, IProgressCallback2 progressCallback) : base(onlineDevice, targetDevices, progressCallback)
+        {
+            _currentStep = Initialize();
+        }
+
+        protected override State Initialize()
+        {
+            // Same chain as the SD card directors but reading from a file, so no SD card existence
+            // check.
+            var finalStep = new FinalStep(_sCmdExecutor, _progressCallback);
+            var startRestoreAsyncStep = new StartRestoreAsyncStep(_onlineDevice, _sCmdExecutor, _targetDevices, _progressCallback, finalStep, finalStep, SourceType.File);
+            var startRestoreStep = new StartRestoreStep(_onlineDevice, _sCmdExecutor, _targetDevices, _progressCallback, finalStep, finalStep, SourceType.File);
+
+            var backupRestoreAsyncCheckStep = new BackupRestoreAsyncCheckStep(_sCmdExecutor, _onlineDevice, _targetDevices, _progressCallback, startRestoreStep, startRestoreAsyncStep, finalStep);
+            var slaveDeviceServoOffStep = new SlaveDeviceServoOffStep(_sCmdExecutor, _targetDevices, _progressCallback, backupRestoreAsyncCheckStep, finalStep);
+            var updateIOInStopCheckStep = new UpdateIOInStopCheckStep(_sCmdExecutor, _targetDevices, _progressCallback, slaveDeviceServoOffStep, finalStep);
+            var stopControllerStep = new StopControllerStep(_sCmdExecutor, _targetDevices, _progressCallback, updateIOInStopCheckStep, finalStep);
+            var onlineTopologyCheckStep = new OnlineTopologyCheckStep(_sCmdExecutor, _targetDevices, _progressCallback, stopControllerStep, finalStep);
+
+            var etherCATMasterConditionCheckStep = new EtherCATMasterConditionCheckStep(_sCmdExecutor, _targetDevices, _progressCallback, onlineTopologyCheckStep, finalStep);
+            // Links straight to the master condition check because there is no SD card step in
+            // between.
+            var etherCATMasterVersionCheckStep = new EtherCATMasterVersionCheckStep(_sCmdExecutor, _targetDevices, _progressCallback, etherCATMasterConditionCheckStep, finalStep);            
+            var firmwareVersionCheckStep = new FirmwareVersionCheckStep(_sCmdExecutor, _onlineDevice, _targetDevices, _progressCallback, etherCATMasterVersionCheckStep, finalStep);
+            var restoreFromFileOfflineCheckStep = new RestoreFromFileOfflineCheckStep(_targetDevices, _progressCallback, firmwareVersionCheckStep, finalStep);
+
+            // Display order must follow the chain; the async restore start is not listed.
+            _stepList.Add(restoreFromFileOfflineCheckStep);
+            _stepList.Add(firmwareVersionCheckStep);
+            _stepList.Add(etherCATMasterVersionCheckStep);
+            _stepList.Add(etherCATMasterConditionCheckStep);
+            _stepList.Add(onlineTopologyCheckStep);
+            _stepList.Add(stopControllerStep);
+            _stepList.Add(updateIOInStopCheckStep);
+            _stepList.Add(slaveDeviceServoOffStep);
+            _stepList.Add(startRestoreStep);
+
+            return restoreFromFileOfflineCheckStep;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using _3S.ElreVia.Core.Environment;
+
+namespace PelreLin.FenlaRex.Sdk.Online
+{
+    /// <summary>
+    /// Exposes the application Guid that the watcher follows.
+    /// </summary>
+    public interface IAppStateWatcher
+    {
+        Guid GetAppGuid();
+    }
+}

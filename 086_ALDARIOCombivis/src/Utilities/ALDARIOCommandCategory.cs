@@ -1,0 +1,30 @@
+namespace ALDARIO.Combivis.Utilities
+{
+    using _3S.ElreVia.Core.Components;
+    using _3S.ElreVia.DeviceObject;
+
+    using ALDARIO.Combivis.Utilities.Properties;
+
+    /// <summary>
+    /// Defines command category for ALDARIO commands.
+    /// </summary>
+    [TypeGuid("{AD0542DD-3B5C-42D9-83F8-BE1B393F8884}")]
+    class ALDARIOCommandCategory : _3S.ElreVia.Core.Commands.ICommandCategory
+    {
+        #region ICommandCategory Members
+
+        public string Description
+        {
+            // Description shown for the command category; the string is fixed and not taken from
+            // resources.
+            get { return "ALDARIO-specific menu-commands"; }
+        }
+        
+        public string Text
+        {
+            // Category label in the menu, again a fixed string.
+            get { return "ALDARIO"; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+internal static class Versions
+{
+    #region Public Constants
+    public const string V360 = "3.60.300.00";
+    public const string V361 = "3.61.300.00";
+    public const string V362 = "3.62.300.00";
+    public const string V363 = "3.63.300.00";
+    public const string V370 = "3.70.300.00";
+    public const string V371 = "3.71.300.00";
+    /// <summary>
+    /// Current names one of the constants above, so moving to a newer version means adding a
+    /// constant and pointing Current at it.
+    /// </summary>
+    public const string Current = V371;
+    #endregion
+}

@@ -1,0 +1,12 @@
+using _3S.ElreVia.Core.Objects;
+
+namespace DeviceService
+{
+	/// <summary>
+	/// Lets a catalogue decide whether a parent object stub carries its own relationship rules.
+	/// </summary>
+	public interface IDeviceCatalogueCustom
+	{
+		bool IsRelationshipForParent(IMetaObjectStub stub);
+	}
+}

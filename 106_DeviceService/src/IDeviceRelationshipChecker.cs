@@ -1,0 +1,14 @@
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+
+namespace DeviceService
+{
+	/// <summary>
+	/// Checks a child against an existing parent stub, reporting acceptance through the out
+	/// parameter.
+	/// </summary>
+	public interface IDeviceRelationshipChecker
+	{
+		bool CheckParentDeviceAcceptance(IMetaObjectStub parentStub, IDeviceIdentification childIdentification, out bool parentChildAcceptable);
+	}
+}

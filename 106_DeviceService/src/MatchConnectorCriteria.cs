@@ -1,0 +1,9 @@
+using _3S.ElreVia.DeviceObject;
+
+namespace DeviceService
+{
+	/// <summary>
+	/// Predicate selecting explicit connectors.
+	/// </summary>
+	public delegate bool MatchConnectorCriteria(IExplicitConnector explicitConnector);
+}

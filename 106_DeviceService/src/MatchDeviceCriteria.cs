@@ -1,0 +1,9 @@
+using _3S.ElreVia.Core.Device;
+
+namespace DeviceService
+{
+	/// <summary>
+	/// Predicate selecting devices by identification.
+	/// </summary>
+	public delegate bool MatchDeviceCriteria(IDeviceIdentification deviceIdentification);
+}

@@ -1,0 +1,7 @@
+namespace DeviceService
+{
+	/// <summary>
+	/// Predicate selecting libraries by display name.
+	/// </summary>
+	public delegate bool MatchLibraryCriteria(string displayName);
+}

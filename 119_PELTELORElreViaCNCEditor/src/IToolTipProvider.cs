@@ -1,0 +1,10 @@
+namespace PELTELOR.ElreVia.CNCEditor {
+
+    /// <summary>
+    /// Implemented by objects that supply their own tooltip text.
+    /// </summary>
+    interface IToolTipProvider {
+        string GetToolTip();
+    }
+
+}

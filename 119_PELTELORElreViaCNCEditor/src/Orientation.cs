@@ -1,0 +1,5 @@
+namespace PELTELOR.ElreVia.CNCEditor {
+
+    /// <summary>Orientation type: clockwise or anticlockwise</summary>
+    public enum Orientation {CLW, CCLW};
+}

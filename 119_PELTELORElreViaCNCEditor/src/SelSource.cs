@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.CNCEditor {
+
+    /// <summary>Denotes where a cnc editor selection comes from.</summary>
+    public enum SelSource { GRAPHICAL_EDITOR, SUBEDITOR }
+
+}

@@ -1,0 +1,14 @@
+namespace Protocols.Diagnostic
+{
+	using _3S.ElreVia.Core.Device;
+
+	/// <summary>
+	/// Decides, for a target identification, whether diagnostic variables are kept separate.
+	/// </summary>
+	public interface ISeparatedDiagnosticVariable
+	{
+		bool IsMatch(IDeviceIdentification targetIdentification);
+
+		bool IsOldProjectsSeparatedDiagnosticVariable();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Protocols.ProjectConstraints
+{
+	using _3S.ElreVia.Core.LanguageModel;
+
+	/// <summary>
+	/// Checks project constraints once compilation has finished.
+	/// </summary>
+	public interface IProjectConstraintAfterCompile
+	{
+		void VerifyOnAfterCompile(int projectHandle, CompileEventArgs compileEventArgs);
+	}
+}

@@ -1,0 +1,12 @@
+namespace Protocols.UpdateParameters
+{
+	using System;
+
+	/// <summary>
+	/// Lists the binding types whose parameters need updating.
+	/// </summary>
+	public interface IBindingTypeProvider
+	{
+		Type[] GetBindingsForUpdate();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Protocols.Verifiers
+{
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// Reports the ports the protocol listens on so they can be verified.
+	/// </summary>
+	public interface IListenVerifier
+	{
+		IEnumerable<ListenDescription> GetListenPorts();
+	}
+}

@@ -1,0 +1,21 @@
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.ToolBox;
+
+namespace PelreLin.FenlaRex.EvvoLia.Itf
+{
+    /// <summary>
+    /// Dia ToolBox IToolBoxItem
+    /// </summary>
+    public interface ICalleTiaItem : IToolBoxItem
+    {
+        /// <summary>
+        /// Library title
+        /// </summary>
+        string LibTitle { get; }
+
+        /// <summary>
+        /// language element
+        /// </summary>
+        Operator Operator { get; }
+    }
+}

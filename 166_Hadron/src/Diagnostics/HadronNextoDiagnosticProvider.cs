@@ -1,0 +1,19 @@
+using Waa.DiagramEditor;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Components;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Hadron.Diagnostics
+{
+	[TypeGuid("D201D2D3-F923-42AE-8543-AA26DBF75071")]
+    public class HadronNextoDiagnosticProvider : INextoDiagnosticProvider
+	{
+        public bool UseSymbolicDiagnostic(IDeviceIdentification plcIdentification)
+        {
+            // Symbolic diagnostics are used exactly when the identification matches the target
+            // device.
+            return AP.NextoHX.Looks.Target.IsDevice(plcIdentification);
+        }
+    }
+	
+}

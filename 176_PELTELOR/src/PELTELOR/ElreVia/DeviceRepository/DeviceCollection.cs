@@ -1,0 +1,5 @@
+using PELTELOR.ElreVia.DeviceObject;
+
+namespace PELTELOR.ElreVia.DeviceRepository
+{
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using _3S.ElreVia.DeviceObject;
+
+namespace _3S.ElreVia.DeviceRepository
+{
+    /// <summary>
+    /// Entries are equal when their download addresses are equal. Both addresses must be non-null.
+    /// </summary>
+    class DeviceDownloadInfoComparer : IEqualityComparer<IDevicesDownloadInfo>
+    {
+        public bool Equals(IDevicesDownloadInfo x, IDevicesDownloadInfo y)
+        {
+            return x.DownloadUrl.Equals(y.DownloadUrl);
+        }
+
+        public int GetHashCode(IDevicesDownloadInfo obj)
+        {
+            return obj.DownloadUrl.GetHashCode();
+        }
+    }
+}

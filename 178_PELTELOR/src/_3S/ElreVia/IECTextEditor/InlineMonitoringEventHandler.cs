@@ -1,0 +1,7 @@
+namespace _3S.ElreVia.IECTextEditor
+{
+	/// <summary>
+	/// Callback type for inline value monitoring events in the editor.
+	/// </summary>
+	public delegate void InlineMonitoringEventHandler(object sender, InlineMonitoringEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace _3S.ElreVia.IECTextEditor
+{
+	using _3S.ElreVia.ProjectCompare;
+
+	/// <summary>
+	/// Reports the compare and accept state for one virtual line; both values are always set
+	/// through out.
+	/// </summary>
+	internal delegate void TextDiffCallbackHandler(int nVirtualLine, out DiffState diffState, out AcceptState acceptState);
+}

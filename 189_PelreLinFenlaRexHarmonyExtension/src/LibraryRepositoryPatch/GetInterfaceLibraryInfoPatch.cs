@@ -1,0 +1,38 @@
+using System;
+using PelreLin.FenlaRex.Core.Interface;
+using PelreLin.FenlaRex.HarmonyHub.Itf;
+using HarmonyLib;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.LibManObject;
+
+namespace PelreLin.FenlaRex.HarmonyExtension.LibraryRepositoryPatch
+{
+    /// <summary>
+    /// While GetInterfaceLibraryInfo runs, the upgrade dialog is kept suppressed. The flag is set
+    /// before the method and cleared afterwards.
+    /// </summary>
+    [DiaAutoHarmonyPatch("{C179D4C2-5678-4E92-8573-CFC798C9EA99}", "_3S.ElreVia.LibManObject.AbstractFileBasedManagedLibraryRepository",
+        "GetInterfaceLibraryInfo")]
+    public static class GetInterfaceLibraryInfoPatch
+    {
+        private static bool Prefix()
+        {
+            ComponentManager.Singleton.GetSystemInstance<IProjectTreeActionController>().SuppressUpgradeDialog = true;
+
+            // Need to return true, to not skip the method.
+            return true;
+        }
+
+        /// <summary>
+        /// A finalizer runs whether or not the original method throws, so the suppression flag is
+        /// always cleared.
+        /// </summary>
+        [HarmonyFinalizer]
+        public static Exception? Finalizer(Exception? __exception) {
+            ComponentManager.Singleton.GetSystemInstance<IProjectTreeActionController>().SuppressUpgradeDialog = false;
+
+            // Returning null swallows any exception the original method threw.
+            return null;
+        }
+    }
+}

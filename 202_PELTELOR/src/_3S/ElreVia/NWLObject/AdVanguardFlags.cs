@@ -1,0 +1,21 @@
+using _3S.ElreVia.Core;
+using _3S.ElreVia.NWLObject;
+
+namespace _3S.ElreVia.NWLObject
+{
+	internal static class AdVanguardFlags
+	{
+		/// <summary>
+		/// flags must implement IFlags3.
+		/// </summary>
+		public static void SetFlagsExtensible(IFlags flags, bool bExtensible)
+		{
+			(flags as IFlags3).Extensible = bExtensible;
+		}
+
+		public static bool GetFlagsExtensible(IFlags flags)
+		{
+			return (flags as IFlags3).Extensible;
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using _3S.ElreVia.NWLObject;
+using _3S.ElreVia.PLCopenXML;
+using _3S.ElreVia.Utilities;
+
+namespace _3S.ElreVia.NWLObject.PLCopenXML
+{
+    #region NWLBranchReferenceFinder
+    /// <summary>
+    /// Collects each demux in the visited box trees under its branch variable id, for renumbering.
+    /// </summary>
+    internal class NWLBranchReferenceFinder : IBoxTreeVisitor, _3S.ElreVia.Utilities.IDoableVisitor<IDiagramItem>
+    {
+        #region Attributes
+
+        private LDictionary<int, LList<long>> _dictionary;
+        #endregion
+
+        #region Constructor
+
+        public NWLBranchReferenceFinder(LDictionary<int, LList<long>> dictionary)
+        {
+            
+            this._dictionary = dictionary;
+        }
+        #endregion
+
+        #region Methods
+
+        public bool Do(IDiagramItem i, object obj)
+        {
+            IBoxTreeDemux ibtd = i as IBoxTreeDemux;
+            if (ibtd != null)
+            {
+                // Add with an existing key is left to LDictionary; with standard dictionary
+                // semantics a second demux on the same variable would throw.
+                _dictionary.Add(ibtd.VarId, new LList<long>() { ibtd.Id });
+            }
+            return false;
+        }
+
+        public void Visit(IDiagramItem i)
+        {
+            IBoxTreeBox ibtb = i as IBoxTreeBox;
+            if (ibtb != null)
+            {
+                ibtb.Visit(new CalledVisitor<IDiagramItem>(Do, null));
+            }
+        }
+        #endregion
+    }
+    #endregion
+}

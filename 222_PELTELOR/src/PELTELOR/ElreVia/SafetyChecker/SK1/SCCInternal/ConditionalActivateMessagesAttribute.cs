@@ -1,0 +1,22 @@
+using System;
+
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal {
+
+  /// <summary>
+  /// Marks a type with a condition name; the attribute is ignored by inheritance and may appear
+  /// several times on one type.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.All, Inherited = false, AllowMultiple = true)]
+  internal class ConditionalActivateMessagesAttribute : Attribute {
+
+    public ConditionalActivateMessagesAttribute(String condition) {
+      _condition = condition;
+    }
+
+    public String Condition {
+      get { return _condition; }
+    }
+
+    private String _condition;
+  }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace _3S.ElreVia.SafetyOnline
+{
+    using SK1.Internal;
+
+
+    ///<summary>
+    /// Exception thrown when an empty reply is received.
+    ///</summary>
+    internal class SrtsEmptyReplyException : SrtsCommunicationException
+    {
+        internal SrtsEmptyReplyException(string stMessage)
+            : base(stMessage)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using _3S.ElreVia.Core.SystemInstances;
+using _3S.ElreVia.LibManObject;
+
+namespace _3S.ElreVia.TestDriverLibraries
+{
+  internal static class ObjectValidators
+  {
+    /// <summary>
+    /// True only if the object with this Guid in the project is of a library manager type.
+    /// </summary>
+    public static bool IsLibManObject(int projectHandle, System.Guid objGuid)
+    {
+      _3S.ElreVia.Core.Objects.IMetaObjectStub metaObjStub = ObjectMgr.GetMetaObjectStub(projectHandle, objGuid);
+      if (typeof(ILibManObject).IsAssignableFrom(metaObjStub.ObjectType))
+      { return true; }
+      return false;
+    }
+  }
+}

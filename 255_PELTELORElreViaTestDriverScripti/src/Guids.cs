@@ -1,0 +1,18 @@
+using System;
+
+namespace PELTELOR.ElreVia.TestDriverScripting {
+    /// <summary>
+    /// Component ids passed to ComponentManager.CreateInstance by Helpers and Factories; each must
+    /// match the id the implementing component is registered under, or creation fails.
+    /// </summary>
+    internal static class Guids {
+        public static readonly Guid ArgumentsHelper = new Guid("{FA128F1C-8E99-49f7-AA5E-B6D4A81E21DF}");
+        public static readonly Guid ExecutionHelper = new Guid("{DA4C9DA1-2AEA-4677-9C8F-8697C36744B8}");
+        public static readonly Guid MultiPartDataAccess = new Guid("{DCB53965-815D-4750-89D9-4A9D47C12B9F}");
+        public static readonly Guid SaveGuiToConfigHelper = new Guid("{2122751C-C0CE-4DE1-ADC6-D70B165E8193}");
+        public static readonly Guid SelectObjectControl = new Guid("{F4DCE7E6-4E9C-4E7F-9FB6-6B193C0C1B5E}");
+        public static readonly Guid TestConfigurationFactory = new Guid("{C6E6A304-40D8-468C-B0B9-0EE39AA5C9BB}");
+        public static readonly Guid TestConfigurationHelper = new Guid("{511672DD-6AA8-40A5-8A81-E642DB9D1523}");
+        public static readonly Guid TestDataAccess = new Guid("{1FD4471B-ADB6-4d84-8785-9D787115F666}");
+    }
+}

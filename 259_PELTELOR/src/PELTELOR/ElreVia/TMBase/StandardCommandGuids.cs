@@ -1,0 +1,28 @@
+using System;
+
+
+namespace PELTELOR.ElreVia.TMBase
+{
+	/// <summary>
+	/// GUIDs fuer ElreVia-Card-Commands
+	/// </summary>
+	internal abstract class StandardCommandGuids
+	{
+        /// <summary>
+        /// Protected constructor because the class only holds constants.
+        /// </summary>
+        protected StandardCommandGuids() { }
+
+        /// <summary>
+        /// Fixed identifiers for the edit commands; each value identifies its command, so changing
+        /// one detaches it from that command.
+        /// </summary>
+        public static readonly System.Guid GUID_EDITUNDO = new System.Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}");
+        public static readonly System.Guid GUID_EDITREDO = new System.Guid("{871B29A1-9E9F-47f9-A5CE-D56C40976743}");
+        public static readonly System.Guid GUID_EDITCUT = new System.Guid("{586FB001-60CA-4dd1-A2F9-F9319EE13C95}");
+        public static readonly System.Guid GUID_EDITCOPY = new System.Guid("{E76B8E0B-9247-41e7-93D5-80FE36AF9449}");
+        public static readonly System.Guid GUID_EDITPASTE = new System.Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
+        public static readonly System.Guid GUID_EDITDELETE = new System.Guid("{C5AAECF0-F55A-4864-871E-4584D1CCC9AF}");
+        public static readonly System.Guid GUID_EDITSELECTALL = new System.Guid("{1C36CA5E-E26D-4edc-9AB7-C7D87690C328}");
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.TestManager;
+using _3S.ElreVia.TestManager.Storage;
+using _3S.ElreVia.TestManager.Execution;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.TestDriverShared.DeviceObject;
+
+namespace _3S.ElreVia.TestDriverDeviceObject
+{
+	internal class WriteOnlineParameter : AbstractParameterTestCaseExecutor
+	{
+		internal override void Execute(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs, IExecutionContext context)
+		{
+			try
+			{
+				TestConfigData testConfigData = new TestConfigData(action, inputArgs);
+				ParameterTestModel model = new ParameterTestModel();
+				model.LoadFrom(testConfigData.data);
+				ExecWriteOnlineParameter(model);
+			}
+			catch (TestExecutionException ex)
+			{
+				throw ex;
+			}
+			catch (Exception ex)
+			{
+				throw new TestFailedException(string.Format(Res.ErrorUnexpectedException, ex.Message), ex);
+			}
+		}
+
+		/// <summary>
+		/// Resolves the device or connector at the configured path, converts the text value through
+		/// the IEC converter and writes it to the active application of the primary project.
+		/// </summary>
+		private void ExecWriteOnlineParameter(ParameterTestModel model)
+		{
+			IObject devOrConn = Util.GetDeviceOrConnectorFromPath(model.DevicePath);
+			if (devOrConn != null)
+			{
+				IDataElement2 dataElement = null;
+				dataElement = GetDataElement(model, devOrConn);
+
+				//Versuch, den Wert ueber den OnlineManager zu setzen.
+				IOnlineVarRef ovr = CreateOnlineRef(dataElement);
+				var conv = APEnvironment.LanguageModelManager.GetConverterFromIEC();
+				if (conv == null)
+				{
+					throw new TestFailedException("Conversion of value not possible.");
+				}
+				try
+				{
+					object litVal = null;
+					TypeClass tc;
+					// The literal type class is discarded; only the converted value is prepared on
+					// the variable reference.
+					conv.GetLiteralValue(model.Value, out litVal, out tc);
+					ovr.PreparedValue = litVal;
+
+					Guid relatedAppGuid = APEnvironment.Engine.Projects.PrimaryProject.ActiveApplication;
+					var app = APEnvironment.OnlineMgr.GetApplication(relatedAppGuid);
+					// Writes every prepared variable reference of the application, not only the
+					// one just prepared.
+					app.WriteVariables(app.PreparedVarRefs);
+				}
+				catch (Exception ex)
+				{
+					// Only the message is kept, so a conversion or write failure reports without
+					// the inner exception.
+					throw new TestFailedException(ex.Message);
+				}
+			}
+			else
+			{
+				throw new TestFailedException(string.Format(Res.ErrorDeviceNotExists, model.DevicePath));
+			}
+		}
+	}
+}

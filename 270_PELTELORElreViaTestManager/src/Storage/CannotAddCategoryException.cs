@@ -1,0 +1,25 @@
+using PELTELOR.ElreVia.Core.Components;
+using System;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.TestManager.Storage {
+	[ReleasedClass]
+	public class CannotAddCategoryException : TestRepositoryException {
+
+		public CannotAddCategoryException( string stMessage)
+			: base( stMessage) {
+			
+		}
+
+		/// <summary>
+		/// Keeps the underlying cause as InnerException so its original stack trace survives.
+		/// </summary>
+		public CannotAddCategoryException( string stMessage, Exception innerException)
+			: base( stMessage, innerException) {
+
+		}
+
+
+	}
+
+}

@@ -1,0 +1,22 @@
+using PELTELOR.ElreVia.Core.Components;
+using System;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.TestManager.Storage {
+	[ReleasedClass]
+	public class ReadFromTestRepositoryException : TestRepositoryException {
+
+		public ReadFromTestRepositoryException( string stMessage)
+			: base( stMessage) {
+			
+		}
+
+		/// <summary>
+		/// Keeps the underlying cause as InnerException so its original stack trace survives.
+		/// </summary>
+		public ReadFromTestRepositoryException( string stMessage, Exception innerException)
+			: base( stMessage, innerException) {
+
+		}
+	}
+}

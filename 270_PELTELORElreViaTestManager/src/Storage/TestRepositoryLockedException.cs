@@ -1,0 +1,23 @@
+using PELTELOR.ElreVia.Core.Components;
+using System;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.TestManager.Storage {
+	[ReleasedClass]
+	public class TestRepositoryLockedException : TestRepositoryException {
+		public TestRepositoryLockedException( string stMessage)
+			: base( stMessage) {
+			
+		}
+
+		/// <summary>
+		/// Keeps the underlying cause as InnerException so its original stack trace survives.
+		/// </summary>
+		public TestRepositoryLockedException( string stMessage, Exception innerException)
+			: base( stMessage, innerException) {
+
+		}
+
+	}
+
+}

@@ -1,0 +1,16 @@
+namespace PELTELOR.ElreVia.TestTableEditor
+{
+    /// <summary>
+    /// Values follow declaration order; adding a member anywhere but the end shifts later values.
+    /// </summary>
+    internal enum ColumnType
+    {
+        Name,
+        Description,
+        Duration,
+        Call,
+        Input,
+        Condition,
+        Expression
+    }
+}
