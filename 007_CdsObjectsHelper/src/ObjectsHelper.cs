@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using CdsObjectsHelper.Devices;
 using CdsObjectsHelper.Editors;
 using CdsObjectsHelper.Pous;

@@ -1,6 +1,6 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.IniFiles;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.IniFiles;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System;
@@ -44,7 +44,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.CIPImporterPatch
     [DiaManualHarmonyPatch("{81BB168F-9338-4C8D-BF8A-FC72F05F3995}")]
     public static class CIPImporterPatch
     {
-        const string TARGET_CLASS_FULL_NAME = "_3S.ElreVia.EdsDeviceDescriptionConverter.CIPImporter";
+        const string TARGET_CLASS_FULL_NAME = "PELTELOR.ElreVia.EdsDeviceDescriptionConverter.CIPImporter";
 
         const string TARGET_METHOD_NAME = "Import";
 

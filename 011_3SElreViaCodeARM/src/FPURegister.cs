@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.CodeGenerator;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.CodeGenerator;
 
-namespace _3S.ElreVia.CodeARM
+namespace PELTELOR.ElreVia.CodeARM
 {
 	///<summary>floating point register.</summary> 
 	public enum FPURegister : int

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.CodeARM
+namespace PELTELOR.ElreVia.CodeARM
 {
 	///<summary>Floating point units.</summary> 
 	public enum FPUType : byte

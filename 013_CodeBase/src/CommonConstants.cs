@@ -1,7 +1,7 @@
 namespace CodeBase
 {
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Device;
 
 	public static class CommonConstants
 	{

@@ -8,11 +8,11 @@ namespace CodeBase
 	using System.Text;
 	using System.Text.RegularExpressions;
 
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Device;
-	using _3S.ElreVia.Core.Devices.Custom;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.Core.Devices.Custom;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	using CodeBase.Extensions;
 	using CodeBase.Guids;
@@ -171,7 +171,7 @@ namespace CodeBase
 		/// <param name="childObjectGuid">Guid of the child object</param>
 		/// <returns>The PLC device stub, null if not found</returns>
 		[Obsolete("Old API. Use CodeObject.Finder.GetPlcDeviceFrom().")]
-		public static IMetaObjectStub GetPlcDeviceStubFromChild(_3S.ElreVia.Core.IProject project, Guid childObjectGuid)
+		public static IMetaObjectStub GetPlcDeviceStubFromChild(PELTELOR.ElreVia.Core.IProject project, Guid childObjectGuid)
 		{
 			if (project == null)
 			{
@@ -705,7 +705,7 @@ namespace CodeBase
 		/// </summary>
 		/// <param name="id">Primary ID of the device</param>
 		/// <returns>Set of devices that corresponding to definition</returns>
-		public static IEnumerable<IDeviceDescription> GetDeviceDescriptions(string id) => _3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDeviceRepository>()
+		public static IEnumerable<IDeviceDescription> GetDeviceDescriptions(string id) => PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDeviceRepository>()
 					.GetAllDevices()
 					.Cast<IDeviceDescription>()
 					.Select(devDesc => new { devDesc, devId = devDesc.DeviceIdentification })
@@ -720,7 +720,7 @@ namespace CodeBase
 		/// <returns>A IEnumerable of IDeviceDescription</returns>
 		public static IEnumerable<IDeviceDescription> GetDeviceDescriptions(IDeviceIdentification contextDeviceId, string moduleId = null)
 		{
-			IDeviceRepository repository = _3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDeviceRepository>();
+			IDeviceRepository repository = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDeviceRepository>();
 
 			var isRequiredModule = !string.IsNullOrEmpty(moduleId);
 
@@ -1063,7 +1063,7 @@ namespace CodeBase
 			SystemInstances.LanguageModelMgr.CreateScanner(identifier, false, false, false, false)
 				.GetNext(out var token);
 
-			return token.Type.Equals(_3S.ElreVia.Core.LanguageModel.TokenType.Id);
+			return token.Type.Equals(PELTELOR.ElreVia.Core.LanguageModel.TokenType.Id);
 		}
 
 		private static string CreateInstanceNameBase(IDeviceInfo2 info)
@@ -1123,7 +1123,7 @@ namespace CodeBase
 			// it is a keyword, one underscore is appended below.
 			SystemInstances.LanguageModelMgr.CreateScanner(name, false, false, false, false).GetNext(out var token);
 
-			if (token.Type == _3S.ElreVia.Core.LanguageModel.TokenType.Id)
+			if (token.Type == PELTELOR.ElreVia.Core.LanguageModel.TokenType.Id)
 			{
 				// All fine
 				return name;

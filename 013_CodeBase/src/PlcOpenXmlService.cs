@@ -1,9 +1,9 @@
 using System;
 using System.IO;
 using System.Text;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.PLCopenXML;
 
 namespace CodeBase
 {

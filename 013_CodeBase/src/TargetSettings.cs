@@ -1,6 +1,6 @@
 namespace CodeBase
 {
-    using _3S.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Device;
 
     /// <summary>
     /// Constants extracted from target-settings.xml

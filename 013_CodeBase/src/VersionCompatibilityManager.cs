@@ -16,7 +16,7 @@ namespace CodeBase
         {
             // Passes a single flag value; SetVersionUpdateFlags still strips MPNewVisualisation
             // before it reaches the compatibility manager.
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.NoVersionUpdates);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.NoVersionUpdates);
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace CodeBase
         /// </summary>
         public static void SetSilentUpdateAllMode()
         {
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateAllClearMSG);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateAllClearMSG);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace CodeBase
         /// </summary>
         public static void SetSilentSP15UpdateMode()
         {
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SP15UpdateClearMSG);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SP15UpdateClearMSG);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace CodeBase
         /// </summary>
         public static void SetSilentUpdateLibrariesMode()
         {
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateLibraryClearMSG);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateLibraryClearMSG);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace CodeBase
         /// </summary>
         public static void SetSilentUpdateCompilerMode()
         {
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateCompilerClearMSG);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateCompilerClearMSG);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace CodeBase
         /// </summary>
         public static void SetSilentUpdateVisualisationMode()
         {
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateVisualisationClearMSG);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateVisualisationClearMSG);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace CodeBase
         /// </summary>
         public static void SetSilentUpdateVisualisationStylesMode()
         {
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateVisualisationStylesClearMSG);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateVisualisationStylesClearMSG);
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace CodeBase
         {
             // Unlike the silent modes this flag does not carry the ClearMSG variant, so update
             // messages are still shown.
-            SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateAll);
+            SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.SetUpdateAll);
         }
 
         /// <summary>
@@ -105,12 +105,12 @@ namespace CodeBase
         /// <summary>
         /// Every public mode setter funnels through here, so the mask below applies to all of them.
         /// </summary>
-        private static void SetVersionUpdateFlags(_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags flags)
+        private static void SetVersionUpdateFlags(PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags flags)
         {
             // Clears the MPNewVisualisation bit from whatever combination was passed, so no mode
             // ever requests it; other bits pass through unchanged.
-            var noMPNewVisualisation = flags & ~_3S.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.MPNewVisualisation;
-            ((_3S.ElreVia.VersionCompatibilityManager.IVersionCompatibilityManager2)AP.VersionCompatibilityManager).SetVersionUpdateFlags(noMPNewVisualisation);
+            var noMPNewVisualisation = flags & ~PELTELOR.ElreVia.VersionCompatibilityManager.VersionUpdateFlags.MPNewVisualisation;
+            ((PELTELOR.ElreVia.VersionCompatibilityManager.IVersionCompatibilityManager2)AP.VersionCompatibilityManager).SetVersionUpdateFlags(noMPNewVisualisation);
         }
     }
 }

@@ -2,9 +2,9 @@ using System;
 using System.Reflection.Emit;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.GVLObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
 {
@@ -46,7 +46,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
                     return;
                 }
                 var harmony = new Harmony("DetailedIsUpToDateStrategyPatchSP18");
-                Type targetType = ArithmeticExpTypeDetectorHelper.GetTargetClass("Compiler35180.plugin", "_3S.ElreVia.Compiler35180.Services.UpToDateChecks.DetailedIsUpToDateStrategy");
+                Type targetType = ArithmeticExpTypeDetectorHelper.GetTargetClass("Compiler35180.plugin", "PELTELOR.ElreVia.Compiler35180.Services.UpToDateChecks.DetailedIsUpToDateStrategy");
                 if (targetType == null)
                 {
                     return;

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.GVLObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
 {
@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
     /// Prefix to DownloadInternal(bool, BootProjectTransferMode, IDownloadInfo). It always returns
     /// true, so the download itself still runs.
     /// </summary>
-    [DiaAutoHarmonyPatch("{5C7569FC-F227-4727-9D66-342F658E50FE}", "_3S.ElreVia.OnlineManager.OnlineApplication", "DownloadInternal")]
+    [DiaAutoHarmonyPatch("{5C7569FC-F227-4727-9D66-342F658E50FE}", "PELTELOR.ElreVia.OnlineManager.OnlineApplication", "DownloadInternal")]
     [DiaAutoHarmonyPatch("{5C7569FC-F227-4727-9D66-342F658E50FE}", new Type[] { typeof(bool), typeof(BootProjectTransferMode), typeof(IDownloadInfo) }, new HarmonyLib.ArgumentType[] { HarmonyLib.ArgumentType.Normal, HarmonyLib.ArgumentType.Normal, HarmonyLib.ArgumentType.Normal })]
     internal static class OnlineApplicationDownloadPatch
     {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using HarmonyLib;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.GVLObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
 {
@@ -151,7 +151,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
                 }
                 var harmony = new Harmony("OnlineChangeCopyCodeGeneratorPatch");
 
-                Type targetType = AccessTools.TypeByName("_3S.ElreVia.Compiler35180.OnlineChange.OnlineChangeCopyCodeGenerator");
+                Type targetType = AccessTools.TypeByName("PELTELOR.ElreVia.Compiler35180.OnlineChange.OnlineChangeCopyCodeGenerator");
                 if (targetType == null)
                 {
                     return;

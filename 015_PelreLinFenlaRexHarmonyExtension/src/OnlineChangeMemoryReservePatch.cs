@@ -38,7 +38,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
                  harmony.Patch(targetMethod,
                      transpiler: new HarmonyMethod(typeof(OnlineChangeMemoryReservePatch), nameof(GetInstanceCountTranspiler)));
 
-                var targetType2 = AccessTools.TypeByName("_3S.ElreVia.LanguageModelManagerConfigurators.OnlineChangeAllocationPlusView");
+                var targetType2 = AccessTools.TypeByName("PELTELOR.ElreVia.LanguageModelManagerConfigurators.OnlineChangeAllocationPlusView");
                 if (targetType2 == null)
                 {
                     return false;

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.GVLObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
 {
@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
     /// Applied automatically to LoginWithParameters. Prefix and Postfix mark the login window,
     /// which the up-to-date postfix in DetailedIsUpToDateStrategyPatch reads.
     /// </summary>
-    [DiaAutoHarmonyPatch("{5C7569FC-F227-4727-9D66-342F658E50FE}", "_3S.ElreVia.OnlineCommands.OnlineCommandHelper", "LoginWithParameters")]
+    [DiaAutoHarmonyPatch("{5C7569FC-F227-4727-9D66-342F658E50FE}", "PELTELOR.ElreVia.OnlineCommands.OnlineCommandHelper", "LoginWithParameters")]
     internal static class OnlineCommandHelperPatch
     {
         /// <summary>
@@ -96,7 +96,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
         /// </summary>
         private static bool IsUpToDate(Guid appObjectGuid, out bool bOnlineChangePossible)
         {
-            Type typeOnlineCommand = AccessTools.TypeByName("_3S.ElreVia.OnlineCommands.OnlineCommandHelper");
+            Type typeOnlineCommand = AccessTools.TypeByName("PELTELOR.ElreVia.OnlineCommands.OnlineCommandHelper");
             Type[] types = { typeof(Guid), typeof(bool).MakeByRefType() };
             MethodInfo IsUpToDateInfo = typeOnlineCommand.GetMethod("IsUpToDate", BindingFlags.Static | BindingFlags.Public, null, types, null);
             object[] param = { appObjectGuid, null };
@@ -120,7 +120,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
             bool isUpToDate = IsUpToDate(appObjectGuid, out bool bOnlineChangePossible);
             if (!isUpToDate && !APEnvironment.LanguageModelMgr.Compile(appObjectGuid))
             {
-                throw new GenerateCodeFailedException(APEnvironment.Engine.ResourceManager.GetString(AccessTools.TypeByName("_3S.ElreVia.OnlineCommands.Strings"), "GenerateCodeFailed"));
+                throw new GenerateCodeFailedException(APEnvironment.Engine.ResourceManager.GetString(AccessTools.TypeByName("PELTELOR.ElreVia.OnlineCommands.Strings"), "GenerateCodeFailed"));
             }
             if (!CanLoginDirectly(onlineApplication, codeId,  dataId, isUpToDate))
             {

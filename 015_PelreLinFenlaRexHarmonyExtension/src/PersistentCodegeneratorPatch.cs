@@ -33,7 +33,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
                     return;
                 }
                 var harmony = new Harmony("PersistentCodegeneratorPatch");
-                Type targetType = AccessTools.TypeByName("_3S.ElreVia.Compiler35180.Features.PersistentCodegenerator");
+                Type targetType = AccessTools.TypeByName("PELTELOR.ElreVia.Compiler35180.Features.PersistentCodegenerator");
                 if ( targetType == null )
                 {
                     return;

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
 {
@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
                     return;
                 }
                 var harmony = new Harmony("PersistentDownloadInfoFactoryPatch");
-                Type targetType = AccessTools.TypeByName("_3S.ElreVia.Compiler35180.Services.PersistentDownloadInfoFactory");
+                Type targetType = AccessTools.TypeByName("PELTELOR.ElreVia.Compiler35180.Services.PersistentDownloadInfoFactory");
                 if ( targetType == null )
                 {
                     return;

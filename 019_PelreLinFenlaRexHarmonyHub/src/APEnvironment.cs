@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
 
 namespace PelreLin.FenlaRex.HarmonyHub

@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

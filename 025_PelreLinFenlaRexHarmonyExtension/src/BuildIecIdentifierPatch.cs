@@ -2,16 +2,16 @@ using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-  [DiaAutoHarmonyPatch("{CD470E10-03E0-4A1C-8AD7-6561F99DF617}", "_3S.ElreVia.DeviceObject.DeviceObjectHelper", "BuildIecIdentifier")]
+  [DiaAutoHarmonyPatch("{CD470E10-03E0-4A1C-8AD7-6561F99DF617}", "PELTELOR.ElreVia.DeviceObject.DeviceObjectHelper", "BuildIecIdentifier")]
   public static class BuildIecIdentifierPatch
   {
     /// <summary>

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System.Windows.Forms;
@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     /// Prefix on the toolbar's message filter. It swallows left clicks on the toolbar while the
     /// active view is floating.
     /// </summary>
-    [DiaAutoHarmonyPatch("{DBF901A8-39A9-4189-80FE-EF3C5D428B75}", "_3S.ElreVia.Frame.CustomToolStrip", "PreFilterMessage")]
+    [DiaAutoHarmonyPatch("{DBF901A8-39A9-4189-80FE-EF3C5D428B75}", "PELTELOR.ElreVia.Frame.CustomToolStrip", "PreFilterMessage")]
     internal static class CustomToolStripPatch
     {
         public const int WM_LBUTTONDOWN = 0x0201;
@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 
             var toolBarHandler = Reflection.GetPrivateProperty(__instance, "ToolbarHandler");
 
-            var view = Reflection.GetPrivateProperty(toolBarHandler, "ActiveViewDuringLastUpdate") as _3S.ElreVia.Core.Views.IView;
+            var view = Reflection.GetPrivateProperty(toolBarHandler, "ActiveViewDuringLastUpdate") as PELTELOR.ElreVia.Core.Views.IView;
 
             // The handle is checked first, so only clicks that land on this toolbar or one of its
             // children are consumed. Other messages and docked views fall through to the original

@@ -1,11 +1,11 @@
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.LibManObject;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-    [DiaAutoHarmonyPatch("{F0B2B504-BDA5-4CEC-ACC3-D6A0AB4915B6}", "_3S.ElreVia.DeviceEditor.LibH", "GetLibMan")]
+    [DiaAutoHarmonyPatch("{F0B2B504-BDA5-4CEC-ACC3-D6A0AB4915B6}", "PELTELOR.ElreVia.DeviceEditor.LibH", "GetLibMan")]
     internal static class DeviceEditorLibHPatch
     {
         /// <summary>

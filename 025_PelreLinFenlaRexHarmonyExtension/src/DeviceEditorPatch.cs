@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     /// Prefix on Dispose. It detaches the editor's Application_Idle handler so the static Idle
     /// event no longer holds the disposed editor.
     /// </summary>
-    [DiaAutoHarmonyPatch("{97F2E616-A4D9-4AA6-96FD-4AA9362E1F66}", "_3S.ElreVia.DeviceEditor.DeviceEditor", "Dispose")]
+    [DiaAutoHarmonyPatch("{97F2E616-A4D9-4AA6-96FD-4AA9362E1F66}", "PELTELOR.ElreVia.DeviceEditor.DeviceEditor", "Dispose")]
     public static class DeviceEditorPatch
     {
         static bool Prefix(object __instance, bool disposing)

@@ -7,7 +7,7 @@ using HarmonyLib;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-  [DiaAutoHarmonyPatch("{3BFB0CFA-A5E9-45C3-96C5-9D63B52F46D3}", "_3S.ElreVia.DeviceEditor.DeviceEditor", "DoOnlineControls")]
+  [DiaAutoHarmonyPatch("{3BFB0CFA-A5E9-45C3-96C5-9D63B52F46D3}", "PELTELOR.ElreVia.DeviceEditor.DeviceEditor", "DoOnlineControls")]
   public static class DoOnlineControlsPatch
   {
     private static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
             if (!APEnvironment.HarmonyPatchHelper.IsEnabled(ECATDeviceEditorPatch.patchId))
                 return;
 
-            ETCNotificationType = APEnvironment.HarmonyService.GetTargetClass("deviceeditorethercat.plugin", "_3S.ElreVia.Ethercat.ETCNotification");
+            ETCNotificationType = APEnvironment.HarmonyService.GetTargetClass("deviceeditorethercat.plugin", "PELTELOR.ElreVia.Ethercat.ETCNotification");
 
             if (ETCNotificationType == null)
                 return;

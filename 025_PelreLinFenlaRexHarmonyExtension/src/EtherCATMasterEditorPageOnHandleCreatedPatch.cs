@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System.Windows.Forms;
@@ -9,10 +9,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     /// Prefix on handle creation. Removing the handler before adding it means a recreated handle
     /// leaves one subscription, not two.
     /// </summary>
-    [DiaAutoHarmonyPatch("{318065ED-4F15-479B-B482-1EEDE12378BF}", "_3S.ElreVia.Ethercat.EthercatMasterEditorPage", "OnHandleCreated")]
+    [DiaAutoHarmonyPatch("{318065ED-4F15-479B-B482-1EEDE12378BF}", "PELTELOR.ElreVia.Ethercat.EthercatMasterEditorPage", "OnHandleCreated")]
     internal static class EtherCATMasterEditorPageOnHandleCreatedPatch
     {
-        static IOnlineManager8 OnlineMgr => _3S.ElreVia.Core.SystemInstances.OnlineMgr as IOnlineManager8;
+        static IOnlineManager8 OnlineMgr => PELTELOR.ElreVia.Core.SystemInstances.OnlineMgr as IOnlineManager8;
 
         static bool Prefix(object __instance)
         {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
@@ -9,10 +9,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     /// Prefix on handle destruction. It detaches OnOperatingChange so a page without a handle no
     /// longer gets download notifications.
     /// </summary>
-    [DiaAutoHarmonyPatch("{318065ED-4F15-479B-B482-1EEDE12378BF}", "_3S.ElreVia.Ethercat.EthercatMasterEditorPage", "OnHandleDestroyed")]
+    [DiaAutoHarmonyPatch("{318065ED-4F15-479B-B482-1EEDE12378BF}", "PELTELOR.ElreVia.Ethercat.EthercatMasterEditorPage", "OnHandleDestroyed")]
     internal static class EtherCATMasterEditorPageOnHandleDestroyedPatch
     {
-        static IOnlineManager8 OnlineMgr => _3S.ElreVia.Core.SystemInstances.OnlineMgr as IOnlineManager8;
+        static IOnlineManager8 OnlineMgr => PELTELOR.ElreVia.Core.SystemInstances.OnlineMgr as IOnlineManager8;
 
         static bool Prefix(object __instance)
         {

@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     /// Disables panel1 while the device filter click runs and re-enables it afterwards, so the
     /// panel does not take input mid-update.
     /// </summary>
-    [DiaAutoHarmonyPatch("{CAF50AD8-65E6-467C-9642-2B06B48C41BC}", "_3S.ElreVia.DeviceCommunicationEditor.SelectOnlineDeviceDialog", "_cbFilterDevices_Click")]
+    [DiaAutoHarmonyPatch("{CAF50AD8-65E6-467C-9642-2B06B48C41BC}", "PELTELOR.ElreVia.DeviceCommunicationEditor.SelectOnlineDeviceDialog", "_cbFilterDevices_Click")]
     public static class FilterDevicesClickPatch
     {
         public static bool Prefix(object __instance)

@@ -8,7 +8,7 @@ using System.Reflection.Emit;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-    [DiaAutoHarmonyPatch("{A1DAA3D8-4CAC-4093-9B94-3F7E10E90A53}", "_3S.ElreVia.OnlineCommands.FindResultsNodeRenderer", "GetPreferredWidth")]
+    [DiaAutoHarmonyPatch("{A1DAA3D8-4CAC-4093-9B94-3F7E10E90A53}", "PELTELOR.ElreVia.OnlineCommands.FindResultsNodeRenderer", "GetPreferredWidth")]
     internal static class FindResultsNodeRendererPatch
     {
         /// <summary>

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     [DiaManualHarmonyPatch("{3964CCED-1C80-485C-BECB-EFE1A6A43789}")]
     public static class FlatAdressAssignmentStrategyPatch
     {
-        const string TARGET_CLASS_NAME = "_3S.ElreVia.DeviceObject.FlatAdressAssignmentStrategy+ManualAddressData";
+        const string TARGET_CLASS_NAME = "PELTELOR.ElreVia.DeviceObject.FlatAdressAssignmentStrategy+ManualAddressData";
         
         static IEnumerable<CodeInstruction> TranspilerAssignNewAddress(IEnumerable<CodeInstruction> instructions, ILGenerator generator)
         {

@@ -2,7 +2,7 @@ using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-    [DiaAutoHarmonyPatch("{3E691BE4-74C0-4C69-9F43-EB648A3B4B4F}", "_3S.ElreVia.InputAssistant.InputAssistantDialog", "AddLibrary")]
+    [DiaAutoHarmonyPatch("{3E691BE4-74C0-4C69-9F43-EB648A3B4B4F}", "PELTELOR.ElreVia.InputAssistant.InputAssistantDialog", "AddLibrary")]
     internal static class InputAssistantDialogAddLibPatch
     {
         /// <summary>
@@ -27,7 +27,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
         }
     }
 
-    [DiaAutoHarmonyPatch("{3E691BE4-74C0-4C69-9F43-EB648A3B4B4F}", "_3S.ElreVia.InputAssistant.InputAssistantDialog", "UpdateDialog")]
+    [DiaAutoHarmonyPatch("{3E691BE4-74C0-4C69-9F43-EB648A3B4B4F}", "PELTELOR.ElreVia.InputAssistant.InputAssistantDialog", "UpdateDialog")]
     internal static class InputAssistantDialogUpdateDialogPatch
     {
         static bool Prefix()

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.OnlineUI;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch;
 
@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     /// Prefix on logout. It clears the online application of floating editor views, which the
     /// original handler may not reach.
     /// </summary>
-    [DiaAutoHarmonyPatch("{FFF17872-C058-4BEA-B498-91406D1C57D6}", "_3S.ElreVia.OnlineCommands.OnlineUIManager", "OnAfterApplicationLogout")]
+    [DiaAutoHarmonyPatch("{FFF17872-C058-4BEA-B498-91406D1C57D6}", "PELTELOR.ElreVia.OnlineCommands.OnlineUIManager", "OnAfterApplicationLogout")]
     internal static class OnlineUIManagerLogoutPatch
     {
         static bool Prefix()

@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-  [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch("{D8FFEF58-3856-472B-9DD9-2FBC8B61F70F}", "_3S.ElreVia.DeviceCommunicationEditor.PLCOptionsPage", "_undoMgr_AfterEndCompoundAction")]
+  [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch("{D8FFEF58-3856-472B-9DD9-2FBC8B61F70F}", "PELTELOR.ElreVia.DeviceCommunicationEditor.PLCOptionsPage", "_undoMgr_AfterEndCompoundAction")]
   internal static class PLCOptionsPageAfterEndCompoundActionPatch
   {
     #region Private Methods

@@ -1,11 +1,11 @@
 using System.Windows.Forms;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-  [DiaAutoHarmonyPatch(Constants.TRACE_EDITOR_PATCH_ID, "_3S.ElreVia.Trace.TraceEditor", "Trace_MouseUp")]
+  [DiaAutoHarmonyPatch(Constants.TRACE_EDITOR_PATCH_ID, "PELTELOR.ElreVia.Trace.TraceEditor", "Trace_MouseUp")]
   internal static class TraceEditorMouseUpPatch
   {
     #region Private Methods

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {
-  [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(Constants.TRACE_SIGNAL_PATCH_ID, "_3S.ElreVia.Trace.SignalPane.SignalPane", "Refill")]
+  [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(Constants.TRACE_SIGNAL_PATCH_ID, "PELTELOR.ElreVia.Trace.SignalPane.SignalPane", "Refill")]
   static class TraceSignalPaneRefillPatch
   {
     /// <summary>
@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     }
   }
 
-  [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(Constants.TRACE_SIGNAL_PATCH_ID, "_3S.ElreVia.Trace.SignalPane.SignalPane", "OnTreeTableViewMouseUp")]
+  [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(Constants.TRACE_SIGNAL_PATCH_ID, "PELTELOR.ElreVia.Trace.SignalPane.SignalPane", "OnTreeTableViewMouseUp")]
   static class TraceSignalPaneMouseUpPatch
   {
     #region Variables

@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 
         var harmony = new Harmony("TraceVariablePatch");
 
-        var traceVariableType = AccessTools.TypeByName("_3S.ElreVia.TraceObject.TraceVariable");
+        var traceVariableType = AccessTools.TypeByName("PELTELOR.ElreVia.TraceObject.TraceVariable");
 
         if (traceVariableType == null)
         {
@@ -44,7 +44,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
         harmony.Patch(toASCIIMethod, prefix);
 
 
-        var variableSettingsControlControllerType = AccessTools.TypeByName("_3S.ElreVia.Trace.Configuration.Variable.VariableSettingsControlController");
+        var variableSettingsControlControllerType = AccessTools.TypeByName("PELTELOR.ElreVia.Trace.Configuration.Variable.VariableSettingsControlController");
 
         if (variableSettingsControlControllerType == null)
         {
@@ -63,7 +63,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
         harmony.Patch(validateVariableMethod, transpiler: transpiler);
 
 
-        var abstractTraceConfigControllerType = AccessTools.TypeByName("_3S.ElreVia.Trace.Configuration.Common.AbstractTraceConfigController");
+        var abstractTraceConfigControllerType = AccessTools.TypeByName("PELTELOR.ElreVia.Trace.Configuration.Common.AbstractTraceConfigController");
 
         if (abstractTraceConfigControllerType == null)
         {

@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel.Composition;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
 {

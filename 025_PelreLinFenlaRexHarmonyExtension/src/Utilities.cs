@@ -1,5 +1,5 @@
 using System.Reflection.Emit;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 

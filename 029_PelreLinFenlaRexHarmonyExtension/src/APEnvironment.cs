@@ -4,18 +4,18 @@ using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using PelreLin.FenlaRex.Core.Utilities;
 
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Parameters;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Parameters;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LibManObject;
 using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch

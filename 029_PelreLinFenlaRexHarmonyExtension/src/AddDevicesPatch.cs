@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
@@ -12,7 +12,7 @@ using System;
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
     [DiaAutoHarmonyPatch(Constants.DEVICE_SCAN_PATCH_ID, //Project Guid
-        "_3S.ElreVia.DeviceScan.DeviceScanner",//Class
+        "PELTELOR.ElreVia.DeviceScan.DeviceScanner",//Class
         "AddDevices")]
     public static class AddDevicesPatch
     {

@@ -1,15 +1,15 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceScan.ScanAdapters;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceScan.ScanAdapters;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanForm", "_btInstall_Click")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanForm", "_btInstall_Click")]
     public static class BtInstallClickPatch
     {
         /// <summary>

@@ -4,13 +4,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Common;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Common;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.DeviceEditorEthercat;
@@ -20,7 +20,7 @@ using PelreLin.FenlaRex.HarmonyHub.Itf;
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
     /* Harmony scan (1)New Install (2)Update with Ether CAT V1.9 */
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanForm", "DeviceScanForm_Shown")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanForm", "DeviceScanForm_Shown")]
     public static class DeviceScanFormPatch
     {
         private static readonly Guid STATE_GUID = new Guid("{EEE26190-25D2-4503-BFF0-DB4025611C1C}");

@@ -11,13 +11,13 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
@@ -480,7 +480,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
             if (iStandardCommand == null)
                 return null;
 
-            var deviceScanFormType = iStandardCommand.GetType().Assembly.GetType("_3S.ElreVia.DeviceScan.DeviceScanForm");
+            var deviceScanFormType = iStandardCommand.GetType().Assembly.GetType("PELTELOR.ElreVia.DeviceScan.DeviceScanForm");
             if (deviceScanFormType == null)
                 return null;
 

@@ -1,14 +1,14 @@
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
     using PelreLin.FenlaRex.CommonUtilities;
-    using _3S.ElreVia.DeviceScan;
-    using _3S.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.DeviceScan;
+    using PELTELOR.ElreVia.Core.Online;
     using PelreLin.FenlaRex.HarmonyHub.Itf;
 
     /// <summary>
     /// DisConnect Patch
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanDeviceFromTarget", "Disconnect")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanDeviceFromTarget", "Disconnect")]
     public static class DisconnectPatch
     {
         /// <summary>

@@ -3,9 +3,9 @@ using PelreLin.FenlaRex.HarmonyHub.Itf;
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
     /// <summary>
-    /// _3S.ElreVia.DeviceScan.DeviceScanner.ExecuteBatch
+    /// PELTELOR.ElreVia.DeviceScan.DeviceScanner.ExecuteBatch
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanner", "ExecuteBatch")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanner", "ExecuteBatch")]
     public static class ExecuteBatchPatch
     {
         /// <summary>

@@ -1,9 +1,9 @@
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanForm", "ExecuteScanNonInteractive")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanForm", "ExecuteScanNonInteractive")]
     public static class ExecuteScanNonInteractivePatch
     {
         static void Prefix(object __instance)

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
@@ -16,7 +16,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
     /// Class defines the patch information
     /// </summary>
     [DiaAutoHarmonyPatch(Constants.DEVICE_SCAN_PATCH_ID, //Project Guid
-            "_3S.ElreVia.DeviceScan.ScanControl",//Class
+            "PELTELOR.ElreVia.DeviceScan.ScanControl",//Class
             "GetSubObjects")] //Method to be patched
     public static class GetSubObjectsPatch
     {

@@ -1,9 +1,9 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanForm", "InitializeComponent")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanForm", "InitializeComponent")]
     public static class InitializeComponentPatch
     {
         static void Prefix(object __instance)

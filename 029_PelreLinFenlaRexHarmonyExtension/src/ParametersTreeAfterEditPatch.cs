@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
@@ -6,7 +6,7 @@ using System;
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
  [DiaAutoHarmonyPatch(Constants.DEVICE_SCAN_PATCH_ID, //Project Guid
-     "_3S.ElreVia.DeviceScan.ScanControl",//Class
+     "PELTELOR.ElreVia.DeviceScan.ScanControl",//Class
      "_parametersTree_AfterEdit")] //Method
     public static class ParametersTreeAfterEditPatch
     {

@@ -10,17 +10,17 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using _3S.ElreVia;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Controls.Collections;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Interfaces;
 using PelreLin.FenlaRex.CommonUtilities;
@@ -472,7 +472,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
         {
             // The type name begins with a space, exactly as written; Assembly.GetType must receive
             // this string unchanged to resolve it.
-            return Reflection.CreateInstance(typeof(ScanControl).Assembly.GetType(" _3S.ElreVia.DeviceScan.MyLabelTreeTableViewRenderer"), BindingFlags.Instance | BindingFlags.Public, new object[] { false }) as ITreeTableViewRenderer;
+            return Reflection.CreateInstance(typeof(ScanControl).Assembly.GetType(" PELTELOR.ElreVia.DeviceScan.MyLabelTreeTableViewRenderer"), BindingFlags.Instance | BindingFlags.Public, new object[] { false }) as ITreeTableViewRenderer;
         }
 
         /// <summary>

@@ -3,10 +3,10 @@ using System;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using System.Linq;
 
 
@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
     /// Harmony postfix on ScanDevices: after the stock scan finishes, overwrite each EtherCAT
     /// slave's alias parameter with the value read from the device register at offset 0x12.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanDeviceFromTarget", "ScanDevices")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanDeviceFromTarget", "ScanDevices")]
     internal static class ScanDeviceFromTargetPatch
     {
         private const long ParameterIdAddress = 1074855937L;

@@ -1,13 +1,13 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 {
     /* Harmony scan (1)New Install (2)Update with Ether CAT (3)Project Update V1.10*/
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanForm", "Scan")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanForm", "Scan")]
     static class ScanPatch
     {
         class DeviceScanFormWrapper

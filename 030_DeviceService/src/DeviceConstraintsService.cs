@@ -3,9 +3,9 @@ using CodeObject;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace DeviceService
 {
@@ -17,7 +17,7 @@ namespace DeviceService
         /// Returns whether a library with this display name may be offered for the given PLC; no
         /// matching constraint or no matching exclude means it is offered.
         /// </summary>
-        public bool VerifyLibraryIsAvailableToPlc(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, string displayName)
+        public bool VerifyLibraryIsAvailableToPlc(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, string displayName)
         {
             var libRelationship = GetLibraryRelationship(plcIdentification);
             if (libRelationship == null)
@@ -33,7 +33,7 @@ namespace DeviceService
             return !excludes.Any() || (HasLibExcept(excludes.FirstOrDefault(), displayName));
         }
 
-        public ILibraryRelationship GetLibraryRelationship(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification)
+        public ILibraryRelationship GetLibraryRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification)
         {
             // Every constraint that matches the PLC contributes its library relationship,
             // including a null one, so two matching constraints throw even if only one has a
@@ -58,7 +58,7 @@ namespace DeviceService
         /// Returns true when a rule exists for this PLC and parent device; parentChildAcceptable is
         /// only meaningful then, and is false otherwise.
         /// </summary>
-        public bool VerifyParentChildRelationshipForPlc(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, _3S.ElreVia.Core.Device.IDeviceIdentification parentIdentification, _3S.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
+        public bool VerifyParentChildRelationshipForPlc(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, PELTELOR.ElreVia.Core.Device.IDeviceIdentification parentIdentification, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
         {
             var deviceRelationship = GetDeviceRelationship(plcIdentification, parentIdentification);
             if (deviceRelationship != null)
@@ -71,7 +71,7 @@ namespace DeviceService
             return false;
         }
 
-        public bool VerifyParentChildRelationshipForPlc(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IExplicitConnector explicitConnector, _3S.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
+        public bool VerifyParentChildRelationshipForPlc(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IExplicitConnector explicitConnector, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
         {
             var connRelationship = GetConnectorRelationship(plcIdentification,
                     explicitConnector);
@@ -103,7 +103,7 @@ namespace DeviceService
         /// Dispatches on the parent object kind; any other kind of parent reports no constraint
         /// found and not acceptable.
         /// </summary>
-        public bool VerifyParentChildRelationshipForPlc(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IMetaObjectStub parentStub, _3S.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
+        public bool VerifyParentChildRelationshipForPlc(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IMetaObjectStub parentStub, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
         {
             parentChildAcceptable = false;
             var constraintFound = false;
@@ -137,7 +137,7 @@ namespace DeviceService
         /// every other case, including no relationship, it returns false and objectAcceptable is
         /// always false.
         /// </summary>
-        public bool VerifyObjectRelationshipForPlc(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, Type objectType, out bool objectAcceptable)
+        public bool VerifyObjectRelationshipForPlc(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, Type objectType, out bool objectAcceptable)
         {
             var objectRelationship = GetObjectRelationship(plcIdentification);
             if (objectRelationship != null && objectRelationship.Filter.Excludes.Any(e => objectType.IsAssignableFrom(e.ObjectType)))
@@ -150,7 +150,7 @@ namespace DeviceService
             return false;
         }
 
-        public IConnectorRelationship GetConnectorRelationship(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IExplicitConnector explicitConnector)
+        public IConnectorRelationship GetConnectorRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IExplicitConnector explicitConnector)
         {
             // Unlike the library lookup, constraints without a rule for this connector are
             // dropped, so several PLC constraints may coexist as long as only one covers the
@@ -170,7 +170,7 @@ namespace DeviceService
             }
         }
 
-        public IDeviceRelationship GetDeviceRelationship(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification, _3S.ElreVia.Core.Device.IDeviceIdentification parentIdentification)
+        public IDeviceRelationship GetDeviceRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, PELTELOR.ElreVia.Core.Device.IDeviceIdentification parentIdentification)
         {
             var matchedRelationships = _lazyDeviceConstraints.Value.Where(
                     constraint => constraint.MatchPlc(plcIdentification)).
@@ -187,7 +187,7 @@ namespace DeviceService
             }
         }
 
-        public IObjectRelationship GetObjectRelationship(_3S.ElreVia.Core.Device.IDeviceIdentification plcIdentification)
+        public IObjectRelationship GetObjectRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification)
         {
             var matchedRelationships = _lazyDeviceConstraints.Value.Where(
                     constraint => constraint.MatchPlc(plcIdentification)).
@@ -213,7 +213,7 @@ namespace DeviceService
         /// Returns true only when some checker refused the parent, with parentChildAcceptable
         /// false; otherwise returns false so the caller keeps its own result.
         /// </summary>
-        private bool CheckParentObjectAcceptance(IMetaObjectStub parentStub, _3S.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
+        private bool CheckParentObjectAcceptance(IMetaObjectStub parentStub, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
         {
             var anyChecker = false;
             foreach (var checker in AP.CreateDeviceRelationshipCheckers())
@@ -244,14 +244,14 @@ namespace DeviceService
             return false;
         }
 
-        private IDeviceInclude GetInclude(IConnectorRelationship connRelationship, _3S.ElreVia.Core.Device.IDeviceIdentification childDevIdent)
+        private IDeviceInclude GetInclude(IConnectorRelationship connRelationship, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childDevIdent)
         {
             // Takes the first include whose device criteria match; connector-only includes have no
             // MatchDevice and are skipped.
             return connRelationship.Filter.Includes.Where(i => i.MatchDevice != null && i.MatchDevice(childDevIdent)).FirstOrDefault();
         }
 
-        private int GetDeviceCounter(IExplicitConnector explicitConnector, _3S.ElreVia.Core.Device.IDeviceIdentification childDevIdent)
+        private int GetDeviceCounter(IExplicitConnector explicitConnector, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childDevIdent)
         {
             var counter = 0;
             foreach (var curChild in explicitConnector.ToStub().GetChildren())

@@ -22,7 +22,7 @@ namespace DeviceService
         /// <summary>
         /// Order matters: the first include whose device criteria match wins.
         /// </summary>
-        public IDeviceInclude GetInclude(_3S.ElreVia.Core.Device.IDeviceIdentification deviceIdentification)
+        public IDeviceInclude GetInclude(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentification)
         {
             foreach (var includeFilter in this.Includes)
             {

@@ -27,12 +27,12 @@ namespace DeviceService
             }
         }
 
-        public bool MatchDevice(_3S.ElreVia.Core.Device.IDeviceIdentification deviceIdentification)
+        public bool MatchDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentification)
         {
             return this._matchDevice(deviceIdentification);
         }
 
-        public bool MatchChild(_3S.ElreVia.Core.Device.IDeviceIdentification childIdentification)
+        public bool MatchChild(PELTELOR.ElreVia.Core.Device.IDeviceIdentification childIdentification)
         {
             return this.Filter.GetInclude(childIdentification) != null;
         }
@@ -41,7 +41,7 @@ namespace DeviceService
         /// Returns true only when this rule applies to the parent; a null parent or child means the
         /// rule does not apply.
         /// </summary>
-        public bool VerifyParentChildRelationship(_3S.ElreVia.Core.Device.IDeviceIdentification parentIdentification, _3S.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
+        public bool VerifyParentChildRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification parentIdentification, PELTELOR.ElreVia.Core.Device.IDeviceIdentification childIdentification, out bool parentChildAcceptable)
         {
             if (parentIdentification == null || childIdentification == null)
             {

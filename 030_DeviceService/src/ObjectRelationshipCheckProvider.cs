@@ -1,9 +1,9 @@
 namespace DeviceService
 {
     using System;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase;
 
     [TypeGuid("{4974ff74-85e8-43ca-b7e2-c67eb503a30c}")]

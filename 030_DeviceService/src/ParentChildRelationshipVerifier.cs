@@ -5,10 +5,10 @@ namespace DeviceService
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.Linq;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using CodeBase;
     using CodeBase.Extensions;
     using NetExtensions;

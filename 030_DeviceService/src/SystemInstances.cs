@@ -1,8 +1,8 @@
 namespace DeviceService
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Alternative to the <see cref="ISystemInstanceProvider"/> for system instances.

@@ -1,9 +1,9 @@
 namespace DeviceService
 {
     using System;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using CodeBase;
     using CodeBase.Extensions;
     using CodeBase.Messages;

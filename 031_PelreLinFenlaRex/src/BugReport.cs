@@ -9,9 +9,9 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using _3S.ElreVia.Compression;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Compression;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System.Security;
 using PelreLin.FenlaRex.Properties;
 

@@ -1,15 +1,15 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Compression;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.MessageStorage;
-using _3S.ElreVia.Core.MessageService;
-using _3S.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Compression;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.MessageStorage;
+using PELTELOR.ElreVia.Core.MessageService;
+using PELTELOR.ElreVia.CodeMeter;
 using System.Diagnostics;
 
 namespace PelreLin.FenlaRex
@@ -783,7 +783,7 @@ namespace PelreLin.FenlaRex
     /// Option for a profile to be handled
     /// </summary>
     /// <remarks></remarks>
-    class ElreViaOptionProfile : _3S.ElreVia.Core.Commands.ICommandLineOptionDescription, _3S.ElreVia.Core.Commands.ICommandLineDescription
+    class ElreViaOptionProfile : PELTELOR.ElreVia.Core.Commands.ICommandLineOptionDescription, PELTELOR.ElreVia.Core.Commands.ICommandLineDescription
     {
         #region ICommandLineOptionDescription Members
         /// <summary>
@@ -846,7 +846,7 @@ namespace PelreLin.FenlaRex
     /// Option for a culture to be handled
     /// </summary>
     /// <remarks></remarks>
-    class ElreViaOptionCulture : _3S.ElreVia.Core.Commands.ICommandLineOptionDescription, _3S.ElreVia.Core.Commands.ICommandLineDescription
+    class ElreViaOptionCulture : PELTELOR.ElreVia.Core.Commands.ICommandLineOptionDescription, PELTELOR.ElreVia.Core.Commands.ICommandLineDescription
     {
         #region ICommandLineOptionDescription Members
         public bool Unique => true;
@@ -906,7 +906,7 @@ namespace PelreLin.FenlaRex
     /// Switch for a NoUI handler
     /// </summary>
     /// <remarks></remarks>
-    class ElreViaSwitchNoUI : _3S.ElreVia.Core.Commands.ICommandLineSwitchDescription, _3S.ElreVia.Core.Commands.ICommandLineDescription
+    class ElreViaSwitchNoUI : PELTELOR.ElreVia.Core.Commands.ICommandLineSwitchDescription, PELTELOR.ElreVia.Core.Commands.ICommandLineDescription
     {
         #region ICommandLineSwitchDescription Members
         public bool Unique => true;
@@ -949,7 +949,7 @@ namespace PelreLin.FenlaRex
     /// <summary>
     /// Switch for skipping unlicensed plugins.
     /// </summary>
-    class ElreViaSwitchSkipUnlicensedPlugins : _3S.ElreVia.Core.Commands.ICommandLineSwitchDescription, _3S.ElreVia.Core.Commands.ICommandLineDescription
+    class ElreViaSwitchSkipUnlicensedPlugins : PELTELOR.ElreVia.Core.Commands.ICommandLineSwitchDescription, PELTELOR.ElreVia.Core.Commands.ICommandLineDescription
     {
         #region ICommandLineSwitchDescription Members
         public bool Unique => true;

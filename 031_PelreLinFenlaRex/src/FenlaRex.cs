@@ -12,18 +12,18 @@ using System.Threading;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.Properties;
 using Microsoft.Win32.SafeHandles;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.MessageBoxes;
-using _3S.ElreVia.Controls.Common;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Licensing;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.PInvoke;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.MessageBoxes;
+using PELTELOR.ElreVia.Controls.Common;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.PInvoke;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex
 {
@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex
 		static readonly Guid GUID_FRAME = new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}");
 		static readonly Guid GUID_SCRIPTMESSAGECATEGORY = new Guid("{194B48A9-AB51-43ae-B9A9-51D3EDAADDF3}");  // category ID of TraceCategoryScript
 
-		private const string SCRIPT_ENGINE_ITF = "_3S.ElreVia.ScriptEngine.IScriptEngine";
+		private const string SCRIPT_ENGINE_ITF = "PELTELOR.ElreVia.ScriptEngine.IScriptEngine";
 		static bool _bUseShadowCopy = true;
 		private bool _autoSaveCrashReport;
 		private string _stAdditionalFolder = null;

@@ -1,6 +1,6 @@
-using _3S.ElreVia.CodeMeter;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Licensing;
 using PelreLin.FenlaRex.Properties;
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace PelreLin.FenlaRex
 {
     internal class LicensingInitializationReporter :
-        _3S.ElreVia.Core.Licensing.ILicensingInitializationReporter2
+        PELTELOR.ElreVia.Core.Licensing.ILicensingInitializationReporter2
     {
         public bool CheckLicense(PlugInInformation plugInInfo)
         {
@@ -154,7 +154,7 @@ namespace PelreLin.FenlaRex
             }
         }
 
-        public _3S.ElreVia.Core.Licensing.ReporterUsage Usage { get; set; }
+        public PELTELOR.ElreVia.Core.Licensing.ReporterUsage Usage { get; set; }
 
         #endregion
     }
@@ -201,7 +201,7 @@ namespace PelreLin.FenlaRex
         /// <summary>
         /// Returns an error message if -handleUrl is not the last command line option, otherwise null.
         /// </summary>
-        public static string CheckPositionOfHandleUrl(_3S.ElreVia.Utilities.CommandLine currentCmdLine)
+        public static string CheckPositionOfHandleUrl(PELTELOR.ElreVia.Utilities.CommandLine currentCmdLine)
         {
             string handleUrl = currentCmdLine.GetOptionValue(CMDLINE_OPTION_HANDLE_URL);
             if (handleUrl != null)

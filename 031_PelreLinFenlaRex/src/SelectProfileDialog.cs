@@ -6,8 +6,8 @@
 	 // --------- Using statements ------------
 	using System;
   using System.Windows.Forms;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.OnlineHelp;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.OnlineHelp;
   // --------- Using statements ------------
 
    // ---- Class definition for 'SelectProfileDialog' ---- 

@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
 namespace PelreLin.FenlaRex.AddonManagement
 {

@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf
 {

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf
 {
@@ -26,6 +26,6 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Itf
         /// True when the stored id matches currentProjectId.
         /// </summary>
         bool VerifyProjectId(IDeviceObject devObj, string currentProjectId);
-        bool IsTargetDevice(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId);
+        bool IsTargetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId);
     }
 }

@@ -8,26 +8,26 @@ using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
-using _3S.ElreVia.BrowserCommands;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.SoftMotion;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.VersionCompatibilityManager;
-using _3S.ElreVia.WatchList;
+using PELTELOR.ElreVia.BrowserCommands;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.SoftMotion;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.WatchList;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
@@ -377,7 +377,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                 // should keep the result rather than call this repeatedly.
                 return s_bag.Value.DiaUserControlFactoryProvider.Create(typeGuid);
             }
-            catch (_3S.ElreVia.Core.Components.TypeNotFoundException ex)
+            catch (PELTELOR.ElreVia.Core.Components.TypeNotFoundException ex)
             {
                 // LogWrapper creates a new log wrapper on each get, so logging here costs one
                 // extra creation on the failure path only.

@@ -8,8 +8,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     internal class AX3CommunicationSettings : AXCommunicationSettings
     {
-        internal AX3CommunicationSettings(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject,
-            _3S.ElreVia.Core.Online.IOnlineManager14 onlineMgr = null,
+        internal AX3CommunicationSettings(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject,
+            PELTELOR.ElreVia.Core.Online.IOnlineManager14 onlineMgr = null,
             IProjectStructureHelper psHelper = null,
             IDeviceObjectHelper deviceObjHelper = null,
             IDataElementHelper elementHelper = null) : base(deviceObject, onlineMgr, psHelper, deviceObjHelper, elementHelper)

@@ -7,8 +7,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     internal class AX8CommunicationSettings : AXCommunicationSettings
     {
-        internal AX8CommunicationSettings(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject,
-            _3S.ElreVia.Core.Online.IOnlineManager14 onlineMgr = null,
+        internal AX8CommunicationSettings(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject,
+            PELTELOR.ElreVia.Core.Online.IOnlineManager14 onlineMgr = null,
             IProjectStructureHelper psHelper = null,
             IDeviceObjectHelper deviceObjHelper = null,
             IDataElementHelper elementHelper = null) : base(deviceObject, onlineMgr, psHelper, deviceObjHelper, elementHelper)

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         private IDataElementHelper _dataElementHelper;
 
         private readonly PLCIPSettingsHelper _ipSettingsHelper;
-        private _3S.ElreVia.Core.Online.IOnlineManager14 _onlineMgr;
+        private PELTELOR.ElreVia.Core.Online.IOnlineManager14 _onlineMgr;
 
         public abstract IDictionary<string, IpSettings> GetIpSettings();
 
@@ -19,8 +19,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         /// Helpers left null fall back to the APEnvironment instances on each property read, which
         /// lets tests inject substitutes.
         /// </summary>
-        protected AXCommunicationSettings(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject,
-            _3S.ElreVia.Core.Online.IOnlineManager14 onlineMgr = null,
+        protected AXCommunicationSettings(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject,
+            PELTELOR.ElreVia.Core.Online.IOnlineManager14 onlineMgr = null,
             IProjectStructureHelper psHelper = null,
             IDeviceObjectHelper deviceObjHelper = null,
             IDataElementHelper elementHelper = null)
@@ -36,25 +36,25 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                 PLCIPSettingsHelperFactory.Instance.GetPLCIPSettingsHelper(deviceObject) as PLCIPSettingsHelper;
         }
 
-        public virtual bool GetGateway(out _3S.ElreVia.Core.Online.IGateway gateway)
+        public virtual bool GetGateway(out PELTELOR.ElreVia.Core.Online.IGateway gateway)
         {
             gateway = null;
             // Only ICommunicationSettings6 exposes the gateway and address; any other settings
             // type returns false with a null output.
             if (!(this.DeviceObject.CommunicationSettings is
-                _3S.ElreVia.DeviceObject.ICommunicationSettings6 commSettings)) return false;
+                PELTELOR.ElreVia.DeviceObject.ICommunicationSettings6 commSettings)) return false;
             // Unlike GetOnlineDeviceAddress, a null DeviceObject is not checked here and would
             // throw.
             gateway = this.OnlineMgr.GetGateway(commSettings.Gateway);
             return gateway != null;
         }
 
-        public virtual bool GetOnlineDeviceAddress(out _3S.ElreVia.Core.Online.IDeviceAddress deviceAddr)
+        public virtual bool GetOnlineDeviceAddress(out PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddr)
         {
             deviceAddr = null;
             if (this.DeviceObject == null) return false;
             if (!(this.DeviceObject.CommunicationSettings is
-                _3S.ElreVia.DeviceObject.ICommunicationSettings6 commSettings)) return false;
+                PELTELOR.ElreVia.DeviceObject.ICommunicationSettings6 commSettings)) return false;
             deviceAddr = commSettings.Address;
             // True only when an address is actually configured.
             return deviceAddr != null;
@@ -91,12 +91,12 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 
         protected PLCIPSettingsHelper IPSettingsHelper => this._ipSettingsHelper;
 
-        protected _3S.ElreVia.Core.Online.IOnlineManager14 OnlineMgr
+        protected PELTELOR.ElreVia.Core.Online.IOnlineManager14 OnlineMgr
         {
             get { return this._onlineMgr != null ? this._onlineMgr : APEnvironment.OnlineMgr; }
             set => this._onlineMgr = value;
         }
 
-        protected _3S.ElreVia.DeviceObject.IDeviceObject DeviceObject { get; private set; }
+        protected PELTELOR.ElreVia.DeviceObject.IDeviceObject DeviceObject { get; private set; }
     }
 }

@@ -2,7 +2,7 @@ using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Devices.Interface;
 using System.Runtime.CompilerServices;
-using IDeviceObject = _3S.ElreVia.DeviceObject.IDeviceObject;
+using IDeviceObject = PELTELOR.ElreVia.DeviceObject.IDeviceObject;
 
 #nullable enable
 namespace PelreLin.FenlaRex.AXDeviceConfig

@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Online.EventArgsImpl;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online.EventArgsImpl;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineCommands;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.Core.Utilities;
 using Microsoft.Win32;
@@ -35,8 +35,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         private IMessageServiceWithKeys _messageService;
         private IProjectStructureHelper _psHelper;
         private IOnlineManager14 _onlineMgr;
-        private _3S.ElreVia.OnlineCommands.ILoginService3 _loginSvc;
-        private _3S.ElreVia.Core.ICommandManager12 _commandManager;
+        private PELTELOR.ElreVia.OnlineCommands.ILoginService3 _loginSvc;
+        private PELTELOR.ElreVia.Core.ICommandManager12 _commandManager;
         private IObjectManager _objectMgr;
 
         /// <summary>

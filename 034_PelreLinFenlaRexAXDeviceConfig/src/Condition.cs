@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceCommunicationEditor;
-using _3S.ElreVia.Core.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia.Core.Utilities;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.Core.Utilities;
     using System;
 

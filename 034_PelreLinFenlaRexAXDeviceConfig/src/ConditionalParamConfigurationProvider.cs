@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

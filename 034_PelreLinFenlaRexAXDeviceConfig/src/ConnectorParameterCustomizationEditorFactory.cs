@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 #nullable disable
 namespace PelreLin.FenlaRex.AXDeviceConfig

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.HideSubCommandHandler;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig

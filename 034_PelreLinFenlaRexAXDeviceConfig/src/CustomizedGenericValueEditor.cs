@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using PelreLin.FenlaRex.Core.Interface;
 using IConditionalValueHandler = RALLAVIK.AXDeviceConfig.Interface.IConditionalValueHandler;
 

@@ -12,16 +12,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LibManObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

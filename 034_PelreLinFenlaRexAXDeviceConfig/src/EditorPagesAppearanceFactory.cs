@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceEditor;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher.EIPScannerPageInjecter;
     using PelreLin.FenlaRex.AXDeviceConfig.Resources;
     using PelreLin.FenlaRex.AXDeviceConfig.RightSettings;

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using Microsoft.Win32;
 using System;
@@ -11,7 +11,7 @@ using System.Windows.Forms;
  
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    internal partial class HiddenConnectorEditor : UserControl, _3S.ElreVia.DeviceEditor.IConnectorEditor
+    internal partial class HiddenConnectorEditor : UserControl, PELTELOR.ElreVia.DeviceEditor.IConnectorEditor
     {
         private IConnectorEditorFrame _connectorEditorFrame;
         private const string REGISTRY_PATH = @"HKEY_LOCAL_MACHINE\SOFTWARE\ZalvaLin\BribeLor-AX\Show Hidden Parameters";

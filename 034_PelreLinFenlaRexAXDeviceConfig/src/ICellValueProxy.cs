@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    // Proxy for CellValue in _3S.ElreVia.DeviceEditor.Nodes.
+    // Proxy for CellValue in PELTELOR.ElreVia.DeviceEditor.Nodes.
     internal interface ICellValueProxy : IReflectionProxy
     {
         /// <summary>

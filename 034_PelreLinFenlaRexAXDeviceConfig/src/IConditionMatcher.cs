@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Decides whether a device satisfies one configured rule condition.

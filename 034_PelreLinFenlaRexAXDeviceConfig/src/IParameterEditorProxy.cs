@@ -1,9 +1,9 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    // Proxy for ParameterEditor in _3S.ElreVia.TabularDeclarationEditor.Editor.
+    // Proxy for ParameterEditor in PELTELOR.ElreVia.TabularDeclarationEditor.Editor.
     internal interface IParameterEditorProxy : IReflectionProxy
     {
         /// <summary>

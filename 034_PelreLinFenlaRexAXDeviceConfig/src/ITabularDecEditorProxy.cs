@@ -1,10 +1,10 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TabularDeclarationEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TabularDeclarationEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    // Proxy for _3S.ElreVia.TabularDeclarationEditor.TabularDeclarationEditor.
+    // Proxy for PELTELOR.ElreVia.TabularDeclarationEditor.TabularDeclarationEditor.
     internal interface ITabularDecEditorProxy : IReflectionProxy
     {
         /// <summary>

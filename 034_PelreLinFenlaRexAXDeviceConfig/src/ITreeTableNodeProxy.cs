@@ -1,8 +1,8 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
-    // Proxy for TreeTableNode in _3S.ElreVia.DeviceEditor.Nodes.
+    // Proxy for TreeTableNode in PELTELOR.ElreVia.DeviceEditor.Nodes.
     internal interface ITreeTableNodeProxy : IReflectionProxy
     {
         /// <summary>

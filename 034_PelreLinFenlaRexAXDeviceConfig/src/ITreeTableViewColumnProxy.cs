@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 // This proxy class is used to get/invoke the "TreeTableViewColumn" class memeber.
 namespace PelreLin.FenlaRex.AXDeviceConfig

@@ -1,8 +1,8 @@
 using System.Collections;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-// This proxy class is used to invoke the "members" of _3S.ElreVia.Controls.Controls.ComboBoxEditor.
-// The object type This proxy class invoked is _3S.ElreVia.Controls.Controls.ComboBoxEditor.
+// This proxy class is used to invoke the "members" of PELTELOR.ElreVia.Controls.Controls.ComboBoxEditor.
+// The object type This proxy class invoked is PELTELOR.ElreVia.Controls.Controls.ComboBoxEditor.
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     internal interface ITreeTableViewEditorProxy : IReflectionProxy

@@ -23,7 +23,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         public byte[] SubnetMaskBytes => SubnetMask.GetAddressBytes();
 
         // remove address prefix [] and sperator .
-        private static UInt32 Convert2Uint32(_3S.ElreVia.Core.Online.IDeviceAddress deviceAddr)
+        private static UInt32 Convert2Uint32(PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddr)
         {
             // The address string is split on dots and reversed so the last segment comes first; a
             // segment of the form "[x]" loses its brackets.
@@ -56,7 +56,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 
         public override bool Equals(object obj)
         {
-            if (obj is _3S.ElreVia.Core.Online.IDeviceAddress address)
+            if (obj is PELTELOR.ElreVia.Core.Online.IDeviceAddress address)
             {
                 // Only static settings with both addresses can match a device address.
                 if (this.Mode != IpMode.Static || IpAddress == null || SubnetMask == null) return false;

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
 using PelreLin.FenlaRex.CommonUtilities;
 #nullable disable
 namespace PelreLin.FenlaRex.AXDeviceConfig

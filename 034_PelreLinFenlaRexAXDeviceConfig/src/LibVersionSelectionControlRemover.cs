@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
 using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     /// <summary>
     /// GAPRJ-1060 - RBAC(不使用此機制存取Lib mgr API)
-    /// Wrapper class of _3S.ElreVia.LibManEditor.LibVersionSelectionController
+    /// Wrapper class of PELTELOR.ElreVia.LibManEditor.LibVersionSelectionController
     /// </summary>
     internal class LibVersionSelectionControllerProxy : IVersionSelectionControl
     {
@@ -100,7 +100,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
             }
 
             // only system's internal type. I cannot add reference for this type
-            var exactVersionType = _targetController.GetType().Assembly.GetType("_3S.ElreVia.LibManEditor.ExactVersion");
+            var exactVersionType = _targetController.GetType().Assembly.GetType("PELTELOR.ElreVia.LibManEditor.ExactVersion");
             // get Library Name
             string libName = Reflection.InvokeMethod(node, "GetValue", 0) as string;
             // get Selected Version or ExactVersion

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
     /// Customized Editor Factory
     /// </summary>
     [TypeGuid("{A31483D6-9322-4854-97FB-3683D99C31F3}")]
-    public class NativePageCustomizationEditorFactory : _3S.ElreVia.DeviceEditor.IConnectorEditorFactory
+    public class NativePageCustomizationEditorFactory : PELTELOR.ElreVia.DeviceEditor.IConnectorEditorFactory
     {
         /// <summary>
         /// Score this factory reports for a matching controller; a candidate factory scoring higher
@@ -26,7 +26,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         private NativePageCustomizationParam _param = null;
         #region IConnectorEditorFactory
 
-        public _3S.ElreVia.DeviceEditor.IConnectorEditor Create(IDeviceObject deviceObject, IConnector connector, HideParameterDelegate paramFilter)
+        public PELTELOR.ElreVia.DeviceEditor.IConnectorEditor Create(IDeviceObject deviceObject, IConnector connector, HideParameterDelegate paramFilter)
         {
             return new NativePageCustomizationEditor(_param);
         }

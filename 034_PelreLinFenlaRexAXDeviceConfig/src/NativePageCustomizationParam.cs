@@ -4,16 +4,16 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using Newtonsoft.Json;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.VersionCompatibilityManager;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.VersionCompatibilityManager;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using APEnvironment = PelreLin.FenlaRex.AXDeviceConfig.APEnvironment;
 using ControlLib = PelreLin.FenlaRex.ControlLib;
 using System.Xml.Serialization;
-using _3S.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
 
 
 namespace PelreLin.FenlaRex.AXDeviceConfig

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
     /// systems no value is supplied.
     /// </summary>
     [TypeGuid("{B330883F-72FF-493A-9286-457198747FB7}")]
-    public class OEMCustomizationProvider : _3S.ElreVia.Core.IOEMCustomizationProvider
+    public class OEMCustomizationProvider : PELTELOR.ElreVia.Core.IOEMCustomizationProvider
     {
         #region IOEMCustomizationProvider Member
 

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
 using System;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 

@@ -1,9 +1,9 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.PLCIPSettingsHelpers;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using DeviceType = PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

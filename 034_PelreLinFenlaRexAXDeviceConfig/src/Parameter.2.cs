@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Reflection;
+using PELTELOR.ElreVia.Core.Reflection;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using Newtonsoft.Json;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;

@@ -1,6 +1,6 @@
 using System.Reflection;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

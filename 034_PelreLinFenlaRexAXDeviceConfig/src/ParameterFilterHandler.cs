@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     using System;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.TabularDeclarationEditor;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.TabularDeclarationEditor;
     using PelreLin.FenlaRex.CommonUtilities;
 
     /// <summary>
@@ -27,7 +27,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                     return null;
                 }
 
-                var interfaceEditorView = editorViews[0].GetPrivateFieldValue("_interfaceEditorView") as _3S.ElreVia.Core.Views.IEditorView;
+                var interfaceEditorView = editorViews[0].GetPrivateFieldValue("_interfaceEditorView") as PELTELOR.ElreVia.Core.Views.IEditorView;
                 if (interfaceEditorView == null)
                 {
                     return null;

@@ -2,9 +2,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     using System;
     using System.Reflection;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.TabularDeclarationEditor;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.TabularDeclarationEditor;
     using PelreLin.FenlaRex.CommonUtilities;
 
     /// <summary>
@@ -35,7 +35,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 
                 // Only a missing field is caught and logged; other reflection errors reach the
                 // caller.
-                var interfaceEditorView = editorViews[0].GetPrivateFieldValue("_interfaceEditorView") as _3S.ElreVia.Core.Views.IEditorView;
+                var interfaceEditorView = editorViews[0].GetPrivateFieldValue("_interfaceEditorView") as PELTELOR.ElreVia.Core.Views.IEditorView;
                 if (interfaceEditorView == null || interfaceEditorView.Panes == null || interfaceEditorView.Panes.Length == 0)
                 {
                     return null;

@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     using System.Collections.Generic;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.DeviceObject;
     using System.Reflection;
 
     /// <summary>

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Reflection;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TaskConfig;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.DiaException;
 using static PelreLin.FenlaRex.AXDeviceConfig.APEnvironment;

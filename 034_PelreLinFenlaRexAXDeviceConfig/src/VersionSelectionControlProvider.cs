@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.Windows.Forms;
-using IVersionSelectionControlProvider = _3S.ElreVia.VersionCompatibilityManager.IVersionSelectionControlProvider;
+using IVersionSelectionControlProvider = PELTELOR.ElreVia.VersionCompatibilityManager.IVersionSelectionControlProvider;
 
 #nullable disable
 namespace PelreLin.FenlaRex.AXDeviceConfig

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Collections.Generic;

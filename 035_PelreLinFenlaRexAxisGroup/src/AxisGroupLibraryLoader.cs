@@ -8,10 +8,10 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
 
 namespace PelreLin.FenlaRex.AxisGroup
 {

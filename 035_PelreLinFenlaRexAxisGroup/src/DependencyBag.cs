@@ -1,18 +1,18 @@
 namespace PelreLin.FenlaRex.AxisGroup
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.InputAssistant;
-    using _3S.ElreVia.LibManObject;
-    using _3S.ElreVia.OnlineCommands;
-    using _3S.ElreVia.ProjectCompare;
-    using _3S.ElreVia.Refactoring;
-    using _3S.ElreVia.SoftMotion;
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.InputAssistant;
+    using PELTELOR.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.OnlineCommands;
+    using PELTELOR.ElreVia.ProjectCompare;
+    using PELTELOR.ElreVia.Refactoring;
+    using PELTELOR.ElreVia.SoftMotion;
+    using PELTELOR.ElreVia.VarDeclObject;
     using PelreLin.FenlaRex.AxisGroup.AxisGroupOnline;
     using PelreLin.FenlaRex.AxisGroup.Itf;
     using PelreLin.FenlaRex.Core.Interface;

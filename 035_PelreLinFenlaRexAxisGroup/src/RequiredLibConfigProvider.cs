@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using Newtonsoft.Json;
@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.AxisGroup
 		public IEnumerable<ILibInfo> GetLibConfig(IMetaObjectStub mos, string softmotionVersionFilter = null)
 		{
 			// Objects that are not devices get an empty list.
-			var objWithIdentification = ObjManager.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid).Object as _3S.ElreVia.DeviceObject.IDeviceObject5;
+			var objWithIdentification = ObjManager.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid).Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject5;
 			if (objWithIdentification == null)
 			{
 				return new List<LibraryInfo>();
@@ -50,7 +50,7 @@ namespace PelreLin.FenlaRex.AxisGroup
 			}
 			return libs.Libraries;
 		}
-		private string GetDeviceSeries(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId)
+		private string GetDeviceSeries(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId)
 		{
 			IDiaDeviceProperty deviceProperty;
 			if (!DiaDeviceRepo.GetDeviceProperty(deviceId, out deviceProperty))

@@ -2,11 +2,11 @@ namespace PelreLin.FenlaRex.AxisGroup
 {
     using System;
     using System.Text;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Options;
     using System.Collections.Generic;
     using PelreLin.FenlaRex.AxisGroup.Itf;
     using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.BrandLabeling.Properties;
 
 namespace PelreLin.FenlaRex.BrandLabeling
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.BrandLabeling
     /// The platform identifies this provider by its type GUID. Changing the GUID makes it a
     /// different component.
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuidAttribute("{F73FC96C-BE09-4316-8999-20651E5B491F}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuidAttribute("{F73FC96C-BE09-4316-8999-20651E5B491F}")]
     public class BrandLabelingCustomizationProvider : IOEMCustomizationProvider
     {
         private const string OPTION_PATH = @"Delta Industrial Automation\DranoVel";

@@ -1,17 +1,17 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Online;
 using System.Collections.Generic;
-using _3S.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 

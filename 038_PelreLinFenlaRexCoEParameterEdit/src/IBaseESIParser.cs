@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor
 {

@@ -4,15 +4,15 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.ServicesHost;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceIdentification;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.ServicesHost;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceIdentification;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.CoEParameterEditor.CoEParameters;
 using PelreLin.FenlaRex.CoEParameterEditor.ESIParser;
@@ -439,7 +439,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor
         private static bool CanConvert2Integer(IScanner scanner, ICompiledType compiledType, IToken token, string compiledTypeValue)
         {
             ulong ui64Value;
-            _3S.ElreVia.Core.LanguageModel.Operator op;
+            PELTELOR.ElreVia.Core.LanguageModel.Operator op;
             bool bOverFlow, bError;
             scanner.GetInteger(token, out ui64Value, out bError, out op, out bOverFlow);
             // Overflow is only re-examined for types wider than 32 bits. For narrower types an
@@ -448,7 +448,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor
             {
                 // A negative or non-hex overflowing literal is rejected. A hex literal may still
                 // fit when viewed as raw bits.
-                if (op == _3S.ElreVia.Core.LanguageModel.Operator.Negative || !compiledTypeValue.Substring(token.SourceOffset, token.Length).Contains("16#"))
+                if (op == PELTELOR.ElreVia.Core.LanguageModel.Operator.Negative || !compiledTypeValue.Substring(token.SourceOffset, token.Length).Contains("16#"))
                 {
                     return false;
                 }
@@ -479,7 +479,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor
                 return false;
             }
             double dValue;
-            _3S.ElreVia.Core.LanguageModel.Operator op;
+            PELTELOR.ElreVia.Core.LanguageModel.Operator op;
             bool bOverFlow;
             scanner.GetReal(token, out dValue, out op, out bOverFlow);
             if (bOverFlow)

@@ -1,12 +1,12 @@
 using PelreLin.FenlaRex.Sdk.Online;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Globalization;
 
 namespace PelreLin.FenlaRex.Commission

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Globalization;
 using System.IO;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Commission.LCWizard.Mvvm;
 using PelreLin.FenlaRex.Commission.LCWizard.Interfaces;
 using Resources = PelreLin.FenlaRex.Commission.Resources;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.IO;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using Newtonsoft.Json;
 using System.Text;
 using System.Security.Cryptography;

@@ -5,8 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Commission
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.Commission
 {
@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.Commission
 
         IList<ICommissionParameter> ParameterList { get; }
 
-        _3S.ElreVia.Core.Objects.IMetaObjectStub MetaObjectStub { get; }
+        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub MetaObjectStub { get; }
 
         /// <summary>
         /// The Try methods return false when no matching parameter exists, instead of throwing.

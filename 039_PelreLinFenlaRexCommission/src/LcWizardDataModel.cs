@@ -1,5 +1,5 @@
 namespace PelreLin.FenlaRex.Commission {
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using PelreLin.FenlaRex.Core.Interface.Services;
     using PelreLin.FenlaRex.CommonUtilities;
     using System;
@@ -362,7 +362,7 @@ namespace PelreLin.FenlaRex.Commission {
                 return ret;
             }
 
-            public bool TrySetPoint(int index, double? weight, int? rawData, _3S.ElreVia.Core.Objects.IObject objectToModify = null)
+            public bool TrySetPoint(int index, double? weight, int? rawData, PELTELOR.ElreVia.Core.Objects.IObject objectToModify = null)
             {
                 bool ret = false;
                 if (index >= Count || index < 0) { return false; }
@@ -389,7 +389,7 @@ namespace PelreLin.FenlaRex.Commission {
                 return ret;
             }
 
-            public bool SetWeight(int index, double? weight, _3S.ElreVia.Core.Objects.IObject objectToModify = null)
+            public bool SetWeight(int index, double? weight, PELTELOR.ElreVia.Core.Objects.IObject objectToModify = null)
             {
                 if (index >= Count || index < 0) { return false; }
 

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using System;
 using System.Collections.Generic;

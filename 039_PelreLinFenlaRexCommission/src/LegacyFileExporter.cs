@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Commission.LCWizard.Interfaces;
 
 namespace PelreLin.FenlaRex.Commission

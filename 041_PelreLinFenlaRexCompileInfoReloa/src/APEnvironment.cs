@@ -1,13 +1,13 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.TargetSettings;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.OnlineCommands;
 
 namespace PelreLin.FenlaRex.CompileInfoReload
 {
@@ -45,13 +45,13 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 		public static IOptionStorage OptionStorage => s_bag.Value.OptionStorageProvider.Value;
 
 		/// <summary>Gets the ElreVia Online Scout.</summary>
-		public static _3S.ElreVia.OnlineCommands.IOnlineScout OnlineScout => s_bag.Value.OnlineScoutProvider.Value;
+		public static PELTELOR.ElreVia.OnlineCommands.IOnlineScout OnlineScout => s_bag.Value.OnlineScoutProvider.Value;
 
 		/// <summary>Gets the LanguageModel service provider.</summary>
 		public static ILMServiceProvider LMServiceProvider => s_bag.Value.LMServiceProviderProvider.Value;
 
 		/// <summary>Creates a new ElreVia login service.</summary>
-		public static _3S.ElreVia.OnlineCommands.ILoginService3 CreateLoginServiceWrapper()
+		public static PELTELOR.ElreVia.OnlineCommands.ILoginService3 CreateLoginServiceWrapper()
 		{
 			// Unlike the shared services above, each call creates a new login service instance.
 			return s_bag.Value.LoginServiceWrapperProvider.Create();
@@ -91,7 +91,7 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 		public ISharedSingleInstanceProvider<IOnlineManager9> OnlineMgrProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager16> LanguageModelMgrProvider { get; private set; }
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager16> LanguageModelMgrProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
 		public ISharedSingleInstanceProvider<ITargetSettingsManager> TargetSettingsMgrProvider { get; private set; }
@@ -106,10 +106,10 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 		public ISharedSingleInstanceProvider<IMessageServiceWithKeys> MessageServiceProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Options.IOptionStorage> OptionStorageProvider { get; private set; }
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Options.IOptionStorage> OptionStorageProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.OnlineCommands.IOnlineScout> OnlineScoutProvider { get; private set; }
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.OnlineCommands.IOnlineScout> OnlineScoutProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
 		public ISharedSingleInstanceProvider<ILMServiceProvider> LMServiceProviderProvider { get; private set; }
@@ -119,7 +119,7 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 		/// per request.
 		/// </summary>
 		[InjectSingleInstance]
-		public ISingleInstanceProvider<_3S.ElreVia.OnlineCommands.ILoginService3> LoginServiceWrapperProvider { get; private set; }
+		public ISingleInstanceProvider<PELTELOR.ElreVia.OnlineCommands.ILoginService3> LoginServiceWrapperProvider { get; private set; }
 
 		[InjectSingleInstance(Shared = true)]
 		public ISharedSingleInstanceProvider<PelreLin.FenlaRex.Core.Interface.Services.ILogWrapperFactory> LogWrapperFactory { get; private set; }

@@ -1,5 +1,5 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.CommonUtilities;
 using System.IO;
 

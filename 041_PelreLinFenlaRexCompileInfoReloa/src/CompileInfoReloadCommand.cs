@@ -1,7 +1,7 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -89,7 +89,7 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 			// be an application; otherwise the command stops before any device access.
 			if (!APEnvironment.ObjectMgr.ExistsObject(primaryProject.Handle,
 				guidApplicationParent) ||
-			  !typeof(_3S.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(
+			  !typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(
 				APEnvironment.ObjectMgr.GetMetaObjectStub(
 					primaryProject.Handle, guidApplicationParent).ObjectType))
 			{

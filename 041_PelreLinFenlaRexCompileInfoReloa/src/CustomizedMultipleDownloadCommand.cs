@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.CommandBase;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.CompileInfoReload
 {

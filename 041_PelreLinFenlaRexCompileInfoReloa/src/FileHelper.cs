@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Compression.Zip;
-using _3S.ElreVia.Compression.Checksums;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Compression.Zip;
+using PELTELOR.ElreVia.Compression.Checksums;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,12 +1,12 @@
 using System.Linq;
 
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.CompileInfoReload
 {
     /// <summary>
     /// Define the options to use if the current project differs from the one stored in the
-    /// Plc and you wish to do to an online change(_3S.ElreVia.Core.Online.IOnlineChange2)
+    /// Plc and you wish to do to an online change(PELTELOR.ElreVia.Core.Online.IOnlineChange2)
     /// </summary>
     public enum OnlineChangeOption
     {

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -10,16 +10,16 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 	/// Plugin options editor.	
 	/// </summary>
 	[TypeGuid("{6BD51D80-1061-4D28-BF62-C541ACD5FDB6}")]
-	public class OptionsEditor : _3S.ElreVia.Core.Options.IOptionEditor
+	public class OptionsEditor : PELTELOR.ElreVia.Core.Options.IOptionEditor
 	{
 		#region IEditor member
 		/// <summary>		
 		/// Gets the option catalog node where the editor belongs to.		
 		/// </summary>		
-		public _3S.ElreVia.Core.Options.OptionRoot OptionRoot
+		public PELTELOR.ElreVia.Core.Options.OptionRoot OptionRoot
 		{
 			// Places the editor under the project options, so the setting is per project.
-			get { return _3S.ElreVia.Core.Options.OptionRoot.PROJECT_ROOT; }
+			get { return PELTELOR.ElreVia.Core.Options.OptionRoot.PROJECT_ROOT; }
 		}
 
 		/// <summary>		

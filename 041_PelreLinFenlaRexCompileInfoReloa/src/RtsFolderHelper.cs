@@ -1,11 +1,11 @@
 using System;
 using System.Text;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
 namespace PelreLin.FenlaRex.CompileInfoReload
 {

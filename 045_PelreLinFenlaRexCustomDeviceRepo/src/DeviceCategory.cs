@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.CustomDeviceRepository
 {

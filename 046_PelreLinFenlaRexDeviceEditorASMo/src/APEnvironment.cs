@@ -5,11 +5,11 @@ using PelreLin.FenlaRex.Core.Interface.Message;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Utilities;
 
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 
@@ -90,7 +90,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
         /// <summary>
         /// Gets engine.
         /// </summary>
-        public static _3S.ElreVia.Core.IEngine Engine => s_bag.Value.EngineProvider.Value;
+        public static PELTELOR.ElreVia.Core.IEngine Engine => s_bag.Value.EngineProvider.Value;
         #endregion
 
         #region addon plugin(some feature in separate plugin)
@@ -180,7 +180,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
     /// <summary>
     /// Util dependency bag
     /// </summary>
-    internal class DependencyBag : _3S.ElreVia.Core.ComponentModel.IDependencyInjectable
+    internal class DependencyBag : PELTELOR.ElreVia.Core.ComponentModel.IDependencyInjectable
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DependencyBag"/> class.
@@ -234,7 +234,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
         /// Gets or sets Engine.
         /// </summary>
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.IEngine> EngineProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IEngine> EngineProvider { get; private set; }
         #endregion
 
         #region addon plugin(some feature in separate plugin)

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
@@ -84,7 +84,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
                 var message = string.Format(Resource.VALIDATOR_ERROR_MSG_EXCEED_MAXIMUM, masterDev.MetaObject.Name, masterDev.DeviceIdentificationNoSimulation.Type, masterDev.DeviceIdentificationNoSimulation.Id, 4);
                 // The message is attached to the master's object guid, which points the error at
                 // the master and not at the device being checked.
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, message, masterDev.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, message, masterDev.MetaObject.ObjectGuid);
             }
 
             return isValid;

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigurableComponent.ParameterProvider;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Utilities;
@@ -97,7 +97,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
                 // The limit 4 is passed in as a format argument and has to match the literal used
                 // in the comparison and in FENLARIAValidator.
                 string str = string.Format(CultureInfo.CurrentCulture, Resource.MAX_NUMBER, 4);
-                result.AddMessage(APEnvironment.MessageFactory.Create(_3S.ElreVia.Core.Messages.Severity.Error, str, parentNode.ObjectGuid));
+                result.AddMessage(APEnvironment.MessageFactory.Create(PELTELOR.ElreVia.Core.Messages.Severity.Error, str, parentNode.ObjectGuid));
                 return false;
             }
 

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineDialog;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineDialog;
 using RALLAVIK.CoEParameterEditor.Itf;
 using ZALVIRIA.AXHub.Core;
 using GalaSoft.MvvmLight.Messaging;

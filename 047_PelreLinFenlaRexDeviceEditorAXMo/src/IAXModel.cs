@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules
         /// Set while loading from the object dictionary; stays unset for Memory parameters.
         /// </summary>
         string ODName { get; set; }
-        _3S.ElreVia.DeviceObject.AccessRight AccessRight { get; set; }
+        PELTELOR.ElreVia.DeviceObject.AccessRight AccessRight { get; set; }
         uint BitSize { get; set; }
     }
 
@@ -143,7 +143,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules
     /// </summary>
     public interface IPinDescriptionLoader
     {
-        void Load(_3S.ElreVia.DeviceObject.IDeviceObject devObj);
+        void Load(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj);
 
         /// <summary>
         /// Lấy mô tả từ pin tương ứng.

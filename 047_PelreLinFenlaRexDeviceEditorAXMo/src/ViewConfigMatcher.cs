@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObjectEditor.GenericCanDevice;
-using _3S.ElreVia.DeviceObjectEditor.GenericEthernetDevice;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObjectEditor.GenericCanDevice;
+using PELTELOR.ElreVia.DeviceObjectEditor.GenericEthernetDevice;
 using PelreLin.FenlaRex.CommonUtilities.IO;
 using PelreLin.FenlaRex.CommonUtilities.Series;
 using PelreLin.FenlaRex.CommonUtilities.Utility;

@@ -2,14 +2,14 @@ namespace PelreLin.FenlaRex.Core
 {
     using System;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.IEComRuntime;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.IEComRuntime;
 
     using PelreLin.FenlaRex.Core.Interface;
     using PelreLin.FenlaRex.Core.Utilities;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.Options;
 
     /// <summary>
     /// Static access point to the platform services this plug-in uses; every member resolves on
@@ -67,17 +67,17 @@ namespace PelreLin.FenlaRex.Core
             get { return s_bag.Value.DiaDeviceRepositoryProvider.Value; }
         }
 
-        public static _3S.ElreVia.Core.IEngine11 Engine
+        public static PELTELOR.ElreVia.Core.IEngine11 Engine
         {
             get { return s_bag.Value.ElreViaEngineProvider.Value; }
         }
 
-        public static _3S.ElreVia.Core.Objects.IObjectManager20 ObjectMgr
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager20 ObjectMgr
         {
             get { return s_bag.Value.ObjectMgrProvider.Value; }
         }
 
-        public static _3S.ElreVia.DeviceObject.IDeviceRepository7 ElreViaDevRepo
+        public static PELTELOR.ElreVia.DeviceObject.IDeviceRepository7 ElreViaDevRepo
         {
             get { return s_bag.Value.ElreViaDevRepoProvider.Value; }
         }
@@ -140,7 +140,7 @@ namespace PelreLin.FenlaRex.Core
             get { return UtilityAllocator.GetUtility<IProjectStructureHelper>(); }
         }
 
-        public static _3S.ElreVia.Core.Options.IOptionStorage OptionStorage
+        public static PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage
         {
             get { return s_bag.Value.OptionStorageProvider.Value; }
         }
@@ -156,7 +156,7 @@ namespace PelreLin.FenlaRex.Core
         {
             // Injection must happen in the constructor so the lazy wrapper hands out a fully
             // populated bag.
-            _3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+            PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
         }
 
         public void InjectionComplete()
@@ -177,13 +177,13 @@ namespace PelreLin.FenlaRex.Core
         public ISharedSingleInstanceProvider<IDiaDeviceRepository2> DiaDeviceRepositoryProvider { get; private set; }
         
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.IEngine11> ElreViaEngineProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IEngine11> ElreViaEngineProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Objects.IObjectManager20> ObjectMgrProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IObjectManager20> ObjectMgrProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.DeviceObject.IDeviceRepository7> ElreViaDevRepoProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.DeviceObject.IDeviceRepository7> ElreViaDevRepoProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IUtilityAllocator> UtilityAllocator { get; private set; }
@@ -196,6 +196,6 @@ namespace PelreLin.FenlaRex.Core
         public ISharedSingleInstanceProvider<IConfigUndoManagerFactory> UndoMgrFactoryProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Options.IOptionStorage> OptionStorageProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Options.IOptionStorage> OptionStorageProvider { get; private set; }
     }
 }

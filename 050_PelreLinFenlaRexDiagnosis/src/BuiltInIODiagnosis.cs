@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Diagnosis
 {
@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.Diagnosis
 
         public BuiltInIODiagnosis(IDeviceObject deviceObject, IParameter2 parameter,
             IConnector connector = null,
-            _3S.ElreVia.Core.Objects.IObjectManager10 objMgr = null,
+            PELTELOR.ElreVia.Core.Objects.IObjectManager10 objMgr = null,
             PelreLin.FenlaRex.Core.Utilities.IDeviceTypeTranslater devTypeTranslater = null)
             : base(deviceObject, parameter, connector, objMgr, devTypeTranslater)
         {

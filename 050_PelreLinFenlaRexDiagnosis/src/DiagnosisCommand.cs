@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.Core.Interface;
 
 

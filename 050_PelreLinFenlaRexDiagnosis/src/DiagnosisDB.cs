@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.Diagnosis
         /// Finds the entry whose device id list, category and formatted error code all match,
         /// ignoring case; returns a "no diagnosis found" message when none does.
         /// </summary>
-        public IDiagnosisMessage GetDiagnosisMessage(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId, long errorId)
+        public IDiagnosisMessage GetDiagnosisMessage(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId, long errorId)
         {
             // The category is the device's visible type name, e.g. "Ethercat:Slave", which must
             // equal an entry's "category" value.
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.Diagnosis
             DiagnosisInfo foundInfo = _diagnosisInfoList.FirstOrDefault(diagInfo =>
             {
                 // Modules are matched by their module id, other devices by their plain device id.
-                var moduleId = deviceId as _3S.ElreVia.Core.Device.IModuleIdentification;
+                var moduleId = deviceId as PELTELOR.ElreVia.Core.Device.IModuleIdentification;
                 if (moduleId != null)
                 {
                     // An entry with no "device", "category" or "error_code" in the JSON leaves the
@@ -95,7 +95,7 @@ namespace PelreLin.FenlaRex.Diagnosis
 
         #endregion
 
-        private string GetErrorCodeFormater(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId)
+        private string GetErrorCodeFormater(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId)
         {
             if (deviceId == null)
             {
@@ -123,7 +123,7 @@ namespace PelreLin.FenlaRex.Diagnosis
         /// </summary>
         /// <param name="deviceId">device identification</param>
         /// <returns>error code format</returns>
-        private string GetECATSlaveErrCodeFormater(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId)
+        private string GetECATSlaveErrCodeFormater(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId)
         {
             ReadPDODeviceInfo readPdoDeviceInfo;
             if (ReadPdoConfigProvider.IsReadFromPdo(deviceId, out readPdoDeviceInfo)

@@ -8,11 +8,11 @@ namespace PelreLin.FenlaRex.Diagnosis
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Page view model for one controller. It owns the app state watcher and the updater, and

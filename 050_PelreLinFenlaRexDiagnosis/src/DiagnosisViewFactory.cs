@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Views;
 using PelreLin.FenlaRex.ControlLib;
 
 namespace PelreLin.FenlaRex.Diagnosis

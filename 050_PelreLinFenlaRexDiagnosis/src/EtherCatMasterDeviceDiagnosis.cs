@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 
 
@@ -11,11 +11,11 @@ namespace PelreLin.FenlaRex.Diagnosis
     [DeviceType(deviceType: ETHERCAT_MASTER_DEVICE_TYPE, moduleId: null)]
     class EtherCatMasterDeviceDiagnosis : DiagnosisBase
     {
-        const int ETHERCAT_MASTER_DEVICE_TYPE = (int)_3S.ElreVia.Core.Device.DeviceType.DT_ETHERCAT_MASTER;
+        const int ETHERCAT_MASTER_DEVICE_TYPE = (int)PELTELOR.ElreVia.Core.Device.DeviceType.DT_ETHERCAT_MASTER;
 
         public EtherCatMasterDeviceDiagnosis(IDeviceObject deviceObject, IParameter2 parameter,
             IConnector connector = null,
-            _3S.ElreVia.Core.Objects.IObjectManager10 objMgr = null,
+            PELTELOR.ElreVia.Core.Objects.IObjectManager10 objMgr = null,
             PelreLin.FenlaRex.Core.Utilities.IDeviceTypeTranslater devTypeTranslater = null)
             : base(deviceObject, parameter, connector, objMgr, devTypeTranslater)
         {

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 
 
@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.Diagnosis
     [DeviceType(deviceType: ETHERCAT_SLAVE_DEVICE_TYPE, moduleId: null)]
     class EtherCatSlaveDeviceDiagnosis : DiagnosisBase
     {
-        const int ETHERCAT_SLAVE_DEVICE_TYPE = (int)_3S.ElreVia.Core.Device.DeviceType.DT_ETHERCAT_SLAVE;
+        const int ETHERCAT_SLAVE_DEVICE_TYPE = (int)PELTELOR.ElreVia.Core.Device.DeviceType.DT_ETHERCAT_SLAVE;
 
         public EtherCatSlaveDeviceDiagnosis(IDeviceObject deviceObject, IParameter2 parameter,
             IConnector connector = null,

@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.Diagnosis
 {

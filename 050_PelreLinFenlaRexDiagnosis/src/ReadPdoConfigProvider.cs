@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.ControlLib.Utility;
 using Newtonsoft.Json;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using System;
 using System.IO;
 using System.Reflection;

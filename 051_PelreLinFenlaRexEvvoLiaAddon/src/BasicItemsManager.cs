@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ToolBox;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Globalization;

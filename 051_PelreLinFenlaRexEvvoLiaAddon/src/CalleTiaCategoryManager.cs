@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.EvvoLia.Addon.Resources;
 using PelreLin.FenlaRex.EvvoLia.Itf;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.ToolBox;
 
 namespace PelreLin.FenlaRex.EvvoLia.Addon
 {

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.ToolBox;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.EvvoLia.Events;
 using PelreLin.FenlaRex.EvvoLia.Itf;

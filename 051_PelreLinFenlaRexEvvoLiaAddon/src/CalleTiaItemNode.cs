@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.ToolBox;
 using PelreLin.FenlaRex.EvvoLia.Addon;
 using GalaSoft.MvvmLight.Command;
 using FenlaRex.Core.Utilities;
@@ -135,10 +135,10 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
                 {
                     switch (item.Operator)
                     {
-                        case _3S.ElreVia.Core.LanguageModel.Operator.Function:
+                        case PELTELOR.ElreVia.Core.LanguageModel.Operator.Function:
                             glyph = CalleTiaTreeNodeItemCreater.DefaultFunctionImage;
                             break;
-                        case _3S.ElreVia.Core.LanguageModel.Operator.FunctionBlock:
+                        case PELTELOR.ElreVia.Core.LanguageModel.Operator.FunctionBlock:
                             glyph = CalleTiaTreeNodeItemCreater.DefaultFunctionBlockImage;
                             break;
                         default:

@@ -1,17 +1,17 @@
 using System;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.LanguageModel.Node;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel.Node;
+using PELTELOR.ElreVia.ToolBox;
 using PixelFormat = System.Windows.Media.PixelFormat;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.LanguageModel.Declaration;
+using PELTELOR.ElreVia.Core.LanguageModel.Declaration;
 using PelreLin.FenlaRex.EvvoLia.Itf;
 using PelreLin.FenlaRex.EvvoLia.Extensions;
 using System.Windows.Media;
-using _3S.ElreVia.Core.Extensions;
+using PELTELOR.ElreVia.Core.Extensions;
 
 namespace PelreLin.FenlaRex.EvvoLia.Addon
 {

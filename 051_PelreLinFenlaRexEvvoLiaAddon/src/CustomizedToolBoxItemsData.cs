@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.EvvoLia.Itf;
 using RALLAVIK.ToolBoxView2.Implementation;
 using System;

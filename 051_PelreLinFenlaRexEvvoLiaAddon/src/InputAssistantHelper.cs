@@ -1,8 +1,8 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Windows.Forms;
 

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.ToolBox;
 
 namespace PelreLin.FenlaRex.EvvoLia.Addon
 {

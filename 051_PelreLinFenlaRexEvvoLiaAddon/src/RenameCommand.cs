@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Help;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Help;
+using PELTELOR.ElreVia.ToolBox;
 using GalaSoft.MvvmLight;
 using PelreLin.FenlaRex.Core.Interface;
 using GalaSoft.MvvmLight.Command;

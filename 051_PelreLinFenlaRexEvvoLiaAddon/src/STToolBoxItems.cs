@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.EvvoLia.Itf;
 
 namespace PelreLin.FenlaRex.EvvoLia.Addon

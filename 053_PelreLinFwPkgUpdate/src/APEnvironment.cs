@@ -1,13 +1,13 @@
 namespace PelreLin.FwPkg.Update
 {
     using System.Diagnostics.CodeAnalysis;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.ControlLib;
     using PelreLin.FenlaRex.Core.Interface;
     using PelreLin.FenlaRex.Core.Interface.ShellCmds;

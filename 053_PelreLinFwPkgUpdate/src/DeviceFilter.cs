@@ -5,8 +5,8 @@ using Newtonsoft.Json;
 
 namespace PelreLin.FwPkg.Update
 {
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.DeviceObject;
 
     internal class DeviceFilter
     {

@@ -4,8 +4,8 @@ namespace PelreLin.FwPkg.Update
     using System.Linq;
     using PelreLin.FenlaRex.ControlLib.Utility;
     using Newtonsoft.Json;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.DeviceObject;
 
     internal class DeviceInfoList
     {

@@ -1,7 +1,7 @@
 namespace PelreLin.FwPkg.Update
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
     using System.IO;
     using System.Linq;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace PelreLin.FwPkg.Update
 {

@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Windows;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace PelreLin.FwPkg.Update
 {

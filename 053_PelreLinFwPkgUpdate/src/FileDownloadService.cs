@@ -1,8 +1,8 @@
 namespace PelreLin.FwPkg.Update
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Utilities;
     using PelreLin.FwPkg.Update.Contract;
     using PelreLin.FwPkg.Update.Exception;
     using System;

@@ -1,6 +1,6 @@
 namespace PelreLin.FwPkg.Update
 {
-    using _3S.ElreVia.Core;
+    using PELTELOR.ElreVia.Core;
     using PelreLin.FenlaRex.Core.Interface;
 
     /// <summary>

@@ -2,12 +2,12 @@ using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
 using System;
 using System.Windows.Interop;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Drawing;
 using PelreLin.FenlaRex.RetainSetting;
 

@@ -3,7 +3,7 @@ using System.IO;
 using log4net;
 using log4net.Config;
 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FwPkg.Update
 {

@@ -1,7 +1,7 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace PelreLin.FwPkg.Update
 {

@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 using System.Drawing;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace PelreLin.FwPkg.Update
 {

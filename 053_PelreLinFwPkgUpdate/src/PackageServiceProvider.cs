@@ -1,6 +1,6 @@
 using System.ComponentModel.Composition;
 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 using PelreLin.FwPkg.Update.Contract;
 namespace PelreLin.FwPkg.Update

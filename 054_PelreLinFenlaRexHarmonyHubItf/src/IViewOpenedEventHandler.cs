@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.HarmonyHub.Itf
 {

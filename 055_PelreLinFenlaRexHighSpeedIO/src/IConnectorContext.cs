@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
 using System;
 
 namespace PelreLin.FenlaRex.HighSpeedIO

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using System.Text;
 
 namespace PelreLin.FenlaRex.HighSpeedIO

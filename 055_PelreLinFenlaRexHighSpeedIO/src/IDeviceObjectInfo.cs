@@ -9,9 +9,9 @@ namespace PelreLin.FenlaRex.HighSpeedIO
     {
         Guid DeviceInstanceGuid { get; set; }
 
-        _3S.ElreVia.Core.Device.IDeviceIdentification TargetDevice { get; }
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification TargetDevice { get; }
 
-        _3S.ElreVia.Core.Device.IDeviceIdentification ParentDevice { get; }
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification ParentDevice { get; }
 
         IConfigurationParser ConfigParser { get; }
     }

@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.HighSpeedIO

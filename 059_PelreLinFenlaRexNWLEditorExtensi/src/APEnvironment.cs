@@ -1,15 +1,15 @@
 using System;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.InputAssistant;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManEditor;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension
 {

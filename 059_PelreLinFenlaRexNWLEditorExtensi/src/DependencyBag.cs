@@ -1,13 +1,13 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.LibManEditor;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.NWLObject;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
 

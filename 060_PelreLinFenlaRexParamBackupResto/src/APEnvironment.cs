@@ -5,10 +5,10 @@ using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {

@@ -5,8 +5,8 @@ using System.Linq;
 using System.IO;
 using System.Xml;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObjectAbstraction;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObjectAbstraction;
 using System.Windows.Markup.Localizer;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface.Services;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
 using System;
 

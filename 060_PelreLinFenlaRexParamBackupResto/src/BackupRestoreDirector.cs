@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Controls;
 using System.Windows.Data;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.ControlLib;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using Newtonsoft.Json;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore

@@ -1,14 +1,14 @@
 using System.Linq;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 using System.Text.RegularExpressions;
 using System;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia;
 using Task = System.Threading.Tasks.Task;
 using PelreLin.FenlaRex.ControlLib;
 

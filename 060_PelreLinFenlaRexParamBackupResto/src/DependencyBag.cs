@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Online.ViewModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Online.ViewModel;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
 
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.IEngine> ElreViaEngineProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IEngine> ElreViaEngineProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IUtilityAllocator> UtilityAllocator { get; private set; }
@@ -61,7 +61,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         public ISharedSingleInstanceProvider<IFieldbusHelper> FieldbusHelperProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<_3S.ElreVia.Core.OnlineHelp.IOnlineHelpService2> OnlineHelpService { get; private set; }
+        public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.OnlineHelp.IOnlineHelpService2> OnlineHelpService { get; private set; }
 
         /// <summary>
         /// Bound to one implementation by its identifier rather than by interface type alone.

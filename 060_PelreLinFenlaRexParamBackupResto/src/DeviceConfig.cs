@@ -1,14 +1,14 @@
 using System;
 using System.Xml;
 using System.IO;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.OnlineWin;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObjectAbstraction;
-using _3S.ElreVia.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.OnlineWin;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObjectAbstraction;
+using PELTELOR.ElreVia.Online;
 
 
-using _3S.ElreVia.ComponentModelWinAbstraction;
+using PELTELOR.ElreVia.ComponentModelWinAbstraction;
 using PelreLin.FenlaRex.CommonUtilities.Protector;
 using PelreLin.FenlaRex.Core.Utilities;
 

@@ -7,8 +7,8 @@ using System.Windows.Forms;
 
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 
 #endregion
 

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Options;
 using System.Collections.Generic;
 
 [assembly: TypeDefinition(typeof(PelreLin.FenlaRex.ParamBackupRestore.ExportableOption))]

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {
-  using _3S.ElreVia.Core.Online;
+  using PELTELOR.ElreVia.Core.Online;
 
   public interface IPlcShellCmdExecutor
   {

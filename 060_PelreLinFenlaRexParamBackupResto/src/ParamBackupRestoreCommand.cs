@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Interop;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Core.Interface;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore

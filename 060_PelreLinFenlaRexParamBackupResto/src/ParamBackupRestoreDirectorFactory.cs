@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {

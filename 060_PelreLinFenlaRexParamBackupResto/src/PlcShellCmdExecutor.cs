@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {
-    using _3S.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Online;
     using PelreLin.FenlaRex.Core.Interface;   
     using PelreLin.FenlaRex.Core.Interface.ShellCmds;
     using System;

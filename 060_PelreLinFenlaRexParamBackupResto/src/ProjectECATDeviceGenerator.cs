@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
@@ -28,7 +28,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
             {
                 return targetDevices;
             }
-            _3S.ElreVia.DeviceObject.IConnector connector;
+            PELTELOR.ElreVia.DeviceObject.IConnector connector;
             var enableMasterForcing = false;
             // Also yields the connector and forcing flag that address lookup needs; when this
             // returns false no slave is listed at all.
@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
 
             foreach (var childNode in APEnvironment.PSHelper.GetChildren(masterNode.ProjectHandle, masterNode.ObjectGuid))
             {
-                var deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(childNode.ObjectGuid) as _3S.ElreVia.DeviceObject.IDeviceObject5;
+                var deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(childNode.ObjectGuid) as PELTELOR.ElreVia.DeviceObject.IDeviceObject5;
                 if (deviceObject == null)
                 {
                     continue;
@@ -102,7 +102,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         /// id node; any exception, such as an unreadable file or a missing ProductCode attribute,
         /// gives false.
         /// </summary>
-        private bool GetVendorIdandProductCode(_3S.ElreVia.DeviceObject.IDeviceObject5 deviceObject, out String vendorId, out String productCode)
+        private bool GetVendorIdandProductCode(PELTELOR.ElreVia.DeviceObject.IDeviceObject5 deviceObject, out String vendorId, out String productCode)
         {
             vendorId = String.Empty;
             productCode = String.Empty;
@@ -111,7 +111,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                 foreach (var key in deviceObject.DeviceInfo.AdditionalFiles.FileRefKeys)
                 {
                     var xml = new XmlDocument();
-                    xml.Load(((_3S.ElreVia.DeviceObject.IRepositoryFileReference2)deviceObject.DeviceInfo.AdditionalFiles[key]).GetFilePath);
+                    xml.Load(((PELTELOR.ElreVia.DeviceObject.IRepositoryFileReference2)deviceObject.DeviceInfo.AdditionalFiles[key]).GetFilePath);
                     var node = xml.SelectSingleNode(VENDOR_ID_XPATH);
                     if (node != null)
                     {

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.MessageService;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.MessageService;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Ecat;
 using PelreLin.FenlaRex.Core.EngineeringData.DeltaAxis;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;

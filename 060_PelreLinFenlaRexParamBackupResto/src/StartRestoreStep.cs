@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         /// <param name="finalState">State error</param>
         /// <param name="sourceType">Backup source type</param>
         public StartRestoreStep(IOnlineDevice22 onlineDevice, IPlcShellCmdExecutor sCmdExecutor, IList<ITargetDevice> targetDevices,
-            _3S.ElreVia.Core.IProgressCallback2 progressCallback, State toState, State finalState, SourceType sourceType)
+            PELTELOR.ElreVia.Core.IProgressCallback2 progressCallback, State toState, State finalState, SourceType sourceType)
             : base(onlineDevice, sCmdExecutor, targetDevices, progressCallback, toState, finalState, sourceType)
         {
         }
@@ -91,7 +91,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         /// <param name="filePath">File path</param>
         /// <returns>List of result variables</returns>
         protected override List<IVariable> Execute(IOnlineDevice22 onlineDevice, IPlcShellCmdExecutor sCmdExecutor, IList<ITargetDevice> effectiveDevices,
-            _3S.ElreVia.Core.IProgressCallback2 progressCallback, string accessCode, string filePath)
+            PELTELOR.ElreVia.Core.IProgressCallback2 progressCallback, string accessCode, string filePath)
         {
             List<IVariable> variables = new List<IVariable>();
 

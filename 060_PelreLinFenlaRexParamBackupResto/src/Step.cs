@@ -4,7 +4,7 @@ using System.Linq;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.CommonUtilities.StateMachine;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore

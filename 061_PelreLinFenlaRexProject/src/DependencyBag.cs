@@ -1,18 +1,18 @@
 namespace PelreLin.FenlaRex.Project
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.Views;
     using Core.Interface;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.POUObject;
-    using _3S.ElreVia.TaskConfig;
-    using _3S.ElreVia.LibManObject;
-    using _3S.ElreVia.Core.TargetSettings;
-    using _3S.ElreVia.ImplementationObject;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.POUObject;
+    using PELTELOR.ElreVia.TaskConfig;
+    using PELTELOR.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.Core.TargetSettings;
+    using PELTELOR.ElreVia.ImplementationObject;
 
     using AXDeviceConfig;
     using AXDeviceConfig.Itf;

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.Project
 {
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Represents an entry of the device description

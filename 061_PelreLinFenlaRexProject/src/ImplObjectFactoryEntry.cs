@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.Project
 {
     using System;
-    using _3S.ElreVia.ImplementationObject;
+    using PELTELOR.ElreVia.ImplementationObject;
 
     /// <summary>
     /// Represents an entry of an implementation object factory.

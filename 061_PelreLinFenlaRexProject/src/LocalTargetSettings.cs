@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.Project
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.TargetSettings;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.TargetSettings;
 
     /// <summary>
     /// Provides access to local target settings

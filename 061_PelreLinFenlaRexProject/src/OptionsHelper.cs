@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.Project
 {
     using System;
-    using _3S.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.Options;
 
     /// <summary>
     /// The local options helper class

@@ -1,20 +1,20 @@
 namespace PelreLin.FenlaRex.Project
 {
     using System;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.TargetSettings;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Utilities;
-    using _3S.ElreVia.PlcLogicObject;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.POUObject;
-    using _3S.ElreVia.VarDeclObject;
-    using _3S.ElreVia.TaskConfig;
-    using _3S.ElreVia.LibManObject;
-    using _3S.ElreVia.ImplementationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.TargetSettings;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Utilities;
+    using PELTELOR.ElreVia.PlcLogicObject;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.POUObject;
+    using PELTELOR.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.TaskConfig;
+    using PELTELOR.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.ImplementationObject;
 
     /// <summary>
     /// Creates a new project from wizard

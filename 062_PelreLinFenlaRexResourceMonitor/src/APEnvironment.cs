@@ -1,18 +1,18 @@
 using System;
 
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
 namespace PelreLin.FenlaRex.ResourceMonitor
 {

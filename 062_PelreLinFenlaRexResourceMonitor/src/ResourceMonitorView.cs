@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 using PelreLin.FenlaRex.ResourceMonitor.Resources;
 

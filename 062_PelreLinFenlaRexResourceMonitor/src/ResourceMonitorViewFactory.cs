@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.ResourceMonitor
 {

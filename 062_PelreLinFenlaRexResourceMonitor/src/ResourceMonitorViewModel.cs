@@ -6,13 +6,13 @@ namespace PelreLin.FenlaRex.ResourceMonitor
     using System.Timers;
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.DeviceObject;
     using System.Windows.Forms;
     using System.Text.RegularExpressions;
     using PelreLin.FenlaRex.ControlLib;
@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor
     using PelreLin.FenlaRex.CommonUtilities;
     using System.Globalization;
     using PelreLin.FenlaRex.ResourceMonitor.Online;
-    using _3S.ElreVia.Core.MetaObject;
+    using PELTELOR.ElreVia.Core.MetaObject;
 
     /// <summary>
     /// ViewModel of class ResourceMonitorView.

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PelreLin.FenlaRex.ResourceMonitor
 {

@@ -1,13 +1,13 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
@@ -42,7 +42,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// ElreVia基礎引擎
         /// </summary>
-        public static _3S.ElreVia.Core.LanguageModel.ILanguageModelManager22 LanguageModelMgr
+        public static PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager22 LanguageModelMgr
         {
             get { return s_bag.Value.LanguageModelMgrProvider.Value; }
         }
@@ -50,7 +50,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// ElreVia Engine
         /// </summary>
-        public static _3S.ElreVia.Core.IEngine Engine
+        public static PELTELOR.ElreVia.Core.IEngine Engine
         {
             get { return s_bag.Value.ElreViaEngineProvider.Value; }
         }
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// ElreVia物件管理員
         /// </summary>
-        public static _3S.ElreVia.Core.Objects.IObjectManager20 ObjectMgr
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager20 ObjectMgr
         {
             get { return s_bag.Value.ObjectMgrProvider.Value; }
         } 
@@ -110,7 +110,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// ElreVia暫存訊息管理員
         /// </summary>
-        public static _3S.ElreVia.Core.Messages.IMessageStorage MsgStorage
+        public static PELTELOR.ElreVia.Core.Messages.IMessageStorage MsgStorage
         {
             get { return s_bag.Value.MessageStorageProvider.Value; }
         }
@@ -118,7 +118,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// 暫存訊息類型管理員
         /// </summary>
-        public static _3S.ElreVia.Core.Messages.IMessageCategory MsgCategory
+        public static PELTELOR.ElreVia.Core.Messages.IMessageCategory MsgCategory
         {
             get { return s_bag.Value.MessageCategoryProvider.Value; }
         }
@@ -152,7 +152,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// 連線管理員
         /// </summary>
-        public static _3S.ElreVia.Core.Online.IOnlineManager14 OnlineMgr
+        public static PELTELOR.ElreVia.Core.Online.IOnlineManager14 OnlineMgr
         {
             get { return s_bag.Value.OnlineMgrProvider.Value; }
         }
@@ -160,7 +160,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// 目標連線設定管理員
         /// </summary>
-        public static _3S.ElreVia.Core.TargetSettings.ITargetSettingsManager TargetSettingsMgr
+        public static PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager TargetSettingsMgr
         {
             get { return s_bag.Value.TargetSettingsMgrProvider.Value; }
         }
@@ -176,7 +176,7 @@ namespace PelreLin.FenlaRex.RetainSetting
         /// <summary>
         /// 語言資訊模型服務提供者
         /// </summary>
-        public static _3S.ElreVia.Core.LanguageModel.ILMServiceProvider LMServiceProvider
+        public static PELTELOR.ElreVia.Core.LanguageModel.ILMServiceProvider LMServiceProvider
         {
             get { return s_bag.Value.LMServiceProvider.Value; }
         }

@@ -1,8 +1,8 @@
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension;
 using System;
 using System.Linq;

@@ -1,13 +1,13 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
@@ -76,13 +76,13 @@ namespace PelreLin.FenlaRex.RetainSetting
 		/// ElreVia暫存訊息管理員
 		/// </summary>
 		[InjectSingleInstance(Shared = true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Messages.IMessageStorage> MessageStorageProvider { get; private set; }
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Messages.IMessageStorage> MessageStorageProvider { get; private set; }
 
 		/// <summary>
 		/// 暫存訊息類型管理員
 		/// </summary>
 		[InjectSingleInstance(Shared = true)]
-		public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Messages.IMessageCategory> MessageCategoryProvider { get; private set; }
+		public ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Messages.IMessageCategory> MessageCategoryProvider { get; private set; }
 
 		/// <summary>
 		/// 用來宣告變數的輔助工具

@@ -6,16 +6,16 @@ namespace PelreLin.FenlaRex.RetainSetting
     using System.Linq;
     using System.Windows.Forms;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.VarDeclObject;
-    using _3S.ElreVia.VarDeclObject.Declarations;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.VarDeclObject.Declarations;
 
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension;
     using PelreLin.FenlaRex.Core.IntellisenseExtension.Imp;

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.PropertyControls;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Controls.PropertyControls;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.RetainSetting.View;
 

@@ -1,17 +1,17 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.PropertyControls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.PropertyControls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.RetainSetting.DDFWrapper;
 using PelreLin.FenlaRex.RetainSetting.ViewModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.RetainSetting
 {
@@ -88,7 +88,7 @@ namespace PelreLin.FenlaRex.RetainSetting
                 // Runs even after an error, so the object is saved with the dirty state reached so
                 // far.
                 var editors = APEnvironment.Engine.EditorManager.GetEditors(newController.MetaObject);
-                _3S.ElreVia.Core.SystemInstances.ObjectMgr.SetObject(newController.MetaObject, dirty, editors?.FirstOrDefault());
+                PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.SetObject(newController.MetaObject, dirty, editors?.FirstOrDefault());
             }
         }
 

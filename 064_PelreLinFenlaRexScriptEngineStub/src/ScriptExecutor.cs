@@ -1,6 +1,6 @@
 #region Using Directives
 using System;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 #endregion
 
 namespace PelreLin.FenlaRex.ScriptEngineStub

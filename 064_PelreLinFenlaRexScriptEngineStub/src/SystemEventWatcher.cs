@@ -1,7 +1,7 @@
 #region Using Directives
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
 #endregion
 
 namespace PelreLin.FenlaRex.ScriptEngineStub

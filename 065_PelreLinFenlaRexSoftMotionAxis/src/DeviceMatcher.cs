@@ -2,9 +2,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis
 {
     using global::PelreLin.FenlaRex.SoftMotionAxis.Interface;
 
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
-    using _3S.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Device;
 
     /// <summary>
     /// Each check compares against device types in EditorConfigData.ConfigData. IDeviceObject

@@ -1,11 +1,11 @@
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using RALLAVIK.Core.Components;
 using RALLAVIK.Core;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis
 {

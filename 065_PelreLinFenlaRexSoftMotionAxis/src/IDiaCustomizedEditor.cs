@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis

@@ -1,16 +1,16 @@
 using System;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.DeviceEditorSoftMotion;
+using PELTELOR.ElreVia.DeviceEditorSoftMotion;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis
 {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis
 {
@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis
     internal class NativePageCustomizationEditor : UserControl, IConnectorEditor, IBaseDeviceEditor
     {
         private readonly NativePageCustomizationParam _param;
-        private const string PAGE_TYPE = "_3S.ElreVia.DeviceEditorSoftMotion.ScalingMappingPage";
+        private const string PAGE_TYPE = "PELTELOR.ElreVia.DeviceEditorSoftMotion.ScalingMappingPage";
         private IContainer components = null;
 
         public NativePageCustomizationEditor(NativePageCustomizationParam param)

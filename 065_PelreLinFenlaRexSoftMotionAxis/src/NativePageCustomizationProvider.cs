@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.CommonUtilities;
 using Newtonsoft.Json;
 

@@ -1,18 +1,18 @@
 using System;
 using PelreLin.FenlaRex.StartupCommand.Service;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Security;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Security;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PelreLin.FenlaRex.StartupCommand
 {

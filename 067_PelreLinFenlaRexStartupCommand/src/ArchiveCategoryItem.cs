@@ -1,4 +1,4 @@
-using _3S.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.ProjectArchive;
 using GalaSoft.MvvmLight;
 using System;
 

@@ -1,19 +1,19 @@
 namespace PelreLin.FenlaRex.StartupCommand
 {
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.Core.Security;
-    using _3S.ElreVia.Core.TargetSettings;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.OnlineCommands;
-    using _3S.ElreVia.ProjectArchive;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.Security;
+    using PELTELOR.ElreVia.Core.TargetSettings;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.OnlineCommands;
+    using PELTELOR.ElreVia.ProjectArchive;
     using PelreLin.FenlaRex.Core.Interface.Services;
     using PelreLin.FenlaRex.Core.Utilities;
     using PelreLin.FenlaRex.StartupCommand.Service;

@@ -3,12 +3,12 @@ namespace PelreLin.FenlaRex.StartupCommand
     using System.Collections.Generic;
     using System.Drawing;
     using System.Windows.Interop;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.Core.Interface;
     using PelreLin.FenlaRex.StartupCommand.ConfigData;
     using PelreLin.FenlaRex.StartupCommand.Resource;
@@ -131,7 +131,7 @@ namespace PelreLin.FenlaRex.StartupCommand
             // Setting the owner to the main frame window keeps the modal WPF dialog on top of the
             // Windows Forms host and lets it block that host while it is open.
             var interopHelper = new WindowInteropHelper(dialog);
-            interopHelper.Owner = _3S.ElreVia.Core.SystemInstances.FrameForm.Handle;
+            interopHelper.Owner = PELTELOR.ElreVia.Core.SystemInstances.FrameForm.Handle;
             dialog.ShowDialog();
         }
 

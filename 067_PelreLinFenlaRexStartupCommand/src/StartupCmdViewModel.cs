@@ -17,7 +17,7 @@ using System.Reflection;
 using PelreLin.FenlaRex.StartupCommand.ViewModel;
 using System.Linq;
 using PelreLin.FenlaRex.StartupCommand.ConfigData;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Threading.Tasks;

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Trace.EditorWatcher;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using PelreLin.FenlaRex.Trace.Resources;
 using PelreLin.FenlaRex.Trace.View;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using PelreLin.FenlaRex.CommonUtilities;
 using System.Collections;
 

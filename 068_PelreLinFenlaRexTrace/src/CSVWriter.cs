@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Trace.Itf;
 using PelreLin.FenlaRex.Trace.Resources;
 

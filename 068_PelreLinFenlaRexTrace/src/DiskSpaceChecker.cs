@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Trace.Itf;
 using PelreLin.FenlaRex.Trace.Resources;
 using System;

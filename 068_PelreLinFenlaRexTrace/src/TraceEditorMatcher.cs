@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Trace.EditorWatcher;
-using _3S.ElreVia.TraceObject;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PelreLin.FenlaRex.Trace
 {

@@ -6,9 +6,9 @@ namespace PelreLin.FenlaRex.Trace
     using System.IO;
     using System.Threading;
     using System.Timers;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Views;
     using PelreLin.FenlaRex.CommonUtilities;
     using PelreLin.FenlaRex.Trace.Commands;
     using PelreLin.FenlaRex.Trace.Itf;

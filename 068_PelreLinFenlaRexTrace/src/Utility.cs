@@ -5,10 +5,10 @@ using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Trace.Itf;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.Trace
 {
@@ -76,7 +76,7 @@ namespace PelreLin.FenlaRex.Trace
                 IMetaObject appMetaObj = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, traceMetaObj.ParentObjectGuid);
                 // Config objects live directly under the application; a trace with any other
                 // parent gets none.
-                if (!(appMetaObj.Object is _3S.ElreVia.ApplicationObject.IApplicationObject)) { return null; }
+                if (!(appMetaObj.Object is PELTELOR.ElreVia.ApplicationObject.IApplicationObject)) { return null; }
 
                 if (createIfNotFound)
                 {
@@ -142,7 +142,7 @@ namespace PelreLin.FenlaRex.Trace
         {
             int projecthandle = traceMetaObject.ProjectHandle;
             IMetaObject appMetaObj = APEnvironment.ObjectMgr.GetObjectToRead(projecthandle, traceMetaObject.ParentObjectGuid);
-            if (!(appMetaObj.Object is _3S.ElreVia.ApplicationObject.IApplicationObject)) {
+            if (!(appMetaObj.Object is PELTELOR.ElreVia.ApplicationObject.IApplicationObject)) {
                 return null;
             }
             
@@ -198,11 +198,11 @@ namespace PelreLin.FenlaRex.Trace
 
             // The string resource type is looked up in the view's own assembly; if it is missing,
             // an error is logged and the converter gets a null resource.
-            Type resourceType = view.GetType().Assembly.GetType("_3S.ElreVia.Trace.Strings");
+            Type resourceType = view.GetType().Assembly.GetType("PELTELOR.ElreVia.Trace.Strings");
             object resource = null;
             if (resourceType == null)
             {
-               APEnvironment.LogWrapper.ErrorFormat("PelreLin.FenlaRex.Trace.Utility", "Failed to get type: _3S.ElreVia.Trace.Strings.");
+               APEnvironment.LogWrapper.ErrorFormat("PelreLin.FenlaRex.Trace.Utility", "Failed to get type: PELTELOR.ElreVia.Trace.Strings.");
             }
             else
             {

@@ -1,14 +1,14 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using HarmonyLib;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.ECATCycleTimeValidatorPatch
 {
@@ -313,7 +313,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ECATCycleTimeValidatorPatch
             var harmonyPatcher = new Harmony(HARMONY_INSTANCE_ID);
 
             //// Hook the callback right after cycletime editbox gets initialized.
-            var ieinputType = AccessTools.TypeByName("_3S.ElreVia.TaskEditor.Configuration.IECTimeInput");
+            var ieinputType = AccessTools.TypeByName("PELTELOR.ElreVia.TaskEditor.Configuration.IECTimeInput");
             // The postfix runs after every IECTimeInput constructor, once the textbox field has
             // been assigned.
             harmonyPatcher.Patch(original: AccessTools.Constructor(ieinputType),
@@ -321,7 +321,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ECATCycleTimeValidatorPatch
                                     postfix: new HarmonyMethod(typeof(ECATCycleTimeValidatorPatch), nameof(ECATCycleTimeValidatorPatch.IECTimeInputPosted)));
 
             // Unhook the callback while Task windows destry
-            var twcWnd = AccessTools.TypeByName("_3S.ElreVia.TaskEditor.Configuration.TaskConfigWindow");
+            var twcWnd = AccessTools.TypeByName("PELTELOR.ElreVia.TaskEditor.Configuration.TaskConfigWindow");
             // A prefix is used so the textbox can still be reached before the window handle goes
             // away.
             harmonyPatcher.Patch(AccessTools.Method(twcWnd, "OnHandleDestroyed"),
@@ -366,7 +366,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ECATCycleTimeValidatorPatch
             var ieInputObj = Traverse.Create(sender).Field(FIELD_PARENT).GetValue();
             if (ieInputObj != null)
             {
-                var ieEditfield = (_3S.ElreVia.Core.Views.IView)Traverse.Create(ieInputObj).Field(FIELD_CYCLE_TIME_EDITOR).GetValue();
+                var ieEditfield = (PELTELOR.ElreVia.Core.Views.IView)Traverse.Create(ieInputObj).Field(FIELD_CYCLE_TIME_EDITOR).GetValue();
                 // Only the editor captioned exactly "EtherCAT_Task" is checked, and the match is
                 // case-sensitive. All other task editors are ignored.
                 if (ieEditfield != null && ieEditfield.Caption.Equals(ETHERCAT_TASK, StringComparison.InvariantCulture))

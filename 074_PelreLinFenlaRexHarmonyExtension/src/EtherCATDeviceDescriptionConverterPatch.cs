@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatDeviceDescriptionConverterP
     /// Patch target is CreateModuleDevice on the named converter type; the ID ties this patch to
     /// the hub's patch registry.
     /// </summary>
-    [DiaAutoHarmonyPatchAttribute(Constants.ETHERNET_DEVICE_DESCRIPTION_CONVERTER_PATCH_ID, "_3S.ElreVia.Ethercat.EthercatDeviceDescriptionConverter", "CreateModuleDevice")]
+    [DiaAutoHarmonyPatchAttribute(Constants.ETHERNET_DEVICE_DESCRIPTION_CONVERTER_PATCH_ID, "PELTELOR.ElreVia.Ethercat.EthercatDeviceDescriptionConverter", "CreateModuleDevice")]
     public static class EtherCATDeviceDescriptionConverterPatch
     {
 

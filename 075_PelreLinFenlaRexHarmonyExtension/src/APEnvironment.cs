@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.Core.Utilities;
 using System;
 

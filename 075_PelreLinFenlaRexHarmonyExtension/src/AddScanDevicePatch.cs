@@ -1,6 +1,6 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Collections.Generic;
@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatScanFactoryPatch
             // DevDescFilter is internal to the EtherCAT assembly, so it is built through
             // reflection to reach its EthercatSlaves list.
             var devDescFilter = __instance
-                .GetType().Assembly.GetType("_3S.ElreVia.Ethercat.DevDescFilter").CreateInstance(
+                .GetType().Assembly.GetType("PELTELOR.ElreVia.Ethercat.DevDescFilter").CreateInstance(
                     BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, new object[0]);
             
             var shapeType = devDescFilter.GetType();

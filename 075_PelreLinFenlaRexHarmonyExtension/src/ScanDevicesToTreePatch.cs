@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.GraphicConfig.Resources;
@@ -15,7 +15,7 @@ using PelreLin.FenlaRex.HarmonyHub.Itf;
 namespace PelreLin.FenlaRex.HarmonyExtension.EthercatScanFactoryPatch
 {
     [DiaAutoHarmonyPatch("{F0942556-7613-4ECC-90D5-6B0E182B8999}",
-                         "_3S.ElreVia.Ethercat.EthercatScanFactory",
+                         "PELTELOR.ElreVia.Ethercat.EthercatScanFactory",
                          "ScanDevicesToTree")]
     public static partial class ScanDevicesToTreePatch
     {

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.HarmonyHub.Itf;

@@ -5,8 +5,8 @@ using System.Globalization;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
@@ -32,7 +32,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatSDOSelectPatch
 
             Harmony harmony = new Harmony("EthercatSDOSelectPatch");
 
-            var typeObj = AccessTools.TypeByName("_3S.ElreVia.Ethercat.EthercatProcessDataPage");
+            var typeObj = AccessTools.TypeByName("PELTELOR.ElreVia.Ethercat.EthercatProcessDataPage");
             // Recorded before patching because the transpiler reads it to choose the local slot of
             // the selection dialog.
             LOADED_ASSEMBLY_VERSION = typeObj.Assembly.GetName().Version;

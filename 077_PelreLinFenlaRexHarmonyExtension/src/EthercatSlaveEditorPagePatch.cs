@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using HarmonyLib;
 
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatSlaveEditorPagePatch
 
     [DiaAutoHarmonyPatch(
         patchId: "{1CC36A69-A6FF-46A1-A5CF-4E9657F7EE03}",
-        targetTypeName: "_3S.ElreVia.Ethercat.EthercatSlaveEditorPage",
+        targetTypeName: "PELTELOR.ElreVia.Ethercat.EthercatSlaveEditorPage",
         targetMethodName: "ShowAliasAddress")]
     public static class ShowAliasAddressPatch
     {

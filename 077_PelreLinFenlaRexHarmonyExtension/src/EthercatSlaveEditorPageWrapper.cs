@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.CommonUtilities;
 

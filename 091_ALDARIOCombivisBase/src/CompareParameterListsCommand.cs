@@ -1,14 +1,14 @@
 using ALDARIO.Combivis.Base.ParameterList;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using ALDARIO.Combivis.Utilities;
 using System.Drawing;
-using _3S.ElreVia;
-using _3S.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.NavigatorControl;
 
 namespace ALDARIO.Combivis.Base
 {

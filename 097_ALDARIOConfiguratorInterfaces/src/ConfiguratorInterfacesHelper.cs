@@ -1,5 +1,5 @@
 using ALDARIO.Configurator.Interfaces.DataAccess;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace ALDARIO.Configurator.Interfaces
 {

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Views;
 using System;
 using System.Collections.Generic;
 using ALDARIO.ToolBox.Interfaces.Controls;

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ScriptEngine;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ScriptEngine;
 using ALDARIO.ToolBox.Interfaces.DataAccess;
 using System;
 using System.Windows;

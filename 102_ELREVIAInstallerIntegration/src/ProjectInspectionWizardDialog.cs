@@ -4,12 +4,12 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using _3S.ElreVia;
-using _3S.ElreVia.ControlsContrib.Controls;
-using _3S.ElreVia.ControlsContrib.Forms;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.PackageManagement;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.ControlsContrib.Controls;
+using PELTELOR.ElreVia.ControlsContrib.Forms;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.Utilities;
 
 namespace ELREVIA.InstallerIntegration
 {
@@ -316,23 +316,23 @@ namespace ELREVIA.InstallerIntegration
             }
 
             wizardControl.EnableBackButton = _previousPage != null ?
-                _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled :
-                _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
-            wizardControl.EnableCancelButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
-            wizardControl.EnableCloseButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled :
+                PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+            wizardControl.EnableCancelButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
+            wizardControl.EnableCloseButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
             wizardControl.EnableNextButton = _nextPage != null ?
-                _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled :
-                _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled :
+                PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
 
             if (selected == _overViewPage)
             {
                 // On the overview, Finish applies only to "continue". The other choices must go
                 // through their detail page first.
                 wizardControl.EnableFinishButton = _rbContinue.Checked ?
-                    _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled :
-                    _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                    PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled :
+                    PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
             }
-            wizardControl.EnableHelpButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+            wizardControl.EnableHelpButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
         }
 
         /// <summary>
@@ -410,15 +410,15 @@ namespace ELREVIA.InstallerIntegration
             Cursor.Current = Cursors.Default;
         }
 
-        protected override void OnWizardPageEnter(WizardPage wp, _3S.ElreVia.ControlsContrib.Controls.WizardControl wc)
+        protected override void OnWizardPageEnter(WizardPage wp, PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl wc)
         {
             base.OnWizardPageEnter(wp, wc);
             
             // on the detail pages the back button is enabled and the finish button stays disabled until the content is filled
             if (wp == _otherInstallationsPage || wp == _detailsPage)
             {
-                wizardControl.EnableBackButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
-                wizardControl.EnableFinishButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                wizardControl.EnableBackButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
+                wizardControl.EnableFinishButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
                 // we need to fill the corresponding pages  with content
                 if (wp == _otherInstallationsPage)
                 {
@@ -493,7 +493,7 @@ namespace ELREVIA.InstallerIntegration
             }
             catch
             {
-                wizardControl.EnableFinishButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                wizardControl.EnableFinishButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
             }
             finally
             {
@@ -558,11 +558,11 @@ namespace ELREVIA.InstallerIntegration
                     }
                 }
 
-                wizardControl.EnableFinishButton = finishEnabled ? _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled : _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
+                wizardControl.EnableFinishButton = finishEnabled ? PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled : PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
             }
             catch
             {
-                wizardControl.EnableFinishButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                wizardControl.EnableFinishButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
             }
             finally
             {
@@ -623,7 +623,7 @@ namespace ELREVIA.InstallerIntegration
         {
             // Finish needs exactly one installation, which StartSelectedInstallation reads as
             // SelectedItems[0].
-            wizardControl.EnableFinishButton = _lvInstallations.SelectedItems.Count == 1 ? _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled : _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+            wizardControl.EnableFinishButton = _lvInstallations.SelectedItems.Count == 1 ? PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled : PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
         }
 
         private void _lvAddOnOptional_ItemChecked(object sender, ItemCheckedEventArgs e)
@@ -638,11 +638,11 @@ namespace ELREVIA.InstallerIntegration
                     // an optional add-on which shadows or downgrades an installed package cannot be installed
                     if (!_requiredAddOns.Any(p => p.ShadowsOrDowngrades()))
                     {
-                        wizardControl.EnableFinishButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
+                        wizardControl.EnableFinishButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Disabled;
                         return;
                     }
                 }
-                wizardControl.EnableFinishButton = _3S.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
+                wizardControl.EnableFinishButton = PELTELOR.ElreVia.ControlsContrib.Controls.WizardControl.Status.Enabled;
             }
         }
 
@@ -878,7 +878,7 @@ namespace ELREVIA.InstallerIntegration
             _otherInstallationsPage.Controls.Add(_lvInstallations);
             _otherInstallationsPage.FullPage = false;
             _otherInstallationsPage.Name = "_otherInstallationsPage";
-            ((_3S.ElreVia.ControlsContrib.Controls.TabPage)_otherInstallationsPage).Selected = false;
+            ((PELTELOR.ElreVia.ControlsContrib.Controls.TabPage)_otherInstallationsPage).Selected = false;
             // 
             // _lvInstallations
             // 
@@ -906,7 +906,7 @@ namespace ELREVIA.InstallerIntegration
             _detailsPage.Controls.Add(splitContainer1);
             _detailsPage.FullPage = false;
             _detailsPage.Name = "_detailsPage";
-            ((_3S.ElreVia.ControlsContrib.Controls.TabPage)_detailsPage).Selected = false;
+            ((PELTELOR.ElreVia.ControlsContrib.Controls.TabPage)_detailsPage).Selected = false;
             // 
             // splitContainer1
             // 

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.SystemInstances;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System.ComponentModel.Composition;
@@ -22,7 +22,7 @@ namespace PreventPreCompileErrorOnLoadingPatch
 {
     static class PreventPreCompileErrorOnLoadingPatch
     {
-        [DiaAutoHarmonyPatchAttribute("{F8BC5B59-2398-40AF-838E-5C64740125DC}", "_3S.ElreVia.LanguageModelManager.PreCompileErrors", "_ShowPrecompileErrors")]
+        [DiaAutoHarmonyPatchAttribute("{F8BC5B59-2398-40AF-838E-5C64740125DC}", "PELTELOR.ElreVia.LanguageModelManager.PreCompileErrors", "_ShowPrecompileErrors")]
         public static class CheckShowPreCompileErrors
         {
             static bool Prefix()

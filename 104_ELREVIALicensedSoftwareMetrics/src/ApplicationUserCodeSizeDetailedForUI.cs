@@ -2,8 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Drawing;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {
@@ -67,7 +67,7 @@ namespace ELREVIA.LicensedSoftwareMetrics
                 Guid gdObject = kvpUserCodeSize.Key;
                 if (APEnvironment.ObjectMgr.ExistsObject(iProjectHandle, gdObject))
                 {
-                    _3S.ElreVia.Core.Objects.IMetaObjectStub mo = APEnvironment.ObjectMgr.GetMetaObjectStub(iProjectHandle, gdObject);
+                    PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mo = APEnvironment.ObjectMgr.GetMetaObjectStub(iProjectHandle, gdObject);
                     if (gdParentApp == mo.ParentObjectGuid)
                     {
                         // The display text is taken from the project object name on each rebuild,

@@ -1,9 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online.OnlineManager;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online.OnlineManager;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {
@@ -23,7 +23,7 @@ namespace ELREVIA.LicensedSoftwareMetrics
         /// </summary>
         internal void ReadLicensesFromDevice(Guid gdDevice, EKindOfLicense eKindOfLicense)
         {
-            _3S.ElreVia.Core.Online.IOnlineDevice device = APEnvironment.OnlineMgr.GetOnlineDevice(gdDevice);
+            PELTELOR.ElreVia.Core.Online.IOnlineDevice device = APEnvironment.OnlineMgr.GetOnlineDevice(gdDevice);
             if (device is null)
             {
                 return;

@@ -1,6 +1,6 @@
 using System.Drawing;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

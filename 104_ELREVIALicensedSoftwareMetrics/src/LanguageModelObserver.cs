@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {
@@ -13,14 +13,14 @@ namespace ELREVIA.LicensedSoftwareMetrics
         internal LanguageModelObserver()
         {
             // Register event handler
-            APEnvironment.LMServiceProvider.CompileService.CodeChanged += new _3S.ElreVia.Core.LanguageModel.CompileEventHandler(OnCodeChanged);
+            APEnvironment.LMServiceProvider.CompileService.CodeChanged += new PELTELOR.ElreVia.Core.LanguageModel.CompileEventHandler(OnCodeChanged);
 
             // Signature events only refresh views; sizes are recalculated on the code change event
             // alone.
-            APEnvironment.LMServiceProvider.PreCompileService.SignatureChanged += new _3S.ElreVia.Core.LanguageModel.SignatureChangedEventHandler(OnApplicationLanguageModelChanged);
-            APEnvironment.LMServiceProvider.PreCompileService.SignatureDeleted += new _3S.ElreVia.Core.LanguageModel.SignatureChangedEventHandler(OnApplicationLanguageModelChanged);
-            APEnvironment.LMServiceProvider.PreCompileService.SignatureInserted += new _3S.ElreVia.Core.LanguageModel.SignatureChangedEventHandler(OnApplicationLanguageModelChanged);
-            APEnvironment.LMServiceProvider.PreCompileService.CompiledPOUChanged += new _3S.ElreVia.Core.LanguageModel.CompiledPOUChangedEventHandler(OnCompiledPOUChanged);
+            APEnvironment.LMServiceProvider.PreCompileService.SignatureChanged += new PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventHandler(OnApplicationLanguageModelChanged);
+            APEnvironment.LMServiceProvider.PreCompileService.SignatureDeleted += new PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventHandler(OnApplicationLanguageModelChanged);
+            APEnvironment.LMServiceProvider.PreCompileService.SignatureInserted += new PELTELOR.ElreVia.Core.LanguageModel.SignatureChangedEventHandler(OnApplicationLanguageModelChanged);
+            APEnvironment.LMServiceProvider.PreCompileService.CompiledPOUChanged += new PELTELOR.ElreVia.Core.LanguageModel.CompiledPOUChangedEventHandler(OnCompiledPOUChanged);
             APEnvironment.LMServiceProvider.CommandService.AfterClearAll += new EventHandler(OnAfterClearAll);
         }
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 using ELREVIA.LicensedSoftwareMetrics.Model;
 
 namespace ELREVIA.LicensedSoftwareMetrics
@@ -131,7 +131,7 @@ namespace ELREVIA.LicensedSoftwareMetrics
             {
                 // Online failures are shown to the user instead of being rethrown, so the caller
                 // receives whatever was collected before the failure.
-                var messageService = APEnvironment.Engine.MessageService as _3S.ElreVia.Core.IMessageService3;
+                var messageService = APEnvironment.Engine.MessageService as PELTELOR.ElreVia.Core.IMessageService3;
                 messageService?.Error(exc.Message, String.Empty);
             }
             finally

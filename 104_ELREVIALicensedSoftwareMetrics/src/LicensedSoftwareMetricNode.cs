@@ -4,10 +4,10 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using ELREVIA.LicensedSoftwareMetrics.Model;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

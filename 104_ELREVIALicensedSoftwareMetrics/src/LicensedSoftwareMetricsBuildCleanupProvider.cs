@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.BuildCommands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.BuildCommands;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

@@ -4,14 +4,14 @@ using System.ComponentModel;
 using System.Dynamic;
 using System.Windows.Forms;
 using ELREVIA.LicensedSoftwareMetrics.Model;
-using _3S.ElreVia;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Controls.Controls.Utilities;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceCommunicationEditor;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {
@@ -133,7 +133,7 @@ namespace ELREVIA.LicensedSoftwareMetrics
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LicensedSoftwareMetricsPage));
-			this._ttvLicensedSoftwareMetrics = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._ttvLicensedSoftwareMetrics = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._toolStrip1 = new System.Windows.Forms.ToolStrip();
 			this._readLicensesButton = new System.Windows.Forms.ToolStripButton();
 			this._toolStrip1.SuspendLayout();
@@ -201,7 +201,7 @@ namespace ELREVIA.LicensedSoftwareMetrics
 		private readonly ColumnWidthAdjuster _columnWidthAdjuster;
 
 		private System.ComponentModel.IContainer components;
-		private _3S.ElreVia.Controls.Controls.TreeTableView _ttvLicensedSoftwareMetrics;
+		private PELTELOR.ElreVia.Controls.Controls.TreeTableView _ttvLicensedSoftwareMetrics;
 		private System.Windows.Forms.ToolStrip _toolStrip1;
 		private System.Windows.Forms.ToolStripButton _readLicensesButton;
 	}

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls.ImageProvider;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.ImageProvider;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Utilities;
 
 using ELREVIA.LicensedSoftwareMetrics.Model;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELREVIA.LicensedSoftwareMetrics.Model;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LicenseManagement;
 
 using ELREVIA.LicensedSoftwareMetrics.Model;
 

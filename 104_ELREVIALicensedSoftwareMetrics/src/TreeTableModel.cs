@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ELREVIA.LicensedSoftwareMetrics.Model;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

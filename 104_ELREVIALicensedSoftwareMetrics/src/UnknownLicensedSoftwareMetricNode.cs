@@ -3,8 +3,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using ELREVIA.LicensedSoftwareMetrics.Model;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia;
-using _3S.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
 
 namespace ELREVIA.LicensedSoftwareMetrics
 {

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace DeviceService
 {

@@ -5,9 +5,9 @@ namespace ALDARIO.Combivis.AddOns.Studio
     using ALDARIO.Security.Licensing;
     using ALDARIO.Utilities.Icons;
     using System;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core;
     using System.Drawing;
 
     /// <summary>

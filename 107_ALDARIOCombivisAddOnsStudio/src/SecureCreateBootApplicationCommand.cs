@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using ALDARIO.Combivis.AddOns.Studio.Properties;
 using ALDARIO.Security.Licensing;
 using ALDARIO.Combivis.Controls.Dialogs;

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.ParameterModel;
 using ALDARIO.ParameterModel.Interfaces.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Enums;

@@ -7,7 +7,7 @@ using System.Drawing;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DisplayContextMenuPatch
 {
-    [DiaAutoHarmonyPatch(Constants.DISPLAY_CONTEXT_MENU_PATCH_ID, "_3S.ElreVia.Frame.MainForm", "DisplayContextMenu")]
+    [DiaAutoHarmonyPatch(Constants.DISPLAY_CONTEXT_MENU_PATCH_ID, "PELTELOR.ElreVia.Frame.MainForm", "DisplayContextMenu")]
     [DiaAutoHarmonyPatch(Constants.DISPLAY_CONTEXT_MENU_PATCH_ID, typeof(ContextMenuStrip),
         typeof(Control), typeof(Point), typeof(Guid[]), typeof(bool))]
     public static class DisplayContextMenuPatch

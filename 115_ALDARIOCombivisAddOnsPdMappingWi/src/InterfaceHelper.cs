@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.AddOns.PdMappingWizard.DeviceDescriptionExport.CAN;
 using ALDARIO.Combivis.AddOns.PdMappingWizard.DeviceDescriptionExport.EtherCAT;
 

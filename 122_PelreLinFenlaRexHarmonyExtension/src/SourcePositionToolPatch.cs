@@ -1,5 +1,5 @@
 using System.ComponentModel.Composition;
-using _3S.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.RecipeManObject;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.SourcePositionToolPatch
@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SourcePositionToolPatch
     /// Patch that converts all pure FindVariableById methods to the extended one.
     /// Calls the IRecipeVariableList interface parameter instead of the pure internal implementation.
     /// </summary>
-    [DiaAutoHarmonyPatch("{124ED4D2-087E-4300-8A9E-595B281B876D}", "_3S.ElreVia.RecipeManObject.SourcePositionTool", "FindVariableById")]
+    [DiaAutoHarmonyPatch("{124ED4D2-087E-4300-8A9E-595B281B876D}", "PELTELOR.ElreVia.RecipeManObject.SourcePositionTool", "FindVariableById")]
     public static class SourcePositionToolPatch
     {
         /// <summary>

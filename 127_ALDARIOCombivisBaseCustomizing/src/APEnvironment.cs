@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace ALDARIO.Combivis.Base.Customizing
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Utilities.Icons;
 
 namespace ALDARIO.Combivis.Base.Customizing

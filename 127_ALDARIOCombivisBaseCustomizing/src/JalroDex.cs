@@ -4,14 +4,14 @@ using System.Drawing;
 using System.Resources;
 using System.IO;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.UserManagement;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
 
 using ALDARIO.Combivis.Base.Customizing.Properties;
 using ALDARIO.Combivis.Base.Customizing.ToolBars;
@@ -167,7 +167,7 @@ namespace ALDARIO.Combivis.Base.Customizing
             {
                 CustomizationValueCollection.SINGLETON.Add("OptionStorage", @"<UserRoot>/{5F370A46-A40D-41dd-9B9E-8094E2158F4C}/ShowGenericConfiguration", false);
             }
-            CustomizationValueCollection.SINGLETON.Add("DeviceEditor", "AppearanceCallback", new _3S.ElreVia.DeviceEditor.EditorPageAppearanceCallback(HideStatusAndInfoPage));
+            CustomizationValueCollection.SINGLETON.Add("DeviceEditor", "AppearanceCallback", new PELTELOR.ElreVia.DeviceEditor.EditorPageAppearanceCallback(HideStatusAndInfoPage));
 
             //Tab "Account / Datum / Version" ausblenden
             CustomizationValueCollection.SINGLETON.Add("Frame", "DisplayOptionEditor_bbe87b93-de1e-49e5-8876-0a18ce0b895c", Common.StudioProfileEnabled); //CM=VersionInfoControl:ID=269

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.UserManagement;
 using System.IO;
 using System.Xml.Serialization;
 using ALDARIO.Combivis.Utilities;

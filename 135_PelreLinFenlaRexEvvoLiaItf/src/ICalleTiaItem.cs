@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.ToolBox;
 
 namespace PelreLin.FenlaRex.EvvoLia.Itf
 {

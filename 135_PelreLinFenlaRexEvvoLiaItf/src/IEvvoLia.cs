@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.ToolBox;
 
 namespace PelreLin.FenlaRex.EvvoLia.Itf
 {

@@ -1,9 +1,9 @@
 using ObjectManagement.TypeSystem.ProjectStructure;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Configurator.Interfaces.Constants;
 using ALDARIO.Configurator.Interfaces.DataAccess;
 using ALDARIO.Configurator.Interfaces.DataModels;

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using System;
 
 
-namespace _3S.ElreVia.UndoManager
+namespace PELTELOR.ElreVia.UndoManager
 {
 	/// <summary>
 	/// Provides access to various system services.

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.UndoManager
+namespace PELTELOR.ElreVia.UndoManager
 {
 	/// <summary>
 	/// Internal class to represent compound undo action.

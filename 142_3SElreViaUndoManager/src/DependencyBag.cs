@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
-namespace _3S.ElreVia.UndoManager
+namespace PELTELOR.ElreVia.UndoManager
 {
 	internal class DependencyBag : IDependencyInjectable
 	{

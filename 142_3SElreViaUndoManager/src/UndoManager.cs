@@ -1,10 +1,10 @@
 using System.Diagnostics;
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.UndoManager
+namespace PELTELOR.ElreVia.UndoManager
 {
 	/// <summary>
 	/// Internal Undo-manager implementation 
@@ -519,7 +519,7 @@ namespace _3S.ElreVia.UndoManager
 		/// <summary>
 		/// Called when undo action is performed.
 		/// </summary>
-		/// <param name="e">An <see cref="T:_3S.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
+		/// <param name="e">An <see cref="T:PELTELOR.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
 		protected virtual void OnActionPerformed(UndoEventArgs e)
 		{
 			if (_ehActionPerformed != null)
@@ -529,7 +529,7 @@ namespace _3S.ElreVia.UndoManager
 		/// <summary>
 		/// Called when undo action is undone.
 		/// </summary>
-		/// <param name="e">An <see cref="T:_3S.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
+		/// <param name="e">An <see cref="T:PELTELOR.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
 		protected virtual void OnActionUndone(UndoEventArgs e)
 		{
 			if (_ehActionUndone != null)
@@ -539,7 +539,7 @@ namespace _3S.ElreVia.UndoManager
 		/// <summary>
 		/// Called when undo action is redone.
 		/// </summary>
-		/// <param name="e">An <see cref="T:_3S.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
+		/// <param name="e">An <see cref="T:PELTELOR.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
 		protected virtual void OnActionRedone(UndoEventArgs e)
 		{
 			if (_ehActionRedone != null)
@@ -549,7 +549,7 @@ namespace _3S.ElreVia.UndoManager
 		/// <summary>
 		/// Called before undo action is performed.
 		/// </summary>
-		/// <param name="e">An <see cref="T:_3S.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
+		/// <param name="e">An <see cref="T:PELTELOR.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
 		protected virtual void OnBeforeActionUndo(UndoEventArgs e)
 		{
 			if (_ehBeforeActionUndo != null)
@@ -559,7 +559,7 @@ namespace _3S.ElreVia.UndoManager
 		/// <summary>
 		/// Called before original action is redone.
 		/// </summary>
-		/// <param name="e">An <see cref="T:_3S.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
+		/// <param name="e">An <see cref="T:PELTELOR.ElreVia.Core.Objects.UndoEventArgs"/> that contains the event data.</param>
 		protected virtual void OnBeforeActionRedo(UndoEventArgs e)
 		{
 			if (_ehBeforeActionRedo != null)

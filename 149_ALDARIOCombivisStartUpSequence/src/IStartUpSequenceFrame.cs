@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ALDARIO.Combivis.Base.OnlineStatus;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using ALDARIO.Combivis.Base.DeviceEditor;
 using ALDARIO.ParameterModel.ViewModel.Wizards;
 using System.ComponentModel;

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using CodeMeter;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
 namespace LicenseManager
 {
@@ -54,7 +54,7 @@ namespace LicenseManager
 
 		private HCMSysEntry GetHandleSubsystem(CmServer server)
 		{
-			CmAccess2 ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
+			CmAccess2 ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
 			ca.Ctrl = CmAccess.Option.REENTRANT;
 
 			CmAccessOption option = CmAccessOption.LOCAL_ONLY;
@@ -152,7 +152,7 @@ namespace LicenseManager
 				if (boxEntry.FirmCode != 0 && boxEntry.ProductCode != 0 && boxEntry.TransferStatus != CmBoxEntry2.Status.cmCcReturned)
 				{
 					//Create AccessHandle (-> AddUpdate, GetLicenseInfo, Borrow, Return, install licenses)
-					CmAccess2 ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
+					CmAccess2 ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
 					ca.Servername = server.IpAddress;
 					ca.BoxMask = boxInfo.BoxMask;
 					ca.SerialNumber = (boxInfo.SerialNumber);
@@ -241,7 +241,7 @@ namespace LicenseManager
 			String result = string.Empty;
 			if(boxInfo != null)
 			{
-				CmAccess ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess();
+				CmAccess ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess();
 				ca.Ctrl = CmAccess.Option.LOCAL_ONLY | CmAccess.Option.LASTERR_EX;
 				ca.FirmCode = 0;
 				ca.BoxInfo = boxInfo;
@@ -451,7 +451,7 @@ namespace LicenseManager
 
 		private HCMSysEntry GetHandleFirmItem(CmContainer cmContainer)
 		{
-			CmAccess2 ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
+			CmAccess2 ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
 			ca.BoxMask = cmContainer.Mask;
 			ca.SerialNumber = cmContainer.Serial;
 			ca.FirmCode = IntegratedFirmCode;
@@ -499,7 +499,7 @@ namespace LicenseManager
 
 		private HCMSysEntry GetHandleContainer(CmContainer cmContainer)
 		{
-			CmAccess2 ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
+			CmAccess2 ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
 			ca.BoxMask = cmContainer.Mask;
 			ca.SerialNumber = cmContainer.Serial;
 			ca.Ctrl |= CmAccess.Option.LASTERR_EX;
@@ -673,7 +673,7 @@ namespace LicenseManager
 					boxEntry.TransferBoxMask == cmLic.Mask &&
 					boxEntry.TransferSerialNumber == cmLic.Serial)
 				{
-					CmAccess2 ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
+					CmAccess2 ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
 					ca.Servername = cmLic.CmContainer.Server.IpAddress;
 					ca.BoxMask = cmLic.Mask;
 					ca.SerialNumber = cmLic.Serial;
@@ -729,7 +729,7 @@ namespace LicenseManager
 
 		private HCMSysEntry GetHandleLicense(CmLicense license)
 		{
-			CmAccess2 ca = _3S.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
+			CmAccess2 ca = PELTELOR.ElreVia.CodeMeter.CodeMeterHelper.CreateSecureCmAccess2();
 			ca.FirmCode = license.FirmCode;
 			ca.ProductCode = license.ProductCode;
 			ca.ProductItemReference = license.ProductItemReference;
@@ -764,7 +764,7 @@ namespace LicenseManager
 		/// <param name="includeRemoteServers"></param>
 		/// <param name="container"></param>
 		/// <returns></returns>
-		public IList<CmContainer> ListAllCmContainers(IEnumerable<string> borrowClientIds, bool includeRemoteServers, _3S.ElreVia.LicenseManagement.ILicenseContainer container)
+		public IList<CmContainer> ListAllCmContainers(IEnumerable<string> borrowClientIds, bool includeRemoteServers, PELTELOR.ElreVia.LicenseManagement.ILicenseContainer container)
 		{
 			IList<CmServer> server = ListAllServers(includeRemoteServers);
 			IList<CmContainer> licenses = new List<CmContainer>();
@@ -796,7 +796,7 @@ namespace LicenseManager
 		/// <param name="server"></param>
 		/// <param name="container"></param>
 		/// <returns></returns>
-		public IList<CmContainer> ListCmContainersSingleServer(System.String cmContainerId, CmServer server, _3S.ElreVia.LicenseManagement.ILicenseContainer container)
+		public IList<CmContainer> ListCmContainersSingleServer(System.String cmContainerId, CmServer server, PELTELOR.ElreVia.LicenseManagement.ILicenseContainer container)
 		{
 			System.Collections.Generic.SortedList<string, CmContainer> cmContainers = new System.Collections.Generic.SortedList<string, CmContainer>();
 

@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.CodeMeter;
-using _3S.ElreVia.Core.Components;
-using ILicenseInfo = _3S.ElreVia.LicenseManagement.ILicenseInfo;
-using ILicenseInfo2 = _3S.ElreVia.CodeMeter.ILicenseInfo2;
-using LicenseState = _3S.ElreVia.LicenseManagement.LicenseState;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.Components;
+using ILicenseInfo = PELTELOR.ElreVia.LicenseManagement.ILicenseInfo;
+using ILicenseInfo2 = PELTELOR.ElreVia.CodeMeter.ILicenseInfo2;
+using LicenseState = PELTELOR.ElreVia.LicenseManagement.LicenseState;
 
 namespace LicenseManager
 {   
@@ -17,9 +17,9 @@ namespace LicenseManager
         /// <summary>
         /// Every member passes straight through except State and AllowNetwork, which are mapped.
         /// </summary>
-        private readonly _3S.ElreVia.CodeMeter.ILicenseInfo _coderMeterInfo;
+        private readonly PELTELOR.ElreVia.CodeMeter.ILicenseInfo _coderMeterInfo;
 
-        public LicenseInfoWrapper(_3S.ElreVia.CodeMeter.ILicenseInfo codeMeterInfo)
+        public LicenseInfoWrapper(PELTELOR.ElreVia.CodeMeter.ILicenseInfo codeMeterInfo)
         {
             if (codeMeterInfo == null)
                 throw new ArgumentNullException("codeMeterInfo");
@@ -100,9 +100,9 @@ namespace LicenseManager
             {
                 switch (this._coderMeterInfo.State)
                 {
-                    case _3S.ElreVia.CodeMeter.LicenseState.Valid:
+                    case PELTELOR.ElreVia.CodeMeter.LicenseState.Valid:
                         return LicenseState.Valid;
-                    case _3S.ElreVia.CodeMeter.LicenseState.Expired:
+                    case PELTELOR.ElreVia.CodeMeter.LicenseState.Expired:
                         return LicenseState.Expired;
                     // Every CodeMeter state other than Valid and Expired shows as Invalid.
                     default:

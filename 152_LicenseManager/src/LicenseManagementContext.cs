@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace LicenseManager
 {

@@ -43,7 +43,7 @@ namespace LicenseManager
             this._companyTextBox = new System.Windows.Forms.TextBox();
             this._licenseQuantityTextBox = new System.Windows.Forms.TextBox();
             this._nameTextBox = new System.Windows.Forms.TextBox();
-            this._productView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this._productView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this._dongleComboBox = new System.Windows.Forms.ComboBox();
             this._blinkButton = new System.Windows.Forms.Button();
             this._closeButton = new System.Windows.Forms.Button();
@@ -395,7 +395,7 @@ namespace LicenseManager
         private System.Windows.Forms.ComboBox _dongleComboBox;
         private System.Windows.Forms.Button _blinkButton;
         private System.Windows.Forms.Button _closeButton;
-        private _3S.ElreVia.Controls.Controls.TreeTableView _productView;
+        private PELTELOR.ElreVia.Controls.Controls.TreeTableView _productView;
         private System.Windows.Forms.TextBox _nameTextBox;
         private System.Windows.Forms.TextBox _activationTimeTextBox;
         private System.Windows.Forms.TextBox _featureMapTextBox;

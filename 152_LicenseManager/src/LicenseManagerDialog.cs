@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.CodeMeter;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace LicenseManager
 {

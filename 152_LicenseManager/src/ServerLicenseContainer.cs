@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace LicenseManager
 {
@@ -106,7 +106,7 @@ namespace LicenseManager
 
         #region Not Implemented methods
 
-        public void CreateLicenseBackup(string lizensePath, string ticketId, _3S.ElreVia.Core.Online.IOnlineDevice device)
+        public void CreateLicenseBackup(string lizensePath, string ticketId, PELTELOR.ElreVia.Core.Online.IOnlineDevice device)
         {
             throw new NotImplementedException();
         }

@@ -5,14 +5,14 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.ControlsContrib.Controls;
-using _3S.ElreVia.ControlsContrib.Forms;
-using _3S.ElreVia.MessageService;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.ControlsContrib.Controls;
+using PELTELOR.ElreVia.ControlsContrib.Forms;
+using PELTELOR.ElreVia.MessageService;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.CodeMeter;
 
 namespace LicenseManager
 {
@@ -1014,26 +1014,26 @@ namespace LicenseManager
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UpdateLicensesWizardDialog));
-            this._whatToDoPage = new _3S.ElreVia.ControlsContrib.Controls.WizardPage();
+            this._whatToDoPage = new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage();
             this._installLicenseRadioButton = new System.Windows.Forms.RadioButton();
             this._requestLicenseRadioButton = new System.Windows.Forms.RadioButton();
             this._activateLicenseRadioButton = new System.Windows.Forms.RadioButton();
-            this._activationPage = new _3S.ElreVia.ControlsContrib.Controls.WizardPage();
+            this._activationPage = new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage();
             this._lbSelectedLicenses = new System.Windows.Forms.Label();
             this._btnSelectFromRep = new System.Windows.Forms.Button();
             this._licenseServerComboBox = new System.Windows.Forms.ComboBox();
             this._ticketIdTextBox = new System.Windows.Forms.MaskedTextBox();
-            this._requestPage = new _3S.ElreVia.ControlsContrib.Controls.WizardPage();
+            this._requestPage = new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage();
             this._contextFileButton = new System.Windows.Forms.Button();
             this._contextFileTextBox = new System.Windows.Forms.TextBox();
             this._vendorComboBox = new System.Windows.Forms.ComboBox();
-            this._installationPage = new _3S.ElreVia.ControlsContrib.Controls.WizardPage();
+            this._installationPage = new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage();
             this._installLicenseButton = new System.Windows.Forms.Button();
             this._installLicenseTextBox = new System.Windows.Forms.TextBox();
-            this._activationFinishPage = new _3S.ElreVia.ControlsContrib.Controls.WizardPage();
+            this._activationFinishPage = new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage();
             this._saveRequestFileDialog = new System.Windows.Forms.SaveFileDialog();
             this._installLicenseFileDialog = new System.Windows.Forms.OpenFileDialog();
-            this._selectLicensesPage = new _3S.ElreVia.ControlsContrib.Controls.WizardPage();
+            this._selectLicensesPage = new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage();
             this.label12 = new System.Windows.Forms.Label();
             this._lvLicenses = new System.Windows.Forms.ListView();
             this.columnHeader1 = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
@@ -1065,7 +1065,7 @@ namespace LicenseManager
             this.wizardControl.Picture = ((System.Drawing.Image)(resources.GetObject("wizardControl.Picture")));
             this.wizardControl.SelectedIndex = 0;
             resources.ApplyResources(this.wizardControl, "wizardControl");
-            this.wizardControl.WizardPages.AddRange(new _3S.ElreVia.ControlsContrib.Controls.WizardPage[] {
+            this.wizardControl.WizardPages.AddRange(new PELTELOR.ElreVia.ControlsContrib.Controls.WizardPage[] {
             this._whatToDoPage,
             this._activationPage,
             this._selectLicensesPage,

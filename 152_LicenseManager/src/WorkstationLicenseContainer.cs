@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.CodeMeter;
-using _3S.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.LicenseManagement;
 
 namespace LicenseManager
 {
@@ -152,7 +152,7 @@ namespace LicenseManager
 
         #region Not Implemented methods
 
-        public void CreateLicenseBackup(string lizensePath, string ticketId, _3S.ElreVia.Core.Online.IOnlineDevice device)
+        public void CreateLicenseBackup(string lizensePath, string ticketId, PELTELOR.ElreVia.Core.Online.IOnlineDevice device)
         {
             throw new NotImplementedException();
         }

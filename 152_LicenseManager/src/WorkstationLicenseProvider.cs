@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using _3S.ElreVia.CodeMeter;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.LicenseManagement;
-using _3S.ElreVia.Objects;
-using _3S.ElreVia.Utilities;
-using ILicenseInfo = _3S.ElreVia.LicenseManagement.ILicenseInfo;
-using ILicenseInfo2 = _3S.ElreVia.CodeMeter.ILicenseInfo2;
-using LicenseState = _3S.ElreVia.LicenseManagement.LicenseState;
+using PELTELOR.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LicenseManagement;
+using PELTELOR.ElreVia.Objects;
+using PELTELOR.ElreVia.Utilities;
+using ILicenseInfo = PELTELOR.ElreVia.LicenseManagement.ILicenseInfo;
+using ILicenseInfo2 = PELTELOR.ElreVia.CodeMeter.ILicenseInfo2;
+using LicenseState = PELTELOR.ElreVia.LicenseManagement.LicenseState;
 
 namespace LicenseManager
 {
@@ -218,7 +218,7 @@ namespace LicenseManager
             uint[] firmCodesToDisplay;
             if (requiredLicenses != null)
             {
-                foreach (_3S.ElreVia.CodeMeter.ILicenseInfo licenseInfo in requiredLicenses)
+                foreach (PELTELOR.ElreVia.CodeMeter.ILicenseInfo licenseInfo in requiredLicenses)
                 {
                     firmCodeSet.Add(licenseInfo.FirmCode);
                     if (licenseInfo is ILicenseInfo2)

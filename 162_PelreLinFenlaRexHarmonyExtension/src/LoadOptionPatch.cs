@@ -1,7 +1,7 @@
 using System;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 using System.ComponentModel.Composition;
 using System.IO;
 
@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LoadOptionPatch
     /// <summary>
     /// Patches ElreVia's OptionStorage.Load to suppress any exception thrown while loading options.
     /// </summary>
-    [DiaAutoHarmonyPatch("{7375BEC6-3D2F-46FE-A0F7-9A711843A9FB}", "_3S.ElreVia.OptionStorage.OptionStorage", "Load")]
+    [DiaAutoHarmonyPatch("{7375BEC6-3D2F-46FE-A0F7-9A711843A9FB}", "PELTELOR.ElreVia.OptionStorage.OptionStorage", "Load")]
     [DiaAutoHarmonyPatch("{7375BEC6-3D2F-46FE-A0F7-9A711843A9FB}", new Type[] { typeof(OptionRoot), typeof(Stream) })]
     public static class LoadOptionPatch
     {

@@ -20,7 +20,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideFoETaskPatch
 
 namespace GetLogEntriesPatch
 {
-    [DiaAutoHarmonyPatch("{5C03E101-1265-4520-91C9-48CE466406AD}", "_3S.ElreVia.DeviceCommunicationEditor.LogPageService",
+    [DiaAutoHarmonyPatch("{5C03E101-1265-4520-91C9-48CE466406AD}", "PELTELOR.ElreVia.DeviceCommunicationEditor.LogPageService",
        "_timer_Tick")]
     public static class GetLogEntriesPatch
     {

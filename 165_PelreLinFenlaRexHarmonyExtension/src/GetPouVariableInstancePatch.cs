@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.GetPouVariableInstancePatch
     /// Harmony attribute naming the target type and method whose IL the transpiler below rewrites.
     /// The GUID identifies this patch to the hub.
     /// </summary>
-    [DiaAutoHarmonyPatch("{9380A3A5-62FB-4B95-949E-98E8F5E3BE33}", "_3S.ElreVia.IECTextEditor.TokenMarker", "GetNextToken")]
+    [DiaAutoHarmonyPatch("{9380A3A5-62FB-4B95-949E-98E8F5E3BE33}", "PELTELOR.ElreVia.IECTextEditor.TokenMarker", "GetNextToken")]
     public static class GetPouVariableInstancePatch
     {
         static IEnumerable<CodeInstruction> Transpiler(

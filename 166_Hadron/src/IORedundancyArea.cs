@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Redundancy;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Redundancy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,7 +35,7 @@ namespace Hadron
             {
                 // Only the highest address per channel type is kept, because the area always
                 // starts at byte 0 and just needs its end.
-                var areas = new Dictionary<_3S.ElreVia.DeviceObject.ChannelType, _3S.ElreVia.Core.LanguageModel.IDirectVariable>();
+                var areas = new Dictionary<PELTELOR.ElreVia.DeviceObject.ChannelType, PELTELOR.ElreVia.Core.LanguageModel.IDirectVariable>();
                 foreach (var id in SystemInstances.ObjectMgr.GetAllObjects(projectHandle))
                 {
                     var obj = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, id);
@@ -102,9 +102,9 @@ namespace Hadron
                 }
 
                 // Updates the input and output redundant areas.
-                if (areas.ContainsKey(_3S.ElreVia.DeviceObject.ChannelType.Input))
+                if (areas.ContainsKey(PELTELOR.ElreVia.DeviceObject.ChannelType.Input))
                 {
-                    var size = GetSize(areas[_3S.ElreVia.DeviceObject.ChannelType.Input]);
+                    var size = GetSize(areas[PELTELOR.ElreVia.DeviceObject.ChannelType.Input]);
                     // Any earlier %IB0 and %QB0 areas are removed first, so re-registering does
                     // not create duplicates.
                     redundancyObject.RegisterRedundantArea(StartInputAddress, size);
@@ -116,9 +116,9 @@ namespace Hadron
                     redundancyObject.RegisterRedundantArea(StartInputAddress, 0);
                 }
 
-                if (areas.ContainsKey(_3S.ElreVia.DeviceObject.ChannelType.Output))
+                if (areas.ContainsKey(PELTELOR.ElreVia.DeviceObject.ChannelType.Output))
                 {
-                    var size = GetSize(areas[_3S.ElreVia.DeviceObject.ChannelType.Output]);
+                    var size = GetSize(areas[PELTELOR.ElreVia.DeviceObject.ChannelType.Output]);
                     redundancyObject.RegisterRedundantArea(StartOutputAddress, size);
                 }
                 else
@@ -139,18 +139,18 @@ namespace Hadron
             var size = 0;
             switch (directVariable.Size)
             {
-                case _3S.ElreVia.Core.LanguageModel.DirectVariableSize.BIT:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.BIT:
                     break;
-                case _3S.ElreVia.Core.LanguageModel.DirectVariableSize.BYTE:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.BYTE:
                     size = 1;
                     break;
-                case _3S.ElreVia.Core.LanguageModel.DirectVariableSize.WORD:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.WORD:
                     size = 2;
                     break;
-                case _3S.ElreVia.Core.LanguageModel.DirectVariableSize.DWORD:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.DWORD:
                     size = 4;
                     break;
-                case _3S.ElreVia.Core.LanguageModel.DirectVariableSize.LWORD:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.LWORD:
                     size = 8;
                     break;
             }

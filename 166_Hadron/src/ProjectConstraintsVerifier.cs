@@ -21,21 +21,21 @@ using Waa.Devices.DeviceData.DevicesBase;
 using Waa.Devices.DeviceData.Modules;
 using Waa.Devices.ShapeControllers.DevicesBase;
 using Waa.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.Redundancy;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.Redundancy;
+using PELTELOR.ElreVia.TaskConfig;
 
 namespace Hadron
 {   
-    [_3S.ElreVia.Core.Components.TypeGuid("{5C2BB38A-4A22-4f0c-A9A2-E52644CEE6FC}")]
-    [_3S.ElreVia.Core.Components.SystemInterface("Hadron.ProjectConstraintsVerifier")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{5C2BB38A-4A22-4f0c-A9A2-E52644CEE6FC}")]
+    [PELTELOR.ElreVia.Core.Components.SystemInterface("Hadron.ProjectConstraintsVerifier")]
     public class ProjectConstraintsVerifier : BaseProjectConstraintsVerifier
     {
         private const int MaximumNumberNextoRacks = 15;

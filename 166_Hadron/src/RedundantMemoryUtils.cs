@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Redundancy;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Redundancy;
+using PELTELOR.ElreVia.TaskConfig;
 using CodeBase.Extensions;
 using CodeBase.Helper;
 using CodeBase.Messages;
@@ -57,7 +57,7 @@ namespace Hadron
         /// </summary>
         /// <param name="project">The current project.</param>
         [Obsolete("Old API. Don't use. This method will be rewritten in branch 'feature_multitarget_2'. Consult the multi-target team for more information.")]
-        public static void VerifyRedundantMemory(_3S.ElreVia.Core.IProject project)
+        public static void VerifyRedundantMemory(PELTELOR.ElreVia.Core.IProject project)
         {
             // The project handle is read once and reused for every lookup, so all queries refer to
             // the same project.
@@ -319,29 +319,29 @@ namespace Hadron
             var expressionInfo = SystemInstances.LanguageModelMgr.GetPrecompileContext(appGuid).GetExpressionInfo(appGuid, task.Watchdog.Time);
             // Only literal watchdog expressions can be evaluated here; constants or other
             // expressions give -1.
-            if (expressionInfo == null || !(expressionInfo.Expression is _3S.ElreVia.Core.LanguageModel.ILiteralExpression))
+            if (expressionInfo == null || !(expressionInfo.Expression is PELTELOR.ElreVia.Core.LanguageModel.ILiteralExpression))
             {
                 return invalidValue;
             }
 
             var typeClass = expressionInfo.Type.Class;
 
-            bool isInteger = typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.DINT || typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.SINT ||
-                             typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.INT || typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.LINT;
-            bool isUnsignedInteger = typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.UDINT || typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.USINT || typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.UINT || typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.ULINT;
+            bool isInteger = typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.DINT || typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.SINT ||
+                             typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.INT || typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.LINT;
+            bool isUnsignedInteger = typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.UDINT || typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.USINT || typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.UINT || typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.ULINT;
             bool isAnyInteger = (isInteger || isUnsignedInteger);
 
-            bool isFloating = typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.LTIME || typeClass == _3S.ElreVia.Core.LanguageModel.TypeClass.TIME;
+            bool isFloating = typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.LTIME || typeClass == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.TIME;
 
             // Check if the type of the watch dog is a integer or float or a unsigned integer.
-            if (!(expressionInfo.Expression is _3S.ElreVia.Core.LanguageModel.ILiteralExpression) || !(isAnyInteger || isFloating))
+            if (!(expressionInfo.Expression is PELTELOR.ElreVia.Core.LanguageModel.ILiteralExpression) || !(isAnyInteger || isFloating))
             {
                 return invalidValue;
             }
 
             // The result is in microseconds. TIME and LTIME literals and values in ms are scaled
             // by 1000; other units are returned as written.
-            var watchDoginDobleValue = (expressionInfo.Expression as _3S.ElreVia.Core.LanguageModel.ILiteralExpression).LongValue;
+            var watchDoginDobleValue = (expressionInfo.Expression as PELTELOR.ElreVia.Core.LanguageModel.ILiteralExpression).LongValue;
             if (isFloating || task.Watchdog.TimeUnit == "ms")
             {
                 watchDoginDobleValue *= 1000;

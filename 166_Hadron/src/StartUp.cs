@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using Waa.DiagramEditor.IoMappings;
 using Waa.Devices;
 using Hadron.Devices;
@@ -26,7 +26,7 @@ namespace Hadron
 		public void OnAllSystemInstancesAvailable()
 		{
 			// plugin startup entry
-			IIoModulesList modules = _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IIoModulesList>();
+			IIoModulesList modules = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IIoModulesList>();
 			// These names must match the module identifiers known to IIoModulesList exactly.
 			modules.AddIoModule("074B HX1100");
 			modules.AddIoModule("074B HX1120");

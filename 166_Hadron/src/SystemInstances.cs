@@ -1,11 +1,11 @@
 namespace Hadron
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.Views;
 
     /// <summary>
     /// This helper class Hadron SystemInstances namespace.

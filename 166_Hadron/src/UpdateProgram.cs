@@ -1,11 +1,11 @@
 using CodeBase.CommonInterfaces;
 using CodeBase.DeviceBinding;
 using CodeObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.UserManagement;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,7 +98,7 @@ namespace Hadron
 								pou.ProjectHandle,
 								pou.ObjectGuid,
 								notOpedPou.FormatStr(pouName),
-								_3S.ElreVia.Core.Messages.Severity.Error));
+								PELTELOR.ElreVia.Core.Messages.Severity.Error));
 					}
 				}
 			}

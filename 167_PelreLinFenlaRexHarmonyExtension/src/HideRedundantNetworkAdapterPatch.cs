@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch
 {
-    [DiaAutoHarmonyPatch("{72FE5C32-1D0C-4485-A07C-4EAD3E20AC85}", "_3S.ElreVia.DeviceEditorEthernetAdapter.Adapters.NetworkAdapterService", "GetAdapterInfo")]
+    [DiaAutoHarmonyPatch("{72FE5C32-1D0C-4485-A07C-4EAD3E20AC85}", "PELTELOR.ElreVia.DeviceEditorEthernetAdapter.Adapters.NetworkAdapterService", "GetAdapterInfo")]
     static class HideRedundantNetworkAdapterPatch
     {
         //Store device data

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System.ComponentModel.Composition;

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceEditorIEC61850;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceEditorIEC61850;
 
 namespace Veltebex.IEC61850Adaption
 {
@@ -14,7 +14,7 @@ namespace Veltebex.IEC61850Adaption
 		{
 			// The node must not be null because GetType would throw. Nodes that are not servers
 			// keep all their properties visible.
-			if (typeof(_3S.ElreVia.DeviceEditorIEC61850.IServer).IsAssignableFrom(tnCurrentAuswahlNodeR.GetType()))
+			if (typeof(PELTELOR.ElreVia.DeviceEditorIEC61850.IServer).IsAssignableFrom(tnCurrentAuswahlNodeR.GetType()))
 			{
 				// This is a substring match, so any property name containing sServerName stays
 				// visible. Every other server property is hidden.

@@ -1,7 +1,7 @@
 namespace Veltebex.IEC61850Adaption
 {
-	[_3S.ElreVia.Core.Components.TypeGuid("6B6E56E9-CABF-4980-A7AC-98332DC53D8F")]
-    public class VeltebexOEMCustomizationProvider : _3S.ElreVia.Core.IOEMCustomizationProvider
+	[PELTELOR.ElreVia.Core.Components.TypeGuid("6B6E56E9-CABF-4980-A7AC-98332DC53D8F")]
+    public class VeltebexOEMCustomizationProvider : PELTELOR.ElreVia.Core.IOEMCustomizationProvider
 	{
 
 		/// <summary>

@@ -1,26 +1,26 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Reflection;
-using _3S.ElreVia;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.AutoDeclare;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.DataRepository;
-using _3S.ElreVia.Core.Engine;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Progress;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.ObjectsWin;
-using _3S.ElreVia.Settings;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.AutoDeclare;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.DataRepository;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Progress;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.ObjectsWin;
+using PELTELOR.ElreVia.Settings;
+using PELTELOR.ElreVia.ToolBox;
 using PelreLin.FenlaRex.EvvoLia.Itf;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.ToolBoxItemLibraryLoadService;
@@ -52,15 +52,15 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
         /// <summary>
         /// Gets the ELREVIA Object Manager instance.
         /// </summary>
-        /// <value>An object implementing the <see cref="_3S.ElreVia.Core.Objects.IObjectManager20"/> interface.</value>
-        public static _3S.ElreVia.Core.Objects.IObjectManager20 ObjectMgr => s_bag.Value.ObjectMgrProvider.Value;
+        /// <value>An object implementing the <see cref="PELTELOR.ElreVia.Core.Objects.IObjectManager20"/> interface.</value>
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager20 ObjectMgr => s_bag.Value.ObjectMgrProvider.Value;
 
 
         /// <summary>
         /// Gets the ELREVIA engine instance.
         /// </summary>
-        /// <value>An object implementing the <see cref="_3S.ElreVia.Core.IEngine"/> interface.</value>
-        public static _3S.ElreVia.Core.IEngine Engine => s_bag.Value.ElreViaEngineProvider.Value;
+        /// <value>An object implementing the <see cref="PELTELOR.ElreVia.Core.IEngine"/> interface.</value>
+        public static PELTELOR.ElreVia.Core.IEngine Engine => s_bag.Value.ElreViaEngineProvider.Value;
 
         /// <summary>
         /// Each access creates a new helper through the provider rather than reusing a shared one.
@@ -98,31 +98,31 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
         /// <summary>
         /// Gets the shared instance of Object Manager provider.
         /// </summary>
-        /// <value>An object that implements the <see cref="_3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider&lt;IObjectManager&gt;"/> interface.</value>
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.Objects.IObjectManager20> ObjectMgrProvider { get; private set; }
+        /// <value>An object that implements the <see cref="PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider&lt;IObjectManager&gt;"/> interface.</value>
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IObjectManager20> ObjectMgrProvider { get; private set; }
 
 
         /// <summary>
         /// Gets the shared instance of ELREVIA engine provider.
         /// </summary>
-        /// <value>An object that implements the <see cref="_3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider&lt;IEngine&gt;"/> interface.</value>
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.IEngine> ElreViaEngineProvider { get; private set; }
+        /// <value>An object that implements the <see cref="PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider&lt;IEngine&gt;"/> interface.</value>
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.IEngine> ElreViaEngineProvider { get; private set; }
 
         /// <summary>
         /// Gets the shared instance of the language model manager provider.
         /// </summary>
-        /// <value>An object that implements the <see cref="_3S.ElreVia.Core.LanguageModel.ILanguageModelManager17"/> interface.</value>
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager17> LanguageModelMgrProvider { get; private set; }
+        /// <value>An object that implements the <see cref="PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager17"/> interface.</value>
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager17> LanguageModelMgrProvider { get; private set; }
 
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance()]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IToolBoxItemLibraryLoadHelper> ToolBoxItemLibraryLoadHelperProvider { get; private set; }
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance()]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IAutoDeclareService> AutoDeclareServiceProvider { get; private set; }
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance()]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IAutoNameServiceProvider> AutoNameServiceProvider
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IToolBoxItemLibraryLoadHelper> ToolBoxItemLibraryLoadHelperProvider { get; private set; }
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IAutoDeclareService> AutoDeclareServiceProvider { get; private set; }
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<IAutoNameServiceProvider> AutoNameServiceProvider
         {
             get; private set;
         }
@@ -131,7 +131,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
     /// Patches IECTextEditor.OnTextAreaQueryTextToDrop. The target is named by string, so renaming
     /// that type or method leaves the patch unapplied.
     /// </summary>
-    [DiaAutoHarmonyPatchAttribute("{5E1DBCAF-BEE6-4189-BA51-8819A5EA437C}", "_3S.ElreVia.IECTextEditor.IECTextEditor", "OnTextAreaQueryTextToDrop")]
+    [DiaAutoHarmonyPatchAttribute("{5E1DBCAF-BEE6-4189-BA51-8819A5EA437C}", "PELTELOR.ElreVia.IECTextEditor.IECTextEditor", "OnTextAreaQueryTextToDrop")]
     public static class IECTextEditorPatch
     {
         /// <summary>
@@ -204,7 +204,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
                         "\t;" + "\n" +
                         "UNTIL TRUE" + "\n" +
                         "END_REPEAT";
-        static _3S.ElreVia.LanguageModelUtilities.ILanguageModelUtilities _languageModelUtilities;
+        static PELTELOR.ElreVia.LanguageModelUtilities.ILanguageModelUtilities _languageModelUtilities;
         /// <summary>
         /// Maps a toolbox item to the text inserted at the drop point. Control statements yield
         /// fixed templates, functions and function blocks yield call text, and a null or unknown
@@ -340,7 +340,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
                 {
                     var scope = preComp.CreatePrecompileScope(textEditor.ObjectGuid) as IPrecompileScope6;
 
-                    var preCompUtilities = LanguageModelUtilities.PreCompileUtils as _3S.ElreVia.LanguageModelUtilities.IPreCompileUtilities7;
+                    var preCompUtilities = LanguageModelUtilities.PreCompileUtils as PELTELOR.ElreVia.LanguageModelUtilities.IPreCompileUtilities7;
                     signature = preCompUtilities.ResolveAlias(signature, scope);
                 }
             }
@@ -384,7 +384,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
 
             if (identifierInfo != null && identifierInfo.Length > 0)
             {
-                var idInfo = identifierInfo[0] as _3S.ElreVia.Core.LanguageModel.IIdentifierInfo2;
+                var idInfo = identifierInfo[0] as PELTELOR.ElreVia.Core.LanguageModel.IIdentifierInfo2;
                 if (idInfo.Variable != null)
                 {
                     isInstance = true;

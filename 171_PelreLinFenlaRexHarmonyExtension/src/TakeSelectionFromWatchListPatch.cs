@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.WatchList;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.WatchList;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System.Reflection;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.IECTextEditorPatch
 {
-    [DiaAutoHarmonyPatchAttribute("{DD2D480A-FB50-4625-80E9-49F098F583F7}", "_3S.ElreVia.IECTextEditor.IECTextEditor", "TakeSelectionFromWatchList")]
+    [DiaAutoHarmonyPatchAttribute("{DD2D480A-FB50-4625-80E9-49F098F583F7}", "PELTELOR.ElreVia.IECTextEditor.IECTextEditor", "TakeSelectionFromWatchList")]
     public static class TakeSelectionFromWatchListPatch
     {
         /// <summary>

@@ -1,17 +1,17 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
 {
@@ -519,7 +519,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
             {
                 if (_languageModelMgr == null)
                 {
-                    _languageModelMgr = _3S.ElreVia.Core.SystemInstances.LanguageModelMgr;
+                    _languageModelMgr = PELTELOR.ElreVia.Core.SystemInstances.LanguageModelMgr;
                 }
                 return _languageModelMgr;
             }
@@ -543,7 +543,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
             {
                 if (_objectMgr == null)
                 {
-                    _objectMgr = _3S.ElreVia.Core.SystemInstances.ObjectMgr as IObjectManager20;
+                    _objectMgr = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr as IObjectManager20;
                 }
                 return _objectMgr;
             }
@@ -555,7 +555,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
             {
                 if (_engine == null)
                 {
-                    _engine = _3S.ElreVia.Core.SystemInstances.Engine;
+                    _engine = PELTELOR.ElreVia.Core.SystemInstances.Engine;
                 }
                 return _engine;
             }

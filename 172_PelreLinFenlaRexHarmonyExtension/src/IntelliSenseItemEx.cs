@@ -1,5 +1,5 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.IECTextEditor.Resources;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.IECTextEditor.Resources;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

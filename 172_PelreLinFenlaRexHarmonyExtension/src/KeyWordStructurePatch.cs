@@ -1,6 +1,6 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
     /// This runs before TokenMarker.AfterUserInput. Returning true lets the original run, and false
     /// replaces it with the list built here.
     /// </summary>
-    [DiaAutoHarmonyPatch("{71C096D8-4E47-428F-9A58-1567406BD502}", "_3S.ElreVia.IECTextEditor.TokenMarker", "AfterUserInput")]
+    [DiaAutoHarmonyPatch("{71C096D8-4E47-428F-9A58-1567406BD502}", "PELTELOR.ElreVia.IECTextEditor.TokenMarker", "AfterUserInput")]
     public class KeyWordStructurePatch
     {
         static readonly int IdNum1 = 19;
@@ -188,7 +188,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
 
                 if (exEntryItem.startPos == -1 && exEntryItem.endPos == -1) return;
 
-                if (!(PelreLin.FenlaRex.CommonUtilities.Reflection.GetPrivateFieldValue(control, "_buffer") is _3S.ElreVia.Controls.Controls.Buffer)) return;
+                if (!(PelreLin.FenlaRex.CommonUtilities.Reflection.GetPrivateFieldValue(control, "_buffer") is PELTELOR.ElreVia.Controls.Controls.Buffer)) return;
 
                 // Once inserted, the caret sits at the end of InsertionText, so the start of the
                 // insertion is the caret minus its length. Any indentation added by the editor

@@ -1,14 +1,14 @@
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 using System.Text;
-using _3S.ElreVia.Util;
+using PELTELOR.ElreVia.Util;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
 {
-    [DiaAutoHarmonyPatch(Constants.INTELLIGENT_INPUT_PATCH_ID, "_3S.ElreVia.IECTextEditor.TokenMarker", "BeforeUserInput")]
+    [DiaAutoHarmonyPatch(Constants.INTELLIGENT_INPUT_PATCH_ID, "PELTELOR.ElreVia.IECTextEditor.TokenMarker", "BeforeUserInput")]
     public static class TokenMarker
     {
         static SynEdControl _synEdControl;

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.TargetSettings;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Core.Utilities;

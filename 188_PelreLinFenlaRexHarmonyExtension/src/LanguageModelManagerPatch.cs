@@ -2,8 +2,8 @@ using System;
 using System.ComponentModel.Composition;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using PelreLin.FenlaRex.CommonUtilities;
@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LanguageModelManagerPatch
 		{
 			if (!APEnvironment.HarmonyPatchHelper.IsEnabled<DiaManualHarmonyPatchAttribute>(typeof(MemorySettingsHelperXPatcher))) return;
 
-			var memorySettingsHelperType = APEnvironment.HarmonyService.GetTargetClass("LanguageModelManager.plugin", "_3S.ElreVia.LanguageModelManager.MemorySettingsHelperX");
+			var memorySettingsHelperType = APEnvironment.HarmonyService.GetTargetClass("LanguageModelManager.plugin", "PELTELOR.ElreVia.LanguageModelManager.MemorySettingsHelperX");
 			if (memorySettingsHelperType == null) return;
 
 			var addMemoryAreasFromTargetSettingsMethod = APEnvironment.HarmonyService.GetTargetMethod(memorySettingsHelperType, "AddMemoryAreasFromTargetSettings");

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace License
 {
@@ -23,7 +23,7 @@ namespace License
 		/// <summary>
 		/// Returns IWinFormWrapper interface
 		/// </summary>
-		public static _3S.ElreVia.Core.Views.IWinFormWrapper FrameForm
+		public static PELTELOR.ElreVia.Core.Views.IWinFormWrapper FrameForm
 		{
 			get
 			{
@@ -46,7 +46,7 @@ namespace License
 		/// <summary>
 		/// Returns IObjectManager interface
 		/// </summary>
-		public static _3S.ElreVia.Core.Objects.IObjectManager ObjectMgr
+		public static PELTELOR.ElreVia.Core.Objects.IObjectManager ObjectMgr
 		{
 			get
 			{
@@ -57,7 +57,7 @@ namespace License
 		/// <summary>
 		/// Returns IOptionStorage interface
 		/// </summary>
-		public static _3S.ElreVia.Core.Options.IOptionStorage OptionStorage
+		public static PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage
 		{
 			get
 			{

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace License
 {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using Key;
 using System;
 using System.ComponentModel;
@@ -13,7 +13,7 @@ namespace License
 	/// <summary>
 	/// Dialog form for the configuration of the software license.
 	/// </summary>
-	public class LicenseForm : Form, _3S.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic
+	public class LicenseForm : Form, PELTELOR.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic
 	{
 		private LicenseKey licenseKey;
 

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace License
 {
@@ -13,9 +13,9 @@ namespace License
 		public static IEngine Engine => AP.Engine;
 
 		/// <summary>
-		/// Gets the instance of <see cref="_3S.ElreVia.Core.Views.IWinFormWrapper" />.
+		/// Gets the instance of <see cref="PELTELOR.ElreVia.Core.Views.IWinFormWrapper" />.
 		/// </summary>
-		public static _3S.ElreVia.Core.Views.IWinFormWrapper FrameForm => AP.FrameForm;
+		public static PELTELOR.ElreVia.Core.Views.IWinFormWrapper FrameForm => AP.FrameForm;
 
 		/// <summary>
 		/// Gets the instance of <see cref="ILicenseInfo" />.
@@ -23,13 +23,13 @@ namespace License
 		public static ILicenseInfo LicenseInfo => AP.LicenseInfo;
 
 		/// <summary>
-		/// Gets the instance of <see cref="_3S.ElreVia.Core.Objects.IObjectManager" />.
+		/// Gets the instance of <see cref="PELTELOR.ElreVia.Core.Objects.IObjectManager" />.
 		/// </summary>
-		public static _3S.ElreVia.Core.Objects.IObjectManager ObjectMgr => AP.ObjectMgr;
+		public static PELTELOR.ElreVia.Core.Objects.IObjectManager ObjectMgr => AP.ObjectMgr;
 
 		/// <summary>
-		/// Gets the instance of <see cref="_3S.ElreVia.Core.Options.IOptionStorage" />.
+		/// Gets the instance of <see cref="PELTELOR.ElreVia.Core.Options.IOptionStorage" />.
 		/// </summary>
-		public static _3S.ElreVia.Core.Options.IOptionStorage OptionStorage => AP.OptionStorage;
+		public static PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage => AP.OptionStorage;
 	}
 }

@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ListViewInsertRangePatch
     [DiaManualHarmonyPatch("{A03601FF-CE7E-4936-94EE-457A1043AE8C}")]
     public static class ListViewInsertRangePatch
     {
-        private const string LIST_VIEW_WRAPPER_FULL_NAME = "_3S.ElreVia.Controls.Controls.TreeTableView+ListViewItemCollectionWrapper";
+        private const string LIST_VIEW_WRAPPER_FULL_NAME = "PELTELOR.ElreVia.Controls.Controls.TreeTableView+ListViewItemCollectionWrapper";
 
         public static void DoPatching()
         {

@@ -7,13 +7,13 @@ using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
-using _3S.ElreVia.LanguageModelManager.Signature;
-using _3S.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.LanguageModelManager.Signature;
+using PELTELOR.ElreVia.RecipeManObject;
 // ReSharper disable RedundantUsingDirective (because of PreProcessorDirective)
 // ReSharper disable UnusedMember.Global
 namespace PelreLin.FenlaRex.HarmonyExtension.LoadProjectPatch;
@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LoadProjectPatch;
 
 // Prevents a new code generation from starting while another one is still in progress.
 
-[DiaAutoHarmonyPatch("{0C55DA1D-4482-4558-B903-6A65C137474D}", "_3S.ElreVia.BuildCommands.BuildCommandHelper", "GenerateCode")]
+[DiaAutoHarmonyPatch("{0C55DA1D-4482-4558-B903-6A65C137474D}", "PELTELOR.ElreVia.BuildCommands.BuildCommandHelper", "GenerateCode")]
 static class BuildCommandHelperPatch
 {
     static bool _isInBuildProgress;
@@ -104,7 +104,7 @@ class DependencyBag : IDependencyInjectable
 #region LanguageModelManagerSignaturePatch
 // Clear and insert variables in one operation.
 // This helps to reduce events on the changed event.
-[DiaAutoHarmonyPatch("{B4C0C448-BE76-4F08-86A0-B0E2D8C761A0}", "_3S.ElreVia.LanguageModelManager.Signature.Signature", "set_AllVariables")]
+[DiaAutoHarmonyPatch("{B4C0C448-BE76-4F08-86A0-B0E2D8C761A0}", "PELTELOR.ElreVia.LanguageModelManager.Signature.Signature", "set_AllVariables")]
 static class LanguageModelManagerSignaturePatch
 {
     static bool Prefix(object __instance, IList<_IVariable> value)
@@ -136,7 +136,7 @@ static class LanguageModelManagerSignaturePatch
 #endregion
 
 #region RecipeManObjectGetLanguageModelPatch
-[DiaAutoHarmonyPatch("{DC77639C-E0EC-4CBE-9CAB-982B656ACA8E}", "_3S.ElreVia.RecipeManObject.RecipeManObject", "GetLanguageModel")]
+[DiaAutoHarmonyPatch("{DC77639C-E0EC-4CBE-9CAB-982B656ACA8E}", "PELTELOR.ElreVia.RecipeManObject.RecipeManObject", "GetLanguageModel")]
 static class RecipeManObjectGetLanguageModelPatch
 {
 #pragma warning disable IDE0060 // Remove unused parameter

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.HarmonyExtension.MainformCaptionPatch
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.CommonUtilities;
     using HarmonyHub.Itf;
     using System;
@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.MainformCaptionPatch
     /// <summary>
     /// Patch for the AdaptCaption function of the MainForm class
     /// </summary>
-    [DiaAutoHarmonyPatch("{A9AB11A9-5356-4B32-BB64-5BBC359C5D06}", TypeName: "_3S.ElreVia.Frame.MainForm", MethodName: "AdaptCaption")]
+    [DiaAutoHarmonyPatch("{A9AB11A9-5356-4B32-BB64-5BBC359C5D06}", TypeName: "PELTELOR.ElreVia.Frame.MainForm", MethodName: "AdaptCaption")]
     public static class AddVersionPostfixPatch
     {
         private static readonly Guid BrandLabelingCustomizationProviderGuidStr = new("{F73FC96C-BE09-4316-8999-20651E5B491F}");
@@ -20,7 +20,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.MainformCaptionPatch
         {
             // The provider is created anew on every caption rebuild, so the version reflects the
             // branding settings current at that moment.
-            var brandingProvider = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.IOEMCustomizationProvider>(BrandLabelingCustomizationProviderGuidStr);
+            var brandingProvider = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.IOEMCustomizationProvider>(BrandLabelingCustomizationProviderGuidStr);
 
             // Without a ProductVersion entry the caption is left exactly as AdaptCaption produced
             // it.

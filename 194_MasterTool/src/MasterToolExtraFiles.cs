@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using Crash;
 using Waa.Utilities;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace MasterTool
 {

@@ -9,9 +9,9 @@ namespace MasterTool
     class PositionHelper : IPositionHelper
     {
         public long CombinePosition(long positionId, short positionOffset)
-            => _3S.ElreVia.Utilities.PositionHelper.CombinePosition(positionId, positionOffset);
+            => PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(positionId, positionOffset);
 
         public void SplitPosition(long position, out long positionId, out short positionOffset)
-            => _3S.ElreVia.Utilities.PositionHelper.SplitPosition(position, out positionId, out positionOffset);
+            => PELTELOR.ElreVia.Utilities.PositionHelper.SplitPosition(position, out positionId, out positionOffset);
     }
 }

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Views;
 using CodeBase;
 using CodeBase.Customization;
 using CodeBase.Helper;
@@ -10,7 +10,7 @@ using MasterTool.ElreviaLicensing;
 using MasterTool.Properties;
 using Microsoft.Win32.SafeHandles;
 using NetExtensions;
-using _3S.ElreVia.PInvoke;
+using PELTELOR.ElreVia.PInvoke;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,12 +30,12 @@ using System.Windows.Forms;
 using Utility;
 using Waa.Resources;
 using System.Runtime.CompilerServices;
-using _3S.ElreVia.Core.IO;
-using _3S.ElreVia.UserManagement;
+using PELTELOR.ElreVia.Core.IO;
+using PELTELOR.ElreVia.UserManagement;
 using Waa.Utilities;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace MasterTool
 {

@@ -22,7 +22,7 @@ namespace MasterToolSafety
         public IEnumerable<CrashExtraFile> GetExtraFiles()
         {
             CreateProjectFile();
-            CreateVersionsFile(_3S.ElreVia.Core.Components.ComponentManager.Singleton);
+            CreateVersionsFile(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton);
 
             foreach (CrashExtraFile file in _files)
             {
@@ -37,7 +37,7 @@ namespace MasterToolSafety
         /// </summary>
         /// <param name="componentMgr">Component Manager da ferramenta</param>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "General exception catching is appropriate here")]
-        public void CreateVersionsFile(_3S.ElreVia.Core.Components.ComponentManager componentMgr)
+        public void CreateVersionsFile(PELTELOR.ElreVia.Core.Components.ComponentManager componentMgr)
         {
             StreamWriter streamWriter = null;
             try
@@ -60,7 +60,7 @@ namespace MasterToolSafety
                 {
                     try
                     {
-                        _3S.ElreVia.Core.Components.PlugInName pName = null;
+                        PELTELOR.ElreVia.Core.Components.PlugInName pName = null;
                         Version actualVersion = null;
                         IEnumerable<Version> enmVersions = componentMgr.PlugInCache.GetPlugInVersionsFast(plugInID);
                         // With no active profile, any cached version will do: the first one
@@ -74,11 +74,11 @@ namespace MasterToolSafety
                                 actualVersion = v;
                                 break;
                             }
-                            pName = new _3S.ElreVia.Core.Components.PlugInName(plugInID, actualVersion);
+                            pName = new PELTELOR.ElreVia.Core.Components.PlugInName(plugInID, actualVersion);
                         }
                         else
                         {
-                            _3S.ElreVia.Core.Components.VersionConstraint verConstraint = componentMgr.ActiveProfile.GetVersionConstraint(plugInID);
+                            PELTELOR.ElreVia.Core.Components.VersionConstraint verConstraint = componentMgr.ActiveProfile.GetVersionConstraint(plugInID);
 
                             // Plug-ins with no cached versions, no constraint in the profile, or
                             // no version meeting it are left out of the listing.
@@ -95,9 +95,9 @@ namespace MasterToolSafety
                                 }
                             }
 
-                            pName = new _3S.ElreVia.Core.Components.PlugInName(plugInID, actualVersion);
+                            pName = new PELTELOR.ElreVia.Core.Components.PlugInName(plugInID, actualVersion);
                         }
-                        _3S.ElreVia.Core.Components.PlugInInformation pInformation = componentMgr.PlugInCache.GetPlugInInformation(pName);
+                        PELTELOR.ElreVia.Core.Components.PlugInInformation pInformation = componentMgr.PlugInCache.GetPlugInInformation(pName);
                         streamWriter.WriteLine(TabbedOutput(pInformation.Title, actualVersion.ToString()));
                     }
                     catch
@@ -121,10 +121,10 @@ namespace MasterToolSafety
         /// </summary>
         public void CreateProjectFile()
         {
-            if (_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null)
+            if (PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null)
             {
-                _files.Add(new CrashExtraFile(Path.GetFileName(_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Path),
-                                              _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Path));
+                _files.Add(new CrashExtraFile(Path.GetFileName(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Path),
+                                              PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Path));
             }
         }
 

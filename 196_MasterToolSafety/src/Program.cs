@@ -11,10 +11,10 @@ using System.Text;
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 using Crash;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Online;
 using Key;
 using System.IO;
 using System.Diagnostics;
@@ -22,8 +22,8 @@ using System.Threading;
 using System.Security.Permissions;
 
 using MasterToolSafety.Splash;
-using _3S.ElreVia.Core.Licensing;
-using _3S.ElreVia.CodeMeter;
+using PELTELOR.ElreVia.Core.Licensing;
+using PELTELOR.ElreVia.CodeMeter;
 
 using SafetyToolOem;
 

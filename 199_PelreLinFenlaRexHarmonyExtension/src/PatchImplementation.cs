@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
     /// </summary>
     [DiaAutoHarmonyPatchAttribute(
       patchGuid: Constants.NEW_PROJ_DIALOG_PATCH_ID,
-      referencedType: "_3S.ElreVia.FileCommands.NewProjectDialog",
+      referencedType: "PELTELOR.ElreVia.FileCommands.NewProjectDialog",
       referencedMethod: "OnOkButtonClick"
     )]
     public static class NewProjectDialogOKButtonPatch
@@ -54,7 +54,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
             Traverse.Create(__instance).Field(FIELD_NAME).SetValue(nameTextBox.Text);
             Traverse.Create(__instance).Field(FIELD_LOCATION).SetValue(location);
 
-            string assertResult = (string)AccessTools.Method("_3S.ElreVia.FileCommands.FileCommandHelper:AssertNamingConventions").Invoke(null, new object[] { location, nameTextBox.Text, templatePath });
+            string assertResult = (string)AccessTools.Method("PELTELOR.ElreVia.FileCommands.FileCommandHelper:AssertNamingConventions").Invoke(null, new object[] { location, nameTextBox.Text, templatePath });
             if (!string.IsNullOrEmpty(assertResult))
             {
                 APEnvironment.Engine.MessageService.Error(assertResult);
@@ -83,7 +83,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
                 }
             }
 
-            MethodInfo method_OFL = AccessTools.Method("_3S.ElreVia.FileCommands.OptionsHelper:AddNewProjectLocation");
+            MethodInfo method_OFL = AccessTools.Method("PELTELOR.ElreVia.FileCommands.OptionsHelper:AddNewProjectLocation");
 
             // when OK button is clicked, write setting value of the new template to general option
             string templatesFolder = (string)Traverse.Create(__instance).Property(PROPERTY_TEMPLATE_FOLDER).GetValue();
@@ -92,14 +92,14 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
             // Stores the template path relative to the templates folder; the +1 drops the
             // separator, so "T\Std\a.project" under "T" gives "Std\a.project". This assumes the
             // template lies inside that folder.
-            Traverse.CreateWithType("_3S.ElreVia.FileCommands.OptionsHelper").Property(PROPERTY_LASTPROJECT_TEMPLATE).SetValue(templatePath.Substring(templatesFolder.Length + 1));
+            Traverse.CreateWithType("PELTELOR.ElreVia.FileCommands.OptionsHelper").Property(PROPERTY_LASTPROJECT_TEMPLATE).SetValue(templatePath.Substring(templatesFolder.Length + 1));
             return false;
         }
     }
 
     [DiaAutoHarmonyPatchAttribute(
         patchGuid: Constants.NEW_PROJ_DIALOG_PATCH_ID,
-        referencedType: "_3S.ElreVia.FileCommands.NewProjectDialog",
+        referencedType: "PELTELOR.ElreVia.FileCommands.NewProjectDialog",
         referencedMethod: "get_DefaultFileName"
     )]
     public static class NewProjectDialogDefaultFileNamePatch

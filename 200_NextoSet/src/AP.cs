@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.DeviceObject;
-using INDEPProvider = _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<NextoSet.INextoSetDefinitionRepository>;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.DeviceObject;
+using INDEPProvider = PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<NextoSet.INextoSetDefinitionRepository>;
 
 namespace NextoSet {
 	/// <summary>

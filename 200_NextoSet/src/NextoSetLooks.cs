@@ -1,5 +1,5 @@
 using CodeObject;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace NextoSet {
 	using static NetExtensions.Contracts;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using NetExtensions;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace NextoSet {
 	/// <summary>

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using CommunityToolkit.Diagnostics;
 using NetExtensions;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace NextoSet {
 	/// <summary>

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System;
@@ -162,7 +162,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.OnlineExpressionInterpreterPatch
             }
                 
             Type targetClassInfo = APEnvironment.HarmonyService.GetTargetClass(
-                "OnlineExpressionInterpreter.plugin", "_3S.ElreVia.OnlineExpressionInterpreter.ExpressionQualifier");
+                "OnlineExpressionInterpreter.plugin", "PELTELOR.ElreVia.OnlineExpressionInterpreter.ExpressionQualifier");
             if (targetClassInfo == null) { return; }
 
             MethodInfo targetMethodInfo = APEnvironment.HarmonyService.GetTargetMethod(targetClassInfo, "GetQualifiedSimpleExpression");

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.OnlineExpressionInterpreter;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using HarmonyLib;
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PackageManagerPatch
 {
-    [DiaAutoHarmonyPatch("{40BD6C6D-558E-4147-92EE-DBBE270EB00D}", "_3S.ElreVia.PackageManagement.PackageEngine", "LoadCompressedPackage")]
+    [DiaAutoHarmonyPatch("{40BD6C6D-558E-4147-92EE-DBBE270EB00D}", "PELTELOR.ElreVia.PackageManagement.PackageEngine", "LoadCompressedPackage")]
     public static class PackageEnginePatch
     {
         private static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOAutoMappingPatch
     /// <summary>
     /// Dia EnterMappedIOAddressStringCANopen patch. 
     /// </summary>
-    [DiaAutoHarmonyPatch("{75169E0F-5CC8-4D06-BFED-8193707E931F}", "_3S.ElreVia.DeviceEditorSoftMotion.StaticSoftMotionEditor", "EnterMappedIOAddressStringCANopen")]
+    [DiaAutoHarmonyPatch("{75169E0F-5CC8-4D06-BFED-8193707E931F}", "PELTELOR.ElreVia.DeviceEditorSoftMotion.StaticSoftMotionEditor", "EnterMappedIOAddressStringCANopen")]
     public static class EnterMappedIOAddressStringCANopenPatch
     {
         /// <summary>
@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOAutoMappingPatch
             const string OPERAND_GET_VALUE = "System.String get_Value()";
             const string SIG_ENFORCE_DESIGN = "3CFF61C892B88EC31B811163676CA2";
             const string SIG_ENFORCE_DESIGN_130 = "AB7186551D91B122ADE05B3DC7D375";
-            MethodInfo newOperand = AccessTools.Property(typeof(_3S.ElreVia.DeviceObject.IDataElement), "DefaultValue").GetGetMethod();
+            MethodInfo newOperand = AccessTools.Property(typeof(PELTELOR.ElreVia.DeviceObject.IDataElement), "DefaultValue").GetGetMethod();
 
             var c = new List<CodeInstruction>(instructions);
 

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOAutoMappingPatch
     /// <summary>
     /// Dia SetMappingTable patch impl
     /// </summary>
-    [DiaAutoHarmonyPatch("{75169E0F-5CC8-4D06-BFED-8193707E931F}", "_3S.ElreVia.DeviceEditorSoftMotion.StaticSoftMotionEditor", "SetMappingTable")]
+    [DiaAutoHarmonyPatch("{75169E0F-5CC8-4D06-BFED-8193707E931F}", "PELTELOR.ElreVia.DeviceEditorSoftMotion.StaticSoftMotionEditor", "SetMappingTable")]
     public static class SetMappingTablePatch
     {
         /// <summary>
@@ -26,7 +26,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOAutoMappingPatch
             // window in the CANopen patch.
             const string SIG_SET_MAPPING_TABLE = "2A84039336BB6FB334C0547669A6E7";
 
-            MethodInfo newOperand = AccessTools.Property(typeof(_3S.ElreVia.DeviceObject.IDataElement), "DefaultValue").GetGetMethod();
+            MethodInfo newOperand = AccessTools.Property(typeof(PELTELOR.ElreVia.DeviceObject.IDataElement), "DefaultValue").GetGetMethod();
 
             var c = new List<CodeInstruction>(instructions);
 

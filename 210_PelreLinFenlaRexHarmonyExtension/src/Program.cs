@@ -5,10 +5,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOExcludeIndexPatch
     using System.ComponentModel.Composition;
     using System.Globalization;
 
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.DeviceEditorEthercat;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.DeviceEditorEthercat;
+    using PELTELOR.ElreVia.DeviceObject;
 
     using PelreLin.FenlaRex.CoEParameterEditor.Itf;
     using PelreLin.FenlaRex.HarmonyHub.Itf;
@@ -40,25 +40,25 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOExcludeIndexPatch
     {
         public DependencyBag()
         {
-            _3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
+            PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
         }
 
         public void InjectionComplete()
         {
         }
 
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager> LanguageModelMgrProvider { get; private set; }
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager> LanguageModelMgrProvider { get; private set; }
 
-        [_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
-        public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IEsiParser> ESIParserProvider { get; private set; }
+        [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
+        public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<IEsiParser> ESIParserProvider { get; private set; }
     }
 
     /// <summary>
     /// Runs after the tool's modular process data calculation and rewrites each new data object's
     /// exclusion list in place.
     /// </summary>
-    [DiaAutoHarmonyPatch("{DA086FA6-F83E-40F1-B71A-9525697EF5B1}", "_3S.ElreVia.Ethercat.ETCNotification", "CalcModularProcessData")]
+    [DiaAutoHarmonyPatch("{DA086FA6-F83E-40F1-B71A-9525697EF5B1}", "PELTELOR.ElreVia.Ethercat.ETCNotification", "CalcModularProcessData")]
     public static class PdoExcludeIndexPatch
     {
         private const string VALUE = "Value";

@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using static PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch.Constants;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch
 {
-    [DiaAutoHarmonyPatch(BROWSER_COMMANDS_PATCH_ID, "_3S.ElreVia.BrowserCommands.RightMostDeclaringSignatureFinder", "visit")]
+    [DiaAutoHarmonyPatch(BROWSER_COMMANDS_PATCH_ID, "PELTELOR.ElreVia.BrowserCommands.RightMostDeclaringSignatureFinder", "visit")]
     [DiaAutoHarmonyPatch(BROWSER_COMMANDS_PATCH_ID, new[] { typeof(IIndexAccessExpression) }, new[] { ArgumentType.Normal })]
     internal static class BrowserCommandsDeclFinderPatch
     {

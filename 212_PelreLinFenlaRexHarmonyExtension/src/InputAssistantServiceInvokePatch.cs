@@ -1,13 +1,13 @@
 using System.Windows.Threading;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.POUEditor;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.POUEditor;
 using HarmonyLib;
 using static PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch.Constants;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch
 {
-    [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, "_3S.ElreVia.InputAssistant.InputAssistantService", "Invoke")]
+    [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, "PELTELOR.ElreVia.InputAssistant.InputAssistantService", "Invoke")]
     [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, new[] { typeof(IInputAssistantCategory[]), typeof(IInputAssistantArgumentsFormatter), typeof(IInputAssistantArgumentsFormatter), typeof(IInputAssistantArgumentsFormatter), typeof(IInputAssistantArgumentsFormatter), typeof(IInputAssistantArgumentsFormatter), typeof(int), typeof(System.Guid), typeof(System.Collections.Generic.IList<System.Guid>), typeof(System.Windows.Forms.IWin32Window), typeof(System.Guid) }, new[] { ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Normal, ArgumentType.Out })]
     internal static class InputAssistantServiceInvokePatch
     {

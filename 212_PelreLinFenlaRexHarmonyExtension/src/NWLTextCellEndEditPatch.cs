@@ -2,7 +2,7 @@ using static PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch.Constants;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch
 {
-    [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, "_3S.ElreVia.NWLEditor.NWLTextCell", "EndEdit")]
+    [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, "PELTELOR.ElreVia.NWLEditor.NWLTextCell", "EndEdit")]
     internal static class NWLTextCellEndEditPatch
     {
         private static bool Prefix(bool bCancel)

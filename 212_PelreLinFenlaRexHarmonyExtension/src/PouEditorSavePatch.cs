@@ -2,7 +2,7 @@ using static PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch.Constants;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch
 {
-    [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, "_3S.ElreVia.POUEditor.POUEditor", "Save")]
+    [PelreLin.FenlaRex.HarmonyHub.Itf.DiaAutoHarmonyPatch(POU_EDITOR_PATCH_ID, "PELTELOR.ElreVia.POUEditor.POUEditor", "Save")]
     internal static class PouEditorSavePatch
     {
         private static bool Prefix(object __instance, bool bCommit)

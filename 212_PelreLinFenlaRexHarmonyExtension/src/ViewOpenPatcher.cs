@@ -1,8 +1,8 @@
 using System.ComponentModel.Composition;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.POUEditor;
+using PELTELOR.ElreVia.POUEditor;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch
 {

@@ -1,14 +1,14 @@
-using _3S.ElreVia.CdsCommandExtension;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.CdsCommandExtension;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.DeviceObject;
 using Protocols.AdjustingMappings;
 using Protocols.Diagnostic;
 using Protocols.PreventModification;
@@ -36,9 +36,9 @@ namespace Protocols
         /// Unlike the other members, this value is read once when the class is first initialized
         /// and then kept, which also builds the bag at that point.
         /// </summary>
-        public static _3S.ElreVia.Core.Objects.IObjectManager8 ObjectMgr { get; } = LazyBag.Value.ObjectMgrProvider.Value;
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager8 ObjectMgr { get; } = LazyBag.Value.ObjectMgrProvider.Value;
 
-        public static _3S.ElreVia.DeviceObject.IDeviceRepository DeviceRepository => LazyBag.Value.DeviceRepositoryProvider.Value;
+        public static PELTELOR.ElreVia.DeviceObject.IDeviceRepository DeviceRepository => LazyBag.Value.DeviceRepositoryProvider.Value;
 
         public static IEnumerable<IMappingAdjusterFactory> MappingAdjusterFactories => LazyBag.Value.MappingAdjusterFactoryProvider.Value;
 
@@ -49,37 +49,37 @@ namespace Protocols
         /// <summary>
         /// The cast throws if the engine's command manager does not implement ICommandManager11.
         /// </summary>
-        public static _3S.ElreVia.Core.ICommandManager11 CommandMgr => (_3S.ElreVia.Core.ICommandManager11)Engine.CommandManager;
+        public static PELTELOR.ElreVia.Core.ICommandManager11 CommandMgr => (PELTELOR.ElreVia.Core.ICommandManager11)Engine.CommandManager;
 
 
-        public static _3S.ElreVia.Core.LanguageModel.ICompilerVersionManager6 CompilerVersionManager => LazyBag.Value.CompilerVersionMgrProvider.Value;
+        public static PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6 CompilerVersionManager => LazyBag.Value.CompilerVersionMgrProvider.Value;
 
-        public static _3S.ElreVia.Core.LanguageModel.ILanguageModelManager21 LanguageModelMgr => LazyBag.Value.LanguageModelMgrProvider.Value;
+        public static PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager21 LanguageModelMgr => LazyBag.Value.LanguageModelMgrProvider.Value;
 
-        public static _3S.ElreVia.Core.Messages.IMessageStorage MessageStorage => LazyBag.Value.MessageStorageProvider.Value;
+        public static PELTELOR.ElreVia.Core.Messages.IMessageStorage MessageStorage => LazyBag.Value.MessageStorageProvider.Value;
 
-        public static _3S.ElreVia.Core.IEngine Engine => LazyBag.Value.EngineProvider.Value;
+        public static PELTELOR.ElreVia.Core.IEngine Engine => LazyBag.Value.EngineProvider.Value;
 
         public static IEventManager EventMgr => LazyBag.Value.EventManagerProvider.Value;
 
         public static IGroupEditorsManager GroupEditorsMgr => LazyBag.Value.GroupEditorsMgrProvider.Value;
 
-        public static _3S.ElreVia.Core.IProject PrimaryProject => Projects.PrimaryProject;
+        public static PELTELOR.ElreVia.Core.IProject PrimaryProject => Projects.PrimaryProject;
 
-        public static _3S.ElreVia.Core.IProjects Projects => Engine.Projects;
+        public static PELTELOR.ElreVia.Core.IProjects Projects => Engine.Projects;
 
         public static IEnumerable<IDiagnosticVariableSettings> DiagnosticVariableSettings => LazyBag.Value.DiagnosticVariableSettingsProvider.Value;
 
         public static IPreventObjectModification PreventObjectModification => LazyBag.Value.PreventObjectModificationProvider.Value;
 
-        public static _3S.ElreVia.Core.Options.IOptionStorage OptionStorage => LazyBag.Value.OptionStorageProvider.Value;
+        public static PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage => LazyBag.Value.OptionStorageProvider.Value;
 
         [Obsolete("Legacy code. It was kept only to allow opening of old projects.")]
         public static IEnumerable<IOverridePreventModificationProperty> OverridePreventModificationProperty => LazyBag.Value.OverridePreventModificationPropertyProvider.Value;
 
         public static IEnumerable<IOverridePreventModification> OverridePreventModifications => LazyBag.Value.OverridePreventModificationProviders.Value;
 
-        public static _3S.ElreVia.Core.TargetSettings.ITargetSettingsManager2 TargetSettingsMgr => LazyBag.Value.TargetSettingsManagerProvider.Value;
+        public static PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager2 TargetSettingsMgr => LazyBag.Value.TargetSettingsManagerProvider.Value;
 
         public static ISeparatedDiagnosticVariable SeparatedDiagnosticVariable => LazyBag.Value.SeparatedDiagnosticVariableProvider.Value;
 

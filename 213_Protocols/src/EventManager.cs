@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using CdsObjectsHelper.Editors;
 using CodeBase.CommonInterfaces;
 using System;
@@ -74,7 +74,7 @@ namespace Protocols
             TransactionCompleted?.Invoke(sender, e);
         }
 
-        private void OnBeforeCompileWrapper(object sender, _3S.ElreVia.Core.LanguageModel.CompileEventArgs e)
+        private void OnBeforeCompileWrapper(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e)
         {
             // The change event is forced so listeners get a start notification even if the flag is
             // already true.
@@ -84,7 +84,7 @@ namespace Protocols
             RaiseExtendedCompileEvent(BeforeCompileExtended, e);
         }
 
-        private void OnAfterCompileWrapper(object sender, _3S.ElreVia.Core.LanguageModel.CompileEventArgs e)
+        private void OnAfterCompileWrapper(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e)
         {
             // Handlers run before the flag is cleared, so during AfterCompile
             // IsCompilingOrLocating is still true.
@@ -94,7 +94,7 @@ namespace Protocols
             SetCompilingOrLocation(false, false);
         }
 
-        private void RaiseExtendedCompileEvent(EventHandler<IExtendedCompileEventArgs> eventHandler, _3S.ElreVia.Core.LanguageModel.CompileEventArgs compileEventArgs)
+        private void RaiseExtendedCompileEvent(EventHandler<IExtendedCompileEventArgs> eventHandler, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs compileEventArgs)
         {
             // The editor group is only started when at least one handler is subscribed.
             if (eventHandler == null)
@@ -117,14 +117,14 @@ namespace Protocols
                 AddLateLanguageModel(this, e);
         }
 
-        private void OnBeforeLocationWrapper(object sender, _3S.ElreVia.Core.LanguageModel.CompileEventArgs e)
+        private void OnBeforeLocationWrapper(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e)
         {
             // This is not forced, so a location that follows a compile fires no second change
             // event while the flag is already true.
             SetCompilingOrLocation(true);
         }
 
-        private void OnAfterLocationWrapper(object sender, _3S.ElreVia.Core.LanguageModel.CompileEventArgs e)
+        private void OnAfterLocationWrapper(object sender, PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs e)
         {
             if (AfterLocation != null)
                 AfterLocation(this, e);

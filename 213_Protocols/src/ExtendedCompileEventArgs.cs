@@ -12,7 +12,7 @@ namespace Protocols
         /// Both arguments are required; a null value throws from the guard instead of failing later
         /// inside a handler.
         /// </summary>
-        public ExtendedCompileEventArgs(_3S.ElreVia.Core.LanguageModel.CompileEventArgs compileEventArgs, IGroupEditors groupEditors)
+        public ExtendedCompileEventArgs(PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs compileEventArgs, IGroupEditors groupEditors)
         {
             Guard.IsNotNull(compileEventArgs, nameof(compileEventArgs));
             Guard.IsNotNull(groupEditors, nameof(groupEditors));
@@ -27,7 +27,7 @@ namespace Protocols
         public Guid ApplicationGuid => CompileEventArgs.ApplicationGuid;
 
         /// <inheritdoc/>
-        public _3S.ElreVia.Core.LanguageModel.CompileEventArgs CompileEventArgs { get; }
+        public PELTELOR.ElreVia.Core.LanguageModel.CompileEventArgs CompileEventArgs { get; }
 
         /// <inheritdoc/>
         public IGroupEditors Editors { get; }

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.TargetSettings;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace Protocols
 {

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.ReadMemoryPatch
 {
@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadMemoryPatch
         {
             // Fills the attributed properties of this instance through the host component model
             // before any getter is read.
-            _3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
+            PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, this.GetType());
         }
         public void InjectionComplete()
         {

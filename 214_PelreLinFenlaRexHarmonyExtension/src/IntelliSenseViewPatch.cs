@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadMemoryPatch
             {
             var harmony = new Harmony("IntelliSenseViewPatch");
                 var baseMethod = AccessTools.Method(
-                AccessTools.TypeByName("_3S.ElreVia.Controls.Controls.IntelliSenseView"), "HandleKeyboardMessage", null, null);
+                AccessTools.TypeByName("PELTELOR.ElreVia.Controls.Controls.IntelliSenseView"), "HandleKeyboardMessage", null, null);
 
             // The finalizer runs after HandleKeyboardMessage whether or not it threw.
             harmony.Patch(baseMethod, finalizer: new HarmonyMethod(typeof(IntelliSenseViewPatch),

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using HarmonyLib;
 using System.Reflection.Emit;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
@@ -65,7 +65,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadMemoryPatch
             {
                 var harmony = new Harmony("readmemory");
                 var baseMethod = AccessTools.Method(
-                    AccessTools.TypeByName("_3S.ElreVia.Ethercat.EthercatService"), "ReadMemory",
+                    AccessTools.TypeByName("PELTELOR.ElreVia.Ethercat.EthercatService"), "ReadMemory",
                     new[] { typeof(IOnlineDevice), typeof(System.Guid), typeof(ushort), typeof(bool), typeof(bool), typeof(ushort),
                         typeof(int), typeof(ushort).MakeByRefType(), typeof(byte[]).MakeByRefType() });
                 var prefix = AccessTools.Method(typeof(ReadMemoryPatch), "Prefix");

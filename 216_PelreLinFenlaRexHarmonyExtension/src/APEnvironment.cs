@@ -1,6 +1,6 @@
 using System;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.RecipeDefinitionObjectPatch {

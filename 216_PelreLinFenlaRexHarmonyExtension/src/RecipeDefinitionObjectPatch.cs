@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RecipeDefinitionObjectPatch
 			var t_harmony = new Harmony("RecipeDefinitionObjectPatch");
 			// The target type is looked up by name; if it or the nested method is absent, patching
 			// is skipped without logging.
-			var t_RecipeDefinitionObjectType = AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.RecipeDefinitionObject");
+			var t_RecipeDefinitionObjectType = AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.RecipeDefinitionObject");
 			if (t_RecipeDefinitionObjectType == null)
 			{
 				return;

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.RecipeSaveValuesPatch

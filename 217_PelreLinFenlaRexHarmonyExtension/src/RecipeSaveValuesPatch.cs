@@ -2,11 +2,11 @@ using System;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.RecipeManObject;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 
@@ -47,16 +47,16 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RecipeSaveValuesPatch
 
             // The target types are internal, so they are resolved by name; a rename in the host
             // makes the lookup return null.
-            var changeInstanceRecipeVariableList = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.RecipeVariableList"), "AddRecipeVariableToCache", new Type[] { typeof(IRecipeVariable), typeof(int), typeof(bool) });
+            var changeInstanceRecipeVariableList = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.RecipeVariableList"), "AddRecipeVariableToCache", new Type[] { typeof(IRecipeVariable), typeof(int), typeof(bool) });
             m_harmony.Patch(changeInstanceRecipeVariableList, null, null, new HarmonyMethod(typeof(RecipeSaveValuesPatch), nameof(AddRecipeVariableToCacheTranspiler)));
 
-            var changeInvalidateCaches = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.RecipeVariableList"), "InvalidateCaches", new Type[] { typeof(bool) });
+            var changeInvalidateCaches = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.RecipeVariableList"), "InvalidateCaches", new Type[] { typeof(bool) });
             m_harmony.Patch(changeInvalidateCaches, null, new HarmonyMethod(typeof(RecipeSaveValuesPatch), nameof(InvalidateCachesPostfix)));
 
-            var changeCreateCache = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.RecipeVariableList"), "CreateCache", null, null);
+            var changeCreateCache = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.RecipeVariableList"), "CreateCache", null, null);
             m_harmony.Patch(changeCreateCache, null, null, new HarmonyMethod(typeof(RecipeSaveValuesPatch), nameof(CreateCacheTranspiler)));
 
-            var changeSaveActualValues = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.VarPersistentValueStorage"), "SaveActualValues", new Type[] { typeof(int), typeof(Guid), typeof(ISignature2) });
+            var changeSaveActualValues = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.VarPersistentValueStorage"), "SaveActualValues", new Type[] { typeof(int), typeof(Guid), typeof(ISignature2) });
             m_harmony.Patch(changeSaveActualValues, null, null, new HarmonyMethod(typeof(RecipeSaveValuesPatch), nameof(SaveActualValuesTranspiler)));
         }
         #endregion
@@ -101,7 +101,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RecipeSaveValuesPatch
                 // so it runs once the original body has finished.
                 pos = codes.Count - 1; // Final of the function
 
-                var fieldRecipeVarList = AccessTools.DeclaredField(AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.RecipeVariableList"), "_parentObject");
+                var fieldRecipeVarList = AccessTools.DeclaredField(AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.RecipeVariableList"), "_parentObject");
                 var methodAddRecipeVariable = AccessTools.Method(typeof(RecipeSaveValuesPatch), nameof(AddRecipeVariableToCachePostfix));
 
                 // Stack order must match AddRecipeVariableToCachePostfix: parent object, variable

@@ -2,8 +2,8 @@ using HarmonyLib;
 using System;
 using System.Reflection.Emit;
 using System.Collections.Generic;
-using _3S.ElreVia.RecipeManObject;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.RecipeManObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.RecipeSaveValuesPatch
@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RecipeSaveValuesPatch
 
             var m_harmony = new Harmony("RetrieveSingleOnlineValuePatch");
 
-            var changeRetrieveSingleOnlineValue = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.RecipeManObject.RecipeDefinitionOnlineAccess"), "RetrieveSingleOnlineValue");
+            var changeRetrieveSingleOnlineValue = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManObject.RecipeDefinitionOnlineAccess"), "RetrieveSingleOnlineValue");
             m_harmony.Patch(changeRetrieveSingleOnlineValue, null, null, new HarmonyMethod(typeof(RetrieveSingleOnlineValuePatch), nameof(RetrieveSingleOnlineValueTranspiler)));
         }
 

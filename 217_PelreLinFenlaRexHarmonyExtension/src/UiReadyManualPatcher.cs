@@ -1,7 +1,7 @@
 using System.ComponentModel.Composition;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.RecipeSaveValuesPatch
 {

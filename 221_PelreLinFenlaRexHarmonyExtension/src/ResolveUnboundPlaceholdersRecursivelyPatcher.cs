@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.LibManObject;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Extensions;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResolveUnboundPlaceholdersPatch
 {
     [DiaAutoHarmonyPatch(
         Constants.UNBOUND_PLACEHOLDER_PATCH_ID,
-        "_3S.ElreVia.LibManObject.UnboundPlaceholderService",
+        "PELTELOR.ElreVia.LibManObject.UnboundPlaceholderService",
         "ResolveUnboundPlaceholdersRecursively"
     )]
     [DiaAutoHarmonyPatch(

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.Safety
+namespace PELTELOR.ElreVia.Safety
 {
     [ReleasedClass]
     public static class Guids

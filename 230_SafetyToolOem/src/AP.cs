@@ -1,13 +1,13 @@
 namespace SafetyToolOem
 {
     using System;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Provides basic functionalities. 

@@ -1,8 +1,8 @@
 namespace SafetyToolOem
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Objects;
     using System.Linq;
     using System;
 

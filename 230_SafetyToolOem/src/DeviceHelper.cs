@@ -4,10 +4,10 @@ namespace SafetyToolOem
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Helper class for <see cref="IDeviceObject"/>

@@ -1,10 +1,10 @@
 namespace SafetyToolOem
 {
     using System;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.NavigatorControl;
 
     /// <summary>
     /// Represents the device standard explicit connector without slot as a sub node object.

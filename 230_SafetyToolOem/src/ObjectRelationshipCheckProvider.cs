@@ -3,10 +3,10 @@ namespace SafetyToolOem
     using System;
     using System.Linq;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// This object relationship provider check the the relationship of the parent 

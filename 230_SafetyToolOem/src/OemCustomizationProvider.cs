@@ -5,10 +5,10 @@ namespace SafetyToolOem
     using System.Globalization;
     using System;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceEditor;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Provides OEM customization to the ELREVIA environment and components.

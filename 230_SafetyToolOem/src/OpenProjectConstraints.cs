@@ -4,9 +4,9 @@ namespace SafetyToolOem
     using System.Globalization;
     using System.IO;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
 
     [TypeGuid("{9ce8188d-49a1-4e4d-9b73-f2cdf787602b}")]
     [SystemInterface("SafetyToolOem.OpenProjectConstraints")]

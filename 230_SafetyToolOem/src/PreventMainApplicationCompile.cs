@@ -4,14 +4,14 @@ namespace SafetyToolOem
     using System.Globalization;
     using System.Linq;
 
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     [TypeGuid("7f2e85c7-c9a2-41f8-919f-168b91bc04d5")]
     [SystemInterface("SafetyToolOem.PreventActiveProjectChange")]

@@ -4,12 +4,12 @@ namespace SafetyToolOem
     using System.Drawing;
     using System.Linq;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Safety;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Safety;
 
     /// <summary>
     /// This context-menu command is enabled only while exactly one node is selected whose device

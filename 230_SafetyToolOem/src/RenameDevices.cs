@@ -6,10 +6,10 @@ namespace SafetyToolOem
     using System.Linq;
     using System.Text.RegularExpressions;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     [TypeGuid("{41aa7114-3fa1-4e4d-aee4-0b72ba6c3a15}")]
     [SystemInterface("SafetyToolOem.RenameDevices")]

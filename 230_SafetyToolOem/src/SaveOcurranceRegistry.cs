@@ -2,7 +2,7 @@ namespace SafetyToolOem
 {
     using System;
 
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     [TypeGuid("{043F50E3-91EE-4795-8420-45F920886208}")]
     [SystemInterface("SafetyToolOem.SaveOcurranceRegistry")]
@@ -13,7 +13,7 @@ namespace SafetyToolOem
             ComponentManager.Singleton.AllSystemInstancesCreated += (s, e) => { AP.ObjectMgr.ProjectSaving += OnProjectSaving; };
         }
 
-        private void OnProjectSaving(object sender, _3S.ElreVia.Core.Objects.ProjectSavingEventArgs e)
+        private void OnProjectSaving(object sender, PELTELOR.ElreVia.Core.Objects.ProjectSavingEventArgs e)
         {
             License.IOccuranceRegistryService service = License.Plugin.CreateOccuranceRegistryService();
             // An existing registry is reused, or a new one is created. The current product name

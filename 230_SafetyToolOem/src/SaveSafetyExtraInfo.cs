@@ -5,10 +5,10 @@ namespace SafetyToolOem
     using System.IO;
     using System.Linq;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.ProjectArchive;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.ProjectArchive;
 
     /// <summary>
     /// Provides a way to persist the files of the repositories in use on the <see cref="Project" />.
@@ -124,7 +124,7 @@ namespace SafetyToolOem
                     archiveFiles.Select(
                         filePath => Path.Combine(DevicesFolderName, Path.GetFileName(filePath))).ToArray();
                 var compressedFilePath = Path.Combine(temporarySafetyDirectory.FullName, TypeGuid);
-                _3S.ElreVia.Compression.ZipHelper.Pack(compressedFilePath, archiveFiles, archiveFilesWithFolder);
+                PELTELOR.ElreVia.Compression.ZipHelper.Pack(compressedFilePath, archiveFiles, archiveFilesWithFolder);
 
                 // The stream is closed before the temp folder is deleted, since an open file would
                 // block the delete.

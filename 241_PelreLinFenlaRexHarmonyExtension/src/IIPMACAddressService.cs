@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 
 namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch

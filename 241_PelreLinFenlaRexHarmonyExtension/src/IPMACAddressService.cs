@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Online;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Online;
     using PelreLin.FenlaRex.Core.Interface;
     using PelreLin.FenlaRex.CommonUtilities;
     using System;

@@ -9,11 +9,11 @@ using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
 {
@@ -30,15 +30,15 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
                 return;
             // One Harmony id covers all four patches applied below.
             var harmony = new Harmony("ShowIPMACAddressPatch");
-            var simpleComPageUpdatePlcDescriptionMethod = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.DeviceCommunicationEditor.SimpleComPage"), "UpdatePlcDescription");
+            var simpleComPageUpdatePlcDescriptionMethod = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.DeviceCommunicationEditor.SimpleComPage"), "UpdatePlcDescription");
             harmony.Patch(simpleComPageUpdatePlcDescriptionMethod,
                 prefix: new HarmonyMethod(typeof(ShowIPMACAddressPatch), nameof(UpdatePlcDescriptionPrefix)));
-            var deviceNetworkNodeFillPropertyTableMethod = AccessTools.Method(AccessTools.TypeByName("_3S.ElreVia.DeviceCommunicationEditor.DeviceNetworkNode"), "FillPropertyTable");
+            var deviceNetworkNodeFillPropertyTableMethod = AccessTools.Method(AccessTools.TypeByName("PELTELOR.ElreVia.DeviceCommunicationEditor.DeviceNetworkNode"), "FillPropertyTable");
             harmony.Patch(deviceNetworkNodeFillPropertyTableMethod,
                 postfix: new HarmonyMethod(typeof(ShowIPMACAddressPatch), nameof(FillPropertyTablePostfix)));
             // The dialog type, its live instance and the editor assembly version are kept in
             // statics because the background task needs them later to refresh the dialog.
-            SelectOnlineDeviceDialog = AccessTools.TypeByName("_3S.ElreVia.DeviceCommunicationEditor.SelectOnlineDeviceDialog");
+            SelectOnlineDeviceDialog = AccessTools.TypeByName("PELTELOR.ElreVia.DeviceCommunicationEditor.SelectOnlineDeviceDialog");
             var scanNetworkButtonClickMethod = AccessTools.Method(SelectOnlineDeviceDialog, "_scanNetworkButton_Click");
             var assembly = SelectOnlineDeviceDialog.Assembly;
             deviceCommunicationEditorVersion = assembly.GetName().Version;
@@ -105,8 +105,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
         /// <summary>
         /// 是否執行原本的方法, 回傳 true 則執行原本的方法, 回傳 false 則不執行原本的方法.
         /// </summary>
-        /// <param name="__instance"><see cref="_3S.ElreVia.DeviceCommunicationEditor.SimpleComPage"/></param>
-        /// <param name="data"><see cref="_3S.ElreVia.Core.Online.OnlineDeviceEventArgs"/></param>
+        /// <param name="__instance"><see cref="PELTELOR.ElreVia.DeviceCommunicationEditor.SimpleComPage"/></param>
+        /// <param name="data"><see cref="PELTELOR.ElreVia.Core.Online.OnlineDeviceEventArgs"/></param>
         /// <returns></returns>
         private static bool UpdatePlcDescriptionPrefix(object __instance, ref object data)
         {

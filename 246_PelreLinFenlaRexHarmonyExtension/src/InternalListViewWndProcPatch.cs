@@ -3,7 +3,7 @@ using HarmonyLib;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TabularEditorSelectPatch
 {
-    [HarmonyPatch("_3S.ElreVia.Controls.Controls.TreeTableView+InternalListView", "WndProc")]
+    [HarmonyPatch("PELTELOR.ElreVia.Controls.Controls.TreeTableView+InternalListView", "WndProc")]
     public static class InternalListViewWndProcPatch
     {
         private const int WmImeChar = 0x286;  // 646

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.WatchList;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.WatchList;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Reflection.Emit;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TabularEditorSelectPatch
 {
-    [DiaAutoHarmonyPatch(/*Guid*/"{F51D2CC3-80FB-4BA1-A233-36058D727A1E}", /*type*/ "_3S.ElreVia.TabularDeclarationEditor.TabularDeclarationEditor", /*method*/"Select")]
+    [DiaAutoHarmonyPatch(/*Guid*/"{F51D2CC3-80FB-4BA1-A233-36058D727A1E}", /*type*/ "PELTELOR.ElreVia.TabularDeclarationEditor.TabularDeclarationEditor", /*method*/"Select")]
     [DiaAutoHarmonyPatch(/*Guid*/"{F51D2CC3-80FB-4BA1-A233-36058D727A1E}", new [] { typeof(long), typeof(int) })]
     public static class TabularEditorSelectPatch
     {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System;
@@ -7,7 +7,7 @@ using TRC = System.Diagnostics.Trace;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TabularEditorSelectPatch
 {
-	[DiaAutoHarmonyPatch(/*Guid*/"{6FFE82D6-A0A6-48D7-B1B6-21924BC2CE6E}", /*type*/"_3S.ElreVia.TabularDeclarationEditor.TabularDeclarationModel", /*method*/"ReadText")]
+	[DiaAutoHarmonyPatch(/*Guid*/"{6FFE82D6-A0A6-48D7-B1B6-21924BC2CE6E}", /*type*/"PELTELOR.ElreVia.TabularDeclarationEditor.TabularDeclarationModel", /*method*/"ReadText")]
 
 	static class TabularSwitchReadTextPatch
 	{
@@ -36,7 +36,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TabularEditorSelectPatch
 		/// leaves only stMessage as the report.
 		/// </summary>
 		[HarmonyFinalizer]
-		public static Exception Finalizer(object __instance, _3S.ElreVia.TextDocument.ITextDocument text, ref string stMessage, Exception __exception)
+		public static Exception Finalizer(object __instance, PELTELOR.ElreVia.TextDocument.ITextDocument text, ref string stMessage, Exception __exception)
 		{
 			if (__exception != null)
 			{

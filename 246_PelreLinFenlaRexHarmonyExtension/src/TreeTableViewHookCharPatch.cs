@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using HarmonyLib;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TabularEditorSelectPatch
 {
-    [HarmonyPatch("_3S.ElreVia.Controls.Controls.TreeTableView", "HookChar")]
+    [HarmonyPatch("PELTELOR.ElreVia.Controls.Controls.TreeTableView", "HookChar")]
     public static class TreeTableViewHookCharPatch
     {
         /// <summary>

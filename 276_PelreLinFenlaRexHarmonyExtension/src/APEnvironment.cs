@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch
 {

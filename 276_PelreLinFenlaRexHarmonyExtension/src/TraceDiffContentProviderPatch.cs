@@ -5,11 +5,11 @@ using System.Reflection;
 using System.Reflection.Emit;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.TraceObject;
+using PELTELOR.ElreVia.TraceObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch
 {
-    [DiaAutoHarmonyPatch(Constants.TRACE_DIFFCONTENT_PROVIDER_PATCH_ID, "_3S.ElreVia.Trace.TraceDiffContentProvider", "Finish")]
+    [DiaAutoHarmonyPatch(Constants.TRACE_DIFFCONTENT_PROVIDER_PATCH_ID, "PELTELOR.ElreVia.Trace.TraceDiffContentProvider", "Finish")]
     internal static class TraceDiffContentProviderPatch
     {
         static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions, ILGenerator generator)

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection.Emit;
 using HarmonyLib;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch
@@ -68,7 +68,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch
                     return false;
 
                 var harmony = new Harmony("TraceRefactoringPatch");
-                var type = AccessTools.TypeByName("_3S.ElreVia.TraceObject.Refactoring.TraceRefactoring");
+                var type = AccessTools.TypeByName("PELTELOR.ElreVia.TraceObject.Refactoring.TraceRefactoring");
 
                 if (type == null)
                     return false;

@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 using System.ComponentModel.Composition;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch
 {

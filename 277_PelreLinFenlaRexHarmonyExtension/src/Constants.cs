@@ -2,21 +2,21 @@ using System;
 
 using Microsoft.Win32;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.EventAggregator;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Settings;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeclarationEditor.ViewModel;
-using _3S.ElreVia.DeclarationEditor.Controller;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.WatchList;
-using _3S.ElreVia.Annotation;
-using _3S.ElreVia.DeclarationEditor;
-using _3S.ElreVia.DeclarationEditor.ISourceTextEffectiveGrammarInterfaces;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.EventAggregator;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Settings;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeclarationEditor.ViewModel;
+using PELTELOR.ElreVia.DeclarationEditor.Controller;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.WatchList;
+using PELTELOR.ElreVia.Annotation;
+using PELTELOR.ElreVia.DeclarationEditor;
+using PELTELOR.ElreVia.DeclarationEditor.ISourceTextEffectiveGrammarInterfaces;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TypeHint {
     static class Constants {

@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Core.EntityCreation;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Core.EntityCreation;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TypeHint

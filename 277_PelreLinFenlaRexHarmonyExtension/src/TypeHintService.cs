@@ -1,10 +1,10 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.EntityCreation;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.TabularDeclarationEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.EntityCreation;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.TabularDeclarationEditor;
 using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,11 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 using System.ComponentModel.Composition;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia;
 using PelreLin.FenlaRex.Controls.InputAssistant;
-using _3S.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls;
 using System.Windows.Forms;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TypeHint

@@ -4,24 +4,24 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Annotation;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Debugging.LanguageModel;
-using _3S.ElreVia.Core.EventAggregator;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.PersonalizedCommands;
-using _3S.ElreVia.Core.Settings;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeclarationEditor;
-using _3S.ElreVia.DeclarationEditor.Controller;
-using _3S.ElreVia.DeclarationEditor.ISourceTextEffectiveGrammarInterfaces;
-using _3S.ElreVia.DeclarationEditor.ViewModel;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LanguageModelDebugging;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.WatchList;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Annotation;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Debugging.LanguageModel;
+using PELTELOR.ElreVia.Core.EventAggregator;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.PersonalizedCommands;
+using PELTELOR.ElreVia.Core.Settings;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeclarationEditor;
+using PELTELOR.ElreVia.DeclarationEditor.Controller;
+using PELTELOR.ElreVia.DeclarationEditor.ISourceTextEffectiveGrammarInterfaces;
+using PELTELOR.ElreVia.DeclarationEditor.ViewModel;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LanguageModelDebugging;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.WatchList;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.TypeHint {
     static class Utility {

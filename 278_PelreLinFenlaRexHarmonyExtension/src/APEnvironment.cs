@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
 {
@@ -39,7 +39,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
         {
             // Fills the provider properties through their private setters; they stay null until
             // this returns.
-            _3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+            PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
         }
 
         public void InjectionComplete()

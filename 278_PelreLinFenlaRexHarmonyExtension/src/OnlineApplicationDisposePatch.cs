@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
 {
     [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,
-                       "_3S.ElreVia.OnlineManager.OnlineApplication",
+                       "PELTELOR.ElreVia.OnlineManager.OnlineApplication",
                        "Dispose")]
     internal static class OnlineApplicationDisposePatch
     {
@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
     }
 
     [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,
-                   "_3S.ElreVia.OnlineManager.OnlineApplication",
+                   "PELTELOR.ElreVia.OnlineManager.OnlineApplication",
                    "AddMonitoringExpression")]
     internal static class OnlineApplicationAddMonitoringExprPatch
     {
@@ -52,7 +52,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
     }
 
     [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,
-                       "_3S.ElreVia.OnlineManager.OnlineApplication",
+                       "PELTELOR.ElreVia.OnlineManager.OnlineApplication",
                        "RemoveMonitoringExpression")]
     internal static class OnlineApplicationRemoveMonitoringExprPatch
     {
@@ -68,7 +68,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
     }
 
     [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,
-                       "_3S.ElreVia.OnlineManager.OnlineApplication",
+                       "PELTELOR.ElreVia.OnlineManager.OnlineApplication",
                        "UpdateWatchList")]
     internal static class OnlineApplicationUpdateWatchListPatch
     {
@@ -86,7 +86,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
     /// <summary>
     /// Device patches mirror the application patches above and share the same tracker list.
     /// </summary>
-    [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,"_3S.ElreVia.OnlineManager.OnlineDevice","Dispose")]
+    [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,"PELTELOR.ElreVia.OnlineManager.OnlineDevice","Dispose")]
     internal static class OnlineDeviceDisposePatch
     {
         private static bool Prefix(object __instance)
@@ -96,7 +96,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
         }
     }
 
-    [DiaAutoHarmonyPatch( Constants.UPDATE_WATCH_LIST_PATCH_ID,"_3S.ElreVia.OnlineManager.OnlineDevice", "AddMonitoringExpression")]
+    [DiaAutoHarmonyPatch( Constants.UPDATE_WATCH_LIST_PATCH_ID,"PELTELOR.ElreVia.OnlineManager.OnlineDevice", "AddMonitoringExpression")]
     internal static class OnlineDeviceAddMonitoringExprPatch
     {
         private static bool Prefix(object __instance, IMonitoringExpression monexp)
@@ -106,7 +106,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
         }
     }
 
-    [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,"_3S.ElreVia.OnlineManager.OnlineDevice","RemoveMonitoringExpression")]
+    [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,"PELTELOR.ElreVia.OnlineManager.OnlineDevice","RemoveMonitoringExpression")]
     internal static class OnlineDeviceRemoveMonitoringExprPatch
     {
         private static bool Prefix(object __instance, IMonitoringExpression monexp)
@@ -116,7 +116,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
         }
     }
 
-    [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,"_3S.ElreVia.OnlineManager.OnlineDevice","UpdateWatchList")]
+    [DiaAutoHarmonyPatch(Constants.UPDATE_WATCH_LIST_PATCH_ID,"PELTELOR.ElreVia.OnlineManager.OnlineDevice","UpdateWatchList")]
     internal static class OnlineDeviceUpdateWatchListPatch
     {
         /// <summary>

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities;
 using System.Collections.Generic;
 
@@ -49,7 +49,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
             _isChanged = true;
         }
 
-        public void RemoveMonitoringExpression(_3S.ElreVia.Core.LanguageModel.IVarRef varRef)
+        public void RemoveMonitoringExpression(PELTELOR.ElreVia.Core.LanguageModel.IVarRef varRef)
         {
             if (_dictVarRefMonitoringExpression.Remove(varRef))
             {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System.ComponentModel.Composition;
 

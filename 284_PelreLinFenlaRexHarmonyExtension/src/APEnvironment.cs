@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.WatcherListColWidthPatch;

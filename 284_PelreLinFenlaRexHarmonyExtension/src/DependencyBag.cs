@@ -1,6 +1,6 @@
 using System.ComponentModel.Composition;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Options;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.WatcherListColWidthPatch;

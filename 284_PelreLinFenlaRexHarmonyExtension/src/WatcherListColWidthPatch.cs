@@ -1,10 +1,10 @@
 using System;
 using System.Runtime.InteropServices;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.TabularDeclarationEditor;
-using _3S.ElreVia.WatchList;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.TabularDeclarationEditor;
+using PELTELOR.ElreVia.WatchList;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 
@@ -25,7 +25,7 @@ public static class WatcherListColWidthPatch
         Harmony harmony = new Harmony(nameof(WatcherListColWidthPatch));
 
         // AdaptOnlineMode
-        Type tabularDeclarationEditorType = AccessTools.TypeByName("_3S.ElreVia.TabularDeclarationEditor.TabularDeclarationEditor");
+        Type tabularDeclarationEditorType = AccessTools.TypeByName("PELTELOR.ElreVia.TabularDeclarationEditor.TabularDeclarationEditor");
         // The parameterless overload is chosen explicitly so that the lookup is not ambiguous.
         var adaptOnlineModeMethod = AccessTools.Method(tabularDeclarationEditorType, "AdaptOnlineMode", new Type[0]);
         harmony.Patch(adaptOnlineModeMethod, postfix: new HarmonyMethod(typeof(WatcherListColWidthPatch), nameof(AdaptOnlineModePostfix)));
@@ -35,12 +35,12 @@ public static class WatcherListColWidthPatch
         harmony.Patch(reloadMethod, postfix: new HarmonyMethod(typeof(WatcherListColWidthPatch), nameof(ReloadPostfix)));
 
         // AdaptOnlineMode_Hierarchical
-        Type iecTextEditorType = AccessTools.TypeByName("_3S.ElreVia.IECTextEditor.IECTextEditor");
+        Type iecTextEditorType = AccessTools.TypeByName("PELTELOR.ElreVia.IECTextEditor.IECTextEditor");
         var adaptOnlineModeHierarchicalMethod = AccessTools.Method(iecTextEditorType, "AdaptOnlineMode_Hierarchical", new Type[0]);
         harmony.Patch(adaptOnlineModeHierarchicalMethod, postfix: new HarmonyMethod(typeof(WatcherListColWidthPatch), nameof(HierarchicalPostfix)));
 
         // UpdateColumnWidths
-        Type watchListViewType = AccessTools.TypeByName("_3S.ElreVia.WatchList.WatchListView");
+        Type watchListViewType = AccessTools.TypeByName("PELTELOR.ElreVia.WatchList.WatchListView");
         // A prefix returning false replaces the original width logic for table editors.
         var updateColumnWidthsMethod = AccessTools.Method(watchListViewType, "UpdateColumnWidths");
         harmony.Patch(updateColumnWidthsMethod, prefix: new HarmonyMethod(typeof(WatcherListColWidthPatch), nameof(UpdateColumnWidthsPrefix)));

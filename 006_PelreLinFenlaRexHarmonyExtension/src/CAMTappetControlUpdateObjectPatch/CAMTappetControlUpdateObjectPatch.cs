@@ -7,7 +7,7 @@ using System.ComponentModel.Composition;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.CAMTappetControlUpdateObjectPatch
 {
-    [DiaAutoHarmonyPatch("{7FD4113D-7617-45A2-96EE-F8987271E1B4}", "_3S.ElreVia.CAMEditor.CAMTappetControl", "UpdateObject")]
+    [DiaAutoHarmonyPatch("{7FD4113D-7617-45A2-96EE-F8987271E1B4}", "PELTELOR.ElreVia.CAMEditor.CAMTappetControl", "UpdateObject")]
     public static class UpdateObjectPatch
     {
         private static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using _3S.ElreVia.CAMObject;
+using PELTELOR.ElreVia.CAMObject;
 using HarmonyLib;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.CommonUtilities;
@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.CAMTappetTableEntryNodeSetValuePatc
     /// Harmony prefix on the tappet-table entry's SetValue; only edits to column 0 are taken over,
     /// everything else falls through to the original method.
     /// </summary>
-    [DiaAutoHarmonyPatch("{85FFC5E1-ED7E-4062-B236-3CB2AB4AEB4B}", "_3S.ElreVia.CAMEditor.CAMTappetTableEntryNode", "SetValue")]
+    [DiaAutoHarmonyPatch("{85FFC5E1-ED7E-4062-B236-3CB2AB4AEB4B}", "PELTELOR.ElreVia.CAMEditor.CAMTappetTableEntryNode", "SetValue")]
     public static class CAMTappetSetValuePatch
     {
         /// <summary>

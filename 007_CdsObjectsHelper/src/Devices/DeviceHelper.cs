@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeBase.Guids;
 using CodeObject;
 using CommunityToolkit.Diagnostics;

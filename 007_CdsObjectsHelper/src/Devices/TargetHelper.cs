@@ -2,10 +2,10 @@ namespace CdsObjectsHelper.Devices
 {
     using System.ComponentModel.Composition;
 
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.DeviceObjectAssistant;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObjectAssistant;
 
     using CdsObjectsHelper;
     using CdsObjectsHelper.AP;

@@ -2,7 +2,7 @@ namespace CdsObjectsHelper.Devices
 {
     using System.ComponentModel.Composition;
 
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     [TypeGuid("{223c3af3-8348-41b0-a247-8c55d8fc13be}")]
     public class ValueParser : IValueParser

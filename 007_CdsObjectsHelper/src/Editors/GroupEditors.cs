@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CodeObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using CommunityToolkit.Diagnostics;
 
 

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using CommunityToolkit.Diagnostics;
 
 

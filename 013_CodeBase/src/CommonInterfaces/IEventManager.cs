@@ -4,8 +4,8 @@ namespace CodeBase.CommonInterfaces
 
     using CdsObjectsHelper.Editors;
 
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Compile notifications come in plain and extended forms; the extended ones also carry the

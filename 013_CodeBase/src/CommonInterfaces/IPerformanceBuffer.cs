@@ -1,6 +1,6 @@
 namespace CodeBase.CommonInterfaces
 {
-	using _3S.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.LanguageModel;
 
 	/// <summary>
 	/// Store and retrieve the IdentifierInfo directly from Buffer without go to disk. (Info from project.db3).

@@ -1,4 +1,4 @@
-using AP = _3S.ElreVia.Controls.ApplicationPool;
+using AP = PELTELOR.ElreVia.Controls.ApplicationPool;
 using System.Globalization;
 using CodeBase.Extensions;
 using CodeBase.Customization.Serializable;
@@ -72,7 +72,7 @@ namespace CodeBase.Customization
         /// </summary>
         public NumericTaskValue GetInterval()
         {
-            if (TaskType.DefaultValue == _3S.ElreVia.TaskConfig.KindOfTask.External)
+            if (TaskType.DefaultValue == PELTELOR.ElreVia.TaskConfig.KindOfTask.External)
             {
                 return new NumericTaskValue(_task.Interval);
             }
@@ -89,7 +89,7 @@ namespace CodeBase.Customization
 
             // A device that is not a device object yields a null id, passed on to the settings
             // lookup.
-            var deviceObject = plcDevice.To<_3S.ElreVia.DeviceObject.IDeviceObject>(false);
+            var deviceObject = plcDevice.To<PELTELOR.ElreVia.DeviceObject.IDeviceObject>(false);
             var deviceId = deviceObject?.DeviceIdentification;
             var settings = AP.TargetSettingsMgr.Settings.GetTargetSettingsById(deviceId);
 

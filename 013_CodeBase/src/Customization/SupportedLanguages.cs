@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.ImplementationObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;

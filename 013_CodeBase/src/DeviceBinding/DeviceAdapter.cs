@@ -1,9 +1,9 @@
 #pragma warning disable CA1014
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding.DefaultAccessProviders;
 using CodeBase.DeviceBinding.DefaultDeviceVerifiers;
 using CodeBase.DeviceBinding.ParameterBinding;

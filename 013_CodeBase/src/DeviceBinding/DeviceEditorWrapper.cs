@@ -5,9 +5,9 @@ using CodeBase.Extensions;
 using CodeBase.Helper;
 using CodeBase.Objects;
 using NetExtensions;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 
 namespace CodeBase.DeviceBinding

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using CodeBase.Extensions;
 using NetExtensions;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 
 
 namespace CodeBase.DeviceBinding

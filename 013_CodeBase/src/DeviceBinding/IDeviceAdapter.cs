@@ -2,7 +2,7 @@ namespace CodeBase.DeviceBinding
 {
 	using System.Collections.Generic;
 
-	using _3S.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.Core.Device;
 
 	/// <summary>
 	/// Represents a pattern to load/process a specific device containing devices bindings.

@@ -1,6 +1,6 @@
 namespace CodeBase.DeviceBinding
 {
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Represents a device whose parameters are bound to properties.

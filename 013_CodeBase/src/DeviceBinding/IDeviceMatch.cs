@@ -1,7 +1,7 @@
 namespace CodeBase.DeviceBinding
 {
-	using _3S.ElreVia.Core.Device;
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	/// <summary>
 	/// Represents a class to check if identifications (<see cref="IDeviceIdentification"/>) match with the specifier properties.

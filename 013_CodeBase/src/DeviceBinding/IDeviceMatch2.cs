@@ -1,6 +1,6 @@
 namespace CodeBase.DeviceBinding
 {
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	/// <summary>
 	/// Extends matching by letting a single connector be accepted or rejected.

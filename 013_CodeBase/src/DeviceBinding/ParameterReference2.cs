@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 
 namespace CodeBase.DeviceBinding

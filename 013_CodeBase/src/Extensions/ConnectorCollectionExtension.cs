@@ -3,7 +3,7 @@ namespace CodeBase.Extensions
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Contains the extensions of <see cref="IConnectorCollection"/>.

@@ -1,10 +1,10 @@
 namespace CodeBase.Extensions
 {
     using CodeBase.DeviceBinding;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase.Helper;
     using System.Linq;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using System;
 
     /// <summary>

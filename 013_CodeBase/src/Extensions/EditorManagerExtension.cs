@@ -3,8 +3,8 @@ namespace CodeBase.Extensions
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
 
     /// <summary>
     /// Contains the extension methods for <see cref="IEditorManager"/>.

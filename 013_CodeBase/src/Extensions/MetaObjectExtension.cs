@@ -2,9 +2,9 @@ namespace CodeBase.Extensions
 {
     using System;
     using CodeBase.Messages;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.UserManagement;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.UserManagement;
     using System.Globalization;
 
     /// <summary>

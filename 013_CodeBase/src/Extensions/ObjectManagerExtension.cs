@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using CodeObject;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 namespace CodeBase.Extensions
 {
-    using _3S.ElreVia.Core;
+    using PELTELOR.ElreVia.Core;
 
     /// <summary>
     /// Contains the extensions of <see cref="IOEMCustomization"/>.

@@ -1,7 +1,7 @@
 namespace CodeBase.Extensions
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Options;
 
     /// <summary>
     /// Contains the extensions of <see cref="IOptionKey"/>.

@@ -1,7 +1,7 @@
 using CodeObject;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using NetExtensions;
 
 namespace CodeBase.Extensions

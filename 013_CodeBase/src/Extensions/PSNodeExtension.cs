@@ -3,7 +3,7 @@ namespace CodeBase.Extensions
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using NetExtensions;
 
     /// <summary>
@@ -66,7 +66,7 @@ namespace CodeBase.Extensions
 
             // The PLC device is yielded first when it is included, and the walk stops there
             // instead of climbing above it.
-            if (untilHostDevice && CodeObject.Devicer.IsPlcDevice(startNode.GetObject(false) as _3S.ElreVia.DeviceObject.IDeviceObject))
+            if (untilHostDevice && CodeObject.Devicer.IsPlcDevice(startNode.GetObject(false) as PELTELOR.ElreVia.DeviceObject.IDeviceObject))
             {
                 yield break;
             }
@@ -131,7 +131,7 @@ namespace CodeBase.Extensions
             var nextParentOptions = CodeObject.ParentOptions.IncludeStartNode | parentOptions;
             // Null children are skipped; with UntilHostDevice, a child that is a PLC device is
             // left out together with everything under it.
-            var children = startNode.GetNodes().Where(n => n != null).Where(n => !untilHostDevice || !CodeObject.Devicer.IsPlcDevice(n.GetObject(false) as _3S.ElreVia.DeviceObject.IDeviceObject)).SelectMany(child => child.GetDescendants(includeNode, nextParentOptions));
+            var children = startNode.GetNodes().Where(n => n != null).Where(n => !untilHostDevice || !CodeObject.Devicer.IsPlcDevice(n.GetObject(false) as PELTELOR.ElreVia.DeviceObject.IDeviceObject)).SelectMany(child => child.GetDescendants(includeNode, nextParentOptions));
             foreach (var child in children)
             {
                 yield return child;

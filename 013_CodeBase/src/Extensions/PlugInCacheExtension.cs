@@ -2,7 +2,7 @@ namespace CodeBase.Extensions
 {
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Contains the extensions of <see cref="PlugInCache"/>.

@@ -2,7 +2,7 @@ namespace CodeBase.Extensions
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     /// Contains the extensions of <see cref="IScanner"/>.

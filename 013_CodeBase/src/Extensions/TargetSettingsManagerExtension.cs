@@ -2,9 +2,9 @@ namespace CodeBase.Extensions
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.TargetSettings;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.TargetSettings;
 
     /// <summary>
     /// Contains the extension methods for <see cref="ITargetSettingsManager"/>.

@@ -2,7 +2,7 @@ namespace CodeBase.Extensions
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
-    using _3S.ElreVia.TaskConfig;
+    using PELTELOR.ElreVia.TaskConfig;
 
     /// <summary>
     /// Contains the extension methods for the <see cref="ITaskObject"/>.

@@ -1,5 +1,5 @@
 using System.Globalization;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace CodeBase.Gvl
 {

@@ -1,7 +1,7 @@
 using System.Linq;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace CodeBase.Helper
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace CodeBase.Helper
 {

@@ -6,14 +6,14 @@ using CodeBase.Guids;
 
 using CodeObject;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Devices;
-using _3S.ElreVia.DUTObject;
-using _3S.ElreVia.Online;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Devices;
+using PELTELOR.ElreVia.DUTObject;
+using PELTELOR.ElreVia.Online;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace CodeBase.Helper
 {

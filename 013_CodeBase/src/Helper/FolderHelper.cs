@@ -6,8 +6,8 @@ using CodeBase.Extensions;
 
 using CodeObject;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace CodeBase.Helper
 {

@@ -1,7 +1,7 @@
 namespace CodeBase.Helper
 {
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.TextDocument;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.TextDocument;
 
 	/// <summary>
 	/// The flag tells the provider whether the document will be modified.

@@ -7,10 +7,10 @@ namespace CodeBase.Helper
     using System.Linq;
     using NetExtensions;
 
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.VarDeclObject;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     using CodeBase.Extensions;
     using CodeBase.Guids;

@@ -4,10 +4,10 @@ namespace CodeBase.Helper
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.WorkspaceObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.WorkspaceObject;
     using CodeBase.Guids;
 
     /// <summary>

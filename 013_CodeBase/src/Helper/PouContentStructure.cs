@@ -2,11 +2,11 @@ using System.Diagnostics.CodeAnalysis;
 
 using CodeBase.Guids;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace CodeBase.Helper
 {

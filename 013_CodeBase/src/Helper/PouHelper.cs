@@ -7,15 +7,15 @@ using CodeBase.Extensions;
 using CodeBase.Guids;
 
 using CodeObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia;
 
 namespace CodeBase.Helper
 {
@@ -212,7 +212,7 @@ namespace CodeBase.Helper
         {
             // The stub must be non-null and an application object, so POUs are only created
             // directly under an application.
-            StubContracts.RequireStubNotNullAndOfType<_3S.ElreVia.ApplicationObject.IApplicationObject>(appStub, nameof(appStub));
+            StubContracts.RequireStubNotNullAndOfType<PELTELOR.ElreVia.ApplicationObject.IApplicationObject>(appStub, nameof(appStub));
 
             IPSNode parentNode = appStub.ToPSNode();
             return CreatePou(parentNode, pouGuid, pouName, pouInterfaceContent, pouImplementationContent);

@@ -3,7 +3,7 @@ namespace CodeBase.Helper
 	using System.Diagnostics.CodeAnalysis;
 	using System.Security;
 
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	public static class SignatureHelper
 	{

@@ -2,7 +2,7 @@ namespace CodeBase.Helper
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Class to create hooks for System Interface Instances.

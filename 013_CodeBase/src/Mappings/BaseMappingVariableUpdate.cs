@@ -3,19 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Language;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Log;
-using _3S.ElreVia.Core.Message;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Settings;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Language;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Log;
+using PELTELOR.ElreVia.Core.Message;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Settings;
 using OBVOBEX.Common;
 using OBVOBEX.Common.Debug;
 using CodeBase;
@@ -27,7 +27,7 @@ namespace CodeBase.Mappings
     /// Defines a MappingsVariableUpdate base class to update
     /// object(s) via the corresponding mapping variable(s).
     /// </summary>
-    /// <seealso cref="_3S.ElreVia.Core.Components.ISystemInstanceRequiresInitialization" />
+    /// <seealso cref="PELTELOR.ElreVia.Core.Components.ISystemInstanceRequiresInitialization" />
     public class BaseMappingVariableUpdate : ISystemInstanceRequiresInitialization
     {
         /// <summary>

@@ -10,13 +10,13 @@ namespace CodeBase.Mappings
     using System.Globalization;
     using System.Linq;
     using System.Reflection;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.Redundancy;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.Redundancy;
     using Utility;
 
     /// <summary>

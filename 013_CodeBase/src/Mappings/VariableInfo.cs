@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 
 using CodeBase.DeviceBinding;
 

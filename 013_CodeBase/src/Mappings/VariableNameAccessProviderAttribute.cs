@@ -3,10 +3,10 @@ namespace CodeBase.Mappings
     using System;
     using System.Diagnostics.CodeAnalysis;
     using CodeBase.DeviceBinding;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Objects;
     using Utility;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     /// Provide access methods to variable name.

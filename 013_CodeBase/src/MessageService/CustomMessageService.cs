@@ -1,6 +1,6 @@
 #define CODE_ANALYSIS
 
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System;
 using System.Diagnostics.CodeAnalysis;
 

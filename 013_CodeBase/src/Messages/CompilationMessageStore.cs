@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.Guids;
 
 namespace CodeBase.Messages

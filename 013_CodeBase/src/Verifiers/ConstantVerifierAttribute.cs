@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.DeviceBinding;
 using CodeBase.DeviceBinding.Verifiers;
 using CodeBase.Mappings;

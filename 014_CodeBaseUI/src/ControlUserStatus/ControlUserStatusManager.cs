@@ -1,5 +1,5 @@
 using CodeBase.Extensions;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

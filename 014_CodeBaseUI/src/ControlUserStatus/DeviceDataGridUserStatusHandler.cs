@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -20,11 +20,11 @@ namespace CodeBaseUI.Grid
     using System.Linq;
     using System.Reflection;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using Utility;
 
     public class DeviceDataGrid : DataGridView
@@ -1460,7 +1460,7 @@ namespace CodeBaseUI.Grid
                     // back to the underlying value by a VisibleName match before parsing.
                     if (propertyDescription != null && propertyDescription.IsEnumerationType)
                     {
-                        foreach (_3S.ElreVia.DeviceObject.IEnumerationValue enumValue in propertyDescription.EnumerationValues)
+                        foreach (PELTELOR.ElreVia.DeviceObject.IEnumerationValue enumValue in propertyDescription.EnumerationValues)
                         {
                             if (enumValue.VisibleName.Equals(value))
                             {

@@ -2,8 +2,8 @@ using System.Data;
 using CodeBase.DeviceBinding;
 using CodeBase.ThreeS.Utilities;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace CodeBaseUI.Grid
 {

@@ -1,7 +1,7 @@
 using CodeBase.DeviceBinding;
 using CodeBase.Messages;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -34,7 +34,7 @@ namespace CodeBaseUI.Grid
         /// </summary>
         private bool _isRunnning;
         private List<Task> _tasks;
-        private _3S.ElreVia.Core.Components.ComponentManager _componentManager;
+        private PELTELOR.ElreVia.Core.Components.ComponentManager _componentManager;
 
         /// <summary>
         /// One queued row check. The project handle and object guid identify the editor that must
@@ -61,7 +61,7 @@ namespace CodeBaseUI.Grid
             _isRunnning = false;
             _lock = new object();
             _tasks = new List<Task>();
-            _componentManager = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
+            _componentManager = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton;
             // Checks start only when the UI thread goes idle, not at the moment a binding is
             // queued.
             Application.Idle += OnApplicationIdle;

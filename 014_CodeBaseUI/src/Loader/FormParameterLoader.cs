@@ -11,8 +11,8 @@ namespace CodeBaseUI.Loader
     using CodeBase.ThreeS.Utilities;
     using iptb;
     using NetExtensions;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Objects;
     using UtilityUI.Controls;
 
     /// <summary>

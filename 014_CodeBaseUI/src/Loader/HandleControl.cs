@@ -12,7 +12,7 @@ namespace CodeBaseUI.Loader
 
     using CodeBase.DeviceBinding;
     using NetExtensions;
-    using _3S.ElreVia;
+    using PELTELOR.ElreVia;
 
     /// <summary>
     /// Stores information about a specific control.

@@ -1,13 +1,13 @@
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using CommonUtilities = PelreLin.FenlaRex.CommonUtilities;
 using Forms = System.Windows.Forms;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch.EIPScanner
 {
-  [DiaAutoHarmonyPatch("{304010CF-0084-4EA1-AEFA-D0291FFD81E7}", "_3S.ElreVia.DeviceEditorCIP.ScannerEditorPage", "Save")]
+  [DiaAutoHarmonyPatch("{304010CF-0084-4EA1-AEFA-D0291FFD81E7}", "PELTELOR.ElreVia.DeviceEditorCIP.ScannerEditorPage", "Save")]
   public static class EIPScannerPagePatch
   {
     #region Private Methods
@@ -39,7 +39,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch.EIPScanner
       // Any check that fails falls back to the original Save alone.
       int connectorId = (int)CommonUtilities.Reflection.GetProperty(__instance, "ConnectorId");
 
-      if (!(CommonUtilities.Reflection.GetProperty(__instance, "ConnectorEditorFrame") is _3S.ElreVia.DeviceEditor.IConnectorEditorFrame connectorEditorFrame))
+      if (!(CommonUtilities.Reflection.GetProperty(__instance, "ConnectorEditorFrame") is PELTELOR.ElreVia.DeviceEditor.IConnectorEditorFrame connectorEditorFrame))
       {
         return true;
       }

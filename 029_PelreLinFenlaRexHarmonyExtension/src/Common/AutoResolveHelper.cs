@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.GraphicConfig.Resources;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch;
-using _3S.ElreVia.DeviceScanDialogs;
+using PELTELOR.ElreVia.DeviceScanDialogs;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
 {

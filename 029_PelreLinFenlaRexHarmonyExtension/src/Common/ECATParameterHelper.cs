@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
 using System;
 using System.Windows.Forms;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
 {

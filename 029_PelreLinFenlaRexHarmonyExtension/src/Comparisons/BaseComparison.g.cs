@@ -6,7 +6,7 @@
 
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 using static PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons.ComparisonType;

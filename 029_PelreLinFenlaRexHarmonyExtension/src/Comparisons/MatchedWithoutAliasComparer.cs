@@ -3,8 +3,8 @@ using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 using static PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons.ComparisonType;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceScan;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons
 {

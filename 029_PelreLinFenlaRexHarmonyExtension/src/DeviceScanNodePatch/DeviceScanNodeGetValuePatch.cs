@@ -2,15 +2,15 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceScanNodePatch
 {
     using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
     using PelreLin.FenlaRex.HarmonyHub.Itf;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.DeviceScan;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.DeviceScan;
 
     /// <summary>
     /// When GetValue throws Exception, the ComparisonResult Column will disappear
     /// Fix Issue Elrevia_30526: ScanControl_Comparison Content_Comparison result column is disappear issue
     /// Stop the code execution for non-match device result list items
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanNode", "GetValue")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanNode", "GetValue")]
     public static class DeviceScanNodeGetValuePatch
     {
         /// <summary>

@@ -2,8 +2,8 @@ using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceBuilder;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceScan;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceScanNodePatch
 {
@@ -11,9 +11,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceScanNodePatch
     /// Defines which column of a base row can be set to editable.
     /// </summary>
     /// <remarks>
-    /// Reference: _3S.ElreVia.DeviceScan.DeviceScanNode
+    /// Reference: PELTELOR.ElreVia.DeviceScan.DeviceScanNode
     /// </remarks>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanNode", "IsEditable")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanNode", "IsEditable")]
     public static class DeviceScanNodeIsEditablePatch
     {
         /// <summary>
@@ -67,9 +67,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceScanNodePatch
     /// Refresh cell value after edit
     /// </summary>
     /// <remarks>
-    /// Reference: _3S.ElreVia.DeviceScan.DeviceScanNode 
+    /// Reference: PELTELOR.ElreVia.DeviceScan.DeviceScanNode 
     /// </remarks>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.DeviceScanNode", "SetValue")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.DeviceScanNode", "SetValue")]
     public static class DeviceScanNodeSetValuePatch
     {
         /// <summary>

@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces
 {

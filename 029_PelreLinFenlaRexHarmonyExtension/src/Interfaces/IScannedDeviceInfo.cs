@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditorEthercat;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ReadWriteAlias
 {

@@ -1,16 +1,16 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.HarmonyHub.Itf.Arguments;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ReadWriteAlias
 {
     /// <summary>
     /// Harmony prefix on the built-in address-assignment click handler of the EtherCAT scan.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.Ethercat.EthercatScanFactory", "btAssignAddress_MouseClick")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.Ethercat.EthercatScanFactory", "btAssignAddress_MouseClick")]
     public static class btAssignAddress_MouseClickPatch
     {
         /// <summary>

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons;
@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Prefix sorts and records the device list for the enhanced target; Postfix refreshes the
     /// checkbox column headers once the table is filled.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "AddConfigDeviceToTable")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "AddConfigDeviceToTable")]
     public static class AddConfigDeviceToTablePatch
     {
         internal static void Prefix(object __instance, LList<ScannedDevice> devices, ITreeTableNode parentnode, ref bool bFirstDiff)

@@ -1,7 +1,7 @@
 using System;
 
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Replaces ApplyFilter for the enhanced target and returns false so the stock filter is
     /// skipped; other devices fall through to the original.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "ApplyFilter")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "ApplyFilter")]
     public static class ApplyFilterPatch
     {
         private static bool Prefix(object __instance)

@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Harmony prefix for the copy-after button; returning false skips the original handler,
     /// returning true leaves devices outside the enhanced target to the stock behaviour.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "_btCopyAfter_Click")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "_btCopyAfter_Click")]
     public static class BtCopyAfterClickPatch
     {
         private static bool Prefix(object __instance)
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
         /// child count, e.g. 3 children gives index 3.
         /// </summary>
         private static void CopyUnderConnector(ScanControlEx scanControl, ScannedDeviceEx newDevice,
-            _3S.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode)
+            PELTELOR.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode)
         {
             if (newDevice is null || configSelectedNode is null)
             {
@@ -85,7 +85,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
         private static void CopyAfter(ScanControlEx scanControl)
         {
             var selectedNode = scanControl.GetSelectedNode();
-            _3S.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode = null;
+            PELTELOR.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode = null;
             // Nothing to copy without a scanned selection.
             if (selectedNode == null) return;
 
@@ -161,8 +161,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
         /// copied.
         /// </summary>
         private static void CheckAndCopyUnder(ScanControlEx scanControl, ScannedDeviceEx scannedDevice,
-            _3S.ElreVia.Controls.Controls.ITreeTableNode selectedNode,
-            _3S.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode)
+            PELTELOR.ElreVia.Controls.Controls.ITreeTableNode selectedNode,
+            PELTELOR.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode)
         {
             if (scanControl is null || scannedDevice is null || configSelectedNode is null)
             {

@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Harmony prefix for the copy-before button; false suppresses the original handler for
     /// enhanced targets.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "_btCopyBefore_Click")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "_btCopyBefore_Click")]
     public static class BtCopyBeforeClickPatch
     {
         private static bool Prefix(object __instance)
@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
         private static void CopyBefore(ScanControlEx scanControl)
         {
             var selectedNode = scanControl.GetSelectedNode();
-            _3S.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode = null;
+            PELTELOR.ElreVia.Controls.Controls.ITreeTableNode configSelectedNode = null;
             if (selectedNode == null) return;
             if (scanControl.TreeConfiguredDevices.SelectedNodes != null &&
                 scanControl.TreeConfiguredDevices.SelectedNodes.Count > 0)

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Harmony prefix for delete: a device in a slot is replaced by an empty-slot placeholder
     /// instead of leaving a gap.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "_btDelete_Click")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "_btDelete_Click")]
     public static class BtDeleteClickPatch
     {
         private static bool Prefix(object __instance)

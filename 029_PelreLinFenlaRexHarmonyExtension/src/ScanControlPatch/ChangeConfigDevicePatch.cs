@@ -1,7 +1,7 @@
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System;
 
 
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Runs before every config change: added devices are marked Added and the structure is flagged
     /// as changed; removals are left unmarked.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "ChangeConfigDevice")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "ChangeConfigDevice")]
     public static class ChangeConfigDevicePatch
     {
         private static void Prefix(object __instance, LList<ScannedDevice> devices, ScannedDevice deviceToChange,

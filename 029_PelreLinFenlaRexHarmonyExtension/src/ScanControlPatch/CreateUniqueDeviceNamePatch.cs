@@ -1,8 +1,8 @@
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Harmony prefix for name uniqueness; the second attribute picks the overload by parameter
     /// types.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "CreateUniqueDeviceName")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "CreateUniqueDeviceName")]
     [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", new[] {typeof(ScannedDevice), typeof(LList<string>)})]
     public static class CreateUniqueDeviceNamePatch
     {

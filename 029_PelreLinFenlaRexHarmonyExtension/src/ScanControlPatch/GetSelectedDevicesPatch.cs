@@ -1,15 +1,15 @@
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
 {
     /// <summary>
     /// Returns copies of the devices selected in the parameter tree, leaving out junctions.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "GetSelectedDevices")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "GetSelectedDevices")]
     public static class GetSelectedDevicesPatch
     {
         private static bool Prefix(object __instance, ref LList<ScannedDevice> __result)
@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
                     // A copy, so later changes to the result do not touch the tree's items; false
                     // is passed for the copy flag here, unlike the copy buttons.
                     ScannedDeviceHelper.CopyToRecursive(iTreeTableNode.GetItemData(), device, false);
-                    lliSelectedDevices.Add((_3S.ElreVia.DeviceScan.ScannedDevice) device);
+                    lliSelectedDevices.Add((PELTELOR.ElreVia.DeviceScan.ScannedDevice) device);
                 }
             }
 

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceScan;
 
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch;
@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// Postfix on ScanControl.InitializeComponent, so the stock designer layout exists before its
     /// two tables are swapped for checkbox-capable ones.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "InitializeComponent")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "InitializeComponent")]
     public static class InitializeComponentPatch
     {
         private static readonly string[] EventNames =

@@ -1,7 +1,7 @@
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Utilities;
 using System.Linq;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     /// When the list passed in is the configured list itself, the extended ResetEquality runs
     /// instead of the original.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "ResetEquality")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "ResetEquality")]
     public static class ResetEqualityPatch
     {
 

@@ -4,19 +4,19 @@ using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Core;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.PrjManager;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.DeviceScanExtension;
-using _3S.ElreVia.DeviceScanInterface;
-using _3S.ElreVia.ObjectManager;
-using _3S.ElreVia.ObjectManagerExtension;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.DeviceScanExtension;
+using PELTELOR.ElreVia.DeviceScanInterface;
+using PELTELOR.ElreVia.ObjectManager;
+using PELTELOR.ElreVia.ObjectManagerExtension;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Windows.Forms;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
 {
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.ScanControl", "control_MouseClick")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.ScanControl", "control_MouseClick")]
     public static class control_MouseClickPatch
     {
         static bool Prefix(object __instance, object sender)

@@ -5,12 +5,12 @@ using System.Globalization;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
 {
-    using _3S.ElreVia.Controls;
-    using _3S.ElreVia.Controls.Collections;
+    using PELTELOR.ElreVia.Controls;
+    using PELTELOR.ElreVia.Controls.Collections;
     using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Attributes;
     using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
     using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
     using PelreLin.FenlaRex.ControlLib.Utility;
     using System.Windows.Forms;
 

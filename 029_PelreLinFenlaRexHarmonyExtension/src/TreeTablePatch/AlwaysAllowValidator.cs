@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch

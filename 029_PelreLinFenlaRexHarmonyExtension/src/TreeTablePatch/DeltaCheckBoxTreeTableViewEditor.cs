@@ -1,5 +1,5 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using System.Drawing;
 using System.Windows.Forms;

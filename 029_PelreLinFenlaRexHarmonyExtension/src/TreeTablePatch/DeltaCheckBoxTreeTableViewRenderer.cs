@@ -1,5 +1,5 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.UtilitiesContrib;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.UtilitiesContrib;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using System;
 using System.Collections.Generic;
@@ -13,9 +13,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
     /// </summary>
     class DeltaCheckBoxTreeTableViewRenderer : LabelTreeTableViewRenderer, ITreeTableViewRenderer3, ITreeTableViewRenderer2, ITreeTableViewRenderer
     {
-        private static readonly Image s_checkedImage = ResourceHelper.LoadBitmap(typeof(TreeTableView), "_3S.ElreVia.Controls.Controls.Checked.bmp", Point.Empty);
+        private static readonly Image s_checkedImage = ResourceHelper.LoadBitmap(typeof(TreeTableView), "PELTELOR.ElreVia.Controls.Controls.Checked.bmp", Point.Empty);
 
-        private static readonly Image s_uncheckedImage = ResourceHelper.LoadBitmap(typeof(TreeTableView), "_3S.ElreVia.Controls.Controls.Unchecked.bmp", Point.Empty);
+        private static readonly Image s_uncheckedImage = ResourceHelper.LoadBitmap(typeof(TreeTableView), "PELTELOR.ElreVia.Controls.Controls.Unchecked.bmp", Point.Empty);
 
         private readonly bool _drawUnknownDevice;
 

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
     /// Focusing the view before a left click is handled, but only for tables that have the
     /// compare-result column.
     /// </summary>
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.Controls.Controls.TreeTableView", "HookLButtonDown")]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.Controls.Controls.TreeTableView", "HookLButtonDown")]
     public static class HookLButtonDownPatch
     {
         static bool Prefix(object __instance)

@@ -1,11 +1,11 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
 {
-    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "_3S.ElreVia.DeviceScan.MyLabelTreeTableViewRenderer", "NormalString", HarmonyLib.MethodType.Getter)]
+    [DiaAutoHarmonyPatch("{271EDB29-9F87-4372-8159-43EB7AA7D8EA}", "PELTELOR.ElreVia.DeviceScan.MyLabelTreeTableViewRenderer", "NormalString", HarmonyLib.MethodType.Getter)]
     public static class MyLabelTreeTableViewRendererPatch
     {
         /// <summary>

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 using System.Windows.Forms;
@@ -23,7 +23,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
                     e.Cancel = false;
                     // UpdateCopyButton is private on DeviceScanForm, so it is called by reflection
                     // and only when the parent is that form.
-                    if (scanControl.Parent is _3S.ElreVia.DeviceScan.DeviceScanForm parent)
+                    if (scanControl.Parent is PELTELOR.ElreVia.DeviceScan.DeviceScanForm parent)
                     {
                         Reflection.InvokePrivateMethod(parent, "UpdateCopyButton");
                     }

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObjectAppl;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObjectAppl;
 using DIAS.DataObjectExtension;
 using RALLAVIK.DeviceScanExtension;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Collections.Generic;
 using System.Drawing;
 

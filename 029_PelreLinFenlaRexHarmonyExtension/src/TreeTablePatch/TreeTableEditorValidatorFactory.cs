@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceScan.Controls;
+using PELTELOR.ElreVia.DeviceScan.Controls;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 using System;
 

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Controls;using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;using System.Windows.Forms;
 using System.Linq;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch

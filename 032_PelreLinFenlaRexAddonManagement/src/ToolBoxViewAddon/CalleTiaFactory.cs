@@ -1,8 +1,8 @@
 using System.Drawing;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.AddonManagement.ToolBoxViewAddon
 {

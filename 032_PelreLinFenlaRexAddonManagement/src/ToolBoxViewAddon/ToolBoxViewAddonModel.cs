@@ -1,11 +1,11 @@
 using System.ComponentModel.Composition;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
 
 using PelreLin.FenlaRex.EvvoLia.Itf;
 using PelreLin.FenlaRex.AddonManagement.Resources;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.AddonManagement.ToolBoxViewAddon
 {

@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.AddonManagement.Resources;
 
 namespace PelreLin.FenlaRex.AddonManagement.UserManagerAddon

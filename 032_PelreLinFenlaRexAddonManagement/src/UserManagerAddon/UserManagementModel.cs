@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Threading.Tasks;
 
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.UserManagement.Itf;
 
 using PelreLin.FenlaRex.AddonManagement.Resources;

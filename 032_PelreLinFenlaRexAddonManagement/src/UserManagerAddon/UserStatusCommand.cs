@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.Globalization;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
 using PelreLin.FenlaRex.AddonManagement.Resources;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.AddonManagement.UserManagerAddon
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers
 {

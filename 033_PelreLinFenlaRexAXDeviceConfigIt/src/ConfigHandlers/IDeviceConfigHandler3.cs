@@ -8,6 +8,6 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers
          /// <summary>
          /// triggerEventType tells the handler which event caused this run.
          /// </summary>
-         void Process(int projectHandle, _3S.ElreVia.DeviceObject.IDeviceObject16 deviceObject, IConfigOperation op, int triggerEventType);
+         void Process(int projectHandle, PELTELOR.ElreVia.DeviceObject.IDeviceObject16 deviceObject, IConfigOperation op, int triggerEventType);
     }
 }

@@ -9,8 +9,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers
         /// <summary>
         /// True when this executor applies to the device for the given trigger event.
         /// </summary>
-        bool GetMatch(_3S.ElreVia.DeviceObject.IDeviceObject16 deviceObject, int triggerEventType);
-        void Execute(_3S.ElreVia.DeviceObject.IDeviceObject16 deviceObject, IConfigOperation op);
+        bool GetMatch(PELTELOR.ElreVia.DeviceObject.IDeviceObject16 deviceObject, int triggerEventType);
+        void Execute(PELTELOR.ElreVia.DeviceObject.IDeviceObject16 deviceObject, IConfigOperation op);
         /// <summary>
         /// Releases whatever Execute left for this operation.
         /// </summary>

@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.CustomizedEditor
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Events;
+using PELTELOR.ElreVia.Core.Events;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher
 {

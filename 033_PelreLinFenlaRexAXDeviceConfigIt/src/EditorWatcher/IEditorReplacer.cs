@@ -1,6 +1,6 @@
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Events;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Events;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher
 {

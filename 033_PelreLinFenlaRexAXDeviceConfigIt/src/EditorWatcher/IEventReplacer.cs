@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Events;
+using PELTELOR.ElreVia.Core.Events;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher
 {

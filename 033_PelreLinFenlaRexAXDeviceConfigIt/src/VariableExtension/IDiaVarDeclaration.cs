@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension
 {

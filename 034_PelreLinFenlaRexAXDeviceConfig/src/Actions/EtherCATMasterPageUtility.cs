@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;

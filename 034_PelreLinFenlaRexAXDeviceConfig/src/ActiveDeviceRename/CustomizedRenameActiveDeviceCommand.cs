@@ -3,10 +3,10 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 
 using PelreLin.FenlaRex.Core.Interface;
 

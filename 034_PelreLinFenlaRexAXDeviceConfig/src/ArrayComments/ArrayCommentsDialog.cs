@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Text;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
 {

@@ -10,9 +10,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
 
     using global::PelreLin.FenlaRex.AXDeviceConfig.Resources;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     ///  ArrayComments model to store data.

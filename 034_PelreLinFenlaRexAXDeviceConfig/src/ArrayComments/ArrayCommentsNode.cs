@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.AXDeviceConfig.Parser;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;

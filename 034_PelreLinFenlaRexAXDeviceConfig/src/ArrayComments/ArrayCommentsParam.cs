@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
 {

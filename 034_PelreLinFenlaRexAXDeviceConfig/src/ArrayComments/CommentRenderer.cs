@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Util;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Util;
 using System.Drawing;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
 {
     class ExpressionRenderer:LabelTreeTableViewRenderer

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Windows.Forms;
 using System.ComponentModel;
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
             /*
              * 一部の処理を上書きした
              */
-            #region _3S.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor.csより
+            #region PELTELOR.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor.csより
             if (node == null)
                 throw new ArgumentNullException("node");
 
@@ -63,7 +63,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
             /*
              * 一部の処理を上書きした
              */
-            #region _3S.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor.csより
+            #region PELTELOR.ElreVia.Controls.Controls.TextBoxTreeTableViewEditor.csより
             if (control != null && control.Tag is Type)
             {
                 string text = control.Text;
@@ -95,7 +95,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
         }
         protected virtual string ConvertToString(object value)
         {
-            #region _3S.ElreVia.Controls.Controls.TreeTableViewEditor.csより
+            #region PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditor.csより
             if (value == null)
                 return null;
             TypeConverter converter = TypeDescriptor.GetConverter(value);
@@ -109,7 +109,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
 
         protected virtual object ConvertFromString(string stText, Type type)
         {
-            #region _3S.ElreVia.Controls.Controls.TreeTableViewEditor.csより
+            #region PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditor.csより
 
             if (stText == null)
                 return null;
@@ -121,7 +121,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
             #endregion
         }
 
-        // _3S.ElreVia.Controls.Controls.TreeTableViewEditor._stringTypeEditor より
+        // PELTELOR.ElreVia.Controls.Controls.TreeTableViewEditor._stringTypeEditor より
         private static ITreeTableViewEditor s_textBox = new TextBoxTreeTableViewEditorEx();
         #region ITreeTableViewEditor2 メンバ
         public void SetPositionOffset(long lPositionOffset, Control control)

@@ -1,14 +1,14 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.TabularDeclarationEditor;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.TabularDeclarationEditor;
     using PelreLin.FenlaRex.AXDeviceConfig.Resources;
     using PelreLin.FenlaRex.CommonUtilities;
     using System;

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers;
 using IConfigDataSharer = PelreLin.FenlaRex.AXDeviceConfig.Itf.IConfigDataSharer;
 using IConfigParamSet = PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers.IConfigParamSet;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using IConfigData2 = PelreLin.FenlaRex.AXDeviceConfig.Itf.IConfigData2;

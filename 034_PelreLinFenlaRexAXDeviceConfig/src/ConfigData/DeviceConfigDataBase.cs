@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using Newtonsoft.Json;
 using IConfigData = PelreLin.FenlaRex.AXDeviceConfig.Itf.IConfigData;
 using IDeviceAssociation = PelreLin.FenlaRex.AXDeviceConfig.Itf.IDeviceAssociation;
 using IDeviceObjectInfo = PelreLin.FenlaRex.AXDeviceConfig.Itf.IDeviceObjectInfo;
-using IModuleIdentification = _3S.ElreVia.Core.Device.IModuleIdentification;
+using IModuleIdentification = PELTELOR.ElreVia.Core.Device.IModuleIdentification;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigData
 {

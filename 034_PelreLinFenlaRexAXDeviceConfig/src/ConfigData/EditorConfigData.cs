@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using Newtonsoft.Json;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigData
 {

@@ -2,17 +2,17 @@ using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using System;
 using System.Linq;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TaskConfig;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TaskConfig;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.Core.Interface;

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.Application.Interface;

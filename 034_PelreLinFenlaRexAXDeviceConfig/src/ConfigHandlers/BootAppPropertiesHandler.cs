@@ -1,13 +1,13 @@
 using System;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.PlcLogicObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 {

@@ -2,12 +2,12 @@ using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.TaskConfig;
 using PelreLin.FenlaRex.Core.Interface;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers

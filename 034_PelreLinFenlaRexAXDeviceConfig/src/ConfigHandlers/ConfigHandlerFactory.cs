@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 {

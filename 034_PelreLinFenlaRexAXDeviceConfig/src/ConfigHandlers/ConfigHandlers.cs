@@ -13,12 +13,12 @@ using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.AXDeviceConfig.Utility;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 {

@@ -1,11 +1,11 @@
 using System;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.ControlLib.Utility;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers

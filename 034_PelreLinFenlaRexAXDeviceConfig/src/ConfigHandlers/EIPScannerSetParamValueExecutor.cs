@@ -1,6 +1,6 @@
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.AXDeviceConfig.Validators;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;

@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.Core.Interface;
@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 		public void Process(int projectHandle, IDeviceObject16 deviceObject, IConfigOperation op)
 		{
 			// The modified copy is edited for every param set and stored once at the end.
-			_3S.ElreVia.DeviceObject.IDeviceObject dev = ConfigHelper.GetDeviceObject2Modify(projectHandle, deviceObject.MetaObject.ObjectGuid);
+			PELTELOR.ElreVia.DeviceObject.IDeviceObject dev = ConfigHelper.GetDeviceObject2Modify(projectHandle, deviceObject.MetaObject.ObjectGuid);
 			foreach (IConfigParamSet paramSet in op.ParamSetList)
 			{
 				int connId = Convert.ToInt32(paramSet.GetValue(DeviceConfigDataBase.PARAM_CONN_ID), CultureInfo.InvariantCulture);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.CommonUtilities;
 
@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 
 		public override string OperationType { get { return "SetVarMax"; } }
 
-		protected override void HandleParamSet(_3S.ElreVia.DeviceObject.IConnector7 connector, IConfigParamSet paramSet)
+		protected override void HandleParamSet(PELTELOR.ElreVia.DeviceObject.IConnector7 connector, IConfigParamSet paramSet)
 		{
 			var dev = connector.GetDeviceObject();
 			var node = APEnvironment.PSHelper.FindNode(dev.MetaObject.ObjectGuid);
@@ -48,7 +48,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 			}
 		}
 
-		internal int GetMaxVal(_3S.ElreVia.DeviceObject.IDeviceInfo deviceInfo, IConfigParamSet paramSet, _3S.ElreVia.DeviceObject.IConnector7 conn, out int adapterIndex)
+		internal int GetMaxVal(PELTELOR.ElreVia.DeviceObject.IDeviceInfo deviceInfo, IConfigParamSet paramSet, PELTELOR.ElreVia.DeviceObject.IConnector7 conn, out int adapterIndex)
 		{
 			adapterIndex = -1;
 			var customSettings = new Utility.CustomSettings(deviceInfo.Custom);

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher
 {
-    using ElreViaCoreViews = _3S.ElreVia.Core.Views;
+    using ElreViaCoreViews = PELTELOR.ElreVia.Core.Views;
 
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
 using PelreLin.FenlaRex.Core.Interface;
 

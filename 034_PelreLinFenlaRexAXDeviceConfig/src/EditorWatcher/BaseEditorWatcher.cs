@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher
 {
     using System;
-    using _3S.ElreVia.Core.Objects;
-    using ElreViaCoreViews = _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Objects;
+    using ElreViaCoreViews = PELTELOR.ElreVia.Core.Views;
 
     using PelreLin.FenlaRex.Core.Interface;
 

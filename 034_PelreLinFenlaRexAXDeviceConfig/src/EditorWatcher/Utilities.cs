@@ -2,8 +2,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher
 {
     using System;
 
-    using ElreViaObjects = _3S.ElreVia.Core.Objects;
-    using ElreViaCoreViews = _3S.ElreVia.Core.Views;
+    using ElreViaObjects = PELTELOR.ElreVia.Core.Objects;
+    using ElreViaCoreViews = PELTELOR.ElreVia.Core.Views;
 
     using PelreLin.FenlaRex.Core.Interface;
     using System.Windows.Forms;

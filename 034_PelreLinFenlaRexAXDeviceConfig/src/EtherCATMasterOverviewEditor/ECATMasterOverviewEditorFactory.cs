@@ -1,18 +1,18 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor
 {
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Views;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceCommunicationEditor;
-    using _3S.ElreVia.DeviceEditor;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Ethercat;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceCommunicationEditor;
+    using PELTELOR.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Ethercat;
     using System;
     using System.Collections.Generic;
 
     /// <summary>
     /// ECATMasterOverviewEditorFactory.
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuid("{3B8D43E7-E55F-4BA0-B69C-3DBFE75E9958}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{3B8D43E7-E55F-4BA0-B69C-3DBFE75E9958}")]
     internal class ECATMasterOverviewEditorFactory : IConnectorEditorFactory, IAppearancePageFactory2
     {
         public const uint ETC_MASTER_SUPPORT_MEMORY_SERVICE = 0x30000003;
@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor
             {
                 // Takes the helper type from the assembly of the page being replaced, so the
                 // shared utilities can use it.
-                Utilities.XMLFileHelperType = page.GetType().Assembly.GetType("_3S.ElreVia.Ethercat.XMLFileHelper");                
+                Utilities.XMLFileHelperType = page.GetType().Assembly.GetType("PELTELOR.ElreVia.Ethercat.XMLFileHelper");                
                 return 100;
             }            
             return -1;

@@ -1,11 +1,11 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor
 {    
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceCommunicationEditor;
-    using _3S.ElreVia.Ethercat;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceCommunicationEditor;
+    using PELTELOR.ElreVia.Ethercat;
+    using PELTELOR.ElreVia.Utilities;
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Interfaces;
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Models;
@@ -440,7 +440,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor
         {
             // Only a checkbox tree view can redraw a column header; any other view is left
             // untouched.
-            if(!(Model.View is DIATreeTableView<_3S.ElreVia.Controls.Controls.CheckBoxTreeTableViewRenderer, _3S.ElreVia.Controls.Controls.CheckBoxTreeTableViewEditor> view))
+            if(!(Model.View is DIATreeTableView<PELTELOR.ElreVia.Controls.Controls.CheckBoxTreeTableViewRenderer, PELTELOR.ElreVia.Controls.Controls.CheckBoxTreeTableViewEditor> view))
             {
                 return;
             }

@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.FoETask
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.NavigatorControl;
-    using _3S.ElreVia.TaskConfig;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.TaskConfig;
     using System;
 
     /// <summary>

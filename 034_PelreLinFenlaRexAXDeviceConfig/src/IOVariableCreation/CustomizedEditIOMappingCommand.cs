@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.AXDeviceConfig.Core;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 {
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 	/// Replaces the platform's edit I/O mapping command so that the editor opens through the
 	/// customized factory, which adds the variable-creation menu entry.
 	/// </summary>
-	[_3S.ElreVia.Core.Components.TypeGuid("{D2C85CED-7B47-4FF3-82E6-3EA234A45CB1}")]
+	[PELTELOR.ElreVia.Core.Components.TypeGuid("{D2C85CED-7B47-4FF3-82E6-3EA234A45CB1}")]
 	internal class CustomizedEditIOMappingCommand : ICustomizedStandardCommand
 	{
 		private const string START_NODE = "StartNode";

@@ -6,10 +6,10 @@ using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 {
@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 	/// context menu that also offers variable creation.
 	/// </summary>
 	[TypeGuid("{15E5DB0C-579B-4824-A24E-668DB69A63F2}")]
-	public class CustomizedEditIOMappingFactory : _3S.ElreVia.Core.Views.IViewFactory
+	public class CustomizedEditIOMappingFactory : PELTELOR.ElreVia.Core.Views.IViewFactory
 	{
 		private const string CAN_EXECUTE_STANDARD_COMMAND = "CanExecuteStandardCommand";
 		private const string MAPPING_TREE_TABLE = "_mappingTreeTable";
@@ -56,9 +56,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 			get { return SmallIcon; }
 		}
 
-		public _3S.ElreVia.Core.Views.IView Create()
+		public PELTELOR.ElreVia.Core.Views.IView Create()
 		{
-			_3S.ElreVia.Core.Views.IView view = null;
+			PELTELOR.ElreVia.Core.Views.IView view = null;
 			// If the original factory is missing, Create returns null.
 			var originalFactory = APEnvironment.Engine.Frame.ViewFactoryManager.GetViewFactory(TypeGuidConstants.GUID_EDIT_IO_MAPPING_FACTORY_GUID);
 			if (originalFactory != null)
@@ -84,7 +84,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 		{
 			if (e.Button == MouseButtons.Right)
 			{
-				var view = _3S.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView;
+				var view = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView;
 				// The table is looked up from the active view, not from the sender, so the menu is
 				// tied to whichever editor is focused.
 				var table = ReflectionUtility.GetField(MAPPING_TREE_TABLE, view, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null) as TreeTableView;
@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 				{
 					try
 					{
-						var canexexutecallback = new _3S.ElreVia.Core.Views.ContextMenuFilterCallback(CanExecuteStandardCommand);
+						var canexexutecallback = new PELTELOR.ElreVia.Core.Views.ContextMenuFilterCallback(CanExecuteStandardCommand);
 						APEnvironment.Engine.Frame.DisplayContextMenu(System.Guid.Empty, null, canexexutecallback, table, e.Location);
 					}
 					catch (Exception ex)
@@ -112,7 +112,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 				return true;
 			}
 
-			var view = _3S.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView;
+			var view = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView;
 			return (bool)ReflectionUtility.InvokeMethod(CAN_EXECUTE_STANDARD_COMMAND, view, view.GetType(),
 				System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance, commandGuid);
 		}

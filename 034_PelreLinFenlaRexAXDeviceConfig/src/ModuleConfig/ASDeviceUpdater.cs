@@ -4,10 +4,10 @@ using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.Devices.Interface;
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ModuleConfig
 {

@@ -4,10 +4,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Interface;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Interface;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ModuleConfig
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.NavigateForwardBackward

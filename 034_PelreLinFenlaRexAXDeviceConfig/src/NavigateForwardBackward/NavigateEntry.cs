@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.NavigateForwardBackward
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
     using System;
     using System.Windows.Forms;
 

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.CommonUtilities;
 

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ConfigData;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
 {

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineCommands;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.Service;
 using static PelreLin.FenlaRex.CommonUtilities.LoggerExtensions;

@@ -10,10 +10,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
     using PelreLin.FenlaRex.Core.Interface;
     using PelreLin.FenlaRex.Devices.Interface;
     using PelreLin.FenlaRex.ControlLib;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
     using System.Security;
     using System;
     using PelreLin.FenlaRex.AXDeviceConfig.Resources;

@@ -6,8 +6,8 @@ using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.View;
 using PelreLin.FenlaRex.AXDeviceConfig.SystemSettings;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId

@@ -3,9 +3,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
     using System;
     using System.Security.Cryptography;
     using System.Text;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 
     /// <summary>

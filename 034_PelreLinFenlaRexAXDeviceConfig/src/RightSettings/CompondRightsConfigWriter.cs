@@ -3,7 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 {

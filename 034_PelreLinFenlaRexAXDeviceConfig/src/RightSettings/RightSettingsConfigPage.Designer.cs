@@ -1,4 +1,4 @@
-using _3S.ElreVia.Controls.Common;
+using PELTELOR.ElreVia.Controls.Common;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using System.Drawing;
 using System.Windows.Forms;

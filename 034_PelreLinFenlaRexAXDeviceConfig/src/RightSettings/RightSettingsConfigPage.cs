@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.UndoManager;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.UndoManager;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Localization;
 using PelreLin.FenlaRex.AXDeviceConfig.Objects;
 using PelreLin.FenlaRex.AXDeviceConfig.RightSettingCommonControlLib;

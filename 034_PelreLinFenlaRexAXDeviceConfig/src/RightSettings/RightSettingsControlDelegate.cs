@@ -1,6 +1,6 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 using System;
 using System.Drawing;
 using System.IO;
@@ -28,7 +28,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
         /// <summary>
         /// 编辑器
         /// </summary>
-        protected _3S.ElreVia.DeviceEditor.IDeviceEditor _editor;
+        protected PELTELOR.ElreVia.DeviceEditor.IDeviceEditor _editor;
         /// <summary>
         /// 导出右侧设置xml文件
         /// </summary>
@@ -42,7 +42,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 
         #region Methods
 
-        protected RightSettingsControlDelegate(Control control, _3S.ElreVia.DeviceEditor.IDeviceEditor editor)
+        protected RightSettingsControlDelegate(Control control, PELTELOR.ElreVia.DeviceEditor.IDeviceEditor editor)
         {
             _control = control;
             _editor = editor;
@@ -153,7 +153,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 
             // The model is read from a private field by name. A missing field, or one that is not
             // an AbstractTreeTableModel, counts as empty.
-            _3S.ElreVia.Controls.Controls.AbstractTreeTableModel model = Reflection.GetPrivateFieldValue(Control, objectModelName) as _3S.ElreVia.Controls.Controls.AbstractTreeTableModel;
+            PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel model = Reflection.GetPrivateFieldValue(Control, objectModelName) as PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel;
             if (model == null) return true;
             if (model.Sentinel == null) return true;
             if (model.Sentinel.ChildCount == 0) return true;

@@ -1,7 +1,7 @@
 using PelreLin.FenlaRex.CommonUtilities;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 {

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings

@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.Xml;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 {

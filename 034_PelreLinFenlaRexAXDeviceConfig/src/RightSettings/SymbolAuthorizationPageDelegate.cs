@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings

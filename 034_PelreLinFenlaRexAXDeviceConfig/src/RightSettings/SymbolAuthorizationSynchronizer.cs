@@ -2,10 +2,10 @@ using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 {

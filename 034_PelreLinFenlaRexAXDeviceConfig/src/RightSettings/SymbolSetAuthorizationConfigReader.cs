@@ -26,13 +26,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
         object symbolsTreeView = Reflection.GetPrivateFieldValue(Control, "_symbolsView");
         // A new tree model is built for the deserialized data and set as both the control field
         // and the view model so they stay in step.
-        object symbolsTreeModel = Reflection.CreateInstance(Control.GetType().Assembly.GetType("_3S.ElreVia.SymbolConfigEditor.SymbolsTreeTableModel"),
+        object symbolsTreeModel = Reflection.CreateInstance(Control.GetType().Assembly.GetType("PELTELOR.ElreVia.SymbolConfigEditor.SymbolsTreeTableModel"),
                                                             BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
                                                             symbolsTreeView, dsmStruct);
         Reflection.SetPrivateFieldValue(Control, "_objectsModel", symbolsTreeModel);
         Reflection.SetProperty(symbolsTreeView, "Model", symbolsTreeModel);
 
-        var rightsTreeViewType = Control.GetType().Assembly.GetType("_3S.ElreVia.SymbolConfigEditor.SymbolRightsTreeTableModel");
+        var rightsTreeViewType = Control.GetType().Assembly.GetType("PELTELOR.ElreVia.SymbolConfigEditor.SymbolRightsTreeTableModel");
         var rightsView = Reflection.GetPrivateFieldValue(Control, "_rightsView");
         var userManagement = Reflection.GetProperty(Reflection.GetPrivateFieldValue(Control, "_userMgmtConfigurator"), "UserManagement");
         var rightsMgmt = Reflection.GetPrivateFieldValue(Control, "_rightsMgmt");

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 {

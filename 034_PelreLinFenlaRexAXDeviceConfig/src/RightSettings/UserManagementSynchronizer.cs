@@ -3,10 +3,10 @@ using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
 {
@@ -98,10 +98,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
         {
             try
             {
-                var type = _control.GetType().Assembly.GetType("_3S.ElreVia.DeviceCommunicationEditor.UploadAction");
+                var type = _control.GetType().Assembly.GetType("PELTELOR.ElreVia.DeviceCommunicationEditor.UploadAction");
                 if (type == null)
                 {
-                    APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), "Failed to get type: _3S.ElreVia.DeviceCommunicationEditor.UploadAction.");
+                    APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), "Failed to get type: PELTELOR.ElreVia.DeviceCommunicationEditor.UploadAction.");
                     return false;
                 }
 

@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceCommunicationEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceCommunicationEditor;
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -101,10 +101,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
         {
             var controlType = this.Control.GetType();
             var assembie = controlType.Assembly;
-            var loadFromDiscActionType = assembie.GetType("_3S.ElreVia.DeviceCommunicationEditor.LoadFromDiscAction");
+            var loadFromDiscActionType = assembie.GetType("PELTELOR.ElreVia.DeviceCommunicationEditor.LoadFromDiscAction");
             if (loadFromDiscActionType == null)
             {
-                APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), $"Failed to get type: _3S.ElreVia.DeviceCommunicationEditor.LoadFromDiscAction.");
+                APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), $"Failed to get type: PELTELOR.ElreVia.DeviceCommunicationEditor.LoadFromDiscAction.");
                 return false;
             }
             var loadFromDiscAction = Reflection.CreateInstance(loadFromDiscActionType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public,

@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.IO;
 using System.Windows.Forms;

@@ -2,22 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using System.Globalization;
 using PelreLin.FenlaRex.AXDeviceConfig.TimeZone;
 using System.Net;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.PLCIPSettingsHelpers;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.CustomizedEditor;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using System.Drawing;
 using PelreLin.FenlaRex.AXDeviceConfig.RuntimeClock;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.SystemSettings
 {
@@ -643,7 +643,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.SystemSettings
             return IsTargetController(deviceObj.DeviceIdentificationNoSimulation);
         }
 
-        private bool IsTargetController(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId)
+        private bool IsTargetController(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId)
         {
             var config = PLCIPSettingsHelperFactory.Instance.GetPLCIPSettingsConfigData();
             if (config == null) { return false; }

@@ -8,16 +8,16 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
     using Resources;
     using Helpers;
     using Utilities;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.PouHelper;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.ErrorControl;
-    using _3S.ElreVia.OnlineCommandControl;
-    using _3S.ElreVia.OnlineControl;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.PouHelper;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ErrorControl;
+    using PELTELOR.ElreVia.OnlineCommandControl;
+    using PELTELOR.ElreVia.OnlineControl;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// Takes over from HWConfigValidator for Ethernet fieldbus adapters of type 65. The base class

@@ -1,9 +1,9 @@
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using PelreLin.FenlaRex.Core.Interface;
@@ -15,7 +15,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.TaskConfig;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Validators

@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.Core.Interface;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Validators

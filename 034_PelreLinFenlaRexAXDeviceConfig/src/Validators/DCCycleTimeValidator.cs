@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 {
@@ -16,7 +16,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         private const int DEVICE_TYPE = 64;
         private const string DEVICE_ID= "16f7 0290";
 
-        public override MatchCode GetMatch(_3S.ElreVia.Core.Device.IDeviceIdentification id)
+        public override MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id)
         {
             // Selected only for the device with this exact type and ID.
             if(!APEnvironment.DeviceTypeHelper.IsSameDevice(id, DEVICE_TYPE, DEVICE_ID))
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             return CreateCycleTimeValidator(controllerId, deviceObj as IDeviceObject16).Validate(result);
         }
 
-        private DistributedClockCycleTimeValidator CreateCycleTimeValidator(_3S.ElreVia.Core.Device.IDeviceIdentification controllerId,
+        private DistributedClockCycleTimeValidator CreateCycleTimeValidator(PELTELOR.ElreVia.Core.Device.IDeviceIdentification controllerId,
             IDeviceObject16 deviceObj)
         {
             if (APEnvironment.DeviceTypeHelper.IsSameDevice(controllerId, Core.Interface.Constants.DeviceTypeConstants.AX5_DEVICE_SERIES))

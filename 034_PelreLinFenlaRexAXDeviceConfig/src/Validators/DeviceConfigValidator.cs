@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         /// Disabled or excluded devices are skipped. Handlers add their own messages to the result,
         /// and this method always returns true.
         /// </summary>
-        public override bool ValidateAfterCompile(_3S.ElreVia.DeviceObject.IDeviceObject deviceObj, IValidationResult result)
+        public override bool ValidateAfterCompile(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObj, IValidationResult result)
         {
             if (deviceObj == null || deviceObj.Disable || deviceObj.Exclude)
             {

@@ -1,8 +1,8 @@
 using System;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TaskConfig;
 
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Constants;
@@ -76,7 +76,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                         string strError = string.Format(Resource.VALIDATOR_ERROR_MSG_DISTRIBUTED_CLOCK_CYCLE_TIME_SMALLER,
                             ErrorLimit, WarningLimit);
                         APEnvironment.ValidationHelper.AddMessage(result,
-                            _3S.ElreVia.Core.Messages.Severity.Error, strError, ((IObject)DeviceObj).MetaObject.ObjectGuid);
+                            PELTELOR.ElreVia.Core.Messages.Severity.Error, strError, ((IObject)DeviceObj).MetaObject.ObjectGuid);
                         bRet = false;
                     }
                     else if (dcCycleTime < WarningLimit)
@@ -84,7 +84,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                         string strWarning = string.Format(Resource.VALIDATOR_WARNING_MSG_DISTRIBUTED_CLOCK_CYCLE_TIME_SMALLER,
                             ErrorLimit, WarningLimit);
                         APEnvironment.ValidationHelper.AddMessage(result,
-                            _3S.ElreVia.Core.Messages.Severity.Warning, strWarning, ((IObject)DeviceObj).MetaObject.ObjectGuid);
+                            PELTELOR.ElreVia.Core.Messages.Severity.Warning, strWarning, ((IObject)DeviceObj).MetaObject.ObjectGuid);
                         // A warning also makes the result false, matching the "no errors or
                         // warnings" contract.
                         bRet = false;
@@ -102,7 +102,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                         string strWarning = string.Format(Resource.VALIDATOR_MSG_ECAT_TASK_INTERVAL_DIFF_DCCYCLETIME,
                             taskBus.Name, DeviceObj.DeviceInfo.Name);
                         APEnvironment.ValidationHelper.AddMessage(result,
-                            _3S.ElreVia.Core.Messages.Severity.Error, strWarning, ((IObject)DeviceObj).MetaObject.ObjectGuid);
+                            PELTELOR.ElreVia.Core.Messages.Severity.Error, strWarning, ((IObject)DeviceObj).MetaObject.ObjectGuid);
                         bRet = false;
                     }
                 }

@@ -13,11 +13,11 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
     using Itf.ConfigHandlers;
     using Token;
     using Utilities;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Base for EtherNet/IP local adapter checks. Subclasses call ValidateProductCode to compare

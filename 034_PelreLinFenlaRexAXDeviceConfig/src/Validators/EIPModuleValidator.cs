@@ -4,13 +4,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
     using Resources;
     using FenlaRex.ControlLib;
     using FenlaRex.Core.Interface;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.PouHelper;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.ErrorControl;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.PouHelper;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ErrorControl;
 
     // Cannot add EtherNet/IP Module to EIP adapter which has incompatible configuration version
     [TypeGuid("{F761BA4B-B702-4D32-8F69-9AE00BDADF7E}")]

@@ -7,13 +7,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
     using Resources;
     using Helpers;
     using Utilities;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.PouHelper;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.ErrorControl;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.PouHelper;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ErrorControl;
 
     /// <summary>
     /// Power and analog-I/O check for Ethernet controllers other than type 65 and other than the

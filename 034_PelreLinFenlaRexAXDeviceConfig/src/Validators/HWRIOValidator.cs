@@ -4,14 +4,14 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
     using FenlaRex.Devices.Interface;
     using Resources;
     using Validators;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.PouHelper;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.ErrorControl;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.PouHelper;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ErrorControl;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// Checks remote I/O couplers (RTU product type) for power budget, digital I/O point count and

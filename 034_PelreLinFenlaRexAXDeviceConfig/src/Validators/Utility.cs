@@ -3,10 +3,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
     using PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers;
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;

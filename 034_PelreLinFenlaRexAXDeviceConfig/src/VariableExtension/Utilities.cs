@@ -5,15 +5,15 @@ using System.Linq;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.POUObject;
-    using _3S.ElreVia.Utilities;
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.POUObject;
+    using PELTELOR.ElreVia.Utilities;
+    using PELTELOR.ElreVia.VarDeclObject;
     public static partial class Utilities
     {
         /// <summary>

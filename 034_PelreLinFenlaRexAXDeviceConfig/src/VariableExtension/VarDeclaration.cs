@@ -6,7 +6,7 @@ using System.Text;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia.VarDeclObject;
     using Itf.VariableExtension;
     /// <summary>
     /// One variable declaration. It can be written as IEC declaration text, with or without its VAR

@@ -2,10 +2,10 @@ using System;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Commands;
+    using PELTELOR.ElreVia.Core.Views;
     using System.Drawing;
 
     /// <summary>

@@ -4,13 +4,13 @@ using System.Linq;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.GVLObject;
-    using _3S.ElreVia.MethodObject;
-    using _3S.ElreVia.POUObject;
-    using _3S.ElreVia.VarDeclObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.MethodObject;
+    using PELTELOR.ElreVia.POUObject;
+    using PELTELOR.ElreVia.VarDeclObject;
     using System.Linq;
 
     /// <summary>

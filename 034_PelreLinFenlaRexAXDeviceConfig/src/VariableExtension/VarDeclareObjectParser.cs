@@ -4,11 +4,11 @@ using System.Linq;
 using System.Reflection;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension;
 using PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {

@@ -1,7 +1,7 @@
 using System.Drawing;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 

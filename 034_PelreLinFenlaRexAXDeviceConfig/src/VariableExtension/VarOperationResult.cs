@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using System.Windows.Threading;
  
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.Core.UndoManager;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.UndoManager;
 using System.Threading.Tasks;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.AXDeviceConfig.DIAProgressDialog;
@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 		/// </summary>
 		private const int maxXLSVars = 65535;
 
-		private _3S.ElreVia.Core.IProgressCallback _exportingCallback;
+		private PELTELOR.ElreVia.Core.IProgressCallback _exportingCallback;
 
 		/// <summary>
 		/// Online path: parse, collect watch refs, ask for a file, read values on a background task
@@ -55,7 +55,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 		/// </summary>
 		public override async void ExecuteBatch(string[] arguments)
 		{
-			IVarDeclObject2 varDeclObj = VarDeclareEditorHelper.GetVarDeclObject(SystemInstances.Engine.Frame.ActiveView as _3S.ElreVia.Core.Objects.IEditor);
+			IVarDeclObject2 varDeclObj = VarDeclareEditorHelper.GetVarDeclObject(SystemInstances.Engine.Frame.ActiveView as PELTELOR.ElreVia.Core.Objects.IEditor);
 			if (varDeclObj is null)
 			{
 				return;
@@ -336,7 +336,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 		{
 			get
 			{
-				IVarDeclObject2 varDeclObj = VarDeclareEditorHelper.GetVarDeclObject(SystemInstances.Engine.Frame.ActiveView as _3S.ElreVia.Core.Objects.IEditor);
+				IVarDeclObject2 varDeclObj = VarDeclareEditorHelper.GetVarDeclObject(SystemInstances.Engine.Frame.ActiveView as PELTELOR.ElreVia.Core.Objects.IEditor);
 				if (varDeclObj is null)
 				{
 					return false;

@@ -3,8 +3,8 @@ using System.Windows.Controls;
 using System.Windows;
 using System.ComponentModel;
 using PelreLin.FenlaRex.ControlLib;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {
@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 	[AssociatedOnlineHelpTopic("BribeLor-AX.chm::/variable_export_and_import.htm")]
 	public partial class VariableImportOptionDialog : AssociatedHelpWindow
 	{
-		protected override global::_3S.ElreVia.Core.IOnlineHelpService OnlineHelpService => APEnvironment.OnlineHelpService;
+		protected override global::PELTELOR.ElreVia.Core.IOnlineHelpService OnlineHelpService => APEnvironment.OnlineHelpService;
 
 		private VariableImportOptionDialogVM ViewModel
 		{

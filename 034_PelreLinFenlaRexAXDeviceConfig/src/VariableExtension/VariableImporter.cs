@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.VariableExtension;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
  
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 {

@@ -1,13 +1,13 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.ComponentModel.Composition;
 using System.Text.RegularExpressions;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.TaskConfig;
 
 namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
 {
@@ -216,7 +216,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
         /// <summary>
         /// ILanguageModelManager22.
         /// </summary>
-        protected _3S.ElreVia.Core.LanguageModel.ILanguageModelManager22 LanguageModelMgr => APEnvironment.LanguageModelMgr;
+        protected PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager22 LanguageModelMgr => APEnvironment.LanguageModelMgr;
 
         #endregion
 

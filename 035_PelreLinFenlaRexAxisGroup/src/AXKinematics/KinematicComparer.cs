@@ -3,11 +3,11 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.AxisGroup.AxisGroupComparer;
 using PelreLin.FenlaRex.AxisGroup.AxisGroupObject;
 using PelreLin.FenlaRex.AxisGroup.AXKinematics;

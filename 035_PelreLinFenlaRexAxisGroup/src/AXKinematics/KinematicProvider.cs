@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AxisGroup.AxisGroupObject;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.AxisGroup.Resources;
@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
     /// <summary>
     /// KinematicProvider.
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuid("{CBC4AC91-A511-47FD-B206-48614738F372}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{CBC4AC91-A511-47FD-B206-48614738F372}")]
     public partial class KinematicProvider : IDiaKinematicProvider
     {
         /// <summary>

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PelreLin.FenlaRex.AxisGroup.Itf;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using GalaSoft.MvvmLight.Messaging;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.AxisGroup.AXKinematics;
 using PelreLin.FenlaRex.AxisGroup.AxisGroupObject;

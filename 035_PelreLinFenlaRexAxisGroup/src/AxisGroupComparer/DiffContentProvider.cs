@@ -2,10 +2,10 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupComparer
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.ProjectCompare;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.ProjectCompare;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
     /// <summary>

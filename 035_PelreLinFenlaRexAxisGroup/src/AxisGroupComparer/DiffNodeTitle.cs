@@ -3,7 +3,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupComparer
     using System.Collections.Generic;
     using System.Drawing;
     using System.Text;
-    using _3S.ElreVia.ProjectCompare;
+    using PELTELOR.ElreVia.ProjectCompare;
 
     /// <summary>
     /// Node that only shows a title. The root of each compare tree is one of these with an empty

@@ -3,8 +3,8 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupComparer
     using System;
     using System.Collections.Generic;
     using System.Drawing;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.ProjectCompare;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.ProjectCompare;
 
     /// <summary>
     /// Generic simple value node

@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupComparer
 {
     using System;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.ProjectCompare;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.ProjectCompare;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
     [TypeGuid("{3F261C36-E97E-4777-9E3C-BC08D750F74F}")]

@@ -1,18 +1,18 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.AxisGroup.Resources;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 using GalaSoft.MvvmLight.Messaging;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Online;
-using OnlineCommands = _3S.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core.Online;
+using OnlineCommands = PELTELOR.ElreVia.OnlineCommands;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupEditor
 {

@@ -13,13 +13,13 @@ using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.AxisGroup.Resources;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 using GalaSoft.MvvmLight.Messaging;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupEditor
 {
@@ -364,12 +364,12 @@ public class AxisGroupEditor : UserControl, IEditor, IEditorView, IView, IEditor
       // Library changes are followed only while the pre-compile check is enabled.
       if (!Utility.EnablePreCompileCheck)
         return;
-      ((_3S.ElreVia.LibManObject.ILibraryLoader10) APEnvironment.LibraryLoader).LibrarySetChanged += new EventHandler<_3S.ElreVia.LibManObject.LibrarySetChangedEventArgs>(this.OnLibrarySetChanged);
+      ((PELTELOR.ElreVia.LibManObject.ILibraryLoader10) APEnvironment.LibraryLoader).LibrarySetChanged += new EventHandler<PELTELOR.ElreVia.LibManObject.LibrarySetChangedEventArgs>(this.OnLibrarySetChanged);
     }
 
     private void OnLibrarySetChanged(
       object sender,
-      _3S.ElreVia.LibManObject.LibrarySetChangedEventArgs e)
+      PELTELOR.ElreVia.LibManObject.LibrarySetChangedEventArgs e)
     {
       if (this._nProj.Equals(-1) || this._gdObject.Equals(Guid.Empty))
         return;
@@ -419,7 +419,7 @@ public class AxisGroupEditor : UserControl, IEditor, IEditorView, IView, IEditor
         // Global messenger and service subscriptions would keep this editor alive, so all of them
         // are removed here.
         Messenger.Default.Unregister<IDiaAxisGroupObject>((object) this, "AxisGroupConfigChanged");
-        ((_3S.ElreVia.LibManObject.ILibraryLoader10) APEnvironment.LibraryLoader).LibrarySetChanged -= new EventHandler<_3S.ElreVia.LibManObject.LibrarySetChangedEventArgs>(this.OnLibrarySetChanged);
+        ((PELTELOR.ElreVia.LibManObject.ILibraryLoader10) APEnvironment.LibraryLoader).LibrarySetChanged -= new EventHandler<PELTELOR.ElreVia.LibManObject.LibrarySetChangedEventArgs>(this.OnLibrarySetChanged);
         this.RefactoringService.RefactoringCommitted -= new EventHandler<RefactoringCommittedEventArgs>(this.OnRefactoringCommitted);
       }
       if (disposing && this.elementHost != null)

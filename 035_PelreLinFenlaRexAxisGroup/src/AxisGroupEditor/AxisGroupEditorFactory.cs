@@ -2,8 +2,8 @@ using System;
 using System.Drawing;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.AxisGroup.Resources;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupEditor
 {

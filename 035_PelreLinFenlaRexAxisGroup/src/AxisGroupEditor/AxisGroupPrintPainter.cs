@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.AxisGroup.Resources;
-using _3S.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Core.Printing;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupEditor
 {

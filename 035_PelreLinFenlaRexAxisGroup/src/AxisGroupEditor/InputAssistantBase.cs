@@ -4,16 +4,16 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupEditor
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Engine;
-    using _3S.ElreVia.InputAssistant;
-    using _3S.ElreVia.LanguageModelUtilities;
-    using _3S.ElreVia.LibManObject;
-    using _3S.ElreVia.LocalApplicationObject;
-    using _3S.ElreVia.TaskConfig;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Engine;
+    using PELTELOR.ElreVia.InputAssistant;
+    using PELTELOR.ElreVia.LanguageModelUtilities;
+    using PELTELOR.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.LocalApplicationObject;
+    using PELTELOR.ElreVia.TaskConfig;
+    using PELTELOR.ElreVia.Utilities;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
     /// <summary>

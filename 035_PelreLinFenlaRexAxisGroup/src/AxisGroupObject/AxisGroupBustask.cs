@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {
     using System;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
 

@@ -1,14 +1,14 @@
 using System;
 using System.Windows;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {
   /// <summary>
   /// Command that creates an axis group object through the object factory of the POU namespace.
   /// </summary>
-  [_3S.ElreVia.Core.Components.TypeGuid(COMMAND_GUID)]
+  [PELTELOR.ElreVia.Core.Components.TypeGuid(COMMAND_GUID)]
   class AxisGroupCommand : IStandardCommand
   {
     #region Implementation of ICommand
@@ -60,19 +60,19 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     #endregion
 
     #region Implementation of IStandardCommand
-    /// <summary><see cref="IStandardCommand.AddedToUI" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Commands.IStandardCommand.AddedToUI']/*"/></summary>
+    /// <summary><see cref="IStandardCommand.AddedToUI" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Commands.IStandardCommand.AddedToUI']/*"/></summary>
     public void AddedToUI()
     {
     }
 
-    /// <summary><see cref="IStandardCommand.CreateBatchArguments" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Commands.IStandardCommand.CreateBatchArguments']/*"/></summary>
+    /// <summary><see cref="IStandardCommand.CreateBatchArguments" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Commands.IStandardCommand.CreateBatchArguments']/*"/></summary>
     public string[] CreateBatchArguments()
     {
       // No batch arguments are built; ExecuteBatch does not read its arguments.
       return null;
     }
 
-    /// <summary><see cref="IStandardCommand.ExecuteBatch" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Commands.IStandardCommand.ExecuteBatch(System.String[])']/*"/></summary>
+    /// <summary><see cref="IStandardCommand.ExecuteBatch" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Commands.IStandardCommand.ExecuteBatch(System.String[])']/*"/></summary>
     public void ExecuteBatch(string[] arguments)
     {
       // Only the first factory in the namespace is invoked. If none matches, nothing is created.
@@ -86,7 +86,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
       }
     }
 
-    /// <summary><see cref="IStandardCommand.IsVisible" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Commands.IStandardCommand.IsVisible(System.Boolean)']/*"/></summary>
+    /// <summary><see cref="IStandardCommand.IsVisible" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Commands.IStandardCommand.IsVisible(System.Boolean)']/*"/></summary>
     public bool IsVisible(bool bContextMenu)
     {
       return true;
@@ -99,7 +99,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     {
       get { return APEnvironment.ObjectMgr.ObjectFactoryManager; }
     }
-    /// <summary><see cref="IStandardCommand.RemovedFromUI" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Commands.IStandardCommand.RemovedFromUI']/*"/></summary>
+    /// <summary><see cref="IStandardCommand.RemovedFromUI" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Commands.IStandardCommand.RemovedFromUI']/*"/></summary>
     public void RemovedFromUI()
     {
     }

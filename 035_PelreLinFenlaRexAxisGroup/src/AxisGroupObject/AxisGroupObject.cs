@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Attributes;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.ObjectStorage;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.NameService;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Attributes;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.ObjectStorage;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.NameService;
 
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
@@ -45,12 +45,12 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     [DefaultSerialization("Interface")]
     [StorageVersion("1.0.0.1")]
     [DefaultDuplication(DuplicationMethod.Reference)]
-    _3S.ElreVia.VarDeclObject.IVarDeclObject _interface;
+    PELTELOR.ElreVia.VarDeclObject.IVarDeclObject _interface;
     /// <summary>
     /// Ownership rule: whichever instance is held here gets this object as its owner, both when
     /// created on first read and when assigned. An assigned value must not be null.
     /// </summary>
-    public _3S.ElreVia.VarDeclObject.IVarDeclObject Interface
+    public PELTELOR.ElreVia.VarDeclObject.IVarDeclObject Interface
     {
       get
       {
@@ -213,7 +213,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
           // unchanged.
           if (bIsInOnlineConfigMode)
           {
-            foreach (var child in APEnvironment.PSHelper.GetAllChildren<_3S.ElreVia.ApplicationObject.IApplicationObject>(MetaObject.ProjectHandle, gdParentApp))
+            foreach (var child in APEnvironment.PSHelper.GetAllChildren<PELTELOR.ElreVia.ApplicationObject.IApplicationObject>(MetaObject.ProjectHandle, gdParentApp))
             {
               if (Utility.IsHiddenApplication(child.ObjectGuid))
               {
@@ -320,9 +320,9 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
       if (parentObject == null)
         return false;
 
-      _3S.ElreVia.DeviceObject.IDeviceObject devObj = CommonService.FindDeviceObject(parentObject);
+      PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj = CommonService.FindDeviceObject(parentObject);
       // Holds the full type name of IApplicationObject, which is checked by name.
-      string appObjGuid = typeof(_3S.ElreVia.ApplicationObject.IApplicationObject).FullName;
+      string appObjGuid = typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).FullName;
       return devObj != null && ReflectionHelper.CheckImplementsInterface(parentObject, appObjGuid) && CommonService.IsMotionDevice(devObj);
     }
     public bool CheckName(string stName)
@@ -376,13 +376,13 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
       return null;
     }
 
-    /// <summary><see cref="IFindReplace2.GetSearchableTextBlocks(long, int)" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Objects.IFindReplace.GetSearchableTextBlocks(System.Int64,System.Int32)']/*"/></summary>
+    /// <summary><see cref="IFindReplace2.GetSearchableTextBlocks(long, int)" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Objects.IFindReplace.GetSearchableTextBlocks(System.Int64,System.Int32)']/*"/></summary>
     public SearchableTextBlock[] GetSearchableTextBlocks(long nPosition, int nLength)
     {
       return null;
     }
 
-    /// <summary><see cref="IFindReplace2.Replace(long, int, string)" path="/Overrides/member[@name='M:_3S.ElreVia.Core.Objects.IFindReplace.Replace(System.Int64,System.Int32,System.String)']/*"/></summary>
+    /// <summary><see cref="IFindReplace2.Replace(long, int, string)" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Core.Objects.IFindReplace.Replace(System.Int64,System.Int32,System.String)']/*"/></summary>
     public void Replace(long nPosition, int nLength, string stReplacement)
     {
       // Only the first matching provider replaces text. Without a match, nothing changes.
@@ -400,7 +400,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 
     #region Implementation of IRefactoringCommandContext
 
-    /// <summary><see cref="IRefactoringCommandContext.GetRefactoringContext(out Guid, out string)" path="/Overrides/member[@name='M:_3S.ElreVia.Refactoring.IRefactoringCommandContext.GetRefactoringContext(System.Guid@,System.String@)']/*"/></summary>
+    /// <summary><see cref="IRefactoringCommandContext.GetRefactoringContext(out Guid, out string)" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Refactoring.IRefactoringCommandContext.GetRefactoringContext(System.Guid@,System.String@)']/*"/></summary>
     public RefactoringContextType GetRefactoringContext(out Guid signatureGuid, out string stDescription)
     {
       // Without a meta object there is no refactoring context.
@@ -418,7 +418,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 
     #region Implementation of ISupportRefactoring
 
-    /// <summary><see cref="ISupportRefactoring.Supports(System.Type)" path="/Overrides/member[@name='M:_3S.ElreVia.Refactoring.ISupportRefactoring.Supports(System.Type)']/*"/></summary>
+    /// <summary><see cref="ISupportRefactoring.Supports(System.Type)" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Refactoring.ISupportRefactoring.Supports(System.Type)']/*"/></summary>
     public bool Supports(System.Type operation)
     {
       // Support depends only on Interface. Reading it creates the interface if absent.
@@ -426,14 +426,14 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
       return RefactoringService.Helper.CheckRefactoringSupportForEmbeddedObjects(operation, embeddedObjs);
     }
 
-    /// <summary><see cref="ISupportRefactoring.Perform(RefactoringExecutionPerformerEventArgs, ICrossRefCollection)" path="/Overrides/member[@name='M:_3S.ElreVia.Refactoring.ISupportRefactoring.Perform(_3S.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs,_3S.ElreVia.Refactoring.ICrossRefCollection)']/*"/></summary>
+    /// <summary><see cref="ISupportRefactoring.Perform(RefactoringExecutionPerformerEventArgs, ICrossRefCollection)" path="/Overrides/member[@name='M:PELTELOR.ElreVia.Refactoring.ISupportRefactoring.Perform(PELTELOR.ElreVia.Refactoring.RefactoringExecutionPerformerEventArgs,PELTELOR.ElreVia.Refactoring.ICrossRefCollection)']/*"/></summary>
     public bool Perform(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences)
     {
       // Applies rename operations to references held by this object. Returns true if at least one
       // replacement was made.
       bool bRet = false;
 
-      foreach (_3S.ElreVia.LanguageModelUtilities.ICrossReferenceNode crossRefNode in crossReferences)
+      foreach (PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode crossRefNode in crossReferences)
       {
         IRefactoringRenameOperation refactoringOp = crossReferences.GetOperationFor(crossRefNode) as IRefactoringRenameOperation;
         if (refactoringOp == null)
@@ -454,7 +454,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
         {
           // The reference position and its offset are combined into the single position that
           // Replace expects. The length is narrowed to int.
-          long lPosition = _3S.ElreVia.Utilities.PositionHelper.CombinePosition(crossRefNode.Position, crossRefNode.PositionOffset);
+          long lPosition = PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(crossRefNode.Position, crossRefNode.PositionOffset);
           findReplaceObj.Replace(lPosition, (int)crossRefNode.Length, refactoringOp.NewName);
           bRet = true;
         }

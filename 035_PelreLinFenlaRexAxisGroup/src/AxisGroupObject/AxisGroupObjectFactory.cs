@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
 using PelreLin.FenlaRex.AxisGroup.Resources;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {

@@ -2,7 +2,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {
     using System;
     using PelreLin.FenlaRex.AxisGroup.Itf;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// Packs a part, id and column into a 64-bit editor position. Bit 0 is the LM indicator, bits

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
     /// <summary>

@@ -7,16 +7,16 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
     using System.Xml;
-    using _3S.ElreVia.ApplicationObject;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.ApplicationObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Utilities;
     using ObjectHelper = PelreLin.FenlaRex.AxisGroup.Itf.IDiaObjectHelperProvider;
     using AG = PelreLin.FenlaRex.AxisGroup.Itf.IDiaAxisGroupObject;
-    using _3S.ElreVia.NavigatorControl;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.AxisGroup.AxisGroupOnline;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 

@@ -3,11 +3,11 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     using System;
     using System.Linq;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Refactoring;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Refactoring;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
     [TypeGuid("{42506184-C16A-4B29-B55F-27E4F3A11580}")]

@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {
     using System.Drawing;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.InputAssistant;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.InputAssistant;
     using PelreLin.FenlaRex.AxisGroup.Resources;
 
     /// <summary>

@@ -3,9 +3,9 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
     using PelreLin.FenlaRex.AxisGroup.Itf;
 
     [TypeGuid("{E213FC23-1085-4F1D-975F-CCDBB3F76169}")]

@@ -1,9 +1,9 @@
 using System;
 using System.Text;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _ISequenceStatement = _3S.ElreVia.Core.LanguageModel.ISequenceStatement;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using _ISequenceStatement = PELTELOR.ElreVia.Core.LanguageModel.ISequenceStatement;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {
@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     {
       string stLibraryId = string.Empty;
 
-      _3S.ElreVia.Core.IProject project = APEnvironment.Engine.Projects.GetProjectByHandle(nProj);
+      PELTELOR.ElreVia.Core.IProject project = APEnvironment.Engine.Projects.GetProjectByHandle(nProj);
       if (project.Library)
         stLibraryId = project.Id;
 

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 {

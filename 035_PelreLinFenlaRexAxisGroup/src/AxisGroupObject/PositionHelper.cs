@@ -67,7 +67,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
             switch (axisGroupPosition.Part)
             {
                 case AxisGroupPositionPart.None:
-                    return string.Format(Resources.Resource.POSITION_TEXT_AXIS_GROUP, ((_3S.ElreVia.Core.Objects.IObject)ag).MetaObject.Name);
+                    return string.Format(Resources.Resource.POSITION_TEXT_AXIS_GROUP, ((PELTELOR.ElreVia.Core.Objects.IObject)ag).MetaObject.Name);
                 case AxisGroupPositionPart.AxisMapping:
                     return GetAxisMappingPosText(ag, axisGroupPosition);
                 case AxisGroupPositionPart.Parameter:

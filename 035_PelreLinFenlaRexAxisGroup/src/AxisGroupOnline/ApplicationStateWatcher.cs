@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
@@ -108,7 +108,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
 
         private IDiaObjectHelperProvider ObjectHelper => APEnvironment.AxisGroupObjectHelper;
 
-        private IOnlineManager13 OnlineMgr => _3S.ElreVia.Core.SystemInstances.OnlineMgr as IOnlineManager13;
+        private IOnlineManager13 OnlineMgr => PELTELOR.ElreVia.Core.SystemInstances.OnlineMgr as IOnlineManager13;
 
         private ILoginService LoginService => _loginService ?? (_loginService = APEnvironment.CreateLoginService());
 

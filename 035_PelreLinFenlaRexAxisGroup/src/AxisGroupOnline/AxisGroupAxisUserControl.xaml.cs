@@ -1,7 +1,7 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeclarationEditor;
-using _3S.ElreVia.Log;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeclarationEditor;
+using PELTELOR.ElreVia.Log;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,6 +1,6 @@
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using PelreLin.FenlaRex.Sdk.Online;
 using System;

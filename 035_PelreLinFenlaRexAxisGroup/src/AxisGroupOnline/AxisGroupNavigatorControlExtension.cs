@@ -3,10 +3,10 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
     using System;
     using System.Drawing;
     using System.Linq;
-    using _3S.ElreVia.Core.Command;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.Core.Command;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.NavigatorControl;
     using PelreLin.FenlaRex.AxisGroup.AxisGroupOnline;
     using PelreLin.FenlaRex.AxisGroup.Itf;
     using PelreLin.FenlaRex.AxisGroup.Resources;

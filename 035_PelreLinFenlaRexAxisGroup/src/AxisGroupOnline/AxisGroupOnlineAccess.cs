@@ -1,14 +1,14 @@
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.NotificationSending;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Log;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.NotificationSending;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Log;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 

@@ -2,10 +2,10 @@ using PelreLin.FenlaRex.AxisGroup.AXKinematics;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.OnlineCommands;
 using PelreLin.FenlaRex.ControlLib;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline

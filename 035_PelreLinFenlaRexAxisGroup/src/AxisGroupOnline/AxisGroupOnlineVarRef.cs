@@ -3,10 +3,10 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.NavigatorControl;
     using PelreLin.FenlaRex.AxisGroup.Itf;
     using PelreLin.FenlaRex.Sdk.Online;
 

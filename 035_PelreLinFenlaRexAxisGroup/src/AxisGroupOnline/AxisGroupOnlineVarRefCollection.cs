@@ -2,7 +2,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
 {
     using System;
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
     using PelreLin.FenlaRex.AxisGroup.Itf;
     using ObjectHelper = PelreLin.FenlaRex.AxisGroup.Itf.IDiaObjectHelperProvider;
 
@@ -19,7 +19,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
         {
             _sxisGroupOnlineVarRefs= new Dictionary<Guid, AxisGroupOnlineVarRef>();
             var subObjects = ObjectHelper.SubObjectStubs(projectHandle, appGuid);
-            var axisGroupObjs = _3S.ElreVia.Utilities.Fun.Filter(ObjectHelper.HasType<IDiaAxisGroupObject>, subObjects);
+            var axisGroupObjs = PELTELOR.ElreVia.Utilities.Fun.Filter(ObjectHelper.HasType<IDiaAxisGroupObject>, subObjects);
             foreach (var item in axisGroupObjs)
             {
                 var axisGroupOnlineVarRef = new AxisGroupOnlineVarRef(appGuid, item.ObjectGuid);

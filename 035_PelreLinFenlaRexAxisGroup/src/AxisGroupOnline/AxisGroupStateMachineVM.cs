@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.ControlLib;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.Globalization;
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
@@ -120,7 +120,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
         {
             // Read from ComponentManager on every access, so it follows the effective culture at
             // that moment.
-            get { return _3S.ElreVia.Core.Components.ComponentManager.Singleton.EffectiveCulture; }
+            get { return PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.EffectiveCulture; }
         }
         #endregion
     }

@@ -2,7 +2,7 @@ namespace PelreLin.FenlaRex.AxisGroup.ConfigData
 {
     using System.IO;
     using System.Reflection;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.AxisGroup.Resources;
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.HideSubCommandHandler;
 

@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.AxisGroup.LibraryLoader
 {
     using System;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
     using PelreLin.FenlaRex.Core.Interface;
     using PelreLin.FenlaRex.Models;

@@ -2,9 +2,9 @@ using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService
 {

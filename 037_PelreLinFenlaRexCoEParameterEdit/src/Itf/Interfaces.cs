@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -106,8 +106,8 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.Itf
         /// The slot increments here match IEsiParser.SlotIndexIncrement and SlotPdoIncrement, and
         /// the per-item values on IODItem.
         /// </summary>
-        UInt32 GetParameterIndex( _3S.ElreVia.DeviceObject.IDeviceObject devObj, UInt32 slotIndex, UInt32 slotIndexIncrement, UInt32 slotPdoIncrement, UInt32 index );
-        UInt16 GetParameterSubIndex( _3S.ElreVia.DeviceObject.IDeviceObject devObj, UInt32 slotIndex, UInt32 index, UInt16 subIndex );
+        UInt32 GetParameterIndex( PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, UInt32 slotIndex, UInt32 slotIndexIncrement, UInt32 slotPdoIncrement, UInt32 index );
+        UInt16 GetParameterSubIndex( PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, UInt32 slotIndex, UInt32 index, UInt16 subIndex );
     }
 
     public interface ICoEParametersModelFilterFactory
@@ -118,7 +118,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.Itf
         /// </summary>
         ICoEParametersModelFilter GetCoEParametersModel( CoEParametersModelCategory category );
         ICoEParametersModelFilter GetCoEParametersModel( int deviceType, string deviceID );
-        ICoEParametersModelFilter GetCoEParametersModel( _3S.ElreVia.DeviceObject.IDeviceObject devObj );
+        ICoEParametersModelFilter GetCoEParametersModel( PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj );
     }
 
     public interface IEsiParser
@@ -127,12 +127,12 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.Itf
         /// The overloads without a file path leave the choice of file to the implementation. The
         /// module overloads also take a coupler object.
         /// </summary>
-        bool Open( _3S.ElreVia.DeviceObject.IDeviceObject deviceObject, string filePath );
-        bool Open( _3S.ElreVia.DeviceObject.IDeviceObject deviceObject );
+        bool Open( PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, string filePath );
+        bool Open( PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject );
         bool Open( IDeviceObject moduleObject, IDeviceObject couplerObject, string filePath );
         bool Open( IDeviceObject moduleObject, IDeviceObject couplerObject );
-        IList<IODItem> GetObjectDirectory( _3S.ElreVia.DeviceObject.IDeviceObject deviceObject, IODCategory rootCategory );
-        IList<IODItem> GetObjectDirectory( _3S.ElreVia.DeviceObject.IDeviceObject deviceObject, IODCategory rootCategory, string filePath );
+        IList<IODItem> GetObjectDirectory( PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, IODCategory rootCategory );
+        IList<IODItem> GetObjectDirectory( PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, IODCategory rootCategory, string filePath );
         XmlElement[] VendorSpecificInfo { get; }
         UInt32 VendorId { get; }
         UInt32 ProductCode { get; }

@@ -5,9 +5,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
     using System.Globalization;
     using System.Linq;
     using System.Xml.Linq;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.DeviceObject;
     using Core.Interface;
     using RALLAVIK.Core;
     using RALLAVIK.Core.CustomParameter;

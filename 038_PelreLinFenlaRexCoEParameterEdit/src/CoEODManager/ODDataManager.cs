@@ -2,9 +2,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
 {
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.Core.Interface;
     using Itf;
     using static Utility;

@@ -7,15 +7,15 @@ using PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService;
 using PelreLin.FenlaRex.CoEParameterEditor.CoEParameters;
 using PelreLin.FenlaRex.CoEParameterEditor.ESIParser;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Reporting;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Reporting;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using System.Globalization;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
 {

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService
 {
-    using _3S.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Online;
 
     /// <summary>
     /// Values start at 1, and each next one is one higher, so inserting a member renumbers all that

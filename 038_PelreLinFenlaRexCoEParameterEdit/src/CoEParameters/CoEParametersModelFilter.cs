@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 {
     using System;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 
     /// <summary>
@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             return true;
         }
 
-        public bool ParameterIsShown(global::_3S.ElreVia.DeviceObject.IDeviceObject devObj, IODItem item)
+        public bool ParameterIsShown(global::PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, IODItem item)
         {
             if (item == null || devObj == null)
             {
@@ -46,7 +46,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             return true;
         }
 
-        public uint GetParameterIndex(global::_3S.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint slotIndexIncrement, uint slotPdoIncrement, uint index)
+        public uint GetParameterIndex(global::PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint slotIndexIncrement, uint slotPdoIncrement, uint index)
         {
             if (devObj == null)
             {
@@ -62,7 +62,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             return index;
         }
 
-        public ushort GetParameterSubIndex(global::_3S.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint index, ushort subIndex)
+        public ushort GetParameterSubIndex(global::PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint index, ushort subIndex)
         {
             return subIndex;
         }

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CoEParameterEditor.CoEODManager;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.CoEParameterEditor.OptionSetting;
@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     /// Compile-time validator that checks each CoE object dictionary value against its min/max
     /// range and reports out-of-range values as warnings.
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuid("{5B32DDF0-9782-404B-A28A-AEF077B405A8}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{5B32DDF0-9782-404B-A28A-AEF077B405A8}")]
     public class CoEParametersValidator : ICompileValidator
     {
         private const string DATATYPE_REAL = "REAL";
@@ -202,7 +202,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 {
                     guid = itemObject.Item.DeviceObjectGuid;
                 }
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, guid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, guid);
             }
 
             return succeed;

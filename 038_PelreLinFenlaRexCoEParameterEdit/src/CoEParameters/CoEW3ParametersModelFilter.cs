@@ -2,7 +2,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 {
     using System;
     using System.Linq;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 
     /// <summary>
@@ -39,7 +39,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             return false;
         }
 
-        public bool ParameterIsShown(global::_3S.ElreVia.DeviceObject.IDeviceObject devObj, IODItem item)
+        public bool ParameterIsShown(global::PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, IODItem item)
         {
             if (devObj == null || item == null)
             {
@@ -74,7 +74,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             }
         }
 
-        public uint GetParameterIndex(global::_3S.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint slotIndexIncrement, uint slotPdoIncrement, uint index)
+        public uint GetParameterIndex(global::PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint slotIndexIncrement, uint slotPdoIncrement, uint index)
         {
             if (devObj == null)
             {
@@ -94,7 +94,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             return index;
         }
 
-        public ushort GetParameterSubIndex(global::_3S.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint index, ushort subIndex)
+        public ushort GetParameterSubIndex(global::PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, uint slotIndex, uint index, ushort subIndex)
         {
             if (devObj == null)
             {

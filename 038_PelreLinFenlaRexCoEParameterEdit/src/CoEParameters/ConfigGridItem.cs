@@ -3,10 +3,10 @@ using System.Xml.Serialization;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Platform;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Globalization;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters

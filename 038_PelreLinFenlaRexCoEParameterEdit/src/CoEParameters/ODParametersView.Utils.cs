@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Engines.ObjectHelperServices;
-using _3S.ElreVia.Core.Languages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Engines.ObjectHelperServices;
+using PELTELOR.ElreVia.Core.Languages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using PelreLin.FenlaRex.ControlLib;

@@ -11,12 +11,12 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     using System.Collections.Specialized;
     using System.Globalization;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.DeviceEditor;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.ControlLib;
     using GalaSoft.MvvmLight.Command;
     using System.Windows.Interop;

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Options;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 {
@@ -88,18 +88,18 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
         /// 二进制转换器
         /// </summary>
         public static readonly IConverterToIEC s_binaryConverter = ((ILanguageModelManager21)APEnvironment.LanguageModelMgr).
-            GetConverterToIEC(true, true, _3S.ElreVia.Core.LanguageModel.DisplayMode.Binary);
+            GetConverterToIEC(true, true, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode.Binary);
 
         /// <summary>
         /// 10进制转换器
         /// </summary>
         public static readonly IConverterToIEC s_decimalConverter = ((ILanguageModelManager21)APEnvironment.LanguageModelMgr).
-            GetConverterToIEC(true, true, _3S.ElreVia.Core.LanguageModel.DisplayMode.Decimal);
+            GetConverterToIEC(true, true, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode.Decimal);
 
         /// <summary>
         /// 16进制转换器
         /// </summary>
         public static readonly IConverterToIEC s_hexadecimalConverter = ((ILanguageModelManager21)APEnvironment.LanguageModelMgr).
-            GetConverterToIEC(true, true, _3S.ElreVia.Core.LanguageModel.DisplayMode.Hexadecimal);
+            GetConverterToIEC(true, true, PELTELOR.ElreVia.Core.LanguageModel.DisplayMode.Hexadecimal);
     }
 }

@@ -1,9 +1,9 @@
 using PelreLin.FenlaRex.CoEParameterEditor.ESIParser;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Reporting;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Reporting;
+using PELTELOR.ElreVia.DeviceObject;
 using Utils = PelreLin.FenlaRex.CoEParameterEditor.ESIParser.Utils;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using GalaSoft.MvvmLight.Command;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters

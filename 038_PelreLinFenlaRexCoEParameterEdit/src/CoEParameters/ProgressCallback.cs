@@ -6,7 +6,7 @@ using PelreLin.FenlaRex.CoEParameterEditor.Convert;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using PelreLin.FenlaRex.CommonUtilities.Implement;
 using PelreLin.FenlaRex.ControlLib;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 {

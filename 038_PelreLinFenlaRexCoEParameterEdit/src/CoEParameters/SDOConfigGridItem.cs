@@ -5,7 +5,7 @@ using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using GalaSoft.MvvmLight.Command;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 {

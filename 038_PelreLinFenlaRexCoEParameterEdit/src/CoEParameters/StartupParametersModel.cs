@@ -3,10 +3,10 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceEditor;
     using ESIParser;
     using Itf;
     using RALLAVIK.AXDeviceConfigItf;

@@ -2,7 +2,7 @@ using PelreLin.FenlaRex.CommonUtilities.Implement;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.CoEParameterEditor.Convert;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
-using Online = _3S.ElreVia.Online;
+using Online = PELTELOR.ElreVia.Online;
 using System;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters

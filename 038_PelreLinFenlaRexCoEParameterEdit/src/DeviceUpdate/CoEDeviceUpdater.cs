@@ -3,9 +3,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.DeviceUpdate
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using APCoreWrap;
     using APObjectsWrap;
     using PelreLin.FenlaRex.CoEParameterEditor.CoEODManager;

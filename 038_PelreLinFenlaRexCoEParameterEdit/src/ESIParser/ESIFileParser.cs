@@ -8,10 +8,10 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.ESIParser
     using System.Xml;
     using System.Xml.Serialization;
 
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     using PelreLin.FenlaRex.CoEParameterEditor.ESIParser.EtherCATInfoClass;
     using PelreLin.FenlaRex.CoEParameterEditor.Itf;

@@ -45,10 +45,10 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.OptionSetting
         }
         private void CloseEtherCATSlaveEditorViews()
         {
-            foreach (_3S.ElreVia.Core.Views.IEditorView item in APEnvironment.Engine.Frame.GetEditorViews())
+            foreach (PELTELOR.ElreVia.Core.Views.IEditorView item in APEnvironment.Engine.Frame.GetEditorViews())
             {
                 var openedObjectGuid = item.Editor.ObjectGuid;
-                var deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(openedObjectGuid) as _3S.ElreVia.DeviceObject.IDeviceObject5;
+                var deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(openedObjectGuid) as PELTELOR.ElreVia.DeviceObject.IDeviceObject5;
                 // Views whose object is not an IDeviceObject5 are skipped and stay open.
                 if (deviceObject == null)
                     continue;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Options;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.OptionSetting

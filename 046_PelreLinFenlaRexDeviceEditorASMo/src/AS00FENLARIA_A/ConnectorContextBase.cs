@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using System;
 
@@ -32,19 +32,19 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A
 
             if (host != null)
             {
-                var deviceObject = host.Object as _3S.ElreVia.DeviceObject.IDeviceObject2;
+                var deviceObject = host.Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject2;
                 if (deviceObject != null)
                 {
                     // Assumes DriverInfo is an IDriverInfo2; any other driver info makes this
                     // throw rather than return Guid.Empty.
-                    guid = (deviceObject.DriverInfo as _3S.ElreVia.DeviceObject.IDriverInfo2).IoApplication;
+                    guid = (deviceObject.DriverInfo as PELTELOR.ElreVia.DeviceObject.IDriverInfo2).IoApplication;
                 }
             }
             
             return guid;
         }
 
-        public _3S.ElreVia.DeviceObject.IDeviceObject GetDevice(bool bToModify)
+        public PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDevice(bool bToModify)
         {
             
             if (_editor.ConnectorEditorFrame == null)
@@ -54,14 +54,14 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A
             return _editor.ConnectorEditorFrame.GetAssociatedDeviceObject(bToModify);
         }
 
-        public _3S.ElreVia.DeviceObject.IConnector3 GetConnector(bool bToModify)
+        public PELTELOR.ElreVia.DeviceObject.IConnector3 GetConnector(bool bToModify)
         {
             if (_editor.ConnectorEditorFrame == null)
             {
                 return null;
             }
             // A connector that is not an IConnector3 is returned as null, same as a missing frame.
-            return _editor.ConnectorEditorFrame.GetConnector(_editor.ConnectorId, bToModify) as _3S.ElreVia.DeviceObject.IConnector3;
+            return _editor.ConnectorEditorFrame.GetConnector(_editor.ConnectorId, bToModify) as PELTELOR.ElreVia.DeviceObject.IConnector3;
         }
 
         public IConnectorEditorFrame GetConnectorEditorFrame()

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigData
 {

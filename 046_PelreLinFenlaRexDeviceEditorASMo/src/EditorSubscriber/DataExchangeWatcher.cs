@@ -3,9 +3,9 @@ using System.Windows.Forms;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigData;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.EditorSubscriber {

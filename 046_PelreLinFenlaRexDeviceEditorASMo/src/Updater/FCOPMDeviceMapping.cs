@@ -5,8 +5,8 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
     using System.Collections.Generic;
     using PelreLin.FenlaRex.AXDeviceConfig.Itf;
     using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigData;
 
     /// <summary>

@@ -11,11 +11,11 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
     using PelreLin.FenlaRex.Devices.Interface;
     using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
     using global::PelreLin.FenlaRex.CommonUtilities;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigData;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.Models;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.Resources;

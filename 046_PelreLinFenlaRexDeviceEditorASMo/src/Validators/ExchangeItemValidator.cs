@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ControlLib.Utility;

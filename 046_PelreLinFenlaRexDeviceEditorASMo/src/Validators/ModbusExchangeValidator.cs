@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Parameters;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Parameters;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Models;
@@ -16,7 +16,7 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Validators
 {
-    [_3S.ElreVia.Core.Components.TypeGuid("{AD91A9AC-A565-48D6-9D91-6F31B2EF53F0}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{AD91A9AC-A565-48D6-9D91-6F31B2EF53F0}")]
     class ModbusExchangeValidator : FModbusConfigValueValidator
     {
         /// <summary>

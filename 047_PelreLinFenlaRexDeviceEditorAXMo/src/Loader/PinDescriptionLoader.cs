@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Loader
         protected IDictionary<string, IPinDescription> _descriptions;
         protected IPinGroupCollection _pinGroups;
 
-        public void Load(_3S.ElreVia.DeviceObject.IDeviceObject devObj)
+        public void Load(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj)
         {
             // With a null device nothing loads and _descriptions stays null, so the members that
             // use it would throw.
@@ -83,7 +83,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Loader
             return _filterValues.Where(f => f.Value == name).Select(f => f.Key).DefaultIfEmpty(Constants.FILTER_DEFAULT).FirstOrDefault();
         }
 
-        public void LoadObjectDictionary(_3S.ElreVia.DeviceObject.IDeviceObject devObj)
+        public void LoadObjectDictionary(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj)
         {
             // The OD pass needs the descriptions, so Load must run first.
             if (_descriptions == null) return;

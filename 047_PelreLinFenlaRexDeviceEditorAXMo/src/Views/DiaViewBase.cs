@@ -1,13 +1,13 @@
 namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Views
 {
-    using _3S.ElreVia.Core;
+    using PELTELOR.ElreVia.Core;
     using PelreLin.FenlaRex.DeviceEditor.AXModules.ViewModel;
     using System;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Interop;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceEditor;
 
     /// <summary>
     /// Base for the module editor views. ViewModel stays null until a derived Initialize sets it,

@@ -2,8 +2,8 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Views
 {
     using PelreLin.FenlaRex.DeviceEditor.AXModules.HC.ViewModel;
     using ModuleResources = PelreLin.FenlaRex.DeviceEditor.AXModules.Resources;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceEditor;
 
     /// <summary>
     /// HC IO Edit UserControl

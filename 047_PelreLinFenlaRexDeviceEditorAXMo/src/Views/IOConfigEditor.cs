@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Views;

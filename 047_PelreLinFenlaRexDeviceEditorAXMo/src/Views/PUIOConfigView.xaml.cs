@@ -1,13 +1,13 @@
 using System.Windows.Controls;
 using PelreLin.FenlaRex.DeviceEditor.AXModules.PU.ViewModel;
 using GalaSoft.MvvmLight.Messaging;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.DeviceEditor.AXModules.Common.Control;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.DeviceEditor.AXModules.Common.ViewModel;
 using PelreLin.FenlaRex.DeviceEditor.AXModules.Dto;
 using System.Windows.Automation;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Views
 {

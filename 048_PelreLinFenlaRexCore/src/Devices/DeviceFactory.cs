@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.Core.Devices
 {

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Components;
-using IDeviceIdentification = _3S.ElreVia.Core.Device.IDeviceIdentification;
+using PELTELOR.ElreVia.Core.Components;
+using IDeviceIdentification = PELTELOR.ElreVia.Core.Device.IDeviceIdentification;
 using System;
 
 namespace PelreLin.FenlaRex.Core.Devices
@@ -50,9 +50,9 @@ namespace PelreLin.FenlaRex.Core.Devices
         {
             // A module identification keeps its module id by becoming the Ex type. Any other
             // identification becomes the plain type.
-            if (id is _3S.ElreVia.Core.Device.IModuleIdentification)
+            if (id is PELTELOR.ElreVia.Core.Device.IModuleIdentification)
             {
-                return new DiaDeviceIdentificationEx(id.Type, id.Id, id.Version, (id as _3S.ElreVia.Core.Device.IModuleIdentification).ModuleId, deviceCategory, productType,
+                return new DiaDeviceIdentificationEx(id.Type, id.Id, id.Version, (id as PELTELOR.ElreVia.Core.Device.IModuleIdentification).ModuleId, deviceCategory, productType,
                     productClass, productCode, ddfVersion);
             }
             return new DiaDeviceIdentification(id.Type, id.Id, id.Version, deviceCategory, productType,

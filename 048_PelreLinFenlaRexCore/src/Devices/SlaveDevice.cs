@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Devices.Interface;
 
 namespace PelreLin.FenlaRex.Core.Devices

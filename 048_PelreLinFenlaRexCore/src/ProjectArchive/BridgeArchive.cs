@@ -3,11 +3,11 @@ using PelreLin.FenlaRex.Core.Interface.Archive;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -256,10 +256,10 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
     [TypeGuid("{5ADEB197-8D00-4845-B166-3498EBA1C832}")]
     [StorageVersion("1.0.0.1")]
     [Obsolete("Keep for the project compatiblity with the previous versions before V1.3")]
-    public class CompatibilityController : _3S.ElreVia.Core.Objects.GenericObject2
+    public class CompatibilityController : PELTELOR.ElreVia.Core.Objects.GenericObject2
     {
         /* Provides the version of "PC Plus" project which is before "PC Plus" V1.3 */
-        [DefaultSerialization("ProductVersion_1_0_0_1"), DefaultDuplication(_3S.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_0_0_1"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
         [StorageVersion("1.0.0.1")]
         public string ProductVersion_1_0_0_1 { get { return "0.5.0"; } private set { } }
 
@@ -267,19 +267,19 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
         /// Each marker is tied to one storage version and always returns a fixed string; the empty
         /// setter lets serialization assign a value without changing it.
         /// </summary>
-        [DefaultSerialization("ProductVersion_1_0_0_2"), DefaultDuplication(_3S.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_0_0_2"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
         [StorageVersion("1.0.0.2")]
         public string ProductVersion_1_0_0_2 { get { return "0.5.1"; } private set { } }
 
-        [DefaultSerialization("ProductVersion_1_0_0_3"), DefaultDuplication(_3S.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_0_0_3"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
         [StorageVersion("1.0.0.3")]
         public string ProductVersion_1_0_0_3 { get { return "1.0.0"; } private set { } }
 
-        [DefaultSerialization("ProductVersion_1_1_0_0"), DefaultDuplication(_3S.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_1_0_0"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
         [StorageVersion("1.1.0.0")]
         public string ProductVersion_1_1_0_0 { get { return "1.1.0"; } private set { } }
 
-        [DefaultSerialization("ProductVersion_1_2_0_0"), DefaultDuplication(_3S.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_2_0_0"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
         [StorageVersion("1.2.0.0")]
         public string ProductVersion_1_2_0_0 { get { return "1.2.0"; } private set { } }
 

@@ -1,14 +1,14 @@
 using PelreLin.FenlaRex.Core.Interface.Archive;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System.Linq;
 using PelreLin.FenlaRex.Core.Devices;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 
 namespace PelreLin.FenlaRex.Core.ProjectArchive

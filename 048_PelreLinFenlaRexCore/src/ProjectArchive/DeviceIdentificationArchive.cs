@@ -2,12 +2,12 @@ using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Archive;
 using PelreLin.FenlaRex.Core.Devices;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Engine;
-using _3S.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core.Application;
 
 namespace PelreLin.FenlaRex.Core.ProjectArchive
 {

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Core.Interface.Archive;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Core.Devices;

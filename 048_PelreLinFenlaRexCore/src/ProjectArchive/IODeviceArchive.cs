@@ -1,11 +1,11 @@
 using PelreLin.FenlaRex.Core.Interface.Archive;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Core.Devices;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Linq;
 using PelreLin.FenlaRex.Core.Interface;
 

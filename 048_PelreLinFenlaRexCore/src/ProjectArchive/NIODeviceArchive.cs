@@ -1,15 +1,15 @@
 using PelreLin.FenlaRex.Core.Interface.Archive;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System.Linq;
 using PelreLin.FenlaRex.Core.Devices;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Constants;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.Core.ProjectArchive
 {

@@ -1,13 +1,13 @@
 using PelreLin.FenlaRex.Core.Interface.Archive;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Core.Devices;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Core.ProjectArchive
 {
@@ -79,7 +79,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                 if ((p.Fieldbus & Fieldbus.Modbus) != 0)
                 {
                     DiaDeviceIdentificationFactory factory = new DiaDeviceIdentificationFactory();
-                    _3S.ElreVia.Core.Device.IDeviceIdentification slaveDevId = GetDeviceIdentificaitonWithTreeNode(p.Connection.Adapter.GetSlaveAdapter());
+                    PELTELOR.ElreVia.Core.Device.IDeviceIdentification slaveDevId = GetDeviceIdentificaitonWithTreeNode(p.Connection.Adapter.GetSlaveAdapter());
                     if(slaveDevId != null)
                     {
                         device.Id = factory.Create(slaveDevId.Type, slaveDevId.Id, slaveDevId.Version, ProductType.Dvp32ES200R, string.Empty, string.Empty, string.Empty);
@@ -109,7 +109,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
         /// </summary>
         /// <param name="slaveAdapter">The ISlaveAdapter to be read.</param>
         /// <returns>Instance of IDeviceIdentificaiton</returns>
-        protected _3S.ElreVia.Core.Device.IDeviceIdentification GetDeviceIdentificaitonWithTreeNode(ISlaveAdapter slaveAdapter)
+        protected PELTELOR.ElreVia.Core.Device.IDeviceIdentification GetDeviceIdentificaitonWithTreeNode(ISlaveAdapter slaveAdapter)
         {
             if(slaveAdapter == null)
             {

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Core.Interface.Archive;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.Core.ProjectArchive
 {

@@ -1,14 +1,14 @@
 using PelreLin.FenlaRex.Core.Interface;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface.Archive;
-using _3S.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.SystemInstances;
 using PelreLin.FenlaRex.Core.View;
 using PelreLin.FenlaRex.Devices.Interface;
 using System;
 using PelreLin.FenlaRex.Core.ProjectArchive;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.Core.Services
 {

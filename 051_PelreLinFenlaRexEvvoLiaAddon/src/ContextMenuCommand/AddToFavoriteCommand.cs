@@ -153,7 +153,7 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon.ContextMenuCommand
         private static void OnAddSubBtnClicked()
         {
             // Returns silently when the frame is not an IFrame17 or no toolbox view is open.
-            var frame = APEnvironment.Engine.Frame as _3S.ElreVia.Core.Views.IFrame17;
+            var frame = APEnvironment.Engine.Frame as PELTELOR.ElreVia.Core.Views.IFrame17;
             if (frame == null)
             {
                 return;

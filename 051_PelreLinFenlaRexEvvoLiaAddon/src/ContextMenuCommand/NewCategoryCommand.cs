@@ -163,7 +163,7 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon.ContextMenuCommand
         private void OnNewCategoryBtnClicked()
         {
             // Does nothing when the frame does not support IFrame17.
-            var frame = APEnvironment.Engine.Frame as _3S.ElreVia.Core.Views.IFrame17;
+            var frame = APEnvironment.Engine.Frame as PELTELOR.ElreVia.Core.Views.IFrame17;
             if (frame == null)
             {
                 return;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Help;
-using _3S.ElreVia.ToolBox;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Help;
+using PELTELOR.ElreVia.ToolBox;
 using GalaSoft.MvvmLight;
 using System.Windows.Input;
 using PelreLin.FenlaRex.Core.Interface;
@@ -81,14 +81,14 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon.ContextMenuCommand
         {
             // Rename runs on the open toolbox window, not on the stored node. The window's control
             // acts on its own selection.
-            _3S.ElreVia.Core.Views.IFrame17 iFrame = APEnvironment.Engine.Frame as _3S.ElreVia.Core.Views.IFrame17;
+            PELTELOR.ElreVia.Core.Views.IFrame17 iFrame = APEnvironment.Engine.Frame as PELTELOR.ElreVia.Core.Views.IFrame17;
             if (iFrame == null) return;
             IView[] views = iFrame.GetViews(TypeGuidConstants.GUID_CALLETIAFACTORY);
             CalleTiaForm toolboxView = null;
 
             // An empty view list, or a first view that is not a CalleTiaForm, makes the click do
             // nothing. Only views[0] is used.
-            if (!(System.Linq.Enumerable.Any<_3S.ElreVia.Core.Views.IView>((System.Collections.Generic.IEnumerable<_3S.ElreVia.Core.Views.IView>)views)
+            if (!(System.Linq.Enumerable.Any<PELTELOR.ElreVia.Core.Views.IView>((System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Views.IView>)views)
                 && (toolboxView = views[0] as CalleTiaForm) != null))
                 return;
             toolboxView.CalleTiaControl.Rename();

@@ -2,14 +2,14 @@ using System;
 using log4net;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FwPkg.Update.Contract;
 using PelreLin.FwPkg.Update.PlcShellCommand;
 using System.Linq;
-using IDeviceIdentification = _3S.ElreVia.Core.Device.IDeviceIdentification;
+using IDeviceIdentification = PELTELOR.ElreVia.Core.Device.IDeviceIdentification;
 
 namespace PelreLin.FwPkg.Update.Communication
 {

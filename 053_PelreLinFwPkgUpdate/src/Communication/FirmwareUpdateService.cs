@@ -5,13 +5,13 @@ using PelreLin.FwPkg.Update.Exception;
 using log4net;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FwPkg.Update.Contract;
 using PelreLin.FwPkg.Update.PlcShellCommand;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
-using IDeviceIdentification = _3S.ElreVia.Core.Device.IDeviceIdentification;
+using IDeviceIdentification = PELTELOR.ElreVia.Core.Device.IDeviceIdentification;
 
 namespace PelreLin.FwPkg.Update.Communication
 {

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FwPkg.Update.Contract;
 
 namespace PelreLin.FwPkg.Update.Communication

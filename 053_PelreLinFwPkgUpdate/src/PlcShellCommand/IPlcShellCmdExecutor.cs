@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
 using PelreLin.FwPkg.Update.Communication;
 using log4net;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Reflection;
 
 

@@ -1,15 +1,15 @@
 using System;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 using PelreLin.FenlaRex.Core.Interface.Validator;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.HighSpeedIO
 {

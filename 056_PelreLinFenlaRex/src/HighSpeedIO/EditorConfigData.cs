@@ -3,13 +3,13 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface.Validator;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 using Newtonsoft.Json;
 
 namespace PelreLin.FenlaRex.HighSpeedIO

@@ -1,7 +1,7 @@
 #region
 
 using System;
-using _3S.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.Object;
 
 #endregion
 

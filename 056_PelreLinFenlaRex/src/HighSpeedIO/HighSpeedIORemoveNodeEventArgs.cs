@@ -7,8 +7,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO
     /// </summary>
     public class HighSpeedIORemoveNodeEventArgs : EventArgs
     {
-        public _3S.ElreVia.Core.Objects.ISVNode SVNode;
-        public HighSpeedIORemoveNodeEventArgs(_3S.ElreVia.Core.Objects.ISVNode svNode)
+        public PELTELOR.ElreVia.Core.Objects.ISVNode SVNode;
+        public HighSpeedIORemoveNodeEventArgs(PELTELOR.ElreVia.Core.Objects.ISVNode svNode)
         {
             SVNode = svNode;
         }

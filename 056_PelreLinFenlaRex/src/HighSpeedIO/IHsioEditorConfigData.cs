@@ -3,8 +3,8 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Core.Interface.Validator;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
 #endregion
 

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.HighSpeedIO
 {
@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
         /// call.
         /// </summary>
         private bool DeltaHSIONavCtrlFilterCallback(INavigatorControl control,
-            _3S.ElreVia.Core.Objects.IMetaObjectStub metaObject,
+            PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaObject,
             object data)
         {
             string regValue = (string)Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Delta Industrial Automation\\BribeLor-AX\\HSIO",
@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
             // Property guid used to get the device property of the object; objects without it are
             // never hidden.
             Guid DEVICE_PROP_GUID = new Guid(0xcdadfc2b, 0x8598, 0x4621, 0xad, 0x56, 0x5b, 0x1d, 0xf7, 0xdb, 0x91, 0x0f);
-            var devProp = metaObject.GetProperty(DEVICE_PROP_GUID) as _3S.ElreVia.DeviceObject.IDeviceProperty;
+            var devProp = metaObject.GetProperty(DEVICE_PROP_GUID) as PELTELOR.ElreVia.DeviceObject.IDeviceProperty;
 
             if (devProp != null)
             {

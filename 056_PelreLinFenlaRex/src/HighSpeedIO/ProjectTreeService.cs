@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.DiaException;
 using PelreLin.FenlaRex.Core.Control.DeviceTag;
 using PelreLin.FenlaRex.Core.Control.Model;
 using PelreLin.FenlaRex.Core.Constants;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Control.FenlaRexPU;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.AxInDeviceConfig;
 using PelreLin.AxInDeviceConfig.PublicAPI;
 using PelreLin.FenlaRex.Core.ConfigurableInterface;
@@ -342,7 +342,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
             bool returnValue = false;
 
             // A project comparison counts as open when any frame view is a diff view.
-            if (APEnvironment.Engine.Frame.GetViews().Any(view => view is _3S.ElreVia.ProjectCompare.IDiffView))
+            if (APEnvironment.Engine.Frame.GetViews().Any(view => view is PELTELOR.ElreVia.ProjectCompare.IDiffView))
             {
                 returnValue = true;
             }

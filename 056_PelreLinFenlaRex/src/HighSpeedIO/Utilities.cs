@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.HighSpeedIO.Model; using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using PelreLin.FenlaRex.ControlLib.Utility;
-using _3S.ElreVia.Core.Attributes;
+using PELTELOR.ElreVia.Core.Attributes;
 
 namespace PelreLin.FenlaRex.HighSpeedIO
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel

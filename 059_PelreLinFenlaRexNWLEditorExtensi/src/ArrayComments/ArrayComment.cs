@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Text;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments

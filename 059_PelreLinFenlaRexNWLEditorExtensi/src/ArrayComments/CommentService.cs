@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
 {

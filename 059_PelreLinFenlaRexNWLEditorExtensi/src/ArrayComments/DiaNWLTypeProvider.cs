@@ -1,8 +1,8 @@
 using System;
 using System.Reflection;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.NWLObject;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
 

@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
 {

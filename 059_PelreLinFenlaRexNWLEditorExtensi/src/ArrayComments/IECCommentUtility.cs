@@ -9,21 +9,21 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.MethodEditor;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.PropertyEditor;
-using _3S.ElreVia.POUEditor;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.MethodEditor;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.PropertyEditor;
+using PELTELOR.ElreVia.POUEditor;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
 {
@@ -1320,7 +1320,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
         private bool IsMonitoringCellVarRef(object cellLastHover, out object onlineProperty)
         {
             onlineProperty = null;
-            if (cellLastHover.GetType().GetInterface("_3S.ElreVia.NWLEditor.IHasRelatedMonitoringCell", true) == null)
+            if (cellLastHover.GetType().GetInterface("PELTELOR.ElreVia.NWLEditor.IHasRelatedMonitoringCell", true) == null)
             {
                 return false;
             }
@@ -1355,7 +1355,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
         /// </summary>
         private string GetNWLSymbol(object cellLastHover)
         {
-            const string onlineValeType = "_3S.ElreVia.NWLEditor.NWLVarRefOnlineValue";
+            const string onlineValeType = "PELTELOR.ElreVia.NWLEditor.NWLVarRefOnlineValue";
             var online = cellLastHover.GetType().InvokeMember(
                         "Online",
                         BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty,
@@ -1403,7 +1403,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
         {
             var onlineInnerType = onlineProperty.GetType();
             if (onlineInnerType.ToString()
-                .Equals("_3S.ElreVia.NWLEditor.NWLVarRefOnlineValue", StringComparison.CurrentCulture))
+                .Equals("PELTELOR.ElreVia.NWLEditor.NWLVarRefOnlineValue", StringComparison.CurrentCulture))
             {
                 var varRef = onlineInnerType.BaseType.InvokeMember(
                     "_varRef",
@@ -1493,7 +1493,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
         /// </summary>
         private string GetNWLSymbol(INWLEditorView nwlEditor, object cellLastHover, GfxCell hoveredCell)
         {
-            if (cellLastHover.GetType().GetInterface("_3S.ElreVia.NWLEditor.IHasOnlineValue", true) != null)
+            if (cellLastHover.GetType().GetInterface("PELTELOR.ElreVia.NWLEditor.IHasOnlineValue", true) != null)
             {
                 return GetNWLSymbol(cellLastHover);
             }

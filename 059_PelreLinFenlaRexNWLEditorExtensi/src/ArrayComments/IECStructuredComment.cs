@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments;
 

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments

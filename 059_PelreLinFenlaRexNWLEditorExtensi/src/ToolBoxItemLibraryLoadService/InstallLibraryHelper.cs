@@ -1,10 +1,10 @@
 using System;
 
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.LibManEditor;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
 
 using PelreLin.FenlaRex.NWLEditorExtension.Resources;
 
@@ -44,7 +44,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ToolBoxItemLibraryLoadService
                     stFilter += factory.FileFilter + @"|";
 
                     // Addtional information: the factory for converting the file is stored
-                    Guid id = _3S.ElreVia.Core.Components.TypeGuidAttribute.FromObject(factory).Guid;
+                    Guid id = PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromObject(factory).Guid;
                     // A file filter is made of description|pattern pairs, so halving the segment
                     // count gives its entry count, e.g. "A|*.a|B|*.b" gives 4/2 = 2 GUIDs.
                     int nAnz = factory.FileFilter.Split('|').Length / 2;

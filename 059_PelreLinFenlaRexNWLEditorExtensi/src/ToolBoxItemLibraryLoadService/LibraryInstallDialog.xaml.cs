@@ -3,10 +3,10 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Input;
 using PelreLin.FenlaRex.NWLEditorExtension.Resources;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls.Common;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Common;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ToolBoxItemLibraryLoadService
 {
@@ -59,7 +59,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ToolBoxItemLibraryLoadService
 				Multiselect = true,
 				Title = Resource.SELECT_LIBRARY
 			};
-			_3S.ElreVia.Controls.Common.FileDialogHelper.RestoreState(dlg, DialogStateGuid);
+			PELTELOR.ElreVia.Controls.Common.FileDialogHelper.RestoreState(dlg, DialogStateGuid);
 
 			Guid selectedGuid;
 			String selectedFileName;

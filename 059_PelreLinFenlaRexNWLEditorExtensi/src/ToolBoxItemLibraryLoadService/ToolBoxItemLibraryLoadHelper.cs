@@ -3,11 +3,11 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Interop;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LibManObject;
 using PelreLin.FenlaRex.NWLEditorExtension.Interface.ToolBoxItemLibraryLoadService;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ToolBoxItemLibraryLoadService
@@ -43,7 +43,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ToolBoxItemLibraryLoadService
 
                     // Set owner as main window
                     WindowInteropHelper helper = new WindowInteropHelper(m_dlg);
-                    helper.Owner = _3S.ElreVia.Core.SystemInstances.FrameForm.Handle;
+                    helper.Owner = PELTELOR.ElreVia.Core.SystemInstances.FrameForm.Handle;
 
                     // Show dialog
                     bool? bPropDlgResult = m_dlg.ShowDialog();

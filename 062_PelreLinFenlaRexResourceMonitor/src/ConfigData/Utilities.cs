@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using FenlaRex.Core.Utilities;
 
 namespace PelreLin.FenlaRex.ResourceMonitor.ConfigData
@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor.ConfigData
         /// <summary>
         /// [FenlaRex #4571]判斷 Controller 是否支援 Resource Monitor
         /// </summary>
-        public static bool IsSupportResourceMonitor(_3S.ElreVia.Core.Objects.IPSNode controllerNode)
+        public static bool IsSupportResourceMonitor(PELTELOR.ElreVia.Core.Objects.IPSNode controllerNode)
         {
             // The cast yields null for devices that are not IDeviceObject5, and the null is passed
             // on as the identification.

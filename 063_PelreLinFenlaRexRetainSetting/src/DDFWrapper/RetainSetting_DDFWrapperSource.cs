@@ -1,5 +1,5 @@
 using System.Reflection;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 
 namespace PelreLin.FenlaRex.RetainSetting.DDFWrapper

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;

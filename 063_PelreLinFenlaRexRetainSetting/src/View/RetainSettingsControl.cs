@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.RetainSetting.ViewModel;
 using PelreLin.FenlaRex.RetainSetting.Resources;
 using PelreLin;

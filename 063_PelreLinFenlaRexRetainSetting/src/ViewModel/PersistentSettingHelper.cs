@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PelreLin.FenlaRex.RetainSetting.ViewModel
 { 
@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.RetainSetting.ViewModel
         /// Walks from the controller node to its PlcLogicObject child and then to its
         /// ApplicationObject child. If either is missing, appNode is null and the next line throws.
         /// </summary>
-        public static Guid GetPersistentObjectGuid(_3S.ElreVia.DeviceObject.IDeviceObject5 deviceObjectToRead)
+        public static Guid GetPersistentObjectGuid(PELTELOR.ElreVia.DeviceObject.IDeviceObject5 deviceObjectToRead)
         {
             var controllerNode = APEnvironment.PSHelper.FindNode(deviceObjectToRead.MetaObject.ObjectGuid, deviceObjectToRead.MetaObject.ProjectHandle);
             var logicNode = FindChlidByType(controllerNode, "PlcLogicObject");

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using System.Globalization;
 using PelreLin.FenlaRex.ControlLib.Utility;
@@ -104,7 +104,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Common
             return true;
         }
 
-        public virtual MatchCode GetMatch(_3S.ElreVia.Core.Device.IDeviceIdentification id)
+        public virtual MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id)
         {
             return MatchCode.BadMatch;
         }

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.SoftMotionAxis.Interface;
 using Newtonsoft.Json;
 using System;
@@ -123,7 +123,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ConfigData
             return false;
         }
 
-        private ushort GetIndex(bool hasOffset, string index, ushort minIndex, ushort maxIndex, ushort offset, _3S.ElreVia.Core.Objects.IObject device)
+        private ushort GetIndex(bool hasOffset, string index, ushort minIndex, ushort maxIndex, ushort offset, PELTELOR.ElreVia.Core.Objects.IObject device)
         {
             ushort uShortIndex = Convert.ToUInt16(ConvertFromIECValue(index), CultureInfo.InvariantCulture);
             // The offset is only applied to indexes inside the inclusive range min..max; all

@@ -1,5 +1,5 @@
 using System.IO;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using Newtonsoft.Json;

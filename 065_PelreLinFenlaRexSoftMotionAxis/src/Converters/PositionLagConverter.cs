@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using PelreLin.FenlaRex.ControlLib;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.Converters
 {

@@ -3,7 +3,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
     using System.Collections.ObjectModel;
     using PelreLin.FenlaRex.ControlLib;
     using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using GalaSoft.MvvmLight.Messaging;
     using System.Globalization;
 

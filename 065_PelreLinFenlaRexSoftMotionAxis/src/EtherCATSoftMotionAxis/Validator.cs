@@ -1,13 +1,13 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.CoreCompileService;
-using _3S.ElreVia.Device;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.Core.Help;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.CoreCompileService;
+using PELTELOR.ElreVia.Device;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Help;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.SoftMotionAxis.Common;
 using PelreLin.FenlaRex.Core.Interface;
 

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Linq;
@@ -107,7 +107,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder
             LDictionary<Guid, string> guidNameList = new LDictionary<Guid, string>();
             var filterObjects = new LList<Guid>();
             var rootController = APEnvironment.PSHelper.GetRootControllerGuid(_deviceObject.MetaObject.ObjectGuid, _nProjHandle);
-            var applicationOBJs = APEnvironment.PSHelper.GetAllChildren<_3S.ElreVia.ApplicationObject.IApplicationObject>(_nProjHandle, rootController);
+            var applicationOBJs = APEnvironment.PSHelper.GetAllChildren<PELTELOR.ElreVia.ApplicationObject.IApplicationObject>(_nProjHandle, rootController);
             foreach (var applicationOBJ in applicationOBJs)
             {
                 var metaObjectStub = APEnvironment.ObjectMgr.GetMetaObjectStub(_nProjHandle, applicationOBJ.ObjectGuid);

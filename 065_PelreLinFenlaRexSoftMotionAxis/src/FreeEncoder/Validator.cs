@@ -1,17 +1,17 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Object.Information;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Object.Information;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.SoftMotionAxis.Common;
-using _3S.ElreVia.Core.Compiler;
+using PELTELOR.ElreVia.Core.Compiler;
 using PelreLin.FenlaRex.Core.Interface;
 using Newtonsoft.Json.Linq;
-using Objects = _3S.ElreVia.Core.Objects;
+using Objects = PELTELOR.ElreVia.Core.Objects;
 using ICoreObject = PelreLin.FenlaRex.Core.Interface.ICoreObject;
 using IGenericObject = PelreLin.FenlaRex.Core.Interface.IGenericObject;
 

@@ -15,23 +15,23 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Interface
         /// </remarks>
         /// <param name="deviceObject">设备</param>
         /// <returns>匹配结果</returns>
-        bool IsASDDrive(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsASDDrive(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
         /// <summary>
         /// Same check, using only the identification when no device object is at hand.
         /// </summary>
-        bool IsASDDrive(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsASDDrive(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
         /// <summary>
         /// Narrower check than IsASDDrive for the W3 models.
         /// </summary>
-        bool IsASDW3Drive(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsASDW3Drive(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
 
         /// <summary>
         /// True for ASD drives that use ExHomingMode rather than HomingMode.
         /// </summary>
-        bool IsASDDriveWithExHomingMode(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsASDDriveWithExHomingMode(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
 
-        bool IsASDDriveWithExHomingMode(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsASDDriveWithExHomingMode(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
         /// <summary>
         /// 是否为DML驱动
@@ -41,10 +41,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Interface
         /// </remarks>
         /// <param name="deviceObject">设备</param>
         /// <returns>匹配结果</returns>
-        bool IsDMLDrive(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
-        bool IsDMLDrive(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsDMLDrive(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsDMLDrive(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
-        bool IsDMLDriveWithExHomingMode(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsDMLDriveWithExHomingMode(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
 
         /// <summary>
         /// 是否为EtherCAT下软动轴
@@ -54,36 +54,36 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Interface
         /// </remarks>
         /// <param name="deviceObject">设备</param>
         /// <returns>匹配结果</returns>
-        bool IsECATAxis(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
-        bool IsECATAxis(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsECATAxis(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsECATAxis(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
         /// <summary>
         /// 是否为DML下的SoftMotion轴
         /// </summary>
-        bool IsDMLAxis(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsDMLAxis(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
 
         /// <summary>
         /// 是否为支持位置速度匹配的驱动
         /// </summary>
-        bool IsECATVelocityAndPositionDrive(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsECATVelocityAndPositionDrive(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
         /// <summary>
         /// Checks the identification against the DML C2000 drive under EtherCAT.
         /// </summary>
-        bool IsECATDMLC2000Drive(_3S.ElreVia.Core.Device.IDeviceIdentification id);
-        bool IsECATM300Drive(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsECATDMLC2000Drive(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsECATM300Drive(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
         /// <summary>
         /// Checks for an axis handled as a velocity axis.
         /// </summary>
-        bool IsVelocityAxis(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsVelocityAxis(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
 
-        bool IsAX5PUDMLDrive(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject);
+        bool IsAX5PUDMLDrive(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject);
 
         /// <summary>
         /// MX300 module and axis are told apart by separate checks.
         /// </summary>
-        bool IsMX300Module(_3S.ElreVia.Core.Device.IDeviceIdentification id);
-        bool IsMX300Axis(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsMX300Module(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
+        bool IsMX300Axis(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
     }
 }

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System.Globalization;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.Model
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.Model

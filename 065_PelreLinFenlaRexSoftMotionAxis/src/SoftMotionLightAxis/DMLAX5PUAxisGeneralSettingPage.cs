@@ -1,9 +1,9 @@
 using System.ComponentModel;
 using System.Windows;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Forms;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Forms;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib.HelpAssistance;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis

@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.SoftMotionAxis.Model;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using GalaSoft.MvvmLight.Messaging;
 using PelreLin.FenlaRex.Sdk.Common;

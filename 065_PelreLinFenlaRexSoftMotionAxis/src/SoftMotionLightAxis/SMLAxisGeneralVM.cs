@@ -7,11 +7,11 @@ using GalaSoft.MvvmLight;
 using System;
 using System.Windows;
 using PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.ControlLib;
 using System.Windows.Interop;
 using PelreLin.FenlaRex.SoftMotionAxis.ConfigData;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 {

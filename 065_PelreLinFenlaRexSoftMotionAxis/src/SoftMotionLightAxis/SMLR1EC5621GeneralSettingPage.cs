@@ -2,9 +2,9 @@ using System.ComponentModel;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 {
-    [_3S.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopic("DIADesigner-AX.chm::/positioning_axis_settings.htm")]
-    [_3S.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopic("DIADesigner-AX.chm::/positioning_axis_settings.htm")]
-    [_3S.ElreVia.Core.Components.TypeGuid("{E2A1D717-E034-4FAA-8DB0-002A58A89588}")]
+    [PELTELOR.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopic("DIADesigner-AX.chm::/positioning_axis_settings.htm")]
+    [PELTELOR.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopic("DIADesigner-AX.chm::/positioning_axis_settings.htm")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{E2A1D717-E034-4FAA-8DB0-002A58A89588}")]
     public class SMLR1EC5621GeneralSettingPage : SMLAxisGeneralSettingPage
     {
         /// <summary>

@@ -2,12 +2,12 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Reference;
-using _3S.ElreVia.Core.Session;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LogicalDevicesCooperation;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Reference;
+using PELTELOR.ElreVia.Core.Session;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LogicalDevicesCooperation;
 using APCMAXISBASEACCESSLib;
 using APCMAXISDYNAMICKINETACCESSLib;
 using PelreLin.FenlaRex.ControlLib;

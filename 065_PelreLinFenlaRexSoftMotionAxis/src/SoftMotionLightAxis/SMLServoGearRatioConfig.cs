@@ -2,15 +2,15 @@ using APCMAXISDYNAMICKINETACCESSLib;
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib.Model;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using RALLAVIK.APCore.MessageHelper;
 using System.Linq;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using RALLAVIK.APCore.DeviceObject;
 using System.Windows;
-using _3S.ElreVia.Core.Reference;
+using PELTELOR.ElreVia.Core.Reference;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 {

@@ -11,7 +11,7 @@ using PelreLin.FenlaRex.Sdk.Online;
 using GalaSoft.MvvmLight.Messaging;
 using MotionManager.ViewModel.SoftMotionAxisConfigurator_Moved.DataModels;
 using APEnvironment;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Windows.Controls.Primitives;
 using SoftMotionAxis.Constants;
 using RALLAVIK.CommonUtilities.Extensions;

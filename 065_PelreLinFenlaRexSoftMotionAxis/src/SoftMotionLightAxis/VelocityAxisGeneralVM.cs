@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
     using ControlLib.Model;
     using ControlLib.ViewModel;
     using PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model;

@@ -40,10 +40,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
             var parentGuid = APEnvironment.ObjectHelper.GetParentGuid(deviceObjext.MetaObject.ProjectHandle, deviceObjext.MetaObject.ObjectGuid);
             // Keyed on the parent device's GUID, so edits to the parent device, not to this axis,
             // trigger a reload.
-            GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<_3S.ElreVia.DeviceObject.IDeviceObject>(this, $"{Constants.MESSENGER_OBJECT_MODIFIED}{parentGuid}", OnObjectModified);
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<PELTELOR.ElreVia.DeviceObject.IDeviceObject>(this, $"{Constants.MESSENGER_OBJECT_MODIFIED}{parentGuid}", OnObjectModified);
         }
 
-        private void OnObjectModified(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject)
+        private void OnObjectModified(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject)
         {
             // Notifications that arrive while the page is not loaded are dropped.
             if (IsLoaded)

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using System;
 using System.Linq;
 
@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         public override string CheckPoint => @"MatchOtherParameter";
         private string _preValue = "";
 
-        public override bool PreCheck(_3S.ElreVia.DeviceObject.IDeviceObject driveObject, _3S.ElreVia.DeviceObject.IDeviceObject axisObject, IPreCondition preCondition)
+        public override bool PreCheck(PELTELOR.ElreVia.DeviceObject.IDeviceObject driveObject, PELTELOR.ElreVia.DeviceObject.IDeviceObject axisObject, IPreCondition preCondition)
         {
             // With no precondition there is no pre-value to fetch. _preValue keeps whatever an
             // earlier PreCheck left, and Check fails to parse it when empty.
@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             return (_preValue != string.Empty);
         }
 
-        public override bool Check(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, ISDOData sdo, ICheckPoint checkCase, Core.Interface.IValidationResult result)
+        public override bool Check(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, ISDOData sdo, ICheckPoint checkCase, Core.Interface.IValidationResult result)
         {
             if (sdo == null || checkCase == null || !sdo.ValueList.Any())
             {
@@ -71,12 +71,12 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
     internal class EncoderShouldBeDefault : EqualToChecker
     {
         public override string CheckPoint => @"EncoderShouldBeDefault";
-        public override bool PreCheck(_3S.ElreVia.DeviceObject.IDeviceObject driveObject, _3S.ElreVia.DeviceObject.IDeviceObject axisObject, IPreCondition preCondition)
+        public override bool PreCheck(PELTELOR.ElreVia.DeviceObject.IDeviceObject driveObject, PELTELOR.ElreVia.DeviceObject.IDeviceObject axisObject, IPreCondition preCondition)
         {
             return !(ValidatorUtility.IsEncoderConnectedYes(Utility.GetConnector(axisObject, Constants.AXIS_CONNECTOR_ID)));
         }
 
-        public override bool Check(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, ISDOData sdo, ICheckPoint checkCase, Core.Interface.IValidationResult result)
+        public override bool Check(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, ISDOData sdo, ICheckPoint checkCase, Core.Interface.IValidationResult result)
         {
             string msg = string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.ResourceManager.GetString(checkCase.CaseMessage));
             return CheckIsEqual(deviceObject, sdo, checkCase, result, msg);
@@ -91,13 +91,13 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
     internal class EncoderValid : EqualToChecker
     {
         public override string CheckPoint => @"EncoderValid";
-        public override bool PreCheck(_3S.ElreVia.DeviceObject.IDeviceObject driveObject, _3S.ElreVia.DeviceObject.IDeviceObject axisObject, IPreCondition preCondition)
+        public override bool PreCheck(PELTELOR.ElreVia.DeviceObject.IDeviceObject driveObject, PELTELOR.ElreVia.DeviceObject.IDeviceObject axisObject, IPreCondition preCondition)
         {
             return ValidatorUtility.IsEncoderConnectedYes(Utility.GetConnector(axisObject, Constants.AXIS_CONNECTOR_ID))
                     && ValidatorUtility.CheckExpression(driveObject, axisObject, preCondition);
         }
 
-        public override bool Check(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, ISDOData sdo, ICheckPoint checkCase, Core.Interface.IValidationResult result)
+        public override bool Check(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, ISDOData sdo, ICheckPoint checkCase, Core.Interface.IValidationResult result)
         {
             string preValue = ValidatorUtility.GetPreValue(deviceObject, null, checkCase.PreCondition);
             string preName = ValidatorUtility.GetPreParameterName(deviceObject, null, checkCase.PreCondition);

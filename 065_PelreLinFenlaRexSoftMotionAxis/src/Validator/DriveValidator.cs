@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         /// Per-axis state is kept in fields, so this method is not reentrant. Each axis rebuilds
         /// the SDO list before it is validated.
         /// </summary>
-        public virtual bool ValidateAfterCompile(_3S.ElreVia.DeviceObject.IDeviceObject deviceObj, Core.Interface.IValidationResult result)
+        public virtual bool ValidateAfterCompile(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObj, Core.Interface.IValidationResult result)
         {
             if (deviceObj == null)
             {
@@ -43,9 +43,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
 
             bool allAxisResult = true;
 
-            foreach (_3S.ElreVia.Core.Objects.IPSNode childNode in APEnvironment.PSHelper.GetChildren(deviceObj.MetaObject.ProjectHandle, deviceObj.MetaObject.ObjectGuid))
+            foreach (PELTELOR.ElreVia.Core.Objects.IPSNode childNode in APEnvironment.PSHelper.GetChildren(deviceObj.MetaObject.ProjectHandle, deviceObj.MetaObject.ObjectGuid))
             {
-                _3S.ElreVia.DeviceObject.IDeviceObject axisObj = Utility.GetDeviceObject(childNode.ProjectHandle, childNode.ObjectGuid, false);
+                PELTELOR.ElreVia.DeviceObject.IDeviceObject axisObj = Utility.GetDeviceObject(childNode.ProjectHandle, childNode.ObjectGuid, false);
                 // Safety and IO modules under the drive are not axes, so they are skipped.
                 if (axisObj == null || axisObj.DeviceIdentification.Id.Equals(Constants.FSOE_MODULE, StringComparison.InvariantCultureIgnoreCase)
                     || axisObj.DeviceIdentification.Id.Equals(Constants.IO_MODULE, StringComparison.InvariantCultureIgnoreCase))
@@ -120,10 +120,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         /// </summary>
         protected void LoadSDOList()
         {
-            _3S.ElreVia.DeviceObject.IConnector connector = Utility.GetDriveConnector(_driveObject);
+            PELTELOR.ElreVia.DeviceObject.IConnector connector = Utility.GetDriveConnector(_driveObject);
             if (connector == null) { return; }
 
-            foreach (_3S.ElreVia.DeviceObject.IParameter21 param in Utility.BuildUpSDOParamList(connector))
+            foreach (PELTELOR.ElreVia.DeviceObject.IParameter21 param in Utility.BuildUpSDOParamList(connector))
             {
 
                 ISDOData sdo = _sdoList.FirstOrDefault(sdoItem => SDOUtility.SdoDefined(connector, param.Id, sdoItem.Index, sdoItem.SubIndex));
@@ -234,10 +234,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             return isChecked;
         }
 
-        protected _3S.ElreVia.DeviceObject.IDeviceObject _axisObject;
+        protected PELTELOR.ElreVia.DeviceObject.IDeviceObject _axisObject;
         protected int _axisIndex;
         protected int _driveIndex;
-        protected _3S.ElreVia.DeviceObject.IDeviceObject _driveObject;
+        protected PELTELOR.ElreVia.DeviceObject.IDeviceObject _driveObject;
         protected IList<ISDOData> _sdoList = new List<ISDOData>();
         protected IList<string> _specialCaseList = new List<string>();
     }

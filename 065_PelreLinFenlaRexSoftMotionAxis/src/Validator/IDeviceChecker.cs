@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.Validator

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Collections.Generic;
@@ -50,7 +50,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 // the rated speed.
                 if (maxVal <= 0)
                 {
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, Resources.VELOCITY_AXIS_RATED_SPEED_MAX_VALUE_NOT_VALID, axisObject.MetaObject.ObjectGuid, 1);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, Resources.VELOCITY_AXIS_RATED_SPEED_MAX_VALUE_NOT_VALID, axisObject.MetaObject.ObjectGuid, 1);
                     return false;
                 }
 
@@ -71,7 +71,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.VALIDATOR_MSG_SDO_EXCEED_MAX_VALUE, ratedSpeedSdo?.SDOName, ratedSpeedSdo?.Index, ratedSpeedSdo?.SubIndex, maxVal);
                 // This error is attached to the drive, unlike the invalid-maximum error above,
                 // which is attached to the axis.
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, message, _deviceObject.MetaObject.ObjectGuid, 1);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, message, _deviceObject.MetaObject.ObjectGuid, 1);
                 return false;
             }
 

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using System.Collections.Generic;
 using System.Globalization;
@@ -57,7 +57,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 // Only the selection and the required mode are formatted here, because this
                 // message has no encoder argument.
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.MX300_VELOCITY_MODE_VALUE_LIMIT, motorSelection, 0);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                 return false;
             }
 
@@ -69,7 +69,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             if (velocityMode != 2)
             {
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.MX300_VELOCITY_MODE_VALUE_LIMIT, motorSelection, 2);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                 return false;
             }
 

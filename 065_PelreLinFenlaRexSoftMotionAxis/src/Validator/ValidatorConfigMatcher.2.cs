@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 
@@ -57,9 +57,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 // components the plug-in scan repeats on every access.
                 if (_commonCheckerList.Count == 0)
                 {
-                    foreach (System.Guid id in _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICommonChecker).FullName, null))
+                    foreach (System.Guid id in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICommonChecker).FullName, null))
                     {
-                        ICommonChecker instance = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ICommonChecker>(id);
+                        ICommonChecker instance = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ICommonChecker>(id);
                         if (instance != null)
                         {
                             _commonCheckerList.Add(instance);
@@ -77,9 +77,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             {
                 if (_sdoCheckerMap.Count == 0)
                 {
-                    foreach (System.Guid id in _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ISDOChecker).FullName, null))
+                    foreach (System.Guid id in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ISDOChecker).FullName, null))
                     {
-                        ISDOChecker instance = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ISDOChecker>(id);
+                        ISDOChecker instance = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ISDOChecker>(id);
                         // Only the first checker found for a CheckPoint is kept; later ones with
                         // the same CheckPoint are ignored.
                         if(instance != null && !_sdoCheckerMap.ContainsKey(instance.CheckPoint))
@@ -99,9 +99,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             {
                 if (_deviceCheckerMap.Count == 0)
                 {
-                    foreach (System.Guid id in _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IDeviceChecker).FullName, null))
+                    foreach (System.Guid id in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IDeviceChecker).FullName, null))
                     {
-                        IDeviceChecker instance = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IDeviceChecker>(id);
+                        IDeviceChecker instance = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IDeviceChecker>(id);
                         if(instance != null)
                         {
                             // Several device checkers can share one CheckPoint, so they are

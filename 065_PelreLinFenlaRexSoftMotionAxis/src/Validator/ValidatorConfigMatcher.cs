@@ -91,7 +91,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         /// Defaults to Warning when the JSON omits severity.
         /// </summary>
         [JsonProperty("severity", Required = Required.Default)]
-        public _3S.ElreVia.Core.Messages.Severity CaseSeverity { get; set; } = _3S.ElreVia.Core.Messages.Severity.Warning;
+        public PELTELOR.ElreVia.Core.Messages.Severity CaseSeverity { get; set; } = PELTELOR.ElreVia.Core.Messages.Severity.Warning;
 
         public void SetPreCondition(PreCondition preCondition)
         {

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using System.Collections.Generic;
 using System.Globalization;
@@ -73,7 +73,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                     // The message arguments are the motor selection, the encoder-connected state
                     // and the required mode value.
                     string msg = string.Format(CultureInfo.CurrentCulture, Resources.VELOCITY_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 8);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, msg, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, msg, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
             }
@@ -84,7 +84,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 if (torqueMode != 4)
                 {
                     string msg = string.Format(CultureInfo.CurrentCulture, Resources.TORQUE_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 4);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, msg, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, msg, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
             }
@@ -125,14 +125,14 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             if (ValidatorUtility.IsEncoderConnectedYes(axisConnector) && velocityMode != 3)
             {
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.VELOCITY_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 3);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                 return false;
             }
 
             if (!ValidatorUtility.IsEncoderConnectedYes(axisConnector) && velocityMode != 0)
             {
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.VELOCITY_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 0);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                 return false;
             }
 
@@ -147,14 +147,14 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             if (ValidatorUtility.IsEncoderConnectedYes(axisConnector) && torqueMode != 0)
             {
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.TORQUE_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 0);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                 return false;
             }
 
             if (!ValidatorUtility.IsEncoderConnectedYes(axisConnector) && torqueMode != 2)
             {
                 string message = string.Format(CultureInfo.CurrentCulture, Resources.TORQUE_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 2);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                 return false;
             }
 
@@ -175,7 +175,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 if (ValidatorUtility.IsEncoderConnectedYes(axisConnector) && velocityMode != 4)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, Resources.VELOCITY_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 4);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
 
@@ -184,7 +184,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                 if (!ValidatorUtility.IsEncoderConnectedYes(axisConnector) && velocityMode != 2)
                 {
                     string message = string.Format(CultureInfo.CurrentCulture, Resources.VELOCITY_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 2);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
             }
@@ -197,7 +197,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
                     // This message is formatted with the invariant culture, whereas the other
                     // messages here use the current culture.
                     string message = string.Format(CultureInfo.InvariantCulture, Resources.TORQUE_MODE_VALUE_LIMIT, motorSelection, ValidatorUtility.IsEncoderConnectedYes(axisConnector), 1);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using APEnvironment;
 using PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.View
             var parentGuid = ObjectHelper.GetParentGuid(device.MetaObject.ProjectHandle, device.MetaObject.ObjectGuid);
             // Modification messages are keyed by the parent object's guid, not the device's, so a
             // change to the parent triggers a reload here.
-            Messenger.Default.Register<_3S.ElreVia.DeviceObject.IDeviceObject>(this, Constants.MESSENGER_OBJECT_MODIFIED + parentGuid.ToString(), OnObjectModified);
+            Messenger.Default.Register<PELTELOR.ElreVia.DeviceObject.IDeviceObject>(this, Constants.MESSENGER_OBJECT_MODIFIED + parentGuid.ToString(), OnObjectModified);
 
             _axisHomingConfig = axisHomingConfig;
             // The view model is built by reflection, so THomingSettingVM must have a constructor

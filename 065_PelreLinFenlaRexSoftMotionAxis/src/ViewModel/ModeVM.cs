@@ -1,5 +1,5 @@
-using _3S.ElreVia.DeviceSoftMotionEditor;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceSoftMotionEditor;
+using PELTELOR.ElreVia.Utilities;
 using CmpSMEditor;
 using GalaSoft.MvvmLight;
 using System;

@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.SoftMotionAxis.VirtualAxis;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Linq.Expressions;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.SoftMotionAxis.Common;
 

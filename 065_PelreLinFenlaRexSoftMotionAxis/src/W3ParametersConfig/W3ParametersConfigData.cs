@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System;
@@ -57,7 +57,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.W3ParametersConfig
         {
             object number;
             TypeClass type;
-            _3S.ElreVia.Core.SystemInstances.LanguageModelMgr.GetConverterFromIEC().GetInteger(value, out number, out type);
+            PELTELOR.ElreVia.Core.SystemInstances.LanguageModelMgr.GetConverterFromIEC().GetInteger(value, out number, out type);
             return number;
         }
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.StartupCommand.ConfigData;
 
 namespace PelreLin.FenlaRex.StartupCommand.ConfigData

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.StartupCommand.Resource;
 using Newtonsoft.Json;

@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.Trace.Commands
 {

@@ -57,7 +57,7 @@ namespace PelreLin.FenlaRex.Trace.EditorWatcher
         /// Called when [view opened].
         /// </summary>
         /// <param name="view">The view.</param>
-        public virtual void OnViewOpened(_3S.ElreVia.Core.Views.IView view)
+        public virtual void OnViewOpened(PELTELOR.ElreVia.Core.Views.IView view)
         {
             // The handler is never removed here; each call for the same view adds another
             // subscription, and OnControlDestroyed runs once per subscription.
@@ -84,7 +84,7 @@ namespace PelreLin.FenlaRex.Trace.EditorWatcher
         /// </summary>
         /// <param name="view">The view.</param>
         /// <returns>true for matching, otherwise false.</returns>
-        public virtual bool GetMatch(_3S.ElreVia.Core.Views.IView view)
+        public virtual bool GetMatch(PELTELOR.ElreVia.Core.Views.IView view)
         {
             // Which views are watched is decided entirely by the subscriber of type T.
             return EditorSubscriber != null &&

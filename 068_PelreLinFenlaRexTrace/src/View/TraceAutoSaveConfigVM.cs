@@ -664,7 +664,7 @@ namespace PelreLin.FenlaRex.Trace.View
         /// <summary>
         /// Overridable so a derived class can replace the project write.
         /// </summary>
-        protected virtual void SetObject(int projectHandle, Guid metaObjectGuid, Action<_3S.ElreVia.Core.Objects.IMetaObject> callback)
+        protected virtual void SetObject(int projectHandle, Guid metaObjectGuid, Action<PELTELOR.ElreVia.Core.Objects.IMetaObject> callback)
 		{
             Utility.SetObject(projectHandle, metaObjectGuid, callback);
         }

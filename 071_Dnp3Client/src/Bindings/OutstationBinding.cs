@@ -1,5 +1,5 @@
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase;
 using CodeBase.DeviceBinding;
 using CodeBase.DeviceBinding.DefaultAccessProviders;
@@ -14,7 +14,7 @@ namespace Dnp3.Client.Bindings
     /// position 10002.3.
     /// </summary>
     [DeviceBind("1026 8002", "0")]
-    [ConnectorBind("Nexto.DNP3_CLIENT", _3S.ElreVia.DeviceObject.ConnectorRole.Child)]
+    [ConnectorBind("Nexto.DNP3_CLIENT", PELTELOR.ElreVia.DeviceObject.ConnectorRole.Child)]
     [DeviceExportable("DnpClientOutstation")]
     [OverlapIndexVerifier(10002, OutstationMappingBinding.DnpIndexOffSet, typeof(OutstationMappingBinding))]
     public class OutstationBinding : IDeviceBinding, IAllowVerifier

@@ -1,5 +1,5 @@
 using System.Globalization;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using CodeBase;
 using CodeBase.Debugging;
 using CodeBase.DeviceBinding;

@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using ALDARIO.ParameterModel;
 
 namespace ALDARIO.Combivis.Base.Scope.V2

@@ -1,7 +1,7 @@
 namespace ALDARIO.Combivis.Utilities
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.DeviceObject;
 
     using ALDARIO.Combivis.Utilities.Properties;
 
@@ -9,7 +9,7 @@ namespace ALDARIO.Combivis.Utilities
     /// Defines command category for ALDARIO commands.
     /// </summary>
     [TypeGuid("{AD0542DD-3B5C-42D9-83F8-BE1B393F8884}")]
-    class ALDARIOCommandCategory : _3S.ElreVia.Core.Commands.ICommandCategory
+    class ALDARIOCommandCategory : PELTELOR.ElreVia.Core.Commands.ICommandCategory
     {
         #region ICommandCategory Members
 

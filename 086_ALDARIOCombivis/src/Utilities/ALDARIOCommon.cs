@@ -11,14 +11,14 @@ namespace ALDARIO.Combivis.Utilities
     using System.Xml.Schema;
     using System.Xml.Serialization;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Application;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.ObjectEditor;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Application;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.ObjectEditor;
 
     using ALDARIO.Combivis.Options.Base;
     using ALDARIO.Combivis.Options.OptionAccess;
@@ -49,7 +49,7 @@ namespace ALDARIO.Combivis.Utilities
     using LibraryFileChecker;
 
     using Microsoft.Win32;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Collection of common and central COMBIVIS 6 functions and flags

@@ -2,7 +2,7 @@ namespace ALDARIO.Combivis.Utilities
 {
     using System;
     using System.Net;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
 
     struct ALDARIODeviceObjectInfo : IKEBDeviceObjectInfo
     {
@@ -26,7 +26,7 @@ namespace ALDARIO.Combivis.Utilities
             this.ComPort = -1;
 
             // Throws if the device does not implement IObject, since the cast then yields null.
-            this.ObjectGuid = (aldarioDevice as _3S.ElreVia.Core.Objects.IObject).MetaObject.ObjectGuid;
+            this.ObjectGuid = (aldarioDevice as PELTELOR.ElreVia.Core.Objects.IObject).MetaObject.ObjectGuid;
             try
             {
                 // On InvalidOperationException the reference stays ushort.MaxValue.
@@ -37,8 +37,8 @@ namespace ALDARIO.Combivis.Utilities
                 // fängt sich selbst
             }
             this.Protocol = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetCommProtocolForDeviceObject(aldarioDevice);
-            this.Online = ALDARIOUtilities.ObjectAndDeviceTreeHelper.ALDARIODeviceIsOnline(aldarioDevice as _3S.ElreVia.Core.Objects.IObject);
-            this.Name = (aldarioDevice as _3S.ElreVia.Core.Objects.IObject).MetaObject.Name;
+            this.Online = ALDARIOUtilities.ObjectAndDeviceTreeHelper.ALDARIODeviceIsOnline(aldarioDevice as PELTELOR.ElreVia.Core.Objects.IObject);
+            this.Name = (aldarioDevice as PELTELOR.ElreVia.Core.Objects.IObject).MetaObject.Name;
             this.DeviceConfigID = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetConfigIDForDeviceObject(aldarioDevice);
             this.OperatorConfigID = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetOperatorCfgIDForDeviceObject(aldarioDevice);
             this.NodeAddress = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetNodeAdressForDeviceObject(aldarioDevice);

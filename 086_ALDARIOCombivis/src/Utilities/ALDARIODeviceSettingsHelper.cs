@@ -9,12 +9,12 @@ namespace ALDARIO.Combivis.Utilities
     using System.Threading;
     using System.Xml.Schema;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Application;
-    using _3S.ElreVia.Core.Application.Tasks;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Application;
+    using PELTELOR.ElreVia.Core.Application.Tasks;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     using ALDARIOAlgos;
 

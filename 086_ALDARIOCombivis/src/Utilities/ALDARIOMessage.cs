@@ -1,8 +1,8 @@
 namespace ALDARIO.Combivis.Utilities
 {
     using System.Drawing;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Single COMBIVIS 6 message.

@@ -3,12 +3,12 @@ namespace ALDARIO.Combivis.Utilities
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
 
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Projects;
-    using _3S.ElreVia.Core.Security;
-    using _3S.ElreVia.Core.TargetManagement;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Projects;
+    using PELTELOR.ElreVia.Core.Security;
+    using PELTELOR.ElreVia.Core.TargetManagement;
 
     using ALDARIO.Combivis.Utilities.Properties;
 
@@ -16,7 +16,7 @@ namespace ALDARIO.Combivis.Utilities
     /// Defines message category for the COMBIVIS 6 messages.
     /// </summary>
     [TypeGuid("{EB4B5075-02CC-4B98-924E-393B71767C98}")]
-    class AldarioMessageCategory : _3S.ElreVia.Core.Messages.IMessageCategory
+    class AldarioMessageCategory : PELTELOR.ElreVia.Core.Messages.IMessageCategory
     {
         #region IMessageCategory Members
 

@@ -1,8 +1,8 @@
 namespace ALDARIO.Combivis.Utilities
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Messages;
     using ALDARIO.Combivis.Controls.Dialogs;
     using ALDARIO.Combivis.Options;
     using System;

@@ -4,8 +4,8 @@ namespace ALDARIO.Combivis.Utilities
     using System.Collections.Generic;
     using System.Windows.Forms;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Components;
 
     using ALDARIO.Combivis.Options.OptionAccess;
     using ALDARIO.Combivis.Options.Base;

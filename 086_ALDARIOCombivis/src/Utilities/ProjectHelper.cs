@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
 using ALDARIOUtilities;
 using Microsoft.Win32;
 using System;
@@ -208,7 +208,7 @@ namespace ALDARIO.Combivis.Utilities
                 //Get assembly with PickList property (using reflection because otherwise it does not seem possible to access data from other plugins
                 Assembly startPageAssembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.FullName.StartsWith("FileCommands.plugin,"));
                 if (startPageAssembly == null) { throw new InvalidOperationException("startPageAssembly not found."); }
-                PropertyInfo pickListProperty = startPageAssembly.GetType("_3S.ElreVia.FileCommands.OptionsHelper").GetProperty("PickList");
+                PropertyInfo pickListProperty = startPageAssembly.GetType("PELTELOR.ElreVia.FileCommands.OptionsHelper").GetProperty("PickList");
                 if (pickListProperty == null) { throw new InvalidOperationException("pickListProperty not found."); }
                 object pickList = pickListProperty.GetGetMethod().Invoke(null, new object[] { });
                 Type pickListType = pickList.GetType();
@@ -296,7 +296,7 @@ namespace ALDARIO.Combivis.Utilities
         #endregion Static Helpers
 
         //"close" temporary projects after switching the primary project to another one
-        private void SystemEvents_Engine_Event_PrimaryProjectSwitched(_3S.ElreVia.Core.IProject oldProject, _3S.ElreVia.Core.IProject newProject)
+        private void SystemEvents_Engine_Event_PrimaryProjectSwitched(PELTELOR.ElreVia.Core.IProject oldProject, PELTELOR.ElreVia.Core.IProject newProject)
         {
             //only do when no primary project is left
             if (newProject == null &&

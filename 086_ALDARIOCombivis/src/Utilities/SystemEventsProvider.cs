@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
 
 namespace ALDARIO.Combivis.Utilities
@@ -24,20 +24,20 @@ namespace ALDARIO.Combivis.Utilities
         #endregion
 
         #region PROJECT METHODS
-        public event _3S.ElreVia.Core.Objects.ObjectAddingEventHandler ObjectMgr_Event_ObjectAdding;
-        public event _3S.ElreVia.Core.Objects.ObjectEventHandler ObjectMgr_Event_ObjectAdded;
-        public event _3S.ElreVia.Core.Objects.ObjectEventHandler ObjectMgr_Event_ObjectLoaded;
-        public event _3S.ElreVia.Core.Objects.ObjectModifiedEventHandler ObjectMgr_Event_ObjectModified;
-        public event _3S.ElreVia.Core.Objects.ObjectCancelEventHandler ObjectMgr_Event_ObjectRemoving;
-        public event _3S.ElreVia.Core.Objects.ObjectRemovedEventHandler ObjectMgr_Event_ObjectRemoved;
-        public event _3S.ElreVia.Core.Objects.ObjectRenamedEventHandler ObjectMgr_Event_ObjectRenamed;
-        public event _3S.ElreVia.Core.Objects.ProjectClosingEventHandler ObjectMgr_Event_ProjectClosing;
-        public event _3S.ElreVia.Core.Objects.ProjectClosedEventHandler ObjectMgr_Event_ProjectClosed;
-        public event _3S.ElreVia.Core.Objects.ProjectCreatedEventHandler ObjectMgr_Event_ProjectCreated;
-        public event _3S.ElreVia.Core.Objects.ProjectLoadedEventHandler ObjectMgr_Event_ProjectLoaded;
-        public event _3S.ElreVia.Core.Objects.ProjectDirtyChangedEventHandler ObjectMgr_Event_ProjectDirtyChanged;
-        public event _3S.ElreVia.Core.Objects.ProjectSavedEventHandler ObjectMgr_Event_ProjectSaved;
-        public event _3S.ElreVia.Core.Objects.ProjectSavingEventHandler ObjectMgr_Event_ProjectSaving;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectAddingEventHandler ObjectMgr_Event_ObjectAdding;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectMgr_Event_ObjectAdded;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectEventHandler ObjectMgr_Event_ObjectLoaded;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectModifiedEventHandler ObjectMgr_Event_ObjectModified;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectCancelEventHandler ObjectMgr_Event_ObjectRemoving;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectRemovedEventHandler ObjectMgr_Event_ObjectRemoved;
+        public event PELTELOR.ElreVia.Core.Objects.ObjectRenamedEventHandler ObjectMgr_Event_ObjectRenamed;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectClosingEventHandler ObjectMgr_Event_ProjectClosing;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectClosedEventHandler ObjectMgr_Event_ProjectClosed;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectCreatedEventHandler ObjectMgr_Event_ProjectCreated;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectLoadedEventHandler ObjectMgr_Event_ProjectLoaded;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectDirtyChangedEventHandler ObjectMgr_Event_ProjectDirtyChanged;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectSavedEventHandler ObjectMgr_Event_ProjectSaved;
+        public event PELTELOR.ElreVia.Core.Objects.ProjectSavingEventHandler ObjectMgr_Event_ProjectSaving;
         #endregion
 
         #region Attributes

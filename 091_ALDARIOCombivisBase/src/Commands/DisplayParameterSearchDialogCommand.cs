@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using ALDARIO.Combivis.Base.ParameterSearch.Views;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.OnlineHelp;
@@ -37,7 +37,7 @@ namespace ALDARIO.Combivis.Base.Commands
         /// </summary>
         /// <returns>
         /// Returns the arguments to execute the command by
-        /// <see cref="_3S.ElreVia.Core.Commands.BaseCommand.ExecuteBatch"/> in
+        /// <see cref="PELTELOR.ElreVia.Core.Commands.BaseCommand.ExecuteBatch"/> in
         /// command line mode.
         /// </returns>
         public string[] CreateBatchArguments()

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace ALDARIO.Combivis.Base.DeviceEditor
 {

@@ -2,7 +2,7 @@ namespace SafetySupport
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
 
     public interface IObjectsImportedManager
     {

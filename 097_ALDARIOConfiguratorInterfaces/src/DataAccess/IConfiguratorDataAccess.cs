@@ -7,7 +7,7 @@ using System.Windows;
 namespace ALDARIO.Configurator.Interfaces.DataAccess
 {
     /// <summary>
-    /// Interface to access the configurator, it is accesable through <see cref="_3S.ElreVia.Core.Components.ComponentManager._IComponentManager.TryGetSystemInstance{T}(bool)"/>
+    /// Interface to access the configurator, it is accesable through <see cref="PELTELOR.ElreVia.Core.Components.ComponentManager._IComponentManager.TryGetSystemInstance{T}(bool)"/>
     /// </summary>
     public interface IConfiguratorDataAccess
     {

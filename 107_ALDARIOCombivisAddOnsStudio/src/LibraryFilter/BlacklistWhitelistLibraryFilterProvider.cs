@@ -5,10 +5,10 @@ namespace ALDARIO.Combivis.AddOns.Studio.LibraryFilter
 
     using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.LibManObject;
 
     /// <summary>
     /// Registered with the component system under this fixed type GUID, so the GUID must stay

@@ -3,11 +3,11 @@ using ALDARIO.Security.Licensing;
 using ALDARIO.Utilities.Icons;
 using ALDARIO.WPFLibrary.Interop.ExtensionMethods;
 using System.Windows;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using ALDARIO.Utilities.NotifyPropertyChanged;
 using System.Windows.Interop;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.AddIn;
+using PELTELOR.ElreVia.Core.AddIn;
 
 namespace ALDARIO.Combivis.AddOns.Studio.Licensing
 {

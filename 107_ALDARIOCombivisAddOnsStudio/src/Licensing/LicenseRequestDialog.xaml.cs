@@ -3,7 +3,7 @@ using ALDARIO.Combivis.Controls.Dialogs;
 using ALDARIO.Combivis.Utilities;
 using System;
 using System.Windows;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace ALDARIO.Combivis.AddOns.Studio.Licensing
 {

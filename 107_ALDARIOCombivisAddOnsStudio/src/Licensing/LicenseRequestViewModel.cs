@@ -5,7 +5,7 @@ using System.Linq;
 using ALDARIO.Security.Licensing;
 using ALDARIO.Combivis.AddOns.Studio.Properties;
 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace ALDARIO.Combivis.AddOns.Studio.Licensing
 {

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using ALDARIO.Combivis.Base.QuickStartMenu.QuickStartMenuUtilities;
 using ALDARIO.Utilities.Icons;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.WPFLibrary.Interop.ExtensionMethods;
 using ALDARIO.Combivis.AddOns.Studio.Properties;
 using ALDARIO.Security.Licensing;

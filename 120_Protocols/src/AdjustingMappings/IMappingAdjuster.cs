@@ -1,6 +1,6 @@
 namespace Protocols.AdjustingMappings
 {
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Builds the mapping arguments for a single object stub.

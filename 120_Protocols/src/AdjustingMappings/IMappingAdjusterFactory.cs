@@ -1,6 +1,6 @@
 namespace Protocols.AdjustingMappings
 {
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Other adjusters take their arguments from the adjuster created here.

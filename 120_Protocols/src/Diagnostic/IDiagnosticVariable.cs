@@ -1,8 +1,8 @@
 namespace Protocols.Diagnostic
 {
 	using System.Collections.Generic;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.VarDeclObject;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.VarDeclObject;
 
 	/// <summary>
 	/// Supplies the diagnostic variables of one kind for a target, grouped under the named GVL.

@@ -1,6 +1,6 @@
 namespace Protocols.Diagnostic
 {
-	using _3S.ElreVia.Core.Device;
+	using PELTELOR.ElreVia.Core.Device;
 
 	/// <summary>
 	/// Decides, for a target identification, whether diagnostic variables are kept separate.

@@ -1,6 +1,6 @@
 namespace Protocols.Diagnostic
 {
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Lets server providers tell whether a target stub holds system diagnostics.

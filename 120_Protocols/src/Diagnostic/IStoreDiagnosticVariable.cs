@@ -1,7 +1,7 @@
 namespace Protocols.Diagnostic
 {
 	using System;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Central store of diagnostic providers and the GVL names assigned to them per reference stub.

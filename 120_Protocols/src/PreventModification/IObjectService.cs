@@ -2,8 +2,8 @@ namespace Protocols.PreventModification
 {
 	using System;
 	using System.Collections.Generic;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.ImplementationObject;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.ImplementationObject;
 	using CodeObject;
 
 	/// <summary>

@@ -1,6 +1,6 @@
 namespace Protocols.PreventModification
 {
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Interface for override prevent modification.

@@ -1,7 +1,7 @@
 namespace Protocols.PreventModification
 {
 	using System;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Interface for override prevent modification.

@@ -3,7 +3,7 @@ namespace Protocols.PreventModification
 	using System;
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 	using CodeObject;
 
 	/// <summary>

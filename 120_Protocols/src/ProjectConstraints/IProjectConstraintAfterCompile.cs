@@ -1,6 +1,6 @@
 namespace Protocols.ProjectConstraints
 {
-	using _3S.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.LanguageModel;
 
 	/// <summary>
 	/// Checks project constraints once compilation has finished.

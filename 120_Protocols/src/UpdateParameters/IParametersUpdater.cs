@@ -1,6 +1,6 @@
 namespace Protocols.UpdateParameters
 {
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Updates the parameters of the given target.

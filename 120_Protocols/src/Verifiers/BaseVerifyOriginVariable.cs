@@ -4,7 +4,7 @@ namespace Protocols.Verifiers
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Reflection;
-	using _3S.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Components;
 	using CodeBase.DeviceBinding;
 	using CodeObject;
 

@@ -1,7 +1,7 @@
 namespace Protocols.Verifiers
 {
 	using System;
-	using _3S.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.LanguageModel;
 
 	/// <summary>
 	/// Stores information about the origin of variables.

@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Views;
 using ALDARIO.Combivis.Utilities;
 
 using Common = ALDARIO.Combivis.Utilities.ALDARIOUtilities.Common;

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using System;
 
 namespace CodeDependency

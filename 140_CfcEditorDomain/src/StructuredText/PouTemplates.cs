@@ -39,7 +39,7 @@ public static class PouTemplates
         .EndVarBlock()
         .BeginCanvasBlock(CanvasType)
         .EndCanvasBlock(CanvasType)
-        .EndProgram()
+        .AddLine("END_FUNCTION")
         .Generate();
 
     public static string FunctionBlock(string name)
@@ -51,6 +51,6 @@ public static class PouTemplates
         .EndVarBlock()
         .BeginCanvasBlock(CanvasType)
         .EndCanvasBlock(CanvasType)
-        .EndProgram()
+        .AddLine("END_FUNCTION_BLOCK")
         .Generate();
 }

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace ALDARIO.Combivis.AddOns.DocumentDatabase.Interfaces.ConfigurationData
 {

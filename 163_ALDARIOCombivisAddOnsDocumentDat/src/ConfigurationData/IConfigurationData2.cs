@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace ALDARIO.Combivis.AddOns.DocumentDatabase.Interfaces.ConfigurationData
 {

@@ -1,9 +1,9 @@
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using Hadron.Bindings.Properties;
 using CodeBaseUI.Grid;
 using CodeBase.Mappings;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 namespace Hadron.Bindings
 {
 	/// <summary>

@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 using System.Drawing;
 
 namespace Hadron.Categories

@@ -2,12 +2,12 @@ using System.Windows.Forms;
 using CodeBase.Guids;
 using CodeBase.VariableDialog;
 using CodeObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Diagnostics;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Diagnostics;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using Protocols.Diagnostic;
 using Protocols.VariableDialog;
 

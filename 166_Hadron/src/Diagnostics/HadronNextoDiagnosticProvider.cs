@@ -1,6 +1,6 @@
 using Waa.DiagramEditor;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Hadron.Diagnostics

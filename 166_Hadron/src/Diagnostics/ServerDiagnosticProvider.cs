@@ -1,6 +1,6 @@
 using Protocols.Diagnostic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
 
 namespace Hadron.Diagnostics

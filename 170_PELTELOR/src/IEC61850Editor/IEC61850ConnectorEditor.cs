@@ -6,20 +6,20 @@ using System.IO;
 using System.Threading;
 using System.Linq;
 
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.IEC61850Editor;
-using _3S.ElreVia.IEC61850Editor.ElreVia;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Misc;
-using _3S.ElreVia.IEC61850Editor.Customization;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.Report;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.IEC61850Editor;
+using PELTELOR.ElreVia.IEC61850Editor.ElreVia;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc;
+using PELTELOR.ElreVia.IEC61850Editor.Customization;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.Report;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace IEC61850Editor
 {
@@ -28,17 +28,17 @@ namespace IEC61850Editor
         
         #region private variables
         private IConnectorEditorFrame editorFrame;
-        private _3S.ElreVia.DeviceObject.IConnector _con;
+        private PELTELOR.ElreVia.DeviceObject.IConnector _con;
         /// <summary>
         /// This is the default connector ID used to fetch the connector from the editor frame. The
         /// property setter can override it.
         /// </summary>
         int _nConnectorID = 0x200;
-        private _3S.ElreVia.IEC61850Editor.uiTabMain _uiTabMain = new uiTabMain();
-        private _3S.ElreVia.IEC61850Editor.uiTabDataset _uiTabDataset = new uiTabDataset();
-        private _3S.ElreVia.IEC61850Editor.uiTabReport _uiTabReport = new uiTabReport();
-        private _3S.ElreVia.IEC61850Editor.uiTabGoosePublisher _uiTabGoosePublisher = new uiTabGoosePublisher();
-        private _3S.ElreVia.IEC61850Editor.uiTabGooseSubscriber _uiTabGooseSubscriber = new uiTabGooseSubscriber();
+        private PELTELOR.ElreVia.IEC61850Editor.uiTabMain _uiTabMain = new uiTabMain();
+        private PELTELOR.ElreVia.IEC61850Editor.uiTabDataset _uiTabDataset = new uiTabDataset();
+        private PELTELOR.ElreVia.IEC61850Editor.uiTabReport _uiTabReport = new uiTabReport();
+        private PELTELOR.ElreVia.IEC61850Editor.uiTabGoosePublisher _uiTabGoosePublisher = new uiTabGoosePublisher();
+        private PELTELOR.ElreVia.IEC61850Editor.uiTabGooseSubscriber _uiTabGooseSubscriber = new uiTabGooseSubscriber();
         #endregion
 
         #region constructor

@@ -2,8 +2,8 @@ using System;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LibManObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.LibraryRepositoryPatch
 {
@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LibraryRepositoryPatch
     /// While GetInterfaceLibraryInfo runs, the upgrade dialog is kept suppressed. The flag is set
     /// before the method and cleared afterwards.
     /// </summary>
-    [DiaAutoHarmonyPatch("{C179D4C2-5678-4E92-8573-CFC798C9EA99}", "_3S.ElreVia.LibManObject.AbstractFileBasedManagedLibraryRepository",
+    [DiaAutoHarmonyPatch("{C179D4C2-5678-4E92-8573-CFC798C9EA99}", "PELTELOR.ElreVia.LibManObject.AbstractFileBasedManagedLibraryRepository",
         "GetInterfaceLibraryInfo")]
     public static class GetInterfaceLibraryInfoPatch
     {

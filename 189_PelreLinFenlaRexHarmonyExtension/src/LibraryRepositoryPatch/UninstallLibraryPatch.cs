@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManObject;
 using HarmonyLib;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.LibraryRepositoryPatch
 {
-    [DiaAutoHarmonyPatch("{1A393BD0-20A7-4FA1-A5A3-D7AA63D0C51A}", "_3S.ElreVia.LibManObject.MetaObjectSearchingService",
+    [DiaAutoHarmonyPatch("{1A393BD0-20A7-4FA1-A5A3-D7AA63D0C51A}", "PELTELOR.ElreVia.LibManObject.MetaObjectSearchingService",
         "GetAllLibManObjects")]
     public static class UninstallLibraryPatch
     {

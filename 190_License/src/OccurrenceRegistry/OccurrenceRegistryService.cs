@@ -1,6 +1,6 @@
 namespace License.OccurrenceRegistry
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     [TypeGuid("{abf99b55-ae92-4a80-8e0c-9391ac129031}")]
     public class OccurrenceRegistryService : IOccurrenceRegistryService

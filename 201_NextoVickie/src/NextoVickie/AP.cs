@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using NextoSet;
 
 namespace NextoVickie

@@ -1,7 +1,7 @@
 namespace OEMCustomizations
 {
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Objects;
   using CodeDependency;
 
   internal static class AP

@@ -1,9 +1,9 @@
 namespace OEMCustomizations
 {
-  using _3S.ElreVia.ComponentModel;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.ComponentModel;
-  using _3S.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.ComponentModel;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.ComponentModel;
+  using PELTELOR.ElreVia.Core.Objects;
 
 
   internal class DependencyBag : IDependencyInjectable

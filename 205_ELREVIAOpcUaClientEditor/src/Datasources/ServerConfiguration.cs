@@ -2,15 +2,15 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DataSourcesObject;
-using _3S.ElreVia.DataSourcesObject.Provider;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DataSourcesObject;
+using PELTELOR.ElreVia.DataSourcesObject.Provider;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Utilities;
 using ELREVIA.OpcUaInformationModelRepository;
 using Opc.Ua;
-using IAssistantCategory = _3S.ElreVia.InputAssistant.IInputAssistantCategory;
+using IAssistantCategory = PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory;
 
 namespace ELREVIA.OpcUaClientEditor.Datasources
 {

@@ -8,7 +8,7 @@ using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.PLCShellServiceHandlerPatch
 {
-    [DiaAutoHarmonyPatch("{D4814E0D-9171-481F-85FB-5BD45246D2B4}", "_3S.ElreVia.OnlineManager.PLCShellServiceHandler", "EndExecuteShellCommand")]
+    [DiaAutoHarmonyPatch("{D4814E0D-9171-481F-85FB-5BD45246D2B4}", "PELTELOR.ElreVia.OnlineManager.PLCShellServiceHandler", "EndExecuteShellCommand")]
     public static class PlcShellServiceHandlerPatch
     {
         /// <summary>

@@ -4,9 +4,9 @@ namespace Protocols.AdjustingMappings
   using System.Collections.Generic;
   using System.Linq;
 
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.LanguageModel;
-  using _3S.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.LanguageModel;
+  using PELTELOR.ElreVia.Core.Objects;
 
   [TypeGuid("{05589308-300e-4467-9fbd-f9588c75bed9}")]
   [SystemInterface("Protocols.AdjustingMappings.AdjusterMonitor")]

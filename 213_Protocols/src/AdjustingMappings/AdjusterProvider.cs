@@ -4,8 +4,8 @@ namespace Protocols.AdjustingMappings
     using System.Collections.Generic;
     using System.Globalization;
     using System.Text;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Objects;
     using CodeBase;
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace Protocols.AdjustingMappings
 {
     using System.Collections.Generic;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// The TypeGuid lets the component framework find this service by this fixed identifier.

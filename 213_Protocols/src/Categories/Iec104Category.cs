@@ -1,7 +1,7 @@
 using System;
 using Protocols;
 
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace Protocols.Categories {
   [TypeGuid( CategoryGuidText)]

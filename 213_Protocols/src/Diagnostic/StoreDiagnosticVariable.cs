@@ -9,14 +9,14 @@ namespace Protocols.Diagnostic
   using System.Text.RegularExpressions;
   using System.Windows.Forms;
 
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.Device;
-  using _3S.ElreVia.Core.Messages;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Core.Options;
-  using _3S.ElreVia.GVLObject;
-  using _3S.ElreVia.UserManagement;
-  using _3S.ElreVia.VarDeclObject;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.Device;
+  using PELTELOR.ElreVia.Core.Messages;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core.Options;
+  using PELTELOR.ElreVia.GVLObject;
+  using PELTELOR.ElreVia.UserManagement;
+  using PELTELOR.ElreVia.VarDeclObject;
   using CodeBase.Helper;
   using CodeBase.Messages;
   using NetExtensions;

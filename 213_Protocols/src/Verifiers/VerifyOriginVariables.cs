@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using CodeBase.Expressions;
 using CodeBase.Messages;
 
@@ -98,7 +98,7 @@ namespace Protocols.Verifiers
                         (origin.DataLocation.IsBitLocation && (bitPosition & bitOffset) > 0))
                     {
                         String message = String.Format(CultureInfo.InvariantCulture, Strings.VerifyOriginVariables_VariableInMoreThanOneOrigin, origin.VariableName);
-                        var msg = new Message(origin.ProjectHandle, origin.ObjectGuid, message, _3S.ElreVia.Core.Messages.Severity.Error, false, origin.PositionId, origin.PositionOffset);
+                        var msg = new Message(origin.ProjectHandle, origin.ObjectGuid, message, PELTELOR.ElreVia.Core.Messages.Severity.Error, false, origin.PositionId, origin.PositionOffset);
                         CompilationMessageStore.AddMessage(msg);
                     }
                     if (origin.DataLocation.IsBitLocation)

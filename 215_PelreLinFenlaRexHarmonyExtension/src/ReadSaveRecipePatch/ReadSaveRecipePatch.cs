@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadSaveRecipePatch
     /// Replaces the recipe manager's read-and-save command with a path that reads the recipe and
     /// writes the file directly, keeping the helper objects the command normally sets up.
     /// </summary>
-    [DiaAutoHarmonyPatchAttribute("{2C2D54D6-01BD-4DE8-8405-2D673FEA6224}", "_3S.ElreVia.RecipeManEditor.ReadSaveRecipeFileCommand", "Execute")]
+    [DiaAutoHarmonyPatchAttribute("{2C2D54D6-01BD-4DE8-8405-2D673FEA6224}", "PELTELOR.ElreVia.RecipeManEditor.ReadSaveRecipeFileCommand", "Execute")]
     public static class ReadSaveRecipePatch
     {
         private const string DisposeMethodName = "Dispose";
@@ -36,8 +36,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadSaveRecipePatch
             try
             {
                 // Retrieve types
-                Type recipeDefEdType = AccessTools.TypeByName("_3S.ElreVia.RecipeManEditor.RecipeDefinitionEditor");
-                Type lengthyOpType = AccessTools.TypeByName("_3S.ElreVia.RecipeManEditor.LengthyOperation");
+                Type recipeDefEdType = AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManEditor.RecipeDefinitionEditor");
+                Type lengthyOpType = AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManEditor.LengthyOperation");
 
                 // If either internal type cannot be resolved, the original method runs instead, so
                 // the patch degrades to stock behaviour rather than failing.
@@ -51,7 +51,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadSaveRecipePatch
                 LyObj = Activator.CreateInstance(lengthyOpType, new object[] { Reflection.GetProperty(__instance, "Name") });
 
                 // Retrieve base type
-                Type baseDeclType = AccessTools.TypeByName("_3S.ElreVia.RecipeManEditor.ReadWriteRecipeCommandBase");
+                Type baseDeclType = AccessTools.TypeByName("PELTELOR.ElreVia.RecipeManEditor.ReadWriteRecipeCommandBase");
 
                 // Create nested private ctor classes
                 BUEUAIEObj = Reflection.InvokeNonPublicConstructor(baseDeclType?.GetNestedType("BeginUpdateEndUpdateAssignerIfEditor", BindingFlags.NonPublic), new Type[] { recipeDefEdType }, new object[] { Reflection.GetPrivateProperty(__instance, "Editor") });

@@ -9,7 +9,7 @@ using HarmonyLib;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.UpdateStructVariablePatch
 {
-    [DiaAutoHarmonyPatchAttribute("{2C2D54D6-01BD-4DE8-8405-2D673FEA6224}", "_3S.ElreVia.RecipeManEditor.AddVariableHelper", "WalkType")]
+    [DiaAutoHarmonyPatchAttribute("{2C2D54D6-01BD-4DE8-8405-2D673FEA6224}", "PELTELOR.ElreVia.RecipeManEditor.AddVariableHelper", "WalkType")]
     public static class WalkTypePatch
     {
         private const string targetCallerName = "GetUpdateStructuredVariablesInformation";
@@ -46,7 +46,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateStructVariablePatch
         }
     }
 
-    [DiaAutoHarmonyPatchAttribute("{2C2D54D6-01BD-4DE8-8405-2D673FEA6224}", "_3S.ElreVia.RecipeManEditor.AddVariableHelper", "GetUpdateStructuredVariablesInformation")]
+    [DiaAutoHarmonyPatchAttribute("{2C2D54D6-01BD-4DE8-8405-2D673FEA6224}", "PELTELOR.ElreVia.RecipeManEditor.AddVariableHelper", "GetUpdateStructuredVariablesInformation")]
     public static class GetUpdateStructuredVariablesInformationPatch
     {
         public static void Prefix()

@@ -4,9 +4,9 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace SafetyToolOem.DeviceEditors
 {

@@ -1,8 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace SafetyToolOem.DeviceEditors
 {

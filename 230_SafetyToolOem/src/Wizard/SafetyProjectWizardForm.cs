@@ -5,8 +5,8 @@ namespace SafetyToolOem.Wizard
     using System.Globalization;
     using System.Linq;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.DeviceObject;
 
     public class SafetyProjectWizardForm : Form
     {

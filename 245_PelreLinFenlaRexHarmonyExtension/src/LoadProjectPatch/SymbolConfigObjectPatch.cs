@@ -5,16 +5,16 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Linq;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.SymbolConfigObject;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.LoadProjectPatch
 {
     [DiaAutoHarmonyPatch(
         "{73F24205-F29E-4B5A-A30D-6238780D7FA9}",
-        "_3S.ElreVia.SymbolConfigObject.SymbolConfigObject",
+        "PELTELOR.ElreVia.SymbolConfigObject.SymbolConfigObject",
         "IsHiddenSignature")]
     internal static class SymbolConfigObjectPatch
     {

@@ -5,14 +5,14 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.SymbolConfigObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.Utilities;
 using System.Reflection;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using HarmonyLib;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.SymbolConfigPatch
@@ -55,7 +55,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SymbolConfigPatch
         public ISharedSingleInstanceProvider<IEngine> EngineProvider { get; private set; }
     }
 
-    [DiaAutoHarmonyPatch(Constants.SYMBOL_CONFIG_PATCH_ID, "_3S.ElreVia.SymbolConfigObject.SymbolConfigSignatureTable", "UpdateCollection")]
+    [DiaAutoHarmonyPatch(Constants.SYMBOL_CONFIG_PATCH_ID, "PELTELOR.ElreVia.SymbolConfigObject.SymbolConfigSignatureTable", "UpdateCollection")]
     internal static class SymbolSignatureTablePatch
     {
         /// <summary>
@@ -124,7 +124,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SymbolConfigPatch
         }
     }
 
-    [DiaAutoHarmonyPatch(Constants.SYMBOL_CONFIG_PATCH_ID, "_3S.ElreVia.SymbolConfigObject.SymbolConfigWatcher", "OnLanguageModelMgr_AddLateLanguageModel")]
+    [DiaAutoHarmonyPatch(Constants.SYMBOL_CONFIG_PATCH_ID, "PELTELOR.ElreVia.SymbolConfigObject.SymbolConfigWatcher", "OnLanguageModelMgr_AddLateLanguageModel")]
     internal static class SymbolConfigWatcherPatch
     {
         /// <summary>

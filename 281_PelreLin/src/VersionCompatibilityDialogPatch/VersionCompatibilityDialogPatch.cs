@@ -1,4 +1,4 @@
-using _3S.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System;
@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace VersionCompatibilityDialogPatch
 {
-    [DiaAutoHarmonyPatch("{B70504B8-4C0C-48BA-AA26-556529CAD909}", "_3S.ElreVia.VisualElemRepository.VersionSelectionControl", "InitProfiles")]
+    [DiaAutoHarmonyPatch("{B70504B8-4C0C-48BA-AA26-556529CAD909}", "PELTELOR.ElreVia.VisualElemRepository.VersionSelectionControl", "InitProfiles")]
     public static class VersionCompatibilityDialogPatch
     {
         private const string AVAILABLE_PROFILE_LIST_FIELD = "_availableProfileList";

@@ -8,7 +8,7 @@ namespace CodeBase.Customization.Helpers
 	using CodeBase.Customization.Serializable;
 	using CodeObject;
 
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.DeviceObject;
 
 	[SuppressMessage("StyleCop.CSharp.ReadabilityRules", "SA1649:File name must match first type name", Justification = "One file by class")]
 	public static class OemWizardHelper

@@ -7,7 +7,7 @@ namespace CodeBase.Customization.Helpers
 	using CodeBase.Customization.Serializable;
 	using NetExtensions;
 
-	using _3S.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.DeviceObject;
 
     public static class WizardRtsHelper
     {

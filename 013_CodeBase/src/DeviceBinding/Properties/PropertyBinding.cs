@@ -4,8 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace CodeBase.DeviceBinding.Properties
 {

@@ -3,11 +3,11 @@ using System.Reflection;
 using CodeBase.Extensions;
 using CodeBase.Settings;
 using NetExtensions;
-using _3S.ElreVia.Core.Objects;
-using IDeviceDescription = _3S.ElreVia.DeviceObject.IDeviceDescription;
-using IConnector = _3S.ElreVia.DeviceObject.IConnector;
-using IDataElement = _3S.ElreVia.DeviceObject.IDataElement;
-using IConnectorCollection = _3S.ElreVia.DeviceObject.IConnectorCollection;
+using PELTELOR.ElreVia.Core.Objects;
+using IDeviceDescription = PELTELOR.ElreVia.DeviceObject.IDeviceDescription;
+using IConnector = PELTELOR.ElreVia.DeviceObject.IConnector;
+using IDataElement = PELTELOR.ElreVia.DeviceObject.IDataElement;
+using IConnectorCollection = PELTELOR.ElreVia.DeviceObject.IConnectorCollection;
 
 namespace CodeBase.DeviceBinding.Properties
 {

@@ -1,6 +1,6 @@
 namespace CodeBase.DeviceBinding.Verifiers
 {
-	using _3S.ElreVia.Core.Messages;
+	using PELTELOR.ElreVia.Core.Messages;
 
 	/// <summary>
 	/// A check result; IsDeniedSave marks messages that block saving the project.

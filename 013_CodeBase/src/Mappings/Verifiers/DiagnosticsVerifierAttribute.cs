@@ -5,8 +5,8 @@ namespace CodeBase.Mappings.Verifiers
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Reflection;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
     using Utility;
     using System.Globalization;
     using Gvl;

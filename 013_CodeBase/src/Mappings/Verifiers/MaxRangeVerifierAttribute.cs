@@ -6,8 +6,8 @@ namespace CodeBase.Mappings.Verifiers
     using CodeBase.DeviceBinding.Verifiers;
     using CodeBase.Gvl;
     using CodeBase.Helper;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
     using Utility;
     using System.Globalization;
 

@@ -2,7 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Reflection;
 using System;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using CodeBase.DeviceBinding;
 using CodeBase.DeviceBinding.Verifiers;
 

@@ -1,12 +1,12 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatcher
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.TabularDeclarationEditor;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.TabularDeclarationEditor;
     using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
     using PelreLin.FenlaRex.CommonUtilities;

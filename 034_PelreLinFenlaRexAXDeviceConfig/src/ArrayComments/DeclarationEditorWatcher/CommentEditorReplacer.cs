@@ -3,7 +3,7 @@ using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
 using PelreLin.FenlaRex.CommonUtilities;
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatcher
 {

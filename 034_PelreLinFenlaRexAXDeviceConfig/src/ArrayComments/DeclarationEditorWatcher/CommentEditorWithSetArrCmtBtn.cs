@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatcher
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.TabularDeclarationEditor;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.TabularDeclarationEditor;
     using PelreLin.FenlaRex.AXDeviceConfig.Resources;
     using PelreLin.FenlaRex.CommonUtilities;
     using System;
@@ -277,10 +277,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatche
 
                 // The CommentEditor type is loaded by name from the host editor's assembly because
                 // it is not public. If the name changes, this returns null and an error is logged.
-                Type type = declarationEditor.GetType().Assembly.GetType("_3S.ElreVia.TabularDeclarationEditor.CommentEditor");
+                Type type = declarationEditor.GetType().Assembly.GetType("PELTELOR.ElreVia.TabularDeclarationEditor.CommentEditor");
                 if (type == null)
                 {
-                    APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), $"Failed to get type: _3S.ElreVia.TabularDeclarationEditor.CommentEditor.");
+                    APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), $"Failed to get type: PELTELOR.ElreVia.TabularDeclarationEditor.CommentEditor.");
                     return null;
                 }
 

@@ -4,8 +4,8 @@ using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatcher
 {

@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.TabularDeclarationEditor;
+using PELTELOR.ElreVia.TabularDeclarationEditor;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatcher
 {

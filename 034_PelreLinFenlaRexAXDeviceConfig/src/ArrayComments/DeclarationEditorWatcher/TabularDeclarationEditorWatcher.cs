@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;

@@ -1,9 +1,9 @@
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.MethodObject;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.MethodObject;
+using PELTELOR.ElreVia.POUObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatcher
 {

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;

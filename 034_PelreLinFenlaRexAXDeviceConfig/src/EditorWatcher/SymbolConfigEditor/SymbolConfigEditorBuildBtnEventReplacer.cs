@@ -3,8 +3,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher.SymbolConfigEditor
     using System;
     using System.Windows.Forms;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Objects;
 
     using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
     using System.Linq;

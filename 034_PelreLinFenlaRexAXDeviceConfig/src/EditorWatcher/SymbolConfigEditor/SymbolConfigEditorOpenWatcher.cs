@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher.SymbolConfigEditor
 {
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Components;
 
     using PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher;
 

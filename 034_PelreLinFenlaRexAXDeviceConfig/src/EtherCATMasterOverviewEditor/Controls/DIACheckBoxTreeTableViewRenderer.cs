@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls
 {
     using System.Globalization;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
 
     /// <summary>
     /// Check-box renderer that also reports its value and read-only state in serialized form.

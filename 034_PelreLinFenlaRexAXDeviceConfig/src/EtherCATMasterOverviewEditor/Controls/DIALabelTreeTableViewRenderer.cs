@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls
 {
     using System.Globalization;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
 
     /// <summary>
     /// Label renderer that also reports its text and read-only state in serialized form.

@@ -4,7 +4,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls
     using System.Linq;
     using System.Windows.Forms;
     using System.Windows.Forms.VisualStyles;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Interfaces;
     using PelreLin.FenlaRex.CommonUtilities;
 

@@ -5,8 +5,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls
     using System.Drawing;
     using System.Windows.Forms;
     using PelreLin.FenlaRex.ControlLib.Utility;
-    using _3S.ElreVia.Controls.Controls;
-    using ControlsIf = _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using ControlsIf = PELTELOR.ElreVia.Controls.Controls;
 
     /// <summary>
     /// Cell editor that shows the values of enum T as a drop-down list of their descriptions and

@@ -5,8 +5,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls
     using System.Windows.Forms;
     using PelreLin.FenlaRex.ControlLib.Utility;
 
-    using _3S.ElreVia.Controls.Controls;
-    using ControlsIf = _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using ControlsIf = PELTELOR.ElreVia.Controls.Controls;
     using System.Collections.Generic;
     using System.Globalization;
     using System.Collections;

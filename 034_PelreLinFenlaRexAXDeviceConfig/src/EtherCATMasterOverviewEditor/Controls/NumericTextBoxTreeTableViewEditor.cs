@@ -3,8 +3,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls
     using System;
     using System.Windows.Forms;
 
-    using _3S.ElreVia.Controls.Controls;
-    using ControlsIf = _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using ControlsIf = PELTELOR.ElreVia.Controls.Controls;
 
     /// <summary>
     /// Cell editor using a NumericUpDown bounded by Min and Max, returning the value as a decimal.

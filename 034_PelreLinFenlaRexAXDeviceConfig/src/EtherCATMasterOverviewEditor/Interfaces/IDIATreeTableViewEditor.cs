@@ -1,5 +1,5 @@
 using System.Windows.Forms.VisualStyles;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Interfaces
 {

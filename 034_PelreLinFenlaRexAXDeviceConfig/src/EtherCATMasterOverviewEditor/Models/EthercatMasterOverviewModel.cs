@@ -4,8 +4,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Models
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
-    using _3S.ElreVia;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Controls.Controls;
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
     using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Views;
     using PelreLin.FenlaRex.AXDeviceConfig.Resources;

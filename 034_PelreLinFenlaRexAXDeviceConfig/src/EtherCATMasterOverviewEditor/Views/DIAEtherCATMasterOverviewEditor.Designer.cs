@@ -6,7 +6,7 @@ using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Views
 {

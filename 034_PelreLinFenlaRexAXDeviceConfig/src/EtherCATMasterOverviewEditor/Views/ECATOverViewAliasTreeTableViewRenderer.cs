@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;

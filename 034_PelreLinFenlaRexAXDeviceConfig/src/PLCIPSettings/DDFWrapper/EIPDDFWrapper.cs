@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.DDFWrapper;
 using System;
 
@@ -66,7 +66,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.DDFWrapper
             return this._ddfWrapperParamList?.GetParameter(name);
         }
 
-        public bool IsMatchedDevice(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId)
+        public bool IsMatchedDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId)
         {
             return this._ddfWrapper.IsMatchedDevice(deviceId);
         }

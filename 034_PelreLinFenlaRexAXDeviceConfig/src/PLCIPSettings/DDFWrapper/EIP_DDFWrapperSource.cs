@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.Reflection;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.DDFWrapper

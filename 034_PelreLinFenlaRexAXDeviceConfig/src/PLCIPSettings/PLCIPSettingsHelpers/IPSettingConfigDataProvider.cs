@@ -3,7 +3,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.PLCIPSettingsHelpers
     internal class IPSettingConfigDataProvider
     {
         #region Constant
-        private const string IP_SETTINGS_PAGE_TYPE = "_3S.ElreVia.DeviceEditorEthernetAdapter.EditorPages.EthernetSystemConfigPage";
+        private const string IP_SETTINGS_PAGE_TYPE = "PELTELOR.ElreVia.DeviceEditorEthernetAdapter.EditorPages.EthernetSystemConfigPage";
         #endregion
         #region Private Members
         private PelreLin.FenlaRex.AXDeviceConfig.Itf.IPLCIPSettingsConfigData _configData;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.DDFWrapper;
 using PelreLin.FenlaRex.AXDeviceConfig.SystemSettings;
@@ -110,12 +110,12 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.PLCIPSettingsHelpers
             }
         }
                 
-        public bool IsSupportController(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId)
+        public bool IsSupportController(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId)
         {
             return this.DDFWrapper.IsMatchedDevice(deviceId);
         }
 
-        public bool AreConvertableDevices(_3S.ElreVia.Core.Device.IDeviceIdentification oldDeviceId, _3S.ElreVia.Core.Device.IDeviceIdentification newDeviceId)
+        public bool AreConvertableDevices(PELTELOR.ElreVia.Core.Device.IDeviceIdentification oldDeviceId, PELTELOR.ElreVia.Core.Device.IDeviceIdentification newDeviceId)
         {
             return this.DDFWrapper.IsMatchedDevice(oldDeviceId) && this.DDFWrapper.IsMatchedDevice(newDeviceId);
         }
@@ -356,7 +356,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCIPSettings.PLCIPSettingsHelpers
             return SetParamValue(devObject, editor, this.DDFWrapper.SubnetMaskParamName, portNumber, PackIP(address));
         }
 
-        public virtual bool SetEnableGateway(_3S.ElreVia.DeviceObject.IDeviceObject devObject, object editor, int portNumber, bool value)
+        public virtual bool SetEnableGateway(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObject, object editor, int portNumber, bool value)
         {
             return SetParamValue(devObject, editor, this.DDFWrapper.GatewayDnsEnableParamName, portNumber, value.ToString(CultureInfo.InvariantCulture));
         }

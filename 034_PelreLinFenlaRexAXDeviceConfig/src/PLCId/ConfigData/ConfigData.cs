@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.CommonUtilities.Utilities.Version;
 using PelreLin.FenlaRex.Devices.Identification;
 using Newtonsoft.Json;

@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using System.IO;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.ControlLib.Utility;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ConfigData

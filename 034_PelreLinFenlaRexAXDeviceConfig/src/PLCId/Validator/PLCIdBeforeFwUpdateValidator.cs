@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.Validator;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.Core.Interface;
@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Interop;
 using PelreLin.FenlaRex.Devices.Identification;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.View;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel;
@@ -81,14 +81,14 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Validator
                 // returns false with an error message.
                 if (!ValidateId(onlineDevice, id, out msg))
                 {
-                    GetValidationHelper().AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, msg);
+                    GetValidationHelper().AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, msg);
                     return false;
                 }
                 return true;
             }
             catch (PLCIdException e)
             {
-                GetValidationHelper().AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, e.Message);
+                GetValidationHelper().AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, e.Message);
                 return false;
             }
         }

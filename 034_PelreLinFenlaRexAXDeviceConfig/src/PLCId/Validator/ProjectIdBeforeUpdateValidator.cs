@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.View;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel;
@@ -41,7 +41,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Validator
             string msg;
             if (!ValidateId(originalDeviceObject, out msg))
             {
-                GetValidationHelper().AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, msg);
+                GetValidationHelper().AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, msg);
                 return false;
             }
 

@@ -1,8 +1,8 @@
 using System.Windows;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel;
 using PelreLin.FenlaRex.ControlLib;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.View
 {

@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
 using System.Security;
 using System;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using PelreLin.FenlaRex.ControlLib;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.Service;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
@@ -9,7 +9,7 @@ using PelreLin.FenlaRex.Devices.Interface;
 using PelreLin.FenlaRex.Core.ShellCmds;
 using PelreLin.FenlaRex.Core.Interface.CustomizedOnlineService;
 using PelreLin.FenlaRex.Core.CustomizedOnlineService;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using GalaSoft.MvvmLight.Threading;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel

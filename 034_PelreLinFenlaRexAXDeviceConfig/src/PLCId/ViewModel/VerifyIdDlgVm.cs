@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.Service;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Devices.Interface;

@@ -1,12 +1,12 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
 using System;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using System.Linq;
 using PelreLin.FenlaRex.AXDeviceConfig.EventReplacer;
 using PelreLin.FenlaRex.Core.Interface;

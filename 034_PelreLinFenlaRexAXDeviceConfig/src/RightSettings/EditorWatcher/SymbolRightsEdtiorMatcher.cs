@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
 using PelreLin.FenlaRex.Core.Interface;
 
@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
 
         public override bool GetMatch(IObject @object)
         {
-            return @object is _3S.ElreVia.SymbolConfigObject.ISymbolConfigObject;
+            return @object is PELTELOR.ElreVia.SymbolConfigObject.ISymbolConfigObject;
         }
 
         

@@ -1,15 +1,15 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
 using PelreLin.FenlaRex.AXDeviceConfig.EventReplacer;
 using PelreLin.FenlaRex.AXDeviceConfig.ViewModel.CommandService;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.SymbolConfigObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
 {

@@ -4,7 +4,7 @@ using System.Xml;
 using System.Xml.Linq;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.Archive

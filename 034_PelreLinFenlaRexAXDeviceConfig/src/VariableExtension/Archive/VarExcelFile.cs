@@ -4,7 +4,7 @@ using System;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using System.Text;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.Archive
 {

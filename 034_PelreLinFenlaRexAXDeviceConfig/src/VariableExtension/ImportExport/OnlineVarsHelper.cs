@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Utilities;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.AXVisuExtension;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Utilities;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.AXVisuExtension;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.GVLObject;
 using System.Threading;
 using System.Text;
 using System.Diagnostics;
@@ -455,7 +455,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport
 						var identInfo = identInfos[0];
 						// The cast assumes every variable implements the internal _IVariable
 						// interface.
-						var isProperty = (var as _3S.ElreVia.LanguageModelManager.InternalInterfaces._IVariable).IsProperty;
+						var isProperty = (var as PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IVariable).IsProperty;
 						if (var.Type is IPointerType || var.Type is IReferenceType || isProperty
 								|| !IsValidType(var, false))
 								return;

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.AXDeviceConfig.DIAProgressDialog;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport
 {

@@ -467,7 +467,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics.ViewModel
             {
                 // Read from the ELREVIA component manager on every get, so it follows the current
                 // effective culture.
-                return _3S.ElreVia.Core.Components.ComponentManager.Singleton.EffectiveCulture;
+                return PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.EffectiveCulture;
             }
         }
 

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Command;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
 using System;
 

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Security;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Commission.LCWizard;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using APEnvironment;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Commission.LCWizard.Interfaces;

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CoEParameterEditor;
 using PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;

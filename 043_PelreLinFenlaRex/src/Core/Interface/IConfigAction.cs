@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.Core.Interface.Services.DeltaAppService;
-using _3S.ElreVia.Core.Undo;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Undo;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace PelreLin.FenlaRex.Core.Interface
 {

@@ -52,7 +52,7 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// </summary>
         /// <param name="project"></param>
         /// <returns></returns>
-        bool IsDiaProject(_3S.ElreVia.Core.IProject project);
+        bool IsDiaProject(PELTELOR.ElreVia.Core.IProject project);
     }
 
     /// <summary>

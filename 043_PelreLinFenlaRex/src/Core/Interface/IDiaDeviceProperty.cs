@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.Core.Interface
 {

@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using System;
 
 namespace PelreLin.FenlaRex.Core.Interface

@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 
 namespace PelreLin.FenlaRex.Core.Interface
@@ -27,6 +27,6 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// </summary>
         /// <param name="object">object</param>        
         /// <returns>true if comfirmed</returns>
-        bool GetMatch(_3S.ElreVia.Core.Objects.IObject @object);
+        bool GetMatch(PELTELOR.ElreVia.Core.Objects.IObject @object);
     }
 }

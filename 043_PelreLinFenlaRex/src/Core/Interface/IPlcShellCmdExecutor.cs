@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using System.Resources;
 
 namespace PelreLin.FenlaRex.Core.Interface

@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.Core.Interface
     /// </summary>
     public interface IValidationResult
     {
-        void AddMessage(_3S.ElreVia.Core.Messages.IMessage message);
-        IList<_3S.ElreVia.Core.Messages.IMessage> Messages { get; }
+        void AddMessage(PELTELOR.ElreVia.Core.Messages.IMessage message);
+        IList<PELTELOR.ElreVia.Core.Messages.IMessage> Messages { get; }
     }
 }

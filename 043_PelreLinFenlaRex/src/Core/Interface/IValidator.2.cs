@@ -20,6 +20,6 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// <summary>
         /// Returns Unknown when this validator does not apply to the given device.
         /// </summary>
-        MatchCode GetMatch(_3S.ElreVia.Core.Device.IDeviceIdentification id);
+        MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id);
     }
 }

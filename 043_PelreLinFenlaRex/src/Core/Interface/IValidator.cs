@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Settings;
-using _3S.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Settings;
+using PELTELOR.ElreVia.Core.Engine;
 using PelreLin.FenlaRex.Devices.Interface;
 
 namespace PelreLin.FenlaRex.Core.Interface

@@ -10,19 +10,19 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// <summary>
         /// 切り替え前のプロジェクトを取得します。
         /// </summary>
-        public _3S.ElreVia.Core.IProject OldProject { get; private set; }
+        public PELTELOR.ElreVia.Core.IProject OldProject { get; private set; }
 
         /// <summary>
         /// 切り替わったプロジェクトを取得します。
         /// </summary>
-        public _3S.ElreVia.Core.IProject NewProject { get; private set; }
+        public PELTELOR.ElreVia.Core.IProject NewProject { get; private set; }
 
         /// <summary>
         /// イベント引数を生成します。
         /// </summary>
         /// <param name="oldProject">切り替え前のプロジェクト</param>
         /// <param name="newProject">切り替わったプロジェクト</param>
-        public ProjectSwitchedEventArgs(_3S.ElreVia.Core.IProject oldProject, _3S.ElreVia.Core.IProject newProject)
+        public ProjectSwitchedEventArgs(PELTELOR.ElreVia.Core.IProject oldProject, PELTELOR.ElreVia.Core.IProject newProject)
         {
             // The old project may be null, for example when no project was open before. It is
             // stored without a check.

@@ -1,6 +1,6 @@
 using System;
 
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.Devices.Interface
 {

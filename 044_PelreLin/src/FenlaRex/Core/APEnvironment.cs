@@ -9,21 +9,21 @@ using PelreLin.FenlaRex.Core.Services.Undo;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.ProjectInfoObject;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.SoftMotion;
-using _3S.ElreVia.GVLObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.SoftMotion;
+using PELTELOR.ElreVia.GVLObject;
 
 namespace PelreLin.FenlaRex.Core
 {
@@ -209,7 +209,7 @@ namespace PelreLin.FenlaRex.Core
         /// <summary>
         /// ElreVia Engine, 與 ElreVia 核心交互的主要 interface
         /// </summary>
-        public static _3S.ElreVia.Core.IEngine11 Engine
+        public static PELTELOR.ElreVia.Core.IEngine11 Engine
         {
             get { return s_bag.Value.ElreViaEngineProvider.Value; }
         }
@@ -217,7 +217,7 @@ namespace PelreLin.FenlaRex.Core
         /// <summary>
         /// Object Manager, 專案所有物件都可以由 ObjectManager所擁有.
         /// </summary>
-        public static _3S.ElreVia.Core.Objects.IObjectManager20 ObjectMgr
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager20 ObjectMgr
         {
             get { return s_bag.Value.ObjectMgrProvider.Value; }
         }
@@ -319,7 +319,7 @@ namespace PelreLin.FenlaRex.Core
         /// <summary>
         /// 回傳IOEMCustomizationProvider
         /// </summary>
-        public static IEnumerable<_3S.ElreVia.Core.IOEMCustomizationProvider> OEMCustomizationProviders
+        public static IEnumerable<PELTELOR.ElreVia.Core.IOEMCustomizationProvider> OEMCustomizationProviders
         {
             // The provider is injected as Optional, so this sequence may have no entries when no
             // OEM customization is registered.
@@ -329,7 +329,7 @@ namespace PelreLin.FenlaRex.Core
         /// <summary>
         /// navigator平台提供的Extensions
         /// </summary>
-        public static IEnumerable<_3S.ElreVia.NavigatorControl.INavigatorControlExtension> NavigatorControlExtensions
+        public static IEnumerable<PELTELOR.ElreVia.NavigatorControl.INavigatorControlExtension> NavigatorControlExtensions
         {
             // The provider is injected as Optional, so callers must cope with no extensions being
             // present.

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;

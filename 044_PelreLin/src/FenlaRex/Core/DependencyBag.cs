@@ -9,20 +9,20 @@ namespace PelreLin.FenlaRex.Core
     using PelreLin.FenlaRex.Core.Services;
     using PelreLin.FenlaRex.Core.Utilities;
     using PelreLin.FenlaRex.CoEParameterEditor.Itf;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.ComponentModel;
-    using _3S.ElreVia.DeviceEditor;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.LanguageModel;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.NavigatorControl;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.ProjectInfoObject;
-    using _3S.ElreVia.LibManObject;
-    using _3S.ElreVia.SoftMotion;
-    using _3S.ElreVia.GVLObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.NavigatorControl;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.ProjectInfoObject;
+    using PELTELOR.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.SoftMotion;
+    using PELTELOR.ElreVia.GVLObject;
 
     /// <summary>
     /// Component Model 物件的持有容器

@@ -6,7 +6,7 @@ using PelreLin.FenlaRex.Core.DDF;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Services;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.Core
 {

@@ -1,10 +1,10 @@
 using System;
 
-using _3S.ElreVia.Core.IoConfig;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceId;
+using PELTELOR.ElreVia.Core.IoConfig;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceId;
 
 using PelreLin.FenlaRex.Core.Interface;
 

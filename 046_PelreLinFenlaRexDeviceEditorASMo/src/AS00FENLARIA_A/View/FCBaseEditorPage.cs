@@ -2,17 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.CommonUtilities;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Resources;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.View
 {

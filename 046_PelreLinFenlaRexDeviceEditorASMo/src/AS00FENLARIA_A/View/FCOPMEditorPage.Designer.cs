@@ -1,11 +1,11 @@
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.View
 {
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.Interface;
     using PelreLin.FenlaRex.DeviceEditor.ASModules.Views;
-    using _3S.ElreVia.DeviceEditor;
+    using PELTELOR.ElreVia.DeviceEditor;
     using System.Windows.Forms;
 
     partial class FCOPMEditorPage

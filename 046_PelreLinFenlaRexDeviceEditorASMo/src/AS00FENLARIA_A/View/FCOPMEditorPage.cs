@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Interface;

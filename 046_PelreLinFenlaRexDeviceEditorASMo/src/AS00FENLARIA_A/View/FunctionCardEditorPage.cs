@@ -1,16 +1,16 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 using PelreLin.FenlaRex.ControlLib.CustomizedElementHost;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Views;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.EditorSubscriber;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.View
 {

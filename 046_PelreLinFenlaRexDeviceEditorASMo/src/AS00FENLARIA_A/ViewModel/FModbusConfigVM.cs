@@ -20,11 +20,11 @@ using PelreLin.FenlaRex.DeviceEditor.ASModules.Views;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using GalaSoft.MvvmLight.CommandWpf;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 #endregion
 

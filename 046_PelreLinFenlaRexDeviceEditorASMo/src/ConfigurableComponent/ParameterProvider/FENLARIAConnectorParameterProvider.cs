@@ -1,8 +1,8 @@
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigurableComponent.ParameterProvider
 {
     using System;
-    using _3S.ElreVia.Core.Entities;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Entities;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.CommonUtilities;
     using PelreLin.FenlaRex.Core.Interface.Parameters.Entities;
     using PelreLin.FenlaRex.Core.Interface.Services.ParameterProviderService.ParameterPath;

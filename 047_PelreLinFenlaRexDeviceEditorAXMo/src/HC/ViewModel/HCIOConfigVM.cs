@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules.HC.ViewModel
     {
         public ObservableCollection<ObservableCollection<PinFilterVMBase>> FilterCollection { get; } = new ObservableCollection<ObservableCollection<PinFilterVMBase>>();
 
-        public HCIOConfigVM(IPinDescriptionLoader loader, _3S.ElreVia.DeviceEditor.IConnectorEditorFrame2 connectorEditorFrame)
+        public HCIOConfigVM(IPinDescriptionLoader loader, PELTELOR.ElreVia.DeviceEditor.IConnectorEditorFrame2 connectorEditorFrame)
         {
             Model = new AXModelBase(loader, connectorEditorFrame);
             InitializePins();

@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules.PU.ViewModel
         /// The model must be assigned before InitializePins, because the base builds its pins from
         /// Model.
         /// </summary>
-        public PUIOConfigVM(IPinDescriptionLoader loader, _3S.ElreVia.DeviceEditor.IConnectorEditorFrame2 connectorEditorFrame)
+        public PUIOConfigVM(IPinDescriptionLoader loader, PELTELOR.ElreVia.DeviceEditor.IConnectorEditorFrame2 connectorEditorFrame)
         {
             Model = new AXModelBase(loader, connectorEditorFrame);
             InitializePins();

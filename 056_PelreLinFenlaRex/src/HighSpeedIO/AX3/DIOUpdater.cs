@@ -1,12 +1,12 @@
 using System;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 
 namespace PelreLin.FenlaRex.HighSpeedIO.AX3

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 

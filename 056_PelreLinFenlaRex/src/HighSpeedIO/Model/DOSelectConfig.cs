@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.HighSpeedIO.I18N;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 namespace PelreLin.FenlaRex.HighSpeedIO.Model
 {

@@ -2,10 +2,10 @@ using System;
 using System.Data;
 
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.HighSpeedIO;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;

@@ -1,10 +1,10 @@
 using System;
 using PelreLin.FenlaRex.HighSpeedIO;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model
 {

@@ -4,13 +4,13 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Reporting;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.Parameters;
-using _3S.ElreVia.DeviceObject.Types;
-using _3S.ElreVia.ObjectsWin;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Reporting;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.Parameters;
+using PELTELOR.ElreVia.DeviceObject.Types;
+using PELTELOR.ElreVia.ObjectsWin;
 
 using PelreLin.AXDeviceConfig.Model;
 using PelreLin.FenlaRex.Core.Interface;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model
 {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Language;
+using PELTELOR.ElreVia.Core.Language;
 using PelreLin.FenlaRex.ControlLib;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model

@@ -1,11 +1,11 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +36,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
             if (!Guid.TryParse(matchInfo.Params["cf_guid"], out cfGuid))
                 return;
 
-            IConfigFactory factory = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IConfigFactory>(cfGuid);
+            IConfigFactory factory = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IConfigFactory>(cfGuid);
             this.HighSpeedIoCfg = factory.CreateHighSpeedIOConfig(deviceObj, this);
             // The subscription is removed either in Dispose or the first time the event fires
             // after ConnectorEditorFrame has become null.

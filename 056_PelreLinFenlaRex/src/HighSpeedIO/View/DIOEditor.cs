@@ -2,19 +2,19 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Interface;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Core.Interface.Constants;
-using _3S.ElreVia.DeviceObject.AX.NcParameter;
+using PELTELOR.ElreVia.DeviceObject.AX.NcParameter;
 
 
 /// <summary>
@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
     /// <summary>
     /// The HighSpeedIO Editor Class.
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuid("{541984D8-75AD-4CB8-B493-4C7C3FA138BF}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{541984D8-75AD-4CB8-B493-4C7C3FA138BF}")]
     public class DIOEditor : UserControl, IDiaCustomizedEditor
     {
         #region Members

@@ -1,8 +1,8 @@
 #region
 
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 #endregion
 

@@ -2,17 +2,17 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.Core.Properties;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Properties;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects.SystemRight;
+using PELTELOR.ElreVia.Core.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects.SystemRight;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View
 {

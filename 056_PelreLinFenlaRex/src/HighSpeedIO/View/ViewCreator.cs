@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Controls;
-using _3S.ElreVia.Core.ConfigurableComponent;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.ConfigurableComponent;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View
 {

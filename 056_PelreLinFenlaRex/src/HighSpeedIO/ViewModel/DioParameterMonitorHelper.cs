@@ -3,9 +3,9 @@ using PelreLin.FenlaRex.HighSpeedIO.Model;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel
 {
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Views;
 
     /// <summary>
     /// Refrain from using generice type to wrap the following implementation

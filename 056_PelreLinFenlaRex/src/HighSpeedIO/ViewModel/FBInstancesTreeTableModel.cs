@@ -4,11 +4,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel
     using System.Collections;
     using System.Globalization;
     using System.Windows.Forms;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.DeviceObject;
     using Sdk.ConfigurableComponent;
-    using LanguageModel = _3S.ElreVia.Core.LanguageModel;
+    using LanguageModel = PELTELOR.ElreVia.Core.LanguageModel;
 
     /// <summary>
     /// TreeTableModel that contains all FB-instances used in the device (with their logical function name)

@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.Sdk.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent

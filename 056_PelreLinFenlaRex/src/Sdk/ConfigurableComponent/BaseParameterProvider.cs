@@ -2,8 +2,8 @@ using System;
 using System.Globalization;
 using System.Linq;
 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
@@ -149,7 +149,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
                     return ConfigurableComponentStatus.Error;
                 }
             }
-            catch (_3S.ElreVia.Core.Objects.ObjectAlreadyInUseException) {
+            catch (PELTELOR.ElreVia.Core.Objects.ObjectAlreadyInUseException) {
                 return ConfigurableComponentStatus.IllegalAccess;
             }
 
@@ -209,7 +209,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
                     return ConfigurableComponentStatus.Error;
                 }
             }
-            catch (_3S.ElreVia.Core.Objects.ObjectAlreadyInUseException) {
+            catch (PELTELOR.ElreVia.Core.Objects.ObjectAlreadyInUseException) {
                 return ConfigurableComponentStatus.IllegalAccess;
             }
 

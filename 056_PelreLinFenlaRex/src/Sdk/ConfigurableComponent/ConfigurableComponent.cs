@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 {

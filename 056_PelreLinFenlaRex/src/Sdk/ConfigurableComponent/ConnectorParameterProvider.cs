@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.Sdk.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent

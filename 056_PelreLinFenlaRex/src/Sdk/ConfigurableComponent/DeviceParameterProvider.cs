@@ -1,6 +1,6 @@
 #region
 
-using _3S.ElreVia.Core.Language;
+using PELTELOR.ElreVia.Core.Language;
 
 #endregion
 

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using System.Windows;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.Sdk.Online
 {

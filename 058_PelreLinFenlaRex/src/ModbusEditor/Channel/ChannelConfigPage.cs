@@ -4,7 +4,7 @@ using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.Sdk.Help.ContextId;
 using PelreLin.FenlaRex.Sdk.Logging;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceEditor;
 using System;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.APEnvironment;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
@@ -311,7 +311,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             // new string reference.
             if (parameter.VisibleName != item.ChannelName)
             {
-                IStringRef nameRef = parameterSet.StringTable.CreateStringRef(_3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, _3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
+                IStringRef nameRef = parameterSet.StringTable.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
                 (parameter as IParameter3).SetName(nameRef);
             }
         }
@@ -325,8 +325,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         protected virtual IParameter5 CreateConfigParameter(IParameterSet2 parameterset, IModbusChannelItem item)
         {
             IStringTable strTbl = parameterset.StringTable;
-            IStringRef nameRef = strTbl.CreateStringRef(_3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, _3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
-            IStringRef descriptionRef = strTbl.CreateStringRef(_3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, _3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, ChannelConstants.PARAM_NAME_CHANNEL_CONFIG);
+            IStringRef nameRef = strTbl.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
+            IStringRef descriptionRef = strTbl.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, ChannelConstants.PARAM_NAME_CHANNEL_CONFIG);
             // The parameter ID is taken from item.ParamID. The caller must pick an ID that is not
             // already in the set.
             IParameter5 parameter = parameterset.AddParameter(item.ParamID, nameRef, descriptionRef, AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, ChannelConstants.PARAM_TYPE_LOCAL_AS_CHANNEL_PACKED, null) as IParameter5;
@@ -687,7 +687,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             IParameter2 param = parameterSet.GetParameter(paraId) as IParameter2;
 
-            IStringRef descriptionRef = parameterSet.StringTable.CreateStringRef(_3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, _3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, newItem.ChannelName);
+            IStringRef descriptionRef = parameterSet.StringTable.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, newItem.ChannelName);
             // Sub-elements whose name already matches are skipped. All the changed names share one
             // string reference.
             foreach (IDataElement element in param.SubElements)
@@ -710,10 +710,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             long triggerParamId = GetTriggerParamId(item.ParamID);
             IStringTable is3 = parameterSet.StringTable;
-            IStringRef strRef = is3.CreateStringRef(_3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, _3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
+            IStringRef strRef = is3.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
             string baseType = string.Format("std:BIT");
             string triggerDescription = string.Format("Trigger variable");
-            IStringRef triggerDescriptionRef = is3.CreateStringRef(_3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, _3S.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, triggerDescription);
+            IStringRef triggerDescriptionRef = is3.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, triggerDescription);
 
             // A trigger parameter exists only for the CheckUpdate trigger type. Every other type
             // deletes it, if it is present.

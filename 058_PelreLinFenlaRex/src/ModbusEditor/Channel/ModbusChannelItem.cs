@@ -1,6 +1,6 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel

@@ -1,6 +1,6 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Project;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Project;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.APEnvironment;
 

@@ -5,7 +5,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
     using System.Linq;
 
     using ConfigData;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using Interface;
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;

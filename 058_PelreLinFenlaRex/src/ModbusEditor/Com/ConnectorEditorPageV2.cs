@@ -2,10 +2,10 @@ using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData.Serialize;
 using PelreLin.FenlaRex.ModbusEditor.Ethernet.View;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.ModbusEditor.Service;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;

@@ -1,7 +1,7 @@
 using System;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.ModbusEditor.ComMaster
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;

@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.Core.AdditionalControlComponents;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Parameters;
-using _3S.ElreVia.Core.Workspace;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.AdditionalControlComponents;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Parameters;
+using PELTELOR.ElreVia.Core.Workspace;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 

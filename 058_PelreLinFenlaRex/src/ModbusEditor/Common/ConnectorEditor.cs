@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
@@ -133,7 +133,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
                 // Create pages
                 foreach (var pageGuid in _pageGuidList)
                 {
-                    var page = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<INorvaVoPage>(pageGuid);
+                    var page = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<INorvaVoPage>(pageGuid);
                     page.Initialize(ConnectorEditorFrame, _connectorContext);
                     _pages.Add(page);
                 }

@@ -2,17 +2,17 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Common
 {

@@ -4,7 +4,7 @@ using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.ModbusEditor.TCPSlave
 {

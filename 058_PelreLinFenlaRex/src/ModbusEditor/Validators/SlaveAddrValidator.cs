@@ -6,11 +6,11 @@ namespace PelreLin.FenlaRex.ModbusEditor.Validators
     using PelreLin.FenlaRex.ModbusEditor.ConfigData;
     using PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave;
 
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
 
     [TypeGuid("{A7BD6E62-1D0F-4AE8-8930-D6914EF18A8D}")]
     public class SlaveAddrValidator : ICompileValidator

@@ -1,11 +1,11 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using LanguageModel = _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using LanguageModel = PELTELOR.ElreVia.Core.LanguageModel;
 
 // ReSharper disable once CheckNamespace
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.SoftMotionAxis.Model;

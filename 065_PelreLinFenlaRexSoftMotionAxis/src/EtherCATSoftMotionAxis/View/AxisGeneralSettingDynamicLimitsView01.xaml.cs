@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.View
         /// Reload when parameter changed.
         /// </summary>
         /// <param name="e"></param>
-        public void Reload(object sender, _3S.ElreVia.DeviceObject.ParameterChangedEventArgs e)
+        public void Reload(object sender, PELTELOR.ElreVia.DeviceObject.ParameterChangedEventArgs e)
         {
             (DataContext as AxisGeneralDynamicLimitsVM)?.Reload(sender, e);
         }

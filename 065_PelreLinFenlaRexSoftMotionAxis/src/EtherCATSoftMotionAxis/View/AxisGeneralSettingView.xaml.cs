@@ -4,9 +4,9 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.SoftMotion;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.View
 {

@@ -5,7 +5,7 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.View
 {

@@ -15,15 +15,15 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 using GalaSoft.MvvmLight.Messaging;
 using PelreLin.FenlaRex.SoftMotionAxis.Model;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views;
 using ___FW_Comp___;
 using PelreLin.FenlaRex.SoftMotionAxis;
 using PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.FBDownload;
-using Misc = _3S.ElreVia.Utilities.Misc;
+using Misc = PELTELOR.ElreVia.Utilities.Misc;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel
 {

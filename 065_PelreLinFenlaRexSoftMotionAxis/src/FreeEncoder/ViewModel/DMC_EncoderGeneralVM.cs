@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.Model;
 using PelreLin.FenlaRex.ControlLib.ViewModel;
 using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.SoftMotionAxis.ViewModel;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.ViewModel
 {

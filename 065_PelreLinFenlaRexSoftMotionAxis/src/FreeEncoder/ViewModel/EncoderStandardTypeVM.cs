@@ -7,12 +7,12 @@ using PelreLin.FenlaRex.ControlLib.Converter;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using System.Windows;
 using System.Windows.Controls;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.InputAssistant;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Compiler;
-using _3S.ElreVia.Core.Object.Information;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Compiler;
+using PELTELOR.ElreVia.Core.Object.Information;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.ViewModel
 {

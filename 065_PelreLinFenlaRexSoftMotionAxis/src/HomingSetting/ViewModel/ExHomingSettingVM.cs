@@ -377,7 +377,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             };
             // Owning the dialog by the host frame window keeps it modal to, and on top of, the
             // main application window.
-            new WindowInteropHelper(homingModeAssistantDialog).Owner = _3S.ElreVia.Core.SystemInstances.FrameForm.Handle;
+            new WindowInteropHelper(homingModeAssistantDialog).Owner = PELTELOR.ElreVia.Core.SystemInstances.FrameForm.Handle;
             // ShowDialog returns true only when the dialog is accepted. Cancel or close leaves the
             // current mode unchanged.
             if (homingModeAssistantDialog.ShowDialog().Value)

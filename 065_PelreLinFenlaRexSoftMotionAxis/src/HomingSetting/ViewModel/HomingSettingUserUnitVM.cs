@@ -8,10 +8,10 @@ using PelreLin.FenlaRex.SoftMotionAxis.ViewModel;
 using PelreLin.FenlaRex.WpfControls.Primitives;
 using GalaSoft.MvvmLight.Messaging;
 using System;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.PouObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.PouObject;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Windows;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel

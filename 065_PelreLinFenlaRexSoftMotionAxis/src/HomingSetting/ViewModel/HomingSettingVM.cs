@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Interop;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.SoftMotionAxis.Properties;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;

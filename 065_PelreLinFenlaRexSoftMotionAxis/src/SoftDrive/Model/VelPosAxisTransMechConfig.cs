@@ -2,9 +2,9 @@ using System;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.SoftMotionAxis.Model;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Globalization;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftDrive.Model

@@ -7,10 +7,10 @@ using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model

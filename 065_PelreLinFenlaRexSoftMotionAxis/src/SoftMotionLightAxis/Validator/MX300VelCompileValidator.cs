@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
 {
     using System;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.Core.Interface;
 
     [TypeGuid("{62BFF171-7605-4F7D-B153-AF3905B9D7F9}")]

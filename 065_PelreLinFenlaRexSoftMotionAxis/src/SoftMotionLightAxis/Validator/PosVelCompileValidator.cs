@@ -1,9 +1,9 @@
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
 {
     using System;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.Core.Interface;
 
     [TypeGuid("{8FDC693E-C162-45BA-AFA2-F826960346D9}")]

@@ -4,18 +4,18 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Media;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.Selection;
-using _3S.ElreVia.Core.Undo;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Selection;
+using PELTELOR.ElreVia.Core.Undo;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 
 using PelreLin.FenlaRex.SoftMotionAxis.Model;
 using PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel;
@@ -31,10 +31,10 @@ using PelreLin.FenlaRex.SoftMotionAxis.View;
 using PelreLin.FenlaRex.SoftMotionAxis.UserUnitUtilities;
 using PelreLin.FenlaRex.SoftMotionAxis.CampbellSetting.ViewModel;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Utilities.PropertySubscription;
-using _3S.ElreVia.AxisGroupPTP;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Utilities.PropertySubscription;
+using PELTELOR.ElreVia.AxisGroupPTP;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.View

@@ -1,7 +1,7 @@
 using PelreLin.FenlaRex.ControlLib;
 using System;
 using System.Windows;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
 namespace PelreLin.FenlaRex.UserManagement.Addon.Services.ProductRating
 {

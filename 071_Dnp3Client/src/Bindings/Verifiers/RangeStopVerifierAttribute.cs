@@ -5,7 +5,7 @@ namespace Dnp3.Client.Bindings.Verifiers
     using CodeBase.DeviceBinding;
     using CodeBase.DeviceBinding.Verifiers;
 
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Warns when a Range request ends before it starts; the warning does not block saving.

@@ -7,7 +7,7 @@ namespace Dnp3.Client.Bindings.Verifiers
 
     using Dnp3.Common.Verifiers;
 
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Messages;
 
     /// <summary>
     /// Limits which static object groups a mapped variable type may use, and adds a library-origin

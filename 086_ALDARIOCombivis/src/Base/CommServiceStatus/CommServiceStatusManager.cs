@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Base.Communication.Sequential;
 using ALDARIO.Combivis.Base.OnlineStatus;

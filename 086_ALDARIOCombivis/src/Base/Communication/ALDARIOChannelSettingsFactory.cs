@@ -1,6 +1,6 @@
 using ALDARIO.Combivis.Base.Communication;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System;
 
 namespace ALDARIO.Combivis.Base.Communication

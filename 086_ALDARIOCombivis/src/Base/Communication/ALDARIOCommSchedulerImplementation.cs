@@ -6,7 +6,7 @@ using ALDARIO.Combivis.Options.OptionAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using System.Timers;
 using System.Threading;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace ALDARIO.Combivis.Base.Communication
 {

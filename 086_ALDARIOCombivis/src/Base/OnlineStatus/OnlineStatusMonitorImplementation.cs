@@ -1,14 +1,14 @@
 using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 

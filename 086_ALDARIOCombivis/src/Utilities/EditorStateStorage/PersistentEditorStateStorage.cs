@@ -1,7 +1,7 @@
 using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
-using _3S.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.PackageManagement;
 using ICSharpCode.SharpZipLib.Zip;
 using Aldario.Common.BaseTypeExtensions;
 using Aldario.Common.NotifyPropertyChanged;

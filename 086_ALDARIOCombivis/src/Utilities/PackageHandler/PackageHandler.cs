@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.PackageManagement;
 using Aldario.Common.BaseTypeExtensions;
 using Aldario.Common.NotifyPropertyChanged;
 using ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig;

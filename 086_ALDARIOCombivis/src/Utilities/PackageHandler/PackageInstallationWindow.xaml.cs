@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Windows.Controls;
 using Aldario.Common.NotifyPropertyChanged;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace ALDARIO.Combivis.Utilities.PackageHandler
 {

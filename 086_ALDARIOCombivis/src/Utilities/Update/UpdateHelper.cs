@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Controls.Dialogs;
 using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities.Update.GUI;

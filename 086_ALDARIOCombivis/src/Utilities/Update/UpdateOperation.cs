@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities.Update.GUI;
 using ALDARIO.SimpleJson;

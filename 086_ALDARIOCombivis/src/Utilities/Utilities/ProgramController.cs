@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Controls.Dialogs;
 using Aldario.Common.BaseTypeExtensions;
 

@@ -16,10 +16,10 @@ using ALDARIO.Combivis.Utilities.ALDARIOUtilities.SystemCheckUtils;
 using Aldario.Common.BaseTypeExtensions;
 using Aldario.Common.NotifyPropertyChanged;
 using ALDARIO.WPFLibrary.Utils;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Windows.Forms;
 
 namespace ALDARIO.Combivis.Base.ALDARIO_Extensions.ParametersBackUp

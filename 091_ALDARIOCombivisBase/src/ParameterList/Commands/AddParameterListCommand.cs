@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.NavigatorControl;
 using ALDARIO.Combivis.Base.ParameterList.Model;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Utilities;
@@ -39,7 +39,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Commands
         /// </summary>
         /// <returns>
         /// Returns the arguments to execute the command by
-        /// <see cref="_3S.ElreVia.Core.Commands.BaseCommand.ExecuteBatch"/> in
+        /// <see cref="PELTELOR.ElreVia.Core.Commands.BaseCommand.ExecuteBatch"/> in
         /// command line mode.
         /// </returns>
         public string[] CreateBatchArguments()
@@ -91,7 +91,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Commands
         public bool Enabled
         {
             // Also gates IsVisible, so the command is hidden while no primary project is open.
-            get { return _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null; }
+            get { return PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject != null; }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Commands
             // Guid.Empty is the default parent and means no node is preselected in the dialog.
             var selectedObjectGuid = Guid.Empty;
 
-            INavigatorControl navigator = _3S.ElreVia.Core.SystemInstances.Engine.Frame.GetViews().OfType<INavigatorControl>().FirstOrDefault();
+            INavigatorControl navigator = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.GetViews().OfType<INavigatorControl>().FirstOrDefault();
             // A multiple or empty selection keeps the default of no preselected node.
             if (navigator != null && navigator.SelectedSVNodes.Length == 1)
             {
@@ -134,10 +134,10 @@ namespace ALDARIO.Combivis.Base.ParameterList.Commands
             {
                 // In the context menu, shown only in the navigator with nothing selected, or with
                 // the first selected node being a device or a folder.
-                return _3S.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView is INavigatorControl 
-                       && (((INavigatorControl)_3S.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView).SelectedSVNodes.Length == 0
-                           || ((INavigatorControl)_3S.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView).SelectedSVNodes[0].GetMetaObjectStub().IsAldarioDeviceObject()
-                           || ((INavigatorControl)_3S.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView).SelectedSVNodes[0].IsFolder);
+                return PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView is INavigatorControl 
+                       && (((INavigatorControl)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView).SelectedSVNodes.Length == 0
+                           || ((INavigatorControl)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView).SelectedSVNodes[0].GetMetaObjectStub().IsAldarioDeviceObject()
+                           || ((INavigatorControl)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.ActiveView).SelectedSVNodes[0].IsFolder);
             }
 
             // also = toolbar

@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Base.ParameterList.Editor;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Utilities;
@@ -30,7 +30,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Commands
         /// </summary>
         /// <returns>
         /// Returns the arguments to execute the command by
-        /// <see cref="_3S.ElreVia.Core.Commands.BaseCommand.ExecuteBatch"/> in
+        /// <see cref="PELTELOR.ElreVia.Core.Commands.BaseCommand.ExecuteBatch"/> in
         /// command line mode.
         /// </returns>
         public string[] CreateBatchArguments()

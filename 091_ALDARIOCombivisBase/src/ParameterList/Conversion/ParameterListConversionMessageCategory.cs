@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Utilities.Icons;
 
 namespace ALDARIO.Combivis.Base.ParameterList.Conversion

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ALDARIO.Combivis.Base.Communication;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel;
 using ALDARIO.Combivis.Options.OptionAccess;
 using ALDARIO.ParameterModel.ViewModel;
@@ -15,9 +15,9 @@ using ALDARIO.ParameterModel;
 using ALDARIO.Combivis.Utilities;
 using ALDARIO.Combivis.ParameterModel.Option;
 using ALDARIO.ParameterModel.Security;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Combivis.Base.Dialogs;
 using ALDARIO.Combivis.Base.ParameterList.Dialogs.Setcode;
 using ALDARIO.Combivis.Base.PropertyEditor;
@@ -32,14 +32,14 @@ using ALDARIO.WPFLibrary.Interop.ExtensionMethods;
 using ALDARIO.Combivis.Base.Project.UserActivityStatistics;
 using ALDARIO.Utilities.Language;
 using ALDARIO.Combivis.Base.Project;
-using _3S.ElreVia.Core.DocumentDataSource.DataModel.XmlDataModel.Export;
+using PELTELOR.ElreVia.Core.DocumentDataSource.DataModel.XmlDataModel.Export;
 
 namespace ALDARIO.Combivis.Base.ParameterList.Editor
 {
 	/// <summary>
 	/// Provides the editor, which displays a ALDARIO parameter list
 	/// </summary>
-	public partial class ALDARIOParameterListEditor : System.Windows.Forms.UserControl, _3S.ElreVia.Core.Objects.IEditor, _3S.ElreVia.Core.Views.IEditorView, _3S.ElreVia.Core.Views.IView, ALDARIO.Combivis.Base.Communication.IKEBCommClient, ALDARIO.Combivis.Utilities.IKEBPrintableEditor, _3S.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic
+	public partial class ALDARIOParameterListEditor : System.Windows.Forms.UserControl, PELTELOR.ElreVia.Core.Objects.IEditor, PELTELOR.ElreVia.Core.Views.IEditorView, PELTELOR.ElreVia.Core.Views.IView, ALDARIO.Combivis.Base.Communication.IKEBCommClient, ALDARIO.Combivis.Utilities.IKEBPrintableEditor, PELTELOR.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic
 	{
 		/// <summary>
 		/// Gets the device references
@@ -517,7 +517,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
 			}
 		}
 
-		private void treeTableViewParameters_NodeDrag(object sender, _3S.ElreVia.Controls.Controls.TreeTableViewDragEventArgs e)
+		private void treeTableViewParameters_NodeDrag(object sender, PELTELOR.ElreVia.Controls.Controls.TreeTableViewDragEventArgs e)
 		{
 			if((e.Button & MouseButtons.Left) != 0 && treeTableViewParameters.SelectedNodes.Count > 0)
 			{

@@ -24,13 +24,13 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Controls.Enums;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.Views;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Enums;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.DeviceObject;
 
 
     public partial class ALDARIOParameterListEditor : UserControl, IEditor, IEditorView, IView,
@@ -756,7 +756,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
                 // cancelled and the framework registration stays in place.
                 if (this.ParameterListState != UpDownloadState.None)
                 {
-                    ALDARIOUtilities.MessageHandler.MessageBox(Resources.rsParameterListCannotBeClosedDuringUpDownload, _3S.ElreVia.Core.Messages.Severity.Error);
+                    ALDARIOUtilities.MessageHandler.MessageBox(Resources.rsParameterListCannotBeClosedDuringUpDownload, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                     e.Cancel = true;
                     return;
                 }

@@ -6,16 +6,16 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
   using System.Linq;
   using System.Windows.Forms;
 
-  using _3S.ElreVia.Controls;
-  using _3S.ElreVia.Controls.Collections;
-  using _3S.ElreVia.Controls.Controls;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Messages;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Core.OnlineHelp;
-  using _3S.ElreVia.Core.Views;
-  using _3S.ElreVia.DeviceObject;
-  using static _3S.ElreVia.Core.SystemInstances;
+  using PELTELOR.ElreVia.Controls;
+  using PELTELOR.ElreVia.Controls.Collections;
+  using PELTELOR.ElreVia.Controls.Controls;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Messages;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.Core.OnlineHelp;
+  using PELTELOR.ElreVia.Core.Views;
+  using PELTELOR.ElreVia.DeviceObject;
+  using static PELTELOR.ElreVia.Core.SystemInstances;
 
   using ALDARIO.Combivis.Base.Communication;
   using ALDARIO.Combivis.Base.ParameterList.Communication;

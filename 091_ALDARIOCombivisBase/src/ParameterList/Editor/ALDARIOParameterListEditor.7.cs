@@ -1,14 +1,14 @@
 namespace ALDARIO.Combivis.Base.ParameterList.Editor
 {
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Online;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Core.Settings;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Online;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Settings;
+    using PELTELOR.ElreVia.Core.Views;
     using ALDARIO;
     using ALDARIO.CmnUtils.GeneralUtils.Communication;
     using ALDARIO.CmnUtils.GeneralUtils.Conversion;

@@ -85,7 +85,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
             this.toolStripMenuItemPaste = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparatorFindInDocumentation = new System.Windows.Forms.ToolStripSeparator();
             this.findInDocumentationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.treeTableViewParameters = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this.treeTableViewParameters = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this.flowLayoutPanelCommDisabledWarning = new System.Windows.Forms.FlowLayoutPanel();
             this.labelCommWarningImg = new System.Windows.Forms.Label();
             this.labelCommDisabledWarning = new System.Windows.Forms.Label();
@@ -629,7 +629,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
             this.treeTableViewParameters.SelectionChanged += new System.EventHandler(this.treeTableViewParameters_SelectionChanged);
             this.treeTableViewParameters.FocusedColumnChanged += new System.EventHandler(this.treeTableViewParameters_FocusedColumnChanged);
             this.treeTableViewParameters.NodeActivate += new System.EventHandler(this.treeTableViewParameters_NodeActivate);
-            this.treeTableViewParameters.NodeDrag += new _3S.ElreVia.Controls.Controls.TreeTableViewDragEventHandler(this.treeTableViewParameters_NodeDrag);
+            this.treeTableViewParameters.NodeDrag += new PELTELOR.ElreVia.Controls.Controls.TreeTableViewDragEventHandler(this.treeTableViewParameters_NodeDrag);
             this.treeTableViewParameters.Scroll += new System.EventHandler(this.treeTableViewParameters_Scroll);
             this.treeTableViewParameters.ColumnWidthChanged += new System.EventHandler(this.treeTableViewParameters_ColumnWidthChanged);
             this.treeTableViewParameters.Click += new System.EventHandler(this.treeTableViewParameters_Click);

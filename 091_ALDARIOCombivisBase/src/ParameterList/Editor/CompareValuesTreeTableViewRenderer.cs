@@ -2,7 +2,7 @@ using ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel;
 using ALDARIO.ParameterModel;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
 using System;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Drawing;
 using System.Windows.Forms;
 

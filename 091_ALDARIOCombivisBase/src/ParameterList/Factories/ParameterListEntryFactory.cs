@@ -4,7 +4,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
     using ALDARIO.ParameterModel;
     using ALDARIO.ParameterModel.Utilities;
     using ALDARIO.ParameterModel.ViewModel.Parameter;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Provides functions to create new parameters or to transform them between StorageModel and ViewModel
@@ -17,7 +17,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
         /// </summary>
         /// <param name="storageEntry">the StorageModel object</param>
         /// <returns>the ViewModel object</returns>
-        public static IParameterListEntry GenerateEntryFromStorageModel(_3S.ElreVia.Core.Objects.GenericObject2 storageEntry)
+        public static IParameterListEntry GenerateEntryFromStorageModel(PELTELOR.ElreVia.Core.Objects.GenericObject2 storageEntry)
         {
             // Storage items map to view-model entries by their runtime type, plus the Type field
             // for special items. A null input or an unknown type throws.
@@ -75,7 +75,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
         {
             // The copy goes through a clone of the storage item so it shares no state with the
             // original. A PositionID of -1 marks the copy as not yet placed in a list.
-            IParameterListEntry newEntry = GenerateEntryFromStorageModel((_3S.ElreVia.Core.Objects.GenericObject2)entry.GetStorageModelEntry().Clone());
+            IParameterListEntry newEntry = GenerateEntryFromStorageModel((PELTELOR.ElreVia.Core.Objects.GenericObject2)entry.GetStorageModelEntry().Clone());
             newEntry.PositionID = -1;
             return newEntry;
         }

@@ -2,7 +2,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
 {
     using System;
     using ALDARIO.Combivis.Base.ParameterList.StorageModel;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
     using System.Collections.Generic;
     using System.Linq;
     using ALDARIO.Combivis.Base.ParameterList.Utilities;
@@ -51,13 +51,13 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
             Guid guid = Guid.Empty;
             // The unique name is resolved in the given project, but the object is added to the
             // primary project. The two only agree when projectHandle is the primary project.
-            objectName = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetUniqueName(projectHandle,
+            objectName = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetUniqueName(projectHandle,
                 parentObjectGuid,
                 ALDARIOCommonConstants.GUID_NAMESPACE,
                 objectName,
                 ref guid); // ... by getting a unique name
 
-            Guid newObjectGuid = _3S.ElreVia.Core.SystemInstances.ObjectMgr.AddObject(_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle,
+            Guid newObjectGuid = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.AddObject(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle,
                 parentObjectGuid,
                 Guid.NewGuid(),
                 listToAdd, // ... by taking a new entry and adding the default deviceParameter to the parameterList
@@ -67,8 +67,8 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
             if (openEditor)
             {
                 // Open ParameterEditor
-                _3S.ElreVia.Core.Objects.IMetaObjectStub mos = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, newObjectGuid);
-                _3S.ElreVia.Core.SystemInstances.Engine.Frame.OpenEditorView(mos, Guid.Empty, string.Empty);
+                PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, newObjectGuid);
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.OpenEditorView(mos, Guid.Empty, string.Empty);
             }
 
             return newObjectGuid;

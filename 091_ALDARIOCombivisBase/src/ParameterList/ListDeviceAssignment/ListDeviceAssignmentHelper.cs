@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Utilities.CollectionExtensions;
@@ -101,7 +101,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ListDeviceAssignment
         public static void ReassignAllParameters(IParameterList listViewModelToModify, ushort targetDeviceReference)
         {
             listViewModelToModify.Entries.OfType<IDefaultParameterListEntry>().ForEach((entry) => entry.DeviceReference = targetDeviceReference);
-            ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Resources.ParametersInList_0_AssignedToDevice_1_, listViewModelToModify.ListObject.MetaObject.Name, targetDeviceReference.GetDeviceName()), _3S.ElreVia.Core.Messages.Severity.Information, listViewModelToModify.ListObject.MetaObject.ProjectHandle, listViewModelToModify.ListObject.MetaObject.ObjectGuid);
+            ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Resources.ParametersInList_0_AssignedToDevice_1_, listViewModelToModify.ListObject.MetaObject.Name, targetDeviceReference.GetDeviceName()), PELTELOR.ElreVia.Core.Messages.Severity.Information, listViewModelToModify.ListObject.MetaObject.ProjectHandle, listViewModelToModify.ListObject.MetaObject.ObjectGuid);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ListDeviceAssignment
             }
 
             listViewModel.ListObject.MetaObject.ProjectHandle.MoveObjectInProject(listViewModel.ListObject.MetaObject.ObjectGuid, targetDeviceObject.MetaObject.ObjectGuid, openAfterwards);
-            ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Resources.ParameterList_0_MovedToDevice_1_, listViewModel.ListObject.MetaObject.Name, targetDeviceReference.GetDeviceName()), _3S.ElreVia.Core.Messages.Severity.Information, listViewModel.ListObject.MetaObject.ProjectHandle, listViewModel.ListObject.MetaObject.ObjectGuid);
+            ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Resources.ParameterList_0_MovedToDevice_1_, listViewModel.ListObject.MetaObject.Name, targetDeviceReference.GetDeviceName()), PELTELOR.ElreVia.Core.Messages.Severity.Information, listViewModel.ListObject.MetaObject.ProjectHandle, listViewModel.ListObject.MetaObject.ObjectGuid);
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ListDeviceAssignment
                 {
                     // Move to project root
                     listViewModel.ListObject.MetaObject.ProjectHandle.MoveObjectInProject(listViewModel.ListObject.MetaObject.ObjectGuid, Guid.Empty, openAfterwards); // Empty Guid = project root
-                    ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Resources.ParameterList_0_MovedToProjectRoot, listViewModel.ListObject.MetaObject.Name), _3S.ElreVia.Core.Messages.Severity.Information, listViewModel.ListObject.MetaObject.ProjectHandle, listViewModel.ListObject.MetaObject.ObjectGuid);
+                    ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Resources.ParameterList_0_MovedToProjectRoot, listViewModel.ListObject.MetaObject.Name), PELTELOR.ElreVia.Core.Messages.Severity.Information, listViewModel.ListObject.MetaObject.ProjectHandle, listViewModel.ListObject.MetaObject.ObjectGuid);
                 }
                 else
                 {

@@ -1,11 +1,11 @@
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Controls.Dialogs;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Storage;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Storage;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;

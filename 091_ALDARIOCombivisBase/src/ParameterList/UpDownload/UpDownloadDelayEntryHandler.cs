@@ -143,10 +143,10 @@ namespace ALDARIO.Combivis.Base.ParameterList.UpDownload
                     this.UpDownloadEntryState = UpDownloadEntryState.DOWNLOAD_USER_INTERACTION;
                     // The prompt is shown on the primary thread, and Completed is raised there
                     // only after the dialog closes.
-                    _3S.ElreVia.Core.SystemInstances.Engine.InvokeInPrimaryThread(new Action(() =>
+                    PELTELOR.ElreVia.Core.SystemInstances.Engine.InvokeInPrimaryThread(new Action(() =>
                     {
                         ALDARIODialogs.ShowMessage(
-                                _3S.ElreVia.Core.SystemInstances.FrameForm,
+                                PELTELOR.ElreVia.Core.SystemInstances.FrameForm,
                                 Resources.rsUserInput,
                                 _currentEntry.Comment,
                                 ALDARIODialogImage.Information);

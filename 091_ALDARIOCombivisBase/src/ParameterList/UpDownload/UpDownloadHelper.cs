@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.SystemInstances;
 using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Base.Communication.CommDeviceFinder;
 using ALDARIO.Combivis.Base.ParameterList;
@@ -13,7 +13,7 @@ using ALDARIO.Utilities;
 using System;
 using System.Collections.Generic;
 using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace ALDARIO.Combivis.Base.ParameterList.UpDownload
 {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using ALDARIO.Combivis.Base.DeviceCommSettings;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Controls.Dialogs;

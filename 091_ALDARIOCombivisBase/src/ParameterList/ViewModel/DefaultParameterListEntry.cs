@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using ALDARIO.Combivis.Base.DeviceCommSettings;
 using ALDARIO.Combivis.Base.OnlineStatus;
 using ALDARIO.Combivis.Base.ParameterList.StorageModel;

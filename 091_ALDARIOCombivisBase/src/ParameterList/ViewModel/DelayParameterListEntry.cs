@@ -21,7 +21,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ViewModel
         /// returns the item in the storage model that is encapsulated by this
         /// view model item - if there is one...
         /// </summary>
-        public _3S.ElreVia.Core.Objects.GenericObject2 GetStorageModelEntry()
+        public PELTELOR.ElreVia.Core.Objects.GenericObject2 GetStorageModelEntry()
         {
             return _storageItem;
         }

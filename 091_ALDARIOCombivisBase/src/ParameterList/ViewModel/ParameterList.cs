@@ -41,7 +41,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ViewModel
         /// <returns></returns>
         private IEnumerable<IParameterListEntry> generateEntriesFromStorageModel()
         {
-            foreach (_3S.ElreVia.Core.Objects.GenericObject2 item in _storageModel.SerializationParas)
+            foreach (PELTELOR.ElreVia.Core.Objects.GenericObject2 item in _storageModel.SerializationParas)
             {
                 // Entries are produced lazily; the list is materialized only by the Entries
                 // constructor call.

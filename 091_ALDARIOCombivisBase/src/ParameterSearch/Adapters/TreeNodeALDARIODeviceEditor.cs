@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
 using ALDARIO.Combivis.Base.DeviceEditor;
 using ALDARIO.Combivis.Base.DeviceEditor.ViewModel;
 using ALDARIO.Search.Interfaces;

@@ -2,8 +2,8 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
     using ALDARIO.Search.Interfaces;
     using DeviceEditor;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core.Views;
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using System;
@@ -41,7 +41,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
             // After a reload the old group nodes are stale, so any results under this page are
             // dropped from the open search results view; if that view is not open, nothing else
             // happens.
-            IView[] views = _3S.ElreVia.Core.SystemInstances.Engine.Frame.GetViews(GUID_SEARCHRESULTSDISPLAYVIEW);
+            IView[] views = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.GetViews(GUID_SEARCHRESULTSDISPLAYVIEW);
             if (views.Length > 0)
             {
                 ((ALDARIO.Combivis.Base.ParameterSearch.Views.SearchResultsDisplayView)views[0]).RemoveNodes(new List<ITreeNode>() { this }, true);

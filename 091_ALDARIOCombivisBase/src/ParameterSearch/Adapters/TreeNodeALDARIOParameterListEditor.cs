@@ -1,9 +1,9 @@
 namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
     using ALDARIO.Search.Interfaces;
 
-    using _3S.ElreVia;
-    using _3S.ElreVia.Utilities;
-    using _3S.ElreVia.Core.Views;
+    using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Core.Views;
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using System;
@@ -55,7 +55,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
             // among the children; if any one is missing, the view is left alone.
             if (removeChildren(removedNodes))
             {
-                IView[] views = _3S.ElreVia.Core.SystemInstances.Engine.Frame.GetViews(GUID_SEARCHRESULTSDISPLAYVIEW);
+                IView[] views = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.GetViews(GUID_SEARCHRESULTSDISPLAYVIEW);
                 if (views.Length > 0)
                 {
                     ((ALDARIO.Combivis.Base.ParameterSearch.Views.SearchResultsDisplayView)views[0]).RemoveNodes(removedNodes.OfType<ITreeNode>().ToList(), true);
@@ -139,7 +139,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
         /// </summary>
         public bool IsSelected()
         {
-            return _3S.ElreVia.Core.SystemInstances.Engine.Frame.EditorViewInFront == _aldarioParameterListModel.ParameterListEditor;
+            return PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.EditorViewInFront == _aldarioParameterListModel.ParameterListEditor;
         }
 
         public void Select()
@@ -152,7 +152,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
 
         public void Show()
         {
-            _3S.ElreVia.Core.SystemInstances.Engine.Frame.EditorViewInFront = _aldarioParameterListModel.ParameterListEditor;
+            PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame.EditorViewInFront = _aldarioParameterListModel.ParameterListEditor;
         }
 
         #endregion

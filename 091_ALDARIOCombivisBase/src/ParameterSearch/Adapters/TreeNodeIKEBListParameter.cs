@@ -1,7 +1,7 @@
 namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters
 {
     using ALDARIO.Search.Interfaces;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Utilities;
     using ALDARIO.Combivis.Base.ParameterList;
     using ALDARIO.Search.Attributes;
     using System.Collections.ObjectModel;

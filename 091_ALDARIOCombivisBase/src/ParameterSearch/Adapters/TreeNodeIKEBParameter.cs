@@ -5,7 +5,7 @@ using ALDARIO.ParameterModel.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
 using ALDARIO.Search.Attributes;
 using ALDARIO.Search.Interfaces;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters
 {

@@ -8,7 +8,7 @@ using ALDARIO.Combivis.Base.ParameterSearch.Utilities;
 using ALDARIO.Search.Attributes;
 using ALDARIO.Search.Interfaces;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters
 {

@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core.Objects;
-using Engine = _3S.ElreVia.Core.SystemInstances.Engine;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Objects;
+using Engine = PELTELOR.ElreVia.Core.SystemInstances.Engine;
 
 using ALDARIO.Combivis.Base.ParameterSearch.Adapters;
 using ALDARIO.Combivis.Base.ParameterSearch.Utilities;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
 using ALDARIO.Combivis.Base.DeviceEditor;
 using ALDARIO.Search.Interfaces;
 using ALDARIO.Search.Tree;

@@ -4,8 +4,8 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Search.Interfaces;
 using ALDARIO.Search.Tree;
@@ -622,7 +622,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Views
   /// <summary>
   /// Factory for creation of Info Views
   /// </summary>
-  [_3S.ElreVia.Core.Components.TypeGuid("{BBD51775-58BD-4114-88DC-BF4BF0043344}")]
+  [PELTELOR.ElreVia.Core.Components.TypeGuid("{BBD51775-58BD-4114-88DC-BF4BF0043344}")]
   class SearchResultsDisplayViewFactory : IViewFactory
   {
     /// <summary>

@@ -1,8 +1,8 @@
 using ALDARIO.Combivis.Base.Properties;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Views;
 using ALDARIO.Search.Interfaces;
 using System.Drawing;
 

@@ -1,7 +1,7 @@
 using ALDARIO.Combivis.Utilities.Update;
 using ALDARIO.Utilities.NotifyPropertyChanged;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Messages;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using System;

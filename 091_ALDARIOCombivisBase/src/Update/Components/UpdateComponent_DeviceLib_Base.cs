@@ -4,8 +4,8 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
 using ALDARIO.Combivis.Utilities.Update;
 

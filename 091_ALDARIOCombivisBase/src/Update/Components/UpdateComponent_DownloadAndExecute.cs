@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
 using System.Linq;
 using ALDARIO.Combivis.Utilities.Update;

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Combivis.Utilities.Update;
 using ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
@@ -9,7 +9,7 @@ using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Threading;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace ALDARIO.Combivis.Base.Update.Components
 {

@@ -1,7 +1,7 @@
 using AP.NextoVickie.Looks;
 using CodeBase.DeviceBinding;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 namespace Hadron.Bindings.ModulesBase
 {
 	using Hadron.Bindings;

@@ -1,8 +1,8 @@
 namespace OEMCustomizations.OEMCustomization
 {
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.DeviceEditor;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.DeviceEditor;
 
   [TypeGuid("deda89fc-581a-46c9-a45d-da12ec622261")]
   public class OEMCustomizationProvider :IOEMCustomizationProvider

@@ -1,10 +1,10 @@
 namespace OEMCustomizations.OEMCustomization
 {
   using System;
-  using _3S.ElreVia.Core;
-  using _3S.ElreVia.Core.Components;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.DeviceEditor;
+  using PELTELOR.ElreVia.Core;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.DeviceEditor;
   using Waa.Utilities;
 
   [SystemInterface("OEMCustomizations.IOEMCustomizationService")]

@@ -1,14 +1,14 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.HarmonyExtension.SnippetResizePatch;
 using HarmonyLib;
-using _3S.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.IECTextEditor;
 using System.Collections.Generic;
 using System.Reflection.Emit;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
 {
     // Shifts the position of the symbol info tooltip shown after mouseover by 2 pixels.
-    [DiaAutoHarmonyPatch(Constants.SYMBOL_INFO_TOOLTIP_PATCH_ID, "_3S.ElreVia.IECTextEditor.IECTextEditor", "OnMouseMove")]
+    [DiaAutoHarmonyPatch(Constants.SYMBOL_INFO_TOOLTIP_PATCH_ID, "PELTELOR.ElreVia.IECTextEditor.IECTextEditor", "OnMouseMove")]
     public static class OnMouseMove
     {
         /// <summary>

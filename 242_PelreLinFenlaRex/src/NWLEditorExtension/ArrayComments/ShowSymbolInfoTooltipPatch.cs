@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.HarmonyExtension.SnippetResizePatch;
-using _3S.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.IECTextEditor;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
 {
@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
     /// Shares its patch id with the OnMouseMove transpiler, so both entries belong to the same
     /// tooltip patch.
     /// </summary>
-    [DiaAutoHarmonyPatch(Constants.SYMBOL_INFO_TOOLTIP_PATCH_ID, "_3S.ElreVia.IECTextEditor.IECTextEditor", "ShowSymbolInfoToolTip")]
+    [DiaAutoHarmonyPatch(Constants.SYMBOL_INFO_TOOLTIP_PATCH_ID, "PELTELOR.ElreVia.IECTextEditor.IECTextEditor", "ShowSymbolInfoToolTip")]
     public static class ShowSymbolInfoTooltipPatch
     {
         private static int xOffset = 2;

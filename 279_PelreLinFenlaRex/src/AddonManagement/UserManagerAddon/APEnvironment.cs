@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.UserManagement.Itf;

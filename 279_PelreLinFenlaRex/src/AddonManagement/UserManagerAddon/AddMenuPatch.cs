@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace PelreLin.FenlaRex.AddonManagement.UserManagerAddon
 {
-    [DiaAutoHarmonyPatch("{4D963178-6EE4-439B-BED4-34B07D7DCBA4}", "_3S.ElreVia.Frame.MenuHandler", "Rebuild")]
+    [DiaAutoHarmonyPatch("{4D963178-6EE4-439B-BED4-34B07D7DCBA4}", "PELTELOR.ElreVia.Frame.MenuHandler", "Rebuild")]
     public static class AddMenuPatch
     {
         /// <summary>

@@ -1,19 +1,19 @@
-namespace _3S.ElreVia.ApplicationComposerAlarmGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 {
 	using System;
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using _3S.ElreVia.AlarmConfigurationObjects;
-	using _3S.ElreVia.Composer;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.DeviceObject;
-	using _3S.ElreVia.LanguageModelUtilities;
-	using _3S.ElreVia.LibManObject;
-	using _3S.ElreVia.ObjectsWin;
-	using _3S.ElreVia.Utilities;
+	using PELTELOR.ElreVia.AlarmConfigurationObjects;
+	using PELTELOR.ElreVia.Composer;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.LanguageModelUtilities;
+	using PELTELOR.ElreVia.LibManObject;
+	using PELTELOR.ElreVia.ObjectsWin;
+	using PELTELOR.ElreVia.Utilities;
 
 	/// <summary>
 	/// This UserControl can edit AlarmGeneratorSettings objects.

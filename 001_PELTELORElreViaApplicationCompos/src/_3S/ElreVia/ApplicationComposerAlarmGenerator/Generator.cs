@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.AlarmConfigurationObjects;
-using _3S.ElreVia.ObjectsWin;
-using _3S.ElreVia.Engine;
-using _3S.ElreVia.Objects;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.AlarmConfigurationObjects;
+using PELTELOR.ElreVia.ObjectsWin;
+using PELTELOR.ElreVia.Engine;
+using PELTELOR.ElreVia.Objects;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.ApplicationObject;
 
-namespace _3S.ElreVia.ApplicationComposerAlarmGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 {
 #region GENERATOR
 	public struct AlarmInfo
@@ -90,7 +90,7 @@ namespace _3S.ElreVia.ApplicationComposerAlarmGenerator
 		}
 	}
 
-	public class Generator : _3S.ElreVia.Composer.IGenerator
+	public class Generator : PELTELOR.ElreVia.Composer.IGenerator
 	{
 	// IGenerator implementation
 
@@ -472,4 +472,4 @@ namespace _3S.ElreVia.ApplicationComposerAlarmGenerator
 
 #endregion
 
-} // _3S.ElreVia.ApplicationComposerAlarmGenerator
+} // PELTELOR.ElreVia.ApplicationComposerAlarmGenerator

@@ -1,19 +1,19 @@
 using System;
 
-using _3S.ElreVia.Core.Plugins;
+using PELTELOR.ElreVia.Core.Plugins;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.CFCObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.CFCObject;
 
-namespace _3S.ElreVia.ApplicationComposerCFCGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 {
   /// <summary>
   /// Entry point for platform services, held in one dependency bag that is built on first use.

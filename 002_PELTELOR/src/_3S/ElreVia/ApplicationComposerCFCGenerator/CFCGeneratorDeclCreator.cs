@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Composer;
 
-namespace _3S.ElreVia.ApplicationComposerCFCGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 {
   /// <summary>
   /// Turns a checked cfc.CFCCreation section into a CFCGeneratorDecl for the generators.

@@ -3,10 +3,10 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.ApplicationComposerCFCGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 {
   /// <summary>
   /// Declares the CFCCreation section with four subsections and attaches a checker to each of them.

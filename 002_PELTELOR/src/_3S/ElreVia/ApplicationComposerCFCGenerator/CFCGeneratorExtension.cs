@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.ApplicationComposerCFCGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 {
   /// <summary>
   /// Composer extension that contributes the cfc section declarations, one generator factory and

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.ComposerSequenceEditor
+namespace PELTELOR.ElreVia.ComposerSequenceEditor
 {
     /// <summary>Definition type for an arbitrary list of values</summary>
     internal class DTList<T> : IDefType where T : class

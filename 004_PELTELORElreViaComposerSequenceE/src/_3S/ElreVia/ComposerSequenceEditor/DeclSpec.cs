@@ -1,10 +1,10 @@
-namespace _3S.ElreVia.ComposerSequenceEditor
+namespace PELTELOR.ElreVia.ComposerSequenceEditor
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Composer;
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Composer;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// Returns true when the declaration is accepted. Both the declaration and its full form are

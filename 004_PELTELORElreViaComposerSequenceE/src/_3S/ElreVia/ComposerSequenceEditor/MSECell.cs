@@ -1,21 +1,21 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DevLogistic;
-using _3S.ElreVia.ModuleStepExtension;
-using _3S.ElreVia.ModuleStepExtension.ComposerH;
-using _3S.ElreVia.MsgStorageImpl;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DevLogistic;
+using PELTELOR.ElreVia.ModuleStepExtension;
+using PELTELOR.ElreVia.ModuleStepExtension.ComposerH;
+using PELTELOR.ElreVia.MsgStorageImpl;
+using PELTELOR.ElreVia.Utilities;
 using ComposerSequenceEditor.Properties;
 
-namespace _3S.ElreVia.ComposerSequenceEditor {
+namespace PELTELOR.ElreVia.ComposerSequenceEditor {
   /// <summary>
   /// Base class for a step tile. Subclasses supply the tile shape, hover, selection and online
   /// overlays, and the branch and parallel queries.

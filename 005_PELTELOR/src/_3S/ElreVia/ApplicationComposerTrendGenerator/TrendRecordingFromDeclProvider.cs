@@ -1,9 +1,9 @@
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.ApplicationComposerTrendGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 {
     /// <summary>
     /// Checks trend declarations and collects per-application copies of recordings and variables

@@ -1,13 +1,13 @@
 using System;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Parameters;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Parameters;
+using PELTELOR.ElreVia.Core;
 using System.Text;
 
-namespace _3S.ElreVia.ApplicationComposerTrendGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 {
 	[TypeGuid("{632C3819-B89E-42A3-B853-33711A5F29E8}"), StorageVersion("3.5.11.0")]
 	public class TrendRecordingProperty: GenericObject2, IObjectProperty, IEquatable<TrendRecordingProperty>

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ApplicationComposerTrendGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 {
     /// <summary>
     /// Immutable description of the visu placeholder, template and optional embedding target for a

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Composer;
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Composer;
+using PELTELOR.ElreVia.VisualElem;
 using System;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.ApplicationComposerTrendGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 {
     /// <summary>
     /// A trend variable as declared. TrendRecordingModuleInstance and AppGuid start as Guid.Empty

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ApplicationComposerTrendGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 {
     /// <summary>
     /// Warning threshold with its colour; the limit text is parsed once when the object is

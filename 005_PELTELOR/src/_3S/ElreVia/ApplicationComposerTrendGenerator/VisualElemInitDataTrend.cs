@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisualElem;
 
-namespace _3S.ElreVia.ApplicationComposerTrendGenerator
+namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 {
     /// <summary>
     /// Init data for creating a trend element in a visualisation. Identifier and TypeName are fixed

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 
 
-namespace _3S.ElreVia.CloneDetection
+namespace PELTELOR.ElreVia.CloneDetection
 {
     /// <summary>
     /// Finds duplicated statement sequences across the relevant compiled POUs. An instance holds

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 
-namespace _3S.ElreVia.CloneDetection
+namespace PELTELOR.ElreVia.CloneDetection
 {
     /// <summary>
     /// Compares two sequences of sibling statements that start at the given elements and reports

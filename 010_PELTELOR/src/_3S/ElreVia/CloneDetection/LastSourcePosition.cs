@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 using System.Linq;
 
-namespace _3S.ElreVia.CloneDetection
+namespace PELTELOR.ElreVia.CloneDetection
 {
     /// <summary>
     /// Visitor that descends to the last statement that is executed textually last inside a

@@ -1,7 +1,7 @@
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 using System.Diagnostics.CodeAnalysis;
 
-namespace _3S.ElreVia.CloneDetection
+namespace PELTELOR.ElreVia.CloneDetection
 {
     /// <summary>
     /// Empty visits for node kinds that cannot hold the last statement; they only satisfy the

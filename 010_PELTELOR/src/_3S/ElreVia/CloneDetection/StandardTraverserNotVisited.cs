@@ -1,7 +1,7 @@
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 using System.Diagnostics.CodeAnalysis;
 
-namespace _3S.ElreVia.CloneDetection
+namespace PELTELOR.ElreVia.CloneDetection
 {
     /// <summary>
     /// Empty virtual visits for node kinds a traverser skips; derived traversers override only the

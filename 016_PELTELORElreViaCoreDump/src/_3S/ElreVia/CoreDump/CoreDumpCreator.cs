@@ -6,14 +6,14 @@ using System.Resources;
 using System.Runtime.InteropServices;
 using System.Text;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
 
 
-namespace _3S.ElreVia.CoreDump
+namespace PELTELOR.ElreVia.CoreDump
 {
 	/// <summary>
 	/// Creates the Core Dump data

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.Ethercat {
+namespace PELTELOR.ElreVia.Ethercat {
   using System;
   using System.Collections;
   using System.Collections.Generic;
@@ -9,17 +9,17 @@ namespace _3S.ElreVia.Ethercat {
   using System.Xml.Serialization;
   using System.Linq;
 
-  using _3S.ElreVia.Core.ConnectionPoint;
-  using _3S.ElreVia.Core.LanguageModel;
-  using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.DeviceObject;
-  using _3S.ElreVia.Engine;
-  using _3S.ElreVia.Engine.Definition;
-  using _3S.ElreVia.LibManObject;
-  using _3S.ElreVia.MessageService;
-  using _3S.ElreVia.MessageStorage;
-  using _3S.ElreVia.Utilities;
-  using _3S.ElreVia.EdsFiles;
+  using PELTELOR.ElreVia.Core.ConnectionPoint;
+  using PELTELOR.ElreVia.Core.LanguageModel;
+  using PELTELOR.ElreVia.Core.Objects;
+  using PELTELOR.ElreVia.DeviceObject;
+  using PELTELOR.ElreVia.Engine;
+  using PELTELOR.ElreVia.Engine.Definition;
+  using PELTELOR.ElreVia.LibManObject;
+  using PELTELOR.ElreVia.MessageService;
+  using PELTELOR.ElreVia.MessageStorage;
+  using PELTELOR.ElreVia.Utilities;
+  using PELTELOR.ElreVia.EdsFiles;
 
   /// <summary>
   /// Helferklasse für Ethercat rund um EtherCAT XML
@@ -335,10 +335,10 @@ namespace _3S.ElreVia.Ethercat {
           Stream stream = OpenXMLFile();
           if (stream != null)
           {
-            _3S.ElreVia.DeviceObject.IRepositoryFileReference refFile = _device?.DeviceInfo?.AdditionalFiles[ETCConstants.FILEKEY_COMMON_XML];
-            if (refFile is _3S.ElreVia.DeviceObject.IRepositoryFileReference2)
+            PELTELOR.ElreVia.DeviceObject.IRepositoryFileReference refFile = _device?.DeviceInfo?.AdditionalFiles[ETCConstants.FILEKEY_COMMON_XML];
+            if (refFile is PELTELOR.ElreVia.DeviceObject.IRepositoryFileReference2)
             {
-              _stFileName = (refFile as _3S.ElreVia.DeviceObject.IRepositoryFileReference2).GetFilePath;
+              _stFileName = (refFile as PELTELOR.ElreVia.DeviceObject.IRepositoryFileReference2).GetFilePath;
               // A module whose file has the same name and length as the coupler's file reuses the
               // coupler's parsed description instead of parsing the file again.
               if (_coupler != null && !string.IsNullOrEmpty(_coupler._stFileName) && !string.IsNullOrEmpty(_stFileName))
@@ -422,7 +422,7 @@ namespace _3S.ElreVia.Ethercat {
               if (_ethercatdevice.Descriptions.Modules != null) {
                 UInt32 uiModuleIdent = 0;
                 IConverterFromIEC converterFromIec = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
-                foreach (_3S.ElreVia.DeviceObject.IConnector rcon in _device.Connectors) {
+                foreach (PELTELOR.ElreVia.DeviceObject.IConnector rcon in _device.Connectors) {
                   if ((rcon.ModuleType == 68) && (rcon.HostParameterSet.Contains(ETCConstants.ETC_MODULE_MODULEIDENT))) {
                     ConvertHelper.ConvertToUInt32(converterFromIec, rcon.HostParameterSet.GetParameter(ETCConstants.ETC_MODULE_MODULEIDENT).Value, out uiModuleIdent);
                   }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Security;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;

@@ -3,7 +3,7 @@ using System.Linq;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
 {

@@ -1,7 +1,7 @@
 using System;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using System;
 using System.Security;
 

@@ -8,7 +8,7 @@ using System.Text;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions

@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Commands;
 
 namespace PelreLin.FenlaRex.Core.Interface.CommandBase
 {

@@ -3,7 +3,7 @@ namespace PelreLin.FenlaRex.Core.Interface.Message
     /// <summary>
     /// Message that marks a range in source text by position, offset and length.
     /// </summary>
-    public interface IGeneralMessage : _3S.ElreVia.Core.Messages.IMessage
+    public interface IGeneralMessage : PELTELOR.ElreVia.Core.Messages.IMessage
     {
         short Length { get; set; }
         long Position { get; set; }

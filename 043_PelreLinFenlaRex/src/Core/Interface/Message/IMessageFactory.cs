@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace PelreLin.FenlaRex.Core.Interface.Message
 {

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Core.Interface.Validator;
 
 namespace PelreLin.FenlaRex.Core.Interface.MessageDetailsHandlers

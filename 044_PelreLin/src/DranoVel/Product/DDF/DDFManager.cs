@@ -3,7 +3,7 @@ namespace PelreLin.DranoVel.Product.DDF
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Maps product class codes to device description types and finds their description files on

@@ -1,7 +1,7 @@
 namespace PelreLin.DranoVel.Product.DDF
 {
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
     using PelreLin.DranoVel.Product.DDF.Parser;
     using PelreLin.FenlaRex.Core.Interface;
     using FenlaRex.Devices.Interface;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Xml.Serialization;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 

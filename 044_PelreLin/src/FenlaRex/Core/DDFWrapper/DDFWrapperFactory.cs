@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 using Newtonsoft.Json.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.Core.DDFWrapper
 {

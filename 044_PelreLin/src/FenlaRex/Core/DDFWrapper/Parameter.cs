@@ -230,7 +230,7 @@ namespace PelreLin.FenlaRex.Core.DDFWrapper
         /// <param name="idKeyPair"></param>
         /// <param name="pathKeyPair"></param>
         /// <returns></returns>
-        public bool SetValue(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, string value,
+        public bool SetValue(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, string value,
             Tuple<string, int> connectorKeyPair = null, Tuple<string, int> idKeyPair = null, Tuple<string, int> pathKeyPair = null)
         {
             if (deviceObject == null)
@@ -260,7 +260,7 @@ namespace PelreLin.FenlaRex.Core.DDFWrapper
         /// <param name="idKeyPair"></param>
         /// <param name="pathKeyPair"></param>
         /// <returns></returns>
-        public bool GetValue(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, out string value,
+        public bool GetValue(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, out string value,
             Tuple<string, int> connectorKeyPair = null, Tuple<string, int> idKeyPair = null, Tuple<string, int> pathKeyPair = null)
         {
             // Set before any check so the fallback paths return the configured Value.
@@ -292,7 +292,7 @@ namespace PelreLin.FenlaRex.Core.DDFWrapper
         /// <param name="idKeyPair"></param>
         /// <param name="pathKeyPair"></param>
         /// <returns></returns>
-        public bool GetDefaultValue(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, out string value, Tuple<string, int> connectorKeyPair = null, Tuple<string, int> idKeyPair = null, Tuple<string, int> pathKeyPair = null)
+        public bool GetDefaultValue(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, out string value, Tuple<string, int> connectorKeyPair = null, Tuple<string, int> idKeyPair = null, Tuple<string, int> pathKeyPair = null)
         {
             value = this.Value;
             if (deviceObject == null)

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.NavigatorControl;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;
 using PelreLin.FenlaRex.Core.Interface;
@@ -15,9 +15,9 @@ using System.Threading.Tasks;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter
 {
-    [_3S.ElreVia.Core.Components.TypeGuid("{720D7DD2-321F-4319-8987-003A1974BD20}")]
-    [_3S.ElreVia.Core.Components.SystemInterface("PelreLin.FenlaRex.Core.DeviceConverter.DeviceConverter")]
-    internal class DeviceConverter : _3S.ElreVia.Core.Components.ISystemInstanceRequiresInitialization, IDeviceConverter2
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{720D7DD2-321F-4319-8987-003A1974BD20}")]
+    [PELTELOR.ElreVia.Core.Components.SystemInterface("PelreLin.FenlaRex.Core.DeviceConverter.DeviceConverter")]
+    internal class DeviceConverter : PELTELOR.ElreVia.Core.Components.ISystemInstanceRequiresInitialization, IDeviceConverter2
     {
         /// <summary>
         /// The map is static, so every instance shares it. Updaters of one category are kept in
@@ -54,7 +54,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             //Subscribe to DeviceUpdated event:
             IDeviceManager10 deviceMgr =
-                _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IDeviceManager10>();
+                PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IDeviceManager10>();
             if (deviceMgr != null)
             {
                 deviceMgr.DeviceUpdating += OnDeviceUpdating;
@@ -432,7 +432,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             // A node that is not a device object stops the recursion, so its children are not
             // validated either.
-            if (node == null || !typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(node.ObjectType))
+            if (node == null || !typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(node.ObjectType))
             {
                 return;
             }
@@ -519,13 +519,13 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         private static void InitDeviceUpdater()
         {
             var types =
-                _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(
+                PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(
                     typeof(IDeviceUpdater).FullName, null);
 
             foreach (var type in types)
             {
                 var instance =
-                    _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IDeviceUpdater>(type);
+                    PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IDeviceUpdater>(type);
                 if (instance != null)
                 {
                     // A category can hold several updaters. Each new one is appended to its list.

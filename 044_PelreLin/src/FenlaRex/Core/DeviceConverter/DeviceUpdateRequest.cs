@@ -2,8 +2,8 @@ using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.DeviceConverter.Process;
 
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter
 {

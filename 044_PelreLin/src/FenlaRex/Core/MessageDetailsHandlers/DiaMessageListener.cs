@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface.MessageDetailsHandlers;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.LibManObject;
 
 namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.MessageDetailsHandlers;

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 using System;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.MessageDetailsHandlers;
 using PelreLin.FenlaRex.CommonUtilities;
@@ -20,7 +20,7 @@ namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
             if (!(message is IMessage3 message3)) { return MatchCode.NotMatch; }
             if (!(message is IUnresolvedUnboundPlaceholderDescription description)) { return MatchCode.NotMatch; }
             // The library manager message type is matched by full name, ignoring case.
-            return message.GetType().FullName.Equals("_3S.ElreVia.LibManObject.CouldNotOpenLibraryMessage", StringComparison.OrdinalIgnoreCase) ? MatchCode.Match : MatchCode.NotMatch;
+            return message.GetType().FullName.Equals("PELTELOR.ElreVia.LibManObject.CouldNotOpenLibraryMessage", StringComparison.OrdinalIgnoreCase) ? MatchCode.Match : MatchCode.NotMatch;
         }
 
         public bool TryReplaceMessageWithHandler(IMessage message, out IMessage3 newMessage)

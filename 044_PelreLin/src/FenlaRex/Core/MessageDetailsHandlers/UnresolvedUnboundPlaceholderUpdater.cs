@@ -1,9 +1,9 @@
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManObject;
 using System;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Resources;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 
 namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
 {

@@ -1,7 +1,7 @@
 using System;
 using PelreLin.FenlaRex.Core.Interface.Message;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.Core.Messages

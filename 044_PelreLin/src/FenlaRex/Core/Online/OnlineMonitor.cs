@@ -1,13 +1,13 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
 using IDevice = PelreLin.FenlaRex.Devices.Interface.IDevice;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 
 
 namespace PelreLin.FenlaRex.Core.Online
@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.Core.Online
 
         public void OnAllSystemInstancesAvailable()
         {
-            if (ComponentManager.Singleton.InstanceFactory.IsSystemInstanceAvailable<_3S.ElreVia.Core.Online.IOnlineManager>())
+            if (ComponentManager.Singleton.InstanceFactory.IsSystemInstanceAvailable<PELTELOR.ElreVia.Core.Online.IOnlineManager>())
             {
                 AttachToOnlineManager();
             }
@@ -42,7 +42,7 @@ namespace PelreLin.FenlaRex.Core.Online
         /// </summary>
         protected virtual IDiaDeviceManager DeviceMgr => APEnvironment.DeviceMgr;
         protected virtual IOnlineManager3 OnlineMgr => APEnvironment.OnlineMgr;
-        protected virtual _3S.ElreVia.DeviceObject.IDeviceController2 DeviceController => APEnvironment.DeviceController;
+        protected virtual PELTELOR.ElreVia.DeviceObject.IDeviceController2 DeviceController => APEnvironment.DeviceController;
 
         private void AttachToOnlineManager()
         {

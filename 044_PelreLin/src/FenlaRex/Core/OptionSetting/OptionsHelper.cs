@@ -1,5 +1,5 @@
 using System.Globalization;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 using System.Threading;
 using System.Security.Principal;
 

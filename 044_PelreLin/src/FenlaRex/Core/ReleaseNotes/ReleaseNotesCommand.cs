@@ -4,8 +4,8 @@ using System.Drawing;
 using System.IO;
 using PelreLin.FenlaRex.Core.OptionSetting;
 using PelreLin.FenlaRex.Core.Resources;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.Core.ReleaseNotes
 {

@@ -1,14 +1,14 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
 
 namespace PelreLin.FenlaRex.Core.Services
 {
-    [_3S.ElreVia.Core.Components.TypeGuid("{4957C024-8E07-4A58-8925-EDF8CAACAFA9}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{4957C024-8E07-4A58-8925-EDF8CAACAFA9}")]
     internal class DeviceAddInsertCatalogue : IDeviceCatalogueFactory2, IDeviceCatalogueFactory
     {
         /// <summary>

@@ -1,14 +1,14 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using System;
 
 namespace PelreLin.FenlaRex.Core.Services
 {
-    [_3S.ElreVia.Core.Components.TypeGuid("{709F40BA-F32D-4B3B-9CFF-1C9DE83EC0DF}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{709F40BA-F32D-4B3B-9CFF-1C9DE83EC0DF}")]
     internal class DeviceUpdateCatalogue : IDeviceCatalogueFactory2, IDeviceCatalogueFactory
     {
         /// <summary>

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Devices.Interface;
@@ -909,7 +909,7 @@ namespace PelreLin.FenlaRex.Core.Services
 
             APEnvironment.MsgStorage.AddMessage(
                     APEnvironment.DevicesMsgCategory, APEnvironment.MessageFactory.Create(
-                        _3S.ElreVia.Core.Messages.Severity.Information,
+                        PELTELOR.ElreVia.Core.Messages.Severity.Information,
                         string.Format(CultureInfo.CurrentCulture, Resource.PRODUCT_REPO_INVALID_SLAVE_DEVICE, deviceDesc.DeviceInfo.Name),
                         Guid.Empty));
         }

@@ -1,7 +1,7 @@
 namespace PelreLin.FenlaRex.Core.Services
 {
     using System;
-    using _3S.ElreVia.DeviceEditorEthercat;
+    using PELTELOR.ElreVia.DeviceEditorEthercat;
 
     /// <summary>
     /// Describes one fieldbus online request: the target module instance and slave, the service
@@ -66,7 +66,7 @@ namespace PelreLin.FenlaRex.Core.Services
 
     public class EtcServiceSender : IEtcServiceSender
     {
-        public EtcServiceSender(_3S.ElreVia.Core.Online.IOnlineDevice onlineDevice)
+        public EtcServiceSender(PELTELOR.ElreVia.Core.Online.IOnlineDevice onlineDevice)
         {
             _onlineDevice = onlineDevice;
         }
@@ -88,7 +88,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 var taggedServiceWriter = serviceWriter.AddComplexTag(ETCOnlineService.TAG_ETC_SERVICE);
                 var dataNodeWriter = taggedServiceWriter.AddDataTag(
                     ETCOnlineService.TAG_ETC_SENDHEADER,
-                    _3S.ElreVia.Core.Online.ContentAlignment.Align40);
+                    PELTELOR.ElreVia.Core.Online.ContentAlignment.Align40);
                 // The header field order is module instance (4 bytes), slave address (2 bytes),
                 // reference number (16 bytes) and service type (1 byte): 23 bytes before padding
                 // fills the 40 alignment.
@@ -103,7 +103,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 {
                     dataNodeWriter = taggedServiceWriter.AddDataTag(
                         ETCOnlineService.TAG_ETC_SENDDATA,
-                        _3S.ElreVia.Core.Online.ContentAlignment.Align40);
+                        PELTELOR.ElreVia.Core.Online.ContentAlignment.Align40);
                     etcService.WriterCallback(dataNodeWriter, etcService);
                     dataNodeWriter.AlignWithFillByte(0);
                 }
@@ -112,6 +112,6 @@ namespace PelreLin.FenlaRex.Core.Services
             }
         }
 
-        protected _3S.ElreVia.Core.Online.IOnlineDevice _onlineDevice;
+        protected PELTELOR.ElreVia.Core.Online.IOnlineDevice _onlineDevice;
     }
 }

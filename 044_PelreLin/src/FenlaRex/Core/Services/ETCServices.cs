@@ -2,14 +2,14 @@ using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface.EtherCAT;
 using PelreLin.FenlaRex.Core.Interface.Services;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messenging;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.ProjectModel;
-using _3S.ElreVia.Core.UndoManager;
-using _3S.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messenging;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.ProjectModel;
+using PELTELOR.ElreVia.Core.UndoManager;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
 
 using PelreLin.FenlaRex.Core.Utilities;
 using System;

@@ -2,10 +2,10 @@ namespace PelreLin.FenlaRex.Core.Services
 {
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.LibManObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.LibManObject;
 
     /// <summary>
     /// Chooses the online command group for a device from the version of the fieldbus driver

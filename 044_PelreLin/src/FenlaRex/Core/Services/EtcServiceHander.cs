@@ -1,7 +1,7 @@
-using _3S.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 using System;
 

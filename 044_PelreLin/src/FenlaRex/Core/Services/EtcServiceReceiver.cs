@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface.Services;
 

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
 
 namespace PelreLin.FenlaRex.Core.Services
 {

@@ -2,8 +2,8 @@ namespace PelreLin.FenlaRex.Core.Services
 {
     using System;
     using System.Collections;
-    using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     /// Computes a device's instance number among devices of the same type, counted in tree order
@@ -25,8 +25,8 @@ namespace PelreLin.FenlaRex.Core.Services
             var host = ObjectMgr?.GetObjectToRead(projectHandle, hostGuid);
             var masterDevice = ObjectMgr?.GetObjectToRead(projectHandle, masterGuid);
             return this.Calculate(
-                host?.Object as _3S.ElreVia.DeviceObject.IDeviceObject,
-                masterDevice?.Object as _3S.ElreVia.DeviceObject.IDeviceObject);
+                host?.Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject,
+                masterDevice?.Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject);
         }
 
         protected uint Calculate(IDeviceObject host, IDeviceObject masterDevice)

@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.Core.Services
 {

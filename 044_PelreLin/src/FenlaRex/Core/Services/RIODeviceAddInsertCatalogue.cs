@@ -1,7 +1,7 @@
 using System;
 
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.Core.Services
         private readonly string HEX_PREFIX = "16#";
         private readonly int HEX_BASE = 16;
         private const long PARAM_ETHERCAT_ADDRESS = 1074855936L;
-        private readonly IDictionary<_3S.ElreVia.DeviceObject.IIoProvider, _3S.ElreVia.DeviceObject.IIoProvider[]> _ioProviderCache = new Dictionary<_3S.ElreVia.DeviceObject.IIoProvider, _3S.ElreVia.DeviceObject.IIoProvider[]>();
+        private readonly IDictionary<PELTELOR.ElreVia.DeviceObject.IIoProvider, PELTELOR.ElreVia.DeviceObject.IIoProvider[]> _ioProviderCache = new Dictionary<PELTELOR.ElreVia.DeviceObject.IIoProvider, PELTELOR.ElreVia.DeviceObject.IIoProvider[]>();
         private IDictionary<int, long> _moduleStationIdParamMap;
 
         public void OnAllSystemInstancesAvailable()

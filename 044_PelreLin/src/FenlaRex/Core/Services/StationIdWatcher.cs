@@ -1,9 +1,9 @@
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Core.Services
 {

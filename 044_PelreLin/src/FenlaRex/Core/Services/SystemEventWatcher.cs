@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.UndoManager;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.UndoManager;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.NavigatorControl;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using PelreLin.FenlaRex.ControlLib;
@@ -493,7 +493,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 return null;
             }
 #pragma warning disable CA1416
-            using (var stream = new _3S.ElreVia.Utilities.ChunkedMemoryStream(buffer))
+            using (var stream = new PELTELOR.ElreVia.Utilities.ChunkedMemoryStream(buffer))
             {
                 var reader =
                     ComponentManager.Singleton.CreateInstance<IArchiveReader>(new Guid("{FC219EFA-AD09-425e-9F61-DD7D291245D0}"));

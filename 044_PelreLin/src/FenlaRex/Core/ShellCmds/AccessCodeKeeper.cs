@@ -2,7 +2,7 @@ using System;
 using System.Timers;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
 using PelreLin.FenlaRex.Core.Interface.Services;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 namespace PelreLin.FenlaRex.Core.ShellCmds
 {
     [TypeGuid("{6CCF3BD9-9560-4BCE-AB65-63D3D21390CC}")]

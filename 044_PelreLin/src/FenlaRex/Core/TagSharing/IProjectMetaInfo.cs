@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using ProjectMetaInfo;
 
 namespace PelreLin.FenlaRex.Core.TagSharing

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectInfoObject;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

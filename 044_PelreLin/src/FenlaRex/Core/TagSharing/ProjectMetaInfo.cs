@@ -1,10 +1,10 @@
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ProjectInfoObject;
-using _3S.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.SymbolConfigObject;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

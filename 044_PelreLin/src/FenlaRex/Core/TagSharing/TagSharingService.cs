@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.SymbolConfigObject;
-using _3S.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.SymbolConfigObject;
+using PELTELOR.ElreVia.ProjectInfoObject;
 using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
@@ -337,7 +337,7 @@ namespace PelreLin.FenlaRex.Core.TagSharing
             }
         }
 
-        protected virtual bool IsController(_3S.ElreVia.Core.Objects.IPSNode node)
+        protected virtual bool IsController(PELTELOR.ElreVia.Core.Objects.IPSNode node)
         {
             return APEnvironment.PSHelper.GetAllControllerNodes().Any(c => c.ObjectGuid.Equals(node.ObjectGuid));
         }

@@ -2,8 +2,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Diagnostics;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Core.Resources;
 using System.Drawing;
 

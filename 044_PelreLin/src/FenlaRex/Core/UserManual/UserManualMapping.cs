@@ -61,7 +61,7 @@ namespace PelreLin.FenlaRex.Core.UserManual
         public string GetPathByCulture(CultureInfo cultureInfo)
         {
             string path = Path.GetLocalizedString(cultureInfo);
-            if(System.IO.File.Exists(_3S.ElreVia.Core.Components.ComponentManager.Singleton.RootFolder + "\\" + path))
+            if(System.IO.File.Exists(PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RootFolder + "\\" + path))
                 return path;
             return Path.GetDefaultString();
         }

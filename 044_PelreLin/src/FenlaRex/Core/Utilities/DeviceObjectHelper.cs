@@ -4,11 +4,11 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.OptionSetting;
@@ -233,7 +233,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             return null;
         }
 
-        public IConnector GetConnector(IDeviceObject devObj, _3S.ElreVia.DeviceObject.ConnectorRole role, string interfaceName)
+        public IConnector GetConnector(IDeviceObject devObj, PELTELOR.ElreVia.DeviceObject.ConnectorRole role, string interfaceName)
         {
             if (devObj == null)
                 return null;
@@ -247,7 +247,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
         /// <summary>
         /// Returns an empty list for a null device, never null.
         /// </summary>
-        public IEnumerable<IConnector> GetConnectors(IDeviceObject devObj, _3S.ElreVia.DeviceObject.ConnectorRole role)
+        public IEnumerable<IConnector> GetConnectors(IDeviceObject devObj, PELTELOR.ElreVia.DeviceObject.ConnectorRole role)
         {
             var conns = new List<IConnector>();
             if (devObj == null)
@@ -343,7 +343,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             {
                 foreach (IConnector connector in deviceObject.Connectors)
                 {
-                    if (connector.ConnectorRole == _3S.ElreVia.DeviceObject.ConnectorRole.Parent)
+                    if (connector.ConnectorRole == PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent)
                     {
                         masterConnector = connector;
                         // The parameter value is converted through UInt32 and then to bool, so any
@@ -444,7 +444,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             IConnector connector = ioprovider as IConnector;
 
             // check child is EtherCAT slave and it is not host
-            if (connector.ModuleType == ETHERCAT_SLAVE_DEVICE_TYPE && connector.ConnectorRole == _3S.ElreVia.DeviceObject.ConnectorRole.Child)
+            if (connector.ModuleType == ETHERCAT_SLAVE_DEVICE_TYPE && connector.ConnectorRole == PELTELOR.ElreVia.DeviceObject.ConnectorRole.Child)
             {
                 var childIO = connector.GetDeviceObject();
 
@@ -480,7 +480,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
                 {
                     // Only the first non-parent EtherCAT slave connector is used. A value that
                     // cannot be parsed gives 0 instead of moving on to later connectors.
-                    if (connector.ModuleType == ETHERCAT_SLAVE_DEVICE_TYPE && connector.ConnectorRole != _3S.ElreVia.DeviceObject.ConnectorRole.Parent)
+                    if (connector.ModuleType == ETHERCAT_SLAVE_DEVICE_TYPE && connector.ConnectorRole != PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent)
                     {
                         uint iAddress;
                         if (UInt32.TryParse(((IDataElement)connector.HostParameterSet.GetParameter(PARAM_ETHERCAT_ADDRESS)).Value, out iAddress))

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Devices.Interface;
 using System;
 using System.Text;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Linq;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Resources;

@@ -1,15 +1,15 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.TabularDeclarationEditor;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.TabularDeclarationEditor;
 
 namespace PelreLin.FenlaRex.Core.Utilities
 {

@@ -1,12 +1,12 @@
 using System;
 using System.IO;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Online;
 using System.Windows.Forms;
 using System.Threading;
-using _3S.ElreVia.IniFiles;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.IniFiles;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Core.DiaException;
 using PelreLin.FenlaRex.CommonUtilities;
 

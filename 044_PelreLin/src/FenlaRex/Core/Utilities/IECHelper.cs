@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core;
 using System.Text.RegularExpressions;
 using System.Text;
 using System.Globalization;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.Core.Interface;
 
 namespace PelreLin.FenlaRex.Core.Utilities

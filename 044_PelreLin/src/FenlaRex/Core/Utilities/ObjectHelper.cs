@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.CommonUtilities;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
 
@@ -54,7 +54,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
         #region Interface Function
         /// <summary>
         /// 添加对象，支持Undo
-        /// 实现参考_3S.ElreVia.Commands.Undo.PastUndoSubactionFactory.PastDocumentSubaction.Redo()
+        /// 实现参考PELTELOR.ElreVia.Commands.Undo.PastUndoSubactionFactory.PastDocumentSubaction.Redo()
         /// </summary>
         /// <param name="obj">对象实例（不能为null）</param>
         /// <param name="parentGuid">父节点GUID</param>

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.NavigatorControl;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.LibManObject;
 
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Core.Interface;
@@ -22,16 +22,16 @@ namespace PelreLin.FenlaRex.Core.Utilities
 
         #region Private helpers
 
-        protected _3S.ElreVia.Core.Objects.IObjectManager8 ObjectManager => APEnvironment.ObjectMgr;
+        protected PELTELOR.ElreVia.Core.Objects.IObjectManager8 ObjectManager => APEnvironment.ObjectMgr;
 
-        protected _3S.ElreVia.Core.Objects.IObjectFactory ObjectFactory => ComponentManager.Singleton.CreateInstance<IObjectFactory>(TypeGuidConstants.GUID_DEVICE_OBJECT_FACTORY);
+        protected PELTELOR.ElreVia.Core.Objects.IObjectFactory ObjectFactory => ComponentManager.Singleton.CreateInstance<IObjectFactory>(TypeGuidConstants.GUID_DEVICE_OBJECT_FACTORY);
 
         /// <summary>
         /// 取projectStructure
         /// </summary>
         /// <param name="projectHandle"></param>
         /// <returns></returns>
-        private _3S.ElreVia.Core.Objects.IProjectStructure GetProjectStructure(int projectHandle)
+        private PELTELOR.ElreVia.Core.Objects.IProjectStructure GetProjectStructure(int projectHandle)
         {
             // A handle of -1 means the primary project. If no project is open,
             // GetCurrentProjectHandle returns -1 as well, and that value is passed on unchanged.

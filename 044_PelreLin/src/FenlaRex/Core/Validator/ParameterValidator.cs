@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface.Validator;
 using PelreLin.FenlaRex.Core.Resources;
 using PelreLin.FenlaRex.Core.Utilities;

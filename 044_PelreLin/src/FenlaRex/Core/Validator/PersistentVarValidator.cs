@@ -1,9 +1,9 @@
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.PlcLogicObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Resources;
 using PelreLin.FenlaRex.Core.Utilities;
@@ -52,7 +52,7 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 if (gvlObj.IsNewMode())
                 {
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error,
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error,
                         Resource.ERROR_CANNOT_DRAG_DROP_PERSISTENT_NODE);
                     return false;
                 }
@@ -68,7 +68,7 @@ namespace PelreLin.FenlaRex.Core.Validator
                     {
                         if (APEnvironment.CreatePersistentGVLService().IsNewMode(node2.ObjectGuid))
                         {
-                            APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error,
+                            APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error,
                             Resource.ERROR_CANNOT_DRAG_DROP_PERSISTENT_NODE);
                             return false;
                         }

@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Core.Interface.Validator;

@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.RetainSetting {
     /// <summary>
     /// FoETaskValidator
     /// </summary>
-    [_3S.ElreVia.Core.Components.TypeGuidAttribute("{BB90FA2A-A218-47F2-A06B-F393AC80A34B}")]
+    [PELTELOR.ElreVia.Core.Components.TypeGuidAttribute("{BB90FA2A-A218-47F2-A06B-F393AC80A34B}")]
     public class FoETaskValidator : PelreLin.FenlaRex.Core.Interface.ICompileValidator, PelreLin.FenlaRex.Core.Interface.IValidator {
         
         /// <summary>
@@ -23,7 +23,7 @@ namespace PelreLin.FenlaRex.RetainSetting {
         /// <summary>
         /// GetMatch
         /// </summary>
-        public PelreLin.FenlaRex.Core.Interface.MatchCode GetMatch(_3S.ElreVia.Core.Device.IDeviceIdentification id) {
+        public PelreLin.FenlaRex.Core.Interface.MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id) {
             if (!PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AXC_DEVICE_SERIES) && !PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AX3_DEVICE_SERIES) && !PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AX5_DEVICE_SERIES) && !PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AX8_DEVICE_SERIES))
             {
                 return PelreLin.FenlaRex.Core.Interface.MatchCode.NoMatch;
@@ -41,7 +41,7 @@ namespace PelreLin.FenlaRex.RetainSetting {
         /// <summary>
         /// Validate
         /// </summary>
-        public bool Validate(_3S.ElreVia.DeviceObject.IDeviceObject deviceObj) {
+        public bool Validate(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObj) {
             return ValidateAfterCompile(deviceObj, null);
         }
 
@@ -49,21 +49,21 @@ namespace PelreLin.FenlaRex.RetainSetting {
         /// <summary>
         /// ValidateAfterCompile
         /// </summary>
-        public bool ValidateAfterCompile(_3S.ElreVia.DeviceObject.IDeviceObject deviceObj, PelreLin.FenlaRex.Core.Interface.IValidationResult result) {
+        public bool ValidateAfterCompile(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObj, PelreLin.FenlaRex.Core.Interface.IValidationResult result) {
 
-            var prj = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
-            var childs = PelreLin.FwPkg.Update.APEnvironment.PSHelper.GetAllChildren<_3S.ElreVia.TaskConfig.ITaskObject>(deviceObj.MetaObject.ProjectHandle, prj);
+            var prj = PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
+            var childs = PelreLin.FwPkg.Update.APEnvironment.PSHelper.GetAllChildren<PELTELOR.ElreVia.TaskConfig.ITaskObject>(deviceObj.MetaObject.ProjectHandle, prj);
             return ValidateECATTask(deviceObj, result, childs) & ValidateFoETask(deviceObj, result, childs);
         }
 
         /// <summary>
         /// Validate FoE Task
         /// </summary>
-        private bool ValidateFoETask(_3S.ElreVia.DeviceObject.IDeviceObject deviceObj, PelreLin.FenlaRex.Core.Interface.IValidationResult result, System.Collections.Generic.IList<_3S.ElreVia.Core.Objects.IPSNode> taskList)
+        private bool ValidateFoETask(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObj, PelreLin.FenlaRex.Core.Interface.IValidationResult result, System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IPSNode> taskList)
         {
-            foreach (_3S.ElreVia.DeviceObject.IConnector2 conn in deviceObj.Connectors)
+            foreach (PELTELOR.ElreVia.DeviceObject.IConnector2 conn in deviceObj.Connectors)
             {
-                var driverInfo = conn.DriverInfo as _3S.ElreVia.DeviceObject.IDriverInfo14;
+                var driverInfo = conn.DriverInfo as PELTELOR.ElreVia.DeviceObject.IDriverInfo14;
                 if (driverInfo == null || driverInfo.RequiredTaskNames == null)
                 {
                     continue;
@@ -81,11 +81,11 @@ namespace PelreLin.FenlaRex.RetainSetting {
         /// <summary>
         /// Validate ECAT Task
         /// </summary>
-        private bool ValidateECATTask(_3S.ElreVia.DeviceObject.IDeviceObject deviceObj, PelreLin.FenlaRex.Core.Interface.IValidationResult result, System.Collections.Generic.IList<_3S.ElreVia.Core.Objects.IPSNode> taskList)
+        private bool ValidateECATTask(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObj, PelreLin.FenlaRex.Core.Interface.IValidationResult result, System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IPSNode> taskList)
         {
-            _3S.ElreVia.Core.Objects.IPSNode ecatMaster = null;
+            PELTELOR.ElreVia.Core.Objects.IPSNode ecatMaster = null;
             PelreLin.FenlaRex.Core.Interface.IDiaFieldbusAdapterProperty adapterProperty;
-            if (!((PelreLin.FenlaRex.Core.Interface.IDiaDeviceRepository)PelreLin.FwPkg.Update.APEnvironment.DiaDeviceRepo).GetControllerAdapterProperty((deviceObj as _3S.ElreVia.DeviceObject.IDeviceObject5).DeviceIdentificationNoSimulation, PelreLin.FenlaRex.Devices.Interface.FBusType.ECAT, PelreLin.FenlaRex.Core.Interface.FieldbusNodeRole.Master, false, out adapterProperty))
+            if (!((PelreLin.FenlaRex.Core.Interface.IDiaDeviceRepository)PelreLin.FwPkg.Update.APEnvironment.DiaDeviceRepo).GetControllerAdapterProperty((deviceObj as PELTELOR.ElreVia.DeviceObject.IDeviceObject5).DeviceIdentificationNoSimulation, PelreLin.FenlaRex.Devices.Interface.FBusType.ECAT, PelreLin.FenlaRex.Core.Interface.FieldbusNodeRole.Master, false, out adapterProperty))
             {
                 return true;
             }
@@ -96,10 +96,10 @@ namespace PelreLin.FenlaRex.RetainSetting {
                 return true;
             }
 
-            var ecatObj = ecatMaster.GetObject(false) as _3S.ElreVia.DeviceObject.IDeviceObject;
-            foreach (_3S.ElreVia.DeviceObject.IConnector2 conn in ecatObj.Connectors)
+            var ecatObj = ecatMaster.GetObject(false) as PELTELOR.ElreVia.DeviceObject.IDeviceObject;
+            foreach (PELTELOR.ElreVia.DeviceObject.IConnector2 conn in ecatObj.Connectors)
             {
-                var driverInfo = conn.DriverInfo as _3S.ElreVia.DeviceObject.IDriverInfo14;
+                var driverInfo = conn.DriverInfo as PELTELOR.ElreVia.DeviceObject.IDriverInfo14;
                 if (driverInfo == null || driverInfo.RequiredTaskNames == null)
                 {
                     continue;
@@ -117,11 +117,11 @@ namespace PelreLin.FenlaRex.RetainSetting {
         /// <summary>
         /// Validate Specific Task
         /// </summary>
-        private bool ValidateTask(System.Guid guid, PelreLin.FenlaRex.Core.Interface.IValidationResult result, System.Collections.Generic.IList<_3S.ElreVia.Core.Objects.IPSNode> taskList, string taskName, string message)
+        private bool ValidateTask(System.Guid guid, PelreLin.FenlaRex.Core.Interface.IValidationResult result, System.Collections.Generic.IList<PELTELOR.ElreVia.Core.Objects.IPSNode> taskList, string taskName, string message)
         {
             foreach (var taskObj in taskList)
             {
-                var task = taskObj.GetObject(false) as _3S.ElreVia.TaskConfig.ITaskObject;
+                var task = taskObj.GetObject(false) as PELTELOR.ElreVia.TaskConfig.ITaskObject;
                 if (task == null || PelreLin.FwPkg.Update.APEnvironment.ObjectHelper.IsExcludedFromBuild(task.MetaObject))
                 {
                     continue;
@@ -135,7 +135,7 @@ namespace PelreLin.FenlaRex.RetainSetting {
 
             if (result != null)
             {
-                PelreLin.FwPkg.Update.APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Warning, message, guid);
+                PelreLin.FwPkg.Update.APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Warning, message, guid);
             }
 
             return false;

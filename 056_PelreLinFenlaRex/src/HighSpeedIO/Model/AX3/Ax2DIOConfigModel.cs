@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.HighSpeedIO.Utility;
     using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
     using PelreLin.FenlaRex.Sdk.Core.Component;

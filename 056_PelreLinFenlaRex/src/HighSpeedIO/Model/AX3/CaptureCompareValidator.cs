@@ -1,8 +1,8 @@
 using PelreLin.FenlaRex.Core.Interface.Validator;
 using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.View.AX3;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using PelreLin.FenlaRex.Core.Interface;
 
@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// Returns false and leaves id at -1 when the device is null, when the value cannot be
         /// read, or when it is not an Int32.
         /// </summary>
-        protected bool GetObjectId(_3S.ElreVia.DeviceObject.IDeviceObject devObj, int? connId, long paramId,
+        protected bool GetObjectId(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, int? connId, long paramId,
             string componentPath, out int id)
         {
             id = -1;

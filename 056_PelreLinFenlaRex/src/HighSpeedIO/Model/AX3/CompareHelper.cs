@@ -2,12 +2,12 @@ using RALLAVIK.Core;
 using System;
 using System.Linq;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LogicalDevice;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LogicalDevice;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using RALLAVIK.HighSpeedIO;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {

@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface.Validator;
 using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.Common;
 using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.Language;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Core.Interface;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3

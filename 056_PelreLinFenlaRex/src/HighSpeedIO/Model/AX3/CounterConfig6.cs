@@ -1,17 +1,17 @@
 using FenlaRex.Core.Utilities;
 using RALLAVIK.Core;
 using RALLAVIK.Core.LogicalDevice;
-using _3S.ElreVia.Core.LogicalDevice;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LogicalDevice;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using RALLAVIK.HighSpeedIO;
-using _3S.ElreVia.Core.ObjectStorage;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.Core.ObjectStorage;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceEditor;
 using static RALLAVIK.Core.DeviceModel.AX;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.FenlaRexConfiguration.Objects.Utilities.Serialization;
 using RALLAVIK.AXDeviceConfig.Itf;
 

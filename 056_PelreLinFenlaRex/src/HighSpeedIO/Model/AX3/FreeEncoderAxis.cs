@@ -3,11 +3,11 @@ using PelreLin.FenlaRex.ControlLib.Model;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using System.ComponentModel;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib.View;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.HighSpeedIO.AX3.Model;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.DataElementService;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
 using System.Reflection;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {

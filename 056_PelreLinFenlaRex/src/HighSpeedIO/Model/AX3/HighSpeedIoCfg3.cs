@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.HighSpeedIO.AX3.Model;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate;
     using System;
     using System.Collections.Generic;

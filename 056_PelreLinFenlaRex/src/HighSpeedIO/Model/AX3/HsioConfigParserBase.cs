@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Utilities.Messages;
 using PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate;
 using PelreLin.FenlaRex.HighSpeedIO.View.AX3;

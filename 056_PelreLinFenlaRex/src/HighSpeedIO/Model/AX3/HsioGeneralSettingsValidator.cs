@@ -8,11 +8,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     using System.Collections.Generic;
     using System.Linq;
     using System.Text;
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Device;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Device;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.DeviceObject;
 
     /// <summary>
     ///  Validator for HighSpeedIoSettings

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.HighSpeedIO;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
@@ -130,7 +130,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// Places this function under the HighSpeedIoCfgBase object in the project tree; returns
         /// null when the config parser has no such object.
         /// </summary>
-        protected override _3S.ElreVia.Core.Objects.IPSNode GetParentNode()
+        protected override PELTELOR.ElreVia.Core.Objects.IPSNode GetParentNode()
         {
             IMetaObject metaObject = _highSpeedIOCfg.ConfigParser.GetMetaObject(typeof(HighSpeedIoCfgBase).Name, false);
             if (metaObject == null) { return null; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
 using RALLAVIK.HighSpeedIO;
 using Color = System.Windows.Media.Color;

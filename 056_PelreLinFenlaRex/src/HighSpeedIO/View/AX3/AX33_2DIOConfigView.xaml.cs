@@ -3,7 +3,7 @@ using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
 using RALLAVIK.ControlLib;
 using RALLAVIK.HighSpeedIO;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Windows.Controls;
 using System.Windows.Input;
 

@@ -7,7 +7,7 @@ using RALLAVIK.ControlLib;
 using RALLAVIK.HighSpeedIO;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel;
 using PelreLin.FenlaRex.Infra.EventMessenger;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using MessageBox = System.Windows.MessageBox;
 using UserControl = System.Windows.Controls.UserControl;
 using CheckBox = System.Windows.Controls.CheckBox;

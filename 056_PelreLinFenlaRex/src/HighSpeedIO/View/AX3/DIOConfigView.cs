@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -8,8 +8,8 @@ using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using CoreObjects = _3S.ElreVia.Core.Objects;
-using CoreDevice = _3S.ElreVia.DeviceObject;
+using CoreObjects = PELTELOR.ElreVia.Core.Objects;
+using CoreDevice = PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
@@ -268,7 +268,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
             };
 
             // Owning the dialog by the ELREVIA main frame keeps it modal over the main window.
-            new WindowInteropHelper(win).Owner = _3S.ElreVia.Core.SystemInstances.FrameForm.Handle;
+            new WindowInteropHelper(win).Owner = PELTELOR.ElreVia.Core.SystemInstances.FrameForm.Handle;
             var dialogResult = win.ShowDialog();
 
             return dialogResult.HasValue && dialogResult.Value;

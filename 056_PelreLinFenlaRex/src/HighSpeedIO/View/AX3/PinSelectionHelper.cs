@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
 using RALLAVIK.HighSpeedIO;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
 {

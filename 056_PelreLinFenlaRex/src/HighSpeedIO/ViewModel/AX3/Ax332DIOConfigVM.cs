@@ -4,7 +4,7 @@ using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using GalaSoft.MvvmLight;
 using PelreLin.FenlaRex.HighSpeedIO.Model;
 using System.Windows.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 {

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.HighSpeedIO.Model;
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.ObjectModel;
@@ -320,7 +320,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
         /// Connector changes for HSIO device
         /// </summary>
         /// <param name="owner">The owner.</param>
-        /// <param name="e">The <see cref="_3S.ElreVia.DeviceObject.ParameterChangedEventArgs"/> instance containing the event data.</param>
+        /// <param name="e">The <see cref="PELTELOR.ElreVia.DeviceObject.ParameterChangedEventArgs"/> instance containing the event data.</param>
         protected override bool UpdateLogicalFunctionStatus(object owner, ParameterChangedEventArgs e)
         {
             // Only IParameter21 exposes the owning device and connector, so other parameter types

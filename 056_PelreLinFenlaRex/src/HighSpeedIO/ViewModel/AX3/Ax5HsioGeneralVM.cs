@@ -7,7 +7,7 @@ using PelreLin.FenlaRex.ControlLib;
 
 using PelreLin.FenlaRex.HighSpeedIO.Model;
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 {

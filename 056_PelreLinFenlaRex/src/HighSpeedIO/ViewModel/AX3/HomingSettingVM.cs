@@ -1,11 +1,11 @@
 using System.Globalization;
 using System.Windows.Interop;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.HighSpeedIO.Model;
 using GalaSoft.MvvmLight.CommandWpf;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Mi;
 using EventArgs = System.EventArgs;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Sdk.Online;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3

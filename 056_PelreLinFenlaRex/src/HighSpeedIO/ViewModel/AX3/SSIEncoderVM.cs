@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.BusinessLogic;
 using PelreLin.FenlaRex.BusinessLogic.Extension;
 using PelreLin.FenlaRex.BusinessLogic.List;
@@ -580,7 +580,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
         {
 
         }
-        protected override void OnProjectStructureTransactionCompleted(object sender, _3S.ElreVia.Core.Objects.PSChangedEventArgs e)
+        protected override void OnProjectStructureTransactionCompleted(object sender, PELTELOR.ElreVia.Core.Objects.PSChangedEventArgs e)
         {
             if (_highSpeedIOConfig.OnPSTransactionCompleted(sender, e))
             {

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Com.AX3
 {
@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com.AX3
 
                                     string errMsg = string.Format(Resources.ERROR_MSG_DUP_MODBUS_COM_PORT, connName);
                                     APEnvironment.ValidationHelper.AddMessage(result,
-                                        _3S.ElreVia.Core.Messages.Severity.Error,
+                                        PELTELOR.ElreVia.Core.Messages.Severity.Error,
                                         errMsg, deviceObj.MetaObject.ObjectGuid);
                                     return false;
                                 }

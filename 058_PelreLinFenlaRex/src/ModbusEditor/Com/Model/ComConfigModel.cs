@@ -3,7 +3,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com.Model
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using _3S.ElreVia.DeviceObject;
+    using PELTELOR.ElreVia.DeviceObject;
     using Sdk.ConfigurableComponent;
 
     /// <summary>

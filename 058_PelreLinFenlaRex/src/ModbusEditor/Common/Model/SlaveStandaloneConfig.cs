@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Sdk.Command;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
@@ -10,19 +10,19 @@ using PelreLin.FenlaRex.Sdk.Dialogs;
 using Rallavik.ModbusEditor.Internationalization;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Project;
 using PelreLin.FenlaRex.Core.Enums;
 using PelreLin.FenlaRex.Core.Interface.OnlineService;
 using PelreLin.FenlaRex.Core.Online;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Sdk.Command.CommandService;
-using _3S.ElreVia.Core.SpecificUIObjects;
+using PELTELOR.ElreVia.Core.SpecificUIObjects;
 using PelreLin.FenlaRex.Core.CommonServices;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.TargetSettings;
 using PelreLin.FenlaRex.Core.Actions;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Common.Model

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
@@ -32,7 +32,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
         /// Matches serial (COM) and TCP slaves and records the channel limits of whichever one
         /// matched. These limits feed the later validation of that device.
         /// </summary>
-        public MatchCode GetMatch(_3S.ElreVia.Core.Device.IDeviceIdentification id)
+        public MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id)
         {
             // COM is tested first, so a device identification that matched both kinds would get
             // the COM limits.
@@ -152,7 +152,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                                     channelItem.ChannelName,
                                                     deviceType.DevType,
                                                     accessTypeText);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
                 else
@@ -169,7 +169,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                         if (!remoteDevRepository.ConvertOffsetToRegister(deviceType.DevType, channelItem.AccessType, channelItem.ReadOffset, out regsterType, out convertOffset))
                         {
                             var err = string.Format(Resources.ERROR_MSG_CHANNEL_READOFFSET_INVALID, channelItem.ChannelName);
-                            APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                            APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                             isValid = false;
                         }
                         else
@@ -184,7 +184,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                 var err = string.Format(Resources.ERROR_MSG_CHANNEL_READ_LENGTH_INVALID,
                                                         channelItem.ChannelName,
                                                         channelItem.ReadLength);
-                                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                                 isValid = false;
                             }
                             else
@@ -203,7 +203,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                     if (((convertOffset + channelItem.ReadLength - 1) >= deviceMaxAddress))
                                     {
                                         var err = string.Format(Resources.ERROR_MSG_CHANNEL_READOFFSET_INVALID, channelItem.ChannelName);
-                                        APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                                        APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                                         isValid = false;
                                     }
                                 }
@@ -220,7 +220,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                         if (!remoteDevRepository.ConvertOffsetToRegister(deviceType.DevType, channelItem.AccessType, channelItem.WriteOffset, out regsterType, out convertOffset))
                         {
                             var err = string.Format(Resources.ERROR_MSG_CHANNEL_WRITEOFFSET_INVALID, channelItem.ChannelName);
-                            APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                            APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                             isValid = false;
                         }
                         else
@@ -233,7 +233,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                 var err = string.Format(Resources.ERROR_MSG_CHANNEL_WRITE_LENGTH_INVALID,
                                                         channelItem.ChannelName,
                                                         channelItem.WriteLength);
-                                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                                 isValid = false;
                             }
                             else
@@ -247,7 +247,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                     if (((convertOffset + channelItem.WriteLength - 1) >= deviceMaxAddress))
                                     {
                                         var err = string.Format(Resources.ERROR_MSG_CHANNEL_WRITEOFFSET_INVALID, channelItem.ChannelName);
-                                        APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                                        APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                                         isValid = false;
                                     }
                                 }
@@ -288,7 +288,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                                     initChannel.Line,
                                                     deviceType.DevType,
                                                     accessTypeText);
-                    APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                    APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                     isValid = false;
                 }
                 else
@@ -305,7 +305,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                         var err = string.Format(Resources.ERROR_MSG_CHANNEL_INVALID_INIT_VALUE,
                                                         initChannel.Line,
                                                         initChannel.DefaultValue);
-                        APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                        APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                         isValid = false;
                     }
 
@@ -318,7 +318,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                         if (!remoteDevRepository.ConvertOffsetToRegister(deviceType.DevType, initChannel.AccessType, initChannel.WriteOffset, out regsterType, out convertOffset))
                         {
                             var err = string.Format(Resources.ERROR_MSG_CHANNEL_INIT_WRITE_OFFSET_INVALID, initChannel.Line);
-                            APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                            APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                             isValid = false;
                         }
                         else
@@ -331,7 +331,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                 var err = string.Format(Resources.ERROR_MSG_CHANNEL_INIT_WRITE_LENGTH_INVALID,
                                                         initChannel.Line,
                                                         initChannel.Length);
-                                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                                 isValid = false;
                             }
                             else
@@ -346,7 +346,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                     if (((convertOffset + initChannel.Length - 1) >= deviceMaxAddress))
                                     {
                                         var err = string.Format(Resources.ERROR_MSG_CHANNEL_INIT_WRITE_OFFSET_INVALID, initChannel.Line);
-                                        APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
+                                        APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObject.MetaObject.ObjectGuid);
                                         isValid = false;
                                     }
                                 }

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common.Model;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
@@ -10,7 +10,7 @@ using System.Globalization;
 using System.Linq;
 using PelreLin.FenlaRex.ModbusEditor.ComSlave;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service.Interface;
-using _3S.ElreVia.DeviceObject.DeviceRepositoryElements;
+using PELTELOR.ElreVia.DeviceObject.DeviceRepositoryElements;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
 {
@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
         /// Matches both standalone kinds. No per-device state is stored, because the limits are
         /// read from the loaded configuration.
         /// </summary>
-        public MatchCode GetMatch(_3S.ElreVia.Core.Device.IDeviceIdentification id)
+        public MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id)
         {
             if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_COM_SLAVE_STANDALONE))
             {
@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
             if (!Utility.IsValidModbusHoldReg(standaloneConfig.MWRegStartAddr.Value, standaloneConfig.MWRegQuantity.Value,
                                                   standaloneConfig.QWRegStartAddr.Value, standaloneConfig.QWRegQuantity.Value))
             {
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, Resources.ERROR_MSG_HOLDING_REGISTER_MODBUS_ADDR_OVERLAP,
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, Resources.ERROR_MSG_HOLDING_REGISTER_MODBUS_ADDR_OVERLAP,
                                                             deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
@@ -88,7 +88,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
             if (!Utility.IsValidModbusCoils(standaloneConfig.MWCoilsStartAddr.Value, standaloneConfig.MWCoilsQuantity.Value,
                                                   standaloneConfig.QWCoilsStartAddr.Value, standaloneConfig.QWCoilsQuantity.Value))
             {
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, Resources.ERROR_MSG_COILS_MODBUS_ADDR_OVERLAP,
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, Resources.ERROR_MSG_COILS_MODBUS_ADDR_OVERLAP,
                                                             deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
@@ -109,42 +109,42 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
             if (standaloneConfig.MWRegDevStartAddr.Value > standaloneConfig.MWRegDevAddrMax)
             {
                 var err = string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", standaloneConfig.MWRegDevAddrMax, CultureInfo.CurrentCulture);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
 
             if (standaloneConfig.QWRegDevStartAddr.Value > standaloneConfig.QWRegDevAddrMax)
             {
                 var err = string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", standaloneConfig.QWRegDevAddrMax, CultureInfo.CurrentCulture);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
 
             if (standaloneConfig.IWRegDevStartAddr.Value > standaloneConfig.IWRegDevAddrMax)
             {
                 var err = string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", standaloneConfig.IWRegDevAddrMax, CultureInfo.CurrentCulture);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
 
             if (standaloneConfig.MWCoilsDevStartAddr.Value > standaloneConfig.MWCoilsDevAddrMax)
             {
                 var err = string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", standaloneConfig.MWCoilsDevAddrMax, CultureInfo.CurrentCulture);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
 
             if (standaloneConfig.QWCoilsDevStartAddr.Value > standaloneConfig.QWCoilsDevAddrMax)
             {
                 var err = string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", standaloneConfig.QWCoilsDevAddrMax, CultureInfo.CurrentCulture);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
 
             if (standaloneConfig.IWCoilsDevStartAddr.Value > standaloneConfig.IWCoilsDevAddrMax)
             {
                 var err = string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", standaloneConfig.IWCoilsDevAddrMax, CultureInfo.CurrentCulture);
-                APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
+                APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid);
                 isOk = false;
             }
 
@@ -233,7 +233,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
                                                                checkItem.AddressType, checkItem.QuantityDesc);
                 if (errors.Any())
                 {
-                    (errors as List<string>).ForEach(err => APEnvironment.ValidationHelper.AddMessage(result, _3S.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid));
+                    (errors as List<string>).ForEach(err => APEnvironment.ValidationHelper.AddMessage(result, PELTELOR.ElreVia.Core.Messages.Severity.Error, err, deviceObj.MetaObject.ObjectGuid));
                     isValid = false;
                 }
             }

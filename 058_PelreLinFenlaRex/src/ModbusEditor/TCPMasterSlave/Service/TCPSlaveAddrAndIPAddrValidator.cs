@@ -5,11 +5,11 @@ using System.Text.RegularExpressions;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave.Service
 {

@@ -1,5 +1,5 @@
 using ALDARIO.Combivis.Base.Communication.Sequential;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Utilities.Logging;
 using ALDARIO.Utilities;
 using ALDARIOGeneralUtils.Logging;

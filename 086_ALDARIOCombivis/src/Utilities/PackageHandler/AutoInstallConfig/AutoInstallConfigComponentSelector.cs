@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.PackageManagement;
 
 namespace ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig
 {

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.PackageManagement;
 using ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig.DataModel.Interfaces;
 
 namespace ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig

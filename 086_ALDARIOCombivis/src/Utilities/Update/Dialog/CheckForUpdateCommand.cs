@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Commands;
 using System;
 using ALDARIO.Combivis.Utilities.Properties;
 using System.Drawing;

@@ -3,7 +3,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
     using System;
     using System.Collections.Generic;
     
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// ID is read from this attribute, so the GUID must stay unique among follow-up actions.

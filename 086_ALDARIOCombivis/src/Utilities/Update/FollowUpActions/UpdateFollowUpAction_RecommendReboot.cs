@@ -7,7 +7,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
     using ALDARIO.Combivis.Utilities.Properties;
     using ALDARIO.Combivis.Controls.Dialogs;
 
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// The ID of this reboot advice action is taken from this GUID.

@@ -6,7 +6,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
     using ALDARIO.Combivis.Utilities.Properties;
     using ALDARIO.ParameterModel.Utilities;
 
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// The ID of this reload action is taken from this GUID.
@@ -44,7 +44,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
                     ParameterModelUtilities.Initializer.ReloadParameterModel();
                     // The message uses -1, an empty Guid and 0 for its source fields, since it
                     // belongs to no object.
-                    APEnvironment.MessageStorage.AddMessage(ALDARIOUtilities.ALDARIOMessageCategory, ALDARIOUtilities.CreateALDARIOMessage(-1, Guid.Empty, 0, _3S.ElreVia.Core.Messages.Severity.Information, Resources.rsParameterDescriptionReloaded));
+                    APEnvironment.MessageStorage.AddMessage(ALDARIOUtilities.ALDARIOMessageCategory, ALDARIOUtilities.CreateALDARIOMessage(-1, Guid.Empty, 0, PELTELOR.ElreVia.Core.Messages.Severity.Information, Resources.rsParameterDescriptionReloaded));
                 }), null, false);
                 return true;
             }

@@ -6,7 +6,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
     using ALDARIO.Combivis.Controls.Dialogs;
     using ALDARIO.Combivis.Utilities.Properties;
     
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// This GUID is the ID other actions list to imply a restart.

@@ -6,7 +6,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
     using ALDARIO.Combivis.Controls.Dialogs;
     using ALDARIO.Combivis.Utilities.Properties;
     
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components;
 
     /// <summary>
     /// Restart, reload and reboot actions list this ID as one they include.

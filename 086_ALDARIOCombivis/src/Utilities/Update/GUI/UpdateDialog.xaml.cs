@@ -12,12 +12,12 @@ namespace ALDARIO.Combivis.Utilities.Update.GUI
 	using System.Windows.Interop;
 	using System.Windows.Media;
 
-	using _3S.ElreVia.Core;
+	using PELTELOR.ElreVia.Core;
 
 	using ALDARIO.Combivis.Utilities;
 	using ALDARIO.WPFLibrary.Controls;
 
-	using _3S.ElreVia.Core.Messages;
+	using PELTELOR.ElreVia.Core.Messages;
 	using ALDARIO.Combivis.Options;
 
 	using ComWindow = System.Windows.Window;

@@ -56,7 +56,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Compare.Diff
                 // {1} appears twice, which puts a blank line between the message and the stack
                 // marker.
                 string str = string.Format("{0}{1}{1}***STACK***{1}{2}", ex.Message, System.Environment.NewLine, ex.StackTrace);
-                _3S.ElreVia.Core.SystemInstances.Engine.MessageService.Error(str);
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.MessageService.Error(str);
             }
         }
         #endregion

@@ -46,7 +46,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
         /// </summary>
         private List<ParameterListEntryConversionResultMessage> _log = new List<ParameterListEntryConversionResultMessage>();
 
-        protected void AddLogEntry(ParameterListEntryConversionAction performedAction, string additionalMessage, IParameterListEntry oldEntry, IParameterListEntry newEntry, _3S.ElreVia.Core.Messages.Severity severity)
+        protected void AddLogEntry(ParameterListEntryConversionAction performedAction, string additionalMessage, IParameterListEntry oldEntry, IParameterListEntry newEntry, PELTELOR.ElreVia.Core.Messages.Severity severity)
         {
             var messageEntry = new ParameterListEntryConversionResultMessage(performedAction, additionalMessage, getListParameterDisplayName(oldEntry), getListParameterDisplayName(newEntry), severity);
             _log.Add(messageEntry);

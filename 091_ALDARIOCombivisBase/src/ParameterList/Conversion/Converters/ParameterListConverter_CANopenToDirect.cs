@@ -38,7 +38,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                 if (parameterSourceEntry == null)
                 {
                     // special list paralist entries are simply inserted at its position.
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return sourceEntry.CopyEntry();
                 }
                 else
@@ -59,7 +59,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                                     // Sub-index 0 has no set for arrays, structs or
                                     // set-programmable VARs, so the entry is kept in CANopen form
                                     // and marked as an error.
-                                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Format(ParameterListConversionResources.rsSubIndex_x_OfPara_y_CannotBeConvertedToSet, parameterSourceEntry.SubIndex, getTypeString(parameterSourceEntry.ListParameter)), parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Format(ParameterListConversionResources.rsSubIndex_x_OfPara_y_CannotBeConvertedToSet, parameterSourceEntry.SubIndex, getTypeString(parameterSourceEntry.ListParameter)), parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                                     yield return parameterSourceEntry.CopyEntry();
                                     // continue is needed because sub-index 0 would otherwise reach
                                     // the shift below with a count of -1.
@@ -70,7 +70,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                             if (parameterSourceEntry.SubIndex > 8)
                             {
                                 // Only eight sets exist, so sub-index 9 and above has no set bit.
-                                AddLogEntry(ParameterListEntryConversionAction.Copied, string.Format(ParameterListConversionResources.rsSubIndex_x_OfPara_y_CannotBeConvertedToSet, parameterSourceEntry.SubIndex, getTypeString(parameterSourceEntry.ListParameter)), parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                                AddLogEntry(ParameterListEntryConversionAction.Copied, string.Format(ParameterListConversionResources.rsSubIndex_x_OfPara_y_CannotBeConvertedToSet, parameterSourceEntry.SubIndex, getTypeString(parameterSourceEntry.ListParameter)), parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                                 yield return parameterSourceEntry.CopyEntry();
                             }
                             else
@@ -94,39 +94,39 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
 
                                 // The set number logged is SubIndex - 1, which shows -1 for the
                                 // sub-index 0 case even though SetCode 1 is written.
-                                AddLogEntry(ParameterListEntryConversionAction.Converted, string.Format(ParameterListConversionResources.rsConvertedSubIndex_x_ToSet_y_, parameterSourceEntry.SubIndex, parameterSourceEntry.SubIndex - 1), sourceEntry, directPara, _3S.ElreVia.Core.Messages.Severity.Information);
+                                AddLogEntry(ParameterListEntryConversionAction.Converted, string.Format(ParameterListConversionResources.rsConvertedSubIndex_x_ToSet_y_, parameterSourceEntry.SubIndex, parameterSourceEntry.SubIndex - 1), sourceEntry, directPara, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                                 yield return directPara;
                             }
                         }
                         else
                         {
                             // do not convert ARRAY of UINT, ARRAYof INT, ARRAy of USINT, ARRAY of SINT
-                            AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                            AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                             yield return parameterSourceEntry.CopyEntry();
                         }
                     }
                     else if (parameterSourceEntry.SetCode == 512) // indirect
                     {
                         // indirect parameter cannot be converted
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableIndirectSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableIndirectSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 256) // active set
                     {
                         // active set cannot be converted, because it changes list handling of parameter in IML.
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 0) // invalid set
                     {
                         // invalid set cannot be converted
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else
                     {
                         // parameter is direct
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                         yield return parameterSourceEntry.CopyEntry();
                     }                    
                 }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Combivis.Base.ParameterList.Entries;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
 using ALDARIO.ParameterModel;

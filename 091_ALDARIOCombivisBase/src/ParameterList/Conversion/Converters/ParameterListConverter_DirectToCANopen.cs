@@ -32,7 +32,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                 if (parameterSourceEntry == null)
                 {
                     // special list paralist entries are simply inserted at its position.
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return sourceEntry.CopyEntry();
                 }
                 else
@@ -41,22 +41,22 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     if (parameterSourceEntry.UseCANopenMode)
                     {
                         // CANopen entries are not changed again.
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 512)
                     {
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableIndirectSet, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableIndirectSet, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 256)
                     {
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 0)
                     {
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.ListParameter.XML_Parameter.CANopenType == CANopenType.VAR && !parameterSourceEntry.ListParameter.XML_Parameter.IsSetProgrammable && parameterSourceEntry.SetCode == 1)
@@ -68,7 +68,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                         // the loop below.
                         directPara.UseCANopenMode = true;
                         directPara.SubIndex = 0;
-                        AddLogEntry(ParameterListEntryConversionAction.Converted, string.Format(ParameterListConversionResources.rsConvertedSet_x_ToSubIndex_y_, 0, 0), parameterSourceEntry, directPara, _3S.ElreVia.Core.Messages.Severity.Information);
+                        AddLogEntry(ParameterListEntryConversionAction.Converted, string.Format(ParameterListConversionResources.rsConvertedSet_x_ToSubIndex_y_, 0, 0), parameterSourceEntry, directPara, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                         yield return directPara;
                     }
                     else
@@ -83,7 +83,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                                 IDefaultParameterListEntry directPara = (IDefaultParameterListEntry)parameterSourceEntry.CopyEntry();
                                 directPara.UseCANopenMode = true;
                                 directPara.SubIndex = subIndex;                                
-                                AddLogEntry(ParameterListEntryConversionAction.Converted, string.Format(ParameterListConversionResources.rsConvertedSet_x_ToSubIndex_y_, subIndex - 1, subIndex), sourceEntry, directPara, _3S.ElreVia.Core.Messages.Severity.Information);
+                                AddLogEntry(ParameterListEntryConversionAction.Converted, string.Format(ParameterListConversionResources.rsConvertedSet_x_ToSubIndex_y_, subIndex - 1, subIndex), sourceEntry, directPara, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                                 yield return directPara;
                             }
                         }

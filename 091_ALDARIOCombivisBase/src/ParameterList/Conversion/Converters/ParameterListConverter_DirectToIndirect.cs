@@ -56,7 +56,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                 if (parameterSourceEntry == null)
                 {
                     // special list paralist entries are simply inserted at its position.
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return sourceEntry.CopyEntry();
                 }
                 else
@@ -65,25 +65,25 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     if (parameterSourceEntry.UseCANopenMode)
                     {
                         // parameter already uses CANopen access
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableCANopenAdressed, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableCANopenAdressed, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 512)
                     {
                         // parameter is already indirect
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 256)
                     {
                         // active set cannot be converted
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else if (parameterSourceEntry.SetCode == 0)
                     {
                         // invalid set cannot be converted
-                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, parameterSourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                        AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, parameterSourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                         yield return parameterSourceEntry.CopyEntry();
                     }
                     else
@@ -119,14 +119,14 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
 
                                     // The pointer entry is logged as inserted with no old entry,
                                     // so its old-name column shows "- - -".
-                                    AddLogEntry(ParameterListEntryConversionAction.Inserted, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, set), null, newSetPointerParameter, _3S.ElreVia.Core.Messages.Severity.Information);
+                                    AddLogEntry(ParameterListEntryConversionAction.Inserted, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, set), null, newSetPointerParameter, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                                     yield return newSetPointerParameter;
                                 }
 
 
                                 // The log names the original entry as old, while the clone carries
                                 // the new SetCode 512.
-                                AddLogEntry(ParameterListEntryConversionAction.Converted, string.Empty, sourceEntry, clone, _3S.ElreVia.Core.Messages.Severity.Information);
+                                AddLogEntry(ParameterListEntryConversionAction.Converted, string.Empty, sourceEntry, clone, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                                 yield return clone;
                             }
                         }
@@ -143,7 +143,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                 var setPointerPara = createSetPointerParameterForDevice(device, 0);
                 setPointerPara.UseCANopenMode = false;
                 setPointerPara.SetCode = 512;
-                AddLogEntry(ParameterListEntryConversionAction.Inserted, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, 0), null, setPointerPara, _3S.ElreVia.Core.Messages.Severity.Information);
+                AddLogEntry(ParameterListEntryConversionAction.Inserted, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, 0), null, setPointerPara, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                 yield return setPointerPara;
             }
         }

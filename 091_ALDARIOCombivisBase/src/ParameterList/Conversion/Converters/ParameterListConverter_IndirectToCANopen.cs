@@ -59,7 +59,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     {
                         // Sets run from 0 to 7, so a larger pointer value cannot map to a
                         // sub-index.
-                        AddLogEntry(ParameterListEntryConversionAction.Unconvertable, string.Format(ParameterListConversionResources.rsSetPointerValueInvalid_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.FatalError);
+                        AddLogEntry(ParameterListEntryConversionAction.Unconvertable, string.Format(ParameterListConversionResources.rsSetPointerValueInvalid_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.FatalError);
                         // break ends the whole enumeration, so every entry after an invalid set
                         // pointer is dropped, not just this one.
                         break;
@@ -69,7 +69,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     currentSetPointers[(ushort)sourceEntry.DeviceReference] = parameterSourceEntry.OfflineValue;
 
                     // skip Setpointer                     
-                    AddLogEntry(ParameterListEntryConversionAction.Skipped, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Skipped, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     // The set-pointer entry itself is omitted from the output because CANopen
                     // access addresses the set through the sub-index.
                     continue;
@@ -79,25 +79,25 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                 if (parameterSourceEntry == null)
                 {
                     // special list paralist entries are simply inserted at its position.
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return sourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.UseCANopenMode)
                 {
                     // parameter already uses CANopen access
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return parameterSourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.SetCode == 256) // active set
                 {
                     // active set cannot be converted
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                     yield return parameterSourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.SetCode == 0) // invalid set
                 {
                     // invalid set cannot be converted
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                     yield return parameterSourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.SetCode == 512)
@@ -118,13 +118,13 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                         indirectPara.SubIndex = 0;
                     }
 
-                    AddLogEntry(ParameterListEntryConversionAction.Converted, string.Empty, sourceEntry, indirectPara, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Converted, string.Empty, sourceEntry, indirectPara, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return indirectPara;
                 }
                 else
                 {
                     // parameter is direct -> unconvertable
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableDirectSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableDirectSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                     // Direct codes are left for the DirectToCANopen converter; this path only
                     // copies them.
                     yield return parameterSourceEntry.CopyEntry();

@@ -56,7 +56,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     // validate Set Pointer
                     if (parameterSourceEntry.OfflineValue > 7)
                     {
-                        AddLogEntry(ParameterListEntryConversionAction.Unconvertable, string.Format(ParameterListConversionResources.rsSetPointerValueInvalid_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.FatalError);
+                        AddLogEntry(ParameterListEntryConversionAction.Unconvertable, string.Format(ParameterListConversionResources.rsSetPointerValueInvalid_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.FatalError);
                         // break stops all further output for the list, not only for this device.
                         break;
                     }
@@ -65,7 +65,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     currentSetPointers[(ushort)sourceEntry.DeviceReference] = parameterSourceEntry.OfflineValue;
 
                     // skip Setpointer                     
-                    AddLogEntry(ParameterListEntryConversionAction.Skipped, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Skipped, string.Format(ParameterListConversionResources.rsSetPointerValue_x_, parameterSourceEntry.OfflineValue), sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     // The pointer entry is not emitted; its effect is already folded into the
                     // SetCode of the following entries.
                     continue;
@@ -75,25 +75,25 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                 if (parameterSourceEntry == null)
                 {
                     // special list paralist entries are simply inserted at its position.
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, string.Empty, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return sourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.UseCANopenMode)
                 {
                     // parameter already uses CANopen access
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableCANopenAdressed, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableCANopenAdressed, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                     yield return parameterSourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.SetCode == 256) // active set
                 {
                     // active set cannot be converted
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Warning);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableActiveSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
                     yield return parameterSourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.SetCode == 0) // invalid set
                 {
                     // invalid set cannot be converted
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Error);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNotConvertableInvalidSet, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                     yield return parameterSourceEntry.CopyEntry();
                 }
                 else if (parameterSourceEntry.SetCode == 512) // indirect
@@ -103,13 +103,13 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                     // One bit per set: pointer value 3 gives SetCode 8 (binary 1000).
                     directPara.SetCode = 0x1 << currentSetPointers[(ushort) sourceEntry.DeviceReference];
                     
-                    AddLogEntry(ParameterListEntryConversionAction.Converted, string.Empty, sourceEntry, directPara, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Converted, string.Empty, sourceEntry, directPara, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return directPara;
                 }
                 else
                 {
                     // parameter is direct
-                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, _3S.ElreVia.Core.Messages.Severity.Information);
+                    AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, PELTELOR.ElreVia.Core.Messages.Severity.Information);
                     yield return parameterSourceEntry.CopyEntry();
                 }
             }

@@ -1,7 +1,7 @@
 namespace ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel
 {
     using ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel;
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
     using ALDARIO.ParameterModel;
     using ALDARIO.Combivis.ALDARIOControlLibrary.Controls;
     using System;

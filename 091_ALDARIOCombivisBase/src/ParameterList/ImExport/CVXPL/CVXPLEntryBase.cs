@@ -143,7 +143,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
 
             // Get parameter for entry
             var param = ParameterListUtilities.CreateParameterEntry(
-                ParameterModelUtilities.GetDeviceInfo(DeviceComponent == 2 ? ObjectAndDeviceTreeHelper.GetOperatorCfgIdForDeviceReference(newDevRef, _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle) : ObjectAndDeviceTreeHelper.GetCfgIdForDeviceReference(newDevRef, _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle)).GetParameter(Address),
+                ParameterModelUtilities.GetDeviceInfo(DeviceComponent == 2 ? ObjectAndDeviceTreeHelper.GetOperatorCfgIdForDeviceReference(newDevRef, PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle) : ObjectAndDeviceTreeHelper.GetCfgIdForDeviceReference(newDevRef, PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle)).GetParameter(Address),
                 newDevRef,
                 PreparedValue,
                 Comment

@@ -8,8 +8,8 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
     using System.Xml;
     using System.Xml.Serialization;
     using ALDARIO.Combivis.Base.ParameterList.StorageModel;
-    using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Messages;
 
     [TypeGuid("{356E2125-3942-435F-853B-E2C35A1FA7B6}")]
     [Serializable]
@@ -142,7 +142,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
             catch (Exception ex)
             {
                 // show error message on complete read error
-                _3S.ElreVia.Core.SystemInstances.Engine.MessageService.Error(ex.Message);
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.MessageService.Error(ex.Message);
             }
         }
 
@@ -207,7 +207,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
 
             // A cancelled dialog returns false without writing anything and without saving the
             // dialog state.
-            if (saveDialog.ShowDialog(_3S.ElreVia.Core.SystemInstances.FrameForm) != System.Windows.Forms.DialogResult.OK)
+            if (saveDialog.ShowDialog(PELTELOR.ElreVia.Core.SystemInstances.FrameForm) != System.Windows.Forms.DialogResult.OK)
             {
                 return false;
             }

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.CNCFBInstance;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.CNCFBInstance;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
 using System.Globalization;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     public class AnalyzeDynamics : UserControl
     {

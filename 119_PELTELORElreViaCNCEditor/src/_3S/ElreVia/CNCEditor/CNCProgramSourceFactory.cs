@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Drawing;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     internal abstract class CNCProgramSourceTypeBase
     {

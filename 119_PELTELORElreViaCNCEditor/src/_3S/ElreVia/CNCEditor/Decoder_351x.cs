@@ -1,10 +1,10 @@
-using _3S.ElreVia.CNCFBInstance;
+using PELTELOR.ElreVia.CNCFBInstance;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     public class Decoder_351x : IDecoder
     {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.CNCFBInstance;
+using PELTELOR.ElreVia.CNCFBInstance;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
 	public class Decoder_354x : IDecoder
 	{

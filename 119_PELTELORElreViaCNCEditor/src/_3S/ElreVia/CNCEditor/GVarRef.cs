@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     /// <summary>
     /// Reference to an expandable IEC variable inside the program text.

@@ -4,10 +4,10 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia._PlotLib;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia._PlotLib;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     public class GraphControl : UserControl
     {

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
 	[AssociatedOnlineHelpTopic("core.CNCEditor.Editor.chm::/cnc_table_editor.htm")]
 	[AssociatedOnlineHelpTopic("core_SoftMotion.chm::/cnc_table_editor.htm")]
@@ -133,7 +133,7 @@ namespace _3S.ElreVia.CNCEditor
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HFunEditor));
 			this.m_btOK = new System.Windows.Forms.Button();
 			this.m_btCancel = new System.Windows.Forms.Button();
-			this.m_ttv = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this.m_ttv = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this.SuspendLayout();
 			// 
 			// m_btOK

@@ -1,8 +1,8 @@
 using System.Drawing;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     /// <summary>
     /// Category under which G-code checking messages are listed. The type GUID identifies the

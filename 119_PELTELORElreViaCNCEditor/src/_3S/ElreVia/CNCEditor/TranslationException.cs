@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.CNCEditor
+namespace PELTELOR.ElreVia.CNCEditor
 {
     /// <summary>
     /// Exception caused by code translation.

@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using _3S.Library.Utilities;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Codex86_64
+namespace PELTELOR.ElreVia.Codex86_64
 {
     public partial class Codex86_64 : ICodegenerator, ICodegenerator2, ICodegenerator3, ICodegenerator4, ICodegenerator5, ICodegenerator6, ICodegenerator7, ICodegenerator8, ICodegenerator9, ICodegenerator10, IDisassembler, IDisassembler2
     {

@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.Codex86_64
+namespace PELTELOR.ElreVia.Codex86_64
 {
     public partial class Codex86_64 :
         ICodegenerator10,

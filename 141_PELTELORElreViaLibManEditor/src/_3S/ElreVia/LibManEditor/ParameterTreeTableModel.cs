@@ -3,20 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Help;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Modules;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Online;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Help;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Modules;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Online;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	/// <summary>
 	/// Table model for one library's parameters: four columns (name, type, value, comment), one

@@ -1,13 +1,13 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	internal class ParameterTreeTableNode : ITreeTableNode
 	{
@@ -23,7 +23,7 @@ namespace _3S.ElreVia.LibManEditor
 
 		static ParameterTreeTableNode()
 		{
-			s_imageVarParameter = Bitmap.FromHicon(APEnvironment.Engine.ResourceManager.GetIcon(typeof(ParameterTreeTableNode), "_3S.ElreVia.LibManEditor.Resources.VarParameter.ico").Handle);
+			s_imageVarParameter = Bitmap.FromHicon(APEnvironment.Engine.ResourceManager.GetIcon(typeof(ParameterTreeTableNode), "PELTELOR.ElreVia.LibManEditor.Resources.VarParameter.ico").Handle);
 		}
 		/// <summary>
 		/// Leaf row for one parameter; it has no children and no parent.

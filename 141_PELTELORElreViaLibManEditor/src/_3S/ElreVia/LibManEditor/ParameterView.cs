@@ -3,20 +3,20 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Help;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Modules;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Online;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Help;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Modules;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Online;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.LibManEditor
+namespace PELTELOR.ElreVia.LibManEditor
 {
 	public class ParameterView : UserControl
 	{
@@ -178,7 +178,7 @@ namespace _3S.ElreVia.LibManEditor
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ParameterView));
-            this._signatureView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this._signatureView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this._captionLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 

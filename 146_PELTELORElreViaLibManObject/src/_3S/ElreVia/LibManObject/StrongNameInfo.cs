@@ -1,6 +1,6 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
-    using _3S.ElreVia.Compression.Zip;
+    using PELTELOR.ElreVia.Compression.Zip;
 
     internal class StrongNameInfo
     {

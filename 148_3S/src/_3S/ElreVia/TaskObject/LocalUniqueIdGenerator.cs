@@ -1,12 +1,12 @@
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.TaskObject
+namespace PELTELOR.ElreVia.TaskObject
 {
 	/// <summary>
 	/// Exposes the base generator through IUniqueIdGenerator by explicit members; each one calls
 	/// the base method of the same name unchanged.
 	/// </summary>
-	class LocalUniqueIdGenerator : _3S.ElreVia.Utilities.DefaultUniqueIdGenerator, _3S.ElreVia.Core.Objects.IUniqueIdGenerator
+	class LocalUniqueIdGenerator : PELTELOR.ElreVia.Utilities.DefaultUniqueIdGenerator, PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator
 	{
 		#region IUniqueIdGenerator Members
 

@@ -1,13 +1,13 @@
-namespace _3S.ElreVia.TaskObject
+namespace PELTELOR.ElreVia.TaskObject
 {
 	using System;
 	using System.Collections;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.TaskConfig;
-	using _3S.ElreVia.ObjectManagerUtilities;
-	using _3S.ElreVia.Core.ProjectLanguageModel;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.TaskConfig;
+	using PELTELOR.ElreVia.ObjectManagerUtilities;
+	using PELTELOR.ElreVia.Core.ProjectLanguageModel;
 	
 	#region class PouObject
 	[TypeGuidAttribute("{F194D1EF-7376-42ce-A729-4A5485A97A46}")]

@@ -1,27 +1,27 @@
-namespace _3S.ElreVia.TaskObject
+namespace PELTELOR.ElreVia.TaskObject
 {
 	using System;
 	using System.Diagnostics;
 	using System.Collections.Generic;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Online;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.Core.Engine;
-	using _3S.ElreVia.Core.VersionInfo;
-	using _3S.ElreVia.Core.OnlineHelp;
-	using _3S.ElreVia.Core.ObjectExplorer;
-	using _3S.ElreVia.Archiving;
-	using _3S.ElreVia.DeviceObject;
-	using _3S.ElreVia.ObjectManagerUtilities;
-	using _3S.ElreVia.CodeAttributes;
-	using _3S.ElreVia.TaskConfig;
-	using _3S.ElreVia.Utilities;
-	using _3S.ElreVia.POUObject;
-	using _3S.ElreVia.Core.StaticBuildEvents;
-	using _3S.ElreVia.Core.Commands;
-	using _3S.ElreVia.TaskObject.LicensedSoftwareMetrics;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Online;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Engine;
+	using PELTELOR.ElreVia.Core.VersionInfo;
+	using PELTELOR.ElreVia.Core.OnlineHelp;
+	using PELTELOR.ElreVia.Core.ObjectExplorer;
+	using PELTELOR.ElreVia.Archiving;
+	using PELTELOR.ElreVia.DeviceObject;
+	using PELTELOR.ElreVia.ObjectManagerUtilities;
+	using PELTELOR.ElreVia.CodeAttributes;
+	using PELTELOR.ElreVia.TaskConfig;
+	using PELTELOR.ElreVia.Utilities;
+	using PELTELOR.ElreVia.POUObject;
+	using PELTELOR.ElreVia.Core.StaticBuildEvents;
+	using PELTELOR.ElreVia.Core.Commands;
+	using PELTELOR.ElreVia.TaskObject.LicensedSoftwareMetrics;
 
 	#region class ConsolidatedPSChange
 	/// <summary>

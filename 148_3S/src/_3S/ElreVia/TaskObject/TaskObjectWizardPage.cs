@@ -1,13 +1,13 @@
-namespace _3S.ElreVia.TaskObject
+namespace PELTELOR.ElreVia.TaskObject
 {
 	using System;
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.TaskConfig;
-	using _3S.ElreVia.Core.Views;
-	using _3S.ElreVia.Core.OnlineHelp;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.TaskConfig;
+	using PELTELOR.ElreVia.Core.Views;
+	using PELTELOR.ElreVia.Core.OnlineHelp;
 
 	[AssociatedOnlineHelpTopicAttribute("elrevia.chm::/_cds_obj_task_configuration.htm")]
 	[AssociatedOnlineHelpTopicAttribute("core.taskconfigeditor.editor.chm::/Task_Editor.htm")]
@@ -109,7 +109,7 @@ namespace _3S.ElreVia.TaskObject
 				if(_bMaxTasksReached)
 				{
 					string msg = APEnvironment.Engine.ResourceManager.GetString(
-						typeof(_3S.ElreVia.TaskObject.Resources), "ErrMaxTasksReached");
+						typeof(PELTELOR.ElreVia.TaskObject.Resources), "ErrMaxTasksReached");
 					_errorProvider.SetError(_tbName, msg);
 				}
 				else
@@ -160,7 +160,7 @@ namespace _3S.ElreVia.TaskObject
 				if(_bMaxTasksReached)
 				{
 					string msg = APEnvironment.Engine.ResourceManager.GetString(
-						typeof(_3S.ElreVia.TaskObject.Resources), "ErrMaxTasksReached");
+						typeof(PELTELOR.ElreVia.TaskObject.Resources), "ErrMaxTasksReached");
 					_errorProvider.SetError(_tbName, msg);
 				}
 				else

@@ -1,12 +1,12 @@
-namespace _3S.ElreVia.TaskObject
+namespace PELTELOR.ElreVia.TaskObject
 {
 	using System;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.Utilities;
-	using _3S.ElreVia.TaskConfig;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Utilities;
+	using PELTELOR.ElreVia.TaskConfig;
 
 	#region class TaskPOUCallObject
 	[TypeGuidAttribute("{413E2A7D-ADB1-4D2C-BE29-6AE6E4FAB820}")]

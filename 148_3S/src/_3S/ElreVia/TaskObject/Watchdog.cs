@@ -1,10 +1,10 @@
-namespace _3S.ElreVia.TaskObject
+namespace PELTELOR.ElreVia.TaskObject
 {
 	using System;
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.TaskConfig;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.TaskConfig;
 
 	#region class IECTime
 	/// <summary>

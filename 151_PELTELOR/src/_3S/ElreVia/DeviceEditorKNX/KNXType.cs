@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceEditorKNX
+namespace PELTELOR.ElreVia.DeviceEditorKNX
 {
     /// <summary>
     /// GetFormData stores Output whenever the Input radio button is unchecked.

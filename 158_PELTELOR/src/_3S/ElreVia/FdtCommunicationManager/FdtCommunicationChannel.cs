@@ -4,13 +4,13 @@ using System.Linq;
 using System.Xml;
 using System.IO;
 using Jigfdt.Fdt100;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Online;
 
-namespace _3S.ElreVia.FdtCommunicationManager
+namespace PELTELOR.ElreVia.FdtCommunicationManager
 {
     public class FdtCommunicationChannel : IFdtCommunicationEvents, IFdtCommunication, IFdtChannel, IFdtChannelSubTopology, IFdtChannelSubTopology2, IFdtComServiceCallback
     {

@@ -2,10 +2,10 @@ using System;
 using System.Xml;
 using System.IO;
 
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.FdtCommunicationManager;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.FdtCommunicationManager;
 
-namespace _3S.ElreVia.FdtIntegration
+namespace PELTELOR.ElreVia.FdtIntegration
 {
     /// <summary>
     /// Class FdtDeviceDescriptionConverter.
@@ -37,7 +37,7 @@ namespace _3S.ElreVia.FdtIntegration
         /// <param name="PluginVersionInstalled">The plugin version installed.</param>
         /// <param name="devdesc">The devdesc.</param>
         /// <returns><c>true</c> if the installed description was imported with an older plugin version, <c>false</c> otherwise.</returns>
-        public bool CheckUpdateImportFile(System.Version PluginVersionInstalled, _3S.ElreVia.DeviceObject.IDeviceDescription devdesc)
+        public bool CheckUpdateImportFile(System.Version PluginVersionInstalled, PELTELOR.ElreVia.DeviceObject.IDeviceDescription devdesc)
         {
             // Only this vendor's descriptions are ever updated; null descriptions or infos count
             // as not needing an update.

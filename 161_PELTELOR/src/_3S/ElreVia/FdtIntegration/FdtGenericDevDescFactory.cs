@@ -5,22 +5,22 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using _3S.ElreVia.FdtCommunicationManager;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder;
+using PELTELOR.ElreVia.FdtCommunicationManager;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.FdtIntegration
+namespace PELTELOR.ElreVia.FdtIntegration
 {
     /// <summary>
     /// Class FdtGenericDevDescFactory.
-    /// Implements the <see cref="_3S.ElreVia.FdtCommunicationManager.IFdtCreateDevDescFactory3" />
-    /// Implements the <see cref="_3S.ElreVia.DeviceObject.IDeviceDescriptionConverterFactory" />
+    /// Implements the <see cref="PELTELOR.ElreVia.FdtCommunicationManager.IFdtCreateDevDescFactory3" />
+    /// Implements the <see cref="PELTELOR.ElreVia.DeviceObject.IDeviceDescriptionConverterFactory" />
     /// </summary>
-    /// <seealso cref="_3S.ElreVia.FdtCommunicationManager.IFdtCreateDevDescFactory3" />
-    /// <seealso cref="_3S.ElreVia.DeviceObject.IDeviceDescriptionConverterFactory" />
+    /// <seealso cref="PELTELOR.ElreVia.FdtCommunicationManager.IFdtCreateDevDescFactory3" />
+    /// <seealso cref="PELTELOR.ElreVia.DeviceObject.IDeviceDescriptionConverterFactory" />
     [TypeGuid("{A0076751-EC72-4188-BBBD-2A4970D56D37}")]
     class FdtGenericDevDescFactory : IFdtCreateDevDescFactory3, IFdtCreateDevDescFactory2, IFdtCreateDevDescFactory, IDeviceDescriptionConverterFactory
     {
@@ -251,7 +251,7 @@ namespace _3S.ElreVia.FdtIntegration
                         IBuilderVarAdapter VarAdapter = dev.CreateVarAdapter();
                         IBuilderConnector3 connParent = dev.AddConnector(FdtConstants.DTM_PARENT_CONNECTOR_ID,
                                                                 "Common.DTM." + protocol.ProtocolId.ToString().ToUpperInvariant(), VarAdapter) as IBuilderConnector3;
-                        connParent.SetConnectorRole(_3S.ElreVia.DeviceObject.ConnectorRole.Parent);
+                        connParent.SetConnectorRole(PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent);
                         connParent.SetExplicit(false);
                         connParent.SetConnectorId(nCount++);
                         connParent.AddShowEditor("DtmMainEditorPage");
@@ -279,7 +279,7 @@ namespace _3S.ElreVia.FdtIntegration
                         IBuilderVarAdapter VarAdapter = dev.CreateVarAdapter();
                         IBuilderConnector3 connParent = dev.AddConnector(FdtConstants.DTM_PARENT_CONNECTOR_ID,
                                                                 "Common.DTM." + protocol.ProtocolId.ToString().ToUpperInvariant(), VarAdapter) as IBuilderConnector3;
-                        connParent.SetConnectorRole(_3S.ElreVia.DeviceObject.ConnectorRole.Parent);
+                        connParent.SetConnectorRole(PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent);
                         connParent.SetExplicit(false);
                         connParent.SetConnectorId(nCount++);
 
@@ -295,7 +295,7 @@ namespace _3S.ElreVia.FdtIntegration
                         IBuilderSlotAdapter SlotAdapter = dev.CreateSlotAdapter(1, false);
                         IBuilderConnector3 connChild = dev.AddConnector(FdtConstants.DTM_CHILD_CONNECTOR_ID,
                                                                "Common.DTM." + protocol.ProtocolId.ToString().ToUpperInvariant(), SlotAdapter) as IBuilderConnector3;
-                        connChild.SetConnectorRole(_3S.ElreVia.DeviceObject.ConnectorRole.Child);
+                        connChild.SetConnectorRole(PELTELOR.ElreVia.DeviceObject.ConnectorRole.Child);
                         connChild.SetExplicit(false);
                         // A host path of -1 is passed for every child connector.
                         connChild.SetHostPath(-1);
@@ -316,7 +316,7 @@ namespace _3S.ElreVia.FdtIntegration
                         IBuilderSlotAdapter SlotAdapter = dev.CreateSlotAdapter(1, false);
                         IBuilderConnector3 connChild = dev.AddConnector(FdtConstants.DTM_CHILD_CONNECTOR_ID,
                                                                "Common.DTM." + protocol.ProtocolId.ToString().ToUpperInvariant(), SlotAdapter) as IBuilderConnector3;
-                        connChild.SetConnectorRole(_3S.ElreVia.DeviceObject.ConnectorRole.Child);
+                        connChild.SetConnectorRole(PELTELOR.ElreVia.DeviceObject.ConnectorRole.Child);
                         connChild.SetExplicit(false);
                         connChild.SetHostPath(-1);
                         connChild.SetConnectorId(nCount++);

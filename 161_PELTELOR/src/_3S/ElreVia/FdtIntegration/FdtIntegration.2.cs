@@ -7,18 +7,18 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Extensions;
-using _3S.ElreVia.Core.HandlerStorage;
-using _3S.ElreVia.Core.ModulManagement;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Property;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.FdtIntegration.Status;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Extensions;
+using PELTELOR.ElreVia.Core.HandlerStorage;
+using PELTELOR.ElreVia.Core.ModulManagement;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Property;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.FdtIntegration.Status;
+using PELTELOR.ElreVia.Utilities;
 using Fdt.Frame.ImportExport;
 using Fdt.Interfaces.DeviceType;
 using Fdt.Interfaces.EDDL;
@@ -30,7 +30,7 @@ using OEMFDTContainer.Runtime.DbAdapterConverter.BackwardCompatibility;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using OEMFDTContainer.Runtime.Exceptions;
 
-namespace _3S.ElreVia.FdtIntegration {
+namespace PELTELOR.ElreVia.FdtIntegration {
 	// **********************************************************************
 	/// <summary>
 	/// This class provides all the functions that are offered by the ElreVia to the FDT frame's
@@ -66,12 +66,12 @@ namespace _3S.ElreVia.FdtIntegration {
                             IMetaObjectStub deviceObject = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, objectGuid);
 
                             if (dtmProxy.DTMState != DTMStateEnum.idle) {
-                                _3S.ElreVia.Core.SystemInstances.MessageService.Error(Strings.ErrorExportingCopyingDtmOnline + " (" + deviceObject.Name + ")", "ErrorExportingDtmWhileOnline");
+                                PELTELOR.ElreVia.Core.SystemInstances.MessageService.Error(Strings.ErrorExportingCopyingDtmOnline + " (" + deviceObject.Name + ")", "ErrorExportingDtmWhileOnline");
                                 bHaveError = true;
                             } else if (APEnvironment.Engine.Frame != null) {
                                 IEditorView[] dtmEditorViews = APEnvironment.Engine.Frame.GetEditorViews(nProjectHandle, objectGuid);
                                 if (dtmEditorViews != null && dtmEditorViews.Length > 0) {
-                                    _3S.ElreVia.Core.SystemInstances.MessageService.Error(Strings.ErrorExportingOrCopyingDtmUIOpen + " (" + deviceObject.Name + ")", "ErrorExportingDtmWhileUiOpen");
+                                    PELTELOR.ElreVia.Core.SystemInstances.MessageService.Error(Strings.ErrorExportingOrCopyingDtmUIOpen + " (" + deviceObject.Name + ")", "ErrorExportingDtmWhileUiOpen");
                                     bHaveError = true;
                                 }
                             }

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.FdtIntegration
+namespace PELTELOR.ElreVia.FdtIntegration
 {
 	using System;
 	using System.Drawing;

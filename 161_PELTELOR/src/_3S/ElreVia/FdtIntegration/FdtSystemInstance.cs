@@ -2,17 +2,17 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using System.IO;
 using System.Collections.Generic;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.FdtIntegration
+namespace PELTELOR.ElreVia.FdtIntegration
 {
-	[SystemInterface("_3S.ElreVia.FdtIntegration.IFdtIntegration")]
+	[SystemInterface("PELTELOR.ElreVia.FdtIntegration.IFdtIntegration")]
 	[TypeGuid("{F62D07D8-F938-4b83-B63A-C268291B40C9}")]
 	public class FdtSystemInstance : IFdtIntegration, IFdtIntegration2, IFdtIntegration3, IFdtIntegration4, IFdtIntegration5, IFdtIntegration6, IFdtIntegration7, ISystemInstanceRequiresInitialization
 	{

@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using _3S.Core;
-using _3S.ElreVia.Core.StorageService;
+using PELTELOR.ElreVia.Core.StorageService;
 using System.Collections.Generic;
 using System.Collections;
 
-namespace _3S.ElreVia.FdtIntegration
+namespace PELTELOR.ElreVia.FdtIntegration
 {
     /// <summary>
     /// class to find out the parent dtm in a node for the Fdt topology
@@ -210,7 +210,7 @@ namespace _3S.ElreVia.FdtIntegration
         #endregion
 
         #region Generic Archiving
-        public override GenericCollectionSerializationMode? GetGenericCollectionSerializationMode(string valueName, _3S.ElreVia.Core.Objects.IArchiveVersionInfo info, bool forceLegacy, _3S.ElreVia.Core.Objects.IArchiveReporter reporter)
+        public override GenericCollectionSerializationMode? GetGenericCollectionSerializationMode(string valueName, PELTELOR.ElreVia.Core.Objects.IArchiveVersionInfo info, bool forceLegacy, PELTELOR.ElreVia.Core.Objects.IArchiveReporter reporter)
         {
             if (this.IsCompatibilitySerializationMember(valueName)) 
             {
@@ -229,7 +229,7 @@ namespace _3S.ElreVia.FdtIntegration
             return valueName == "ProjectTopologyDictionary";
         }
 
-        private bool IsCompatibilitySerializationVersion(_3S.ElreVia.Core.Objects.IArchiveVersionInfo info)
+        private bool IsCompatibilitySerializationVersion(PELTELOR.ElreVia.Core.Objects.IArchiveVersionInfo info)
         {
             // Without version info the compatibility mode is not used, unless forceLegacy is set.
             return (info != null) && (info.GetTargetVersion(this) < new Version(3,5,1,0));

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.TargetSettings;
 
-namespace _3S.ElreVia.AutoDeclare
+namespace PELTELOR.ElreVia.AutoDeclare
 {
     /// <summary>
     /// Neither setting is cached. Every property read asks the provider again by its path.

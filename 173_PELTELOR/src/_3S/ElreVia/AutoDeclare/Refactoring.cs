@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Refactoring;
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.VarDeclObject;
 
-namespace _3S.ElreVia.AutoDeclare
+namespace PELTELOR.ElreVia.AutoDeclare
 {
     [TypeGuid("{e4ab0975-5ffc-4164-af12-d2d7a3e5ba39}")]
     class Refactoring : IAutomaticRefactoringOperationDefiner

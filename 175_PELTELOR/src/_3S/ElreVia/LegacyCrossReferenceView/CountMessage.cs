@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
 
-namespace _3S.ElreVia.LegacyCrossReferenceView
+namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 {
 	/// <summary>
 	/// Message containing count of Cross-Refences found for given identifier

@@ -1,10 +1,10 @@
-namespace _3S.ElreVia.LegacyCrossReferenceView
+namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 {
 	using System;
 	using System.Drawing;
     using System.Windows.Forms;
 
-	using _3S.ElreVia.CrossReferenceView;
+	using PELTELOR.ElreVia.CrossReferenceView;
 
 	/// <summary>
 	/// Represents data shown in an <see cref="CrossRefIconLabelTreeTableViewRenderer"/>.
@@ -46,7 +46,7 @@ namespace _3S.ElreVia.LegacyCrossReferenceView
 		/// </summary>
 		static CrossRefIconLabelTreeTableViewCellData()
 		{
-			Icon activatedCurrentCrossRef = APEnvironment.Engine.ResourceManager.GetIcon(typeof(CrossRefNode), "_3S.ElreVia.CrossReferenceView.Resources.CurrentCrossRefSmall.ico");
+			Icon activatedCurrentCrossRef = APEnvironment.Engine.ResourceManager.GetIcon(typeof(CrossRefNode), "PELTELOR.ElreVia.CrossReferenceView.Resources.CurrentCrossRefSmall.ico");
 			IMAGE_ACTIVATED = Bitmap.FromHicon(activatedCurrentCrossRef.Handle);
 		}
 

@@ -1,10 +1,10 @@
-namespace _3S.ElreVia.LegacyCrossReferenceView
+namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 {
 	using System;
 	using System.Drawing;
     using System.Windows.Forms;
 
-	using _3S.ElreVia.Controls.Controls;
+	using PELTELOR.ElreVia.Controls.Controls;
 
 	/// <summary>
 	/// Shows an image and an arbitrary value in a TreeTableView.

@@ -1,10 +1,10 @@
 using System.Drawing;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.Printing;
 
-namespace _3S.ElreVia.LegacyCrossReferenceView
+namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 {
 	/// <summary>
 	/// Provides printing functionality for the crossreferenceview.

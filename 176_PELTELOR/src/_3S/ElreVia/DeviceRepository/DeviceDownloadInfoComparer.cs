@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     /// <summary>
     /// Entries are equal when their download addresses are equal. Both addresses must be non-null.

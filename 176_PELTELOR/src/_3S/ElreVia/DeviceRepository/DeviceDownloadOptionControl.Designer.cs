@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     partial class DeviceDownloadOptionControl
     {
@@ -30,7 +30,7 @@ namespace _3S.ElreVia.DeviceRepository
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DeviceDownloadOptionControl));
 			this._downloadServerLabel = new System.Windows.Forms.Label();
-			this._urlsView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._urlsView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._standardDownloadServerTextBox = new System.Windows.Forms.TextBox();
 			this.SuspendLayout();
 			// 
@@ -87,7 +87,7 @@ namespace _3S.ElreVia.DeviceRepository
         }
 
 		private System.Windows.Forms.Label _downloadServerLabel;
-        private _3S.ElreVia.Controls.Controls.TreeTableView _urlsView;
+        private PELTELOR.ElreVia.Controls.Controls.TreeTableView _urlsView;
         private System.Windows.Forms.TextBox _standardDownloadServerTextBox;
 
         #endregion

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     public partial class DeviceDownloadOptionControl : UserControl
     {

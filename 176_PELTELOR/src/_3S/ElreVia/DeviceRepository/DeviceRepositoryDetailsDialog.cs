@@ -4,14 +4,14 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	/// <summary>
 	/// A dialog showing the details of a device type.
@@ -137,7 +137,7 @@ namespace _3S.ElreVia.DeviceRepository
 			else
 			{
 				// Falls back to the generic large device icon that is embedded in the assembly.
-				_iconPictureBox.Image = Bitmap.FromHicon(APEnvironment.Engine.ResourceManager.GetIcon(typeof(AbstractDeviceGroupNode), "_3S.ElreVia.DeviceRepository.Images.DeviceIconLarge.ico").Handle);
+				_iconPictureBox.Image = Bitmap.FromHicon(APEnvironment.Engine.ResourceManager.GetIcon(typeof(AbstractDeviceGroupNode), "PELTELOR.ElreVia.DeviceRepository.Images.DeviceIconLarge.ico").Handle);
 			}
 			
 			if (image != null)
@@ -156,7 +156,7 @@ namespace _3S.ElreVia.DeviceRepository
 			}
 			else
 			{
-				_imagePictureBox.Image = APEnvironment.Engine.ResourceManager.GetBitmap(this.GetType(), "_3S.ElreVia.DeviceRepository.Images.DefaultDeviceBitmap.bmp");
+				_imagePictureBox.Image = APEnvironment.Engine.ResourceManager.GetBitmap(this.GetType(), "PELTELOR.ElreVia.DeviceRepository.Images.DefaultDeviceBitmap.bmp");
 			}
 			// Since a default bitmap is always set, the placeholder label stays hidden.
 			_imagePictureBox.Visible = true;

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 using System.Windows.Forms;
 using System.ComponentModel;
-using _3S.ElreVia.Compression.Zip;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Compression.Zip;
+using PELTELOR.ElreVia.Core;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	#region Device package download manager class
 
@@ -171,7 +171,7 @@ namespace _3S.ElreVia.DeviceRepository
 															System.IO.FileStream targetStream = null;
 															targetStream = System.IO.File.Create(path);
 
-															_3S.ElreVia.Compression.Checksums.Crc32 crc = new _3S.ElreVia.Compression.Checksums.Crc32();
+															PELTELOR.ElreVia.Compression.Checksums.Crc32 crc = new PELTELOR.ElreVia.Compression.Checksums.Crc32();
 															byte[] arr = new byte[64 * 1024];
 															int a;
                                                             if (targetStream != null)

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     /// <summary>
     /// A flat row with one column, the server address. It has no parent and no children.

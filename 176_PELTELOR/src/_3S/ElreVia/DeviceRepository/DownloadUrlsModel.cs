@@ -1,9 +1,9 @@
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System;
 using System.Collections;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     internal class DownloadUrlsModel : AbstractTreeTableModel
     {

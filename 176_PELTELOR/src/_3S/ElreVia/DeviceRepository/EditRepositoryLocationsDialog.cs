@@ -3,13 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
 
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	/// <summary>
 	/// Dialog listing the device repository locations; the list order is the order the repository
@@ -21,7 +21,7 @@ namespace _3S.ElreVia.DeviceRepository
 		private System.Windows.Forms.Button _addButton;
 		private System.Windows.Forms.Button _modifyButton;
 		private System.Windows.Forms.Button _removeButton;
-		private _3S.ElreVia.Controls.Controls.TreeTableView _repositoriesView;
+		private PELTELOR.ElreVia.Controls.Controls.TreeTableView _repositoriesView;
 		private System.Windows.Forms.Label _divider;
 		private System.Windows.Forms.Button _closeButton;
 		private System.Windows.Forms.Button _moveUpButton;
@@ -141,7 +141,7 @@ namespace _3S.ElreVia.DeviceRepository
 			this._addButton = new System.Windows.Forms.Button();
 			this._modifyButton = new System.Windows.Forms.Button();
 			this._removeButton = new System.Windows.Forms.Button();
-			this._repositoriesView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._repositoriesView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._divider = new System.Windows.Forms.Label();
 			this._closeButton = new System.Windows.Forms.Button();
 			this._moveUpButton = new System.Windows.Forms.Button();

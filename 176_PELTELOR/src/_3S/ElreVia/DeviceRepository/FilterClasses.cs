@@ -1,16 +1,16 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Language;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Language;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Core.Components;
 using System.Xml;
 using System.Reflection;
 
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	#region [Class ChildConnectorFilter]
 	

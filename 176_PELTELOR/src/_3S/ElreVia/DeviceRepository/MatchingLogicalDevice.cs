@@ -1,8 +1,8 @@
 using System;
 using System.Xml;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	/// <summary>
 	/// This class is a data container for a specific MatchingLogicalDevice node of the Repository XML-Format.

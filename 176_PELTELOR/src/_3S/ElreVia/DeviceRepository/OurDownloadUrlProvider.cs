@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 using System.Linq;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     [TypeGuid("{E37BA526-A5BD-471F-A259-622870774F6C}")]
     public class OurDownloadUrlProvider : IDeviceDownloadUrlProvider

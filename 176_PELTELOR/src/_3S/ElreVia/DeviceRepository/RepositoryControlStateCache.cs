@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Device;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	/// <summary>
 	/// Remembers the tree view state per filter, keeping at most MAX_CACHE_SIZE entries and

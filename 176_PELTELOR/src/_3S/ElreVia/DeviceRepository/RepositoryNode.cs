@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
 
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	/// <summary>
 	/// Read-only, childless row of the repository list wrapping one repository source, which must

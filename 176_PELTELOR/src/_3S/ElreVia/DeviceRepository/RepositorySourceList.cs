@@ -1,9 +1,9 @@
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Utilities;
 
 using System;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
 	/// <summary>
 	/// Ordered collection of the device repository sources.

@@ -1,9 +1,9 @@
 using System.Windows.Forms;
 using System.Drawing;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System;
 
-namespace _3S.ElreVia.DeviceRepository
+namespace PELTELOR.ElreVia.DeviceRepository
 {
     /// <summary>
     /// TreeTableViewRenderer to draw a hint text when the text of the item is empty

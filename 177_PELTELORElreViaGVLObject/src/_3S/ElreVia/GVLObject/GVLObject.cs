@@ -4,19 +4,19 @@ using System.Text;
 using System.ComponentModel;
 using System.Xml;
 using System.IO;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.PlcLogicObject;
 
-namespace _3S.ElreVia.GVLObject
+namespace PELTELOR.ElreVia.GVLObject
 {
     [TypeGuid("{FFBFA93A-B94D-45fc-A329-229860183B1D}")]
     [StorageVersion("3.3.0.0")]

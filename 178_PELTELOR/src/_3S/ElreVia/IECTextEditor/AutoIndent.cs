@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	/// <summary>
 	/// Auto-indent mode; the numeric values may be stored, so keep them stable.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	using System;
 	using System.Collections.Generic;

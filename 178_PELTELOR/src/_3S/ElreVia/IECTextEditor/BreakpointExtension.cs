@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.TextDocument;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
   /// <summary>
   /// Shared base for the breakpoint painters: caches active breakpoints per line and the set of

@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
   /// <summary>
   /// Paints a breakpoint circle in the margin, or a grey dot on lines where one could be set while

@@ -1,9 +1,9 @@
 using System.Drawing;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
   /// <summary>
   /// Highlights the source span of each breakpoint on the line: filled when enabled, outlined when

@@ -1,12 +1,12 @@
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	using System;
 	using System.Diagnostics;
 	using System.Drawing;
 
-	using _3S.ElreVia.Core;
-	using _3S.ElreVia.Core.LanguageModel;
-	using _3S.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.Core.Objects;
 
 	/// <summary>
 	/// Static helpers that pick the icon shown for an identifier in code completion; never
@@ -103,26 +103,26 @@ namespace _3S.ElreVia.IECTextEditor
 				return null;
 
 			if (variable.GetFlag(VarFlag.Input))
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.VarInputSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.VarInputSmall.ico");
 			else if (variable.GetFlag(VarFlag.Output))
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.VarOutputSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.VarOutputSmall.ico");
 			else if (variable.GetFlag(VarFlag.InOut))
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.VarInOutSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.VarInOutSmall.ico");
 			else if (variable.GetFlag(VarFlag.Static))
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.VarStatSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.VarStatSmall.ico");
 			else if (variable.GetFlag(VarFlag.Tempory))
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.VarTempSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.VarTempSmall.ico");
 			else if (variable.GetFlag(VarFlag.EnumElement))
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.EnumSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.EnumSmall.ico");
 			else if (variable.HasAttribute(CompileAttributes.ATTRIBUTE_PROPERTY))
 			{
 				if (variable.HasAttribute(CompileAttributes.ATTRIBUTE_TRANSITION))
-					return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.TransitionSmall.ico");
-				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.PropertySmall.ico");
+					return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.TransitionSmall.ico");
+				return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.PropertySmall.ico");
 			}
 
 			// Any variable matching none of the kinds above falls back to the plain variable icon.
-			return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "_3S.ElreVia.IECTextEditor.Resources.VarSmall.ico");
+			return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Common), "PELTELOR.ElreVia.IECTextEditor.Resources.VarSmall.ico");
 		}
 	}
 }

@@ -1,13 +1,13 @@
 using System;
-using _3S.ElreVia.Breakpoints;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
 using System.Windows.Forms;
-using _3S.ElreVia.TextDocument;
+using PELTELOR.ElreVia.TextDocument;
 
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
   /// <summary>
   /// Base class for painting the current statement.

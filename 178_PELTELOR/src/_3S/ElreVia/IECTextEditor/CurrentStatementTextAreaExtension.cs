@@ -1,7 +1,7 @@
 using System.Drawing;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
   /// <summary>
   /// Fills the executing span of the current line in yellow.

@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Breakpoints;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Breakpoints;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
   /// <summary>
   /// Paints a RETURN box after the last line while online, coloured by current statement and

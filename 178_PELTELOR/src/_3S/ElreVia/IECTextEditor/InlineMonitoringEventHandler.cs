@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	/// <summary>
 	/// Callback type for inline value monitoring events in the editor.

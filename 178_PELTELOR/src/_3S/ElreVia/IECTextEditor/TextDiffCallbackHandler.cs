@@ -1,6 +1,6 @@
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
-	using _3S.ElreVia.ProjectCompare;
+	using PELTELOR.ElreVia.ProjectCompare;
 
 	/// <summary>
 	/// Reports the compare and accept state for one virtual line; both values are always set

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Printing;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Printing;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Diagnostics;
 using System.IO;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Utilities;
 using System.Drawing;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
 	class TextPrintPainter : IPrintPainter
 	{

@@ -6,15 +6,15 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Text;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.InputAssistant;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.IECTextEditor
+namespace PELTELOR.ElreVia.IECTextEditor
 {
     #region class TokenMarker
 
@@ -42,7 +42,7 @@ namespace _3S.ElreVia.IECTextEditor
             Operator[] iecDataTypes = scanner.GetDataTypes();
             string[] iecConversionOps = scanner.GetConversionOperators();
             ArrayList insiKeywordsTemp = new ArrayList(textKeywords.Length + pouKeywords.Length + iecOps.Length + iecDataTypes.Length + iecConversionOps.Length + 2);
-            Icon keywordIcon = APEnvironment.Engine.ResourceManager.GetIcon(typeof(TokenMarker), "_3S.ElreVia.IECTextEditor.Resources.KeywordSmall.ico");
+            Icon keywordIcon = APEnvironment.Engine.ResourceManager.GetIcon(typeof(TokenMarker), "PELTELOR.ElreVia.IECTextEditor.Resources.KeywordSmall.ico");
             for (int i = 0; i < textKeywords.Length; i++)
                 insiKeywordsTemp.Add(new IntelliSenseItem(keywordIcon, scanner.GetOperatorText(textKeywords[i]), ""));
             for (int i = 0; i < pouKeywords.Length; i++)
@@ -106,9 +106,9 @@ namespace _3S.ElreVia.IECTextEditor
             // determine settings
             switch (_textEditor.AutoIndent)
             {
-                case _3S.ElreVia.IECTextEditor.AutoIndent.None:
+                case PELTELOR.ElreVia.IECTextEditor.AutoIndent.None:
                     return 0;
-                case _3S.ElreVia.IECTextEditor.AutoIndent.Block:
+                case PELTELOR.ElreVia.IECTextEditor.AutoIndent.Block:
                     // Block mode copies the previous line's fold level without looking at
                     // keywords.
                     return nLine <= 0 ? 0 : s_indentFoldHandler.GetFoldLevel(control.Buffer, nLine - 1);
@@ -278,7 +278,7 @@ namespace _3S.ElreVia.IECTextEditor
             if (control == null)
                 throw new ArgumentNullException("control");
 
-            if (_textEditor.AutoIndent == _3S.ElreVia.IECTextEditor.AutoIndent.None)
+            if (_textEditor.AutoIndent == PELTELOR.ElreVia.IECTextEditor.AutoIndent.None)
                 return null;
 
             // get BracketNode of last token
@@ -430,7 +430,7 @@ namespace _3S.ElreVia.IECTextEditor
 
             // The end keyword is inserted only in SmartWithCodeCompletion mode. The spaces are
             // converted to tabs using IndentSize.
-            if (_textEditor.AutoIndent == _3S.ElreVia.IECTextEditor.AutoIndent.SmartWithCodeCompletion)
+            if (_textEditor.AutoIndent == PELTELOR.ElreVia.IECTextEditor.AutoIndent.SmartWithCodeCompletion)
             {
                 string stIndent = new string(' ', nIndent);
                 stIndent = TextUtilities.SpacesToTabs(stIndent, _textEditor.IndentSize);

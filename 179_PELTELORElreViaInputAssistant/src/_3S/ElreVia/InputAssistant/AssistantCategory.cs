@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.InputAssistant
+namespace PELTELOR.ElreVia.InputAssistant
 {
 	/// <summary>
 	/// This assistant category displays the variables of programs and global variable lists.

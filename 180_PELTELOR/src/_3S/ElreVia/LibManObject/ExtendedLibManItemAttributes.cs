@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
     /// <summary>
     /// Holds the extended attributes of a library manager item.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
     using System.Collections.Generic;
 

@@ -4,15 +4,15 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Text;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.CompressionUtil;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.CompressionUtil;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
     [TypeGuid("{0D8EDE18-D6B2-4ca1-B541-41D7623886A8}")]
     public class LibManObjectFactory : IObjectFactory
@@ -51,7 +51,7 @@ namespace _3S.ElreVia.LibManObject
         {
             get
             {
-                return APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "_3S.ElreVia.LibManObject.Resources.LibManObjectSmall.ico");
+                return APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "PELTELOR.ElreVia.LibManObject.Resources.LibManObjectSmall.ico");
             }
         }
 
@@ -59,7 +59,7 @@ namespace _3S.ElreVia.LibManObject
         {
             get
             {
-                return APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "_3S.ElreVia.LibManObject.Resources.LibManObjectLarge.ico");
+                return APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "PELTELOR.ElreVia.LibManObject.Resources.LibManObjectLarge.ico");
             }
         }
 

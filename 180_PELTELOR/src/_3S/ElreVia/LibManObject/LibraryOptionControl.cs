@@ -1,11 +1,11 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
     using System.ComponentModel;
     using System.Windows.Forms;
-	using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.Controls.Controls;
-    using _3S.ElreVia.Controls.Collections;
+	using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Collections;
 
     /// <summary>
     /// UserControl to define the library mapping options
@@ -84,7 +84,7 @@ namespace _3S.ElreVia.LibManObject
             this.components = new System.ComponentModel.Container();
             System.Windows.Forms.Label label1;
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LibraryOptionControl));
-            this._mappingListView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+            this._mappingListView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
             this._selectLibraryDialog = new System.Windows.Forms.OpenFileDialog();
             label1 = new System.Windows.Forms.Label();
             this.SuspendLayout();

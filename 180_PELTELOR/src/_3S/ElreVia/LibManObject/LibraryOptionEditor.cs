@@ -1,8 +1,8 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
-    using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Options;
-    using _3S.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core;
+    using PELTELOR.ElreVia.Core.Options;
+    using PELTELOR.ElreVia.Core.Components;
     using System;
     using System.Drawing;
     using System.Windows.Forms;
@@ -46,7 +46,7 @@ namespace _3S.ElreVia.LibManObject
         {
             // The icon is looked up by this type and its full resource name. Moving or renaming
             // the icon files, or the namespace, requires updating this string.
-            get { return APEnvironment.Engine.ResourceManager.GetIcon(this.GetType(), "_3S.ElreVia.LibManObject.Resources.LibManObjectSmall.ico"); }
+            get { return APEnvironment.Engine.ResourceManager.GetIcon(this.GetType(), "PELTELOR.ElreVia.LibManObject.Resources.LibManObjectSmall.ico"); }
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace _3S.ElreVia.LibManObject
         /// </summary>
         public Icon LargeIcon
         {
-            get { return APEnvironment.Engine.ResourceManager.GetIcon(this.GetType(), "_3S.ElreVia.LibManObject.Resources.LibManObjectLarge.ico"); }
+            get { return APEnvironment.Engine.ResourceManager.GetIcon(this.GetType(), "PELTELOR.ElreVia.LibManObject.Resources.LibManObjectLarge.ico"); }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
-    using _3S.ElreVia.Utilities;
+    using PELTELOR.ElreVia.Utilities;
 
     /// <summary>
     /// Context for performing multiple library resolutions.

@@ -1,6 +1,6 @@
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
-    using _3S.ElreVia.Controls.Controls;
+    using PELTELOR.ElreVia.Controls.Controls;
     using System;
 
     /// <summary>

@@ -1,14 +1,14 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Provides the project archive category that archives library resolutions 
@@ -51,11 +51,11 @@ namespace _3S.ElreVia.LibManObject
 			{
 				// Only device objects supply target settings, and each device may report different
 				// placeholder names.
-				if ( typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, objId).ObjectType) )
+				if ( typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, objId).ObjectType) )
 				{
 					var info = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, objId);
 
-					var deviceObject = ((_3S.ElreVia.DeviceObject.IDeviceObject) info.Object);
+					var deviceObject = ((PELTELOR.ElreVia.DeviceObject.IDeviceObject) info.Object);
 					CollectPlaceholders(deviceObject, loadedLibraries, usedPlaceholders);
 				}
 			}
@@ -71,7 +71,7 @@ namespace _3S.ElreVia.LibManObject
 		/// <summary>
 		/// Collects all placeholders that are resolved in the profile to a loaded library for the given device.
 		/// </summary>
-		private void CollectPlaceholders(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject, ISet<string> loadedLibraries, ISet<string> usedPlaceholders)
+		private void CollectPlaceholders(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject, ISet<string> loadedLibraries, ISet<string> usedPlaceholders)
 		{
 			PlaceholderResolution libManager = new PlaceholderResolution();
 

@@ -1,14 +1,14 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Compression.Checksums;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Compression.Checksums;
 
-namespace _3S.ElreVia.LibManObject
+namespace PELTELOR.ElreVia.LibManObject
 {
 	/// <summary>
 	/// Provides the project archive category that archives all libraries used in a project.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ProjectCompare
+namespace PELTELOR.ElreVia.ProjectCompare
 {
 	using System.Collections.Generic;
 	using System.Drawing;

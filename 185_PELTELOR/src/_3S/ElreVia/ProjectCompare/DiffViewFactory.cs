@@ -1,13 +1,13 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Engine;
-using _3S.ElreVia.Core.Document;
-using _3S.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core.Document;
+using PELTELOR.ElreVia.Core.Views;
 using System.Drawing;
-using _3S.ElreVia.Core.Messaging;
-using _3S.ElreVia.ProjectCompare.Properties;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messaging;
+using PELTELOR.ElreVia.ProjectCompare.Properties;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.ProjectCompare
+namespace PELTELOR.ElreVia.ProjectCompare
 {
 	[TypeGuid("{D88D5B21-A5A3-44be-9A00-A0C03DAB7E84}")]
 	public class DiffViewFactory : IViewFactory

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ProjectCompare
+namespace PELTELOR.ElreVia.ProjectCompare
 {
 	partial class GenericDiffView
 	{
@@ -18,7 +18,7 @@ namespace _3S.ElreVia.ProjectCompare
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GenericDiffView));
-			this._diffView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._diffView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this.SuspendLayout();
 			// 
 			// _diffView
@@ -54,6 +54,6 @@ namespace _3S.ElreVia.ProjectCompare
 
 		#endregion
 
-		private _3S.ElreVia.Controls.Controls.TreeTableView _diffView;
+		private PELTELOR.ElreVia.Controls.Controls.TreeTableView _diffView;
 	}
 }

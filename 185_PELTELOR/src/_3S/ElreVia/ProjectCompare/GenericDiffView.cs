@@ -4,14 +4,14 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.ComponentModel;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Controls.Controls.Static;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls.Static;
 
-namespace _3S.ElreVia.ProjectCompare
+namespace PELTELOR.ElreVia.ProjectCompare
 {
 	/// <summary>
 	/// View for displaying the contents of two <see cref="IDiffGenericNode"/> hierarchies.

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.ProjectCompare
+namespace PELTELOR.ElreVia.ProjectCompare
 {
     [TypeGuidAttribute("{A09B03C2-B477-4f36-A580-B7A945440AB0}")]
     public class GenericDiffViewFactory : IEmbeddedDiffViewerFactory

@@ -1,43 +1,43 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.ActionObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Files;
-using _3S.ElreVia.Core.Language;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Options.ToolsOptions;
-using _3S.ElreVia.Core.Project.MessageMgnt;
-using _3S.ElreVia.Core.Texts;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.MessageService;
-using _3S.ElreVia.MethodObject;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.OptionStorageWin;
-using _3S.ElreVia.Engine;
-using _3S.ElreVia.ObjectsWin;
-using _3S.ElreVia.Objects;
-using _3S.ElreVia.PLCopenXML;
-using _3S.ElreVia.PLCopenXML.AdditionalData;
-using _3S.ElreVia.PropertyObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.ProjectLocalization;
-using _3S.ElreVia.MessageStorage;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.TransitionObject;
-using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.Core.Project.ProjectWindows;
-using _3S.ElreVia.Core.Templates;
-using _3S.ElreVia.Core.Project;
-using _3S.ElreVia.Core.Language.Assign;
+using PELTELOR.ElreVia.ActionObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Files;
+using PELTELOR.ElreVia.Core.Language;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options.ToolsOptions;
+using PELTELOR.ElreVia.Core.Project.MessageMgnt;
+using PELTELOR.ElreVia.Core.Texts;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.MessageService;
+using PELTELOR.ElreVia.MethodObject;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.OptionStorageWin;
+using PELTELOR.ElreVia.Engine;
+using PELTELOR.ElreVia.ObjectsWin;
+using PELTELOR.ElreVia.Objects;
+using PELTELOR.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.PLCopenXML.AdditionalData;
+using PELTELOR.ElreVia.PropertyObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.ProjectLocalization;
+using PELTELOR.ElreVia.MessageStorage;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.ImplementationObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.TransitionObject;
+using PELTELOR.ElreVia.VarDeclObject;
+using PELTELOR.ElreVia.Core.Project.ProjectWindows;
+using PELTELOR.ElreVia.Core.Templates;
+using PELTELOR.ElreVia.Core.Project;
+using PELTELOR.ElreVia.Core.Language.Assign;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal static class APEnvironment
 	{
@@ -84,5 +84,5 @@ namespace _3S.ElreVia.NWLObject
 			return s_bag.Value.STImplementationObjectProvider.Create();
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// Abstract base class for <see cref="IItemProcessor"/>s.<br/>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// Abstract base class for Local Checkers.

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// Implements a visitor, which actually does something with the visited item.

@@ -1,13 +1,13 @@
-using _3S.ElreVia.STObject;
+using PELTELOR.ElreVia.STObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	#region Abstract methods
 	/// <summary>

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.STObject;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Utilities;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// Visitor that walks a network diagram and hands each item to overridable Process hooks, while
@@ -617,5 +617,5 @@ namespace _3S.ElreVia.NWLObject
 			return ibtb.OutputParams.Names.Length == 0 && (!boxMainOutputIndex.HasValue || (ibtb.Outputs.List.Length != 0 && ibtb.Outputs.List[0] == null));
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

@@ -1,13 +1,13 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.Utilities.Base;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.AppServices;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.Texts;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Utilities.Base;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.AppServices;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Texts;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal static class Ad
 	{
@@ -19,5 +19,5 @@ namespace _3S.ElreVia.NWLObject
 			get { return false; }
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

@@ -1,13 +1,13 @@
-using _3S.ElreVia.ActionObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.AppServices;
-using _3S.ElreVia.MethodObject;
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.PropertyObject;
-using _3S.ElreVia.TransitionObject;
-using _3S.ElreVia.POUObject;
+using PELTELOR.ElreVia.ActionObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.AppServices;
+using PELTELOR.ElreVia.MethodObject;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.PropertyObject;
+using PELTELOR.ElreVia.TransitionObject;
+using PELTELOR.ElreVia.POUObject;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal static class AdIdentifyObject
 	{
@@ -56,5 +56,5 @@ namespace _3S.ElreVia.NWLObject
 			return false;
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

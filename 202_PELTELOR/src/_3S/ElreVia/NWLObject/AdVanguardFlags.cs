@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.NWLObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.NWLObject;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal static class AdVanguardFlags
 	{

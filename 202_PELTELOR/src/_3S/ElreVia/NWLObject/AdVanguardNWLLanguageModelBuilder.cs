@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal static class AdVanguardNWLLanguageModelBuilder
 	{
@@ -23,5 +23,5 @@ namespace _3S.ElreVia.NWLObject
 			return ((INWLLanguageModelBuilder3)lmbuilder).CreateStaticImplicitVariableDeclarationSnippet(variables);
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal class AdapterFormatCheck : IAdapterFormatCheck
 	{
@@ -63,5 +63,5 @@ namespace _3S.ElreVia.NWLObject
 			NWLSystemInterface.CriticalWarning = bValue;
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

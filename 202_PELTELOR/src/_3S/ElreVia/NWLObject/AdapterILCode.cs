@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Utilities.Base;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities.Base;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	internal class AdapterILCode : IAdapterILCode
 	{
@@ -40,5 +40,5 @@ namespace _3S.ElreVia.NWLObject
 						.Vars.List;
 		}
 	}
-	// namespace _3S.ElreVia.NWLObject
+	// namespace PELTELOR.ElreVia.NWLObject
 }

@@ -1,7 +1,7 @@
-using _3S.ElreVia.NWLObject;
+using PELTELOR.ElreVia.NWLObject;
 using System;
 
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	/// <summary>
 	/// Immutable name/value pair; the constructor does not validate either argument.

@@ -1,9 +1,9 @@
-namespace _3S.ElreVia.NWLObject
+namespace PELTELOR.ElreVia.NWLObject
 {
 	using System;
-	using _3S.ElreVia.Core.Objects;
-	using _3S.ElreVia.NWLObject;
-	using _3S.ElreVia.Utilities;
+	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.NWLObject;
+	using PELTELOR.ElreVia.Utilities;
 
 
 	///<summary> Declares all something used but never defined variables (like triggervariables) </summary>

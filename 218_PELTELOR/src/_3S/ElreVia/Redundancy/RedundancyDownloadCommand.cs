@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Drawing;
 
-namespace _3S.ElreVia.Redundancy
+namespace PELTELOR.ElreVia.Redundancy
 {
     /// <summary>
     /// Marks the next login as a redundancy download and then runs the normal online login command.
@@ -116,7 +116,7 @@ namespace _3S.ElreVia.Redundancy
                 {
                     foreach(ISVNode obj in APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes[0].Children)
                     {
-                        if (typeof(_3S.ElreVia.PlcLogicObject.IPlcLogicObject).IsAssignableFrom(obj.ObjectType))
+                        if (typeof(PELTELOR.ElreVia.PlcLogicObject.IPlcLogicObject).IsAssignableFrom(obj.ObjectType))
                         {
                             //redudancydevice selected
                             return APEnvironment.Engine.Projects.PrimaryProject.SelectedSVNodes[0].ObjectGuid;

@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.Redundancy
+namespace PELTELOR.ElreVia.Redundancy
 {
     /// <summary>
     /// Batch-only command removing the visualization redundancy certificates.

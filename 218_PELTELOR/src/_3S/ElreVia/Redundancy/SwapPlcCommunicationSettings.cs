@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.Redundancy.Properties;
-namespace _3S.ElreVia.Redundancy
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.Redundancy.Properties;
+namespace PELTELOR.ElreVia.Redundancy
 {
     /// <summary>
     /// This command swaps the communication settings of the left and the right DeviceObject.

@@ -6,27 +6,27 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Compiler;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.GVLObject;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.POUObject;
-using _3S.ElreVia.Redundancy.Commands;
-using _3S.ElreVia.Redundancy.Properties;
-using _3S.ElreVia.TargetSettings;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.GVLObject;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.Redundancy.Commands;
+using PELTELOR.ElreVia.Redundancy.Properties;
+using PELTELOR.ElreVia.TargetSettings;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Plugins;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.RedundancyObject;
-using _3S.ElreVia.LanguageModelManager.InternalInterfaces;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Plugins;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.RedundancyObject;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.Redundancy
+namespace PELTELOR.ElreVia.Redundancy
 {
 	internal sealed class RedundancyObjectHelper
 	{
@@ -369,9 +369,9 @@ namespace _3S.ElreVia.Redundancy
                                                     }
                                                 }
                                             }
-                                            else if (libMIt is _3S.ElreVia.LibManObject.IManagedLibManItem)
+                                            else if (libMIt is PELTELOR.ElreVia.LibManObject.IManagedLibManItem)
                                             {
-                                                _3S.ElreVia.LibManObject.IManagedLibManItem manLib = libMIt as _3S.ElreVia.LibManObject.IManagedLibManItem;
+                                                PELTELOR.ElreVia.LibManObject.IManagedLibManItem manLib = libMIt as PELTELOR.ElreVia.LibManObject.IManagedLibManItem;
                                                 if (manLib != null)
                                                 {
                                                     if (manLib.ManagedLibrary != null)
@@ -753,7 +753,7 @@ namespace _3S.ElreVia.Redundancy
                 {
                     String message = Resources.ErrorCompileUpdateRedundancyOrderedRegisteredAreas;
                     // The message has no position, so all location numbers are zero.
-                    RedundancyMessage rm = new RedundancyMessage(nProjectHandle, guidRedObj, 0, 0, 0, message, _3S.ElreVia.Core.Messages.Severity.Error);
+                    RedundancyMessage rm = new RedundancyMessage(nProjectHandle, guidRedObj, 0, 0, 0, message, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                     ((BeforeCompileEventArgs)e).AddMessage(rm);
                 }
 
@@ -1715,7 +1715,7 @@ namespace _3S.ElreVia.Redundancy
 			{
 				foreach ( IConnector5 conn in prof.Connectors )
 				{
-					if ( conn.ConnectorRole == _3S.ElreVia.DeviceObject.ConnectorRole.IoConnector
+					if ( conn.ConnectorRole == PELTELOR.ElreVia.DeviceObject.ConnectorRole.IoConnector
 						&& conn.ModuleType == 32 )
 					{
 						ioConnector = conn;
@@ -1893,9 +1893,9 @@ namespace _3S.ElreVia.Redundancy
                                                 }
                                             }
                                         }
-                                        else if (libMIt is _3S.ElreVia.LibManObject.IManagedLibManItem)
+                                        else if (libMIt is PELTELOR.ElreVia.LibManObject.IManagedLibManItem)
                                         {
-                                            _3S.ElreVia.LibManObject.IManagedLibManItem manLib = libMIt as _3S.ElreVia.LibManObject.IManagedLibManItem;
+                                            PELTELOR.ElreVia.LibManObject.IManagedLibManItem manLib = libMIt as PELTELOR.ElreVia.LibManObject.IManagedLibManItem;
                                             if (manLib != null)
                                             {
                                                 if (manLib.ManagedLibrary != null)

@@ -2,13 +2,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using _3S.ElreVia;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.DeviceObject;
 
-using _3S.ElreVia.RedundancyObject;
-using _3S.ElreVia.DeviceIdentification;
+using PELTELOR.ElreVia.RedundancyObject;
+using PELTELOR.ElreVia.DeviceIdentification;
 
-namespace _3S.ElreVia.Redundancy
+namespace PELTELOR.ElreVia.Redundancy
 {
     public class RedundancyObjectWizard : UserControl
     {

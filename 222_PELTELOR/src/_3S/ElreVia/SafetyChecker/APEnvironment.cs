@@ -1,12 +1,12 @@
 using System;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Runtime.CompilerServices;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.SafetyEditor;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.SafetyEditor;
 
-namespace _3S.ElreVia.SafetyChecker
+namespace PELTELOR.ElreVia.SafetyChecker
 {
     /// <summary>
     /// Static access to host services. The dependency bag is created on first use, so no member may

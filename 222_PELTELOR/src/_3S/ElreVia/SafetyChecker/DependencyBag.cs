@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.SafetyEditor;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.SafetyEditor;
 
-namespace _3S.ElreVia.SafetyChecker
+namespace PELTELOR.ElreVia.SafetyChecker
 {
     /// <summary>
     /// Holds the host services that the component model injects when the bag is constructed.
@@ -16,7 +16,7 @@ namespace _3S.ElreVia.SafetyChecker
         {
             // Injection happens inside the constructor, so every provider property is set once
             // construction returns.
-            _3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+            PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
         }
         #endregion
 

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.SafetyOnline
+namespace PELTELOR.ElreVia.SafetyOnline
 {
     /// <summary>
     /// Kind of identification used to connect to a safety device.

@@ -3,12 +3,12 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Security.Cryptography;
 
-using _3S.ElreVia.SafetyOnline.SK1;
-using _3S.ElreVia.SafetyOnline.SK1.Internal;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.SafetyOnline.SK1;
+using PELTELOR.ElreVia.SafetyOnline.SK1.Internal;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
 
-namespace _3S.ElreVia.SafetyOnline
+namespace PELTELOR.ElreVia.SafetyOnline
 {
     /// <summary>
     /// DialogCreatePassword which is used to create a new password for safety runtime.

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.SafetyOnline
+namespace PELTELOR.ElreVia.SafetyOnline
 {
     using SK1.Internal;
 

@@ -1,16 +1,16 @@
 using System;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ScriptEngine;
-using _3S.ElreVia.ScriptEngine.BasicFunctionality;
-using _3S.ElreVia.SubversionIntegration;
-using _3S.ElreVia.SubversionIntegration.ScriptDriver;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ScriptEngine;
+using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
+using PELTELOR.ElreVia.SubversionIntegration;
+using PELTELOR.ElreVia.SubversionIntegration.ScriptDriver;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 
-namespace _3S.ElreVia.ScriptDriverSvn
+namespace PELTELOR.ElreVia.ScriptDriverSvn
 {
   internal static class Common
   {

@@ -1,9 +1,9 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.LibManEditor;
-using _3S.ElreVia.LibManEditor.LibrarySelector;
-using _3S.ElreVia.TestManager.Factories;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.LibManEditor.LibrarySelector;
+using PELTELOR.ElreVia.TestManager.Factories;
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   /// <summary>
   /// Some helpers for simplifying test commands implementation
@@ -16,17 +16,17 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// Created on first use; the static ConfigurationEntryDescriptions arrays of the step classes
     /// call it during their type initialization.
     /// </summary>
-    private static _3S.ElreVia.TestManager.Factories.ITestConfigurationFactory _configEntryFactory;
+    private static PELTELOR.ElreVia.TestManager.Factories.ITestConfigurationFactory _configEntryFactory;
     /// <summary>
     /// Get the ITestConfigurationFactory component instance.
     /// </summary>
-    public static _3S.ElreVia.TestManager.Factories.ITestConfigurationFactory ConfigEntry
+    public static PELTELOR.ElreVia.TestManager.Factories.ITestConfigurationFactory ConfigEntry
     {
       get
       {
         if (_configEntryFactory == null)
         {
-          _configEntryFactory = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.TestManager.Factories.ITestConfigurationFactory>(Guids.TestConfigurationFactory);
+          _configEntryFactory = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.TestManager.Factories.ITestConfigurationFactory>(Guids.TestConfigurationFactory);
         }
 
         return _configEntryFactory;

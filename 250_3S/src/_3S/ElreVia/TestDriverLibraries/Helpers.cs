@@ -1,12 +1,12 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   /// <summary>
   /// Some helpers for simplifying test commands implementation
@@ -17,10 +17,10 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// Cached component instances, created lazily on first use and then shared by all callers in
     /// the process.
     /// </summary>
-    private static _3S.ElreVia.TestManager.IArgumentsHelper _argumentsHelper;
-    private static _3S.ElreVia.TestManager.ITestConfigurationHelper _configHelper;
-    private static _3S.ElreVia.TestManager.ITestExecutionHelper _executionHelper;
-    private static _3S.ElreVia.TestManager.ISaveGuiToConfigHelper _saveGuiHelper;
+    private static PELTELOR.ElreVia.TestManager.IArgumentsHelper _argumentsHelper;
+    private static PELTELOR.ElreVia.TestManager.ITestConfigurationHelper _configHelper;
+    private static PELTELOR.ElreVia.TestManager.ITestExecutionHelper _executionHelper;
+    private static PELTELOR.ElreVia.TestManager.ISaveGuiToConfigHelper _saveGuiHelper;
 
     /// <summary>
     /// Returns a new data access object bound to the given action; it is not cached.
@@ -45,14 +45,14 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <summary>
     /// Get the ArgumentHelper component instance.
     /// </summary>
-    public static _3S.ElreVia.TestManager.IArgumentsHelper Arguments
+    public static PELTELOR.ElreVia.TestManager.IArgumentsHelper Arguments
     {
       get
       {
         // Lazy creation without locking; concurrent first calls may each create an instance, and
         // the last assignment wins.
         if (_argumentsHelper == null)
-        { _argumentsHelper = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.TestManager.IArgumentsHelper>(Guids.ArgumentsHelper); }
+        { _argumentsHelper = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.TestManager.IArgumentsHelper>(Guids.ArgumentsHelper); }
 
         return _argumentsHelper;
       }
@@ -61,7 +61,7 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <summary>
     /// Get the TestConfigurationHelper component instance.
     /// </summary>
-    public static _3S.ElreVia.TestManager.ITestConfigurationHelper Configuration
+    public static PELTELOR.ElreVia.TestManager.ITestConfigurationHelper Configuration
     {
       get
       {
@@ -70,7 +70,7 @@ namespace _3S.ElreVia.TestDriverLibraries
           // ValidateConfiguration in the step classes casts this instance to
           // ITestConfigurationHelper2, so the registered component must also provide that
           // interface.
-          _configHelper = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.TestManager.ITestConfigurationHelper>(Guids.TestConfigurationHelper);
+          _configHelper = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.TestManager.ITestConfigurationHelper>(Guids.TestConfigurationHelper);
         }
 
         return _configHelper;
@@ -80,12 +80,12 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <summary>
     /// Get the ExecutionHelper component instance.
     /// </summary>
-    public static _3S.ElreVia.TestManager.ITestExecutionHelper Execution
+    public static PELTELOR.ElreVia.TestManager.ITestExecutionHelper Execution
     {
       get
       {
         if (_executionHelper == null)
-        { _executionHelper = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.TestManager.ITestExecutionHelper>(Guids.ExecutionHelper); }
+        { _executionHelper = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.TestManager.ITestExecutionHelper>(Guids.ExecutionHelper); }
         return _executionHelper;
       }
     }
@@ -93,12 +93,12 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <summary>
     /// Get the SaveGuiHelper component instance.
     /// </summary>
-    public static _3S.ElreVia.TestManager.ISaveGuiToConfigHelper SaveGuiHelper
+    public static PELTELOR.ElreVia.TestManager.ISaveGuiToConfigHelper SaveGuiHelper
     {
       get
       {
         if (_saveGuiHelper == null)
-        { _saveGuiHelper = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.TestManager.ISaveGuiToConfigHelper>(Guids.SaveGuiToConfigHelper); }
+        { _saveGuiHelper = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.TestManager.ISaveGuiToConfigHelper>(Guids.SaveGuiToConfigHelper); }
         return _saveGuiHelper;
       }
     }

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.LibManObject;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.LibManObject;
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   internal static class ObjectValidators
   {
@@ -11,7 +11,7 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// </summary>
     public static bool IsLibManObject(int projectHandle, System.Guid objGuid)
     {
-      _3S.ElreVia.Core.Objects.IMetaObjectStub metaObjStub = ObjectMgr.GetMetaObjectStub(projectHandle, objGuid);
+      PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaObjStub = ObjectMgr.GetMetaObjectStub(projectHandle, objGuid);
       if (typeof(ILibManObject).IsAssignableFrom(metaObjStub.ObjectType))
       { return true; }
       return false;

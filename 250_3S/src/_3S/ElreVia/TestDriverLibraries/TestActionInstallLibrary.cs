@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Factories;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Factories;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   /// <summary>
   /// Test step that installs a library file into a library repository; its verb, settings and

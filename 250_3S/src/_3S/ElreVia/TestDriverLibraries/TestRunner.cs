@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.TestDriverLibraries.ConfigPages;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Validation;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.TestDriverLibraries.ConfigPages;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Components;
 
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   /// <summary>
   /// The DriverLibraries test driver

@@ -1,14 +1,14 @@
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.LibManEditor;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.LibManEditor;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   /// <summary>
   /// Common helpers for the libraries test driver.
@@ -26,14 +26,14 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <exception cref="InvalidOperationException">
     ///   Exception if the IManagedLibraryManager component is not installed.
     /// </exception>
-    internal static _3S.ElreVia.LibManObject.IManagedLibraryManager ManagedLibraryMgr
+    internal static PELTELOR.ElreVia.LibManObject.IManagedLibraryManager ManagedLibraryMgr
     {
       // The instance is cached only once it exists, so a missing component is looked up again on
       // each access and throws every time.
       get
       {
         if (s_managedLibraryMgr == null)
-        { s_managedLibraryMgr = ComponentManager.Singleton.TryCreateInstance<_3S.ElreVia.LibManObject.IManagedLibraryManager>(Guids.ManagedLibraryManager); }
+        { s_managedLibraryMgr = ComponentManager.Singleton.TryCreateInstance<PELTELOR.ElreVia.LibManObject.IManagedLibraryManager>(Guids.ManagedLibraryManager); }
 
         if (s_managedLibraryMgr == null)
         { throw new System.InvalidOperationException(Strings.Error_NoManagedLibraryManagerInstalled); }
@@ -48,7 +48,7 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <exception cref="InvalidOperationException">
     ///   Exception if the <see cref="ILibraryUIServices" /> component is not installed.
     /// </exception>
-    internal static _3S.ElreVia.LibManEditor.ILibraryUIServices LibraryUIServices
+    internal static PELTELOR.ElreVia.LibManEditor.ILibraryUIServices LibraryUIServices
     {
       get
       {
@@ -73,27 +73,27 @@ namespace _3S.ElreVia.TestDriverLibraries
     /// <param name="path"> the library manager path in the project </param>
     /// <param name="toModify"> should the library manager be returned writable? </param>
     /// <returns> the library manager or null </returns>
-    internal static _3S.ElreVia.LibManObject.ILibManObject GetLibManObject(int projectHandle, string path, bool toModify = false)
+    internal static PELTELOR.ElreVia.LibManObject.ILibManObject GetLibManObject(int projectHandle, string path, bool toModify = false)
     {
       // Linear scan of all project objects; the first library manager object whose dotted full
       // name equals path exactly wins.
-      Guid[] objects = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetAllObjects(projectHandle);
+      Guid[] objects = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetAllObjects(projectHandle);
       if (objects != null)
       {
         foreach (Guid guidObject in objects)
         {
-          IMetaObjectStub metaObjStub = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, guidObject);
-          if (typeof(_3S.ElreVia.LibManObject.ILibManObject).IsAssignableFrom(metaObjStub.ObjectType))
+          IMetaObjectStub metaObjStub = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, guidObject);
+          if (typeof(PELTELOR.ElreVia.LibManObject.ILibManObject).IsAssignableFrom(metaObjStub.ObjectType))
           {
-            string stDottedName = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetDottedFullName(projectHandle, guidObject);
+            string stDottedName = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetDottedFullName(projectHandle, guidObject);
             // The comparison is ordinal and case-sensitive; a null path throws here once a library
             // manager object is found.
             if (path.Equals(stDottedName))
             {
               // The writable form is requested only when the caller asks for it.
               if (toModify)
-              { return _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, guidObject).Object as _3S.ElreVia.LibManObject.ILibManObject; }
-              return _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, guidObject).Object as _3S.ElreVia.LibManObject.ILibManObject;
+              { return PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, guidObject).Object as PELTELOR.ElreVia.LibManObject.ILibManObject; }
+              return PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, guidObject).Object as PELTELOR.ElreVia.LibManObject.ILibManObject;
             }
           }
         }

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
-namespace _3S.ElreVia.TestDriverLibraries
+namespace PELTELOR.ElreVia.TestDriverLibraries
 {
   internal static class VersionValidator
   {

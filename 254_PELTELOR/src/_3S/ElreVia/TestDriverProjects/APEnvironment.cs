@@ -1,16 +1,16 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.ProjectInfoObject;
-using _3S.ElreVia.TestDriverProjects;
-using _3S.ElreVia.TestManager.TestDriverProjectsShared;
-using _3S.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.TestDriverProjects;
+using PELTELOR.ElreVia.TestManager.TestDriverProjectsShared;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	static class APEnvironment
 	{

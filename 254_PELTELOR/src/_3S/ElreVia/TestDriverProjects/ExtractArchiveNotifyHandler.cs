@@ -1,7 +1,7 @@
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	/// <summary>
 	/// Answers overwrite prompts from a fixed setting, so an archive can be unpacked without a

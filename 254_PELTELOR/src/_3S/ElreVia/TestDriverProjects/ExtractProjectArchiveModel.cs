@@ -1,8 +1,8 @@
 using System;
 using System.Text;
-using _3S.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	internal class ExtractProjectArchiveModel : LoadProjectModelBase
 	{

@@ -1,13 +1,13 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.TestManager.MessageService;
-using _3S.ElreVia.TestManager;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.TestManager;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	/// <summary>
 	/// Extension of the IMessageService2 interface with the methods added in IMessageService3.

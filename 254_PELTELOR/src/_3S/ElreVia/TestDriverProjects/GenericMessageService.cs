@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.TestManager.Commands;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.TestManager.Commands;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.MessageService;
 
-using IMessageService = _3S.ElreVia.Core.IMessageService;
+using IMessageService = PELTELOR.ElreVia.Core.IMessageService;
 
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	/// <summary>
 	/// Generic message handling service, for handling all types of messages (Information, warning, error, prompt with multi-choice and 
@@ -474,7 +474,7 @@ namespace _3S.ElreVia.TestDriverProjects
 		/// <param name="items">A list of display names of the items</param>
 		/// <param name="selection">out parameter for the selection (bool)</param>
 		/// <param name="defaultResult">The default result, defined in TestCase.tfx-File</param>
-		protected IMessagePattern CheckMessage(_3S.ElreVia.TestManager.MessageService.MessageType type, string stMessage, string stMessageKey, object[] items, 
+		protected IMessagePattern CheckMessage(PELTELOR.ElreVia.TestManager.MessageService.MessageType type, string stMessage, string stMessageKey, object[] items, 
 																out bool[] selection, PromptResult defaultResult)
 		{
 			IMessagePattern pattern = CheckMessage(type, stMessage, stMessageKey, defaultResult);
@@ -633,7 +633,7 @@ namespace _3S.ElreVia.TestDriverProjects
 		/// <param name="choice">Which user-response(s) are possible (i.e., Ok, Retry, Cancel, ...).</param>
 		/// <param name="defaultResult">The default response.</param>
 		/// <returns>The result of the prompt/message.</returns>
-		public PromptResult Prompt(string stMessage, _3S.ElreVia.Core.PromptChoice choice, PromptResult defaultResult)
+		public PromptResult Prompt(string stMessage, PELTELOR.ElreVia.Core.PromptChoice choice, PromptResult defaultResult)
 		{
 			IMessagePattern pattern = CheckMessage(MessageType.Prompt, stMessage, "", defaultResult);
 			if(pattern.Forward)
@@ -652,7 +652,7 @@ namespace _3S.ElreVia.TestDriverProjects
 		/// <param name="defaultResult">Default result for this message</param>
 		/// <param name="selection">A bit field with additional user selections</param>
 		/// <returns>Prompt result (see PromptResult)</returns>
-		public PromptResult Prompt(string stMessage, object[] items, _3S.ElreVia.Core.PromptChoice choice, PromptResult defaultResult, out bool[] selection)
+		public PromptResult Prompt(string stMessage, object[] items, PELTELOR.ElreVia.Core.PromptChoice choice, PromptResult defaultResult, out bool[] selection)
 		{
 			// When forwarded, the selection derived from the pattern is replaced by the original
 			// service's out value.

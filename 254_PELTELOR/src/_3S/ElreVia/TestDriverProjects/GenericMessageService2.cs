@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.MessageService;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	/// <summary>
 	/// GenericMessageService for IDE-Version 2.3.

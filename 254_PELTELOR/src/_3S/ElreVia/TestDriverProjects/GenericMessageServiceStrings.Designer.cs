@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TestDriverProjects {
+namespace PELTELOR.ElreVia.TestDriverProjects {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
@@ -26,7 +26,7 @@ namespace _3S.ElreVia.TestDriverProjects {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("_3S.ElreVia.TestDriverProjects.GenericMessageServiceStrings", typeof(GenericMessageServiceStrings).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("PELTELOR.ElreVia.TestDriverProjects.GenericMessageServiceStrings", typeof(GenericMessageServiceStrings).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

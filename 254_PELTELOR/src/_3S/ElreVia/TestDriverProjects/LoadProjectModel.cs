@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	internal class LoadProjectModel : LoadProjectModelBase
 	{

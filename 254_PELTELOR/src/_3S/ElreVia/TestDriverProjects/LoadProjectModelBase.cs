@@ -1,7 +1,7 @@
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.MessageService;
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	internal class LoadProjectModelBase : MessageHandlerModel
 	{

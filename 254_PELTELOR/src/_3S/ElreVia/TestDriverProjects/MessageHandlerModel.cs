@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.TestManager.MessageService;
-using _3S.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.TestManager;
 
 
-namespace _3S.ElreVia.TestDriverProjects
+namespace PELTELOR.ElreVia.TestDriverProjects
 {
 	internal abstract class MessageHandlerModel
 	{

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.TestManager.Factories;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager.Factories;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Cached factory instances, created lazily on first access just like in Helpers.

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Component ids passed to ComponentManager to create the shared helper and factory services.

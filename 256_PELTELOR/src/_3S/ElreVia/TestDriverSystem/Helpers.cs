@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Factories;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Factories;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Lazily created, shared service instances. The null checks are not locked, so parallel first

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Pairs a message with the name of its category for use in report output.

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.TestDriverSystem.ConfigPages;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.TestDriverSystem.ConfigPages;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Test step for the FindMessage verb: searches every message in the message storage for the

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Validation;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Test action runner implementation for the ELREVIA system test driver.
@@ -137,7 +137,7 @@ namespace _3S.ElreVia.TestDriverSystem
         }
 
         // ITestActionConfigurationValidator.ValidateConfiguration
-        public System.Collections.Generic.ICollection<_3S.ElreVia.Core.Messages.IMessage> ValidateConfiguration(_3S.ElreVia.TestManager.Storage.ITestAction action)
+        public System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Messages.IMessage> ValidateConfiguration(PELTELOR.ElreVia.TestManager.Storage.ITestAction action)
         {
             TestActionBase actionRunner;
             Actions.TryGetValue(action.Command.Verb, out actionRunner);

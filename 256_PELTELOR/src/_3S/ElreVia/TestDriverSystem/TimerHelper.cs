@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     /// <summary>
     /// Named timers shared across the whole test run. A name can only be running once at a time.

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.SystemInstances;
 
-namespace _3S.ElreVia.TestDriverSystem
+namespace PELTELOR.ElreVia.TestDriverSystem
 {
     static class Utilities
     {

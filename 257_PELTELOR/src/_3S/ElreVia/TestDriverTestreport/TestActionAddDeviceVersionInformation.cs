@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TestDriverShared.TestReport;
-using _3S.ElreVia.TestDriverTestreport.ConfigPages;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestDriverShared.TestReport;
+using PELTELOR.ElreVia.TestDriverTestreport.ConfigPages;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverTestreport
+namespace PELTELOR.ElreVia.TestDriverTestreport
 {
 	/// <summary>
 	/// Test action that writes the device tree below a configured device into the report, with

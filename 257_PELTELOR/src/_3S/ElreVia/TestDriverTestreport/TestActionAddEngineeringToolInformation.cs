@@ -1,15 +1,15 @@
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.TestDriverShared.TestReport;
-using _3S.ElreVia.TestDriverTestreport.ConfigPages;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.TestDriverShared.TestReport;
+using PELTELOR.ElreVia.TestDriverTestreport.ConfigPages;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverTestreport
+namespace PELTELOR.ElreVia.TestDriverTestreport
 {
 	/// <summary>
 	/// Test action that records the active profile, installed versions, platform and, on request,

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using _3S.ElreVia.TestDriverTestreport.ConfigPages;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestDriverTestreport.ConfigPages;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverTestreport
+namespace PELTELOR.ElreVia.TestDriverTestreport
 {
 	/// <summary>
 	/// Test action that hands a file to the report helper and can write the name it was given in
@@ -54,11 +54,11 @@ namespace _3S.ElreVia.TestDriverTestreport
             }
 		}
 
-		public override System.Collections.Generic.ICollection<_3S.ElreVia.Core.Messages.IMessage> ValidateConfiguration(ITestAction action)
+		public override System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Messages.IMessage> ValidateConfiguration(ITestAction action)
 		{
             var validationHelper = Helpers.Configuration as ITestConfigurationHelper2;
 
-			var messageList = new List<_3S.ElreVia.Core.Messages.IMessage>();
+			var messageList = new List<PELTELOR.ElreVia.Core.Messages.IMessage>();
 
             IConfigurationMessage configMsg;
 			if (!validationHelper.ValidateStringParameterValue(action, CFG_FILE_NAME, true, out configMsg))

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using TM = _3S.ElreVia.TestManager.AutomationPlatform;
+using TM = PELTELOR.ElreVia.TestManager.AutomationPlatform;
 
 
-namespace _3S.ElreVia.TestDrvAutomationPlatform
+namespace PELTELOR.ElreVia.TestDrvAutomationPlatform
 {
     /// <summary>
     /// Wraps one plug-in's information for display in a list; instances sort by their display text.

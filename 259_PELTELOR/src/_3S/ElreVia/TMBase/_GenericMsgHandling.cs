@@ -1,33 +1,33 @@
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.OptionStorage;
-using _3S.ElreVia.OptionStorageWin;
-using _3S.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.OptionStorage;
+using PELTELOR.ElreVia.OptionStorageWin;
+using PELTELOR.ElreVia.TestManager.MessageService;
 using System;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TMBase
+namespace PELTELOR.ElreVia.TMBase
 {
 	/// <summary>
 	/// Extends the message service chain by one interface level; each level only adds the members
 	/// new to that interface and inherits the checking of older ones from its base.
 	/// </summary>
-	public class GenericMessageService4 : GenericMessageService3, _3S.ElreVia.Core.IMessageService4, _3S.ElreVia.Core.IMessageService3, _3S.ElreVia.Core.IMessageService2, _3S.ElreVia.Core.IMessageService
+	public class GenericMessageService4 : GenericMessageService3, PELTELOR.ElreVia.Core.IMessageService4, PELTELOR.ElreVia.Core.IMessageService3, PELTELOR.ElreVia.Core.IMessageService2, PELTELOR.ElreVia.Core.IMessageService
 	{
 		/// <summary>
 		/// Hides the base property with the same name so calls here reach the newer interface; the
 		/// cast throws InvalidCastException if the wrapped service does not implement
 		/// IMessageService4.
 		/// </summary>
-		private _3S.ElreVia.Core.IMessageService4 OriginalService
+		private PELTELOR.ElreVia.Core.IMessageService4 OriginalService
 		{
 			get
 			{
-				return ((_3S.ElreVia.Core.IMessageService4)base.OriginalService);
+				return ((PELTELOR.ElreVia.Core.IMessageService4)base.OriginalService);
 			}
 		}
 
-		public GenericMessageService4(_3S.ElreVia.Core.IEngine engine) : base(engine)
+		public GenericMessageService4(PELTELOR.ElreVia.Core.IEngine engine) : base(engine)
 		{
 		}
 
@@ -50,17 +50,17 @@ namespace _3S.ElreVia.TMBase
 	/// Adds the details-button variants; the details click handler and its arguments are never used
 	/// when a pattern answers the message, so no details action runs in that case.
 	/// </summary>
-	public class GenericMessageService5 : GenericMessageService4, _3S.ElreVia.Core.IMessageService5, _3S.ElreVia.Core.IMessageService4, _3S.ElreVia.Core.IMessageService3, _3S.ElreVia.Core.IMessageService2, _3S.ElreVia.Core.IMessageService
+	public class GenericMessageService5 : GenericMessageService4, PELTELOR.ElreVia.Core.IMessageService5, PELTELOR.ElreVia.Core.IMessageService4, PELTELOR.ElreVia.Core.IMessageService3, PELTELOR.ElreVia.Core.IMessageService2, PELTELOR.ElreVia.Core.IMessageService
 	{
-		private _3S.ElreVia.Core.IMessageService5 OriginalService
+		private PELTELOR.ElreVia.Core.IMessageService5 OriginalService
 		{
 			get
 			{
-				return ((_3S.ElreVia.Core.IMessageService5)base.OriginalService);
+				return ((PELTELOR.ElreVia.Core.IMessageService5)base.OriginalService);
 			}
 		}
 
-		public GenericMessageService5(_3S.ElreVia.Core.IEngine engine) : base(engine)
+		public GenericMessageService5(PELTELOR.ElreVia.Core.IEngine engine) : base(engine)
 		{
 		}
 
@@ -201,21 +201,21 @@ namespace _3S.ElreVia.TMBase
 	/// Adds prompts with custom controls, passing the control provider to CheckMessage so a pattern
 	/// can act on the supplied controls.
 	/// </summary>
-	public class GenericMessageService6 : GenericMessageService5, _3S.ElreVia.Core.IMessageService6, _3S.ElreVia.Core.IMessageService5, _3S.ElreVia.Core.IMessageService4, _3S.ElreVia.Core.IMessageService3, _3S.ElreVia.Core.IMessageService2, _3S.ElreVia.Core.IMessageService
+	public class GenericMessageService6 : GenericMessageService5, PELTELOR.ElreVia.Core.IMessageService6, PELTELOR.ElreVia.Core.IMessageService5, PELTELOR.ElreVia.Core.IMessageService4, PELTELOR.ElreVia.Core.IMessageService3, PELTELOR.ElreVia.Core.IMessageService2, PELTELOR.ElreVia.Core.IMessageService
 	{
 		/// <summary>
 		/// Same hiding pattern as the lower levels; requires the wrapped service to implement
 		/// IMessageService6.
 		/// </summary>
-		private _3S.ElreVia.Core.IMessageService6 OriginalService
+		private PELTELOR.ElreVia.Core.IMessageService6 OriginalService
 		{
 			get
 			{
-				return ((_3S.ElreVia.Core.IMessageService6)base.OriginalService);
+				return ((PELTELOR.ElreVia.Core.IMessageService6)base.OriginalService);
 			}
 		}
 
-		public GenericMessageService6(_3S.ElreVia.Core.IEngine engine) : base(engine)
+		public GenericMessageService6(PELTELOR.ElreVia.Core.IEngine engine) : base(engine)
 		{
 		}
 

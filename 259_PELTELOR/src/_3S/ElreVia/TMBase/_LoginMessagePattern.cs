@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.TestManager.MessageService;
 
-namespace _3S.ElreVia.TMBase
+namespace PELTELOR.ElreVia.TMBase
 {
 	/// <summary>
 	/// This message pattern has the action for multiplie message keys.
@@ -140,8 +140,8 @@ namespace _3S.ElreVia.TMBase
 		/// The selection parameter is not applied to the pattern. The key list array is kept by
 		/// reference, not copied.
 		/// </summary>
-		internal static void AddMessages(List<_3S.ElreVia.TestManager.MessageService.IMessagePattern> msgPatterns, MessageType type, string[] asMessageKeys,
-			_3S.ElreVia.Core.PromptResult result, PromptSelection selection, bool isOptional = false, int nMultipleChoiceResult = 0)
+		internal static void AddMessages(List<PELTELOR.ElreVia.TestManager.MessageService.IMessagePattern> msgPatterns, MessageType type, string[] asMessageKeys,
+			PELTELOR.ElreVia.Core.PromptResult result, PromptSelection selection, bool isOptional = false, int nMultipleChoiceResult = 0)
 		{
 			IMessagePattern tmpMsgPat = APEnvironment.TestMessageHandlingFactory.CreateMessagePattern();
 			tmpMsgPat.Type = type;

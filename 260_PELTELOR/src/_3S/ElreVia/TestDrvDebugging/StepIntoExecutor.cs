@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TestDrvDebugging
+namespace PELTELOR.ElreVia.TestDrvDebugging
 {
     /// <summary>
     /// Test action that performs one step into in the configured application.

@@ -1,14 +1,14 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestDriverShared.DeviceObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
 
-namespace _3S.ElreVia.TestDriverDeviceObject
+namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
 	/// <summary>
 	/// Adds a device below a parent as External, Insert or Plug; all object changes run inside one

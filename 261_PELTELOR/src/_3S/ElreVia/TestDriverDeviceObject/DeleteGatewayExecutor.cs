@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverDeviceObject
+namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
 	/// <summary>
 	/// Removes either every known gateway or a single gateway by name.

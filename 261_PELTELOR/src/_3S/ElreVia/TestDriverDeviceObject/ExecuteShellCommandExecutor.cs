@@ -1,15 +1,15 @@
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TestDriverShared.DeviceObject;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverDeviceObject
+namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
 	/// <summary>
 	/// Runs a shell command on a device over a shared connection and compares the output with the

@@ -1,10 +1,10 @@
 using System;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDriverDeviceObject
+namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
 	/// <summary>
 	/// Scans the network behind the named gateway and checks the configured devices against the

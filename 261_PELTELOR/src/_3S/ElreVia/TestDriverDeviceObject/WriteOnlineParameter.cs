@@ -1,15 +1,15 @@
 using System;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TestDriverShared.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
 
-namespace _3S.ElreVia.TestDriverDeviceObject
+namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
 	internal class WriteOnlineParameter : AbstractParameterTestCaseExecutor
 	{

@@ -1,11 +1,11 @@
 using System;
 
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.Core.Messages;
-using APEnvironment = _3S.ElreVia.TestDrvLogMsgStorage.APEnvironment;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core.Messages;
+using APEnvironment = PELTELOR.ElreVia.TestDrvLogMsgStorage.APEnvironment;
 
-namespace _3S.ElreVia.TestDrvMsgStorage
+namespace PELTELOR.ElreVia.TestDrvMsgStorage
 {
     /// <summary>
     /// Holds the StoreMsgs configuration. Values are read with an empty-string default, so the

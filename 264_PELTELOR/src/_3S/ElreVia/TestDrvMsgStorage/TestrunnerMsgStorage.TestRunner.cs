@@ -4,19 +4,19 @@ using System.Linq;
 using System.Text;
 using System.IO;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.APTestDriverActivator;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.Core.Messages;
-using APEnvironment = _3S.ElreVia.TestDrvLogMsgStorage.APEnvironment;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.APTestDriverActivator;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.Messages;
+using APEnvironment = PELTELOR.ElreVia.TestDrvLogMsgStorage.APEnvironment;
+using PELTELOR.ElreVia.Core;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Commands;
 
-namespace _3S.ElreVia.TestDrvMsgStorage
+namespace PELTELOR.ElreVia.TestDrvMsgStorage
 {
     /// <summary>
     /// Test runner for the message storage; every entry point first checks that the test driver

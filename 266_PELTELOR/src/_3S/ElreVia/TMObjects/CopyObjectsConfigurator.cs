@@ -1,8 +1,8 @@
-using _3S.ElreVia.TMObjects.Utility_Controls;
+using PELTELOR.ElreVia.TMObjects.Utility_Controls;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
     /// <summary>
     /// Configuration page for a copy-selected-objects step. Its only setting is the expected error
@@ -30,7 +30,7 @@ namespace _3S.ElreVia.TMObjects
         /// Constructs the configurator.
         /// </summary>
         /// <param name="action"></param>
-        public CopyObjectsConfigurator(_3S.ElreVia.TestManager.Storage.ITestAction action)
+        public CopyObjectsConfigurator(PELTELOR.ElreVia.TestManager.Storage.ITestAction action)
             : base(action)
         {
             Initialize();

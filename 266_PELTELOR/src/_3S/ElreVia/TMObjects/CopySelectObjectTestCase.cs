@@ -3,17 +3,17 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Execution;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.UserManagement;
-using _3S.ElreVia.DeviceObject;
-using TestDriver = _3S.ElreVia.TestManager.TestDriver;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.UserManagement;
+using PELTELOR.ElreVia.DeviceObject;
+using TestDriver = PELTELOR.ElreVia.TestManager.TestDriver;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
 	
 	internal class CopySelectedObjectsTestcase: TestCaseBase, ITestCaseImplementation

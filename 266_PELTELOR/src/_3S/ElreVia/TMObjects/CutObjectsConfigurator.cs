@@ -1,9 +1,9 @@
-using _3S.ElreVia.TMObjects.Utility_Controls;
+using PELTELOR.ElreVia.TMObjects.Utility_Controls;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
 	/// <summary>
 	/// Configuration page for a cut-selected-objects step. Its only setting is the expected error
@@ -31,7 +31,7 @@ namespace _3S.ElreVia.TMObjects
         /// Constructs the configurator.
         /// </summary>
         /// <param name="action"></param>
-        public CutObjectsConfigurator(_3S.ElreVia.TestManager.Storage.ITestAction action)
+        public CutObjectsConfigurator(PELTELOR.ElreVia.TestManager.Storage.ITestAction action)
             : base(action)
         {
             Initialize();

@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TestManager.Execution;
-using Storage = _3S.ElreVia.TestManager.Storage;
-using Execution = _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TestManager.Execution;
+using Storage = PELTELOR.ElreVia.TestManager.Storage;
+using Execution = PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
   /// <summary>
   /// This test case checks whether an object exists and optionally matches a given type.

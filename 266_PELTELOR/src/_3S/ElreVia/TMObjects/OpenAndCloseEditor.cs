@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.PInvoke;
-using _3S.ElreVia.TestManager.Execution;
-using Storage = _3S.ElreVia.TestManager.Storage;
-using Execution = _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.PInvoke;
+using PELTELOR.ElreVia.TestManager.Execution;
+using Storage = PELTELOR.ElreVia.TestManager.Storage;
+using Execution = PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
   /// <summary>
   /// TestCase to Open an editor.

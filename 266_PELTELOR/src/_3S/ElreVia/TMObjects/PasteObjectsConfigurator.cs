@@ -1,9 +1,9 @@
-using _3S.ElreVia.TMObjects.Utility_Controls;
+using PELTELOR.ElreVia.TMObjects.Utility_Controls;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
     /// <summary>
     /// Configuration page for a paste-objects step. It stores the expected error condition and the
@@ -32,7 +32,7 @@ namespace _3S.ElreVia.TMObjects
         /// Constructs the configurator.
         /// </summary>
         /// <param name="action"></param>
-        public PasteObjectsConfigurator(_3S.ElreVia.TestManager.Storage.ITestAction action)
+        public PasteObjectsConfigurator(PELTELOR.ElreVia.TestManager.Storage.ITestAction action)
             : base(action)
         {
             Initialize();

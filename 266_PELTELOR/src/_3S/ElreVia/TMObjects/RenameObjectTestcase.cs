@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TestManager.Execution;
-using Storage = _3S.ElreVia.TestManager.Storage;
-using Execution = _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TestManager.Execution;
+using Storage = PELTELOR.ElreVia.TestManager.Storage;
+using Execution = PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
   /// <summary>
   /// This test case allows to rename any object in any structured view.
@@ -89,7 +89,7 @@ namespace _3S.ElreVia.TMObjects
         // After a successful rename the old path must no longer resolve; if it still does, the
         // rename did not take effect.
         if (svnShouldBeNull != null)
-          throw new TestFailedException(string.Format(_3S.ElreVia.TMObjects.Strings.SourceObjectStillExisting, stObjectPath));
+          throw new TestFailedException(string.Format(PELTELOR.ElreVia.TMObjects.Strings.SourceObjectStillExisting, stObjectPath));
 
         // check if target does exist
         string[] astPathNodes = stObjectPath.Split('.');
@@ -99,7 +99,7 @@ namespace _3S.ElreVia.TMObjects
         string stPath = string.Join(".", astPathNodes);
         ISVNode svnShouldExist = Utilities.FindSVNodeByPathNoThrow(primProj.Handle, stPath);
         if (svnShouldExist == null)
-          throw new TestFailedException(string.Format(_3S.ElreVia.TMObjects.Strings.DestinationObjecNotExisting, stPath));
+          throw new TestFailedException(string.Format(PELTELOR.ElreVia.TMObjects.Strings.DestinationObjecNotExisting, stPath));
       }
       catch (Exception ex)
       {
@@ -111,14 +111,14 @@ namespace _3S.ElreVia.TMObjects
             // no exception should occur
             if (ex is TestFailedException) throw;
             // Unexpected exceptions are wrapped with the object path and the original message.
-            throw new TestFailedException(string.Format(_3S.ElreVia.TMObjects.Strings.RenamingObjectFailedError_Pattern, stObjectPath, ex.Message), ex);
+            throw new TestFailedException(string.Format(PELTELOR.ElreVia.TMObjects.Strings.RenamingObjectFailedError_Pattern, stObjectPath, ex.Message), ex);
           case ErrorReason.InvalidName:
             // specific error
             if (ex is ObjectNameInvalidException) return;
             // A check failure is a different error from the one expected, so it passes through as
             // it is.
             if (ex is TestFailedException) throw;
-            throw new TestFailedException(string.Format(_3S.ElreVia.TMObjects.Strings.WrongErrorResultError_Pattern, ex.Message), ex);
+            throw new TestFailedException(string.Format(PELTELOR.ElreVia.TMObjects.Strings.WrongErrorResultError_Pattern, ex.Message), ex);
           case ErrorReason.MustFail:
             // anything is ok
             return;

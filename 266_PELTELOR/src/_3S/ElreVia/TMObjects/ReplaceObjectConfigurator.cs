@@ -1,11 +1,11 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TMObjects.Utility_Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TMObjects.Utility_Controls;
 using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
     /// <summary>
     /// Configuration page for a replace-object step. The object data comes either from a file or
@@ -47,7 +47,7 @@ namespace _3S.ElreVia.TMObjects
         /// Constructs the configurator.
         /// </summary>
         /// <param name="action"></param>
-        public ReplaceObjectConfigurator(_3S.ElreVia.TestManager.Storage.ITestAction action)
+        public ReplaceObjectConfigurator(PELTELOR.ElreVia.TestManager.Storage.ITestAction action)
             : base(action)
         {
             Initialize();

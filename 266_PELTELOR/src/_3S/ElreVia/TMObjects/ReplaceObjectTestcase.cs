@@ -1,13 +1,13 @@
 using System;
 using System.IO;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TestManager.Execution;
-using Storage = _3S.ElreVia.TestManager.Storage;
-using Execution = _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TestManager.Execution;
+using Storage = PELTELOR.ElreVia.TestManager.Storage;
+using Execution = PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
   /// <summary>
   /// TestCase to load/import an object into a given project.
@@ -65,11 +65,11 @@ namespace _3S.ElreVia.TMObjects
       {
         importer.Import(primProj.Handle);
       }
-      catch (_3S.ElreVia.UserManagement.PermissionNotGrantedException priEx)
+      catch (PELTELOR.ElreVia.UserManagement.PermissionNotGrantedException priEx)
       {
         // A missing permission is reported as a test failure carrying the original message and
         // exception.
-        throw new TestFailedException(string.Format(_3S.ElreVia.TMObjects.Strings.TestFailedByException_Pattern, priEx.Message), priEx);
+        throw new TestFailedException(string.Format(PELTELOR.ElreVia.TMObjects.Strings.TestFailedByException_Pattern, priEx.Message), priEx);
       }
       catch (TestFailedException)
       {
@@ -81,7 +81,7 @@ namespace _3S.ElreVia.TMObjects
       {
         // Any other exception becomes a test failure, so the test manager only ever sees the
         // documented exception types from the import.
-        throw new TestFailedException(string.Format(_3S.ElreVia.TMObjects.Strings.TestFailedByException_Pattern, ex.Message), ex);
+        throw new TestFailedException(string.Format(PELTELOR.ElreVia.TMObjects.Strings.TestFailedByException_Pattern, ex.Message), ex);
       }
     }
 

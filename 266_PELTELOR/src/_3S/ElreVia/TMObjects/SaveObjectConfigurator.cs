@@ -1,10 +1,10 @@
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TMObjects.Utility_Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TMObjects.Utility_Controls;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
     /// <summary>
     /// Configuration page for a save-object step. It stores the destination file. Its button also
@@ -35,7 +35,7 @@ namespace _3S.ElreVia.TMObjects
         /// Constructs the configurator.
         /// </summary>
         /// <param name="action"></param>
-        public SaveObjectConfigurator(_3S.ElreVia.TestManager.Storage.ITestAction action)
+        public SaveObjectConfigurator(PELTELOR.ElreVia.TestManager.Storage.ITestAction action)
             : base(action)
         {
             Initialize();

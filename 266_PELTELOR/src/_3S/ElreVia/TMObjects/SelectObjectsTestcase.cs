@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TestManager.Execution;
-using Storage = _3S.ElreVia.TestManager.Storage;
-using Execution = _3S.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TestManager.Execution;
+using Storage = PELTELOR.ElreVia.TestManager.Storage;
+using Execution = PELTELOR.ElreVia.TestManager.Execution;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
 	/// <summary>
   /// Class to select a number of objects (which have to be values).

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace _3S.ElreVia.TMObjects
+namespace PELTELOR.ElreVia.TMObjects
 {
   /// <summary>
   /// Exports TestDriver interface; only access to this driver should occur by using the according verbs and arguments through the interface.
@@ -126,7 +126,7 @@ namespace _3S.ElreVia.TMObjects
     /// </summary>
     public string Description
     {
-      get { return _3S.ElreVia.TMObjects.Strings.TestDriver_Description; }
+      get { return PELTELOR.ElreVia.TMObjects.Strings.TestDriver_Description; }
     }
 
     /// <summary>

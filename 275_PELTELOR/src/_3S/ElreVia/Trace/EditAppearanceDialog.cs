@@ -1,22 +1,22 @@
-namespace _3S.ElreVia.Trace {
+namespace PELTELOR.ElreVia.Trace {
 	using System;
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using System.Diagnostics;
 
-	using _3S.ElreVia.Utilities;
-	using _3S.ElreVia.FPlot;
-	using _3S.ElreVia.TraceObject;
+	using PELTELOR.ElreVia.Utilities;
+	using PELTELOR.ElreVia.FPlot;
+	using PELTELOR.ElreVia.TraceObject;
 
-	[_3S.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopicAttribute("elrevia.chm::/_cds_dlg_trace_display_settings.htm")]
-	[_3S.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopicAttribute("core.TraceEditor.Editor.chm::/trace_edit_appearance.htm")]
+	[PELTELOR.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopicAttribute("elrevia.chm::/_cds_dlg_trace_display_settings.htm")]
+	[PELTELOR.ElreVia.Core.OnlineHelp.AssociatedOnlineHelpTopicAttribute("core.TraceEditor.Editor.chm::/trace_edit_appearance.htm")]
 	public class EditAppearanceDialog : System.Windows.Forms.Form {
 		private System.Windows.Forms.Label		_divider;
 		private System.Windows.Forms.Button		OK;
 		private System.Windows.Forms.Button		Cancel;
-		private _3S.ElreVia.Controls.Controls.ColorPicker	_backColorPicker;
-		private _3S.ElreVia.Controls.Controls.ColorPicker	_backSelectionColorPicker;
+		private PELTELOR.ElreVia.Controls.Controls.ColorPicker	_backColorPicker;
+		private PELTELOR.ElreVia.Controls.Controls.ColorPicker	_backSelectionColorPicker;
 		private System.Windows.Forms.Label		_backColorLabel;
 		private System.Windows.Forms.Label		_backSelectionColorLabel;
 		private TraceRec _tr;
@@ -29,7 +29,7 @@ namespace _3S.ElreVia.Trace {
 		private System.Windows.Forms.TabPage _yAxisTabPage;
 		private System.Windows.Forms.TabPage _xaxisTabPage;
 		private System.Windows.Forms.TabControl _axisTabControl;
-		private _3S.ElreVia.FPlot.FPlotControl _fplotPreview;
+		private PELTELOR.ElreVia.FPlot.FPlotControl _fplotPreview;
 		private System.Windows.Forms.Panel m_panelPreview;
 		private AxisSettingsCtrl _avsT;
 		private AxisSettingsCtrl _avsY;
@@ -125,18 +125,18 @@ namespace _3S.ElreVia.Trace {
 			this._divider = new System.Windows.Forms.Label();
 			this.OK = new System.Windows.Forms.Button();
 			this.Cancel = new System.Windows.Forms.Button();
-			this._backColorPicker = new _3S.ElreVia.Controls.Controls.ColorPicker();
-			this._backSelectionColorPicker = new _3S.ElreVia.Controls.Controls.ColorPicker();
+			this._backColorPicker = new PELTELOR.ElreVia.Controls.Controls.ColorPicker();
+			this._backSelectionColorPicker = new PELTELOR.ElreVia.Controls.Controls.ColorPicker();
 			this._backColorLabel = new System.Windows.Forms.Label();
 			this._backSelectionColorLabel = new System.Windows.Forms.Label();
 			this._buttonReset = new System.Windows.Forms.Button();
 			this._btUseAsDefault = new System.Windows.Forms.Button();
 			this._yAxisTabPage = new System.Windows.Forms.TabPage();
-			this._avsY = new _3S.ElreVia.Trace.AxisSettingsCtrl();
+			this._avsY = new PELTELOR.ElreVia.Trace.AxisSettingsCtrl();
 			this._xaxisTabPage = new System.Windows.Forms.TabPage();
-			this._avsT = new _3S.ElreVia.Trace.AxisSettingsCtrl();
+			this._avsT = new PELTELOR.ElreVia.Trace.AxisSettingsCtrl();
 			this._axisTabControl = new System.Windows.Forms.TabControl();
-			this._fplotPreview = new _3S.ElreVia.FPlot.FPlotControl();
+			this._fplotPreview = new PELTELOR.ElreVia.FPlot.FPlotControl();
 			this.m_panelPreview = new System.Windows.Forms.Panel();
 			this._yAxisTabPage.SuspendLayout();
 			this._xaxisTabPage.SuspendLayout();

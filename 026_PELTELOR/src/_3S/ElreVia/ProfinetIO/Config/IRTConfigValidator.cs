@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System;
-using _3S.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.ProfinetIO.Data;
 
-namespace _3S.ElreVia.ProfinetIO.Config
+namespace PELTELOR.ElreVia.ProfinetIO.Config
 {
 	/// <summary>
 	/// Builds the wiring graph of non-excluded IRT devices from the controller and checks port
@@ -169,7 +169,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 						// A port with no peer name is flagged when an IRT device still names it as
 						// its peer.
 						PNDevice rDevice = null;
-						_3S.ElreVia.ProfinetIO.Data.PortData refP = TopologyValidatorBase.FindReferencingPort(pnConfig, stationNode.slaveConfig.StationName, portNr, out rDevice);
+						PELTELOR.ElreVia.ProfinetIO.Data.PortData refP = TopologyValidatorBase.FindReferencingPort(pnConfig, stationNode.slaveConfig.StationName, portNr, out rDevice);
 						if (refP != null && rDevice != null)
 						{
 							if (isTopologyCheck && rDevice.IsIRT)
@@ -211,7 +211,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 						if (peerDev != null && !addedSlaves.Contains(peerDev))
 						{
 							StationNode peerStationNode = CreateStationNode(peerDev, addedSlaves);
-							_3S.ElreVia.ProfinetIO.Data.PortData peerport = TopologyValidatorBase.FindPort(peerDev, 0, peerPort.portNr);
+							PELTELOR.ElreVia.ProfinetIO.Data.PortData peerport = TopologyValidatorBase.FindPort(peerDev, 0, peerPort.portNr);
 							if (peerport != null)
 							{
 								addedSlaves.Add(peerDev);

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using _3S.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.ProfinetIO.Data;
 
-namespace _3S.ElreVia.ProfinetIO.Config
+namespace PELTELOR.ElreVia.ProfinetIO.Config
 {
 	/// <summary>
 	/// Sums the cyclic I/O data of a device and reports lengths above the device limits or the
@@ -72,7 +72,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 					}
 					if (uiEnabled == 0)
 					{
-						string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSubmoduleMissing;
+						string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSubmoduleMissing;
 						ValidationResult result = new ValidationResult(mod.guid, message, ValidationPos.None);
 						validationResults.Add(result);
 					}
@@ -82,17 +82,17 @@ namespace _3S.ElreVia.ProfinetIO.Config
 			// Above 1440 bytes is an error; above only the device limit it is a warning.
 			if (dataLen.inputLen > slaveDevice.slaveParams.MaxInputLength || dataLen.inputLen > 1440)
 			{
-				string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorMaxInputLength, dataLen.inputLen, dataLen.inIOxS, slaveDevice.slaveParams.MaxInputLength);
+				string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorMaxInputLength, dataLen.inputLen, dataLen.inIOxS, slaveDevice.slaveParams.MaxInputLength);
 				ValidationResult result = new ValidationResult(slaveDevice.guid, message, ValidationPos.None,
-					dataLen.inputLen > 1440 ? _3S.ElreVia.Core.Messages.Severity.Error : _3S.ElreVia.Core.Messages.Severity.Warning);
+					dataLen.inputLen > 1440 ? PELTELOR.ElreVia.Core.Messages.Severity.Error : PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 				validationResults.Add(result);
 				bCheckCifXMaxDataLen = true;
 			}
 			if (dataLen.outputLen > slaveDevice.slaveParams.MaxOutputLength || dataLen.outputLen > 1440)
 			{
-				string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorMaxOutputLength, dataLen.outputLen, dataLen.outIOxS, slaveDevice.slaveParams.MaxOutputLength);
+				string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorMaxOutputLength, dataLen.outputLen, dataLen.outIOxS, slaveDevice.slaveParams.MaxOutputLength);
 				ValidationResult result = new ValidationResult(slaveDevice.guid, message, ValidationPos.None,
-					dataLen.outputLen > 1440 ? _3S.ElreVia.Core.Messages.Severity.Error : _3S.ElreVia.Core.Messages.Severity.Warning);
+					dataLen.outputLen > 1440 ? PELTELOR.ElreVia.Core.Messages.Severity.Error : PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 				validationResults.Add(result);
 				bCheckCifXMaxDataLen = true;
 			}
@@ -101,9 +101,9 @@ namespace _3S.ElreVia.ProfinetIO.Config
 			if (!bCheckCifXMaxDataLen && (dataLen.inputLen + dataLen.outputLen) > slaveDevice.slaveParams.MaxDataLength)
 			{ 
 				// loadable, but cifX can't cope
-				string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorMaxIODataLength, dataLen.inputLen + dataLen.outputLen, dataLen.inIOxS + dataLen.outIOxS, slaveDevice.slaveParams.MaxDataLength);
+				string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorMaxIODataLength, dataLen.inputLen + dataLen.outputLen, dataLen.inIOxS + dataLen.outIOxS, slaveDevice.slaveParams.MaxDataLength);
 				ValidationResult result = new ValidationResult(slaveDevice.guid, message, ValidationPos.None, 
-					_3S.ElreVia.Core.Messages.Severity.Warning);
+					PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 				validationResults.Add(result);
 			}
 		}

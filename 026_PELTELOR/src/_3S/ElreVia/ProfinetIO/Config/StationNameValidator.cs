@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Net;
 
-namespace _3S.ElreVia.ProfinetIO.Config
+namespace PELTELOR.ElreVia.ProfinetIO.Config
 {
 	/// <summary>
 	/// Checks one station name for form and for clashes with the controller, its redundant name and
@@ -30,11 +30,11 @@ namespace _3S.ElreVia.ProfinetIO.Config
 			string stationNameMsg = string.Empty;
 			if (string.IsNullOrEmpty(stationName))
 			{
-				stationNameMsg = _3S.ElreVia.ProfinetIO.Config.Strings.ErrorStationNameEmpty;
+				stationNameMsg = PELTELOR.ElreVia.ProfinetIO.Config.Strings.ErrorStationNameEmpty;
 			}
 			else if(!CheckStationName(stationName))
 			{
-				stationNameMsg = _3S.ElreVia.ProfinetIO.Config.Strings.ErrorStationName;
+				stationNameMsg = PELTELOR.ElreVia.ProfinetIO.Config.Strings.ErrorStationName;
 			}
 			else
 			{
@@ -42,7 +42,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				// clash.
 				if (!isController && string.Compare(config.masterConfig.StationName, stationName, true, CultureInfo.InvariantCulture) == 0)
 				{
-					stationNameMsg = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorDuplicateStationName, config.deviceName);
+					stationNameMsg = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorDuplicateStationName, config.deviceName);
 				}
 				else
 				{
@@ -52,7 +52,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 						// itself, and excluded devices are ignored.
 						if (slave.guid != this.objectGuid && slave.exclude == false && string.Compare(slave.slaveCom.StationName, stationName, true, CultureInfo.InvariantCulture) == 0)
 						{
-							stationNameMsg = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorDuplicateStationName, (slave as PNDevice).deviceName);
+							stationNameMsg = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorDuplicateStationName, (slave as PNDevice).deviceName);
 							break;
 						}
 					}
@@ -63,7 +63,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				{
 					if (config.IsPlcRedundancyActive && string.Compare(config.masterConfig.StationNameR, stationName, true, CultureInfo.InvariantCulture) == 0)
 					{
-						stationNameMsg = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorDuplicateStationNameR, config.deviceName);
+						stationNameMsg = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorDuplicateStationNameR, config.deviceName);
 					}
 				}
 			}

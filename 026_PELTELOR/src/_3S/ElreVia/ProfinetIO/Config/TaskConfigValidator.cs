@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using _3S.ElreVia.TaskConfig;
-using _3S.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.ProfinetIO.Data;
 
-namespace _3S.ElreVia.ProfinetIO.Config
+namespace PELTELOR.ElreVia.ProfinetIO.Config
 {
 	/// <summary>
 	/// Checks the bus cycle task against the allowed cycle times, or warns about the send clock
@@ -24,8 +24,8 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				if(pnConfig.masterConfig.busCycleTaskGuid != System.Guid.Empty)
 				{
 					System.Guid guid = pnConfig.masterConfig.busCycleTaskGuid;
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidBusCycleTime;
-					if (pnConfig.masterConfig.busCycleType == _3S.ElreVia.TaskConfig.KindOfTask.Cyclic)
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidBusCycleTime;
+					if (pnConfig.masterConfig.busCycleType == PELTELOR.ElreVia.TaskConfig.KindOfTask.Cyclic)
 					{
 						// Only these cycle times in microseconds are accepted, and only for a
 						// cyclic task; only then are per-device send clock settings checked.
@@ -61,7 +61,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				}
 			}
 			else if (pnConfig.masterConfig.externalEventCIFX && pnConfig.masterConfig.busCycleTaskGuid != System.Guid.Empty &&
-					 pnConfig.masterConfig.busCycleType == _3S.ElreVia.TaskConfig.KindOfTask.Cyclic && pnConfig.masterConfig.busCycleTime > 0)
+					 pnConfig.masterConfig.busCycleType == PELTELOR.ElreVia.TaskConfig.KindOfTask.Cyclic && pnConfig.masterConfig.busCycleTime > 0)
 			{
 				// The start value 128 caps the send clock used for the check; devices with larger
 				// values do not raise it.
@@ -77,8 +77,8 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				{
 					System.Guid guid = pnConfig.masterConfig.busCycleTaskGuid;
 					ushort valueMS = Convert.ToUInt16((minSendClock * 31.25 * 2) / 1000);
-					string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.WarningCriticalBusCycleTimeCIFX, valueMS);
-					ValidationResult result = new ValidationResult(guid, message, ValidationPos.None, _3S.ElreVia.Core.Messages.Severity.Warning);
+					string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.WarningCriticalBusCycleTimeCIFX, valueMS);
+					ValidationResult result = new ValidationResult(guid, message, ValidationPos.None, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 					validationResults.Add(result);
 				}
 			}
@@ -121,7 +121,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 					ushort modul = (ushort)(sendClock % busCycleTimeFactor);
 					if (modul != 0)
 					{
-						string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSendClock, (float)(slaveParams.SendClock * 31.25 / 1000.0), (float)(busCycleTimeFactor * 31.25 / 1000.0));
+						string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSendClock, (float)(slaveParams.SendClock * 31.25 / 1000.0), (float)(busCycleTimeFactor * 31.25 / 1000.0));
 						ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.SendClock);
 						validationResults.Add(result);
 						return;
@@ -155,7 +155,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 										allowed += ", ";
 									allowed += p.ToString();
 								}
-								string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorPhaseBusCycle, allowed);
+								string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorPhaseBusCycle, allowed);
 								ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.Phase);
 								validationResults.Add(result);
 								return;
@@ -164,7 +164,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 					}
 					else
 					{
-						string message = string.Format(_3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSendCycle, (float)(clock * 31.25 / 1000.0), (float)(busCycleTimeFactor * 31.25 / 1000.0));
+						string message = string.Format(PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSendCycle, (float)(clock * 31.25 / 1000.0), (float)(busCycleTimeFactor * 31.25 / 1000.0));
 						ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.ReductionRatio);
 						validationResults.Add(result);
 					}
@@ -204,8 +204,8 @@ namespace _3S.ElreVia.ProfinetIO.Config
 		{
 			if (slaveParams.WatchdogInterval < 3)
 			{
-				string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidWatchdog;
-				ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.DataholdFactor, _3S.ElreVia.Core.Messages.Severity.Warning);
+				string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidWatchdog;
+				ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.DataholdFactor, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 				validationResults.Add(result);
 			}
 
@@ -217,7 +217,7 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				if (!controllerCom.SupportedRTClasses.Contains((RT_Class)slaveParams.RTClass))
 				{
 					noRTClass = true;
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppRTClassController;
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppRTClassController;
 					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.RT_Class);
 					validationResults.Add(result);
 				}
@@ -230,14 +230,14 @@ namespace _3S.ElreVia.ProfinetIO.Config
 					if (!controllerCom.SendClockValues.Contains(slaveParams.SendClock))
 					{
 						sendClockError = true;
-						string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppSendClockController;
+						string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppSendClockController;
 						ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.SendClock,
-							_3S.ElreVia.Core.Messages.Severity.Warning);
+							PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 						validationResults.Add(result);
 					}
 					else if (controllerCom.MinDeviceInterval > (slaveParams.SendClock * slaveParams.ReductionRatio))
 					{
-						string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSendIntervalController;
+						string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorSendIntervalController;
 						ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.ReductionRatio);
 						validationResults.Add(result);
 					}
@@ -249,39 +249,39 @@ namespace _3S.ElreVia.ProfinetIO.Config
 				// controller or a send clock error is not reported twice.
 				if (!noRTClass && !slaveCom.UpdateRTClass((RT_Class)slaveParams.RTClass))
 				{
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppRTClass;
-					_3S.ElreVia.Core.Messages.Severity Sev = _3S.ElreVia.Core.Messages.Severity.Warning;
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppRTClass;
+					PELTELOR.ElreVia.Core.Messages.Severity Sev = PELTELOR.ElreVia.Core.Messages.Severity.Warning;
 					// An unsupported RT class 3 or 4 is an error, other classes a warning.
 					if (slaveParams.RTClass == 3 || slaveParams.RTClass == 4)
-						Sev = _3S.ElreVia.Core.Messages.Severity.Error;
+						Sev = PELTELOR.ElreVia.Core.Messages.Severity.Error;
 					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.RT_Class, Sev);
 					validationResults.Add(result);
 					return;
 				}
 				if (!sendClockError && !slaveCom.UpdateSendClock(slaveParams.SendClock))
 				{
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppSendClock;
-					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.SendClock, _3S.ElreVia.Core.Messages.Severity.Warning);
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppSendClock;
+					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.SendClock, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 					validationResults.Add(result);
 					return;
 				}
 				if (!slaveCom.UpdateReduction(slaveParams.ReductionRatio))
 				{
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppReduction;
-					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.ReductionRatio, _3S.ElreVia.Core.Messages.Severity.Warning);
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorUnsuppReduction;
+					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.ReductionRatio, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 					validationResults.Add(result);
 					return;
 				}
 				if (!slaveCom.UpdateDataholdFactor(slaveParams.WatchdogInterval))
 				{
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidWatchdog;
-					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.DataholdFactor, _3S.ElreVia.Core.Messages.Severity.Warning);
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidWatchdog;
+					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.DataholdFactor, PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 					validationResults.Add(result);
 					return;
 				}
 				if (!slaveCom.UpdatePhase(slaveParams.Phase))
 				{
-					string message = _3S.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidPhase;
+					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidPhase;
 					ValidationResult result = new ValidationResult(slaveGuid, message, ValidationPos.Phase);
 					validationResults.Add(result);
 				}

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ProfinetIO.ConfigControls
+namespace PELTELOR.ElreVia.ProfinetIO.ConfigControls
 {
 	partial class IPParameterControl
 	{
@@ -30,12 +30,12 @@ namespace _3S.ElreVia.ProfinetIO.ConfigControls
 		{
           this.components = new System.ComponentModel.Container();
           System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(IPParameterControl));
-          this._ipAdrCtrlGateway = new _3S.ElreVia.Controls.Controls.IPAddressControl();
+          this._ipAdrCtrlGateway = new PELTELOR.ElreVia.Controls.Controls.IPAddressControl();
           this.labelGateway = new System.Windows.Forms.Label();
-          this._ipAdrCtrlSubnetMask = new _3S.ElreVia.Controls.Controls.IPAddressControl();
+          this._ipAdrCtrlSubnetMask = new PELTELOR.ElreVia.Controls.Controls.IPAddressControl();
           this.labelSubnetMask = new System.Windows.Forms.Label();
           this.labelIPAddress = new System.Windows.Forms.Label();
-          this._ipAdrCtrlAddress = new _3S.ElreVia.Controls.Controls.IPAddressControl();
+          this._ipAdrCtrlAddress = new PELTELOR.ElreVia.Controls.Controls.IPAddressControl();
           this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
           ((System.ComponentModel.ISupportInitialize)(this.errorProvider1)).BeginInit();
           this.SuspendLayout();
@@ -114,12 +114,12 @@ namespace _3S.ElreVia.ProfinetIO.ConfigControls
 
 		#endregion
 
-		private _3S.ElreVia.Controls.Controls.IPAddressControl _ipAdrCtrlGateway;
+		private PELTELOR.ElreVia.Controls.Controls.IPAddressControl _ipAdrCtrlGateway;
 		private System.Windows.Forms.Label labelGateway;
-		private _3S.ElreVia.Controls.Controls.IPAddressControl _ipAdrCtrlSubnetMask;
+		private PELTELOR.ElreVia.Controls.Controls.IPAddressControl _ipAdrCtrlSubnetMask;
 		private System.Windows.Forms.Label labelSubnetMask;
 		private System.Windows.Forms.Label labelIPAddress;
-		private _3S.ElreVia.Controls.Controls.IPAddressControl _ipAdrCtrlAddress;
+		private PELTELOR.ElreVia.Controls.Controls.IPAddressControl _ipAdrCtrlAddress;
 		private System.Windows.Forms.ErrorProvider errorProvider1;
 	}
 }

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.ProfinetIO.Config;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.ProfinetIO.Config;
 
-namespace _3S.ElreVia.ProfinetIO.ConfigControls
+namespace PELTELOR.ElreVia.ProfinetIO.ConfigControls
 {
 	public partial class IPParameterControl : UserControl
 	{

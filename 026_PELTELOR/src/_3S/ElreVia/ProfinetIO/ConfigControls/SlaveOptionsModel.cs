@@ -1,12 +1,12 @@
-using _3S.ElreVia.DeviceEditor.Util;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor.Util;
+using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using _3S.ElreVia.ProfinetIO.ConfigControlPortControls;
+using PELTELOR.ElreVia.ProfinetIO.ConfigControlPortControls;
 
-namespace _3S.ElreVia.ProfinetIO.ConfigControls
+namespace PELTELOR.ElreVia.ProfinetIO.ConfigControls
 {
     internal class SlaveOptionsModel : AbstractViewModel, IParameterDataModel, INotifyPropertyChanged
     {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
-namespace _3S.ElreVia.ProfinetIO.Online
+namespace PELTELOR.ElreVia.ProfinetIO.Online
 {
     /// <summary>
     /// Represents AbstractTreeNode.

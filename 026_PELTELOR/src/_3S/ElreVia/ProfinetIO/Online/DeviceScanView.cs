@@ -1,23 +1,23 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Controller;
-using _3S.ElreVia.DiagnosticsObject;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.ProfinetIO.Config;
-using _3S.ElreVia.ProfinetIO.Data;
-using _3S.ElreVia.ProfinetIO.Online;
-using _3S.ElreVia.ProfinetIO.Util;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Component;
-using _3S.ElreVia.Compatibility.Profinet;
-using _3S.ElreVia.ProfinetIO.Compatibility;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Controller;
+using PELTELOR.ElreVia.DiagnosticsObject;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.ProfinetIO.Config;
+using PELTELOR.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.ProfinetIO.Online;
+using PELTELOR.ElreVia.ProfinetIO.Util;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Component;
+using PELTELOR.ElreVia.Compatibility.Profinet;
+using PELTELOR.ElreVia.ProfinetIO.Compatibility;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.ProfinetIO.Online
+namespace PELTELOR.ElreVia.ProfinetIO.Online
 {
     /// <summary>
     /// Controls for the View of DeviceScan

@@ -3,24 +3,24 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 
-using _3S.ElreVia.Controller;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Component;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.DeviceEditor.Util;
-using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.ProfinetIO.Configurator;
-using _3S.ElreVia.ProfinetIO.Data;
-using _3S.ElreVia.ProfinetIO.Util;
-using _3S.ElreVia.ProfinetIO.Config;
-using _3S.ElreVia.ProfinetIO.Scan;
-using _3S.ElreVia.ProfinetIO.Compatibility;
+using PELTELOR.ElreVia.Controller;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Component;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.DeviceEditor.Util;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.ProfinetIO.Configurator;
+using PELTELOR.ElreVia.ProfinetIO.Data;
+using PELTELOR.ElreVia.ProfinetIO.Util;
+using PELTELOR.ElreVia.ProfinetIO.Config;
+using PELTELOR.ElreVia.ProfinetIO.Scan;
+using PELTELOR.ElreVia.ProfinetIO.Compatibility;
 
 
-namespace _3S.ElreVia.ProfinetIO.Online
+namespace PELTELOR.ElreVia.ProfinetIO.Online
 {
     /// <summary>
     /// Controller class for the Scan... Dialog.
@@ -38,17 +38,17 @@ namespace _3S.ElreVia.ProfinetIO.Online
         /// connector when the master is an explicit connector, otherwise the master object is
         /// itself the device.
         /// </summary>
-        public ScanDialogController(_3S.ElreVia.DeviceObject.IDeviceManagerInfo masterInfo)
+        public ScanDialogController(PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo masterInfo)
         {
             this.masterInfo = masterInfo;
 
             if (masterInfo.IsExplicitConnector)
             {
-                _rootDevice = ((_3S.ElreVia.DeviceObject.IConnector)(_3S.ElreVia.DeviceObject.IExplicitConnector)masterInfo.Object).GetDeviceObject();
+                _rootDevice = ((PELTELOR.ElreVia.DeviceObject.IConnector)(PELTELOR.ElreVia.DeviceObject.IExplicitConnector)masterInfo.Object).GetDeviceObject();
             }
             else
             {
-                _rootDevice = (_3S.ElreVia.DeviceObject.IDeviceObject)masterInfo.Object;
+                _rootDevice = (PELTELOR.ElreVia.DeviceObject.IDeviceObject)masterInfo.Object;
             }
         }
 
@@ -61,14 +61,14 @@ namespace _3S.ElreVia.ProfinetIO.Online
             set { scanDialog = value; }
             get { return scanDialog; }
         }
-        private _3S.ElreVia.DeviceObject.IDeviceObject _rootDevice;
+        private PELTELOR.ElreVia.DeviceObject.IDeviceObject _rootDevice;
         private List<PNScanInfo> scannedSlaves = new List<PNScanInfo>();
         private List<PNScanInfo> selectedNodes = new List<PNScanInfo>();
         private List<SlaveConfig> existingSlaves = new List<SlaveConfig>();
-        private _3S.ElreVia.DeviceObject.IDeviceManagerInfo masterInfo;
-        private _3S.ElreVia.ProfinetIO.Data.MasterConfig masterConfig;
+        private PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo masterInfo;
+        private PELTELOR.ElreVia.ProfinetIO.Data.MasterConfig masterConfig;
         private DeviceScanForm scanDialog;
-        private _3S.ElreVia.DeviceObject.IDeviceManagerInfo slaveInfo;
+        private PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo slaveInfo;
         private uint deviceID;
         private uint vendorID;
         private bool hideUsedSlaves;
@@ -93,7 +93,7 @@ namespace _3S.ElreVia.ProfinetIO.Online
 
         internal void ReloadExistingSlaves()
         {
-            _3S.ElreVia.DeviceObject.IDeviceObject rootDevice = _rootDevice;
+            PELTELOR.ElreVia.DeviceObject.IDeviceObject rootDevice = _rootDevice;
             
             this.ReloadExistingSlaves(rootDevice);
         }
@@ -101,7 +101,7 @@ namespace _3S.ElreVia.ProfinetIO.Online
         /// <summary>
         /// The rootDevice argument is not read; the existing slaves are loaded through masterInfo.
         /// </summary>
-        private void ReloadExistingSlaves(_3S.ElreVia.DeviceObject.IDeviceObject rootDevice)
+        private void ReloadExistingSlaves(PELTELOR.ElreVia.DeviceObject.IDeviceObject rootDevice)
         {
             ConfigController ctrl = APEnvironment.ConfigController;
             ConfigManager cfgMgr = ctrl.ConfigManager;
@@ -124,7 +124,7 @@ namespace _3S.ElreVia.ProfinetIO.Online
                 this.UpdateDeviceDescriptions();
                 slaveList = this.scannedSlaves.FindAll(this.Match);
             }
-            catch (_3S.ElreVia.Core.Online.OnlineManagerException e)
+            catch (PELTELOR.ElreVia.Core.Online.OnlineManagerException e)
             {
                 APEnvironment.MessageService.Error(string.Format(ScanRes.ErrorDeviceConnection, e.Message),
                     "ScanDialog.ErrorDeviceConnection");
@@ -325,7 +325,7 @@ namespace _3S.ElreVia.ProfinetIO.Online
         /// Must be called before Scan or CopyToProject; it loads the existing slaves and the master
         /// configuration they use.
         /// </summary>
-        internal void Init(_3S.ElreVia.DeviceObject.IDeviceManagerInfo slaveInfo, uint deviceID, uint vendorID)
+        internal void Init(PELTELOR.ElreVia.DeviceObject.IDeviceManagerInfo slaveInfo, uint deviceID, uint vendorID)
         {
             this.slaveInfo = slaveInfo;
             this.deviceID = deviceID;

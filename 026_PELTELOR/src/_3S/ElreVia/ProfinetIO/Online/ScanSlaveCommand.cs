@@ -1,17 +1,17 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Component;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.ProfinetIO.Config;
-using _3S.ElreVia.ProfinetIO.Online;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Component;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.ProfinetIO.Config;
+using PELTELOR.ElreVia.ProfinetIO.Online;
+using PELTELOR.ElreVia.Core.Objects;
 using System.Drawing;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.ProfinetIO.Online
+namespace PELTELOR.ElreVia.ProfinetIO.Online
 {
     /// <summary>
     /// <code>{18E1EC9D-B571-4cfb-9E3D-D94DD05B3F7F}</code>

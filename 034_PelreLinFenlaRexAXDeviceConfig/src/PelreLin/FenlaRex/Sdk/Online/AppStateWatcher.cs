@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Sdk.Online
 {

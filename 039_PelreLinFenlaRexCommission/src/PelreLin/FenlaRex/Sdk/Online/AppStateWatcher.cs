@@ -1,11 +1,11 @@
 using System;
 using System.Windows;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.Core;
-using _3S.ElreVia.DeviceObject.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject.Core;
+using PELTELOR.ElreVia.DeviceObject.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.Online
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon
 {
 	public class DeviceUpdateHandlerFactory<T, HandlerType> : IDeviceUpdateHandlerFactory<T> where HandlerType : IDeviceUpdateHandler<T>

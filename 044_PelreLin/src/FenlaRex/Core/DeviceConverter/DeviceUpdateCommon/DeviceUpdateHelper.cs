@@ -1,9 +1,9 @@
 using System;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Core.Utilities;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateHandler

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;
 using PelreLin.FenlaRex.Core.Interface;
-using ICommand = _3S.ElreVia.Core.Commands.ICommand;
+using ICommand = PELTELOR.ElreVia.Core.Commands.ICommand;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks
 {

@@ -1,5 +1,5 @@
 using System.Windows;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;
 using PelreLin.FenlaRex.Core.Interface;
@@ -23,7 +23,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks {
         return DeviceUpdate.Node.GetObject(true) as IDeviceObject;
       }
     }
-    public _3S.ElreVia.DeviceObject.IDeviceObject5 SourceDeviceObj {
+    public PELTELOR.ElreVia.DeviceObject.IDeviceObject5 SourceDeviceObj {
       get {
         return this.DeviceUpdate.OriginalDeviceObject;
       }

@@ -1,6 +1,6 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using Ionic.Zip;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateHandler;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;

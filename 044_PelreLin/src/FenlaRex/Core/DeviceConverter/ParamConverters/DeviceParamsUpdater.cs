@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using APEnvironment;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping;
 using PelreLin.FenlaRex.Core.Interface;

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using System;
 using System.Linq;
@@ -120,7 +120,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
         public virtual IConverterFromIEC GetConverterFromIEC()
         {
             // Virtual so the language-model dependency can be replaced, e.g. in tests.
-            return _3S.ElreVia.Core.SystemInstances.LanguageModelMgr.GetConverterFromIEC();
+            return PELTELOR.ElreVia.Core.SystemInstances.LanguageModelMgr.GetConverterFromIEC();
         }
     }
 }

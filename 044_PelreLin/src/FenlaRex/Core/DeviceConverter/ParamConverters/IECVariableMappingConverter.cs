@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Module;
-using _3S.ElreVia.CoreAppForce;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Module;
+using PELTELOR.ElreVia.CoreAppForce;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters

@@ -1,10 +1,10 @@
-using _3S.ElreVia.CmpAppForce;
-using _3S.ElreVia.CommonAppStringsForce;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Module;
-using _3S.ElreVia.CoreAppForce;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.CmpAppForce;
+using PELTELOR.ElreVia.CommonAppStringsForce;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Module;
+using PELTELOR.ElreVia.CoreAppForce;
+using PELTELOR.ElreVia.DeviceObject;
 using CodingSeb.ExpressionEvaluator;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using IO;

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.DeviceObject;
 using CodingSeb.ExpressionEvaluator;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using CodingSeb.ExpressionEvaluator;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using PelreLin.FenlaRex.Core.Interface;

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using APEnvironment;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using PelreLin.FenlaRex.Core.Interface;

@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using PelreLin.FenlaRex.Core.Interface;
 using System.Linq;
@@ -66,7 +66,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             }
 
             // 不是 Device 的話返回
-            var newDevConnector = param.CommonServiceProvider.DeviceTypeHelperInstance.GetConnectors(newDeviceDesc, _3S.ElreVia.DeviceObject.ConnectorRole.Child).FirstOrDefault();
+            var newDevConnector = param.CommonServiceProvider.DeviceTypeHelperInstance.GetConnectors(newDeviceDesc, PELTELOR.ElreVia.DeviceObject.ConnectorRole.Child).FirstOrDefault();
             // A device with no Child connector cannot be counted against a parent connector.
             if (newDevConnector == null)
             {
@@ -82,9 +82,9 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return CheckDeviceCount(param, newDeviceId, parentDeviceUpdate.SubdeviceUpdateList, newParentDeviceDesc, interfaceName);
         }
 
-        protected virtual bool CheckDeviceCount(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification newDeviceId, System.Collections.Generic.IList<IDeviceUpdate> subdeviceUpdateList, _3S.ElreVia.DeviceObject.IDeviceDescription newParentDeviceDesc, string interfaceName)
+        protected virtual bool CheckDeviceCount(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification newDeviceId, System.Collections.Generic.IList<IDeviceUpdate> subdeviceUpdateList, PELTELOR.ElreVia.DeviceObject.IDeviceDescription newParentDeviceDesc, string interfaceName)
         {
-            var newParentDevConnector = param.CommonServiceProvider.DeviceTypeHelperInstance.GetConnector(newParentDeviceDesc, _3S.ElreVia.DeviceObject.ConnectorRole.Parent, interfaceName);
+            var newParentDevConnector = param.CommonServiceProvider.DeviceTypeHelperInstance.GetConnector(newParentDeviceDesc, PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent, interfaceName);
             if (newParentDevConnector == null)
             {
                 return false;
@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
 
             // 取得配置上限
             var maxDevice = param.CommonServiceProvider.DeviceTypeHelperInstance.GetMaxDevices(newParentDevConnector);
-            var configDataMax = Util.ConfigDataSharer.GetMaxVal(param.ControllerId, newParentDeviceDesc, newParentDevConnector as _3S.ElreVia.DeviceObject.IConnector7);
+            var configDataMax = Util.ConfigDataSharer.GetMaxVal(param.ControllerId, newParentDeviceDesc, newParentDevConnector as PELTELOR.ElreVia.DeviceObject.IConnector7);
             // A configured limit of -1 means unset, in which case the connector's own maximum is
             // used.
             if (configDataMax != -1)

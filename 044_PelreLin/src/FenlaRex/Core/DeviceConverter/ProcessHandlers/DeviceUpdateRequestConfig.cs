@@ -2,12 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Core.Resources;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
@@ -38,7 +38,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
         /// <param name="deviceId">設備型號編號</param>
         /// <param name="parameterList">檢測列表</param>
         /// <returns>是否有找到</returns>
-        public static bool FindParameterInfo(_3S.ElreVia.Core.Device.IDeviceIdentification deviceId, out List<ParameterInfo> parameterList)
+        public static bool FindParameterInfo(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId, out List<ParameterInfo> parameterList)
         {
             // A null device id is rejected with an exception; returning false would look like
             // "nothing to check".
@@ -168,11 +168,11 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
     /// <summary> Json 檔設備裝置資訊 </summary>
     public class DeviceInfo
     {
-        /// <summary> 設備類型, 設備 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Type" /> </summary>
+        /// <summary> 設備類型, 設備 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Type" /> </summary>
         [JsonProperty("type")]
         public int Type { get; private set; }
 
-        /// <summary> 設備ID，設備 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Id" /> </summary>
+        /// <summary> 設備ID，設備 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Id" /> </summary>
         [JsonProperty("id")]
         public string Id { get; private set; }
 

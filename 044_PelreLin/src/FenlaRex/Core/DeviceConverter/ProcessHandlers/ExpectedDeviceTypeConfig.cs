@@ -1,6 +1,6 @@
 using System.IO;
 using System.Reflection;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Device;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
         ///  Controller: CPU926-GM
         ///  ErrDev(在 ProjectInfoControlGateWay11.cfgm 裡的設備類型): NT924-A11-PC
         ///  ExpDev(CPU926-GM 期望的設備類型): DxN110
-        ///  ExpDev_DeviceId: _3S.ElreVia.Core.Device.DeviceIdentification
+        ///  ExpDev_DeviceId: PELTELOR.ElreVia.Core.Device.DeviceIdentification
         /// </summary>
         /// <param name="rootDeviceUpdate">設備卡片的實例</param>
         /// <param name="deviceId">設備的型號</param>
@@ -100,22 +100,22 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
         /// Returns the connector with the configured interface, compared case-insensitively; only
         /// the first match is checked, and it counts only if it is a Parent connector.
         /// </summary>
-        private static bool TryGetConnector(_3S.ElreVia.DeviceObject.IDeviceDescription deviceDescription, ExpectedDeviceTypeDevice devInfo, out _3S.ElreVia.DeviceObject.IConnector7 connector)
+        private static bool TryGetConnector(PELTELOR.ElreVia.DeviceObject.IDeviceDescription deviceDescription, ExpectedDeviceTypeDevice devInfo, out PELTELOR.ElreVia.DeviceObject.IConnector7 connector)
         {
             connector = null;
-            foreach (_3S.ElreVia.DeviceObject.IConnector7 conn in deviceDescription.Connectors)
+            foreach (PELTELOR.ElreVia.DeviceObject.IConnector7 conn in deviceDescription.Connectors)
             {
                 if (conn.Interface.Equals(devInfo.ConnectorInterface, System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     connector = conn;
-                    return connector.ConnectorRole.Equals(_3S.ElreVia.DeviceObject.ConnectorRole.Parent);
+                    return connector.ConnectorRole.Equals(PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent);
                 }
             }
             return false;
         }
 
         // deviceId -> deviceProperty: NT924-A11-PC => FenlaRexDeviceProperty
-        private static bool TryGetDefaultModule(_3S.ElreVia.DeviceObject.IDeviceDescription deviceDescription, ExpectedDeviceTypeDevice devInfo, out IDiaDeviceProperty devProperty)
+        private static bool TryGetDefaultModule(PELTELOR.ElreVia.DeviceObject.IDeviceDescription deviceDescription, ExpectedDeviceTypeDevice devInfo, out IDiaDeviceProperty devProperty)
         {
             devProperty = null;
 
@@ -157,7 +157,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return id + version.Replace('.', '0').PadLeft(REV_LENGTH, '0');
         }
 
-        private static bool TryGetDeviceVersion(ExpectedDeviceTypeDevice devInfo, _3S.ElreVia.DeviceObject.IConnector7 connector, out string version)
+        private static bool TryGetDeviceVersion(ExpectedDeviceTypeDevice devInfo, PELTELOR.ElreVia.DeviceObject.IConnector7 connector, out string version)
         {
             // Converts using the invariant culture, so parsing does not depend on the local system
             // settings.
@@ -167,12 +167,12 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return !string.IsNullOrWhiteSpace(version);
         }
 
-        private static string GetDeviceVersion(_3S.ElreVia.DeviceObject.IConnector7 connector, int parameterId, string parameterType)
+        private static string GetDeviceVersion(PELTELOR.ElreVia.DeviceObject.IConnector7 connector, int parameterId, string parameterType)
         {
             if (ContainsParameter(connector.GetDeviceObject(), connector, parameterId, parameterType, out string value))
             {
                 // 17100805 (hex: 0x104F005) => 1.4.240.5
-                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(value, out object valInt, out _3S.ElreVia.Core.LanguageModel.TypeClass typeClass);
+                APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(value, out object valInt, out PELTELOR.ElreVia.Core.LanguageModel.TypeClass typeClass);
                 uint version = System.Convert.ToUInt32(valInt);
                 return string.Format("{0}.{1}.{2}.{3}",
                                         (version & 0xFF000000) >> 24,
@@ -184,7 +184,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
         }
 
 
-        private static bool ContainsParameter(_3S.ElreVia.DeviceObject.IDeviceObject devObj, _3S.ElreVia.DeviceObject.IConnector7 connector, int parameterId, string parameterType, out string value)
+        private static bool ContainsParameter(PELTELOR.ElreVia.DeviceObject.IDeviceObject devObj, PELTELOR.ElreVia.DeviceObject.IConnector7 connector, int parameterId, string parameterType, out string value)
         {
             // The given connector is checked first, then the connectors of the device object that
             // owns it.
@@ -198,7 +198,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
                 return false;
             }
 
-            foreach (_3S.ElreVia.DeviceObject.IConnector7 child in devObj.Connectors)
+            foreach (PELTELOR.ElreVia.DeviceObject.IConnector7 child in devObj.Connectors)
             {
                 if (ContainsParameter(child, parameterId, parameterType, out value))
                 {
@@ -208,18 +208,18 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return false;
         }
 
-        private static bool ContainsParameter(_3S.ElreVia.DeviceObject.IConnector connector, int parameterId, string parameterType, out string value)
+        private static bool ContainsParameter(PELTELOR.ElreVia.DeviceObject.IConnector connector, int parameterId, string parameterType, out string value)
         {
             value = string.Empty;
             // A parameter with the wrong type, or an empty or whitespace value, counts as absent.
             if (connector.HostParameterSet.Contains(parameterId))
             {
-                if (!(connector.HostParameterSet.GetParameter(parameterId) as _3S.ElreVia.DeviceObject.IParameter10).ParamType.Equals(
+                if (!(connector.HostParameterSet.GetParameter(parameterId) as PELTELOR.ElreVia.DeviceObject.IParameter10).ParamType.Equals(
                     parameterType, System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     return false;
                 }
-                value = (connector.HostParameterSet.GetParameter(parameterId) as _3S.ElreVia.DeviceObject.IDataElement).Value;
+                value = (connector.HostParameterSet.GetParameter(parameterId) as PELTELOR.ElreVia.DeviceObject.IDataElement).Value;
                 return !string.IsNullOrWhiteSpace(value);
             }
             return false;
@@ -258,11 +258,11 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
     /// <summary> Controller 設備資訊 </summary>
     public class ExpectedDeviceTypeController
     {
-        /// <summary> 設備類型, 設備 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Type" /> </summary>
+        /// <summary> 設備類型, 設備 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Type" /> </summary>
         [JsonProperty("type")]
         public int Type { get; set; }
 
-        /// <summary> 設備ID，設備 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Id" /> </summary>
+        /// <summary> 設備ID，設備 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Id" /> </summary>
         [JsonProperty("id")]
         public string Id { get; set; }
     }
@@ -270,15 +270,15 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
     /// <summary> Json 檔需要檢查的設備裝置資訊 </summary>
     public class ExpectedDeviceTypeDevice
     {
-        /// <summary> 設備類型, 設備 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Type" /> </summary>
+        /// <summary> 設備類型, 設備 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Type" /> </summary>
         [JsonProperty("type")]
         public int Type { get; set; }
 
-        /// <summary> 設備ID，設備 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Id" /> </summary>
+        /// <summary> 設備ID，設備 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Id" /> </summary>
         [JsonProperty("id")]
         public string Id { get; set; }
 
-        /// <summary> 裝置參數 ID，參數比較方式為 <see cref="_3S.ElreVia.Core.Device.IDeviceIdentification.Version" /> </summary>
+        /// <summary> 裝置參數 ID，參數比較方式為 <see cref="PELTELOR.ElreVia.Core.Device.IDeviceIdentification.Version" /> </summary>
         [JsonProperty("host_parameter_id")]
         public int HostParameterId { get; set; }
 

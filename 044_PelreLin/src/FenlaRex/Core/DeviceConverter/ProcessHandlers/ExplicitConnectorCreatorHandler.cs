@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Config;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;
 using PelreLin.FenlaRex.Core.DeviceConverter.ProcessInterface;

@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Config;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateInterface;

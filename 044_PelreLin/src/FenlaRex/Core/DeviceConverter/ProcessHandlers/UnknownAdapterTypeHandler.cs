@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
 using PelreLin.FenlaRex.Core.DeviceConverter.ProcessInterface;
 using PelreLin.FenlaRex.Core.Interface;

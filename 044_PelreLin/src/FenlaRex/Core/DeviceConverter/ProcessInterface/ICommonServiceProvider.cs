@@ -1,8 +1,8 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessInterface
 {

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.Core;
 using PelreLin.FenlaRex.Core.Interface;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.Core.Services.Undo
 {

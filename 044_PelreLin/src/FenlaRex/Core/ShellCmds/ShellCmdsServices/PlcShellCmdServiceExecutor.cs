@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface.Exception;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;

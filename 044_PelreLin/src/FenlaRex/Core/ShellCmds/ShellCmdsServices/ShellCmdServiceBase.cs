@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.Core.Interface.Exception;
 
 namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices

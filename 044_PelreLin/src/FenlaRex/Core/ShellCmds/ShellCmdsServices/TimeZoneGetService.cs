@@ -1,5 +1,5 @@
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
 {

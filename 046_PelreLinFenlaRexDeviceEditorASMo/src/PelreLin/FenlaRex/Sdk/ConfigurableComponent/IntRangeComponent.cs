@@ -1,7 +1,7 @@
 using System;
 
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.Core.Plugin;
+using PELTELOR.ElreVia.Core.Object;
+using PELTELOR.ElreVia.Core.Plugin;
 
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;

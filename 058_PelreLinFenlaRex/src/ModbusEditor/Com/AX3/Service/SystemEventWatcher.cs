@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
 using ModbusUtility = PelreLin.FenlaRex.ModbusEditor.Common.Utility;
 using ModbusCommonConstants = PelreLin.FenlaRex.ModbusEditor.Common.CommonConstants;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Online;
+using PELTELOR.ElreVia.Online;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 {

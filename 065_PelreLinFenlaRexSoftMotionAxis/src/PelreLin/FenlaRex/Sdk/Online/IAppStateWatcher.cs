@@ -1,5 +1,5 @@
 using System;
-using _3S.ElreVia.Core.Environment;
+using PELTELOR.ElreVia.Core.Environment;
 
 namespace PelreLin.FenlaRex.Sdk.Online
 {

@@ -1,8 +1,8 @@
 using ALDARIO.Combivis.ParameterModel.Utilities;
 using System;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using ALDARIO.Combivis.Options.OptionAccess;
 using ALDARIO.Combivis.Options.Base;
 

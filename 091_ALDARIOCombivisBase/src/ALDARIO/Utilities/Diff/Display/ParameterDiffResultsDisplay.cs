@@ -11,7 +11,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace ALDARIO.Utilities.Diff.Display
 {

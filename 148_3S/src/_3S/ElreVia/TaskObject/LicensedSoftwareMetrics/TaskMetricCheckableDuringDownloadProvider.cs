@@ -2,20 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Online.OnlineManager;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Online.OnlineManager;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.TaskConfig;
 
-namespace _3S.ElreVia.TaskObject.LicensedSoftwareMetrics
+namespace PELTELOR.ElreVia.TaskObject.LicensedSoftwareMetrics
 {
 	/// <summary>
 	/// Reports the task count of an application for download license checks. If the count can't be
 	/// read, such as for an application never added, it reports c_InvalidId with Int32.MaxValue.
 	/// </summary>
 	[TypeGuidAttribute("{3CD147C4-5EFD-4FE6-A7D2-1C22469152EE}")]
-	public class TaskMetricCheckableDuringDownloadProvider : _3S.ElreVia.Core.Online.OnlineManager.ILicensedSoftwareMetricCheckableDuringDownloadProvider
+	public class TaskMetricCheckableDuringDownloadProvider : PELTELOR.ElreVia.Core.Online.OnlineManager.ILicensedSoftwareMetricCheckableDuringDownloadProvider
 	{
 		internal const int c_WibuProductCode = 5000;
 		internal const int c_InvalidId = -1;
@@ -86,7 +86,7 @@ namespace _3S.ElreVia.TaskObject.LicensedSoftwareMetrics
 			// stays.
 			ConsiderApplication(gdApplication);
 
-			IMetaObjectStub metaTaskCfg = APEnvironment.ObjectMgrUtilities.GetAllMetaObjectStubs(projectHandle, typeof(_3S.ElreVia.TaskConfig.ITaskConfigObject), gdApplication).FirstOrDefault();
+			IMetaObjectStub metaTaskCfg = APEnvironment.ObjectMgrUtilities.GetAllMetaObjectStubs(projectHandle, typeof(PELTELOR.ElreVia.TaskConfig.ITaskConfigObject), gdApplication).FirstOrDefault();
 			if(null == metaTaskCfg)
 				return;
 
@@ -97,7 +97,7 @@ namespace _3S.ElreVia.TaskObject.LicensedSoftwareMetrics
 
 			tlsmApplication.Reset();
 			bool bIsExcluded = false;
-			foreach (var matsTask in APEnvironment.ObjectMgrUtilities.GetAllMetaObjectStubs(projectHandle, typeof(_3S.ElreVia.TaskConfig.ITaskObject), metaTaskCfg.ObjectGuid))
+			foreach (var matsTask in APEnvironment.ObjectMgrUtilities.GetAllMetaObjectStubs(projectHandle, typeof(PELTELOR.ElreVia.TaskConfig.ITaskObject), metaTaskCfg.ObjectGuid))
 			{				
 				// A task is counted only when IsExcludedFromBuild returns false and the task is
 				// not implicit.
@@ -112,11 +112,11 @@ namespace _3S.ElreVia.TaskObject.LicensedSoftwareMetrics
 		/// </summary>
 		static bool IsImplicitTask(IMetaObjectStub mosTask)
 		{
-			var taskObj = APEnvironment.ObjectMgr.GetObjectToRead(mosTask.ProjectHandle, mosTask.ObjectGuid)?.Object as _3S.ElreVia.TaskConfig.ITaskObject;
+			var taskObj = APEnvironment.ObjectMgr.GetObjectToRead(mosTask.ProjectHandle, mosTask.ObjectGuid)?.Object as PELTELOR.ElreVia.TaskConfig.ITaskObject;
 			if (null == taskObj)
 				return true;
 
-			var task2 = taskObj as _3S.ElreVia.TaskConfig.ITaskObject2;
+			var task2 = taskObj as PELTELOR.ElreVia.TaskConfig.ITaskObject2;
 			if(null != task2 && task2.Implicit)
 				return true;
 

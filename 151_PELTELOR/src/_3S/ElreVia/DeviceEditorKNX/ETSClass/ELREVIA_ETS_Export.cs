@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceEditorKNX.ETSClass {
+namespace PELTELOR.ElreVia.DeviceEditorKNX.ETSClass {
 
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.DeviceEditorKNX.Forms
+namespace PELTELOR.ElreVia.DeviceEditorKNX.Forms
 {
     partial class CommunicationObjectForm
     {

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.DeviceEditorKNX.Resources;
+using PELTELOR.ElreVia.DeviceEditorKNX.Resources;
 
-namespace _3S.ElreVia.DeviceEditorKNX.Forms
+namespace PELTELOR.ElreVia.DeviceEditorKNX.Forms
 {
     public partial class CommunicationObjectForm: Form
     {

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using _3S.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.PLCopenXML;
 using ELREVIA.PLCopenXMLCommon;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.NWLObject.PLCopenXML
+namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 {
     /// <summary>
     /// The builder creates NWL trees and networks from the objects of an imported LD rung.

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.PLCopenXML;
 using ELREVIA.PLCopenXMLCommon;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.NWLObject.PLCopenXML
+namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 {
     #region CreateTree
 

@@ -7,13 +7,13 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.LanguageModel2;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.PLCopenXML;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel2;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.NWLObject.PLCopenXML
+namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 {
     internal class ExportVisitor : IBoxTreeVisitor4
     {

@@ -1,14 +1,14 @@
-using _3S.ElreVia.NWLObject;
-using _3S.ElreVia.PLCopenXML;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.PLCopenXML;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.NWLObject.PLCopenXML
+namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 {
     #region NWLBranchReferenceFinder
     /// <summary>
     /// Collects each demux in the visited box trees under its branch variable id, for renumbering.
     /// </summary>
-    internal class NWLBranchReferenceFinder : IBoxTreeVisitor, _3S.ElreVia.Utilities.IDoableVisitor<IDiagramItem>
+    internal class NWLBranchReferenceFinder : IBoxTreeVisitor, PELTELOR.ElreVia.Utilities.IDoableVisitor<IDiagramItem>
     {
         #region Attributes
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 
-namespace _3S.ElreVia.NWLObject.PLCopenXML
+namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 {
     /// <summary>
     /// Klasse bestehend aus gemeinsamen Funktionen und Konstanten für NW- und ST-Objekt

@@ -1,15 +1,15 @@
 using System;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Safety;
-using _3S.ElreVia.SafetyChecker.CodeChecker;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Safety;
+using PELTELOR.ElreVia.SafetyChecker.CodeChecker;
 using System.Drawing;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.SafetyChecker.BuildCommands
+namespace PELTELOR.ElreVia.SafetyChecker.BuildCommands
 {
     #region internal class AbstractCustomizedStandardCommand ................
     /// <summary>

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal;
-using Lexical = _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
-using VarAndTypeRestrictions = _3S.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
-using Declarations = _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations;
-using Diagnosis = _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal;
+using Lexical = PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
+using VarAndTypeRestrictions = PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
+using Declarations = PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations;
+using Diagnosis = PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
 
-namespace _3S.ElreVia.SafetyChecker.CodeChecker
+namespace PELTELOR.ElreVia.SafetyChecker.CodeChecker
 {
 	/// <summary>
 	/// Safety code checker response to requests from ElreVia IDE

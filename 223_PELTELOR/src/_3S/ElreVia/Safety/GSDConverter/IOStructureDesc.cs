@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using _3S.ElreVia.DeviceEditorProfibus.Controls;
-using _3S.ElreVia.DeviceEditorProfibus.ExternalConverter;
+using PELTELOR.ElreVia.DeviceEditorProfibus.Controls;
+using PELTELOR.ElreVia.DeviceEditorProfibus.ExternalConverter;
 
-namespace _3S.ElreVia.Safety.GSDConverter
+namespace PELTELOR.ElreVia.Safety.GSDConverter
 {
 	[ConditionalActivateMessages("AP.Safety")]
 	internal class IOStructureDesc

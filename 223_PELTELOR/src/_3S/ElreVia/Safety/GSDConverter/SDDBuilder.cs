@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
-using _3S.ElreVia.Safety.GSDConverter.Test;
-using _3S.ElreVia.DeviceEditorProfibus.Controls;
-using _3S.ElreVia.DeviceEditorProfibus.ExternalConverter;
+using PELTELOR.ElreVia.Safety.GSDConverter.Test;
+using PELTELOR.ElreVia.DeviceEditorProfibus.Controls;
+using PELTELOR.ElreVia.DeviceEditorProfibus.ExternalConverter;
 
-namespace _3S.ElreVia.Safety.GSDConverter
+namespace PELTELOR.ElreVia.Safety.GSDConverter
 {
 	[ConditionalActivateMessages("AP.Safety")]
 	internal class SDDBuilder

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using _3S.ElreVia.DeviceEditor.ProfinetIO;
-using _3S.ElreVia.ProfinetIO.CommonTypes;
-using _3S.ElreVia.ProfinetIO.ExternalConverter;
+using PELTELOR.ElreVia.DeviceEditor.ProfinetIO;
+using PELTELOR.ElreVia.ProfinetIO.CommonTypes;
+using PELTELOR.ElreVia.ProfinetIO.ExternalConverter;
 
 using SafetyUtilities;
 
 
-namespace _3S.ElreVia.SafetyGSDMLConverter.SK1
+namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1
 {
   /// <summary>
   /// List of the IO data items of one module.

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.DeviceEditor.ProfinetIO;
-using _3S.ElreVia.ProfinetIO.CommonTypes;
-using _3S.ElreVia.ProfinetIO.GSDMLReader;
-using _3S.ElreVia.ProfinetIO.ExternalConverter;
+using PELTELOR.ElreVia.DeviceEditor.ProfinetIO;
+using PELTELOR.ElreVia.ProfinetIO.CommonTypes;
+using PELTELOR.ElreVia.ProfinetIO.GSDMLReader;
+using PELTELOR.ElreVia.ProfinetIO.ExternalConverter;
 using SafetyUtilities;
 
-namespace _3S.ElreVia.SafetyGSDMLConverter.SK1
+namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1
 {
   /// <summary>
   /// Instances of this class create the security description document (sdd)

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TestDriverDevices.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {
 	/// <summary>
 	/// Implicit values run from All = 0 to Informations = 4. Reordering members changes them.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TestDriverDevices.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {
 	/// <summary>
 	/// Node kinds used when selecting a parameter. Implicit values follow declaration order.

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.TestDriverDevices.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {
     /// <summary>
     /// Tree model for choosing a parameter: two read-only columns (ID, name), with roots that are

@@ -1,16 +1,16 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.TestDriverShared.DeviceObject;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Config;
-using _3S.ElreVia.TestManager.Controls;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Config;
+using PELTELOR.ElreVia.TestManager.Controls;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.Core.OnlineHelp;
 
-namespace _3S.ElreVia.TestDriverDevices.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {
     [AssociatedOnlineHelpTopic("elrevia_test_manager.chm::/_tm_test_action_devices_setcommunicationpath.htm")]
     public class SetCommunicationPathPage : UserControl, ITestCaseConfiguratorPage2
@@ -461,11 +461,11 @@ namespace _3S.ElreVia.TestDriverDevices.ConfigPages
             ClearErrorOnControl(_deviceIdTextBox);
             ClearErrorOnControl(_deviceTypeTextBox);
 
-            System.Collections.Generic.ICollection<_3S.ElreVia.Core.Messages.IMessage> messages;
+            System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Messages.IMessage> messages;
 
             // The action's own validation is used when it offers one; otherwise the static check
             // of the test action runs on the same configuration.
-            var validateableObject = _action as _3S.ElreVia.TestManager.Validation.IValidateableObject;
+            var validateableObject = _action as PELTELOR.ElreVia.TestManager.Validation.IValidateableObject;
             if (validateableObject != null)
             {
                 validateableObject.Validate();

@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Controls;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.TestManager.Validation;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Controls;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.TestDriverDevices.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {
 	/// <summary>
 	/// Configuration page for updating a device: the device path in the project, plus the device

@@ -1,15 +1,15 @@
-namespace _3S.ElreVia.TestDriverLibraries.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverLibraries.ConfigPages
 {
     using System;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Windows.Forms;
-    using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.OnlineHelp;
-    using _3S.ElreVia.TestManager;
-    using _3S.ElreVia.TestManager.Editor;
-    using _3S.ElreVia.TestManager.Storage;
-    using _3S.ElreVia.TestManager.Validation;
+    using PELTELOR.ElreVia.Core.Messages;
+    using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.TestManager;
+    using PELTELOR.ElreVia.TestManager.Editor;
+    using PELTELOR.ElreVia.TestManager.Storage;
+    using PELTELOR.ElreVia.TestManager.Validation;
 
     /// <summary>
     /// Page to configure the <see cref="TestActionInstallLibrary"/>

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TestDriverLibraries.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverLibraries.ConfigPages
 {
     partial class LibraryControl
     {
@@ -123,7 +123,7 @@ namespace _3S.ElreVia.TestDriverLibraries.ConfigPages
             // 
 
             resources.ApplyResources(this._libmanButton, "_libmanButton");
-            this._libmanButton.Image = global::_3S.ElreVia.TestDriverLibraries.Resources1.LibraryManagerButton;
+            this._libmanButton.Image = global::PELTELOR.ElreVia.TestDriverLibraries.Resources1.LibraryManagerButton;
             this._libmanButton.Name = "_libmanButton";
             this._libmanButton.UseVisualStyleBackColor = true;
             this._libmanButton.Click += new System.EventHandler(this._libmanButton_Click);

@@ -1,15 +1,15 @@
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.LibManObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Collections;
 using System.Windows.Forms;
 
-namespace _3S.ElreVia.TestDriverLibraries.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverLibraries.ConfigPages
 {
     public partial class LibraryControl : UserControl
     {

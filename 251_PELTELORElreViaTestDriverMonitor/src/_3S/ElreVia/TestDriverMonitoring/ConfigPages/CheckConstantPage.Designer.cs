@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TestDriverMonitoring.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
 {
 	partial class CheckConstantPage
 	{

@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Validation;
 
-namespace _3S.ElreVia.TestDriverMonitoring.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
 {
 	[AssociatedOnlineHelpTopicAttribute("elrevia_test_manager.chm::/_tm_test_action_monitoring_checkconstant.htm")]
 	public partial class CheckConstantPage : UserControl, ITestCaseConfiguratorPage2

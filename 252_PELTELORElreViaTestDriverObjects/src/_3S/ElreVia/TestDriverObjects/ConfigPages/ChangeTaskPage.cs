@@ -2,17 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Controls;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Controls;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Validation;
 
-namespace _3S.ElreVia.TestDriverObjects.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverObjects.ConfigPages
 {
 	/// <summary>
 	/// Settings page for a change-task test step. Values live in the action's configuration through

@@ -1,6 +1,6 @@
-using _3S.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia.TestManager.Validation;
 
-namespace _3S.ElreVia.TestDriverProjects.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverProjects.ConfigPages
 {
 	partial class ExtractProjectArchivePage
 	{
@@ -46,7 +46,7 @@ namespace _3S.ElreVia.TestDriverProjects.ConfigPages
 			this._toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this._extractGroupBox = new System.Windows.Forms.GroupBox();
 			this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-			this._loadProjectOptionsControl = new _3S.ElreVia.TestDriverProjects.ConfigPages.LoadProjectOptionsControl();
+			this._loadProjectOptionsControl = new PELTELOR.ElreVia.TestDriverProjects.ConfigPages.LoadProjectOptionsControl();
 			this._tableLayoutPanel.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this._errorProvider)).BeginInit();
 			this._extractGroupBox.SuspendLayout();
@@ -143,7 +143,7 @@ namespace _3S.ElreVia.TestDriverProjects.ConfigPages
 			resources.ApplyResources(this._loadProjectOptionsControl, "_loadProjectOptionsControl");
 			this._loadProjectOptionsControl.FailOnMissingLibraries = false;
 			this._loadProjectOptionsControl.Name = "_loadProjectOptionsControl";
-			this._loadProjectOptionsControl.OtherMessagesBoxes = _3S.ElreVia.TestManager.MessageService.UnknownMessageHandling.Ignore;
+			this._loadProjectOptionsControl.OtherMessagesBoxes = PELTELOR.ElreVia.TestManager.MessageService.UnknownMessageHandling.Ignore;
 			this._loadProjectOptionsControl.UpdateAllVerions = false;
 			this._loadProjectOptionsControl.UpdateCompilerVersion = false;
 			this._loadProjectOptionsControl.UpdateLibraryVersions = false;

@@ -4,15 +4,15 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.MessageService;
-using _3S.ElreVia.TestManager.Validation;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.TestManager.Validation;
 
-namespace _3S.ElreVia.TestDriverProjects.ConfigPages
+namespace PELTELOR.ElreVia.TestDriverProjects.ConfigPages
 {
 	[AssociatedOnlineHelpTopic(
 		"elrevia_test_manager.chm::/_tm_test_action_projects_extractprojectarchive.htm")]

@@ -1,7 +1,7 @@
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Options;
 
-namespace _3S.ElreVia.TestManager.TestDriverProjectsShared
+namespace PELTELOR.ElreVia.TestManager.TestDriverProjectsShared
 {
 	/// <summary>
 	/// Filled by the component model in the constructor, so OptionStorageProvider is set once
@@ -11,7 +11,7 @@ namespace _3S.ElreVia.TestManager.TestDriverProjectsShared
 	{
 		public DependencyBag()
 		{
-			_3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+			PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
 		}
 
 #region IDependencyInjectable Members
@@ -20,7 +20,7 @@ namespace _3S.ElreVia.TestManager.TestDriverProjectsShared
 		}
 #endregion
 
-		[_3S.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
-		public _3S.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<_3S.ElreVia.Core.Options.IOptionStorage> OptionStorageProvider { get; private set; }
+		[PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]
+		public PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider<PELTELOR.ElreVia.Core.Options.IOptionStorage> OptionStorageProvider { get; private set; }
 	}
 }

@@ -1,7 +1,7 @@
 using System;
-using _3S.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Options;
 
-namespace _3S.ElreVia.TestManager.TestDriverProjectsShared
+namespace PELTELOR.ElreVia.TestManager.TestDriverProjectsShared
 {
 	/// <summary>
 	/// Switches the project inspection option on or off and restores its initial value when disposed.

@@ -1,14 +1,14 @@
 using System;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.ProjectArchive;
-using _3S.ElreVia.TestManager.TestDriverProjectsShared;
-using _3S.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.TestManager.TestDriverProjectsShared;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
 
-namespace _3S.ElreVia.TestManager.TestDriverProjectsShared
+namespace PELTELOR.ElreVia.TestManager.TestDriverProjectsShared
 {
 	/// <summary>
 	/// Static holder for shared IDE services used by the test driver projects.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TMBase.ConfigPages
+namespace PELTELOR.ElreVia.TMBase.ConfigPages
 {
     partial class ExecuteCommand
     {

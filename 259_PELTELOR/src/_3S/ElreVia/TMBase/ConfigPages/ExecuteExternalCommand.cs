@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
 
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TMBase.ConfigPages
+namespace PELTELOR.ElreVia.TMBase.ConfigPages
 {
     public partial class ExecuteExternalCommand : UserControl, ITestCaseConfiguratorPage
     {

@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace _3S.ElreVia.TestDrvScripting.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvScripting.ConfigPages
 {
   partial class ConfigureIronPythonScriptPage
   {
@@ -165,7 +165,7 @@ namespace _3S.ElreVia.TestDrvScripting.ConfigPages
     private System.Windows.Forms.CheckBox _privateBindingCheckBox;
     private System.Windows.Forms.CheckBox _allowApAPIsCheckBox;
     private System.Windows.Forms.CheckBox _implicitImportCheckBox;
-    private readonly _3S.ElreVia.TestManager.Storage.ITestAction _action;
+    private readonly PELTELOR.ElreVia.TestManager.Storage.ITestAction _action;
   }
 }
 

@@ -6,11 +6,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using CheckState = System.Windows.Forms.CheckState;
 
-using _3S.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Editor;
 
 #endregion
 
-namespace _3S.ElreVia.TestDrvScripting.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvScripting.ConfigPages
 {
   [SuppressMessage("Microsoft.Maintainability","CA1506:AvoidExcessiveClassCoupling")]
   public partial class ConfigureIronPythonScriptPage : UserControl, ITestCaseConfiguratorPage
@@ -26,7 +26,7 @@ namespace _3S.ElreVia.TestDrvScripting.ConfigPages
     /// <summary>
     /// Reload and SaveAndValidate both build their data wrapper from this action.
     /// </summary>
-    public ConfigureIronPythonScriptPage(_3S.ElreVia.TestManager.Storage.ITestAction action) : this()
+    public ConfigureIronPythonScriptPage(PELTELOR.ElreVia.TestManager.Storage.ITestAction action) : this()
     {
       _action = action;
     }

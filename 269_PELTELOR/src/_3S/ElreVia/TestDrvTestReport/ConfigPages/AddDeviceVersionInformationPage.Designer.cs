@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
 {
     partial class AddDeviceVersionInformationPage
     {
@@ -88,7 +88,7 @@ namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
             // 
             // _addDeviceVersionInformationModelBindingSource
             // 
-            this._addDeviceVersionInformationModelBindingSource.DataSource = typeof(_3S.ElreVia.TestDrvTestReport.ConfigPages.AddDeviceVersionInformationModel);
+            this._addDeviceVersionInformationModelBindingSource.DataSource = typeof(PELTELOR.ElreVia.TestDrvTestReport.ConfigPages.AddDeviceVersionInformationModel);
             // 
             // errorProvider1
             // 

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
 
-namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
 {
     partial class AddLibraryVersionInformationPage
     {
@@ -89,7 +89,7 @@ namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
             // 
             // _addLibraryVersionInformationModelBindingSource
             // 
-            this._addLibraryVersionInformationModelBindingSource.DataSource = typeof(_3S.ElreVia.TestDrvTestReport.ConfigPages.AddLibraryVersionInformationModel);
+            this._addLibraryVersionInformationModelBindingSource.DataSource = typeof(PELTELOR.ElreVia.TestDrvTestReport.ConfigPages.AddLibraryVersionInformationModel);
             // 
             // errorProvider1
             // 

@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.LibraryManagement;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.LibraryManagement;
 
-namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
 {
     public partial class AddLibraryVersionInformationPage : UserControl, ITestCaseConfiguratorPage
     {

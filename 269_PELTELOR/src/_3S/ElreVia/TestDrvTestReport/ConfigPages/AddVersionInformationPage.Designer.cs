@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
 {
     partial class AddVersionInformationPage
     {
@@ -67,7 +67,7 @@ namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
             // 
             // addVersionInformationModelBindingSource
             // 
-            this.addVersionInformationModelBindingSource.DataSource = typeof(_3S.ElreVia.TestDrvTestReport.ConfigPages.AddVersionInformationModel);
+            this.addVersionInformationModelBindingSource.DataSource = typeof(PELTELOR.ElreVia.TestDrvTestReport.ConfigPages.AddVersionInformationModel);
             // 
             // textBoxVersion
             // 

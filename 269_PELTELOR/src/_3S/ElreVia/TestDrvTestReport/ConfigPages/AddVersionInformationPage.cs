@@ -1,14 +1,14 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using _3S.ElreVia.TestManager;
-using _3S.ElreVia.TestManager.Editor;
-using _3S.ElreVia.TestManager.Storage;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core;
 
 
-namespace _3S.ElreVia.TestDrvTestReport.ConfigPages
+namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
 {
     public partial class AddVersionInformationPage : UserControl, ITestCaseConfiguratorPage
     {

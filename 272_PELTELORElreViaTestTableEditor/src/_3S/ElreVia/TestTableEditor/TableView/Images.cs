@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using _3S.ElreVia.TestTableEditor.Properties;
+using PELTELOR.ElreVia.TestTableEditor.Properties;
 
-namespace _3S.ElreVia.TestTableEditor.TableView
+namespace PELTELOR.ElreVia.TestTableEditor.TableView
 {
 	internal static class Images
 	{

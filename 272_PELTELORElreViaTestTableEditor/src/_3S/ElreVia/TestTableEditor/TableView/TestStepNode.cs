@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.TestTableObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TestTableObject;
 
-namespace _3S.ElreVia.TestTableEditor.TableView
+namespace PELTELOR.ElreVia.TestTableEditor.TableView
 {
 	internal class TestStepNode : AbstractNode
 	{

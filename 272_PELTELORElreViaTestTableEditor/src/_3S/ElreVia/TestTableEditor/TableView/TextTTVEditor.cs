@@ -1,9 +1,9 @@
 using System;
-using _3S.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Objects;
 
-namespace _3S.ElreVia.TestTableEditor.TableView
+namespace PELTELOR.ElreVia.TestTableEditor.TableView
 {
 	/// <summary>
 	/// Text editor for name cells. It writes the edited text back into the node's own

@@ -1,8 +1,8 @@
 using System;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.TestTableObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.TestTableObject;
 
-namespace _3S.ElreVia.TestTableEditor.TableView
+namespace PELTELOR.ElreVia.TestTableEditor.TableView
 {
 	/// <summary>
 	/// Placeholder row that creates a new test case. Only the name cell can be edited.

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.TestTableObject;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.TestTableObject;
 
-namespace _3S.ElreVia.TestTableEditor.TableView
+namespace PELTELOR.ElreVia.TestTableEditor.TableView
 {
 	/// <summary>
 	/// Placeholder row for a new step. Editing any cell with a meaningful value creates a step that

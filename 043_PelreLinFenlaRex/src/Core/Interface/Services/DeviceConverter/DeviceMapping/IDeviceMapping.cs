@@ -1,4 +1,4 @@
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
@@ -55,7 +55,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
 
             // The non-simulation identification is used so a simulated device is looked up under
             // its real identity.
-            _3S.ElreVia.Core.Device.IDeviceIdentification deviceId = sourceDeviceObj.DeviceIdentificationNoSimulation;
+            PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId = sourceDeviceObj.DeviceIdentificationNoSimulation;
 
             // The wrapper chosen here from the source device also judges every later target in
             // GetMatch.
@@ -82,7 +82,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
             if (DDFWrapper == null || targetDeviceObj == null)
                 return MatchCode.None;
 
-            _3S.ElreVia.Core.Device.IDeviceIdentification targetDeviceId = targetDeviceObj.DeviceIdentificationNoSimulation;
+            PELTELOR.ElreVia.Core.Device.IDeviceIdentification targetDeviceId = targetDeviceObj.DeviceIdentificationNoSimulation;
             if (DDFWrapper.IsMatchedDevice(targetDeviceId, targetConnectorName))
             {
                 // Assigned before the identifier checks, so a target that later returns None still

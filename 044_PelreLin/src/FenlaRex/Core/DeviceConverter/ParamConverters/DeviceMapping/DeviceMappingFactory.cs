@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
 {
@@ -30,8 +30,8 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
         /// with targetConnectorName null, when none scores higher. On a tie the earlier plugin is
         /// kept.
         /// </summary>
-        public IDeviceMapping GetMatch(_3S.ElreVia.DeviceObject.IDeviceObject5 sourceDeviceObj,
-            string sourceConnectorName, _3S.ElreVia.DeviceObject.IDeviceObject5 targetDeviceObj, IEnumerable<string> targetConnectorNames, out string targetConnectorName)
+        public IDeviceMapping GetMatch(PELTELOR.ElreVia.DeviceObject.IDeviceObject5 sourceDeviceObj,
+            string sourceConnectorName, PELTELOR.ElreVia.DeviceObject.IDeviceObject5 targetDeviceObj, IEnumerable<string> targetConnectorNames, out string targetConnectorName)
         {
             targetConnectorName = null;
             IDeviceMapping instanceToReturn = null;

@@ -1,6 +1,6 @@
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces
 {

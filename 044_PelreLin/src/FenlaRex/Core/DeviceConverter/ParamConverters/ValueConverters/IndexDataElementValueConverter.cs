@@ -1,9 +1,9 @@
 using System;
 using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceObject;
 using System.Globalization;
-using IDataElement = _3S.ElreVia.DeviceObject.IDataElement;
-using IParameter = _3S.ElreVia.DeviceObject.IParameter;
+using IDataElement = PELTELOR.ElreVia.DeviceObject.IDataElement;
+using IParameter = PELTELOR.ElreVia.DeviceObject.IParameter;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
 {
@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
 
         #region Constructor
 
-        public IndexDataElementValueConverter(IDeviceMapping deviceMapping, _3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IParameterSet2 targetParamSet, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight)
+        public IndexDataElementValueConverter(IDeviceMapping deviceMapping, PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IParameterSet2 targetParamSet, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight)
         {
             _deviceMapping = deviceMapping;
             SourceDataElement = sourceDataElement;
@@ -39,7 +39,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// right; IEC address and description changes do not count. Null elements throw
         /// ArgumentException instead of being skipped.
         /// </summary>
-        private bool Convert(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IParameterSet2 targetParamSet, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight)
+        private bool Convert(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IParameterSet2 targetParamSet, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight)
         {
             Check(sourceDataElement, targetDataElement);
 
@@ -62,12 +62,12 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
             return ret;
         }
 
-        private _3S.ElreVia.DeviceObject.IDataElement8 GetSubDataElement(_3S.ElreVia.DeviceObject.IDataElement8 dataElement, int index)
+        private PELTELOR.ElreVia.DeviceObject.IDataElement8 GetSubDataElement(PELTELOR.ElreVia.DeviceObject.IDataElement8 dataElement, int index)
         {
-            return dataElement.SubElements[index] as _3S.ElreVia.DeviceObject.IDataElement8;
+            return dataElement.SubElements[index] as PELTELOR.ElreVia.DeviceObject.IDataElement8;
         }
 
-        private void Check(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement)
+        private void Check(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement)
         {
             if (sourceDataElement == null) throw new ArgumentException("sourceDataElement is null!");
             if (targetDataElement == null) throw new ArgumentException("targetDataElement is null!");
@@ -77,7 +77,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// Each step writes a different property of the target element, so they do not depend on
         /// each other's results.
         /// </summary>
-        private bool UpdateParamValues(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IParameterSet2 targetParamSet, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight)
+        private bool UpdateParamValues(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IParameterSet2 targetParamSet, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight)
         {
             var ret = false;
 
@@ -100,7 +100,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// Without a device mapping, the only way left to pair IO-mapping variables is by a
         /// matching visible name.
         /// </summary>
-        private bool IsMappingMatched(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement)
+        private bool IsMappingMatched(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement)
         {
             if (_deviceMapping == null)
             {
@@ -114,7 +114,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// case-insensitively. Each Replace changes every occurrence, e.g. "INPUT" becomes "IPUT",
         /// so it matches only when all occurrences differ the same way.
         /// </summary>
-        private bool IsSameVisibleName(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement)
+        private bool IsSameVisibleName(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement)
         {
             if (sourceDataElement.VisibleName.Equals(targetDataElement.VisibleName, StringComparison.OrdinalIgnoreCase))
             {
@@ -143,7 +143,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
             return false;
         }
 
-        private void UpdateIOMappingVariables(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement, ref bool ret)
+        private void UpdateIOMappingVariables(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement, ref bool ret)
         {
             // Only the first variable mapping is moved. It is taken out of the source list, so
             // running a second conversion on the same source finds nothing left to move.
@@ -180,7 +180,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// address is copied, and the target's automatic flag is cleared so the copied address is
         /// kept.
         /// </summary>
-        private static void UpdateIOMappingIecAddress(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement)
+        private static void UpdateIOMappingIecAddress(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement)
         {
             if (sourceDataElement.IoMapping.AutomaticIecAddress)
             {
@@ -194,7 +194,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// The online right is always synced; the offline right only when requested. SetAccessRight
         /// is called with online=false first, then true.
         /// </summary>
-        private static void UpdateAccessRight(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight, ref bool ret)
+        private static void UpdateAccessRight(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool isToConvertOfflineAccessRight, ref bool ret)
         {
             if (isToConvertOfflineAccessRight)
             {
@@ -203,7 +203,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
             SetAccessRight(sourceDataElement, targetDataElement, true, ref ret);
         }
 
-        private static void SetAccessRight(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool online, ref bool ret)
+        private static void SetAccessRight(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement, bool online, ref bool ret)
         {
             var sourceDataElementAccessRight = sourceDataElement.GetAccessRight(online);
             var targetDataElementAccessRight = targetDataElement.GetAccessRight(online);
@@ -218,7 +218,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
         /// The text is stored as a new entry in the target parameter set's string table, since a
         /// description is set by string reference. Identical texts create no entry.
         /// </summary>
-        private static void UpdateDescription(_3S.ElreVia.DeviceObject.IDataElement8 sourceDataElement, _3S.ElreVia.DeviceObject.IParameterSet2 targetParamSet, _3S.ElreVia.DeviceObject.IDataElement8 targetDataElement)
+        private static void UpdateDescription(PELTELOR.ElreVia.DeviceObject.IDataElement8 sourceDataElement, PELTELOR.ElreVia.DeviceObject.IParameterSet2 targetParamSet, PELTELOR.ElreVia.DeviceObject.IDataElement8 targetDataElement)
         {
             if (string.Equals(sourceDataElement.Description, targetDataElement.Description))
             {
@@ -233,11 +233,11 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.ValueConverters
 
         private readonly IDeviceMapping _deviceMapping;
 
-        private _3S.ElreVia.DeviceObject.IDataElement8 SourceDataElement { get; }
+        private PELTELOR.ElreVia.DeviceObject.IDataElement8 SourceDataElement { get; }
 
-        private _3S.ElreVia.DeviceObject.IParameterSet2 TargetParamSet { get; }
+        private PELTELOR.ElreVia.DeviceObject.IParameterSet2 TargetParamSet { get; }
 
-        private _3S.ElreVia.DeviceObject.IDataElement8 TargetDataElement { get; }
+        private PELTELOR.ElreVia.DeviceObject.IDataElement8 TargetDataElement { get; }
 
         private bool IsToConvertOfflineAccessRight { get; }
 

@@ -1,6 +1,6 @@
 using ALDARIO.Combivis.Utilities.PackageHandler;
 using ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig.DataModel;
-using _3S.ElreVia.PackageManagement;
+using PELTELOR.ElreVia.PackageManagement;
 
 namespace ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig.DataModel.Interfaces
 {

@@ -2,12 +2,12 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Layout;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.AlarmConfigurationEditors.Common;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.AlarmConfigurationEditors.Common;
+using PELTELOR.ElreVia.InputAssistant;
 using System.ComponentModel;
 
-namespace _3S.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
+namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
 {
 	/// <summary>
 	/// Detail view for calling a function block instance: one IEC text line for the instance and a
@@ -122,8 +122,8 @@ namespace _3S.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
 			this._lbFbInstance = new System.Windows.Forms.Label();
 			this._gbAdditionalParameter = new System.Windows.Forms.GroupBox();
 			this._errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
-			this._fbInstanceControl = new _3S.ElreVia.AlarmConfigurationEditors.Common.SingleLineIECTextEditorControl();
-			this._tblAdditionalParameter = new _3S.ElreVia.AlarmConfigurationEditors.Common.ColumnWidthPreservingTreeTable();
+			this._fbInstanceControl = new PELTELOR.ElreVia.AlarmConfigurationEditors.Common.SingleLineIECTextEditorControl();
+			this._tblAdditionalParameter = new PELTELOR.ElreVia.AlarmConfigurationEditors.Common.ColumnWidthPreservingTreeTable();
 			this._gbAdditionalParameter.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this._errorProvider)).BeginInit();
 			this.SuspendLayout();

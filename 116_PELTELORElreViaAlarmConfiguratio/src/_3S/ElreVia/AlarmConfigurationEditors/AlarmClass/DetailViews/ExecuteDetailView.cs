@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.InputAssistant;
 using System.ComponentModel;
 
-namespace _3S.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
+namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
 {
 	/// <summary>
 	/// Detail view for running an external program: path and argument text boxes plus a browse

@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
 using System.Windows.Forms.Layout;
-using _3S.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls;
 using System.ComponentModel;
 
-namespace _3S.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
+namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
 {
 	/// <summary>
 	/// Detail view for writing a message: a single text box, positioned by resources.

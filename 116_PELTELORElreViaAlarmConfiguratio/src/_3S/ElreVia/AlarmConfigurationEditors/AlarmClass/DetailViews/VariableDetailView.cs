@@ -2,12 +2,12 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Layout;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.AlarmConfigurationEditors.Common;
-using _3S.ElreVia.InputAssistant;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.AlarmConfigurationEditors.Common;
+using PELTELOR.ElreVia.InputAssistant;
 using System.ComponentModel;
 
-namespace _3S.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
+namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
 {
 	/// <summary>
 	/// Detail view for assigning a value: target variable and value expression, each an IEC text
@@ -110,8 +110,8 @@ namespace _3S.ElreVia.AlarmConfigurationEditors.AlarmClass.DetailViews
 			this._toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this._lbVariable = new System.Windows.Forms.Label();
 			this._lbAssignOp = new System.Windows.Forms.Label();
-			this._LValueControl = new _3S.ElreVia.AlarmConfigurationEditors.Common.SingleLineIECTextEditorControl();
-			this._RValueControl = new _3S.ElreVia.AlarmConfigurationEditors.Common.SingleLineIECTextEditorControl();
+			this._LValueControl = new PELTELOR.ElreVia.AlarmConfigurationEditors.Common.SingleLineIECTextEditorControl();
+			this._RValueControl = new PELTELOR.ElreVia.AlarmConfigurationEditors.Common.SingleLineIECTextEditorControl();
 			this.SuspendLayout();
 			// 
 			// _lbVariable

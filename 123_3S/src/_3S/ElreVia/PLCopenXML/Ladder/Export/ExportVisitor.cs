@@ -1,15 +1,15 @@
-namespace _3S.ElreVia.PLCopenXML.Ladder.Export
+namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 {
 	using System;
 	using System.Collections.Generic;
-	using _3S.ElreVia.Core.LanguageModel;
-	using _3S.ElreVia.NWLObject;
-	using _3S.ElreVia.PLCopenXML;
-	using _3S.ElreVia.Utilities;
+	using PELTELOR.ElreVia.Core.LanguageModel;
+	using PELTELOR.ElreVia.NWLObject;
+	using PELTELOR.ElreVia.PLCopenXML;
+	using PELTELOR.ElreVia.Utilities;
 	using System.Linq;
 	using System.Xml;
 	using System.Diagnostics;
-    using _3S.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.Core.Objects;
 
     internal class ExportVisitor : IBoxTreeVisitor2
 	{

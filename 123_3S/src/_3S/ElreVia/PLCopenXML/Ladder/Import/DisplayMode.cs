@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.PLCopenXML.Ladder.Import
+namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Import
 {
     // provides the display modes, required for supporting IL too
     // this can be used to limit the displayed positions in LD and to choose specific structures to split a network into

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.PLCopenXML.Ladder.Import
+namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Import
 {
     // provides the types of memberships for connections, which may lead to special, membership-conform handling
     public enum Membership

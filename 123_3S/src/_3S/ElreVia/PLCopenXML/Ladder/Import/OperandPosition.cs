@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.PLCopenXML.Ladder.Import
+namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Import
 {
     // internally used, to place an operand at a specific place
     internal enum OperandPosition

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.PLCopenXML.Ladder.Import
+namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Import
 {
     // to place a position, the different positions have to be provided
     public enum Pos 

@@ -5,15 +5,15 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Drawing;
 using System.Text.RegularExpressions;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Forms;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Misc;
-using _3S.ElreVia.IEC61850Editor.Customization;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc;
+using PELTELOR.ElreVia.IEC61850Editor.Customization;
 
-namespace _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
+namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
 {
 	/// <summary>
 	/// Definition einer GSE-Blockdefinition (GOOSE)

@@ -6,18 +6,18 @@ using System.Text.RegularExpressions;
 using System.Text;
 using System.Collections;
 
-using _3S.ElreVia;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Engine;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.Reporting;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE;
-using _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Forms;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Engine;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.Reporting;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE;
+using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms;
 
-namespace _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
+namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
 {
     public class CGlobal
     {

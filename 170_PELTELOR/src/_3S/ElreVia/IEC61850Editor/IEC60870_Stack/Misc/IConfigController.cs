@@ -1,9 +1,9 @@
 using System;
 
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceObject;
 
-namespace _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
+namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
 {
     /// <summary>
     /// The controller for the server device configurations.

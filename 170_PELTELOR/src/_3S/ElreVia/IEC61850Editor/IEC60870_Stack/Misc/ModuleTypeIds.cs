@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
+namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
 {
     internal abstract class ModuleTypeIds
     {

@@ -6,17 +6,17 @@ using System.ComponentModel;
 
 using Microsoft.Win32;
 
-using _3S.ElreVia.Safety;
+using PELTELOR.ElreVia.Safety;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.SafetyOnline.SK1.Internal;
-using _3S.ElreVia.SafetyOnline.SK1;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.SafetyOnline.SK1.Internal;
+using PELTELOR.ElreVia.SafetyOnline.SK1;
 
 
 
-namespace _3S.ElreVia.SafetyOnline.SK1.Internal
+namespace PELTELOR.ElreVia.SafetyOnline.SK1.Internal
 {
     /// <summary>
     /// Dialog to confirm to connect to a safety PLC by identification.

@@ -5,9 +5,9 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics;
 using System;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 {
     // -----------------------------------------------------------------------------
 

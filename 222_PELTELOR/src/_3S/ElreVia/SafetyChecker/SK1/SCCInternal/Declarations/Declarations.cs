@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Global;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
-using _3S.ElreVia.CmdRouting;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Global;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
+using PELTELOR.ElreVia.CmdRouting;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 {
 	/// <summary>
 	/// Everything related to IEC aspects of declarations.

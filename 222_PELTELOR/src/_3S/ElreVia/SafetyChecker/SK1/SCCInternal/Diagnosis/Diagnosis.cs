@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.CmdRouting;
+using PELTELOR.ElreVia.CmdRouting;
 
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations;
 
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis
 {
 	/// <summary>
 	/// The helper class for checking and reporting.

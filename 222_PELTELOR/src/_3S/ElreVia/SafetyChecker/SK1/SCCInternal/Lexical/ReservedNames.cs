@@ -1,8 +1,8 @@
 using System;
 
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical
 {
     [ConditionalActivateMessages("AP.Safety")]
     static class ReservedNames

@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.IEC;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.SafetyKeys;
-using _3S.ElreVia.Output;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.IEC;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.SafetyKeys;
+using PELTELOR.ElreVia.Output;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical
 {
     [ConditionalActivateMessages("AP.Safety")]
     static class Rules

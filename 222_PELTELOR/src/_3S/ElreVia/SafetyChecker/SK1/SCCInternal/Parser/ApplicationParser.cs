@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.SafetyChecker.CodeChecker;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Parser;
+using PELTELOR.ElreVia.SafetyChecker.CodeChecker;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
 {
     [ConditionalActivateMessages("AP.Safety")]
     internal class ApplicationParser

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
 {
     /// <summary>
     /// SafetyObject format checker and rules for acknowledgement of not covered format definitions

@@ -1,9 +1,9 @@
 using System.IO;
 
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
-using _3S.ElreVia.SafetyChecker.CodeChecker;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.CodeChecker;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
 {
     /// <summary>
     /// wrapper for the raw binary object stream with common helpers like IO and CRC

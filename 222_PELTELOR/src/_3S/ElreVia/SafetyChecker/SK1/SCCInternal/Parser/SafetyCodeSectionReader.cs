@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
-using _3S.ElreVia.SafetyChecker.CodeChecker;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.CodeChecker;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
 {
     /// <summary>
     /// CRC checked wrapper for object sections of generic type. 

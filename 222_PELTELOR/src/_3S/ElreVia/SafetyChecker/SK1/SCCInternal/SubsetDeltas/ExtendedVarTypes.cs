@@ -1,19 +1,19 @@
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.SubsetDeltas;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Grammar;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Grammar.Terms;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.ParserAuxilliary;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Setup;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.IEC;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.SafetyKeys;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.PlcopenValues;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.Lists;
-using _3S.ElreVia.SafetyChecker.SK1.SCCInternal.ModellingConstructs;
-using _3S.ElreVia.Output;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.SubsetDeltas;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Grammar;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Grammar.Terms;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.ParserAuxilliary;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.VarAndTypeRestrictions;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Setup;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.IEC;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical.SafetyKeys;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.PlcopenValues;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lists;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.ModellingConstructs;
+using PELTELOR.ElreVia.Output;
 
-namespace _3S.ElreVia.SafetyChecker.SK1.SCCInternal.SubsetDeltas
+namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.SubsetDeltas
 {
     [ConditionalActivateMessages("AP.Safety")]
     class ExtendedVarTypes : ISubsetVarTypes

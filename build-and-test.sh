@@ -1,0 +1,30 @@
+#!/usr/bin/env bash
+# Builds every project of the solution, then runs all tests: the net48 test assemblies under Mono
+# (xunit console, in a virtual X display for WinForms), the net10.0 ones with dotnet test.
+# Prints one closing line "N passed, N failed" with the totals of all test runs.
+set -u
+cd "$(dirname "$0")"
+dotnet build ElreVia.sln -nologo -v:q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
+runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+passed=0; failed=0; log=$(mktemp)
+for dll in tests/*/bin/*.Tests.dll; do
+  [ -f "${dll%.dll}.runtimeconfig.json" ] && continue   # a net10.0 test assembly: run by dotnet test below
+  timeout 600 xvfb-run -a mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
+  cat "$log"
+  line=$(grep -E "^\s+\S+\s+Total: [0-9]+" "$log" | tail -1)
+  if [ -z "$line" ]; then failed=$((failed + 1)); echo "no result from $dll"; continue; fi
+  t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
+  f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
+  passed=$((passed + t - f - s)); failed=$((failed + f + e))
+done
+for proj in tests/*/*.Tests.csproj; do
+  grep -q "<TargetFramework>net10.0" "$proj" || continue
+  dotnet test "$proj" --no-build -nologo > "$log" 2>&1; cat "$log"
+  line=$(grep -E "(Passed|Failed)!.*Total:" "$log" | tail -1)
+  if [ -z "$line" ]; then failed=$((failed + 1)); echo "no result from $proj"; continue; fi
+  passed=$((passed + $(echo "$line" | sed -E 's/.*Passed: +([0-9]+).*/\1/')))
+  failed=$((failed + $(echo "$line" | sed -E 's/.*Failed: +([0-9]+).*/\1/')))
+done
+rm -f "$log"
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ]
