@@ -81,8 +81,9 @@ namespace ALDARIO.ZedGraphWPFWrapper.ZedGraphHandling
             _graphControl.GraphPane.XAxis.Scale.Min = -1d;
             _graphControl.GraphPane.XAxis.Scale.Max = 26d;
             
-            // ClusterHiLow places the bars of different channels side by side at each X value.
-            _graphControl.GraphPane.BarSettings.Type = BarType.ClusterHiLow;
+            // Cluster places the bars of different channels side by side at each X value (ZedGraph
+            // 5.2.1, the version served, has no ClusterHiLow).
+            _graphControl.GraphPane.BarSettings.Type = BarType.Cluster;
 
             // User panning, zooming and selection are all turned off, so the visible range is
             // controlled only through the bound properties.
