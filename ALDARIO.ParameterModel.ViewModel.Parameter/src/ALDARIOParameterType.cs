@@ -1,0 +1,14 @@
+// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for part 111: the stored width of a parameter.
+namespace ALDARIO.ParameterModel.ViewModel.Parameter
+{
+    /// <summary>
+    /// In the order of the prop1 type field (ALDARIOParameterConstants.prop1TypeParameter*).
+    /// </summary>
+    public enum ALDARIOParameterType
+    {
+        Byte = 0,
+        Word = 1,
+        Long = 2,
+        Unknown = 3,
+    }
+}
