@@ -1,5 +1,4 @@
 using System;
-using Nexto.Modules;
 
 namespace Hadron
 {

@@ -107,11 +107,11 @@ namespace Fdt.ClrExtension.Common.HostProcess
                             // Returns on either an external shutdown request or a client
                             // disconnect.
                             WaitHandle.WaitAny(new WaitHandle[] { shutdownSignal, _internalShutdownSignal });
-                            ConsoleWindow.WriteLine(Resources.ReceiveShutdownSignal);
+                            ConsoleWindow.WriteLine(HostProcess.Resources.ReceiveShutdownSignal);
                         }
                         catch (AbandonedMutexException)
                         {
-                            ConsoleWindow.WriteLine(Resources.ShutdownAbandoned);
+                            ConsoleWindow.WriteLine(HostProcess.Resources.ShutdownAbandoned);
                         }
                     }
 
