@@ -1,0 +1,29 @@
+// Stand-in of the host (IDE core) type CodeMeterDongle: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.CodeMeter
+{
+    /// <summary>
+    /// A licence container (dongle). The stand-in host has no licence containers: every search
+    /// fails, so every licence check refuses.
+    /// </summary>
+    public class CodeMeterDongle : IDisposable
+    {
+        CodeMeterDongle()
+        {
+        }
+
+        /// <summary>Finds a container holding one of the product codes; the stand-in always throws.</summary>
+        public static CodeMeterDongle FindByProductCode(IList<uint> productCodes, uint nVersion, bool bAllowNetwork, bool bShowDialog)
+        {
+            throw new LicenseNotFoundException(string.Format(
+                "No licence found for product code(s) {0}, version {1}: the stand-in host has no licence containers.",
+                productCodes == null ? "" : string.Join(",", productCodes), nVersion));
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,142 @@
+// Stand-in of the host (IDE core) type MainWindow: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.StandIn;
+
+namespace PELTELOR.ElreVia.Controls
+{
+    /// <summary>
+    /// The main window of the stand-in host: a menu for each command category listing the loaded
+    /// commands by name (choosing one runs it), and the list of messages of the message store.
+    /// </summary>
+    public class MainWindow : Form
+    {
+        /// <summary>Menu of the commands whose category no loaded plug-in describes.</summary>
+        internal const string OTHER_CATEGORY = "Other";
+
+        readonly Engine _engine;
+        readonly MenuStrip _menu = new MenuStrip();
+        readonly ListBox _messages = new ListBox();
+        readonly StatusStrip _status = new StatusStrip();
+
+        internal MainWindow(Engine engine)
+        {
+            _engine = engine;
+            Text = Application.ProductName + " - " + ComponentManager.Singleton.ActiveProfileName;
+            ClientSize = new Size(900, 600);
+            StartPosition = FormStartPosition.CenterScreen;
+            _messages.Dock = DockStyle.Bottom;
+            _messages.Height = 180;
+            _messages.IntegralHeight = false;
+            Controls.Add(_messages);
+            Controls.Add(_status);
+            Controls.Add(_menu);
+            MainMenuStrip = _menu;
+            BuildMenus();
+            var storage = ComponentManager.Singleton.TryGetSystemInstance<IMessageStorage>();
+            if (storage != null)
+                storage.MessageAdded += OnMessageAdded;
+            Shown += (s, e) => _engine.ReportUIReady();
+        }
+
+        void BuildMenus()
+        {
+            var categories = new Dictionary<Guid, string>();
+            foreach (Guid guid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICommandCategory).FullName))
+            {
+                var category = ComponentManager.Singleton.TryCreateInstance<ICommandCategory>(guid);
+                if (category != null)
+                    categories[guid] = SafeGet(() => category.Text, guid.ToString("B"));
+            }
+            var commands = _engine.Commands.ToList();
+            var groups = commands.GroupBy(c =>
+            {
+                string text;
+                return categories.TryGetValue(SafeGet(() => c.Category, Guid.Empty), out text) ? text : OTHER_CATEGORY;
+            });
+            foreach (var group in groups.OrderBy(g => g.Key == OTHER_CATEGORY ? 1 : 0).ThenBy(g => g.Key, StringComparer.CurrentCultureIgnoreCase))
+            {
+                var menu = new ToolStripMenuItem(group.Key);
+                foreach (ICommand command in group.OrderBy(CommandText, StringComparer.CurrentCultureIgnoreCase))
+                {
+                    ICommand cmd = command;
+                    var item = new ToolStripMenuItem(CommandText(cmd)) { ToolTipText = SafeGet(() => cmd.ToolTipText, null), Tag = cmd };
+                    item.Click += (s, e) => Run(cmd);
+                    menu.DropDownItems.Add(item);
+                }
+                menu.DropDownOpening += (s, e) => UpdateItems(menu);
+                _menu.Items.Add(menu);
+            }
+            _status.Items.Add(string.Format("{0} plug-ins, {1} commands loaded", ComponentManager.Singleton.PlugInCache.GetPlugInsFast().Count(), commands.Count));
+        }
+
+        /// <summary>The command's name, else its batch words, else its class name.</summary>
+        static string CommandText(ICommand command)
+        {
+            string name = SafeGet(() => command.Name, null);
+            if (string.IsNullOrEmpty(name))
+            {
+                string[] batch = SafeGet(() => command.BatchCommand, null);
+                name = batch != null && batch.Length > 0 ? string.Join(" ", batch) : command.GetType().Name;
+            }
+            return name;
+        }
+
+        static void UpdateItems(ToolStripMenuItem menu)
+        {
+            foreach (ToolStripMenuItem item in menu.DropDownItems.OfType<ToolStripMenuItem>())
+            {
+                var standard = item.Tag as IStandardCommand;
+                if (standard != null)
+                {
+                    item.Enabled = SafeGet(() => standard.Enabled, true);
+                    item.Visible = SafeGet(() => standard.IsVisible(false), true);
+                }
+            }
+        }
+
+        /// <summary>Runs the command with the arguments it takes from the user interface; errors go to the message service.</summary>
+        void Run(ICommand command)
+        {
+            try
+            {
+                command.ExecuteBatch(command.CreateBatchArguments() ?? new string[0]);
+            }
+            catch (Exception ex)
+            {
+                _engine.MessageService.Error(ex.Message);
+            }
+        }
+
+        void OnMessageAdded(IMessageCategory category, IMessage message)
+        {
+            string text = string.Format("{0}: {1}: {2}", SafeGet(() => category.Text, ""), message.Severity, message.Text);
+            Console.Error.WriteLine(text);
+            if (IsDisposed)
+                return;
+            if (InvokeRequired)
+                BeginInvoke(new Action(() => _messages.Items.Add(text)));
+            else
+                _messages.Items.Add(text);
+        }
+
+        static T SafeGet<T>(Func<T> get, T fallback)
+        {
+            try
+            {
+                return get();
+            }
+            catch (Exception)
+            {
+                return fallback;
+            }
+        }
+    }
+}

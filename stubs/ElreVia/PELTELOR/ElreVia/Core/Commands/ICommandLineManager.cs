@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type ICommandLineManager: a plain replacement so the parts compile and run; not the real host.
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core.Commands
+{
+    /// <summary>Knows the command line arguments the program and its plug-ins accept.</summary>
+    public interface ICommandLineManager
+    {
+        /// <summary>Checks the program's command line against the known arguments; returns the errors found (none: empty).</summary>
+        List<string> CreateCommandLineInfoCache();
+    }
+}

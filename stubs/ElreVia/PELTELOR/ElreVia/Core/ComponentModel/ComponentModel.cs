@@ -1,0 +1,102 @@
+// Stand-in of the host (IDE core) type ComponentModel: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.Core.ComponentModel
+{
+    /// <summary>
+    /// Dependency injection: fills the properties marked InjectSingleInstance,
+    /// InjectSpecificInstance or InjectMultipleInstances with providers of the plug-in types.
+    /// </summary>
+    public class ComponentModel
+    {
+        static readonly ComponentModel s_singleton = new ComponentModel();
+        readonly Dictionary<Type, object> _shared = new Dictionary<Type, object>();
+
+        public static ComponentModel Singleton
+        {
+            get { return s_singleton; }
+        }
+
+        /// <summary>
+        /// Injects the marked properties of <paramref name="target"/> (declared on
+        /// <paramref name="type"/> and its base classes), then calls InjectionComplete when the
+        /// target is an <see cref="IDependencyInjectable"/>.
+        /// </summary>
+        public void InjectDependencies(object target, Type type)
+        {
+            if (target == null)
+                throw new ArgumentNullException("target");
+            for (Type t = type ?? target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (PropertyInfo property in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    object provider = CreateProvider(property);
+                    if (provider == null)
+                        continue;
+                    MethodInfo setter = property.GetSetMethod(true);
+                    if (setter == null)
+                        throw new InvalidOperationException(string.Format("Property {0}.{1} is marked for injection but has no setter.", t.FullName, property.Name));
+                    setter.Invoke(target, new[] { provider });
+                }
+            }
+            (target as IDependencyInjectable)?.InjectionComplete();
+        }
+
+        static object CreateProvider(PropertyInfo property)
+        {
+            Type propertyType = property.PropertyType;
+            if (!propertyType.IsGenericType)
+                return null;
+            Type itf = propertyType.GetGenericArguments()[0];
+            foreach (object attr in property.GetCustomAttributes(true))
+            {
+                if (attr is InjectSingleInstanceAttribute single)
+                    return Activator.CreateInstance(typeof(SingleInstanceProvider<>).MakeGenericType(itf), new object[] { null, single.Optional });
+                if (attr is InjectSpecificInstanceAttribute specific)
+                    return Activator.CreateInstance(typeof(SingleInstanceProvider<>).MakeGenericType(itf), new object[] { (Guid?)specific.TypeGuid, specific.Optional });
+                if (attr is InjectMultipleInstancesAttribute)
+                    return Activator.CreateInstance(typeof(MultipleInstancesProvider<>).MakeGenericType(itf));
+            }
+            return null;
+        }
+
+        /// <summary>The type with the guid, or else the first loaded type implementing the interface.</summary>
+        internal Type FindType(Type itf, Guid? typeGuid, bool bOptional)
+        {
+            ComponentManager.Singleton.EnsurePlugInCache();
+            PlugInCache cache = ComponentManager.Singleton.PlugInCache;
+            Type type = typeGuid.HasValue
+                ? cache.GetPlugInType(typeGuid.Value)
+                : cache.GetTypes(itf.FullName).Select(cache.GetPlugInType).FirstOrDefault();
+            if (type == null && !bOptional)
+                throw new InvalidOperationException(typeGuid.HasValue
+                    ? string.Format("No plug-in type with guid {0} is loaded.", typeGuid.Value.ToString("B"))
+                    : string.Format("No loaded plug-in type implements {0}.", itf.FullName));
+            return type;
+        }
+
+        internal object CreateNew(Type type)
+        {
+            return InstanceFactory.CreateInstance(type);
+        }
+
+        /// <summary>One instance per type, created at first use.</summary>
+        internal object GetShared(Type type)
+        {
+            lock (_shared)
+            {
+                object obj;
+                if (!_shared.TryGetValue(type, out obj))
+                {
+                    obj = CreateNew(type);
+                    _shared.Add(type, obj);
+                }
+                return obj;
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in of the host (IDE core) type IEngine: a plain replacement so the parts compile and run; not the real host.
+using System;
+using PELTELOR.ElreVia.Core.Views;
+
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>The engine: projects, frame, messages and commands of the running program.</summary>
+    public interface IEngine
+    {
+        IProjects Projects { get; }
+
+        IFrame Frame { get; set; }
+
+        IMessageService MessageService { get; }
+
+        ICommandManager CommandManager { get; }
+
+        void Initialize();
+
+        void Shutdown();
+
+        /// <summary>Runs the delegate on the thread of the main window (at once when there is none).</summary>
+        object InvokeInPrimaryThread(Delegate method, object[] args, bool bAsync);
+    }
+}

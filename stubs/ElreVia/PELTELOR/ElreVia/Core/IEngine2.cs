@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type IEngine2: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IEngine2 : IEngine
+    {
+        /// <summary>Replaces the message service (e.g. by a console one without a window).</summary>
+        void SetMessageService(IMessageService messageService);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type IOEMCustomization: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>Customization values of the installed product, by category (section) and key.</summary>
+    public interface IOEMCustomization
+    {
+        bool HasValue(string stCategory, string stKey);
+
+        string GetStringValue(string stCategory, string stKey);
+    }
+}

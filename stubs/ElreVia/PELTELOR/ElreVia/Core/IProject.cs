@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type IProject: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>A project open in the engine.</summary>
+    public interface IProject
+    {
+        int Handle { get; }
+
+        /// <summary>The project file.</summary>
+        string Path { get; }
+
+        bool Primary { get; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in of the host (IDE core) type IProjects: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>The projects open in the engine.</summary>
+    public interface IProjects
+    {
+        IProject PrimaryProject { get; }
+
+        IProject[] Projects { get; }
+
+        IProject GetProjectByHandle(int nProjectHandle);
+
+        /// <summary>Creates an empty project (held in memory) for the file path.</summary>
+        IProject CreateProject(string stPath, bool bPrimary);
+    }
+}

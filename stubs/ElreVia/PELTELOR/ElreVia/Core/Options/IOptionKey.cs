@@ -1,0 +1,21 @@
+// Stand-in of the host (IDE core) type IOptionKey: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Options
+{
+    /// <summary>A key of the option storage: named values and sub keys.</summary>
+    public interface IOptionKey
+    {
+        /// <summary>The value of that name; null when there is none.</summary>
+        object this[string stValueName] { get; set; }
+
+        /// <summary>True when a value of that name is stored and is of the type (or derives from it).</summary>
+        bool HasValue(string stValueName, Type type);
+
+        /// <summary>The sub key of that name, or null when there is none.</summary>
+        IOptionKey OpenSubKey(string stSubKeyName);
+
+        /// <summary>The sub key of that name, created when there is none.</summary>
+        IOptionKey CreateSubKey(string stSubKeyName);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type OptionRoot: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Options
+{
+    /// <summary>The roots of the option storage.</summary>
+    public enum OptionRoot
+    {
+        /// <summary>Options stored with the primary project.</summary>
+        Project
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in of the host (IDE core) type PromptResult: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>The response chosen in a prompt.</summary>
+    public enum PromptResult
+    {
+        OK,
+        Cancel,
+        Yes,
+        No,
+        Abort,
+        Retry,
+        Ignore
+    }
+}

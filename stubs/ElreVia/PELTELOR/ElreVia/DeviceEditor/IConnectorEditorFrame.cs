@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IConnectorEditorFrame: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceEditor
+{
+    /// <summary>The frame of a device editor page that edits one connector of a device.</summary>
+    public interface IConnectorEditorFrame
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IScriptObject: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
+{
+    /// <summary>An object of the host's script API (a project, an object of a project, ...), wrapped by script drivers.</summary>
+    public interface IScriptObject
+    {
+    }
+}

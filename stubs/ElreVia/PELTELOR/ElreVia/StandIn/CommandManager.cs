@@ -1,0 +1,98 @@
+// Stand-in of the host (IDE core) type CommandManager: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>
+    /// The commands of the stand-in host: every loaded class with a [TypeGuid] that implements
+    /// ICommand, created once at first use.
+    /// </summary>
+    internal class CommandManager : ICommandManager
+    {
+        readonly Dictionary<Guid, ICommand> _commands = new Dictionary<Guid, ICommand>();
+        bool _bAllCreated;
+
+        public ICommand GetCommand(Guid commandGuid)
+        {
+            lock (_commands)
+            {
+                ICommand command;
+                if (_commands.TryGetValue(commandGuid, out command))
+                    return command;
+                command = ComponentManager.Singleton.TryCreateInstance<ICommand>(commandGuid);
+                if (command != null)
+                    _commands.Add(commandGuid, command);
+                return command;
+            }
+        }
+
+        public ICommand GetBatchCommand(string[] batchCommand)
+        {
+            return AllCommands.FirstOrDefault(c => Matches(c, batchCommand, batchCommand.Length));
+        }
+
+        public void ExecuteCommand(Guid commandGuid, string[] arguments)
+        {
+            ICommand command = GetCommand(commandGuid);
+            if (command == null)
+                throw new ArgumentException(string.Format("No command with guid {0} is loaded.", commandGuid.ToString("B")), "commandGuid");
+            command.ExecuteBatch(arguments ?? new string[0]);
+        }
+
+        /// <summary>
+        /// Runs the command named by the leading words (the longest match); the remaining words are
+        /// its arguments. Throws when no command matches.
+        /// </summary>
+        public void ExecuteBatchWords(string[] words)
+        {
+            for (int n = words.Length; n > 0; n--)
+            {
+                ICommand command = AllCommands.FirstOrDefault(c => Matches(c, words, n));
+                if (command != null)
+                {
+                    command.ExecuteBatch(words.Skip(n).ToArray());
+                    return;
+                }
+            }
+            throw new ArgumentException(string.Format("No command '{0}' is loaded.", string.Join(" ", words)));
+        }
+
+        static bool Matches(ICommand command, string[] words, int nWords)
+        {
+            string[] batch;
+            try
+            {
+                batch = command.BatchCommand;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            return batch != null && batch.Length == nWords
+                && batch.Select((w, i) => string.Equals(w, words[i], StringComparison.OrdinalIgnoreCase)).All(b => b);
+        }
+
+        /// <summary>All commands of the loaded plug-ins; those that fail to be created are left out.</summary>
+        public IEnumerable<ICommand> AllCommands
+        {
+            get
+            {
+                if (!_bAllCreated)
+                {
+                    foreach (Guid guid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICommand).FullName))
+                        GetCommand(guid);
+                    _bAllCreated = true;
+                }
+                lock (_commands)
+                {
+                    return _commands.Values.ToArray();
+                }
+            }
+        }
+    }
+}

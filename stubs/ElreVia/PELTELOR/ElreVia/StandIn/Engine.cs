@@ -1,0 +1,156 @@
+// Stand-in of the host (IDE core) type Engine: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.MessageService;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Utilities;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>
+    /// The engine of the stand-in host (a system instance): projects in memory, the frame, the
+    /// message service and the command manager. When the console (--noUI) or the main window is
+    /// ready it runs what the command line asks for: --executecommand=&lt;batch words and
+    /// arguments&gt; runs that command; --runscript= is reported, as there is no script engine.
+    /// </summary>
+    [TypeGuid("{0B5C9E41-7D2A-4F63-8C1E-5A9D3B7F2E10}")]
+    [SystemInterface("PELTELOR.ElreVia.Core.IEngine")]
+    public class Engine : IEngine9
+    {
+        readonly ProjectManager _projects = new ProjectManager();
+        readonly CommandManager _commandManager = new CommandManager();
+        readonly CommandLineManager _commandLineManager = new CommandLineManager();
+        IMessageService _messageService;
+        DialogMessageService _dialogMessageService;
+        bool _bShutdown;
+
+        public IProjects Projects
+        {
+            get { return _projects; }
+        }
+
+        public IFrame Frame { get; set; }
+
+        /// <summary>The message service set by the launcher, else message boxes over the main window.</summary>
+        public IMessageService MessageService
+        {
+            get
+            {
+                if (_messageService != null)
+                    return _messageService;
+                if (_dialogMessageService == null)
+                    _dialogMessageService = new DialogMessageService(() => Frame?.Form);
+                return _dialogMessageService;
+            }
+        }
+
+        /// <summary>The vendor's customization (none in the stand-in).</summary>
+        public IOEMCustomization OEMCustomization { get; } = new OEMCustomization();
+
+        public ICommandManager CommandManager
+        {
+            get { return _commandManager; }
+        }
+
+        public ICommandLineManager CommandLineManager
+        {
+            get { return _commandLineManager; }
+        }
+
+        /// <summary>The commands of all loaded plug-ins.</summary>
+        public IEnumerable<ICommand> Commands
+        {
+            get { return _commandManager.AllCommands; }
+        }
+
+        public bool Initialized { get; private set; }
+
+        public void Initialize()
+        {
+            Initialized = true;
+        }
+
+        public void Initialize(IEnumerable<ICommandLineSwitchDescription> switches, IEnumerable<ICommandLineOptionDescription> options, IEnumerable<ICommandLineDescription> subjects)
+        {
+            _commandLineManager.AddDescriptions(switches);
+            _commandLineManager.AddDescriptions(options);
+            _commandLineManager.AddDescriptions(subjects);
+            Initialize();
+        }
+
+        public void SetMessageService(IMessageService messageService)
+        {
+            _messageService = messageService;
+        }
+
+        /// <summary>Closes the projects; later calls do nothing.</summary>
+        public void Shutdown()
+        {
+            if (_bShutdown)
+                return;
+            _bShutdown = true;
+            _projects.CloseAll();
+        }
+
+        public object InvokeInPrimaryThread(Delegate method, object[] args, bool bAsync)
+        {
+            Form form = Frame?.Form;
+            if (form != null && !form.IsDisposed)
+            {
+                if (form.IsHandleCreated)
+                {
+                    if (bAsync)
+                    {
+                        form.BeginInvoke(method, args);
+                        return null;
+                    }
+                    if (form.InvokeRequired)
+                        return form.Invoke(method, args);
+                }
+                else if (bAsync)
+                {
+                    // Not shown yet: run it once the window is up.
+                    EventHandler onShown = null;
+                    onShown = (s, e) => { form.Shown -= onShown; method.DynamicInvoke(args); };
+                    form.Shown += onShown;
+                    return null;
+                }
+            }
+            return method.DynamicInvoke(args);
+        }
+
+        public void ReportConsoleReady()
+        {
+            RunCommandLineRequests();
+        }
+
+        /// <summary>Called by the main window once it is shown; errors go to the message service.</summary>
+        internal void ReportUIReady()
+        {
+            try
+            {
+                RunCommandLineRequests();
+            }
+            catch (Exception ex)
+            {
+                MessageService.Error(ex.Message);
+            }
+        }
+
+        void RunCommandLineRequests()
+        {
+            var cmdLine = new CommandLine();
+            string script = cmdLine.GetOptionValue("runscript");
+            if (script != null)
+                MessageService.Error(string.Format("The script '{0}' cannot be run: no script engine is installed.", script));
+            string command = cmdLine.GetOptionValue("executecommand");
+            if (!string.IsNullOrWhiteSpace(command))
+                _commandManager.ExecuteBatchWords(command.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in of the host (IDE core) type OptionKey: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Options;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>A key of the stand-in option storage, held in memory. Names are case-insensitive.</summary>
+    internal class OptionKey : IOptionKey
+    {
+        readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        readonly Dictionary<string, OptionKey> _subKeys = new Dictionary<string, OptionKey>(StringComparer.OrdinalIgnoreCase);
+
+        public object this[string stValueName]
+        {
+            get
+            {
+                lock (_values)
+                {
+                    object value;
+                    return _values.TryGetValue(stValueName, out value) ? value : null;
+                }
+            }
+            set
+            {
+                lock (_values)
+                {
+                    _values[stValueName] = value;
+                }
+            }
+        }
+
+        public bool HasValue(string stValueName, Type type)
+        {
+            object value = this[stValueName];
+            return value != null && (type == null || type.IsInstanceOfType(value));
+        }
+
+        public IOptionKey OpenSubKey(string stSubKeyName)
+        {
+            lock (_subKeys)
+            {
+                OptionKey key;
+                return _subKeys.TryGetValue(stSubKeyName, out key) ? key : null;
+            }
+        }
+
+        public IOptionKey CreateSubKey(string stSubKeyName)
+        {
+            lock (_subKeys)
+            {
+                OptionKey key;
+                if (!_subKeys.TryGetValue(stSubKeyName, out key))
+                {
+                    key = new OptionKey();
+                    _subKeys.Add(stSubKeyName, key);
+                }
+                return key;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in of the host (IDE core) type OptionStorage: a plain replacement so the parts compile and run; not the real host.
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Options;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>The option storage of the stand-in host: one key tree per root, held in memory.</summary>
+    [TypeGuid("{3F6C1B2E-94A7-4D58-B0E3-7A2D5C8E1F49}")]
+    [SystemInterface("PELTELOR.ElreVia.Core.Options.IOptionStorage")]
+    public class OptionStorage : IOptionStorage
+    {
+        readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
+
+        public IOptionKey GetRootKey(OptionRoot root)
+        {
+            lock (_roots)
+            {
+                OptionKey key;
+                if (!_roots.TryGetValue(root, out key))
+                {
+                    key = new OptionKey();
+                    _roots.Add(root, key);
+                }
+                return key;
+            }
+        }
+    }
+}

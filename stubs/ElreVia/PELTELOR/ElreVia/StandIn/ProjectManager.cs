@@ -1,0 +1,56 @@
+// Stand-in of the host (IDE core) type ProjectManager: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>The projects of the stand-in engine, held in memory.</summary>
+    internal class ProjectManager : IProjects
+    {
+        readonly List<Project> _projects = new List<Project>();
+        int _nNextHandle = 1;
+
+        public IProject PrimaryProject
+        {
+            get { lock (_projects) { return _projects.FirstOrDefault(p => p.Primary); } }
+        }
+
+        public IProject[] Projects
+        {
+            get { lock (_projects) { return _projects.ToArray(); } }
+        }
+
+        public IProject GetProjectByHandle(int nProjectHandle)
+        {
+            lock (_projects)
+            {
+                return _projects.FirstOrDefault(p => p.Handle == nProjectHandle);
+            }
+        }
+
+        /// <summary>A new empty project; as primary it replaces the primary flag of the former one.</summary>
+        public IProject CreateProject(string stPath, bool bPrimary)
+        {
+            if (string.IsNullOrEmpty(stPath))
+                throw new ArgumentNullException("stPath");
+            lock (_projects)
+            {
+                if (bPrimary)
+                    _projects.ForEach(p => p.Primary = false);
+                var project = new Project(_nNextHandle++, stPath, bPrimary);
+                _projects.Add(project);
+                return project;
+            }
+        }
+
+        internal void CloseAll()
+        {
+            lock (_projects)
+            {
+                _projects.Clear();
+            }
+        }
+    }
+}
