@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
-using PELTELOR.ElreVia.Core.Application;
 
 using System;
 using System.Windows.Forms;

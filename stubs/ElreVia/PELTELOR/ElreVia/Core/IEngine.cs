@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.Core
 
         void Shutdown();
 
+        /// <summary>Raised once the main window is shown.</summary>
+        event EngineStateHandler UIReady;
+
+        /// <summary>Raised when the engine shuts down, before the projects are closed.</summary>
+        event EngineStateHandler Exiting;
+
         /// <summary>Runs the delegate on the thread of the main window (at once when there is none).</summary>
         object InvokeInPrimaryThread(Delegate method, object[] args, bool bAsync);
     }

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.Core
         bool HasValue(string stCategory, string stKey);
 
         string GetStringValue(string stCategory, string stKey);
+
+        /// <summary>The value of the first provider that has it; throws when none has.</summary>
+        object GetValue(string stCategory, string stKey);
     }
 }

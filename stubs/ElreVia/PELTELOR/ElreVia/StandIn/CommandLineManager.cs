@@ -23,6 +23,16 @@ namespace PELTELOR.ElreVia.StandIn
                 _descriptions.AddRange(descriptions);
         }
 
+        public bool HasSwitch(string stSwitch)
+        {
+            return new CommandLine().ContainsSwitch(stSwitch);
+        }
+
+        public string GetOption(string stOption)
+        {
+            return new CommandLine().GetOptionValue(stOption);
+        }
+
         public List<string> CreateCommandLineInfoCache()
         {
             var errors = new List<string>();

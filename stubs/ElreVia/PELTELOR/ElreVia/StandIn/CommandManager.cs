@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// The commands of the stand-in host: every loaded class with a [TypeGuid] that implements
     /// ICommand, created once at first use.
     /// </summary>
-    internal class CommandManager : ICommandManager
+    internal class CommandManager : ICommandManager12
     {
         readonly Dictionary<Guid, ICommand> _commands = new Dictionary<Guid, ICommand>();
         bool _bAllCreated;

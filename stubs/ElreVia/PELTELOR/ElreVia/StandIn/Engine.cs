@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{0B5C9E41-7D2A-4F63-8C1E-5A9D3B7F2E10}")]
     [SystemInterface("PELTELOR.ElreVia.Core.IEngine")]
-    public class Engine : IEngine9
+    public class Engine : IEngine11
     {
         readonly ProjectManager _projects = new ProjectManager();
         readonly CommandManager _commandManager = new CommandManager();
@@ -28,6 +28,10 @@ namespace PELTELOR.ElreVia.StandIn
         IMessageService _messageService;
         DialogMessageService _dialogMessageService;
         bool _bShutdown;
+
+        public event EngineStateHandler UIReady;
+
+        public event EngineStateHandler Exiting;
 
         public IProjects Projects
         {
@@ -94,6 +98,7 @@ namespace PELTELOR.ElreVia.StandIn
             if (_bShutdown)
                 return;
             _bShutdown = true;
+            Exiting?.Invoke();
             _projects.CloseAll();
         }
 
@@ -134,6 +139,7 @@ namespace PELTELOR.ElreVia.StandIn
         {
             try
             {
+                UIReady?.Invoke();
                 RunCommandLineRequests();
             }
             catch (Exception ex)

@@ -8,5 +8,11 @@ namespace PELTELOR.ElreVia.Core.Commands
     {
         /// <summary>Checks the program's command line against the known arguments; returns the errors found (none: empty).</summary>
         List<string> CreateCommandLineInfoCache();
+
+        /// <summary>True when the switch (e.g. "--noUI" for "noUI") is on the command line.</summary>
+        bool HasSwitch(string stSwitch);
+
+        /// <summary>The value of the option (e.g. "--profile=x" gives "x" for "profile"), or null when it is not given.</summary>
+        string GetOption(string stOption);
     }
 }

@@ -48,6 +48,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
 
         static object CreateProvider(PropertyInfo property)
         {
+            if (property.IsDefined(typeof(InjectFrameFormAttribute), true))
+                return new StandIn.FrameFormProxy();
             Type propertyType = property.PropertyType;
             if (!propertyType.IsGenericType)
                 return null;

@@ -1,4 +1,5 @@
 // Stand-in of the host (IDE core) type ISharedMultipleInstancesProvider: a plain replacement so the parts compile and run; not the real host.
+using System;
 using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.ComponentModel
@@ -7,5 +8,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     public interface ISharedMultipleInstancesProvider<T>
     {
         IEnumerable<T> Value { get; }
+
+        IEnumerable<Guid> TypeGuids { get; }
     }
 }

@@ -28,6 +28,7 @@ namespace PELTELOR.ElreVia.Core.Components
         readonly PlugInCache _plugInCache = new PlugInCache();
         readonly InstanceFactory _instanceFactory;
         readonly ProfileList _profileList = new ProfileList();
+        readonly ProfileList _informationalProfileList = new ProfileList(new Profile[0]);
         Profile _activeProfile;
         bool _bPlugInCacheInitialized;
 
@@ -197,6 +198,15 @@ namespace PELTELOR.ElreVia.Core.Components
             return _plugInCache.GetPlugInType(typeGuid) != null;
         }
 
+        /// <summary>Whether a loaded plug-in holds the type; <paramref name="plugInName"/> names that plug-in (null when none).</summary>
+        public bool IsPlugInTypeExisting(Guid typeGuid, out PlugInName plugInName)
+        {
+            EnsurePlugInCache();
+            Type type = _plugInCache.GetPlugInType(typeGuid);
+            plugInName = type == null ? null : _plugInCache.GetPlugInOfType(type)?.Name;
+            return type != null;
+        }
+
         /// <summary>Reports an exception that nobody handled (on the error console).</summary>
         public void NotifyUnhandledException(UnhandledExceptionEventArgs e)
         {
@@ -210,6 +220,12 @@ namespace PELTELOR.ElreVia.Core.Components
         public ProfileList ProfileList
         {
             get { return _profileList; }
+        }
+
+        /// <summary>Profiles known for information only (not installed); the stand-in knows none.</summary>
+        public ProfileList InformationalProfileList
+        {
+            get { return _informationalProfileList; }
         }
 
         public Profile ActiveProfile

@@ -81,6 +81,11 @@ namespace PELTELOR.ElreVia.Core.Components
             return TryGetSystemInstance(stInterfaceName) != null;
         }
 
+        public bool IsSystemInstanceAvailable<T>()
+        {
+            return IsSystemInstanceAvailable(typeof(T).FullName);
+        }
+
         public object GetSystemInstance(string stInterfaceName)
         {
             object obj = TryGetSystemInstance(stInterfaceName);

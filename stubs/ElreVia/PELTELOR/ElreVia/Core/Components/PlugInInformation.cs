@@ -1,5 +1,7 @@
 // Stand-in of the host (IDE core) type PlugInInformation: a plain replacement so the parts compile and run; not the real host.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.Components
@@ -41,5 +43,19 @@ namespace PELTELOR.ElreVia.Core.Components
         public string[] AlternativeLicenseProtectionData { get; }
 
         internal Assembly Assembly { get; set; }
+
+        /// <summary>The component types ([TypeGuid] classes) of the plug-in, with the interfaces each implements.</summary>
+        public IEnumerable<PlugInTypeInformation> TypeInfosFast
+        {
+            get
+            {
+                if (Assembly == null)
+                    return new PlugInTypeInformation[0];
+                return ComponentManager.Singleton.PlugInCache.AllTypes
+                    .Where(t => t.Assembly == Assembly)
+                    .Select(t => new PlugInTypeInformation(TypeGuidAttribute.FromType(t).Guid, t))
+                    .ToArray();
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in of the host (IDE core) type Profile: a plain replacement so the parts compile and run; not the real host.
 using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.Components
 {
@@ -9,14 +10,47 @@ namespace PELTELOR.ElreVia.Core.Components
         public Profile(string stName)
         {
             Name = stName;
+            _bAllPlugIns = true;
         }
+
+        /// <summary>An empty profile (no plug-in) to be filled with SetVersionConstraint and saved under a name.</summary>
+        public Profile()
+        {
+        }
+
+        /// <summary>A copy of <paramref name="profile"/> under another name.</summary>
+        internal Profile(string stName, Profile profile)
+        {
+            Name = stName;
+            _bAllPlugIns = profile._bAllPlugIns;
+            foreach (var kv in profile._constraints)
+                _constraints.Add(kv.Key, kv.Value);
+        }
+
+        /// <summary>True for the installed profiles of the stand-in, which hold every plug-in in any version.</summary>
+        readonly bool _bAllPlugIns;
+
+        /// <summary>Constraints set explicitly; null removes the plug-in from the profile.</summary>
+        readonly Dictionary<Guid, VersionConstraint> _constraints = new Dictionary<Guid, VersionConstraint>();
 
         public string Name { get; }
 
-        /// <summary>The constraint for a plug-in; the stand-in's profile accepts any version.</summary>
+        /// <summary>
+        /// The constraint for a plug-in, or null when the profile does not hold it. An installed
+        /// profile of the stand-in accepts any version of every plug-in unless set otherwise.
+        /// </summary>
         public VersionConstraint GetVersionConstraint(Guid plugInGuid)
         {
-            return new VersionConstraint();
+            VersionConstraint constraint;
+            if (_constraints.TryGetValue(plugInGuid, out constraint))
+                return constraint;
+            return _bAllPlugIns ? new VersionConstraint() : null;
+        }
+
+        /// <summary>Sets the constraint for a plug-in; null takes the plug-in out of the profile.</summary>
+        public void SetVersionConstraint(Guid plugInGuid, VersionConstraint constraint)
+        {
+            _constraints[plugInGuid] = constraint;
         }
 
         public override string ToString()

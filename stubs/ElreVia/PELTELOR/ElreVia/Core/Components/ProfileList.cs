@@ -10,11 +10,32 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>Name of the one profile of the stand-in host.</summary>
         public const string DefaultProfileName = "DIADesigner-AX";
 
-        readonly Profile[] _profiles = { new Profile(DefaultProfileName) };
+        Profile[] _profiles = { new Profile(DefaultProfileName) };
+
+        public ProfileList()
+        {
+        }
+
+        /// <summary>A list of the given profiles (e.g. none, for the informational profiles).</summary>
+        internal ProfileList(Profile[] profiles)
+        {
+            _profiles = profiles;
+        }
 
         public string[] GetProfiles()
         {
             return _profiles.Select(p => p.Name).ToArray();
+        }
+
+        /// <summary>Installs (or replaces) the profile under the name; kept in memory for this run.</summary>
+        public void SaveProfile(string stName, Profile profile)
+        {
+            if (string.IsNullOrEmpty(stName))
+                throw new ArgumentNullException("stName");
+            if (profile == null)
+                throw new ArgumentNullException("profile");
+            var saved = new Profile(stName, profile);
+            _profiles = _profiles.Where(p => !string.Equals(p.Name, stName, StringComparison.OrdinalIgnoreCase)).Concat(new[] { saved }).ToArray();
         }
 
         /// <summary>The profile of that name (case-insensitive), or null.</summary>

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>The operator (kind) of a language model node, e.g. of a toolbox item's element.</summary>
     public enum Operator
     {
+        FunctionBlock,
     }
 }

@@ -5,6 +5,12 @@ namespace PELTELOR.ElreVia.Core.Options
     public enum OptionRoot
     {
         /// <summary>Options stored with the primary project.</summary>
-        Project
+        Project,
+
+        /// <summary>The options of the user.</summary>
+        User,
+
+        /// <summary>Options of this installation (all users and projects).</summary>
+        Local
     }
 }

@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type BatchTooManyArgumentsException : a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Commands
+{
+    /// <summary>Thrown by a command run in batch with more arguments than it takes.</summary>
+    public class BatchTooManyArgumentsException : ArgumentException
+    {
+        public BatchTooManyArgumentsException(string[] batchCommand, int nGiven, int nExpected)
+            : base(string.Format("The command '{0}' takes {2} argument(s), {1} were given.", string.Join(" ", batchCommand ?? new string[0]), nGiven, nExpected))
+        {
+        }
+    }
+}

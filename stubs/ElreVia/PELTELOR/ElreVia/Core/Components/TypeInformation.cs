@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type TypeInformation : a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Components
+{
+    /// <summary>What the plug-in cache knows of a plug-in type.</summary>
+    public class TypeInformation
+    {
+    }
+}

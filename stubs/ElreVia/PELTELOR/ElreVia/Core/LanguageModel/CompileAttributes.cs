@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type CompileAttributes: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Names of the attributes ({attribute '...'}) that the compiler reads.</summary>
+    public static class CompileAttributes
+    {
+        public const string ATTRIBUTE_SIGNATURE_FLAG = "signature_flag";
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type CompileEventArgs: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Arguments of the language model manager's compile events (before and after a compile).</summary>
+    public class CompileEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IArrayInitialization: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>The initialisation of an array by element values.</summary>
+    public interface IArrayInitialization : IExpression
+    {
+    }
+}

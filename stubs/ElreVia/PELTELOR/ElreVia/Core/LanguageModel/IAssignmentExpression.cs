@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IAssignmentExpression: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>An assignment (e.g. a member of a structure initialisation).</summary>
+    public interface IAssignmentExpression : IExpression
+    {
+    }
+}

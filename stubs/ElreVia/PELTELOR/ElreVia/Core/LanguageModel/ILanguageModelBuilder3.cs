@@ -1,0 +1,36 @@
+// Stand-in of the host (IDE core) type ILanguageModelBuilder3: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Creates the nodes of a structured language model (statements, declarations, POUs, lists).</summary>
+    public interface ILanguageModelBuilder3 : ILanguageModelBuilder
+    {
+        ISequenceStatement CreateSequenceStatement(IExprementPosition position);
+
+        IStatement CreatePragmaStatement2(IExprementPosition position, string stPragma);
+
+        ICompiledType ParseType(string stType);
+
+        IArrayInitialization CreateArrayInitialisation(IExprementPosition position, List<IExpression> elements);
+
+        IVariableDeclarationStatement CreateVariableDeclarationStatement(IExprementPosition position, string stName, ICompiledType type, IExpression initialValue);
+
+        IVariableDeclarationStatement CreateSimpleVariableDeclarationStatement(IExprementPosition position, string stName, ICompiledType type);
+
+        IVariableDeclarationListStatement CreateVariableDeclarationListStatement(IExprementPosition position, VarFlag flags, ISequenceStatement declarations);
+
+        IPOUDeclarationStatement CreatePOUDeclarationStatement(IExprementPosition position, Operator kind, string stName);
+
+        ILMPOU CreatePou(string stName, Guid objectGuid);
+
+        ILMGlobVarlist CreateGlobVarlist(string stName, Guid objectGuid);
+
+        /// <summary>A deep copy of the node.</summary>
+        IExprement DuplicateExprement(IExprement exprement);
+
+        /// <summary>Parses statements written in structured text.</summary>
+        IStatement ParseSTSnippet(string stCode);
+    }
+}

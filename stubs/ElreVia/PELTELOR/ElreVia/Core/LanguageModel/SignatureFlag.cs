@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type SignatureFlag: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Flags of a signature (a compiled POU, type or list).</summary>
+    public enum SignatureFlag
+    {
+        LibraryTask
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type VarFlag: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>The kind of a declaration block.</summary>
+    [Flags]
+    public enum VarFlag
+    {
+        Var = 0x1,
+        OutOrInOut = 0x2,
+        GlobalVarList = 0x4
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IEditor: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>An editor of an object. Implemented by many parts: a member added here must be in every implementer. (Members are added as parts need them.)</summary>
+    public interface IEditor
+    {
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in of the host (IDE core) type IMetaObject: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>An object of a project with its place in the project (read or modify copy). Implemented by parts (079): members added here must be there too.</summary>
+    public interface IMetaObject
+    {
+        Guid ObjectGuid { get; }
+
+        int ProjectHandle { get; }
+
+        IObject Object { get; }
+
+        string Name { get; }
+
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
+    }
+}

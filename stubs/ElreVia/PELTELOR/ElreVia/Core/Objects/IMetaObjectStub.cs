@@ -1,0 +1,22 @@
+// Stand-in of the host (IDE core) type IMetaObjectStub: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>What the object manager knows of an object without loading it.</summary>
+    public interface IMetaObjectStub
+    {
+        Guid ObjectGuid { get; }
+
+        int ProjectHandle { get; }
+
+        string Name { get; }
+
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
+
+        /// <summary>The class of the object.</summary>
+        Type ObjectType { get; }
+    }
+}

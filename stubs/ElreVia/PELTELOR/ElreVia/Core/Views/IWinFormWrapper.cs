@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type IWinFormWrapper : a plain replacement so the parts compile and run; not the real host.
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.Core.Views
+{
+    /// <summary>The main window as owner of dialogs.</summary>
+    public interface IWinFormWrapper : IWin32Window
+    {
+    }
+}

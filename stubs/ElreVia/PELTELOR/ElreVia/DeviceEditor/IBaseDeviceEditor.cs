@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IBaseDeviceEditor: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceEditor
+{
+    /// <summary>A device editor (the editor whose pages an appearance callback decides on).</summary>
+    public interface IBaseDeviceEditor
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in of the host (IDE core) type IDataElement: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>
+    /// A (sub-)element of a device parameter with its value. Implemented by the device object
+    /// plug-in's stand-in half (stubs/DeviceObject/): a member added here needs its implementation there.
+    /// </summary>
+    public interface IDataElement
+    {
+        /// <summary>The value as text (e.g. "16#FF", "TRUE", "[1,2]").</summary>
+        string Value { get; set; }
+
+        string VisibleName { get; }
+
+        bool HasSubElements { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IDeviceObject9: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>A later version of the device interface. (Members are added as parts need them.)</summary>
+    public interface IDeviceObject9 : IDeviceObject8
+    {
+    }
+}

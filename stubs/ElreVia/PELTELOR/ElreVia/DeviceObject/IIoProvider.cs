@@ -1,0 +1,21 @@
+// Stand-in of the host (IDE core) type IIoProvider: a plain replacement so the parts compile and run; not the real host.
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>
+    /// A device or connector that gives I/O to the configuration. Implemented by the device object
+    /// plug-in's stand-in half (stubs/DeviceObject/): a member added here needs its implementation there.
+    /// </summary>
+    public interface IIoProvider
+    {
+        IMetaObject GetMetaObject();
+
+        /// <summary>The module type that the I/O configuration writes for it.</summary>
+        int TypeId { get; }
+
+        IParameterSet ParameterSet { get; }
+
+        IIoProvider[] Children { get; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in of the host (IDE core) type IParameterSet: a plain replacement so the parts compile and run; not the real host.
+using System.Collections;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>
+    /// The parameters of a device or connector by id. Implemented by the device object plug-in's
+    /// stand-in half (stubs/DeviceObject/): a member added here needs its implementation there.
+    /// </summary>
+    public interface IParameterSet : IEnumerable
+    {
+        int Count { get; }
+
+        bool Contains(long lParameterId);
+
+        /// <summary>The parameter with the id, or null.</summary>
+        IParameter GetParameter(long lParameterId);
+
+        void RemoveParameter(long lParameterId);
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in of the host (IDE core) type MetaObject: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>An object of the stand-in object manager with its place in the project.</summary>
+    internal class MetaObject : IMetaObject, IMetaObjectStub
+    {
+        readonly ObjectManager _manager;
+
+        public MetaObject(ObjectManager manager, int nProjectHandle, Guid objectGuid, Guid parentObjectGuid, string stName, IObject obj)
+        {
+            _manager = manager;
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+            ParentObjectGuid = parentObjectGuid;
+            Name = stName;
+            Object = obj;
+        }
+
+        public Guid ObjectGuid { get; }
+
+        public int ProjectHandle { get; }
+
+        public IObject Object { get; }
+
+        public string Name { get; }
+
+        public Guid ParentObjectGuid { get; }
+
+        public Guid[] SubObjectGuids
+        {
+            get { return _manager.GetSubObjectGuids(ProjectHandle, ObjectGuid); }
+        }
+
+        public Type ObjectType
+        {
+            get { return Object.GetType(); }
+        }
+
+        /// <summary>The guids of the children in their order (guarded by the manager).</summary>
+        internal List<Guid> Children { get; } = new List<Guid>();
+    }
+}

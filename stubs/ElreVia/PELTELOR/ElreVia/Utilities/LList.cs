@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type LList: a plain replacement so the parts compile and run; not the real host.
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    /// <summary>The host's list class: a plain list.</summary>
+    public class LList<T> : List<T>
+    {
+    }
+}
