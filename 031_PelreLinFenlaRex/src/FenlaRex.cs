@@ -586,10 +586,10 @@ namespace PelreLin.FenlaRex
 						var outStream = "";
 						var outStreamLine = "";
 						var progressPrefix = "Processing deferred installations ";
-						// Standard output is read to the end before ExitCode is read, which both
-						// keeps the child from blocking on a full pipe and ensures the process has
-						// exited. Standard error is redirected but never read, so heavy error
-						// output could stall the child.
+						// Standard output is read to the end, which keeps the child from blocking on
+						// a full pipe; the end of its output does not mean the child has exited, so
+						// it is waited for before ExitCode is read. Standard error is redirected but
+						// never read, so heavy error output could stall the child.
 						while (!psOut.EndOfStream)
 						{
 							outStreamLine = psOut.ReadLine();
@@ -607,6 +607,7 @@ namespace PelreLin.FenlaRex
 								Application.DoEvents();
 							}
 						}
+						ipmProcess.WaitForExit();
 						if (ipmProcess.ExitCode != 0)
 						{
 							string stError = Resources.CompleteDeferredInstallFailed;

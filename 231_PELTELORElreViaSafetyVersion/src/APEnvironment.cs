@@ -127,7 +127,7 @@ namespace PELTELOR.ElreVia.SafetyVersion
       {
 			// Injection runs inside the constructor, so a bag is only usable once construction
 			// returns.
-			ComponentModel.ComponentModel.Singleton.InjectDependencies(this, base.GetType());
+			Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, base.GetType());
       }
 
       public void InjectionComplete()

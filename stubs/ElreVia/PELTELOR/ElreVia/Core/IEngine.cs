@@ -15,6 +15,12 @@ namespace PELTELOR.ElreVia.Core
 
         ICommandManager CommandManager { get; }
 
+        /// <summary>Reads the resources (strings, icons) of the plug-ins.</summary>
+        IResourceManager ResourceManager { get; }
+
+        /// <summary>The open editors.</summary>
+        PELTELOR.ElreVia.Core.Objects.IEditorManager EditorManager { get; }
+
         void Initialize();
 
         void Shutdown();

@@ -10,5 +10,10 @@ namespace PELTELOR.ElreVia.Core
         string Path { get; }
 
         bool Primary { get; }
+
+        /// <summary>The application that online commands and compiles work on, or Guid.Empty when none is active.</summary>
+        System.Guid ActiveApplication { get; }
+
+        bool HasAttribute(ProjectAttributes attribute);
     }
 }

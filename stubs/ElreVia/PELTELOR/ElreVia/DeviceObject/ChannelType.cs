@@ -8,6 +8,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         InputChannel,
         OutputChannel,
         /// <summary>Another name of the input channel (part 028 uses it).</summary>
-        ChannelIn = InputChannel
+        ChannelIn = InputChannel,
+        /// <summary>Other names of the input and output channels (part 113 uses them).</summary>
+        INPUT = InputChannel,
+        OUTPUT = OutputChannel,
+        /// <summary>Another name of "no channel" (parts 086, 144, 161 use it).</summary>
+        None = NoChannel
     }
 }

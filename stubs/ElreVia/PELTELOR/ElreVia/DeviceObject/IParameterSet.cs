@@ -17,5 +17,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         IParameter GetParameter(long lParameterId);
 
         void RemoveParameter(long lParameterId);
+
+        /// <summary>Adds a parameter of the type (e.g. "std:string"), with its online and offline access, and returns it.</summary>
+        IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType);
     }
 }

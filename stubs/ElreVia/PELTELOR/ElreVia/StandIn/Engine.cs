@@ -56,6 +56,10 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>The vendor's customization (none in the stand-in).</summary>
         public IOEMCustomization OEMCustomization { get; } = new OEMCustomization();
 
+        public IResourceManager ResourceManager { get; } = new ResourceManager();
+
+        public PELTELOR.ElreVia.Core.Objects.IEditorManager EditorManager { get; } = new EditorManager();
+
         public ICommandManager CommandManager
         {
             get { return _commandManager; }

@@ -33,6 +33,11 @@ namespace PELTELOR.ElreVia.StandIn
             {
                 get { return _form.Handle; }
             }
+
+            public bool InvokeRequired
+            {
+                get { return _form.InvokeRequired; }
+            }
         }
     }
 }

@@ -14,13 +14,39 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager
+    public class LanguageModelManager : ILanguageModelManager21
     {
         readonly List<string> _languageModels = new List<string>();
+
+        public IConverterToIEC GetConverterToIEC(bool bWithTypePrefix, bool bWithRadixPrefix, DisplayMode displayMode)
+        {
+            return new ConverterToIEC(bWithRadixPrefix, displayMode);
+        }
 
         public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
         {
             return null;
+        }
+
+        /// <summary>There is no compiler: no application has a compiled state.</summary>
+        public ICompileContext GetCompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        /// <summary>There is no compiler: compiling changes nothing.</summary>
+        public void Compile(Guid applicationGuid)
+        {
+        }
+
+        /// <summary>There is no compiled state to drop.</summary>
+        public void ForceRebuildAll(Guid applicationGuid)
+        {
+        }
+
+        /// <summary>Nothing is downloaded in the stand-in.</summary>
+        public void ClearDownloadContext(Guid applicationGuid)
+        {
         }
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bSynchronous)
@@ -35,6 +61,12 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>Removes the models whose elements name the object (attribute object-id or id).</summary>
+        /// <summary>The stand-in scanner gives no comment, pragma or white-space tokens, whatever the flags.</summary>
+        public IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace)
+        {
+            return new Scanner(stText);
+        }
+
         public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
         {
             lock (_languageModels)

@@ -52,6 +52,11 @@ namespace PELTELOR.ElreVia.StandIn
             return Find(nProjectHandle, objectGuid) != null;
         }
 
+        /// <summary>The stand-in holds every object of a project in memory from the start: nothing is left to load.</summary>
+        public void FinishLoadProject(int nProjectHandle)
+        {
+        }
+
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid)
         {
             return Get(nProjectHandle, objectGuid);
@@ -68,6 +73,53 @@ namespace PELTELOR.ElreVia.StandIn
             {
                 MetaObject metaObject = Find(nProjectHandle, objectGuid);
                 return metaObject == null ? new Guid[0] : metaObject.Children.ToArray();
+            }
+        }
+
+        readonly Dictionary<int, Dictionary<string, byte[]>> _auxiliaryFileEntries = new Dictionary<int, Dictionary<string, byte[]>>();
+
+        public bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName)
+        {
+            lock (_auxiliaryFileEntries)
+            {
+                Dictionary<string, byte[]> entries;
+                return _auxiliaryFileEntries.TryGetValue(nProjectHandle, out entries) && entries.ContainsKey(stName);
+            }
+        }
+
+        public void GetAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException("stream");
+            byte[] data;
+            lock (_auxiliaryFileEntries)
+            {
+                Dictionary<string, byte[]> entries;
+                if (!_auxiliaryFileEntries.TryGetValue(nProjectHandle, out entries) || !entries.TryGetValue(stName, out data))
+                    throw new ArgumentException(string.Format("Project {0} has no auxiliary file entry '{1}'.", nProjectHandle, stName), "stName");
+            }
+            stream.Write(data, 0, data.Length);
+        }
+
+        public void PutAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream)
+        {
+            byte[] data = null;
+            if (stream != null)
+            {
+                var buffer = new System.IO.MemoryStream();
+                stream.Seek(0, System.IO.SeekOrigin.Begin);
+                stream.CopyTo(buffer);
+                data = buffer.ToArray();
+            }
+            lock (_auxiliaryFileEntries)
+            {
+                Dictionary<string, byte[]> entries;
+                if (!_auxiliaryFileEntries.TryGetValue(nProjectHandle, out entries))
+                    _auxiliaryFileEntries.Add(nProjectHandle, entries = new Dictionary<string, byte[]>());
+                if (data == null)
+                    entries.Remove(stName);
+                else
+                    entries[stName] = data;
             }
         }
 

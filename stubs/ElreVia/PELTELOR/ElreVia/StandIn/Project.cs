@@ -18,5 +18,14 @@ namespace PELTELOR.ElreVia.StandIn
         public string Path { get; }
 
         public bool Primary { get; set; }
+
+        /// <summary>No application is made active in the stand-in (no online or compile state).</summary>
+        public System.Guid ActiveApplication { get; set; }
+
+        /// <summary>The project's attributes: Primary as set; the stand-in's projects provide no language model of their own.</summary>
+        public bool HasAttribute(ProjectAttributes attribute)
+        {
+            return attribute == ProjectAttributes.Primary && Primary;
+        }
     }
 }

@@ -4,7 +4,7 @@ using System.Reflection;
 using PELTELOR.ElreVia.Core.Components;
 using System.Collections.Generic;
 using System.Diagnostics;
-using SafetyUtilities;
+using PELTELOR.ElreVia.SafetyUtilities;
 
 
 namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1

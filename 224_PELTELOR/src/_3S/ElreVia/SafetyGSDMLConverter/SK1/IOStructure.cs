@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using PELTELOR.ElreVia.DeviceEditor.ProfinetIO;
-using PELTELOR.ElreVia.ProfinetIO.CommonTypes;
 using PELTELOR.ElreVia.ProfinetIO.ExternalConverter;
 
-using SafetyUtilities;
+using PELTELOR.ElreVia.SafetyUtilities;
 
 
 namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using PELTELOR.ElreVia.DeviceEditor.ProfinetIO;
-using PELTELOR.ElreVia.ProfinetIO.CommonTypes;
-using PELTELOR.ElreVia.ProfinetIO.GSDMLReader;
 using PELTELOR.ElreVia.ProfinetIO.ExternalConverter;
-using SafetyUtilities;
+using PELTELOR.ElreVia.SafetyUtilities;
 
 namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1
 {

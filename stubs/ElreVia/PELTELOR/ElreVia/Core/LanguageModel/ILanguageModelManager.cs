@@ -9,10 +9,25 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The precompiled state of the application, or null when there is none.</summary>
         IPreCompileContext GetPrecompileContext(Guid applicationGuid);
 
+        /// <summary>The compiled state of the application, or null when it has not been compiled.</summary>
+        ICompileContext GetCompileContext(Guid applicationGuid);
+
+        /// <summary>Compiles the application (Guid.Empty: the library of the primary project).</summary>
+        void Compile(Guid applicationGuid);
+
+        /// <summary>Makes the next build of the application compile every object again.</summary>
+        void ForceRebuildAll(Guid applicationGuid);
+
+        /// <summary>Forgets what was downloaded, so the next code generation covers the whole application.</summary>
+        void ClearDownloadContext(Guid applicationGuid);
+
         /// <summary>Hands the model of the provider to the compiler.</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bSynchronous);
 
         /// <summary>Removes the model that was put for the object.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>A scanner of the structured text (the flags choose which comments, pragmas and white space it gives as tokens).</summary>
+        IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace);
     }
 }

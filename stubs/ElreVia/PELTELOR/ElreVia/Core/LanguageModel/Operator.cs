@@ -5,5 +5,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public enum Operator
     {
         FunctionBlock,
+        SFC,
     }
 }

@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public enum TypeClass
     {
         Word,
-        DWord
+        DWord,
+        UInt
     }
 }

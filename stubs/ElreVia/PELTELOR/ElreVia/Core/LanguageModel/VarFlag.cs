@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Var = 0x1,
         OutOrInOut = 0x2,
-        GlobalVarList = 0x4
+        GlobalVarList = 0x4,
+        Input = 0x8,
+        InOut = 0x10,
+        Retain = 0x20
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     /// <summary>An editor of an object. Implemented by many parts: a member added here must be in every implementer. (Members are added as parts need them.)</summary>
     public interface IEditor
     {
+        /// <summary>Writes the editor's changes to its object; with <paramref name="bCommit"/> the change is final (undo step closed).</summary>
+        void Save(bool bCommit);
     }
 }

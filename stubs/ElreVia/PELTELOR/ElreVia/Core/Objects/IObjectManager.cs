@@ -11,8 +11,20 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         bool ExistsObject(int nProjectHandle, Guid objectGuid);
 
+        /// <summary>Loads the objects of the project that are loaded on demand only (when not loaded yet).</summary>
+        void FinishLoadProject(int nProjectHandle);
+
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
 
         IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>True when the project has the auxiliary file entry (a named blob saved with it).</summary>
+        bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName);
+
+        /// <summary>Copies the auxiliary file entry into the stream; throws when the project has none of the name.</summary>
+        void GetAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream);
+
+        /// <summary>Stores the stream's content (from its start) as the auxiliary file entry; null removes the entry.</summary>
+        void PutAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream);
     }
 }

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.Core.Views
     /// <summary>The main window as owner of dialogs.</summary>
     public interface IWinFormWrapper : IWin32Window
     {
+        /// <summary>True when the caller is on another thread than the main window's.</summary>
+        bool InvokeRequired { get; }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type ICFCConnection: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.CFCObject
+{
+    /// <summary>A connection between two pins.</summary>
+    public interface ICFCConnection : ICFCItem
+    {
+    }
+}

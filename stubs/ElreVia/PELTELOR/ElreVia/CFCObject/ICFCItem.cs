@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type ICFCItem: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.CFCObject
+{
+    /// <summary>An item of a CFC implementation (element, pin, text, connection), known by its id.</summary>
+    public interface ICFCItem
+    {
+        long Id { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type ICFCText: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.CFCObject
+{
+    /// <summary>A text of a CFC element (a pin's or the element's name).</summary>
+    public interface ICFCText : ICFCItem
+    {
+        string Text { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type CheckBoxTreeTableViewRenderer: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    /// <summary>Shows a cell's boolean value as a check box.</summary>
+    public class CheckBoxTreeTableViewRenderer : ITreeTableViewRenderer
+    {
+        public static readonly CheckBoxTreeTableViewRenderer CheckBox = new CheckBoxTreeTableViewRenderer();
+    }
+}

@@ -1,0 +1,81 @@
+// Stand-in of the host (IDE core) type FrameViews: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Views;
+
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>
+    /// The views of a frame. They are members of IFrame as the parts call them; IFrame itself has
+    /// an implementer in the repository without them (168's main window), so they are extension
+    /// members that work on any frame: the open views are kept per frame. They are in the
+    /// namespace PELTELOR.ElreVia.Core, which the callers import, not all of them Core.Views.
+    /// </summary>
+    public static class FrameViews
+    {
+        static readonly ConditionalWeakTable<IFrame, OpenViews> s_views = new ConditionalWeakTable<IFrame, OpenViews>();
+
+        class OpenViews
+        {
+            public readonly List<KeyValuePair<Guid, IView>> Views = new List<KeyValuePair<Guid, IView>>();
+            public IView Active;
+        }
+
+        static OpenViews Of(IFrame frame)
+        {
+            if (frame == null)
+                throw new ArgumentNullException("frame");
+            return s_views.GetValue(frame, f => new OpenViews());
+        }
+
+        extension(IFrame frame)
+        {
+            /// <summary>The view that has the focus; a view that is a control is brought to the front.</summary>
+            public IView ActiveView
+            {
+                get { return Of(frame).Active; }
+                set
+                {
+                    Of(frame).Active = value;
+                    (value as Control)?.BringToFront();
+                }
+            }
+
+            /// <summary>The open views that the factory of that type guid created.</summary>
+            public IView[] GetViews(Guid factoryGuid)
+            {
+                OpenViews views = Of(frame);
+                lock (views)
+                {
+                    return views.Views.Where(v => v.Key == factoryGuid).Select(v => v.Value).ToArray();
+                }
+            }
+
+            /// <summary>
+            /// Opens a new view made by the factory of that type guid; a view that is a control is
+            /// shown in the main window.
+            /// </summary>
+            public IView OpenView(Guid factoryGuid, string stInstanceName)
+            {
+                IView view = ComponentManager.Singleton.CreateInstance<IViewFactory>(factoryGuid).Create();
+                OpenViews views = Of(frame);
+                lock (views)
+                {
+                    views.Views.Add(new KeyValuePair<Guid, IView>(factoryGuid, view));
+                }
+                Control control = view as Control;
+                if (control != null && frame.Form != null)
+                {
+                    control.Dock = DockStyle.Fill;
+                    frame.Form.Controls.Add(control);
+                    control.BringToFront();
+                }
+                return view;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type ICompileContext: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>The compiled state of an application.</summary>
+    public interface ICompileContext
+    {
+        IScope CreateGlobalIScope();
+    }
+}

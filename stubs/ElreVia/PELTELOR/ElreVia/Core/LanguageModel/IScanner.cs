@@ -1,0 +1,13 @@
+// Stand-in of the host (IDE core) type IScanner: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Reads the tokens of a structured text.</summary>
+    public interface IScanner
+    {
+        /// <summary>
+        /// Whether the next token is of that type: its offset (and the token) when it is, else -1. With
+        /// bConsume the scanner moves past a matched token.
+        /// </summary>
+        int Match(TokenType type, bool bConsume, out IToken token);
+    }
+}

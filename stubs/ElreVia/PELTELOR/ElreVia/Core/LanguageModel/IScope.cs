@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IScope: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>A scope of names of a compiled application (e.g. its global scope). (Members are added as parts need them.)</summary>
+    public interface IScope
+    {
+    }
+}

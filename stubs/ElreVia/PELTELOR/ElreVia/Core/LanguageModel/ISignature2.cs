@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type ISignature2: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>A compiled POU, type or variable list with its kind and parent.</summary>
+    public interface ISignature2 : ISignature
+    {
+        /// <summary>The kind of POU (program, function block, SFC, ...).</summary>
+        Operator POUType { get; }
+
+        Guid ParentObjectGuid { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type IToken: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>A token of the structured text scanner.</summary>
+    public interface IToken
+    {
+        TokenType Type { get; }
+
+        /// <summary>Where the token starts in the text.</summary>
+        int Offset { get; }
+    }
+}

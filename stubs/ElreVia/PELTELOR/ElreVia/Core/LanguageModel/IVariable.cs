@@ -1,0 +1,15 @@
+// Stand-in of the host (IDE core) type IVariable: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>A declared variable of a signature.</summary>
+    public interface IVariable
+    {
+        /// <summary>The name as declared (original case).</summary>
+        string OrgName { get; }
+
+        bool GetFlag(VarFlag flag);
+
+        /// <summary>Whether the variable has the flag (as GetFlag; kept for callers of that name).</summary>
+        bool HasFlag(VarFlag flag);
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in of the host (IDE core) type IDataNodeWriter: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>A tag of a request that holds data (numbers are written in Intel byte order).</summary>
+    public interface IDataNodeWriter
+    {
+        void Write(byte value);
+
+        void Write(uint value);
+
+        void Write(byte[] data);
+
+        /// <summary>Pads the data with the byte up to the tag's alignment.</summary>
+        void AlignWithFillByte(byte fill);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type IOnlineDevice3: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>An online device whose connection several users share; each holds it by a token of its own.</summary>
+    public interface IOnlineDevice3 : IOnlineDevice
+    {
+        void SharedConnect(object token);
+
+        void SharedDisconnect(object token);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type IServiceReader: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>A controller's reply: its top-level tags.</summary>
+    public interface IServiceReader
+    {
+        IServiceTagEnumerator GetEnumerator();
+    }
+}

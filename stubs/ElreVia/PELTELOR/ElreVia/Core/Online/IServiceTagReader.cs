@@ -1,0 +1,18 @@
+// Stand-in of the host (IDE core) type IServiceTagReader: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>A tag of a reply: data read from the start on, or (complex tag) the tags it holds.</summary>
+    public interface IServiceTagReader
+    {
+        uint TagId { get; }
+
+        bool IsDataTag { get; }
+
+        ushort ReadUShort();
+
+        /// <summary>The data not read yet.</summary>
+        byte[] ReadBytes();
+
+        IServiceTagEnumerator GetEnumerator();
+    }
+}

@@ -1,0 +1,33 @@
+using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
+using Xunit;
+
+namespace PELTELOR.ElreVia.ScriptDriverSymbolConfigObject.Tests
+{
+    public class ScriptSymbolConfigObjectTests
+    {
+        class ScriptObject : IScriptObject
+        {
+        }
+
+        class SymbolConfigObject : ScriptSymbolConfigObjectBaseObject
+        {
+            public SymbolConfigObject(IScriptObject baseObject) : base(baseObject) { }
+        }
+
+        class SymbolConfigSet : ScriptSymbolConfigObjectBaseObject
+        {
+            public SymbolConfigSet(IScriptObject baseObject) : base(baseObject) { }
+        }
+
+        [Fact]
+        public void WrappersAreEqualOnlyForTheSameKindAroundTheSameObject()
+        {
+            var scriptObject = new ScriptObject();
+
+            Assert.Equal(new SymbolConfigObject(scriptObject), new SymbolConfigObject(scriptObject));
+            Assert.Equal(new SymbolConfigObject(scriptObject).GetHashCode(), new SymbolConfigObject(scriptObject).GetHashCode());
+            Assert.NotEqual<ScriptSymbolConfigObjectBaseObject>(new SymbolConfigObject(scriptObject), new SymbolConfigSet(scriptObject));
+            Assert.NotEqual(new SymbolConfigObject(scriptObject), new SymbolConfigObject(new ScriptObject()));
+        }
+    }
+}
