@@ -49,10 +49,14 @@ namespace PelreLin.FenlaRex.CommonUtilities
       if (string.IsNullOrEmpty(version)) return false;
       Version ver;
       if (!Version.TryParse(version, out ver)) return false;
-      if (highVersion == null && lowVersion == null) return true;
-      if (highVersion == null) return ver >= lowVersion;
-      if (lowVersion == null) return ver <= highVersion;
-      return ver >= lowVersion && ver <= highVersion;
+      // Missing parts count as 0, so "1.2" equals "1.2.0.0" and lies in "1.2" (1.2.0.0 ~ 1.2.max.max).
+      Func<Version, Version> full = v => v == null ? null : new Version(v.Major, v.Minor, Math.Max(v.Build, 0), Math.Max(v.Revision, 0));
+      Version low = full(lowVersion), high = full(highVersion);
+      ver = full(ver);
+      if (high == null && low == null) return true;
+      if (high == null) return ver >= low;
+      if (low == null) return ver <= high;
+      return ver >= low && ver <= high;
     }
 
     private bool ParseVersionInRange(Match match)

@@ -1,4 +1,3 @@
-using PelreLin.FenlaRex.CommonUtilities.Interfaces;
 using GalaSoft.MvvmLight.Threading;
 using System;
 using System.Collections.Generic;

@@ -132,9 +132,9 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
         public string ValidateRampType(VelocityRampType newValue)
         {
             string errorMsg = string.Empty;
-            // Anything past OutPower is rejected, so a member added after OutPower would fail
-            // validation.
-            if (newValue > VelocityRampType.OutPower)
+            // Anything past Quadratic_Smooth, the last ramp type, is rejected, so a member added
+            // after it would fail validation.
+            if (newValue > VelocityRampType.Quadratic_Smooth)
             {
                 errorMsg = "error";
             }

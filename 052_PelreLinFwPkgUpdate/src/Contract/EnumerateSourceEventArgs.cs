@@ -7,12 +7,12 @@ namespace PelreLin.FwPkg.Update.Contract
     /// </summary>
     public class EnumerateSourceEventArgs : EventArgs
     {
-        public Exception InnerException { get; private set; }
+        public System.Exception InnerException { get; private set; }
 
         /// <summary>
         /// ex may be null, so handlers must check InnerException before using it.
         /// </summary>
-        public EnumerateSourceEventArgs(Exception ex)
+        public EnumerateSourceEventArgs(System.Exception ex)
         {
             InnerException = ex;
         }
