@@ -1,8 +1,6 @@
 namespace PELTELOR.ElreVia.CFCEditor
 {
 	using System;
-	using PELTELOR.ElreVia.Core.Diagnostics;
-	using PELTELOR.ElreVia.Core.AutomationInterface;
 	using PELTELOR.ElreVia.CFCObject;
 
 	/// <summary>

@@ -9,7 +9,6 @@ namespace PELTELOR.ElreVia.CFCEditor
 	using PELTELOR.ElreVia.Core.Commands;
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.OnlineHelp;
-	using PELTELOR.ElreVia.Core.UndoManagement;
 
 	using PELTELOR.ElreVia.CFCObject;
 

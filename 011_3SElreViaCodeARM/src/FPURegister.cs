@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.CodeGenerator;
 
 namespace PELTELOR.ElreVia.CodeARM
 {

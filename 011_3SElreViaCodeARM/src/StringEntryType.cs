@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.CodeGenerator;
 
 namespace PELTELOR.ElreVia.CodeARM
 {

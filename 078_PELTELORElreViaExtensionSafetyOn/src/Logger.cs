@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.ExtensionSafetyOnline
                 {
                     fileInfo.Delete();
                     Directory.CreateDirectory(fileInfo.DirectoryName);
-                    AuthFile.Create(fileInfo.FullName);
+                    AuthFile.Create(fileInfo.FullName).Close();
                 }
                 _sPath = sPath;
             }
@@ -46,13 +46,13 @@ namespace PELTELOR.ElreVia.ExtensionSafetyOnline
                 // before the file is created.
                 if (fileInfo.Directory.Exists)
                 {	// a new file has to be created!
-                    AuthFile.Create(sPath);
+                    AuthFile.Create(sPath).Close();
                     _sPath = sPath;
                 }
                 else
                 {	// create path and file
                     Directory.CreateDirectory(fileInfo.DirectoryName);
-                    AuthFile.Create(fileInfo.FullName);
+                    AuthFile.Create(fileInfo.FullName).Close();
                     _sPath = sPath;
                 }
             }

@@ -1,5 +1,6 @@
 namespace PELTELOR.ElreVia.VisGACInstaller
 {
+    using PELTELOR.ElreVia.Core.Commands;
     using PELTELOR.ElreVia.Core.ComponentModel;
 
     /// <exclude/>

@@ -131,7 +131,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.AlarmTable
                 int iCurrentStringResult = 0;
                 int i = 0;
                 StringBuilder sb = new StringBuilder();
-                while ((iCurrentStringResult < iMaxLength) && (i < astringWords.Length))
+                while (i < astringWords.Length)
                 {
                     // A separating blank is added only once the current line holds measured text.
                     if (0 < iCurrentStringResult)
@@ -140,8 +140,9 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.AlarmTable
                     string stCurrentTest = sb.ToString();
                     Size szCurrentTest = new Size(10, 20);
                     // NoPadding measures the text without the extra side padding, so successive
-                    // word widths can be compared directly with iMaxLength.
-                    szCurrentTest = TextRenderer.MeasureText(stCurrentTest, font, szCurrentTest, TextFormatFlags.NoPadding);
+                    // word widths can be compared directly with iMaxLength. SingleLine keeps Mono
+                    // from wrapping the text at the proposed width.
+                    szCurrentTest = TextRenderer.MeasureText(stCurrentTest, font, szCurrentTest, TextFormatFlags.NoPadding | TextFormatFlags.SingleLine);
                     if (szCurrentTest.Width <= iMaxLength)
                     {
                         stCurrentMeasured = stCurrentTest;
@@ -158,8 +159,8 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.AlarmTable
                         // The width of the line just closed is the width of the last candidate
                         // that still fit.
                         sLength = Math.Max(sLength, (short)iCurrentResult);
-                        // A zero width ends the loop check as "empty line", so the loop keeps
-                        // going and the retried word gets no leading space.
+                        // A zero width marks the line as empty, so the retried word gets no
+                        // leading space.
                         szCurrentTest.Width = 0;
                         sb = new StringBuilder();
                     }

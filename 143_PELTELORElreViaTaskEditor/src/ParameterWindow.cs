@@ -3,7 +3,6 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.PouObject;
-using PELTELOR.ElreVia.Core.Command;
 
 namespace PELTELOR.ElreVia.TaskEditor
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.AppEnvironment;
 using PELTELOR.ElreVia.Core.Device;
 
 namespace PELTELOR.ElreVia.SecurityAgent

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing;
-using PELTELOR.ElreVia.Core.AppEnvironment;
-using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.SecurityAgent

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.VisualElem;
 using System.Collections;
-using PELTELOR.ElreVia.Core.Main;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 #pragma warning disable 612,618

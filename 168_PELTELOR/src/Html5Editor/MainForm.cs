@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.VisualToolsUtilities;
 using PELTELOR.ElreVia.VisualToolsUtilities.Commands;
 using PELTELOR.Html5Editor.Properties;
 using System;
-using Engine = PELTELOR.ElreVia.Core.SystemInstances.Engine;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace PELTELOR.Html5Editor
 {

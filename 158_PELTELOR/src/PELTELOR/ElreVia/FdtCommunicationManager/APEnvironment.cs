@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
-using PELTELOR.ElreVia.Core.Projects;
 using PELTELOR.ElreVia.Core.Views;
 using System;
 using System.Collections.Generic;

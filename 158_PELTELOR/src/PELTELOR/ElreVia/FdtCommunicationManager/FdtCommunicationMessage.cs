@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
         private string[] _methodParams = null;
         private Severity _severity;
 
-        internal FdtCommunicationMessage(string stMethod, string[] methodParams)
+        internal FdtCommunicationMessage(string stMethod, params string[] methodParams)
         {
             _stMethod = stMethod;
             _methodParams = methodParams;

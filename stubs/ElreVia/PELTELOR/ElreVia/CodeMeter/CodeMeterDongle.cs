@@ -22,6 +22,13 @@ namespace PELTELOR.ElreVia.CodeMeter
                 productCodes == null ? "" : string.Join(",", productCodes), nVersion));
         }
 
+        /// <summary>The dongle holding the firm's product licence; the stand-in host has none, so this always throws.</summary>
+        public static CodeMeterDongle FindByProductCode(uint nFirmCode, uint nProductCode, bool bAllowNetwork, bool bShowDialog)
+        {
+            throw new LicenseNotFoundException(string.Format(
+                "No licence found for firm code {0}, product code {1}: the stand-in host has no licence containers.", nFirmCode, nProductCode));
+        }
+
         public void Dispose()
         {
         }

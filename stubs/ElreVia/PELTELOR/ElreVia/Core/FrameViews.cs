@@ -76,6 +76,17 @@ namespace PELTELOR.ElreVia.Core
                 }
                 return view;
             }
+
+            /// <summary>
+            /// Opens the object in the editor made by the view factory of that type guid; the
+            /// stand-in knows no default editor of an object type, so with Guid.Empty none opens (null).
+            /// </summary>
+            public IEditorView OpenEditorView(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub objectStub, Guid editorFactoryGuid, string stInstanceName)
+            {
+                if (objectStub == null)
+                    throw new ArgumentNullException("objectStub");
+                return editorFactoryGuid == Guid.Empty ? null : frame.OpenView(editorFactoryGuid, stInstanceName) as IEditorView;
+            }
         }
     }
 }

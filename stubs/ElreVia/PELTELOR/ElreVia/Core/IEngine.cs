@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Reads the resources (strings, icons) of the plug-ins.</summary>
         IResourceManager ResourceManager { get; }
 
+        /// <summary>The program's temporary files.</summary>
+        ITemporaryFileService TemporaryFileService { get; }
+
         /// <summary>The open editors.</summary>
         PELTELOR.ElreVia.Core.Objects.IEditorManager EditorManager { get; }
 
@@ -30,6 +33,12 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>Raised when the engine shuts down, before the projects are closed.</summary>
         event EngineStateHandler Exiting;
+
+        /// <summary>Starts a lengthy operation; it counts as active until its callback's Finish.</summary>
+        IProgressCallback StartLengthyOperation();
+
+        /// <summary>Whether a lengthy operation is running.</summary>
+        bool LengthyOperationIsActive { get; }
 
         /// <summary>Runs the delegate on the thread of the main window (at once when there is none).</summary>
         object InvokeInPrimaryThread(Delegate method, object[] args, bool bAsync);

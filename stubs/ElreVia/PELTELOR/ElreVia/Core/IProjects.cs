@@ -12,5 +12,8 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>Creates an empty project (held in memory) for the file path.</summary>
         IProject CreateProject(string stPath, bool bPrimary);
+
+        /// <summary>Raised when another project becomes the primary one (or none is left).</summary>
+        event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
     }
 }

@@ -24,6 +24,21 @@ namespace PELTELOR.ElreVia.Core
             get { return ComponentManager.Singleton.GetSystemInstance<IMessageServiceWithKeys>(); }
         }
 
+        public static Objects.IObjectManager ObjectMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<Objects.IObjectManager>(); }
+        }
+
+        public static LanguageModel.ILanguageModelManager LanguageModelMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<LanguageModel.ILanguageModelManager>(); }
+        }
+
+        public static Options.IOptionStorage OptionStorage
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<Options.IOptionStorage>(); }
+        }
+
         public static IMessageStorage MessageStorage
         {
             get { return ComponentManager.Singleton.GetSystemInstance<IMessageStorage>(); }

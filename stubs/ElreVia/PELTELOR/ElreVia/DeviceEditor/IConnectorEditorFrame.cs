@@ -4,5 +4,10 @@ namespace PELTELOR.ElreVia.DeviceEditor
     /// <summary>The frame of a device editor page that edits one connector of a device.</summary>
     public interface IConnectorEditorFrame
     {
+        /// <summary>Raised when a parameter of the edited device changed.</summary>
+        event DeviceObject.ParameterChangedEventHandler ParameterChanged;
+
+        /// <summary>The connector of the edited device, to read or (bToModify) to change.</summary>
+        DeviceObject.IConnector GetConnector(int nConnectorId, bool bToModify);
     }
 }

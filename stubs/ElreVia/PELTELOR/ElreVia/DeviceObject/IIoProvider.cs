@@ -11,6 +11,9 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         IMetaObject GetMetaObject();
 
+        /// <summary>The application the I/O of this provider is mapped in.</summary>
+        IMetaObject GetApplication();
+
         /// <summary>The module type that the I/O configuration writes for it.</summary>
         int TypeId { get; }
 

@@ -1,4 +1,5 @@
 // Stand-in of the host (IDE core) type User32: a plain replacement so the parts compile and run; not the real host.
+using System;
 using System.Threading;
 
 namespace PELTELOR.ElreVia.PInvoke
@@ -14,6 +15,15 @@ namespace PELTELOR.ElreVia.PInvoke
         {
             Thread.Sleep(20);
             return true;
+        }
+
+        /// <summary>
+        /// Frees an icon handle made by Bitmap.GetHicon. Mono's System.Drawing keeps such icons
+        /// itself, so there is nothing to free; true as for a freed handle.
+        /// </summary>
+        public static bool DestroyIcon(IntPtr hIcon)
+        {
+            return hIcon != IntPtr.Zero;
         }
     }
 }

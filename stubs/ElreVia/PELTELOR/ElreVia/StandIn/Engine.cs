@@ -58,6 +58,8 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IResourceManager ResourceManager { get; } = new ResourceManager();
 
+        public ITemporaryFileService TemporaryFileService { get; } = new TemporaryFileService();
+
         public PELTELOR.ElreVia.Core.Objects.IEditorManager EditorManager { get; } = new EditorManager();
 
         public ICommandManager CommandManager
@@ -131,6 +133,21 @@ namespace PELTELOR.ElreVia.StandIn
                 }
             }
             return method.DynamicInvoke(args);
+        }
+
+        readonly System.Collections.Generic.List<LengthyOperation> _lengthyOperations = new System.Collections.Generic.List<LengthyOperation>();
+
+        public IProgressCallback StartLengthyOperation()
+        {
+            var operation = new LengthyOperation(op => { lock (_lengthyOperations) _lengthyOperations.Remove(op); });
+            lock (_lengthyOperations)
+                _lengthyOperations.Add(operation);
+            return operation;
+        }
+
+        public bool LengthyOperationIsActive
+        {
+            get { lock (_lengthyOperations) return _lengthyOperations.Count > 0; }
         }
 
         public void ReportConsoleReady()

@@ -28,6 +28,24 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
+        /// <summary>There is no compiler: no signature has a precompiled state.</summary>
+        public IPreCompileContext GetPrecompileContextOfSignature(ISignature signature)
+        {
+            return null;
+        }
+
+        /// <summary>There is no compiler: no application has a scope.</summary>
+        public IScope CreateScope(ISignature signature, Guid applicationGuid)
+        {
+            return null;
+        }
+
+        /// <summary>There is no compiler: no variable can be resolved.</summary>
+        public IVarRef GetVarReference(Guid applicationGuid, string stInstancePath, string stExpression, int nProjectHandle, Guid objectGuid)
+        {
+            return null;
+        }
+
         /// <summary>There is no compiler: no application has a compiled state.</summary>
         public ICompileContext GetCompileContext(Guid applicationGuid)
         {
@@ -35,9 +53,13 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>There is no compiler: compiling changes nothing.</summary>
+        /// <summary>Tells the BeforeCompile handlers; there is no compiler behind it.</summary>
         public void Compile(Guid applicationGuid)
         {
+            BeforeCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
         }
+
+        public event CompileEventHandler BeforeCompile;
 
         /// <summary>There is no compiled state to drop.</summary>
         public void ForceRebuildAll(Guid applicationGuid)

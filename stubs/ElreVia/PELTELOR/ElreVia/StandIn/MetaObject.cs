@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IObject Object { get; }
 
-        public string Name { get; }
+        public string Name { get; internal set; }
 
         public Guid ParentObjectGuid { get; }
 
@@ -38,6 +38,22 @@ namespace PELTELOR.ElreVia.StandIn
         public Type ObjectType
         {
             get { return Object.GetType(); }
+        }
+
+        /// <summary>A device has its device property; other objects have none.</summary>
+        public IObjectProperty[] Properties
+        {
+            get
+            {
+                var device = Object as DeviceObject.IDeviceObject;
+                return device == null ? new IObjectProperty[0] : new IObjectProperty[] { new DeviceProperty(device.DeviceIdentification) };
+            }
+        }
+
+        /// <summary>Devices are named in the devices' namespace; other objects in none.</summary>
+        public Guid Namespace
+        {
+            get { return Object is DeviceObject.IDeviceObject ? ObjectManager.DeviceNamespaceGuid : Guid.Empty; }
         }
 
         /// <summary>The guids of the children in their order (guarded by the manager).</summary>

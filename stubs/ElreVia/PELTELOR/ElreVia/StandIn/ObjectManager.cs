@@ -43,8 +43,9 @@ namespace PELTELOR.ElreVia.StandIn
                         parent.Children.Insert(nIndex, objectGuid);
                 }
                 obj.MetaObject = metaObject;
-                return objectGuid;
             }
+            Structure(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
+            return objectGuid;
         }
 
         public bool ExistsObject(int nProjectHandle, Guid objectGuid)
@@ -120,6 +121,155 @@ namespace PELTELOR.ElreVia.StandIn
                     entries.Remove(stName);
                 else
                     entries[stName] = data;
+            }
+        }
+
+        /// <summary>The namespace of the devices' names.</summary>
+        internal static readonly Guid DeviceNamespaceGuid = new Guid("{1ee21fdd-5562-44a0-a3ce-665d74916d50}");
+
+        readonly Dictionary<int, ProjectStructure> _structures = new Dictionary<int, ProjectStructure>();
+        readonly Dictionary<int, IUndoManager> _undoManagers = new Dictionary<int, IUndoManager>();
+
+        public event ProjectSavingEventHandler ProjectSaving;
+
+        public event ProjectLoadingEventHandler ProjectLoading;
+
+        public Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName)
+        {
+            return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, -1);
+        }
+
+        public Guid[] GetAllObjects(int nProjectHandle)
+        {
+            lock (_projects)
+            {
+                Dictionary<Guid, MetaObject> objects;
+                return _projects.TryGetValue(nProjectHandle, out objects) ? objects.Keys.ToArray() : new Guid[0];
+            }
+        }
+
+        public Guid[] GetAllObjects(int nProjectHandle, string stName)
+        {
+            lock (_projects)
+            {
+                Dictionary<Guid, MetaObject> objects;
+                return _projects.TryGetValue(nProjectHandle, out objects)
+                    ? objects.Values.Where(m => string.Equals(m.Name, stName, StringComparison.OrdinalIgnoreCase)).Select(m => m.ObjectGuid).ToArray()
+                    : new Guid[0];
+            }
+        }
+
+        public string GetUniqueName(int nProjectHandle, Guid parentGuid, Guid namespaceGuid, string stBaseName, out Guid parentObjectGuid)
+        {
+            parentObjectGuid = parentGuid;
+            for (int i = 0; ; i++)
+            {
+                string stName = i == 0 ? stBaseName : stBaseName + "_" + i;
+                if (!GetAllObjects(nProjectHandle, stName).Any(g => Get(nProjectHandle, g).Namespace == namespaceGuid))
+                    return stName;
+            }
+        }
+
+        public void RenameObject(int nProjectHandle, Guid objectGuid, string stNewName)
+        {
+            if (string.IsNullOrEmpty(stNewName))
+                throw new ArgumentNullException("stNewName");
+            lock (_projects)
+            {
+                Get(nProjectHandle, objectGuid).Name = stNewName;
+            }
+            Structure(nProjectHandle).RaiseChanged(PSChangeAction.Rename, objectGuid);
+        }
+
+        /// <summary>The undo manager of the project: an instance of the loaded plug-in type that implements IUndoManager.</summary>
+        public IUndoManager GetUndoManager(int nProjectHandle)
+        {
+            lock (_undoManagers)
+            {
+                IUndoManager undoManager;
+                if (!_undoManagers.TryGetValue(nProjectHandle, out undoManager))
+                {
+                    Guid type = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IUndoManager).FullName).FirstOrDefault();
+                    if (type == Guid.Empty)
+                        throw new InvalidOperationException("No undo manager is loaded.");
+                    undoManager = ComponentManager.Singleton.CreateInstance<IUndoManager>(type);
+                    _undoManagers.Add(nProjectHandle, undoManager);
+                }
+                return undoManager;
+            }
+        }
+
+        public IProjectStructure GetProjectStructure(int nProjectHandle)
+        {
+            return Structure(nProjectHandle);
+        }
+
+        ProjectStructure Structure(int nProjectHandle)
+        {
+            lock (_structures)
+            {
+                ProjectStructure structure;
+                if (!_structures.TryGetValue(nProjectHandle, out structure))
+                    _structures.Add(nProjectHandle, structure = new ProjectStructure(this, nProjectHandle));
+                return structure;
+            }
+        }
+
+        /// <summary>Name of the entries of the auxiliary file entries in a project file of the stand-in (a zip archive).</summary>
+        internal const string AUXILIARY_FOLDER = "AuxiliaryFileEntries/";
+
+        /// <summary>
+        /// Saves the project to its file: the stand-in's project file is a zip archive of the
+        /// project's auxiliary file entries. ProjectSaving handlers may cancel: then their reason is thrown.
+        /// </summary>
+        internal void SaveProject(int nProjectHandle, string stPath)
+        {
+            var e = new ProjectSavingEventArgs(nProjectHandle);
+            ProjectSaving?.Invoke(this, e);
+            if (e.CancellationReason != null)
+                throw e.CancellationReason;
+            Dictionary<string, byte[]> entries;
+            lock (_auxiliaryFileEntries)
+            {
+                _auxiliaryFileEntries.TryGetValue(nProjectHandle, out entries);
+                entries = entries == null ? new Dictionary<string, byte[]>() : new Dictionary<string, byte[]>(entries);
+            }
+            using (var archive = new System.IO.Compression.ZipArchive(System.IO.File.Create(stPath), System.IO.Compression.ZipArchiveMode.Create))
+            {
+                foreach (var entry in entries)
+                {
+                    using (var stream = archive.CreateEntry(AUXILIARY_FOLDER + entry.Key).Open())
+                        stream.Write(entry.Value, 0, entry.Value.Length);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads a project file into the project (its auxiliary file entries) after asking the
+        /// ProjectLoading handlers, which may cancel: then their reason is thrown.
+        /// </summary>
+        internal void LoadProject(string stPath, Func<int> createProject)
+        {
+            using (var file = new System.IO.FileStream(stPath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+            {
+                var e = new ProjectLoadingEventArgs(file);
+                ProjectLoading?.Invoke(this, e);
+                if (e.CancellationReason != null)
+                    throw e.CancellationReason;
+                file.Seek(0, System.IO.SeekOrigin.Begin);
+                int nProjectHandle = createProject();
+                using (var archive = new System.IO.Compression.ZipArchive(file, System.IO.Compression.ZipArchiveMode.Read, true))
+                {
+                    foreach (var entry in archive.Entries.Where(en => en.FullName.StartsWith(AUXILIARY_FOLDER, StringComparison.Ordinal)))
+                    {
+                        using (var stream = entry.Open())
+                        {
+                            var buffer = new System.IO.MemoryStream();
+                            stream.CopyTo(buffer);
+                            PutAuxiliaryFileEntry(nProjectHandle, entry.FullName.Substring(AUXILIARY_FOLDER.Length), buffer);
+                        }
+                    }
+                }
             }
         }
 

@@ -11,19 +11,39 @@ namespace PELTELOR.ElreVia.StandIn
     [SystemInterface("PELTELOR.ElreVia.Core.Online.IOnlineManager")]
     public class OnlineManager : IOnlineManager
     {
-        readonly Dictionary<Guid, OnlineDevice> _devices = new Dictionary<Guid, OnlineDevice>();
+        readonly Dictionary<Guid, IOnlineDevice> _devices = new Dictionary<Guid, IOnlineDevice>();
+
+        /// <summary>No controller is reachable, so no application was ever logged in: null.</summary>
+        public IOnlineApplication GetApplication(Guid applicationGuid)
+        {
+            return null;
+        }
 
         public IOnlineDevice GetOnlineDevice(Guid deviceObjectGuid)
         {
             lock (_devices)
             {
-                OnlineDevice device;
+                IOnlineDevice device;
                 if (!_devices.TryGetValue(deviceObjectGuid, out device))
                 {
                     device = new OnlineDevice(deviceObjectGuid);
                     _devices.Add(deviceObjectGuid, device);
                 }
                 return device;
+            }
+        }
+
+        /// <summary>
+        /// Connects the device object to a controller reached through <paramref name="device"/> (e.g. a simulated
+        /// one a test sets up): from now on it is the device object's online device.
+        /// </summary>
+        public void AttachOnlineDevice(Guid deviceObjectGuid, IOnlineDevice device)
+        {
+            if (device == null)
+                throw new ArgumentNullException("device");
+            lock (_devices)
+            {
+                _devices[deviceObjectGuid] = device;
             }
         }
     }

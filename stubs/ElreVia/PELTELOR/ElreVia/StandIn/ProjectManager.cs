@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.StandIn
         readonly List<Project> _projects = new List<Project>();
         int _nNextHandle = 1;
 
+        public event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
+
         public IProject PrimaryProject
         {
             get { lock (_projects) { return _projects.FirstOrDefault(p => p.Primary); } }
@@ -35,22 +37,29 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (string.IsNullOrEmpty(stPath))
                 throw new ArgumentNullException("stPath");
+            IProject oldPrimary = PrimaryProject;
+            Project project;
             lock (_projects)
             {
                 if (bPrimary)
                     _projects.ForEach(p => p.Primary = false);
-                var project = new Project(_nNextHandle++, stPath, bPrimary);
+                project = new Project(_nNextHandle++, stPath, bPrimary);
                 _projects.Add(project);
-                return project;
             }
+            if (bPrimary)
+                PrimaryProjectSwitched?.Invoke(oldPrimary, project);
+            return project;
         }
 
         internal void CloseAll()
         {
+            IProject oldPrimary = PrimaryProject;
             lock (_projects)
             {
                 _projects.Clear();
             }
+            if (oldPrimary != null)
+                PrimaryProjectSwitched?.Invoke(oldPrimary, null);
         }
     }
 }

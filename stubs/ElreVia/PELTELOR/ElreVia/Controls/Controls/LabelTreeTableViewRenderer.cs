@@ -1,4 +1,6 @@
 // Stand-in of the host (IDE core) type LabelTreeTableViewRenderer: a plain replacement so the parts compile and run; not the real host.
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     /// <summary>Shows a cell's value as text.</summary>
@@ -6,5 +8,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
     {
         /// <summary>Shows the value as plain text.</summary>
         public static readonly LabelTreeTableViewRenderer NormalString = new LabelTreeTableViewRenderer();
+
+        public LabelTreeTableViewRenderer()
+        {
+        }
+
+        /// <summary>The flag is a drawing option of the host's renderer; the stand-in draws nothing.</summary>
+        public LabelTreeTableViewRenderer(bool bOption)
+        {
+        }
+
+        /// <summary>The font style of the cell's text: that of the view's font.</summary>
+        protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex)
+        {
+            return node?.View != null ? node.View.Font.Style : FontStyle.Regular;
+        }
     }
 }

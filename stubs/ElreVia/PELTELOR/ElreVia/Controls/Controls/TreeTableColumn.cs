@@ -24,5 +24,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public ITreeTableViewEditor Editor { get; }
 
         public bool Resizable { get; }
+
+        /// <summary>The width of the column's cells in the view, in pixels.</summary>
+        public int Width { get; set; } = 100;
     }
 }

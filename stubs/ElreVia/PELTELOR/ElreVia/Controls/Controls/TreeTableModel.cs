@@ -6,10 +6,33 @@ using System.Windows.Forms;
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     /// <summary>The columns and root rows of a tree table.</summary>
-    public class TreeTableModel
+    public class TreeTableModel : ITreeTableModel
     {
         readonly List<TreeTableColumn> _columns = new List<TreeTableColumn>();
         readonly List<ITreeTableNode> _rootNodes = new List<ITreeTableNode>();
+        SentinelNode _sentinel;
+
+        public event TreeTableModelEventHandler Changed;
+
+        public event TreeTableModelEventHandler Inserted;
+
+        public event TreeTableModelEventHandler Removed;
+
+        /// <summary>The invisible node whose children are the root rows.</summary>
+        public ITreeTableNode Sentinel
+        {
+            get { return _sentinel ?? (_sentinel = new SentinelNode(_rootNodes)); }
+        }
+
+        public int ColumnCount
+        {
+            get { return _columns.Count; }
+        }
+
+        public TreeTableColumn GetColumn(int nColumnIndex)
+        {
+            return _columns[nColumnIndex];
+        }
 
         public void AddColumn(string stText, HorizontalAlignment alignment, ITreeTableViewRenderer renderer, ITreeTableViewEditor editor, bool bResizable)
         {
@@ -21,6 +44,89 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (node == null)
                 throw new ArgumentNullException("node");
             _rootNodes.Add(node);
+            RaiseInserted(new TreeTableModelEventArgs(Sentinel, _rootNodes.Count - 1, node));
+        }
+
+        public void ClearRootNodes()
+        {
+            for (int i = _rootNodes.Count - 1; i >= 0; i--)
+            {
+                ITreeTableNode node = _rootNodes[i];
+                _rootNodes.RemoveAt(i);
+                RaiseRemoved(new TreeTableModelEventArgs(Sentinel, i, node));
+            }
+        }
+
+        public void RaiseChanged(TreeTableModelEventArgs e)
+        {
+            Changed?.Invoke(this, e);
+        }
+
+        public void RaiseInserted(TreeTableModelEventArgs e)
+        {
+            Inserted?.Invoke(this, e);
+        }
+
+        public void RaiseRemoved(TreeTableModelEventArgs e)
+        {
+            Removed?.Invoke(this, e);
+        }
+
+        /// <summary>The parent of the root rows as the model's callers see it; the rows themselves may answer null as their parent.</summary>
+        class SentinelNode : ITreeTableNode
+        {
+            readonly List<ITreeTableNode> _children;
+
+            internal SentinelNode(List<ITreeTableNode> children)
+            {
+                _children = children;
+            }
+
+            public ITreeTableNode Parent
+            {
+                get { return null; }
+            }
+
+            public bool HasChildren
+            {
+                get { return _children.Count > 0; }
+            }
+
+            public int ChildCount
+            {
+                get { return _children.Count; }
+            }
+
+            public ITreeTableNode GetChild(int nIndex)
+            {
+                return _children[nIndex];
+            }
+
+            public int GetIndex(ITreeTableNode node)
+            {
+                return _children.IndexOf(node);
+            }
+
+            public void SwapChildren(int nIndex1, int nIndex2)
+            {
+                ITreeTableNode node = _children[nIndex1];
+                _children[nIndex1] = _children[nIndex2];
+                _children[nIndex2] = node;
+            }
+
+            public object GetValue(int nColumnIndex)
+            {
+                return null;
+            }
+
+            public void SetValue(int nColumnIndex, object value)
+            {
+            }
+
+            public bool IsEditable(int nColumnIndex)
+            {
+                return false;
+            }
         }
     }
 }

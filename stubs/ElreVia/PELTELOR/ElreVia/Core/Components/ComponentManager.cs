@@ -32,9 +32,15 @@ namespace PELTELOR.ElreVia.Core.Components
         Profile _activeProfile;
         bool _bPlugInCacheInitialized;
 
+        /// <summary>The first manager created (e.g. a launcher's ComponentManager5) becomes the singleton.</summary>
         protected ComponentManager()
         {
             _instanceFactory = new InstanceFactory(_plugInCache);
+            lock (s_lock)
+            {
+                if (s_singleton == null)
+                    s_singleton = this;
+            }
         }
 
         public static ComponentManager Singleton
@@ -154,10 +160,11 @@ namespace PELTELOR.ElreVia.Core.Components
         {
             EnsurePlugInCache();
             _instanceFactory.CreateSystemInstances(callback);
-            AllSystemInstancesCreated = true;
+            AllSystemInstancesCreated?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool AllSystemInstancesCreated { get; private set; }
+        /// <summary>Raised once all system instances are created (and injected).</summary>
+        public event EventHandler AllSystemInstancesCreated;
 
         public object CreateInstance(Guid typeGuid)
         {
@@ -257,7 +264,11 @@ namespace PELTELOR.ElreVia.Core.Components
         public bool SameStartupCultureAsOS
         {
             get { return ReadStartupCulture() == string.Empty; }
+            set { _stStartupCultureSetting = value ? string.Empty : (ReadStartupCulture() ?? string.Empty) == string.Empty ? CultureInfo.InstalledUICulture.Name : ReadStartupCulture(); }
         }
+
+        /// <summary>The startup culture set in this run (empty: same as the system); null when none was set.</summary>
+        string _stStartupCultureSetting;
 
         /// <summary>The saved startup culture; the culture of the system when none (or "same as the system") is saved.</summary>
         public CultureInfo SpecificStartupCulture
@@ -267,6 +278,7 @@ namespace PELTELOR.ElreVia.Core.Components
                 string stCulture = ReadStartupCulture();
                 return string.IsNullOrEmpty(stCulture) ? CultureInfo.InstalledUICulture : CultureInfo.GetCultureInfo(stCulture);
             }
+            set { _stStartupCultureSetting = value == null ? null : value.Name; }
         }
 
         public CultureInfo EffectiveCulture
@@ -281,6 +293,8 @@ namespace PELTELOR.ElreVia.Core.Components
         /// </summary>
         string ReadStartupCulture()
         {
+            if (_stStartupCultureSetting != null)
+                return _stStartupCultureSetting;
             var files = new List<string>();
             if (!string.IsNullOrEmpty(s_stUserCultureFileName))
                 files.Add(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AP", s_stUserCultureFileName));

@@ -2,10 +2,10 @@
 namespace PELTELOR.ElreVia.Core.Components
 {
     /// <summary>
-    /// Newer face of the component manager. Creating one touches the component manager's
-    /// assembly; the stand-in adds nothing to it yet.
+    /// Newer face of the component manager. The first one created (before the singleton is asked
+    /// for) becomes the singleton; the stand-in adds nothing to it yet.
     /// </summary>
-    public class ComponentManager5
+    public class ComponentManager5 : ComponentManager
     {
     }
 }

@@ -12,8 +12,16 @@ namespace PELTELOR.ElreVia.Core.Components
 
         Profile[] _profiles = { new Profile(DefaultProfileName) };
 
+        /// <summary>The default profile and those installed beside the program (Profiles/&lt;name&gt;.profile).</summary>
         public ProfileList()
         {
+            string stFolder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Profiles");
+            if (System.IO.Directory.Exists(stFolder))
+            {
+                _profiles = _profiles.Concat(System.IO.Directory.GetFiles(stFolder, "*.profile")
+                    .Select(f => new Profile(System.IO.Path.GetFileNameWithoutExtension(f)))
+                    .Where(p => GetProfile(p.Name) == null)).ToArray();
+            }
         }
 
         /// <summary>A list of the given profiles (e.g. none, for the informational profiles).</summary>

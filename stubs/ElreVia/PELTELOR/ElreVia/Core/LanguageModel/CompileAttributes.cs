@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public static class CompileAttributes
     {
         public const string ATTRIBUTE_SIGNATURE_FLAG = "signature_flag";
+
+        /// <summary>Marks the accessor methods (__get..., __set...) of a property.</summary>
+        public const string ATTRIBUTE_PROPERTY = "property";
     }
 }

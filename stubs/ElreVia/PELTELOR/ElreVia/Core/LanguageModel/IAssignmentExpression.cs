@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>An assignment (e.g. a member of a structure initialisation).</summary>
     public interface IAssignmentExpression : IExpression
     {
+        /// <summary>The assigned value (of a call input: the actual argument).</summary>
+        IExpression RValue { get; }
     }
 }

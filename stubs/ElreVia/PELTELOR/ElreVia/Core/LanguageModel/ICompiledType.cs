@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A data type of the language model.</summary>
     public interface ICompiledType
     {
+        TypeClass Class { get; }
     }
 }

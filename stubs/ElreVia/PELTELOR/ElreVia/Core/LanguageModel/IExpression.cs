@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>An expression of the language model.</summary>
     public interface IExpression : IExprement
     {
+        /// <summary>The type given by the typifier; null before typifying or when it cannot be typed.</summary>
+        ICompiledType Type { get; }
     }
 }

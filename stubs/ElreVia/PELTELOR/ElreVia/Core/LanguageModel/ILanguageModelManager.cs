@@ -9,11 +9,23 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The precompiled state of the application, or null when there is none.</summary>
         IPreCompileContext GetPrecompileContext(Guid applicationGuid);
 
+        /// <summary>The precompiled state that the signature belongs to (its application's or its library's), or null.</summary>
+        IPreCompileContext GetPrecompileContextOfSignature(ISignature signature);
+
+        /// <summary>The scope of the signature in the compiled application, or null when the application has not been compiled.</summary>
+        IScope CreateScope(ISignature signature, Guid applicationGuid);
+
+        /// <summary>The reference to the variable named by the expression in the instance, or null when it cannot be resolved.</summary>
+        IVarRef GetVarReference(Guid applicationGuid, string stInstancePath, string stExpression, int nProjectHandle, Guid objectGuid);
+
         /// <summary>The compiled state of the application, or null when it has not been compiled.</summary>
         ICompileContext GetCompileContext(Guid applicationGuid);
 
         /// <summary>Compiles the application (Guid.Empty: the library of the primary project).</summary>
         void Compile(Guid applicationGuid);
+
+        /// <summary>Raised when an application is about to be compiled.</summary>
+        event CompileEventHandler BeforeCompile;
 
         /// <summary>Makes the next build of the application compile every object again.</summary>
         void ForceRebuildAll(Guid applicationGuid);

@@ -4,5 +4,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A literal value.</summary>
     public interface ILiteralExpression : IExpression
     {
+        ILiteralValue LiteralValue { get; }
+
+        /// <summary>The type class of the literal as written (e.g. STRING or WSTRING for a string literal).</summary>
+        TypeClass ConstantType { get; }
     }
 }

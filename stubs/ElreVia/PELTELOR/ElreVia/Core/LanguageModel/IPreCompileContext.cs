@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Guid ApplicationGuid { get; }
 
         IPrecompileScope CreatePrecompileScope(Guid objectGuid);
+
+        /// <summary>The signature of the object, or null.</summary>
+        ISignature GetSignature(Guid objectGuid);
     }
 }

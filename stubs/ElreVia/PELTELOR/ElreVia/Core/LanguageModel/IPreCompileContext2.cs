@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The signatures of that name (none: an empty array).</summary>
         ISignature[] FindSignature(string stName);
+
+        /// <summary>The signatures that extend the signature directly.</summary>
+        ISignature[] FindSubSignatures(ISignature baseSignature);
     }
 }

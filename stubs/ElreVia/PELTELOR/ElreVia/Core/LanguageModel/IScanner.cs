@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// bConsume the scanner moves past a matched token.
         /// </summary>
         int Match(TokenType type, bool bConsume, out IToken token);
+
+        /// <summary>Whether names may hold two or more underscores in a row (else such a name is an error).</summary>
+        bool AllowMultipleUnderlines { get; set; }
     }
 }

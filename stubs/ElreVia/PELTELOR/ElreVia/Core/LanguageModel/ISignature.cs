@@ -8,6 +8,20 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Guid ObjectGuid { get; }
 
+        /// <summary>The original (declared) name.</summary>
+        string OrgName { get; }
+
+        /// <summary>The kind of POU (e.g. FbDecl for a method or property of a function block).</summary>
+        Operator POUType { get; }
+
         bool GetFlag(SignatureFlag flag);
+
+        string Name { get; }
+
+        /// <summary>True when the POU is declared with the attribute (pragma {attribute '...'}).</summary>
+        bool HasAttribute(string stAttribute);
+
+        /// <summary>The value of the attribute, or null when it has none.</summary>
+        string GetAttributeValue(string stAttribute);
     }
 }

@@ -6,5 +6,28 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         FunctionBlock,
         SFC,
+        /// <summary>The declaration of a function block (also of its methods and properties).</summary>
+        FbDecl,
+        /// <summary>The body of a function block.</summary>
+        FbBody,
+        /// <summary>No operator.</summary>
+        Invalid,
+        Plus,
+        Minus,
+        Times,
+        Divide,
+        Mod,
+        Equal,
+        NotEqual,
+        Less,
+        Greater,
+        LessEqual,
+        GreaterEqual,
+        And,
+        Or,
+        Xor,
+        Not,
+        /// <summary>The unary minus.</summary>
+        Negate,
     }
 }

@@ -6,6 +6,39 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Word,
         DWord,
-        UInt
+        UInt,
+        BOOL,
+        BYTE,
+        WORD = Word,
+        DWORD = DWord,
+        LWORD,
+        SINT,
+        USINT,
+        INT,
+        UINT = UInt,
+        DINT,
+        UDINT,
+        LINT,
+        ULINT,
+        REAL,
+        LREAL,
+        STRING,
+        WSTRING,
+        TIME,
+        Time = TIME,
+        DATE,
+        Date = DATE,
+        /// <summary>DATE_AND_TIME.</summary>
+        DT,
+        DateAndTime = DT,
+        /// <summary>TIME_OF_DAY.</summary>
+        TOD,
+        TimeOfDay = TOD,
+        /// <summary>A type declared by the user (structure, function block, ...); also "no type asked for".</summary>
+        UserDefined,
+        /// <summary>No known type.</summary>
+        UNKNOWN,
+        /// <summary>No type at all (nothing to derive one from).</summary>
+        TYPE_UNKNOWN
     }
 }

@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         GlobalVarList = 0x4,
         Input = 0x8,
         InOut = 0x10,
-        Retain = 0x20
+        Retain = 0x20,
+        /// <summary>A local variable of a POU (on the calling stack).</summary>
+        Local = 0x40
     }
 }

@@ -18,5 +18,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The class of the object.</summary>
         Type ObjectType { get; }
+
+        /// <summary>The properties readable without loading the object (e.g. a device's identification).</summary>
+        IObjectProperty[] Properties { get; }
+
+        /// <summary>The namespace in which the object's name is unique (e.g. the devices').</summary>
+        Guid Namespace { get; }
     }
 }

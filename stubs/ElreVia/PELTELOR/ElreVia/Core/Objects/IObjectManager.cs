@@ -18,6 +18,31 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
 
+        /// <summary>Adds the object at the end of the parent's children.</summary>
+        Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);
+
+        /// <summary>The guids of all objects of the project.</summary>
+        Guid[] GetAllObjects(int nProjectHandle);
+
+        /// <summary>The guids of the objects of the project with the name.</summary>
+        Guid[] GetAllObjects(int nProjectHandle, string stName);
+
+        /// <summary>The name, or the name with "_1", "_2", ..., that no object of the namespace in the project has yet.</summary>
+        string GetUniqueName(int nProjectHandle, Guid parentGuid, Guid namespaceGuid, string stBaseName, out Guid parentObjectGuid);
+
+        void RenameObject(int nProjectHandle, Guid objectGuid, string stNewName);
+
+        /// <summary>The undo manager of the project.</summary>
+        IUndoManager GetUndoManager(int nProjectHandle);
+
+        IProjectStructure GetProjectStructure(int nProjectHandle);
+
+        /// <summary>Raised before a project is saved; a handler may cancel the save.</summary>
+        event ProjectSavingEventHandler ProjectSaving;
+
+        /// <summary>Raised before a project file is loaded; a handler may cancel the load.</summary>
+        event ProjectLoadingEventHandler ProjectLoading;
+
         /// <summary>True when the project has the auxiliary file entry (a named blob saved with it).</summary>
         bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName);
 

@@ -4,6 +4,8 @@ namespace PELTELOR.ElreVia.Core.Online
     /// <summary>How the data of a tag is aligned (Align40: to 4 bytes).</summary>
     public enum ContentAlignment
     {
-        Align40
+        Align40,
+        /// <summary>Another alignment of the data (the stand-in pads such data to whole bytes).</summary>
+        Align42
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in of the host (IDE core) type IOnlineManager: a plain replacement so the parts compile and run; not the real host.
 using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
@@ -7,5 +8,11 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineManager
     {
         IOnlineDevice GetOnlineDevice(Guid deviceObjectGuid);
+
+        /// <summary>The online state of the application, or null when it is not known to the online layer (never logged in).</summary>
+        IOnlineApplication GetApplication(Guid applicationGuid);
+
+        /// <summary>Starts monitoring the referenced variable.</summary>
+        IOnlineVarRef CreateWatch(IVarRef varRef);
     }
 }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.Online
 {
     /// <summary>A request to a controller: a service group and command with a tree of tags (it is also the top <see cref="IComplexNodeWriter"/>).</summary>
-    public interface ITaggedServiceWriter
+    public interface ITaggedServiceWriter : IComplexNodeWriter
     {
     }
 }

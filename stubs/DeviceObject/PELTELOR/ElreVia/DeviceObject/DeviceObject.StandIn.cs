@@ -1,0 +1,185 @@
+// Stand-in half of the host's device object plug-in (type DeviceObject.StandIn): compiled into part 028 beside its
+// DeviceObject.cs, a plain replacement so the part compiles and runs; not the real host.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.PlcLogicObject;
+using PELTELOR.ElreVia.Utilities;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>
+    /// The device object (a device of the project's device tree), the host's half: its state, the
+    /// device interfaces and the language model it gives the compiler. Part 028 holds the other half
+    /// (AddIoLanguageModel). The stand-in device has no logical devices, no address assignment
+    /// strategy and no I/O mappings of its own.
+    /// </summary>
+    [TypeGuid("{3F8A2D61-9C4B-4E17-B2A5-6D0E8F1C7A39}")]
+    public partial class DeviceObject : IIoProvider, ILanguageModelProvider
+    {
+        internal const string GVL_IOCONFIG_GLOBALS = "IoConfig_Globals";
+        internal const string GVL_IOCONFIG_GLOBALS_MAPPING = "IoConfig_Globals_Mapping";
+        internal const string GVL_IOCONFIG_GLOBALS_MODULELIST = "IoConfig_Globals_ModuleList";
+        internal const string GVL_IOCONFIG_GLOBALS_FORCES = "IoConfig_Globals_Forces";
+
+        IMetaObject _metaObject;
+        int _nProjectHandle = -1;
+        readonly DriverInfo _driverInfo = new DriverInfo();
+        readonly ParameterSet _parameterSet = new ParameterSet();
+        readonly ConnectorCollection _connectors = new ConnectorCollection();
+        readonly LDictionary<IIoProvider, bool> _logicalGVLProviders = new LDictionary<IIoProvider, bool>();
+
+        Guid _guidLmIoConfigGlobals = Guid.NewGuid();
+        Guid _guidLmIoConfigErrorPou = Guid.NewGuid();
+        Guid _guidLmIoConfigGlobalsMapping = Guid.Empty;
+        Guid _guidLmIoConfigVarConfig = Guid.Empty;
+
+        public DeviceObject()
+        {
+        }
+
+        public DeviceObject(IDeviceIdentification deviceIdentification)
+        {
+            DeviceIdentification = deviceIdentification;
+        }
+
+        public IMetaObject MetaObject
+        {
+            get { return _metaObject; }
+            set
+            {
+                _metaObject = value;
+                _nProjectHandle = value == null ? -1 : value.ProjectHandle;
+            }
+        }
+
+        public IDeviceIdentification DeviceIdentification { get; }
+
+        /// <summary>The stand-in does not simulate devices: the same identification.</summary>
+        public IDeviceIdentification DeviceIdentificationNoSimulation
+        {
+            get { return DeviceIdentification; }
+        }
+
+        /// <summary>The stand-in reads no device descriptions, so there is no description info.</summary>
+        public IDeviceInfo DeviceInfo
+        {
+            get { return null; }
+        }
+
+        public IConnectorCollection Connectors
+        {
+            get { return _connectors; }
+        }
+
+        public IParameterSet DeviceParameterSet
+        {
+            get { return _parameterSet; }
+        }
+
+        public IDriverInfo DriverInfo
+        {
+            get { return _driverInfo; }
+        }
+
+        #region IIoProvider
+
+        public IMetaObject GetMetaObject()
+        {
+            return _metaObject;
+        }
+
+        /// <summary>The device type of its description (0 without one).</summary>
+        public int TypeId
+        {
+            get { return DeviceIdentification == null ? 0 : DeviceIdentification.Type; }
+        }
+
+        public IParameterSet ParameterSet
+        {
+            get { return _parameterSet; }
+        }
+
+        /// <summary>The devices below this one in the project.</summary>
+        public IIoProvider[] Children
+        {
+            get
+            {
+                var children = new List<IIoProvider>();
+                if (_metaObject != null)
+                {
+                    foreach (Guid guid in _metaObject.SubObjectGuids)
+                    {
+                        IIoProvider child = APEnvironment.ObjectMgr.GetObjectToRead(_nProjectHandle, guid).Object as IIoProvider;
+                        if (child != null)
+                            children.Add(child);
+                    }
+                }
+                return children.ToArray();
+            }
+        }
+
+        #endregion
+
+        /// <summary>Logical devices whose I/O goes through this device (none in the stand-in).</summary>
+        internal LDictionary<IIoProvider, bool> LogicalGVLProviders
+        {
+            get { return _logicalGVLProviders; }
+        }
+
+        /// <summary>The address assignment strategy of the device (none in the stand-in).</summary>
+        internal object Strategy
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// The I/O language model of the device for the compiler: that of the first application
+        /// below the device's PLC logic. Empty when the device has no PLC logic or application.
+        /// </summary>
+        public string GetLanguageModel()
+        {
+            IPlcLogicObject logic = FindChild<IPlcLogicObject>(_metaObject);
+            IApplicationObject app = logic == null ? null : FindChild<IApplicationObject>(logic.MetaObject);
+            var writer = new StringWriter();
+            using (XmlWriter xmlWriter = XmlWriter.Create(writer, new XmlWriterSettings { ConformanceLevel = ConformanceLevel.Fragment }))
+            {
+                AddIoLanguageModel(xmlWriter, null, null, logic, app, new List<List<string>>(), false, false, false, true, _driverInfo);
+            }
+            return writer.ToString();
+        }
+
+        T FindChild<T>(IMetaObject parent) where T : class
+        {
+            if (parent == null)
+                return null;
+            foreach (Guid guid in parent.SubObjectGuids)
+            {
+                T child = APEnvironment.ObjectMgr.GetObjectToRead(parent.ProjectHandle, guid).Object as T;
+                if (child != null)
+                    return child;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Collects the I/O mappings of the device's channels into the map list. The parameters of the
+        /// stand-in device carry no mappings, so nothing is collected and no address is set by hand.
+        /// </summary>
+        static void CollectMappings(IIoProvider ioProvider, ConnectorMapList connectorMapList, ref int derivedConstantIndex, bool bPlcAlwaysMapping, PlcAlwaysMappingMode plcAlwaysMappingMode, Hashtable lmIdentifierCache, bool bMotorolaBitfield, LList<IIoProvider> allLogicalDevices, ref bool bManualAddressSettingOccurred)
+        {
+        }
+
+        /// <summary>Adds the tasks the device's I/O needs to the application (the stand-in device needs none).</summary>
+        static void CollectRequiredTasks(IIoProvider ioProvider, Guid applicationGuid, ILanguageModelBuilder3 lmBuilder)
+        {
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in of the host (IDE core) type IconLabelTreeTableViewCellData: a plain replacement so the parts compile and run; not the real host.
+using System.Drawing;
+
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    /// <summary>The value of a cell shown as an icon followed by a text.</summary>
+    public class IconLabelTreeTableViewCellData
+    {
+        public IconLabelTreeTableViewCellData(Image image, string stText)
+        {
+            Image = image;
+            Text = stText;
+        }
+
+        public Image Image { get; }
+
+        public string Text { get; }
+
+        public override string ToString()
+        {
+            return Text ?? string.Empty;
+        }
+    }
+}

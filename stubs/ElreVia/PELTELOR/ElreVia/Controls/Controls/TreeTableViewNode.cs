@@ -1,0 +1,62 @@
+// Stand-in of the host (IDE core) type TreeTableViewNode: a plain replacement so the parts compile and run; not the real host.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Drawing;
+
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    /// <summary>A row of a tree table view: the cell values read from its model node, and the rows below it.</summary>
+    public class TreeTableViewNode
+    {
+        readonly TreeTableViewNodeCollection _nodes = new TreeTableViewNodeCollection();
+        ReadOnlyCollection<object> _cellValues;
+
+        internal TreeTableViewNode(TreeTableView view, TreeTableViewNode parent, ITreeTableNode modelNode)
+        {
+            View = view;
+            Parent = parent;
+            ModelNode = modelNode;
+            ReadCellValues();
+        }
+
+        /// <summary>The view that shows the row; null once the view shows another model.</summary>
+        public TreeTableView View { get; internal set; }
+
+        /// <summary>The row above, or null for a root row.</summary>
+        public TreeTableViewNode Parent { get; }
+
+        public TreeTableViewNodeCollection Nodes
+        {
+            get { return _nodes; }
+        }
+
+        /// <summary>The value of each column as the model node gave it when the row was last read.</summary>
+        public IList<object> CellValues
+        {
+            get { return _cellValues; }
+        }
+
+        internal ITreeTableNode ModelNode { get; }
+
+        internal void ReadCellValues()
+        {
+            int nColumns = View?.Model != null ? View.Model.ColumnCount : 0;
+            object[] values = new object[nColumns];
+            for (int i = 0; i < nColumns; i++)
+                values[i] = ModelNode.GetValue(i);
+            _cellValues = new ReadOnlyCollection<object>(values);
+        }
+
+        /// <summary>The area of the row's cell in the column, in the view's coordinates (every row is shown, one below the other).</summary>
+        public Rectangle GetBounds(int nColumnIndex, CellBoundsPortion portion)
+        {
+            if (View == null || View.Model == null)
+                return Rectangle.Empty;
+            int x = 0;
+            for (int i = 0; i < nColumnIndex; i++)
+                x += View.Model.GetColumn(i).Width;
+            int nHeight = View.ItemHeight;
+            return new Rectangle(x, View.GetRowIndex(this) * nHeight, View.Model.GetColumn(nColumnIndex).Width, nHeight);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in of the host (IDE core) type IProjects5: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>Newer face of the projects.</summary>
+    public interface IProjects5 : IProjects
+    {
+        /// <summary>Creates a project file &lt;location&gt;/&lt;name&gt;.project with the attributes.</summary>
+        IProject CreateProject(string stLocation, string stName, params ProjectAttributes[] attributes);
+
+        /// <summary>Raised after the primary project changed (after PrimaryProjectSwitched).</summary>
+        event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
+    }
+}

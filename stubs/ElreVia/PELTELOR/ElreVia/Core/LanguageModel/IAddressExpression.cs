@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IAddressExpression: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>A direct address (e.g. %IX0.0).</summary>
+    public interface IAddressExpression : IExpression
+    {
+    }
+}

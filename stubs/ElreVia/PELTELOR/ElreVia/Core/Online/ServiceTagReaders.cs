@@ -1,0 +1,26 @@
+// Stand-in of the host (IDE core) type ServiceTagReaders: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Text;
+
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>Members of IServiceTagReader as the parts call them, read through its own members.</summary>
+    public static class ServiceTagReaders
+    {
+        /// <summary>Reads a 32-bit number (Intel byte order).</summary>
+        public static uint ReadUInt(this IServiceTagReader reader)
+        {
+            uint low = reader.ReadUShort();
+            uint high = reader.ReadUShort();
+            return (high << 16) | low;
+        }
+
+        /// <summary>Reads the rest of the tag's data as a string in the encoding, up to the first zero byte.</summary>
+        public static string ReadString(this IServiceTagReader reader, Encoding encoding)
+        {
+            byte[] data = reader.ReadBytes();
+            int nLength = Array.IndexOf(data, (byte)0);
+            return encoding.GetString(data, 0, nLength < 0 ? data.Length : nLength);
+        }
+    }
+}

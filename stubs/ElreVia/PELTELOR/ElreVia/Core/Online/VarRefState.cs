@@ -1,0 +1,22 @@
+// Stand-in of the host (IDE core) type VarRefState: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>The state of a monitored variable reference.</summary>
+    public enum VarRefState
+    {
+        /// <summary>Not monitored.</summary>
+        Idle,
+        /// <summary>Monitored: its value is current.</summary>
+        Monitor,
+        /// <summary>No particular state (nothing is wrong, nothing is pending).</summary>
+        Normal,
+        /// <summary>The variable is not monitored.</summary>
+        NoMonitoring,
+        /// <summary>Monitoring is asked for, the first value is still pending.</summary>
+        Monitoring,
+        /// <summary>The variable cannot be monitored.</summary>
+        Error,
+        /// <summary>The value is current.</summary>
+        Ok
+    }
+}

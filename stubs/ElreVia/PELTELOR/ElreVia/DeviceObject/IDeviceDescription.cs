@@ -1,0 +1,13 @@
+// Stand-in of the host (IDE core) type IDeviceDescription: a plain replacement so the parts compile and run; not the real host.
+using PELTELOR.ElreVia.Core.Device;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>An installed device description of the device repository.</summary>
+    public interface IDeviceDescription
+    {
+        IDeviceIdentification DeviceIdentification { get; }
+
+        IDeviceInfo DeviceInfo { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type IOnlineUIServices: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.OnlineUI
+{
+    /// <summary>The online services of the user interface (a system instance).</summary>
+    public interface IOnlineUIServices
+    {
+        /// <summary>Editors opened until the matching End take this online state.</summary>
+        void BeginPreselectOnlineState(OnlineState onlineState);
+
+        void EndPreselectOnlineState();
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in of the host (IDE core) type ObjectManagerUtilitiesService: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>Helpers over the stand-in's object manager.</summary>
+    [TypeGuid("{7F2C9A15-D84E-4B03-96E1-3A5B0C8D2F67}")]
+    [SystemInterface("PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities")]
+    public class ObjectManagerUtilitiesService : IObjectManagerUtilities
+    {
+        /// <summary>The names of the application and of its parents, from the top, joined by dots.</summary>
+        public string GetFullApplicationName(IMetaObjectStub application)
+        {
+            if (application == null)
+                throw new ArgumentNullException("application");
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            var names = new List<string>();
+            for (IMetaObjectStub stub = application; stub != null; stub = stub.ParentObjectGuid == Guid.Empty ? null : objectManager.GetMetaObjectStub(stub.ProjectHandle, stub.ParentObjectGuid))
+                names.Insert(0, stub.Name);
+            return string.Join(".", names);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in of the host (IDE core) type PSNode: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>A node of the stand-in's project structure: one object of the object manager (also a navigator node).</summary>
+    public class PSNode : IPSNode, ISVNode
+    {
+        readonly ObjectManager _manager;
+
+        internal PSNode(ObjectManager manager, int nProjectHandle, Guid objectGuid)
+        {
+            _manager = manager;
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        public Type ObjectType
+        {
+            get { return GetMetaObjectStub().ObjectType; }
+        }
+
+        public IPSNode ParentNode
+        {
+            get
+            {
+                Guid parent = GetMetaObjectStub().ParentObjectGuid;
+                return parent == Guid.Empty ? null : new PSNode(_manager, ProjectHandle, parent);
+            }
+        }
+
+        public IPSNode[] GetNodes()
+        {
+            return GetMetaObjectStub().SubObjectGuids.Select(g => (IPSNode)new PSNode(_manager, ProjectHandle, g)).ToArray();
+        }
+
+        public string GetName(bool bQualified)
+        {
+            return GetMetaObjectStub().Name;
+        }
+
+        public IObject GetObject(bool bToModify)
+        {
+            return _manager.GetObjectToRead(ProjectHandle, ObjectGuid).Object;
+        }
+
+        public void Rename(string stNewName)
+        {
+            _manager.RenameObject(ProjectHandle, ObjectGuid, stNewName);
+        }
+
+        public IMetaObjectStub GetMetaObjectStub()
+        {
+            return _manager.GetMetaObjectStub(ProjectHandle, ObjectGuid);
+        }
+    }
+}

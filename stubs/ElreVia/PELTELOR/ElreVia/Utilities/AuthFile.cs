@@ -1,0 +1,25 @@
+// Stand-in of the host (IDE core) type AuthFile: a plain replacement so the parts compile and run; not the real host.
+using System.IO;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    /// <summary>The host's file access (plain file access in the stand-in). (Members are added as parts need them.)</summary>
+    public static class AuthFile
+    {
+        public static bool Exists(string stPath)
+        {
+            return File.Exists(stPath);
+        }
+
+        /// <summary>Creates (or empties) the file and returns it opened for writing.</summary>
+        public static AuthFileStream Create(string stPath)
+        {
+            return new AuthFileStream(stPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+        }
+
+        public static AuthFileStream Open(string stPath, FileMode mode)
+        {
+            return new AuthFileStream(stPath, mode, mode == FileMode.Append ? FileAccess.Write : FileAccess.ReadWrite, FileShare.None);
+        }
+    }
+}

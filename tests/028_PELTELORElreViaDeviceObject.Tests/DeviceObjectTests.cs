@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.PlcLogicObject;
+using Xunit;
+
+namespace PELTELOR.ElreVia.DeviceObject.Tests
+{
+    /// <summary>
+    /// The I/O language model of a device as the compiler asks for it: the device object created by
+    /// the component manager under its type guid, placed in a project of the object manager.
+    /// </summary>
+    public class DeviceObjectTests
+    {
+        static readonly Guid DEVICEOBJECT = new Guid("{3F8A2D61-9C4B-4E17-B2A5-6D0E8F1C7A39}");
+
+        class PlcLogic : IPlcLogicObject
+        {
+            public IMetaObject MetaObject { get; set; }
+        }
+
+        class Application : IApplicationObject
+        {
+            public IMetaObject MetaObject { get; set; }
+        }
+
+        static IObjectManager ObjectMgr()
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            return ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+        }
+
+        static int NewProject()
+        {
+            return SystemInstances.Engine.Projects.CreateProject("DeviceObjectTests" + Guid.NewGuid() + ".project", false).Handle;
+        }
+
+        static Guid AddDevice(IObjectManager objectMgr, int nProject, Guid parentGuid, string stName)
+        {
+            var device = ComponentManager.Singleton.CreateInstance<IDeviceObject16>(DEVICEOBJECT);
+            return objectMgr.AddObject(nProject, parentGuid, Guid.NewGuid(), device, stName, -1);
+        }
+
+        [Fact]
+        public void GetLanguageModel_WritesModuleListAndIoConfigGlobalsOfTheApplication()
+        {
+            IObjectManager objectMgr = ObjectMgr();
+            int nProject = NewProject();
+            Guid deviceGuid = AddDevice(objectMgr, nProject, Guid.Empty, "Device");
+            Guid logicGuid = objectMgr.AddObject(nProject, deviceGuid, Guid.NewGuid(), new PlcLogic(), "Plc Logic", -1);
+            Guid appGuid = objectMgr.AddObject(nProject, logicGuid, Guid.NewGuid(), new Application(), "App", -1);
+            AddDevice(objectMgr, nProject, deviceGuid, "Module");
+
+            var device = (ILanguageModelProvider)objectMgr.GetObjectToRead(nProject, deviceGuid).Object;
+            XElement root = XElement.Parse("<root>" + device.GetLanguageModel() + "</root>");
+
+            XElement lm = root.Element("language-model");
+            Assert.Equal(appGuid.ToString(), lm.Attribute("application-id").Value);
+            Assert.Equal(logicGuid.ToString(), lm.Attribute("plclogic-id").Value);
+            Assert.Equal(deviceGuid.ToString(), lm.Attribute("object-id").Value);
+
+            string mapping = lm.Elements("global-varlist").Single(e => e.Attribute("name").Value == "IoConfig_Globals_Mapping").Value;
+            Assert.Contains("moduleList : ARRAY [0..2] OF IoConfigConnector := [", mapping);
+            Assert.Contains("pFather := ADR(moduleList[0])", mapping);
+
+            string globals = lm.Elements("global-varlist").Single(e => e.Attribute("name").Value == "IoConfig_Globals").Value;
+            Assert.Contains("{error 'The library IoStandard (3.0.0.0) could not be added to the application.'}", globals);
+            Assert.Contains("bUpdateIoInStop : BOOL := False;", globals);
+            Assert.Contains("pIoConfigTaskMap: POINTER TO IoConfigTaskMap;", globals);
+            // No definition code and no messages of handlers: no error POU.
+            Assert.Empty(lm.Elements("pou"));
+        }
+
+        [Fact]
+        public void GetLanguageModel_WithoutPlcLogic_WritesNothing()
+        {
+            IObjectManager objectMgr = ObjectMgr();
+            int nProject = NewProject();
+            Guid deviceGuid = AddDevice(objectMgr, nProject, Guid.Empty, "Device");
+
+            var device = (ILanguageModelProvider)objectMgr.GetObjectToRead(nProject, deviceGuid).Object;
+
+            Assert.Equal(string.Empty, device.GetLanguageModel());
+        }
+    }
+}
