@@ -150,7 +150,7 @@ namespace MasterToolSafety {
         /// </summary>
         private void Engine_UIReady() {
             Splasher.Close();
-            if (!SoftwareInformation.Instance.License.IsValid && !License.LicenseInfo.AlreadyTryConfigLicense) {
+            if (!SoftwareInformation.Instance.License.IsValid && !new License.LicenseInfo().AlreadyTryConfigLicense) {
                 SystemInstances.Engine.CommandManager.GetCommand(License.Constants.LicenseCommandGuid).ExecuteBatch(new string[0]);
             }
         }

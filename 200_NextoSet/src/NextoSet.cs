@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Projects;
 using CodeObject;
 using NetExtensions;
 using System.Collections.ObjectModel;

@@ -21,7 +21,7 @@ namespace NextoSet {
 			// is read-only after construction.
 			this.pairsByTargetId = targetCpuPairs
 				.GroupBy(p => p.TargetDeviceId)
-				.ToDictionary(g => g.Key, g => g.ToReadOnlyCollection())
+				.ToDictionary(g => g.Key, g => (IList<TargetCpuPair>)g.ToReadOnlyCollection())
 				.ToReadOnlyDictionary();
 		}
 

@@ -46,7 +46,7 @@ namespace SafetyToolOem
         /// <param name="stub">The top stub</param>
         /// <param name="includeItSelf">Indicates if 'itSelf' has to be included.</param>
         /// <returns>Stub's children.</returns>
-        public static IEnumerable<IMetaObjectStub> GetDescendants(IMetaObjectStub stub, bool includeItSelf = false)
+        public static IEnumerable<IMetaObjectStub> GetDescendants(this IMetaObjectStub stub, bool includeItSelf = false)
         {
             // Yielding the stub before its children gives depth-first pre-order. For example, for
             // A with child B, which has child C, the result is B, C, or A, B, C when A itself is

@@ -211,7 +211,7 @@ namespace SafetyToolOem
             public bool Contains(string section, string key)
             {
                 ValueId id = new ValueId(section, key);
-                bool contains = _values.Keys.Contains(id);
+                bool contains = _values.ContainsKey(id);
                 return contains;
             }
 

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.BrandLabeling.Tests
     {
         static IOEMCustomization Customization()
         {
-            if (!ComponentManager.Singleton.AllSystemInstancesCreated)
+            if (SystemInstances.EngineOrNull == null)
                 ComponentManager.Singleton.CreateSystemInstances(null);
             return ((IEngine3)SystemInstances.Engine).OEMCustomization;
         }

@@ -6,9 +6,6 @@ namespace ALDARIO.Combivis.Utilities
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.Online;
-    using PELTELOR.ElreVia.Core.Projects;
-    using PELTELOR.ElreVia.Core.Security;
-    using PELTELOR.ElreVia.Core.TargetManagement;
 
     using ALDARIO.Combivis.Utilities.Properties;
 

@@ -1,6 +1,5 @@
 namespace OEMCustomizations
 {
-  using PELTELOR.ElreVia.ComponentModel;
   using PELTELOR.ElreVia.Core;
   using PELTELOR.ElreVia.Core.ComponentModel;
   using PELTELOR.ElreVia.Core.Objects;

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.DeviceObject;
 using SafetyToolOem.DeviceEditors;
 using System;

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Base.Communication.Sequential;
 using ALDARIO.Combivis.Base.OnlineStatus;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.CommServiceStatus

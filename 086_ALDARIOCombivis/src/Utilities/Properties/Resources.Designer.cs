@@ -170,5 +170,119 @@ namespace ALDARIO.Combivis.Utilities.Properties {
                 return ResourceManager.GetString("StartPackageInstallation", resourceCulture);
             }
         }
+        
+        internal static string Pending {
+            get {
+                return ResourceManager.GetString("Pending", resourceCulture);
+            }
+        }
+        
+        internal static string Skipped {
+            get {
+                return ResourceManager.GetString("Skipped", resourceCulture);
+            }
+        }
+        
+        internal static string SeeDetailsLogForFurtherInformation {
+            get {
+                return ResourceManager.GetString("SeeDetailsLogForFurtherInformation", resourceCulture);
+            }
+        }
+        
+        internal static string SomeUpdatesCouldNotBeRetrieved {
+            get {
+                return ResourceManager.GetString("SomeUpdatesCouldNotBeRetrieved", resourceCulture);
+            }
+        }
+        
+        internal static string UpdatesCouldNotBeRetrieved {
+            get {
+                return ResourceManager.GetString("UpdatesCouldNotBeRetrieved", resourceCulture);
+            }
+        }
+        
+        internal static string allUpToDate_Text {
+            get {
+                return ResourceManager.GetString("allUpToDate_Text", resourceCulture);
+            }
+        }
+        
+        internal static string finishedMessageBoxFailedComps {
+            get {
+                return ResourceManager.GetString("finishedMessageBoxFailedComps", resourceCulture);
+            }
+        }
+        
+        internal static string finishedMessageBoxStandart {
+            get {
+                return ResourceManager.GetString("finishedMessageBoxStandart", resourceCulture);
+            }
+        }
+        
+        internal static string logOutputFinished {
+            get {
+                return ResourceManager.GetString("logOutputFinished", resourceCulture);
+            }
+        }
+        
+        internal static string logOutputStarting {
+            get {
+                return ResourceManager.GetString("logOutputStarting", resourceCulture);
+            }
+        }
+        
+        internal static string rsAfterUpdateRestartComputerPrompt {
+            get {
+                return ResourceManager.GetString("rsAfterUpdateRestartComputerPrompt", resourceCulture);
+            }
+        }
+        
+        internal static string rsParameterDescriptionReloaded {
+            get {
+                return ResourceManager.GetString("rsParameterDescriptionReloaded", resourceCulture);
+            }
+        }
+        
+        internal static string rsRestartApplicationPrompt {
+            get {
+                return ResourceManager.GetString("rsRestartApplicationPrompt", resourceCulture);
+            }
+        }
+        
+        internal static string rsTerminateApplicationPrompt {
+            get {
+                return ResourceManager.GetString("rsTerminateApplicationPrompt", resourceCulture);
+            }
+        }
+        
+        internal static string rsUpdateAutoCheckNoUpdateAvailable {
+            get {
+                return ResourceManager.GetString("rsUpdateAutoCheckNoUpdateAvailable", resourceCulture);
+            }
+        }
+        
+        internal static string rsUpdateAutoExecuteQuestion {
+            get {
+                return ResourceManager.GetString("rsUpdateAutoExecuteQuestion", resourceCulture);
+            }
+        }
+        
+        internal static string rsUpdateCheckAlreadyInProgress {
+            get {
+                return ResourceManager.GetString("rsUpdateCheckAlreadyInProgress", resourceCulture);
+            }
+        }
+        
+        internal static string rsUpdateCommandDescription {
+            get {
+                return ResourceManager.GetString("rsUpdateCommandDescription", resourceCulture);
+            }
+        }
+        
+        internal static string rsUpdateCommandName {
+            get {
+                return ResourceManager.GetString("rsUpdateCommandName", resourceCulture);
+            }
+        }
     }
 }

@@ -7,8 +7,8 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Combivis.Controls.Dialogs;
 using ALDARIO.Combivis.Options;
-using ALDARIO.SimpleJson;
-using ALDARIO.Utilities.Update;
+using Aldario.Common.XmlUtilities;
+using ALDARIO.Combivis.Utilities.Update;
 using System.Windows.Forms;
 using ALDARIO.Combivis.Utilities.Update.GUI;
 using ALDARIO.Combivis.Utilities.Update.Dialog;
@@ -50,7 +50,8 @@ namespace ALDARIO.Combivis.Utilities.Update
       {
         // A background thread keeps the check from blocking startup and does not keep the process
         // alive at exit.
-        Thread updateSchedulerThread = new Thread(new ParameterizedThreadStart((x) => startAutomaticCheck()));
+        // The main window may close before the check reports (Invoke then throws): nothing is left to report to.
+        Thread updateSchedulerThread = new Thread(new ParameterizedThreadStart((x) => { try { startAutomaticCheck(); } catch (InvalidOperationException) { } }));
         updateSchedulerThread.IsBackground = true;
         updateSchedulerThread.Start();
       }

@@ -1,7 +1,7 @@
 using PELTELOR.ElreVia.Core.Messages;
 using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities.Update.GUI;
-using ALDARIO.SimpleJson;
+using Aldario.Common.XmlUtilities;
 using ALDARIO.Utilities.CollectionExtensions;
 using ALDARIO.Utilities.NotifyPropertyChanged;
 using System;

@@ -4,7 +4,7 @@ namespace ALDARIO.Combivis.Utilities.Update.FollowUpActions
     using System.Collections.Generic;
     
     using ALDARIO.Combivis.Utilities.Properties;
-    using ALDARIO.ParameterModel.Utilities;
+    using ALDARIO.Combivis.ParameterModel.Utilities;
 
     using PELTELOR.ElreVia.Core.Components;
 

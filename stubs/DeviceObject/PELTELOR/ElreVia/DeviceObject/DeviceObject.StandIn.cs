@@ -126,6 +126,20 @@ namespace PELTELOR.ElreVia.DeviceObject
             }
         }
 
+        /// <summary>The application the device's I/O is mapped in: the first application object below the device; null without one.</summary>
+        public IMetaObject GetApplication()
+        {
+            if (_metaObject == null)
+                return null;
+            foreach (Guid guid in _metaObject.SubObjectGuids)
+            {
+                IMetaObject child = APEnvironment.ObjectMgr.GetObjectToRead(_nProjectHandle, guid);
+                if (child.Object is IApplicationObject)
+                    return child;
+            }
+            return null;
+        }
+
         #endregion
 
         /// <summary>Logical devices whose I/O goes through this device (none in the stand-in).</summary>

@@ -11,6 +11,11 @@ namespace PELTELOR.ElreVia.Compression
         /// Writes <paramref name="stZipFile"/> (replacing it) with each file under the entry name
         /// at the same index. Level 0 stores, 1 to 5 compress fast, above that compress best.
         /// </summary>
+        public static void Pack(string stZipFile, string[] files, string[] entryNames)
+        {
+            Pack(stZipFile, files, entryNames, 6);
+        }
+
         public static void Pack(string stZipFile, string[] files, string[] entryNames, int nLevel)
         {
             CompressionLevel level = nLevel <= 0 ? CompressionLevel.NoCompression

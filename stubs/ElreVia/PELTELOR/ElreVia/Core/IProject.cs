@@ -12,7 +12,16 @@ namespace PELTELOR.ElreVia.Core
         bool Primary { get; }
 
         /// <summary>The application that online commands and compiles work on, or Guid.Empty when none is active.</summary>
-        System.Guid ActiveApplication { get; }
+        System.Guid ActiveApplication { get; set; }
+
+        /// <summary>The nodes selected in the navigator (none when nothing is selected).</summary>
+        Objects.ISVNode[] SelectedSVNodes { get; }
+
+        /// <summary>Saves the project to its file.</summary>
+        void Save();
+
+        /// <summary>Closes the project (without saving).</summary>
+        void Close();
 
         bool HasAttribute(ProjectAttributes attribute);
     }

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Creates an empty project (held in memory) for the file path.</summary>
         IProject CreateProject(string stPath, bool bPrimary);
 
+        /// <summary>Opens the project file (primary when the attributes say so).</summary>
+        IProject OpenProject(string stPath, params ProjectAttributes[] attributes);
+
         /// <summary>Raised when another project becomes the primary one (or none is left).</summary>
         event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
     }

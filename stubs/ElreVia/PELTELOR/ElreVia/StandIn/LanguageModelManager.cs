@@ -14,9 +14,65 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager21
+    public class LanguageModelManager : ILanguageModelManager22
     {
         readonly List<string> _languageModels = new List<string>();
+        readonly Dictionary<Guid, CompiledApplication> _applications = new Dictionary<Guid, CompiledApplication>();
+
+        /// <summary>
+        /// Makes the application known as compiled and downloaded (replacing one with that guid).
+        /// There is no compiler: the caller declares the variables a compile would give
+        /// (<see cref="CompiledApplication.SetVariable"/>).
+        /// </summary>
+        public CompiledApplication AddCompiledApplication(Guid applicationGuid, string stName)
+        {
+            var application = new CompiledApplication(applicationGuid, stName);
+            lock (_applications)
+            {
+                _applications[applicationGuid] = application;
+            }
+            return application;
+        }
+
+        CompiledApplication GetApplication(Guid applicationGuid)
+        {
+            lock (_applications)
+            {
+                CompiledApplication application;
+                return _applications.TryGetValue(applicationGuid, out application) ? application : null;
+            }
+        }
+
+        public Guid GetApplicationGuidByName(string stApplicationName)
+        {
+            lock (_applications)
+            {
+                CompiledApplication application = _applications.Values.FirstOrDefault(a => string.Equals(a.Name, stApplicationName, StringComparison.OrdinalIgnoreCase));
+                return application == null ? Guid.Empty : application.ApplicationGuid;
+            }
+        }
+
+        /// <summary>The variable the expression names in the compiled application, or null (also when it is not compiled).</summary>
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression, bool bForMonitoring)
+        {
+            CompiledApplication application = GetApplication(applicationGuid);
+            ApplicationVariable variable = application == null ? null : application.GetVariable(stExpression);
+            return variable == null ? null : new VarRef(variable);
+        }
+
+        public IParser CreateParser(IScanner scanner)
+        {
+            var standInScanner = scanner as Scanner;
+            if (standInScanner == null)
+                throw new ArgumentException("The scanner was not made by this language model manager.", "scanner");
+            return new Parser(standInScanner);
+        }
+
+        /// <summary>A typifier in the global scope of the compiled application (position and flags do not change what the stand-in does).</summary>
+        public IExpressionTypifier CreateTypifier(Guid applicationGuid, int nPosition, bool bCheckAccess, bool bForWriting)
+        {
+            return new ExpressionTypifier(GetApplication(applicationGuid));
+        }
 
         public IConverterToIEC GetConverterToIEC(bool bWithTypePrefix, bool bWithRadixPrefix, DisplayMode displayMode)
         {
@@ -46,10 +102,10 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
-        /// <summary>There is no compiler: no application has a compiled state.</summary>
+        /// <summary>The application added as compiled, else null (there is no compiler).</summary>
         public ICompileContext GetCompileContext(Guid applicationGuid)
         {
-            return null;
+            return GetApplication(applicationGuid);
         }
 
         /// <summary>There is no compiler: compiling changes nothing.</summary>

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.StandIn
@@ -17,6 +18,17 @@ namespace PELTELOR.ElreVia.StandIn
         public IOnlineApplication GetApplication(Guid applicationGuid)
         {
             return null;
+        }
+
+        /// <summary>A watch of a variable of a compiled application (a reference from the stand-in language model manager).</summary>
+        public IOnlineVarRef CreateWatch(IVarRef varRef)
+        {
+            if (varRef == null)
+                throw new ArgumentNullException("varRef");
+            var standInVarRef = varRef as VarRef;
+            if (standInVarRef == null)
+                throw new ArgumentException("The variable reference was not made by the language model manager.", "varRef");
+            return new OnlineVarRef(standInVarRef);
         }
 
         public IOnlineDevice GetOnlineDevice(Guid deviceObjectGuid)

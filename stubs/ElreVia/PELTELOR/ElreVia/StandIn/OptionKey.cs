@@ -45,6 +45,11 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        public bool HasSubKey(string stSubKeyName)
+        {
+            return OpenSubKey(stSubKeyName) != null;
+        }
+
         public IOptionKey CreateSubKey(string stSubKeyName)
         {
             lock (_subKeys)

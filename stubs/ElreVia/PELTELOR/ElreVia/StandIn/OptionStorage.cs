@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The option storage of the stand-in host: one key tree per root, held in memory.</summary>
     [TypeGuid("{3F6C1B2E-94A7-4D58-B0E3-7A2D5C8E1F49}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Options.IOptionStorage")]
-    public class OptionStorage : IOptionStorage
+    public class OptionStorage : IOptionStorage2
     {
         readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
 

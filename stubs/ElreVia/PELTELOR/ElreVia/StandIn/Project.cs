@@ -4,20 +4,36 @@ using PELTELOR.ElreVia.Core;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>A project held in memory by the stand-in engine.</summary>
-    internal class Project : IProject
+    public class Project : IProject
     {
-        public Project(int nHandle, string stPath, bool bPrimary)
+        readonly ProjectManager _manager;
+
+        internal Project(ProjectManager manager, int nHandle, string stPath, bool bPrimary)
         {
+            _manager = manager;
             Handle = nHandle;
             Path = stPath;
             Primary = bPrimary;
+        }
+
+        /// <summary>The nodes selected in the navigator; set by the navigator (the stand-in has none: set by callers).</summary>
+        public Core.Objects.ISVNode[] SelectedSVNodes { get; set; } = new Core.Objects.ISVNode[0];
+
+        public void Save()
+        {
+            ((ObjectManager)Core.SystemInstances.ObjectMgr).SaveProject(Handle, Path);
+        }
+
+        public void Close()
+        {
+            _manager.Close(this);
         }
 
         public int Handle { get; }
 
         public string Path { get; }
 
-        public bool Primary { get; set; }
+        public bool Primary { get; internal set; }
 
         /// <summary>No application is made active in the stand-in (no online or compile state).</summary>
         public System.Guid ActiveApplication { get; set; }

@@ -7,12 +7,42 @@ using PELTELOR.ElreVia.Core;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The projects of the stand-in engine, held in memory.</summary>
-    internal class ProjectManager : IProjects
+    internal class ProjectManager : IProjects5
     {
         readonly List<Project> _projects = new List<Project>();
         int _nNextHandle = 1;
 
         public event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
+
+        public event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
+
+        public IProject CreateProject(string stLocation, string stName, params ProjectAttributes[] attributes)
+        {
+            return CreateProject(System.IO.Path.Combine(stLocation, stName + ".project"), attributes != null && attributes.Contains(ProjectAttributes.Primary));
+        }
+
+        public IProject OpenProject(string stPath, params ProjectAttributes[] attributes)
+        {
+            IProject project = null;
+            ((ObjectManager)SystemInstances.ObjectMgr).LoadProject(stPath, () => (project = CreateProject(stPath, attributes != null && attributes.Contains(ProjectAttributes.Primary))).Handle);
+            return project;
+        }
+
+        internal void Close(Project project)
+        {
+            bool bPrimary;
+            lock (_projects)
+            {
+                if (!_projects.Remove(project))
+                    return;
+                bPrimary = project.Primary;
+            }
+            if (bPrimary)
+            {
+                PrimaryProjectSwitched?.Invoke(project, null);
+                AfterPrimaryProjectSwitched?.Invoke(project, null);
+            }
+        }
 
         public IProject PrimaryProject
         {
@@ -43,11 +73,14 @@ namespace PELTELOR.ElreVia.StandIn
             {
                 if (bPrimary)
                     _projects.ForEach(p => p.Primary = false);
-                project = new Project(_nNextHandle++, stPath, bPrimary);
+                project = new Project(this, _nNextHandle++, stPath, bPrimary);
                 _projects.Add(project);
             }
             if (bPrimary)
+            {
                 PrimaryProjectSwitched?.Invoke(oldPrimary, project);
+                AfterPrimaryProjectSwitched?.Invoke(oldPrimary, project);
+            }
             return project;
         }
 
@@ -59,7 +92,10 @@ namespace PELTELOR.ElreVia.StandIn
                 _projects.Clear();
             }
             if (oldPrimary != null)
+            {
                 PrimaryProjectSwitched?.Invoke(oldPrimary, null);
+                AfterPrimaryProjectSwitched?.Invoke(oldPrimary, null);
+            }
         }
     }
 }

@@ -30,6 +30,14 @@ namespace PELTELOR.ElreVia.StandIn
             _stText = stText ?? string.Empty;
         }
 
+        /// <summary>The whole text (the stand-in parser reads it itself).</summary>
+        internal string Text
+        {
+            get { return _stText; }
+        }
+
+        public bool AllowMultipleUnderlines { get; set; }
+
         public int Match(TokenType type, bool bConsume, out IToken token)
         {
             int nOffset = _nPosition;

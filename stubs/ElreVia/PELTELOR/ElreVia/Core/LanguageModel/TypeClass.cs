@@ -9,13 +9,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         UInt,
         BOOL,
         BYTE,
-        WORD = Word,
-        DWORD = DWord,
         LWORD,
         SINT,
         USINT,
         INT,
-        UINT = UInt,
         DINT,
         UDINT,
         LINT,
@@ -25,20 +22,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         STRING,
         WSTRING,
         TIME,
-        Time = TIME,
         DATE,
-        Date = DATE,
         /// <summary>DATE_AND_TIME.</summary>
         DT,
-        DateAndTime = DT,
         /// <summary>TIME_OF_DAY.</summary>
         TOD,
-        TimeOfDay = TOD,
         /// <summary>A type declared by the user (structure, function block, ...); also "no type asked for".</summary>
         UserDefined,
         /// <summary>No known type.</summary>
         UNKNOWN,
         /// <summary>No type at all (nothing to derive one from).</summary>
-        TYPE_UNKNOWN
+        TYPE_UNKNOWN,
+        // Other names of the types above. Keep them last: a member added after them would take an existing value.
+        WORD = Word,
+        DWORD = DWord,
+        UINT = UInt,
+        Time = TIME,
+        Date = DATE,
+        DateAndTime = DT,
+        TimeOfDay = TOD
     }
 }

@@ -15,6 +15,8 @@ namespace PELTELOR.ElreVia.Core.Options
         /// <summary>The sub key of that name, or null when there is none.</summary>
         IOptionKey OpenSubKey(string stSubKeyName);
 
+        bool HasSubKey(string stSubKeyName);
+
         /// <summary>The sub key of that name, created when there is none.</summary>
         IOptionKey CreateSubKey(string stSubKeyName);
     }

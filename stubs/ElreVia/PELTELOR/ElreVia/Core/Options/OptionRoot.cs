@@ -11,6 +11,9 @@ namespace PELTELOR.ElreVia.Core.Options
         User,
 
         /// <summary>Options of this installation (all users and projects).</summary>
-        Local
+        Local,
+
+        /// <summary>Options of the current user (all projects).</summary>
+        CurrentUser
     }
 }

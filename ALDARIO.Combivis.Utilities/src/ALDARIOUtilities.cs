@@ -1,0 +1,64 @@
+// Missing vendor code (ALDARIO.Combivis.Utilities), written for part 086: the shared services of the ALDARIO plug-ins.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+
+namespace ALDARIO.Combivis.Utilities
+{
+    /// <summary>
+    /// The shared services of the ALDARIO plug-ins, created by the component manager from the
+    /// classes of part 086 (by their type guids) at first use.
+    /// </summary>
+    public static class ALDARIOUtilities
+    {
+        static readonly Guid GUID_MessageHandler = new Guid("{15E9DF11-AC7B-450A-BCCD-151BC4E216EA}");
+        static readonly Guid GUID_MessageCategory = new Guid("{EB4B5075-02CC-4B98-924E-393B71767C98}");
+        static readonly Guid GUID_Message = new Guid("{B992C3FB-143E-4d0e-8241-12747E2134B7}");
+        static readonly Guid GUID_ProgramController = new Guid("{B3E660F9-EF43-4E39-B1D7-6A0237AF86A3}");
+
+        static IKEBMessageHandler _messageHandler;
+        static IMessageCategory _messageCategory;
+        static IProgramController _programController;
+
+        public static IKEBMessageHandler MessageHandler
+        {
+            get { return _messageHandler ?? (_messageHandler = ComponentManager.Singleton.CreateInstance<IKEBMessageHandler>(GUID_MessageHandler)); }
+        }
+
+        /// <summary>The message category "ALDARIO COMBIVIS 6" (one instance, so that the message store keeps one page for it).</summary>
+        public static IMessageCategory ALDARIOMessageCategory
+        {
+            get { return _messageCategory ?? (_messageCategory = ComponentManager.Singleton.CreateInstance<IMessageCategory>(GUID_MessageCategory)); }
+        }
+
+        public static IProgramController ProgramController
+        {
+            get { return _programController ?? (_programController = ComponentManager.Singleton.CreateInstance<IProgramController>(GUID_ProgramController)); }
+        }
+
+        /// <summary>A message with the current time in front of the text.</summary>
+        public static IKEBMessage CreateALDARIOMessage(int projectHandle, Guid objectGuid, long positionId, Severity severity, string text)
+        {
+            var message = ComponentManager.Singleton.CreateInstance<IKEBMessage>(GUID_Message);
+            message.Init(projectHandle, objectGuid, positionId, severity, text);
+            return message;
+        }
+
+        public static IKEBMessage CreateALDARIOMessage(int projectHandle, Guid objectGuid, long positionId, Severity severity, string text, bool insertTimestamp, MessageDetailsHandler detailsHandler)
+        {
+            var message = ComponentManager.Singleton.CreateInstance<IKEBMessage2>(GUID_Message);
+            message.Init(projectHandle, objectGuid, positionId, severity, text, insertTimestamp, detailsHandler);
+            return message;
+        }
+
+        /// <summary>One new instance of every loaded plug-in class that implements <typeparamref name="T"/>.</summary>
+        public static IEnumerable<T> GetAllInstancesOfType<T>()
+        {
+            return ComponentManager.Singleton.PlugInCache.GetTypes(typeof(T).FullName)
+                .Select(guid => ComponentManager.Singleton.CreateInstance<T>(guid))
+                .ToList();
+        }
+    }
+}

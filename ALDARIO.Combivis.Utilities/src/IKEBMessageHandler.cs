@@ -1,0 +1,18 @@
+// Missing vendor code (ALDARIO.Combivis.Utilities), written for part 086: the message handler of the ALDARIO plug-ins.
+using PELTELOR.ElreVia.Core.Messages;
+
+namespace ALDARIO.Combivis.Utilities
+{
+    /// <summary>Shows messages in a dialog or writes them to the message store (part 086, ALDARIOMessageHandler).</summary>
+    public interface IKEBMessageHandler
+    {
+        /// <summary>Shows the text in a dialog without an image.</summary>
+        void MessageBox(string text);
+
+        /// <summary>Shows the text in a dialog with the image of the severity.</summary>
+        void MessageBox(string text, Severity severity);
+
+        /// <summary>Writes the text to the ALDARIO category of the message store.</summary>
+        void LogMessage(string text, Severity severity);
+    }
+}

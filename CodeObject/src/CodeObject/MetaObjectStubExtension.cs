@@ -1,0 +1,33 @@
+// Missing vendor code (CodeObject), written for this build with only the members that parts 200 and 201 use; not the
+// vendor's own library.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace CodeObject
+{
+    /// <summary>Navigation over the object tree from a stub.</summary>
+    public static class MetaObjectStubExtension
+    {
+        /// <summary>The first direct child whose object is a <typeparamref name="T"/> and matches; null when none (or the stub is null).</summary>
+        public static IMetaObjectStub GetChild<T>(this IMetaObjectStub stub, Func<IMetaObjectStub, bool> predicate)
+        {
+            return stub.GetChildren<T>(predicate).FirstOrDefault();
+        }
+
+        /// <summary>The direct children, in their order, whose objects are <typeparamref name="T"/> and match.</summary>
+        public static IEnumerable<IMetaObjectStub> GetChildren<T>(this IMetaObjectStub stub, Func<IMetaObjectStub, bool> predicate)
+        {
+            if (stub == null)
+                return Enumerable.Empty<IMetaObjectStub>();
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            return stub.SubObjectGuids
+                .Select(guid => objectManager.GetMetaObjectStub(stub.ProjectHandle, guid))
+                .Where(child => child.ObjectType != null && typeof(T).IsAssignableFrom(child.ObjectType))
+                .Where(child => predicate == null || predicate(child))
+                .ToList();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Missing vendor code (Waa.Utilities), written for this build with only the members that parts 190 and 203 use; not
+// the vendor's own library.
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+
+namespace Waa.Utilities
+{
+    /// <summary>Message boxes of the product, over the main window, captioned with the product name.</summary>
+    public static class VeltebexMessageBox
+    {
+        /// <summary>Asks the question with the given buttons and returns the user's answer.</summary>
+        public static DialogResult ShowQuestion(string text, MessageBoxButtons buttons)
+        {
+            return MessageBox.Show(SystemInstances.FrameForm, text, Application.ProductName, buttons, MessageBoxIcon.Question);
+        }
+    }
+}

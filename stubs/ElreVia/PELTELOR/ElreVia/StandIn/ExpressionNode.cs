@@ -1,0 +1,25 @@
+// Stand-in of the host (IDE core) type ExpressionNode: a plain replacement so the parts compile and run; not the real host.
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>A node of an expression tree of the stand-in parser.</summary>
+    internal abstract class ExpressionNode : IExpression
+    {
+        /// <summary>Set by the typifier.</summary>
+        public ICompiledType Type { get; internal set; }
+
+        /// <summary>A node that is no constant folds to nothing.</summary>
+        public virtual ILiteralValue Literal(IScope scope)
+        {
+            return null;
+        }
+
+        public abstract void AcceptVisitor(IExprVisitor visitor);
+
+        public override string ToString()
+        {
+            return ExpressionText.Write(this, null);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in of the host (IDE core) type VarRef: a plain replacement so the parts compile and run; not the real host.
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>A resolved reference to a variable of a compiled application of the stand-in host.</summary>
+    internal class VarRef : IVarRef
+    {
+        public VarRef(ApplicationVariable variable)
+        {
+            Variable = variable;
+        }
+
+        public ApplicationVariable Variable { get; }
+
+        public IAddressInfo AddressInfo
+        {
+            get { return Variable; }
+        }
+    }
+}

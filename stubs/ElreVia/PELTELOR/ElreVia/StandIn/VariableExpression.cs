@@ -1,0 +1,26 @@
+// Stand-in of the host (IDE core) type VariableExpression: a plain replacement so the parts compile and run; not the real host.
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>A name (of a variable, a POU instance or a function).</summary>
+    internal class VariableExpression : ExpressionNode, IVariableExpression
+    {
+        readonly string _stName;
+
+        public VariableExpression(string stName)
+        {
+            _stName = stName;
+        }
+
+        public override void AcceptVisitor(IExprVisitor visitor)
+        {
+            visitor.visit(this);
+        }
+
+        public override string ToString()
+        {
+            return _stName;
+        }
+    }
+}
