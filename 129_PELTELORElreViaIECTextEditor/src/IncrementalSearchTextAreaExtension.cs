@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 
 namespace PELTELOR.ElreVia.IECTextEditor
 {
@@ -210,7 +210,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
                 {
                     // Unused text-document handles are fetched for every line; only
                     // lineOffsetStart feeds the stored offsets.
-                    var textDoc = _textEditor.GetTextDocument(tryOpen: false);
+                    var textDoc = _textEditor.GetTextDocument(false);
                     int lineOffsetStart = textDoc.GetLineStartOffset(line);
                     int lineStartX = textDoc.GetLineStartOffset(line);
                     int lineEndX = textDoc.GetLineLength(line);

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Text;
 
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.EngineWin;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.IECTextEditor
@@ -429,7 +428,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             LanguageModel.IPreCompileContext ctxSearchExpressionParent;
             LanguageModel.IExprement exprCurrent = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition(
                                                             new MySourcePosition(iProjectHandle, gdObject, currentLinePosition, 0),
-                                                            LanguageModel.WhatToFind.eOperand, out ctxSearchExpressionParent);
+                                                            LanguageModelUtilities.WhatToFind.eOperand, out ctxSearchExpressionParent);
 
             if (exprCurrent == null)
                 return;
@@ -442,7 +441,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
                 var exprAlternate = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition(
                                       new MySourcePosition(iProjectHandle, gdObject, currentLinePosition, 0),
-                                      LanguageModel.WhatToFind.eOperand, out ctxSearchExpressionParent);
+                                      LanguageModelUtilities.WhatToFind.eOperand, out ctxSearchExpressionParent);
 
                 // When the line above belongs to a different expression, the step back is undone,
                 // so iFirstLine points at the last matching line.
@@ -464,7 +463,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
                 currentLinePosition = DetermineSourcePositionOfLine(textDocument, iLastLine);
                 exprNext = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition(
                                                             new MySourcePosition(iProjectHandle, gdObject, currentLinePosition, 0),
-                                                            LanguageModel.WhatToFind.eOperand, out ctxSearchExpressionParent);
+                                                            LanguageModelUtilities.WhatToFind.eOperand, out ctxSearchExpressionParent);
             } while (exprCurrent.Equals(exprNext));
 
             iLastLine = iLastLine - 1;

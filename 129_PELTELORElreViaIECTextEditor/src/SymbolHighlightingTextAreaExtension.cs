@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using PELTELOR.ElreVia.CompilerServices;
-using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.LanguageModelUtilities;

@@ -41,6 +41,18 @@ namespace ALDARIO.Combivis.Controls.Dialogs
             Show(null, ALDARIODialogType.OK, caption, text, image);
         }
 
+        /// <summary>A dialog with an OK button over the owner window.</summary>
+        public static void ShowMessage(IWin32Window owner, string text, ALDARIODialogImage image)
+        {
+            Show(owner, ALDARIODialogType.OK, CAPTION, text, image);
+        }
+
+        /// <summary>A dialog with an OK button, without an owner window.</summary>
+        public static void ShowMessage(string text, ALDARIODialogImage image)
+        {
+            Show(null, ALDARIODialogType.OK, CAPTION, text, image);
+        }
+
         static MessageBoxButtons Buttons(ALDARIODialogType type)
         {
             switch (type)

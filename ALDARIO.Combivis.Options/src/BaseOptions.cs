@@ -1,7 +1,11 @@
 // Missing vendor code (ALDARIO.Combivis.Options), written for part 086: the general options of the ALDARIO plug-ins.
 namespace ALDARIO.Combivis.Options
 {
-    /// <summary>General options: which message severities are also shown in a dialog (errors by default).</summary>
+    /// <summary>
+    /// General options: which message severities are also shown in a dialog (errors by default),
+    /// the device communication (pause between online checks, timeout, closing the channels while
+    /// the program is minimized), the start-up wizards of new devices and the editors' navigation state.
+    /// </summary>
     public class BaseOptions : OptionGroup
     {
         public BaseOptions()
@@ -31,6 +35,41 @@ namespace ALDARIO.Combivis.Options
         {
             get { return Get("CheckBoxMessSevInformationChecked", false); }
             set { Set("CheckBoxMessSevInformationChecked", value); }
+        }
+
+        /// <summary>The pause between two online checks of the devices, in ms.</summary>
+        public int CheckConnectionPause
+        {
+            get { return Get("CheckConnectionPause", 2000); }
+            set { Set("CheckConnectionPause", value); }
+        }
+
+        /// <summary>How long a device may take to answer a request, in ms.</summary>
+        public int CommunicationTimeout
+        {
+            get { return Get("CommunicationTimeout", 500); }
+            set { Set("CommunicationTimeout", value); }
+        }
+
+        /// <summary>Close the device channels while the program is minimized.</summary>
+        public bool CloseChannelsWhenMinimized
+        {
+            get { return Get("CloseChannelsWhenMinimized", false); }
+            set { Set("CloseChannelsWhenMinimized", value); }
+        }
+
+        /// <summary>Add the start-up wizard below a new device whose description has one.</summary>
+        public bool AutoAttachWizards
+        {
+            get { return Get("AutoAttachWizards", true); }
+            set { Set("AutoAttachWizards", value); }
+        }
+
+        /// <summary>Keep an editor's navigation state when it is closed and restore it when it is opened again.</summary>
+        public bool RestoreEditorNavigationStateAfterReOpen
+        {
+            get { return Get("RestoreEditorNavigationStateAfterReOpen", true); }
+            set { Set("RestoreEditorNavigationStateAfterReOpen", value); }
         }
     }
 }

@@ -24,6 +24,35 @@ namespace ALDARIO.Combivis.Utilities
         /// </summary>
         public static readonly Guid GUID_DocumentDatabaseAccessor = new Guid("{3453955E-3E6C-4933-94BB-D84B884FA0EB}");
 
+        /// <summary>The "add object" dialog of the ALDARIO objects (part 086, ALDARIOObjectFactoryDialog).</summary>
+        public static readonly Guid GUID_ALDARIOObjectFactoryDialog = new Guid("{BA3CF574-B098-489E-8EC3-A396C2FA2D4D}");
+
+        /// <summary>The factory of the start-up wizard object that is added below a new device (part 149).</summary>
+        public static readonly Guid GUID_ALDARIOStartUpWizardFactory = new Guid("{5B0E3C7A-94D2-4E61-8F3B-2A7C91D4E6F0}");
+
+        /// <summary>The host's command "new project" (arguments: template, file name, folder, project name, update flags).</summary>
+        public static readonly Guid GUID_NEW_PROJECT_COMMAND = new Guid("{7D6B2E8A-1C94-4F3D-A5E0-3B8C6F2D9A14}");
+
+        #endregion
+
+        #region Name spaces of the objects
+
+        /// <summary>The name space of the ALDARIO objects (parameter lists, wizards): their names are unique within it.</summary>
+        public static readonly Guid GUID_NAMESPACE = new Guid("{2F4A6C8E-0B1D-4E3F-9A5C-7D8E1F2A3B4C}");
+
+        /// <summary>The host's name space of the devices' names.</summary>
+        public static readonly Guid GUID_DeviceObjectNAMESPACE = new Guid("{1ee21fdd-5562-44a0-a3ce-665d74916d50}");
+
+        #endregion
+
+        #region Identification of the ALDARIO device (the device description of every ALDARIO drive)
+
+        public const int ALDARIO_DEVICE_DEVICEIDENTIFICATION_TYPE = 4200;
+
+        public const string ALDARIO_DEVICE_DEVICEIDENTIFICATION_ID = "ALDARIO 0001";
+
+        public const string ALDARIO_DEVICE_DEVICEIDENTIFICATION_VERSION = "1.0.0.0";
+
         #endregion
 
         #region Ids of the device parameters that hold the communication settings

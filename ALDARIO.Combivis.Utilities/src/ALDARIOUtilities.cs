@@ -17,10 +17,23 @@ namespace ALDARIO.Combivis.Utilities
         static readonly Guid GUID_MessageCategory = new Guid("{EB4B5075-02CC-4B98-924E-393B71767C98}");
         static readonly Guid GUID_Message = new Guid("{B992C3FB-143E-4d0e-8241-12747E2134B7}");
         static readonly Guid GUID_ProgramController = new Guid("{B3E660F9-EF43-4E39-B1D7-6A0237AF86A3}");
+        static readonly Guid GUID_Common = new Guid("{B5D4F2AF-9715-4F99-8314-D500B2E63566}");
+        static readonly Guid GUID_ObjectAndDeviceTreeHelper = new Guid("{AA4EA45F-F997-4087-B3D2-A4B8266A8E23}");
+        static readonly Guid GUID_SystemEvents = new Guid("{96D7ED92-4425-4F45-A152-3A5C563E336F}");
+        static readonly Guid GUID_PersistentEditorStateStorage = new Guid("{65E97625-CC98-4CC7-8569-8C50E6B496A5}");
+        static readonly Guid GUID_FileDialogStates = new Guid("{F1A57D36-269E-43B9-BA9C-C4A8FA0B3F4D}");
+        static readonly Guid GUID_DeviceObjectInfoFactory = new Guid("{60F05CE6-6E6F-431B-A580-FF64A136641D}");
 
         static IKEBMessageHandler _messageHandler;
         static IMessageCategory _messageCategory;
         static IProgramController _programController;
+        static IKEBCommon _common;
+        static IObjectAndDeviceTreeHelper _objectAndDeviceTreeHelper;
+        static ISystemEventsProvider _systemEvents;
+        static IEditorStateStorage _persistentEditorStateStorage;
+        static IFileDialogStatePersistence2 _fileDialogStates;
+        static IKEBDeviceObjectInfoFactory _deviceObjectInfoFactory;
+        static readonly DeviceReferenceHelper s_deviceReferenceHelper = new DeviceReferenceHelper();
 
         public static IKEBMessageHandler MessageHandler
         {
@@ -36,6 +49,42 @@ namespace ALDARIO.Combivis.Utilities
         public static IProgramController ProgramController
         {
             get { return _programController ?? (_programController = ComponentManager.Singleton.CreateInstance<IProgramController>(GUID_ProgramController)); }
+        }
+
+        public static IKEBCommon Common
+        {
+            get { return _common ?? (_common = ComponentManager.Singleton.CreateInstance<IKEBCommon>(GUID_Common)); }
+        }
+
+        public static IObjectAndDeviceTreeHelper ObjectAndDeviceTreeHelper
+        {
+            get { return _objectAndDeviceTreeHelper ?? (_objectAndDeviceTreeHelper = ComponentManager.Singleton.CreateInstance<IObjectAndDeviceTreeHelper>(GUID_ObjectAndDeviceTreeHelper)); }
+        }
+
+        public static ISystemEventsProvider SystemEvents
+        {
+            get { return _systemEvents ?? (_systemEvents = ComponentManager.Singleton.CreateInstance<ISystemEventsProvider>(GUID_SystemEvents)); }
+        }
+
+        /// <summary>The editor states, kept beside the project file.</summary>
+        public static IEditorStateStorage PersistentEditorStateStorage
+        {
+            get { return _persistentEditorStateStorage ?? (_persistentEditorStateStorage = ComponentManager.Singleton.CreateInstance<IEditorStateStorage>(GUID_PersistentEditorStateStorage)); }
+        }
+
+        public static IFileDialogStatePersistence2 FileDialogStates
+        {
+            get { return _fileDialogStates ?? (_fileDialogStates = ComponentManager.Singleton.CreateInstance<IFileDialogStatePersistence2>(GUID_FileDialogStates)); }
+        }
+
+        public static IKEBDeviceObjectInfoFactory ALDARIODeviceObjectInfoFactory
+        {
+            get { return _deviceObjectInfoFactory ?? (_deviceObjectInfoFactory = ComponentManager.Singleton.CreateInstance<IKEBDeviceObjectInfoFactory>(GUID_DeviceObjectInfoFactory)); }
+        }
+
+        public static DeviceReferenceHelper DeviceReferenceHelper
+        {
+            get { return s_deviceReferenceHelper; }
         }
 
         /// <summary>A message with the current time in front of the text.</summary>

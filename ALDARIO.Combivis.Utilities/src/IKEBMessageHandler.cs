@@ -1,4 +1,5 @@
 // Missing vendor code (ALDARIO.Combivis.Utilities), written for part 086: the message handler of the ALDARIO plug-ins.
+using System;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace ALDARIO.Combivis.Utilities
@@ -14,5 +15,8 @@ namespace ALDARIO.Combivis.Utilities
 
         /// <summary>Writes the text to the ALDARIO category of the message store.</summary>
         void LogMessage(string text, Severity severity);
+
+        /// <summary>Writes the text to the ALDARIO category of the message store, for the object of the project.</summary>
+        void LogMessage(string text, Severity severity, int projectHandle, Guid objectGuid);
     }
 }

@@ -1,6 +1,8 @@
-// Missing vendor code (Aldario.Common.NotifyPropertyChanged), written for part 130: base class of the view models.
+// Missing vendor code (Aldario.Common.NotifyPropertyChanged), written for parts 130 and 086: base class of the view models.
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
 namespace Aldario.Common.NotifyPropertyChanged
@@ -20,6 +22,12 @@ namespace Aldario.Common.NotifyPropertyChanged
             field = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             return true;
+        }
+
+        /// <summary>As SetProperty, for the property that the expression names (e.g. () => Name).</summary>
+        protected bool SetProperty<T>(ref T field, T value, Expression<Func<T>> property)
+        {
+            return SetProperty(ref field, value, ((MemberExpression)property.Body).Member.Name);
         }
     }
 }

@@ -1,10 +1,12 @@
-// Missing vendor code (Aldario.Common.XmlUtilities), written for part 086: reads objects from XML files.
+// Missing vendor code (Aldario.Common.XmlUtilities), written for part 086: reads objects from XML files and writes them to XML text.
 using System.IO;
+using System.Text;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace Aldario.Common.XmlUtilities
 {
-    /// <summary>Reads an object from an XML file written by the XmlSerializer.</summary>
+    /// <summary>Reads an object from XML (a file, a stream or a text) written by the XmlSerializer, and writes one to XML text.</summary>
     public static class XmlDeSerializer
     {
         /// <summary>
@@ -17,6 +19,36 @@ namespace Aldario.Common.XmlUtilities
             {
                 return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
             }
+        }
+
+        /// <summary>Deserializes the stream (from its current position) into a <typeparamref name="T"/>.</summary>
+        public static T XMLDeserializeStream<T>(this Stream stream)
+        {
+            return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
+
+        /// <summary>Deserializes the XML text into a <typeparamref name="T"/>.</summary>
+        public static T XMLDeserializeString<T>(this string xml)
+        {
+            using (var reader = new StringReader(xml))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+
+        /// <summary>
+        /// The object as indented XML text; with <paramref name="xmlRootNode"/> the text starts with
+        /// the XML declaration, else it is only the object's element.
+        /// </summary>
+        public static string XMLSerializeToString<T>(T obj, bool xmlRootNode = true)
+        {
+            var text = new StringBuilder();
+            var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = !xmlRootNode };
+            using (XmlWriter writer = XmlWriter.Create(text, settings))
+            {
+                new XmlSerializer(typeof(T)).Serialize(writer, obj);
+            }
+            return text.ToString();
         }
     }
 }

@@ -137,6 +137,9 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter.Tests
             public void SuspendMonitoring() { }
             public void ResumeMonitoring() { }
             public void Release() { }
+            public bool Forced => false;
+            public byte[] RawValue => null;
+            public object PreparedValue { get; set; }
         }
     }
 }

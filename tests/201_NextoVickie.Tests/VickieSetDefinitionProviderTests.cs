@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using NextoSet;
+using NextoSet.Tests;
 using PELTELOR.ElreVia.Core.Components;
 using Xunit;
 

@@ -12,41 +12,18 @@ namespace ALDARIO.Combivis.Utilities
     using System.Xml.Serialization;
 
     using PELTELOR.ElreVia;
-    using PELTELOR.ElreVia.Core.Application;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.Online;
     using PELTELOR.ElreVia.DeviceObject;
-    using PELTELOR.ElreVia.ObjectEditor;
 
     using ALDARIO.Combivis.Options.Base;
-    using ALDARIO.Combivis.Options.OptionAccess;
+    using static ALDARIO.Combivis.Options.OptionAccess;
     using ALDARIO.Combivis.Utilities.Properties;
-    using ALDARIO.Combivis.Wizard;
 
-    using Aldario.Common.ExceptionExtension;
     using Aldario.Common.NFOCodec;
     using Aldario.Common.XmlUtilities;
-
-    using ALDARIOAlgos;
-    using ALDARIOAlgos.CodeGenLibraryLowLevel.DCView;
-
-    using ALDARIOControlLibrary;
-
-    using ALDARIODeviceCommSettings;
-
-    using ALDARIOMessages;
-
-    using ALDARIOOptions;
-
-    using ALDARIOParameterModelInterfaces;
-
-    using ALDARIOResources;
-
-    using ALDARIOUtilities.CommScheduler;
-
-    using LibraryFileChecker;
 
     using Microsoft.Win32;
     using PELTELOR.ElreVia.Core.Messages;

@@ -10,13 +10,9 @@ namespace ALDARIO.Combivis.Utilities
     using System.Xml.Schema;
 
     using PELTELOR.ElreVia;
-    using PELTELOR.ElreVia.Core.Application;
-    using PELTELOR.ElreVia.Core.Application.Tasks;
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.DeviceObject;
-
-    using ALDARIOAlgos;
 
     [TypeGuid("{9CCD0390-0EAC-4224-A320-DEA5D7647214}")]
     [SystemInterface("IKEBDeviceSettingsHelper")]

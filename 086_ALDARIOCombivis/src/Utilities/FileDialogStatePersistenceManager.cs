@@ -7,7 +7,7 @@ namespace ALDARIO.Combivis.Utilities
     using PELTELOR.ElreVia;
     using PELTELOR.ElreVia.Core.Components;
 
-    using ALDARIO.Combivis.Options.OptionAccess;
+    using static ALDARIO.Combivis.Options.OptionAccess;
     using ALDARIO.Combivis.Options.Base;
 
     using Aldario.Common.XmlUtilities;

@@ -2,7 +2,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Options;
-using ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using Microsoft.Win32;
 using System;
 using System.Collections;
@@ -39,7 +39,7 @@ namespace ALDARIO.Combivis.Utilities
             //Option changed to remove temporary projects from recent project list
             APEnvironment.OptionStorage.OptionChanged += OptionStorage_OptionChanged;
             //Project switch to remove temporary project files, i.e: after finishing verification
-            SystemEvents.Engine_Event_PrimaryProjectSwitched += SystemEvents_Engine_Event_PrimaryProjectSwitched;
+            ALDARIOUtilities.SystemEvents.Engine_Event_PrimaryProjectSwitched += SystemEvents_Engine_Event_PrimaryProjectSwitched;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Base.Communication.Sequential;
 using ALDARIO.Combivis.Base.OnlineStatus;
 using ALDARIO.Combivis.ParameterModel.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.CommServiceStatus
 {

@@ -6,7 +6,7 @@ namespace ALDARIO.Combivis.Base.Communication
 	/// </summary>
 	class ALDARIOCommResponse : IKEBCommResponse
 	{
-		public ALDARIOCommResponse(IKEBCommRequest request, int resultCode, string receivedText, int[] receivedData)
+		public ALDARIOCommResponse(IKEBCommRequest request, int resultCode, string receivedText, params int[] receivedData)
 		{
 			ReceivedText = receivedText;
 

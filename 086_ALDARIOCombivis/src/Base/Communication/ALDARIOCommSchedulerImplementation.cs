@@ -2,7 +2,7 @@ using Aldario.Com;
 using Aldario.Com.DIN66019II;
 using Aldario.Common.Collections;
 using Aldario.Common.SerialPorts;
-using ALDARIO.Combivis.Options.OptionAccess;
+using static ALDARIO.Combivis.Options.OptionAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;

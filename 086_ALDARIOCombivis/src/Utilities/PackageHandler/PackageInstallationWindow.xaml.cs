@@ -1,5 +1,4 @@
 using ALDARIO.Combivis.Utilities.Properties;
-using ALDARIO.WPFLibrary.Styles.MetroWindow;
 using System;
 using System.Windows;
 using System.Windows.Interop;

@@ -1,9 +1,6 @@
 using ALDARIO.Combivis.Base.Communication.Sequential;
 using PELTELOR.ElreVia.Core.Components;
-using ALDARIO.Combivis.Utilities.Logging;
 using ALDARIO.Utilities;
-using ALDARIOGeneralUtils.Logging;
-using ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.Communication.SACB
 {

@@ -3,7 +3,6 @@ using Aldario.Common.XmlUtilities;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Utilities.FieldbusXML.IOLink
 {

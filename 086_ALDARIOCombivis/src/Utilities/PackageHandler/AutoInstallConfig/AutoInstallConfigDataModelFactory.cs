@@ -77,7 +77,7 @@ namespace ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig
             }
         }
 
-        public IAutoInstallConfigDataModel CreateConfig(AutoInstallConfig xmlConfig)
+        public IAutoInstallConfigDataModel CreateConfig(global::AutoInstallConfig xmlConfig)
         {
             if (xmlConfig == null)
             {
@@ -97,7 +97,7 @@ namespace ALDARIO.Combivis.Utilities.PackageHandler.AutoInstallConfig
         /// The flag counts as set whenever the HideInUI element is present at all, whatever its
         /// content.
         /// </summary>
-        private static bool evaluateHideInUi(AutoInstallConfig xmlConfig)
+        private static bool evaluateHideInUi(global::AutoInstallConfig xmlConfig)
         {
             bool hideInUi = false;
             if (xmlConfig.HideInUI != null)

@@ -7,17 +7,11 @@ namespace PELTELOR.ElreVia.IECTextEditor
 	using PELTELOR.ElreVia.Core;
 	using PELTELOR.ElreVia.Core.Commands;
 	using PELTELOR.ElreVia.Core.ComponentModel;
-	using PELTELOR.ElreVia.Core.Compile;
-	using PELTELOR.ElreVia.Core.Compile.PredefinedLibraryAttributes;
 	using PELTELOR.ElreVia.Core.LanguageModel;
-	using PELTELOR.ElreVia.Core.Msg;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Options;
-	using PELTELOR.ElreVia.Core.Project;
-	using PELTELOR.ElreVia.Core.Settings;
 	using PELTELOR.ElreVia.Core.Messages;
 	using PELTELOR.ElreVia.Core.Online;
-	using PELTELOR.ElreVia.Core.Visualization;
 
 	using PELTELOR.ElreVia.WatchList;
 	using PELTELOR.ElreVia.AutoDeclare;
@@ -26,14 +20,13 @@ namespace PELTELOR.ElreVia.IECTextEditor
 	using PELTELOR.ElreVia.ProjectCompare;
 	using PELTELOR.ElreVia.InputAssistant;
 	using PELTELOR.ElreVia.Bookmarks;
-	using PELTELOR.ElreVia.Controls.ProjectExplorer;
 
 	/// <summary>
 	/// Static entry point through which the editor reaches the tool's services. Shared managers are
 	/// exposed as properties that resolve to one common instance; per-use objects come from Create
 	/// methods that build a new one on each call.
 	/// </summary>
-	static class APEnvironment
+	static partial class APEnvironment
 	{
 		/// <summary>
 		/// The bag is built on first access, not at type load, so injection runs only once the
@@ -208,7 +201,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 	/// constructor's InjectDependencies call, so no property should be read before construction
 	/// finishes.
 	/// </summary>
-	class DependencyBag : IDependencyInjectable
+	partial class DependencyBag : IDependencyInjectable
 	{
 		public DependencyBag()
 		{

@@ -2378,7 +2378,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
 			_3SCLM.ISourcePosition sp = new MySourcePosition( ProjectHandle, ObjectGuid, nPosition, 0 );
 			_3SCLM.IPreCompileContext pcc;
-			_3SCLM.IExprement expr = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition( sp, _3SCLM.WhatToFind.Outermost, out pcc );
+			_3SCLM.IExprement expr = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition( sp, LanguageModelUtilities.WhatToFind.Outermost, out pcc );
 			if( expr == null || pcc == null )
 				return false;
 
@@ -2948,7 +2948,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
 			_3SCLM.ISourcePosition sp = new MySourcePosition( ProjectHandle, ObjectGuid, nPosition, 0 );
 			_3SCLM.IPreCompileContext pcc;
-			_3SCLM.IExprement expr = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition( sp, _3SCLM.WhatToFind.Outermost, out pcc );
+			_3SCLM.IExprement expr = APEnvironment.LanguageModelMgr.FindExpressionAtSourcePosition( sp, LanguageModelUtilities.WhatToFind.Outermost, out pcc );
 			if( expr == null || pcc == null )
 				return base.GetOnlineHelpKeyword();
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Controls.Controls;

@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Options;
-using PELTELOR.ElreVia.Core.Application;
 
 namespace PELTELOR.ElreVia.IECTextEditor
 {

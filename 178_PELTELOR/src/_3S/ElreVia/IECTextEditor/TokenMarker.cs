@@ -450,7 +450,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
         /// <param name="token">the current token</param>
         /// <param name="nLine">nLine which contains token</param>
         /// <param name="bForward">search forward?</param>
-        private Token GetNextToken(SynEdControl syned, Token token, ref int nLine, bool bForward)
+        internal Token GetNextToken(SynEdControl syned, Token token, ref int nLine, bool bForward)
         {
             Debug.Assert(syned != null);
             Debug.Assert(token != null);
@@ -678,7 +678,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             return false;
         }
 
-        private static string GetTokenText(SynEdControl syned, int nLine, Token token)
+        internal static string GetTokenText(SynEdControl syned, int nLine, Token token)
         {
             int nOffset = syned.Buffer.GetLineStartOffset(nLine) + token.Offset;
             string stToken = syned.Buffer.GetText(nOffset, token.Length);

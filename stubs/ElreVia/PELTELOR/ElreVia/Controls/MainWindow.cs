@@ -21,12 +21,12 @@ namespace PELTELOR.ElreVia.Controls
         /// <summary>Menu of the commands whose category no loaded plug-in describes.</summary>
         internal const string OTHER_CATEGORY = "Other";
 
-        readonly Engine _engine;
+        readonly StandIn.Engine _engine;
         readonly MenuStrip _menu = new MenuStrip();
         readonly ListBox _messages = new ListBox();
         readonly StatusStrip _status = new StatusStrip();
 
-        internal MainWindow(Engine engine)
+        internal MainWindow(StandIn.Engine engine)
         {
             _engine = engine;
             Text = Application.ProductName + " - " + ComponentManager.Singleton.ActiveProfileName;

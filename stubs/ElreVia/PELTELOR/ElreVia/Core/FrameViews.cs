@@ -55,6 +55,39 @@ namespace PELTELOR.ElreVia.Core
                 }
             }
 
+            /// <summary>All open views.</summary>
+            public IView[] GetViews()
+            {
+                OpenViews views = Of(frame);
+                lock (views)
+                {
+                    return views.Views.Select(v => v.Value).ToArray();
+                }
+            }
+
+            /// <summary>
+            /// Closes the open view: it leaves the main window (a control is disposed) and the
+            /// stand-in frame raises ViewClosed.
+            /// </summary>
+            public void CloseView(IView view)
+            {
+                OpenViews views = Of(frame);
+                lock (views)
+                {
+                    if (views.Views.RemoveAll(v => v.Value == view) == 0)
+                        return;
+                    if (views.Active == view)
+                        views.Active = null;
+                }
+                Control control = view as Control;
+                if (control != null)
+                {
+                    control.Parent?.Controls.Remove(control);
+                    control.Dispose();
+                }
+                (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewClosed(view);
+            }
+
             /// <summary>
             /// Opens a new view made by the factory of that type guid; a view that is a control is
             /// shown in the main window.

@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The value of the first provider that has it; throws when none has.</summary>
         object GetValue(string stCategory, string stKey);
+
+        bool GetBoolValue(string stCategory, string stKey);
     }
 }

@@ -6,6 +6,9 @@ namespace PELTELOR.ElreVia.Core
     {
         int Handle { get; }
 
+        /// <summary>The project's identifier (unique among the open projects).</summary>
+        string Id { get; }
+
         /// <summary>The project file.</summary>
         string Path { get; }
 

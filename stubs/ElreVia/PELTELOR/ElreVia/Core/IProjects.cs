@@ -13,6 +13,8 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Creates an empty project (held in memory) for the file path.</summary>
         IProject CreateProject(string stPath, bool bPrimary);
 
+        IProject CreateProject(string stLocation, string stName, params ProjectAttributes[] attributes);
+
         /// <summary>Opens the project file (primary when the attributes say so).</summary>
         IProject OpenProject(string stPath, params ProjectAttributes[] attributes);
 

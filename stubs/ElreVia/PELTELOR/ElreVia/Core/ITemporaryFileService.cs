@@ -6,5 +6,11 @@ namespace PELTELOR.ElreVia.Core
     {
         /// <summary>The path of an empty temporary file of that name.</summary>
         string GetTempFile(string stName);
+
+        /// <summary>A new empty temporary file named after <paramref name="stName"/> with the extension.</summary>
+        string GetTempFile(string stName, string stExtension);
+
+        /// <summary>A temporary folder for <paramref name="stName"/> (created).</summary>
+        string GetTempFolder(string stName);
     }
 }

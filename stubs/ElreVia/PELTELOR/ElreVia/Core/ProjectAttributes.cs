@@ -6,6 +6,8 @@ namespace PELTELOR.ElreVia.Core
     {
         Primary,
         /// <summary>The project's objects take part in the language model (compile) of the primary project.</summary>
-        ProvidesLanguageModel
+        ProvidesLanguageModel,
+        /// <summary>The project is not to be changed.</summary>
+        ReadOnly
     }
 }

@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public enum WhatToFind
     {
         Declaration,
-        Definition
+        Definition,
+        eOperand,
+        Outermost
     }
 }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.OnlineUI
         void BeginPreselectOnlineState(OnlineState onlineState);
 
         void EndPreselectOnlineState();
+
+        /// <summary>Asks for the online state (application and instance) to show an object in; false when none is chosen.</summary>
+        bool SelectOnlineState(int nProjectHandle, System.Guid objectGuid, ref OnlineState onlineState);
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace PELTELOR.ElreVia.OnlineUI
 {
     /// <summary>The online application and instance that an editor shows.</summary>
-    public class OnlineState
+    public struct OnlineState
     {
         public Guid OnlineApplication;
 

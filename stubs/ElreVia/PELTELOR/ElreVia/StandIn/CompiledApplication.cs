@@ -67,5 +67,17 @@ namespace PELTELOR.ElreVia.StandIn
         {
             return new string((stPath ?? string.Empty).Where(c => !char.IsWhiteSpace(c)).ToArray());
         }
+
+        /// <summary>The stand-in's applications declare variables, no signatures.</summary>
+        public ISignature GetSignatureById(int nSignatureId)
+        {
+            return null;
+        }
+
+        /// <summary>The stand-in's applications declare variables, no signatures.</summary>
+        public ISignature this[int nSignatureId]
+        {
+            get { return null; }
+        }
     }
 }

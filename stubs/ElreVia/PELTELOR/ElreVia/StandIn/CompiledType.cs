@@ -13,9 +13,21 @@ namespace PELTELOR.ElreVia.StandIn
 
         public TypeClass Class { get; }
 
+        /// <summary>The stand-in language model has no reference types.</summary>
+        public ICompiledType DeRefType
+        {
+            get { return this; }
+        }
+
         public override string ToString()
         {
             return TypeNames.Name(Class);
+        }
+
+        /// <summary>The stand-in's types are elementary: no base type.</summary>
+        public ICompiledType BaseType
+        {
+            get { return null; }
         }
     }
 }

@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.StandIn
 
         public TypeClass To { get; }
 
+        /// <summary>The stand-in parser makes only the conversions written in the source.</summary>
+        public bool Implicit
+        {
+            get { return false; }
+        }
+
         public override void AcceptVisitor(IExprVisitor visitor)
         {
             visitor.visit(this);

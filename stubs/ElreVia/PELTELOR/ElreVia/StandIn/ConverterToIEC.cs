@@ -28,5 +28,17 @@ namespace PELTELOR.ElreVia.StandIn
                 return (_bWithRadixPrefix ? "16#" : "") + ul.ToString("X", CultureInfo.InvariantCulture);
             return (_bWithRadixPrefix ? "2#" : "") + Convert.ToString(unchecked((long)ul), 2);
         }
+
+        /// <summary>Integers as <see cref="GetInteger"/>, booleans as TRUE/FALSE, other values as their invariant text.</summary>
+        public string GetLiteralText(object value, TypeClass typeClass)
+        {
+            if (value == null)
+                throw new ArgumentNullException("value");
+            if (value is bool)
+                return (bool)value ? "TRUE" : "FALSE";
+            if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long || value is ulong)
+                return GetInteger(value, typeClass);
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -9,12 +9,28 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly List<IEditor> _editors = new List<IEditor>();
 
+        public void SaveAllEditors(bool bCommit)
+        {
+            foreach (IEditor editor in GetEditors())
+                editor.Save(bCommit);
+        }
+
         public IEditor[] GetEditors()
         {
             lock (_editors)
             {
                 return _editors.ToArray();
             }
+        }
+
+        public IEditor[] GetEditors(int nProjectHandle, System.Guid objectGuid)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(GetEditors(), e => e.ProjectHandle == nProjectHandle && e.ObjectGuid == objectGuid));
+        }
+
+        public void SaveEditor(IEditor editor, bool bCommit)
+        {
+            editor.Save(bCommit);
         }
     }
 }

@@ -17,9 +17,28 @@ namespace PELTELOR.ElreVia.StandIn
 
         public abstract void AcceptVisitor(IExprVisitor visitor);
 
+        public virtual bool IsLiteral
+        {
+            get { return false; }
+        }
+
+        /// <summary>The stand-in has no memory layout, so no node has a fixed place.</summary>
+        public IDataLocation DataLocation(IScope scope)
+        {
+            return null;
+        }
+
+        public ICodeGeneratorAttributes CGAttributes { get; set; }
+
         public override string ToString()
         {
             return ExpressionText.Write(this, null);
+        }
+
+        /// <summary>The stand-in parser keeps no source positions.</summary>
+        public ISourcePosition Position
+        {
+            get { return null; }
         }
     }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The frame of the stand-in host: its main window, created by the launcher under this type guid.</summary>
     [TypeGuid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}")]
-    public class Frame : IFrame
+    public class Frame : IFrame2
     {
         readonly MainWindow _window;
 
@@ -21,6 +21,13 @@ namespace PELTELOR.ElreVia.StandIn
         public Form Form
         {
             get { return _window; }
+        }
+
+        public event ViewEventHandler ViewClosed;
+
+        internal void OnViewClosed(IView view)
+        {
+            ViewClosed?.Invoke(this, new ViewEventArgs(view));
         }
     }
 }

@@ -57,7 +57,7 @@ namespace PELTELOR.ElreVia.StandIn
         {
             CompiledApplication application = GetApplication(applicationGuid);
             ApplicationVariable variable = application == null ? null : application.GetVariable(stExpression);
-            return variable == null ? null : new VarRef(variable);
+            return variable == null ? null : new VarRef(variable) { ApplicationGuid = applicationGuid };
         }
 
         public IParser CreateParser(IScanner scanner)
@@ -171,6 +171,31 @@ namespace PELTELOR.ElreVia.StandIn
         {
             Guid value;
             return attr != null && Guid.TryParse(attr.Value, out value) && value == guid;
+        }
+
+        /// <summary>The stand-in keeps no language model of source positions: no expression is found.</summary>
+        public IExprement FindExpressionAtSourcePosition(ISourcePosition position, LanguageModelUtilities.WhatToFind whatToFind, out IPreCompileContext pcc)
+        {
+            pcc = null;
+            return null;
+        }
+
+        /// <summary>The stand-in has no signatures of objects.</summary>
+        public ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc)
+        {
+            pcc = null;
+            return null;
+        }
+
+        /// <summary>The stand-in's online values are values, not raw bytes: nothing to convert.</summary>
+        public bool CanConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            return false;
+        }
+
+        public object ConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            throw new NotSupportedException("The stand-in host has no raw values to convert.");
         }
     }
 }

@@ -19,6 +19,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         public TypeClass ConstantType { get; }
 
+        public override bool IsLiteral
+        {
+            get { return true; }
+        }
+
         public override ILiteralValue Literal(IScope scope)
         {
             return LiteralValue;

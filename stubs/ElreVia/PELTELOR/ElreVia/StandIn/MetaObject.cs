@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.StandIn
 
         public string Name { get; internal set; }
 
-        public Guid ParentObjectGuid { get; }
+        public Guid ParentObjectGuid { get; internal set; }
 
         public Guid[] SubObjectGuids
         {

@@ -35,6 +35,11 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>The first loaded provider that has the value, or null.</summary>
+        public bool GetBoolValue(string stCategory, string stKey)
+        {
+            return Convert.ToBoolean(GetValue(stCategory, stKey), CultureInfo.InvariantCulture);
+        }
+
         IOEMCustomizationProvider Provider(string stCategory, string stKey)
         {
             if (_providers == null)

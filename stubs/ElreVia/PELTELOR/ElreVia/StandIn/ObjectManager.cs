@@ -23,6 +23,7 @@ namespace PELTELOR.ElreVia.StandIn
                 throw new ArgumentNullException("obj");
             if (objectGuid == Guid.Empty)
                 objectGuid = Guid.NewGuid();
+            ObjectAdding?.Invoke(this, new ObjectAddingEventArgs(nProjectHandle, parentGuid, obj));
             lock (_projects)
             {
                 Dictionary<Guid, MetaObject> objects;
@@ -45,6 +46,7 @@ namespace PELTELOR.ElreVia.StandIn
                 obj.MetaObject = metaObject;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
+            ObjectAdded?.Invoke(this, new ObjectEventArgs(nProjectHandle, objectGuid));
             return objectGuid;
         }
 
@@ -174,11 +176,15 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (string.IsNullOrEmpty(stNewName))
                 throw new ArgumentNullException("stNewName");
+            string stOldName;
             lock (_projects)
             {
-                Get(nProjectHandle, objectGuid).Name = stNewName;
+                MetaObject metaObject = Get(nProjectHandle, objectGuid);
+                stOldName = metaObject.Name;
+                metaObject.Name = stNewName;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Rename, objectGuid);
+            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName));
         }
 
         /// <summary>The undo manager of the project: an instance of the loaded plug-in type that implements IUndoManager.</summary>
@@ -271,6 +277,142 @@ namespace PELTELOR.ElreVia.StandIn
                     }
                 }
             }
+        }
+
+        /// <summary>Loads a project file's content from a stream into a new, non-primary project.</summary>
+        public int LoadProject(System.IO.Stream stream, string stFileName, string stTempFolder)
+        {
+            string stPath = System.IO.Path.Combine(stTempFolder, System.IO.Path.GetFileName(string.IsNullOrEmpty(stFileName) ? "Loaded.project" : stFileName));
+            using (var file = System.IO.File.Create(stPath))
+                stream.CopyTo(file);
+            int nProjectHandle = -1;
+            LoadProject(stPath, () => nProjectHandle = Core.SystemInstances.Engine.Projects.CreateProject(stPath, false).Handle);
+            return nProjectHandle;
+        }
+
+        public bool ExistsProject(int nProjectHandle)
+        {
+            return Core.SystemInstances.Engine.Projects.GetProjectByHandle(nProjectHandle) != null;
+        }
+
+        public void CloseProject(int nProjectHandle)
+        {
+            Core.SystemInstances.Engine.Projects.GetProjectByHandle(nProjectHandle)?.Close();
+        }
+
+        /// <summary>The stand-in's projects are all made with the active profile.</summary>
+        public void GetProfile(int nProjectHandle, out Profile profile, out string stProfileName)
+        {
+            profile = ComponentManager.Singleton.ActiveProfile;
+            stProfileName = ComponentManager.Singleton.ActiveProfileName;
+        }
+
+        public event ObjectAddingEventHandler ObjectAdding;
+
+        public event ObjectEventHandler ObjectAdded;
+
+        /// <summary>The stand-in holds every object from the start: never raised.</summary>
+        public event ObjectEventHandler ObjectLoaded { add { } remove { } }
+
+        /// <summary>The stand-in keeps no track of changes inside objects: never raised.</summary>
+        public event ObjectModifiedEventHandler ObjectModified { add { } remove { } }
+
+        public event ObjectCancelEventHandler ObjectRemoving;
+
+        public event ObjectRemovedEventHandler ObjectRemoved;
+
+        public event ObjectRenamedEventHandler ObjectRenamed;
+
+        public event ProjectClosingEventHandler ProjectClosing;
+
+        public event ProjectClosedEventHandler ProjectClosed;
+
+        /// <summary>Not raised by the stand-in.</summary>
+        public event ProjectCreatedEventHandler ProjectCreated { add { } remove { } }
+
+        /// <summary>Not raised by the stand-in.</summary>
+        public event ProjectLoadedEventHandler ProjectLoaded { add { } remove { } }
+
+        /// <summary>Not raised by the stand-in.</summary>
+        public event ProjectDirtyChangedEventHandler ProjectDirtyChanged { add { } remove { } }
+
+        /// <summary>Not raised by the stand-in.</summary>
+        public event ProjectSavedEventHandler ProjectSaved { add { } remove { } }
+
+        /// <summary>Raised by the project manager around the closing of a project.</summary>
+        internal void RaiseProjectClosing(int nProjectHandle)
+        {
+            ProjectClosing?.Invoke(this, new ProjectClosingEventArgs(nProjectHandle));
+        }
+
+        internal void RaiseProjectClosed(int nProjectHandle)
+        {
+            ProjectClosed?.Invoke(this, new ProjectClosedEventArgs(nProjectHandle));
+        }
+
+        /// <summary>Removes the object and those below it (a handler of ObjectRemoving may cancel: then nothing is removed).</summary>
+        public void RemoveObject(int nProjectHandle, Guid objectGuid)
+        {
+            var cancel = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
+            ObjectRemoving?.Invoke(this, cancel);
+            if (cancel.Cancel)
+                return;
+            MetaObject metaObject;
+            lock (_projects)
+            {
+                metaObject = Get(nProjectHandle, objectGuid);
+                foreach (Guid child in metaObject.Children.ToArray())
+                    RemoveObject(nProjectHandle, child);
+                Find(nProjectHandle, metaObject.ParentObjectGuid)?.Children.Remove(objectGuid);
+                _projects[nProjectHandle].Remove(objectGuid);
+            }
+            Structure(nProjectHandle).RaiseChanged(PSChangeAction.Remove, objectGuid);
+            ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(nProjectHandle, objectGuid, metaObject));
+        }
+
+        /// <summary>Moves the object below the new parent (Guid.Empty: to the top) at the index (-1: at the end).</summary>
+        internal void MoveObject(int nProjectHandle, Guid objectGuid, Guid newParentGuid, int nIndex)
+        {
+            lock (_projects)
+            {
+                MetaObject metaObject = Get(nProjectHandle, objectGuid);
+                MetaObject newParent = newParentGuid == Guid.Empty ? null : Get(nProjectHandle, newParentGuid);
+                Find(nProjectHandle, metaObject.ParentObjectGuid)?.Children.Remove(objectGuid);
+                metaObject.ParentObjectGuid = newParentGuid;
+                if (newParent != null)
+                {
+                    if (nIndex < 0 || nIndex > newParent.Children.Count)
+                        newParent.Children.Add(objectGuid);
+                    else
+                        newParent.Children.Insert(nIndex, objectGuid);
+                }
+            }
+            Structure(nProjectHandle).RaiseChanged(PSChangeAction.Move, objectGuid);
+        }
+
+        public string GetFullName(int nProjectHandle, Guid objectGuid)
+        {
+            lock (_projects)
+            {
+                MetaObject metaObject = Get(nProjectHandle, objectGuid);
+                string stName = metaObject.Name;
+                for (MetaObject parent = Find(nProjectHandle, metaObject.ParentObjectGuid); parent != null; parent = Find(nProjectHandle, parent.ParentObjectGuid))
+                    stName = parent.Name + "." + stName;
+                return stName;
+            }
+        }
+
+        readonly ObjectFactoryManager _objectFactoryManager = new ObjectFactoryManager();
+
+        public IObjectFactoryManager ObjectFactoryManager
+        {
+            get { return _objectFactoryManager; }
+        }
+
+        /// <summary>The stand-in's structured views show the project's structure as it is.</summary>
+        public IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid)
+        {
+            return Structure(nProjectHandle);
         }
 
         MetaObject Get(int nProjectHandle, Guid objectGuid)

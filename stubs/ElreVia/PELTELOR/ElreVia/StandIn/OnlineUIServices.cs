@@ -15,8 +15,6 @@ namespace PELTELOR.ElreVia.StandIn
 
         public void BeginPreselectOnlineState(OnlineState onlineState)
         {
-            if (onlineState == null)
-                throw new ArgumentNullException("onlineState");
             lock (_preselected)
             {
                 _preselected.Push(onlineState);
@@ -30,6 +28,18 @@ namespace PELTELOR.ElreVia.StandIn
                 if (_preselected.Count == 0)
                     throw new InvalidOperationException("EndPreselectOnlineState without BeginPreselectOnlineState.");
                 _preselected.Pop();
+            }
+        }
+
+        /// <summary>The stand-in asks no user: the innermost preselected online state is chosen; false when none is preselected.</summary>
+        public bool SelectOnlineState(int nProjectHandle, Guid objectGuid, ref OnlineState onlineState)
+        {
+            lock (_preselected)
+            {
+                if (_preselected.Count == 0)
+                    return false;
+                onlineState = _preselected.Peek();
+                return true;
             }
         }
     }

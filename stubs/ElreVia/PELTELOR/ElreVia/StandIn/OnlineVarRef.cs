@@ -61,5 +61,19 @@ namespace PELTELOR.ElreVia.StandIn
             if (!_bSuspended)
                 Changed?.Invoke(this);
         }
+
+        /// <summary>The stand-in does not force values.</summary>
+        public bool Forced
+        {
+            get { return false; }
+        }
+
+        /// <summary>The stand-in's controller holds values, not their bytes.</summary>
+        public byte[] RawValue
+        {
+            get { return null; }
+        }
+
+        public object PreparedValue { get; set; }
     }
 }

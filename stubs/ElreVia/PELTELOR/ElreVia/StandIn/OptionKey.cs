@@ -10,6 +10,13 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, OptionKey> _subKeys = new Dictionary<string, OptionKey>(StringComparer.OrdinalIgnoreCase);
+        readonly Action<OptionKey, string> _changed;
+
+        /// <summary>A key that tells <paramref name="changed"/> (may be null) the key and value name of each value set in it or below it.</summary>
+        internal OptionKey(Action<OptionKey, string> changed = null)
+        {
+            _changed = changed;
+        }
 
         public object this[string stValueName]
         {
@@ -27,8 +34,12 @@ namespace PELTELOR.ElreVia.StandIn
                 {
                     _values[stValueName] = value;
                 }
+                _changed?.Invoke(this, stValueName);
             }
         }
+
+        /// <summary>The name the key was created under (empty for a root key).</summary>
+        public string Name { get; private set; } = string.Empty;
 
         public bool HasValue(string stValueName, Type type)
         {
@@ -57,7 +68,7 @@ namespace PELTELOR.ElreVia.StandIn
                 OptionKey key;
                 if (!_subKeys.TryGetValue(stSubKeyName, out key))
                 {
-                    key = new OptionKey();
+                    key = new OptionKey(_changed) { Name = stSubKeyName };
                     _subKeys.Add(stSubKeyName, key);
                 }
                 return key;

@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
 
+        public event OptionEventHandler OptionChanged;
+
         public IOptionKey GetRootKey(OptionRoot root)
         {
             lock (_roots)
@@ -19,7 +21,7 @@ namespace PELTELOR.ElreVia.StandIn
                 OptionKey key;
                 if (!_roots.TryGetValue(root, out key))
                 {
-                    key = new OptionKey();
+                    key = new OptionKey((k, stValueName) => OptionChanged?.Invoke(this, new OptionEventArgs(k, stValueName)));
                     _roots.Add(root, key);
                 }
                 return key;

@@ -59,5 +59,31 @@ namespace PELTELOR.ElreVia.StandIn
         {
             return _manager.GetMetaObjectStub(ProjectHandle, ObjectGuid);
         }
+
+        /// <summary>The stand-in has no folder objects.</summary>
+        public bool IsFolder
+        {
+            get { return false; }
+        }
+
+        public IPSNode AddNode(Guid objectGuid, IObject obj, string stName, int nIndex)
+        {
+            return new PSNode(_manager, ProjectHandle, _manager.AddObject(ProjectHandle, ObjectGuid, objectGuid, obj, stName, nIndex));
+        }
+
+        public string GetUniqueName(Guid namespaceGuid, string stBaseName, out Guid conflictingObjectGuid)
+        {
+            return _manager.GetUniqueName(ProjectHandle, ObjectGuid, namespaceGuid, stBaseName, out conflictingObjectGuid);
+        }
+
+        public void Move(IPSNode newParent, int nIndex)
+        {
+            _manager.MoveObject(ProjectHandle, ObjectGuid, newParent == null ? Guid.Empty : newParent.ObjectGuid, nIndex);
+        }
+
+        public IMetaObject GetObjectToRead()
+        {
+            return _manager.GetObjectToRead(ProjectHandle, ObjectGuid);
+        }
     }
 }

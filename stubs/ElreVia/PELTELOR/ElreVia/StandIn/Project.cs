@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>A project held in memory by the stand-in engine.</summary>
-    public class Project : IProject
+    public class Project : IProject6
     {
         readonly ProjectManager _manager;
 
@@ -29,9 +29,24 @@ namespace PELTELOR.ElreVia.StandIn
             _manager.Close(this);
         }
 
+        public bool ExplicitlySaved { get; set; }
+
+        /// <summary>Sets the read-only attribute of the project file (when the file exists).</summary>
+        public void SetReadOnlyAttribute()
+        {
+            if (System.IO.File.Exists(Path))
+                System.IO.File.SetAttributes(Path, System.IO.File.GetAttributes(Path) | System.IO.FileAttributes.ReadOnly);
+        }
+
         public int Handle { get; }
 
         public string Path { get; }
+
+        /// <summary>The stand-in identifies a project by the path it was created or opened with.</summary>
+        public string Id
+        {
+            get { return Path; }
+        }
 
         public bool Primary { get; internal set; }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.StandIn
 {
@@ -33,6 +34,13 @@ namespace PELTELOR.ElreVia.StandIn
             bool bPrimary;
             lock (_projects)
             {
+                if (!_projects.Contains(project))
+                    return;
+            }
+            var objectManager = ComponentManager.Singleton.TryGetSystemInstance<Core.Objects.IObjectManager>() as ObjectManager;
+            objectManager?.RaiseProjectClosing(project.Handle);
+            lock (_projects)
+            {
                 if (!_projects.Remove(project))
                     return;
                 bPrimary = project.Primary;
@@ -42,6 +50,7 @@ namespace PELTELOR.ElreVia.StandIn
                 PrimaryProjectSwitched?.Invoke(project, null);
                 AfterPrimaryProjectSwitched?.Invoke(project, null);
             }
+            objectManager?.RaiseProjectClosed(project.Handle);
         }
 
         public IProject PrimaryProject

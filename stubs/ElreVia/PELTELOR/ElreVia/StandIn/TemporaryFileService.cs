@@ -15,6 +15,18 @@ namespace PELTELOR.ElreVia.StandIn
             return folder;
         });
 
+        public string GetTempFile(string stName, string stExtension)
+        {
+            return GetTempFile(stName + "_" + Guid.NewGuid().ToString("N") + stExtension);
+        }
+
+        public string GetTempFolder(string stName)
+        {
+            string stPath = Path.Combine(_folder.Value, stName);
+            Directory.CreateDirectory(stPath);
+            return stPath;
+        }
+
         public string GetTempFile(string stName)
         {
             string stPath = Path.Combine(_folder.Value, stName);

@@ -17,5 +17,19 @@ namespace PELTELOR.ElreVia.StandIn
         {
             get { return Variable; }
         }
+
+        /// <summary>The application the variable is read from (set by the language model manager).</summary>
+        public System.Guid ApplicationGuid { get; internal set; }
+
+        public IExpression WatchExpression
+        {
+            get { return new VariableExpression(Variable.Name) { Type = Variable.Type }; }
+        }
+
+        /// <summary>The stand-in's variables are plain variables: no flag is set.</summary>
+        public bool GetFlag(VarRefFlag flag)
+        {
+            return false;
+        }
     }
 }

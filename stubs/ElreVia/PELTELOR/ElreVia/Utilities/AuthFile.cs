@@ -12,6 +12,11 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>Creates (or empties) the file and returns it opened for writing.</summary>
+        public static void Delete(string stPath)
+        {
+            File.Delete(stPath);
+        }
+
         public static AuthFileStream Create(string stPath)
         {
             return new AuthFileStream(stPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);

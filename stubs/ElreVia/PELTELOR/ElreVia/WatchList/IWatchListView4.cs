@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.WatchList
 
         /// <summary>The expression of the selected row (empty when none; <paramref name="bFound"/> tells).</summary>
         string GetSelectedExpression(bool bFullPath, out bool bFound);
+
+        /// <summary>Selects the row of the expression.</summary>
+        void SelectExpression(string stExpression);
     }
 }

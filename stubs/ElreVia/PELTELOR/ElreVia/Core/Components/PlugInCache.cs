@@ -85,6 +85,14 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
+        /// <summary>What the cache knows of a type (its owning plug-in); null for a type no loaded plug-in holds.</summary>
+        public TypeInformation GetTypeInformation(Guid typeGuid)
+        {
+            Type type = GetPlugInType(typeGuid);
+            PlugInInformation info = type == null ? null : GetPlugInOfType(type);
+            return info == null ? null : new TypeInformation(new OwningPlugInComponent(info.Name));
+        }
+
         internal PlugInInformation GetPlugInOfType(Type type)
         {
             lock (_types)

@@ -53,6 +53,42 @@ namespace PELTELOR.ElreVia.Core.Components
             _constraints[plugInGuid] = constraint;
         }
 
+        /// <summary>The plug-ins the profile names.</summary>
+        public Guid[] GetEntries()
+        {
+            return new List<Guid>(_constraints.Keys).ToArray();
+        }
+
+        readonly HashSet<Guid> _extensions = new HashSet<Guid>();
+
+        /// <summary>Whether the plug-in is an extension (an add-on plug-in), not one of the installation's own.</summary>
+        public bool IsExtension(Guid plugInGuid)
+        {
+            return _extensions.Contains(plugInGuid);
+        }
+
+        /// <summary>
+        /// Reads a profile as the stand-in stores it: one line per plug-in, "{guid} version", where the version "*"
+        /// allows any version and any other value binds exactly; " extension" at the end marks an extension.
+        /// </summary>
+        public static Profile FromStream(System.IO.Stream stream)
+        {
+            var profile = new Profile();
+            var reader = new System.IO.StreamReader(stream);
+            string stLine;
+            while ((stLine = reader.ReadLine()) != null)
+            {
+                string[] parts = stLine.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length < 2)
+                    continue;
+                Guid guid = new Guid(parts[0]);
+                profile._constraints[guid] = parts[1] == "*" ? new VersionConstraint() : new ExactVersionConstraint(new Version(parts[1]));
+                if (parts.Length > 2 && parts[2] == "extension")
+                    profile._extensions.Add(guid);
+            }
+            return profile;
+        }
+
         public override string ToString()
         {
             return Name;

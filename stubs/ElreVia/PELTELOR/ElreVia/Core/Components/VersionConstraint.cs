@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.Core.Components
     /// </summary>
     public class VersionConstraint
     {
-        public Version FindVersionFast(IEnumerable<Version> availableVersions)
+        public virtual Version FindVersionFast(IEnumerable<Version> availableVersions)
         {
             if (availableVersions == null)
                 return null;

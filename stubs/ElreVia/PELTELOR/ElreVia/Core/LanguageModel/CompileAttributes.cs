@@ -8,5 +8,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Marks the accessor methods (__get..., __set...) of a property.</summary>
         public const string ATTRIBUTE_PROPERTY = "property";
+
+        /// <summary>Marks a declaration whose initial value is a constant block of data.</summary>
+        public const string ATTRIBUTE_BLOBINITCONST = "blobinit_const";
+
+        public const string ATTRIBUTE_IMPLICIT_INPUT = "implicit_input";
+
+        public const string ATTRIBUTE_TRANSITION = "transition";
+
+        public const string ATTRIBUTE_VARIABLE_LENGTH_ARRAY = "variable_length_array";
     }
 }

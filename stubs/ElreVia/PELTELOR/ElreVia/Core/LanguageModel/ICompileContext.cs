@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ICompileContext
     {
         IScope CreateGlobalIScope();
+
+        ISignature GetSignatureById(int nSignatureId);
     }
 }

@@ -2,8 +2,14 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>A data type of the language model.</summary>
-    public interface ICompiledType
+    public interface ICompiledType : IType
     {
         TypeClass Class { get; }
+
+        /// <summary>The type a reference refers to; the type itself for any other type.</summary>
+        ICompiledType DeRefType { get; }
+
+        /// <summary>The base type (e.g. of an enumeration); null when none.</summary>
+        ICompiledType BaseType { get; }
     }
 }

@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         TypeClass From { get; }
 
         TypeClass To { get; }
+
+        /// <summary>True for a conversion the compiler inserted (not written in the source).</summary>
+        bool Implicit { get; }
     }
 }

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The integer value as an IEC literal of the type class (e.g. 16#2100).</summary>
         string GetInteger(object value, TypeClass typeClass);
+
+        /// <summary>The value as an IEC literal of the type class.</summary>
+        string GetLiteralText(object value, TypeClass typeClass);
     }
 }

@@ -4,5 +4,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Where the data of a node lies.</summary>
     public interface IDataLocation
     {
+        /// <summary>True when the place is relative to an instance or a frame, not fixed in a data area.</summary>
+        bool IsRelativ { get; }
+
+        /// <summary>The number of the data area.</summary>
+        int Area { get; }
+
+        /// <summary>The offset of the data in its area.</summary>
+        int Offset { get; }
     }
 }

@@ -6,5 +6,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>A converter of values to IEC literals (e.g. 16#2100) in the display mode.</summary>
         IConverterToIEC GetConverterToIEC(bool bWithTypePrefix, bool bWithRadixPrefix, DisplayMode displayMode);
+
+        IParser CreateParser(IScanner scanner);
+
+        /// <summary>The expression at a source position (with the precompile context it was found in); null when there is none.</summary>
+        IExprement FindExpressionAtSourcePosition(ISourcePosition position, LanguageModelUtilities.WhatToFind whatToFind, out IPreCompileContext pcc);
+
+        /// <summary>The signature of an object (with its precompile context); null when there is none.</summary>
+        ISignature FindSignature(System.Guid objectGuid, out IPreCompileContext pcc);
+
+        /// <summary>Whether raw bytes can be read as a value of the type.</summary>
+        bool CanConvertRaw(byte[] rawValue, ICompiledType type, System.Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>The value that raw bytes stand for in the type.</summary>
+        object ConvertRaw(byte[] rawValue, ICompiledType type, System.Guid applicationGuid, ByteOrder byteOrder);
     }
 }

@@ -12,5 +12,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The signature of the object, or null.</summary>
         ISignature GetSignature(Guid objectGuid);
+
+        /// <summary>The library the context belongs to; null or empty for the project's own.</summary>
+        string LibraryPath { get; }
+
+        /// <summary>The elements an access path names in an object (e.g. "fb." the members of fb); null when it names none.</summary>
+        IIdentifierInfo[] FindSubelements(Guid objectGuid, string stAccessPath, FindSubelementsFlags flags, out bool bSuccessfulFinally);
+
+        /// <summary>What an identifier (or access path) stands for in an object.</summary>
+        IIdentifierInfo[] GetIdentifierInfo(Guid objectGuid, string stIdentifier);
     }
 }

@@ -12,5 +12,30 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Whether names may hold two or more underscores in a row (else such a name is an error).</summary>
         bool AllowMultipleUnderlines { get; set; }
+
+        /// <summary>Reads the next token; returns its type.</summary>
+        TokenType GetNext(out IToken token);
+
+        /// <summary>Where scanning goes on (after the last token read).</summary>
+        int SourceOffset { get; }
+
+        string GetTokenText(IToken token);
+
+        /// <summary>The operator code of an operator token; Invalid when it is none.</summary>
+        Operator GetOperator(IToken token);
+
+        string GetOperatorText(Operator op);
+
+        /// <summary>The operator code of a text; Invalid when it is none.</summary>
+        Operator StrToOpr(string stText);
+
+        /// <summary>The keywords of a language (those with an operator code).</summary>
+        Operator[] GetKeywords(IECLanguage language);
+
+        Operator[] GetOperators(IECLanguage language);
+
+        Operator[] GetDataTypes();
+
+        string[] GetConversionOperators();
     }
 }

@@ -4,5 +4,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A scope of names of a compiled application (e.g. its global scope). (Members are added as parts need them.)</summary>
     public interface IScope
     {
+
+        /// <summary>The signature of that id in the scope; null when there is none.</summary>
+        ISignature this[int nSignatureId] { get; }
     }
 }

@@ -23,5 +23,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The value of the attribute, or null when it has none.</summary>
         string GetAttributeValue(string stAttribute);
+
+        /// <summary>The library the signature comes from; null or empty for one of the project.</summary>
+        string LibraryPath { get; }
+
+        /// <summary>The object the signature belongs to (e.g. the function block of a method); Guid.Empty when none.</summary>
+        Guid ParentObjectGuid { get; }
+
+        /// <summary>All variables of the signature.</summary>
+        IVariable[] All { get; }
     }
 }

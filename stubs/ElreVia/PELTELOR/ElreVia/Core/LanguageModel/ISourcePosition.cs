@@ -4,5 +4,20 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>The position of a node in its source text.</summary>
     public interface ISourcePosition
     {
+
+        int ProjectHandle { get; }
+
+        System.Guid ObjectGuid { get; }
+
+        /// <summary>The id of the line.</summary>
+        long Position { get; }
+
+        /// <summary>The offset in the line.</summary>
+        short PositionOffset { get; }
+
+        /// <summary>Line id and offset in one value.</summary>
+        long PositionCombination { get; }
+
+        short Length { get; }
     }
 }

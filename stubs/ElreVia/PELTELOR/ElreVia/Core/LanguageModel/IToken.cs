@@ -8,5 +8,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Where the token starts in the text.</summary>
         int Offset { get; }
+
+        /// <summary>Where the token starts in the scanned text.</summary>
+        int SourceOffset { get; }
+
+        int Length { get; }
     }
 }

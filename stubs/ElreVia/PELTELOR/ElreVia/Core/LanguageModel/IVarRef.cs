@@ -6,5 +6,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>Where the variable lies; null when the reference could not be placed.</summary>
         IAddressInfo AddressInfo { get; }
+
+        System.Guid ApplicationGuid { get; }
+
+        /// <summary>The expression that is watched.</summary>
+        IExpression WatchExpression { get; }
+
+        bool GetFlag(VarRefFlag flag);
     }
 }

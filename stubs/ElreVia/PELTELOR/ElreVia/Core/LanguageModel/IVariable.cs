@@ -11,5 +11,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Whether the variable has the flag (as GetFlag; kept for callers of that name).</summary>
         bool HasFlag(VarFlag flag);
+
+        string Name { get; }
+
+        IType Type { get; }
+
+        /// <summary>The type as declared (before any resolution of aliases).</summary>
+        IType OriginalType { get; }
+
+        string Comment { get; }
+
+        /// <summary>The initial value, null when none is declared.</summary>
+        IExpression Initial { get; }
+
+        /// <summary>The address (AT ...), null when none is declared.</summary>
+        IExpression Address { get; }
+
+        bool HasAttribute(string stAttribute);
+
+        string GetAttributeValue(string stAttribute);
     }
 }

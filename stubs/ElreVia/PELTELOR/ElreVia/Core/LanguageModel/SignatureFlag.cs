@@ -4,6 +4,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Flags of a signature (a compiled POU, type or list).</summary>
     public enum SignatureFlag
     {
-        LibraryTask
+        LibraryTask,
+        FunctionReturnVariableIsClass,
+        ImplicitVariable
     }
 }

@@ -5,6 +5,61 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public enum TokenType
     {
         /// <summary>The end of the text.</summary>
-        Eof
+        Eof,
+
+        /// <summary>A name: a letter or underscore, then letters, digits and underscores.</summary>
+        Identifier,
+
+        /// <summary>A character that starts no token the stand-in scanner knows.</summary>
+        Error,
+        Boolean,
+        Comment,
+        DocComment,
+        Pragma,
+        Date,
+        DateAndTime,
+        DirectVariableAbsolute,
+        DirectVariableLocated,
+        DoubleByteString,
+        Duration,
+        LongDuration,
+        Integer,
+        Keyword,
+        Real,
+        SingleByteString,
+        Text,
+        TimeOfDay,
+        CommentBegin,
+        Whitespace,
+        Undefined,
+        Operator,
+        TimeConstant,
+        VersionInfo,
+        PragmaBegin,
+        PragmaEnd,
+        // Other names of the members above. Keep them last: a member added after them would take an existing value.
+        EOF = Eof,
+        Id = Identifier,
+        BooleanLiteral = Boolean,
+        CommentLine = Comment,
+        DocumentationCommentLine = DocComment,
+        DateLiteral = Date,
+        DateAndTimeLiteral = DateAndTime,
+        DirectlyRepresentedVariableLiteral = DirectVariableAbsolute,
+        PartialDirectlyRepresentedVariableLiteral = DirectVariableLocated,
+        DoubleByteStringLiteral = DoubleByteString,
+        DurationLiteral = Duration,
+        LongDurationLiteral = LongDuration,
+        IntegerLiteral = Integer,
+        KeywordOrOperator = Keyword,
+        RealLiteral = Real,
+        SingleByteStringLiteral = SingleByteString,
+        SingleByteCommentLiteral = Text,
+        TimeOfDayLiteral = TimeOfDay,
+        ErrorToken = Error,
+        IntConstant = Integer,
+        RealConstant = Real,
+        StringConstant = SingleByteString,
+        InvalidToken = Error
     }
 }

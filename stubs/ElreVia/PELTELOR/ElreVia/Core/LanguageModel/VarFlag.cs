@@ -14,6 +14,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         InOut = 0x10,
         Retain = 0x20,
         /// <summary>A local variable of a POU (on the calling stack).</summary>
-        Local = 0x40
+        Local = 0x40,
+        Output = 0x80,
+        Constant = 0x100,
+        EnumElement = 0x200,
+        Global = 0x400,
+        Persistent = 0x800,
+        Static = 0x1000,
+        Temp = 0x2000,
+        // Other names of the members above. Keep them last: a member added after them would take an existing value.
+        InputOnly = Input,
+        OutputOnly = Output,
+        Tempory = Temp
     }
 }

@@ -9,12 +9,17 @@ namespace PELTELOR.ElreVia.Core.MessageStorage
     /// <summary>The message store of the stand-in host: messages held in memory, by category.</summary>
     [TypeGuid("{6C1F2E0A-3B7D-4E59-9A41-2D8C5F7B1E03}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Messages.IMessageStorage")]
-    public class MessageStore : IMessageStorage
+    public class MessageStore : IMessageStorage2
     {
         readonly List<KeyValuePair<IMessageCategory, IMessage>> _messages = new List<KeyValuePair<IMessageCategory, IMessage>>();
         readonly List<IMessageCategory> _categories = new List<IMessageCategory>();
 
         public event MessageEventHandler MessageAdded;
+
+        public event MessageCategoryEventHandler MessagesCleared;
+
+        /// <summary>The stand-in removes messages only by category (MessagesCleared), never some of a category.</summary>
+        public event System.EventHandler<MessagesRemovedEventArgs> MessagesRemoved { add { } remove { } }
 
         public IMessageCategory[] Categories
         {
@@ -46,6 +51,7 @@ namespace PELTELOR.ElreVia.Core.MessageStorage
             {
                 _messages.RemoveAll(m => m.Key == category);
             }
+            MessagesCleared?.Invoke(category);
         }
     }
 }

@@ -6,5 +6,16 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         /// <summary>Writes the editor's changes to its object; with <paramref name="bCommit"/> the change is final (undo step closed).</summary>
         void Save(bool bCommit);
+
+        /// <summary>The object the editor shows.</summary>
+        System.Guid ObjectGuid { get; }
+
+        int ProjectHandle { get; }
+
+        /// <summary>The object the editor shows, as it is read.</summary>
+        IMetaObject GetObjectToRead();
+
+        /// <summary>The object the editor shows, to be changed.</summary>
+        IMetaObject GetObjectToModify();
     }
 }

@@ -5,5 +5,13 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IEditorManager
     {
         IEditor[] GetEditors();
+
+        /// <summary>Saves the pending edits of every open editor.</summary>
+        void SaveAllEditors(bool bCommit);
+
+        /// <summary>The editors open for an object.</summary>
+        IEditor[] GetEditors(int nProjectHandle, System.Guid objectGuid);
+
+        void SaveEditor(IEditor editor, bool bCommit);
     }
 }

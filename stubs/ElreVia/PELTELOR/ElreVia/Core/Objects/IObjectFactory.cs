@@ -9,5 +9,27 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Told after the created object was added to the project.</summary>
         void ObjectCreated(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>Creates an object of the factory's kind from what its wizard page holds.</summary>
+        IObject Create();
+
+        /// <summary>The kind of object (e.g. "Parameter list").</summary>
+        string Name { get; }
+
+        string Description { get; }
+
+        System.Drawing.Icon LargeIcon { get; }
+
+        /// <summary>The name a new object gets before it is made unique.</summary>
+        string ObjectBaseName { get; }
+
+        /// <summary>The name space in which the names of the objects are unique.</summary>
+        System.Guid Namespace { get; }
+
+        /// <summary>The page of the "add object" dialog with the object's settings.</summary>
+        System.Windows.Forms.Control WizardPage { get; }
+
+        /// <summary>The control of the wizard page that holds the new object's name.</summary>
+        System.Windows.Forms.Control ObjectNameControl { get; }
     }
 }

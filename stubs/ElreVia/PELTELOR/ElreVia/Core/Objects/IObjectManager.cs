@@ -43,7 +43,52 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>Raised before a project file is loaded; a handler may cancel the load.</summary>
         event ProjectLoadingEventHandler ProjectLoading;
 
+        event ObjectAddingEventHandler ObjectAdding;
+
+        event ObjectEventHandler ObjectAdded;
+
+        /// <summary>Raised after an object was loaded (the stand-in holds every object from the start: never).</summary>
+        event ObjectEventHandler ObjectLoaded;
+
+        event ObjectModifiedEventHandler ObjectModified;
+
+        event ObjectCancelEventHandler ObjectRemoving;
+
+        event ObjectRemovedEventHandler ObjectRemoved;
+
+        event ObjectRenamedEventHandler ObjectRenamed;
+
+        event ProjectClosingEventHandler ProjectClosing;
+
+        event ProjectClosedEventHandler ProjectClosed;
+
+        event ProjectCreatedEventHandler ProjectCreated;
+
+        event ProjectLoadedEventHandler ProjectLoaded;
+
+        event ProjectDirtyChangedEventHandler ProjectDirtyChanged;
+
+        event ProjectSavedEventHandler ProjectSaved;
+
+        /// <summary>Removes the object and the objects below it.</summary>
+        void RemoveObject(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>The name of the object with the names of its parents in front, separated by dots.</summary>
+        string GetFullName(int nProjectHandle, Guid objectGuid);
+
+        IObjectFactoryManager ObjectFactoryManager { get; }
+
+        /// <summary>The structured view (e.g. the devices' view) of the project, by the type guid of its navigator.</summary>
+        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
+
         /// <summary>True when the project has the auxiliary file entry (a named blob saved with it).</summary>
+        /// <summary>Loads a project from a stream (not as the primary project); returns its handle.</summary>
+        int LoadProject(System.IO.Stream stream, string stFileName, string stTempFolder);
+
+        bool ExistsProject(int nProjectHandle);
+
+        void CloseProject(int nProjectHandle);
+
         bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName);
 
         /// <summary>Copies the auxiliary file entry into the stream; throws when the project has none of the name.</summary>

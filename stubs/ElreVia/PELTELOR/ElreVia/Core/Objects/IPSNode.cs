@@ -22,5 +22,17 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObject GetObject(bool bToModify);
 
         void Rename(string stNewName);
+
+        /// <summary>True when the node is a folder (which only groups objects).</summary>
+        bool IsFolder { get; }
+
+        /// <summary>Adds the object below this node at the index (-1: at the end); returns its node.</summary>
+        IPSNode AddNode(Guid objectGuid, IObject obj, string stName, int nIndex);
+
+        /// <summary>The name, or the name with "_1", "_2", ..., that no object of the name space has yet.</summary>
+        string GetUniqueName(Guid namespaceGuid, string stBaseName, out Guid conflictingObjectGuid);
+
+        /// <summary>Moves the node below the new parent (null: to the top) at the index (-1: at the end).</summary>
+        void Move(IPSNode newParent, int nIndex);
     }
 }

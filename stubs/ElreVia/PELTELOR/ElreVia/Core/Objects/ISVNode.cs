@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         IMetaObjectStub GetMetaObjectStub();
+
+        /// <summary>The object of the node, to read.</summary>
+        IMetaObject GetObjectToRead();
     }
 }

@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         Add,
         Remove,
-        Rename
+        Rename,
+        Move
     }
 }

@@ -21,5 +21,12 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>Ends the monitoring for good.</summary>
         void Release();
+
+        bool Forced { get; }
+
+        byte[] RawValue { get; }
+
+        /// <summary>The value prepared to be written or forced; null when none.</summary>
+        object PreparedValue { get; set; }
     }
 }

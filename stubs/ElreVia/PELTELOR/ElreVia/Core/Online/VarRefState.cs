@@ -17,6 +17,10 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>The variable cannot be monitored.</summary>
         Error,
         /// <summary>The value is current.</summary>
-        Ok
+        Ok,
+        // Other names of the members above. Keep them last: a member added after them would take an existing value.
+        Good = Ok,
+        Valid = Ok,
+        NotOnline = NoMonitoring
     }
 }

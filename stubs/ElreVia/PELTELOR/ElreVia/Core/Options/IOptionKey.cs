@@ -19,5 +19,8 @@ namespace PELTELOR.ElreVia.Core.Options
 
         /// <summary>The sub key of that name, created when there is none.</summary>
         IOptionKey CreateSubKey(string stSubKeyName);
+
+        /// <summary>The name of the key (the root keys have an empty name).</summary>
+        string Name { get; }
     }
 }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.Options
     public interface IOptionStorage
     {
         IOptionKey GetRootKey(OptionRoot root);
+
+        /// <summary>Raised after a value of an option key was set.</summary>
+        event OptionEventHandler OptionChanged;
     }
 }

@@ -14,6 +14,11 @@ namespace PELTELOR.ElreVia.Core.Options
         Local,
 
         /// <summary>Options of the current user (all projects).</summary>
-        CurrentUser
+        CurrentUser,
+        Common,
+        Compile,
+        UserInterface,
+        // Other names of the members above. Keep them last: a member added after them would take an existing value.
+        HKCU = CurrentUser
     }
 }

@@ -1,0 +1,26 @@
+// Missing vendor code (ALDARIO.Combivis.ParameterModel.Utilities), written for part 086: access to the loaded parameter descriptions.
+using System.Linq;
+using ALDARIO.ParameterModel.ViewModel;
+
+namespace ALDARIO.Combivis.ParameterModel.Utilities
+{
+    /// <summary>The parameter descriptions of the device configurations, loaded once for the program.</summary>
+    public static class ParameterModelUtilities
+    {
+        static readonly ParameterModelInitializer s_initializer = new ParameterModelInitializer();
+
+        public static ParameterModelInitializer Initializer
+        {
+            get { return s_initializer; }
+        }
+
+        /// <summary>
+        /// The device configuration with the id; for an id that no description has (e.g. 0, no
+        /// configuration), an empty one: no type name, no wizards, no service parameters.
+        /// </summary>
+        public static IXML_DeviceViewModel GetDeviceInfo(int configId)
+        {
+            return Initializer.XML_ParameterViewModel.Devices.FirstOrDefault(d => d.ConfigID == configId) ?? Initializer.CreateEmptyDevice(configId);
+        }
+    }
+}

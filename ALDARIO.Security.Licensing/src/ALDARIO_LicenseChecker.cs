@@ -1,0 +1,22 @@
+// Missing vendor code (ALDARIO.Security.Licensing), written for part 086: the licence checker of the ALDARIO plug-ins.
+namespace ALDARIO.Security.Licensing
+{
+    /// <summary>
+    /// Tells the customer a licence of the product is issued to. This build has no licence store
+    /// and grants no licence (as the licensing of the host stand-in): there is never a licensed customer.
+    /// </summary>
+    public class ALDARIO_LicenseChecker
+    {
+        public static readonly ALDARIO_LicenseChecker SINGLETON = new ALDARIO_LicenseChecker();
+
+        ALDARIO_LicenseChecker()
+        {
+        }
+
+        /// <summary>The customer of the licence of the product (e.g. "CV_FULL"); null, as no licence is granted.</summary>
+        public string GetLicensedCustomer(string productCode)
+        {
+            return null;
+        }
+    }
+}

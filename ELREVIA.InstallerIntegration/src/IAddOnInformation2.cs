@@ -1,0 +1,7 @@
+namespace ELREVIA.InstallerIntegration
+{
+    public interface IAddOnInformation2 : IAddOnInformation
+    {
+        AddOnAction ActionType { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in of the host (IDE core) type FindSubelementsFlags: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>How the elements of an access path are looked up.</summary>
+    [Flags]
+    public enum FindSubelementsFlags
+    {
+        None = 0,
+        /// <summary>Only the interface (inputs, outputs, methods) of a POU.</summary>
+        InterfaceOnly = 1,
+        CaseSensitive = 2
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type ISignature3: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Third version of a signature: its comment.</summary>
+    public interface ISignature3 : ISignature
+    {
+        string Comment { get; }
+    }
+}

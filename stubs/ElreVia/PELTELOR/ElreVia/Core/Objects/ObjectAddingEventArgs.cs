@@ -1,0 +1,22 @@
+// Stand-in of the host (IDE core) type ObjectAddingEventArgs: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>An object is about to be added to a project below the parent (Guid.Empty: at the top).</summary>
+    public class ObjectAddingEventArgs : EventArgs
+    {
+        public ObjectAddingEventArgs(int projectHandle, Guid parentObjectGuid, IObject obj)
+        {
+            ProjectHandle = projectHandle;
+            ParentObjectGuid = parentObjectGuid;
+            Object = obj;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ParentObjectGuid { get; }
+
+        public IObject Object { get; }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in of the host (IDE core) type ObjectRenamedEventArgs: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>An object of a project was renamed.</summary>
+    public class ObjectRenamedEventArgs : EventArgs
+    {
+        public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid, string oldObjectName)
+        {
+            ProjectHandle = projectHandle;
+            ObjectGuid = objectGuid;
+            OldObjectName = oldObjectName;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        public string OldObjectName { get; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in of the host (IDE core) type DockingPosition: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Views
+{
+    /// <summary>Where a view can be docked in the main window.</summary>
+    [Flags]
+    public enum DockingPosition
+    {
+        Floating = 1,
+        Left = 2,
+        Right = 4,
+        Top = 8,
+        Bottom = 16,
+        Center = 32
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type FormatterFlags: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    /// <summary>How call arguments are formatted.</summary>
+    [Flags]
+    public enum FormatterFlags
+    {
+        None = 0,
+        /// <summary>Arguments as name := value.</summary>
+        NamedParameters = 1
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IInputAssistantArgumentsFormatter: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    /// <summary>Formats the arguments of a call the input assistant inserts.</summary>
+    public interface IInputAssistantArgumentsFormatter
+    {
+    }
+}

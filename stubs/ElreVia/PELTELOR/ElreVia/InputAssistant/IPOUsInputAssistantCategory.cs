@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type IPOUsInputAssistantCategory: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    /// <summary>The category of the callable POUs.</summary>
+    public interface IPOUsInputAssistantCategory : IInputAssistantCategory2
+    {
+        string Name { get; set; }
+
+        AcceptSignatureEventHandler CallbackSignature { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in of the host (IDE core) type ILibManObject: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.LibManObject
+{
+    /// <summary>
+    /// The library manager object of a project or application: its library references. Implemented by parts
+    /// (180's LibManObject): members added here must be there too.
+    /// </summary>
+    public interface ILibManObject
+    {
+        /// <summary>The references; with <paramref name="bRecurse"/> also the libraries they depend on.</summary>
+        ILibManItem[] GetAllLibraries(bool bRecurse);
+    }
+}

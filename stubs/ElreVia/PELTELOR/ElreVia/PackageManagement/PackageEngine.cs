@@ -1,0 +1,141 @@
+// Stand-in of the host (IDE core) type PackageEngine: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.PackageManagement
+{
+    /// <summary>
+    /// The package engine of the stand-in host (a system instance). The installed packages are recorded one file each
+    /// in the folder Packages beside the program: Packages/*.package, each &lt;Package Id="guid" Version="1.2.3.4"
+    /// Name="..."/&gt;. The folder is read on each call.
+    /// </summary>
+    [TypeGuid("{8E2A4C61-3B7F-4D95-A1C8-5F0D6E2B9A47}")]
+    [SystemInterface("PELTELOR.ElreVia.PackageManagement.IPackageEngine9")]
+    public class PackageEngine : IPackageEngine9
+    {
+        class InstalledPackage : IPackageInstallationInfo
+        {
+            public Guid Id { get; set; }
+
+            public Version Version { get; set; }
+
+            public string Name { get; set; }
+        }
+
+        /// <summary>The folder of the installed package records.</summary>
+        public static string PackagesFolder
+        {
+            get { return Path.Combine(ComponentManager.Singleton.RootFolder, "Packages"); }
+        }
+
+        public IPackageInstallationInfo[] GetInstalledPackages()
+        {
+            if (!Directory.Exists(PackagesFolder))
+                return new IPackageInstallationInfo[0];
+            return Directory.GetFiles(PackagesFolder, "*.package").OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => XElement.Load(f))
+                .Select(x => (IPackageInstallationInfo)new InstalledPackage
+                {
+                    Id = new Guid((string)x.Attribute("Id")),
+                    Version = new Version((string)x.Attribute("Version")),
+                    Name = (string)x.Attribute("Name") ?? string.Empty
+                })
+                .ToArray();
+        }
+
+        public bool IsPackageInstalled(Guid packageId, Version version)
+        {
+            return GetInstalledPackages().Any(p => p.Id == packageId && p.Version == version);
+        }
+
+        class Package : IPackage
+        {
+            public Guid Id { get; set; }
+
+            public Version Version { get; set; }
+
+            public string Name { get; set; }
+        }
+
+        /// <summary>
+        /// A package file is a zip archive with the entry "package.manifest": &lt;Package&gt;&lt;General&gt;
+        /// with the elements Id, Version and Name.
+        /// </summary>
+        public IPackage LoadCompressedPackage(Stream stream)
+        {
+            try
+            {
+                using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Read, true))
+                {
+                    var entry = archive.GetEntry("package.manifest");
+                    if (entry == null)
+                        throw new InvalidOperationException("The package has no package.manifest.");
+                    XElement general;
+                    using (var manifest = entry.Open())
+                        general = XElement.Load(manifest).Element("General");
+                    return new Package
+                    {
+                        Id = new Guid((string)general.Element("Id")),
+                        Version = new Version((string)general.Element("Version")),
+                        Name = (string)general.Element("Name") ?? string.Empty
+                    };
+                }
+            }
+            catch (Exception ex) when (ex is InvalidDataException || ex is System.Xml.XmlException || ex is FormatException || ex is ArgumentException || ex is NullReferenceException)
+            {
+                throw new InvalidOperationException("The file is no package: " + ex.Message, ex);
+            }
+        }
+
+        public IPackageInstallationContext CreateContext(IPackage package, InstallationMode mode, bool bHideInUi, string stPackageFilePath)
+        {
+            if (package == null)
+                throw new ArgumentNullException("package");
+            return new PackageInstallationContext(package);
+        }
+
+        /// <summary>The stand-in asks for no elevated rights.</summary>
+        public bool SupportsUAC()
+        {
+            return false;
+        }
+
+        public bool UACAwareInstall(IPackageInstallationContext context, string stPackageFilePath)
+        {
+            return Install(context);
+        }
+
+        /// <summary>
+        /// Records the package as installed (a file in Packages) for the selected target profiles;
+        /// with no target profile selected nothing is installed (false).
+        /// </summary>
+        public bool Install(IPackageInstallationContext context)
+        {
+            var installation = (PackageInstallationContext)context;
+            if (installation.SelectedTargetProfiles.Count == 0)
+            {
+                installation.OnLogItemException(new InvalidOperationException("No target profile is selected."));
+                return false;
+            }
+            installation.OnComponentProgress(0);
+            Directory.CreateDirectory(PackagesFolder);
+            new XElement("Package",
+                new XAttribute("Id", installation.Package.Id.ToString("B")),
+                new XAttribute("Version", installation.Package.Version),
+                new XAttribute("Name", installation.Package.Name))
+                .Save(Path.Combine(PackagesFolder, installation.Package.Id.ToString("N") + ".package"));
+            foreach (string stProfile in installation.SelectedTargetProfiles)
+                installation.OnLogItem(stProfile);
+            installation.OnComponentProgress(1);
+            return true;
+        }
+
+        /// <summary>The stand-in's packages ask for nothing after their installation.</summary>
+        public void ExecutePostInstallActions(IPackageInstallationContext context)
+        {
+        }
+    }
+}

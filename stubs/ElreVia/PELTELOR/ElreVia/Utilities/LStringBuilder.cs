@@ -1,0 +1,40 @@
+// Stand-in of the host (IDE core) type LStringBuilder: a plain replacement so the parts compile and run; not the real host.
+using System.Text;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    /// <summary>The host's string builder: a plain wrapper of StringBuilder.</summary>
+    public class LStringBuilder
+    {
+        readonly StringBuilder _sb = new StringBuilder();
+
+        public int Length
+        {
+            get { return _sb.Length; }
+            set { _sb.Length = value; }
+        }
+
+        public LStringBuilder Append(string stText)
+        {
+            _sb.Append(stText);
+            return this;
+        }
+
+        public LStringBuilder Append(char c)
+        {
+            _sb.Append(c);
+            return this;
+        }
+
+        public LStringBuilder AppendFormat(string stFormat, params object[] args)
+        {
+            _sb.AppendFormat(stFormat, args);
+            return this;
+        }
+
+        public override string ToString()
+        {
+            return _sb.ToString();
+        }
+    }
+}
