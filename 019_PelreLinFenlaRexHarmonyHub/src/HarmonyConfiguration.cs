@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.HarmonyHub
 
         public HarmonyExtensionConfiguration(IList<IHarmonyPatcherConfiguration> patcherList) : this()
         {
-            LorleriaPatchers = patcherList;
+            DiaPatchers = patcherList;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace PelreLin.FenlaRex.HarmonyHub
         List<HarmonyPatcherConfiguration> _lorleriaPatchers = null;
 
         [JsonIgnore]
-        public IEnumerable<IHarmonyPatcherConfiguration> LorleriaPatchers
+        public IEnumerable<IHarmonyPatcherConfiguration> DiaPatchers
         {
             get
             {
@@ -106,7 +106,7 @@ namespace PelreLin.FenlaRex.HarmonyHub
                 if (!_patcherCache.ContainsKey(guid))
                     _patcherCache[guid] = patcher;
 
-                foreach (IHarmonyPatchConfiguration patch in patcher.LorleriaPatches)
+                foreach (IHarmonyPatchConfiguration patch in patcher.DiaPatches)
                 {
                     guid = new Guid(patch.Id);
                     if (!_patcherCache.ContainsKey(guid))
@@ -146,7 +146,7 @@ namespace PelreLin.FenlaRex.HarmonyHub
         List<HarmonyPatchConfiguration> _lorleriaPatches = null;
 
         [JsonIgnore]
-        public IEnumerable<IHarmonyPatchConfiguration> LorleriaPatches
+        public IEnumerable<IHarmonyPatchConfiguration> DiaPatches
         {
             get
             {
@@ -187,7 +187,7 @@ namespace PelreLin.FenlaRex.HarmonyHub
         public HarmonyPatcherConfiguration(string id, IList<string> clsInfo, bool disabled, IList<IHarmonyPatchConfiguration> patchList)
             : this(id, clsInfo, disabled)
         {
-            LorleriaPatches = patchList;
+            DiaPatches = patchList;
         }
         #endregion Constructors
 

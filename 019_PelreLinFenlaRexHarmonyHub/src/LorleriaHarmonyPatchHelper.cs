@@ -33,7 +33,7 @@ namespace PelreLin.FenlaRex.HarmonyHub
 		/// A class without any TAttr attribute counts as disabled; with several, all of their ids
 		/// must be enabled.
 		/// </summary>
-		public bool IsEnabled<TAttr>(Type patchClassType) where TAttr : ILorleriaHarmonyPatchAttr
+		public bool IsEnabled<TAttr>(Type patchClassType) where TAttr : IDiaHarmonyPatchAttr
 		{
 			var patchAttrs = Attribute.GetCustomAttributes(patchClassType, typeof(TAttr)) as TAttr[];
 

@@ -1,4 +1,4 @@
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System.ComponentModel.Composition;
@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PreventPreCompileErrorOnLoadingPatc
         /// Registers this patcher for the UiReady event, so patching waits until the user interface
         /// is ready.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.UiReady)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
         }
     }

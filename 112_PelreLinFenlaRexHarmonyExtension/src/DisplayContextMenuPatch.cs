@@ -8,8 +8,8 @@ using System.Drawing;
 namespace PelreLin.FenlaRex.HarmonyExtension.DisplayContextMenuPatch
 {
     [DiaAutoHarmonyPatch(Constants.DISPLAY_CONTEXT_MENU_PATCH_ID, "PELTELOR.ElreVia.Frame.MainForm", "DisplayContextMenu")]
-    [DiaAutoHarmonyPatch(Constants.DISPLAY_CONTEXT_MENU_PATCH_ID, typeof(ContextMenuStrip),
-        typeof(Control), typeof(Point), typeof(Guid[]), typeof(bool))]
+    [DiaAutoHarmonyPatch(Constants.DISPLAY_CONTEXT_MENU_PATCH_ID, new Type[] { typeof(ContextMenuStrip),
+        typeof(Control), typeof(Point), typeof(Guid[]), typeof(bool) })]
     public static class DisplayContextMenuPatch
     {
         /// <summary>
@@ -42,7 +42,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DisplayContextMenuPatch
         /// <summary>
         /// Applies its patches once the UI_READY event fires.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.UI_READY)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
 
         }

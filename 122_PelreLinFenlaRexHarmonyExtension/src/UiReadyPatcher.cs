@@ -8,10 +8,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SourcePositionToolPatch
     public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
     {
         /// <summary>
-        /// The base class is given DocumentOpened, so this patcher reacts when documents are
+        /// The base class is given ViewOpened, so this patcher reacts when documents are
         /// opened.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.DocumentOpened)
+        public UiReadyPatcher() : base(EventId.ViewOpened)
         {
         }
     }

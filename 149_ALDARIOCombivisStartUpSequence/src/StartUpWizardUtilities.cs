@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ALDARIO.ParameterModel.ViewModel.Wizards;
 using PELTELOR.ElreVia.Core.Components;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 
 
 namespace ALDARIO.Combivis.StartUpSequence

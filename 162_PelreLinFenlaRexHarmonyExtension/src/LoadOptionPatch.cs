@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LoadOptionPatch
         /// <summary>
         /// Patches apply only after AllSystemInstanceReady fires.
         /// </summary>
-        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstanceReady) { }
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable) { }
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideFoETaskPatch
     public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
     {
         public UiReadyPatcher()
-            : base(EventId.UiReady)
+            : base(EventId.UIReady)
         {
         }
     }

@@ -63,6 +63,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.GetPouVariableInstancePatch
         /// <summary>
         /// Applies the registered patches once the UiReady event fires.
         /// </summary>
-        public UiReadyPatcher() : base((EventId)EventId.UiReady) { }
+        public UiReadyPatcher() : base((EventId)EventId.UIReady) { }
     }
 }

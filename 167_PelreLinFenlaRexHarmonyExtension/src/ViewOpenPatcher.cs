@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch
         /// <summary>
         /// Runs on every view-opened event; only device editor frames go on to be patched.
         /// </summary>
-        public ViewOpenPatcher() : base(EventId.EID_VIEW_OPENED)
+        public ViewOpenPatcher() : base(EventId.ViewOpened)
         {
         }
 

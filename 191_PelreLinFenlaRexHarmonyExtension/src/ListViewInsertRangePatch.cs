@@ -82,7 +82,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ListViewInsertRangePatch
     public class UiReadyManualPatcher : DIAPatcher<UiReadyManualPatcher>
     {
         public UiReadyManualPatcher()
-            : base(EventId.OnUiReady)
+            : base(EventId.UIReady)
         {
 
         }

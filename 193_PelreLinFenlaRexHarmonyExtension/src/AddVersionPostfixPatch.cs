@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.MainformCaptionPatch
     /// <summary>
     /// Patch for the AdaptCaption function of the MainForm class
     /// </summary>
-    [DiaAutoHarmonyPatch("{A9AB11A9-5356-4B32-BB64-5BBC359C5D06}", TypeName: "PELTELOR.ElreVia.Frame.MainForm", MethodName: "AdaptCaption")]
+    [DiaAutoHarmonyPatch("{A9AB11A9-5356-4B32-BB64-5BBC359C5D06}", typeName: "PELTELOR.ElreVia.Frame.MainForm", methodName: "AdaptCaption")]
     public static class AddVersionPostfixPatch
     {
         private static readonly Guid BrandLabelingCustomizationProviderGuidStr = new("{F73FC96C-BE09-4316-8999-20651E5B491F}");

@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.MainformCaptionPatch
         /// <summary>
         /// Initializes a new instance of the <see cref="AllSystemInstanceReadyPatcher"/> class.
         /// </summary>
-        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstanceReady)
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable)
         { }
     }
 }

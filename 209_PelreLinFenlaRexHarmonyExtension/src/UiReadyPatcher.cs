@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOAutoMappingPatch
         /// default member
         /// </summary>
         public UiReadyPatcher()
-            : base(EventId.UiReady)
+            : base(EventId.UIReady)
         {
         }
     }

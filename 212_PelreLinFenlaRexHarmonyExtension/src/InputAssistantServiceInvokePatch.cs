@@ -1,4 +1,5 @@
 using System.Windows.Threading;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.POUEditor;

@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch
     [DiaPatcher("{F88FFDEB-E0BE-4BF4-9556-C688323124FD}")]
     public class ViewOpenPatcher : DIAPatcher<ViewOpenPatcher>
     {
-        public ViewOpenPatcher() : base(EventId.OnViewOpen)
+        public ViewOpenPatcher() : base(EventId.ViewOpened)
         { }
         protected override void DoPatching(object targetObj)
         {

@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadMemoryPatch
         /// <summary>
         /// Patching is deferred until the UI-ready event fires.
         /// </summary>
-        public UiReadyManualPatcher() : base(EventId.IEventUIIsReady_UIReady) { }
+        public UiReadyManualPatcher() : base(EventId.UIReady) { }
 
         protected override void DoPatching(object targetObj)
         {

@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.Combivis.Options), written for part 086: the general options of the ALDARIO plug-ins.
+// Missing vendor code (ALDARIO.Combivis.Options), written for parts 086 and 110: the general options of the ALDARIO plug-ins.
 namespace ALDARIO.Combivis.Options
 {
     /// <summary>
@@ -70,6 +70,27 @@ namespace ALDARIO.Combivis.Options
         {
             get { return Get("RestoreEditorNavigationStateAfterReOpen", true); }
             set { Set("RestoreEditorNavigationStateAfterReOpen", value); }
+        }
+
+        /// <summary>Show every parameter value as raw hex, whatever its own display format.</summary>
+        public bool DisplayInHex
+        {
+            get { return Get("DisplayInHex", false); }
+            set { Set("DisplayInHex", value); }
+        }
+
+        /// <summary>Put the value in hex in front of a plain text, for parameters shown in hex.</summary>
+        public bool EnableHexDisplayWithPlaintext
+        {
+            get { return Get("EnableHexDisplayWithPlaintext", false); }
+            set { Set("EnableHexDisplayWithPlaintext", value); }
+        }
+
+        /// <summary>Round an entered value down to the device value, instead of to the nearest.</summary>
+        public bool RoundingAlwaysDown
+        {
+            get { return Get("RoundingAlwaysDown", false); }
+            set { Set("RoundingAlwaysDown", value); }
         }
     }
 }

@@ -1,15 +1,103 @@
-// Missing vendor code (ALDARIO.Combivis.Utilities), written for part 086: small text helpers.
+// Missing vendor code (ALDARIO.Combivis.Utilities), written for parts 086, 110 and 157: small text, number and control helpers.
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 
 namespace ALDARIO.Combivis.Utilities
 {
-    /// <summary>Small text helpers of the ALDARIO plug-ins.</summary>
+    /// <summary>Small text, number and control helpers of the ALDARIO plug-ins.</summary>
     public static class ALDARIOAlgorithms
     {
         /// <summary>The text with the current time in front, e.g. "14:03:59: Update finished".</summary>
         public static string ExpandStringByHeadingNowTimeStamp(string text)
         {
             return DateTime.Now.ToString("HH:mm:ss") + ": " + text;
+        }
+
+        /// <summary>
+        /// True for hex text as the ALDARIO plug-ins write it: hex digits followed by "h" (e.g.
+        /// "1Ah") or led by "0x" (e.g. "0x1A").
+        /// </summary>
+        public static bool IsHexString(string text)
+        {
+            return hexDigits(text) != null;
+        }
+
+        /// <summary>
+        /// Reads hex text (see IsHexString) or a decimal integer. Values above int.MaxValue (up to
+        /// FFFFFFFFh or 4294967295) come back as the int with the same 32 bits.
+        /// </summary>
+        public static int AldarioHexOrIntStringToInt(string text)
+        {
+            string digits = hexDigits(text);
+            if (digits != null)
+                return unchecked((int)uint.Parse(digits, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture));
+            long value = long.Parse(text.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
+            if (value < int.MinValue || value > uint.MaxValue)
+                throw new OverflowException(string.Format("'{0}' does not fit into 32 bits.", text));
+            return unchecked((int)value);
+        }
+
+        /// <summary>
+        /// Reads dotted byte text, most significant byte first, e.g. "10.0.0.1" with 4 bytes gives
+        /// 0x0A000001. Empty parts are skipped, so ".12" reads as one byte.
+        /// </summary>
+        public static int ParseDottedDecimalValue(string text, int byteCount)
+        {
+            string[] parts = text.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != byteCount)
+                throw new FormatException(string.Format("'{0}' must have {1} dot-separated bytes.", text, byteCount));
+            uint value = 0;
+            foreach (string part in parts)
+                value = (value << 8) | byte.Parse(part.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
+            return unchecked((int)value);
+        }
+
+        /// <summary>The four bytes in reverse order, e.g. 0x0A000001 gives 0x0100000A.</summary>
+        public static uint ChangeByteOrder(uint value)
+        {
+            return (value >> 24) | ((value >> 8) & 0x0000FF00) | ((value << 8) & 0x00FF0000) | (value << 24);
+        }
+
+        /// <summary>
+        /// True while a component is edited in a designer (not at run time).
+        /// </summary>
+        public static bool IsDesignMode(IComponent component)
+        {
+            if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
+                return true;
+            return component != null && component.Site != null && component.Site.DesignMode;
+        }
+
+        /// <summary>The items of every sequence, one sequence after the other.</summary>
+        public static IEnumerable<T> CombineEnumerables<T>(params IEnumerable<T>[] sequences)
+        {
+            List<T> all = new List<T>();
+            foreach (IEnumerable<T> sequence in sequences)
+                all.AddRange(sequence);
+            return all;
+        }
+
+        static string hexDigits(string text)
+        {
+            if (text == null)
+                return null;
+            string digits = text.Trim();
+            if (digits.EndsWith("h", StringComparison.OrdinalIgnoreCase))
+                digits = digits.Substring(0, digits.Length - 1);
+            else if (digits.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+                digits = digits.Substring(2);
+            else
+                return null;
+            if (digits.Length == 0 || digits.Length > 8)
+                return null;
+            foreach (char c in digits)
+            {
+                if (!Uri.IsHexDigit(c))
+                    return null;
+            }
+            return digits;
         }
     }
 }

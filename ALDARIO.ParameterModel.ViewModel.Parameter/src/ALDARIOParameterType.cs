@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for part 111: the stored width of a parameter.
+// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for parts 111 and 110: the stored width of a parameter.
 namespace ALDARIO.ParameterModel.ViewModel.Parameter
 {
     /// <summary>
@@ -10,5 +10,9 @@ namespace ALDARIO.ParameterModel.ViewModel.Parameter
         Word = 1,
         Long = 2,
         Unknown = 3,
+
+        // The spelling part 110 uses.
+        BYTE = Byte,
+        WORD = Word,
     }
 }

@@ -1,11 +1,13 @@
-// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for part 111: the view of one device parameter.
+// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for parts 111 and 110: the view of one device parameter.
+using ALDARIO.ParameterModel.ViewModel.Enums;
 using ALDARIO.ParameterModel.ViewModel.PlainTexts;
 
 namespace ALDARIO.ParameterModel.ViewModel.Parameter
 {
     /// <summary>
     /// Display settings of one parameter. Limits are raw device values; NormalizeValue turns a raw
-    /// value into the number the user sees.
+    /// value into the number the user sees. Offset, Multiplier and Divisor scale a raw value as
+    /// CalculationMode says; PlainText is the table of names overlaid on the value (may be null).
     /// </summary>
     public interface IXML_ParameterBaseViewModel
     {
@@ -16,6 +18,14 @@ namespace ALDARIO.ParameterModel.ViewModel.Parameter
         int HexPlaces { get; }
         int DecimalPlaces { get; }
         bool IsDecimalValueSupressed { get; }
+        bool IsByteDecimalDisplay { get; }
+        bool IsValueWithoutPlainTextNOTDisplayed { get; }
+        string Unit { get; }
+        IXML_PlainTextViewModel PlainText { get; }
+        CalculationModes CalculationMode { get; }
+        int Offset { get; }
+        int Multiplier { get; }
+        int Divisor { get; }
         int LowerLimit { get; }
         int UpperLimit { get; }
         double NormalizeValue(int deviceValue);

@@ -1,4 +1,4 @@
-// Missing vendor code (Aldario.Common.XmlUtilities), written for part 086: reads objects from XML files and writes them to XML text.
+// Missing vendor code (Aldario.Common.XmlUtilities), written for parts 086 and 121: reads objects from XML files and writes them to XML text and files.
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 namespace Aldario.Common.XmlUtilities
 {
-    /// <summary>Reads an object from XML (a file, a stream or a text) written by the XmlSerializer, and writes one to XML text.</summary>
+    /// <summary>Reads an object from XML (a file, a stream or a text) written by the XmlSerializer, and writes one to XML text or a file.</summary>
     public static class XmlDeSerializer
     {
         /// <summary>
@@ -49,6 +49,15 @@ namespace Aldario.Common.XmlUtilities
                 new XmlSerializer(typeof(T)).Serialize(writer, obj);
             }
             return text.ToString();
+        }
+
+        /// <summary>Writes the object as indented XML (with the XML declaration) to the file, replacing it.</summary>
+        public static void XMLSerializeToFile<T>(string filePath, T obj)
+        {
+            using (XmlWriter writer = XmlWriter.Create(filePath, new XmlWriterSettings { Indent = true }))
+            {
+                new XmlSerializer(typeof(T)).Serialize(writer, obj);
+            }
         }
     }
 }

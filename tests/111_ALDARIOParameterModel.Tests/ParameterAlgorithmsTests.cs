@@ -1,4 +1,5 @@
 using ALDARIO.ParameterModel.ViewModel.Parameter;
+using ALDARIO.ParameterModel.ViewModel.Enums;
 using ALDARIO.ParameterModel.ViewModel.PlainTexts;
 using Xunit;
 
@@ -18,6 +19,13 @@ namespace ALDARIO.ParameterModel.Tests
             public int HexPlaces { get; set; }
             public int DecimalPlaces { get; set; }
             public bool IsDecimalValueSupressed { get; set; }
+            public bool IsByteDecimalDisplay { get; set; }
+            public bool IsValueWithoutPlainTextNOTDisplayed { get; set; }
+            public string Unit { get; set; }
+            public IXML_PlainTextViewModel PlainText { get; set; }
+            public CalculationModes CalculationMode { get; set; }
+            public int Offset { get; set; }
+            public int Multiplier { get; set; } = 1;
             public int LowerLimit { get; set; }
             public int UpperLimit { get; set; }
             public int Divisor { get; set; } = 1;

@@ -16,6 +16,7 @@ namespace PELTELOR.ElreVia.DeviceEditorModbusSerialSlave.Util.Tests
             public long Id { get; set; }
             public ChannelType ChannelType => ChannelType.NoChannel;
             public string Value { get; set; }
+            public string DefaultValue => null;
             public string VisibleName => "IP address";
             public bool HasSubElements => true;
         }

@@ -37,6 +37,7 @@ namespace SafetyToolOem.Tests
         public long Id { get; }
         public ChannelType ChannelType => default(ChannelType);
         public string Value { get; set; }
+        public string DefaultValue => null;
         public string VisibleName => "Address";
         public bool HasSubElements => false;
     }

@@ -7,6 +7,11 @@ namespace PELTELOR.ElreVia.ScriptDriverSymbolConfigObject.Tests
     {
         class ScriptObject : IScriptObject
         {
+            public int handle { get { return 0; } }
+
+            public System.Guid guid { get { return System.Guid.Empty; } }
+
+            public IScriptObjectExtender Extender { get { return null; } }
         }
 
         class SymbolConfigObject : ScriptSymbolConfigObjectBaseObject

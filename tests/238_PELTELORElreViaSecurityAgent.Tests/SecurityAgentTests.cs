@@ -31,10 +31,10 @@ namespace PELTELOR.ElreVia.SecurityAgent.Tests
             model.GetType().GetMethod(stMethod, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(model, null);
         }
 
-        static OnlineManager OnlineLayer()
+        static StandIn.OnlineManager OnlineLayer()
         {
             ComponentManager.Singleton.CreateSystemInstances(null);
-            return (OnlineManager)ComponentManager.Singleton.GetSystemInstance<IOnlineManager>();
+            return (StandIn.OnlineManager)ComponentManager.Singleton.GetSystemInstance<IOnlineManager>();
         }
 
         class Item : ISecurityItemEditable

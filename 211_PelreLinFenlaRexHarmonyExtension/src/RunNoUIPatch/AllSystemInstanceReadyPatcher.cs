@@ -10,6 +10,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RunNoUIPatch
         /// <summary>
         /// The base constructor ties this patcher to the AllSystemInstanceReady event.
         /// </summary>
-        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstanceReady) { }
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable) { }
     }
 }

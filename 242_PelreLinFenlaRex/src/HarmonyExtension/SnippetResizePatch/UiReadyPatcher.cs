@@ -10,6 +10,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SnippetResizePatch
         /// <summary>
         /// Patching waits for the UI-ready event, once the editor types are loaded.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.UiReady) { }
+        public UiReadyPatcher() : base(EventId.UIReady) { }
     }
 }

@@ -1,5 +1,6 @@
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PelreLin.FenlaRex.HarmonyExtension.SnippetResizePatch;
+using Constants = PelreLin.FenlaRex.HarmonyExtension.SnippetResizePatch.Constants;
 using PELTELOR.ElreVia.IECTextEditor;
 
 namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments

@@ -43,6 +43,12 @@ namespace PELTELOR.ElreVia.CFCEditor
             get { return _host; }
         }
 
+        /// <summary>The stand-in CFC view keeps no separate editor object: none.</summary>
+        public PELTELOR.ElreVia.Core.Objects.IEditor Editor
+        {
+            get { return null; }
+        }
+
         /// <summary>Selects the items with the ids (those not in the implementation are left out).</summary>
         public void Select(params long[] itemIds)
         {

@@ -89,6 +89,12 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return _driverInfo; }
         }
 
+        /// <summary>The stand-in device was never found by a network scan nor given a gateway: none.</summary>
+        public ICommunicationSettings CommunicationSettings
+        {
+            get { return null; }
+        }
+
         #region IIoProvider
 
         public IMetaObject GetMetaObject()

@@ -22,6 +22,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public string Value { get; set; }
 
+        public string DefaultValue { get; set; }
+
         public DataElementBase DataElementBase { get; }
 
         /// <summary>The stand-in's parameters are not structured.</summary>

@@ -1,7 +1,7 @@
 // Stand-in of the host (IDE core) type IEngine11: a plain replacement so the parts compile and run; not the real host.
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine11 : IEngine9
+    public interface IEngine11 : IEngine10
     {
     }
 }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core
     {
         /// <summary>The vendor's customization values of the installed product.</summary>
         IOEMCustomization OEMCustomization { get; }
+
+        /// <summary>Raised when the engine has been initialized.</summary>
+        event EngineStateHandler Initialized;
     }
 }

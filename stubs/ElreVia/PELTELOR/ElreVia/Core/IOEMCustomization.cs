@@ -12,5 +12,8 @@ namespace PELTELOR.ElreVia.Core
         object GetValue(string stCategory, string stKey);
 
         bool GetBoolValue(string stCategory, string stKey);
+
+        /// <summary>The product's folder name in per-product paths (e.g. below the common application data).</summary>
+        string ProductPathComponent { get; }
     }
 }

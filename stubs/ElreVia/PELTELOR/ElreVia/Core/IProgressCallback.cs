@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Starts the next task of <paramref name="nItemsTotal"/> items (counted in <paramref name="stItemsUnit"/>).</summary>
         void NextTask(string stTask, int nItemsTotal, string stItemsUnit);
 
+        /// <summary>Reports that one more item of the current task is done.</summary>
+        void TaskProgress(string stItem);
+
         /// <summary>Ends the operation.</summary>
         void Finish();
     }

@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// <summary>The value as text (e.g. "16#FF", "TRUE", "[1,2]").</summary>
         string Value { get; set; }
 
+        /// <summary>The value the device description gives the element.</summary>
+        string DefaultValue { get; }
+
         string VisibleName { get; }
 
         bool HasSubElements { get; }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceObject2 : IDeviceObject
     {
         IDriverInfo DriverInfo { get; }
+
+        /// <summary>How the device is reached, or null.</summary>
+        ICommunicationSettings CommunicationSettings { get; }
     }
 }

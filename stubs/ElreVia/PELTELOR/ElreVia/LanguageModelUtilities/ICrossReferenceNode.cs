@@ -1,5 +1,5 @@
 // Stand-in of the host (IDE core) type ICrossReferenceNode: a plain replacement so the parts compile and run; not the real host.
-using PELTELOR.ElreVia.CompilerServices;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
@@ -13,5 +13,11 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         short Length { get; }
 
         IAccessInfo AccessInfo { get; }
+
+        /// <summary>The project of the object that holds the access.</summary>
+        int ProjectHandle { get; }
+
+        /// <summary>The object that holds the access.</summary>
+        System.Guid ObjectGuid { get; }
     }
 }

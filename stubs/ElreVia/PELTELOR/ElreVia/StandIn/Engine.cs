@@ -80,9 +80,18 @@ namespace PELTELOR.ElreVia.StandIn
 
         public bool Initialized { get; private set; }
 
+        EngineStateHandler _initialized;
+
+        event EngineStateHandler IEngine3.Initialized
+        {
+            add { _initialized += value; }
+            remove { _initialized -= value; }
+        }
+
         public void Initialize()
         {
             Initialized = true;
+            _initialized?.Invoke();
         }
 
         public void Initialize(IEnumerable<ICommandLineSwitchDescription> switches, IEnumerable<ICommandLineOptionDescription> options, IEnumerable<ICommandLineDescription> subjects)

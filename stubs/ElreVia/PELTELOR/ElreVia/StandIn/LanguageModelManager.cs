@@ -18,6 +18,7 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly List<string> _languageModels = new List<string>();
         readonly Dictionary<Guid, CompiledApplication> _applications = new Dictionary<Guid, CompiledApplication>();
+        readonly Dictionary<Guid, ISignature> _signatures = new Dictionary<Guid, ISignature>();
 
         /// <summary>
         /// Makes the application known as compiled and downloaded (replacing one with that guid).
@@ -180,11 +181,27 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
-        /// <summary>The stand-in has no signatures of objects.</summary>
+        /// <summary>
+        /// Makes the signature known as the one of the object. There is no compiler: the caller declares the
+        /// signature a compile would give.
+        /// </summary>
+        public void SetSignature(Guid objectGuid, ISignature signature)
+        {
+            lock (_signatures)
+            {
+                _signatures[objectGuid] = signature;
+            }
+        }
+
+        /// <summary>The signature declared for the object (SetSignature), or null; there is no precompile context.</summary>
         public ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc)
         {
             pcc = null;
-            return null;
+            lock (_signatures)
+            {
+                ISignature signature;
+                return _signatures.TryGetValue(objectGuid, out signature) ? signature : null;
+            }
         }
 
         /// <summary>The stand-in's online values are values, not raw bytes: nothing to convert.</summary>

@@ -25,6 +25,11 @@ namespace PELTELOR.ElreVia.StandIn
             Console.WriteLine(stTask);
         }
 
+        public void TaskProgress(string stItem)
+        {
+            Console.WriteLine(stItem);
+        }
+
         public void Finish()
         {
             if (_bFinished)

@@ -56,6 +56,21 @@ namespace PELTELOR.ElreVia.StandIn
             get { return Object is DeviceObject.IDeviceObject ? ObjectManager.DeviceNamespaceGuid : Guid.Empty; }
         }
 
+        /// <summary>The types of the objects the object lists as embedded (its EmbeddedObjects array, when it has one).</summary>
+        public Type[] EmbeddedObjectTypes
+        {
+            get
+            {
+                var embedded = Object.GetType().GetProperty("EmbeddedObjects")?.GetValue(Object, null) as System.Collections.IEnumerable;
+                var types = new List<Type>();
+                if (embedded != null)
+                    foreach (object item in embedded)
+                        if (item != null)
+                            types.Add(item.GetType());
+                return types.ToArray();
+            }
+        }
+
         /// <summary>The guids of the children in their order (guarded by the manager).</summary>
         internal List<Guid> Children { get; } = new List<Guid>();
     }

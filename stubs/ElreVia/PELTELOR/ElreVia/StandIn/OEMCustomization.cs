@@ -40,6 +40,12 @@ namespace PELTELOR.ElreVia.StandIn
             return Convert.ToBoolean(GetValue(stCategory, stKey), CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The stand-in host's product folder name.</summary>
+        public string ProductPathComponent
+        {
+            get { return "ElreVia"; }
+        }
+
         IOEMCustomizationProvider Provider(string stCategory, string stKey)
         {
             if (_providers == null)

@@ -60,6 +60,13 @@ namespace PELTELOR.ElreVia.StandIn
         {
         }
 
+        /// <summary>Always finished, with no module loading (see <see cref="FinishLoadProject"/>).</summary>
+        public bool IsLoadProjectFinished(int nProjectHandle, out int nModulesLoading)
+        {
+            nModulesLoading = 0;
+            return true;
+        }
+
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid)
         {
             return Get(nProjectHandle, objectGuid);
@@ -332,6 +339,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>Not raised by the stand-in.</summary>
         public event ProjectLoadedEventHandler ProjectLoaded { add { } remove { } }
+
+        /// <summary>Not raised by the stand-in (see <see cref="FinishLoadProject"/>).</summary>
+        public event ProjectLoadFinishedEventHandler ProjectLoadFinished { add { } remove { } }
 
         /// <summary>Not raised by the stand-in.</summary>
         public event ProjectDirtyChangedEventHandler ProjectDirtyChanged { add { } remove { } }

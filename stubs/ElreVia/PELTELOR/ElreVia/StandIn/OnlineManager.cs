@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Security;
 
 namespace PELTELOR.ElreVia.StandIn
 {
@@ -42,6 +43,44 @@ namespace PELTELOR.ElreVia.StandIn
                     _devices.Add(deviceObjectGuid, device);
                 }
                 return device;
+            }
+        }
+
+        readonly List<ITemporaryLoginCredentialsContext> _credentialsContexts = new List<ITemporaryLoginCredentialsContext>();
+
+        /// <summary>The temporary login credentials contexts now set, the latest first.</summary>
+        public IList<ITemporaryLoginCredentialsContext> TemporaryLoginCredentialsContexts
+        {
+            get { lock (_credentialsContexts) return _credentialsContexts.ToArray(); }
+        }
+
+        public IDisposable SetTemporaryLoginCredentialsContext(ITemporaryLoginCredentialsContext context)
+        {
+            if (context == null)
+                throw new ArgumentNullException("context");
+            lock (_credentialsContexts)
+                _credentialsContexts.Insert(0, context);
+            return new CredentialsContextRegistration(this, context);
+        }
+
+        sealed class CredentialsContextRegistration : IDisposable
+        {
+            readonly OnlineManager _owner;
+            ITemporaryLoginCredentialsContext _context;
+
+            internal CredentialsContextRegistration(OnlineManager owner, ITemporaryLoginCredentialsContext context)
+            {
+                _owner = owner;
+                _context = context;
+            }
+
+            public void Dispose()
+            {
+                if (_context == null)
+                    return;
+                lock (_owner._credentialsContexts)
+                    _owner._credentialsContexts.Remove(_context);
+                _context = null;
             }
         }
 

@@ -11,6 +11,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ReadMemoryPatch
     [DiaPatcher("{F5D7E7F3-0168-4029-B06E-1220320A6654}")]
     public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
     {
-        public UiReadyPatcher() : base(EventId.UiReady) { }
+        public UiReadyPatcher() : base(EventId.UIReady) { }
     }
 }

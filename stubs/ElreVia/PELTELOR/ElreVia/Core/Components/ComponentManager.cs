@@ -214,6 +214,16 @@ namespace PELTELOR.ElreVia.Core.Components
             return type != null;
         }
 
+        /// <summary>The loaded plug-in class with the guid; null when none, unless <paramref name="bThrowIfNotExisting"/>.</summary>
+        public Type GetPlugInType(Guid typeGuid, bool bThrowIfNotExisting)
+        {
+            EnsurePlugInCache();
+            Type type = _plugInCache.GetPlugInType(typeGuid);
+            if (type == null && bThrowIfNotExisting)
+                throw new ArgumentException(string.Format("No plug-in type with guid {0} is loaded.", typeGuid.ToString("B")), "typeGuid");
+            return type;
+        }
+
         /// <summary>Reports an exception that nobody handled (on the error console).</summary>
         public void NotifyUnhandledException(UnhandledExceptionEventArgs e)
         {

@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Core.Components
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("TryCreateInstance " + typeGuid + ": " + ex.Message);
+                System.Diagnostics.Trace.WriteLine("TryCreateInstance " + typeGuid + ": " + ex.Message);
                 return null;
             }
         }

@@ -40,6 +40,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid);
 
         /// <summary>A scanner of the structured text (the flags choose which comments, pragmas and white space it gives as tokens).</summary>
+        /// <summary>The signature of an object (with its precompile context); null when there is none.</summary>
+        ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc);
+
         IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace);
     }
 }

@@ -12,9 +12,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The expression at a source position (with the precompile context it was found in); null when there is none.</summary>
         IExprement FindExpressionAtSourcePosition(ISourcePosition position, LanguageModelUtilities.WhatToFind whatToFind, out IPreCompileContext pcc);
 
-        /// <summary>The signature of an object (with its precompile context); null when there is none.</summary>
-        ISignature FindSignature(System.Guid objectGuid, out IPreCompileContext pcc);
-
         /// <summary>Whether raw bytes can be read as a value of the type.</summary>
         bool CanConvertRaw(byte[] rawValue, ICompiledType type, System.Guid applicationGuid, ByteOrder byteOrder);
 

@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Operator POUType { get; }
 
         Guid ParentObjectGuid { get; }
+
+        /// <summary>The expression naming the type this POU extends; null when it extends none.</summary>
+        IExpression BaseExpression { get; }
     }
 }

@@ -40,6 +40,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         LTime,
         Reference,
         Subrange,
+        /// <summary>No valid class of its own (e.g. the expression type of a reference); its base type has one.</summary>
+        V_INVALID,
         // Other names of the types above. Keep them last: a member added after them would take an existing value.
         WORD = Word,
         DWORD = DWord,

@@ -24,5 +24,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The namespace in which the object's name is unique (e.g. the devices').</summary>
         Guid Namespace { get; }
+
+        /// <summary>The types of the objects embedded in the object (e.g. its declaration and its implementation).</summary>
+        Type[] EmbeddedObjectTypes { get; }
     }
 }

@@ -14,6 +14,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>Loads the objects of the project that are loaded on demand only (when not loaded yet).</summary>
         void FinishLoadProject(int nProjectHandle);
 
+        /// <summary>Whether the project is loaded completely; <paramref name="nModulesLoading"/> counts the modules still loading.</summary>
+        bool IsLoadProjectFinished(int nProjectHandle, out int nModulesLoading);
+
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
 
         IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager7 : IObjectManager
+    public interface IObjectManager7 : IObjectManager6
     {
         /// <summary>The profile a project was made with, and its name.</summary>
         void GetProfile(int nProjectHandle, out Profile profile, out string stProfileName);

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     /// <summary>Newer face of the object manager. (Members are added as parts need them.)</summary>
     public interface IObjectManager8 : IObjectManager7
     {
+        /// <summary>Raised when a project is loaded completely.</summary>
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
     }
 }

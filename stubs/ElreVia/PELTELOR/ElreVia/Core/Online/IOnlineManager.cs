@@ -1,6 +1,7 @@
 // Stand-in of the host (IDE core) type IOnlineManager: a plain replacement so the parts compile and run; not the real host.
 using System;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Security;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
@@ -14,5 +15,10 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>Starts monitoring the referenced variable.</summary>
         IOnlineVarRef CreateWatch(IVarRef varRef);
+
+        /// <summary>
+        /// The context is asked first for login credentials until the returned handle is disposed.
+        /// </summary>
+        IDisposable SetTemporaryLoginCredentialsContext(ITemporaryLoginCredentialsContext context);
     }
 }

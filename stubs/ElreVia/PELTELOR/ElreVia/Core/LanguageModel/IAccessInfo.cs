@@ -1,5 +1,5 @@
 // Stand-in of the host (IDE core) type IAccessInfo: a plain replacement so the parts compile and run; not the real host.
-namespace PELTELOR.ElreVia.CompilerServices
+namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>How a cross reference accesses its symbol.</summary>
     public interface IAccessInfo

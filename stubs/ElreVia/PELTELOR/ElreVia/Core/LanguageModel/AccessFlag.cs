@@ -1,5 +1,5 @@
 // Stand-in of the host (IDE core) type AccessFlag: a plain replacement so the parts compile and run; not the real host.
-namespace PELTELOR.ElreVia.CompilerServices
+namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>How a cross reference uses a symbol.</summary>
     public enum AccessFlag
@@ -8,6 +8,10 @@ namespace PELTELOR.ElreVia.CompilerServices
         DEF,
         READ,
         WRITE,
-        CALL
+        CALL,
+        /// <summary>A use of a variable in an attribute of its POU (e.g. the pin order of a function block).</summary>
+        CicEvOtIp,
+        /// <summary>A use of a type as the declared type of a declaration.</summary>
+        OtDeclaredType
     }
 }

@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type CredentialSourceKind: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>The sources the online layer may ask for login credentials (bits).</summary>
+    [Flags]
+    public enum CredentialSourceKind
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type OperatingState: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>The operating state of a controller or application.</summary>
+    public enum OperatingState
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type ResetOption: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>The kind of reset of an application.</summary>
+    public enum ResetOption
+    {
+    }
+}

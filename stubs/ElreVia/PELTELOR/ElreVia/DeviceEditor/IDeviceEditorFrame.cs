@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IDeviceEditorFrame: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceEditor
+{
+    /// <summary>The view that frames the pages of a device editor. (Members are added as parts need them.)</summary>
+    public interface IDeviceEditorFrame
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type ICommunicationSettings: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>How a device object is reached (its gateway, its address).</summary>
+    public interface ICommunicationSettings
+    {
+    }
+}

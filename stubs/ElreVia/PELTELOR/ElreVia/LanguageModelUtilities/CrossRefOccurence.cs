@@ -1,0 +1,16 @@
+// Stand-in of the host (IDE core) type CrossRefOccurence: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.LanguageModelUtilities
+{
+    /// <summary>Which occurrences of a symbol a cross-reference search reports (combinable).</summary>
+    [Flags]
+    public enum CrossRefOccurence
+    {
+        None = 0,
+        /// <summary>Where the symbol is defined.</summary>
+        Definition = 0x1,
+        /// <summary>Further places that use the symbol.</summary>
+        AlsoUsed = 0x2
+    }
+}

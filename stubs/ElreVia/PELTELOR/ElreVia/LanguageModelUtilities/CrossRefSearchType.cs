@@ -1,0 +1,16 @@
+// Stand-in of the host (IDE core) type CrossRefSearchType: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.LanguageModelUtilities
+{
+    /// <summary>What a cross-reference search looks for (combinable).</summary>
+    [Flags]
+    public enum CrossRefSearchType
+    {
+        None = 0,
+        /// <summary>Uses of the symbol (calls, reads, writes).</summary>
+        Call = 0x1,
+        /// <summary>Declarations of the symbol.</summary>
+        Declaration = 0x2
+    }
+}

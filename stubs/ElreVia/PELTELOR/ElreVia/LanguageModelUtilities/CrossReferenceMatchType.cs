@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type CrossReferenceMatchType: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.LanguageModelUtilities
+{
+    /// <summary>How a found name must match the searched one (combinable).</summary>
+    [Flags]
+    public enum CrossReferenceMatchType
+    {
+        None = 0,
+        /// <summary>The whole name matches.</summary>
+        ExactMatch = 0x1
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IPropertyObject: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.PropertyObject
+{
+    /// <summary>A property (with get and set accessors) of a function block or program.</summary>
+    public interface IPropertyObject
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IRefactoringService: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Refactoring
+{
+    /// <summary>The refactoring service of the host. (Members are added as parts need them.)</summary>
+    public interface IRefactoringService
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IScriptApplication: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
+{
+    /// <summary>The extension of a script object that is an application.</summary>
+    public interface IScriptApplication
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type IScriptProject: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
+{
+    /// <summary>A project as scripts see it.</summary>
+    public interface IScriptProject
+    {
+        /// <summary>The active application, or null.</summary>
+        IExtendedObject<IScriptObject> active_application { get; }
+    }
+}
