@@ -12,7 +12,7 @@ namespace CdsObjectsHelper
 	/// Static access point to the shared engine, object helper and object manager, resolved once
 	/// through dependency injection on first use.
 	/// </summary>
-	internal static class AP
+	internal static partial class AP
 	{
 		#region Instance (DependencyBag)
 

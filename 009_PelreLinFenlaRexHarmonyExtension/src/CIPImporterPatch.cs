@@ -259,7 +259,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.CIPImporterPatch
         /// <summary>
         /// Patching waits for the UI-ready event.
         /// </summary>
-        public UiReadyManualPatcher() : base(EventId.UiReady)
+        public UiReadyManualPatcher() : base(EventId.UIReady)
         {
         }
 

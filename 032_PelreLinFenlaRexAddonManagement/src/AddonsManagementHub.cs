@@ -4,8 +4,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Windows;
 using PELTELOR.ElreVia.Core.Components;
-using APEnvironment;
-using APEnvironment.Commands;
+using static PelreLin.FenlaRex.AddonManagement.APEnvironment;
 using PelreLin.FenlaRex.AddonManagement.Resources;
 
 namespace PelreLin.FenlaRex.AddonManagement

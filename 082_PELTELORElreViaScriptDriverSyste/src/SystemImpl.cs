@@ -18,7 +18,8 @@ using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.PInvoke;
 using System.Linq;
 using System.Collections;
-using DialogResult = PELTELOR.ElreVia.Controls.DialogResult;
+// The alias "using DialogResult = PELTELOR.ElreVia.Controls.DialogResult;" stood here; this file never uses it, and a host
+// type of that name would make DialogResult ambiguous for the parts that import PELTELOR.ElreVia.Controls beside WinForms.
 
 namespace PELTELOR.ElreVia.ScriptDriverSystem
 {

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.ProjectArchive
     using PELTELOR.ElreVia.Controls.Common;
     using PELTELOR.ElreVia.FileCommands;
     using PELTELOR.ElreVia.Utilities;
-    using PELTELOR.ElreVia.Compression.Zip;
+    using ICSharpCode.SharpZipLib.Zip;
     using PELTELOR.ElreVia.ProjectArchive.Properties;
 
     /// <summary>
@@ -88,6 +88,7 @@ namespace PELTELOR.ElreVia.ProjectArchive
             IProgressCallback progress = APEnvironment.Engine.StartLengthyOperation();
             progress.Abortable = true;
             ZipOutputStream zout  = new ZipOutputStream(archiveStream);
+            zout.NameTransform = null;
             try
             {
                 progress.NextTask(Resources.CreateArchiveFileTask, nTotalWork, Resources.CreateArchiveFileUnit);
@@ -319,6 +320,7 @@ namespace PELTELOR.ElreVia.ProjectArchive
             IProgressCallback progress = APEnvironment.Engine.StartLengthyOperation();
             progress.Abortable = true;
             ZipOutputStream zout = new ZipOutputStream(archiveStream);
+            zout.NameTransform = null;
             try
             {
                 progress.NextTask(Resources.CreateArchiveFileTask, nTotalWork, Resources.CreateArchiveFileUnit);

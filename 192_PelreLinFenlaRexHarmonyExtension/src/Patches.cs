@@ -269,4 +269,4 @@ static class RecipeManObjectGetLanguageModelPatch
 /// </summary>
 [Export(typeof(IDIAPatcher))]
 [DiaPatcher("{571616F0-8D20-444F-8A47-02F9A971DB2F}")]
-public class UiReadyPatcher() : DIAPatcher<UiReadyPatcher>(EventId.IDEReady);
+public class UiReadyPatcher() : DIAPatcher<UiReadyPatcher>(EventId.UIReady);

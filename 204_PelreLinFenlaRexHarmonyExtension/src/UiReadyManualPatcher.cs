@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.OnlineExpressionInterpreterPatch
         /// Runs on the UI-ready event, so the interpreter plugin is loaded before its target class
         /// is looked up.
         /// </summary>
-        public UiReadyManualPatcher() : base(EventId.UiReadyForPatching)
+        public UiReadyManualPatcher() : base(EventId.UIReady)
         {
         }
 

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
-using PELTELOR.ElreVia.Compression.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using PELTELOR.ElreVia.Objects;
 using PELTELOR.ElreVia.Utilities;
 using LongPath = PELTELOR.ElreVia.Utilities.LongPath;
@@ -342,7 +342,7 @@ namespace PELTELOR.ElreVia.Git.Services
                         // decode them with the legacy code page.
                         if (NeedsUnicode(entry.Name))
                         {
-                            entry.BitFlags |= GeneralBitFlags.UnicodeText;
+                            entry.IsUnicodeText = true;
                         }
                         outputStream.PutNextEntry(entry);
                         // Entries ending in a separator are empty folders. They get a header but

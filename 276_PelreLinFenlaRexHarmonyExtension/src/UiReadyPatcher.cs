@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch
         /// Patching is deferred until the user interface is ready.
         /// </summary>
         public UiReadyPatcher() :
-           base(EventId.UserInterfaceReady)
+           base(EventId.UIReady)
         {
         }
 

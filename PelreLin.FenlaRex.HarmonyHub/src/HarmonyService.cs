@@ -19,13 +19,20 @@ namespace PelreLin.FenlaRex.HarmonyHub
         const uint FNV_PRIME = 16777619;
         const BindingFlags ALL_DECLARED = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 
-        /// <summary>The class in the loaded assembly of that name (with or without its extension), or null.</summary>
+        /// <summary>
+        /// The class in the loaded assembly of that name (with or without its extension), or null. When no
+        /// assembly of that name is loaded, the class of that full name in any loaded assembly: in this build
+        /// the host's plug-in assemblies (e.g. OnlineExpressionInterpreter.plugin) are the host stand-in or a
+        /// part under its own assembly name.
+        /// </summary>
         public Type GetTargetClass(string assemblyName, string classFullName)
         {
             string name = assemblyName.EndsWith(".dll", StringComparison.OrdinalIgnoreCase) ? assemblyName.Substring(0, assemblyName.Length - 4) : assemblyName;
-            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies()
-                .FirstOrDefault(a => string.Equals(a.GetName().Name, name, StringComparison.OrdinalIgnoreCase));
-            return assembly?.GetType(classFullName);
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            Assembly assembly = assemblies.FirstOrDefault(a => string.Equals(a.GetName().Name, name, StringComparison.OrdinalIgnoreCase));
+            if (assembly != null)
+                return assembly.GetType(classFullName);
+            return assemblies.Where(a => !a.IsDynamic).Select(a => a.GetType(classFullName)).FirstOrDefault(type => type != null);
         }
 
         public MethodInfo GetTargetMethod(Type targetClass, string methodName)

@@ -24,6 +24,7 @@ namespace ALDARIO.Combivis.Tests
         public IObject Create(string[] arguments) => new NoteObject();
         public IObject Create() => new NoteObject();
         public void ObjectCreated(int nProjectHandle, Guid objectGuid) { }
+        public Type ObjectType => typeof(NoteObject);
         public string Name => "Note";
         public string Description => "Adds a note.";
         public Icon LargeIcon => SystemIcons.Information;

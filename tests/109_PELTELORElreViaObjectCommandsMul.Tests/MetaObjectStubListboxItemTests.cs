@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.ObjectCommands.Tests
             public string Name => "PLC_PRG";
             public Guid ParentObjectGuid => Guid.Empty;
             public Guid[] SubObjectGuids => new Guid[0];
+            public int Index => -1;
             public Type ObjectType => typeof(object);
             public IObjectProperty[] Properties => new IObjectProperty[0];
             public Guid Namespace => Guid.Empty;

@@ -19,6 +19,8 @@ namespace PELTELOR.ElreVia.DeviceEditorModbusSerialSlave.Util.Tests
             public string DefaultValue => null;
             public string VisibleName => "IP address";
             public bool HasSubElements => true;
+            public IDataElementCollection SubElements => null;
+            public IDataElement this[string stIdentifier] => throw new System.Collections.Generic.KeyNotFoundException(stIdentifier);
         }
 
         class ParameterSet : IParameterSet

@@ -51,6 +51,12 @@ namespace PELTELOR.ElreVia.VisualObject.Tests
             {
                 return Dependencies;
             }
+
+            public string Name { get { return Namespace; } }
+
+            public long Id { get { return 0; } }
+
+            public void Load() { }
         }
 
         class Identifiers : ILibraryIdentifiers

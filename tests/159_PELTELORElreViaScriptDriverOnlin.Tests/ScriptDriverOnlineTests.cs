@@ -15,6 +15,9 @@ namespace PELTELOR.ElreVia.ScriptDriverOnline.Tests
         class Engine : IScriptEngine
         {
             public object PrepareType(Type type) => type;
+            public IDictionary<object, object> CreatePythonDictionary() => new Dictionary<object, object>();
+            public IList<object> CreatePythonTuple(params object[] items) => items;
+            public IList<object> CreatePythonTuple(IEnumerable<object> items) => new List<object>(items);
         }
 
         class Executor : IScriptExecutor

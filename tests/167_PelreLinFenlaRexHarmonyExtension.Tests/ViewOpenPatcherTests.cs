@@ -37,6 +37,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch.Te
             public IDeviceInfo DeviceInfo { get; set; }
             public IConnectorCollection Connectors { get; set; }
             public IParameterSet DeviceParameterSet { get; set; }
+            public bool Disable { get; set; }
         }
 
         class OnlineDevice : IOnlineDevice10

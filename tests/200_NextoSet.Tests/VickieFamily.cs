@@ -49,6 +49,7 @@ namespace NextoSet.Tests
         public IDeviceInfo DeviceInfo => null;
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
+        public bool Disable { get; set; }
     }
 
     public static class VickieFamily

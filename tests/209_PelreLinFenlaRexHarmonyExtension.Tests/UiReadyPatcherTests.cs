@@ -20,6 +20,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOAutoMappingPatch.Tests
             public string DefaultValue { get; set; }
             public string VisibleName { get; set; }
             public bool HasSubElements => false;
+            public IDataElementCollection SubElements => null;
+            public IDataElement this[string stIdentifier] => throw new System.Collections.Generic.KeyNotFoundException(stIdentifier);
         }
 
         static UiReadyPatcherTests()

@@ -24,6 +24,7 @@ namespace SafetyToolOem.Tests
         public IDeviceInfo DeviceInfo => null;
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
+        public bool Disable { get; set; }
     }
 
     public class TestSlot : TestDevice, ISlotDeviceObject
@@ -40,6 +41,8 @@ namespace SafetyToolOem.Tests
         public string DefaultValue => null;
         public string VisibleName => "Address";
         public bool HasSubElements => false;
+        public IDataElementCollection SubElements => null;
+        public IDataElement this[string stIdentifier] => throw new System.Collections.Generic.KeyNotFoundException(stIdentifier);
     }
 
     public class TestParameterSet : IParameterSet

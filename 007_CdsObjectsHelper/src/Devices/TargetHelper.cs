@@ -5,17 +5,17 @@ namespace CdsObjectsHelper.Devices
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.DeviceObject;
-    using PELTELOR.ElreVia.DeviceObjectAssistant;
+    // using PELTELOR.ElreVia.DeviceObjectAssistant; (no part declares this namespace and nothing of it is used here)
 
     using CdsObjectsHelper;
-    using CdsObjectsHelper.AP;
+    using static CdsObjectsHelper.AP;
     using CdsObjectsHelper.Editors;
 
     using CodeObject;
 
     using CommunityToolkit.Diagnostics;
 
-    using DeviceObject;
+    // using DeviceObject; (no part declares this namespace and nothing of it is used here)
 
     [TypeGuid("{8BCD60C2-597C-45AA-B4E9-4D870B410E29}")]
     public class TargetHelper : ITargetHelper

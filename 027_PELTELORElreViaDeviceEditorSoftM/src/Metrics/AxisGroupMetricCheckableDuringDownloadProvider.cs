@@ -3,6 +3,10 @@ using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.DeviceEditorSoftMotion.Metrics
 {
+    // The host's download licence check lives in Core.Online.OnlineManager; this alias keeps the name from
+    // resolving to the OnlineManager plug-in's namespace (PELTELOR.ElreVia.OnlineManager) first.
+    using OnlineManager = PELTELOR.ElreVia.Core.Online.OnlineManager;
+
     /// <summary>
     /// Supplies the axis group plus CNC interpolator count that is checked against the license
     /// during download.

@@ -7,6 +7,10 @@ using PELTELOR.ElreVia.DeviceEditorSoftMotion.Properties;
 
 namespace PELTELOR.ElreVia.DeviceEditorSoftMotion.Metrics
 {
+    // The host's download licence check lives in Core.Online.OnlineManager; this alias keeps the name from
+    // resolving to the OnlineManager plug-in's namespace (PELTELOR.ElreVia.OnlineManager) first.
+    using OnlineManager = PELTELOR.ElreVia.Core.Online.OnlineManager;
+
     /// <summary>
     /// Shared constants and icons for the SoftMotion metrics, all controlled by the profile
     /// version.

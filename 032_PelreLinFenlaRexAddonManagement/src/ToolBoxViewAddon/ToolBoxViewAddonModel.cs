@@ -69,7 +69,7 @@ namespace PelreLin.FenlaRex.AddonManagement.ToolBoxViewAddon
         private void OnEngineUIReady()
         {
             if (ToolBoxViewManagerAddon != null)
-                APEnvironment.Engine.Frame.ViewOpened += Frame_ViewOpened;
+                ((IFrame2)APEnvironment.Engine.Frame).ViewOpened += Frame_ViewOpened;
 
             APEnvironment.Engine.UIReady -= OnEngineUIReady;
         }

@@ -131,10 +131,9 @@ namespace PelreLin.FenlaRex.AddonManagement.UserManagerAddon
         public bool IsLogining { get; set; } = false;
 
         /// <summary>
-        /// Reads through the imported addon with no null check, unlike Login and Logout, which
-        /// return early.
+        /// Null when no addon was imported, like Login and Logout, which then do nothing.
         /// </summary>
-        public SimpleUser CurrentUser => _logonAddon.CurrentUser;
+        public SimpleUser CurrentUser => _logonAddon?.CurrentUser;
         #endregion
 
         #region MVVM bindings

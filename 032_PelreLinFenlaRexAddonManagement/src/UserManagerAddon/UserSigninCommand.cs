@@ -32,7 +32,7 @@ namespace PelreLin.FenlaRex.AddonManagement.UserManagerAddon
             // Shown only while signed out and the last reported server status is up. Before the
             // first check, this depends on the default ServerStatus.
             return !UserManagementModel.Instance.IsLogin
-                && UserManagementModel.Instance.ServerStatus == ServerStatus.ServerUp;
+                && UserManagementModel.Instance.ServerStatus == ServerStatus.Connected;
         }
 
         public string[] CreateBatchArguments()

@@ -1,4 +1,4 @@
-// Missing vendor code (CodeObject), written for this build with only the members that parts 200 and 201 use; not the
+// Missing vendor code (CodeObject), written for this build with only the members that parts 007, 200 and 201 use; not the
 // vendor's own library.
 using System;
 using System.Collections.Generic;
@@ -11,6 +11,15 @@ namespace CodeObject
     /// <summary>Navigation over the object tree from a stub.</summary>
     public static class MetaObjectStubExtension
     {
+        /// <summary>The object of the stub, read, as a <typeparamref name="T"/>; null when it is none (or the stub is null).</summary>
+        public static T To<T>(this IMetaObjectStub stub) where T : class
+        {
+            if (stub == null)
+                return null;
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            return objectManager.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as T;
+        }
+
         /// <summary>The first direct child whose object is a <typeparamref name="T"/> and matches; null when none (or the stub is null).</summary>
         public static IMetaObjectStub GetChild<T>(this IMetaObjectStub stub, Func<IMetaObjectStub, bool> predicate)
         {

@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SnippetResizePatch
     public class AllSystemInstanceReadyPatcher : DIAPatcher<AllSystemInstanceReadyPatcher>
     {
         public AllSystemInstanceReadyPatcher()
-        : base(EventId.AllSystemInstanceReady)
+        : base(EventId.AllSystemInstancesAvailable)
         { }
 
     }

@@ -50,6 +50,9 @@ namespace PELTELOR.ElreVia.DeviceObject
             DeviceIdentification = deviceIdentification;
         }
 
+        /// <summary>A disabled device is left out of the configuration that is built for the controller.</summary>
+        public bool Disable { get; set; }
+
         public IMetaObject MetaObject
         {
             get { return _metaObject; }

@@ -50,6 +50,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         {
         }
 
+        public Type ObjectType
+        {
+            get { return typeof(DeviceObject); }
+        }
+
         public string Name
         {
             get { return "Device"; }

@@ -5,7 +5,7 @@ using System.Collections;
 namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>The I/O driver settings of a device.</summary>
-    internal class DriverInfo : IDriverInfo7
+    internal class DriverInfo : IDriverInfo8
     {
         readonly ArrayList _requiredLibs = new ArrayList();
 
@@ -22,6 +22,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         public string BusCycleTask { get; set; } = string.Empty;
 
         public bool CreateForceVariables { get; set; }
+
+        public bool EnableDiagnosis { get; set; }
 
         /// <summary>Whether the I/O is updated even where no variable is mapped.</summary>
         public bool PlcAlwaysMapping { get; set; }

@@ -32,6 +32,13 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return false; }
         }
 
+        public IDataElementCollection SubElements { get; } = new DataElementCollection();
+
+        public IDataElement this[string stIdentifier]
+        {
+            get { return SubElements[stIdentifier]; }
+        }
+
         public bool HasBaseType
         {
             get { return DataElementBase.HasIecType; }

@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.Controls
             Controls.Add(_status);
             Controls.Add(_menu);
             MainMenuStrip = _menu;
-            BuildMenus();
+            new PELTELOR.ElreVia.Frame.MenuHandler(_menu, menuBar => BuildMenus()).Rebuild();
             var storage = ComponentManager.Singleton.TryGetSystemInstance<IMessageStorage>();
             if (storage != null)
                 storage.MessageAdded += OnMessageAdded;

@@ -107,6 +107,7 @@ namespace PELTELOR.ElreVia.Core
                     frame.Form.Controls.Add(control);
                     control.BringToFront();
                 }
+                (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewOpened(view);
                 return view;
             }
 

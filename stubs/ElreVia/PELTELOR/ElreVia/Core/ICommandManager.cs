@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>The command whose batch words are <paramref name="batchCommand"/> (case-insensitive), or null.</summary>
         ICommand GetBatchCommand(string[] batchCommand);
 
+        /// <summary>All commands of the loaded plug-ins.</summary>
+        ICommand[] Commands { get; }
+
         /// <summary>Runs the command with the arguments; throws when there is no such command.</summary>
         void ExecuteCommand(Guid commandGuid, string[] arguments);
     }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>Raised when the engine has been initialized.</summary>
         event EngineStateHandler Initialized;
+
+        /// <summary>Hands the language model of the object (when it provides one) to the language model manager.</summary>
+        void UpdateLanguageModel(int nProjectHandle, System.Guid objectGuid);
     }
 }

@@ -10,11 +10,17 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Whether the user may abort the operation.</summary>
         bool Abortable { get; set; }
 
+        /// <summary>True once the user asked to abort the operation.</summary>
+        bool Aborting { get; }
+
         /// <summary>Starts the next task of <paramref name="nItemsTotal"/> items (counted in <paramref name="stItemsUnit"/>).</summary>
         void NextTask(string stTask, int nItemsTotal, string stItemsUnit);
 
         /// <summary>Reports that one more item of the current task is done.</summary>
         void TaskProgress(string stItem);
+
+        /// <summary>Reports that <paramref name="nItemsCompletedIncrement"/> more items of the current task are done.</summary>
+        void TaskProgress(string stItem, int nItemsCompletedIncrement);
 
         /// <summary>Ends the operation.</summary>
         void Finish();

@@ -16,5 +16,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         string VisibleName { get; }
 
         bool HasSubElements { get; }
+
+        /// <summary>The sub-elements of a structured element (none for a plain one).</summary>
+        IDataElementCollection SubElements { get; }
+
+        /// <summary>The sub-element with that identifier.</summary>
+        IDataElement this[string stIdentifier] { get; }
     }
 }

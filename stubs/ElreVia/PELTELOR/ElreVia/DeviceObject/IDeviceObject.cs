@@ -18,5 +18,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         IConnectorCollection Connectors { get; }
 
         IParameterSet DeviceParameterSet { get; }
+
+        /// <summary>A disabled device is left out of the configuration that is built for the controller.</summary>
+        bool Disable { get; set; }
     }
 }

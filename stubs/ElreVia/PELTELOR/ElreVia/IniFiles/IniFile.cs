@@ -32,6 +32,12 @@ namespace PELTELOR.ElreVia.IniFiles
             }
         }
 
+        /// <summary>Adds a section after the others.</summary>
+        public void AddSection(IniSection section)
+        {
+            _sections.Add(section);
+        }
+
         /// <summary>The section of that name (case-insensitive), or null when there is none.</summary>
         public IniSection ReadSection(string stSectionName)
         {

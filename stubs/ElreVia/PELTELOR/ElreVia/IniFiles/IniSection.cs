@@ -9,12 +9,27 @@ namespace PELTELOR.ElreVia.IniFiles
     {
         readonly List<IniSectionEntry> _entries = new List<IniSectionEntry>();
 
+        public IniSection()
+        {
+        }
+
         internal IniSection(string stName)
         {
             Name = stName;
         }
 
         public string Name { get; private set; }
+
+        public void SetSectionName(string stName)
+        {
+            Name = stName;
+        }
+
+        /// <summary>Adds the entry "key=value"; key and value are trimmed.</summary>
+        public void AddSectionEntry(string stKey, string stValue)
+        {
+            Add(new IniSectionEntry(stKey.Trim(), stValue.Trim()));
+        }
 
         internal void Add(IniSectionEntry entry)
         {

@@ -15,5 +15,14 @@ namespace PELTELOR.ElreVia.LibManObject
 
         /// <summary>The references of the library itself.</summary>
         ILibManItem[] GetDependencies();
+
+        /// <summary>The name of the reference (a placeholder's starts with '#').</summary>
+        string Name { get; }
+
+        /// <summary>The id of the reference within its library manager object.</summary>
+        long Id { get; }
+
+        /// <summary>Loads the library, so that its references are known.</summary>
+        void Load();
     }
 }

@@ -12,13 +12,29 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
     /// </summary>
     public class ExpressionQualifier
     {
-        readonly Guid _gdApplication;
+        readonly Guid _gdOnlineApplication;
         readonly string _stInstancePath;
+
+        readonly IExpressionTypifier2 _typifier;
 
         public ExpressionQualifier(Guid gdApplication, string stInstancePath)
         {
-            _gdApplication = gdApplication;
+            _gdOnlineApplication = gdApplication;
             _stInstancePath = stInstancePath;
+            _typifier = ComponentManager.Singleton.TryGetSystemInstance<ILanguageModelManager22>()?.CreateTypifier(gdApplication, -1, false, false) as IExpressionTypifier2;
+        }
+
+        /// <summary>
+        /// The text of a simple expression (a name or path) with the instance path in front when that
+        /// names a variable of the application; else the empty string.
+        /// </summary>
+        public string GetQualifiedSimpleExpression(IExpression expression)
+        {
+            if (expression == null || string.IsNullOrEmpty(_stInstancePath))
+                return string.Empty;
+            string stQualified = _stInstancePath + "." + expression;
+            var languageModel = ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager22>();
+            return languageModel.GetVarReference(_gdOnlineApplication, stQualified, true) != null ? stQualified : string.Empty;
         }
 
         /// <summary>The qualified text of the expression, or null when no name needed the instance path.</summary>
@@ -32,7 +48,7 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
             {
                 if (!(e is IVariableExpression) && !(e is ICompoAccessExpression))
                     return null;
-                if (languageModel.GetVarReference(_gdApplication, e.ToString(), true) != null)
+                if (languageModel.GetVarReference(_gdOnlineApplication, e.ToString(), true) != null)
                     return e.ToString();
                 if (e is ICompoAccessExpression)
                     return null;

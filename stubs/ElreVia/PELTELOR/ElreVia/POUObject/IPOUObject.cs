@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.POUObject
     {
         /// <summary>The implementation part (e.g. a CFC implementation).</summary>
         IObject Implementation { get; }
+
+        /// <summary>The declaration part (e.g. a textual declaration).</summary>
+        IObject Interface { get; }
     }
 }

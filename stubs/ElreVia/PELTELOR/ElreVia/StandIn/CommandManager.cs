@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// The commands of the stand-in host: every loaded class with a [TypeGuid] that implements
     /// ICommand, created once at first use.
     /// </summary>
-    internal class CommandManager : ICommandManager12
+    internal class CommandManager : ICommandManager12, ICommandManager2
     {
         readonly Dictionary<Guid, ICommand> _commands = new Dictionary<Guid, ICommand>();
         bool _bAllCreated;
@@ -75,6 +75,11 @@ namespace PELTELOR.ElreVia.StandIn
             }
             return batch != null && batch.Length == nWords
                 && batch.Select((w, i) => string.Equals(w, words[i], StringComparison.OrdinalIgnoreCase)).All(b => b);
+        }
+
+        public ICommand[] Commands
+        {
+            get { return AllCommands.ToArray(); }
         }
 
         /// <summary>All commands of the loaded plug-ins; those that fail to be created are left out.</summary>

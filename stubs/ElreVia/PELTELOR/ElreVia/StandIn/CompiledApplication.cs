@@ -13,9 +13,14 @@ namespace PELTELOR.ElreVia.StandIn
     /// (<see cref="LanguageModelManager.AddCompiledApplication"/>, <see cref="SetVariable"/>).
     /// Its only scope is the global one: itself.
     /// </summary>
-    public class CompiledApplication : ICompileContext, IScope
+    public class CompiledApplication : ICompileContext17, IScope
     {
         readonly Dictionary<string, ApplicationVariable> _variables = new Dictionary<string, ApplicationVariable>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Function block instances: path, then its type (name, library, library vendor).</summary>
+        readonly List<Tuple<string, string, string, string>> _instances = new List<Tuple<string, string, string, string>>();
+
+        readonly List<VariableListSignature> _variableLists = new List<VariableListSignature>();
 
         internal CompiledApplication(Guid applicationGuid, string stName)
         {
@@ -58,6 +63,22 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        /// <summary>Declares an instance of a library's function block at the path.</summary>
+        public void AddInstance(string stPath, string stFbName, string stLibrary, string stVendor)
+        {
+            lock (_instances)
+                _instances.Add(Tuple.Create(stPath, stFbName, stLibrary, stVendor));
+        }
+
+        /// <summary>The paths of the declared instances of that function block (names without regard to case).</summary>
+        public IEnumerable<string> InstancePaths(string stFbName, string stLibrary, string stVendor)
+        {
+            lock (_instances)
+                return _instances.Where(i => string.Equals(i.Item2, stFbName, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(i.Item3, stLibrary, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(i.Item4, stVendor, StringComparison.OrdinalIgnoreCase)).Select(i => i.Item1).ToList();
+        }
+
         public IScope CreateGlobalIScope()
         {
             return this;
@@ -68,16 +89,47 @@ namespace PELTELOR.ElreVia.StandIn
             return new string((stPath ?? string.Empty).Where(c => !char.IsWhiteSpace(c)).ToArray());
         }
 
-        /// <summary>The stand-in's applications declare variables, no signatures.</summary>
-        public ISignature GetSignatureById(int nSignatureId)
+        /// <summary>
+        /// Declares a global variable list: its variables (declared with <see cref="SetVariable"/> as
+        /// List.name) can then be named without the list. Its signature id is its place among the lists.
+        /// </summary>
+        public ISignature AddVariableList(string stName)
         {
+            lock (_variableLists)
+            {
+                var list = new VariableListSignature(stName);
+                _variableLists.Add(list);
+                return list;
+            }
+        }
+
+        /// <summary>The variable of that name in the first variable list that declares it, with the list's signature id; or null.</summary>
+        internal ApplicationVariable GetVariableOfList(string stName, out int nSignatureId)
+        {
+            lock (_variableLists)
+            {
+                for (nSignatureId = 0; nSignatureId < _variableLists.Count; nSignatureId++)
+                {
+                    ApplicationVariable variable = GetVariable(_variableLists[nSignatureId].OrgName + "." + stName);
+                    if (variable != null)
+                        return variable;
+                }
+            }
+            nSignatureId = -1;
             return null;
         }
 
-        /// <summary>The stand-in's applications declare variables, no signatures.</summary>
+        /// <summary>The variable list of that id (the stand-in's only signatures), or null.</summary>
+        public ISignature GetSignatureById(int nSignatureId)
+        {
+            lock (_variableLists)
+                return nSignatureId >= 0 && nSignatureId < _variableLists.Count ? _variableLists[nSignatureId] : null;
+        }
+
+        /// <summary>The variable list of that id (the stand-in's only signatures), or null.</summary>
         public ISignature this[int nSignatureId]
         {
-            get { return null; }
+            get { return GetSignatureById(nSignatureId); }
         }
     }
 }

@@ -32,5 +32,22 @@ namespace PELTELOR.ElreVia.StandIn
         {
             editor.Save(bCommit);
         }
+
+        public void AddEditor(IEditor editor)
+        {
+            lock (_editors)
+            {
+                if (!_editors.Contains(editor))
+                    _editors.Add(editor);
+            }
+        }
+
+        public void CloseEditor(IEditor editor)
+        {
+            lock (_editors)
+            {
+                _editors.Remove(editor);
+            }
+        }
     }
 }

@@ -88,6 +88,14 @@ namespace PELTELOR.ElreVia.StandIn
             remove { _initialized -= value; }
         }
 
+        /// <summary>Hands the language model of the object (when it provides one) to the language model manager.</summary>
+        public void UpdateLanguageModel(int nProjectHandle, Guid objectGuid)
+        {
+            var provider = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>().GetObjectToRead(nProjectHandle, objectGuid).Object as Core.LanguageModel.ILanguageModelProvider;
+            if (provider != null)
+                ComponentManager.Singleton.GetSystemInstance<Core.LanguageModel.ILanguageModelManager>().PutLanguageModel(provider, true);
+        }
+
         public void Initialize()
         {
             Initialized = true;

@@ -70,6 +70,14 @@ namespace PELTELOR.ElreVia.StandIn
         ICompiledType Declared(IExpression expression)
         {
             ApplicationVariable variable = _application == null ? null : _application.GetVariable(expression.ToString());
+            if (variable == null && _application != null && expression is VariableExpression name)
+            {
+                // A global variable may be named without its list.
+                int nSignatureId;
+                variable = _application.GetVariableOfList(name.ToString(), out nSignatureId);
+                if (variable != null)
+                    name.SignatureId = nSignatureId;
+            }
             return variable == null ? null : variable.Type;
         }
 

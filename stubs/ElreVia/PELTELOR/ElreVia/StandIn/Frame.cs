@@ -29,5 +29,12 @@ namespace PELTELOR.ElreVia.StandIn
         {
             ViewClosed?.Invoke(this, new ViewEventArgs(view));
         }
+
+        public event ViewEventHandler ViewOpened;
+
+        internal void OnViewOpened(IView view)
+        {
+            ViewOpened?.Invoke(this, new ViewEventArgs(view));
+        }
     }
 }

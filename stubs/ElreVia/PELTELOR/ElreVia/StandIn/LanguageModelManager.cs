@@ -103,6 +103,12 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
+        /// <summary>The stand-in loads no libraries in the background.</summary>
+        public int PendingLibrariesInLoadQueue
+        {
+            get { return 0; }
+        }
+
         /// <summary>The application added as compiled, else null (there is no compiler).</summary>
         public ICompileContext GetCompileContext(Guid applicationGuid)
         {
@@ -117,6 +123,9 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         public event CompileEventHandler BeforeCompile;
+
+        /// <summary>The stand-in loads no libraries lazily: it is never raised.</summary>
+        public event EventHandler AfterLazyLibraryLoad;
 
         /// <summary>There is no compiled state to drop.</summary>
         public void ForceRebuildAll(Guid applicationGuid)

@@ -20,12 +20,23 @@ namespace PELTELOR.ElreVia.StandIn
 
         public bool Abortable { get; set; } = true;
 
+        /// <summary>The stand-in shows no abort button: never aborting.</summary>
+        public bool Aborting
+        {
+            get { return false; }
+        }
+
         public void NextTask(string stTask, int nItemsTotal, string stItemsUnit)
         {
             Console.WriteLine(stTask);
         }
 
         public void TaskProgress(string stItem)
+        {
+            Console.WriteLine(stItem);
+        }
+
+        public void TaskProgress(string stItem, int nItemsCompletedIncrement)
         {
             Console.WriteLine(stItem);
         }

@@ -26,6 +26,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IObject Object { get; }
 
+        /// <summary>Set while the object is handed out to be changed, until it is given back (SetObject).</summary>
+        public bool IsToModify { get; internal set; }
+
         public string Name { get; internal set; }
 
         public Guid ParentObjectGuid { get; internal set; }
@@ -33,6 +36,11 @@ namespace PELTELOR.ElreVia.StandIn
         public Guid[] SubObjectGuids
         {
             get { return _manager.GetSubObjectGuids(ProjectHandle, ObjectGuid); }
+        }
+
+        public int Index
+        {
+            get { return _manager.GetIndex(ProjectHandle, ObjectGuid, ParentObjectGuid); }
         }
 
         public Type ObjectType

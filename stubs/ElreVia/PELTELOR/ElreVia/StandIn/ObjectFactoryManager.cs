@@ -1,5 +1,6 @@
 // Stand-in of the host (IDE core) type ObjectFactoryManager: a plain replacement so the parts compile and run; not the real host.
 using System;
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
@@ -11,6 +12,21 @@ namespace PELTELOR.ElreVia.StandIn
         public IObjectFactory GetFactory(Guid factoryGuid)
         {
             return ComponentManager.Singleton.TryCreateInstance<IObjectFactory>(factoryGuid);
+        }
+
+        /// <summary>One instance of each loaded factory class; those that fail to be created are left out.</summary>
+        public IObjectFactory[] Factories
+        {
+            get
+            {
+                return ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IObjectFactory).FullName)
+                    .Select(GetFactory).Where(f => f != null).ToArray();
+            }
+        }
+
+        public IObjectFactory[] GetFactories(Type objectType)
+        {
+            return Factories.Where(f => f.ObjectType != null && objectType.IsAssignableFrom(f.ObjectType)).ToArray();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5C1E7A93-2B4D-4F86-9E03-7D6A1B8C4F25}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager8
+    public class ObjectManager : IObjectManager8, IObjectManager20
     {
         readonly Dictionary<int, Dictionary<Guid, MetaObject>> _projects = new Dictionary<int, Dictionary<Guid, MetaObject>>();
 
@@ -77,12 +77,37 @@ namespace PELTELOR.ElreVia.StandIn
             return Get(nProjectHandle, objectGuid);
         }
 
+        /// <summary>The stand-in holds one copy of each object: the object to change is the object itself.</summary>
+        public IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid)
+        {
+            MetaObject metaObject = Get(nProjectHandle, objectGuid);
+            metaObject.IsToModify = true;
+            return metaObject;
+        }
+
+        /// <summary>The changes are already in the object held in memory; the object must still exist.</summary>
+        public void SetObject(IMetaObject metaObject, bool bUnlock, object hint)
+        {
+            if (metaObject == null)
+                throw new ArgumentNullException("metaObject");
+            Get(metaObject.ProjectHandle, metaObject.ObjectGuid).IsToModify = false;
+        }
+
         internal Guid[] GetSubObjectGuids(int nProjectHandle, Guid objectGuid)
         {
             lock (_projects)
             {
                 MetaObject metaObject = Find(nProjectHandle, objectGuid);
                 return metaObject == null ? new Guid[0] : metaObject.Children.ToArray();
+            }
+        }
+
+        internal int GetIndex(int nProjectHandle, Guid objectGuid, Guid parentGuid)
+        {
+            lock (_projects)
+            {
+                MetaObject parent = parentGuid == Guid.Empty ? null : Find(nProjectHandle, parentGuid);
+                return parent == null ? -1 : parent.Children.IndexOf(objectGuid);
             }
         }
 
@@ -237,6 +262,23 @@ namespace PELTELOR.ElreVia.StandIn
         /// </summary>
         internal void SaveProject(int nProjectHandle, string stPath)
         {
+            var content = new System.IO.MemoryStream();
+            SaveProject(nProjectHandle, content, stPath);
+            System.IO.File.WriteAllBytes(stPath, content.ToArray());
+        }
+
+        public string[] GetAuxiliaryFileEntries(int nProjectHandle)
+        {
+            lock (_auxiliaryFileEntries)
+            {
+                Dictionary<string, byte[]> entries;
+                return _auxiliaryFileEntries.TryGetValue(nProjectHandle, out entries) ? entries.Keys.ToArray() : new string[0];
+            }
+        }
+
+        /// <summary>Writes the project file (a zip of the auxiliary file entries) into the stream, which stays open.</summary>
+        public void SaveProject(int nProjectHandle, System.IO.Stream stream, string stFileName)
+        {
             var e = new ProjectSavingEventArgs(nProjectHandle);
             ProjectSaving?.Invoke(this, e);
             if (e.CancellationReason != null)
@@ -247,12 +289,12 @@ namespace PELTELOR.ElreVia.StandIn
                 _auxiliaryFileEntries.TryGetValue(nProjectHandle, out entries);
                 entries = entries == null ? new Dictionary<string, byte[]>() : new Dictionary<string, byte[]>(entries);
             }
-            using (var archive = new System.IO.Compression.ZipArchive(System.IO.File.Create(stPath), System.IO.Compression.ZipArchiveMode.Create))
+            using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Create, true))
             {
                 foreach (var entry in entries)
                 {
-                    using (var stream = archive.CreateEntry(AUXILIARY_FOLDER + entry.Key).Open())
-                        stream.Write(entry.Value, 0, entry.Value.Length);
+                    using (var entryStream = archive.CreateEntry(AUXILIARY_FOLDER + entry.Key).Open())
+                        entryStream.Write(entry.Value, 0, entry.Value.Length);
                 }
             }
         }

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.StandIn
             _stName = stName;
         }
 
+        /// <summary>Set by the typifier when a variable list declares the name.</summary>
+        public int SignatureId { get; internal set; } = -1;
+
         public override void AcceptVisitor(IExprVisitor visitor)
         {
             visitor.visit(this);

@@ -22,6 +22,17 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(stPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
         }
 
+        public static void Copy(string stSourcePath, string stDestinationPath, bool bOverwrite)
+        {
+            File.Copy(stSourcePath, stDestinationPath, bOverwrite);
+        }
+
+        /// <summary>Opens the file for writing, created or emptied.</summary>
+        public static AuthFileStream OpenWrite(string stPath)
+        {
+            return new AuthFileStream(stPath, FileMode.Create, FileAccess.Write, FileShare.None);
+        }
+
         public static AuthFileStream Open(string stPath, FileMode mode)
         {
             return new AuthFileStream(stPath, mode, mode == FileMode.Append ? FileAccess.Write : FileAccess.ReadWrite, FileShare.None);

@@ -15,7 +15,9 @@ namespace PELTELOR.ElreVia.Utilities
             /// <summary>Append the key to the line.</summary>
             UpdateBufferContents,
             /// <summary>End the input; the buffer (as the filter left it) is the result.</summary>
-            ExitLoop
+            ExitLoop,
+            /// <summary>End the input as cancelled: ReadLine returns null.</summary>
+            Cancelled
         }
 
         /// <summary>
@@ -44,6 +46,8 @@ namespace PELTELOR.ElreVia.Utilities
                         buffer.Append(c);
                     else if (state == ProcessState.ExitLoop)
                         break;
+                    else if (state == ProcessState.Cancelled)
+                        return null;
                 }
                 return buffer.ToString();
             }
@@ -84,6 +88,11 @@ namespace PELTELOR.ElreVia.Utilities
                 {
                     Console.WriteLine();
                     return buffer.ToString();
+                }
+                else if (state == ProcessState.Cancelled)
+                {
+                    Console.WriteLine();
+                    return null;
                 }
             }
         }

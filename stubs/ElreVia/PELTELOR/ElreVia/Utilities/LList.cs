@@ -6,5 +6,13 @@ namespace PELTELOR.ElreVia.Utilities
     /// <summary>The host's list class: a plain list.</summary>
     public class LList<T> : List<T>
     {
+        public LList()
+        {
+        }
+
+        public LList(IEnumerable<T> collection)
+            : base(collection)
+        {
+        }
     }
 }

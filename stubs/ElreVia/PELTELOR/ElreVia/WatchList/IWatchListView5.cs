@@ -4,7 +4,7 @@ using System;
 namespace PELTELOR.ElreVia.WatchList
 {
     /// <summary>Fifth version: a second key for the column settings.</summary>
-    public interface IWatchListView5
+    public interface IWatchListView5 : IWatchListView
     {
         Guid PersistenceGuid2 { get; set; }
     }

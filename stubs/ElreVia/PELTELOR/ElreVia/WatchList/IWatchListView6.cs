@@ -4,7 +4,7 @@ using System;
 namespace PELTELOR.ElreVia.WatchList
 {
     /// <summary>Sixth version: the object whose variables are listed.</summary>
-    public interface IWatchListView6
+    public interface IWatchListView6 : IWatchListView5
     {
         void SetObject(int nProjectHandle, Guid objectGuid);
     }

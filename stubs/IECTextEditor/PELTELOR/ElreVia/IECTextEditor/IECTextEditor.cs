@@ -34,5 +34,14 @@ namespace PELTELOR.ElreVia.IECTextEditor
             if( ChangeForceValueServiceInvoke( cfs, wb.VarRef.WatchExpression.ToString(), wb.VarRef.WatchExpression.Type, wb.GetValueString(), ref oPreparedValue, wb.OnlineVarRef.Forced, wb.VarRef.ApplicationGuid ) )
                 wb.OnlineVarRef.PreparedValue = oPreparedValue;
         }
+
+        /// <summary>
+        /// The online view of the newer host that shows the watch list of the instance as a tree (the runtime
+        /// patches of part 284 hook it): the stand-in shows the editor's own online view.
+        /// </summary>
+        private void AdaptOnlineMode_Hierarchical()
+        {
+            AdaptOnlineMode();
+        }
     }
 }

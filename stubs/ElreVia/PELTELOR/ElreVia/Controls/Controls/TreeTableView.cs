@@ -54,6 +54,32 @@ namespace PELTELOR.ElreVia.Controls.Controls
             }
         }
 
+        /// <summary>The columns of the model shown; none without a model.</summary>
+        public IList<TreeTableColumn> Columns
+        {
+            get
+            {
+                var columns = new List<TreeTableColumn>();
+                for (int i = 0; _model != null && i < _model.ColumnCount; i++)
+                    columns.Add(_model.GetColumn(i));
+                return columns;
+            }
+        }
+
+        /// <summary>Makes each column as wide as its header or its widest cell text.</summary>
+        public void AdjustColumnWidths()
+        {
+            IList<TreeTableColumn> columns = Columns;
+            for (int i = 0; i < columns.Count; i++)
+            {
+                int nWidth = TextRenderer.MeasureText(columns[i].Text ?? string.Empty, Font).Width;
+                foreach (TreeTableViewNode row in _rows)
+                    nWidth = System.Math.Max(nWidth, TextRenderer.MeasureText(System.Convert.ToString(row.ModelNode.GetValue(i)), Font).Width);
+                columns[i].Width = nWidth + 8;
+            }
+            Invalidate();
+        }
+
         /// <summary>The root rows.</summary>
         public TreeTableViewNodeCollection Nodes
         {

@@ -50,6 +50,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
         {
             if (property.IsDefined(typeof(InjectFrameFormAttribute), true))
                 return new StandIn.FrameFormProxy();
+            if (property.IsDefined(typeof(InjectAnyTypeInformationAttribute), true))
+                return new AnyTypeInformation();
             Type propertyType = property.PropertyType;
             if (!propertyType.IsGenericType)
                 return null;
@@ -62,6 +64,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                     return Activator.CreateInstance(typeof(SingleInstanceProvider<>).MakeGenericType(itf), new object[] { (Guid?)specific.TypeGuid, specific.Optional });
                 if (attr is InjectMultipleInstancesAttribute)
                     return Activator.CreateInstance(typeof(MultipleInstancesProvider<>).MakeGenericType(itf));
+                if (attr is InjectAnyInstanceAttribute)
+                    return Activator.CreateInstance(typeof(AnyInstanceProvider<>).MakeGenericType(itf));
             }
             return null;
         }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     {
         /// <summary>The new instance, or null when no such type is loaded.</summary>
         T TryCreate(Guid typeGuid);
+
+        /// <summary>A new instance of the loaded type with the guid; throws when there is none.</summary>
+        T Create(Guid typeGuid);
     }
 }

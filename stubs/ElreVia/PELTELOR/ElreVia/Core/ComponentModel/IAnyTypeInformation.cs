@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     {
         Type GetType(Guid typeGuid);
 
+        /// <summary>The loaded type with the guid, or null.</summary>
+        Type TryGetType(Guid typeGuid);
+
         TypeInformation GetTypeInformation(Guid typeGuid);
     }
 }

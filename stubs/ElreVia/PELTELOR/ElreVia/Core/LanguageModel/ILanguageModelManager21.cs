@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IParser CreateParser(IScanner scanner);
 
+        /// <summary>How many libraries wait to be loaded in the background.</summary>
+        int PendingLibrariesInLoadQueue { get; }
+
         /// <summary>The expression at a source position (with the precompile context it was found in); null when there is none.</summary>
         IExprement FindExpressionAtSourcePosition(ISourcePosition position, LanguageModelUtilities.WhatToFind whatToFind, out IPreCompileContext pcc);
 

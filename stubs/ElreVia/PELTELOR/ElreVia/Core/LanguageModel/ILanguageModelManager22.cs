@@ -17,5 +17,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The reference to the variable named by the expression in the application, or null when it cannot be resolved.</summary>
         IVarRef GetVarReference(Guid applicationGuid, string stExpression, bool bForMonitoring);
+
+        /// <summary>Raised after libraries that load lazily (with a project) are loaded.</summary>
+        event EventHandler AfterLazyLibraryLoad;
     }
 }

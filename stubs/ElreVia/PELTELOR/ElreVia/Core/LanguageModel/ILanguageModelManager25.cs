@@ -8,8 +8,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         event CompileEventHandler AfterGenerateCode;
 
-        event EventHandler AfterLazyLibraryLoad;
-
         event EventHandler AfterClearAll;
 
         /// <summary>Drops every language model.</summary>

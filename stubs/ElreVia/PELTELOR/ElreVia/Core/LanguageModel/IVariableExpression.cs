@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>An expression naming a variable.</summary>
     public interface IVariableExpression : IExpression
     {
+        /// <summary>The id of the signature (e.g. the variable list) that declares the variable; -1 when not typified or not found.</summary>
+        int SignatureId { get; }
     }
 }

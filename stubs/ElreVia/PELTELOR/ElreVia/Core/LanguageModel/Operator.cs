@@ -177,6 +177,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         PROPERTY = KProperty,
         TYPE = KTypeDecl,
         VAR_ACCESS = KVarAccess,
-        VAR_CONFIG = KVarConfig
+        VAR_CONFIG = KVarConfig,
+        FUNCTIONBLOCKDECLARATION = KFunctionBlockDecl,
+        INTERFACEDECLARATION = KInterfaceDecl
     }
 }

@@ -41,15 +41,20 @@ namespace PELTELOR.ElreVia.Core.MessageStorage
         {
             lock (_messages)
             {
-                return _messages.Where(m => m.Key == category).Select(m => m.Value).ToArray();
+                return _messages.Where(m => Equals(m.Key, category)).Select(m => m.Value).ToArray();
             }
+        }
+
+        public IMessage[] GetMessages(IMessageCategory category, Severity severities)
+        {
+            return GetMessages(category).Where(m => (m.Severity & severities) != 0).ToArray();
         }
 
         public void ClearMessages(IMessageCategory category)
         {
             lock (_messages)
             {
-                _messages.RemoveAll(m => m.Key == category);
+                _messages.RemoveAll(m => Equals(m.Key, category));
             }
             MessagesCleared?.Invoke(category);
         }

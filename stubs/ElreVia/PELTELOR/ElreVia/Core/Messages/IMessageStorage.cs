@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.Core.Messages
 
         IMessage[] GetMessages(IMessageCategory category);
 
+        /// <summary>The messages of the category whose severity is one of the flags in <paramref name="severities"/>.</summary>
+        IMessage[] GetMessages(IMessageCategory category, Severity severities);
+
         void ClearMessages(IMessageCategory category);
 
         event MessageEventHandler MessageAdded;

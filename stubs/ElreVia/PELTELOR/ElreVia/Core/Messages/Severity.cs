@@ -1,14 +1,15 @@
 // Stand-in of the host (IDE core) type Severity: a plain replacement so the parts compile and run; not the real host.
 namespace PELTELOR.ElreVia.Core.Messages
 {
-    /// <summary>How grave a message is.</summary>
-    public enum Severity
+    /// <summary>How grave a message is; one flag each, so that a mask selects several (e.g. when reading messages).</summary>
+    [System.Flags]
+    public enum Severity : uint
     {
-        FatalError,
-        Error,
-        Warning,
-        Information,
-        Text,
-        Script
+        FatalError = 1,
+        Error = 2,
+        Warning = 4,
+        Information = 8,
+        Text = 16,
+        Script = 32
     }
 }

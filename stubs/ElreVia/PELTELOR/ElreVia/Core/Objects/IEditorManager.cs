@@ -13,5 +13,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         IEditor[] GetEditors(int nProjectHandle, System.Guid objectGuid);
 
         void SaveEditor(IEditor editor, bool bCommit);
+
+        /// <summary>Registers an editor that is open on an object.</summary>
+        void AddEditor(IEditor editor);
+
+        /// <summary>Forgets an editor (without saving it).</summary>
+        void CloseEditor(IEditor editor);
     }
 }

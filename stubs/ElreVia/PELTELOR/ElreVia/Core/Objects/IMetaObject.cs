@@ -17,5 +17,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         Guid ParentObjectGuid { get; }
 
         Guid[] SubObjectGuids { get; }
+
+        /// <summary>Whether this is the copy handed out to be changed.</summary>
+        bool IsToModify { get; }
     }
 }

@@ -16,6 +16,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         Guid[] SubObjectGuids { get; }
 
+        /// <summary>The position of the object among its parent's children (-1 for an object at the top level).</summary>
+        int Index { get; }
+
         /// <summary>The class of the object.</summary>
         Type ObjectType { get; }
 

@@ -14,6 +14,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObject Create();
 
         /// <summary>The kind of object (e.g. "Parameter list").</summary>
+        /// <summary>The type of the objects the factory creates.</summary>
+        System.Type ObjectType { get; }
+
         string Name { get; }
 
         string Description { get; }

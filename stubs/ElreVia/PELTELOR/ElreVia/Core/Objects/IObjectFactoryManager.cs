@@ -8,5 +8,11 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         /// <summary>The factory with the type guid, or null when no such factory is loaded.</summary>
         IObjectFactory GetFactory(Guid factoryGuid);
+
+        /// <summary>The factories of all loaded plug-ins.</summary>
+        IObjectFactory[] Factories { get; }
+
+        /// <summary>The factories whose objects are of the type (or derive from it).</summary>
+        IObjectFactory[] GetFactories(Type objectType);
     }
 }

@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
 
+        /// <summary>The object to change; hand it back with <see cref="SetObject"/>.</summary>
+        IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>Stores the changed object (got by <see cref="GetObjectToModify"/>); <paramref name="bUnlock"/> ends the modification.</summary>
+        void SetObject(IMetaObject metaObject, bool bUnlock, object hint);
+
         /// <summary>Adds the object at the end of the parent's children.</summary>
         Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);
 
@@ -93,6 +99,12 @@ namespace PELTELOR.ElreVia.Core.Objects
         void CloseProject(int nProjectHandle);
 
         bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName);
+
+        /// <summary>The names of the project's auxiliary file entries.</summary>
+        string[] GetAuxiliaryFileEntries(int nProjectHandle);
+
+        /// <summary>Writes the project's file content into the stream (the file name is only a label).</summary>
+        void SaveProject(int nProjectHandle, System.IO.Stream stream, string stFileName);
 
         /// <summary>Copies the auxiliary file entry into the stream; throws when the project has none of the name.</summary>
         void GetAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream);

@@ -19,6 +19,7 @@ namespace PELTELOR.ElreVia.Core.Options
         Compile,
         UserInterface,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
-        HKCU = CurrentUser
+        HKCU = CurrentUser,
+        UserRegistry = CurrentUser
     }
 }

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         /// <summary>Raised after a view of the window was closed.</summary>
         event ViewEventHandler ViewClosed;
+
+        /// <summary>Raised after a view was opened in the window.</summary>
+        event ViewEventHandler ViewOpened;
     }
 }

@@ -1,0 +1,163 @@
+// Written for this build: the text list object (the plug-in's main class was not shipped with 274), with only the
+// members its callers use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.TextList
+{
+    /// <summary>A text list: rows of an id, a default text and a text per language of the list.</summary>
+    public class TextListObject : ITextListObject
+    {
+        /// <summary>The column of the id in <see cref="ContainsText(string, int, out int)"/>; the default text is column 1, the languages follow.</summary>
+        const int COLUMN_ID = 0;
+        const int COLUMN_DEFAULT = 1;
+        const int COLUMN_LANGUAGES_START = 2;
+
+        readonly List<TextListRow> _rows = new List<TextListRow>();
+        readonly List<string> _languages = new List<string>();
+
+        public IMetaObject MetaObject { get; set; }
+
+        /// <summary>Whether an export names the list by its dotted path in the project instead of its name.</summary>
+        public bool QualifiedPath { get; set; }
+
+        public int Count
+        {
+            get { return _rows.Count; }
+        }
+
+        public string[] Languages
+        {
+            get { return _languages.ToArray(); }
+        }
+
+        public TextListRow GetTextListRowAt(int nIndex)
+        {
+            return _rows[nIndex];
+        }
+
+        ITextListRow ITextListObject.GetTextListRowAt(int nIndex)
+        {
+            return GetTextListRowAt(nIndex);
+        }
+
+        public void AddLanguage(string stLanguage)
+        {
+            if (!_languages.Contains(stLanguage))
+                _languages.Add(stLanguage);
+        }
+
+        public void InsertRow(TextListRow row, int nIndex)
+        {
+            _rows.Insert(nIndex, row);
+        }
+
+        public void RemoveRow(int nIndex)
+        {
+            _rows.RemoveAt(nIndex);
+        }
+
+        /// <summary>True when a row has exactly <paramref name="stText"/> in the column (0: id, 1: default text, 2 on: the languages).</summary>
+        public bool ContainsText(string stText, int nColumn, out int nRow)
+        {
+            return ContainsText(stText, nColumn, out nRow, 0, false);
+        }
+
+        /// <summary>
+        /// Searches from row <paramref name="nStartRow"/> on; with <paramref name="bLoose"/> case and surrounding blanks do not
+        /// count. <paramref name="nRow"/> is the row found, -1 when none.
+        /// </summary>
+        public bool ContainsText(string stText, int nColumn, out int nRow, int nStartRow, bool bLoose)
+        {
+            for (nRow = Math.Max(nStartRow, 0); nRow < _rows.Count; nRow++)
+            {
+                string stCell = GetCell(_rows[nRow], nColumn);
+                if (bLoose ? string.Equals(stCell.Trim(), stText.Trim(), StringComparison.OrdinalIgnoreCase) : string.Equals(stCell, stText, StringComparison.Ordinal))
+                    return true;
+            }
+            nRow = -1;
+            return false;
+        }
+
+        string GetCell(TextListRow row, int nColumn)
+        {
+            if (nColumn == COLUMN_ID)
+                return row.ID;
+            if (nColumn == COLUMN_DEFAULT)
+                return row.Default;
+            int nLanguage = nColumn - COLUMN_LANGUAGES_START;
+            return nLanguage < _languages.Count ? row.GetText(_languages[nLanguage]) : string.Empty;
+        }
+
+        /// <summary>The smallest number from 0 on that no row has as its id.</summary>
+        public string GetUniqueIDString()
+        {
+            var ids = new HashSet<string>(_rows.Select(r => r.ID));
+            int n = 0;
+            while (ids.Contains(n.ToString()))
+                n++;
+            return n.ToString();
+        }
+
+        /// <summary>Whether the name is an IEC identifier (a letter or '_' first, then letters, digits and single '_').</summary>
+        public static bool CheckIdentifier(string stName)
+        {
+            return !string.IsNullOrEmpty(stName) && Regex.IsMatch(stName, "^[A-Za-z_][A-Za-z0-9_]*$") && !stName.Contains("__");
+        }
+
+        /// <summary>
+        /// The token at <paramref name="nIndex"/>, and <paramref name="nIndex"/> moves behind it. With
+        /// <paramref name="bJoinQuoted"/>, a token that opens a quote without closing it is joined with the following
+        /// tokens (by <paramref name="cSep"/>, which the split removed) up to the one that closes it, then unmasked.
+        /// </summary>
+        public string GetNextToken(string[] tokens, ref int nIndex, bool bJoinQuoted, char cSep)
+        {
+            string stToken = tokens[nIndex++];
+            if (!bJoinQuoted || !stToken.StartsWith("\"") || (stToken.Length > 1 && stToken.EndsWith("\"")))
+                return stToken;
+            while (nIndex < tokens.Length)
+            {
+                string stNext = tokens[nIndex++];
+                stToken += cSep + stNext;
+                if (stNext.EndsWith("\""))
+                    break;
+            }
+            return ExcelUtilities.UnMaskIfNecessary(stToken);
+        }
+
+        /// <summary>
+        /// Writes the rows as lines of the export file: the list's name (with <paramref name="bWriteName"/>), id, default
+        /// text and the text of each named language, separated by <paramref name="cSep"/>. With
+        /// <paramref name="bOnlyChanged"/> only the changed rows are written; with <paramref name="bMask"/> a text that
+        /// holds the separator, a quote or a line break is put in quotes, its quotes doubled.
+        /// </summary>
+        public void Dump(TextWriter writer, List<string> languages, bool bWriteName, bool bOnlyChanged, char cSep, bool bMask)
+        {
+            string stName = MetaObject == null ? string.Empty
+                : QualifiedPath ? Utilities.GetDottedQualifiedPath(MetaObject.ProjectHandle, MetaObject.ObjectGuid) : MetaObject.Name;
+            foreach (TextListRow row in _rows)
+            {
+                if (bOnlyChanged && !row.Changed)
+                    continue;
+                var cells = new List<string>();
+                if (bWriteName)
+                    cells.Add(stName);
+                cells.Add(row.ID);
+                cells.Add(row.Default);
+                cells.AddRange(languages.Where(l => l.Length > 0).Select(row.GetText));
+                writer.Write(string.Join(cSep.ToString(), cells.Select(c => bMask ? Mask(c, cSep) : c)) + "\r\n");
+            }
+        }
+
+        static string Mask(string stText, char cSep)
+        {
+            if (stText.IndexOf(cSep) < 0 && !stText.Contains("\"") && !stText.Contains("\n") && !stText.Contains("\r"))
+                return stText;
+            return "\"" + stText.Replace("\"", "\"\"") + "\"";
+        }
+    }
+}

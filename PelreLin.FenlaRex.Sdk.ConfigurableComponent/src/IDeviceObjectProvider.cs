@@ -1,0 +1,28 @@
+// Missing vendor code (PelreLin.FenlaRex.Sdk.ConfigurableComponent), written for part 055: where configuration items
+// get the device object they read and write.
+using System;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
+namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
+{
+    /// <summary>
+    /// Hands out the device object (and project nodes) that configuration items work on.
+    /// </summary>
+    public interface IDeviceObjectProvider
+    {
+        int ProjectHandle { get; }
+
+        IPSNode GetNode(Guid objectGuid);
+
+        /// <summary>
+        /// The device object to read from; refresh asks for a fresh copy.
+        /// </summary>
+        IDeviceObject GetDeviceObjectToRead(string identifier, bool refresh);
+
+        /// <summary>
+        /// The device object to change.
+        /// </summary>
+        IDeviceObject GetDeviceObjectToModify(string identifier);
+    }
+}

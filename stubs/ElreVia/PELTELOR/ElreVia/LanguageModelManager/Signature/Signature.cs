@@ -1,0 +1,41 @@
+// Stand-in of the host (IDE core) type Signature: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
+
+namespace PELTELOR.ElreVia.LanguageModelManager.Signature
+{
+    /// <summary>A compiled POU or variable list: its variables; each change of them is told through Changed.</summary>
+    public class Signature : _ISignature
+    {
+        readonly List<_IVariable> m_alVariables = new List<_IVariable>();
+
+        /// <summary>Raised after each change of the variables.</summary>
+        public event EventHandler Changed;
+
+        /// <summary>The variables; setting removes the old ones one by one and adds the new ones one by one.</summary>
+        public IList<_IVariable> AllVariables
+        {
+            get { return m_alVariables.AsReadOnly(); }
+            set
+            {
+                while (m_alVariables.Count > 0)
+                    RemoveVariableAt(m_alVariables.Count - 1);
+                foreach (_IVariable variable in value)
+                    InsertVariable(variable, m_alVariables.Count);
+            }
+        }
+
+        public void InsertVariable(_IVariable variable, int nIndex)
+        {
+            m_alVariables.Insert(nIndex, variable);
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        void RemoveVariableAt(int nIndex)
+        {
+            m_alVariables.RemoveAt(nIndex);
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

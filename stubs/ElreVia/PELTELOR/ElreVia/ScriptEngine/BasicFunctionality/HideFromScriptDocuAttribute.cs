@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type HideFromScriptDocuAttribute: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
+{
+    /// <summary>Leaves the member out of the scripting API description.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public class HideFromScriptDocuAttribute : Attribute
+    {
+    }
+}

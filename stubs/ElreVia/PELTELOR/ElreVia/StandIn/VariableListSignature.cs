@@ -1,0 +1,63 @@
+// Stand-in of the host (IDE core) signature of a global variable list: a plain replacement so the parts compile and run; not the real host.
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>The signature of a global variable list of a compiled application (see <see cref="CompiledApplication.AddVariableList"/>).</summary>
+    internal class VariableListSignature : ISignature
+    {
+        public VariableListSignature(string stName)
+        {
+            OrgName = stName;
+        }
+
+        public Guid ObjectGuid
+        {
+            get { return Guid.Empty; }
+        }
+
+        public string OrgName { get; }
+
+        public Operator POUType
+        {
+            get { return Operator.GVL; }
+        }
+
+        public bool GetFlag(SignatureFlag flag)
+        {
+            return false;
+        }
+
+        public string Name
+        {
+            get { return OrgName.ToUpperInvariant(); }
+        }
+
+        public bool HasAttribute(string stAttribute)
+        {
+            return false;
+        }
+
+        public string GetAttributeValue(string stAttribute)
+        {
+            return null;
+        }
+
+        public string LibraryPath
+        {
+            get { return null; }
+        }
+
+        public Guid ParentObjectGuid
+        {
+            get { return Guid.Empty; }
+        }
+
+        /// <summary>The stand-in keeps the list's variables in the application, by path.</summary>
+        public IVariable[] All
+        {
+            get { return new IVariable[0]; }
+        }
+    }
+}

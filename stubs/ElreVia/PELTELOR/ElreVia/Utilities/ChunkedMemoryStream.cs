@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type ChunkedMemoryStream: a plain replacement so the parts compile and run; not the real host.
+using System.IO;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    /// <summary>A memory stream for large content (a plain MemoryStream in the stand-in; ToArray works after Close).</summary>
+    public class ChunkedMemoryStream : MemoryStream
+    {
+    }
+}

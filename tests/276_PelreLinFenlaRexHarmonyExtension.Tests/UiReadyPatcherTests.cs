@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Trace;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.TraceObject.Refactoring;
+using PelreLin.FenlaRex.HarmonyHub.Itf;
+using Xunit;
+
+namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch.Tests
+{
+    public class UiReadyPatcherTests
+    {
+        class Record : ITraceRecord6
+        {
+            public int Assured;
+            public bool AssureDiagramConfiguration() => ++Assured == 1;
+        }
+
+        class Trace : ITraceObject6
+        {
+            public ITraceRecord6 Record { get; } = new Record();
+        }
+
+        class Node : ICrossReferenceNode
+        {
+            public long Position => 1;
+            public short PositionOffset => 0;
+            public short Length => 4;
+            public IAccessInfo AccessInfo => null;
+            public int ProjectHandle => 0;
+            public Guid ObjectGuid => Guid.Empty;
+        }
+
+        class References : ICrossRefCollection
+        {
+            readonly ICrossReferenceNode[] _nodes;
+            public References(params ICrossReferenceNode[] nodes) => _nodes = nodes;
+            public IEnumerator<ICrossReferenceNode> GetEnumerator() => ((IEnumerable<ICrossReferenceNode>)_nodes).GetEnumerator();
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+
+        static UiReadyPatcherTests()
+        {
+            PatchHub.Raise(EventId.UIReady);
+        }
+
+        [Fact]
+        public void FinishingTraceCompareAssuresDiagramConfiguration()
+        {
+            var trace = new Trace();
+
+            new TraceDiffContentProvider(trace).Finish();
+
+            Assert.Equal(1, ((Record)trace.Record).Assured);
+        }
+
+        [Fact]
+        public void TraceRefactoringUpdatesARepeatedReferenceOnce()
+        {
+            var node = new Node();
+            var refactoring = new TraceRefactoring();
+
+            refactoring.Perform(null, null, new References(node, node));
+
+            Assert.Equal(1, refactoring.UpdatedReferences);
+        }
+    }
+}
