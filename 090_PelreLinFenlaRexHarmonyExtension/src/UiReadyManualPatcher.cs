@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResourcesPatch
         /// Ready_Ui delays the patching until the interface is ready, so the target string classes
         /// exist and can be resolved by name.
         /// </summary>
-        public UiReadyManualPatcher() : base(EventId.Ready_Ui)
+        public UiReadyManualPatcher() : base(EventId.UIReady)
         {
         }
 

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResolveUnboundPlaceholdersPatch
     [DiaPatcher("{84EB14A1-4063-45E9-A88C-E7CFB918774B}")]
     public class AllSystemInstanceReadyPatcher : DIAPatcher<AllSystemInstanceReadyPatcher>
     {
-        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesReady)
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable)
         {
         }
     }

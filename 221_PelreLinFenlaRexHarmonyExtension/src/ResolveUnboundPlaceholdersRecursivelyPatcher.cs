@@ -1,8 +1,7 @@
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.LibManObject;
 using PelreLin.FenlaRex.CommonUtilities;
-using PelreLin.FenlaRex.HarmonyHub.Extensions;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using HarmonyLib;
 using System.Collections.Generic;

@@ -13,7 +13,7 @@ public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
     /// <summary>
     /// Patching waits until the UI is ready for interaction, when the editor types can be found.
     /// </summary>
-    public UiReadyPatcher() : base(EventId.ReadyForUiInteraction)
+    public UiReadyPatcher() : base(EventId.UIReady)
     {
     }
 
