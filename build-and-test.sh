@@ -1,17 +1,20 @@
 #!/usr/bin/env bash
 # Builds every project of the solution, then runs all tests: the net48 test assemblies under Mono
-# (xunit console, all in one virtual X display for WinForms), the net10.0 ones with dotnet test.
+# (xunit console, in a virtual X display for WinForms), the net10.0 ones with dotnet test.
 # Prints one closing line "N passed, N failed" with the totals of all test runs.
 set -u
 cd "$(dirname "$0")"
-# WinForms needs an X display: the whole run shares one virtual display.
-[ -n "${DISPLAY:-}" ] || exec xvfb-run -a -s "-screen 0 1280x1024x24" bash "$0" "$@"
 dotnet build ElreVia.sln -nologo -v:q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 passed=0; failed=0; log=$(mktemp)
 for dll in tests/*/bin/*.Tests.dll; do
   [ -f "${dll%.dll}.runtimeconfig.json" ] && continue   # a net10.0 test assembly: run by dotnet test below
-  timeout 600 mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
+  # WinForms needs an X display: each test assembly gets a fresh virtual one; an assembly whose
+  # display could not be opened (an X server hiccup, not a test result) is run once more.
+  for try in 1 2; do
+    timeout 600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
+    grep -q "Could not open display" "$log" || break
+  done
   cat "$log"
   line=$(grep -E "^\s+\S+\s+Total: [0-9]+" "$log" | tail -1)
   if [ -z "$line" ]; then failed=$((failed + 1)); echo "no result from $dll"; continue; fi
