@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.IECTextEditor.Resources;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

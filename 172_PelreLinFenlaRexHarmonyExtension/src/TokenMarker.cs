@@ -1,15 +1,13 @@
-using PELTELOR.ElreVia.Compiler;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using System;
 using System.Text;
-using PELTELOR.ElreVia.Util;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
 {
     [DiaAutoHarmonyPatch(Constants.INTELLIGENT_INPUT_PATCH_ID, "PELTELOR.ElreVia.IECTextEditor.TokenMarker", "BeforeUserInput")]
-    public static class TokenMarker
+    public static partial class TokenMarker
     {
         static SynEdControl _synEdControl;
         static IEditor _textEditor;

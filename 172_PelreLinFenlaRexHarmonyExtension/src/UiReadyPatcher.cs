@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
         /// The base receives EventId.UiReady, so patches tied to this patcher load once the user
         /// interface is ready.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.UiReady)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
         }
     }

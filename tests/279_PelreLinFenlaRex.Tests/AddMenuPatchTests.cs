@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using HarmonyLib;
@@ -15,8 +16,13 @@ namespace PelreLin.FenlaRex.Tests
 
         static void StartHost()
         {
-            if (SystemInstances.EngineOrNull == null)
-                ComponentManager.Singleton.CreateSystemInstances(null);
+            if (SystemInstances.EngineOrNull != null)
+                return;
+            // This assembly goes into the add-on folder, where part 032's hub imports its user-management add-on.
+            string folder = Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "AddOns");
+            Directory.CreateDirectory(folder);
+            File.Copy(typeof(AddMenuPatchTests).Assembly.Location, Path.Combine(folder, Path.GetFileName(typeof(AddMenuPatchTests).Assembly.Location)), true);
+            ComponentManager.Singleton.CreateSystemInstances(null);
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using PelreLin.FenlaRex.Core.Interface.Services.DeltaAppService;
-using PELTELOR.ElreVia.Core.Undo;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Messages;

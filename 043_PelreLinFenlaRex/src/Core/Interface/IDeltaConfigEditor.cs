@@ -4,6 +4,8 @@ using PelreLin.FenlaRex.Devices.Interface;
 
 namespace PelreLin.FenlaRex.Core.Interface
 {
+    // This enum stands twice in the part; the fuller copy (ActionType.cs) is built, this one is left out.
+#if DUPLICATE_TYPE_LEFT_OUT
     /// <summary>
     /// Config editor type
     /// </summary>
@@ -19,6 +21,7 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// </summary>
         HardwareEditor,
     }
+#endif
 
     /// <summary>
     /// Config editor interface

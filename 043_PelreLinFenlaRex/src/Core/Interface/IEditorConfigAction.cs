@@ -4,6 +4,8 @@ using System;
 
 namespace PelreLin.FenlaRex.Core.Interface
 {
+    // This enum stands twice in the part; the fuller copy (IValidator.cs) is built, this one is left out.
+#if DUPLICATE_TYPE_LEFT_OUT
     /// <summary>
     /// Config action types.
     /// </summary>
@@ -24,6 +26,7 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// </summary>
         RedoActionProcess
     }
+#endif
 
     /// <summary>
     /// Configuration actions

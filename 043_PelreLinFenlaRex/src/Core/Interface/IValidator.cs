@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Settings;
 using PELTELOR.ElreVia.Core.Engine;
 using PelreLin.FenlaRex.Devices.Interface;
 

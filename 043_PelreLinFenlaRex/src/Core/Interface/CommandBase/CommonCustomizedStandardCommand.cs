@@ -49,7 +49,7 @@ namespace PelreLin.FenlaRex.Core.Interface.CommandBase
         {
             // A null command reports disabled rather than enabled, so a customised command with no
             // original cannot be run.
-            return originalCommand?.Enabled ?? false;
+            return (originalCommand as IStandardCommand)?.Enabled ?? false;
         }
 
         public virtual Icon GetLargeIcon(ICommand originalCommand)
@@ -75,7 +75,7 @@ namespace PelreLin.FenlaRex.Core.Interface.CommandBase
         public virtual bool IsVisible(bool bContextMenu, ICommand originalCommand)
         {
             // A null command is hidden in both the menu and the context menu.
-            return originalCommand?.IsVisible(bContextMenu) ?? false;
+            return (originalCommand as IStandardCommand)?.IsVisible(bContextMenu) ?? false;
         }
 
         public virtual void RemovedFromUI(ICommand originalCommand)

@@ -3,6 +3,9 @@ using System.Linq;
 
 namespace PelreLin.FenlaRex.Core.Interface.Services
 {
+    // Inside PelreLin.FenlaRex.Core.Interface the name Exception is the part's namespace of that name; the members mean System.Exception.
+    using Exception = System.Exception;
+
     /// <summary>
     /// Interface for logger wrapper
     /// </summary>

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.InputAssistant
     /// <summary>Formats the arguments of a call the input assistant inserts.</summary>
     public interface IInputAssistantArgumentsFormatter
     {
+        /// <summary>The argument list of a call of <paramref name="signature"/>, as it is inserted after the name.</summary>
+        string FormatString(Core.LanguageModel.ISignature signature);
     }
 }

@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.InputAssistant
     public interface IInputAssistantTarget3 : IInputAssistantTarget2
     {
         void InputAssistantCompleted(string stItem, string stArguments, IInputAssistantCategory2 category);
+
+        bool IsDeclarationEditor();
     }
 }

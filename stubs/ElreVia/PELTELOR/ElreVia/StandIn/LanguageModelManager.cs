@@ -213,6 +213,15 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        /// <summary>The declared signatures (SetSignature) with that name, ignoring case; the stand-in keeps one set for all projects.</summary>
+        public ISignature[] FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName)
+        {
+            lock (_signatures)
+            {
+                return _signatures.Values.Where(signature => string.Equals(signature.Name, stName, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
         /// <summary>The stand-in's online values are values, not raw bytes: nothing to convert.</summary>
         public bool CanConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder)
         {

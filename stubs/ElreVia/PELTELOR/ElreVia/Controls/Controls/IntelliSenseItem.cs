@@ -20,6 +20,21 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Comment = stComment;
         }
 
+        /// <summary>An entry that inserts <paramref name="stInsertionText"/> (e.g. a statement template) instead of its main text.</summary>
+        public IntelliSenseItem(Icon icon, string stMainText, string stDecorationText, string stInsertionText, string stDescription, string[] filterScope)
+            : this(icon, stMainText, null, stMainText, stDescription)
+        {
+            _stInsertionText = stInsertionText;
+        }
+
+        readonly string _stInsertionText;
+
+        /// <summary>The text inserted when the entry is chosen: the main text unless the entry was made with its own.</summary>
+        public string InsertionText
+        {
+            get { return _stInsertionText ?? MainText; }
+        }
+
         public Icon Icon { get; }
 
         /// <summary>The text inserted when the entry is chosen.</summary>

@@ -554,6 +554,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             IntelliSensePosition = nPosition;
         }
 
+        /// <summary>Opens the completion list drawn with <paramref name="theme"/> (the stand-in's list is not drawn).</summary>
+        public void OpenIntelliSense(int nPosition, IntelliSenseItem[] items, ThemeProperties theme)
+        {
+            OpenIntelliSense(nPosition, items);
+        }
+
         /// <summary>Closes the completion list; with <paramref name="bAccept"/> its selected entry replaces the text typed since it opened.</summary>
         public void CloseIntelliSense(bool bAccept)
         {
@@ -564,7 +570,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (!bAccept || intelliSense == null || intelliSense.SelectedItem == null || nPosition < 0 || nPosition > CaretPosition)
                 return;
             SetSelection(new RangeSelection(nPosition, CaretPosition));
-            SelectedText = intelliSense.SelectedItem.MainText;
+            SelectedText = intelliSense.SelectedItem.InsertionText;
         }
 
         /// <summary>The quick tip shown, null when none.</summary>

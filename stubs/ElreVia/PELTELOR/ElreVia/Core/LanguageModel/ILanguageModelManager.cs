@@ -44,5 +44,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc);
 
         IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace);
+
+        /// <summary>The signatures named <paramref name="stName"/> (ignoring case) known to the project.</summary>
+        ISignature[] FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName);
     }
 }

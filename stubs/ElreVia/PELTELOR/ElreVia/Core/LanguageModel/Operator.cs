@@ -179,6 +179,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VAR_ACCESS = KVarAccess,
         VAR_CONFIG = KVarConfig,
         FUNCTIONBLOCKDECLARATION = KFunctionBlockDecl,
-        INTERFACEDECLARATION = KInterfaceDecl
+        INTERFACEDECLARATION = KInterfaceDecl,
+        ACT = ACTION,
+        FUNC = FUNCTION,
+        METH = METHOD,
+        PRG = PROGRAM
     }
 }

@@ -6,6 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         LibraryTask,
         FunctionReturnVariableIsClass,
-        ImplicitVariable
+        ImplicitVariable,
+        /// <summary>An alias type whose target still has to be looked up.</summary>
+        TO_BE_RESOLVED
     }
 }

@@ -1,0 +1,26 @@
+// Stand-in of the host (IDE core) type DeviceEventArgs2: a plain replacement so the parts compile and run; not the real host.
+using System;
+using PELTELOR.ElreVia.Core.Device;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>Event args of a device object whose device identification changed.</summary>
+    public class DeviceEventArgs2 : EventArgs
+    {
+        public DeviceEventArgs2(int nProjectHandle, Guid objectGuid, IDeviceIdentification devId, IDeviceIdentification devIdOld)
+        {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+            DeviceIdentification = devId;
+            DeviceIdentificationOld = devIdOld;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        public IDeviceIdentification DeviceIdentification { get; }
+
+        public IDeviceIdentification DeviceIdentificationOld { get; }
+    }
+}
