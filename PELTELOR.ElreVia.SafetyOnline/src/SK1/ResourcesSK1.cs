@@ -81,5 +81,40 @@ namespace PELTELOR.ElreVia.SafetyOnline.SK1
         {
             get { return ResourceManager.GetString("DialogPasswordTitle", Culture); }
         }
+    
+        internal static string DialogPinInfoTitle
+        {
+            get { return ResourceManager.GetString("DialogPinInfoTitle", Culture); }
+        }
+
+        internal static string DialogPinInfoDescription
+        {
+            get { return ResourceManager.GetString("DialogPinInfoDescription", Culture); }
+        }
+
+        internal static string GenericApplicationColon
+        {
+            get { return ResourceManager.GetString("GenericApplicationColon", Culture); }
+        }
+
+        internal static string GenericPinCrcColon
+        {
+            get { return ResourceManager.GetString("GenericPinCrcColon", Culture); }
+        }
+
+        internal static string PromptLogIntoNew
+        {
+            get { return ResourceManager.GetString("PromptLogIntoNew", Culture); }
+        }
+
+        internal static string PromptLogIntoOther
+        {
+            get { return ResourceManager.GetString("PromptLogIntoOther", Culture); }
+        }
+
+        internal static string PromptLogIntoModified
+        {
+            get { return ResourceManager.GetString("PromptLogIntoModified", Culture); }
+        }
     }
 }
