@@ -2,7 +2,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Compression.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using PELTELOR.ElreVia.Compression.Checksums;
 using PELTELOR.ElreVia.Utilities;
 using System;
@@ -73,7 +73,7 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 						{
 							if (name[i] > 127)
 							{
-								entry.BitFlags |= GeneralBitFlags.UnicodeText;
+								entry.IsUnicodeText = true;
 								break;
 							}
 						}

@@ -438,13 +438,14 @@ namespace PelreLin.FenlaRex.Project
 
             foreach (IDeviceDescription device in sameDevices)
             {
-                // Get the index of the last combo box item whose version is not higher than the device version.
+                // Get the index of the first combo box item whose version is not higher than the device version.
                 int findIndex = -1;
                 foreach (object item in versionComboBox.Items)
                 {
                     if (VersionCompare.Compare(item.ToString(), device.DeviceIdentification.Version) >= 0)
                     {
                         findIndex = versionComboBox.Items.IndexOf(item);
+                        break;
                     }
                 }
 

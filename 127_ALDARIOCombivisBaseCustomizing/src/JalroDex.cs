@@ -18,8 +18,7 @@ using ALDARIO.Combivis.Base.Customizing.ToolBars;
 using ALDARIO.Combivis.Utilities;
 using ALDARIO.Combivis.Base.Customizing.CustomizedStatusFields;
 
-using Common = ALDARIO.Combivis.Utilities.ALDARIOUtilities.Common;
-using ObjectAndDeviceTreeHelper = ALDARIO.Combivis.Utilities.ALDARIOUtilities.ObjectAndDeviceTreeHelper;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.Customizing
 {

@@ -6,7 +6,7 @@ using ALDARIO.Combivis.Utilities;
 
 using Aldario.Common.XmlUtilities;
 
-using Common = ALDARIO.Combivis.Utilities.ALDARIOUtilities.Common;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.Customizing
 {

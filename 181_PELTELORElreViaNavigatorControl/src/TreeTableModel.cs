@@ -16,7 +16,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.NavigatorControl
 {
-	public class TreeTableModel : AbstractTreeTableModel, IHoveredNodeTracker
+	public partial class TreeTableModel : AbstractTreeTableModel, IHoveredNodeTracker
 	{
 		public TreeTableModel(INavigatorControl control)
 		{

@@ -14,9 +14,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
     /// options.
     /// </summary>
     [DiaAutoHarmonyPatchAttribute(
-      patchGuid: Constants.NEW_PROJ_DIALOG_PATCH_ID,
-      referencedType: "PELTELOR.ElreVia.FileCommands.NewProjectDialog",
-      referencedMethod: "OnOkButtonClick"
+      guid: Constants.NEW_PROJ_DIALOG_PATCH_ID,
+      typeName: "PELTELOR.ElreVia.FileCommands.NewProjectDialog",
+      methodName: "OnOkButtonClick"
     )]
     public static class NewProjectDialogOKButtonPatch
     {
@@ -98,9 +98,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
     }
 
     [DiaAutoHarmonyPatchAttribute(
-        patchGuid: Constants.NEW_PROJ_DIALOG_PATCH_ID,
-        referencedType: "PELTELOR.ElreVia.FileCommands.NewProjectDialog",
-        referencedMethod: "get_DefaultFileName"
+        guid: Constants.NEW_PROJ_DIALOG_PATCH_ID,
+        typeName: "PELTELOR.ElreVia.FileCommands.NewProjectDialog",
+        methodName: "get_DefaultFileName"
     )]
     public static class NewProjectDialogDefaultFileNamePatch
     {

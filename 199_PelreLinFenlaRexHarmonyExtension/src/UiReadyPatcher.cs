@@ -13,9 +13,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.NewProjectDialogPatch
     public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
     {
         /// <summary>
-        /// Applies the patches once the projects event fires, so the dialog types are available.
+        /// Applies the patches once all system instances (the projects among them) are available, so the dialog types are available.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.ProjectsCreated)
+        public UiReadyPatcher() : base(EventId.AllSystemInstancesAvailable)
         {
         }
     }

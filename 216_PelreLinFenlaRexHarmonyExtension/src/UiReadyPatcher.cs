@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RecipeDefinitionObjectPatch
 		/// <summary>
 		/// Patching waits for the UI ready event, when the recipe editor types can be found.
 		/// </summary>
-		public UiReadyPatcher() : base(HarmonyHub.Itf.EventId.UiReady)
+		public UiReadyPatcher() : base(HarmonyHub.Itf.EventId.UIReady)
 		{
 		}
 		protected override void DoPatching(object targetObj)

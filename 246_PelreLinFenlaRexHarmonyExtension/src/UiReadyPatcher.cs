@@ -8,7 +8,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TabularEditorSelectPatch
     [DiaPatcherAttribute("{C4EBF21D-AB19-41B7-8E39-102C371DC68F}")]
     public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
     {
-        public UiReadyPatcher() : base(EventId.IntegrationUiReady)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
         }
     }

@@ -41,6 +41,12 @@ namespace ALDARIO.Combivis.Controls.Dialogs
             Show(null, ALDARIODialogType.OK, caption, text, image);
         }
 
+        /// <summary>A dialog with an OK button and the caption over the owner window.</summary>
+        public static void ShowMessage(IWin32Window owner, string caption, string text, ALDARIODialogImage image)
+        {
+            Show(owner, ALDARIODialogType.OK, caption, text, image);
+        }
+
         /// <summary>A dialog with an OK button over the owner window.</summary>
         public static void ShowMessage(IWin32Window owner, string text, ALDARIODialogImage image)
         {

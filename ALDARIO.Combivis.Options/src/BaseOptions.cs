@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.Combivis.Options), written for parts 086 and 110: the general options of the ALDARIO plug-ins.
+// Missing vendor code (ALDARIO.Combivis.Options), written for parts 086, 107, 110 and 127: the general options of the ALDARIO plug-ins.
 namespace ALDARIO.Combivis.Options
 {
     /// <summary>
@@ -91,6 +91,20 @@ namespace ALDARIO.Combivis.Options
         {
             get { return Get("RoundingAlwaysDown", false); }
             set { Set("RoundingAlwaysDown", value); }
+        }
+
+        /// <summary>Open devices in the classic device editor instead of the newer one.</summary>
+        public bool UseClassicDeviceEditor
+        {
+            get { return Get("UseClassicDeviceEditor", false); }
+            set { Set("UseClassicDeviceEditor", value); }
+        }
+
+        /// <summary>The language of the parameter texts: 1 to 8 (Name1 to Name8 of the descriptions); 1 by default.</summary>
+        public int LanguageIndex
+        {
+            get { return Get("LanguageIndex", 1); }
+            set { Set("LanguageIndex", value); }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.Combivis.Utilities), written for parts 086, 110 and 157: small text, number and control helpers.
+// Missing vendor code (ALDARIO.Combivis.Utilities), written for parts 086, 105, 107, 110 and 157: small text, number and control helpers.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,7 +28,7 @@ namespace ALDARIO.Combivis.Utilities
         /// Reads hex text (see IsHexString) or a decimal integer. Values above int.MaxValue (up to
         /// FFFFFFFFh or 4294967295) come back as the int with the same 32 bits.
         /// </summary>
-        public static int AldarioHexOrIntStringToInt(string text)
+        public static int AldarioHexOrIntStringToInt(this string text)
         {
             string digits = hexDigits(text);
             if (digits != null)
@@ -77,6 +77,49 @@ namespace ALDARIO.Combivis.Utilities
             foreach (IEnumerable<T> sequence in sequences)
                 all.AddRange(sequence);
             return all;
+        }
+
+        /// <summary>
+        /// A copy of the object made of the members the XML serializer writes and reads (a round trip
+        /// through XmlSerializer), so the copy gets the same handling as a file read.
+        /// </summary>
+        public static T CloneXMLElements<T>(this T source)
+        {
+            if (source == null)
+                return default(T);
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                serializer.Serialize(stream, source);
+                stream.Position = 0;
+                return (T)serializer.Deserialize(stream);
+            }
+        }
+
+        /// <summary>
+        /// Cyrillic text that is stored as the characters of its Windows-1251 bytes read in the
+        /// European code page Windows-1252, read back as Cyrillic. Null gives an empty text.
+        /// </summary>
+        public static string ConvertToCyrillicCodepage(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return string.Empty;
+            return System.Text.Encoding.GetEncoding(1251).GetString(System.Text.Encoding.GetEncoding(1252).GetBytes(text));
+        }
+
+        /// <summary>The reverse of ConvertToCyrillicCodepage: Cyrillic text as the Windows-1252 characters of its Windows-1251 bytes.</summary>
+        public static string ConvertFromCyrillicToEuropeanCodepage(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return string.Empty;
+            return System.Text.Encoding.GetEncoding(1252).GetString(System.Text.Encoding.GetEncoding(1251).GetBytes(text));
+        }
+
+        /// <summary>Opens a new mail to <paramref name="recipient"/> with the subject and body in the user's mail program (a mailto: link).</summary>
+        public static void CreateEmail(string recipient, string subject, string body)
+        {
+            string link = string.Format("mailto:{0}?subject={1}&body={2}", recipient, Uri.EscapeDataString(subject), Uri.EscapeDataString(body));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(link) { UseShellExecute = true });
         }
 
         static string hexDigits(string text)

@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.Combivis.Utilities), written for parts 086, 136, 144 and 163: shared constants of the ALDARIO plug-ins.
+// Missing vendor code (ALDARIO.Combivis.Utilities), written for parts 086, 107, 136, 144 and 163: shared constants of the ALDARIO plug-ins.
 using System;
 
 namespace ALDARIO.Combivis.Utilities
@@ -14,6 +14,15 @@ namespace ALDARIO.Combivis.Utilities
 
         /// <summary>The command category "ALDARIO" (part 086, ALDARIOCommandCategory).</summary>
         public static readonly Guid GUID_ALDARIOCommandCategory = new Guid("{AD0542DD-3B5C-42D9-83F8-BE1B393F8884}");
+
+        /// <summary>The IEC code generator (part 107, KEBIECCodeGenerator).</summary>
+        public static readonly Guid GUID_KEBIECCodeGenerator = new Guid("{DA2B913D-264F-4ACB-97C8-2F1DAD3F570D}");
+
+        /// <summary>The host's POU object (program, function block, function).</summary>
+        public static readonly Guid GUID_POUOBJECT = new Guid("{6F9DAC99-8DE1-4efc-8465-68AC443B7D08}");
+
+        /// <summary>The host's ST implementation object.</summary>
+        public static readonly Guid GUID_STIMPLEMENTATIONOBJECT = new Guid("{3B83B776-FB25-43b8-99F2-3C507C9143FC}");
 
         /// <summary>The update helper (part 086, UpdateHelper).</summary>
         public static readonly Guid GUID_UpdateHelper = new Guid("{FD97C8D3-390F-4D60-BBFE-BEED52065F3F}");

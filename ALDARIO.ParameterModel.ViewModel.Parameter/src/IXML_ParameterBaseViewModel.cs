@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for parts 111 and 110: the view of one device parameter.
+// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for parts 111, 110 and 107: the view of one device parameter.
 using ALDARIO.ParameterModel.ViewModel.Enums;
 using ALDARIO.ParameterModel.ViewModel.PlainTexts;
 
@@ -29,5 +29,12 @@ namespace ALDARIO.ParameterModel.ViewModel.Parameter
         int LowerLimit { get; }
         int UpperLimit { get; }
         double NormalizeValue(int deviceValue);
+
+        /// <summary>The parameter's identifier text (may be blank).</summary>
+        string IDText { get; }
+        /// <summary>The parameter's full display name.</summary>
+        string FullName { get; }
+        /// <summary>The device type the parameter belongs to.</summary>
+        IXML_DeviceViewModel Device { get; }
     }
 }

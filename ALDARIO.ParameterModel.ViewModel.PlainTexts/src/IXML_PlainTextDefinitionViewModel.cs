@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.ParameterModel.ViewModel.PlainTexts), written for part 110: one bit field of a plain-text table.
+// Missing vendor code (ALDARIO.ParameterModel.ViewModel.PlainTexts), written for parts 110 and 107: one bit field of a plain-text table.
 using System.Collections.Generic;
 
 namespace ALDARIO.ParameterModel.ViewModel.PlainTexts
@@ -9,6 +9,8 @@ namespace ALDARIO.ParameterModel.ViewModel.PlainTexts
     public interface IXML_PlainTextDefinitionViewModel
     {
         int BitMask { get; }
+        /// <summary>The name of the bit field in the language of the options.</summary>
+        string LocalizedName { get; }
         IList<IXML_PlainTextSubDefinitionViewModel> SubDefinitions { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.Security.Licensing), written for part 086: the licence checker of the ALDARIO plug-ins.
+// Missing vendor code (ALDARIO.Security.Licensing), written for parts 086 and 107: the licence checker of the ALDARIO plug-ins.
 namespace ALDARIO.Security.Licensing
 {
     /// <summary>
@@ -17,6 +17,17 @@ namespace ALDARIO.Security.Licensing
         public string GetLicensedCustomer(string productCode)
         {
             return null;
+        }
+
+        /// <summary>The state of the licence of the feature (e.g. "CV_FULL"): this build has no licence file, so never valid.</summary>
+        public LICENSE_STATE CheckLicense(string feature)
+        {
+            return LICENSE_STATE.INVALID_NO_FILE;
+        }
+
+        /// <summary>Forgets results of earlier checks; the checks of this build keep none, so there is nothing to forget.</summary>
+        public void ClearCache()
+        {
         }
     }
 }

@@ -1,4 +1,4 @@
-// Missing vendor code (Aldario.Common.XmlUtilities), written for parts 086 and 121: reads objects from XML files and writes them to XML text and files.
+// Missing vendor code (Aldario.Common.XmlUtilities), written for parts 086, 121 and 127: reads objects from XML files and writes them to XML text and files.
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -18,6 +18,15 @@ namespace Aldario.Common.XmlUtilities
             using (var stream = File.OpenRead(filePath))
             {
                 return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+        }
+
+        /// <summary>As XMLDeserializeFile, with the serializer's attributes overridden (null: none).</summary>
+        public static T XMLDeserializeFile<T>(this string filePath, XmlAttributeOverrides overrides)
+        {
+            using (var stream = File.OpenRead(filePath))
+            {
+                return (T)new XmlSerializer(typeof(T), overrides).Deserialize(stream);
             }
         }
 

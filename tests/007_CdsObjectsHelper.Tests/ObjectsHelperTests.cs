@@ -37,6 +37,7 @@ namespace CdsObjectsHelper.Tests
         public int HostPath => -1;
         public int ModuleType => 0;
         public string Interface => "Test";
+        public string VisibleInterfaceName => Interface;
         public ConnectorRole ConnectorRole => default(ConnectorRole);
         public bool IsExplicit => false;
         public IParameterSet HostParameterSet { get; set; }
@@ -58,7 +59,7 @@ namespace CdsObjectsHelper.Tests
     public class TestPou : IPOUObject
     {
         public IMetaObject MetaObject { get; set; }
-        public IObject Implementation { get; } = new TestImplementation();
+        public IObject Implementation { get; set; } = new TestImplementation();
         public IObject Interface { get; } = new TestDeclaration();
     }
 

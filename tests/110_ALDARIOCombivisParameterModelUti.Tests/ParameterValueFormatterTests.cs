@@ -33,6 +33,9 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities.Tests
             public int LowerLimit { get; set; }
             public int UpperLimit { get; set; }
             public double NormalizeValue(int deviceValue) => deviceValue;
+            public string IDText { get; set; }
+            public string FullName { get; set; }
+            public IXML_DeviceViewModel Device { get; set; }
         }
 
         private class PlainText : IXML_PlainTextViewModel
@@ -43,6 +46,7 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities.Tests
         private class Definition : IXML_PlainTextDefinitionViewModel
         {
             public int BitMask { get; set; }
+            public string LocalizedName { get; set; }
             public IList<IXML_PlainTextSubDefinitionViewModel> SubDefinitions { get; } = new List<IXML_PlainTextSubDefinitionViewModel>();
         }
 

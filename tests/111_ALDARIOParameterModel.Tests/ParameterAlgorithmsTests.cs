@@ -30,6 +30,9 @@ namespace ALDARIO.ParameterModel.Tests
             public int UpperLimit { get; set; }
             public int Divisor { get; set; } = 1;
             public double NormalizeValue(int deviceValue) => (double)deviceValue / Divisor;
+            public string IDText { get; set; }
+            public string FullName { get; set; }
+            public IXML_DeviceViewModel Device { get; set; }
         }
 
         private class PlainTextEntry : IXML_PlainTextSubDefinitionViewModel

@@ -21,12 +21,15 @@ namespace PELTELOR.ElreVia.DeviceEditorModbusSerialSlave.Util.Tests
             public bool HasSubElements => true;
             public IDataElementCollection SubElements => null;
             public IDataElement this[string stIdentifier] => throw new System.Collections.Generic.KeyNotFoundException(stIdentifier);
+            public AccessRight GetAccessRight(bool bOnline) => AccessRight.ReadWrite;
+            public bool Download => true;
         }
 
         class ParameterSet : IParameterSet
         {
             public readonly List<IParameter> Parameters = new List<IParameter>();
             public int Count => Parameters.Count;
+            public IParameter this[int nIndex] => Parameters[nIndex];
             public bool Contains(long lId) => GetParameter(lId) != null;
             public IParameter GetParameter(long lId) => Parameters.FirstOrDefault(p => p.Id == lId);
             public void RemoveParameter(long lId) => Parameters.RemoveAll(p => p.Id == lId);

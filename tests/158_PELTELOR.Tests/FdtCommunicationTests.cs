@@ -93,6 +93,12 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
 
             public void SharedDisconnect(object token) { if (token == _token) _token = null; }
 
+            public IFileUpload CreateFileUpload(System.IO.Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
+
+            public IFileDownload CreateFileDownload(System.IO.Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
+
+            public IDirectoryFunctionService CreateDirFunctionService() { throw new NotSupportedException(); }
+
             public ITaggedServiceWriter CreateService(ushort usServiceGroup, ushort usService)
             {
                 return new TaggedServiceWriter(usServiceGroup, usService);

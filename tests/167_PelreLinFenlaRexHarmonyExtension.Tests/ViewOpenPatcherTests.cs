@@ -21,7 +21,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch.Te
     /// </summary>
     public class ViewOpenPatcherTests
     {
-        class DeviceEditorView : IView, IDeviceEditorFrame { }
+        class DeviceEditorView : IView, IDeviceEditorFrame
+        {
+            public IDeviceObject GetDeviceObject(bool bToModify) { throw new System.NotSupportedException(); }
+        }
 
         class Identification : IDeviceIdentification
         {
@@ -52,6 +55,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch.Te
             public ITaggedServiceWriter CreateService(ushort usServiceGroup, ushort usService) => throw new NotSupportedException();
             public IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object asyncState) => throw new NotSupportedException();
             public IServiceReader EndExecuteService(IAsyncResult asyncResult) => throw new NotSupportedException();
+            public IFileUpload CreateFileUpload(System.IO.Stream localStream, string stRemoteFileName) => throw new NotSupportedException();
+            public IFileDownload CreateFileDownload(System.IO.Stream localStream, string stRemoteFileName) => throw new NotSupportedException();
+            public IDirectoryFunctionService CreateDirFunctionService() => throw new NotSupportedException();
         }
 
         class Adapter : IAdapterInfo

@@ -12,6 +12,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
     {
         public bool GetFlag(CategoryFlags cfFlag) => false;
         public void SetFlag(CategoryFlags cfFlag, bool bSetTrue) { }
+        public string Name => GetType().Name;
+        public bool EnableStructuredView => false;
+        public IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, Guid objectGuid) => new IInputAssistantItem[0];
     }
 
     [TypeGuid("{d21a3fc9-711a-4446-bc4f-afdb13d4d084}")]
@@ -21,6 +24,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
         public AcceptSignatureEventHandler CallbackSignature { get; set; }
         public bool GetFlag(CategoryFlags cfFlag) => false;
         public void SetFlag(CategoryFlags cfFlag, bool bSetTrue) { }
+        public bool EnableStructuredView => false;
+        public IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, Guid objectGuid) => new IInputAssistantItem[0];
     }
 
     [TypeGuid("{b06828cd-f400-4f26-ab61-ee945b3e0264}")]
@@ -30,6 +35,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
         public AcceptSubSignatureEventHandler CallbackSubSignature { get; set; }
         public bool GetFlag(CategoryFlags cfFlag) => false;
         public void SetFlag(CategoryFlags cfFlag, bool bSetTrue) { }
+        public bool EnableStructuredView => false;
+        public IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, Guid objectGuid) => new IInputAssistantItem[0];
     }
 
     [TypeGuid("{8ce8ae5c-8702-49e1-b826-77e806a95c31}")]
@@ -37,6 +44,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
     {
         public bool GetFlag(CategoryFlags cfFlag) => false;
         public void SetFlag(CategoryFlags cfFlag, bool bSetTrue) { }
+        public string Name => GetType().Name;
+        public bool EnableStructuredView => false;
+        public IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, Guid objectGuid) => new IInputAssistantItem[0];
     }
 
     [TypeGuid("{8b56a3e9-657d-4547-831f-fd3f143d9031}")]
@@ -44,6 +54,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
     {
         public bool GetFlag(CategoryFlags cfFlag) => false;
         public void SetFlag(CategoryFlags cfFlag, bool bSetTrue) { }
+        public string Name => GetType().Name;
+        public bool EnableStructuredView => false;
+        public IInputAssistantItem[] GetItems(bool bStructuredView, int nProjectHandle, Guid objectGuid) => new IInputAssistantItem[0];
     }
 
     [TypeGuid("{da319510-d724-48b0-8081-eef7095df53d}")]

@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.IECTextEditor.Tests
                 _lines.Add(new KeyValuePair<long, string>(_nNextId++, stLine));
         }
 
-        public string Text { get { return string.Join("\n", _lines.Select(l => l.Value)); } }
+        public string Text { get { return string.Join("\n", _lines.Select(l => l.Value)); } set { Remove(0, Length); Insert(0, value); } }
         public int Length { get { return Text.Length; } }
         public int LineCount { get { return _lines.Count; } }
         public int GetLineStartOffset(int nLine) { return _lines.Take(nLine).Sum(l => l.Value.Length + 1); }

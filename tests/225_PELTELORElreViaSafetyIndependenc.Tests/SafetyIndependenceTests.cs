@@ -22,6 +22,7 @@ namespace PELTELOR.ElreVia.SafetyIndependence.Tests
         class SafetyApplication : IObject, ISafetyCodeObject, ISafetyApplicationObject
         {
             public IMetaObject MetaObject { get; set; }
+            public ISafetyCheckerParams CheckerParams => null;
         }
 
         class Node : ICrossReferenceNode

@@ -9,6 +9,9 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.SafetyOnline.SK1.Internal;
 using Xunit;
 
+// The login tests show a dialog as the dialog tests do: WinForms under Mono takes one UI thread at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PELTELOR.ElreVia.SafetyOnline.Tests
 {
     /// <summary>

@@ -181,6 +181,8 @@ namespace SafetyToolOem.Tests
             public Description(IDeviceObject device) { DeviceIdentification = device.DeviceIdentification; }
             public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
             public IDeviceInfo DeviceInfo => null;
+            public bool AllowTopLevel => true;
+            public bool HideInCatalogue => false;
         }
 
         class DevicesView : INavigatorControl

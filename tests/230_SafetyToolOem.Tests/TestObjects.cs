@@ -43,6 +43,8 @@ namespace SafetyToolOem.Tests
         public bool HasSubElements => false;
         public IDataElementCollection SubElements => null;
         public IDataElement this[string stIdentifier] => throw new System.Collections.Generic.KeyNotFoundException(stIdentifier);
+        public AccessRight GetAccessRight(bool bOnline) => AccessRight.ReadWrite;
+        public bool Download => true;
     }
 
     public class TestParameterSet : IParameterSet
@@ -50,6 +52,7 @@ namespace SafetyToolOem.Tests
         readonly List<IParameter> _parameters = new List<IParameter>();
         public TestParameterSet(params IParameter[] parameters) { _parameters.AddRange(parameters); }
         public int Count => _parameters.Count;
+        public IParameter this[int nIndex] => _parameters[nIndex];
         public bool Contains(long lParameterId) => _parameters.Any(p => p.Id == lParameterId);
         public IParameter GetParameter(long lParameterId) => _parameters.FirstOrDefault(p => p.Id == lParameterId);
         public void RemoveParameter(long lParameterId) => _parameters.RemoveAll(p => p.Id == lParameterId);
@@ -71,6 +74,7 @@ namespace SafetyToolOem.Tests
         public int HostPath => -1;
         public int ModuleType { get; }
         public string Interface { get; }
+        public string VisibleInterfaceName => Interface;
         public ConnectorRole ConnectorRole { get; }
         public bool IsExplicit => false;
         public IParameterSet HostParameterSet { get; }
@@ -83,6 +87,8 @@ namespace SafetyToolOem.Tests
         public TestEditorFrame(IConnector connector) { _connector = connector; }
         public event ParameterChangedEventHandler ParameterChanged;
         public IConnector GetConnector(int nConnectorId, bool bToModify) => _connector;
+        public IDeviceObject GetAssociatedDeviceObject(bool bToModify) => _connector.GetDeviceObject();
+        public IBaseDeviceEditor Editor => null;
         public void RaiseParameterChanged(IParameter parameter) => ParameterChanged?.Invoke(this, new ParameterChangedEventArgs(parameter));
     }
 

@@ -81,6 +81,13 @@ namespace PELTELOR.ElreVia.SecurityAgent.Tests
             public void Disconnect() { }
             public void SharedConnect(object token) { _token = token; }
             public void SharedDisconnect(object token) { if (token == _token) _token = null; }
+
+            public IFileUpload CreateFileUpload(System.IO.Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
+
+            public IFileDownload CreateFileDownload(System.IO.Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
+
+            public IDirectoryFunctionService CreateDirFunctionService() { throw new NotSupportedException(); }
+
             public ITaggedServiceWriter CreateService(ushort usServiceGroup, ushort usService) { throw new NotSupportedException(); }
             public IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object asyncState) { throw new NotSupportedException(); }
             public IServiceReader EndExecuteService(IAsyncResult asyncResult) { throw new NotSupportedException(); }

@@ -39,6 +39,7 @@ namespace PELTELOR.ElreVia.SFCEditor.Tests
         public ISFCAttribute ExitAction { get; }
         public int ActionCount { get { return _associations.Count; } }
         public ISFCActionAssociation GetActionAssociation(int nIndex) { return _associations[nIndex]; }
+        public string GetVariableType(string stNamespace) { return "BOOL"; }
         public void Accept(ISFCElementVisitor visitor) { visitor.VisitStep(this); }
     }
 
@@ -53,6 +54,8 @@ namespace PELTELOR.ElreVia.SFCEditor.Tests
     {
         public Transition(string stName) { Name = new Attr(stName); }
         public ISFCAttribute Name { get; }
+        public string VariableName { get { return Name.Value.Value; } }
+        public string GetVariableType(string stNamespace) { return "BOOL"; }
         public void Accept(ISFCElementVisitor visitor) { visitor.VisitTransition(this); }
     }
 
@@ -60,6 +63,7 @@ namespace PELTELOR.ElreVia.SFCEditor.Tests
     {
         readonly ISFCSegment[] _segments;
         public Branch(params ISFCSegment[] segments) { _segments = segments; }
+        public bool Parallel { get { return false; } }
         public int SegmentCount { get { return _segments.Length; } }
         public ISFCSegment GetSegment(int nIndex) { return _segments[nIndex]; }
         public void Accept(ISFCElementVisitor visitor) { visitor.VisitBranch(this); }

@@ -28,6 +28,10 @@ namespace PELTELOR.ElreVia.VarDeclObject.Tests
         public string LibraryPath { get { throw new NotSupportedException(); } }
         public Guid ParentObjectGuid { get { throw new NotSupportedException(); } }
         public IVariable[] All { get; }
+        public int Id { get { throw new NotSupportedException(); } }
+        public int ParentSignatureId { get { throw new NotSupportedException(); } }
+        public ISignature[] SubSignatures { get { throw new NotSupportedException(); } }
+        public Guid MessageGuid { get { throw new NotSupportedException(); } }
 
         class Variable : IVariable
         {

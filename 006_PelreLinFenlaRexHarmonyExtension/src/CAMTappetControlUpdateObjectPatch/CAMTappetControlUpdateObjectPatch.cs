@@ -44,6 +44,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.CAMTappetControlUpdateObjectPatch
     [Export(typeof(IDIAPatcher))]
 	[DiaPatcher("{8F5D07B3-7DA8-4B55-BE8D-032172639147}")]
 	public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>
-	{	public UiReadyPatcher() : base(EventId.UiReady) { }
+	{	public UiReadyPatcher() : base(EventId.UIReady) { }
 	}    
 }

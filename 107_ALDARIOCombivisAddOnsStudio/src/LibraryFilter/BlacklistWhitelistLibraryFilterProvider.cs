@@ -3,7 +3,7 @@ namespace ALDARIO.Combivis.AddOns.Studio.LibraryFilter
     using System;
     using System.IO;
 
-    using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+    using ALDARIO.Combivis.Utilities;
 
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Components;

@@ -11,5 +11,9 @@ namespace Protocols.AdjustingMappings
 		None = 0,
 		UseCallAfterGlobalInitSlot = 1,
 		UseGlobalInitSlot = 2,
+
+		// Added for this build: the names 213 (the implementation) uses for the same flags.
+		CallAfterGlobalInit = UseCallAfterGlobalInitSlot,
+		GlobalInit = UseGlobalInitSlot,
 	}
 }

@@ -13,5 +13,9 @@ namespace Protocols.Diagnostic
 		Module,
 		Client,
 		Server,
+		// Added for this build at the end (072 names it; this copy of the enum lacked it).
+		DeviceList,
+		// Added for this build at the end (166 and 213 name it; this copy of the enum lacked it).
+		Symbolic,
 	}
 }

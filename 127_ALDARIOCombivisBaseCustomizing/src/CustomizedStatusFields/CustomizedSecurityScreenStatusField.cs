@@ -3,9 +3,10 @@ using System.Drawing;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Components;
 using ALDARIO.Combivis.Utilities;
 
-using Common = ALDARIO.Combivis.Utilities.ALDARIOUtilities.Common;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.Customizing.CustomizedStatusFields
 {

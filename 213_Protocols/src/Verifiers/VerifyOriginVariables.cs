@@ -52,7 +52,7 @@ namespace Protocols.Verifiers
                                       a.dataLocation != null
                                       select new { a, bitOffset = (a.dataLocation.IsBitLocation ? a.dataLocation.BitNr : -1) })
                                  orderby ce.a.dataLocation.Area, ce.a.dataLocation.Offset, ce.bitOffset
-                                 select append(ce.a.originVariable, ce.a.expressionResume)
+                                 select append(ce.a.a.originVariable, ce.a.a.expressionResume)
                                      into origin
                                      group origin by origin.DataLocation.Area into g
                                      select new { Area = g.Key, Origins = g } into o

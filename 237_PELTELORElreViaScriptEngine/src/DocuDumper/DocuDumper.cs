@@ -14,7 +14,7 @@ using Newtonsoft.Json.Converters;
 
 namespace PELTELOR.ElreVia.ScriptEngine.DocuDumper
 {
-  internal delegate void LogCallback(string message);
+  internal delegate void LogCallback(PELTELOR.ElreVia.Core.Messages.Severity severity, string message);
 
   internal sealed class DocuDumper
   {

@@ -147,9 +147,9 @@ namespace PELTELOR.ElreVia.ScriptEngine.DocuDumper
         /// </summary>
         internal void Warning(string format, params object[] args) => AddRaw(Severity.Warning, string.Format(format, args));
 
-        internal void Info(string msg) => AddRaw(Severity.Info, msg);
+        internal void Info(string msg) => AddRaw(Severity.Information, msg);
 
-        internal void Info(string format, params object[] args) => AddRaw(Severity.Info, string.Format(format, args));
+        internal void Info(string format, params object[] args) => AddRaw(Severity.Information, string.Format(format, args));
 
         public IEnumerator<string> GetEnumerator() => _list.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => _list.GetEnumerator();

@@ -195,7 +195,9 @@ namespace PELTELOR.ElreVia.ScriptEngine.DocuDumper
                 return typeInfoImpl.Id;
             if (this._remappedMemberTypes.TryGetValue(type, out var id))
                 return id;
-            if (type.AssemblyQualifiedName != null)
+            // Types that contain generic parameters (T[], List<T>) count as having no assembly qualified name
+            // also where the runtime (Mono) gives them one; else two different T[] would get the same id.
+            if (type.AssemblyQualifiedName != null && !(type.ContainsGenericParameters && !type.IsGenericTypeDefinition))
             {
                 _requiredTypes.Add(type);
                 return type.AssemblyQualifiedName;

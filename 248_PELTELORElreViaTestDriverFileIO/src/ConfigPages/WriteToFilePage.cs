@@ -39,8 +39,8 @@ namespace PELTELOR.ElreVia.TestDriverFileIO.ConfigPages
 			_dataAccess = Helpers.CreateTestDataAccess(_action);
 			
 			// init comboboxes
-			_encodingComboBox.Items.AddRange(TestActionWriteToFile.ENCODINGS);
-			_lineBreakComboBox.Items.AddRange(TestActionWriteToFile.LINEBREAKS);
+			_encodingComboBox.Items.AddRange(TestActionBase.ENCODINGS);
+			_lineBreakComboBox.Items.AddRange(TestActionBase.LINEBREAKS);
 
 			// syntax highlighting in synedit
 			SyntaxStyle style = new SyntaxStyle(_textSynEdControl.Properties, Color.Blue, _textSynEdControl.Properties.SyntaxStyles[0].BackgroundColor, FontStyle.Italic);

@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.TestManager.Execution
     {
         ITesteeVersionInformations2 TesteeVersions { get; }
 
-        bool AddResultInformation(string stInformation, Scope scope);
+        bool AddResultInformation(string stInformation, Scope scope = Scope.Execution);
 
         /// <summary>
         /// The name returned is the one to use for referring to the file within the report.
@@ -49,6 +49,6 @@ namespace PELTELOR.ElreVia.TestManager.Execution
 
         void AddDeviceMessagesAsFile(string stTitle, ILoggerMessage[] messages, out string stInternalName);
 
-        void AddDeviceMessages(string stTitle, ILoggerMessage[] messages, int nCount, Scope reportScope);
+        void AddDeviceMessages(string stTitle, ILoggerMessage[] messages, int nCount, Scope reportScope = Scope.Execution);
     }
 }

@@ -10,6 +10,11 @@ namespace PELTELOR.ElreVia.TestManager.Execution
         [ReleasedEnumMember] TestAction = 0,
         [ReleasedEnumMember] TestCase = 1,
         [ReleasedEnumMember] TestScript = 2,
-        [ReleasedEnumMember] TestRun = 3
+        [ReleasedEnumMember] TestRun = 3,
+        /// <summary>
+        /// The scope of the running step; the name 256 and 264 use (259's copy of the same report line says
+        /// TestAction), and the scope of a report line given without one.
+        /// </summary>
+        [ReleasedEnumMember] Execution = TestAction
     }
 }

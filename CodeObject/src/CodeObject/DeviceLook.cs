@@ -1,4 +1,4 @@
-// Missing vendor code (CodeObject), written for this build with only the members that parts 200 and 201 use; not the
+// Missing vendor code (CodeObject), written for this build with only the members that parts 166, 200 and 201 use; not the
 // vendor's own library.
 using System;
 using PELTELOR.ElreVia.Core.Device;
@@ -19,6 +19,12 @@ namespace CodeObject
         }
 
         /// <summary>True when the stub is a device of this kind; false for null and for objects that are no devices.</summary>
+        /// <summary>True when the identification is one of the look's devices (false for null).</summary>
+        public bool IsDevice(IDeviceIdentification identification)
+        {
+            return identification != null && _isDevice(identification);
+        }
+
         public bool IsDevice(IMetaObjectStub stub)
         {
             IDeviceIdentification identification = stub.GetDeviceIdentification();

@@ -38,5 +38,32 @@ namespace CodeObject
                 .Where(child => predicate == null || predicate(child))
                 .ToList();
         }
+
+        /// <summary>The object the stub stands for, read or opened to modify; null when it is of another type (or the stub is null).</summary>
+        public static T To<T>(this IMetaObjectStub stub, bool toModify) where T : class
+        {
+            if (stub == null)
+                return null;
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            IMetaObject metaObject = toModify
+                ? objectManager.GetObjectToModify(stub.ProjectHandle, stub.ObjectGuid)
+                : objectManager.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid);
+            return metaObject.Object as T;
+        }
+
+        /// <summary>True when the stub's object is of type <typeparamref name="T"/>.</summary>
+        public static bool IsType<T>(this IMetaObjectStub stub)
+        {
+            return stub != null && stub.ObjectType != null && typeof(T).IsAssignableFrom(stub.ObjectType);
+        }
+
+        /// <summary>The stub of the parent object; null at the top (or for null).</summary>
+        public static IMetaObjectStub GetParent(this IMetaObjectStub stub)
+        {
+            if (stub == null || stub.ParentObjectGuid == Guid.Empty)
+                return null;
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            return objectManager.GetMetaObjectStub(stub.ProjectHandle, stub.ParentObjectGuid);
+        }
     }
 }

@@ -11,4 +11,9 @@ namespace NextoSet
     public interface INextoVickieTag : INextoTag
     {
     }
+
+    /// <summary>The tag of the Hadron (HX) controller family (used by part 166).</summary>
+    public interface INextoHXTag : INextoTag
+    {
+    }
 }

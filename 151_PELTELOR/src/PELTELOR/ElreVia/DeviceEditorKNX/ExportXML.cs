@@ -218,8 +218,8 @@ namespace PELTELOR.ElreVia.DeviceEditorKNX {
                                         xmlExport.CommunicationObject[commObjCounter].DataPointType.Type = commObj.KnxDataType.Type;
                                         xmlExport.CommunicationObject[commObjCounter].DataPointType.SubType = commObj.KnxDataType.SubType;
 
-                                        // set direction
-                                        if(commObj.Direction == KnxDirection.Write) {
+                                        // set direction (an output object writes to the bus)
+                                        if(commObj.Direction == KNXType.Output) {
                                             xmlExport.CommunicationObject[commObjCounter].Direction = ELREVIA_ETS_ExportCommunicationObjectDirection.Write;
                                         } else {
                                             xmlExport.CommunicationObject[commObjCounter].Direction = ELREVIA_ETS_ExportCommunicationObjectDirection.Read;

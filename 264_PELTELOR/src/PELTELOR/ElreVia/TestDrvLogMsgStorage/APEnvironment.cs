@@ -142,7 +142,7 @@ namespace PELTELOR.ElreVia.TestDrvLogMsgStorage
         /// </summary>
         public DependencyBag()
         {
-            ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+            Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
         }
 
         /// <summary>

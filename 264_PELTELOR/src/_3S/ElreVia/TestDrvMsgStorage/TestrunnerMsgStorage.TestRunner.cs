@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.TestDrvMsgStorage
     /// activator is active.
     /// </summary>
     [TypeGuid("{4D66E03B-122B-4167-A558-46A61CD80FA9}")]
-    class MsgStorageTestRunner : ITestRunner2
+    class MsgStorageTestRunner : ITestRunner2, ITestCaseConfigurator
     {
         #region fields
         public const string RUNNER_NAME = "ElreVia.MsgStorage";

@@ -65,6 +65,12 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IDeviceIdentification DeviceIdentification { get; }
 
+        /// <summary>The stand-in does not simulate devices.</summary>
+        public bool SimulationMode
+        {
+            get { return false; }
+        }
+
         /// <summary>The stand-in does not simulate devices: the same identification.</summary>
         public IDeviceIdentification DeviceIdentificationNoSimulation
         {

@@ -44,6 +44,21 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return DataElementBase.HasIecType; }
         }
 
+        internal AccessRight OnlineAccess { get; set; }
+
+        internal AccessRight OfflineAccess { get; set; }
+
+        public AccessRight GetAccessRight(bool bOnline)
+        {
+            return bOnline ? OnlineAccess : OfflineAccess;
+        }
+
+        /// <summary>A parameter of the stand-in device is written on download.</summary>
+        public bool Download
+        {
+            get { return true; }
+        }
+
         /// <summary>The path by which the parameter is reached symbolically.</summary>
         public string SymbolicAccess { get; set; }
     }

@@ -10,6 +10,11 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         readonly List<IParameter> _parameters = new List<IParameter>();
 
+        public IParameter this[int nIndex]
+        {
+            get { return _parameters[nIndex]; }
+        }
+
         public int Count
         {
             get { return _parameters.Count; }
@@ -34,7 +39,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         public IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType)
         {
             RemoveParameter(lParameterId);
-            var parameter = new Parameter(lParameterId, stName, channelType, new DataElementBase(stType));
+            var parameter = new Parameter(lParameterId, stName, channelType, new DataElementBase(stType)) { OnlineAccess = onlineAccess, OfflineAccess = offlineAccess };
             _parameters.Add(parameter);
             return parameter;
         }

@@ -29,6 +29,16 @@ namespace PELTELOR.ElreVia.CodeMeter
                 "No licence found for firm code {0}, product code {1}: the stand-in host has no licence containers.", nFirmCode, nProductCode));
         }
 
+        /// <summary>
+        /// Writes the licence ticket onto the container: null or empty on success, else the error
+        /// text. The stand-in host has no licence containers, so it always gives an error.
+        /// </summary>
+        public static string Update(string stTicketId, string stActivationUrl, ICollection<uint> firmCodes, CodeMeterDongleInfo dongleInfo)
+        {
+            return string.Format("Licence ticket {0} could not be written to container {1}: the stand-in host has no licence containers.",
+                stTicketId, dongleInfo == null ? "" : dongleInfo.SerialNumber);
+        }
+
         public void Dispose()
         {
         }

@@ -4,13 +4,11 @@ using System;
 namespace PELTELOR.ElreVia.Core
 {
     /// <summary>A command is about to run.</summary>
-    public class CommandExecutingEventArgs : EventArgs
+    public class CommandExecutingEventArgs : AbstractCommandExecutionEventArgs
     {
         public CommandExecutingEventArgs(Guid commandGuid)
+            : base(commandGuid)
         {
-            CommandGuid = commandGuid;
         }
-
-        public Guid CommandGuid { get; }
     }
 }

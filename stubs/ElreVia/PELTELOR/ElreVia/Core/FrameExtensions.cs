@@ -42,5 +42,11 @@ namespace PELTELOR.ElreVia.Core
         {
             return null;
         }
+
+        /// <summary>The picture of an object with its overlays (open or closed); null, the stand-in shows objects without icons.</summary>
+        public static Image GetComplexIconForObject(this IFrame2 frame, IMetaObjectStub metaObject, bool bOpen)
+        {
+            return null;
+        }
     }
 }

@@ -7,5 +7,7 @@ namespace PELTELOR.ElreVia.Core
     public interface ICommandManager3 : ICommandManager
     {
         event EventHandler<CommandExecutingEventArgs> CommandExecuting;
+
+        event EventHandler<CommandExecutedEventArgs> CommandExecuted;
     }
 }

@@ -10,9 +10,12 @@ namespace PELTELOR.ElreVia.Core
         string Id { get; }
 
         /// <summary>The project file.</summary>
-        string Path { get; }
+        string Path { get; set; }
 
         bool Primary { get; }
+
+        /// <summary>True when the project is a library project.</summary>
+        bool Library { get; }
 
         /// <summary>The application that online commands and compiles work on, or Guid.Empty when none is active.</summary>
         System.Guid ActiveApplication { get; set; }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
     /// <summary>A device editor (the editor whose pages an appearance callback decides on).</summary>
     public interface IBaseDeviceEditor
     {
+        /// <summary>Writes the editor's changes to the device (when <paramref name="bCommit"/>).</summary>
+        void Save(bool bCommit);
     }
 }

@@ -9,5 +9,11 @@ namespace PELTELOR.ElreVia.DeviceEditor
 
         /// <summary>The connector of the edited device, to read or (bToModify) to change.</summary>
         DeviceObject.IConnector GetConnector(int nConnectorId, bool bToModify);
+
+        /// <summary>The device the edited connector belongs to, to read or (bToModify) to change.</summary>
+        DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify);
+
+        /// <summary>The device editor the frame shows.</summary>
+        IBaseDeviceEditor Editor { get; }
     }
 }

@@ -13,6 +13,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         INPUT = InputChannel,
         OUTPUT = OutputChannel,
         /// <summary>Another name of "no channel" (parts 086, 144, 161 use it).</summary>
-        None = NoChannel
+        None = NoChannel,
+        Input = InputChannel,
+        Output = OutputChannel
     }
 }

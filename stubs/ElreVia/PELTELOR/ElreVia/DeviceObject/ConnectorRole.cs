@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.DeviceObject
     public enum ConnectorRole
     {
         Parent,
-        Child
+        Child,
+        Master,
+        Slave
     }
 }

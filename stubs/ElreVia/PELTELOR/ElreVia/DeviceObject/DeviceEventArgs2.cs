@@ -5,19 +5,14 @@ using PELTELOR.ElreVia.Core.Device;
 namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>Event args of a device object whose device identification changed.</summary>
-    public class DeviceEventArgs2 : EventArgs
+    public class DeviceEventArgs2 : DeviceEventArgs
     {
         public DeviceEventArgs2(int nProjectHandle, Guid objectGuid, IDeviceIdentification devId, IDeviceIdentification devIdOld)
+            : base(nProjectHandle, objectGuid)
         {
-            ProjectHandle = nProjectHandle;
-            ObjectGuid = objectGuid;
             DeviceIdentification = devId;
             DeviceIdentificationOld = devIdOld;
         }
-
-        public int ProjectHandle { get; }
-
-        public Guid ObjectGuid { get; }
 
         public IDeviceIdentification DeviceIdentification { get; }
 

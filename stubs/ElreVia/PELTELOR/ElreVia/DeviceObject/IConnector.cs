@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// <summary>The interface name that matching connectors share (e.g. a fieldbus).</summary>
         string Interface { get; }
 
+        /// <summary>The interface name as the user sees it.</summary>
+        string VisibleInterfaceName { get; }
+
         ConnectorRole ConnectorRole { get; }
 
         bool IsExplicit { get; }

@@ -9,5 +9,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         IDeviceIdentification DeviceIdentification { get; }
 
         IDeviceInfo DeviceInfo { get; }
+
+        /// <summary>Whether the device may be added at the top of a project (not only below a parent).</summary>
+        bool AllowTopLevel { get; }
+
+        /// <summary>Whether the device catalogue leaves the device out.</summary>
+        bool HideInCatalogue { get; }
     }
 }

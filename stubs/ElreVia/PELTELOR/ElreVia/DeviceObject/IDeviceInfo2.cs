@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>A later version of the device information; implemented by part 176.</summary>
     public interface IDeviceInfo2 : IDeviceInfo
     {
+        /// <summary>The name a new instance of the device gets; null when the description sets none.</summary>
+        string DefaultInstanceName { get; }
     }
 }

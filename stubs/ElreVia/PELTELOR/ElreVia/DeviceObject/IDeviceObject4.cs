@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>A later version of the device interface. (Members are added as parts need them.)</summary>
     public interface IDeviceObject4 : IDeviceObject3
     {
+        /// <summary>Whether the device is simulated (no controller is used).</summary>
+        bool SimulationMode { get; }
     }
 }

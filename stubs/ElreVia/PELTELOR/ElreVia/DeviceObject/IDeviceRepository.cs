@@ -7,5 +7,20 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceRepository
     {
         IDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion);
+
+        /// <summary>All installed device descriptions.</summary>
+        IDeviceDescription[] GetAllDevices();
+
+        /// <summary>The installed device descriptions that may be added below the device <paramref name="contextDeviceId"/>.</summary>
+        IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId);
+
+        /// <summary>Raised when a device description is installed.</summary>
+        event DescriptionEventHandler DescriptionInstalled;
+
+        /// <summary>Raised when a device description is uninstalled.</summary>
+        event DescriptionEventHandler DescriptionUninstalled;
+
+        /// <summary>Raised when an installed device description is updated.</summary>
+        event DescriptionEventHandler DescriptionUpdated;
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceRepository3 : IDeviceRepository
     {
         /// <summary>All installed device descriptions.</summary>
-        IDeviceDescription[] GetAllDevices();
+        new IDeviceDescription[] GetAllDevices();
     }
 }

@@ -10,5 +10,11 @@ namespace PELTELOR.ElreVia.DeviceObject
         long Id { get; }
 
         ChannelType ChannelType { get; }
+
+        /// <summary>The access right of the parameter online (<paramref name="bOnline"/>) or in the project.</summary>
+        AccessRight GetAccessRight(bool bOnline);
+
+        /// <summary>Whether the parameter is written to the device on download.</summary>
+        bool Download { get; }
     }
 }

@@ -11,6 +11,9 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         int Count { get; }
 
+        /// <summary>The parameter at the position (0 to Count - 1).</summary>
+        IParameter this[int nIndex] { get; }
+
         bool Contains(long lParameterId);
 
         /// <summary>The parameter with the id, or null.</summary>

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.LicenseManagement
     /// A plug-in that measures what a device's project uses of a licensed feature; the licensing manager creates one
     /// per device (Duplicate), initializes it and tells it of the relevant objects and of code changes.
     /// </summary>
-    public interface ILicensedSoftwareMetricProvider
+    public interface ILicensedSoftwareMetricProvider : IDisplayableLicensedSoftwareMetricsItem
     {
         string Description { get; }
 

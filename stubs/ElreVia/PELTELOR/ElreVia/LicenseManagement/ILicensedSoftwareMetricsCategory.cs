@@ -4,7 +4,7 @@ using System.Drawing;
 namespace PELTELOR.ElreVia.LicenseManagement
 {
     /// <summary>A category under which metric providers are grouped in the licensed software metrics view.</summary>
-    public interface ILicensedSoftwareMetricsCategory
+    public interface ILicensedSoftwareMetricsCategory : IDisplayableLicensedSoftwareMetricsItem
     {
         string Description { get; }
 

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.POUObject
     public interface IPOUObject : IObject
     {
         /// <summary>The implementation part (e.g. a CFC implementation).</summary>
-        IObject Implementation { get; }
+        IObject Implementation { get; set; }
 
         /// <summary>The declaration part (e.g. a textual declaration).</summary>
         IObject Interface { get; }

@@ -16,9 +16,20 @@ namespace PELTELOR.ElreVia.PackageManagement
     [SystemInterface("PELTELOR.ElreVia.PackageManagement.IPackageEngine9")]
     public class PackageEngine : IPackageEngine9
     {
-        class InstalledPackage : IPackageInstallationInfo
+        /// <summary>An installed package; the stand-in's packages bring no libraries and no plug-ins.</summary>
+        class InstalledPackage : IPackageInstallationInfo2
         {
             public Guid Id { get; set; }
+
+            public System.Collections.Generic.IEnumerable<ILibraryInfo> LibraryInfos
+            {
+                get { return new ILibraryInfo[0]; }
+            }
+
+            public System.Collections.Generic.IEnumerable<IPluginInfo> PluginInfos
+            {
+                get { return new IPluginInfo[0]; }
+            }
 
             public Version Version { get; set; }
 

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Refactoring
     /// <summary>The refactoring service of the host. (Members are added as parts need them.)</summary>
     public interface IRefactoringService
     {
+        /// <summary>Automatic refactoring of renames etc., as the contexts are configured.</summary>
+        IAutomaticRefactoringHelper AutomaticRefactoringHelper { get; }
     }
 }

@@ -4,6 +4,9 @@ namespace PELTELOR.ElreVia.SFCObject
     /// <summary>A branch of a chart: its segments side by side.</summary>
     public interface ISFCBranch : ISFCElement
     {
+        /// <summary>True for a parallel branch, false for an alternative one.</summary>
+        bool Parallel { get; }
+
         int SegmentCount { get; }
 
         ISFCSegment GetSegment(int nIndex);

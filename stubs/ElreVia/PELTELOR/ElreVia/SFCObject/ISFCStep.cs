@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.SFCObject
         int ActionCount { get; }
 
         ISFCActionAssociation GetActionAssociation(int nIndex);
+
+        /// <summary>The type of the step's implicit variable, as declared in the POU's namespace.</summary>
+        string GetVariableType(string stNamespace);
     }
 }

@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.SFCObject
     public interface ISFCTransition : ISFCElement
     {
         ISFCAttribute Name { get; }
+
+        /// <summary>The name of the transition's implicit variable in the POU.</summary>
+        string VariableName { get; }
+
+        /// <summary>The type of the transition's implicit variable, as declared in the POU's namespace.</summary>
+        string GetVariableType(string stNamespace);
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Safety
     /// <summary>A safety application.</summary>
     public interface ISafetyApplicationObject
     {
+        /// <summary>The application's code checker settings.</summary>
+        ISafetyCheckerParams CheckerParams { get; }
     }
 }

@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.SoftMotion
     public interface ISoftMotionProfileMgr
     {
         /// <summary>The SoftMotion version in use, or null when none is set.</summary>
-        Version CurrentVersion { get; }
+        Version CurrentVersion { get; set; }
+
+        /// <summary>The versions installed, newest first.</summary>
+        Version[] AvailableVersions { get; }
     }
 }

@@ -12,8 +12,17 @@ namespace PELTELOR.ElreVia.StandIn
     /// The commands of the stand-in host: every loaded class with a [TypeGuid] that implements
     /// ICommand, created once at first use.
     /// </summary>
-    internal class CommandManager : ICommandManager12, ICommandManager2
+    internal class CommandManager : ICommandManager12, ICommandManager2, ICommandManager11, ICommandManager7
     {
+        /// <summary>Told before each command of <see cref="ExecuteCommand"/> runs.</summary>
+        public event EventHandler<CommandExecutingEventArgs> CommandExecuting;
+
+        /// <summary>Told after each command of <see cref="ExecuteCommand"/> ran.</summary>
+        public event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+
+        /// <summary>Told when a command of <see cref="ExecuteCommand"/> threw (the exception goes on to the caller).</summary>
+        public event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
+
         readonly Dictionary<Guid, ICommand> _commands = new Dictionary<Guid, ICommand>();
         bool _bAllCreated;
 
@@ -25,10 +34,24 @@ namespace PELTELOR.ElreVia.StandIn
                 if (_commands.TryGetValue(commandGuid, out command))
                     return command;
                 command = ComponentManager.Singleton.TryCreateInstance<ICommand>(commandGuid);
+                if (command is IStandardCommand)
+                    command = Customized(commandGuid, (IStandardCommand)command);
                 if (command != null)
                     _commands.Add(commandGuid, command);
                 return command;
             }
+        }
+
+        /// <summary>The command as the loaded customizations of it change it (the first one found; none: the command itself).</summary>
+        static ICommand Customized(Guid commandGuid, IStandardCommand command)
+        {
+            foreach (Guid guid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICustomizedStandardCommand).FullName))
+            {
+                var customization = ComponentManager.Singleton.TryCreateInstance<ICustomizedStandardCommand>(guid);
+                if (customization != null && customization.OriginalCommandGuid == commandGuid)
+                    return new CustomizedStandardCommand(customization, command);
+            }
+            return command;
         }
 
         public ICommand GetBatchCommand(string[] batchCommand)
@@ -41,7 +64,17 @@ namespace PELTELOR.ElreVia.StandIn
             ICommand command = GetCommand(commandGuid);
             if (command == null)
                 throw new ArgumentException(string.Format("No command with guid {0} is loaded.", commandGuid.ToString("B")), "commandGuid");
-            command.ExecuteBatch(arguments ?? new string[0]);
+            CommandExecuting?.Invoke(this, new CommandExecutingEventArgs(commandGuid));
+            try
+            {
+                command.ExecuteBatch(arguments ?? new string[0]);
+            }
+            catch (Exception ex)
+            {
+                CommandRaisedException?.Invoke(this, new CommandExceptionEventArgs(commandGuid, ex));
+                throw;
+            }
+            CommandExecuted?.Invoke(this, new CommandExecutedEventArgs(commandGuid, false));
         }
 
         /// <summary>

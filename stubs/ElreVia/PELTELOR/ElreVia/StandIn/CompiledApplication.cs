@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// (<see cref="LanguageModelManager.AddCompiledApplication"/>, <see cref="SetVariable"/>).
     /// Its only scope is the global one: itself.
     /// </summary>
-    public class CompiledApplication : ICompileContext17, IScope
+    public class CompiledApplication : ICompileContext17, IScope, IDataManager
     {
         readonly Dictionary<string, ApplicationVariable> _variables = new Dictionary<string, ApplicationVariable>(StringComparer.OrdinalIgnoreCase);
 
@@ -130,6 +130,46 @@ namespace PELTELOR.ElreVia.StandIn
         public ISignature this[int nSignatureId]
         {
             get { return GetSignatureById(nSignatureId); }
+        }
+
+        readonly List<IArea> _areas = new List<IArea>();
+
+        /// <summary>Size of a pointer of the target in bytes; the caller declares it (4 unless told otherwise).</summary>
+        public int PointerSize { get; set; } = 4;
+
+        /// <summary>The code generator of the target; the caller declares it (the stand-in has none), else null.</summary>
+        public ICodegenerator11 Codegenerator { get; set; }
+
+        /// <summary>The stand-in has no compiler, so no POU is compiled: none.</summary>
+        public ICompiledPOU[] GetAllCompiledPOUsEx()
+        {
+            return new ICompiledPOU[0];
+        }
+
+        /// <summary>The application holds its memory areas itself (declared with <see cref="AddArea"/>).</summary>
+        public IDataManager GetDataManager()
+        {
+            return this;
+        }
+
+        /// <summary>The stand-in's applications are built on no other context: null.</summary>
+        public ICompileContext ParentContext
+        {
+            get { return null; }
+        }
+
+        public IArea[] Areas
+        {
+            get { lock (_areas) return _areas.ToArray(); }
+        }
+
+        /// <summary>Declares a memory area a compile would give (start address 0: only known online).</summary>
+        public IArea AddArea(int nIndex, long lSize, DataSegmentFlags flags, ulong startAddress)
+        {
+            var area = new Area(nIndex, lSize, flags, startAddress);
+            lock (_areas)
+                _areas.Add(area);
+            return area;
         }
     }
 }

@@ -14,5 +14,32 @@ namespace PELTELOR.ElreVia.StandIn
         {
             return new DeviceIdentification(nType, stId, stVersion);
         }
+
+        /// <summary>The stand-in has no device descriptions installed.</summary>
+        public IDeviceDescription[] GetAllDevices()
+        {
+            return new IDeviceDescription[0];
+        }
+
+        /// <summary>The stand-in has no device descriptions installed, so none fits below any device.</summary>
+        public IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId)
+        {
+            return new DeviceCollection();
+        }
+
+        /// <summary>Never raised: the stand-in installs no device descriptions.</summary>
+        public event DescriptionEventHandler DescriptionInstalled { add { } remove { } }
+
+        public event DescriptionEventHandler DescriptionUninstalled { add { } remove { } }
+
+        public event DescriptionEventHandler DescriptionUpdated { add { } remove { } }
+
+        class DeviceCollection : IDeviceCollection
+        {
+            public System.Collections.IEnumerator GetEnumerator()
+            {
+                return new IDeviceDescription[0].GetEnumerator();
+            }
+        }
     }
 }

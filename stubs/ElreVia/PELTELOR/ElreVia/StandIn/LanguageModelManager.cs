@@ -14,9 +14,20 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager22
+    public class LanguageModelManager : ILanguageModelManager26
     {
         readonly List<string> _languageModels = new List<string>();
+        readonly List<IStructuredLanguageModelProvider> _structuredProviders = new List<IStructuredLanguageModelProvider>();
+
+        /// <summary>The structured language model providers put so far (the stand-in builds no model of them).</summary>
+        public IStructuredLanguageModelProvider[] StructuredProviders
+        {
+            get
+            {
+                lock (_structuredProviders)
+                    return _structuredProviders.ToArray();
+            }
+        }
         readonly Dictionary<Guid, CompiledApplication> _applications = new Dictionary<Guid, CompiledApplication>();
         readonly Dictionary<Guid, ISignature> _signatures = new Dictionary<Guid, ISignature>();
 
@@ -80,9 +91,26 @@ namespace PELTELOR.ElreVia.StandIn
             return new ConverterToIEC(bWithRadixPrefix, displayMode);
         }
 
+        public IConverterFromIEC GetConverterFromIEC()
+        {
+            return new ConverterFromIEC();
+        }
+
         public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
         {
             return null;
+        }
+
+        /// <summary>There is no compiler: there are no precompile contexts.</summary>
+        public IPreCompileContext[] AllPreCompileContexts(bool bIncludeLibraries, bool bIncludeHidden)
+        {
+            return new IPreCompileContext[0];
+        }
+
+        /// <summary>There is no compiler: there are no precompile contexts.</summary>
+        public IEnumerable<IPreCompileContext> PrecompileContexts
+        {
+            get { return new IPreCompileContext[0]; }
         }
 
         /// <summary>There is no compiler: no signature has a precompiled state.</summary>
@@ -103,6 +131,45 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
+        /// <summary>The name of the application added as compiled, else null.</summary>
+        public string GetApplicationNameByGuid(Guid applicationGuid)
+        {
+            CompiledApplication application = GetApplication(applicationGuid);
+            return application == null ? null : application.Name;
+        }
+
+        /// <summary>No controller is reachable, so no application was ever downloaded: Guid.Empty.</summary>
+        public void GetDownloadIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        /// <summary>No controller is reachable, so no application was ever downloaded: Guid.Empty.</summary>
+        public void GetLastDownloadIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
+        /// <summary>The stand-in queues no library precompiles: nothing to process.</summary>
+        public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
+        {
+        }
+
+        /// <summary>There is no compiler: no application is up to date with a download.</summary>
+        public bool IsUpToDate(Guid applicationGuid, out bool bOnlineChangePossible)
+        {
+            bOnlineChangePossible = false;
+            return false;
+        }
+
+        /// <summary>There is no code generator: never raised.</summary>
+        public event CompileEventHandler CodeChanged;
+
+        /// <summary>The stand-in has no "clean all": never raised.</summary>
+        public event EventHandler AfterClearAll;
+
         /// <summary>The stand-in loads no libraries in the background.</summary>
         public int PendingLibrariesInLoadQueue
         {
@@ -115,14 +182,47 @@ namespace PELTELOR.ElreVia.StandIn
             return GetApplication(applicationGuid);
         }
 
+        /// <summary>The application added as compiled, else null (there is no compiler).</summary>
+        public ICompileContext GetReferenceContextIfAvailable(Guid applicationGuid)
+        {
+            return GetApplication(applicationGuid);
+        }
+
+        /// <summary>There is no compiler, so no compile made ids: Guid.Empty.</summary>
+        public void GetCompiledIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            codeId = Guid.Empty;
+            dataId = Guid.Empty;
+        }
+
         /// <summary>There is no compiler: compiling changes nothing.</summary>
         /// <summary>Tells the BeforeCompile handlers; there is no compiler behind it.</summary>
         public void Compile(Guid applicationGuid)
         {
             BeforeCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
+            // There is no code generator: the AfterGenerateCode handlers are told at the end of the compile.
+            AfterGenerateCode?.Invoke(this, new CompileEventArgs(applicationGuid));
+            // There is no memory to locate either: the location handlers are told before the compile ends.
+            BeforeLocation?.Invoke(this, new CompileEventArgs(applicationGuid));
+            AfterLocation?.Invoke(this, new CompileEventArgs(applicationGuid));
+            AfterCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
         }
 
         public event CompileEventHandler BeforeCompile;
+
+        /// <summary>Told at the end of <see cref="Compile"/>.</summary>
+        public event CompileEventHandler AfterCompile;
+
+        /// <summary>Told in <see cref="Compile"/>, after the code generation.</summary>
+        public event CompileEventHandler BeforeLocation;
+
+        /// <summary>Told in <see cref="Compile"/>, before the compile ends.</summary>
+        public event CompileEventHandler AfterLocation;
+
+        /// <summary>The stand-in adds no late language models: never raised.</summary>
+        public event AddLanguageModelEventHandler AddLateLanguageModel { add { } remove { } }
+
+        public event CompileEventHandler AfterGenerateCode;
 
         /// <summary>The stand-in loads no libraries lazily: it is never raised.</summary>
         public event EventHandler AfterLazyLibraryLoad;
@@ -141,6 +241,14 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (provider == null)
                 throw new ArgumentNullException("provider");
+            // There is no language model builder in the stand-in: a structured provider is kept as it is.
+            var structured = provider as IStructuredLanguageModelProvider;
+            if (structured != null)
+            {
+                lock (_structuredProviders)
+                    _structuredProviders.Add(structured);
+                return;
+            }
             string stModel = provider.GetLanguageModel();
             lock (_languageModels)
             {

@@ -23,7 +23,10 @@ namespace PELTELOR.ElreVia.StandIn
                 throw new ArgumentNullException("obj");
             if (objectGuid == Guid.Empty)
                 objectGuid = Guid.NewGuid();
-            ObjectAdding?.Invoke(this, new ObjectAddingEventArgs(nProjectHandle, parentGuid, obj));
+            var adding = new ObjectAddingEventArgs(nProjectHandle, parentGuid, obj);
+            ObjectAdding?.Invoke(this, adding);
+            if (adding.CancelException != null)
+                throw adding.CancelException;
             lock (_projects)
             {
                 Dictionary<Guid, MetaObject> objects;
@@ -65,6 +68,22 @@ namespace PELTELOR.ElreVia.StandIn
         {
             nModulesLoading = 0;
             return true;
+        }
+
+        public int GetObjectCount(int nProjectHandle)
+        {
+            return GetAllObjects(nProjectHandle).Length;
+        }
+
+        /// <summary>The stand-in keeps every object in memory: each existing object is loaded.</summary>
+        public bool IsObjectLoaded(int nProjectHandle, Guid objectGuid)
+        {
+            return ExistsObject(nProjectHandle, objectGuid);
+        }
+
+        public DateTime GetLastChange(int nProjectHandle)
+        {
+            return Structure(nProjectHandle).LastChange;
         }
 
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid)
@@ -208,6 +227,10 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (string.IsNullOrEmpty(stNewName))
                 throw new ArgumentNullException("stNewName");
+            var renaming = new ObjectRenamingEventArgs(nProjectHandle, objectGuid, stNewName);
+            ObjectRenaming?.Invoke(this, renaming);
+            if (renaming.CancelReason != null)
+                throw renaming.CancelReason;
             string stOldName;
             lock (_projects)
             {
@@ -368,6 +391,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ObjectCancelEventHandler ObjectRemoving;
 
+        /// <summary>Raised before an object is renamed; a handler may cancel.</summary>
+        public event ObjectRenamingEventHandler ObjectRenaming;
+
         public event ObjectRemovedEventHandler ObjectRemoved;
 
         public event ObjectRenamedEventHandler ObjectRenamed;
@@ -407,8 +433,8 @@ namespace PELTELOR.ElreVia.StandIn
         {
             var cancel = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
             ObjectRemoving?.Invoke(this, cancel);
-            if (cancel.Cancel)
-                return;
+            if (cancel.CancelReason != null)
+                throw cancel.CancelReason;
             MetaObject metaObject;
             lock (_projects)
             {

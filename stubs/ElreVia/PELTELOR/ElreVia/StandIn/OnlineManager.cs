@@ -11,14 +11,34 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The online layer of the stand-in host: one online device per device object; no controller is reachable.</summary>
     [TypeGuid("{8D2F4A61-5C3B-4E97-A1D0-7B6E9C2F3A85}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager
+    public class OnlineManager : IOnlineManager9
     {
         readonly Dictionary<Guid, IOnlineDevice> _devices = new Dictionary<Guid, IOnlineDevice>();
 
-        /// <summary>No controller is reachable, so no application was ever logged in: null.</summary>
+        readonly Dictionary<Guid, IOnlineApplication> _applications = new Dictionary<Guid, IOnlineApplication>();
+
+        /// <summary>No controller is reachable: only an application attached (<see cref="AttachApplication"/>) is logged in; else null.</summary>
         public IOnlineApplication GetApplication(Guid applicationGuid)
         {
-            return null;
+            lock (_applications)
+            {
+                IOnlineApplication application;
+                return _applications.TryGetValue(applicationGuid, out application) ? application : null;
+            }
+        }
+
+        /// <summary>
+        /// Makes the application of a controller (one a test sets up) logged in: from now on it is the
+        /// online application of its guid.
+        /// </summary>
+        public void AttachApplication(IOnlineApplication application)
+        {
+            if (application == null)
+                throw new ArgumentNullException("application");
+            lock (_applications)
+            {
+                _applications[application.ApplicationGuid] = application;
+            }
         }
 
         /// <summary>A watch of a variable of a compiled application (a reference from the stand-in language model manager).</summary>
@@ -83,6 +103,15 @@ namespace PELTELOR.ElreVia.StandIn
                 _context = null;
             }
         }
+
+        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        public event OnlineEventHandler AfterApplicationDownload;
+
+        /// <summary>The stand-in frame has no login command: never raised.</summary>
+        public event OnlineCancelEventHandler BeforeApplicationLogin { add { } remove { } }
+
+        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        public event OnlineEventHandler AfterApplicationDownload2;
 
         /// <summary>
         /// Connects the device object to a controller reached through <paramref name="device"/> (e.g. a simulated

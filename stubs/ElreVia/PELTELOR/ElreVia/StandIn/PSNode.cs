@@ -37,6 +37,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IPSNode[] GetNodes()
         {
+            // A removed object has nothing below it any more.
+            if (!_manager.ExistsObject(ProjectHandle, ObjectGuid))
+                return new IPSNode[0];
             return GetMetaObjectStub().SubObjectGuids.Select(g => (IPSNode)new PSNode(_manager, ProjectHandle, g)).ToArray();
         }
 
@@ -84,6 +87,26 @@ namespace PELTELOR.ElreVia.StandIn
         public IMetaObject GetObjectToRead()
         {
             return _manager.GetObjectToRead(ProjectHandle, ObjectGuid);
+        }
+
+        public ISVNode Parent
+        {
+            get { return (PSNode)ParentNode; }
+        }
+
+        public ISVNode[] Children
+        {
+            get { return GetNodes().Cast<ISVNode>().ToArray(); }
+        }
+
+        public string Name
+        {
+            get { return GetName(false); }
+        }
+
+        public bool OrderedSubObjects
+        {
+            get { return GetMetaObjectStub().OrderedSubObjects; }
         }
     }
 }

@@ -40,7 +40,7 @@ namespace PELTELOR.ElreVia.StandIn
 
         public int Handle { get; }
 
-        public string Path { get; }
+        public string Path { get; set; }
 
         /// <summary>The stand-in identifies a project by the path it was created or opened with.</summary>
         public string Id
@@ -49,6 +49,12 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         public bool Primary { get; internal set; }
+
+        /// <summary>A project is a library when its file is a library file (*.library).</summary>
+        public bool Library
+        {
+            get { return Path != null && Path.EndsWith(".library", System.StringComparison.OrdinalIgnoreCase); }
+        }
 
         /// <summary>No application is made active in the stand-in (no online or compile state).</summary>
         public System.Guid ActiveApplication { get; set; }

@@ -1,12 +1,14 @@
 // Stand-in of the host (IDE core) type ProjectStructure: a plain replacement so the parts compile and run; not the real host.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The structure of one project of the stand-in object manager; tells the changes the manager makes.</summary>
-    internal class ProjectStructure : IProjectStructure6, IStructuredView
+    internal class ProjectStructure : IProjectStructure6, IProjectStructure2, IStructuredView2
     {
         readonly ObjectManager _manager;
         readonly int _nProjectHandle;
@@ -18,6 +20,11 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         public event PSChangedEventHandler Changed;
+
+        public int ProjectHandle
+        {
+            get { return _nProjectHandle; }
+        }
 
         public IPSNode[] GetNodes()
         {
@@ -52,7 +59,148 @@ namespace PELTELOR.ElreVia.StandIn
 
         internal void RaiseChanged(PSChangeAction action, Guid objectGuid)
         {
-            Changed?.Invoke(this, new PSChangedEventArgs(new IPSChange[] { new PSChange(action, new PSNode(_manager, _nProjectHandle, objectGuid)) }));
+            // Each change of the stand-in is a transaction of its own.
+            DateTime now = DateTime.UtcNow;
+            LastChange = now > LastChange ? now : LastChange.AddTicks(1);
+            PSNode node = new PSNode(_manager, _nProjectHandle, objectGuid);
+            PSChangedEventArgs e = new PSChangedEventArgs(new IPSChange[] { new PSChange(action, node) });
+            Changed?.Invoke(this, e);
+            TransactionCompleted?.Invoke(this, e);
+            switch (action)
+            {
+                case PSChangeAction.Add: NodeAdded?.Invoke(this, new SVNodeEventArgs(node)); break;
+                case PSChangeAction.Remove: NodeRemoved?.Invoke(this, new SVNodeEventArgs(node)); break;
+                case PSChangeAction.Rename: NodeRenamed?.Invoke(this, new SVNodeRenamedEventArgs(node)); break;
+                case PSChangeAction.Move: NodeMoved?.Invoke(this, new SVNodeMovedEventArgs(node)); break;
+                case PSChangeAction.Modify: NodeModified?.Invoke(this, new SVNodeModifiedEventArgs(node)); break;
+            }
+        }
+
+        /// <summary>When the project last changed (UTC).</summary>
+        internal DateTime LastChange { get; private set; } = DateTime.UtcNow;
+
+        public event PSChangedEventHandler TransactionCompleted;
+
+        public event SVNodeEventHandler NodeAdded;
+
+        public event SVNodeEventHandler NodeRemoved;
+
+        /// <summary>The stand-in keeps every object in memory: no object is loaded later.</summary>
+        public event SVNodeEventHandler NodeLoaded { add { } remove { } }
+
+        public event SVNodeModifiedEventHandler NodeModified;
+
+        public event SVNodeMovedEventHandler NodeMoved;
+
+        public event SVNodeRenamedEventHandler NodeRenamed;
+
+        public ISVNode[] Children
+        {
+            get { return GetNodes().Cast<ISVNode>().ToArray(); }
+        }
+
+        public void RemoveNodes(IPSNode[] nodes)
+        {
+            foreach (IPSNode node in nodes)
+                if (node != null && _manager.ExistsObject(_nProjectHandle, node.ObjectGuid))
+                    _manager.RemoveObject(_nProjectHandle, node.ObjectGuid);
+        }
+
+        public void CopyToStream(ISVNode[] nodes, Stream stream, bool bRecursive)
+        {
+            CopyToStream(nodes.Select(n => n == null ? Guid.Empty : n.ObjectGuid), stream, bRecursive);
+        }
+
+        public void CopyToStream(IPSNode[] nodes, Stream stream, bool bRecursive)
+        {
+            CopyToStream(nodes.Select(n => n == null ? Guid.Empty : n.ObjectGuid), stream, bRecursive);
+        }
+
+        public void PasteFromStream(ISVNode destinationNode, Stream stream, ISVNode nodeBefore, object hint)
+        {
+            Paste(stream, destinationNode == null ? Guid.Empty : destinationNode.ObjectGuid, nodeBefore == null ? Guid.Empty : nodeBefore.ObjectGuid, null);
+        }
+
+        public void PasteFromStream(ISVNode destinationNode, Stream stream, Guid archiveReaderGuid, ISVNode nodeBefore, object hint, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
+        {
+            Paste(stream, destinationNode == null ? Guid.Empty : destinationNode.ObjectGuid, nodeBefore == null ? Guid.Empty : nodeBefore.ObjectGuid, skipped);
+        }
+
+        public void PasteFromStream(Stream stream, Guid archiveReaderGuid, IPSNode parentNode, IPSNode nodeBefore, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
+        {
+            Paste(stream, parentNode == null ? Guid.Empty : parentNode.ObjectGuid, nodeBefore == null ? Guid.Empty : nodeBefore.ObjectGuid, skipped);
+        }
+
+        /// <summary>
+        /// The stand-in's copy format: per object its name, the object (archived by the binary archive; only
+        /// archivable objects can be copied) and, when recursive, the objects below it. Entries that name no
+        /// existing object are written as empty and skipped on paste.
+        /// </summary>
+        void CopyToStream(IEnumerable<Guid> objectGuids, Stream stream, bool bRecursive)
+        {
+            BinaryWriter writer = new BinaryWriter(stream);
+            Guid[] guids = objectGuids.ToArray();
+            writer.Write(guids.Length);
+            foreach (Guid guid in guids)
+                WriteObject(writer, guid, bRecursive);
+            writer.Flush();
+        }
+
+        void WriteObject(BinaryWriter writer, Guid objectGuid, bool bRecursive)
+        {
+            if (!_manager.ExistsObject(_nProjectHandle, objectGuid))
+            {
+                writer.Write(false);
+                return;
+            }
+            IMetaObject metaObject = _manager.GetObjectToRead(_nProjectHandle, objectGuid);
+            IArchivable obj = metaObject.Object as IArchivable;
+            if (obj == null)
+                throw new NotSupportedException(string.Format("The object {0} can't be archived; the stand-in copies only archivable objects.", metaObject.Name));
+            writer.Write(true);
+            writer.Write(objectGuid.ToByteArray());
+            writer.Write(metaObject.Name);
+            BinaryArchive.WriteValue(writer, obj);
+            Guid[] children = bRecursive ? _manager.GetMetaObjectStub(_nProjectHandle, objectGuid).SubObjectGuids : new Guid[0];
+            writer.Write(children.Length);
+            foreach (Guid child in children)
+                WriteObject(writer, child, true);
+        }
+
+        void Paste(Stream stream, Guid parentGuid, Guid beforeGuid, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
+        {
+            BinaryReader reader = new BinaryReader(stream);
+            int nIndex = -1;
+            if (beforeGuid != Guid.Empty && _manager.ExistsObject(_nProjectHandle, beforeGuid))
+                nIndex = _manager.GetMetaObjectStub(_nProjectHandle, beforeGuid).Index;
+            int nCount = reader.ReadInt32();
+            bool bParentExists = parentGuid == Guid.Empty || _manager.ExistsObject(_nProjectHandle, parentGuid);
+            for (int i = 0; i < nCount; i++)
+                if (ReadObject(reader, bParentExists ? parentGuid : (Guid?)null, nIndex, skipped) != Guid.Empty && nIndex >= 0)
+                    nIndex++;
+        }
+
+        /// <summary>Adds a copy of the object (a new guid; the name made unique below the parent; parent null: skipped). Guid.Empty: skipped.</summary>
+        Guid ReadObject(BinaryReader reader, Guid? parentGuid, int nIndex, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
+        {
+            if (!reader.ReadBoolean())
+                return Guid.Empty;
+            Guid sourceGuid = new Guid(reader.ReadBytes(16));
+            string stName = reader.ReadString();
+            IObject obj = BinaryArchive.ReadValue(reader) as IObject;
+            Guid newGuid = Guid.Empty;
+            if (obj != null && parentGuid.HasValue)
+            {
+                Guid conflicting;
+                stName = _manager.GetUniqueName(_nProjectHandle, parentGuid.Value, Guid.Empty, stName, out conflicting);
+                newGuid = _manager.AddObject(_nProjectHandle, parentGuid.Value, Guid.NewGuid(), obj, stName, nIndex);
+            }
+            else
+                skipped?.Invoke(this, new StructuredViewPasteSkipEventArgs(sourceGuid));
+            int nChildren = reader.ReadInt32();
+            for (int i = 0; i < nChildren; i++)
+                ReadObject(reader, newGuid == Guid.Empty ? (Guid?)null : newGuid, -1, skipped);
+            return newGuid;
         }
 
         class PSChange : IPSChange

@@ -42,6 +42,18 @@ namespace PELTELOR.ElreVia.StandIn
         public Scanner(string stText)
         {
             _stText = stText ?? string.Empty;
+            CurrentToken = new Token(TokenType.Undefined, 0);
+        }
+
+        /// <summary>The token read last by either scanner.</summary>
+        public IToken CurrentToken { get; private set; }
+
+        /// <summary>For an Error token: the character the scanner could not read; empty for other tokens.</summary>
+        public string GetError(IToken token)
+        {
+            if (token == null || token.Type != TokenType.Error)
+                return string.Empty;
+            return string.Format("unexpected '{0}' at offset {1}", GetTokenText(token), token.SourceOffset);
         }
 
         /// <summary>The whole text (the stand-in parser reads it itself).</summary>
@@ -63,14 +75,14 @@ namespace PELTELOR.ElreVia.StandIn
             int nOffset = _nPosition;
             if (nOffset >= _stText.Length)
             {
-                token = new Token(TokenType.Eof, nOffset);
+                token = CurrentToken = new Token(TokenType.Eof, nOffset);
                 return TokenType.Eof;
             }
             char c = _stText[nOffset];
             if (!char.IsLetter(c) && c != '_')
             {
                 _nPosition++;
-                token = new Token(TokenType.Error, nOffset, 1);
+                token = CurrentToken = new Token(TokenType.Error, nOffset, 1);
                 return TokenType.Error;
             }
             int nEnd = nOffset + 1;
@@ -81,7 +93,7 @@ namespace PELTELOR.ElreVia.StandIn
                 nEnd++;
             }
             _nPosition = nEnd;
-            token = new Token(TokenType.Identifier, nOffset, nEnd - nOffset);
+            token = CurrentToken = new Token(TokenType.Identifier, nOffset, nEnd - nOffset);
             return TokenType.Identifier;
         }
 
@@ -118,10 +130,10 @@ namespace PELTELOR.ElreVia.StandIn
                 _nFullPosition += System.Math.Max(1, lexeme.Length);
                 if (lexeme.ScanType == TokenType.Whitespace)
                     continue;
-                token = new Token(lexeme.ScanType, lexeme.Offset, lexeme.Length);
+                token = CurrentToken = new Token(lexeme.ScanType, lexeme.Offset, lexeme.Length);
                 return lexeme.ScanType;
             }
-            token = new Token(TokenType.Eof, _stText.Length, 0);
+            token = CurrentToken = new Token(TokenType.Eof, _stText.Length, 0);
             return TokenType.Eof;
         }
 

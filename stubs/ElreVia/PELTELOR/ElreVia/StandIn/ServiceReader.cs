@@ -22,6 +22,12 @@ namespace PELTELOR.ElreVia.StandIn
             return new TagEnumerator(_tags);
         }
 
+        /// <summary>The stand-in reader is made from the reply's tags only: it carries no header (null).</summary>
+        public IServiceHeader Header
+        {
+            get { return null; }
+        }
+
         static List<IServiceTagReader> Parse(byte[] content, int nStart, int nEnd)
         {
             var tags = new List<IServiceTagReader>();
@@ -79,6 +85,15 @@ namespace PELTELOR.ElreVia.StandIn
                 Array.Copy(_content, _nPos, data, 0, data.Length);
                 _nPos = _nEnd;
                 return data;
+            }
+
+            public string ReadString(System.Text.Encoding encoding)
+            {
+                int nZero = Array.IndexOf(_content, (byte)0, _nPos, _nEnd - _nPos);
+                int nLength = (nZero < 0 ? _nEnd : nZero) - _nPos;
+                string stText = encoding.GetString(_content, _nPos, nLength);
+                _nPos = nZero < 0 ? _nEnd : nZero + 1;
+                return stText;
             }
 
             public IServiceTagEnumerator GetEnumerator()

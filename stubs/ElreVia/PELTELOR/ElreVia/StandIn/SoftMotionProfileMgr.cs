@@ -14,5 +14,11 @@ namespace PELTELOR.ElreVia.StandIn
     public class SoftMotionProfileMgr : ISoftMotionProfileMgr
     {
         public Version CurrentVersion { get; set; }
+
+        /// <summary>The stand-in installs no SoftMotion package: no version.</summary>
+        public Version[] AvailableVersions
+        {
+            get { return new Version[0]; }
+        }
     }
 }

@@ -35,6 +35,16 @@ namespace PELTELOR.ElreVia.StandIn
             return _top.AddDataTag(tagId, alignment);
         }
 
+        public IComplexNodeWriter AddComplexTag(int tagId)
+        {
+            return AddComplexTag((uint)tagId);
+        }
+
+        public IDataNodeWriter AddDataTag(int tagId, ContentAlignment alignment)
+        {
+            return AddDataTag((uint)tagId, alignment);
+        }
+
         /// <summary>The tags written so far, encoded.</summary>
         public byte[] GetContent()
         {
@@ -91,6 +101,16 @@ namespace PELTELOR.ElreVia.StandIn
                 return node;
             }
 
+            public IComplexNodeWriter AddComplexTag(int tagId)
+            {
+                return AddComplexTag((uint)tagId);
+            }
+
+            public IDataNodeWriter AddDataTag(int tagId, ContentAlignment alignment)
+            {
+                return AddDataTag((uint)tagId, alignment);
+            }
+
             internal void WriteChildren(BinaryWriter writer)
             {
                 foreach (Node child in _children)
@@ -130,6 +150,11 @@ namespace PELTELOR.ElreVia.StandIn
             public void Write(byte[] data)
             {
                 _data.Write(data, 0, data.Length);
+            }
+
+            public void Write(string stText, System.Text.Encoding encoding)
+            {
+                Write(encoding.GetBytes(stText));
             }
 
             public void AlignWithFillByte(byte fill)

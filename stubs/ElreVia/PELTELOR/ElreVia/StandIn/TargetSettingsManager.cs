@@ -11,16 +11,44 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{E2B6F9A3-4C1D-4B87-9F25-8A0D6C3E1B74}")]
     [SystemInterface("PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager")]
-    public class TargetSettingsManager : ITargetSettingsManager, ITargetSettingsList
+    public class TargetSettingsManager : ITargetSettingsManager2, ITargetSettingsList
     {
+        /// <summary>Registers a setting by its path with the value it has where a device description gives none.</summary>
+        public IRegisteredTargetSetting RegisterSetting(string stPath, object defaultValue, string stDescription, string stCategory, object minValue, object maxValue)
+        {
+            return new RegisteredTargetSetting(stPath, defaultValue);
+        }
+
         public ITargetSettingsList Settings
         {
             get { return this; }
         }
 
+        readonly System.Collections.Generic.Dictionary<string, TargetSettings> _settings = new System.Collections.Generic.Dictionary<string, TargetSettings>();
+
+        /// <summary>The settings of the device description; null when none were given (the stand-in reads no device descriptions).</summary>
         public ITargetSettings GetTargetSettingsById(IDeviceIdentification deviceId)
         {
-            return null;
+            TargetSettings settings;
+            lock (_settings)
+                return deviceId != null && _settings.TryGetValue(Key(deviceId), out settings) ? settings : null;
+        }
+
+        /// <summary>The settings of a device description, made empty when it has none yet.</summary>
+        public TargetSettings GetOrAddTargetSettings(IDeviceIdentification deviceId)
+        {
+            lock (_settings)
+            {
+                TargetSettings settings;
+                if (!_settings.TryGetValue(Key(deviceId), out settings))
+                    _settings.Add(Key(deviceId), settings = new TargetSettings());
+                return settings;
+            }
+        }
+
+        static string Key(IDeviceIdentification deviceId)
+        {
+            return deviceId.Type + "|" + deviceId.Id + "|" + deviceId.Version;
         }
     }
 }

@@ -24,6 +24,7 @@ namespace PELTELOR.ElreVia.StandIn
         public string Text
         {
             get { return string.Join("\n", _lines.Select(l => l.Value)); }
+            set { Replace(0, Length, value ?? string.Empty); }
         }
 
         public int Length

@@ -54,6 +54,27 @@ namespace PELTELOR.ElreVia.StandIn
             get { return Guid.Empty; }
         }
 
+        /// <summary>The stand-in numbers no signatures.</summary>
+        public int Id
+        {
+            get { return -1; }
+        }
+
+        public int ParentSignatureId
+        {
+            get { return -1; }
+        }
+
+        public ISignature[] SubSignatures
+        {
+            get { return new ISignature[0]; }
+        }
+
+        public Guid MessageGuid
+        {
+            get { return Guid.Empty; }
+        }
+
         /// <summary>The stand-in keeps the list's variables in the application, by path.</summary>
         public IVariable[] All
         {

@@ -7,7 +7,8 @@ namespace PELTELOR.ElreVia.TextDocument
     /// </summary>
     public interface ITextDocument
     {
-        string Text { get; }
+        /// <summary>The whole text; setting it replaces all lines.</summary>
+        string Text { get; set; }
 
         int Length { get; }
 

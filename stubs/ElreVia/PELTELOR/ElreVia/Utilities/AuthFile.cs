@@ -12,6 +12,16 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>Creates (or empties) the file and returns it opened for writing.</summary>
+        public static string ReadAllText(string stPath, System.Text.Encoding encoding)
+        {
+            return File.ReadAllText(stPath, encoding);
+        }
+
+        public static void AppendAllLines(string stPath, System.Collections.Generic.IEnumerable<string> lines)
+        {
+            File.AppendAllLines(stPath, lines);
+        }
+
         public static void Delete(string stPath)
         {
             File.Delete(stPath);
@@ -33,9 +43,29 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(stPath, FileMode.Create, FileAccess.Write, FileShare.None);
         }
 
+        public static AuthFileStream OpenRead(string stPath)
+        {
+            return new AuthFileStream(stPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+        }
+
+        public static void Move(string stSourcePath, string stDestinationPath)
+        {
+            File.Move(stSourcePath, stDestinationPath);
+        }
+
+        public static System.DateTime GetLastWriteTime(string stPath)
+        {
+            return File.GetLastWriteTime(stPath);
+        }
+
         public static AuthFileStream Open(string stPath, FileMode mode)
         {
             return new AuthFileStream(stPath, mode, mode == FileMode.Append ? FileAccess.Write : FileAccess.ReadWrite, FileShare.None);
+        }
+
+        public static AuthFileStream Open(string stPath, FileMode mode, FileAccess access, FileShare share)
+        {
+            return new AuthFileStream(stPath, mode, access, share);
         }
     }
 }

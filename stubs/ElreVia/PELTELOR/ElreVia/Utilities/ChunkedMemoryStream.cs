@@ -6,5 +6,14 @@ namespace PELTELOR.ElreVia.Utilities
     /// <summary>A memory stream for large content (a plain MemoryStream in the stand-in; ToArray works after Close).</summary>
     public class ChunkedMemoryStream : MemoryStream
     {
+        public ChunkedMemoryStream()
+        {
+        }
+
+        /// <summary>A stream that reads the bytes given.</summary>
+        public ChunkedMemoryStream(byte[] buffer)
+            : base(buffer)
+        {
+        }
     }
 }

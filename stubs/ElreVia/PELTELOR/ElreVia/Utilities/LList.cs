@@ -10,6 +10,11 @@ namespace PELTELOR.ElreVia.Utilities
         {
         }
 
+        public LList(int nCapacity)
+            : base(nCapacity)
+        {
+        }
+
         public LList(IEnumerable<T> collection)
             : base(collection)
         {

@@ -26,6 +26,16 @@ namespace PELTELOR.ElreVia.Utilities
             return this;
         }
 
+        public LStringBuilder AppendLine()
+        {
+            return Append(System.Environment.NewLine);
+        }
+
+        public LStringBuilder AppendLine(string stText)
+        {
+            return Append(stText).AppendLine();
+        }
+
         public LStringBuilder AppendFormat(string stFormat, params object[] args)
         {
             _sb.AppendFormat(stFormat, args);

@@ -34,5 +34,10 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return Path.GetFileName(stPath);
         }
+
+        public static string GetFileNameWithoutExtension(string stPath)
+        {
+            return Path.GetFileNameWithoutExtension(stPath);
+        }
     }
 }

@@ -69,5 +69,39 @@ namespace PELTELOR.ElreVia.Utilities
             {
             }
         }
+
+        /// <summary>Creates the directory; without bCreateParents its parent must exist; with bFailIfExists an existing directory is an error.</summary>
+        public static DirectoryInfo CreateDirectory(string stPath, bool bCreateParents, bool bFailIfExists)
+        {
+            if (Directory.Exists(stPath))
+            {
+                if (bFailIfExists)
+                    throw new IOException("The directory already exists: " + stPath);
+                return new DirectoryInfo(stPath);
+            }
+            string stParent = Path.GetDirectoryName(Path.GetFullPath(stPath));
+            if (!bCreateParents && stParent != null && !Directory.Exists(stParent))
+                throw new DirectoryNotFoundException("The parent directory does not exist: " + stParent);
+            return Directory.CreateDirectory(stPath);
+        }
+
+        /// <summary>Like Delete, but tries again (up to nRetries times, 100 ms apart) while a file is still in use.</summary>
+        public static void DeleteStubbornly(string stPath, bool bRecursive, bool bIgnoreReadOnly, bool bIgnoreErrors, bool bKeepRootDir, int nRetries)
+        {
+            for (int nTry = 0; ; nTry++)
+            {
+                try
+                {
+                    Delete(stPath, bRecursive, bIgnoreReadOnly, false, bKeepRootDir);
+                    return;
+                }
+                catch (System.Exception ex) when ((ex is IOException || ex is System.UnauthorizedAccessException) && (nTry < nRetries || bIgnoreErrors))
+                {
+                    if (nTry >= nRetries)
+                        return;
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+        }
     }
 }

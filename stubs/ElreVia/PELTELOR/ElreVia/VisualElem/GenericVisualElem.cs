@@ -13,5 +13,15 @@ namespace PELTELOR.ElreVia.VisualElem
         public string TypeName { get; }
 
         public IDescriptionTree DescriptionTree { get; }
+
+        public string InstanceName { get; set; }
+
+        /// <summary>An element is a frame when it has frame information.</summary>
+        public bool IsFrame
+        {
+            get { return FrameInformation != null; }
+        }
+
+        public IFrameInformation FrameInformation { get; set; }
     }
 }

@@ -9,5 +9,14 @@ namespace PELTELOR.ElreVia.VisualElem
 
         /// <summary>The description of the element's type, or null when it has none.</summary>
         IDescriptionTree DescriptionTree { get; }
+
+        /// <summary>The element's name in its visualization.</summary>
+        string InstanceName { get; }
+
+        /// <summary>True for a frame (an element that shows other visualizations).</summary>
+        bool IsFrame { get; }
+
+        /// <summary>What a frame shows; null for an element that is no frame.</summary>
+        IFrameInformation FrameInformation { get; }
     }
 }

@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.WatchList
     {
         readonly TreeTableView _treeTableView = new TreeTableView { Dock = DockStyle.Fill };
         bool _bInUpdateColumnWidths;
+        string _stSelectedExpression;
 
         public WatchListView()
         {
@@ -92,15 +93,16 @@ namespace PELTELOR.ElreVia.WatchList
         {
         }
 
-        /// <summary>The selected expression: the stand-in's list has no rows, so none.</summary>
+        /// <summary>The selected expression (the stand-in's list has no rows: the expression last selected), or null.</summary>
         public string GetSelectedExpression(bool bFullPath, out bool bFound)
         {
-            bFound = false;
-            return null;
+            bFound = _stSelectedExpression != null;
+            return _stSelectedExpression;
         }
 
         public void SelectExpression(string stExpression)
         {
+            _stSelectedExpression = stExpression;
         }
 
         /// <summary>The stand-in's list offers no standard commands.</summary>

@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.CodeChecker
             if (!ExternalObjectsHandling.IsYellowCrcCalculator(crcCalculator)) { throw new ArgumentOutOfRangeException("crcCalculator"); }
 
             Reporter bhReport = new Reporter();
-            PositionProvider thePosAppRef = new PositionProvider(null);
+            PositionProvider thePosAppRef = new PositionProvider((SCCOutputPosition)null);
 
             try
             {

@@ -30,6 +30,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return _underlyingModel.GetColumn(nColumnIndex);
         }
 
+        /// <summary>The header text of the column.</summary>
+        public string GetColumnName(int nColumnIndex)
+        {
+            return _underlyingModel.GetColumn(nColumnIndex).Text;
+        }
+
         public event TreeTableModelEventHandler Changed
         {
             add { _underlyingModel.Changed += value; }
@@ -61,6 +67,35 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public void RaiseRemoved(TreeTableModelEventArgs e)
         {
             _underlyingModel.RaiseRemoved(e);
+        }
+
+        /// <summary>Sorts the nodes below the node (and, when recursive, those below each of them) with the comparer, by swapping them.</summary>
+        public void Sort(ITreeTableNode node, bool bRecursive, System.Collections.IComparer comparer)
+        {
+            if (node == null)
+                throw new System.ArgumentNullException("node");
+            if (comparer == null)
+                throw new System.ArgumentNullException("comparer");
+            int nCount = node.ChildCount;
+            for (int i = 0; i < nCount - 1; i++)
+            {
+                int nMin = i;
+                for (int j = i + 1; j < nCount; j++)
+                    if (comparer.Compare(node.GetChild(j), node.GetChild(nMin)) < 0)
+                        nMin = j;
+                if (nMin != i)
+                    node.SwapChildren(i, nMin);
+            }
+            if (bRecursive)
+                for (int i = 0; i < nCount; i++)
+                    Sort(node.GetChild(i), true, comparer);
+            RaiseStructureChanged(new TreeTableModelEventArgs(node, -1, null));
+        }
+
+        /// <summary>The node's subtree changed (nodes added and removed below it).</summary>
+        public void RaiseStructureChanged(TreeTableModelEventArgs e)
+        {
+            _underlyingModel.RaiseStructureChanged(e);
         }
     }
 }

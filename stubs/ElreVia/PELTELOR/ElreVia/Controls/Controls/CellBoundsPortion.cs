@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     public enum CellBoundsPortion
     {
         /// <summary>The whole cell.</summary>
-        Bounds
+        Bounds,
+        ExceptExpandCollapseGlyphAndLines
     }
 }

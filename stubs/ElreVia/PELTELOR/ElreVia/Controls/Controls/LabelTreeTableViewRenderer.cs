@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
 
         /// <summary>The font style of the cell's text: that of the view's font.</summary>
+        /// <summary>The brush of the cell's text: the view's fore colour.</summary>
+        protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex)
+        {
+            return new SolidBrush(node?.View != null ? node.View.ForeColor : SystemColors.WindowText);
+        }
+
         protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex)
         {
             return node?.View != null ? node.View.Font.Style : FontStyle.Regular;

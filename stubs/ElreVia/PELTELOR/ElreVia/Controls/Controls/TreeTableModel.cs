@@ -39,6 +39,63 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _columns.Add(new TreeTableColumn(stText, alignment, renderer, editor, bResizable));
         }
 
+        /// <summary>Adds a column that is not resizable.</summary>
+        public void AddColumn(string stText, HorizontalAlignment alignment, ITreeTableViewRenderer renderer, ITreeTableViewEditor editor)
+        {
+            AddColumn(stText, alignment, renderer, editor, false);
+        }
+
+        /// <summary>Inserts a column before the one at the index (at the end for the column count).</summary>
+        public void InsertColumn(int nIndex, string stText, HorizontalAlignment alignment, ITreeTableViewRenderer renderer, ITreeTableViewEditor editor, bool bResizable)
+        {
+            _columns.Insert(nIndex, new TreeTableColumn(stText, alignment, renderer, editor, bResizable));
+            RaiseStructureChanged(new TreeTableModelEventArgs(Sentinel, -1, null));
+        }
+
+        public void RemoveColumn(int nIndex)
+        {
+            _columns.RemoveAt(nIndex);
+            RaiseStructureChanged(new TreeTableModelEventArgs(Sentinel, -1, null));
+        }
+
+        /// <summary>Removes the root row; a node that is no root row is ignored.</summary>
+        public void RemoveRootNode(ITreeTableNode node)
+        {
+            int nIndex = _rootNodes.IndexOf(node);
+            if (nIndex >= 0)
+                RemoveRootNode(nIndex);
+        }
+
+        /// <summary>Sorts the nodes below the node (and, when recursive, those below each of them) with the comparer, by swapping them.</summary>
+        public void Sort(ITreeTableNode node, bool bRecursive, System.Collections.IComparer comparer)
+        {
+            if (node == null)
+                throw new ArgumentNullException("node");
+            if (comparer == null)
+                throw new ArgumentNullException("comparer");
+            int nCount = node.ChildCount;
+            for (int i = 0; i < nCount - 1; i++)
+            {
+                int nMin = i;
+                for (int j = i + 1; j < nCount; j++)
+                    if (comparer.Compare(node.GetChild(j), node.GetChild(nMin)) < 0)
+                        nMin = j;
+                if (nMin != i)
+                    node.SwapChildren(i, nMin);
+            }
+            if (bRecursive)
+                for (int i = 0; i < nCount; i++)
+                    Sort(node.GetChild(i), true, comparer);
+            RaiseStructureChanged(new TreeTableModelEventArgs(node, -1, null));
+        }
+
+        public void RemoveRootNode(int nIndex)
+        {
+            ITreeTableNode node = _rootNodes[nIndex];
+            _rootNodes.RemoveAt(nIndex);
+            RaiseRemoved(new TreeTableModelEventArgs(Sentinel, nIndex, node));
+        }
+
         public void AddRootNode(ITreeTableNode node)
         {
             if (node == null)
@@ -65,6 +122,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public void RaiseInserted(TreeTableModelEventArgs e)
         {
             Inserted?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// The node's subtree changed. The stand-in view rebuilds its rows on every insertion, so
+        /// this is told to it as one.
+        /// </summary>
+        public void RaiseStructureChanged(TreeTableModelEventArgs e)
+        {
+            RaiseInserted(e);
         }
 
         public void RaiseRemoved(TreeTableModelEventArgs e)

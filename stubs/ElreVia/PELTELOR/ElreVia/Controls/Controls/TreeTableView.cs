@@ -15,6 +15,131 @@ namespace PELTELOR.ElreVia.Controls.Controls
         readonly TreeTableViewNodeCollection _nodes = new TreeTableViewNodeCollection();
         readonly Dictionary<ITreeTableNode, TreeTableViewNode> _viewNodes = new Dictionary<ITreeTableNode, TreeTableViewNode>();
         readonly List<TreeTableViewNode> _rows = new List<TreeTableViewNode>();
+        readonly List<TreeTableViewNode> _selectedNodes = new List<TreeTableViewNode>();
+        readonly InternalListView _listView;
+        bool _bImmediateEdit;
+        TreeTableViewNode _focusedNode;
+        int _nFocusedModelColumnIndex;
+
+        public TreeTableView()
+        {
+            _listView = new InternalListView(this) { Dock = DockStyle.Fill };
+            Controls.Add(_listView);
+        }
+
+        #region Settings (kept as set; the stand-in draws plainly)
+
+        public bool AllowColumnReorder { get; set; }
+        public bool AutoRestoreSelection { get; set; }
+        public BorderStyle BorderStyle { get; set; }
+        public bool DoNotShrinkColumnsAutomatically { get; set; }
+        public bool ForceFocusOnClick { get; set; }
+        public bool GridLines { get; set; }
+        public ColumnHeaderStyle HeaderStyle { get; set; }
+        public bool HideSelection { get; set; }
+        public bool ImmediateEdit { get { return _bImmediateEdit; } set { _bImmediateEdit = value; } }
+        public int Indent { get; set; }
+        public bool KeepColumnWidthsAdjusted { get; set; }
+        public bool NoSearchStrings { get; set; }
+        public bool OnlyWhenFocused { get; set; }
+        public bool OpenEditOnDblClk { get; set; }
+        public bool ReadOnly { get; set; }
+        public bool Scrollable { get; set; }
+        public bool ShowLines { get; set; }
+        public bool ShowPlusMinus { get; set; }
+        public bool ShowRootLines { get; set; }
+        public bool ToggleOnDblClk { get; set; }
+
+        /// <summary>Whether more than one row can be selected at a time.</summary>
+        public bool MultiSelect { get; set; }
+
+        #endregion
+
+        /// <summary>Raised when rows were selected or deselected.</summary>
+        public event System.EventHandler SelectionChanged;
+
+        /// <summary>Raised after a row was expanded (the stand-in has no expand button: rows are expanded by code).</summary>
+        public event TreeTableViewEventHandler AfterExpand;
+
+        /// <summary>Raised after an edit of a cell was accepted (the stand-in's immediate edit box does not accept edits).</summary>
+        public event TreeTableViewEditEventHandler AfterEditAccepted;
+
+        /// <summary>Raised when the rows are scrolled (the stand-in shows all rows and does not scroll).</summary>
+        public event System.EventHandler Scroll;
+
+        /// <summary>The first row shown; null without rows.</summary>
+        public TreeTableViewNode TopNode
+        {
+            get { return _rows.Count > 0 ? _rows[0] : null; }
+        }
+
+        /// <summary>The row after the given one in the order shown; null after the last.</summary>
+        internal TreeTableViewNode GetNextRow(TreeTableViewNode node)
+        {
+            int nIndex = _rows.IndexOf(node);
+            return nIndex >= 0 && nIndex + 1 < _rows.Count ? _rows[nIndex + 1] : null;
+        }
+
+        /// <summary>The selected rows, in the order they were selected.</summary>
+        public TreeTableViewNodeCollection SelectedNodes
+        {
+            get
+            {
+                var nodes = new TreeTableViewNodeCollection();
+                foreach (TreeTableViewNode node in _selectedNodes)
+                    nodes.Add(node);
+                return nodes;
+            }
+        }
+
+        /// <summary>Selects or deselects a row; without MultiSelect selecting a row deselects the others.</summary>
+        internal void SetSelected(TreeTableViewNode node, bool bSelected)
+        {
+            if (bSelected == _selectedNodes.Contains(node))
+                return;
+            if (bSelected)
+            {
+                if (!MultiSelect)
+                    _selectedNodes.Clear();
+                _selectedNodes.Add(node);
+            }
+            else
+                _selectedNodes.Remove(node);
+            Invalidate();
+            SelectionChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        public void DeselectAll()
+        {
+            if (_selectedNodes.Count == 0)
+                return;
+            _selectedNodes.Clear();
+            Invalidate();
+            SelectionChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>Gives the cell of the row in the column the focus.</summary>
+        internal void FocusCell(TreeTableViewNode node, int nColumnIndex)
+        {
+            _focusedNode = node;
+            _nFocusedModelColumnIndex = nColumnIndex;
+        }
+
+        internal bool IsSelected(TreeTableViewNode node)
+        {
+            return _selectedNodes.Contains(node);
+        }
+
+        /// <summary>Makes the column as wide as its widest cell text (and its header, when <paramref name="bIncludeHeader"/>).</summary>
+        public void AdjustColumnWidth(int nColumnIndex, bool bIncludeHeader)
+        {
+            TreeTableColumn column = Columns[nColumnIndex];
+            int nWidth = bIncludeHeader ? TextRenderer.MeasureText(column.Text ?? string.Empty, Font).Width : 0;
+            foreach (TreeTableViewNode row in _rows)
+                nWidth = System.Math.Max(nWidth, TextRenderer.MeasureText(System.Convert.ToString(row.ModelNode.GetValue(nColumnIndex)), Font).Width);
+            column.Width = nWidth + 8;
+            Invalidate();
+        }
 
         public void BeginUpdate()
         {
@@ -80,6 +205,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Invalidate();
         }
 
+        /// <summary>The images of the rows (the stand-in draws the cells' own icons).</summary>
+        public ImageList SmallImageList { get; set; }
+
+        /// <summary>Expands every row.</summary>
+        public void ExpandAll()
+        {
+            foreach (TreeTableViewNode row in _rows)
+                row.Expanded = true;
+            Invalidate();
+        }
+
         /// <summary>The root rows.</summary>
         public TreeTableViewNodeCollection Nodes
         {
@@ -109,12 +245,45 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return _rows.IndexOf(node);
         }
 
+        /// <summary>The row of the focused cell; null when no cell has the focus.</summary>
+        public TreeTableViewNode FocusedNode
+        {
+            get { return _focusedNode; }
+            set { _focusedNode = value; }
+        }
+
+        /// <summary>The row and (in <paramref name="nColumnIndex"/>) the column of the focused cell; the stand-in focuses the first column of the focused row.</summary>
+        public TreeTableViewNode GetFocusedNode(out int nColumnIndex)
+        {
+            nColumnIndex = _nFocusedModelColumnIndex;
+            return _focusedNode;
+        }
+
+        /// <summary>
+        /// A character typed in the list: with ImmediateEdit a letter or a digit starts editing the focused cell with it
+        /// (or goes on with the edit so started). Whether the character was used.
+        /// </summary>
+        bool HookChar(char c)
+        {
+            if (!_bImmediateEdit || _focusedNode == null || _nFocusedModelColumnIndex < 0 || !char.IsLetterOrDigit(c))
+                return false;
+            _listView.TypeImmediate(c);
+            return true;
+        }
+
         void BuildNodes()
         {
             foreach (TreeTableViewNode row in _rows)
                 row.View = null;
             _rows.Clear();
+            if (_selectedNodes.Count > 0)
+            {
+                // The rows are made anew: the old ones can no longer be selected.
+                _selectedNodes.Clear();
+                SelectionChanged?.Invoke(this, System.EventArgs.Empty);
+            }
             _viewNodes.Clear();
+            _focusedNode = null;
             _nodes.Clear();
             if (_model != null)
             {
@@ -148,6 +317,36 @@ namespace PELTELOR.ElreVia.Controls.Controls
         void OnModelStructureChanged(object sender, TreeTableModelEventArgs e)
         {
             BuildNodes();
+        }
+
+        /// <summary>The list that shows the rows and takes the keyboard input; an immediate edit happens in a text box on it.</summary>
+        class InternalListView : Control
+        {
+            const int WM_CHAR = 0x102;
+            readonly TreeTableView _view;
+            Control _editControl;
+
+            internal InternalListView(TreeTableView view)
+            {
+                _view = view;
+            }
+
+            internal void TypeImmediate(char c)
+            {
+                if (_editControl == null)
+                {
+                    _editControl = new TextBox();
+                    Controls.Add(_editControl);
+                }
+                _editControl.Text += c;
+            }
+
+            protected override void WndProc(ref Message m)
+            {
+                if (m.Msg == WM_CHAR && _view.HookChar((char)m.WParam.ToInt64()))
+                    return;
+                base.WndProc(ref m);
+            }
         }
     }
 }

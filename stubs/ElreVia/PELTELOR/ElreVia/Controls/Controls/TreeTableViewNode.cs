@@ -1,4 +1,5 @@
 // Stand-in of the host (IDE core) type TreeTableViewNode: a plain replacement so the parts compile and run; not the real host.
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
@@ -25,9 +26,43 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <summary>The row above, or null for a root row.</summary>
         public TreeTableViewNode Parent { get; }
 
+        /// <summary>Whether the row is selected in its view.</summary>
+        public bool Selected
+        {
+            get { return View != null && View.IsSelected(this); }
+            set { View?.SetSelected(this, value); }
+        }
+
+        /// <summary>Whether the row has the focus of its view.</summary>
+        public bool Focused
+        {
+            get { return View != null && View.FocusedNode == this; }
+        }
+
         public TreeTableViewNodeCollection Nodes
         {
             get { return _nodes; }
+        }
+
+        /// <summary>Whether the row's children are shown as expanded.</summary>
+        public bool Expanded { get; set; }
+
+        /// <summary>Whether the row is shown in a view (the stand-in shows every row of its view).</summary>
+        public bool Displayed
+        {
+            get { return View != null; }
+        }
+
+        /// <summary>The next row shown in the view; null after the last.</summary>
+        public TreeTableViewNode NextVisibleNode
+        {
+            get { return View?.GetNextRow(this); }
+        }
+
+        /// <summary>The position of the row among the rows below its parent (or among the root rows); -1 once it is not shown.</summary>
+        public int Index
+        {
+            get { return Parent != null ? ((IList)Parent.Nodes).IndexOf(this) : View != null ? ((IList)View.Nodes).IndexOf(this) : -1; }
         }
 
         /// <summary>The value of each column as the model node gave it when the row was last read.</summary>
@@ -37,6 +72,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
 
         internal ITreeTableNode ModelNode { get; }
+
+        /// <summary>Scrolls the cell of the column into view; the stand-in view shows every row, so there is nothing to scroll.</summary>
+        public void EnsureVisible(int nColumnIndex)
+        {
+        }
+
+        /// <summary>Gives the row's cell in the column the focus of its view.</summary>
+        public void Focus(int nColumnIndex)
+        {
+            View?.FocusCell(this, nColumnIndex);
+        }
 
         internal void ReadCellValues()
         {

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Controls.Controls
 {
-    /// <summary>The rows of a tree table view below one row (or the root rows).</summary>
-    public class TreeTableViewNodeCollection : IEnumerable<TreeTableViewNode>
+    /// <summary>The rows of a tree table view below one row (or the root rows); a read-only list to callers.</summary>
+    public class TreeTableViewNodeCollection : IEnumerable<TreeTableViewNode>, IList
     {
         readonly List<TreeTableViewNode> _nodes = new List<TreeTableViewNode>();
 
@@ -42,5 +42,75 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             return GetEnumerator();
         }
+
+        #region IList (read-only)
+
+        bool IList.IsFixedSize
+        {
+            get { return true; }
+        }
+
+        bool IList.IsReadOnly
+        {
+            get { return true; }
+        }
+
+        object IList.this[int nIndex]
+        {
+            get { return _nodes[nIndex]; }
+            set { throw new System.NotSupportedException(); }
+        }
+
+        bool ICollection.IsSynchronized
+        {
+            get { return false; }
+        }
+
+        object ICollection.SyncRoot
+        {
+            get { return ((ICollection)_nodes).SyncRoot; }
+        }
+
+        int IList.Add(object value)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        void IList.Clear()
+        {
+            throw new System.NotSupportedException();
+        }
+
+        bool IList.Contains(object value)
+        {
+            return ((IList)_nodes).Contains(value);
+        }
+
+        int IList.IndexOf(object value)
+        {
+            return ((IList)_nodes).IndexOf(value);
+        }
+
+        void IList.Insert(int nIndex, object value)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        void IList.Remove(object value)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        void IList.RemoveAt(int nIndex)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        void ICollection.CopyTo(System.Array array, int nIndex)
+        {
+            ((ICollection)_nodes).CopyTo(array, nIndex);
+        }
+
+        #endregion
     }
 }

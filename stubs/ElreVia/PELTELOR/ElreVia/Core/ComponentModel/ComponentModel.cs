@@ -52,6 +52,11 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 return new StandIn.FrameFormProxy();
             if (property.IsDefined(typeof(InjectAnyTypeInformationAttribute), true))
                 return new AnyTypeInformation();
+            if (property.IsDefined(typeof(InjectActiveProfileAttribute), true))
+                return new ActiveProfileInformation();
+            InjectSpecificTypeInformationAttribute specificType = (InjectSpecificTypeInformationAttribute)Attribute.GetCustomAttribute(property, typeof(InjectSpecificTypeInformationAttribute), true);
+            if (specificType != null)
+                return new SpecificTypeInformation(specificType.TypeGuid);
             Type propertyType = property.PropertyType;
             if (!propertyType.IsGenericType)
                 return null;

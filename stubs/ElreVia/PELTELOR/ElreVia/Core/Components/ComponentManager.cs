@@ -268,7 +268,16 @@ namespace PELTELOR.ElreVia.Core.Components
         #region Culture
 
         /// <summary>The UI culture chosen on the command line, if any.</summary>
-        public CultureInfo CultureOverride { get; set; }
+        public CultureInfo CultureOverride
+        {
+            get { return _cultureOverride; }
+            set { _cultureOverride = value; EffectiveCultureChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        CultureInfo _cultureOverride;
+
+        /// <summary>Raised when the culture override is set (the startup culture only changes at the next start).</summary>
+        public event EventHandler EffectiveCultureChanged;
 
         /// <summary>True when the saved startup culture is "same as the system" (an empty value).</summary>
         public bool SameStartupCultureAsOS

@@ -59,6 +59,12 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
+        /// <summary>The stand-in keeps no cache file: the information of the loaded plug-in, or null.</summary>
+        public PlugInInformation GetPlugInInformationFromCacheFile(PlugInName name)
+        {
+            return GetPlugInInformation(name);
+        }
+
         public IEnumerable<Guid> GetPlugInsFast()
         {
             lock (_types)
@@ -91,6 +97,12 @@ namespace PELTELOR.ElreVia.Core.Components
             Type type = GetPlugInType(typeGuid);
             PlugInInformation info = type == null ? null : GetPlugInOfType(type);
             return info == null ? null : new TypeInformation(new OwningPlugInComponent(info.Name));
+        }
+
+        /// <summary>What the cache knows of a type; the stand-in loads one version of each plug-in, so the constraint changes nothing.</summary>
+        public TypeInformation GetTypeInformation(Guid typeGuid, VersionConstraint versionConstraint)
+        {
+            return GetTypeInformation(typeGuid);
         }
 
         internal PlugInInformation GetPlugInOfType(Type type)

@@ -40,6 +40,15 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public string[] LicenseProtectionData { get; }
 
+        /// <summary>
+        /// The key flags granted by the plug-in's signed key. The stand-in host signs no plug-in
+        /// keys, so no plug-in carries a key flag.
+        /// </summary>
+        public IEnumerable<string> PlugInKeyFlagsFast
+        {
+            get { return new string[0]; }
+        }
+
         public string[] AlternativeLicenseProtectionData { get; }
 
         internal Assembly Assembly { get; set; }

@@ -54,6 +54,12 @@ namespace PELTELOR.ElreVia.Core.Components
         }
 
         /// <summary>The plug-ins the profile names.</summary>
+        /// <summary>Whether extensions (add-ons installed beside the profile) are part of it; the stand-in host installs none.</summary>
+        public bool HasExtensions()
+        {
+            return false;
+        }
+
         public Guid[] GetEntries()
         {
             return new List<Guid>(_constraints.Keys).ToArray();

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IScope CreateGlobalIScope();
 
         ISignature GetSignatureById(int nSignatureId);
+
+        /// <summary>The code generator the application was compiled with (of its target).</summary>
+        ICodegenerator11 Codegenerator { get; }
     }
 }

@@ -8,9 +8,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool IsRelativ { get; }
 
         /// <summary>The number of the data area.</summary>
-        int Area { get; }
+        ushort Area { get; }
 
         /// <summary>The offset of the data in its area.</summary>
         int Offset { get; }
+
+        /// <summary>True when the location is one bit (of the byte at <see cref="Offset"/>).</summary>
+        bool IsBitLocation { get; }
+
+        /// <summary>The bit of the byte, for a bit location.</summary>
+        short BitNr { get; }
     }
 }

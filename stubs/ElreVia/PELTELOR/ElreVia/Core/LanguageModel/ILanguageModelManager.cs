@@ -27,6 +27,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Raised when an application is about to be compiled.</summary>
         event CompileEventHandler BeforeCompile;
 
+        /// <summary>Raised when a compile ended.</summary>
+        event CompileEventHandler AfterCompile;
+
+        /// <summary>Raised before the memory of an application is located.</summary>
+        event CompileEventHandler BeforeLocation;
+
+        /// <summary>Raised after the memory of an application is located.</summary>
+        event CompileEventHandler AfterLocation;
+
+        /// <summary>Raised when language models may be added late in a compile.</summary>
+        event AddLanguageModelEventHandler AddLateLanguageModel;
+
         /// <summary>Makes the next build of the application compile every object again.</summary>
         void ForceRebuildAll(Guid applicationGuid);
 
@@ -39,6 +51,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Removes the model that was put for the object.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid);
 
+        /// <summary>The precompiled states of all applications and libraries.</summary>
+        System.Collections.Generic.IEnumerable<IPreCompileContext> PrecompileContexts { get; }
+
         /// <summary>A scanner of the structured text (the flags choose which comments, pragmas and white space it gives as tokens).</summary>
         /// <summary>The signature of an object (with its precompile context); null when there is none.</summary>
         ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc);
@@ -47,5 +62,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The signatures named <paramref name="stName"/> (ignoring case) known to the project.</summary>
         ISignature[] FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName);
+
+        /// <summary>A reader of IEC literals.</summary>
+        IConverterFromIEC GetConverterFromIEC();
     }
 }

@@ -12,6 +12,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>How many libraries wait to be loaded in the background.</summary>
         int PendingLibrariesInLoadQueue { get; }
 
+        /// <summary>The precompile contexts of the applications (and of the libraries).</summary>
+        IPreCompileContext[] AllPreCompileContexts(bool bIncludeLibraries, bool bIncludeHidden);
+
         /// <summary>The expression at a source position (with the precompile context it was found in); null when there is none.</summary>
         IExprement FindExpressionAtSourcePosition(ISourcePosition position, LanguageModelUtilities.WhatToFind whatToFind, out IPreCompileContext pcc);
 
@@ -20,5 +23,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The value that raw bytes stand for in the type.</summary>
         object ConvertRaw(byte[] rawValue, ICompiledType type, System.Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>The compile context of the application's last compile (its reference), or null when there is none.</summary>
+        ICompileContext GetReferenceContextIfAvailable(System.Guid applicationGuid);
     }
 }

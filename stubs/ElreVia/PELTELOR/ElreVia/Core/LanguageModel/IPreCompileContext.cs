@@ -21,5 +21,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>What an identifier (or access path) stands for in an object.</summary>
         IIdentifierInfo[] GetIdentifierInfo(Guid objectGuid, string stIdentifier);
+
+        /// <summary>Whether the context holds no precompiled objects.</summary>
+        bool IsEmpty();
+
+        /// <summary>All signatures of the precompiled application or library.</summary>
+        ISignature[] AllSignatures { get; }
     }
 }

@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         string GetTokenText(IToken token);
 
+        /// <summary>The token read last (before any read: a token of type Undefined at the start of the text).</summary>
+        IToken CurrentToken { get; }
+
+        /// <summary>What is wrong with an invalid token (empty for a valid token).</summary>
+        string GetError(IToken token);
+
         /// <summary>The operator code of an operator token; Invalid when it is none.</summary>
         Operator GetOperator(IToken token);
 

@@ -32,5 +32,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>All variables of the signature.</summary>
         IVariable[] All { get; }
+
+        /// <summary>Its id in the compiled application.</summary>
+        int Id { get; }
+
+        /// <summary>The id of the signature it belongs to (a method's function block), or -1.</summary>
+        int ParentSignatureId { get; }
+
+        /// <summary>The signatures that belong to it (methods, actions, properties).</summary>
+        ISignature[] SubSignatures { get; }
+
+        /// <summary>The object its messages refer to.</summary>
+        Guid MessageGuid { get; }
     }
 }

@@ -130,6 +130,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarDecl,
         Void,
         Word,
+        /// <summary>The scope operator (the stand-in's scanner reads no text as it).</summary>
+        Scope,
+        InstanceVariableSelfAccess,
+        InstanceAddress,
+        /// <summary>Kind of a language model object: a global variable list.</summary>
+        ptGVL,
+        /// <summary>Kind of a language model object: the function of a mapping adjuster.</summary>
+        ptMAPFunction,
         // Other names of the operators above. Keep them last: a member added after them would take an existing value.
         PLUS = Plus,
         MINUS = Minus,

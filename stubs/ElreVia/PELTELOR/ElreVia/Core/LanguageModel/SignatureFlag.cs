@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         FunctionReturnVariableIsClass,
         ImplicitVariable,
         /// <summary>An alias type whose target still has to be looked up.</summary>
-        TO_BE_RESOLVED
+        TO_BE_RESOLVED,
+        CallAfterInitOnlineChange
     }
 }

@@ -60,6 +60,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IntConstant = Integer,
         RealConstant = Real,
         StringConstant = SingleByteString,
-        InvalidToken = Error
+        InvalidToken = Error,
+        // The names part 107's scanner generation uses. Its "Reserved" is a key word or a symbol; this
+        // scanner reports symbols as Operator, so Reserved matches key words only.
+        End_of_Text = Eof,
+        Invalid_Syntax = Error,
+        Reserved = Keyword,
+        Numeric = Integer
     }
 }

@@ -164,7 +164,7 @@ namespace PELTELOR.ElreVia.Core.MessageService
             Console.Error.WriteLine("{0}: {1}", icon, stMessage);
             if (Silent && buttons == MessageBoxButtons.OK)
                 return DialogResult.OK;
-            return MessageBox.Show(_owner?.Invoke(), stMessage, Application.ProductName, buttons, icon);
+            return MessageBox.Show(_owner?.Invoke(), stMessage, System.Windows.Forms.Application.ProductName, buttons, icon);
         }
     }
 }

@@ -14,7 +14,16 @@ namespace PELTELOR.ElreVia.Core.Messages
             _match = match;
         }
 
+        /// <summary>The messages removed, where the remover names them; else empty.</summary>
+        public MessagesRemovedEventArgs(IMessageCategory category, IMessage[] messages)
+            : this(category, m => System.Array.IndexOf(messages, m) >= 0)
+        {
+            Messages = messages;
+        }
+
         public IMessageCategory Category { get; }
+
+        public IMessage[] Messages { get; } = new IMessage[0];
 
         /// <summary>Whether the message is one of those removed.</summary>
         public bool Match(IMessage message)

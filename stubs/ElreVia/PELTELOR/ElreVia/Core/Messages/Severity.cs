@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.Core.Messages
         Warning = 4,
         Information = 8,
         Text = 16,
-        Script = 32
+        Script = 32,
+        Exception = 64,
+        Abort = 128,
+        Failure = 256
     }
 }

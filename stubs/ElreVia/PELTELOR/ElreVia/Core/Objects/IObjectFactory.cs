@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IObjectFactory
     {
         /// <summary>Creates an object of the factory's kind from its arguments (e.g. a device from type, id and version).</summary>
-        IObject Create(string[] arguments);
+        IObject Create(params string[] arguments);
 
         /// <summary>Told after the created object was added to the project.</summary>
         void ObjectCreated(int nProjectHandle, System.Guid objectGuid);

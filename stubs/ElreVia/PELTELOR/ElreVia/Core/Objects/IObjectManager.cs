@@ -17,6 +17,15 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>Whether the project is loaded completely; <paramref name="nModulesLoading"/> counts the modules still loading.</summary>
         bool IsLoadProjectFinished(int nProjectHandle, out int nModulesLoading);
 
+        /// <summary>The number of objects of the project.</summary>
+        int GetObjectCount(int nProjectHandle);
+
+        /// <summary>The object is loaded (not only its stub).</summary>
+        bool IsObjectLoaded(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>When the project last changed.</summary>
+        System.DateTime GetLastChange(int nProjectHandle);
+
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
 
         IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
@@ -62,6 +71,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         event ObjectModifiedEventHandler ObjectModified;
 
         event ObjectCancelEventHandler ObjectRemoving;
+
+        /// <summary>Raised before an object is renamed; a handler may cancel (the reason is thrown).</summary>
+        event ObjectRenamingEventHandler ObjectRenaming;
 
         event ObjectRemovedEventHandler ObjectRemoved;
 

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.Objects
 {
     /// <summary>Newer face of the object manager. (Members are added as parts need them.)</summary>
-    public interface IObjectManager20 : IObjectManager8
+    public interface IObjectManager20 : IObjectManager10
     {
     }
 }

@@ -7,6 +7,12 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The top-level nodes.</summary>
         IPSNode[] GetNodes();
 
+        /// <summary>The project the structure is of.</summary>
+        int ProjectHandle { get; }
+
+        /// <summary>Raised when objects were added, removed, renamed or moved.</summary>
+        event PSChangedEventHandler Changed;
+
         /// <summary>The node of the object (searched below the top nodes too when <paramref name="bRecursive"/>), or null.</summary>
         IPSNode FindNode(System.Guid objectGuid, bool bRecursive);
 
@@ -15,5 +21,17 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The name, or the name with "_1", "_2", ..., that no object of the name space has yet.</summary>
         string GetUniqueName(System.Guid namespaceGuid, string stBaseName, out System.Guid conflictingObjectGuid);
+
+        /// <summary>Writes the objects of the nodes (with those below them when <paramref name="bRecursive"/>) to the stream.</summary>
+        void CopyToStream(IPSNode[] nodes, System.IO.Stream stream, bool bRecursive);
+
+        /// <summary>
+        /// Adds the objects that CopyToStream wrote (read with the archive reader of the type guid) below the
+        /// parent (null: at the top), before the node given (null: at the end); tells each object it skips.
+        /// </summary>
+        void PasteFromStream(System.IO.Stream stream, System.Guid archiveReaderGuid, IPSNode parentNode, IPSNode nodeBefore, System.EventHandler<StructuredViewPasteSkipEventArgs> skipped);
+
+        /// <summary>Removes the objects of the nodes (and those below them); null entries are passed over.</summary>
+        void RemoveNodes(IPSNode[] nodes);
     }
 }

@@ -10,9 +10,24 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         Guid ObjectGuid { get; }
 
+        /// <summary>The type of the node's object.</summary>
+        Type ObjectType { get; }
+
         IMetaObjectStub GetMetaObjectStub();
 
         /// <summary>The object of the node, to read.</summary>
         IMetaObject GetObjectToRead();
+
+        /// <summary>Null at a top node.</summary>
+        ISVNode Parent { get; }
+
+        ISVNode[] Children { get; }
+
+        string Name { get; }
+
+        void Rename(string stNewName);
+
+        /// <summary>The nodes below keep the order they were given (they are not sorted).</summary>
+        bool OrderedSubObjects { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in of the host (IDE core) type IStructuredView: a plain replacement so the parts compile and run; not the real host.
 using System;
+using System.IO;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
@@ -8,5 +9,26 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         /// <summary>The node of the object, or null when the view does not show it.</summary>
         ISVNode GetNode(Guid objectGuid);
+
+        /// <summary>The top nodes of the view.</summary>
+        ISVNode[] Children { get; }
+
+        /// <summary>Writes the objects of the nodes (with those below them when <paramref name="bRecursive"/>) to the stream.</summary>
+        void CopyToStream(ISVNode[] nodes, Stream stream, bool bRecursive);
+
+        /// <summary>Adds the objects that CopyToStream wrote below the destination (null: at the top), before the node given (null: at the end).</summary>
+        void PasteFromStream(ISVNode destinationNode, Stream stream, ISVNode nodeBefore, object hint);
+
+        event SVNodeEventHandler NodeAdded;
+
+        event SVNodeEventHandler NodeRemoved;
+
+        event SVNodeEventHandler NodeLoaded;
+
+        event SVNodeModifiedEventHandler NodeModified;
+
+        event SVNodeMovedEventHandler NodeMoved;
+
+        event SVNodeRenamedEventHandler NodeRenamed;
     }
 }

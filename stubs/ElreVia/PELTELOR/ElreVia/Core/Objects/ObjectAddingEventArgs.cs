@@ -18,5 +18,14 @@ namespace PELTELOR.ElreVia.Core.Objects
         public Guid ParentObjectGuid { get; }
 
         public IObject Object { get; }
+
+        /// <summary>The reason a handler gave to stop the adding; null while nobody stopped it.</summary>
+        public Exception CancelException { get; private set; }
+
+        /// <summary>Stops the adding: the object manager throws <paramref name="reason"/> instead of adding the object.</summary>
+        public void Cancel(Exception reason)
+        {
+            CancelException = reason ?? new Exception();
+        }
     }
 }

@@ -16,6 +16,13 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public Guid ObjectGuid { get; }
 
-        public bool Cancel { get; set; }
+        /// <summary>Cancels the operation; the object manager throws <paramref name="reason"/> to the caller.</summary>
+        public void Cancel(Exception reason)
+        {
+            CancelReason = reason ?? new OperationCanceledException();
+        }
+
+        /// <summary>Why a handler cancelled; null when none did.</summary>
+        public Exception CancelReason { get; private set; }
     }
 }

@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         Add,
         Remove,
         Rename,
-        Move
+        Move,
+        Modify
     }
 }

@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.Core.Online
         None,
         Run,
         Stop,
-        Exception
+        Exception,
+        Simulation
     }
 }

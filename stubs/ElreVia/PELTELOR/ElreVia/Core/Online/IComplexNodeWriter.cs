@@ -7,5 +7,9 @@ namespace PELTELOR.ElreVia.Core.Online
         IComplexNodeWriter AddComplexTag(uint tagId);
 
         IDataNodeWriter AddDataTag(uint tagId, ContentAlignment alignment);
+
+        IComplexNodeWriter AddComplexTag(int tagId);
+
+        IDataNodeWriter AddDataTag(int tagId, ContentAlignment alignment);
     }
 }

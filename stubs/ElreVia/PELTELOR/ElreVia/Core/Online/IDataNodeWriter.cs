@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void Write(byte[] data);
 
+        /// <summary>Writes the text in the encoding, without a terminating zero.</summary>
+        void Write(string stText, System.Text.Encoding encoding);
+
         /// <summary>Pads the data with the byte up to the tag's alignment.</summary>
         void AlignWithFillByte(byte fill);
     }

@@ -7,5 +7,22 @@ namespace PELTELOR.ElreVia.Core.Online
         bool IsLoggedIn { get; }
 
         ApplicationState ApplicationState { get; }
+
+        /// <summary>The code id of the application on the controller.</summary>
+        System.Guid CodeId { get; }
+
+        /// <summary>The data id of the application on the controller.</summary>
+        System.Guid DataId { get; }
+
+        System.Guid ApplicationGuid { get; }
+
+        /// <summary>The online device of the controller the application runs on.</summary>
+        IOnlineDevice OnlineDevice { get; }
+
+        /// <summary>The call stack of the application (when halted or in exception), innermost first.</summary>
+        ICallStackEntry[] CallStack { get; }
+
+        /// <summary>Raised when the application is logged in.</summary>
+        event OnlineEventHandler AfterApplicationLogin;
     }
 }

@@ -2,10 +2,13 @@
 namespace PELTELOR.ElreVia.Core.Online
 {
     /// <summary>An online device whose connection several users share; each holds it by a token of its own.</summary>
-    public interface IOnlineDevice3 : IOnlineDevice
+    public interface IOnlineDevice3 : IOnlineDevice2
     {
         void SharedConnect(object token);
 
         void SharedDisconnect(object token);
+
+        /// <summary>A service that lists the directories of the controller's file system.</summary>
+        IDirectoryFunctionService CreateDirFunctionService();
     }
 }

@@ -20,5 +20,8 @@ namespace PELTELOR.ElreVia.Core.Online
         /// The context is asked first for login credentials until the returned handle is disposed.
         /// </summary>
         IDisposable SetTemporaryLoginCredentialsContext(ITemporaryLoginCredentialsContext context);
+
+        /// <summary>Raised before a login to the application (the object guid); a handler may cancel.</summary>
+        event OnlineCancelEventHandler BeforeApplicationLogin;
     }
 }

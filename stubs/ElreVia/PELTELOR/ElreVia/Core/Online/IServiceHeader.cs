@@ -4,5 +4,8 @@ namespace PELTELOR.ElreVia.Core.Online
     /// <summary>The header of a service reply (group, service, session). (Members are added as parts need them.)</summary>
     public interface IServiceHeader
     {
+        uint CommandGroup { get; }
+
+        ushort Command { get; }
     }
 }

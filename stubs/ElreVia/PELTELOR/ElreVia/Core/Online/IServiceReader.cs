@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IServiceReader
     {
         IServiceTagEnumerator GetEnumerator();
+
+        /// <summary>The header of the reply (its service group and service).</summary>
+        IServiceHeader Header { get; }
     }
 }

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>The data not read yet.</summary>
         byte[] ReadBytes();
 
+        /// <summary>The text up to the next zero byte (or the end of the tag), in the encoding.</summary>
+        string ReadString(System.Text.Encoding encoding);
+
         IServiceTagEnumerator GetEnumerator();
     }
 }

@@ -15,6 +15,14 @@ namespace PELTELOR.ElreVia.Core.Online
             return (high << 16) | low;
         }
 
+        /// <summary>Reads a 64-bit number (Intel byte order).</summary>
+        public static ulong ReadULong(this IServiceTagReader reader)
+        {
+            ulong low = reader.ReadUInt();
+            ulong high = reader.ReadUInt();
+            return (high << 32) | low;
+        }
+
         /// <summary>Reads the rest of the tag's data as a string in the encoding, up to the first zero byte.</summary>
         public static string ReadString(this IServiceTagReader reader, Encoding encoding)
         {

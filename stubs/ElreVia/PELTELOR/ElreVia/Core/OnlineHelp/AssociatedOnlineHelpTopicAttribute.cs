@@ -13,5 +13,11 @@ namespace PELTELOR.ElreVia.Core.OnlineHelp
         }
 
         public string Topic { get; }
+
+        /// <summary>The topic as a help address (e.g. "file.chm::/page.htm").</summary>
+        public string Url
+        {
+            get { return Topic; }
+        }
     }
 }

@@ -18,8 +18,16 @@ namespace PELTELOR.ElreVia.Core.Options
         Common,
         Compile,
         UserInterface,
+
+        /// <summary>Options of a plug-in package (all projects), kept apart from the IDE's own options.</summary>
+        Package,
+
+        LocalMachine,
+
+        CurrentUserCurrentProject,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         HKCU = CurrentUser,
-        UserRegistry = CurrentUser
+        UserRegistry = CurrentUser,
+        PROJECT_ROOT = Project
     }
 }

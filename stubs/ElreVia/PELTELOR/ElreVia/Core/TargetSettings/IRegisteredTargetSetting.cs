@@ -9,5 +9,11 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
 
         /// <summary>The setting's value in the target settings of a device description.</summary>
         bool GetBoolValue(ITargetSettings settings);
+
+        /// <summary>The setting's value as a number (0 when the settings give none).</summary>
+        int GetIntValue(ITargetSettings settings);
+
+        /// <summary>The setting's value as text (empty when the settings give none).</summary>
+        string GetStringValue(ITargetSettings settings);
     }
 }

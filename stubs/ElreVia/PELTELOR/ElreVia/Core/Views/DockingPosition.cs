@@ -12,6 +12,7 @@ namespace PELTELOR.ElreVia.Core.Views
         Right = 4,
         Top = 8,
         Bottom = 16,
-        Center = 32
+        Center = 32,
+        AnySide = Left | Right | Top | Bottom
     }
 }

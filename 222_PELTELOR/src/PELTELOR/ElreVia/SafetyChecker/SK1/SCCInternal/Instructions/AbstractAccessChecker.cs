@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Instructions
                     // A constant is only treated as such when it is passed to a call input pin;
                     // every other source counts as an ordinary read or write.
                     VarUse varuse = ((assigntype == AssignType.CallInPin && opSrc.IsConstantValue)
-                        ? VarUse.Constant : VarUse.OtherReadWrite);
+                        ? VarUse.ConstInputAssign : VarUse.OtherReadWrite);
                     string errkeyPredefUnallowed;
 
 

@@ -341,7 +341,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Instructions
                     {
                         // Every mandatory in-out pin, where that scope is allowed for the pou's
                         // type and level, must have received a source operand.
-                        if (Access.EMandatory == RestrictAccess.InputAssignableByDefnScope(level, dc.PDecl.BaseScope, out errkeyElemXRestricted))
+                        if (Access.WRequired == RestrictAccess.InputAssignableByDefnScope(level, dc.PDecl.BaseScope, out errkeyElemXRestricted))
                         {
                             if (!assignedPins.Contains(dc.PVarnameKey))
                             {

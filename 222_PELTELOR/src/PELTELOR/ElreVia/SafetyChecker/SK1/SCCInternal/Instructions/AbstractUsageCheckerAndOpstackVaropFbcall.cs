@@ -605,7 +605,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Instructions
                         }
                         else if (nLabelDefinitions == 1)
                         {
-                            InstructionWarning(Warn.CodeHygiene, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", stLabel);
+                            InstructionWarning(Warn.NoEffect, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", stLabel);
                             ReportRelatedPos(icurBack, "_seeLabelXSameWithinY", stCand, dcur.SignificantCharacters);
                         }
                         else
@@ -643,7 +643,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Instructions
                 }
                 else
                 {
-                    InstructionWarning(Warn.CodeHygiene, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", stLabel);
+                    InstructionWarning(Warn.NoEffect, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", stLabel);
                     ReportRelatedPos(dcur, "_seeLabelXSameWithinY", dcur.PVarname, dcur.SignificantCharacters);
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis;
 
 
 namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser

@@ -394,7 +394,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
                                 if (!bA39IsLatest)
                                 {
                                     // A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant
-                                    _rep.UserWarning(Warn.NotSignificant, _pp, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", idFound.VisibleName);
+                                    _rep.UserWarning(Warn.NoEffect, _pp, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", idFound.VisibleName);
                                 }
                                 _rep.AddDetails(nLastSame, "_seeVariableXSameWithinY", nLastSame.PVarname, nLastSame.SignificantCharacters);
                                 bA38IsLatest = false;
@@ -509,7 +509,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
                                     if (!bA39IsLatest)
                                     {
                                         // A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant
-                                        _rep.UserWarning(Warn.NotSignificant, _pp, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", declattridentUnexp.VisibleName);
+                                        _rep.UserWarning(Warn.NoEffect, _pp, "A39wL_V32b_V33b_V34_I31d_I32b_SymbolXNotSignificant", declattridentUnexp.VisibleName);
                                     }
                                     _rep.AddDetails(nDeclback, "_seeVariableXSameWithinY", declattridentBackUnexp.VisibleName, nDeclback.SignificantCharacters);
                                     bA38IsLatest = false;

@@ -214,7 +214,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 				}
 				else
 				{
-					rep.UserWarning(Warn.Level0,ppDpart,keyNoDeclAtAll,metainfo.ObjectName);
+					rep.UserWarning(Warn.NoEffect,ppDpart,keyNoDeclAtAll,metainfo.ObjectName);
 				}
 			}
 			else if (nOutcommentedDeclarations > 0)
@@ -222,7 +222,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 				string key;
 				if (Global.Rules.WarnOutcommentedDeclarations(metainfo.Type, out key))
 				{
-					rep.UserWarning(Warn.Level2,ppDpart,key, nOutcommentedDeclarations);
+					rep.UserWarning(Warn.Outcommented,ppDpart,key, nOutcommentedDeclarations);
 				}
 				else
 				{
@@ -236,7 +236,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 				&& chkparms.MaxNumUserDeclarations > 0
 				&& nEffectiveUserDeclarations > chkparms.MaxNumUserDeclarations)
 			{
-				rep.UserWarning(Warn.Level6,ppDpart
+				rep.UserWarning(Warn.UserLimit,ppDpart
 					,"V01wL_NDeclarationsExceedLimitOfM"
 					, nEffectiveUserDeclarations, chkparms.MaxNumUserDeclarations);
 			}
@@ -328,7 +328,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 					&& null == da.FirstLValueUse
 					&& null == da.FirstCalleeUse)
 				{
-					rep.UserWarning(Warn.Level4,dpro,"I13WU_UselessVar_XNoCallNoPass",dpro.PVarname);
+					rep.UserWarning(Warn.UnusedVar,dpro,"I13WU_UselessVar_XNoCallNoPass",dpro.PVarname);
 				}
 			}
 			else if (da.IsGlobalWithImports || null != da.FirstCalleeUse)
@@ -351,12 +351,12 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 				{
 					if (null == da.FirstLValueUse)
 					{
-						rep.UserWarning(Warn.Level4,dpro
+						rep.UserWarning(Warn.UnusedVar,dpro
 							, "I13WU_UselessVar_DeclaredXNeverUsed", dpro.PVarname);
 					}
 					else
 					{
-						rep.UserWarning(Warn.Level4,dpro
+						rep.UserWarning(Warn.UnusedVar,dpro
 							,"I13WU_UselessVar_XAssignedButNeverRead",dpro.PVarname);
 					}
 				}
@@ -364,7 +364,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 				{
 					if (null == da.FirstReadUse)
 					{
-						rep.UserWarning(Warn.Level4,dpro
+						rep.UserWarning(Warn.UnusedVar,dpro
 							, "I13WU_UselessVar_DeclaredXNeverUsed", dpro.PVarname);
 					}
 					else
@@ -378,13 +378,13 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
 							&& !Rules.IecImportMatchesModifier(SafetyCodeLevel.Extended, ScopeModifier.CONSTANT
 								, dpro.PDefn.Modifier, out stIgnored))
 						{
-							rep.UserWarning(Warn.Level4,dpro
+							rep.UserWarning(Warn.UnusedVar,dpro
 								, "I13WU_UselessVar_ValueOfXNeverChangedShouldBeConst"
 								,dpro.PDecl.ToString(),dpro.PVarname);
 						}
 						else
 						{
-							rep.UserWarning(Warn.Level4,dpro
+							rep.UserWarning(Warn.UnusedVar,dpro
 								, "I13WU_UselessVar_ScopeXVarYRequiresAssign"
 								,dpro.PDecl.ToString(),dpro.PVarname);
 						}

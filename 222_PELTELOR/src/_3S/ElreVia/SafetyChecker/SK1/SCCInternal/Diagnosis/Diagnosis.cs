@@ -311,7 +311,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Diagnosis
 				{
 					DeclarationEntry entry = dcur.PEntry;
 					// A matching local declaration hides nothing here and sets no out value.
-					if (!Rules.IecIsExportedGlobal(entry.Scope))
+					if (!Declarations.Rules.IecIsExportedGlobal(entry.Scope))
 					{
 						// there is a corresponding local declaration with same name, no more tests here
 					}

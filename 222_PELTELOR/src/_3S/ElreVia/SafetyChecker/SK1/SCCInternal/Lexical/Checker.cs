@@ -86,12 +86,12 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Lexical
             return bok;
         }
 
-        internal static void CheckCodeLitvalLegalAndAllowed(SafetyCodeLevel level, int valID, Grammar.Terms.IValueTable tab, Reporter rep, IPositionProvider pos)
+        internal static void CheckCodeLitvalLegalAndAllowed(SafetyCodeLevel level, int valID, IValueTable tab, Reporter rep, IPositionProvider pos)
         {
             CheckValueLegalAndAllowed(false, true, level, valID, tab, rep, pos);
         }
 
-        internal static void CheckValueLegalAndAllowed(bool bInitval, bool bCheckIfTypeAllowed, SafetyCodeLevel level, int valID, Grammar.Terms.IValueTable tab, Reporter rep, IPositionProvider pos)
+        internal static void CheckValueLegalAndAllowed(bool bInitval, bool bCheckIfTypeAllowed, SafetyCodeLevel level, int valID, IValueTable tab, Reporter rep, IPositionProvider pos)
         {
             if (tab == null)
                 throw new ArgumentNullException("tab");

@@ -1,0 +1,5 @@
+// Written for this build: lets the part's tests reach the core dump writer and reader (internal classes), since the
+// commands that call them are not in the part.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("016_PELTELORElreViaCoreDump.Tests")]

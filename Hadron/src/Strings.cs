@@ -1,0 +1,31 @@
+// The part's own resource class (namespace Hadron), not shipped with 166: written for this build with only the strings
+// that its files in the build look up (Strings.resx beside it). Compiled into 166_Hadron.
+using System.Globalization;
+using System.Resources;
+
+namespace Hadron
+{
+    internal static class Strings
+    {
+        static ResourceManager s_resourceManager;
+
+        internal static ResourceManager ResourceManager
+        {
+            get { return s_resourceManager ?? (s_resourceManager = new ResourceManager("Hadron.Strings", typeof(Strings).Assembly)); }
+        }
+
+        internal static CultureInfo Culture { get; set; }
+
+        internal static string DeviceCategory_Dnp3 => ResourceManager.GetString("DeviceCategory_Dnp3", Culture);
+
+        internal static string DeviceCategory_Dnp3Ethernet => ResourceManager.GetString("DeviceCategory_Dnp3Ethernet", Culture);
+
+        internal static string DeviceCategory_Dnp3EthernetClient => ResourceManager.GetString("DeviceCategory_Dnp3EthernetClient", Culture);
+
+        internal static string DeviceCategory_Dnp3EthernetServer => ResourceManager.GetString("DeviceCategory_Dnp3EthernetServer", Culture);
+
+        internal static string DeviceCategory_Iec61850 => ResourceManager.GetString("DeviceCategory_Iec61850", Culture);
+
+        internal static string Iec61850GenerateCode_CannotRename => ResourceManager.GetString("Iec61850GenerateCode_CannotRename", Culture);
+    }
+}

@@ -1,0 +1,16 @@
+// Missing code of the test manager family (not shipped in any part), written for this build with only the members its callers use.
+namespace PELTELOR.ElreVia.TestManager.MessageService
+{
+    /// <summary>What happens to a message that no expected pattern matches.</summary>
+    public enum UnknownMessageHandling
+    {
+        Accept,
+        Reject,
+        Forward,
+        Unexpected,
+        AcceptIfNotExpected,
+        AssertIfNotExpected,
+        UseDefaultResultIfNotExpected,
+        ForwardToPreviousService
+    }
+}

@@ -1,0 +1,16 @@
+// Missing code of the test manager family (not shipped in any part), written for this build with only the members its callers use.
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.TestManager.Storage
+{
+    /// <summary>One named value of a test action's configuration.</summary>
+    [ReleasedInterface]
+    public interface ITestActionConfigurationEntry
+    {
+        /// <summary>Name of the entry.</summary>
+        string Name { get; }
+
+        /// <summary>The configured value (may hold argument references in braces).</summary>
+        string Value { get; set; }
+    }
+}

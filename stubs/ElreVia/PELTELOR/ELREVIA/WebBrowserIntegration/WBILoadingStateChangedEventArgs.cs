@@ -1,0 +1,15 @@
+// Stand-in of the host (IDE core) type WBILoadingStateChangedEventArgs: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ELREVIA.WebBrowserIntegration
+{
+    public class WBILoadingStateChangedEventArgs : EventArgs
+    {
+        public WBILoadingStateChangedEventArgs(bool bIsLoading)
+        {
+            IsLoading = bIsLoading;
+        }
+
+        public bool IsLoading { get; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in of the host (IDE core) type CommandExceptionEventArgs: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core
+{
+    /// <summary>A command threw.</summary>
+    public class CommandExceptionEventArgs : AbstractCommandExecutionEventArgs
+    {
+        public CommandExceptionEventArgs(Guid commandGuid, Exception exception)
+            : base(commandGuid)
+        {
+            Exception = exception;
+        }
+
+        public Exception Exception { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type ReleasedEnumMemberAttribute: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Components
+{
+    /// <summary>Marks an enum member as part of a released (stable) plug-in interface; it changes nothing at run time.</summary>
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = false)]
+    public class ReleasedEnumMemberAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in of the host (IDE core) type StorageVersionAttribute: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Components
+{
+    /// <summary>The version of the host since which a persistent class (or member) is stored in this form.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+    public class StorageVersionAttribute : Attribute
+    {
+        public StorageVersionAttribute(string stVersion)
+        {
+            Version = new Version(stVersion);
+        }
+
+        public Version Version { get; }
+    }
+}

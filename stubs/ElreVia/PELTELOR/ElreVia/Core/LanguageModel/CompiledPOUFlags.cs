@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type CompiledPOUFlags: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    [Flags]
+    public enum CompiledPOUFlags
+    {
+        None = 0,
+        IsCodePOU = 0x01,
+        IsDataType = 0x02,
+        InitOnOnlineChange = 0x04
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in of the host (IDE core) type IConverterFromIEC: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>Reads IEC literals as values.</summary>
+    public interface IConverterFromIEC
+    {
+        /// <summary>
+        /// The value of an IEC integer literal (e.g. 10, 16#1A00, UDINT#2#1010) and the class of its
+        /// type; throws FormatException when the text is no integer literal.
+        /// </summary>
+        void GetInteger(string stLiteral, out object value, out TypeClass typeClass);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type IDataManager: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>The memory areas of a compiled application.</summary>
+    public interface IDataManager
+    {
+        IArea[] Areas { get; }
+    }
+}

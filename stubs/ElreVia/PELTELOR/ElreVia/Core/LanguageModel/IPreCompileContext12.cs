@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type IPreCompileContext12: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IPreCompileContext12 : IPreCompileContext2
+    {
+        /// <summary>The signatures of the global variable lists of the application.</summary>
+        ISignature[] GVLSignatures { get; }
+    }
+}

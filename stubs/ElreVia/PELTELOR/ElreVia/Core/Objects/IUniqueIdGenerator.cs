@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IUniqueIdGenerator: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>Gives the ids of the elements inside an object.</summary>
+    public interface IUniqueIdGenerator
+    {
+    }
+}

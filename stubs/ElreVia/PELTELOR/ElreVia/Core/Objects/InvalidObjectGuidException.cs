@@ -1,0 +1,17 @@
+// Stand-in of the host (IDE core) type InvalidObjectGuidException: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>No object (or application) of that guid is known.</summary>
+    public class InvalidObjectGuidException : Exception
+    {
+        public InvalidObjectGuidException(Guid objectGuid)
+            : base(string.Format("There is no object with the guid {0}.", objectGuid.ToString("B")))
+        {
+            ObjectGuid = objectGuid;
+        }
+
+        public Guid ObjectGuid { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IDirInfo: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>An entry (file or directory) of a directory of the controller's file system.</summary>
+    public interface IDirInfo
+    {
+    }
+}

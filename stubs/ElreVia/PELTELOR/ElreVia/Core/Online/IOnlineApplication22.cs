@@ -1,0 +1,15 @@
+// Stand-in of the host (IDE core) type IOnlineApplication22: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IOnlineApplication22 : IOnlineApplication
+    {
+        /// <summary>The address of the area on the controller (as UInt32 or UInt64 for the pointer size).</summary>
+        object GetAreaStartAddress(int nPointerSize, int nArea);
+
+        /// <summary>Reads up to nSize bytes of the area; readSize tells how many were read.</summary>
+        byte[] ReadFromArea(int nPointerSize, int nArea, int nOffset, int nSize, out int readSize);
+
+        /// <summary>Reads up to nSize bytes of the controller memory at the address; readSize tells how many were read.</summary>
+        byte[] ReadFromAddress(int nPointerSize, ulong address, int nSize, out int readSize);
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in of the host (IDE core) type OnlineApplication: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>
+    /// A logged-in application on a controller. No controller is reachable, so what the controller holds is
+    /// declared by the caller (a test): its state and ids, call stack, memory at addresses and area start
+    /// addresses. Reads return the declared memory; bytes not declared cannot be read.
+    /// </summary>
+    public class OnlineApplication : IOnlineApplication22
+    {
+        readonly List<KeyValuePair<ulong, byte[]>> _memory = new List<KeyValuePair<ulong, byte[]>>();
+        readonly Dictionary<int, ulong> _areaStartAddresses = new Dictionary<int, ulong>();
+
+        public OnlineApplication(Guid applicationGuid, Guid deviceGuid, IOnlineDevice onlineDevice)
+        {
+            ApplicationGuid = applicationGuid;
+            DeviceGuid = deviceGuid;
+            OnlineDevice = onlineDevice;
+        }
+
+        public Guid ApplicationGuid { get; }
+
+        /// <summary>The device object of the controller in the project.</summary>
+        public Guid DeviceGuid { get; }
+
+        public IOnlineDevice OnlineDevice { get; }
+
+        public bool IsLoggedIn
+        {
+            get { return true; }
+        }
+
+        public ApplicationState ApplicationState { get; set; } = ApplicationState.Stop;
+
+        public Guid CodeId { get; set; }
+
+        public Guid DataId { get; set; }
+
+        public ICallStackEntry[] CallStack { get; set; } = new ICallStackEntry[0];
+
+        /// <summary>Declares the bytes the controller holds from the address on.</summary>
+        public void SetMemory(ulong address, byte[] data)
+        {
+            lock (_memory)
+                _memory.Add(new KeyValuePair<ulong, byte[]>(address, (byte[])data.Clone()));
+        }
+
+        /// <summary>Declares where the area lies in the controller's memory.</summary>
+        public void SetAreaStartAddress(int nArea, ulong address)
+        {
+            lock (_areaStartAddresses)
+                _areaStartAddresses[nArea] = address;
+        }
+
+        public object GetAreaStartAddress(int nPointerSize, int nArea)
+        {
+            ulong address;
+            lock (_areaStartAddresses)
+                _areaStartAddresses.TryGetValue(nArea, out address);
+            return nPointerSize == 4 ? (object)(uint)address : address;
+        }
+
+        public byte[] ReadFromArea(int nPointerSize, int nArea, int nOffset, int nSize, out int readSize)
+        {
+            ulong start;
+            lock (_areaStartAddresses)
+            {
+                if (!_areaStartAddresses.TryGetValue(nArea, out start))
+                {
+                    readSize = 0;
+                    return new byte[0];
+                }
+            }
+            return ReadFromAddress(nPointerSize, start + (ulong)nOffset, nSize, out readSize);
+        }
+
+        public byte[] ReadFromAddress(int nPointerSize, ulong address, int nSize, out int readSize)
+        {
+            lock (_memory)
+            {
+                foreach (KeyValuePair<ulong, byte[]> block in _memory)
+                {
+                    if (address >= block.Key && address < block.Key + (ulong)block.Value.Length)
+                    {
+                        int nStart = (int)(address - block.Key);
+                        readSize = Math.Min(nSize, block.Value.Length - nStart);
+                        byte[] data = new byte[readSize];
+                        Array.Copy(block.Value, nStart, data, 0, readSize);
+                        return data;
+                    }
+                }
+            }
+            readSize = 0;
+            return new byte[0];
+        }
+
+        /// <summary>The stand-in logs in no application, so this is never raised.</summary>
+        public event OnlineEventHandler AfterApplicationLogin { add { } remove { } }
+    }
+}

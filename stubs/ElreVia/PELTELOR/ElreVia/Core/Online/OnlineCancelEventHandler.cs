@@ -1,0 +1,5 @@
+// Stand-in of the host (IDE core) type OnlineCancelEventHandler: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public delegate void OnlineCancelEventHandler(object sender, OnlineCancelEventArgs e);
+}

@@ -1,0 +1,73 @@
+// Stand-in of the host (IDE core) type NewProjectDialog: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.FileCommands
+{
+    /// <summary>
+    /// The New Project dialog: a template, a name and a location. OK checks the name and keeps the dialog open
+    /// (DialogResult None) when it is not valid; the chosen values are then in <see cref="TemplatePath"/>,
+    /// <see cref="ProjectName"/> and <see cref="ProjectLocation"/> (the project's folder: the location and the name).
+    /// </summary>
+    public class NewProjectDialog : Form
+    {
+        readonly TextBox _nameTextBox = new TextBox();
+        readonly ComboBox _locationComboBox = new ComboBox();
+        readonly Button _okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
+        string _stTemplate;
+        string _stName;
+        string _stLocation;
+
+        public NewProjectDialog(string stTemplateFolder, ProjectTemplate selectedTemplate, string stLocation)
+        {
+            TemplateFolder = stTemplateFolder;
+            SelectedProjectTemplate = selectedTemplate;
+            _locationComboBox.Text = stLocation;
+            _okButton.Click += OnOkButtonClick;
+            Controls.AddRange(new Control[] { _nameTextBox, _locationComboBox, _okButton });
+            AcceptButton = _okButton;
+            _nameTextBox.Text = DefaultFileName;
+        }
+
+        public string TemplateFolder { get; }
+
+        public ProjectTemplate SelectedProjectTemplate { get; }
+
+        /// <summary>The name a new project gets by default: the template's file name without its extension.</summary>
+        public string DefaultFileName
+        {
+            get { return Path.GetFileNameWithoutExtension(SelectedProjectTemplate.DefaultFileName); }
+        }
+
+        public string TemplatePath
+        {
+            get { return _stTemplate; }
+        }
+
+        public string ProjectName
+        {
+            get { return _stName; }
+        }
+
+        public string ProjectLocation
+        {
+            get { return _stLocation; }
+        }
+
+        void OnOkButtonClick(object sender, EventArgs e)
+        {
+            _stTemplate = SelectedProjectTemplate.Path;
+            _stName = _nameTextBox.Text;
+            _stLocation = Path.Combine(_locationComboBox.Text, _stName);
+            string stError = FileCommandHelper.AssertNamingConventions(_stLocation, _stName, _stTemplate);
+            if (stError != null)
+            {
+                Core.SystemInstances.Engine.MessageService.Error(stError);
+                DialogResult = DialogResult.None;
+                return;
+            }
+            OptionsHelper.AddNewProjectLocation(_locationComboBox.Text);
+        }
+    }
+}

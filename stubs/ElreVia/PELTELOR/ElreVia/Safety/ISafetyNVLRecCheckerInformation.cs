@@ -1,0 +1,27 @@
+// Stand-in of the host (IDE core) type ISafetyNVLRecCheckerInformation: a plain replacement so the parts compile and run; not the real host.
+using System.Collections;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.Safety
+{
+    /// <summary>What the safety code checker reads of a safety network variable list (receiver).</summary>
+    public interface ISafetyNVLRecCheckerInformation
+    {
+        IMetaObject CIMetaObject { get; }
+
+        /// <summary>The network items (INetVarNetworkConfigItemCheckerInformation).</summary>
+        IList CISNVLNetworkItems { get; }
+
+        int CISafetyAddress { get; }
+
+        /// <summary>Hash of the list's declarations, to compare sender and receiver.</summary>
+        List<byte> CIContentHash { get; }
+
+        System.Guid CIAssociatedSender { get; }
+
+        bool CIIsAssociatedSenderValid();
+
+        long GetPositionForNetVarItem(NVLPositions item, int nIndex = 0);
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in of the host (IDE core) type DeviceManager: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>
+    /// The device manager of the stand-in host (a system instance): it looks at the objects the
+    /// object manager holds. A device is an object that implements IDeviceObject.
+    /// </summary>
+    [TypeGuid("{5B0E7C29-8D4A-4F16-9E3B-2A7C1D6F8E45}")]
+    [SystemInterface("PELTELOR.ElreVia.DeviceObject.IDeviceManager")]
+    public class DeviceManager : IDeviceManager, IDeviceManager9
+    {
+        class Info : IDeviceManagerInfo
+        {
+            public Info(IObject obj)
+            {
+                Object = obj;
+            }
+
+            public bool IsDevice
+            {
+                get { return Object is IDeviceObject; }
+            }
+
+            public IObject Object { get; }
+
+            public IList<IConnector> FindConnectors(int nModuleType, ConnectorRole role)
+            {
+                var connectors = new List<IConnector>();
+                IConnectorCollection all = (Object as IDeviceObject)?.Connectors;
+                if (all != null)
+                {
+                    foreach (IConnector connector in all)
+                    {
+                        if (connector.ModuleType == nModuleType && connector.ConnectorRole == role)
+                            connectors.Add(connector);
+                    }
+                }
+                return connectors;
+            }
+        }
+
+        /// <summary>The buffer asks its filter each time it is read, so it always follows the projects.</summary>
+        class Buffer : IDeviceManagerBuffer
+        {
+            readonly DeviceManager _manager;
+            readonly DeviceManagerBufferFilter _filter;
+
+            public Buffer(DeviceManager manager, DeviceManagerBufferFilter filter)
+            {
+                _manager = manager;
+                _filter = filter;
+            }
+
+            public IList<Guid> DeviceGuids
+            {
+                get
+                {
+                    var guids = new List<Guid>();
+                    IEngine engine = SystemInstances.EngineOrNull;
+                    if (engine == null)
+                        return guids;
+                    foreach (IProject project in engine.Projects.Projects)
+                    {
+                        foreach (Guid guid in ObjectMgr.GetAllObjects(project.Handle))
+                        {
+                            IDeviceManagerInfo info = _manager.CreateInfo(project.Handle, guid);
+                            if (info.IsDevice && _filter(info))
+                                guids.Add(guid);
+                        }
+                    }
+                    return guids;
+                }
+            }
+        }
+
+        static IObjectManager ObjectMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<IObjectManager>(); }
+        }
+
+        public IMetaObjectStub GetPlcDevice(int nProjectHandle, Guid objectGuid)
+        {
+            if (objectGuid == Guid.Empty || !ObjectMgr.ExistsObject(nProjectHandle, objectGuid))
+                return null;
+            IMetaObjectStub mos = ObjectMgr.GetMetaObjectStub(nProjectHandle, objectGuid);
+            while (mos.ParentObjectGuid != Guid.Empty)
+                mos = ObjectMgr.GetMetaObjectStub(nProjectHandle, mos.ParentObjectGuid);
+            return mos;
+        }
+
+        public IDeviceManagerInfo CreateInfo(int nProjectHandle, Guid objectGuid)
+        {
+            return new Info(ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid).Object);
+        }
+
+        public IDeviceManagerBuffer CreateDeviceBuffer(DeviceManagerBufferFilter filter)
+        {
+            if (filter == null)
+                throw new ArgumentNullException("filter");
+            return new Buffer(this, filter);
+        }
+
+        /// <summary>The stand-in does not update devices, so this is never raised.</summary>
+        public event DeviceCancelEventHandler DeviceUpdating { add { } remove { } }
+    }
+}

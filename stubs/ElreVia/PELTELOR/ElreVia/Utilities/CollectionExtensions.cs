@@ -1,0 +1,22 @@
+// Stand-in of the host (IDE core) type CollectionExtensions: a plain replacement so the parts compile and run; not the real host.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    /// <summary>Helpers on collections.</summary>
+    public static class CollectionExtensions
+    {
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+                collection.Add(item);
+        }
+
+        /// <summary>The items of both sequences, where a null sequence counts as empty.</summary>
+        public static IEnumerable<T> ConcatNullable<T>(this IEnumerable<T> first, IEnumerable<T> second)
+        {
+            return (first ?? Enumerable.Empty<T>()).Concat(second ?? Enumerable.Empty<T>());
+        }
+    }
+}

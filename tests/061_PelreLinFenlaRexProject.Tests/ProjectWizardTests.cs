@@ -1,0 +1,86 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.TaskConfig;
+using PELTELOR.ElreVia.VarDeclObject;
+using Xunit;
+
+namespace PelreLin.FenlaRex.Project.Tests
+{
+    public class ProjectWizardTests
+    {
+        static readonly Guid PROJECT_WIZARD = new Guid("{D6C8F707-E8D3-467C-9F69-ACB8C32CE55A}");
+
+        static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+
+        static IMetaObjectStub Child(int handle, Guid parent, string name)
+        {
+            Guid[] children = parent == Guid.Empty ? ObjectMgr.GetAllObjects(handle).Where(g => ObjectMgr.GetMetaObjectStub(handle, g).ParentObjectGuid == Guid.Empty).ToArray() : ObjectMgr.GetMetaObjectStub(handle, parent).SubObjectGuids;
+            return children.Select(g => ObjectMgr.GetMetaObjectStub(handle, g)).Single(s => s.Name == name);
+        }
+
+        /// <summary>
+        /// The wizard (created by its type guid, as the host's "new project" does) lists the top-level
+        /// controllers with their versions, highest first and preselected; confirmed, it builds the controller, its application
+        /// with PLC_PRG in the chosen language, the task configuration with the cyclic main task calling
+        /// PLC_PRG, and the Standard library, and remembers the choice.
+        /// </summary>
+        [Fact]
+        public void NewProjectGetsControllerApplicationPlcPrgAndMainTask()
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            var repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+            foreach (string version in new[] { "1.9.0.0", "1.2.0.0", "1.10.0.0" })
+                TestDeviceRepository.Devices.Add(new TestDescription { DeviceIdentification = repository.CreateDeviceIdentification(4096, "AX-308", version), DeviceInfo = new TestDeviceInfo { Name = "AX-308 " + version } });
+            TestDeviceRepository.Devices.Add(new TestDescription { DeviceIdentification = repository.CreateDeviceIdentification(4096, "Module", "1.0.0.0"), AllowTopLevel = false });
+            string images = Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "DeviceData", "Images", "Project");
+            Directory.CreateDirectory(images);
+            using (var picture = new Bitmap(1, 1))
+                picture.Save(Path.Combine(images, "Default.png"));
+
+            string[] devices = null;
+            string[] versions = null;
+            string name = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form page = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is ProjectWizardPage);
+                if (page == null)
+                    return;
+                timer.Stop();
+                var combos = page.Controls.OfType<ComboBox>().ToDictionary(c => c.Name);
+                devices = combos["deviceComboBox"].Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                versions = combos["versionComboBox"].Items.Cast<string>().ToArray();
+                name = page.Controls.OfType<Label>().Single(l => l.Name == "nameContent").Text;
+                page.Controls.OfType<Button>().Single(b => b.Name == "_okButton").PerformClick();
+            };
+            timer.Start();
+
+            string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            IProject project = ComponentManager.Singleton.CreateInstance<IProjectWizard>(PROJECT_WIZARD).Execute("Machine", location);
+
+            Assert.Single(devices);
+            Assert.Equal(new[] { "1.10.0.0", "1.9.0.0", "1.2.0.0" }, versions);
+            Assert.Equal("AX-308 1.10.0.0", name);
+            int handle = project.Handle;
+            IMetaObjectStub device = Child(handle, Guid.Empty, "Controller_1");
+            IMetaObjectStub application = Child(handle, Child(handle, device.ObjectGuid, "Plc Logic").ObjectGuid, "Application");
+            Assert.Equal(application.ObjectGuid, project.ActiveApplication);
+            var plcPrg = (IPOUObject)ObjectMgr.GetObjectToRead(handle, Child(handle, application.ObjectGuid, "PLC_PRG").ObjectGuid).Object;
+            Assert.IsType<TestStImplementation>(plcPrg.Implementation);
+            Assert.Equal("PROGRAM PLC_PRG\r\nVAR\r\nEND_VAR", ((ITextVarDeclObject)plcPrg.Interface).TextDocument.Text);
+            IMetaObjectStub mainTask = Child(handle, Child(handle, application.ObjectGuid, "Task Configuration").ObjectGuid, "MainTask");
+            Assert.Equal("T#200ms", ((ITaskObject)ObjectMgr.GetObjectToRead(handle, mainTask.ObjectGuid).Object).IntervalParameters[0].Value);
+            Assert.Equal(typeof(TestTaskPouCall), Child(handle, mainTask.ObjectGuid, "PLC_PRG").ObjectType);
+            Assert.Equal(new[] { "Standard = Standard, * (System)" }, TestLibraryLoader.Loaded);
+            project.Close();
+        }
+    }
+}
