@@ -13,10 +13,11 @@ for dll in tests/*/bin/*.Tests.dll; do
   # display could not be opened (an X server hiccup, not a test result) is run once more.
   for try in 1 2; do
     timeout 600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
-    grep -q "Could not open display" "$log" || break
+    grep -aq "Could not open display" "$log" || break
   done
   cat "$log"
-  line=$(grep -E "^\s+\S+\s+Total: [0-9]+" "$log" | tail -1)
+  # (grep -a: a dying X connection can leave binary bytes in the log)
+  line=$(grep -aE "^\s+\S+\s+Total: [0-9]+" "$log" | tail -1)
   if [ -z "$line" ]; then failed=$((failed + 1)); echo "no result from $dll"; continue; fi
   t=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/'); e=$(echo "$line" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
   f=$(echo "$line" | sed -E 's/.*Failed: ([0-9]+).*/\1/'); s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')

@@ -32,13 +32,13 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
                 throw new TestPreconditionsException(Strings.Error_NoPrimaryProject);
             }
 
-            value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_VARIABLE, required: true);
+            value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_VARIABLE, bCheckForEmpty: true);
             var stVariable = Helpers.Arguments.SubstitutePlaceHolders(value, inputArgs, CFG_COMPARE_VARIABLE);
 
-            value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_VALUE, required: true);
+            value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_VALUE, bCheckForEmpty: true);
             var stValue = Helpers.Arguments.SubstitutePlaceHolders(value, inputArgs, CFG_COMPARE_VALUE);
 
-            value = Helpers.Configuration.GetStringParameterValue(action, TestActionBase.CFG_COMPARE_TIMEOUT, required: true);
+            value = Helpers.Configuration.GetStringParameterValue(action, TestActionBase.CFG_COMPARE_TIMEOUT, bCheckForEmpty: true);
             int iCompareTimeOut;
             // The timeout is in milliseconds and is parsed after placeholder substitution, so a
             // placeholder may supply it; a non-integer result is a configuration error.
@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
                 throw new TestActionConfigurationEntryException(Strings.Error_ConfigEntry_InvalidInteger, TestActionBase.CFG_COMPARE_TIMEOUT);
             }
 
-            value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_TYPE, required: true);
+            value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_TYPE, bCheckForEmpty: true);
             var stCompareType = Helpers.Arguments.SubstitutePlaceHolders(value, inputArgs, CFG_COMPARE_TYPE);
 
             string stRange = null;
@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
             // case-sensitive.
             if (stCompareType.Equals("Range"))
             {
-                value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_ENDRANGE, required: true);
+                value = Helpers.Configuration.GetStringParameterValue(action, CFG_COMPARE_ENDRANGE, bCheckForEmpty: true);
                 stRange = Helpers.Arguments.SubstitutePlaceHolders(value, inputArgs, CFG_COMPARE_ENDRANGE);
             }
 
@@ -145,32 +145,32 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
             IConfigurationMessage cfgMsg;
 
             // CompareVariable is compulsory
-            if (!helper.ValidateStringParameterValue(action, CFG_COMPARE_VARIABLE, required: true, message: out cfgMsg))
+            if (!helper.ValidateStringParameterValue(action, CFG_COMPARE_VARIABLE, bCheckForEmpty: true, message: out cfgMsg))
             {
                 result.Add(cfgMsg);
             }
 
             // CompareTimeout is compulsory
-            if (!helper.ValidateIntParameterValue(action, TestActionBase.CFG_COMPARE_TIMEOUT, required: true, validateNonNegative: true, message: out cfgMsg))
+            if (!helper.ValidateIntParameterValue(action, TestActionBase.CFG_COMPARE_TIMEOUT, bNonNegative: true, bNonZero: false, message: out cfgMsg))
             {
                 result.Add(cfgMsg);
             }
 
             // CompareValue is compulsory
-            if (!helper.ValidateStringParameterValue(action, CFG_COMPARE_VALUE, required: true, message: out cfgMsg))
+            if (!helper.ValidateStringParameterValue(action, CFG_COMPARE_VALUE, bCheckForEmpty: true, message: out cfgMsg))
             {
                 result.Add(cfgMsg);
             }
 
             // CompareType is compulsory. CompareEndRange needed only if the CompareType is 'Range'
             string compType;
-            if (helper.ValidateStringParameterValue(action, CFG_COMPARE_TYPE, required: true, value: out compType, message: out cfgMsg))
+            if (helper.ValidateStringParameterValue(action, CFG_COMPARE_TYPE, bCheckForEmpty: true, stValue: out compType, message: out cfgMsg))
             {
                 // A compare type containing '{' holds a placeholder resolved only at run time, so
                 // whether an end range is needed cannot be known here and that check is skipped.
                 if (!compType.Contains('{'))
                 {
-                    if (compType == "Range" && !helper.ValidateStringParameterValue(action, CFG_COMPARE_ENDRANGE, required: true, message: out cfgMsg))
+                    if (compType == "Range" && !helper.ValidateStringParameterValue(action, CFG_COMPARE_ENDRANGE, bCheckForEmpty: true, message: out cfgMsg))
                     {
                         result.Add(cfgMsg);
                     }

@@ -16,9 +16,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VarRefParser;
-using Factories = PELTELOR.ElreVia.TestManager.UtilityFacades.Factories;
-using Helpers = PELTELOR.ElreVia.TestManager.UtilityFacades;
-using Strings = PELTELOR.ElreVia.TestDriverMonitoring.TestDriverMonitoringStrings;
+using Factories = PELTELOR.ElreVia.TestDriverMonitoring.Factories;
+using Helpers = PELTELOR.ElreVia.TestDriverMonitoring.Helpers;
+using Strings = PELTELOR.ElreVia.TestDriverMonitoring.Strings;
 
 namespace PELTELOR.ElreVia.TestDriverMonitoring
 {

@@ -15,7 +15,7 @@ using PELTELOR.ElreVia.VarRefParser;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Strings = PELTELOR.ElreVia.TestDriverMonitoring.TestDriverMonitoringStrings;
+using Strings = PELTELOR.ElreVia.TestDriverMonitoring.Strings;
 
 namespace PELTELOR.ElreVia.TestDriverMonitoring
 {

@@ -21,9 +21,9 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
 				throw new ArgumentNullException("iii");
 
 			// A variable takes precedence when both flags are set.
-			if ((iii.Flags & IdentifierInfoFlags.Variable) != 0)
+			if ((iii.Flags & IdentifierFlags.Variable) != 0)
 				return GetIcon(iii.Variable);
-			if ((iii.Flags & IdentifierInfoFlags.Signature) != 0)
+			if ((iii.Flags & IdentifierFlags.Signature) != 0)
 				return GetIcon(iii.Signature);
 
 			return null;

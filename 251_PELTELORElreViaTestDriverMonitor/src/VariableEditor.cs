@@ -2,7 +2,7 @@ using System;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Utility;
 using PELTELOR.ElreVia.IECTextEditor;
 using PELTELOR.ElreVia.InputAssistant;

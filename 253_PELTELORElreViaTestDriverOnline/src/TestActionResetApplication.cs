@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Storage;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Breakpoints;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ApplicationObject;

@@ -300,8 +300,8 @@ namespace PELTELOR.ElreVia.TestDriverScripting
 			// Check if engine is cached in the scope objects
 			if (context.ScopeObjects.Contains(key, Scope.TestExecution))
 			{
-				var cacheData = (EngineCacheData)context.ScopeObjects.Get(key, Scope.TestExecution);
-				executor = cacheData.Executor;
+				var cachedData = (EngineCacheData)context.ScopeObjects.Get(key, Scope.TestExecution);
+				executor = cachedData.Executor;
 
 				// Reset main script scope
 				ReplaceScriptScope(executor);
@@ -309,14 +309,14 @@ namespace PELTELOR.ElreVia.TestDriverScripting
 				var executorScope = executor.ScriptScope;
 
 				//the executor object may be cached across test scripts while the IScriptSource object that resets the
-				//search path is specific to a test script; thus, whenever we have read the cacheData object from the
+				//search path is specific to a test script; thus, whenever we have read the cachedData object from the
 				//ScopeObjects, we need to reset the search path before execution may start
 				//restore the scope objects
-				ResetSearchPath(stImportPath, executor, cacheData, executorScope);
+				ResetSearchPath(stImportPath, executor, cachedData, executorScope);
 
 				// Restores the snapshot of objects the fresh engine had after driver loading, so
 				// every script starts with the same globals.
-				foreach(var item in cacheData.ScopeObjects)
+				foreach(var item in cachedData.ScopeObjects)
 				{
 					executorScope.SetVariable(item.Key, item.Value);
 				}

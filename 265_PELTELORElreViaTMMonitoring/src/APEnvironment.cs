@@ -114,7 +114,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 		{
 			// Fills the attributed provider properties of this instance; every accessor in
 			// APEnvironment depends on this having run.
-			ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+			PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
 		}
 
 		public void InjectionComplete()

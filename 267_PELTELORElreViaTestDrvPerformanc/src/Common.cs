@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.TestDrvPerformance
                 : TestConfigurationHelper.GetStringParameterValue(action, stEntryName, false);
         }
 
-        internal static string GetOptionalString(ITestAction action, string stEntryName, string stDefaultValue, ITestCaseInputArguments inputArgs)
+        internal static string GetOptionalString(ITestAction action, string stEntryName, string stDefaultValue, ITestCaseInputArguments inputArgs = null)
         {
             string stValue = inputArgs != null
                                 ? TestConfigurationHelper.GetOptionalStringParameterValue(action, stEntryName, inputArgs)

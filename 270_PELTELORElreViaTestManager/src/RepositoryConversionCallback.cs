@@ -15,7 +15,10 @@ namespace PELTELOR.ElreVia.TestManager
 		Warning,
 		/// <summary>An error message</summary>
     	[ReleasedEnumMember]
-		Error
+		Error,
+		/// <summary>A message on the progress, e.g. an imported object</summary>
+		[ReleasedEnumMember]
+		Message
 	}
 	
 	/// <summary>

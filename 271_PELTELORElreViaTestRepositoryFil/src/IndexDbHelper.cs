@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.TestRepositoryFileSystem
     /// <summary>
     /// A class that contains various helper methods for a FileTestRepository index.
     /// </summary>
-    abstract class IndexDbHelper
+    abstract partial class IndexDbHelper
     {
 
         #region Field definitions

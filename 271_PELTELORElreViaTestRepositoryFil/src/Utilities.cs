@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using PELTELOR.ElreVia.TestManager.Storage;
 
 namespace PELTELOR.ElreVia.TestRepositoryFileSystem
 {

@@ -18,6 +18,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
         {
             Engine = engine;
             ScriptMessageCategory = scriptMessageCategory;
+            ProgressCallbackFactory = DefaultProgressCallbackFactory;
         }
 
         /// <summary>The objects provided for scripts, by their names.</summary>
@@ -70,6 +71,11 @@ namespace PELTELOR.ElreVia.ScriptEngine
         }
 
         public bool AbortAutocheck { get; set; }
+
+        /// <summary>The stand-in host shows no progress: its default factory gives none.</summary>
+        public Func<IProgressCallback> DefaultProgressCallbackFactory => () => null;
+
+        public Func<IProgressCallback> ProgressCallbackFactory { get; set; }
 
         class ScriptMessage : IMessage
         {

@@ -25,6 +25,7 @@ namespace CdsObjectsHelper.Tests
         IConnectorCollection IDeviceObject.Connectors => Connectors;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 
     public class ConnectorList : List<IConnector>, IConnectorCollection
@@ -60,6 +61,7 @@ namespace CdsObjectsHelper.Tests
     {
         public IMetaObject MetaObject { get; set; }
         public IObject Implementation { get; set; } = new TestImplementation();
+        public PELTELOR.ElreVia.POUObject.POULevel Level { get; set; }
         public IObject Interface { get; } = new TestDeclaration();
     }
 

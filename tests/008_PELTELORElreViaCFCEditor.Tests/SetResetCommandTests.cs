@@ -40,6 +40,7 @@ namespace PELTELOR.ElreVia.CFCEditor.Tests
         {
             public IMetaObject MetaObject { get; set; }
             public IObject Implementation { get; set; }
+            public PELTELOR.ElreVia.POUObject.POULevel Level { get; set; }
             public IObject Interface { get; set; }
         }
 

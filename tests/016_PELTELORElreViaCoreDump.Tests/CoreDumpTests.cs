@@ -57,6 +57,7 @@ namespace PELTELOR.ElreVia.CoreDump.Tests
             public IDataLocation LocationPOU { get; set; }
             public IDataLocation LocationInstance { get; set; }
             public ulong StackPointer { get; set; }
+            public IDataLocationInformation LocationInformation => null;
         }
 
         class LogEntry : ILoggerEntries

@@ -143,6 +143,7 @@ namespace DeviceService.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 
     public class TestInfo : IDeviceInfo

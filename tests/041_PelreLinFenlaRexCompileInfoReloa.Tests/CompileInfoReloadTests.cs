@@ -55,6 +55,9 @@ namespace PelreLin.FenlaRex.CompileInfoReload.Tests
             public IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object asyncState) { throw new NotSupportedException(); }
             public IServiceReader EndExecuteService(IAsyncResult asyncResult) { throw new NotSupportedException(); }
             public IDirectoryFunctionService CreateDirFunctionService() { throw new NotSupportedException(); }
+            public ILoggerServiceHandler CreateLoggerServiceHandler() { throw new NotSupportedException(); }
+            public string[] ReadApplicationList() { throw new NotSupportedException(); }
+            public void DeleteApplication(string stApplicationName) { throw new NotSupportedException(); }
             public IFileUpload CreateFileUpload(Stream localStream, string stRemoteFileName) => new Transfer(this, localStream, stRemoteFileName);
             public IFileDownload CreateFileDownload(Stream localStream, string stRemoteFileName) => new Transfer(this, localStream, stRemoteFileName);
 

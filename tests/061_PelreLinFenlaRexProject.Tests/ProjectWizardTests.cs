@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.Project.Tests
             Assert.Equal("PROGRAM PLC_PRG\r\nVAR\r\nEND_VAR", ((ITextVarDeclObject)plcPrg.Interface).TextDocument.Text);
             IMetaObjectStub mainTask = Child(handle, Child(handle, application.ObjectGuid, "Task Configuration").ObjectGuid, "MainTask");
             Assert.Equal("T#200ms", ((ITaskObject)ObjectMgr.GetObjectToRead(handle, mainTask.ObjectGuid).Object).IntervalParameters[0].Value);
-            Assert.Equal(typeof(TestTaskPouCall), Child(handle, mainTask.ObjectGuid, "PLC_PRG").ObjectType);
+            Assert.Equal(typeof(PELTELOR.ElreVia.TaskObject.TaskPOUCallObject), Child(handle, mainTask.ObjectGuid, "PLC_PRG").ObjectType);
             Assert.Equal(new[] { "Standard = Standard, * (System)" }, TestLibraryLoader.Loaded);
             project.Close();
         }

@@ -50,6 +50,8 @@ namespace PelreLin.FenlaRex.Project.Tests
         public IDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion) => ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>().CreateDeviceIdentification(nType, stId, stVersion);
         public IDeviceDescription[] GetAllDevices() => Devices.ToArray();
         public IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId) => throw new NotSupportedException();
+        public IRepositorySourceCollection Sources => throw new NotSupportedException();
+        public IDeviceCollection GetAllDevices(IRepositorySource source) => throw new NotSupportedException();
         public event DescriptionEventHandler DescriptionInstalled { add { } remove { } }
         public event DescriptionEventHandler DescriptionUninstalled { add { } remove { } }
         public event DescriptionEventHandler DescriptionUpdated { add { } remove { } }
@@ -99,6 +101,7 @@ namespace PelreLin.FenlaRex.Project.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 
     public class TestPlcLogic : IPlcLogicObject { public IMetaObject MetaObject { get; set; } }
@@ -140,6 +143,7 @@ namespace PelreLin.FenlaRex.Project.Tests
     {
         public IMetaObject MetaObject { get; set; }
         public IObject Implementation { get; set; }
+        public PELTELOR.ElreVia.POUObject.POULevel Level { get; set; }
         public IObject Interface { get; } = new TestDeclaration();
     }
 
@@ -153,32 +157,7 @@ namespace PelreLin.FenlaRex.Project.Tests
     }
 
     [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C68}")]
-    public class TestTaskConfig : ITaskConfigObject { public IMetaObject MetaObject { get; set; } }
-
-    public class TestParam : IParamInstance
-    {
-        public string Name { get; set; }
-        public string Value { get; set; }
-    }
-
-    public class TestParamList : List<IParamInstance>, IParamInstanceList
-    {
-        public TestParamList(params string[] names) { foreach (string name in names) Add(new TestParam { Name = name, Value = "" }); }
-    }
-
-    [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C69}")]
-    public class TestTask : ITaskObject
-    {
-        public IMetaObject MetaObject { get; set; }
-        public IParamInstanceList EventParameters { get; } = new TestParamList("Event");
-        public IParamInstanceList IntervalParameters { get; } = new TestParamList("Interval");
-        public IParamInstanceList ExternalEventParameters { get; } = new TestParamList("ExternalEvent");
-        public IParamInstanceList FreewheelingParameters { get; } = new TestParamList("Freewheeling");
-    }
-
-    /// <summary>The call of a POU in a task, under the host's type guid of that object.</summary>
-    [TypeGuid("{413E2A7D-ADB1-4D2C-BE29-6AE6E4FAB820}")]
-    public class TestTaskPouCall : IObject { public IMetaObject MetaObject { get; set; } }
+    public class TestTaskConfig : ITaskConfigObject { public IMetaObject MetaObject { get; set; } public ITaskChecker Checker => null; }
 
     [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C6A}")]
     public class TestLibraryLoader : ILibraryLoader6

@@ -90,5 +90,6 @@ namespace Dnp3.Client.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => Parameters;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 }

@@ -116,5 +116,6 @@ namespace Dnp3.Server.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => Parameters;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 }

@@ -74,6 +74,8 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem.Tests
             public void AddScriptMessage(Severity severity, string stMessage, int nProjectHandle, Guid objectGuid, long lPosition, short sLength) { }
             public IProgressCallback CurrentProgressCallback => null;
             public bool AbortAutocheck { get; set; }
+            public Func<IProgressCallback> ProgressCallbackFactory { get; set; }
+            public Func<IProgressCallback> DefaultProgressCallbackFactory => () => null;
 
             internal void Run(Action script)
             {

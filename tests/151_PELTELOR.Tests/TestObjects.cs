@@ -134,6 +134,7 @@ namespace DeviceEditorKNX.Tests
         public IConnectorCollection Connectors => this;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
 
         public IConnector this[int nIndex] => _connectors[nIndex];
         public int Count => _connectors.Count;

@@ -30,6 +30,12 @@ namespace PELTELOR.ElreVia.VisualObject.Tests
             {
                 return Items;
             }
+
+            public int Count => Items.Length;
+
+            public int Add(ILibManItem item) => throw new NotSupportedException();
+
+            public void Remove(ILibManItem item) => throw new NotSupportedException();
         }
 
         class Item : ILibManItem
@@ -43,7 +49,7 @@ namespace PELTELOR.ElreVia.VisualObject.Tests
 
             public string Path { get; }
 
-            public string Namespace { get; }
+            public string Namespace { get; set; }
 
             internal ILibManItem[] Dependencies;
 

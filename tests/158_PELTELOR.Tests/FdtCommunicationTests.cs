@@ -98,6 +98,9 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
             public IFileDownload CreateFileDownload(System.IO.Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
 
             public IDirectoryFunctionService CreateDirFunctionService() { throw new NotSupportedException(); }
+            public ILoggerServiceHandler CreateLoggerServiceHandler() { throw new NotSupportedException(); }
+            public string[] ReadApplicationList() { throw new NotSupportedException(); }
+            public void DeleteApplication(string stApplicationName) { throw new NotSupportedException(); }
 
             public ITaggedServiceWriter CreateService(ushort usServiceGroup, ushort usService)
             {

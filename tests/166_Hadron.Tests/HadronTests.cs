@@ -151,5 +151,6 @@ namespace Hadron.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 }

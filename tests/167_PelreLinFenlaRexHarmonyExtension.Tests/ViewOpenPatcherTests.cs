@@ -41,6 +41,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch.Te
             public IConnectorCollection Connectors { get; set; }
             public IParameterSet DeviceParameterSet { get; set; }
             public bool Disable { get; set; }
+            public ICommunicationSettings CommunicationSettings => null;
         }
 
         class OnlineDevice : IOnlineDevice10
@@ -58,6 +59,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch.Te
             public IFileUpload CreateFileUpload(System.IO.Stream localStream, string stRemoteFileName) => throw new NotSupportedException();
             public IFileDownload CreateFileDownload(System.IO.Stream localStream, string stRemoteFileName) => throw new NotSupportedException();
             public IDirectoryFunctionService CreateDirFunctionService() => throw new NotSupportedException();
+            public ILoggerServiceHandler CreateLoggerServiceHandler() => throw new NotSupportedException();
+            public string[] ReadApplicationList() => throw new NotSupportedException();
+            public void DeleteApplication(string stApplicationName) => throw new NotSupportedException();
+            public Guid DeviceObjectGuid => throw new NotSupportedException();
         }
 
         class Adapter : IAdapterInfo

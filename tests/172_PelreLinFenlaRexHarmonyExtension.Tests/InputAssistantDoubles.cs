@@ -65,7 +65,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
         class Variable : IInputAssistantItem2
         {
             public string Name => "iCounter";
-            public object Icon => null;
+            public System.Drawing.Icon Icon => null;
             public string Comment => string.Empty;
         }
 

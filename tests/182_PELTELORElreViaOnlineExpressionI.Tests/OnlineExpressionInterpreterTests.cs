@@ -138,6 +138,7 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter.Tests
             public void ResumeMonitoring() { }
             public void Release() { }
             public bool Forced => false;
+            public System.DateTime Timestamp => System.DateTime.MinValue;
             public byte[] RawValue => null;
             public object PreparedValue { get; set; }
         }

@@ -50,6 +50,7 @@ namespace NextoSet.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 
     public static class VickieFamily

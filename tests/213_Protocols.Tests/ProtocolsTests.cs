@@ -195,6 +195,7 @@ namespace Protocols.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 
     public class TestObject : IObject

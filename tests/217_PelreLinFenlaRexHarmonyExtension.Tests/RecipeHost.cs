@@ -60,6 +60,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Tests
         public void ResumeMonitoring() { }
         public void Release() { }
         public bool Forced => false;
+        public System.DateTime Timestamp => System.DateTime.MinValue;
         public byte[] RawValue => null;
         public object PreparedValue { get; set; }
         public ILiteralValue Literal(IScope scope) => null;

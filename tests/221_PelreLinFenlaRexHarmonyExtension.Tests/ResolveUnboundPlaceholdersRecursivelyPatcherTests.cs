@@ -18,6 +18,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResolveUnboundPlaceholdersPatch.Tes
             internal Library[] Items;
             public IMetaObject MetaObject { get; set; }
             public ILibManItem[] GetAllLibraries(bool bRecurse) => Items;
+            public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultResolution, long nItemId) => throw new System.NotSupportedException();
+            public int Count => Items.Length;
+            public int Add(ILibManItem item) => throw new NotSupportedException();
+            public void Remove(ILibManItem item) => throw new NotSupportedException();
             public ILibManItem Find(long nItemId) => Items.FirstOrDefault(item => item.Id == nItemId);
             public IPlaceholderRedirection PlaceholderRedirection => this;
             public string GetRedirectedPlaceholderResolution(string stPlaceholderName) => null;
@@ -38,7 +42,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResolveUnboundPlaceholdersPatch.Tes
             public long Id { get; }
             public string Name { get; }
             public string Path => Name + ".library";
-            public string Namespace => Name;
+            public string Namespace { get => Name; set => throw new NotSupportedException(); }
             public ILibManItem[] GetDependencies() => Dependencies;
             public void Load()
             {

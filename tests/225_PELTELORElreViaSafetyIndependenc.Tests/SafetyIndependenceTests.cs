@@ -33,6 +33,15 @@ namespace PELTELOR.ElreVia.SafetyIndependence.Tests
             public IAccessInfo AccessInfo => null;
             public int ProjectHandle { get; set; }
             public Guid ObjectGuid { get; set; }
+            public ISignature Signature => null;
+            public IVariable Variable => null;
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject => null;
+            public string NameText => null;
+            public string AccessText => null;
+            public string TypeText => null;
+            public string AddressText => null;
+            public string Location => null;
+            public string CommentText => null;
         }
 
         static void StartHost()

@@ -25,6 +25,7 @@ namespace SafetyToolOem.Tests
         public IConnectorCollection Connectors => null;
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
+        public ICommunicationSettings CommunicationSettings => null;
     }
 
     public class TestSlot : TestDevice, ISlotDeviceObject

@@ -32,6 +32,15 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch.Tests
             public IAccessInfo AccessInfo => null;
             public int ProjectHandle => 0;
             public Guid ObjectGuid => Guid.Empty;
+            public ISignature Signature => null;
+            public IVariable Variable => null;
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject => null;
+            public string NameText => null;
+            public string AccessText => null;
+            public string TypeText => null;
+            public string AddressText => null;
+            public string Location => null;
+            public string CommentText => null;
         }
 
         class References : ICrossRefCollection

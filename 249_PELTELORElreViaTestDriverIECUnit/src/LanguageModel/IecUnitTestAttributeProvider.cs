@@ -36,12 +36,12 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.LanguageModel
         }
 
         /// <summary>
-        /// Only public static fields are read, so the holder classes being internal does not
-        /// matter, but an attribute field declared private or internal is silently skipped.
+        /// Every static field of the holder class is read, whatever its access (the holders declare
+        /// their attribute fields internal).
         /// </summary>
         private void AddAttributes(Type t)
         {
-            foreach (var fieldInfo in t.GetFields(BindingFlags.Static | BindingFlags.Public))
+            foreach (var fieldInfo in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 // The field type must be exactly IAttribute; a field declared as a concrete
                 // attribute class fails this equality test and is not provided.

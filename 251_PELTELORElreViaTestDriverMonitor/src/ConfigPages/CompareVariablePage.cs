@@ -64,13 +64,13 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
 
         public void Reload()
         {
-            _variableEditor.Text = _dataAccess.ReadString(TestActionCompareVariable.CompareVariable, string.Empty);
-            _timeoutTextBox.Text = _dataAccess.ReadString(TestActionCompareVariable.CompareTimeout, string.Empty);
+            _variableEditor.Text = _dataAccess.ReadString(TestActionCompareVariable.CFG_COMPARE_VARIABLE, string.Empty);
+            _timeoutTextBox.Text = _dataAccess.ReadString(TestActionBase.CFG_COMPARE_TIMEOUT, string.Empty);
 
             // A missing key reads as "=". The indices below must follow the item order in the
             // combo box resources and match the table in Save. Index 6 is Range, which is also
             // tested in the index-changed handler and in Save.
-            string sType = _dataAccess.ReadString(TestActionCompareVariable.CompareType, "=");
+            string sType = _dataAccess.ReadString(TestActionCompareVariable.CFG_COMPARE_TYPE, "=");
             // Setting SelectedIndex raises SelectedIndexChanged when the index changes, which
             // shows or hides the end range fields.
             switch (sType)
@@ -102,9 +102,9 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                     break;
             }
 
-            _valueOrStartRangeTextBox.Text = _dataAccess.ReadString(TestActionCompareVariable.CompareValue, string.Empty);
+            _valueOrStartRangeTextBox.Text = _dataAccess.ReadString(TestActionCompareVariable.CFG_COMPARE_VALUE, string.Empty);
             // Loaded for every type, but Save removes the key again unless the type is Range.
-            _endRangeTextBox.Text = _dataAccess.ReadString(TestActionCompareVariable.CompareEndRange, string.Empty);
+            _endRangeTextBox.Text = _dataAccess.ReadString(TestActionCompareVariable.CFG_COMPARE_ENDRANGE, string.Empty);
 
             // Only an action with no stored configuration is saved here, writing the defaults
             // once, e.g. CompareType "=" and empty strings.
@@ -217,8 +217,8 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
         public void Save()
         {
             // Every key is overwritten from the controls, empty text included.
-            _dataAccess.UpdateString(TestActionCompareVariable.CompareVariable, _variableEditor.Text);
-            _dataAccess.UpdateString(TestActionCompareVariable.CompareTimeout, _timeoutTextBox.Text);
+            _dataAccess.UpdateString(TestActionCompareVariable.CFG_COMPARE_VARIABLE, _variableEditor.Text);
+            _dataAccess.UpdateString(TestActionBase.CFG_COMPARE_TIMEOUT, _timeoutTextBox.Text);
 
             string sType;
             switch (_compareTypeComboBox.SelectedIndex)
@@ -249,19 +249,19 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                     sType = "=";
                     break;
             }
-            _dataAccess.UpdateString(TestActionCompareVariable.CompareType, sType);
+            _dataAccess.UpdateString(TestActionCompareVariable.CFG_COMPARE_TYPE, sType);
 
             // Written for every type: it holds the compared value, or the range start for Range.
-            _dataAccess.UpdateString(TestActionCompareVariable.CompareValue, _valueOrStartRangeTextBox.Text);
+            _dataAccess.UpdateString(TestActionCompareVariable.CFG_COMPARE_VALUE, _valueOrStartRangeTextBox.Text);
             // The end key exists only for Range. For other types it is removed so no stale end
             // value stays stored.
             if (_compareTypeComboBox.SelectedIndex == 6)
             {
-                _dataAccess.UpdateString(TestActionCompareVariable.CompareEndRange, _endRangeTextBox.Text);
+                _dataAccess.UpdateString(TestActionCompareVariable.CFG_COMPARE_ENDRANGE, _endRangeTextBox.Text);
             }
             else
             {
-                _dataAccess.Remove(TestActionCompareVariable.CompareEndRange);
+                _dataAccess.Remove(TestActionCompareVariable.CFG_COMPARE_ENDRANGE);
             }
         }
 
@@ -314,7 +314,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                 {
                     switch (configurationItem.Name)
                     {
-                        case TestActionCompareVariable.CompareVariable:
+                        case TestActionCompareVariable.CFG_COMPARE_VARIABLE:
                             if (failedControl == null)
                             {
                                 stMessage = configurationItem.Text;
@@ -322,7 +322,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                             }
                             _errorProvider.SetError(_variableEditor.Control, configurationItem.Text);
                             break;
-                        case TestActionCompareVariable.CompareTimeout:
+                        case TestActionBase.CFG_COMPARE_TIMEOUT:
                             if (failedControl == null)
                             {
                                 stMessage = configurationItem.Text;
@@ -330,7 +330,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                             }
                             _errorProvider.SetError(_timeoutTextBox, configurationItem.Text);
                             break;
-                        case TestActionCompareVariable.CompareType:
+                        case TestActionCompareVariable.CFG_COMPARE_TYPE:
                             if (failedControl == null)
                             {
                                 stMessage = configurationItem.Text;
@@ -338,7 +338,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                             }
                             _errorProvider.SetError(_compareTypeComboBox, configurationItem.Text);
                             break;
-                        case TestActionCompareVariable.CompareValue:
+                        case TestActionCompareVariable.CFG_COMPARE_VALUE:
                             if (failedControl == null)
                             {
                                 stMessage = configurationItem.Text;
@@ -346,7 +346,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring.ConfigPages
                             }
                             _errorProvider.SetError(_valueOrStartRangeTextBox, configurationItem.Text);
                             break;
-                        case TestActionCompareVariable.CompareEndRange:
+                        case TestActionCompareVariable.CFG_COMPARE_ENDRANGE:
                             if (failedControl == null)
                             {
                                 stMessage = configurationItem.Text;

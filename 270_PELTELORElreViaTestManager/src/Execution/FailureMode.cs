@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.TestManager.Execution
         [ReleasedEnumMember] AbortTestCase = 1,
         [ReleasedEnumMember] AbortTestCaseGroup = 2,
         [ReleasedEnumMember] AbortUnitTesting = 3,
-        [ReleasedEnumMember] AbortTestRun = 4
+        [ReleasedEnumMember] AbortTestRun = 4,
+        /// <summary>The name 249 uses for a failure that is only reported (the run continues).</summary>
+        [ReleasedEnumMember] Continue = Warning
     }
 }

@@ -39,11 +39,12 @@ namespace PELTELOR.ElreVia.TestManager.Execution
         /// </summary>
         void AddMessages(Guid categoryGuid, Severity[] severityFilter, string stTitle, int nCount, Scope reportScope);
 
-        void AddMessages(string stTitle, IMessageWithCategory[] messages, Scope reportScope);
+        // 256 gives no scope: the scope of the running step.
+        void AddMessages(string stTitle, IMessageWithCategory[] messages, Scope reportScope = Scope.Execution);
 
         void AddMessagesAsFile(string stTitle, IMessageWithCategory[] messages, out string stInternalName);
 
-        void AddMessages(string stTitle, IMessageWithCategory[] messages, int nCount, Scope reportScope);
+        void AddMessages(string stTitle, IMessageWithCategory[] messages, int nCount, Scope reportScope = Scope.Execution);
 
         void AddDeviceMessages(string stTitle, ILoggerMessage[] messages, Scope reportScope);
 

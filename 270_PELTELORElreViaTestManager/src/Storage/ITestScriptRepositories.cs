@@ -72,6 +72,12 @@ namespace PELTELOR.ElreVia.TestManager.Storage
         [ReleasedEnumMember()]
         All = 0x7FFFFFFF,
 
+		/// <summary>
+		/// Every category, whatever it holds (the same as All)
+		/// </summary>
+        [ReleasedEnumMember()]
+        Any = All,
+
 	}
 
     /// <summary>
@@ -808,6 +814,21 @@ namespace PELTELOR.ElreVia.TestManager.Storage
         /// </summary>
         [ReleasedEnumMember()]
         CommentedOut = 4,
+        /// <summary>
+        /// Enumeration element: Canceled (the run was canceled before the test case ran)
+        /// </summary>
+        [ReleasedEnumMember()]
+        Canceled = 5,
+        /// <summary>
+        /// Enumeration element: Passed (the name 258 uses for Succeeded)
+        /// </summary>
+        [ReleasedEnumMember()]
+        Passed = Succeeded,
+        /// <summary>
+        /// Enumeration element: Error (the name 258 uses for Failed)
+        /// </summary>
+        [ReleasedEnumMember()]
+        Error = Failed,
 
     }
 

@@ -7,5 +7,10 @@ namespace PELTELOR.ElreVia.TestManager.MessageService
     [ReleasedInterface]
     public interface ISubControl
     {
+        /// <summary>The id of the prompt's control this entry answers.</summary>
+        string Id { get; }
+
+        /// <summary>The value to set in that control.</summary>
+        object Value { get; }
     }
 }

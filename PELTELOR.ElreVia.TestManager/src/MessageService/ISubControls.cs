@@ -8,5 +8,7 @@ namespace PELTELOR.ElreVia.TestManager.MessageService
     [ReleasedInterface]
     public interface ISubControls : IEnumerable<ISubControl>
     {
+        /// <summary>Whether every entry's value is valid for the prompt's controls; the failures are returned.</summary>
+        bool Check(PELTELOR.ElreVia.Core.ICustomControlProvider controlProvider, out string[] failedValidations);
     }
 }

@@ -12,6 +12,10 @@ namespace PELTELOR.ElreVia.TestManager.MessageService
         Query,
         MultipleChoice,
         CustomPrompt,
-        WithCustomControls
+        WithCustomControls,
+        /// <summary>A prompt with custom controls (the name 254 uses).</summary>
+        CustomControlsPrompt,
+        /// <summary>A prompt with several choices (the name 256 uses).</summary>
+        MultipleChoicePrompt
     }
 }

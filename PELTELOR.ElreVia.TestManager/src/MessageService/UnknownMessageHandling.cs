@@ -11,6 +11,17 @@ namespace PELTELOR.ElreVia.TestManager.MessageService
         AcceptIfNotExpected,
         AssertIfNotExpected,
         UseDefaultResultIfNotExpected,
-        ForwardToPreviousService
+        ForwardToPreviousService,
+        /// <summary>The names 254 uses (its load-project and message handler pages).</summary>
+        Ignore,
+        ReportAnError,
+        Acknowledge,
+        CancelCheck,
+        CheckRecursively,
+        Error,
+        SendResult,
+        /// <summary>The names 256 uses.</summary>
+        Silent,
+        UseDefaultResult
     }
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 {
     /// <summary>A sequence element that a plug-in adds to the test script language.</summary>
     [ReleasedInterface]
-    public interface IExternalTestScriptSequenceElement
+    public interface IExternalTestScriptSequenceElement : ITestScriptSequenceElement
     {
     }
 }

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface IFileReference
     {
+        string Id { get; }
+        /// <summary>Path of the file relative to the report's base directory.</summary>
+        string FilePath { get; }
     }
 }

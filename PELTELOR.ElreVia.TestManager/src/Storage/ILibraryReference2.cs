@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 {
     /// <summary>A library referenced by a test script.</summary>
     [ReleasedInterface]
-    public interface ILibraryReference2
+    public interface ILibraryReference2 : ILibraryReference
     {
     }
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 {
     /// <summary>A test step of a test script: the command (runner and verb) it calls and its configuration.</summary>
     [ReleasedInterface]
-    public interface ITestAction
+    public interface ITestAction : ITestScriptAcceptor
     {
         /// <summary>Title of the step shown in the test script.</summary>
         string Title { get; }

@@ -19,5 +19,8 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 
         /// <summary>Adds an empty entry with the given name and returns it.</summary>
         ITestActionConfigurationEntry Add(string stName);
+
+        /// <summary>Removes the entry with the given name, if there is one.</summary>
+        void Remove(string stName);
     }
 }

@@ -7,5 +7,9 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestCategory
     {
+        string Name { get; }
+        string FullName { get; }
+        ITestCategory ParentCategory { get; }
+        ITestCategories ChildCategories { get; }
     }
 }

@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     {
         /// <summary>Verb of the test runner that executes the action.</summary>
         string Verb { get; }
+
+        /// <summary>Name of the test runner that executes the action.</summary>
+        string TestRunner { get; }
     }
 }

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestReport
     {
+        ITestReportSummary Summary { get; }
+        /// <summary>The root of the report's element tree.</summary>
+        ITestReportAcceptor Details { get; }
     }
 }

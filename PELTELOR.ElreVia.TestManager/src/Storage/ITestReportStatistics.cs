@@ -7,5 +7,10 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestReportStatistics
     {
+        int TotalTestCases { get; }
+        int SucceededTestCases { get; }
+        int SkippedTestCases { get; }
+        int FailedTestCases { get; }
+        System.TimeSpan TotalExecutionTime { get; }
     }
 }

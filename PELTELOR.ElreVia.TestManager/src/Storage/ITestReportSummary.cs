@@ -7,5 +7,14 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestReportSummary
     {
+        string Name { get; }
+        string FullName { get; }
+        ITestCategory Category { get; set; }
+        System.DateTime Date { get; }
+        string Title { get; }
+        string Tester { get; }
+        string ScriptName { get; }
+        System.Version ScriptVersion { get; }
+        ITestReportStatistics Statistics { get; }
     }
 }

@@ -7,5 +7,9 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestRepository
     {
+        System.Version RepositoryVersion { get; }
+        bool IsReadOnly { get; }
+        ITestCategories RootCategories { get; }
+        ITestScriptRepository TestScripts { get; }
     }
 }

@@ -7,5 +7,7 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestScript
     {
+        ITestScriptInformation Information { get; }
+        ITestScriptSequence TestScriptSequence { get; }
     }
 }

@@ -7,5 +7,12 @@ namespace PELTELOR.ElreVia.TestManager.Storage
     [ReleasedInterface]
     public interface ITestScriptInformation
     {
+        string Name { get; set; }
+        string FullName { get; }
+        System.Version Version { get; set; }
+        ITestCategory Category { get; set; }
+        string Title { get; set; }
+        string Description { get; set; }
+        string Author { get; set; }
     }
 }

@@ -5,7 +5,9 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 {
     /// <summary>The otherwise branch of a choice.</summary>
     [ReleasedInterface]
-    public interface ITestScriptOtherwise
+    public interface ITestScriptOtherwise : ITestScriptAcceptor
     {
+        /// <summary>The sequence to execute when no condition holds.</summary>
+        ITestScriptSequence Sequence { get; }
     }
 }

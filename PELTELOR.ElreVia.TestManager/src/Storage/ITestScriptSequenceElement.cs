@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 {
     /// <summary>An element of a test script sequence.</summary>
     [ReleasedInterface]
-    public interface ITestScriptSequenceElement
+    public interface ITestScriptSequenceElement : ITestScriptAcceptor
     {
     }
 }

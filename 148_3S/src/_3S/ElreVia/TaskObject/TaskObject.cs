@@ -9,17 +9,12 @@ namespace PELTELOR.ElreVia.TaskObject
 	using PELTELOR.ElreVia.Core.Online;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Core.Engine;
-	using PELTELOR.ElreVia.Core.VersionInfo;
 	using PELTELOR.ElreVia.Core.OnlineHelp;
-	using PELTELOR.ElreVia.Core.ObjectExplorer;
-	using PELTELOR.ElreVia.Archiving;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.ObjectManagerUtilities;
-	using PELTELOR.ElreVia.CodeAttributes;
 	using PELTELOR.ElreVia.TaskConfig;
 	using PELTELOR.ElreVia.Utilities;
 	using PELTELOR.ElreVia.POUObject;
-	using PELTELOR.ElreVia.Core.StaticBuildEvents;
 	using PELTELOR.ElreVia.Core.Commands;
 	using PELTELOR.ElreVia.TaskObject.LicensedSoftwareMetrics;
 

@@ -204,7 +204,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {1} Cross Reference(s) Found.
+        ///   Looks up a localized string similar to {0} Cross Reference(s) Found.
         /// </summary>
         internal static string NCrossReferencesFound {
             get {

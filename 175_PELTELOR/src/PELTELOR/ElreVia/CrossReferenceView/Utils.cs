@@ -100,7 +100,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
         }
         #endregion
 
-        public static BrowserCommands.IBrowserCommandHelper BrowserCommandHelper
+        public static LanguageModelUtilities.IBrowserCommandHelper BrowserCommandHelper
         {
             get { return s_bag.Value.BrowserCommandHelperProvider.Value; }
         }
@@ -202,7 +202,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
         #endregion
 
         [InjectSpecificInstance("{301CBE34-6A17-4DE8-B9A3-3E03E8C4CB9C}", Shared=true)]
-        public Core.ComponentModel.ISharedSingleInstanceProvider<BrowserCommands.IBrowserCommandHelper> BrowserCommandHelperProvider { get; private set; }
+        public Core.ComponentModel.ISharedSingleInstanceProvider<LanguageModelUtilities.IBrowserCommandHelper> BrowserCommandHelperProvider { get; private set; }
 
         [InjectSpecificInstance("{115C3A3D-D8E1-43F8-BD58-A107350FAB8F}", Shared = true)]
         public Core.ComponentModel.ISharedSingleInstanceProvider<LanguageModelUtilities.IPrecompileCrossReferenceService> PrecompileCrossReferenceServiceProvider { get; private set; }

@@ -184,7 +184,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableNotFoundTheApplicationMustBeCompiledAndOnline);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableNotFoundTheApplicationMustBeCompiledAndOnline);
 			}
 
 			try
@@ -193,11 +193,11 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheApplicationMustBeOnlineForThisOperation);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheApplicationMustBeOnlineForThisOperation);
 			}
 
 			if (varref == null || varref.AddressInfo == null)
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_Variable0DoesNotExist, stExpression);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_Variable0DoesNotExist, stExpression);
 
 			IOnlineVarRef ovr = null;
 
@@ -207,7 +207,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception ex)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToCreateAnOnlineVarrefFor01, stExpression, ex.Message);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToCreateAnOnlineVarrefFor01, stExpression, ex.Message);
 			}
 			_onlineVarRefs.Add(ovr);
 			return ovr;
@@ -244,7 +244,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception e)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToCreateAnOnlineVarrefFor01, stExpression, e.Message);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToCreateAnOnlineVarrefFor01, stExpression, e.Message);
 			}
 			_onlineVarRefs.Add(ovr);
 			return ovr;
@@ -295,20 +295,20 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 				// check stuff for OVRs which are ok and which are not necessarily...
 				if (ovr.State == VarRefState.NotMonitoredYet)
 				{
-					throw new NotMonitoredYetExecption(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableIsNotMonitoredYet);
+					throw new NotMonitoredYetExecption(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableIsNotMonitoredYet);
 				}
 				if (ovr.State == VarRefState.GatewayConnectionLost || ovr.State == VarRefState.Inhibit)
 				{
-					throw new DeviceProblemException(String.Format(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableHasState0, ovr.State.ToString()));
+					throw new DeviceProblemException(String.Format(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableHasState0, ovr.State.ToString()));
 				}
 				if (ovr.State == VarRefState.LogoutPerformed)
 				{
-					throw new NotLoggedInException(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableStatesThatTheDeviceIsNotLoggedInAnymore);
+					throw new NotLoggedInException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableStatesThatTheDeviceIsNotLoggedInAnymore);
 				}
 
 				if (ovr.State != VarRefState.OK)
 				{
-					throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_StateMismatchExpected0ButCurrentIs1, VarRefState.OK.ToString(), ovr.State.ToString());
+					throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_StateMismatchExpected0ButCurrentIs1, VarRefState.OK.ToString(), ovr.State.ToString());
 				}
 			}
 			catch (TestFailedException)
@@ -332,7 +332,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception ex)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_ReadVariable0Failed1, ovr.Expression, ex.ToString());
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_ReadVariable0Failed1, ovr.Expression, ex.ToString());
 
 			}
 			return ovr.Value;
@@ -345,7 +345,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			if (oValue is bool)
 				return (Boolean)Convert.ToBoolean(oValue);
 
-			throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheValueOfVariable0IsNotABoolean, ((IExprement)ovr.Expression).ToString());
+			throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheValueOfVariable0IsNotABoolean, ((IExprement)ovr.Expression).ToString());
 		}
 
 		public Int64 ReadIntVariable(IOnlineVarRef ovr)
@@ -355,7 +355,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			// even though they would fit in Int64.
 			if (oValue is SByte || oValue is Int16 || oValue is Int32 || oValue is Int64)
 				return (Int64)Convert.ToInt64(oValue);
-			throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheValueOfVariable0IsNotAnInteger, ((IExprement)ovr.Expression).ToString());
+			throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheValueOfVariable0IsNotAnInteger, ((IExprement)ovr.Expression).ToString());
 		}
 
 		public string ReadStringVariable(IOnlineVarRef ovr)
@@ -364,7 +364,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			if (oValue is String)
 				return (String)oValue;
 
-			throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheValueOfVariable0IsNotAString, ((IExprement)ovr.Expression).ToString());
+			throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheValueOfVariable0IsNotAString, ((IExprement)ovr.Expression).ToString());
 		}
 
 		public void WriteVariable(IOnlineVarRef ovr, Object value)
@@ -447,7 +447,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 				// Failures inside the wait are wrapped. The timeout below is thrown outside this
 				// try, so it stays a TimeoutException, which callers catch in order to abort the
 				// run.
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_ErrorOccuredWhileWaitingForOneOfTheCAAStateVariables + ex.Message, ex);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_ErrorOccuredWhileWaitingForOneOfTheCAAStateVariables + ex.Message, ex);
 			}
 
 			CheckStateOfVariables(_ovrStateVars);
@@ -459,7 +459,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			if (bDone)
 				return CAAState.Done;
 
-			throw new TimeoutException(ElreVia.TestDriverIECUnitTest.Strings.Error_TimeoutForWaitingForOneOfTheCAAStateVariablesToBecome);
+			throw new TimeoutException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TimeoutForWaitingForOneOfTheCAAStateVariablesToBecome);
 		}
 
 		/// <summary>
@@ -516,13 +516,13 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception ex)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_ErrorOccuredWhileWaitingForAllOfTheCAAStateVariables + ex.Message, ex);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_ErrorOccuredWhileWaitingForAllOfTheCAAStateVariables + ex.Message, ex);
 			}
 
 			CheckStateOfVariables(_ovrStateVars);
 
 			if (bBusy || bDone || bError || bAborted)
-				throw new TimeoutException(ElreVia.TestDriverIECUnitTest.Strings.Error_TimeoutForWaitingForAllOfTheCAAStateVariablesToBecome);
+				throw new TimeoutException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TimeoutForWaitingForAllOfTheCAAStateVariablesToBecome);
 		}
 
 		public void ResumeVariables(IEnumerable<IOnlineVarRef> ovrs)
@@ -590,7 +590,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 				}
 
 				if (sb.Length > 0)
-					throw new System.TimeoutException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheFollowingVariablesWereNotReady + sb.ToString());
+					throw new System.TimeoutException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheFollowingVariablesWereNotReady + sb.ToString());
 			}
 			catch (System.TimeoutException)
 			{
@@ -610,7 +610,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			}
 			catch (Exception e)
 			{
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToReadVariables + e.Message, e);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToReadVariables + e.Message, e);
 			}
 		}
 
@@ -635,11 +635,11 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			foreach (IOnlineVarRef ovr in ovrs)
 			{
 				if (ovr.State == VarRefState.NotMonitoredYet)
-					throw new NotMonitoredYetExecption(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableIsNotMonitoredYet);
+					throw new NotMonitoredYetExecption(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableIsNotMonitoredYet);
 				if (ovr.State == VarRefState.LogoutPerformed)
-					throw new NotLoggedInException(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableStatesThatTheDeviceIsNotLoggedInAnymore);
+					throw new NotLoggedInException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableStatesThatTheDeviceIsNotLoggedInAnymore);
 				if (ovr.State == VarRefState.Inhibit || ovr.State == VarRefState.GatewayConnectionLost)
-					throw new DeviceProblemException(String.Format(ElreVia.TestDriverIECUnitTest.Strings.Error_VariableHasState0, ovr.State.ToString()));
+					throw new DeviceProblemException(String.Format(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_VariableHasState0, ovr.State.ToString()));
 			}
 		}
 
@@ -773,7 +773,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 				return _pouInfo.TestCaseCount;
 
 			if (_ovrTestCaseCount == null)
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheVariableNTestCaseCountIsMissingButIsNecessaryToGet);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheVariableNTestCaseCountIsMissingButIsNecessaryToGet);
 
 			StartExecute(true, -1);
 
@@ -792,7 +792,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 						}
 
 					case CAAState.Aborted:
-						throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_GettingTheAmountOfTestCasesWasAborted);
+						throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_GettingTheAmountOfTestCasesWasAborted);
 
 					case CAAState.Error:
 						{
@@ -800,14 +800,14 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 							string stStringError;
 							FailureMode eFailureMode;
 							if (GetError(out stEnumError, out stStringError, out eFailureMode))
-								throw new TestCaseFailedException(eFailureMode, ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToGetTheAmountOfAvailableTestCases01,
+								throw new TestCaseFailedException(eFailureMode, ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToGetTheAmountOfAvailableTestCases01,
 															 String.IsNullOrEmpty(stStringError) ? "N/A" : stStringError, String.IsNullOrEmpty(stEnumError) ? "N/A" : stEnumError);
 
 							string stInfo;
 							if (GetInfo(out stInfo))
-								throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToGetTheAmountOfAvailableTestCases1, stInfo);
+								throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToGetTheAmountOfAvailableTestCases1, stInfo);
 
-							throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_UnspecifiedErrorOccuredWhileGettingTheAmountOfAvailable);
+							throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_UnspecifiedErrorOccuredWhileGettingTheAmountOfAvailable);
 						}
 
 					default:
@@ -865,7 +865,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			// ResumeOfTestCaseInformation must be called first, because these watches are
 			// suspended by default.
 			if (_suspendedTestCaseInfo)
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_TheMonitoringOfTheVariablesWhichContainTheTestCaseInformation);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_TheMonitoringOfTheVariablesWhichContainTheTestCaseInformation);
 
 			StartExecute(true, testCaseIndex);
 
@@ -922,20 +922,20 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 							string stStringError;
 							FailureMode eFailureMode;
 							if (GetError(out stEnumError, out stStringError, out eFailureMode))
-								throw new TestCaseFailedException(eFailureMode, ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToGetTheInfosOfTheTestCase0OfPou123,
-															 testCaseIndex, _pouInfo.PouName, String.IsNullOrEmpty(stStringError) ? ElreVia.TestDriverIECUnitTest.Strings.NotAvailable : stStringError,
-															 String.IsNullOrEmpty(stEnumError) ? ElreVia.TestDriverIECUnitTest.Strings.NotAvailable : stEnumError);
+								throw new TestCaseFailedException(eFailureMode, ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToGetTheInfosOfTheTestCase0OfPou123,
+															 testCaseIndex, _pouInfo.PouName, String.IsNullOrEmpty(stStringError) ? ElreVia.TestDriverIECUnitTest.TestAgent.Strings.NotAvailable : stStringError,
+															 String.IsNullOrEmpty(stEnumError) ? ElreVia.TestDriverIECUnitTest.TestAgent.Strings.NotAvailable : stEnumError);
 
 							string stInfo;
 							if (GetInfo(out stInfo))
-								throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToGetTheInfosOfTheTestCase0OfPou12, testCaseIndex, _pouInfo.PouName, stInfo);
+								throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToGetTheInfosOfTheTestCase0OfPou12, testCaseIndex, _pouInfo.PouName, stInfo);
 
-							throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToGetTheInfosOfTheTestCase0OfPou1NoErrorInfoVariables, testCaseIndex, _pouInfo.PouName);
+							throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToGetTheInfosOfTheTestCase0OfPou1NoErrorInfoVariables, testCaseIndex, _pouInfo.PouName);
 						}
 
 					case CAAState.Aborted:
 					default:
-						throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_GettingTheInfosOfTheTestCase0WasAborted, testCaseIndex);
+						throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_GettingTheInfosOfTheTestCase0WasAborted, testCaseIndex);
 				}
 			}
 			catch (TimeoutException)
@@ -983,19 +983,19 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 							string stStringError;
 							FailureMode eFailureMode;
 							if (GetError(out stEnumError, out stStringError, out eFailureMode))
-								throw new TestCaseFailedException(eFailureMode, ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToExecuteTheTestCase012,
-															 testCaseIndex, String.IsNullOrEmpty(stStringError) ? ElreVia.TestDriverIECUnitTest.Strings.NotAvailable : stStringError,
-															 String.IsNullOrEmpty(stEnumError) ? ElreVia.TestDriverIECUnitTest.Strings.NotAvailable : stEnumError);
+								throw new TestCaseFailedException(eFailureMode, ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToExecuteTheTestCase012,
+															 testCaseIndex, String.IsNullOrEmpty(stStringError) ? ElreVia.TestDriverIECUnitTest.TestAgent.Strings.NotAvailable : stStringError,
+															 String.IsNullOrEmpty(stEnumError) ? ElreVia.TestDriverIECUnitTest.TestAgent.Strings.NotAvailable : stEnumError);
 
 							if (GetInfo(out stInfo))
-								throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToExecuteTheTestCase01, testCaseIndex, stInfo);
+								throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToExecuteTheTestCase01, testCaseIndex, stInfo);
 
-							throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToExecuteTheTestCase0NoErrorInfoVariablesAvailable, testCaseIndex);
+							throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToExecuteTheTestCase0NoErrorInfoVariablesAvailable, testCaseIndex);
 						}
 
 					case CAAState.Aborted:
 					default:
-						throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_ExecutionOfTheTestCase0WasAborted, testCaseIndex);
+						throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_ExecutionOfTheTestCase0WasAborted, testCaseIndex);
 				}
 			}
 			catch (TimeoutException)
@@ -1024,7 +1024,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 			// Done is accepted as well, because the run may finish before the abort request is
 			// seen.
 			if (e != CAAState.Aborted && e != CAAState.Done)
-				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.Strings.Error_FailedToAbortTheCurrentExecutionOfTheUnitTest);
+				throw new TestFailedException(ElreVia.TestDriverIECUnitTest.TestAgent.Strings.Error_FailedToAbortTheCurrentExecutionOfTheUnitTest);
 
 			// xAbort is cleared only after the block has settled.
 			WriteVariable(_ovrAbort, false);

@@ -1,5 +1,5 @@
 using System;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.LibManObject;
 
 namespace PELTELOR.ElreVia.TestDriverLibraries

@@ -3,7 +3,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.Core.Objects;

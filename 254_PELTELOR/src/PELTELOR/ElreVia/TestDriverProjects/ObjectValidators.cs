@@ -1,5 +1,5 @@
 using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using System;
 
 namespace PELTELOR.ElreVia.TestDriverProjects

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.TestManager.Storage;
 
 namespace PELTELOR.ElreVia.TestDriverProjects
 {
-    internal static class TestActionCreateOfflineBootProject
+    internal static partial class TestActionCreateOfflineBootProject
     {
         public const string VERB = "CreateOfflineBootProject";
 

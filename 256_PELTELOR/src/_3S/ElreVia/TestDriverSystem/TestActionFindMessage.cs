@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.TestDriverSystem.ConfigPages;
 using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.TestManager.Editor;
@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem
                 LList<IMessageWithCategory> messages = new LList<IMessageWithCategory>();
                 foreach(var category in categories)
                 {
-                    foreach(var msg in MessageStorage.GetMessages(category))
+                    foreach(var msg in Core.SystemInstances.MessageStorage.GetMessages(category))
                     {
                         messages.Add(new MessageWithCategory(msg, category.Text));
                     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 
 namespace PELTELOR.ElreVia.TestDriverSystem
 {
@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem
         internal static List<IMessageCategory> GetCategories()
         {
             // Copied into a new list, because callers clear and refill the result.
-            var MessageCategories = MessageStorage.Categories;
+            var MessageCategories = Core.SystemInstances.MessageStorage.Categories;
             List<IMessageCategory> categories = new List<IMessageCategory>();
             foreach (var category in MessageCategories)
             {

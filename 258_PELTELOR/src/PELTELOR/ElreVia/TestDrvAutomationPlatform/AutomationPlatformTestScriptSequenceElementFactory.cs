@@ -90,7 +90,7 @@ namespace PELTELOR.ElreVia.TestDrvAutomationPlatform
 
             // Without an active activator, an empty array is returned rather than null, so the
             // element gets no config page.
-            if (APTestDriverActivator.APActivator.Singleton.CheckForActiveActivator())
+            if (TestManager.APTestDriverActivator.APActivator.Singleton.CheckForActiveActivator())
                 return new ITestCaseConfiguratorPage[1] { new AutomationPlatformTestConfigPage(apElement) };
             else 
                 return new ITestCaseConfiguratorPage[0];

@@ -212,7 +212,7 @@ namespace PELTELOR.ElreVia.TestDrvAutomationPlatform
         {
             // Signals failure through the exception rather than the return value, which is how a
             // failing result reaches the test manager.
-            throw new TM.Execution.TestFailedException(Properties.Resources.APFailingTestExampleMessage);
+            throw new TestManager.Execution.TestFailedException(Properties.Resources.APFailingTestExampleMessage);
         }
     }
 

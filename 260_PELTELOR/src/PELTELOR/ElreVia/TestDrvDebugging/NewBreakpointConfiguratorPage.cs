@@ -441,7 +441,7 @@ namespace PELTELOR.ElreVia.TestDrvDebugging
                 if (objectGuid == Guid.Empty)
                     return;
 
-                IMetaObject obj = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, objectGuid).Object;
+                IObject obj = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, objectGuid).Object;
                 // long.Parse throws on text that is not a number. The exception is swallowed and
                 // the position shows as unknown.
                 readablePosition = obj.GetPositionText(long.Parse(_positionTextBox.Text));

@@ -11,5 +11,22 @@ namespace PELTELOR.ElreVia.Breakpoints
         int Length { get; }
 
         bool IsEnabled { get; }
+
+        Guid ApplicationGuid { get; }
+
+        int ProjectHandle { get; }
+
+        /// <summary>The object (POU) the breakpoint is in.</summary>
+        Guid ObjectGuid { get; }
+
+        /// <summary>The instance the breakpoint halts in, or null for any instance.</summary>
+        string InstancePath { get; }
+
+        /// <summary>The tasks the breakpoint halts in: null for any task.</summary>
+        string[] Tasks { get; }
+
+        HitCountCondition HitCountCondition { get; }
+
+        int HitCount { get; }
     }
 }

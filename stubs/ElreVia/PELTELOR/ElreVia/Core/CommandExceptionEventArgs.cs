@@ -13,5 +13,13 @@ namespace PELTELOR.ElreVia.Core
         }
 
         public Exception Exception { get; }
+
+        /// <summary>
+        /// Asks that no message be shown for the exception. The stand-in's command manager shows none for a command's
+        /// exception anyway (it hands it on to the caller), so there is nothing to hold back.
+        /// </summary>
+        public void SuppressMessage()
+        {
+        }
     }
 }

@@ -35,6 +35,12 @@ namespace PELTELOR.ElreVia.Core
         extension(IFrame frame)
         {
             /// <summary>The view that has the focus; a view that is a control is brought to the front.</summary>
+            /// <summary>The frame's view and editor view factories.</summary>
+            public IViewFactoryManager ViewFactoryManager
+            {
+                get { return new PELTELOR.ElreVia.StandIn.ViewFactoryManager(); }
+            }
+
             public IView ActiveView
             {
                 get { return Of(frame).Active; }
@@ -94,7 +100,9 @@ namespace PELTELOR.ElreVia.Core
             /// </summary>
             public IView OpenView(Guid factoryGuid, string stInstanceName)
             {
-                IView view = ComponentManager.Singleton.CreateInstance<IViewFactory>(factoryGuid).Create();
+                object factory = ComponentManager.Singleton.CreateInstance(factoryGuid);
+                // An editor view factory makes an editor view (a view too, when it is a control of the frame).
+                IView view = factory is IEditorViewFactory editorFactory ? editorFactory.Create() as IView : ((IViewFactory)factory).Create();
                 OpenViews views = Of(frame);
                 lock (views)
                 {

@@ -11,12 +11,12 @@ namespace PELTELOR.ElreVia.Core
         ICommand GetCommand(Guid commandGuid);
 
         /// <summary>The command whose batch words are <paramref name="batchCommand"/> (case-insensitive), or null.</summary>
-        ICommand GetBatchCommand(string[] batchCommand);
+        ICommand GetBatchCommand(params string[] batchCommand);
 
         /// <summary>All commands of the loaded plug-ins.</summary>
         ICommand[] Commands { get; }
 
         /// <summary>Runs the command with the arguments; throws when there is no such command.</summary>
-        void ExecuteCommand(Guid commandGuid, string[] arguments);
+        void ExecuteCommand(Guid commandGuid, params string[] arguments);
     }
 }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core
 {
     /// <summary>Receives the progress of a long operation (e.g. an online read or write).</summary>
-    public interface IProgressCallback2
+    public interface IProgressCallback2 : IProgressCallback
     {
         /// <summary>Sets the progress of the current task to <paramref name="nItemsCompleted"/> items.</summary>
         void TaskProgressAbsolute(string stItem, int nItemsCompleted);

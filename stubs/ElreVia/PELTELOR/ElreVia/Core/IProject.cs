@@ -26,8 +26,8 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Saves the project to its file.</summary>
         void Save();
 
-        /// <summary>Closes the project (without saving).</summary>
-        void Close();
+        /// <summary>Closes the project (without saving); whether it was closed.</summary>
+        bool Close();
 
         bool HasAttribute(ProjectAttributes attribute);
     }

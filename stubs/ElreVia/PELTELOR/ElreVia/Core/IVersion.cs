@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core
     /// <summary>A version value (e.g. the project version); its text is its ToString. (Members are added as parts need them.)</summary>
     public interface IVersion
     {
+        /// <summary>Takes the value of a version text such as "1.2.3.4".</summary>
+        void FromString(string stVersion);
     }
 }

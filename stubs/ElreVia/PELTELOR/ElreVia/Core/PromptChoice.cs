@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.Core
         YesNo,
         YesNoCancel,
         RetryCancel,
-        AbortRetryIgnore
+        AbortRetryIgnore,
+        /// <summary>The name 256 uses.</summary>
+        OkCancel = OKCancel
     }
 }

@@ -10,6 +10,11 @@ namespace PELTELOR.ElreVia.Core
         No,
         Abort,
         Retry,
-        Ignore
+        Ignore,
+        /// <summary>No response (yet): the message was not answered.</summary>
+        Unknown,
+        /// <summary>The names 256 uses: no response, and OK.</summary>
+        None = Unknown,
+        Ok = OK
     }
 }

@@ -24,6 +24,11 @@ namespace PELTELOR.ElreVia.Core
             get { return ComponentManager.Singleton.GetSystemInstance<IMessageServiceWithKeys>(); }
         }
 
+        public static Online.IOnlineManager OnlineMgr
+        {
+            get { return ComponentManager.Singleton.GetSystemInstance<Online.IOnlineManager>(); }
+        }
+
         public static Objects.IObjectManager ObjectMgr
         {
             get { return ComponentManager.Singleton.GetSystemInstance<Objects.IObjectManager>(); }

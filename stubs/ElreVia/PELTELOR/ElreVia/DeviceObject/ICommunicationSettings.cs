@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>How a device object is reached (its gateway, its address).</summary>
     public interface ICommunicationSettings
     {
+        /// <summary>The device's address on its gateway, or null.</summary>
+        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; }
     }
 }

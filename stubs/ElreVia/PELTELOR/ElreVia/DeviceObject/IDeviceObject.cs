@@ -21,5 +21,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         /// <summary>A disabled device is left out of the configuration that is built for the controller.</summary>
         bool Disable { get; set; }
+
+        /// <summary>How the device is reached, or null.</summary>
+        ICommunicationSettings CommunicationSettings { get; }
     }
 }

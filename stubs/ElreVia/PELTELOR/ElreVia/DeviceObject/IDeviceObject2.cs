@@ -5,8 +5,5 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceObject2 : IDeviceObject
     {
         IDriverInfo DriverInfo { get; }
-
-        /// <summary>How the device is reached, or null.</summary>
-        ICommunicationSettings CommunicationSettings { get; }
     }
 }

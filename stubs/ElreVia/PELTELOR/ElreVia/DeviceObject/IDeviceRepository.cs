@@ -14,6 +14,12 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// <summary>The installed device descriptions that may be added below the device <paramref name="contextDeviceId"/>.</summary>
         IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId);
 
+        /// <summary>The sources (folders) the repository reads device descriptions from.</summary>
+        IRepositorySourceCollection Sources { get; }
+
+        /// <summary>The device descriptions installed in one source.</summary>
+        IDeviceCollection GetAllDevices(IRepositorySource source);
+
         /// <summary>Raised when a device description is installed.</summary>
         event DescriptionEventHandler DescriptionInstalled;
 

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>A source (folder) of the device repository.</summary>
     public interface IRepositorySource
     {
+        string RepositoryName { get; }
     }
 }

@@ -32,6 +32,12 @@ namespace PELTELOR.ElreVia.IniFiles
             }
         }
 
+        /// <summary>The sections in the order of the file.</summary>
+        public IEnumerable<IniSection> Sections
+        {
+            get { return _sections; }
+        }
+
         /// <summary>Adds a section after the others.</summary>
         public void AddSection(IniSection section)
         {

@@ -20,6 +20,11 @@ namespace PELTELOR.ElreVia.IniFiles
 
         public string Name { get; private set; }
 
+        public string GetSectionName()
+        {
+            return Name;
+        }
+
         public void SetSectionName(string stName)
         {
             Name = stName;

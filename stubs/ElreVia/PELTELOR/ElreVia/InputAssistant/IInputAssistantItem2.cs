@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.InputAssistant
     /// <summary>Second version: icon and comment.</summary>
     public interface IInputAssistantItem2 : IInputAssistantItem
     {
-        object Icon { get; }
+        System.Drawing.Icon Icon { get; }
 
         string Comment { get; }
     }

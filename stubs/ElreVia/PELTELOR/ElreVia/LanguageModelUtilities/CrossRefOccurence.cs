@@ -11,6 +11,12 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// <summary>Where the symbol is defined.</summary>
         Definition = 0x1,
         /// <summary>Further places that use the symbol.</summary>
-        AlsoUsed = 0x2
+        AlsoUsed = 0x2,
+        /// <summary>Places that name the symbol itself.</summary>
+        Direct = 0x4,
+        /// <summary>Places that name it through an interface.</summary>
+        InterfaceReference = 0x8,
+        /// <summary>Places in its actions.</summary>
+        ActionReference = 0x10
     }
 }

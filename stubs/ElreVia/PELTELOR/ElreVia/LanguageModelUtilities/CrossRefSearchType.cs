@@ -11,6 +11,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// <summary>Uses of the symbol (calls, reads, writes).</summary>
         Call = 0x1,
         /// <summary>Declarations of the symbol.</summary>
-        Declaration = 0x2
+        Declaration = 0x2,
+        /// <summary>The symbol itself, not the symbols it is derived from or implements.</summary>
+        Direct = 0x4
     }
 }

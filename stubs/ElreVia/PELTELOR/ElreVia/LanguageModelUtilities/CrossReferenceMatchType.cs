@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     {
         None = 0,
         /// <summary>The whole name matches.</summary>
-        ExactMatch = 0x1
+        ExactMatch = 0x1,
+        /// <summary>The found name begins with the searched one.</summary>
+        BeginsWith = 0x2
     }
 }

@@ -20,6 +20,12 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
             GetCurrentSelectionWithInstancePath(whatToFind, out expFound, out stExpression, out objectGuid, out pcc, out stInstancePath);
         }
 
+        public void GetCurrentSelection(WhatToFind whatToFind, out string stExpression, out Guid objectGuid, out IPreCompileContext pcc)
+        {
+            IExpression6 expFound;
+            GetCurrentSelection(whatToFind, out expFound, out stExpression, out objectGuid, out pcc);
+        }
+
         /// <summary>As GetCurrentSelection, and the instance path of the last dynamic instance found (null when none).</summary>
         public void GetCurrentSelectionWithInstancePath(WhatToFind whatToFind, out IExpression6 expFound, out string stExpression, out Guid objectGuid, out IPreCompileContext pcc, out string stLastFoundCompleteInstancePath)
         {

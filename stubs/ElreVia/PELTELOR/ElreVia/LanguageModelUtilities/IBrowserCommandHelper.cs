@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface IBrowserCommandHelper
     {
         void GetCurrentSelection(WhatToFind whatToFind, out IExpression6 expFound, out string stExpression, out Guid objectGuid, out IPreCompileContext pcc);
+
+        /// <summary>As the other overload, without the expression found.</summary>
+        void GetCurrentSelection(WhatToFind whatToFind, out string stExpression, out Guid objectGuid, out IPreCompileContext pcc);
     }
 }

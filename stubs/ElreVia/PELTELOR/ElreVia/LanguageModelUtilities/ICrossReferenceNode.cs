@@ -19,5 +19,27 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         /// <summary>The object that holds the access.</summary>
         System.Guid ObjectGuid { get; }
+
+        /// <summary>The signature the found symbol belongs to (or is), else null.</summary>
+        ISignature Signature { get; }
+
+        /// <summary>The found variable, else null.</summary>
+        IVariable Variable { get; }
+
+        /// <summary>The object that holds the access, else null.</summary>
+        Core.Objects.IMetaObject MetaObject { get; }
+
+        /// <summary>The texts of the cross-reference list: the name, how it is accessed, its type, its address, where it is, its comment.</summary>
+        string NameText { get; }
+
+        string AccessText { get; }
+
+        string TypeText { get; }
+
+        string AddressText { get; }
+
+        string Location { get; }
+
+        string CommentText { get; }
     }
 }

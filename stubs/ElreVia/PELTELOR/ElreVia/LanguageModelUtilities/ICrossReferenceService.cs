@@ -11,5 +11,9 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long nLineId, short nOffset, short nLength);
 
         IAccessInfo2 CreateAccessInfo(ISourcePosition position, AccessFlag access, Guid applicationGuid, Guid objectGuid);
+
+        /// <summary>The places in the code of the application (its POUs) that name the searched text (e.g. a direct address).</summary>
+        System.Collections.Generic.IEnumerable<ICrossReferenceNode> GetCrossReferenceNodesWithinApplication(string stSearch, string stScope, Guid objectGuid,
+            CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType, Guid applicationGuid);
     }
 }

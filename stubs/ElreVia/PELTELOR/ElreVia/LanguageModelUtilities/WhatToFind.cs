@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         Declaration,
         Definition,
         eOperand,
-        Outermost
+        Outermost,
+        /// <summary>Whatever is at the selection.</summary>
+        eAll
     }
 }

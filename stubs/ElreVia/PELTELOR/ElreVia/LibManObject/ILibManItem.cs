@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.LibManObject
         string Path { get; }
 
         /// <summary>The namespace under which the referencing code reaches the library's names.</summary>
-        string Namespace { get; }
+        string Namespace { get; set; }
 
         /// <summary>The references of the library itself.</summary>
         ILibManItem[] GetDependencies();

@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.LibManObject
         ILibManItem Find(long nItemId);
 
         IPlaceholderRedirection PlaceholderRedirection { get; }
+
+        /// <summary>A new placeholder reference (not yet added); nItemId -1 gives it a new id.</summary>
+        ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultResolution, long nItemId = -1);
     }
 }

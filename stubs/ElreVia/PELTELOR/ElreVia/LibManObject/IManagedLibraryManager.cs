@@ -6,5 +6,21 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         /// <summary>The library of that display name and the repository holding it, or null.</summary>
         IManagedLibrary FindLibrary(string stDisplayName, out IManagedLibraryRepository repos);
+
+        IManagedLibraryRepository[] GetAllRepositories();
+
+        IManagedLibrary[] GetAllLibraries(IManagedLibraryRepository repos);
+
+        /// <summary>The libraries of every repository; <paramref name="bIncludeAllVersions"/> also lists versions other than the newest.</summary>
+        IManagedLibrary[] GetAllLibraries(bool bIncludeAllVersions);
+
+        /// <summary>The library with the given display name in a repository, or null.</summary>
+        IManagedLibrary GetLibrary(IManagedLibraryRepository repos, string stDisplayName);
+
+        /// <summary>Installs the library file into a repository.</summary>
+        IManagedLibrary InstallLibrary(IManagedLibraryRepository repos, string stLibraryPath, bool bOverwrite);
+
+        /// <summary>Removes a library from a repository.</summary>
+        void UninstallLibrary(IManagedLibraryRepository repos, IManagedLibrary library);
     }
 }

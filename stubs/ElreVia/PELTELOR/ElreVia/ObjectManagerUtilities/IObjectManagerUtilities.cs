@@ -1,4 +1,6 @@
 // Stand-in of the host (IDE core) type IObjectManagerUtilities: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ObjectManagerUtilities
@@ -8,5 +10,14 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
     {
         /// <summary>The application's name qualified by its parent objects, e.g. Device.Plc Logic.Application.</summary>
         string GetFullApplicationName(IMetaObjectStub application);
+
+        /// <summary>The stubs of the objects of the type (or implementing it) below the parent (Guid.Empty: in the whole project), at any depth.</summary>
+        IList<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type typeToFind, Guid guidObjectParent);
+
+        /// <summary>The objects (to read) of the type (or implementing it) in the project.</summary>
+        IList<IObject> GetAllObjects(int nProjectHandle, Type typeToFind);
+
+        /// <summary>The nearest parent of the object whose object is of the type (or implements it); null when none is.</summary>
+        IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type typeToFind);
     }
 }

@@ -17,6 +17,9 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
         /// <summary>The type class of <see cref="Value"/>.</summary>
         TypeClass ResultingType { get; }
 
+        /// <summary>The compiled type the expression evaluates to.</summary>
+        ICompiledType ResultingCompiledType { get; }
+
         /// <summary>Raised when a monitored value of the expression changes.</summary>
         event OnlineExpressionEventHandler Changed;
 

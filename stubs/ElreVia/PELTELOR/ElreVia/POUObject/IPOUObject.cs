@@ -11,5 +11,7 @@ namespace PELTELOR.ElreVia.POUObject
 
         /// <summary>The declaration part (e.g. a textual declaration).</summary>
         IObject Interface { get; }
+
+        POULevel Level { get; set; }
     }
 }

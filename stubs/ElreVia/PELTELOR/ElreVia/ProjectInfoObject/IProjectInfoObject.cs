@@ -6,5 +6,10 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
     {
         /// <summary>The value of the named property; null when it is not set.</summary>
         object GetValue(string stKey);
+
+        void PutValue(string stKey, object value);
+
+        /// <summary>Whether the project generates accessor functions for its properties.</summary>
+        bool GeneratePropertyAccessorFunctions { get; set; }
     }
 }

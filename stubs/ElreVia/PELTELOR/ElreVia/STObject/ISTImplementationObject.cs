@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.TextDocument;
 namespace PELTELOR.ElreVia.STObject
 {
     /// <summary>A structured-text implementation, held as text. (Members are added as parts need them.)</summary>
-    public interface ISTImplementationObject
+    public interface ISTImplementationObject : PELTELOR.ElreVia.ImplementationObject.IImplementationObject
     {
         ITextDocument TextDocument { get; }
     }

@@ -23,5 +23,11 @@ namespace PELTELOR.ElreVia.ScriptEngine
 
         /// <summary>Whether the script stops on its own when the user aborts the progress.</summary>
         bool AbortAutocheck { get; set; }
+
+        /// <summary>Makes the progress callback of a lengthy operation that a script starts.</summary>
+        Func<IProgressCallback> ProgressCallbackFactory { get; set; }
+
+        /// <summary>The factory the executor starts with (the host's progress display).</summary>
+        Func<IProgressCallback> DefaultProgressCallbackFactory { get; }
     }
 }

@@ -16,6 +16,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         public ISourcePosition SourcePosition { get; }
 
+        public ISourcePosition Position
+        {
+            get { return SourcePosition; }
+        }
+
         public AccessFlag Access { get; }
 
         public Guid ApplicationGuid { get; }

@@ -36,5 +36,11 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         internal event EventHandler ValueChanged;
+
+        /// <summary>Whether the value is forced (held by the controller until unforced).</summary>
+        public bool Forced { get; internal set; }
+
+        /// <summary>The value before the force began, which "unforce and restore" writes back.</summary>
+        internal object ValueBeforeForce { get; set; }
     }
 }

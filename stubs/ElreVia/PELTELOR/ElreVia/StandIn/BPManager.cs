@@ -27,6 +27,68 @@ namespace PELTELOR.ElreVia.StandIn
             return new IBP[0];
         }
 
+        public IBP[] GetBreakpoints(Guid applicationGuid)
+        {
+            return new IBP[0];
+        }
+
+        public IBP CreateBreakpoint(Guid applicationGuid, int nProjectHandle, Guid objectGuid, long nPosition, string stInstancePath, string[] astTasks, HitCountCondition hitCountCondition, int nHitCount)
+        {
+            throw NoDebugger();
+        }
+
+        public void SetBreakpoint(IBP breakpoint)
+        {
+            throw NoDebugger();
+        }
+
+        public void ClearBreakpoint(IBP breakpoint)
+        {
+            throw NoDebugger();
+        }
+
+        public void EnableBreakpoint(IBP breakpoint)
+        {
+            throw NoDebugger();
+        }
+
+        public void DisableBreakpoint(IBP breakpoint)
+        {
+            throw NoDebugger();
+        }
+
+        public bool GetCurrentStatement(Guid applicationGuid, out int nProjectHandle, out Guid objectGuid, out long nPosition, out int nLength, out string stInstancePath, out string stTask, out int nHitCount)
+        {
+            nProjectHandle = -1;
+            objectGuid = Guid.Empty;
+            nPosition = 0;
+            nLength = 0;
+            stInstancePath = null;
+            stTask = null;
+            nHitCount = 0;
+            return false;
+        }
+
+        public void StepOver(Guid applicationGuid)
+        {
+            throw NoDebugger();
+        }
+
+        public void StepInto(Guid applicationGuid)
+        {
+            throw NoDebugger();
+        }
+
+        public void StepOut(Guid applicationGuid)
+        {
+            throw NoDebugger();
+        }
+
+        static InvalidOperationException NoDebugger()
+        {
+            return new InvalidOperationException("The stand-in host has no debugger: its applications do not run, so no breakpoint can be set and no step taken.");
+        }
+
         public void GetBreakpointPositions(Guid applicationGuid, int nProjectHandle, Guid objectGuid, out long[] positions, out int[] flags)
         {
             positions = new long[0];

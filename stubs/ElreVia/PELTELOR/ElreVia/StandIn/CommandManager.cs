@@ -54,12 +54,12 @@ namespace PELTELOR.ElreVia.StandIn
             return command;
         }
 
-        public ICommand GetBatchCommand(string[] batchCommand)
+        public ICommand GetBatchCommand(params string[] batchCommand)
         {
             return AllCommands.FirstOrDefault(c => Matches(c, batchCommand, batchCommand.Length));
         }
 
-        public void ExecuteCommand(Guid commandGuid, string[] arguments)
+        public void ExecuteCommand(Guid commandGuid, params string[] arguments)
         {
             ICommand command = GetCommand(commandGuid);
             if (command == null)

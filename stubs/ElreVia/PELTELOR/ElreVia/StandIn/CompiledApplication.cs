@@ -141,6 +141,12 @@ namespace PELTELOR.ElreVia.StandIn
         public ICodegenerator11 Codegenerator { get; set; }
 
         /// <summary>The stand-in has no compiler, so no POU is compiled: none.</summary>
+        /// <summary>The stand-in compiles no POU.</summary>
+        public ICompiledPOU GetCompiledPOU(Guid objectGuid)
+        {
+            return null;
+        }
+
         public ICompiledPOU[] GetAllCompiledPOUsEx()
         {
             return new ICompiledPOU[0];

@@ -61,5 +61,41 @@ namespace PELTELOR.ElreVia.StandIn
                 typeClass = prefixType ?? TypeClass.ULINT;
             }
         }
+
+        public void GetLiteralValue(string stLiteral, out object value, out TypeClass typeClass)
+        {
+            if (stLiteral == null)
+                throw new ArgumentNullException("stLiteral");
+            string stText = stLiteral.Trim();
+            double d;
+            if (stText.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || stText.Equals("FALSE", StringComparison.OrdinalIgnoreCase))
+            {
+                value = GetBoolean(stText);
+                typeClass = TypeClass.BOOL;
+            }
+            else if (stText.Length >= 2 && stText[0] == '\'' && stText[stText.Length - 1] == '\'')
+            {
+                value = stText.Substring(1, stText.Length - 2);
+                typeClass = TypeClass.STRING;
+            }
+            else if ((stText.Contains(".") || stText.IndexOfAny(new[] { 'e', 'E' }) > 0) && stText.IndexOf('#') < 0
+                && double.TryParse(stText.Replace("_", ""), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+            {
+                value = d;
+                typeClass = TypeClass.LREAL;
+            }
+            else
+                GetInteger(stText, out value, out typeClass);
+        }
+
+        public bool GetBoolean(string stLiteral)
+        {
+            string stText = (stLiteral ?? "").Trim();
+            if (stText.Equals("TRUE", StringComparison.OrdinalIgnoreCase))
+                return true;
+            if (stText.Equals("FALSE", StringComparison.OrdinalIgnoreCase))
+                return false;
+            throw new FormatException("No boolean literal: " + stLiteral);
+        }
     }
 }

@@ -27,6 +27,36 @@ namespace PELTELOR.ElreVia.StandIn
             return new DeviceCollection();
         }
 
+        /// <summary>The stand-in reads no repository folder: it has no sources.</summary>
+        public IRepositorySourceCollection Sources
+        {
+            get { return new SourceCollection(); }
+        }
+
+        /// <summary>The stand-in has no sources, so none holds a device description.</summary>
+        public IDeviceCollection GetAllDevices(IRepositorySource source)
+        {
+            return new DeviceCollection();
+        }
+
+        class SourceCollection : IRepositorySourceCollection
+        {
+            public int Count
+            {
+                get { return 0; }
+            }
+
+            public IRepositorySource this[int nIndex]
+            {
+                get { throw new System.ArgumentOutOfRangeException("nIndex"); }
+            }
+
+            public System.Collections.IEnumerator GetEnumerator()
+            {
+                return new IRepositorySource[0].GetEnumerator();
+            }
+        }
+
         /// <summary>Never raised: the stand-in installs no device descriptions.</summary>
         public event DescriptionEventHandler DescriptionInstalled { add { } remove { } }
 

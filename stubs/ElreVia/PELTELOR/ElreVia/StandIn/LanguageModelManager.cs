@@ -14,8 +14,54 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager26
+    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24
     {
+        PreCompileContext _precompiledContext;
+        int _nNextPrecompileId = 1;
+
+        /// <summary>
+        /// Precompiles the POUs of the project for the application (the real host does it in the background after each
+        /// change; the stand-in when asked): their signatures and variables, read from their textual declarations.
+        /// </summary>
+        public void Precompile(int nProjectHandle, Guid applicationGuid)
+        {
+            var objectManager = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
+            _precompiledContext = PreCompileContext.Build(objectManager, nProjectHandle, applicationGuid, ref _nNextPrecompileId);
+        }
+
+        /// <summary>The context of the last <see cref="Precompile"/>, else null.</summary>
+        internal PreCompileContext PrecompiledContext
+        {
+            get { return _precompiledContext; }
+        }
+
+        public ISignature GetSignatureForPrecompileID(int nPrecompileId)
+        {
+            return _precompiledContext == null ? null : _precompiledContext.FindSignatureById(nPrecompileId);
+        }
+
+        /// <summary>The stand-in loads no libraries: none.</summary>
+        public IEnumerable<IPreCompileContext> LibraryContexts
+        {
+            get { return new IPreCompileContext[0]; }
+        }
+
+        public bool IsHiddenSignature(ISignature signature, GUIHidingFlags flags)
+        {
+            return signature != null && signature.HasAttribute("hide");
+        }
+
+        public bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags)
+        {
+            return IsHiddenSignature(signature, flags) || (variable != null && variable.HasAttribute("hide"));
+        }
+
+        /// <summary>The stand-in precompiles at once when asked (<see cref="Precompile"/>): always up to date.</summary>
+        public bool PrecompileInformationUpToDate
+        {
+            get { return true; }
+        }
+
         readonly List<string> _languageModels = new List<string>();
         readonly List<IStructuredLanguageModelProvider> _structuredProviders = new List<IStructuredLanguageModelProvider>();
 
@@ -72,6 +118,25 @@ namespace PELTELOR.ElreVia.StandIn
             return variable == null ? null : new VarRef(variable) { ApplicationGuid = applicationGuid };
         }
 
+        /// <summary>
+        /// The expression starts with the name of a compiled application (its longest match); the rest names the
+        /// variable in it. Null when no compiled application's name starts the expression.
+        /// </summary>
+        public IVarRef GetVarReference(string stExpression)
+        {
+            if (stExpression == null)
+                throw new ArgumentNullException(nameof(stExpression));
+            CompiledApplication application;
+            lock (_applications)
+            {
+                application = _applications.Values
+                    .Where(a => stExpression.StartsWith(a.Name + ".", StringComparison.OrdinalIgnoreCase))
+                    .OrderByDescending(a => a.Name.Length)
+                    .FirstOrDefault();
+            }
+            return application == null ? null : GetVarReference(application.ApplicationGuid, stExpression.Substring(application.Name.Length + 1), true);
+        }
+
         public IParser CreateParser(IScanner scanner)
         {
             var standInScanner = scanner as Scanner;
@@ -101,10 +166,10 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
-        /// <summary>There is no compiler: there are no precompile contexts.</summary>
+        /// <summary>The context of the last <see cref="Precompile"/> (there are no libraries), else none.</summary>
         public IPreCompileContext[] AllPreCompileContexts(bool bIncludeLibraries, bool bIncludeHidden)
         {
-            return new IPreCompileContext[0];
+            return _precompiledContext == null ? new IPreCompileContext[0] : new IPreCompileContext[] { _precompiledContext };
         }
 
         /// <summary>There is no compiler: there are no precompile contexts.</summary>
@@ -195,8 +260,7 @@ namespace PELTELOR.ElreVia.StandIn
             dataId = Guid.Empty;
         }
 
-        /// <summary>There is no compiler: compiling changes nothing.</summary>
-        /// <summary>Tells the BeforeCompile handlers; there is no compiler behind it.</summary>
+        /// <summary>There is no compiler: compiling changes nothing; it tells the compile, code and location handlers in turn.</summary>
         public void Compile(Guid applicationGuid)
         {
             BeforeCompile?.Invoke(this, new CompileEventArgs(applicationGuid));

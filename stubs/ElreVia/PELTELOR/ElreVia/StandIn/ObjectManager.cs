@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5C1E7A93-2B4D-4F86-9E03-7D6A1B8C4F25}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager8, IObjectManager20
+    public class ObjectManager : IObjectManager8, IObjectManager21
     {
         readonly Dictionary<int, Dictionary<Guid, MetaObject>> _projects = new Dictionary<int, Dictionary<Guid, MetaObject>>();
 
@@ -209,6 +209,24 @@ namespace PELTELOR.ElreVia.StandIn
                 return _projects.TryGetValue(nProjectHandle, out objects)
                     ? objects.Values.Where(m => string.Equals(m.Name, stName, StringComparison.OrdinalIgnoreCase)).Select(m => m.ObjectGuid).ToArray()
                     : new Guid[0];
+            }
+        }
+
+        public Guid[] GetAllObjects(int nProjectHandle, string[] astPath)
+        {
+            lock (_projects)
+            {
+                return GetAllObjects(nProjectHandle, astPath[astPath.Length - 1]).Where(objectGuid =>
+                {
+                    MetaObject metaObject = Find(nProjectHandle, objectGuid);
+                    for (int i = astPath.Length - 2; i >= 0; i--)
+                    {
+                        metaObject = Find(nProjectHandle, metaObject.ParentObjectGuid);
+                        if (metaObject == null || !string.Equals(metaObject.Name, astPath[i], StringComparison.OrdinalIgnoreCase))
+                            return false;
+                    }
+                    return true;
+                }).ToArray();
             }
         }
 
@@ -478,6 +496,11 @@ namespace PELTELOR.ElreVia.StandIn
                     stName = parent.Name + "." + stName;
                 return stName;
             }
+        }
+
+        public string GetDottedFullName(int nProjectHandle, Guid objectGuid)
+        {
+            return GetFullName(nProjectHandle, objectGuid);
         }
 
         readonly ObjectFactoryManager _objectFactoryManager = new ObjectFactoryManager();

@@ -23,5 +23,45 @@ namespace PELTELOR.ElreVia.StandIn
                 names.Insert(0, stub.Name);
             return string.Join(".", names);
         }
+
+        public IList<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type typeToFind, Guid guidObjectParent)
+        {
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            var result = new List<IMetaObjectStub>();
+            foreach (Guid objectGuid in objectManager.GetAllObjects(nProjectHandle))
+            {
+                IMetaObjectStub stub = objectManager.GetMetaObjectStub(nProjectHandle, objectGuid);
+                if (!typeToFind.IsAssignableFrom(stub.ObjectType))
+                    continue;
+                IMetaObjectStub ancestor = stub;
+                while (guidObjectParent != Guid.Empty && ancestor != null && ancestor.ParentObjectGuid != guidObjectParent)
+                    ancestor = ancestor.ParentObjectGuid == Guid.Empty ? null : objectManager.GetMetaObjectStub(nProjectHandle, ancestor.ParentObjectGuid);
+                if (ancestor != null)
+                    result.Add(stub);
+            }
+            return result;
+        }
+
+        public IList<IObject> GetAllObjects(int nProjectHandle, Type typeToFind)
+        {
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            var result = new List<IObject>();
+            foreach (IMetaObjectStub stub in GetAllMetaObjectStubs(nProjectHandle, typeToFind, Guid.Empty))
+                result.Add(objectManager.GetObjectToRead(nProjectHandle, stub.ObjectGuid).Object);
+            return result;
+        }
+
+        public IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type typeToFind)
+        {
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            IMetaObjectStub stub = objectManager.GetMetaObjectStub(nProjectHandle, objectGuid);
+            while (stub != null && stub.ParentObjectGuid != Guid.Empty)
+            {
+                stub = objectManager.GetMetaObjectStub(nProjectHandle, stub.ParentObjectGuid);
+                if (stub != null && typeToFind.IsAssignableFrom(stub.ObjectType))
+                    return stub;
+            }
+            return null;
+        }
     }
 }

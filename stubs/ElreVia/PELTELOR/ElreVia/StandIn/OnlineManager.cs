@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The online layer of the stand-in host: one online device per device object; no controller is reachable.</summary>
     [TypeGuid("{8D2F4A61-5C3B-4E97-A1D0-7B6E9C2F3A85}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager9
+    public class OnlineManager : IOnlineManager10
     {
         readonly Dictionary<Guid, IOnlineDevice> _devices = new Dictionary<Guid, IOnlineDevice>();
 

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The online services of the stand-in's user interface: the preselected online states, innermost last.</summary>
     [TypeGuid("{C3B81F47-0E6A-4D29-8F5B-A14D7E9C2036}")]
     [SystemInterface("PELTELOR.ElreVia.OnlineUI.IOnlineUIServices")]
-    public class OnlineUIServices : IOnlineUIServices
+    public class OnlineUIServices : IOnlineUIServices3
     {
         readonly Stack<OnlineState> _preselected = new Stack<OnlineState>();
 

@@ -21,6 +21,7 @@ namespace PELTELOR.ElreVia.StandIn
             _variable = varRef.Variable;
             _expression = new VariableExpression(_variable.Name) { Type = _variable.Type };
             _variable.ValueChanged += OnValueChanged;
+            Timestamp = DateTime.Now;
         }
 
         public IExpression Expression
@@ -56,8 +57,27 @@ namespace PELTELOR.ElreVia.StandIn
             _variable.ValueChanged -= OnValueChanged;
         }
 
+        /// <summary>When the value was read: at the start of the watch, then at each change.</summary>
+        /// <summary>
+        /// The time of the latest sample. A monitored value is sampled all the time (the controller's variable is in
+        /// memory here), so while monitoring runs this is now; suspended or released, the time of the last sample.
+        /// </summary>
+        public DateTime Timestamp
+        {
+            get
+            {
+                if (!_bSuspended && !_bReleased)
+                    _timestamp = DateTime.Now;
+                return _timestamp;
+            }
+            private set { _timestamp = value; }
+        }
+
+        DateTime _timestamp;
+
         void OnValueChanged(object sender, EventArgs e)
         {
+            Timestamp = DateTime.Now;
             if (!_bSuspended)
                 Changed?.Invoke(this);
         }
@@ -65,7 +85,7 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>The stand-in does not force values.</summary>
         public bool Forced
         {
-            get { return false; }
+            get { return _variable.Forced; }
         }
 
         /// <summary>The stand-in's controller holds values, not their bytes.</summary>
@@ -75,5 +95,39 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         public object PreparedValue { get; set; }
+
+        /// <summary>Writes the prepared value (if any) to the controller's variable and clears it.</summary>
+        /// <summary>
+        /// Forces the prepared value (keeping the value before the first force), or with
+        /// <see cref="PreparedValues.Unforce"/> / <see cref="PreparedValues.UnforceAndRestore"/> ends the force,
+        /// the latter writing the value before the force back.
+        /// </summary>
+        internal void ForcePreparedValue()
+        {
+            object prepared = PreparedValue;
+            if (prepared == null)
+                return;
+            PreparedValue = null;
+            if (prepared == PreparedValues.Unforce || prepared == PreparedValues.UnforceAndRestore)
+            {
+                if (_variable.Forced && prepared == PreparedValues.UnforceAndRestore)
+                    _variable.Value = _variable.ValueBeforeForce;
+                _variable.Forced = false;
+                _variable.ValueBeforeForce = null;
+                return;
+            }
+            if (!_variable.Forced)
+                _variable.ValueBeforeForce = _variable.Value;
+            _variable.Value = prepared;
+            _variable.Forced = true;
+        }
+
+        internal void WritePreparedValue()
+        {
+            if (PreparedValue == null)
+                return;
+            _variable.Value = PreparedValue;
+            PreparedValue = null;
+        }
     }
 }

@@ -23,5 +23,7 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         public IObject Implementation { get; set; }
+
+        public POULevel Level { get; set; }
     }
 }

@@ -24,9 +24,10 @@ namespace PELTELOR.ElreVia.StandIn
             ((ObjectManager)Core.SystemInstances.ObjectMgr).SaveProject(Handle, Path);
         }
 
-        public void Close()
+        public bool Close()
         {
             _manager.Close(this);
+            return true;
         }
 
         public bool ExplicitlySaved { get; set; }

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Components;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The projects of the stand-in engine, held in memory.</summary>
-    internal class ProjectManager : IProjects5
+    internal class ProjectManager : IProjects5, IProjects4
     {
         readonly List<Project> _projects = new List<Project>();
         int _nNextHandle = 1;
@@ -27,6 +27,12 @@ namespace PELTELOR.ElreVia.StandIn
             IProject project = null;
             ((ObjectManager)SystemInstances.ObjectMgr).LoadProject(stPath, () => (project = CreateProject(stPath, attributes != null && attributes.Contains(ProjectAttributes.Primary))).Handle);
             return project;
+        }
+
+        /// <summary>Opens the project; the stand-in has no library or device updates to check for.</summary>
+        public IProject OpenProject(string stPath, bool bCheckForUpdates, ProjectAttributes[] attributes)
+        {
+            return OpenProject(stPath, attributes);
         }
 
         internal void Close(Project project)

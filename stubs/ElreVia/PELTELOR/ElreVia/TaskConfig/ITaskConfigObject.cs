@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.TaskConfig
     /// <summary>The task configuration of an application (its children are the tasks).</summary>
     public interface ITaskConfigObject : IObject
     {
+        /// <summary>The checks of the configuration (e.g. of task names); null: none.</summary>
+        ITaskChecker Checker { get; }
     }
 }

@@ -7,6 +7,14 @@ namespace PELTELOR.ElreVia.Utilities
     /// <summary>Helpers on collections.</summary>
     public static class CollectionExtensions
     {
+        /// <summary>The items in a new list.</summary>
+        public static LList<T> ToLList<T>(this IEnumerable<T> items)
+        {
+            var list = new LList<T>();
+            list.AddRange(items);
+            return list;
+        }
+
         public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
         {
             foreach (T item in items)

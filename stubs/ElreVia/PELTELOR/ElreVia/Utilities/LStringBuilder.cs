@@ -26,6 +26,12 @@ namespace PELTELOR.ElreVia.Utilities
             return this;
         }
 
+        public LStringBuilder Append(object value)
+        {
+            _sb.Append(value);
+            return this;
+        }
+
         public LStringBuilder AppendLine()
         {
             return Append(System.Environment.NewLine);

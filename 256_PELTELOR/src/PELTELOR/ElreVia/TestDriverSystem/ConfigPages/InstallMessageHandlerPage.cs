@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.TestManager.Controls;
@@ -49,7 +50,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem.ConfigPages
             _dataAccess = Helpers.CreateTestDataAccess(action);
             // The handling control comes from the component factory, not the designer code. It is
             // placed in row 1 and spans both columns under the identifier row.
-            _msgHandlingControl = ComponentManager.Singleton.InstanceFactory.CreateInstance<IMessageHandlingControl>(PELTELOR.ElreVia.TestManager.Guids.MessageHandlingControl, null);
+            _msgHandlingControl = ComponentManager.Singleton.InstanceFactory.CreateInstance<IMessageHandlingControl>(PELTELOR.ElreVia.TestDriverSystem.Guids.MessageHandlingControl, null);
             tableLayoutPanel1.Controls.Add(_msgHandlingControl.Control, 0, 1);
             tableLayoutPanel1.SetColumnSpan(_msgHandlingControl.Control, 2);
             _msgHandlingControl.Control.Dock = DockStyle.Fill;
@@ -71,7 +72,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem.ConfigPages
         public void Reload()
         {
             _identifierTextBox.Text = _dataAccess.ReadString("Identifier", "");
-            IMessagePatterns patterns = TestManager.Helpers.MessageHandlingFactory.CreateMessagePatterns();
+            IMessagePatterns patterns = TestDriverSystem.Helpers.MessageHandlingFactory.CreateMessagePatterns();
             patterns.Load(_dataAccess.ReadString("Messages", ""));
             _msgHandlingControl.ExpectedMessages = patterns;
             // Save stores the enum name via ToString. A missing key yields Silent, and any value
@@ -121,7 +122,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem.ConfigPages
         /// </summary>
         public bool CanExecuteStandardCommand(Guid commandGuid)
         {
-            if (commandGuid == PELTELOR.ElreVia.Core.Guids.EditDeleteCommand && _msgHandlingControl.Control.ContainsFocus)
+            if (commandGuid == PELTELOR.ElreVia.TestDriverSystem.Guids.EditDeleteCommand && _msgHandlingControl.Control.ContainsFocus)
             {
                 return true;
             }
@@ -135,7 +136,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem.ConfigPages
         public void ExecuteStandardCommand(Guid commandGuid)
         {
             // just ensure that this handler was called with valid paramters
-            if (commandGuid == PELTELOR.ElreVia.Core.Guids.EditDeleteCommand && _msgHandlingControl.Control.ContainsFocus)
+            if (commandGuid == PELTELOR.ElreVia.TestDriverSystem.Guids.EditDeleteCommand && _msgHandlingControl.Control.ContainsFocus)
             {
                 _msgHandlingControl.ExecuteEditDelete();
             }
@@ -179,7 +180,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem.ConfigPages
             }
             else
             {	// execute generic validation
-                msgList = PELTELOR.ElreVia.TestManager.TestRunner.Instance.ValidateConfiguration(_action);
+                msgList = PELTELOR.ElreVia.TestDriverSystem.TestRunner.Instance.ValidateConfiguration(_action);
             }
             #region evaluate messages for this page's controls
             if (msgList == null || msgList.Count == 0)

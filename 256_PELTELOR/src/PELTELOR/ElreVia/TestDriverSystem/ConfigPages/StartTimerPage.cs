@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.TestManager.Storage;
 using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Validation;
 using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Components;
 

@@ -6,6 +6,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     {
         /// <summary>The whole cell.</summary>
         Bounds,
-        ExceptExpandCollapseGlyphAndLines
+        ExceptExpandCollapseGlyphAndLines,
+        Everything
     }
 }

@@ -6,6 +6,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
     /// <summary>Shows a cell's value (an <see cref="IconLabelTreeTableViewCellData"/>) as an icon and a text.</summary>
     public class IconLabelTreeTableViewRenderer : ITreeTableViewRenderer
     {
+        public static readonly IconLabelTreeTableViewRenderer NormalString = new IconLabelTreeTableViewRenderer(false);
+
         /// <summary>The flag is a drawing option of the host's renderer; the stand-in draws nothing.</summary>
         public IconLabelTreeTableViewRenderer(bool bOption)
         {

@@ -101,6 +101,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string SingleLineCueText { get; set; }
 
+        /// <summary>Whether zoom buttons are offered (the stand-in draws none).</summary>
+        public bool ShowZoomButtons { get; set; }
+
+        public float ZoomFactor { get; set; } = 1F;
+
         #endregion
 
         #region Text, caret and selection
@@ -347,6 +352,42 @@ namespace PELTELOR.ElreVia.Controls.Controls
         #region Tokens
 
         /// <summary>Drops the tokens of all lines (they are marked again when asked for).</summary>
+        /// <summary>Replaces each tab by the spaces up to the next tab stop (<see cref="Properties.TabSize"/>).</summary>
+        public void TabsToSpaces()
+        {
+            int nTabSize = Math.Max(1, Properties.TabSize);
+            var lines = Text.Split('\n');
+            for (int i = 0; i < lines.Length; i++)
+            {
+                var sb = new System.Text.StringBuilder();
+                foreach (char c in lines[i])
+                {
+                    if (c == '\t')
+                        sb.Append(' ', nTabSize - sb.Length % nTabSize);
+                    else
+                        sb.Append(c);
+                }
+                lines[i] = sb.ToString();
+            }
+            Text = string.Join("\n", lines);
+        }
+
+        /// <summary>Replaces each run of <see cref="Properties.TabSize"/> spaces of a line's indentation by a tab.</summary>
+        public void SpacesToTabs()
+        {
+            int nTabSize = Math.Max(1, Properties.TabSize);
+            string stIndent = new string(' ', nTabSize);
+            var lines = Text.Split('\n');
+            for (int i = 0; i < lines.Length; i++)
+            {
+                int nStart = 0;
+                while (lines[i].Length - nStart >= nTabSize && lines[i].Substring(nStart, nTabSize) == stIndent)
+                    nStart += nTabSize;
+                lines[i] = new string('\t', nStart / nTabSize) + lines[i].Substring(nStart);
+            }
+            Text = string.Join("\n", lines);
+        }
+
         public void InvalidateTokens()
         {
             _lineTokens.Clear();
@@ -409,6 +450,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
         #endregion
 
         #region Layout
+
+        /// <summary>Shows the line at the top of the text area (or near the middle when <paramref name="bCenter"/>) and puts the caret to the column.</summary>
+        public void ScrollTo(int nLine, int nColumn, bool bCenter)
+        {
+            FirstLine = bCenter ? nLine - VisibleLineCount / 2 : nLine;
+            if (nLine >= 0 && nLine < _buffer.LineCount)
+                CaretPosition = _buffer.GetLineStartOffset(nLine) + Math.Min(nColumn, _buffer.GetLineLength(nLine));
+        }
 
         public int FirstLine
         {

@@ -54,13 +54,19 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Invalidate();
         }
 
+        /// <summary>Adds an extension that paints after those added with a priority.</summary>
+        public void AddExtension(TextAreaExtension extension)
+        {
+            AddExtension(int.MaxValue, extension);
+        }
+
         public void RemoveExtension(TextAreaExtension extension)
         {
             _extensions.RemoveAll(p => p.Value == extension);
             Invalidate();
         }
 
-        internal IEnumerable<TextAreaExtension> Extensions
+        public IEnumerable<TextAreaExtension> Extensions
         {
             get { return _extensions.OrderBy(p => p.Key).Select(p => p.Value).ToList(); }
         }

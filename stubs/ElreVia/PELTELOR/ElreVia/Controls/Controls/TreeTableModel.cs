@@ -104,6 +104,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
             RaiseInserted(new TreeTableModelEventArgs(Sentinel, _rootNodes.Count - 1, node));
         }
 
+        public void InsertRootNode(int nIndex, ITreeTableNode node)
+        {
+            if (node == null)
+                throw new ArgumentNullException("node");
+            _rootNodes.Insert(nIndex, node);
+            RaiseInserted(new TreeTableModelEventArgs(Sentinel, nIndex, node));
+        }
+
         public void ClearRootNodes()
         {
             for (int i = _rootNodes.Count - 1; i >= 0; i--)

@@ -80,6 +80,55 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return nIndex >= 0 && nIndex + 1 < _rows.Count ? _rows[nIndex + 1] : null;
         }
 
+        internal TreeTableViewNode GetPrevRow(TreeTableViewNode node)
+        {
+            int nIndex = _rows.IndexOf(node);
+            return nIndex > 0 ? _rows[nIndex - 1] : null;
+        }
+
+        /// <summary>The rows shown: those whose parents are all expanded.</summary>
+        List<TreeTableViewNode> VisibleRows
+        {
+            get
+            {
+                var rows = new List<TreeTableViewNode>();
+                foreach (TreeTableViewNode row in _rows)
+                {
+                    TreeTableViewNode parent = row.Parent;
+                    while (parent != null && parent.Expanded)
+                        parent = parent.Parent;
+                    if (parent == null)
+                        rows.Add(row);
+                }
+                return rows;
+            }
+        }
+
+        public int VisibleRowCount
+        {
+            get { return VisibleRows.Count; }
+        }
+
+        /// <summary>The row shown at the index, else null.</summary>
+        public TreeTableViewNode GetNodeAtRow(int nRow)
+        {
+            List<TreeTableViewNode> rows = VisibleRows;
+            return nRow >= 0 && nRow < rows.Count ? rows[nRow] : null;
+        }
+
+        /// <summary>The number of root rows, with all rows below them when asked for.</summary>
+        public int GetNodeCount(bool bIncludeSubTrees)
+        {
+            return bIncludeSubTrees ? _rows.Count : _nodes.Count;
+        }
+
+        public void CollapseAll()
+        {
+            foreach (TreeTableViewNode row in _rows)
+                row.Expanded = false;
+            Invalidate();
+        }
+
         /// <summary>The selected rows, in the order they were selected.</summary>
         public TreeTableViewNodeCollection SelectedNodes
         {
@@ -165,14 +214,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 if (_model != null)
                 {
                     _model.Changed -= OnModelChanged;
-                    _model.Inserted -= OnModelStructureChanged;
+                    _model.Inserted -= OnModelInserted;
                     _model.Removed -= OnModelStructureChanged;
                 }
                 _model = value;
                 if (_model != null)
                 {
                     _model.Changed += OnModelChanged;
-                    _model.Inserted += OnModelStructureChanged;
+                    _model.Inserted += OnModelInserted;
                     _model.Removed += OnModelStructureChanged;
                 }
                 BuildNodes();
@@ -317,6 +366,36 @@ namespace PELTELOR.ElreVia.Controls.Controls
         void OnModelStructureChanged(object sender, TreeTableModelEventArgs e)
         {
             BuildNodes();
+        }
+
+        /// <summary>
+        /// A node appended below a row: only its rows are added (the other rows, their selection and expansion stay);
+        /// any other insertion makes the rows anew.
+        /// </summary>
+        void OnModelInserted(object sender, TreeTableModelEventArgs e)
+        {
+            TreeTableViewNode parent = GetViewNode(e.ParentNode);
+            if (parent == null || e.Node == null || e.Index != e.ParentNode.ChildCount - 1)
+            {
+                BuildNodes();
+                return;
+            }
+            TreeTableViewNode last = parent;
+            while (last.Nodes.Count > 0)
+                last = last.Nodes[last.Nodes.Count - 1];
+            int nRow = _rows.IndexOf(last) + 1;
+            parent.Nodes.Add(InsertRow(parent, e.Node, ref nRow));
+            Invalidate();
+        }
+
+        TreeTableViewNode InsertRow(TreeTableViewNode parent, ITreeTableNode modelNode, ref int nRow)
+        {
+            TreeTableViewNode row = new TreeTableViewNode(this, parent, modelNode);
+            _rows.Insert(nRow++, row);
+            _viewNodes[modelNode] = row;
+            for (int i = 0; i < modelNode.ChildCount; i++)
+                row.Nodes.Add(InsertRow(row, modelNode.GetChild(i), ref nRow));
+            return row;
         }
 
         /// <summary>The list that shows the rows and takes the keyboard input; an immediate edit happens in a text box on it.</summary>

@@ -59,6 +59,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
             get { return View?.GetNextRow(this); }
         }
 
+        public TreeTableViewNode PrevVisibleNode
+        {
+            get { return View?.GetPrevRow(this); }
+        }
+
+        public void Expand()
+        {
+            Expanded = true;
+        }
+
         /// <summary>The position of the row among the rows below its parent (or among the root rows); -1 once it is not shown.</summary>
         public int Index
         {

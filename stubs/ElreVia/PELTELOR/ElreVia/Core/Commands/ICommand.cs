@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.Core.Commands
         /// <summary>The arguments for <see cref="ExecuteBatch"/> taken from the current state of the user interface.</summary>
         string[] CreateBatchArguments();
 
-        void ExecuteBatch(string[] arguments);
+        void ExecuteBatch(params string[] arguments);
 
         void AddedToUI();
 

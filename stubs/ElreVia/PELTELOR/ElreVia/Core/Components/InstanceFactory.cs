@@ -55,6 +55,18 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
+        /// <summary>As TryCreateInstance; the stand-in loads one version of each type, so the constraint chooses nothing.</summary>
+        public T TryCreateInstance<T>(Guid typeGuid, VersionConstraint versionConstraint) where T : class
+        {
+            return TryCreateInstance<T>(typeGuid);
+        }
+
+        /// <summary>As CreateInstance; the stand-in loads one version of each type, so the constraint chooses nothing.</summary>
+        public T CreateInstance<T>(Guid typeGuid, VersionConstraint versionConstraint)
+        {
+            return CreateInstance<T>(typeGuid);
+        }
+
         public Type GetPlugInType(Guid typeGuid)
         {
             return _cache.GetPlugInType(typeGuid);

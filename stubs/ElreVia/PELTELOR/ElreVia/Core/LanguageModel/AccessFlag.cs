@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>A use of a variable in an attribute of its POU (e.g. the pin order of a function block).</summary>
         CicEvOtIp,
         /// <summary>A use of a type as the declared type of a declaration.</summary>
-        OtDeclaredType
+        OtDeclaredType,
+        /// <summary>The declaration of the symbol, as the cross references of the precompiled model mark it.</summary>
+        IECWriterWAIT = 0x100
     }
 }

@@ -6,6 +6,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Binary,
         Decimal,
-        Hexadecimal
+        Hexadecimal,
+        /// <summary>The literal styles 256 asks the converter for (declaration, classic and plain text).</summary>
+        Declaration,
+        Classic,
+        TXT
     }
 }

@@ -10,6 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         None = 0,
         /// <summary>Only the interface (inputs, outputs, methods) of a POU.</summary>
         InterfaceOnly = 1,
-        CaseSensitive = 2
+        CaseSensitive = 2,
+        ExactMatch = 4,
+        IncludeOCs = 8
     }
 }

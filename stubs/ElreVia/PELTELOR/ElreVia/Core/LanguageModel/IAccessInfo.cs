@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IAccessInfo
     {
         AccessFlag Access { get; }
+
+        /// <summary>Where the access is.</summary>
+        ISourcePosition Position { get; }
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A breakpoint set on a node.</summary>
     public interface IBreakpoint
     {
+        /// <summary>The statement the breakpoint stands at.</summary>
+        ISourcePosition Position { get; }
     }
 }

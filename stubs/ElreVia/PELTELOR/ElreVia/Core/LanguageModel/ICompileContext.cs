@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The code generator the application was compiled with (of its target).</summary>
         ICodegenerator11 Codegenerator { get; }
+
+        /// <summary>The compiled POU of the object, or null when it was not compiled.</summary>
+        ICompiledPOU GetCompiledPOU(System.Guid objectGuid);
     }
 }

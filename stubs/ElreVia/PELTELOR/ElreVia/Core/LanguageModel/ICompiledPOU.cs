@@ -8,5 +8,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ICompiledCode CompiledCode { get; }
 
         bool GetFlag(CompiledPOUFlags flag);
+
+        string Name { get; }
+
+        /// <summary>The positions a breakpoint can be set at, or null.</summary>
+        IBreakpointList BreakpointList { get; }
     }
 }

@@ -9,5 +9,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// type; throws FormatException when the text is no integer literal.
         /// </summary>
         void GetInteger(string stLiteral, out object value, out TypeClass typeClass);
+
+        /// <summary>
+        /// The value of an IEC literal (TRUE/FALSE, an integer, a real, a 'string') and the class of its type;
+        /// throws FormatException when the text is no literal.
+        /// </summary>
+        void GetLiteralValue(string stLiteral, out object value, out TypeClass typeClass);
+
+        /// <summary>The value of a boolean literal (TRUE, FALSE); throws FormatException for any other text.</summary>
+        bool GetBoolean(string stLiteral);
     }
 }

@@ -6,6 +6,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>The language model manager (a system instance): the models handed to the compiler.</summary>
     public interface ILanguageModelManager
     {
+        /// <summary>A converter that writes values as IEC literals in the display mode.</summary>
+        IConverterToIEC GetConverterToIEC(bool bWithTypePrefix, bool bWithRadixPrefix, DisplayMode displayMode);
+
+        /// <summary>Whether the application's compile state is up to date.</summary>
+        bool IsUpToDate(Guid applicationGuid, out bool bUpToDate);
+
         /// <summary>The precompiled state of the application, or null when there is none.</summary>
         IPreCompileContext GetPrecompileContext(Guid applicationGuid);
 
@@ -17,6 +23,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The reference to the variable named by the expression in the instance, or null when it cannot be resolved.</summary>
         IVarRef GetVarReference(Guid applicationGuid, string stInstancePath, string stExpression, int nProjectHandle, Guid objectGuid);
+
+        /// <summary>The variable a full expression (application path, then the variable, e.g. "Dev.App.GVL.x") names, or null.</summary>
+        IVarRef GetVarReference(string stExpression);
+
+        Guid GetApplicationGuidByName(string stApplicationName);
 
         /// <summary>The compiled state of the application, or null when it has not been compiled.</summary>
         ICompileContext GetCompileContext(Guid applicationGuid);

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>Newer face of the language model manager. (Members are added as parts need them.)</summary>
-    public interface ILanguageModelManager21 : ILanguageModelManager
+    public interface ILanguageModelManager21 : ILanguageModelManager2
     {
         /// <summary>A converter of values to IEC literals (e.g. 16#2100) in the display mode.</summary>
         IConverterToIEC GetConverterToIEC(bool bWithTypePrefix, bool bWithRadixPrefix, DisplayMode displayMode);
@@ -23,8 +23,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The value that raw bytes stand for in the type.</summary>
         object ConvertRaw(byte[] rawValue, ICompiledType type, System.Guid applicationGuid, ByteOrder byteOrder);
-
-        /// <summary>The compile context of the application's last compile (its reference), or null when there is none.</summary>
-        ICompileContext GetReferenceContextIfAvailable(System.Guid applicationGuid);
     }
 }

@@ -20,5 +20,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Raised after libraries that load lazily (with a project) are loaded.</summary>
         event EventHandler AfterLazyLibraryLoad;
+
+        /// <summary>The signature of the precompiled model with that number, or null.</summary>
+        ISignature GetSignatureForPrecompileID(int nPrecompileId);
     }
 }

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The signature of the object, or null.</summary>
         ISignature GetSignature(Guid objectGuid);
 
+        /// <summary>The signature of the POU with the name, or null.</summary>
+        ISignature GetSignature(string stName);
+
         /// <summary>The library the context belongs to; null or empty for the project's own.</summary>
         string LibraryPath { get; }
 

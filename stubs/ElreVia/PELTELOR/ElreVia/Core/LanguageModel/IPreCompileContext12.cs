@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The signatures of the global variable lists of the application.</summary>
         ISignature[] GVLSignatures { get; }
+
+        /// <summary>All signatures of the context, the sub signatures (methods, actions, ...) beside their parents.</summary>
+        ISignature[] GetAllSignaturesFlat();
+
+        /// <summary>What the identifier names in the object's scope (as GetIdentifierInfo, without typifying).</summary>
+        IIdentifierInfo[] GetIdentifierInfoFast(System.Guid objectGuid, string stIdentifier);
     }
 }

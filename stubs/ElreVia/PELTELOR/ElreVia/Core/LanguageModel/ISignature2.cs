@@ -13,5 +13,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The expression naming the type this POU extends; null when it extends none.</summary>
         IExpression BaseExpression { get; }
+
+        /// <summary>The expression naming the POU (its qualified name as text).</summary>
+        IExpression NameExpression { get; }
     }
 }

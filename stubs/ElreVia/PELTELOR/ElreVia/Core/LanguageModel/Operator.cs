@@ -138,6 +138,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ptGVL,
         /// <summary>Kind of a language model object: the function of a mapping adjuster.</summary>
         ptMAPFunction,
+        /// <summary>The scope resolution operator (the namespace separator).</summary>
+        ScopeResolution,
         // Other names of the operators above. Keep them last: a member added after them would take an existing value.
         PLUS = Plus,
         MINUS = Minus,
@@ -191,6 +193,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ACT = ACTION,
         FUNC = FUNCTION,
         METH = METHOD,
-        PRG = PROGRAM
+        PRG = PROGRAM,
+        Program = PROGRAM
     }
 }

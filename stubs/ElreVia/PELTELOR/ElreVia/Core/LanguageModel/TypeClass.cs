@@ -42,6 +42,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Subrange,
         /// <summary>No valid class of its own (e.g. the expression type of a reference); its base type has one.</summary>
         V_INVALID,
+        AnyBit,
+        Alias,
+        SubrangeSigned,
+        SubrangeUnsigned,
         // Other names of the types above. Keep them last: a member added after them would take an existing value.
         WORD = Word,
         DWORD = DWord,
@@ -72,6 +76,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         USInt = USINT,
         Unknown = UNKNOWN,
         Userdef = UserDefined,
-        WString = WSTRING
+        WString = WSTRING,
+        DateTime = DT,
+        ET_DATE = DATE,
+        ET_TOD = TOD
     }
 }

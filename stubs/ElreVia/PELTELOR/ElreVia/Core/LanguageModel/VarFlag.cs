@@ -22,6 +22,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Persistent = 0x800,
         Static = 0x1000,
         Temp = 0x2000,
+        EnumInit = 0x4000,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         InputOnly = Input,
         OutputOnly = Output,

@@ -6,6 +6,8 @@ namespace PELTELOR.ElreVia.Core.Messages
     public enum Severity : uint
     {
         FatalError = 1,
+        /// <summary>The name 256 uses for a fatal error.</summary>
+        CriticalError = FatalError,
         Error = 2,
         Warning = 4,
         Information = 8,

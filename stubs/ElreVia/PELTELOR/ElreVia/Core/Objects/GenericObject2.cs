@@ -7,5 +7,10 @@ namespace PELTELOR.ElreVia.Core.Objects
     /// </summary>
     public abstract class GenericObject2 : IArchivable
     {
+        /// <summary>A copy of the object: the stand-in copies its fields.</summary>
+        public virtual object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
 
         /// <summary>Stores the changed object (got by <see cref="GetObjectToModify"/>); <paramref name="bUnlock"/> ends the modification.</summary>
-        void SetObject(IMetaObject metaObject, bool bUnlock, object hint);
+        void SetObject(IMetaObject metaObject, bool bUnlock, object hint = null);
 
         /// <summary>Adds the object at the end of the parent's children.</summary>
         Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);
@@ -44,6 +44,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The guids of the objects of the project with the name.</summary>
         Guid[] GetAllObjects(int nProjectHandle, string stName);
+
+        /// <summary>The guids of the objects the path names: the last part is the object's name, the parts before it the names of its nearest parents.</summary>
+        Guid[] GetAllObjects(int nProjectHandle, string[] astPath);
 
         /// <summary>The name, or the name with "_1", "_2", ..., that no object of the namespace in the project has yet.</summary>
         string GetUniqueName(int nProjectHandle, Guid parentGuid, Guid namespaceGuid, string stBaseName, out Guid parentObjectGuid);
@@ -96,6 +99,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The name of the object with the names of its parents in front, separated by dots.</summary>
         string GetFullName(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>The names of the object and its parents, outermost first, joined by dots.</summary>
+        string GetDottedFullName(int nProjectHandle, Guid objectGuid);
 
         IObjectFactoryManager ObjectFactoryManager { get; }
 

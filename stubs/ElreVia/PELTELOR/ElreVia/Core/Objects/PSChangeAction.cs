@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         Remove,
         Rename,
         Move,
-        Modify
+        Modify,
+        /// <summary>The other spelling of Modify used by some callers (the same value).</summary>
+        Modified = Modify
     }
 }

@@ -8,6 +8,24 @@ namespace PELTELOR.ElreVia.Core.Online
         Run,
         Stop,
         Exception,
-        Simulation
+        Simulation,
+        /// <summary>The names 260 uses: the application halted on a breakpoint, and in error (an exception).</summary>
+        BreakpointReached,
+        /// <summary>The application runs step by step in the debugger, or one cycle at a time (names 265 uses).</summary>
+        DebugStep,
+        SingleCycle,
+        /// <summary>The state is not known (yet) to the online layer.</summary>
+        Unknown,
+        Error = Exception,
+        HaltAtBreakpoint = BreakpointReached,
+        /// <summary>The other names 253 uses for the same states.</summary>
+        Running = Run,
+        Stopped = Stop,
+        HaltOnBreakpoint = BreakpointReached,
+        none = None,
+        run = Run,
+        stop = Stop,
+        halt_on_bp = BreakpointReached,
+        unknown = Unknown
     }
 }

@@ -7,5 +7,7 @@ namespace PELTELOR.ElreVia.Core.Online
     [Flags]
     public enum CredentialSourceKind
     {
+        /// <summary>No other source.</summary>
+        None = 0,
     }
 }

@@ -9,5 +9,7 @@ namespace PELTELOR.ElreVia.Core.Online
         IDataLocation LocationInstance { get; }
 
         ulong StackPointer { get; }
+
+        IDataLocationInformation LocationInformation { get; }
     }
 }

@@ -4,5 +4,10 @@ namespace PELTELOR.ElreVia.Core.Online
     /// <summary>An entry (file or directory) of a directory of the controller's file system.</summary>
     public interface IDirInfo
     {
+        /// <summary>Name of the entry.</summary>
+        string Name { get; }
+
+        /// <summary>Kind of the entry: 0 a file, 2 a directory.</summary>
+        uint Flag { get; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in of the host (IDE core) type IOnlineApplication: a plain replacement so the parts compile and run; not the real host.
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     /// <summary>An application as the online layer knows it.</summary>
@@ -24,5 +26,28 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>Raised when the application is logged in.</summary>
         event OnlineEventHandler AfterApplicationLogin;
+
+        OperatingState OperatingState { get; }
+
+        /// <summary>Writes the prepared value of each watch to the controller.</summary>
+        void WriteVariables(IOnlineVarRef[] varRefs);
+
+        /// <summary>Forces the prepared value of each watch on the controller.</summary>
+        void ForceVariables(IOnlineVarRef[] varRefs);
+
+        /// <summary>Runs the halted application for one cycle.</summary>
+        void SingleCycle();
+
+        /// <summary>Raised when <see cref="ApplicationState"/> changes.</summary>
+        event ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        void Start();
+
+        void Stop();
+
+        void Logout();
+
+        /// <summary>Sets a breakpoint on the controller only (not stored with the project), in the instance and tasks given.</summary>
+        void SetTemporaryBreakpoint(ICompiledPOU pou, IBreakpoint breakpoint, string stInstancePath, string[] astTasks);
     }
 }

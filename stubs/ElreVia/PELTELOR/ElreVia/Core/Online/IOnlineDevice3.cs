@@ -10,5 +10,14 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>A service that lists the directories of the controller's file system.</summary>
         IDirectoryFunctionService CreateDirFunctionService();
+
+        /// <summary>Access to the device's log.</summary>
+        ILoggerServiceHandler CreateLoggerServiceHandler();
+
+        /// <summary>The names of the applications on the controller.</summary>
+        string[] ReadApplicationList();
+
+        /// <summary>Removes the application of that name from the controller.</summary>
+        void DeleteApplication(string stApplicationName);
     }
 }

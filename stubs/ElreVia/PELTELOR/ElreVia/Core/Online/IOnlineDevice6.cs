@@ -3,7 +3,5 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineDevice6 : IOnlineDevice3
     {
-        /// <summary>Access to the device's log.</summary>
-        ILoggerServiceHandler CreateLoggerServiceHandler();
     }
 }

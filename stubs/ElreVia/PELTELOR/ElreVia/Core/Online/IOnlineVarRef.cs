@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>The last value read (null before the first one).</summary>
         object Value { get; }
 
+        /// <summary>When the last value was read.</summary>
+        System.DateTime Timestamp { get; }
+
         event OnlineVarRefEventHandler Changed;
 
         void SuspendMonitoring();

@@ -1,6 +1,7 @@
 // Stand-in of the host (IDE core) type OnlineApplication: a plain replacement so the parts compile and run; not the real host.
 using System;
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PELTELOR.ElreVia.Core.Online
 {
@@ -9,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Online
     /// declared by the caller (a test): its state and ids, call stack, memory at addresses and area start
     /// addresses. Reads return the declared memory; bytes not declared cannot be read.
     /// </summary>
-    public class OnlineApplication : IOnlineApplication22
+    public class OnlineApplication : IOnlineApplication22, IOnlineApplication5
     {
         readonly List<KeyValuePair<ulong, byte[]>> _memory = new List<KeyValuePair<ulong, byte[]>>();
         readonly Dictionary<int, ulong> _areaStartAddresses = new Dictionary<int, ulong>();
@@ -28,12 +29,54 @@ namespace PELTELOR.ElreVia.Core.Online
 
         public IOnlineDevice OnlineDevice { get; }
 
-        public bool IsLoggedIn
+        /// <summary>Logged in from the start (the test attached it), until <see cref="Logout"/>.</summary>
+        public bool IsLoggedIn { get; private set; } = true;
+
+        ApplicationState _applicationState = ApplicationState.Stop;
+
+        public ApplicationState ApplicationState
         {
-            get { return true; }
+            get { return _applicationState; }
+            set
+            {
+                if (value == _applicationState)
+                    return;
+                _applicationState = value;
+                ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(ApplicationGuid));
+            }
         }
 
-        public ApplicationState ApplicationState { get; set; } = ApplicationState.Stop;
+        public event ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        public void Start()
+        {
+            CheckLoggedIn();
+            ApplicationState = ApplicationState.Run;
+        }
+
+        public void Stop()
+        {
+            CheckLoggedIn();
+            ApplicationState = ApplicationState.Stop;
+        }
+
+        /// <summary>A reset leaves the application stopped.</summary>
+        public void Reset(ResetOption option)
+        {
+            CheckLoggedIn();
+            ApplicationState = ApplicationState.Stop;
+        }
+
+        public void Logout()
+        {
+            IsLoggedIn = false;
+        }
+
+        void CheckLoggedIn()
+        {
+            if (!IsLoggedIn)
+                throw new InvalidOperationException("The application is not logged in.");
+        }
 
         public Guid CodeId { get; set; }
 
@@ -95,6 +138,39 @@ namespace PELTELOR.ElreVia.Core.Online
             }
             readSize = 0;
             return new byte[0];
+        }
+
+        /// <summary>The stand-in's applications do not run, so none stopped on an exception.</summary>
+        public OperatingState OperatingState
+        {
+            get { return 0; }
+        }
+
+        public void SingleCycle()
+        {
+            throw NotRunning();
+        }
+
+        public void WriteVariables(IOnlineVarRef[] varRefs)
+        {
+            foreach (IOnlineVarRef varRef in varRefs)
+                (varRef as StandIn.OnlineVarRef)?.WritePreparedValue();
+        }
+
+        public void ForceVariables(IOnlineVarRef[] varRefs)
+        {
+            foreach (IOnlineVarRef varRef in varRefs)
+                (varRef as StandIn.OnlineVarRef)?.ForcePreparedValue();
+        }
+
+        public void SetTemporaryBreakpoint(ICompiledPOU pou, IBreakpoint breakpoint, string stInstancePath, string[] astTasks)
+        {
+            throw NotRunning();
+        }
+
+        static InvalidOperationException NotRunning()
+        {
+            return new InvalidOperationException("The stand-in host has no debugger: its applications do not run.");
         }
 
         /// <summary>The stand-in logs in no application, so this is never raised.</summary>

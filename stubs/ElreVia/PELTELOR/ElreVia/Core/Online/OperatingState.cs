@@ -2,7 +2,11 @@
 namespace PELTELOR.ElreVia.Core.Online
 {
     /// <summary>The operating state of a controller or application.</summary>
+    [System.Flags]
     public enum OperatingState
     {
+        /// <summary>The application stopped on an exception.</summary>
+        Exception = 0x1,
+        ExceptionOccurred = Exception
     }
 }

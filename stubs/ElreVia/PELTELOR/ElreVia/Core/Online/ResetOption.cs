@@ -4,5 +4,11 @@ namespace PELTELOR.ElreVia.Core.Online
     /// <summary>The kind of reset of an application.</summary>
     public enum ResetOption
     {
+        /// <summary>Resets the variables, not the retain ones.</summary>
+        Warm,
+        /// <summary>Resets the variables, the retain ones too.</summary>
+        Cold,
+        /// <summary>Removes the application from the controller.</summary>
+        Original
     }
 }

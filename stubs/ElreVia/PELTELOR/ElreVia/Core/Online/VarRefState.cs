@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.Core.Online
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         Good = Ok,
         Valid = Ok,
-        NotOnline = NoMonitoring
+        NotOnline = NoMonitoring,
+        None = Normal,
+        Bad = Error,
+        NotMonitoredYet = Monitoring,
+        NotLoggedIn = NoMonitoring,
+        /// <summary>The value has been read from the device.</summary>
+        VAR_READ = Ok
     }
 }

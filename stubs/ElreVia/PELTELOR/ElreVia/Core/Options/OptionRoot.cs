@@ -28,6 +28,8 @@ namespace PELTELOR.ElreVia.Core.Options
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         HKCU = CurrentUser,
         UserRegistry = CurrentUser,
-        PROJECT_ROOT = Project
+        PROJECT_ROOT = Project,
+        /// <summary>The name 060, 176 and 268 use for the user's options of the application (e.g. 268's editor font).</summary>
+        Application = User
     }
 }

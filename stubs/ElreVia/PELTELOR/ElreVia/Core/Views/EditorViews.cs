@@ -17,6 +17,23 @@ namespace PELTELOR.ElreVia.Core.Views
             {
                 get { return view as IEditor; }
             }
+
+            /// <summary>The control of the editor view.</summary>
+            public System.Windows.Forms.Control Control
+            {
+                get { return view as System.Windows.Forms.Control; }
+            }
+
+            /// <summary>
+            /// Selects the text at the position (line id and offset combined) in the editor: the editor's own
+            /// Select(long, int), when it has one.
+            /// </summary>
+            public void Select(long nPosition, int nLength)
+            {
+                System.Reflection.MethodInfo select = view.GetType().GetMethod("Select", new[] { typeof(long), typeof(int) });
+                if (select != null)
+                    select.Invoke(view, new object[] { nPosition, nLength });
+            }
         }
     }
 }

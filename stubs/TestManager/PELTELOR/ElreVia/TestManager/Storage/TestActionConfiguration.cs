@@ -26,6 +26,8 @@ namespace PELTELOR.ElreVia.TestManager.Storage
             return entry;
         }
 
+        public void Remove(string stName) => _entries.RemoveAll(e => e.Name == stName);
+
         public IEnumerator<ITestActionConfigurationEntry> GetEnumerator() => _entries.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

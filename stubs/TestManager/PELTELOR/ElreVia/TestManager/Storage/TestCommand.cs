@@ -12,5 +12,6 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 
         public string Runner { get; }
         public string Verb { get; }
+        public string TestRunner => Runner;
     }
 }

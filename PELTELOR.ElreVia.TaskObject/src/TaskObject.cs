@@ -1,0 +1,98 @@
+// Written for this build: 148's task object (the part's own TaskObject class was not shipped; the part's file
+// TaskObject.cs holds only the consolidated change notices). A task of the task configuration with the POUs it calls,
+// its watchdog and its trigger parameters; only the members its callers use.
+namespace PELTELOR.ElreVia.TaskObject
+{
+    using System.Collections.Generic;
+
+    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Objects;
+    using PELTELOR.ElreVia.PouObject;
+    using PELTELOR.ElreVia.TaskConfig;
+
+    /// <summary>
+    /// A task. The host creates it as the plug-in implementing ITaskObject and adds it below a task configuration.
+    /// </summary>
+    [TypeGuid("{71AE5813-A53C-41C4-9D16-40DE100F0D4D}")]
+    [StorageVersion(V3_3_0_0.Version)]
+    public class TaskObject : GenericObject2, ITaskObject2
+    {
+        readonly PouObjectList _pous = new PouObjectList();
+
+        readonly Watchdog _watchdog = new Watchdog();
+
+        readonly TaskParamInstanceList _eventParameters = new TaskParamInstanceList();
+
+        /// <summary>A cyclic task's interval is its parameter "Interval" (an IEC time, empty until set).</summary>
+        readonly TaskParamInstanceList _intervalParameters = new TaskParamInstanceList("Interval");
+
+        readonly TaskParamInstanceList _externalEventParameters = new TaskParamInstanceList();
+
+        readonly TaskParamInstanceList _freewheelingParameters = new TaskParamInstanceList();
+
+        public TaskObject()
+        {
+            _pous.Task = this;
+        }
+
+        public IMetaObject MetaObject { get; set; }
+
+        /// <summary>The POUs the task calls, in call order.</summary>
+        public PouObjectList POUs
+        {
+            get { return _pous; }
+        }
+
+        public Watchdog Watchdog
+        {
+            get { return _watchdog; }
+        }
+
+        /// <summary>Whether the system made the task (not the user).</summary>
+        public bool Implicit { get; set; }
+
+        public IParamInstanceList EventParameters
+        {
+            get { return _eventParameters; }
+        }
+
+        public IParamInstanceList IntervalParameters
+        {
+            get { return _intervalParameters; }
+        }
+
+        public IParamInstanceList ExternalEventParameters
+        {
+            get { return _externalEventParameters; }
+        }
+
+        public IParamInstanceList FreewheelingParameters
+        {
+            get { return _freewheelingParameters; }
+        }
+
+        /// <summary>A parameter of a trigger with its value as text.</summary>
+        class TaskParamInstance : IParamInstance
+        {
+            public TaskParamInstance(string stName)
+            {
+                Name = stName;
+                Value = string.Empty;
+            }
+
+            public string Name { get; private set; }
+
+            public string Value { get; set; }
+        }
+
+        /// <summary>The parameters of one trigger.</summary>
+        class TaskParamInstanceList : List<IParamInstance>, IParamInstanceList
+        {
+            public TaskParamInstanceList(params string[] names)
+            {
+                foreach (string stName in names)
+                    Add(new TaskParamInstance(stName));
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Missing code of the test manager family (not shipped in any part), written for this build with only the members its callers use.
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.TestManager.Storage
+{
+    /// <summary>A branch of a choose in a test report.</summary>
+    [ReleasedInterface]
+    public interface ITestReportBranch : ITestReportSequenceElement
+    {
+        System.Collections.Generic.IEnumerable<ITestReportSequenceElement> Sequence { get; }
+    }
+}

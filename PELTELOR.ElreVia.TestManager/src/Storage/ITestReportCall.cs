@@ -1,0 +1,14 @@
+// Missing code of the test manager family (not shipped in any part), written for this build with only the members its callers use.
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.TestManager.Storage
+{
+    /// <summary>A call of another test script in a test report.</summary>
+    [ReleasedInterface]
+    public interface ITestReportCall : ITestReportSequenceElement
+    {
+        string TestScriptName { get; }
+        System.Version TestScriptVersion { get; }
+        System.Collections.Generic.IEnumerable<ITestReportSequenceElement> Sequence { get; }
+    }
+}

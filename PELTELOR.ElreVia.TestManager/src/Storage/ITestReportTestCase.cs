@@ -1,0 +1,11 @@
+// Missing code of the test manager family (not shipped in any part), written for this build with only the members its callers use.
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.TestManager.Storage
+{
+    /// <summary>A test case of a test report.</summary>
+    [ReleasedInterface]
+    public interface ITestReportTestCase : ITestReportSequenceElement
+    {
+    }
+}

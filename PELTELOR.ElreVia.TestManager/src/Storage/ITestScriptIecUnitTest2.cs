@@ -1,0 +1,13 @@
+// Missing code of the test manager family (not shipped in any part), written for this build with only the members its callers use.
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.TestManager.Storage
+{
+    /// <summary>Adds the time to wait for the device.</summary>
+    [ReleasedInterface]
+    public interface ITestScriptIecUnitTest2 : ITestScriptIecUnitTest
+    {
+        int DeviceReadTimeout { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IDpiAdapter: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Views
+{
+    /// <summary>The host's adapter of screen resolution; the parts only ask for it (optional), none calls a member.</summary>
+    public interface IDpiAdapter
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type IViewFactoryManager: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Views
+{
+    /// <summary>The view and editor view factories of the frame.</summary>
+    public interface IViewFactoryManager
+    {
+        /// <summary>The type guid of the editor view factory that opens objects of the type, Guid.Empty when none does.</summary>
+        Guid GetDefaultEditorViewFactory(Type objectType, Type[] embeddedObjectTypes);
+    }
+}

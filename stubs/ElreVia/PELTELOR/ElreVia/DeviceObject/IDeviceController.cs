@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type IDeviceController: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>Reads the run-time state of a device's modules from the controller.</summary>
+    public interface IDeviceController
+    {
+        IModuleRuntimeInfo[] GetDeviceInfo(int nProjectHandle, Guid objectGuid);
+    }
+}

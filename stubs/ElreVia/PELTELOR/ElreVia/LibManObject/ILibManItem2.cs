@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type ILibManItem2: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.LibManObject
+{
+    /// <summary>A library reference that can be loaded again (by <see cref="ILibManItem.Load"/>).</summary>
+    public interface ILibManItem2 : ILibManItem
+    {
+    }
+}

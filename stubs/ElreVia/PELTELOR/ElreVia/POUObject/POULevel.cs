@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type POULevel: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.POUObject
+{
+    /// <summary>Where a POU is visible: in its application only (local), or in the application and below it.</summary>
+    public enum POULevel
+    {
+        Local,
+        Application,
+    }
+}

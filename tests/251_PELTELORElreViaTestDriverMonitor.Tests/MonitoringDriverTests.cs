@@ -1,0 +1,107 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using Xunit;
+using StandInLanguageModelManager = PELTELOR.ElreVia.StandIn.LanguageModelManager;
+using StandInOnlineManager = PELTELOR.ElreVia.StandIn.OnlineManager;
+
+namespace TestDriverMonitor.Tests
+{
+    /// <summary>
+    /// The driver runs against the host's online layer: a compiled application "PLC.App" with its variables, logged in
+    /// on a controller the test sets up.
+    /// </summary>
+    public class MonitoringDriverTests
+    {
+        /// <summary>The host's command that unforces all values of the active application, as a controller of the test answers it.</summary>
+        [TypeGuid("{6B1E3F0C-5D2A-4C8E-9B7F-251A0C0FFEE1}")]
+        public class UnforceActiveApplicationCommand : ICommand
+        {
+            internal static int s_nCalls;
+
+            public Guid Category => Guid.Empty;
+            public string Name => "Unforce all values";
+            public string Description => Name;
+            public string ToolTipText => Name;
+            public Icon SmallIcon => null;
+            public Icon LargeIcon => null;
+            public string[] BatchCommand => new[] { "online", "unforceactiveapplication" };
+            public string[] CreateBatchArguments() => new string[0];
+            public void AddedToUI() { }
+            public void RemovedFromUI() { }
+            public void ExecuteBatch(string[] arguments) => s_nCalls++;
+        }
+
+        static readonly Lazy<bool> s_host = new Lazy<bool>(() =>
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            SystemInstances.Engine.Projects.CreateProject(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".project"), true);
+            return true;
+        });
+
+        /// <summary>A compiled and logged-in application "PLC.App" with the INT variable GVL.nCounter = 5.</summary>
+        static OnlineApplication LoggedInApplication(string stName)
+        {
+            _ = s_host.Value;
+            Guid gdApp = Guid.NewGuid();
+            var lmm = (StandInLanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>();
+            lmm.AddCompiledApplication(gdApp, stName).SetVariable("GVL.nCounter", TypeClass.INT, (short)5);
+            var app = new OnlineApplication(gdApp, Guid.NewGuid(), null);
+            ((StandInOnlineManager)ComponentManager.Singleton.GetSystemInstance<IOnlineManager>()).AttachApplication(app);
+            SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication = gdApp;
+            return app;
+        }
+
+        static ITestRunner2 Runner()
+        {
+            _ = s_host.Value;
+            return ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestRunner2).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestRunner2>(g))
+                .Single(r => r.Name == "TestManager.Monitoring");
+        }
+
+        static TestAction Step(string stVerb) => new TestAction(stVerb, "TestManager.Monitoring", stVerb);
+
+        [Fact]
+        public void WrittenAndForcedValuesAreReadBackUnforceRestoresAndUnforceActiveApplicationRunsTheHostCommand()
+        {
+            LoggedInApplication("PLC.App1");
+            var args = new TestCaseArguments(new TestCaseArgument("value", "42"), new TestCaseArgument("result", null));
+            TestAction read = Step("ReadVariable").Set("SReadVariable", "PLC.App1.GVL.nCounter").Set("SReadOutput", "result");
+
+            Runner().Execute(Step("WriteVariable").Set("WriteVariable", "PLC.App1.GVL.nCounter").Set("WriteValue", "{value}"), args, args, null);
+            Runner().Execute(read, args, args, null);
+            Assert.Equal(42L, args.Find("result").Value);
+
+            Runner().Execute(Step("ForceVariable").Set("ForceVariable", "PLC.App1.GVL.nCounter").Set("ForceMode", "force").Set("ForceValue", "7"), args, args, null);
+            Runner().Execute(read, args, args, null);
+            Assert.Equal(7L, args.Find("result").Value);
+
+            Runner().Execute(Step("ForceVariable").Set("ForceVariable", "PLC.App1.GVL.nCounter").Set("ForceMode", "unforceandrestore"), args, args, null);
+            Runner().Execute(read, args, args, null);
+            Assert.Equal(42L, args.Find("result").Value);
+
+            Runner().Execute(Step("UnforceActiveApplication"), args, args, null);
+            Assert.Equal(1, UnforceActiveApplicationCommand.s_nCalls);
+        }
+
+        [Fact]
+        public void CompareVariablePassesOnTheCurrentValueAndFailsOnAnother()
+        {
+            LoggedInApplication("PLC.App2");
+            var args = new TestCaseArguments();
+
+            Runner().Execute(Step("CompareVariable").Set("CompareVariable", "PLC.App2.GVL.nCounter").Set("CompareType", "=").Set("CompareValue", "5").Set("CompareTimeout", "100"), args, args, null);
+            Assert.Throws<TestFailedException>(() =>
+                Runner().Execute(Step("CompareVariable").Set("CompareVariable", "PLC.App2.GVL.nCounter").Set("CompareType", "=").Set("CompareValue", "6").Set("CompareTimeout", "100"), args, args, null));
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Factories;
+using PELTELOR.ElreVia.TestManager.MessageService;
+using PELTELOR.ElreVia.TestManager.Storage;
+using Xunit;
+
+namespace TestDriverSystem.Tests
+{
+    public class SystemDriverTests
+    {
+        static readonly Lazy<bool> s_host = new Lazy<bool>(() => { ComponentManager.Singleton.CreateSystemInstances(null); return true; });
+
+        /// <summary>The runner as the test manager finds it (host started): a plug-in type implementing ITestRunner2, by its name.</summary>
+        static ITestRunner2 Runner()
+        {
+            _ = s_host.Value;
+            return ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestRunner2).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestRunner2>(g))
+                .Single(r => r.Name == "TestManager.System");
+        }
+
+        static TestAction Step(string stVerb) => new TestAction(stVerb, "TestManager.System", stVerb);
+
+        /// <summary>The host's message patterns (the test manager's factory, by its type guid) for one expected prompt.</summary>
+        static string ExpectPrompt(string stMessage, PromptResult answer)
+        {
+            var factory = ComponentManager.Singleton.CreateInstance<ITestMessageHandlingFactory>(new Guid("{AD5026D1-1B61-4541-B3DC-A2BB0F333325}"));
+            IMessagePatterns patterns = factory.CreateMessagePatterns();
+            IMessagePattern pattern = factory.CreateMessagePattern();
+            pattern.Type = MessageType.Prompt;
+            pattern.Message = stMessage;
+            pattern.Result = answer;
+            patterns.Add(pattern);
+            return patterns.Save();
+        }
+
+        [Fact]
+        public void AnInstalledMessageHandlerAnswersTheExpectedPromptAndReportsOneThatNeverCame()
+        {
+            ITestRunner2 runner = Runner();
+            var args = new TestCaseArguments();
+            IMessageService original = SystemInstances.Engine.MessageService;
+
+            runner.Execute(Step("InstallMessageHandler").Set("Identifier", "h1").Set("Messages", ExpectPrompt("Overwrite *?", PromptResult.Yes))
+                .Set("OtherMessages", "Ignore"), args, args, null);
+            Assert.Equal(PromptResult.Yes, SystemInstances.Engine.MessageService.Prompt("Overwrite a.txt?", PromptChoice.YesNo, PromptResult.No));
+            runner.Execute(Step("UninstallAndCheckMessageHandler").Set("Identifier", "h1"), args, args, null);
+            Assert.Same(original, SystemInstances.Engine.MessageService);
+
+            runner.Execute(Step("InstallMessageHandler").Set("Identifier", "h2").Set("Messages", ExpectPrompt("Delete *?", PromptResult.Yes))
+                .Set("OtherMessages", "Ignore"), args, args, null);
+            Assert.Throws<TestFailedException>(() => runner.Execute(Step("UninstallAndCheckMessageHandler").Set("Identifier", "h2"), args, args, null));
+            Assert.Same(original, SystemInstances.Engine.MessageService);
+        }
+
+        [Fact]
+        public void DelayAndTimerStepsMeasureAndLogTheTime()
+        {
+            ITestRunner2 runner = Runner();
+            var args = new TestCaseArguments();
+            var context = new Context();
+            string log = Path.Combine(Path.GetTempPath(), "timer-" + Guid.NewGuid().ToString("N") + ".log");
+            try
+            {
+                var watch = Stopwatch.StartNew();
+                runner.Execute(Step("StartTimer").Set("TimerName", "t1"), args, args, context);
+                runner.Execute(Step("Delay").Set("DelayTime", "50"), args, args, context);
+                runner.Execute(Step("StopTimer").Set("TimerName", "t1").Set("LogFile", log), args, args, context);
+                Assert.True(watch.ElapsedMilliseconds >= 50);
+                Assert.Contains("t1", File.ReadAllText(log));
+                Assert.Throws<TestFailedException>(() => runner.Execute(Step("StopTimer").Set("TimerName", "t1"), args, args, context));
+            }
+            finally
+            {
+                File.Delete(log);
+            }
+        }
+
+        [Fact]
+        public void ExecuteExternalCommandChecksTheExitCodeAndOutput()
+        {
+            ITestRunner2 runner = Runner();
+            var args = new TestCaseArguments(new TestCaseArgument("out", null));
+            runner.Execute(Step("ExecuteExternalCommand").Set("Command", "/bin/sh").Set("Arguments", "-c \"echo hello; exit 3\"")
+                .Set("WaitForExit", "5000").Set("IgnoreExitTimeout", "false").Set("ExitCode", "3").Set("StdOutVar", "out"), args, args, new Context());
+            Assert.Equal("hello", ((string)args.Find("out").Value).Trim());
+            Assert.Throws<TestFailedException>(() => runner.Execute(Step("ExecuteExternalCommand").Set("Command", "/bin/sh")
+                .Set("Arguments", "-c \"exit 1\"").Set("WaitForExit", "5000").Set("IgnoreExitTimeout", "false").Set("ExitCode", "0"), args, args, new Context()));
+        }
+
+        class Context : IExecutionContext, IScopeObjects, IReportHelper
+        {
+            readonly Dictionary<string, object> _objects = new Dictionary<string, object>();
+
+            public bool IsCalibration => false;
+            public IScopeObjects ScopeObjects => this;
+            public IReportHelper ReportHelper => this;
+
+            public ITesteeVersionInformations2 TesteeVersions => null;
+            public bool AddResultInformation(string stInformation, Scope scope = Scope.Execution) => true;
+            public void AddFile(string stFilePath, out string stInternalName) => throw new NotSupportedException();
+            public Stream CreateFile(string stBaseName, out string stInternalName) => throw new NotSupportedException();
+
+            public void Add(string stName, object state, Scope scope) => _objects[scope + stName] = state;
+            public bool Contains(string stName, Scope scope) => _objects.ContainsKey(scope + stName);
+            public object Get(string stName, Scope scope) => _objects[scope + stName];
+            public void Remove(string stName, Scope scope) => _objects.Remove(scope + stName);
+        }
+    }
+}

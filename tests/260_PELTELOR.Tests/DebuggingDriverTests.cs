@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using Xunit;
+
+namespace TestDrvDebugging.Tests
+{
+    /// <summary>
+    /// The driver is optional: it works only when the host's test driver activator signs its plug-in guid. This
+    /// build's host has no activator (licensing always refuses), so the test manager finds the runner but it offers
+    /// no verbs and refuses to run.
+    /// </summary>
+    public class DebuggingDriverTests
+    {
+        static readonly Lazy<bool> s_host = new Lazy<bool>(() => { ComponentManager.Singleton.CreateSystemInstances(null); return true; });
+
+        static void AssertRefused(string stVerb)
+        {
+            _ = s_host.Value;
+            ITestRunner2 runner = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestRunner2).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestRunner2>(g))
+                .Single(r => r.Name == "ElreVia.Debugging");
+            var step = new TestAction(stVerb, "ElreVia.Debugging", stVerb);
+            Assert.Empty(runner.Verbs);
+            var ex = Assert.Throws<TestPreconditionsException>(() => runner.Execute(step, new TestCaseArguments(), new TestCaseArguments(), null));
+            Assert.Equal("TestDriver is not enabled.", ex.Message);
+        }
+
+        [Fact]
+        public void BreakpointVerbsAreRefusedWithoutTheActivator()
+        {
+            AssertRefused("NewBreakpoint");
+        }
+
+        [Fact]
+        public void SteppingVerbsAreRefusedWithoutTheActivator()
+        {
+            AssertRefused("StepOver");
+        }
+    }
+}

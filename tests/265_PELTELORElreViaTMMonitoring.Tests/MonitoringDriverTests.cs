@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using Xunit;
+
+namespace TMMonitoring.Tests
+{
+    /// <summary>
+    /// The driver is optional: it works only when the host's test driver activator signs its plug-in guid.
+    /// This build's host has no activator (licensing always refuses), so the test manager finds the runner
+    /// but it offers no verbs and refuses to run.
+    /// </summary>
+    public class MonitoringDriverTests
+    {
+        const string RUNNER = "ElreVia.Monitoring";
+        static readonly Lazy<bool> s_host = new Lazy<bool>(() => { ComponentManager.Singleton.CreateSystemInstances(null); return true; });
+
+        static void AssertRefused(string stVerb)
+        {
+            _ = s_host.Value;
+            ITestRunner2 runner = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestRunner2).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestRunner2>(g))
+                .Single(r => r.Name == RUNNER);
+            var step = new TestAction(stVerb, RUNNER, stVerb);
+            Assert.Empty(runner.Verbs);
+            var ex = Assert.Throws<TestPreconditionsException>(() => runner.Execute(step, new TestCaseArguments(), new TestCaseArguments(), null));
+            Assert.Equal("TestDriver is not enabled.", ex.Message);
+        }
+
+        [Fact]
+        public void WriteVariableIsRefusedWithoutTheActivator()
+        {
+            AssertRefused("WriteVariable");
+        }
+
+        [Fact]
+        public void CompareVariableIsRefusedWithoutTheActivator()
+        {
+            AssertRefused("CompareVariable");
+        }
+
+        [Fact]
+        public void ApplicationStateIsRefusedWithoutTheActivator()
+        {
+            AssertRefused("ApplicationState");
+        }
+    }
+}
