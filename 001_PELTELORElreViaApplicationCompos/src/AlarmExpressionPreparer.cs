@@ -2,7 +2,7 @@ using System;
 
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using ACH.Helpers;
+using PELTELOR.ElreVia.ApplicationComposer.Helpers;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 
 namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator

@@ -714,6 +714,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
         long m_Pos;
         short m_Len;
 
+        public LPos(int nProj, Guid gdObj) : this(nProj, gdObj, -1, 0) { }
+
         public LPos(int nProj, Guid gdObj, long pos, short len)
         {
             m_nProj = nProj;

@@ -47,13 +47,13 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
     /// Two properties share the IObjectFactory type; they are told apart only by their property
     /// names.
     /// </summary>
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{3D8A1C5E-72B9-4F06-A4D3-9E1B60C7F285}")]
     public ISingleInstanceProvider<IObjectFactory> AlarmGroupObjectFactoryProvider { get; private set; }
     [InjectSingleInstance]
     public ISingleInstanceProvider<IAlarm> AlarmProvider { get; private set; }
     [InjectSingleInstance]
     public ISingleInstanceProvider<ILowerLimitObservation> LowerLimitObservationProvider { get; private set; }
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{B93F6E20-5D84-4A17-8C3B-E2A05D71F9C6}")]
     public ISingleInstanceProvider<IObjectFactory> AlarmConfigurationObjectFactoryProvider { get; private set; }
     [InjectSingleInstance]
     public ISingleInstanceProvider<IAlarmNotificationActionFactory> AlarmNotificationActionFactoryProvider { get; private set; }
@@ -105,7 +105,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
     [InjectSingleInstance(Shared = true)]
     public ISharedSingleInstanceProvider<IEngine> EngineProvider { get; private set; }
 
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{C2EA72E3-365C-4CFD-B148-513264C28446}")]
     public ISingleInstanceProvider<IObjectProperty> AutoGenPropertyProvider { get; private set; }
 
     [InjectSingleInstance(Shared = true)]
@@ -118,10 +118,10 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
     /// Same interface as the next provider; the property name is what separates the project and
     /// library categories.
     /// </summary>
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{C8B35E71-2D9A-4F46-B0E3-5A7D19F2C684}")]
     public ISingleInstanceProvider<IInputAssistantCategory> AvailableVisualizationsInProjectInputAssistantCategoryProvider { get; private set; }
 
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{1F6A9D24-8B35-4C71-9E02-D3B4C58A7E16}")]
     public ISingleInstanceProvider<IInputAssistantCategory> AvailableVisualizationsInLibrariesInputAssistantCategoryProvider { get; private set; }
 
 

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.PouObject;
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using ACH.Helpers;
+using PELTELOR.ElreVia.ApplicationComposer.Helpers;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Core.ApplicationObject;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using PELTELOR.ElreVia.Composer;
 using System.Windows.Forms;
-using ACH.Helpers;
+using PELTELOR.ElreVia.ApplicationComposer.Helpers;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.LanguageModelUtilities;

@@ -15,8 +15,8 @@ using PELTELOR.ElreVia.TextDocument;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.ACHelpers;
-using PELTELOR.ElreVia.ACHelpers.Helpers;
+using PELTELOR.ElreVia.ApplicationComposer;
+using PELTELOR.ElreVia.ApplicationComposer.Helpers;
 
 using PELTELOR.ElreVia.ApplicationComposerAlarmGenerator.Properties;
 

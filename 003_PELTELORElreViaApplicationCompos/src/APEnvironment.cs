@@ -142,10 +142,10 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis
     public void InjectionComplete()
     { }
 
-    [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
+    [PELTELOR.ElreVia.Core.ComponentModel.InjectSpecificInstance("{C8B35E71-2D9A-4F46-B0E3-5A7D19F2C684}")]
     public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory> AvailableVisualizationsInProjectInputAssistantCategoryProvider { get; private set; }
 
-    [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
+    [PELTELOR.ElreVia.Core.ComponentModel.InjectSpecificInstance("{1F6A9D24-8B35-4C71-9E02-D3B4C58A7E16}")]
     public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<PELTELOR.ElreVia.InputAssistant.IInputAssistantCategory> AvailableVisualizationsInLibrariesInputAssistantCategoryProvider { get; private set; }
 
     [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
@@ -199,7 +199,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis
     [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
     public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<PELTELOR.ElreVia.Composer.ICompileInfo3> CompileInfoBufferedProvider { get; private set; }
 
-    [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance()]
+    [PELTELOR.ElreVia.Core.ComponentModel.InjectSpecificInstance("{C2EA72E3-365C-4CFD-B148-513264C28446}")]
     public PELTELOR.ElreVia.Core.ComponentModel.ISingleInstanceProvider<PELTELOR.ElreVia.Core.Objects.IObjectProperty> AutoGenPropertyProvider { get; private set; }
 
     [PELTELOR.ElreVia.Core.ComponentModel.InjectSingleInstance(Shared = true)]

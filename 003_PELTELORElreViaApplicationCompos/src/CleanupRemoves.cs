@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Utilities;

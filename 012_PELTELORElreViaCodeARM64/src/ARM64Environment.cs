@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.CodeARM64
         public DependencyBag()
         {
             // Fills the injected properties; they stay unset until this call returns.
-            ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+            ComponentModel.Singleton.InjectDependencies(this, GetType());
         }
 
         [InjectSingleInstance(Shared = true)]

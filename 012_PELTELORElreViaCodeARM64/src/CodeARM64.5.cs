@@ -235,7 +235,7 @@ namespace PELTELOR.ElreVia.CodeARM64
             if( op.Code == Operator.NUMERIC_SIGN_PLUS )
                 return false;
 
-            bool bDiv = op.Code == Operator.DIV || op.Code == Operator.DIV_ASSIGN;
+            bool bDiv = op.Code == Operator.Div || op.Code == Operator.DivAssign;
 
             // Integer division goes external only when m_bDIVExternal is set. The helper is chosen
             // by signedness and width, for example ULINT gives uint64_div and INT gives int32_div.

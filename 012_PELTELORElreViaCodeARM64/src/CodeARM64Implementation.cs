@@ -181,12 +181,12 @@ namespace PELTELOR.ElreVia.CodeARM64
 					if (bIsLType)
 						lShiftRight = 64 - (l % 64);
 					return CodeOperatorConst(Operator.ShiftRotateRight, tc, reg1, lShiftRight, ref regDest, bOp1IsConst);
-				case Operator.LE:
-				case Operator.LT:
-				case Operator.EQ:
-				case Operator.GE:
-				case Operator.GT:
-				case Operator.NE:
+				case Operator.LessEqual:
+				case Operator.Less:
+				case Operator.Equal:
+				case Operator.GreaterEqual:
+				case Operator.Greater:
+				case Operator.NotEqual:
 				case Operator.SemEQ:
 				case Operator.SemNE:
 				case Operator.SemLT:

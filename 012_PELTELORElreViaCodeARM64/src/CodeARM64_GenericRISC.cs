@@ -366,7 +366,7 @@ namespace PELTELOR.ElreVia.CodeARM64
 			switch( op ) {
 				case Operator.LOGICALNOT:
 				case Operator.XOR: // rd = rn XOR MASK (ffff)
-					uiInst = 0x12000000; // 32-bit
+					uiInst = 0x52000000; // 32-bit
 					break;
 				case Operator.LOGICALOR:
 				case Operator.OR:
@@ -374,7 +374,7 @@ namespace PELTELOR.ElreVia.CodeARM64
 					break;
 				case Operator.LOGICALAND:
 				case Operator.AND:
-					uiInst = 0x52000000; // 32-bit
+					uiInst = 0x12000000; // 32-bit
 					break;
 				default:
 					Assert( false, "Invalid LogicalImmediate operator!" );
@@ -398,12 +398,12 @@ namespace PELTELOR.ElreVia.CodeARM64
 		}
 
 
-		private uint MakeLogicalShiftedRegister(Operator op, IRegister reg1, IRegister reg2, IRegister regDest, bool b64Bit, uint uiShiftIn) {
+		private uint MakeLogicalShiftedRegister(Operator op, IRegister reg1, IRegister reg2, IRegister regDest, bool b64Bit, uint uiShiftIn = 0) {
 			uint uiInst = 0;
 			switch( op ) {
 				case Operator.LOGICALNOT:
 				case Operator.XOR: // rd = rn XOR MASK (ffff)
-					uiInst = 0x0A000000; // 32-bit
+					uiInst = 0x4A000000; // 32-bit
 					break;
 				case Operator.LOGICALOR:
 				case Operator.OR:
@@ -411,7 +411,7 @@ namespace PELTELOR.ElreVia.CodeARM64
 					break;
 				case Operator.LOGICALAND:
 				case Operator.AND:
-					uiInst = 0x4A000000; // 32-bit
+					uiInst = 0x0A000000; // 32-bit
 					break;
 				default:
 					Assert( false, "Invalid LogicalImmediate operator!" );
@@ -470,11 +470,11 @@ namespace PELTELOR.ElreVia.CodeARM64
 				case Operator.IEEE754SubNew: // 32-bit float, single-precision subtract
 					uiInst = 0x1E203800;
 					break;
-				case Operator.MUL:
+				case Operator.Mul:
 				case Operator.IEEE754MulNew: // 32-bit float, single-precision multiply
 					uiInst = 0x1E200800;
 					break;
-				case Operator.DIV:
+				case Operator.Div:
 				case Operator.IEEE754DivNew: // 32-bit float, single-precision divide
 					uiInst = 0x1E201800;
 					break;
@@ -502,7 +502,7 @@ namespace PELTELOR.ElreVia.CodeARM64
 			// 32-bit form.
 			bool b64Bit = IsLType(tc);
 			switch( op ) {
-				case Operator.DIV:
+				case Operator.Div:
 				case Operator.IEEE754DivNew:
 					if( IsSigned(tc) ) {
 						uiInst = 0x1AC00C00; // SDIV
@@ -757,26 +757,26 @@ namespace PELTELOR.ElreVia.CodeARM64
 		public static Condition TranslateCondition(Operator op, bool bSigned, bool bFloatingPoint) {
 			Condition condBranch = Condition.None;
 			switch( op ) {
-				case Operator.EQ: // conditional branch if IEEE754 floating point equal, branch if zero flag is set
+				case Operator.Equal: // conditional branch if IEEE754 floating point equal, branch if zero flag is set
 				case Operator.IEEE754EQNew:
 					condBranch = Condition.EQ; break;
-				case Operator.NE: // conditional branch if IEEE754 floating point not equal, branch if zero flag is not set
+				case Operator.NotEqual: // conditional branch if IEEE754 floating point not equal, branch if zero flag is not set
 				case Operator.IEEE754NENew:
 					condBranch = Condition.NE; break;
-				case Operator.GT: // conditional branch if IEEE754 floating point greater than (unordered compare)
+				case Operator.Greater: // conditional branch if IEEE754 floating point greater than (unordered compare)
 				case Operator.IEEE754GTNew:
 					// For floating point bSigned must be true to get GT and GE; the unsigned
 					// conditions HI and CS are also true when an operand is NaN.
 					condBranch = bSigned ? Condition.GT : Condition.HI; break;
-				case Operator.GE: // conditional branch if IEEE754 floating point greater than or equal (unordered compare)
+				case Operator.GreaterEqual: // conditional branch if IEEE754 floating point greater than or equal (unordered compare)
 				case Operator.IEEE754GENew:
 					condBranch = bSigned ? Condition.GE : Condition.CS; break;
-				case Operator.LT:
+				case Operator.Less:
 				case Operator.IEEE754LTNew:
 					// Floating-point less-than uses MI and less-or-equal uses LS because after a
 					// float compare these are false for unordered operands.
 					condBranch = bFloatingPoint ? Condition.MI : (bSigned ? Condition.LT : Condition.CC); break;
-				case Operator.LE:
+				case Operator.LessEqual:
 				case Operator.IEEE754LENew:
 					condBranch = bFloatingPoint ? Condition.LS : (bSigned ? Condition.LE : Condition.LS); break;
 			}
@@ -790,22 +790,22 @@ namespace PELTELOR.ElreVia.CodeARM64
 		public static Condition TranslateConditionUnordered(Operator op) {
 			Condition condBranch = Condition.None;
 			switch( op ) {
-				case Operator.EQ: // conditional branch if IEEE754 floating point equal, branch if zero flag is set
+				case Operator.Equal: // conditional branch if IEEE754 floating point equal, branch if zero flag is set
 				case Operator.IEEE754EQNew:
 					condBranch = Condition.EQ; break;
-				case Operator.NE: // conditional branch if IEEE754 floating point not equal, branch if zero flag is not set
+				case Operator.NotEqual: // conditional branch if IEEE754 floating point not equal, branch if zero flag is not set
 				case Operator.IEEE754NENew:
 					condBranch = Condition.NE; break;
-				case Operator.GT: // conditional branch if IEEE754 floating point greater than (unordered compare)
+				case Operator.Greater: // conditional branch if IEEE754 floating point greater than (unordered compare)
 				case Operator.IEEE754GTNew:
 					condBranch = Condition.HI; break;
-				case Operator.GE: // conditional branch if IEEE754 floating point greater than or equal (unordered compare)
+				case Operator.GreaterEqual: // conditional branch if IEEE754 floating point greater than or equal (unordered compare)
 				case Operator.IEEE754GENew:
 					condBranch = Condition.PL; break;
-				case Operator.LT:
+				case Operator.Less:
 				case Operator.IEEE754LTNew:
 					condBranch = Condition.LT; break;
-				case Operator.LE:
+				case Operator.LessEqual:
 				case Operator.IEEE754LENew:
 					condBranch = Condition.LE; break;
 			}

@@ -3,6 +3,7 @@ namespace PELTELOR.ElreVia.CodeARM64 {
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.Utilities;
+	using System;
 	using System.Collections.Generic;
 	using System.IO;
 	using System.Text;

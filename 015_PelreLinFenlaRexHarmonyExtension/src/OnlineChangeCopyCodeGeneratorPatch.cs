@@ -122,7 +122,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Compiler35180Patch
                 return false;
             }
             //VarAddress.M
-            int newVarAddress = GetDirectVarAddress(variable, out int newBitOffset );
+            int newVarAddress = GetDirectVarAddress(variable as IVariable, out int newBitOffset );
 
             if(newVarAddress == -1)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyHub.Itf;
 using PELTELOR.ElreVia.OnlineUI;

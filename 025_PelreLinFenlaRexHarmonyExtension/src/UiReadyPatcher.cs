@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceEditorPatch
     #region Public Constructors
 
     public UiReadyPatcher()
-      : base(EventId.UI_READY)
+      : base(EventId.UIReady)
     {
     }
 

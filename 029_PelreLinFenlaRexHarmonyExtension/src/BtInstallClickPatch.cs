@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceScan;
 using PelreLin.FenlaRex.CommonUtilities;

@@ -1158,7 +1158,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                             {
                                 if (connectorInterface.ConnectorId == conn.ConnectorId)
                                 {
-                                    listAdapterGuid.Add(new AdapterGuid(subGuid, conn.Adapters[0]));
+                                    listAdapterGuid.Add(new AdapterGuid(subGuid, (IAdapter)conn.Adapters[0]));
                                 }
                             }
                         }

@@ -26,7 +26,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
         /// </summary>
         public static bool Prefix(object __instance, IMetaObject metaobject, LList<ScannedDevice> subList, bool bEmptySlots, int iExplicitConnectorId, int iExplicitIndex)
         {
-            if (!Utilities.IsScanEnhanceTargetDevice(__instance, out var scanControlEx))
+            if (!Utilities.IsScanEnhanceTargetDevice(__instance, out ScanControlEx scanControlEx))
                 return true;
 
             GetSubObjects(scanControlEx, metaobject, subList, bEmptySlots, iExplicitConnectorId, iExplicitIndex);

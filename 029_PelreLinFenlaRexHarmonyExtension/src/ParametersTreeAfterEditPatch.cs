@@ -16,7 +16,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
         /// </summary>
         public static void Postfix(object __instance, TreeTableViewEditEventArgs e)
         {
-            if (!Utilities.IsScanEnhanceTargetDevice(__instance, out var scanControlEx) || e == null) return;
+            if (!Utilities.IsScanEnhanceTargetDevice(__instance, out ScanControlEx scanControlEx) || e == null) return;
             
             // Edits committed because the close button took focus are not validated.
             if (scanControlEx.IsButtonCloseFocused()) return;

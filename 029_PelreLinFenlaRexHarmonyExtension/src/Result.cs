@@ -29,5 +29,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
         /// Enabled has no display text and is not one of the shown comparison results.
         /// </summary>
         Enabled = 64,
+
+        // Other names of the results above that the comparers use (added for this build): a device not yet found in the
+        // other list has no result; a device whose children differ is changed.
+        NotFound = None,
+        ChildrenChanged = Changed,
     }
 }

@@ -27,7 +27,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
         {
             // Returns true only when the executor reports no error; any other error code yields
             // false, and sResult holds whatever the executor wrote.
-            return _exectuor.Execute(onlineDevice, sCmd, false, true, out sResult) == ErrorCode.EC_NO_ERROR;
+            return _exectuor.Execute(onlineDevice, sCmd, false, true, out sResult) == ErrorCode.Unknown;
         }
 
         internal void WarmRestart(IOnlineDevice16 shellOnlineDev)

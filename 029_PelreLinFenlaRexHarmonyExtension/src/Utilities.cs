@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
         private static readonly BindingFlags NON_PUBLIC_INSTANCE = BindingFlags.NonPublic | BindingFlags.Instance;
         private static readonly IList<int> _scanEnhanceTargetDeviceTypeList = new List<int>
         {
-            Core.Interface.Constants.DeviceTypeConstants.ETHERCAT_MASTER_DEVICE_TYPE
+            DeviceTypeConstants.ETHERCAT_MASTER_DEVICE_TYPE
         };
 
         internal static bool IgnoreUnknownDevices { get; set; }
@@ -200,7 +200,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
             return typeof(ScanControl).GetMethod(name, NON_PUBLIC_INSTANCE);
         }
 
-        internal static bool IsScanEnhanceTargetDevice(object __instance, out ScanControlEx scanControl)
+        internal static bool IsScanEnhanceTargetDevice(this object __instance, out ScanControlEx scanControl)
         {
             scanControl = null;
 
@@ -501,7 +501,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                 // method opened is closed again.
                 bool disconnect = !iOnlineMasterDevice.IsConnected;
 
-                if (!shellCmdService.Connect((IOnlineDevice)iOnlineMasterDevice))
+                if (!shellCmdService.Connect(iOnlineMasterDevice))
                 {
                     return;
                 }
@@ -522,6 +522,21 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 
                 if (arr.Length > 0 && arr[arr.Length - 1].Contains(@"[Run]"))
                 {
+                    ShowPreSettingDialog(iOnlineMasterDevice);
+                }
+
+                if (disconnect)
+                {
+                    shellCmdService.Disconnect();
+                }
+            }
+        }
+
+        // The WPF dialog is shown from a method of its own (moved here for this build), so that the method above also runs where
+        // WPF does not (Mono compiles a method with all the types it names).
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowPreSettingDialog(IOnlineDevice16 iOnlineMasterDevice)
+        {
                     DeviceScanPreSettingDialog dialog = new DeviceScanPreSettingDialog();
                     DeviceScanPreSettingVM viewModel = new DeviceScanPreSettingVM(dialog, iOnlineMasterDevice);
                     dialog.DataContext = viewModel;
@@ -532,13 +547,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                         Owner = SystemInstances.FrameForm.Handle
                     };
                     dialog.ShowDialog();
-                }
-
-                if (disconnect)
-                {
-                    shellCmdService.Disconnect();
-                }
-            }
         }
 
         public static Guid GetMasterGuid()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Windows;
@@ -80,8 +81,11 @@ namespace PelreLin.FenlaRex.AddonManagement
             {
                 AggregateCatalog catalog = new AggregateCatalog();
                 // Without the folder the catalog stays empty, but composition still runs.
+                // (This build: the catalog holds the types of each add-on assembly that can be loaded, so that an
+                // add-on whose WPF dialogs can't be loaded under Mono is imported; a DirectoryCatalog stops at them.)
                 if (System.IO.Directory.Exists(path))
-                    catalog.Catalogs.Add(new DirectoryCatalog(path));
+                    foreach (string file in System.IO.Directory.GetFiles(path, "*.dll"))
+                        catalog.Catalogs.Add(new TypeCatalog(LoadableTypes(file)));
 
                 _containers.Add(new CompositionContainer(catalog));
 
@@ -92,6 +96,23 @@ namespace PelreLin.FenlaRex.AddonManagement
 
         }
 
+
+        /// <summary>Written for this build: the types of the assembly file that can be loaded (none when it is no assembly).</summary>
+        static IEnumerable<Type> LoadableTypes(string file)
+        {
+            try
+            {
+                return System.Reflection.Assembly.Load(System.Reflection.AssemblyName.GetAssemblyName(file)).GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(type => type != null);
+            }
+            catch (BadImageFormatException)
+            {
+                return new Type[0];
+            }
+        }
 
         #region Dispose
         private bool disposedValue;

@@ -105,7 +105,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
       IDiaDeviceProperty? devProperty = (IDiaDeviceProperty?) null;
       if (checkSimulation && AxDeviceConfigHelper.IsSimulation(deviceObj, out devProperty))
         return false;
-      return devProperty != null && devProperty.Id.ProductType == ProductType.Controller;
+      return devProperty != null && devProperty.Id.ProductType == ProductType.Plc;
     }
 
     public static bool IsSimulation(IDeviceObject? deviceObj)

@@ -59,7 +59,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         /// </summary>
         public IList<IConditionalParameter> GetParameters(IDeviceObject16 devObj)
         {
-            IProjectHandle prjHandle = ((IObject)devObj).MetaObject.ProjectHandle;
+            int prjHandle = ((IObject)devObj).MetaObject.ProjectHandle;
             Guid ctrGuid = PSHelper.GetRootControllerGuid(((IObject)devObj).MetaObject.ObjectGuid, prjHandle);
             // The cast result is used without a null check. If the root controller object is not
             // an IDeviceObject5, evaluating the controller filter throws.

@@ -205,7 +205,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                 if (_configuration == null)
                 {
                     //The client path can't be passed in because the editor factory is created during plugin init.
-                    _configuration = new ConditionalParamConfigurationProvider().Create(clientPath: null);
+                    _configuration = new ConditionalParamConfigurationProvider().Create(path: null);
                 }
                 return _configuration;
             }

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Controls;
 using PelreLin.FenlaRex.Core.Interface;
-using IConditionalValueHandler = RALLAVIK.AXDeviceConfig.Interface.IConditionalValueHandler;
+using IConditionalValueHandler = PelreLin.FenlaRex.AXDeviceConfig.IConditionalValueHandler;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

@@ -386,7 +386,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
             try
             {
                 var deviceAssociationHandler = new DeviceAssociationHandler(ConfigData.DeviceConfigData.Instance());
-                deviceAssociationHandler.Process(e.ProjectHandle, obj, e.Stage == UpdatedStage.Before ? TriggerEventType.PreDeviceUpdate : TriggerEventType.PostDeviceUpdate);
+                deviceAssociationHandler.Process(e.ProjectHandle, obj, e.Stage == UpdatedStage.BeforeConverterUpdated ? TriggerEventType.PreDeviceUpdate : TriggerEventType.PostDeviceUpdate);
             }
             catch (Exception)
             {

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.WhiteBoard;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
-using IParameterHandler = RALLAVIK.AXDeviceConfig.Interface.IParameterHandler;
+using IParameterHandler = PelreLin.FenlaRex.AXDeviceConfig.IParameterHandler;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {

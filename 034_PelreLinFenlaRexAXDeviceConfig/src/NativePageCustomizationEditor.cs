@@ -63,7 +63,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                 return;
             }
 
-            ExecuteCustomized(_param, deviceEditorFrame.BaseDeviceEditors);
+            ExecuteCustomized(_param, new List<IBaseDeviceEditor>(deviceEditorFrame.BaseDeviceEditors));
         }
 
         public void Save(bool bCommit)

@@ -60,7 +60,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         /// The type is passed explicitly so a member declared on a base or other type can be
         /// targeted.
         /// </summary>
-        public static object InvokeMethod(string methodName, object target, Type type, BindingFlags bindingFlags, object[] args = null)
+        public static object InvokeMethod(string methodName, object target, Type type, BindingFlags bindingFlags, params object[] args)
         {
             if (target == null)
             {

@@ -1,6 +1,8 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     using System;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.TabularDeclarationEditor;
     using PelreLin.FenlaRex.CommonUtilities;

@@ -1,6 +1,8 @@
 namespace PelreLin.FenlaRex.AXDeviceConfig
 {
     using System;
+    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core;
     using System.Reflection;
     using PELTELOR.ElreVia.Controls.Controls;
     using PELTELOR.ElreVia.Core.Objects;

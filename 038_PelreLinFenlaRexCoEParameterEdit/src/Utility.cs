@@ -636,7 +636,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor
             return (index > TX_PDO_END_INDEX) || (index < RX_PDO_START_INDEX);
         }
 
-        public static IDeviceObject GetAssociatedDriveDeviceObject(IConnectorEditorFrame connectorEditor)
+        public static IDeviceObject GetAssociatedDriveDeviceObject(this IConnectorEditorFrame connectorEditor)
         {
             if (connectorEditor == null)
             {

@@ -111,7 +111,7 @@ namespace PelreLin.FenlaRex.CommonUtilities
       return obj.GetType().GetMethod(name, NON_PUBLIC_INSTANCE | BindingFlags.Static)?.Invoke(obj, args);
     }
 
-    public static object CreateInstance(Type classType, BindingFlags flags, object[] parameters)
+    public static object CreateInstance(this Type classType, BindingFlags flags, params object[] parameters)
     {
       return classType
         .GetTypeInfo()

@@ -8,5 +8,10 @@ namespace PelreLin.FenlaRex.ControlLib
         INVALID_VALUE    //0
         ,CONTROLLER_NODE_COMPILE    //1
         ,FIELDBUS_NODE_COMPILE   //2
+        // The names 034's validators tag their ValidateAfterCompile with (one per group of validators that must run
+        // once per device); added for this build after the three above, so their values stay.
+        ,ValidateAfterCompile = 3
+        ,AfterCompileOnline = 4
+        ,METHOD_IDENTIFIER_2011_09 = 5
     }
 }

@@ -28,7 +28,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
         {
             // Devices that do not match get MatchCode.None, so this validator is not applied to
             // them.
-            return IsTargetDevice(id) ? MatchCode.Ok : MatchCode.None;
+            return IsTargetDevice(id) ? MatchCode.Device : MatchCode.Unknown;
         }
 
         public virtual bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

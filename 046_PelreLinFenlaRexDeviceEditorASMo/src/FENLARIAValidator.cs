@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
         public MatchCode GetMatch(IDeviceIdentification id)
         {
             // we need to use DIAP config editor data of the device
-            return EditorConfigData.Instance.ConfigData.CanMatchDevice(id, "LocalBus") ? MatchCode.MatchWeakly : MatchCode.No;
+            return EditorConfigData.Instance.ConfigData.CanMatchDevice(id, "LocalBus") ? MatchCode.Common : MatchCode.Unknown;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
                 return result;
             }
 
-            if (Fieldbus.Remote_Master != prop.FieldbusType)
+            if (FBusType.Remote_Master != prop.FieldbusType)
             {
                 return result;
             }
@@ -151,7 +151,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
                 IDiaDeviceProperty prop;
                 // A child whose device property can't be found doesn't count, so unknown devices
                 // never push the master over the limit.
-                if (obj != null && DiaDeviceRepo.GetDeviceProperty(obj.DeviceIdentificationNoSimulation, out prop) && prop.Id.DeviceCategory == DeviceCategory.NIO)
+                if (obj != null && DiaDeviceRepo.GetDeviceProperty(obj.DeviceIdentificationNoSimulation, out prop) && prop.Id.DeviceCategory == DeviceCategory.NIODevice)
                 {
                     ++num;
                 }

@@ -1,5 +1,6 @@
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigurableComponent.ParameterProvider;
+using PelreLin.FenlaRex.DeviceEditor.ASModules.Models;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System.Collections.ObjectModel;

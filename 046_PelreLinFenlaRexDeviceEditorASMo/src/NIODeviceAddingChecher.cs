@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
             // by the watcher.
             if (ids == null)
             {
-                return MatchCode.No;
+                return MatchCode.Unknown;
             }
 
             foreach (var id in ids)
@@ -44,11 +44,11 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
                 {
                     // A single NIO device in the batch is enough for this checker to take part;
                     // the rest are counted later.
-                    return MatchCode.MatchDeviceX;
+                    return MatchCode.Device;
                 }
             }
 
-            return MatchCode.No;
+            return MatchCode.Unknown;
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
         {
             IDiaDeviceProperty prop;
             // Any id the repository can't resolve counts as non-NIO.
-            if (DiaDeviceRepo.GetDeviceProperty(id, out prop) && prop.Id.DeviceCategory == DeviceCategory.NIO)
+            if (DiaDeviceRepo.GetDeviceProperty(id, out prop) && prop.Id.DeviceCategory == DeviceCategory.NIODevice)
             {
                 return true;
             }

@@ -208,7 +208,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules
             {
                 // Checkers stop at the first refusal, so later checkers never run and never add
                 // messages once one has refused.
-                if (checker.GetMatch(deviceIds) != MatchCode.No)
+                if (checker.GetMatch(deviceIds) != MatchCode.Unknown)
                 {
                     if (!checker.CheckBeforeAdd(deviceIds, parentNode, result))
                     {

@@ -2,7 +2,7 @@ using PELTELOR.ElreVia.Compiler;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineDialog;
-using RALLAVIK.CoEParameterEditor.Itf;
+using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using ZALVIRIA.AXHub.Core;
 using GalaSoft.MvvmLight.Messaging;
 using System;

@@ -14,6 +14,8 @@ namespace PelreLin.FenlaRex.HarmonyHub.Itf
         BeforeCompile               = 1L << 1,
         AfterCompile                = 1L << 2,
         UIReady                     = 1L << 3,
-        ViewOpened                  = 1L << 4
+        ViewOpened                  = 1L << 4,
+        // The event 029's patcher waits for (added for this build): all system instances are created and initialized.
+        AllSystemInstancesCreatedAndReady = 1L << 5
     }
 }

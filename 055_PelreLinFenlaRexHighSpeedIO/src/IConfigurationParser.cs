@@ -64,7 +64,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
         /// <summary>
         /// bModify selects whether the object is fetched for editing or only for reading.
         /// </summary>
-        IMetaObject GetMetaObject(string functionIdentifier, bool bModify);
+        IMetaObject GetMetaObject(string functionIdentifier, bool bModify = false); // default: added for 056 (reads)
 
         Type GetLogicalFunctionClassType(string functionIdentifier);
 

@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
     /// <summary>
     /// Root model of the high-speed IO editor: pins, logical functions and messaging.
     /// </summary>
-    public interface IHighSpeedIOConfig : IDeviceObjectProvider, IProjectTreeEventHandler
+    public interface IHighSpeedIOConfig : IDeviceObjectProvider, IProjectTreeEventHandler, IConfigurableComponent // IConfigurableComponent: added for 056 (its editors load and update the configuration through it)
     {
         IList<IPhysicalChannel> PhysicalChannels { get; }
 

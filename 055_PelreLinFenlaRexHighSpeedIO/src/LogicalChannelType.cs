@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
     /// = 24.
     /// </summary>
     [Flags]
-    public enum LogicalChannelType
+    public enum LogicalChannelType : long // long since this build: 056 names more kinds than 32 bits hold
     {
         /// <summary>
         /// invalid type
@@ -117,6 +117,36 @@ namespace PelreLin.FenlaRex.HighSpeedIO
         /// <summary>
         /// v0.3.0.0
         /// </summary>
-        Counter_Enable = 1 << 20
+        Counter_Enable = 1 << 20,
+
+        // Added for this build: the channel kinds that part 056 (the editors of another version of this enum) names
+        // and that none above means; each is a bit of its own (after the 21 above, so their values stay). The
+        // other names 056 uses for the kinds above were pointed at the names above.
+        CoincidentOutput = 1L << 21,
+        DigitalInput = 1L << 22,
+        DigitalOutput = 1L << 23,
+        LineA = 1L << 24,
+        LineB = 1L << 25,
+        SsiClkSlaver = 1L << 26,
+        SSITRIGGER = 1L << 27,
+        AXIS1_PULSE_OUTPUT = 1L << 28,
+        AXIS2_PULSE_OUTPUT = 1L << 29,
+        PO0 = 1L << 30,
+        PO1 = 1L << 31,
+        PO2 = 1L << 32,
+        PO3 = 1L << 33,
+        PO_ERROR = 1L << 34,
+        CounterUpAndDown = 1L << 35,
+        CC_UP2 = 1L << 36,
+        CC_DOWN2 = 1L << 37,
+        CC_CLEAR = 1L << 38,
+        ExternalTrigger = 1L << 39,
+        ExternalTriggerDisable = 1L << 40,
+        ExternalTriggerRising = 1L << 41,
+        COUNTER_ID = 1L << 42,
+        COUNTER_CAP0 = 1L << 43,
+        COUNTER_CMP0 = 1L << 44,
+        AuxAIChannel = 1L << 45,
+        TempAIChannel = 1L << 46
     }
 }

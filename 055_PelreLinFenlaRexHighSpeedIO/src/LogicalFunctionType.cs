@@ -17,6 +17,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO
         /// <summary>
         /// pulse output
         /// </summary>
-        Po = 7
+        Po = 7,
+
+        // Added for this build: function kinds that part 056 names and that none above means (its other names for
+        // the kinds above were pointed at the names above).
+        Trigger = 8,
+        PoToggle = 9,
+        PoDirection = 10,
+        PWM2 = 11
     }
 }

@@ -77,12 +77,11 @@ namespace PelreLin.FenlaRex.Project
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            // The id hash is case-sensitive while Equals ignores case in the id. For example "ABC"
-            // and "abc" are equal but may hash differently, so hash-based lookups can miss them.
+            // The id is hashed ignoring case, as Equals compares it.
             int hash = _type.GetHashCode();
             if (_id != null)
             {
-                hash ^= _id.GetHashCode();
+                hash ^= StringComparer.OrdinalIgnoreCase.GetHashCode(_id);
             }
             if (_version != null)
             {

@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.Core.Views;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.ECATCycleTimeValidatorPatch
 {
@@ -396,7 +397,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ECATCycleTimeValidatorPatch
         /// Patching is deferred until the UI is shown, when the task editor types can be resolved
         /// by name.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.UISHOWN)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
         }
 

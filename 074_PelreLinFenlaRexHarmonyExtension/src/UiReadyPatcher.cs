@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatDeviceDescriptionConverterP
         /// Applies the patches only after the UI-ready event, because the target plugin initialises
         /// after the UI is drawn.
         /// </summary>
-        public UiReadyPatcher() : base(EventId.UiReady)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
         }
     }

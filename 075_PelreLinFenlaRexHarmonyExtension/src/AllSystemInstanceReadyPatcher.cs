@@ -11,6 +11,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatScanFactoryPatch
     [Export(typeof(IDIAPatcher))]
     public class AllSystemInstanceReadyPatcher : DIAPatcher<AllSystemInstanceReadyPatcher>
     {
-        public AllSystemInstanceReadyPatcher() : base(EventId.ALL_SYSTEMS_INSTANCE_READY) { }
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable) { }
     }
 }

@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatSDOSelectPatch
         /// Patching is delayed until the UI-ready event, when the host types can be resolved by
         /// name.
         /// </summary>
-        public UiReadyManualPatcher() : base(EventId.UiReady)
+        public UiReadyManualPatcher() : base(EventId.UIReady)
         {
 
         }

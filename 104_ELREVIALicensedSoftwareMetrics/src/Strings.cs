@@ -31,5 +31,6 @@ namespace ELREVIA.LicensedSoftwareMetrics
         internal static string NotYetSupported { get { return ResourceManager.GetString("NotYetSupported", Culture); } }
         internal static string SizeOnDeviceNotUpToDateHint { get { return ResourceManager.GetString("SizeOnDeviceNotUpToDateHint", Culture); } }
         internal static string Unlimited { get { return ResourceManager.GetString("Unlimited", Culture); } }
+        internal static string UserCodeSize { get { return ResourceManager.GetString("UserCodeSize", Culture); } }
     }
 }

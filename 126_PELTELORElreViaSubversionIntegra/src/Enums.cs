@@ -68,6 +68,9 @@ namespace PELTELOR.ElreVia.SubversionIntegration
 		Add = 11,
 		[ReleasedEnumMember()]
 		Remove = 12,
+		// Added for this build: the actions the script driver (234) checks selections for.
+		Finish = 13, CommitObjects = 14, OverwriteObjects = 15, LockObjects = 16, UnlockObjects = 17,
+		ObjectsInIgnoreOnCommit = 18, ObjectsNotInIgnoreOnCommit = 19, ResolveConflict = 20, Resolved = 21,
 	}
 
 

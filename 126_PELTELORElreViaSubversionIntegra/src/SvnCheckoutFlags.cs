@@ -45,5 +45,9 @@ namespace PELTELOR.ElreVia.SubversionIntegration
     /// <summary>Omit external items</summary>
     [Core.Components.ReleasedEnumMemberAttribute]
     OmitExternals = 0x200, // this is especially important when opening temporarily to get informations about the actual projects
+
+    // Added for this build: the flags the test driver (198) sets to open a checkout as a library or as a project.
+    UpdateAsLibrary = 0x400,
+    UpdateAsProject = 0x800,
   }
 }

@@ -143,7 +143,8 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.AlarmTable
                     // word widths can be compared directly with iMaxLength. SingleLine keeps Mono
                     // from wrapping the text at the proposed width.
                     szCurrentTest = TextRenderer.MeasureText(stCurrentTest, font, szCurrentTest, TextFormatFlags.NoPadding | TextFormatFlags.SingleLine);
-                    if (szCurrentTest.Width <= iMaxLength)
+                    // A word wider than the line on a line of its own stays there (too wide).
+                    if (szCurrentTest.Width <= iMaxLength || iCurrentStringResult == 0)
                     {
                         stCurrentMeasured = stCurrentTest;
                         iCurrentResult = szCurrentTest.Width;

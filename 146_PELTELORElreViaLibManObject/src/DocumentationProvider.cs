@@ -271,7 +271,7 @@ namespace PELTELOR.ElreVia.LibManObject
                         bool locationFound = entry.Value.TryGetValue(@"location", out locationValue);
                         if (locationFound)
                         {
-                            locationValue = locationValue.Replace(@"/", @"\");
+                            locationValue = locationValue.Replace('/', System.IO.Path.DirectorySeparatorChar);
 
                             string uri = System.IO.Path.Combine(stDocRootPath, locationValue);
                             s_CollectedUris[nProjectHandle.ToString() + entry.Key] = uri;
@@ -443,8 +443,8 @@ namespace PELTELOR.ElreVia.LibManObject
                     // targetDir\CodeMDecrypt.html after it has been written.
                     bool nameChanged = ChangeCorruptedName(entry.FullName, out stTarget);
                     
-                    stTarget = stTarget.Replace('/', '\\');
-                    stTarget = stTarget.TrimStart(new char[]{'\\'});
+                    stTarget = stTarget.Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar);
+                    stTarget = stTarget.TrimStart(new char[]{Path.DirectorySeparatorChar});
                     stTarget = Path.Combine(targetDir, stTarget);
                     // prevent directory traversal out of the extraction root path
                     if (Path.GetFullPath(stTarget).StartsWith(Path.GetFullPath(targetDir)))
@@ -1106,7 +1106,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
                 if (s_stRepositoryLocation == null)
                 {
-                    s_stRepositoryLocation = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData),@"AP\LibDoc");
+                    s_stRepositoryLocation = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), System.IO.Path.Combine("AP", "LibDoc"));
                 }
 
                 return s_stRepositoryLocation;

@@ -45,7 +45,7 @@ namespace PELTELOR.ElreVia.LibManObject
       // The loop ends only through this flag, within about one poll interval after the engine
       // exits.
       APEnvironment.Engine.Exiting += new EngineStateHandler(this.OnEngineExiting);
-      Thread thread = new Thread(new ThreadStart(this.WatchLoop));
+      Thread thread = new Thread(new ThreadStart(this.WatchLoop)) { IsBackground = true };
       thread.Start();
     }
 
@@ -168,9 +168,9 @@ namespace PELTELOR.ElreVia.LibManObject
         // Alternative codes compare in order, so the same codes in another order form a different
         // item.
         return obj is Item
-           && this.FirmCode == ((LibManObject.DongleWatcher.Item)obj).FirmCode
-           && this.ProductCode == ((LibManObject.DongleWatcher.Item)obj).ProductCode
-           && (this.AlternativeFirmCodes.SequenceEqual(((LibManObject.DongleWatcher.Item)obj).AlternativeFirmCodes));
+           && this.FirmCode == ((DongleWatcher.Item)obj).FirmCode
+           && this.ProductCode == ((DongleWatcher.Item)obj).ProductCode
+           && (this.AlternativeFirmCodes.SequenceEqual(((DongleWatcher.Item)obj).AlternativeFirmCodes));
       }
 
 

@@ -13,7 +13,8 @@ namespace PELTELOR.ElreVia.LibManObject
         None,
         SystemLibrary = 0x0001,
         LinkAllContent = 0x0002,
-        CalledFromRequiredLibraryProvider = 0x0004
+        CalledFromRequiredLibraryProvider = 0x0004,
+        PreventUseOfExistingPlaceholder = 0x0008
     }
 
     public enum EConsistencyResult

@@ -27,6 +27,7 @@ using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.RecipeManObject;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.LanguageModelUtilities; // ICrossRefCollection (this build: the stand-in host declares it there)
 using System.Xml.Serialization;
 
 

@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Utilities;
 namespace PELTELOR.ElreVia.InputAssistant
 {
 	[TypeGuid("{D2F02EDB-8505-46aa-A9FA-C12B12910F74}")]
-	public class InputAssistantService : IInputAssistantService
+	public partial class InputAssistantService : IInputAssistantService
 	{
 		#region IInputAssistantService Members
 

@@ -4,7 +4,6 @@ using System;
 using System.Runtime.InteropServices;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.Core.Action;
 using PELTELOR.ElreVia.Core.Document;
 using PELTELOR.ElreVia.Core.EventBroker;
 using PELTELOR.ElreVia.Core.LanguageModel;

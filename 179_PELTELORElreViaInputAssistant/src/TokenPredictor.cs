@@ -307,7 +307,7 @@ namespace PELTELOR.ElreVia.InputAssistant
     {
         private IEnumerable<IInputAssistantCategory> _categories;
 
-        public ExpectedIdentifierType(IEnumerable<IInputAssistantCategory> categories)
+        public ExpectedIdentifierType(params IInputAssistantCategory[] categories)
         {
             _categories = categories;
         }

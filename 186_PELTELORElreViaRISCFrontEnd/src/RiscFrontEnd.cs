@@ -339,17 +339,17 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 			{
 				iMisalignedBackend = BackEnd as IRiscBackEndMisalignedAccess;
 				RegPtr=iMisalignedBackend.GetGlobalDataPointer(tcAccess,
-					nAddress,iArea,ref nOffset,ref bBitfieldMisaligned);
+					nAddress,iArea,out nOffset,out bBitfieldMisaligned);
 			}
 			else if (BackEnd is IRiscBackEnd3)
 			{
 				/// BackEnd specific, see IRiscBackEnd3.GetGlobalDataPointer
 				RegPtr=(BackEnd as IRiscBackEnd3).GetGlobalDataPointer(tcAccess,
-							nAddress,iArea,ref nOffset);
+							nAddress,iArea,out nOffset);
 			}
 			else
 			{
-				RegPtr=BackEnd.GetGlobalDataPointer(nAddress,iArea,ref nOffset);
+				RegPtr=BackEnd.GetGlobalDataPointer(nAddress,iArea,out nOffset);
 			}
 			
 			
@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 								backend_atomic64.CodeLoadAbsoluteAtomic64(
 										ctype.Class,
 										RegPtr,RegIndex,nOffset,nScale,
-										ref bCodeLoadDone);
+										out bCodeLoadDone);
 										
 							if(bCodeLoadDone == true)
 							{
@@ -3111,14 +3111,14 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 							{
 								/// BackEnd-specific, see IRiscBackEnd3.GetGlobalDataPointer
 								RegPtr=(BackEnd as IRiscBackEnd3).GetGlobalDataPointer(TypeClass.Pointer,
-											nPointerOffset,nPointerArea,ref nOffset);
+											nPointerOffset,nPointerArea,out nOffset);
 							}
 							else
 							{
 								RegPtr=BackEnd.GetGlobalDataPointer(
 									nPointerOffset,
 									nPointerArea,
-									ref nOffset);
+									out nOffset);
 							}							
 							
 							// Call function
@@ -3288,14 +3288,14 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 							{
 								/// BackEnd-specific, see IRiscBackEnd3.GetGlobalDataPointer
 								RegPtr=(BackEnd as IRiscBackEnd3).GetGlobalDataPointer(TypeClass.Pointer,
-											nPointerOffset,nPointerArea,ref nOffset);
+											nPointerOffset,nPointerArea,out nOffset);
 							}
 							else
 							{
 								RegPtr=BackEnd.GetGlobalDataPointer(
 									nPointerOffset,
 									nPointerArea,
-									ref nOffset);
+									out nOffset);
 							}							
 							
 							// Call function

@@ -20,10 +20,13 @@ namespace ELREVIA.OpcUaClientEditor
         public static Func<IInputAssistantCategory[], IInputAssistantArgumentsFormatter, IInputAssistantArgumentsFormatter, IInputAssistantArgumentsFormatter,
             IInputAssistantArgumentsFormatter, IInputAssistantArgumentsFormatter, int, Guid, IWin32Window, string> CreateInputAssistantService()
         {
+            // the input assistant service (part 179) as the component model creates it by its type guid
             return (categories, programFormatter, functionBlockFormatter, functionFormatter, actionFormatter, methodFormatter, nProjectHandle, objectGuid, owner) =>
-                new InputAssistantService().Invoke(categories, programFormatter, functionBlockFormatter, functionFormatter, actionFormatter, methodFormatter,
-                    nProjectHandle, Guid.Empty, new[] { objectGuid }, owner, out Guid selectedObjectGuid);
+                PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IInputAssistantService>(GUID_INPUTASSISTANTSERVICE)
+                    .Invoke(categories, programFormatter, functionBlockFormatter, functionFormatter, actionFormatter, methodFormatter, nProjectHandle, objectGuid, owner);
         }
+
+        static readonly Guid GUID_INPUTASSISTANTSERVICE = new Guid("{D2F02EDB-8505-46aa-A9FA-C12B12910F74}");
 
         private static readonly Lazy<DependencyBag> s_bag = new Lazy<DependencyBag>(() => new DependencyBag());
     }

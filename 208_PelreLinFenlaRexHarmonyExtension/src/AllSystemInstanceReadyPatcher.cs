@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PackageManagerPatch
     public class AllSystemInstanceReadyPatcher : DIAPatcher<AllSystemInstanceReadyPatcher>
     {
         public AllSystemInstanceReadyPatcher()
-            : base(EventId.AllSystemInstancesReady)
+            : base(EventId.AllSystemInstancesAvailable)
         {
         }
     }

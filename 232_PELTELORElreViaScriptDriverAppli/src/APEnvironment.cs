@@ -85,7 +85,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         [InjectMultipleInstances(Shared = true, Optional = true)]
         public ISharedMultipleInstancesProvider<IComposerExtension3> ComposerExtensionsProvider { get; private set; }
 
-        [InjectSingleInstance(Shared = true)]
+        [InjectSpecificInstance("{E58C2B71-3D06-4F9A-A1E4-5B92C07D6F38}", Shared = true)]
         public ISharedSingleInstanceProvider<IObjectFactory> ModuleDeclObjectObjectFactoryProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
@@ -94,7 +94,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IMessageStorage> MessageStorageProvider { get; private set; }
 
-        [InjectSingleInstance(Shared = true)]
+        [InjectSpecificInstance("{D5A03E8B-6F12-4C49-A7B1-93E2F40C8D66}", Shared = true)]
         public ISharedSingleInstanceProvider<IMessageCategory> MessageCatModuleTreeProvider { get; private set; }
     }
 }

@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <summary>
         /// Access the ‘toplevel’ module instances (i.e. the ones that got added to the tree root with »Add module«).
         /// </summary>
-        public IList<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject>> get_toplevel_instances()
+        public IList<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject>> get_toplevel_instances()
         {
             // Top-level instances are the ones that carry top-level info.
             return
@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <summary>
         /// All module instances in the project.
         /// </summary>
-        public IList<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject>> get_all_instances()
+        public IList<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject>> get_all_instances()
         {
             return
                 SDH.GetAllModuleInstanceScriptObjects(
@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// Access the ‘toplevel’ modules.
         /// These are the ones that can be added to the tree root with »Add module« in the »Module repository« section of the device dialog.
         /// </summary>
-        public IList<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> get_toplevel_modules()
+        public IList<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> get_toplevel_modules()
         {
             // The repository is scanned first if it appears empty, so a fresh project still
             // returns modules.
@@ -76,7 +76,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
                         Composer.IModuleInstance mi = (Composer.IModuleInstance)mio;
                         return (null != mi.ToplevelInfo);
                     }
-                );
+                ).ToList();
 
             // A scan runs only when both lists are empty: no top-level instance exists in the
             // primary project and the repository knows no modules. If either one has entries, the
@@ -90,7 +90,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <summary>
         /// Access all KNOWN available modules.
         /// </summary>
-        public IList<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> get_all_modules()
+        public IList<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> get_all_modules()
         {
             ScanIfNecessary();   // ensures that the module repository is valid
             IList<Composer.IModule> lstModules = APEnvironment.ComposerHelper.ModuleHelpers.GetModuleRepository().AllModules;
@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <summary>
         /// Look up a module by its (qualified) name.
         /// </summary>
-        public ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule> find_module(string stQualifiedName)
+        public ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule> find_module(string stQualifiedName)
         {
             // Looks up the qualified name in the repository without scanning first, unlike the
             // list methods.
@@ -115,7 +115,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <param name="stInstanceName"></param>
         /// <param name="scriptMd"></param>
         /// <returns></returns>
-        public ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> add_toplevel_instance(string stInstanceName, ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule> scriptMd)
+        public ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> add_toplevel_instance(string stInstanceName, ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule> scriptMd)
         {
             Composer.IModuleHelpers2 mh2 = APEnvironment.ComposerHelper.ModuleHelpers as Composer.IModuleHelpers2;
             if (null != mh2 && null != APEnvironment.Engine.Projects.PrimaryProject)
@@ -193,10 +193,10 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// </summary>
         /// <param name="slot"></param>
         /// <returns></returns>
-        public IList<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> get_compatible_modules(ScriptEngine.BasicFunctionality.IScriptModuleSlot slot)
+        public IList<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> get_compatible_modules(ScriptEngine.BasicFunctionality.IScriptModuleSlot slot)
         {
-            IList<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> lstCompatible =
-                SDH.CreatePythonListOfTpye<ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>>(null);
+            IList<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>> lstCompatible =
+                SDH.CreatePythonListOfTpye<ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule>>(null);
 
             Composer.IModuleSlotDecl msd = (slot as ScriptModuleSlot).ComposerSlotDecl;
             bool isPointerType;
@@ -228,7 +228,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <summary>
         /// Adds a submodule instance, i.e. instance in a module slot.
         /// </summary>
-        public ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> add_submodule_instance(string stInstanceName, ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule> scriptMd, ScriptEngine.BasicFunctionality.IScriptModuleSlotInstance scriptSlot, int index)
+        public ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> add_submodule_instance(string stInstanceName, ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptModule> scriptMd, ScriptEngine.BasicFunctionality.IScriptModuleSlotInstance scriptSlot, int index)
         {
             #region preconditions
             if (!scriptSlot.is_submodule_slot)
@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
                 throw new Exception(String.Format(ScriptStrings.Exception_SlotHasNoMio, (scriptSlot as ScriptEngine.BasicFunctionality.IScriptModuleSlot).id));
             // The stub of the owning instance is taken from that instance's own project handle.
             // The new submodule is attached under this stub.
-            Objects.IMetaObjectStub superstub = SDH.GetStub(supermio.MetaObject.ProjectHandle, ((Composer.IModuleInstance)supermio).InstanceGuid);
+            Core.Objects.IMetaObjectStub superstub = SDH.GetStub(supermio.MetaObject.ProjectHandle, ((Composer.IModuleInstance)supermio).InstanceGuid);
 
             // The script slot id is matched against the instance slots case-insensitively with the
             // invariant culture. The first match wins. A slot that is found but does not implement
@@ -265,7 +265,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// <summary>
         /// Adds a reference instance with target reference object.
         /// </summary>
-        public ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> add_reference_instance(ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> scriptObj, ScriptEngine.BasicFunctionality.IScriptModuleSlotInstance scriptSlot, int index)
+        public ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> add_reference_instance(ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> scriptObj, ScriptEngine.BasicFunctionality.IScriptModuleSlotInstance scriptSlot, int index)
         {
             #region preconditions
             if (!scriptSlot.is_reference_slot)
@@ -276,7 +276,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
             Composer.IModuleInstanceObject supermio = ((ScriptModuleSlotInstance)scriptSlot).ModuleInstanceObject;
             if (null == supermio)
                 throw new Exception(String.Format(ScriptStrings.Exception_SlotHasNoMio, (scriptSlot as ScriptEngine.BasicFunctionality.IScriptModuleSlot).id));
-            Objects.IMetaObjectStub superstub = SDH.GetStub(supermio.MetaObject.ProjectHandle, ((Composer.IModuleInstance)supermio).InstanceGuid);
+            Core.Objects.IMetaObjectStub superstub = SDH.GetStub(supermio.MetaObject.ProjectHandle, ((Composer.IModuleInstance)supermio).InstanceGuid);
 
             // The reference target must resolve to a module instance object. The reference is
             // added to the module and does not create a new instance.
@@ -359,7 +359,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         /// </summary>
         /// <param name="stDeclObjectName"></param>
         /// <param name="stDeclObjectText"></param>
-        public ScriptEngine.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> create_module_declaration_object(string stDeclObjectName, string stDeclObjectText)
+        public ScriptEngine.BasicFunctionality.IExtendedObject<ScriptEngine.BasicFunctionality.IScriptObject> create_module_declaration_object(string stDeclObjectName, string stDeclObjectText)
         {
             Composer.IModuleDeclObject md = APEnvironment.ModuleDeclObjectObjectFactory.Create() as Composer.IModuleDeclObject;
             if (null != APEnvironment.Engine.Projects.PrimaryProject && null != md)
@@ -434,7 +434,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
             else
             {
                 // fallback: try batch execution
-                Commands.IStandardCommand cmd = cmdMgr.GetCommand(cmdGuid) as Commands.IStandardCommand;
+                Core.Commands.IStandardCommand cmd = cmdMgr.GetCommand(cmdGuid) as Core.Commands.IStandardCommand;
                 // The batch fallback runs only when the command exists and supplies batch
                 // arguments, and then it runs with no arguments. Otherwise nothing happens and no
                 // error is raised.

@@ -15,7 +15,7 @@ using PELTELOR.ElreVia.TextList;
 
 namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
 {
-    internal static class SDH
+    internal static partial class SDH
     {
         /// <summary>
         /// Returns the generator configuration only when the project holds exactly one; none or

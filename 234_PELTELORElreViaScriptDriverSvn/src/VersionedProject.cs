@@ -106,7 +106,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
         /// </summary>
         public void update(IEnumerable<object> objects, bool bRecursive, bool bOmitExternals)
         {
-            ((ScriptDriver.IVersionedProject)this).update(objects, bRecursive, bOmitExternals, false);
+            ((ScriptDriver.IVersionedProject7)this).update(objects, bRecursive, bOmitExternals, false);
         }
 
         public void update(IEnumerable<object> objects, bool bRecursive, bool bOmitExternals, bool bPreventTreeConflicts)
@@ -127,7 +127,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
         public void update_to(long revision, IEnumerable<object> objects,
                               bool bRecursive, bool bOmitExternals)
         {
-            ((ScriptDriver.IVersionedProject)this).update_to(revision, objects, bRecursive, bOmitExternals, false);
+            ((ScriptDriver.IVersionedProject7)this).update_to(revision, objects, bRecursive, bOmitExternals, false);
         }
 
         public void update_to(long revision, IEnumerable<object> objects,
@@ -145,7 +145,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
         public void update_to(DateTime revision, IEnumerable<object> objects,
                               bool bRecursive, bool bOmitExternals)
         {
-            ((ScriptDriver.IVersionedProject)this).update_to(revision, objects, bRecursive, bOmitExternals, false);
+            ((ScriptDriver.IVersionedProject7)this).update_to(revision, objects, bRecursive, bOmitExternals, false);
         }
 
         public void update_to(DateTime revision, IEnumerable<object> objects,
@@ -337,7 +337,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
 
         public void copy(string newLocation, string commit_message, bool base_revision, bool switch_to_new_location = false)
         {
-            ((ScriptDriver.IVersionedProject5)this).copy(new Uri(newLocation), commit_message, base_revision,
+            ((ScriptDriver.IVersionedProject6)this).copy(new Uri(newLocation), commit_message, base_revision,
                                                          switch_to_new_location);
         }
 
@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
 
         public void copy(string newLocation, string commit_message, bool switch_to_new_location = false)
         {
-            ((ScriptDriver.IVersionedProject2)this).copy(new Uri(newLocation), commit_message, switch_to_new_location);
+            ((ScriptDriver.IVersionedProject4)this).copy(new Uri(newLocation), commit_message, switch_to_new_location);
         }
 
         public void revert_project_to_revision(long revision, bool overwrite_local_changes = false)

@@ -4,6 +4,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Online;
     using PelreLin.FenlaRex.Core.Interface;
+    using ShellCmds = PelreLin.FenlaRex.Core.Interface.ShellCmds;
     using PelreLin.FenlaRex.CommonUtilities;
     using System;
 
@@ -44,7 +45,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
             {
                 try
                 {
-                    connectedDevAddress = ((IOnlineDevice4)shellOnlineDev).GetDeviceAddressInUse();
+                    connectedDevAddress = (IDeviceAddress)((IOnlineDevice4)shellOnlineDev).GetDeviceAddressInUse();
                     // The bracketed counter is the default minus the remaining retries, so with
                     // retryTimes 2 the attempts log -2, -1 and 0.
                     APEnvironment.LogWrapper.Debug(this.ToTypeFullName(), $"DeviceAddress: {connectedDevAddress} | Before connect [{DEFAULT_RETRY_TIMES - retryTimes}]");

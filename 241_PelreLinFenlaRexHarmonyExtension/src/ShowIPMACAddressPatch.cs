@@ -12,7 +12,8 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core.Security;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
@@ -313,7 +314,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch
     public class UiReadyManualPatcher : DIAPatcher<UiReadyManualPatcher>
     {
         public UiReadyManualPatcher()
-            : base(EventId.UiReady)
+            : base(EventId.UIReady)
         {
         }
 

@@ -67,17 +67,17 @@ namespace PELTELOR.ElreVia.TestDriverFileIO
 					{
 						case CheckType.Any:
 							if (!(Directory.Exists(stCheckPath) || File.Exists(stCheckPath)))
-								throw new TestFailedException(Strings.Error_NoFileOrDirectoryExists + stCheckPath);
+								throw new TestFailedException(String.Format(Strings.Error_NoFileOrDirectoryExists, stCheckPath));
 							break;
 						case CheckType.File:
 							// A directory at the path fails the file check even though File.Exists
 							// would already be false for it.
 							if (Directory.Exists(stCheckPath) || !File.Exists(stCheckPath))
-								throw new TestFailedException(Strings.Error_NoFileExists + stCheckPath);
+								throw new TestFailedException(String.Format(Strings.Error_NoFileExists, stCheckPath));
 							break;
 						case CheckType.Directory:
 							if (!Directory.Exists(stCheckPath) || File.Exists(stCheckPath))
-								throw new TestFailedException(Strings.Error_NoDirectoryExists + stCheckPath);
+								throw new TestFailedException(String.Format(Strings.Error_NoDirectoryExists, stCheckPath));
 							break;
 						default:
 							break;
@@ -87,7 +87,7 @@ namespace PELTELOR.ElreVia.TestDriverFileIO
 				{
 					// Fails if either a file or a directory exists at the path.
 					if (Directory.Exists(stCheckPath) || File.Exists(stCheckPath))
-						throw new TestFailedException(Strings.Error_NoFileOrDirectoryShouldExist + stCheckPath);
+						throw new TestFailedException(String.Format(Strings.Error_NoFileOrDirectoryShouldExist, stCheckPath));
 				}
 			}
 			catch (TestFailedException)
@@ -96,7 +96,7 @@ namespace PELTELOR.ElreVia.TestDriverFileIO
 			}
 			catch (Exception e)
 			{
-				throw new TestFailedException(Strings.Error_CheckExits + e.Message, e);
+				throw new TestFailedException(String.Format(Strings.Error_CheckExits, stCheckPath), e);
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.TestDriverFileIO
 	/// for execution, validation, configuration entries and editor pages.
 	/// </summary>
 	[TypeGuid("{C8C4A4DA-E41A-4D1B-BB75-1CFF442B16B2}")]
-	public class TestRunner : ITestRunner2, ITestActionConfigurationValidator
+	public class TestRunner : ITestRunner2, ITestCaseConfigurator, ITestActionConfigurationValidator
 	{
 		public const String DRIVER_NAME = "TestManager.FileIO";
 		/// <summary>

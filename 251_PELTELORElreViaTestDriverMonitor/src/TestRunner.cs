@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
     /// TestRunnerStandardFunction - implements test tool features
     /// </summary>
     [TypeGuid("CF7C7FF0-0A01-45EA-8629-C223AE6AECE8")]
-    public class TestRunner : ITestRunner2
+    public class TestRunner : ITestRunner2, ITestCaseConfigurator
     {
         #region Constructor
         /// <summary>

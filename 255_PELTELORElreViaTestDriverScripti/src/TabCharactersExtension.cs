@@ -33,10 +33,10 @@ namespace PELTELOR.ElreVia.TestDriverScripting {
             for (int i = 0; i < stLine.Length; i++) {
                 if (stLine[i] == '\t') {
                     //x-coordinates of the tab's space on the screen, adjust with offset.
-                    float fXLeft = _syned.OffsetToXY(nPhysicalLine, i).Value.X + BORDER_OFFSET;
+                    float fXLeft = _syned.OffsetToXY(nPhysicalLine, i).X + BORDER_OFFSET;
                     // The arrow spans from the tab's left edge to the next character's left edge,
                     // shrunk by 2 pixels on each side, so a wide tab gets a long shaft.
-                    float fXRight = _syned.OffsetToXY(nPhysicalLine, i + 1).Value.X - BORDER_OFFSET;
+                    float fXRight = _syned.OffsetToXY(nPhysicalLine, i + 1).X - BORDER_OFFSET;
                     //y-coordinate to draw the arrow on the screen, half the height of the line.
                     float fY = y + _fHeight;
 

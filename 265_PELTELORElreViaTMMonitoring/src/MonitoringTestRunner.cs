@@ -27,7 +27,7 @@ using DeviceObject = PELTELOR.ElreVia.DeviceObject;
 namespace PELTELOR.ElreVia.TMMonitoring
 {
 	[TypeGuidAttribute("{F349DB60-6AE6-42f2-805E-E397345E89E8}")]
-	internal class MonitoringTestRunner : TestManager.Execution.ITestRunner2
+	internal class MonitoringTestRunner : TestManager.Execution.ITestRunner2, TestManager.Editor.ITestCaseConfigurator
 	{
 		#region Constants
 		public static readonly string CFG_EXPRESSION = "Expression";

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.TestDrvPerformance
 	/// case-sensitive match on the action's verb.
 	/// </summary>
 	[TypeGuid("{16DE07D8-73CB-42e8-98B8-73E1CF34B692}")]
-	public class TestRunner : ITestRunner
+	public class TestRunner : ITestRunner, PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator
 	{
 		private static string[] s_verbs;
 

@@ -16,7 +16,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TypeHint
     {
         bool _initChecked = false;
         private TypeHintService _typeHintService = new TypeHintService();
-        public UiReadyPatcher() : base(EventId.UiReady)
+        public UiReadyPatcher() : base(EventId.UIReady)
         {
         }
 

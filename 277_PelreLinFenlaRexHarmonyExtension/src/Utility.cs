@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Annotation;
 using PELTELOR.ElreVia.Compiler;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Debugging.LanguageModel;
 using PELTELOR.ElreVia.Core.EventAggregator;

@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
     public class UiReadyPatcher : DIAPatcher<UiReadyPatcher>, IPrimaryProjectSwitchedEventHandler
     {
         public UiReadyPatcher()
-           : base(EventId.UiReady)
+           : base(EventId.UIReady)
         {
         }
 

@@ -11,9 +11,10 @@ namespace PELTELOR.ElreVia.TaskObject
     using PELTELOR.ElreVia.TaskConfig;
 
     /// <summary>
-    /// A task. The host creates it as the plug-in implementing ITaskObject and adds it below a task configuration.
+    /// A task. The host creates it as the plug-in implementing ITaskObject (by the task object's type guid, which part
+    /// 170 names) and adds it below a task configuration.
     /// </summary>
-    [TypeGuid("{71AE5813-A53C-41C4-9D16-40DE100F0D4D}")]
+    [TypeGuid("{98A2708A-9B18-4f31-82ED-A1465B24FA2D}")]
     [StorageVersion(V3_3_0_0.Version)]
     public class TaskObject : GenericObject2, ITaskObject2
     {
@@ -69,6 +70,43 @@ namespace PELTELOR.ElreVia.TaskObject
         public IParamInstanceList FreewheelingParameters
         {
             get { return _freewheelingParameters; }
+        }
+
+        /// <summary>The task's name: the name of its object.</summary>
+        public string Name
+        {
+            get { return MetaObject == null ? null : MetaObject.Name; }
+        }
+
+        [DefaultSerialization("KindOf")]
+        public KindOfTask KindOf { get; set; } = KindOfTask.NormalTask;
+
+        [DefaultSerialization("Interval")]
+        public string Interval { get; set; } = string.Empty;
+
+        [DefaultSerialization("IntervalUnit")]
+        public string IntervalUnit { get; set; } = "ms";
+
+        [DefaultSerialization("Priority")]
+        public string Priority { get; set; } = string.Empty;
+
+        [DefaultSerialization("ExternalEvent")]
+        public string ExternalEvent { get; set; } = string.Empty;
+
+        IPouObjectList ITaskObject.POUs
+        {
+            get { return _pous; }
+        }
+
+        IWatchdog ITaskObject.Watchdog
+        {
+            get { return _watchdog; }
+        }
+
+        /// <summary>A call of the POU of that name (not yet in <see cref="POUs"/>).</summary>
+        public IPouObject CreatePOU(string stName)
+        {
+            return new PouObject { Name = stName };
         }
 
         /// <summary>A parameter of a trigger with its value as text.</summary>

@@ -5,12 +5,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TextList
 {
     /// <summary>A text list: rows of an id, a default text and a text per language of the list.</summary>
-    public class TextListObject : ITextListObject
+    [TypeGuid("{2C3A8E51-7B94-4D06-A1F8-5E9C0B37D6A2}")]
+    public class TextListObject : ITextListObject3, ITextListObject2
     {
         /// <summary>The column of the id in <see cref="ContainsText(string, int, out int)"/>; the default text is column 1, the languages follow.</summary>
         const int COLUMN_ID = 0;
@@ -35,6 +37,11 @@ namespace PELTELOR.ElreVia.TextList
             get { return _languages.ToArray(); }
         }
 
+        System.Collections.ArrayList ITextListObject.Languages
+        {
+            get { return new System.Collections.ArrayList(_languages); }
+        }
+
         public TextListRow GetTextListRowAt(int nIndex)
         {
             return _rows[nIndex];
@@ -53,7 +60,92 @@ namespace PELTELOR.ElreVia.TextList
 
         public void InsertRow(TextListRow row, int nIndex)
         {
+            row.Owner = this;
             _rows.Insert(nIndex, row);
+        }
+
+        void ITextListObject2.InsertRow(ITextListRow row, int nIndex)
+        {
+            var own = row as TextListRow;
+            if (own == null)
+            {
+                own = new TextListRow { ID = row.ID, Default = row.Default };
+                System.Collections.ArrayList texts = row.LanguageTexts;
+                for (int i = 0; texts != null && i < texts.Count && i < _languages.Count; i++)
+                    own.SetText(_languages[i], texts[i] as string);
+            }
+            InsertRow(own, nIndex);
+        }
+
+        public void AddEmptyRow()
+        {
+            _rows.Add(new TextListRow { Owner = this });
+        }
+
+        /// <summary>
+        /// Writes a line of the languages (two empty cells, then each language), then a line per row: id, default
+        /// text and the text of each language. Cells are separated by tabs; a tab, line break or backslash in a text
+        /// is written as \t, \n, \r or \\.
+        /// </summary>
+        public void Dump(TextWriter writer)
+        {
+            writer.WriteLine(string.Join("\t", new[] { string.Empty, string.Empty }.Concat(_languages.Select(EscapeCell))));
+            foreach (TextListRow row in _rows)
+                writer.WriteLine(string.Join("\t", new[] { row.ID, row.Default }.Concat(_languages.Select(row.GetText)).Select(EscapeCell)));
+        }
+
+        public void Load(TextReader reader)
+        {
+            _rows.Clear();
+            _languages.Clear();
+            Merge(reader);
+        }
+
+        public void Merge(TextReader reader)
+        {
+            string stLine = reader.ReadLine();
+            if (stLine == null)
+                return;
+            string[] languages = stLine.Split('\t').Skip(2).Select(UnescapeCell).ToArray();
+            foreach (string stLanguage in languages)
+                AddLanguage(stLanguage);
+            while ((stLine = reader.ReadLine()) != null)
+            {
+                string[] cells = stLine.Split('\t').Select(UnescapeCell).ToArray();
+                if (cells.Length < 2)
+                    continue;
+                TextListRow row = _rows.FirstOrDefault(r => r.ID == cells[0]);
+                if (row == null)
+                {
+                    row = new TextListRow { Owner = this, ID = cells[0] };
+                    _rows.Add(row);
+                }
+                row.Default = cells[1];
+                for (int i = 0; i < languages.Length && i + 2 < cells.Length; i++)
+                    row.SetText(languages[i], cells[i + 2]);
+            }
+        }
+
+        static string EscapeCell(string stCell)
+        {
+            return (stCell ?? string.Empty).Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+        }
+
+        static string UnescapeCell(string stCell)
+        {
+            var sb = new System.Text.StringBuilder();
+            for (int i = 0; i < stCell.Length; i++)
+            {
+                char c = stCell[i];
+                if (c == '\\' && i + 1 < stCell.Length)
+                {
+                    char next = stCell[++i];
+                    sb.Append(next == 't' ? '\t' : next == 'n' ? '\n' : next == 'r' ? '\r' : next);
+                }
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         public void RemoveRow(int nIndex)

@@ -21,7 +21,7 @@ namespace PelreLin.DranoVel.Web.Service
 
         static readonly HttpClient s_client = new HttpClient();
 
-        static Uri ServiceAddress
+        internal static Uri ServiceAddress
         {
             get
             {

@@ -1,4 +1,6 @@
 // Missing vendor code (PelreLin.FenlaRex.ControlLib), written for part 042: the data behind the IP address control.
+// (The constructor with an address, SetAddress and AddressChanged added for part 058's TCP slave page.)
+using System;
 using System.ComponentModel;
 
 namespace PelreLin.FenlaRex.ControlLib
@@ -10,7 +12,25 @@ namespace PelreLin.FenlaRex.ControlLib
     {
         private string _addressText = string.Empty;
 
+        public IpAddressViewModel()
+        {
+        }
+
+        public IpAddressViewModel(string address)
+        {
+            _addressText = address ?? string.Empty;
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>Raised when the address changes (after PropertyChanged).</summary>
+        public event EventHandler AddressChanged;
+
+        /// <summary>Shows another address.</summary>
+        public void SetAddress(string address)
+        {
+            AddressText = address ?? string.Empty;
+        }
 
         public string AddressText
         {
@@ -21,6 +41,7 @@ namespace PelreLin.FenlaRex.ControlLib
                     return;
                 _addressText = value;
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(AddressText)));
+                AddressChanged?.Invoke(this, EventArgs.Empty);
             }
         }
     }

@@ -38,6 +38,8 @@ namespace PelreLin.FenlaRex.HarmonyHub
                 .Where(patcher => helper.IsEnabled<DiaPatcherAttribute>(patcher.GetType()))
                 .ToList();
             Raise(EventId.AllSystemInstancesAvailable, null);
+            // The hub is initialized among the system instances; the others are ready once the component manager says all are created.
+            ComponentManager.Singleton.AllSystemInstancesCreated += (sender, e) => Raise(EventId.AllSystemInstancesCreatedAndReady, null);
 
             IEngine engine = SystemInstances.EngineOrNull;
             if (engine != null)

@@ -8,5 +8,14 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
     public interface IConfigurableComponent<T> : IConfigurableComponent
     {
         T Value { get; set; }
+
+        /// <summary>The values the item may take (null: not limited).</summary>
+        T[] Range { get; }
+
+        /// <summary>Sets the value and writes it to the device.</summary>
+        void SetValue(T newValue);
+
+        /// <summary>Sets the value; written to the device only when isToCommit.</summary>
+        void SetValue(T newValue, bool isToCommit);
     }
 }

@@ -1,5 +1,5 @@
-// Missing vendor code (PelreLin.FenlaRex.Sdk.ConfigurableComponent), written for part 055: where configuration items
-// get the device object they read and write.
+// Missing vendor code (PelreLin.FenlaRex.Sdk.ConfigurableComponent), written for part 055 (ReleaseAll added for 056):
+// where configuration items get the device object they read and write.
 using System;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
@@ -18,11 +18,21 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         /// <summary>
         /// The device object to read from; refresh asks for a fresh copy.
         /// </summary>
-        IDeviceObject GetDeviceObjectToRead(string identifier, bool refresh);
+        IDeviceObject GetDeviceObjectToRead(string identifier = null, bool refresh = false);
 
         /// <summary>
         /// The device object to change.
         /// </summary>
         IDeviceObject GetDeviceObjectToModify(string identifier);
+
+        /// <summary>
+        /// Hands back the object opened for change under that identifier: stored in the project when bCommit, else dropped.
+        /// </summary>
+        void Release(string identifier, bool bCommit = true);
+
+        /// <summary>
+        /// Hands back every object opened for change: stored in the project when bCommit, else dropped.
+        /// </summary>
+        void ReleaseAll(bool bCommit);
     }
 }

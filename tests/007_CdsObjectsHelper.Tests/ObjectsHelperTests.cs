@@ -45,10 +45,8 @@ namespace CdsObjectsHelper.Tests
         public IDeviceObject GetDeviceObject() => null;
     }
 
-    public class TestDeclaration : IObject, ITextVarDeclObject
+    public class TestDeclaration : PELTELOR.ElreVia.StandIn.TextVarDeclObject
     {
-        public IMetaObject MetaObject { get; set; }
-        public ITextDocument TextDocument { get; } = new PELTELOR.ElreVia.StandIn.TextDocument();
     }
 
     public class TestImplementation : IObject, ISTImplementationObject

@@ -27,6 +27,7 @@ namespace PELTELOR.ElreVia.CFCEditor.Tests
             public long Id { get; set; }
             public bool HasSetReset { get; set; }
             public SetReset SetReset { get; set; }
+            public System.Drawing.Rectangle Bounds { get; set; }
         }
 
         class Implementation : ICFCImplementationObject

@@ -65,10 +65,11 @@ namespace PELTELOR.ElreVia.CoreDump.Tests
             public Core.LogSeverity Severity;
             public Core.LogSeverity GetSeverity() => Severity;
             public uint CmpID { get; set; }
-            public TimeFormat TimeFormat => TimeFormat.MilliSeconds;
-            public ulong TimestampTick => 0;
+            public TimeFormat TimeFormat { get; set; } = TimeFormat.MilliSeconds;
+            public uint TimestampTick { get; set; }
             public DateTime TimeStamp { get; set; }
             public string Info { get; set; }
+            public uint ErrorID { get; set; }
         }
 
         class Controller : IOnlineDevice9
@@ -167,6 +168,28 @@ namespace PELTELOR.ElreVia.CoreDump.Tests
             Assert.True(CoreDumpCommandHelper.CoreDumpIsLoaded(app.ApplicationGuid));
             CoreDumpEventHandler.OnDeviceUpdating(null, new DeviceCancelEventArgs(s_nProject, app.DeviceGuid));
             Assert.False(CoreDumpCommandHelper.CoreDumpIsLoaded(app.ApplicationGuid));
+        }
+
+        [Fact]
+        public void LoadCoreDump_ReadsEachLogEntryWithTheSeverityAndTimeStampItWasWrittenWith()
+        {
+            string stPath;
+            OnlineApplication app = LoggedInApplication(out stPath);
+            ((Controller)app.OnlineDevice).Log = new ILoggerEntries[]
+            {
+                new LogEntry { Severity = Core.LogSeverity.ERROR, CmpID = 7, TimeFormat = TimeFormat.Seconds, TimestampTick = 3600, Info = "Stopped" },
+                new LogEntry { Severity = Core.LogSeverity.WARNING, CmpID = 7, TimeStamp = new DateTime(2020, 1, 1), Info = "Disk full" }
+            };
+            new CoreDumpCreator(app.ApplicationGuid).CreateAndStore(stPath);
+
+            var reader = new CoreDumpReader(stPath, app.ApplicationGuid);
+            reader.LoadAllSections();
+            IImportedLoggerEntries[] entries = ((DeviceLogSection)reader.GetSection(TOC_TAGS.DEVICE_LOG)).LoggerEntries;
+            reader.Close();
+
+            Assert.Equal(new[] { "Disk full", "Stopped" }, entries.Select(e => e.Info));
+            Assert.Equal(DeviceCommunicationEditor.LogSeverity.Error, entries[1].Severity);
+            Assert.Equal(new DateTime(1970, 1, 1, 1, 0, 0).ToLocalTime().ToString("dd.MM.yyy HH:mm:ss"), entries[1].TimeStamp);
         }
 
         [Fact]

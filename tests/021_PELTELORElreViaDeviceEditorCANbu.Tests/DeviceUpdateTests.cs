@@ -50,6 +50,11 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus.Tests
             public void SetDownload(bool bDownload) => Download = bDownload;
             public void SetAccessRight(bool bOnline, AccessRight accessRight) => Access = accessRight;
             public void SetDefaultValue(string stDefaultValue) => DefaultValue = stDefaultValue;
+            public void SetMinValue(string stValue) => throw new NotSupportedException();
+            public void SetMaxValue(string stValue) => throw new NotSupportedException();
+            public void SetName(IStringRef name) => throw new NotSupportedException();
+            public void SetDescription(IStringRef description) => throw new NotSupportedException();
+            public string UserComment { get; set; }
         }
 
         class ParameterSet : List<IParameter>, IParameterSet

@@ -95,6 +95,47 @@ namespace PelreLin.FenlaRex.Tests
         }
 
         [Fact]
+        public void RunScript_RunsTheScriptWithTheSystemObject()
+        {
+            string folder = TempFolder();
+            try
+            {
+                string script = Path.Combine(folder, "hello.py");
+                File.WriteAllText(script, "system.write_message(Severity.Script, 'hello from ' + system.executable_filename)\n");
+
+                var result = Run("--noUI", PROFILE, "--runscript=" + script);
+
+                Assert.Equal(0, result.ExitCode);
+                Assert.Contains("hello from 031_PelreLinFenlaRex.exe", result.Out);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void RunScript_WithASyntaxError_IsReportedAndExitsWith1()
+        {
+            string folder = TempFolder();
+            try
+            {
+                string script = Path.Combine(folder, "broken.py");
+                File.WriteAllText(script, "def f(:\n    pass\n");
+
+                var result = Run("--noUI", PROFILE, "--runscript=" + script, "--executecommand=test echo ran");
+
+                Assert.Equal(1, result.ExitCode);
+                Assert.Contains("The script '" + script + "' cannot be run: invalid syntax (line 1", result.Err);
+                Assert.DoesNotContain("echo:", result.Out);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void ProfileDialog_OffersTheInstalledProfile()
         {
             Type type = s_launcher.GetType("PelreLin.FenlaRex.SelectProfileDialog");

@@ -36,10 +36,9 @@ namespace PelreLin.FenlaRex.Project.Tests
         public void NewProjectGetsControllerApplicationPlcPrgAndMainTask()
         {
             ComponentManager.Singleton.CreateSystemInstances(null);
-            var repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
             foreach (string version in new[] { "1.9.0.0", "1.2.0.0", "1.10.0.0" })
-                TestDeviceRepository.Devices.Add(new TestDescription { DeviceIdentification = repository.CreateDeviceIdentification(4096, "AX-308", version), DeviceInfo = new TestDeviceInfo { Name = "AX-308 " + version } });
-            TestDeviceRepository.Devices.Add(new TestDescription { DeviceIdentification = repository.CreateDeviceIdentification(4096, "Module", "1.0.0.0"), AllowTopLevel = false });
+                InstalledControllers.Install("AX-308", version, "AX-308 " + version);
+            InstalledControllers.Install("Module", "1.0.0.0", "Module", false);
             string images = Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "DeviceData", "Images", "Project");
             Directory.CreateDirectory(images);
             using (var picture = new Bitmap(1, 1))
@@ -81,6 +80,18 @@ namespace PelreLin.FenlaRex.Project.Tests
             Assert.Equal(typeof(PELTELOR.ElreVia.TaskObject.TaskPOUCallObject), Child(handle, mainTask.ObjectGuid, "PLC_PRG").ObjectType);
             Assert.Equal(new[] { "Standard = Standard, * (System)" }, TestLibraryLoader.Loaded);
             project.Close();
+        }
+
+        /// <summary>The wizard keys the controllers of the repository by id, type and version; an id differing only in case is the same controller.</summary>
+        [Fact]
+        public void ControllerKeysDifferingOnlyInTheCaseOfTheIdAreOneKey()
+        {
+            Type type = typeof(ProjectWizardPage).Assembly.GetType("PelreLin.FenlaRex.Project.DeviceIdTypeVersion", true);
+            Func<string, object> key = id => Activator.CreateInstance(type, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { id, 4096, "1.0.0.0" }, null);
+
+            var keys = new System.Collections.Generic.HashSet<object> { key("AX-308") };
+
+            Assert.Contains(key("ax-308"), keys);
         }
     }
 }

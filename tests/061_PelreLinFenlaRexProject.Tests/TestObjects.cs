@@ -48,13 +48,15 @@ namespace PelreLin.FenlaRex.Project.Tests
     {
         public static readonly List<IDeviceDescription> Devices = new List<IDeviceDescription>();
         public IDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion) => ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>().CreateDeviceIdentification(nType, stId, stVersion);
-        public IDeviceDescription[] GetAllDevices() => Devices.ToArray();
+        public IDeviceCollection GetAllDevices() => new DeviceList(Devices);
+        class DeviceList : List<IDeviceDescription>, IDeviceCollection { public DeviceList(IEnumerable<IDeviceDescription> devices) : base(devices) { } }
         public IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId) => throw new NotSupportedException();
         public IRepositorySourceCollection Sources => throw new NotSupportedException();
         public IDeviceCollection GetAllDevices(IRepositorySource source) => throw new NotSupportedException();
         public event DescriptionEventHandler DescriptionInstalled { add { } remove { } }
         public event DescriptionEventHandler DescriptionUninstalled { add { } remove { } }
         public event DescriptionEventHandler DescriptionUpdated { add { } remove { } }
+        public IDeviceDescription GetDevice(IDeviceIdentification deviceId) => Devices.Find(d => d.DeviceIdentification.Type == deviceId.Type && d.DeviceIdentification.Id == deviceId.Id && d.DeviceIdentification.Version == deviceId.Version);
     }
 
     /// <summary>Knows no device properties (so the wizard shows its default picture).</summary>
@@ -132,10 +134,8 @@ namespace PelreLin.FenlaRex.Project.Tests
     [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C65}")]
     public class TestApplication : IApplicationObject { public IMetaObject MetaObject { get; set; } }
 
-    public class TestDeclaration : IObject, ITextVarDeclObject
+    public class TestDeclaration : PELTELOR.ElreVia.StandIn.TextVarDeclObject
     {
-        public IMetaObject MetaObject { get; set; }
-        public ITextDocument TextDocument { get; } = new PELTELOR.ElreVia.StandIn.TextDocument();
     }
 
     [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C66}")]
@@ -147,13 +147,13 @@ namespace PelreLin.FenlaRex.Project.Tests
         public IObject Interface { get; } = new TestDeclaration();
     }
 
-    public class TestStImplementation : IObject { public IMetaObject MetaObject { get; set; } }
+    public class TestStImplementation : PELTELOR.ElreVia.ImplementationObject.IImplementationObject { public IMetaObject MetaObject { get; set; } }
 
     [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C67}")]
     public class TestStFactory : IImplementationObjectFactory
     {
         public string Name => "Structured Text (ST)";
-        public IObject Create() => new TestStImplementation();
+        public PELTELOR.ElreVia.ImplementationObject.IImplementationObject Create() => new TestStImplementation();
     }
 
     [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C68}")]

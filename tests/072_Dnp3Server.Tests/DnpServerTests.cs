@@ -70,6 +70,8 @@ namespace Dnp3.Server.Tests
     {
         public IDeviceObject Device;
         public IDeviceObject GetDeviceObject(bool bToModify) => Device;
+        // Member the frame interface of the stand-in host gained for part 034 (not used here).
+        public event ParameterChangedEventHandler ParameterChanged { add { } remove { } }
     }
 
     class Identification : IDeviceIdentification

@@ -129,6 +129,21 @@ namespace ELREVIA.LicensedSoftwareMetrics.Tests
         }
 
         [Fact]
+        public void DownloadCheck_AfterBuildClean_ReportsTheUserCodeSizeOfTheApplication()
+        {
+            Guid gdDevice, gdApplication;
+            MakeProject(out gdDevice, out gdApplication);
+            var downloadProvider = ComponentManager.Singleton.CreateInstance<ILicensedSoftwareMetricCheckableDuringDownloadProvider>(DOWNLOAD_PROVIDER);
+            ComponentManager.Singleton.CreateInstance<IBuildCleanupProvider>(CLEANUP_PROVIDER).Clean(gdApplication);
+
+            ILicensedSoftwareMetricCheckableDuringDownload metric = downloadProvider.GetMetricForApplication(0, gdApplication);
+
+            // The stand-in host has no compiler: a cleaned application has no compiled code, so no user code.
+            Assert.Equal(5001, metric.ProductCode);
+            Assert.Equal(0, metric.Value);
+        }
+
+        [Fact]
         public void CodeExclusionFilter_WithoutItsKeyFlag_EndsTheProcess()
         {
             string stBin = AppDomain.CurrentDomain.BaseDirectory;

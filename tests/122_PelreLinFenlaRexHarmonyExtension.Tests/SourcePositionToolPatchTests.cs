@@ -24,6 +24,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Tests
             public IRecipeVariable this[int nIndex] => throw new System.ArgumentOutOfRangeException(nameof(nIndex));
             public IEnumerator<IRecipeVariable> GetEnumerator() => new List<IRecipeVariable>().GetEnumerator();
             IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+            public void Add(IRecipeVariable variable) => throw new System.NotSupportedException();
+            public bool Remove(IRecipeVariable variable) => throw new System.NotSupportedException();
         }
 
         /// <summary>A list that only lists its variables.</summary>

@@ -40,6 +40,22 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Tests
         }
 
         [Fact]
+        public void AWordWiderThanTheLineStandsAloneOnItsLine()
+        {
+            int nWide = Width("aaaaaaaa");
+            var length = new ShortWrapper();
+            var lines = new ShortWrapper();
+            char[] result = null;
+            var measure = System.Threading.Tasks.Task.Run(() => result = Measurer().MeasureStringApproximately(new short[0],
+                "aaaaaaaa bb\0".ToCharArray(), 100, "Arial", 20, 0, (short)(nWide / 2), length, lines, null));
+
+            Assert.True(measure.Wait(TimeSpan.FromSeconds(20)), "the measurer does not end");
+            Assert.Equal("aaaaaaaa\r\nbb\0", new string(result));
+            Assert.Equal(2, lines.value);
+            Assert.Equal(nWide, length.value);
+        }
+
+        [Fact]
         public void LineThatFitsExactlyKeepsTheRestOfTheText()
         {
             int nTwoWords = Width("aaaa aaaa");

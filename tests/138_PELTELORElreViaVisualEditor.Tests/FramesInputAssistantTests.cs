@@ -19,7 +19,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
         class Visualization : IVisualObject
         {
             public IMetaObject MetaObject { get; set; }
-            public IList<IVisualElem> VisualElemList { get; } = new List<IVisualElem>();
+            public IVisualElemList VisualElemList { get; } = new VisualElemList();
+            public System.Drawing.Size Size => System.Drawing.Size.Empty;
         }
 
         class Frame : IFrameInformation

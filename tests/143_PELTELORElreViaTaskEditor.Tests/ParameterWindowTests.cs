@@ -33,6 +33,16 @@ namespace PELTELOR.ElreVia.TaskEditor.Tests
             public IParamInstanceList IntervalParameters { get; } = new ParamInstanceList("Interval");
             public IParamInstanceList ExternalEventParameters { get; } = new ParamInstanceList("ExternalEvent");
             public IParamInstanceList FreewheelingParameters { get; } = new ParamInstanceList("Freewheeling");
+            // Members the task interface of the stand-in host gained for part 034 (not used here).
+            public string Name => "Task";
+            public KindOfTask KindOf { get; set; }
+            public string Interval { get; set; }
+            public string IntervalUnit { get; set; }
+            public string Priority { get; set; }
+            public string ExternalEvent { get; set; }
+            public IPouObjectList POUs => null;
+            public IPouObject CreatePOU(string stName) => throw new System.NotSupportedException();
+            public IWatchdog Watchdog => null;
         }
 
         /// <summary>Each page shows its own list of the task; a value edited in the page goes into that list.</summary>

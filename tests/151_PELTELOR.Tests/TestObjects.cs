@@ -35,6 +35,7 @@ namespace DeviceEditorKNX.Tests
         public bool HasSubElements => _subElements.Count > 0;
         public IDataElementCollection SubElements => this;
         public IDataElement this[string stIdentifier] => _subElements.FirstOrDefault(e => e.Key == stIdentifier).Value;
+        public IDataElement this[int nIndex] => _subElements[nIndex].Value;
         public int Count => _subElements.Count;
         public bool Contains(string stIdentifier) => this[stIdentifier] != null;
         IEnumerator IEnumerable.GetEnumerator() => _subElements.Select(e => e.Value).GetEnumerator();
@@ -152,6 +153,7 @@ namespace DeviceEditorKNX.Tests
         public IConnector GetConnector(int nConnectorId, bool bToModify) => _connector;
         public IDeviceObject GetAssociatedDeviceObject(bool bToModify) => _connector.Device;
         public IBaseDeviceEditor Editor => null;
+        public event EventHandler OnlineStateChanged { add { } remove { } }
     }
 
     public class TestDeviceDescription : IDeviceDescription

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.External;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LibManObject;
@@ -36,6 +37,16 @@ namespace PELTELOR.ElreVia.VisualObject.Tests
             public int Add(ILibManItem item) => throw new NotSupportedException();
 
             public void Remove(ILibManItem item) => throw new NotSupportedException();
+
+            public ILibManItem this[int nIndex] => Items[nIndex];
+
+            public ILibManItem Find(long nItemId) => throw new NotSupportedException();
+
+            public ILibManItem CreateManagedLibManItem(IManagedLibrary managedLibrary) => throw new NotSupportedException();
+
+            public System.Collections.IEnumerator GetEnumerator() => Items.GetEnumerator();
+
+            public event LibManItemEventHandler ItemContentChanged { add { } remove { } }
         }
 
         class Item : ILibManItem
@@ -63,6 +74,18 @@ namespace PELTELOR.ElreVia.VisualObject.Tests
             public long Id { get { return 0; } }
 
             public void Load() { }
+
+            public IFileReference FileReference => null;
+
+            public void Release() { }
+
+            public bool SystemLibrary { get; set; }
+
+            public event EventHandler Changed { add { } remove { } }
+
+            public event EventHandler ContentChanged { add { } remove { } }
+
+            public object Clone() => MemberwiseClone();
         }
 
         class Identifiers : ILibraryIdentifiers

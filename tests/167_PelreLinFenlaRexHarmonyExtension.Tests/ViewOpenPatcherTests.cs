@@ -24,6 +24,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.HideRedundantNetworkAdapterPatch.Te
         class DeviceEditorView : IView, IDeviceEditorFrame
         {
             public IDeviceObject GetDeviceObject(bool bToModify) { throw new System.NotSupportedException(); }
+            // Member the frame interface of the stand-in host gained for part 034 (not used here).
+            public event ParameterChangedEventHandler ParameterChanged { add { } remove { } }
         }
 
         class Identification : IDeviceIdentification

@@ -16,6 +16,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LoadProjectPatch.Tests
     {
         class Variable : _IVariable
         {
+            public bool IsProperty => false;
+            public int Id => 0;
+            public bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag flag) => false;
         }
 
         static UiReadyPatcherTests()

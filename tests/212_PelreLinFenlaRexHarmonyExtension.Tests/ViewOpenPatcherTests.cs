@@ -55,7 +55,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PouEditorPatch.Tests
             };
             timer.Start();
 
-            new InputAssistantService().Invoke(new IInputAssistantCategory[0], null, null, null, null, null, 0, Guid.Empty, null, null, out Guid selected);
+            // the input assistant (part 179) opens for a project
+            int nProject = SystemInstances.Engine.Projects.PrimaryProject?.Handle ?? SystemInstances.Engine.Projects.CreateProject("patcher" + Guid.NewGuid().ToString("N") + ".project", true).Handle;
+            new InputAssistantService().Invoke(new IInputAssistantCategory[0], null, null, null, null, null, nProject, Guid.Empty, null, null, out Guid selected);
             cell.EndEdit(false);
 
             Assert.True(bEditingWhileOpen);

@@ -57,6 +57,26 @@ namespace Protocols.Tests
         }
 
         [Fact]
+        public void TheMappingLanguageModelGetsItsListAndFunctionUnderTheGuidsKeptForTheDevice()
+        {
+            var project = new Project();
+            project.Add(project.Plc, new TestDevice(Project.Device(100, "MODBUS")), "Modbus");
+            var languageModels = (PELTELOR.ElreVia.StandIn.LanguageModelManager)SystemInstances.LanguageModelMgr;
+            languageModels.Precompile(project.Handle, project.Application);
+            int before = languageModels.StructuredProviders.Length;
+            SystemInstances.LanguageModelMgr.Compile(project.Application);
+            var calls = new List<Tuple<string, object[]>>();
+
+            languageModels.StructuredProviders.Skip(before).Single().GetStructuredLanguageModel((ILanguageModelBuilder)new Recorder(typeof(ILanguageModelBuilder5), calls).GetTransparentProxy());
+
+            Guid gvl = (Guid)calls.Single(c => c.Item1 == "CreateGlobVarlist").Item2[1];
+            Guid pou = (Guid)calls.Single(c => c.Item1 == "CreatePou").Item2[1];
+            Assert.NotEqual(Guid.Empty, gvl);
+            Assert.NotEqual(Guid.Empty, pou);
+            Assert.NotEqual(gvl, pou);
+        }
+
+        [Fact]
         public void AfterLocationOverlappingMappedVariablesAreReported()
         {
             var project = new Project();
@@ -102,6 +122,27 @@ namespace Protocols.Tests
             Assert.Same(info, duringCompile);
             Assert.False(eventManager.IsCompilingOrLocating);
             Assert.Null(buffer.GetStoredIdentifierInfo("GVL.x"));
+        }
+    }
+
+    /// <summary>The host's language model builder and the nodes it makes, as far as a provider uses them: each call is recorded, and each node is one of these again.</summary>
+    public class Recorder : System.Runtime.Remoting.Proxies.RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
+    {
+        readonly List<Tuple<string, object[]>> _calls;
+
+        public Recorder(Type type, List<Tuple<string, object[]>> calls) : base(type) { _calls = calls; }
+
+        public string TypeName { get; set; }
+
+        public bool CanCastTo(Type type, object o) => type.IsInterface;
+
+        public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+        {
+            var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+            _calls.Add(Tuple.Create(call.MethodName, call.Args));
+            Type returned = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+            object result = returned.IsInterface ? new Recorder(returned, _calls).GetTransparentProxy() : null;
+            return new System.Runtime.Remoting.Messaging.ReturnMessage(result, null, 0, call.LogicalCallContext, call);
         }
     }
 

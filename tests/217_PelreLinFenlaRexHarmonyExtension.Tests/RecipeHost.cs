@@ -3,42 +3,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 
-// Doubles of the host's internal recipe classes that 217 patches by name (not the host's code).
-namespace PELTELOR.ElreVia.RecipeManObject
-{
-    public class RecipeVariableList
-    {
-        object _parentObject = null;
-
-        public object ParentObject => _parentObject;
-
-        public void AddRecipeVariableToCache(IRecipeVariable variable, int index, bool bFlag) { }
-
-        public void InvalidateCaches(bool bAll) { }
-
-        public void CreateCache() { }
-    }
-
-    public class VarPersistentValueStorage
-    {
-        public void SaveActualValues(int nProjectHandle, Guid objectGuid, ISignature2 signature) { }
-    }
-
-    public class RecipeDefinitionOnlineAccess
-    {
-        static object RecipeUtilities => new object();
-
-        /// <summary>Reads the value unless the expression's type class is invalid.</summary>
-        public string RetrieveSingleOnlineValue(object recipe, IRecipeOnlineVariable recipeOnline)
-        {
-            var utilities = RecipeUtilities;
-            if (recipeOnline.OnlineVarRef.Expression.Type.Class == TypeClass.V_INVALID)
-                return null;
-            return "read";
-        }
-    }
-}
-
 namespace PelreLin.FenlaRex.HarmonyExtension.Tests
 {
     using PELTELOR.ElreVia.RecipeManObject;
@@ -54,7 +18,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Tests
         public ICompiledType DeRefType => BaseType;
 
         public VarRefState State => default(VarRefState);
-        public object Value => null;
+        public object Value => (short)7;
         public event OnlineVarRefEventHandler Changed { add { } remove { } }
         public void SuspendMonitoring() { }
         public void ResumeMonitoring() { }
@@ -69,12 +33,14 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Tests
         public ICodeGeneratorAttributes CGAttributes { get; set; }
         public void AcceptVisitor(IExprVisitor visitor) { }
         public ISourcePosition Position => null;
+        public int Size(IScope scope) => throw new NotSupportedException();
 
         class IntType : ICompiledType
         {
             public TypeClass Class => TypeClass.INT;
             public ICompiledType DeRefType => this;
             public ICompiledType BaseType => this;
+            public int Size(IScope scope) => 2;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.Tests
         {
             RaiseUIReady();
 
-            Assert.Equal("read", new RecipeDefinitionOnlineAccess().RetrieveSingleOnlineValue(null, new ReferenceRecipeVariable()));
+            Assert.Equal((short)7, new RecipeDefinitionOnlineAccess().RetrieveSingleOnlineValue(null, new ReferenceRecipeVariable()));
         }
     }
 }

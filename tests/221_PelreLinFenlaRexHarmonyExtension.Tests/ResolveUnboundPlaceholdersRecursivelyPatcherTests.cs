@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.External;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LibManObject;
@@ -26,6 +27,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResolveUnboundPlaceholdersPatch.Tes
             public IPlaceholderRedirection PlaceholderRedirection => this;
             public string GetRedirectedPlaceholderResolution(string stPlaceholderName) => null;
             public void SetRedirectedPlaceholderResolution(string stPlaceholderName, string stPlaceholderResolution) { }
+            public ILibManItem this[int nIndex] => Items[nIndex];
+            public ILibManItem CreateManagedLibManItem(IManagedLibrary managedLibrary) => throw new NotSupportedException();
+            public System.Collections.IEnumerator GetEnumerator() => Items.GetEnumerator();
+            public event LibManItemEventHandler ItemContentChanged { add { } remove { } }
         }
 
         class Library : ILibManItem
@@ -50,6 +55,12 @@ namespace PelreLin.FenlaRex.HarmonyExtension.ResolveUnboundPlaceholdersPatch.Tes
                 if (FailsToLoad)
                     throw new IOException("cannot load " + Name);
             }
+            public IFileReference FileReference => null;
+            public void Release() { }
+            public bool SystemLibrary { get; set; }
+            public event EventHandler Changed { add { } remove { } }
+            public event EventHandler ContentChanged { add { } remove { } }
+            public object Clone() => MemberwiseClone();
         }
 
         /// <summary>

@@ -143,6 +143,17 @@ namespace SafetyChecker.Tests
             Assert.Equal("SAFEDINT", checker.TypeOfNumber(100000));
         }
 
+        // Job: the checker service tells the safety editors which scopes and types each kind of safety code may declare.
+        [Fact]
+        public void CheckerService_TellsTheScopesAndTypesOfASafetyCodeClass()
+        {
+            StartHost();
+            ICheckerService checker = Checker();
+
+            Assert.Contains("VAR_INPUT", checker.GetUserVarScopes(CodeClass.FBBasic));
+            Assert.Contains("SAFEBOOL", checker.GetUserVarTypes(CodeClass.PRGBasic));
+        }
+
         // Job: the code checker parses the safety application's binary (its CRC matching) and reports what it finds.
         [Fact]
         public void CheckApplicationCode_OfCodeWithoutSections_FailsWithoutAnExecutionKey()

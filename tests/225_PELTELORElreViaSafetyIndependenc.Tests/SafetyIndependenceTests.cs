@@ -42,6 +42,8 @@ namespace PELTELOR.ElreVia.SafetyIndependence.Tests
             public string AddressText => null;
             public string Location => null;
             public string CommentText => null;
+            public CrossReferenceMatchType MatchType => CrossReferenceMatchType.Full;
+            public CrossReferenceScopeType ScopeType => CrossReferenceScopeType.Document;
         }
 
         static void StartHost()

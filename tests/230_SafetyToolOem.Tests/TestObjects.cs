@@ -90,6 +90,7 @@ namespace SafetyToolOem.Tests
         public IConnector GetConnector(int nConnectorId, bool bToModify) => _connector;
         public IDeviceObject GetAssociatedDeviceObject(bool bToModify) => _connector.GetDeviceObject();
         public IBaseDeviceEditor Editor => null;
+        public event EventHandler OnlineStateChanged { add { } remove { } }
         public void RaiseParameterChanged(IParameter parameter) => ParameterChanged?.Invoke(this, new ParameterChangedEventArgs(parameter));
     }
 

@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.ScriptDriverVisuRelated.Tests
     {
         class Row : ITextListRow
         {
+            public string ID { get; set; }
+            public string Default { get; set; }
+            public System.Collections.ArrayList LanguageTexts { get; set; }
         }
 
         [Fact]

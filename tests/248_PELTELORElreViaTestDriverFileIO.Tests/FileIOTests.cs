@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 using PELTELOR.ElreVia.TestManager.Validation;
@@ -70,6 +71,29 @@ namespace TestDriverFileIO.Tests
 
             runner.Execute(Step("DeleteDirectory").Set("Directory", _dir), args, args, null);
             Assert.False(Directory.Exists(_dir));
+        }
+
+        [Fact]
+        public void AMissingFileIsReportedWithItsPath()
+        {
+            string path = Path.Combine(_dir, "none.txt");
+            var args = new TestCaseArguments();
+
+            var ex = Assert.Throws<TestFailedException>(() =>
+                Runner().Execute(Step("CheckExists").Set("CheckPath", path).Set("CheckExists", "true").Set("CheckType", "File"), args, args, null));
+
+            Assert.Equal("No file exists at '" + path + "'", ex.Message);
+        }
+
+        [Fact]
+        public void TheTestCaseEditorGetsThePageOfAStep()
+        {
+            _ = s_host.Value;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == "TestManager.FileIO");
+
+            Assert.Equal("PELTELOR.ElreVia.TestDriverFileIO.ConfigPages.CheckExistsPage", configurator.CreateConfigPages(Step("CheckExists")).Single().GetType().FullName);
         }
 
         [Fact]

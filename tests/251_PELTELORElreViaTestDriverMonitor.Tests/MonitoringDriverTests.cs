@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Editor;
 using Xunit;
 using StandInLanguageModelManager = PELTELOR.ElreVia.StandIn.LanguageModelManager;
 using StandInOnlineManager = PELTELOR.ElreVia.StandIn.OnlineManager;
@@ -69,6 +70,17 @@ namespace TestDriverMonitor.Tests
         }
 
         static TestAction Step(string stVerb) => new TestAction(stVerb, "TestManager.Monitoring", stVerb);
+
+        [Fact]
+        public void TheTestCaseEditorGetsThePageOfAStep()
+        {
+            _ = s_host.Value;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == "TestManager.Monitoring");
+
+            Assert.Equal("CompareVariableListPage", configurator.CreateConfigPages(Step("CompareVariableList")).Single().GetType().Name);
+        }
 
         [Fact]
         public void WrittenAndForcedValuesAreReadBackUnforceRestoresAndUnforceActiveApplicationRunsTheHostCommand()

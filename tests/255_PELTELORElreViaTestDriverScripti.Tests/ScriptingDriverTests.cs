@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
@@ -42,6 +44,24 @@ namespace TestDriverScripting.Tests
             var args = new TestCaseArguments();
             var e = Assert.Throws<TestFailedException>(() => Runner().Execute(Script("x = 1\nif x\n"), args, args, new Context()));
             Assert.Contains("double it (2,", e.Message);
+        }
+
+        /// <summary>The script page's editor marks each tab with an arrow across the tab's width, at the places the editor gives for the text.</summary>
+        [Fact]
+        public void ATabOfTheScriptIsMarkedWithAnArrowAcrossItsWidth()
+        {
+            var editor = new SynEdControl { Text = "\tx" };
+            editor.Properties.TabSize = 4;
+            Type arrows = typeof(PELTELOR.ElreVia.TestDriverScripting.TestRunner).Assembly.GetType("PELTELOR.ElreVia.TestDriverScripting.TabCharactersExtension", true);
+            Point left = editor.OffsetToXY(0, 0), right = editor.OffsetToXY(0, 1);
+
+            using (var bitmap = new Bitmap(right.X + 10, editor.TextArea.LineHeight))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    ((TextAreaExtension)Activator.CreateInstance(arrows, editor)).PaintValidLine(g, 0, 0, 0, 2, 0);
+
+                Assert.Contains(Color.Orange.ToArgb(), Enumerable.Range(0, bitmap.Height).Select(y => bitmap.GetPixel((left.X + right.X) / 2, y).ToArgb()));
+            }
         }
 
         class Context : IExecutionContext, IReportHelper, IScopeObjects

@@ -121,6 +121,34 @@ namespace TestDrvAutomationPlatform.Tests
             Assert.Empty(factory.CreateConfigPages(element));
         }
 
+        /// <summary>An element that names a plug-in by its guid, run behind the activator check: a plug-in the profile does not hold is reported by its name.</summary>
+        [Fact]
+        public void APlugInNotInTheProfileIsReportedByItsName()
+        {
+            _ = s_host.Value;
+            if (ComponentManager.Singleton.ActiveProfile == null)
+                ComponentManager.Singleton.ActiveProfileName = ProfileList.DefaultProfileName;
+            var element = (PELTELOR.ElreVia.TestDrvAutomationPlatform.AutomationPlatformTest)Factory().CreateElement();
+            string stPlugIn = Guid.NewGuid().ToString();
+            element.Assemblies.Add(stPlugIn);
+            var runner = new Runner();
+            var context = new PELTELOR.ElreVia.TestDrvAutomationPlatform.AutomationPlatformTestContext("Plug-ins", element, runner, null);
+
+            context.GetType().GetMethod("Execute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(context, null);
+
+            Assert.Contains(Tuple.Create(TestState.Error, "The plugin " + stPlugIn + " is not part of the profile."), runner.Exits);
+        }
+
+        class Runner : ITestScriptRunner
+        {
+            public readonly List<Tuple<TestState, string>> Exits = new List<Tuple<TestState, string>>();
+            public bool Canceled { get { return false; } }
+            public bool Skip { get; set; }
+            public ITestAction OnTestActionEnter(string stRunner, string stVerb, string stTitle, string stDescription = null) { return null; }
+            public ITestScriptTestCase OnTestCaseEnter(string stTitle) { return null; }
+            public void OnTestStepExit(ITestScriptAcceptor testStep, TestState state, string stTestInfo, ITestReportArguments reportArgs = null) { Exits.Add(Tuple.Create(state, stTestInfo)); }
+        }
+
         class ScriptEditor : IView, ITestScriptEditor
         {
             public ITestScriptSelectedElement Selected;

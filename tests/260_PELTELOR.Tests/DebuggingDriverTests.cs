@@ -3,6 +3,7 @@ using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Editor;
 using Xunit;
 
 namespace TestDrvDebugging.Tests
@@ -26,6 +27,17 @@ namespace TestDrvDebugging.Tests
             Assert.Empty(runner.Verbs);
             var ex = Assert.Throws<TestPreconditionsException>(() => runner.Execute(step, new TestCaseArguments(), new TestCaseArguments(), null));
             Assert.Equal("TestDriver is not enabled.", ex.Message);
+        }
+
+        [Fact]
+        public void TheTestCaseEditorFindsTheConfiguratorButGetsNoPagesWithoutTheActivator()
+        {
+            _ = s_host.Value;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == "ElreVia.Debugging");
+
+            Assert.Empty(configurator.CreateConfigPages(new TestAction("NewBreakpoint", "ElreVia.Debugging", "NewBreakpoint")));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.TestManager.Editor;
 using Xunit;
 
 namespace TMMonitoring.Tests
@@ -27,6 +28,17 @@ namespace TMMonitoring.Tests
             Assert.Empty(runner.Verbs);
             var ex = Assert.Throws<TestPreconditionsException>(() => runner.Execute(step, new TestCaseArguments(), new TestCaseArguments(), null));
             Assert.Equal("TestDriver is not enabled.", ex.Message);
+        }
+
+        [Fact]
+        public void TheTestCaseEditorFindsTheConfiguratorButGetsNoPagesWithoutTheActivator()
+        {
+            _ = s_host.Value;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == RUNNER);
+
+            Assert.Empty(configurator.CreateConfigPages(new TestAction("WriteVariable", RUNNER, "WriteVariable")));
         }
 
         [Fact]

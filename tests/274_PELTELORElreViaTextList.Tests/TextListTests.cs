@@ -23,10 +23,9 @@ namespace PELTELOR.ElreVia.TextList.Tests
             public object Interface { get; }
         }
 
-        class Declaration : ITextVarDeclObject
+        class Declaration : StandIn.TextVarDeclObject
         {
             public Declaration(string stText) { TextDocument.Insert(0, stText); }
-            public ITextDocument TextDocument { get; } = new StandIn.TextDocument();
         }
 
         static readonly Type s_helper = typeof(TextListObject).Assembly.GetType("PELTELOR.ElreVia.TextList.ImportExportDialogHelper");

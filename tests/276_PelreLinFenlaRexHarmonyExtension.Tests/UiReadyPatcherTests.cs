@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Trace;
@@ -41,6 +42,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch.Tests
             public string AddressText => null;
             public string Location => null;
             public string CommentText => null;
+            public CrossReferenceMatchType MatchType => CrossReferenceMatchType.Full;
+            public CrossReferenceScopeType ScopeType => CrossReferenceScopeType.Document;
         }
 
         class References : ICrossRefCollection
@@ -49,6 +52,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.TraceRefactorPatch.Tests
             public References(params ICrossReferenceNode[] nodes) => _nodes = nodes;
             public IEnumerator<ICrossReferenceNode> GetEnumerator() => ((IEnumerable<ICrossReferenceNode>)_nodes).GetEnumerator();
             IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+            public PELTELOR.ElreVia.Refactoring.IRefactoringOperation this[ICrossReferenceNode node] => null;
+            public PELTELOR.ElreVia.Refactoring.IRefactoringOperation GetOperationFor(ICrossReferenceNode node) => null;
+            public ICrossRefCollection GetUnion(ICrossRefCollection other) => new References(_nodes.Concat(other).ToArray());
+            public IDictionary<long, ICrossRefCollection> SplitByPositionId() => _nodes.GroupBy(n => n.Position).ToDictionary(g => g.Key, g => (ICrossRefCollection)new References(g.ToArray()));
         }
 
         static UiReadyPatcherTests()

@@ -32,6 +32,12 @@ namespace PELTELOR.ElreVia.VarDeclObject.Tests
         public int ParentSignatureId { get { throw new NotSupportedException(); } }
         public ISignature[] SubSignatures { get { throw new NotSupportedException(); } }
         public Guid MessageGuid { get { throw new NotSupportedException(); } }
+        public int Size { get { throw new NotSupportedException(); } }
+        public int CalleeSize { get { throw new NotSupportedException(); } }
+        public IVariable[] Outputs { get { throw new NotSupportedException(); } }
+        public IVariable[] AllInputs { get { throw new NotSupportedException(); } }
+        public IVariable this[string stName] { get { throw new NotSupportedException(); } }
+        public IDataLocation FPDataLocation { get { throw new NotSupportedException(); } }
 
         class Variable : IVariable
         {
@@ -44,9 +50,12 @@ namespace PELTELOR.ElreVia.VarDeclObject.Tests
             public IType OriginalType { get { throw new NotSupportedException(); } }
             public string Comment { get { throw new NotSupportedException(); } }
             public IExpression Initial { get { throw new NotSupportedException(); } }
-            public IExpression Address { get { throw new NotSupportedException(); } }
+            public IDirectVariable Address { get { throw new NotSupportedException(); } }
+            public ISourcePosition SourcePosition { get { throw new NotSupportedException(); } }
             public bool HasAttribute(string stAttribute) { throw new NotSupportedException(); }
             public string GetAttributeValue(string stAttribute) { throw new NotSupportedException(); }
+            public ICompiledType CompiledType { get { throw new NotSupportedException(); } }
+            public IDataLocation DataLocation { get { throw new NotSupportedException(); } }
         }
     }
 }

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Interfaces;
 
-namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons
+namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
 {
     /// <summary>
     /// Builds the ancestor path of a device: its parent's path plus the parent's guidConfig and

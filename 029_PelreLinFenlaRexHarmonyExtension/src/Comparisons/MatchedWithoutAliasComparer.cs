@@ -57,7 +57,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons
 
             // Only devices of the type given to the constructor are considered; other types fall
             // through to other comparers.
-            if (DeviceType != targetDevice.DeviceType)
+            if (DeviceType != targetDevice.iDeviceType)
             {
                 return false;
             }

@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.ScanControlPatch
     {
         static bool Prefix(object __instance, object sender)
         {
-            if (!Utilities.IsScanEnhanceTargetDevice(__instance, out var scanControlEx))
+            if (!Utilities.IsScanEnhanceTargetDevice(__instance, out ScanControlEx scanControlEx))
                 return true;
 
 

@@ -1,5 +1,5 @@
 using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.UtilitiesContrib;
+using PELTELOR.ElreVia.Utilities;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
 using System;
 using System.Collections.Generic;

@@ -72,7 +72,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
         /// <summary>
         /// Keyed by column header text, so renaming or localising a header loses its saved width.
         /// </summary>
-        internal static void SaveColumnsWidth(string name, ColumnHeaderCollection columns)
+        internal static void SaveColumnsWidth(string name, IEnumerable<System.Windows.Forms.ColumnHeader> columns)
         {
             var dict = GetColWidthDict(name);
             foreach (System.Windows.Forms.ColumnHeader column in columns)
@@ -91,7 +91,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
         /// <summary>
         /// Columns with no saved width keep their current width.
         /// </summary>
-        internal static void ReSizeColumnsWidth(string name, ColumnHeaderCollection columns)
+        internal static void ReSizeColumnsWidth(string name, IEnumerable<System.Windows.Forms.ColumnHeader> columns)
         {
             var dict = GetColWidthDict(name);
             foreach (System.Windows.Forms.ColumnHeader column in columns)

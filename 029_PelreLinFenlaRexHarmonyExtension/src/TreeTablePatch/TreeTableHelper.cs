@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.TreeTablePatch
         /// Returns an empty string when the index is out of range or the view throws, so callers
         /// cannot tell a missing column from an untitled one.
         /// </summary>
-        internal static string GetColumnNameByIndex(TreeTableView treeTableView, int colIndex)
+        internal static string GetColumnNameByIndex(this TreeTableView treeTableView, int colIndex)
         {
             var columnName = string.Empty;
             try

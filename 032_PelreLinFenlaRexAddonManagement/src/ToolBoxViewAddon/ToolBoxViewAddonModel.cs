@@ -17,7 +17,8 @@ namespace PelreLin.FenlaRex.AddonManagement.ToolBoxViewAddon
     {
         public static ToolBoxViewAddonModel Instance { get; } = new ToolBoxViewAddonModel();
 
-        [Import(typeof(ICalleTiaManager))]
+        // AllowDefault (this build): the toolbox add-on (part 051) may be absent; every call below skips a missing one.
+        [Import(typeof(ICalleTiaManager), AllowDefault = true)]
         private ICalleTiaManager _toolBoxViewManagerAddon;
 
         /// <summary>

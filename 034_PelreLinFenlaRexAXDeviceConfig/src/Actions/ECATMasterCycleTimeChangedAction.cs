@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.Core;
 
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Controls.Controls;
@@ -36,20 +37,20 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Actions
                 // compile hook is not applied to them.
                 if (!(DeviceObjectHelper.GetDeviceObject(node) is IDeviceObject5 devObj))
                 {
-                    return MatchCode.CodeMisMatch;
+                    return MatchCode.Unknown;
                 }
                 if (devObj.DeviceIdentificationNoSimulation.Type == EtherCATMasterType)
                 {
-                    return MatchCode.Ex;
+                    return MatchCode.Device;
                 }
             }
             catch (Exception e)
             {
                 APEnvironment.LogWrapper.Error(GetType().ToString(), e.Message);
-                return MatchCode.CodeMisMatch;
+                return MatchCode.Unknown;
             }
            
-            return MatchCode.CodeMisMatch;
+            return MatchCode.Unknown;
         }
 
         public void OnBeforeCompile(IPSNode node)

@@ -1,7 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Util;
 using System.Drawing;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments

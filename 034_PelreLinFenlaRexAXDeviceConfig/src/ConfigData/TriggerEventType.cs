@@ -18,5 +18,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigData
         ObjectPasted,
         ObjectRemoved,
         AfterCompile,
+        // The trigger names the part's own callers use (written for this build): any event, before and after a device update.
+        ANY,
+        PreDeviceUpdate,
+        PostDeviceUpdate
     }
 }

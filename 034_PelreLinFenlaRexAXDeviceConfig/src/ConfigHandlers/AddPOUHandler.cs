@@ -1,4 +1,5 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
+using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using System;
 using System.Linq;
 

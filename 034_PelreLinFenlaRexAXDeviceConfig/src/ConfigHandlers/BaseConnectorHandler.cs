@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
-using PelreLin.FenlaRex.Application.Interface;
 using PelreLin.FenlaRex.Core.Interface.AddInCenter;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Localization.Resource;

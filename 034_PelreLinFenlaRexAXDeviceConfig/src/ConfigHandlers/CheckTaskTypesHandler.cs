@@ -1,5 +1,6 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using System;
+using System.Linq;
 using System.Collections.Generic;
 
 using PELTELOR.ElreVia.Core;
@@ -34,7 +35,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
             // Assumes the device resolves to a controller node; a null node throws on the next
             // line.
             IPSNode node = this.GetControllerNode(deviceObject.MetaObject.ObjectGuid, projectHandle);
-            List<IPSNode> taskNodes = APEnvironment.PSHelper.GetAllChildren<ITaskObject>(-1, node.ObjectGuid);
+            List<IPSNode> taskNodes = APEnvironment.PSHelper.GetAllChildren<ITaskObject>(-1, node.ObjectGuid).ToList();
             foreach (IPSNode taskNode in taskNodes)
             {
                 this.CheckTaskTypes(taskNode);

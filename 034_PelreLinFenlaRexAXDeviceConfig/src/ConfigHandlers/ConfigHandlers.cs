@@ -10,7 +10,6 @@ using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using PelreLin.FenlaRex.AXDeviceConfig.Utility;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PELTELOR.ElreVia.Core.Components;

@@ -2,7 +2,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.ConfigData;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
-using PelreLin.FenlaRex.Application.Interface; 
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 using PelreLin.FenlaRex.Device.Interface;
 using PELTELOR.ElreVia.Core.Objects;

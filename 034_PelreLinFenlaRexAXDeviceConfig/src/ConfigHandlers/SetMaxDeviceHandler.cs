@@ -1,4 +1,5 @@
 using System;
+using Utility = PelreLin.FenlaRex.CommonUtilities.Utility;
 using System.Collections.Generic;
 using System.Globalization;
 using PELTELOR.ElreVia.Core.Components;

@@ -3,6 +3,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher
     using ElreViaCoreViews = PELTELOR.ElreVia.Core.Views;
 
     using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
+    using PELTELOR.ElreVia.Core.Views;
 
     /// <summary>
     /// Watcher that creates the W replacer on first use and hands it the target editor page, or a

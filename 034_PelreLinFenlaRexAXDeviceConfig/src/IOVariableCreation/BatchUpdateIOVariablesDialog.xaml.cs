@@ -5,7 +5,6 @@ using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Services;
 using PelreLin.FenlaRex.ControlLib;
-using PelreLin.FenlaRex.AXDeviceConfig.Core;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
 {

@@ -1,6 +1,6 @@
 using System;
+using PELTELOR.ElreVia.Core;
 using System.Windows.Forms;
-using PelreLin.FenlaRex.AXDeviceConfig.Core;
 using PelreLin.FenlaRex.Core.Interface;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;

@@ -219,7 +219,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
             if (arguments[0].Equals(DEFAULT, StringComparison.OrdinalIgnoreCase))
                 SetVariable(elements, tableNameList, moPlcLogicalObject.ObjectGuid);
             else if (arguments[0].Equals(PREFIX, StringComparison.OrdinalIgnoreCase))
-            {
+                SetVariableByPrefix(elements, tableNameList, moPlcLogicalObject.ObjectGuid);
+        }
+
+        // This build: the prefix dialog (WPF) in a method of its own, so that the default naming above runs where WPF
+        // does not load (Mono loads the dialog's class with the method that creates it).
+        private void SetVariableByPrefix(Dictionary<IDataElement, object[]> elements, List<string> tableNameList, Guid appGuid)
+        {
                 IOVariableCreationDialog dialog = new IOVariableCreationDialog();
                 // The frame handle is set as the WPF dialog's owner so that it stays modal over
                 // the main window.
@@ -231,9 +237,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.IOVariableCreation
                 if (dialogResult.HasValue && dialogResult.Value)
                 {
                     string prefix = (dialog.DataContext as IOVariableCreationDialogVM).InputText;
-                    SetVariable(elements, tableNameList, moPlcLogicalObject.ObjectGuid, prefix);
+                    SetVariable(elements, tableNameList, appGuid, prefix);
                 }
-            }
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using PelreLin.FenlaRex.Devices.Interface;
 using System;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
 
@@ -33,7 +33,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ModuleConfig
 		/// <value>
 		/// The category
 		/// </value>
-		public DeviceCategory Category { get { return DeviceCategory.Custom; } }
+		public DeviceCategory Category { get { return DeviceCategory.IODevice; } }
 
 		/// <summary>
 		/// Handles the after update for AS device.

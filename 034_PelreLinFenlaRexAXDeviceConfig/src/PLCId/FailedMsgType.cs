@@ -28,6 +28,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
         [LocalizedDescription("PROJECT_ID_SET_FAILED", typeof(Resource))]
         SetProjectIdFailed = 66,
         [LocalizedDescription("PLC_PROJECT_ID_SET_FAILED", typeof(Resource))]
-        SetBothIdFailed = 67
+        SetBothIdFailed = 67,
+        // Written for this build (the callers name them): the PLC ID group flag a service code is ORed with, and a connected device of another mode.
+        FunProcessed = 1,
+        ModeSwitching = 129
     }
 }

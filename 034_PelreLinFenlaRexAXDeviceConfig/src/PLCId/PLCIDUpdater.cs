@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
         #region Implementation of IDeviceUpdater
 
         /// <inheritdoc />
-        public DeviceCategory Category => DeviceCategory.APPLICATION;
+        public DeviceCategory Category => DeviceCategory.Controller;
 
         /// <inheritdoc />
         public void HandleAfterUpdate(IDeviceUpdate deviceUpdate)

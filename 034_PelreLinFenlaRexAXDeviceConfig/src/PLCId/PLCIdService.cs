@@ -150,9 +150,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
             IPlcShellCmdExecutor shellCmdExecutor = GetPlcShellCmdExecutor();
             actionParameters.CmdExecutor = shellCmdExecutor;
             Enum res = CreatePLCIdProcess(PlcIDFunType.PLCIdExist, actionParameters).Execute();
-            if (res.Equals(ErrorCode.SHELL_RESULT_TRUE) || res.Equals(ErrorCode.SHELL_RESULT_FALSE))
+            if (res.Equals(ErrorCode.PlcIdExist) || res.Equals(ErrorCode.PlcIdNotExist))
             {
-                existence = res.Equals(ErrorCode.SHELL_RESULT_TRUE);
+                existence = res.Equals(ErrorCode.PlcIdExist);
                 return 0;
             }
             else if (res.Equals(ErrorCode.SHELL_PLC_ID_NOTSET))
@@ -160,7 +160,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
                 existence = false;
                 return 16;
             }
-            else if (res.Equals(ErrorCode.NONE))
+            else if (res.Equals(ErrorCode.Unknown))
             {
                 return 0;
             }
@@ -432,7 +432,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
 
         protected virtual IDiaDeviceIdentification GetDiaDeviceId(int type,string id, string version)
         {
-            return DiaIdFactory.Create(type, id, version, ProductType.NotDefined, string.Empty, string.Empty, string.Empty);
+            return DiaIdFactory.Create(type, id, version, ProductType.Unknown, string.Empty, string.Empty, string.Empty);
         }
 
         protected virtual IPlcShellCmdExecutor GetPlcShellCmdExecutor()

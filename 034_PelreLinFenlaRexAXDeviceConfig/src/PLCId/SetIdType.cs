@@ -15,6 +15,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId
         PLCId = 1,
         [LocalizedDescription("PROJECT_ID_GROUP_NAME", typeof(Resource))]
         ProjectId = 2,
-        Verify = 4
+        Verify = 4,
+        // Written for this build (the callers name it): the verify dialog showing the current ID.
+        DisplayCurrentId = 8
     }
 }

@@ -200,9 +200,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
       else
       {
         APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), "Users & Groups management file doesn't exist in the zip file.");
-        throw new ImportException(message: Resource.RIGHT_SETTINGS_IMPORT_FAILED_REASON,
-                                  action: Resource.RIGHT_SETTINGS_IMPORT_FAILED_ACTION,
-                                  title: Resource.RIGHT_SETTINGS_IMPORT_FAILED);
+        throw new ImportException(rootCause: Resource.RIGHT_SETTINGS_IMPORT_FAILED_REASON,
+                                  actions: Resource.RIGHT_SETTINGS_IMPORT_FAILED_ACTION,
+                                  message: Resource.RIGHT_SETTINGS_IMPORT_FAILED);
       }
 
       return result;

@@ -1,8 +1,8 @@
 using System;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using System.Drawing;
 using System.Linq;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using PelreLin.FenlaRex.AXDeviceConfig.Utilities;
 using PELTELOR.ElreVia.ActionObject;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core.Browser;

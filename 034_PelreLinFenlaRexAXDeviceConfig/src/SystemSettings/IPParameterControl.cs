@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
@@ -497,7 +498,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.SystemSettings
 
             // Only type and id identify the adapter kind; the other identification fields are left
             // empty, and FindChildren searches beneath the controller object with this id.
-            var deviceId = DeviceIdFactory.Create(info.Type, info.Id, string.Empty, ProductType.Native, string.Empty, string.Empty, string.Empty);
+            var deviceId = DeviceIdFactory.Create(info.Type, info.Id, string.Empty, ProductType.Unknown, string.Empty, string.Empty, string.Empty);
             var ethernetAdapters = FindChildren(ipDevice, deviceId);
             foreach (var ethernetAdapter in ethernetAdapters)
             {

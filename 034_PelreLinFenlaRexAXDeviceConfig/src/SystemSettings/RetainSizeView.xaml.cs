@@ -1,5 +1,6 @@
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
 using PelreLin.FenlaRex.CommonUtilities;
@@ -208,10 +209,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.SystemSettings
         {
             switch (mode)
             {
-                case RetainSizeMode.DEFAULT:
+                case RetainSizeMode.DefaultMode:
                     return Resource.RETAIN_SIZE_MODE_DEFAULT_MODE;
                 // Any unrecognised mode is shown as extended.
-                case RetainSizeMode.EXTENDED:
+                case RetainSizeMode.ExtendedMode:
                 default:
                     return Resource.RETAIN_SIZE_MODE_EXTENDED_MODE;
             }

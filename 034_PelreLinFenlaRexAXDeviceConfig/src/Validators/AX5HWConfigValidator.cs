@@ -31,16 +31,16 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             IDiaFieldbusAdapterProperty propFieldbus;
             if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(id, false, out propFieldbus))
             {
-                if (propFieldbus.FieldbusType != FieldbusType.Ethernet
+                if (propFieldbus.FieldbusType != FBusType.LAN
                     || propFieldbus.Id.Type != 65)
                 {
-                    return MatchCode.NoMatch;
+                    return MatchCode.Unknown;
                 }
 
-                return MatchCode.GENERAL_HIGHER_LEVEL;
+                return MatchCode.Type;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             if (!APEnvironment.DiaDeviceRepo.GetDeviceProperty(id, out prop)
                 || prop.Id.ProductType != ProductType.SOFTMOTION_NEW)
             {
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
             }
 
             return base.GetMatch(id);
@@ -215,7 +215,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             if (!APEnvironment.DiaDeviceRepo.GetAdapterProperty(id, false, out prop))
                 return false;
 
-            return prop.FieldbusType == FieldbusType.AXLBUS;
+            return prop.FieldbusType == FBusType.LocalBus;
         }
 
         /// <summary>

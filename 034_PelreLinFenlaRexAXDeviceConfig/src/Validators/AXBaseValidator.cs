@@ -115,9 +115,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             if (APEnvironment.DeviceTypeHelper.IsSameDevice(id, controllerDeviceType))
             {
-                return MatchCode.GoodMatch;
+                return MatchCode.TypeId;
             }
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
@@ -477,7 +477,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                 return false;
             }
             // Only validate the settings of static ip address.
-            if (ipMode != (int)Code_IPSetting.Static)
+            if (ipMode != (int)SystemSettings.IPSettingMode.STATIC)
             {
                 return false;
             }
@@ -606,7 +606,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                 return false;
             }
 
-            return (prop.FieldbusType == FBusType.Adapter && prop.NodeRole == FieldbusNodeRole.CommunicationEquipment);
+            return (prop.FieldbusType == FBusType.Adapter && prop.NodeRole == FieldbusNodeRole.Adapter);
         }
 
         protected IObjectManager20 ObjMgr

@@ -10,8 +10,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Helper;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.HideSubCommandHandler;
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using PelreLin.FenlaRex.AXDeviceConfig.Utilities;
-using PelreLin.FenlaRex.AXDeviceConfig.Utilities.Ethernet;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Constants;
@@ -240,7 +238,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                 // The fieldbus types are compared as ints because FieldbusType and FBusTypeEx are
                 // separate enum types.
                 if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(childDevice.DeviceIdentificationNoSimulation, false, 
-                    out var fieldbusAdapter) && (int)fieldbusAdapter.FieldbusType == (int)FBusTypeEx.LocalBus)
+                    out var fieldbusAdapter) && (int)fieldbusAdapter.FieldbusType == (int)FBusType.LocalBus)
                 {
                     count++;
                 }
@@ -300,7 +298,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                     continue;
                 }
                 if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(childDevice.DeviceIdentificationNoSimulation, false,
-                    out var fieldbusAdapter) && (int)fieldbusAdapter.FieldbusType == (int)FBusTypeEx.BuiltInIO)
+                    out var fieldbusAdapter) && (int)fieldbusAdapter.FieldbusType == (int)FBusType.BuiltInIO)
                 {
                     count++;
                 }
@@ -397,8 +395,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             var controllerGuid = PSHelper.GetRootControllerGuid(node.ObjectGuid, node.ProjectHandle);
             var controller = APEnvironment.DeviceObjectHelper.GetDeviceObject(controllerGuid, node.ProjectHandle);
             var customs = new CustomSettings(controller.DeviceInfo.Custom);
-            var profinetMasterLimit = customs.GetSettingValue(AXDeviceConstants.PROFINET_MASTER_LIMIT);
-            var modbusTCPMasterLimit = customs.GetSettingValue(AXDeviceConstants.MODBUSTCP_MASTER_LIMIT);
+            var profinetMasterLimit = customs.GetSettingValue(AXDeviceConstants.PROFINET_MASTER_LIMIT).FirstOrDefault();
+            var modbusTCPMasterLimit = customs.GetSettingValue(AXDeviceConstants.MODBUSTCP_MASTER_LIMIT).FirstOrDefault();
 
             if (string.IsNullOrEmpty(profinetMasterLimit) && string.IsNullOrEmpty(modbusTCPMasterLimit))
             {
@@ -432,8 +430,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             //check limit of profinet master
             if (Int32.TryParse(profinetMasterLimit, out var profinetMasterLimitInt) &&
-                       APEnvironment.DiaDeviceRepo.GetControllerAdapterProperty(controllerId, FBusTypeEx.Profinet, FieldbusNodeRole.Master, true, out var profinetMaster) &&
-                       (int)profinetMaster.FieldbusType == (int)FBusTypeEx.Profinet &&
+                       APEnvironment.DiaDeviceRepo.GetControllerAdapterProperty(controllerId, FBusType.Profinet, FieldbusNodeRole.Master, true, out var profinetMaster) &&
+                       (int)profinetMaster.FieldbusType == (int)FBusType.Profinet &&
                        profinetMaster.NodeRole == FieldbusNodeRole.Master &&
                        CheckNum(controllerId, etherNetNode, profinetMaster.Id, profinetMasterLimitInt) == false)
             {
@@ -446,8 +444,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 
             //check limit of modbus tcp master
             if (Int32.TryParse(modbusTCPMasterLimit, out var modbusTCPMasterLimitInt) &&
-                        APEnvironment.DiaDeviceRepo.GetControllerAdapterProperty(controllerId, FBusTypeEx.DeltaModbusTcp, FieldbusNodeRole.Master, true, out var modbusTCPMaster) &&
-                        modbusTCPMaster.FieldbusType == FBusTypeEx.DeltaModbusTcp &&
+                        APEnvironment.DiaDeviceRepo.GetControllerAdapterProperty(controllerId, FBusType.ModbusTcp, FieldbusNodeRole.Master, true, out var modbusTCPMaster) &&
+                        modbusTCPMaster.FieldbusType == FBusType.ModbusTcp &&
                         modbusTCPMaster.NodeRole == FieldbusNodeRole.Master &&
                         CheckNum(controllerId, etherNetNode, modbusTCPMaster.Id, modbusTCPMasterLimitInt) == false)
             {

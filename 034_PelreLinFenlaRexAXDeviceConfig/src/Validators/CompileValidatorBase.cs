@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             // No match by default, so the base validator is never selected for any device unless a
             // subclass overrides GetMatch.
-            return MatchCode.NO_MATCH;
+            return MatchCode.Unknown;
         }
 
         public virtual bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -48,7 +48,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             {
                 return MatchCode.Device;
             }
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
         {

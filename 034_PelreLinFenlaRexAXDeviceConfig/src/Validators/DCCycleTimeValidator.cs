@@ -21,10 +21,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             // Selected only for the device with this exact type and ID.
             if(!APEnvironment.DeviceTypeHelper.IsSameDevice(id, DEVICE_TYPE, DEVICE_ID))
             {
-                return MatchCode.NO_MATCH;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.EXACT_MATCH;
+            return MatchCode.Device;
         }
 
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -20,15 +20,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             if (id == null)
             {
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
             }
             // Matches only the Delta local adapter ID together with type 120, the same type quoted
             // in the warning below.
             if (id.Id == AXDeviceConstants.DELTA_EIP_LOCAL_ADAPTER_ID && id.Type == 120)
             {
-                return MatchCode.GoodMatch;
+                return MatchCode.TypeId;
             }
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         [ValidatorMethod(ValidatorMethodIdentifier.AfterCompileOnline)]

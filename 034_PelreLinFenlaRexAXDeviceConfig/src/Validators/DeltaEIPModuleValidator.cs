@@ -18,9 +18,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             if (id.Id == AXDeviceConstants.DELTA_EIP_MODULE_ID && id.Type == AXDeviceConstants.EIP_MODULE_TYPE)
             {
-                return MatchCode.GoodMatch;
+                return MatchCode.TypeId;
             }
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         [ValidatorMethod(ValidatorMethodIdentifier.AfterCompileOnline)]

@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         /// </summary>
         public override MatchCode GetMatch(IDeviceIdentification id)
         {
-            return MatchCode.WeakMatch;
+            return MatchCode.Common;
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PelreLin.FenlaRex.Core.Utilities;
-using PelreLin.FenlaRex.AXDeviceConfig.Utilities;
 
 namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 {
@@ -27,14 +26,14 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             if (id == null)
             {
-                return MatchCode.NO_MATCH;
+                return MatchCode.Unknown;
             }
             // Matches only the local adapter ID combined with device type 120.
             if (id.Id == AXDeviceConstants.EIP_LOCAL_ADAPTER_ID && id.Type  == 120)
             {
-                return MatchCode.EXACT_MATCH;
+                return MatchCode.Device;
             }
-            return MatchCode.NO_MATCH;
+            return MatchCode.Unknown;
         }
 
 

@@ -23,10 +23,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             if ((id.Id == AXDeviceConstants.EIP_MODULE_ID) && (id.Type == AXDeviceConstants.EIP_MODULE_TYPE))
             {
-                return MatchCode.Perfect;
+                return MatchCode.Device;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

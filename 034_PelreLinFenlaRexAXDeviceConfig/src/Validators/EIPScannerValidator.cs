@@ -1,5 +1,4 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
-using PelreLin.FenlaRex.AXDeviceConfig.Utilities;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
@@ -36,15 +35,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             // another type does not match.
             if (id == null)
             {
-                return MatchCode.NO_MATCH;
+                return MatchCode.Unknown;
             }
             if (id.Id == AXDeviceConstants.EIP_SCANNER_ID &&
                 id.Type == 100)
             {
-                return MatchCode.EXACT_MATCH;
+                return MatchCode.Device;
             }
 
-            return MatchCode.NO_MATCH;
+            return MatchCode.Unknown;
         }
 
 

@@ -28,15 +28,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(id, false, out propFieldbus))
             {
                 // Type 65 is excluded here because AX5HWConfigValidator handles it.
-                if (propFieldbus.FieldbusType != FieldbusType.Ethernet || propFieldbus.Id.Type == 65)
+                if (propFieldbus.FieldbusType != FBusType.LAN || propFieldbus.Id.Type == 65)
                 {
-                    return MatchCode.NoMatch;
+                    return MatchCode.Unknown;
                 }
 
-                return MatchCode.GENERAL_EQUAL_LEVEL;
+                return MatchCode.Common;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         public virtual bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -45,15 +45,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 
             if (DiaDeviceRepo.GetDeviceProperty(id, false, out propDevice))
             {
-                if (propDevice.Id.ProductType != ProductType.RTU)
+                if (propDevice.Id.ProductType != ProductType.RIO)
                 {
-                    return MatchCode.NoMatch;
+                    return MatchCode.Unknown;
                 }
 
-                return MatchCode.GENERAL_EQUAL_LEVEL;
+                return MatchCode.Common;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 
                 // Only digital I/O modules count toward the point total. Special modules are
                 // counted whatever their product type.
-                if (localDevice.Id.ProductType == ProductType.DigitalIO)
+                if (localDevice.Id.ProductType == ProductType.DIO)
                 {
                     rtuIoNum += localValidateInfo.IoNum;
                 }

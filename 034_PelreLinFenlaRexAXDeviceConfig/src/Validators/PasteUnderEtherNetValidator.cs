@@ -1,4 +1,5 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Resources;
+using System.Linq;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.CommonUtilities.Utility;
 using PelreLin.FenlaRex.Core.Interface.Constants;
@@ -35,7 +36,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             var selectedNode = APEnvironment.PSHelper.GetSelectedNode();
             if (selectedNode == null)
             {
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
             }
             var handle = selectedNode.ProjectHandle;
             var deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(selectedNode.ObjectGuid, handle);
@@ -43,7 +44,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             // an adapter.
             if (selectedNode.Parent == null)
             {
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
             }
             var parentDeviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(selectedNode.Parent.ObjectGuid, handle);
 
@@ -54,7 +55,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             var isParentDeviceMatch = APEnvironment.DeviceTypeHelper.IsSameDevice(parentDeviceObject, 110,
                                                                                                     AXDeviceConstants.EIP_ADAPTER_ID);
             if (!isDeviceMatch && !isParentDeviceMatch)
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
 
             // The controller is found from the selected node, so the limits read here come from
             // the controller that owns the paste target.
@@ -64,16 +65,16 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 
             var adapterCustom = new CustomSettings((controllerObj as IDeviceObject).DeviceInfo.Custom);
 
-            string profinetLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.PROFINET_MASTER_LIMIT);
+            string profinetLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.PROFINET_MASTER_LIMIT).FirstOrDefault();
 
-            string modbusTCPLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.MODBUSTCP_MASTER_LIMIT);
+            string modbusTCPLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.MODBUSTCP_MASTER_LIMIT).FirstOrDefault();
 
             // Either limit on its own is enough to match; a limit that is present but not numeric
             // is filtered later in CheckMasterBeforeAdd.
             if (!string.IsNullOrEmpty(profinetLimitNumberMaster) || !string.IsNullOrEmpty(modbusTCPLimitNumberMaster))
-                return MatchCode.Match;
+                return MatchCode.Common;
             else
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
         }
 
         /// <summary>
@@ -92,9 +93,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             
             var adapterCustom = new CustomSettings((controllerObj as IDeviceObject).DeviceInfo.Custom);
 
-            string profinetLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.PROFINET_MASTER_LIMIT);
+            string profinetLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.PROFINET_MASTER_LIMIT).FirstOrDefault();
 
-            string modbusTCPLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.MODBUSTCP_MASTER_LIMIT);
+            string modbusTCPLimitNumberMaster = adapterCustom.GetSettingValue(AXDeviceConstants.MODBUSTCP_MASTER_LIMIT).FirstOrDefault();
 
             int limit;
             if (CheckMasterBeforeAdd(profinetLimitNumberMaster, out limit, controllerObj, deviceObj, FBusType.Profinet))
@@ -111,7 +112,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 
             int modbustcplimit;
 
-            if (CheckMasterBeforeAdd(modbusTCPLimitNumberMaster, out modbustcplimit, controllerObj, deviceObj, FBusType.ModbusTCP))
+            if (CheckMasterBeforeAdd(modbusTCPLimitNumberMaster, out modbustcplimit, controllerObj, deviceObj, FBusType.ModbusTcp))
             {
                 // A Modbus TCP master pasted under an AX8 Basic controller is accepted even when
                 // the count has reached the limit.

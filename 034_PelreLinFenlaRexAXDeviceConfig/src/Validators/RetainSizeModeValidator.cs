@@ -24,9 +24,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         {
             // It's hard to set project's device info, so we use device omponent to check it
             if (APEnvironment.DeviceTypeHelper.IsSameDevice(id, DeviceTypeConstants.AX8_LINUX_DEVICE_SERIES))
-                return MatchCode.Match;
+                return MatchCode.Common;
 
-            return MatchCode.NotMatch;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

@@ -293,7 +293,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                 if (nextDevice.Id.DeviceCategory == DeviceCategory.PowerSupply)
                 {
                     if (devProp != null
-                        && devProp.RackPosition == RackPosition.Expansion)
+                        && devProp.RackPosition == RackPosition.Right)
                     {
                         // The running total here still belongs to the group before this expansion
                         // supply, so it is checked against that group's supply before the counters
@@ -576,7 +576,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
             var info = new AdapterValidationParameter();
 
             // Identifiers not matched leave that field at its default.
-            foreach (var dataElem in APEnvironment.DataElementHelper.GetDataElement(deviceObj, AXDeviceConstants.ADAPTER_DEFAULT_CONNECTOR_ID, AXDeviceConstants.ADAPTER_DEVICE_INFO_ID).SubElements)
+            foreach (IDataElement dataElem in APEnvironment.DataElementHelper.GetDataElement(deviceObj, AXDeviceConstants.ADAPTER_DEFAULT_CONNECTOR_ID, AXDeviceConstants.ADAPTER_DEVICE_INFO_ID).SubElements)
             {
                 if (dataElem.Identifier == AXDeviceConstants.ADAPTER_CONFIG_PARAM_PRODUCT_CODE)
                 {

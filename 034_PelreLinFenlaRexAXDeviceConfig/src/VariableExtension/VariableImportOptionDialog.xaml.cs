@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 	[AssociatedOnlineHelpTopic("BribeLor-AX.chm::/variable_export_and_import.htm")]
 	public partial class VariableImportOptionDialog : AssociatedHelpWindow
 	{
-		protected override global::PELTELOR.ElreVia.Core.IOnlineHelpService OnlineHelpService => APEnvironment.OnlineHelpService;
+		protected override object OnlineHelpService => APEnvironment.OnlineHelpService;
 
 		private VariableImportOptionDialogVM ViewModel
 		{

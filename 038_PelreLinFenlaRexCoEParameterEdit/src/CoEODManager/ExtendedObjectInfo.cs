@@ -9,8 +9,6 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.DeviceObject;
     using Core.Interface;
-    using RALLAVIK.Core;
-    using RALLAVIK.Core.CustomParameter;
     using ESIParser;
     using Itf;
     using Resources;

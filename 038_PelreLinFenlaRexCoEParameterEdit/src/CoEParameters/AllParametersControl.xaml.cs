@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using PelreLin.FenlaRex.ControlLib;
-using PelreLin.FenlaRex.CoEParameterEditor.Convert;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using System.Linq;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;

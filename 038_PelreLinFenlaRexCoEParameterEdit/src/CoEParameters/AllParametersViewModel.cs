@@ -247,7 +247,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 // The chosen folder is remembered so the next dialog opens there.
                 this.BrowserFolder = System.IO.Path.GetDirectoryName(dlg.FileName);
                 // Old messages are cleared so only this import's results are shown.
-                PelreLin.FenlaRex.CoEParameterEditor.CoEParameters.Utility.ClearMessages();
+                PelreLin.FenlaRex.CoEParameterEditor.Utility.ClearMessages();
                 var result = new ValidationResult();
                 var isSuccess = this._odManager.Import(this._connectorEditorFrame.GetAssociatedDeviceObject(false), dlg.FileName, result);
                 if (isSuccess)
@@ -259,7 +259,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                         item.Value = item.ODItemObject.Value;
                     }
                 }
-                PelreLin.FenlaRex.CoEParameterEditor.CoEParameters.Utility.DisplayMessage(result);
+                PelreLin.FenlaRex.CoEParameterEditor.Utility.DisplayMessage(result);
             }
             this.View?.Refresh();
         }
@@ -284,13 +284,13 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             if (dialogResult == true)
             {
                 this.BrowserFolder = System.IO.Path.GetDirectoryName(dlg.FileName);
-                PelreLin.FenlaRex.CoEParameterEditor.CoEParameters.Utility.ClearMessages();
+                PelreLin.FenlaRex.CoEParameterEditor.Utility.ClearMessages();
                 var result = new ValidationResult();
                 var isSuccess = this._odManager.Export(this._connectorEditorFrame.GetAssociatedDeviceObject(false), dlg.FileName, result);
                 // Export messages are shown only when it fails.
                 if (!isSuccess)
                 {
-                    PelreLin.FenlaRex.CoEParameterEditor.CoEParameters.Utility.DisplayMessage(result);
+                    PelreLin.FenlaRex.CoEParameterEditor.Utility.DisplayMessage(result);
                 }
             }
         }

@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     public class CoEParametersModelFilter : ICoEParametersModelFilter
     {
         #region Interface implement
-        public CoEParametersModelCategory Category => CoEParametersModelCategory.CoE;
+        public CoEParametersModelCategory Category => CoEParametersModelCategory.Normal;
         #endregion
 
         public bool ParameterIndexIsCustomized(uint index)

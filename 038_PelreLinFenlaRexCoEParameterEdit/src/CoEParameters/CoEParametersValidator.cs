@@ -26,7 +26,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             // to show CoE parameters by category is on; otherwise the validator is skipped.
             if (!IsEtherCATSlaveDevice(id) || !IsShowCoEParamsByCateNow())
             {
-                return MatchCode.No;
+                return MatchCode.Unknown;
             }
             return MatchCode.Device;
         }
@@ -101,7 +101,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
         /// Returns false with a ready-made warning text when the value lies outside its range; a
         /// null item or empty value counts as valid.
         /// </summary>
-        public bool TryValidateItemObjectValue(IODItemObject itemObject, out string message, String newItemName)
+        public bool TryValidateItemObjectValue(IODItemObject itemObject, out string message, String newItemName = null)
         {
             message = string.Empty;
             if (itemObject == null || string.IsNullOrEmpty(itemObject.Value))

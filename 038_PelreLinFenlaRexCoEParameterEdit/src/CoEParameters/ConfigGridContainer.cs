@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     /// 
     /// Base class for the container control of the config grid
     /// </summary>
-    public class ConfigGridContainer : UserControl
+    public class ConfigGridContainer : UserControl, IConfigGridView
     {
         protected ConfigGrid _configGrid;
         public ConfigGridContainer()

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Platform;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Object;

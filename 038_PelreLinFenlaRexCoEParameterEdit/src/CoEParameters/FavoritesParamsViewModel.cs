@@ -102,7 +102,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
       }
 
       if (SystemInstances.MessageService.Prompt(Resource.DELETE_FAVORITES_PARAMETER, PromptChoice.YesNo,
-          PromptResult.Yes, Resource.DIADESIGNER_AX, null) == PromptResult.Yes)
+          PromptResult.Yes, Resource.BRIBELOR_AX, null) == PromptResult.Yes)
       {
         foreach (var item in SelectedParamters)
         {

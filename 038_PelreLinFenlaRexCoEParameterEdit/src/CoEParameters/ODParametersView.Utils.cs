@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Engines.ObjectHelperServices;
 using PELTELOR.ElreVia.Core.Languages;
 using PELTELOR.ElreVia.Core.Objects;

@@ -22,6 +22,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     using System.Windows.Interop;
     using System.Windows;
     using PelreLin.FenlaRex.CoEParameterEditor.Itf;
+    using Constants = PelreLin.FenlaRex.CoEParameterEditor.Constants;
 
     #endregion using
 
@@ -46,7 +47,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             this.SelectedParamters.CollectionChanged += SelectedNodesCollectionChanged;
         }
 
-        public ConfigGridContainer View { get; set; }
+        public IConfigGridView View { get; set; }
         public bool IsOnline { get; set; }
         public ObservableCollection<ConfigGridItem> Parameters
         {

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Reporting;
 using PELTELOR.ElreVia.DeviceObject;
-using Utils = PelreLin.FenlaRex.CoEParameterEditor.ESIParser.Utils;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using PelreLin.FenlaRex.Core.Interface;

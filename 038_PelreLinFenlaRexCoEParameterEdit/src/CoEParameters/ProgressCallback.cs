@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using PelreLin.FenlaRex.CoEParameterEditor.CoEParameters;
-using PelreLin.FenlaRex.CoEParameterEditor.Convert;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
 using PelreLin.FenlaRex.CommonUtilities.Implement;
 using PelreLin.FenlaRex.ControlLib;

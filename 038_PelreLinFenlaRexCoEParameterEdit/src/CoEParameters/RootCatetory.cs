@@ -5,7 +5,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     /// </summary>
     public enum RootCatetory
     {
-        Favorites,
+        FavoritesParameters,
         StartupParameters,
         AllParameters
     }

@@ -1,6 +1,5 @@
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
-using PelreLin.FenlaRex.Engine;
 using PelreLin.FenlaRex.WPFViews.Views;
 using GalaSoft.MvvmLight;
 using System.Linq;

@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
     using PELTELOR.ElreVia.DeviceEditor;
     using ESIParser;
     using Itf;
-    using RALLAVIK.AXDeviceConfigItf;
+    using PelreLin.FenlaRex.AXDeviceConfig.Itf;
     using PelreLin.FenlaRex.CommonUtilities;
     internal partial class StartupParametersModel
     {

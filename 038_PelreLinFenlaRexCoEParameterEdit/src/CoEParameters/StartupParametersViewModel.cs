@@ -281,7 +281,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 
         public void DeleteSelectedNode()
         {
-            if (SystemInstances.MessageService.Prompt(Resource.DELETE_STARTUP_PARAMETER, PromptChoice.YesNo, PromptResult.Yes, Resource.DIADESIGNER_AX) != PromptResult.Yes)
+            if (SystemInstances.MessageService.Prompt(Resource.DELETE_STARTUP_PARAMETER, PromptChoice.YesNo, PromptResult.Yes, Resource.BRIBELOR_AX) != PromptResult.Yes)
             {
                 return;
             }

@@ -1,13 +1,12 @@
 using PelreLin.FenlaRex.CommonUtilities.Implement;
 using PelreLin.FenlaRex.ControlLib;
-using PelreLin.FenlaRex.CoEParameterEditor.Convert;
 using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 using Online = PELTELOR.ElreVia.Online;
 using System;
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
 {
-    public static class UtilityViewModel
+    public static partial class UtilityViewModel
     {
         /// <summary>
         /// Shared by every caller, so it holds one state for the whole editor and not one per

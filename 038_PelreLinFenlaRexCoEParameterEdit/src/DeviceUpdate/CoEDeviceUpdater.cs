@@ -6,8 +6,6 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.DeviceUpdate
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.DeviceObject;
-    using APCoreWrap;
-    using APObjectsWrap;
     using PelreLin.FenlaRex.CoEParameterEditor.CoEODManager;
     using PelreLin.FenlaRex.CommonUtilities;
     using PelreLin.FenlaRex.Core.Interface;
@@ -20,7 +18,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.DeviceUpdate
     [TypeGuidAttribute("{3B2872BE-EA79-4060-BCAA-5B4142F3FE25}")]
     public class CoEDeviceUpdater : IDeviceUpdater
     {
-        public DeviceCategory Category => DeviceCategory.CANopen;
+        public DeviceCategory Category => DeviceCategory.SlaveDevice;
         public void HandleAfterUpdate(IDeviceUpdate deviceUpdate)
         {
             if (deviceUpdate.NewDeviceId == null || deviceUpdate.OriginalDeviceObject == null)

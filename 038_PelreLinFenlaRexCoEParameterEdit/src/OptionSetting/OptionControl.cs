@@ -1,4 +1,5 @@
 using PelreLin.FenlaRex.CoEParameterEditor.Resources;
+using PELTELOR.ElreVia.Core;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -1,8 +1,11 @@
 // Missing vendor code (PelreLin.FenlaRex.ControlLib.Utility), written for this project: the scaling arithmetic
 // that the gear-ratio and axis view models call. It uses this part's MovementDistanceUnit, so it is compiled
-// with the part (a separate assembly would reference the part and be referenced by it).
+// with the part (a separate assembly would reference the part and be referenced by it). Also the device id
+// matching that 044 calls (compatible ids of EtherCAT devices, matching under a compatible-version rule).
 using System;
+using System.Globalization;
 using System.Numerics;
+using PelreLin.FenlaRex.CommonUtilities;
 
 namespace PelreLin.FenlaRex.ControlLib.Utility
 {
@@ -75,6 +78,103 @@ namespace PelreLin.FenlaRex.ControlLib.Utility
             if (maxResolution <= 0)
                 return false;
             return TryDivide((BigInteger)maxResolution * denominator, numerator, out result);
+        }
+
+        /// <summary>Start and length of the revision within an EtherCAT device id (vendor and product code before it).</summary>
+        private const int ECAT_REVISION_START = 12;
+        private const int ECAT_REVISION_LENGTH = 8;
+
+        /// <summary>
+        /// The compatible id of a device id: for an EtherCAT id (vendor and product code, an 8-digit hexadecimal
+        /// revision, an optional suffix) the id without its revision, so that every revision of one device has
+        /// the same compatible id. Another id has none (false), unless <paramref name="bAnyId"/> is set: then it
+        /// is its own compatible id. The version does not take part (revisions are in the id).
+        /// </summary>
+        public static bool GetCompatibleId(string id, string version, bool bAnyId, out string compatibleId)
+        {
+            compatibleId = null;
+            if (string.IsNullOrEmpty(id))
+                return false;
+            if (id.Length >= ECAT_REVISION_START + ECAT_REVISION_LENGTH)
+            {
+                string revision = id.Substring(ECAT_REVISION_START, ECAT_REVISION_LENGTH);
+                if (uint.TryParse(revision, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out _))
+                {
+                    compatibleId = id.Substring(0, ECAT_REVISION_START) + id.Substring(ECAT_REVISION_START + ECAT_REVISION_LENGTH);
+                    return true;
+                }
+            }
+            if (!bAnyId)
+                return false;
+            compatibleId = id;
+            return true;
+        }
+
+        /// <summary>
+        /// Whether a device (type, id, version) is the one described by (devType, devId) and its version lies in
+        /// the compatible version (e.g. "1.0~2.0", "1.*"; none given: any version). Ids compare ignoring case.
+        /// </summary>
+        public static bool IsMatchWithCompatibleVersion(int type, string id, string version, int devType, string devId, string compatibleVersion)
+        {
+            if (type != devType || !string.Equals(id, devId, StringComparison.OrdinalIgnoreCase))
+                return false;
+            return string.IsNullOrEmpty(compatibleVersion) || new CompatibleVersionFilter(compatibleVersion).Match(version);
+        }
+
+        /// <summary>The same for a module of a device: the module ids must be equal too (none on both sides counts as equal).</summary>
+        public static bool IsMatchWithCompatibleVersion(int type, string id, string moduleId, string version, int devType, string devId, string devModuleId, string compatibleVersion)
+        {
+            if (!string.Equals(moduleId ?? string.Empty, devModuleId ?? string.Empty, StringComparison.OrdinalIgnoreCase))
+                return false;
+            return IsMatchWithCompatibleVersion(type, id, version, devType, devId, compatibleVersion);
+        }
+
+        /// <summary>Decimal places of the scaling units that take part in the ratio (the editors show three).</summary>
+        private const int SCALING_UNITS_DECIMALS = 3;
+
+        /// <summary>
+        /// The technical units per output turn that the ratio is built from (056's axis models call it before
+        /// CreateRatioTechUnitsDriveByFloat): the entered units rounded to the decimals the editors show. The
+        /// mechanism does not change the units in this build (the units are per output turn for every mechanism).
+        /// </summary>
+        public static double CalculateFloatingScallingUnits(MechanismType mechanismType, double scalingUnits)
+        {
+            return Math.Round(scalingUnits, SCALING_UNITS_DECIMALS, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// The ratio of increments to technical units of an axis: numerator = increments per motor turn times the
+        /// motor turns (motorTurns1 * motorTurns2), denominator = the output turns (gearOutput1 * gearOutput2) times
+        /// the technical units per output turn (a fraction with up to three decimals, made whole), reduced by their
+        /// greatest common divisor; the numerator is negative when the direction is inverted. False (and 0/0) when
+        /// an input is not positive or the reduced ratio does not fit the parameters (numerator 32-bit signed,
+        /// denominator 32-bit unsigned).
+        /// </summary>
+        public static bool CreateRatioTechUnitsDriveByFloat(long scalingIncs, long motorTurns1, long motorTurns2, long gearOutput1, long gearOutput2,
+            double scalingUnits, bool invertDirection, out long ratioTechUnitsNum, out long ratioTechUnitsDenom)
+        {
+            ratioTechUnitsNum = 0;
+            ratioTechUnitsDenom = 0;
+            if (scalingIncs <= 0 || motorTurns1 <= 0 || motorTurns2 <= 0 || gearOutput1 <= 0 || gearOutput2 <= 0
+                || double.IsNaN(scalingUnits) || double.IsInfinity(scalingUnits) || scalingUnits <= 0.0)
+                return false;
+
+            BigInteger unitScale = BigInteger.Pow(10, SCALING_UNITS_DECIMALS);
+            BigInteger units = new BigInteger(Math.Round(scalingUnits * (double)unitScale, MidpointRounding.AwayFromZero));
+            if (units.IsZero)
+                return false;
+
+            BigInteger num = (BigInteger)scalingIncs * motorTurns1 * motorTurns2 * unitScale;
+            BigInteger denom = (BigInteger)gearOutput1 * gearOutput2 * units;
+            BigInteger gcd = BigInteger.GreatestCommonDivisor(num, denom);
+            num /= gcd;
+            denom /= gcd;
+            if (num > int.MaxValue || denom > uint.MaxValue)
+                return false;
+
+            ratioTechUnitsNum = invertDirection ? -(long)num : (long)num;
+            ratioTechUnitsDenom = (long)denom;
+            return true;
         }
 
         private static bool TryDivide(BigInteger dividend, BigInteger divisor, out UInt64 result)

@@ -1,5 +1,6 @@
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using System;
 

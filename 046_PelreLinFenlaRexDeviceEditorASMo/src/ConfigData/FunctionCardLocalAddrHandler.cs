@@ -4,6 +4,7 @@ using PelreLin.FenlaRex.AXDeviceConfig.Itf.ConfigHandlers;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
+using ChannelConstants = PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel.ChannelConstants;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.ConfigData
 {

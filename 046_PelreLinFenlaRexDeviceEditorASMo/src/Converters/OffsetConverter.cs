@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Converters
             RegisterType registerType = (RegisterType)values[2];
             // Standard addressing or a Default register type shows only the hex offset, for
             // example 255 becomes "0x FF" without the space, that is "0xFF".
-            if (addressMode.Equals("Standard Modbus Address", StringComparison.InvariantCultureIgnoreCase) || registerType == RegisterType.Default)
+            if (addressMode.Equals("Standard Modbus Address", StringComparison.InvariantCultureIgnoreCase) || registerType == RegisterType.None)
             {
                 offset = string.Format(CultureInfo.CurrentUICulture, "0x{0:X}", rawOffset);
             }

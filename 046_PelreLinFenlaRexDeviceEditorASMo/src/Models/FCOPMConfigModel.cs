@@ -3,6 +3,7 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IConnectorContext = PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface.IConnectorContext;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Models
 {

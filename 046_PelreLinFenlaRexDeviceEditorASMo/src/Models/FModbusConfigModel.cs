@@ -5,6 +5,7 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IConnectorContext = PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface.IConnectorContext;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Models
 {
@@ -412,7 +413,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Models
             {
                 // NONE is always written through, even when it is already selected, so the parser
                 // value is reset each time NONE is assigned.
-                if (_selectTransMode == value && value != TransMode.NONE)
+                if (_selectTransMode == value && value != TransMode.None)
                 {
                     return;
                 }

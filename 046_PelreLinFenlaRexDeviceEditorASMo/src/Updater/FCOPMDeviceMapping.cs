@@ -32,9 +32,9 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
                 !EditorConfigData.Instance.ConfigData.CanMatchDevice(targetDeviceObj.DeviceIdentification, "AS_F422") &&
                 !EditorConfigData.Instance.ConfigData.CanMatchDevice(targetDeviceObj.DeviceIdentification, "AS_F485"))
                 {
-                    return MatchCode.Invalid;
+                    return MatchCode.Unknown;
                 }
-                return MatchCode.Match;
+                return MatchCode.Special;
             }
             else
             {
@@ -42,9 +42,9 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
                 // since the field then stays false.
                 if (!EditorConfigData.Instance.ConfigData.CanMatchDevice(targetDeviceObj.DeviceIdentification, "AS_FCOPM"))
                 {
-                    return MatchCode.Invalid;
+                    return MatchCode.Unknown;
                 }
-                return MatchCode.Match;
+                return MatchCode.Special;
             }
         }
 

@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
         {
             get
             {
-                return DeviceCategory.ExpansionCard;
+                return DeviceCategory.FunctionCard;
             }
         }
 
@@ -229,7 +229,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
                 /// FCOPM device has only 232, 485, which is common for all other function card device and FCOPM device
                 /// All other function card device supports 232,422,485  
                 /// dwonload source parameter value to destination by correcting value as per destination supported value 
-                if (srcEnumValue.EnumerationValues.Count() != targetEnumValue.EnumerationValues.Count())
+                if (srcEnumValue.EnumerationValues.Cast<object>().Count() != targetEnumValue.EnumerationValues.Cast<object>().Count())
                 {
                     // When the source and target enum lists differ in length, the FENLARIA value may
                     // not exist on the target, so the mode is reset to None instead of being

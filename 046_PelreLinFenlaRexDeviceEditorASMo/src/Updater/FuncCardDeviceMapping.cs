@@ -28,10 +28,10 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Updater
                 !EditorConfigData.Instance.ConfigData.CanMatchDevice(targetDeviceObj.DeviceIdentification, "AS_F422") &&
                 !EditorConfigData.Instance.ConfigData.CanMatchDevice(targetDeviceObj.DeviceIdentification, "AS_F485"))
             {
-                return MatchCode.Invalid;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.Match;
+            return MatchCode.Special;
         }
 
         /// <summary>

@@ -104,8 +104,8 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Validators
             }
 
             // 不能同時使用 Read/Write registers
-            if (!IsValidReadWriteAccessType(item, FCAccessType.ReadWriteRegister, out msg) ||
-                !IsValidReadWriteAccessType(item, FCAccessType.ReadWriteMultipleSequentialRegisters, out msg))
+            if (!IsValidReadWriteAccessType(item, FCAccessType.ReadWriteMultipleRegisters, out msg) ||
+                !IsValidReadWriteAccessType(item, FCAccessType.CustomizeReadWriteRegisters, out msg))
             {
                 // Both register types are checked in turn. msg holds the text from whichever check
                 // failed first, because the second check is not evaluated after a failure.
@@ -191,7 +191,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Validators
             msg = string.Empty;
 
             // 先轉成 Register Type 判斷 offset 範圍
-            RegisterType register = RegisterType.InputRegisters;
+            RegisterType register = RegisterType.None;
             uint offsetForUI;
             // The offset is first converted to a register type and a UI offset. If the conversion
             // fails, the offset is reported invalid before any range lookup.
@@ -300,7 +300,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Validators
         internal string ValidateLength(string remoteDevType, FCAccessType accessType, bool isRead, uint offset, int length)
         {
             // 先轉成 Register Type 判斷長度及起始位置
-            RegisterType register = RegisterType.InputRegisters;
+            RegisterType register = RegisterType.None;
             uint offsetForUI;
             // An offset that cannot be converted is reported as an offset error rather than a
             // length error.
@@ -391,7 +391,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Validators
         //檢查所有類別中的ReadWriteRegister是否是FCAccessType.ReadWriteRegister或FCAccessType.ReadWriteMultipleSequentialRegisters
         private bool IsReadWriteRegisters(FCAccessType accessType)
         {
-            return accessType == FCAccessType.ReadWriteRegister || (int)accessType == 0x420D;
+            return accessType == FCAccessType.ReadWriteMultipleRegisters || (int)accessType == 0x420D;
         }
 
         #endregion

@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Common
         public virtual MatchCode GetMatch(IDeviceIdentification id)
         {
             // Only devices accepted by ViewConfigMatcher are validated.
-            return ViewConfigMatcher.Instance.IsSupported(id) ? MatchCode.FullMatch : MatchCode.NoMatch;
+            return ViewConfigMatcher.Instance.IsSupported(id) ? MatchCode.Device : MatchCode.Unknown;
         }
 
         /// <summary>

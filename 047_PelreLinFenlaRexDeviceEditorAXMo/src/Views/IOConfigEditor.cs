@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using GalaSoft.MvvmLight.Messaging;

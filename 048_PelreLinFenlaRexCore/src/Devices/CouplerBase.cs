@@ -65,7 +65,7 @@ namespace PelreLin.FenlaRex.Core.Devices
         {
 			// The bus type comes from the first original port; with no ports it falls back to the
 			// default bus.
-			BusType = OriginalPorts.Count > 0 ? OriginalPorts[0].Fieldbus : FBusType.FBusDefault;
+			BusType = OriginalPorts.Count > 0 ? OriginalPorts[0].Fieldbus : FBusType.UnKnown;
 			this.Devices = new List<IDevice>();
 			RackPosition = 0;
         }
@@ -79,7 +79,7 @@ namespace PelreLin.FenlaRex.Core.Devices
         /// </summary>
         public override void Cleanup()
         {
-            this.BusType = FBusType.FBusDefault;
+            this.BusType = FBusType.UnKnown;
             this.Devices.Clear();
             this.RackPosition = 0;
         }

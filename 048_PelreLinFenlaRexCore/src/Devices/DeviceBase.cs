@@ -508,7 +508,7 @@ namespace PelreLin.FenlaRex.Core.Devices
             var deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(this.InstanceId);
             // The cap is read from the device info's "ethercat" custom setting. If that setting is
             // missing or not a number, there is no limit.
-            if (fbType == FBusType.FIELDBUSTYPE_ETHERCAT)
+            if (fbType == FBusType.EtherCAT)
             {
                 if (deviceObject is IDeviceObject5 deviceObject5)
                 {
@@ -577,7 +577,7 @@ namespace PelreLin.FenlaRex.Core.Devices
             foreach (var port in deviceProperty.PortList)
             {
                 // Ports with type None are skipped.
-                if (port.Type != PortType.None)
+                if (port.Type != PortType.Unknown)
                 {
                     newPortList.Add(port.PortId, port.Clone());//clone; because portlist is shared
                 }

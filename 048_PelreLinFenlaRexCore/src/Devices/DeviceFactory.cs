@@ -17,20 +17,20 @@ namespace PelreLin.FenlaRex.Core.Devices
             {
                 case DeviceCategory.Controller:
                     return new ControllerBase(id);
-                case DeviceCategory.FieldbusSlave:
+                case DeviceCategory.SlaveDevice:
                     return new SlaveDevice(id);
-                case DeviceCategory.Couper:
+                case DeviceCategory.Coupler:
                     return new CouplerBase(id);
                 // Drives and others have no special behavior, so they use the base class.
                 case DeviceCategory.Drive:
                 case DeviceCategory.Others:
                     return new DeviceBase(id);
-                case DeviceCategory.NIO:
+                case DeviceCategory.NIODevice:
                     return new NIODevice(id);
                 case DeviceCategory.FunctionCard:
                     return new FunctionCard(id);
                 // Unknown and any future category fall back to the base device.
-                case DeviceCategory.Unknow:
+                case DeviceCategory.Unknown:
                 default:
                     return new DeviceBase(id);
             }

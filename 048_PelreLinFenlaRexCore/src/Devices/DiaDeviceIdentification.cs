@@ -75,7 +75,7 @@ namespace PelreLin.FenlaRex.Core.Devices
                 // A product type of None leaves the category None, and a product type with no
                 // mapping in Convert also yields None, so the lookup repeats on every read in that
                 // case.
-                if (_deviceCategory == DeviceCategory.None && ProductType != ProductType.None)
+                if (_deviceCategory == DeviceCategory.InvalidDevice && ProductType != ProductType.None)
                 {
                     _deviceCategory = Convert(ProductType);
                 }
@@ -95,21 +95,21 @@ namespace PelreLin.FenlaRex.Core.Devices
         /// <returns></returns>
         protected DeviceCategory Convert(ProductType productType)
         {
-            var categoryType = DeviceCategory.None;
+            var categoryType = DeviceCategory.InvalidDevice;
             switch (productType)
             {
                     //主机
-                case ProductType.ASD:
-                    categoryType = DeviceCategory.PLC;
+                case ProductType.Plc:
+                    categoryType = DeviceCategory.Controller;
                     break;
                     //总线
                 case ProductType.ASDs:
                 case ProductType.VJD_5000A:
                 case ProductType.TD:
-                    categoryType = DeviceCategory.Fieldbus;
+                    categoryType = DeviceCategory.SlaveDevice;
                     break;
                     //伺服驱动器
-                case ProductType.Servo:
+                case ProductType.Asd:
                     categoryType = DeviceCategory.Servo;
                     break;
                     //人机界面
@@ -120,15 +120,15 @@ namespace PelreLin.FenlaRex.Core.Devices
                     categoryType = DeviceCategory.OPP;
                     break;
                     //变频器
-                case ProductType.ASDa:
+                case ProductType.Vfd:
                     categoryType = DeviceCategory.Inverter;
                     break;
                     //扩展模组
-                case ProductType.AH:
-                    categoryType = DeviceCategory.NIO;
+                case ProductType.NIO:
+                    categoryType = DeviceCategory.NIODevice;
                     break;
                     //功能卡
-                case ProductType.ICon:
+                case ProductType.COMM_CARD:
                     categoryType = DeviceCategory.FunctionCard;
                     break;
             }

@@ -88,7 +88,7 @@ namespace PelreLin.FenlaRex.Core.Devices
 
             //功能卡的设备类型当前不由registry决定
             var newId = DeviceIdFactory.Create(type, id, version, DeviceCategory.FunctionCard
-                , ProductType.ICon, string.Empty, string.Empty, string.Empty);
+                , ProductType.COMM_CARD, string.Empty, string.Empty, string.Empty);
 
             var newFuncCard = DeviceFactory.Create(newId) as IFunctionCard;
 

@@ -15,17 +15,17 @@ namespace PelreLin.FenlaRex.Core.Devices
         {
             switch (busType)
             {
-                case FBusType.USB: return PortType.USB;
+                case FBusType.USB: return PortType.Usb;
                 case FBusType.LAN:
-                case FBusType.IEIP:
-                case FBusType.REALWORK:
+                case FBusType.EtherNetIP:
+                case FBusType.EtherCAT:
                 case FBusType.TCPUDP:
-                case FBusType.ModbusTCP:
-                case FBusType.PROFINET:
+                case FBusType.ModbusTcp:
+                case FBusType.Profinet:
                     return PortType.Ethernet;
-                case FBusType.CAN: return PortType.CAN;
-                case FBusType.RS485: return PortType.R485;
-                default: return PortType.None;
+                case FBusType.CANopen: return PortType.Can;
+                case FBusType.Modbus: return PortType.Rs485;
+                default: return PortType.Unknown;
             }
         }
 
@@ -35,7 +35,7 @@ namespace PelreLin.FenlaRex.Core.Devices
         /// </summary>
         public IPort Create(int id, PortType portType, FBusType fieldbusType, Guid portId)
         {
-            if (portType == PortType.None)
+            if (portType == PortType.Unknown)
             {
                 portType = GetDefaultPortType(fieldbusType);
             }

@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
 			// exception, so callers must check for null.
 			try
 			{
-				FBusType fbType = FBusType.NONE;
+				FBusType fbType = FBusType.UnKnown;
 
 				if (false == Utility.GetSupportedFieldbusType(Type, out fbType))
 				{
@@ -339,7 +339,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
 		public T ConvertTo<T>(IDevice device, List<IFieldbusArchive> fieldbusArchiveList, List<IBridgeArchive> bridgeArchives)
 			where T : IPort, new()
 		{
-			PortType pType = PortType.NONE;
+			PortType pType = PortType.Unknown;
 
 			if (false == Utility.IsSupportPortType(Type, out pType))
 			{
@@ -348,7 +348,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
 				return default(T);
 			}
 
-			FBusType fbType = FBusType.NONE;
+			FBusType fbType = FBusType.UnKnown;
 
 			if (false == Utility.GetSupportedFieldbusType(FieldbusType, out fbType))
 			{

@@ -123,7 +123,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
         /// <summary>
         /// Returns null for a null adapter, leaving this archive unchanged.
         /// </summary>
-        public IAdapterBridgeArchive ConvertFrom(IAdapter adapter)
+        public IAdapterBridgeArchive ConvertFrom(PelreLin.FenlaRex.Devices.Interface.IAdapter adapter)
         {
             if (adapter == null)
             {
@@ -259,7 +259,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
     public class CompatibilityController : PELTELOR.ElreVia.Core.Objects.GenericObject2
     {
         /* Provides the version of "PC Plus" project which is before "PC Plus" V1.3 */
-        [DefaultSerialization("ProductVersion_1_0_0_1"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_0_0_1"), DefaultDuplication(DuplicationMethod.Reference)]
         [StorageVersion("1.0.0.1")]
         public string ProductVersion_1_0_0_1 { get { return "0.5.0"; } private set { } }
 
@@ -267,19 +267,19 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
         /// Each marker is tied to one storage version and always returns a fixed string; the empty
         /// setter lets serialization assign a value without changing it.
         /// </summary>
-        [DefaultSerialization("ProductVersion_1_0_0_2"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_0_0_2"), DefaultDuplication(DuplicationMethod.Reference)]
         [StorageVersion("1.0.0.2")]
         public string ProductVersion_1_0_0_2 { get { return "0.5.1"; } private set { } }
 
-        [DefaultSerialization("ProductVersion_1_0_0_3"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_0_0_3"), DefaultDuplication(DuplicationMethod.Reference)]
         [StorageVersion("1.0.0.3")]
         public string ProductVersion_1_0_0_3 { get { return "1.0.0"; } private set { } }
 
-        [DefaultSerialization("ProductVersion_1_1_0_0"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_1_0_0"), DefaultDuplication(DuplicationMethod.Reference)]
         [StorageVersion("1.1.0.0")]
         public string ProductVersion_1_1_0_0 { get { return "1.1.0"; } private set { } }
 
-        [DefaultSerialization("ProductVersion_1_2_0_0"), DefaultDuplication(PELTELOR.ElreVia.Core.Objects.DuplicationMethod.Reference)]
+        [DefaultSerialization("ProductVersion_1_2_0_0"), DefaultDuplication(DuplicationMethod.Reference)]
         [StorageVersion("1.2.0.0")]
         public string ProductVersion_1_2_0_0 { get { return "1.2.0"; } private set { } }
 

@@ -107,10 +107,10 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
 
                 // A Nonelectronic controller is the unknown placeholder: it is switched to
                 // Electronic, stripped of all ports and returned without local devices.
-                if (controller.Id.ProductType == ProductType.Nonelectronic)
+                if (controller.Id.ProductType == ProductType.Unknown)
                 {
                     DiaDeviceIdentificationFactory diaDeviceIdFactory = new DiaDeviceIdentificationFactory();
-                    controller.Id = diaDeviceIdFactory.Create(controller.Id.Type, controller.Id.Id, controller.Id.Version, ProductType.Electronic, controller.Id.ProductClass, controller.Id.ProductCode, controller.Id.DDFVersion);
+                    controller.Id = diaDeviceIdFactory.Create(controller.Id.Type, controller.Id.Id, controller.Id.Version, ProductType.Plc, controller.Id.ProductClass, controller.Id.ProductCode, controller.Id.DDFVersion);
                     // Port IDs are collected from GetPorts before removal; whether removal during
                     // enumeration is allowed depends on GetPorts returning a copy.
                     foreach (IPort port in controller.GetPorts())

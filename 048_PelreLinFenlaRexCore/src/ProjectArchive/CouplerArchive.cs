@@ -156,7 +156,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
 
                 // For a fieldbus coupler the bus type comes from the first original port; with no
                 // ports it is left unchanged.
-                if (device.Id.ProductType == ProductType.Fieldbus)
+                if (device.Id.ProductType == ProductType.RIO)
                 {
                     var ports = device.OriginalPorts;
                     if (ports.Any())

@@ -56,11 +56,11 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                 DiaDeviceIdentificationFactory diaDeviceIdFactory = new DiaDeviceIdentificationFactory();
                 if (objectDevice != null)
                 {
-                    device.Id = diaDeviceIdFactory.Create(objectDevice.DeviceIdentificationNoSimulation, DeviceCategory.Device, ProductType.Nonelectronic, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
+                    device.Id = diaDeviceIdFactory.Create(objectDevice.DeviceIdentificationNoSimulation, DeviceCategory.SlaveDevice, ProductType.Unknown, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
                 }
                 else
                 {
-                    device.Id = diaDeviceIdFactory.Create(0, string.Empty, string.Empty, ProductType.Nonelectronic, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
+                    device.Id = diaDeviceIdFactory.Create(0, string.Empty, string.Empty, ProductType.Unknown, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
                 }
             }
             catch

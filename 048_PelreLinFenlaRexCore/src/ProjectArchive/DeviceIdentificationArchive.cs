@@ -114,7 +114,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
             {
                 // The product type is not archived. It is looked up from the repository and stays
                 // OTHER when the device is not found.
-                var productType = ProductType.OTHER;
+                var productType = ProductType.Unknown;
 
                 IDiaDeviceProperty deviceProperty;
                 if (APEnvironment.DiaDeviceRepo

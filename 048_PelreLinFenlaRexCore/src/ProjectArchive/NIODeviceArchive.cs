@@ -179,11 +179,11 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                 // values are used.
                 if (devObj != null)
                 {
-                    emptyFunc.Id = idf.Create(devObj.DeviceIdentificationNoSimulation, DeviceCategory.IOC, ProductType.RT, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
+                    emptyFunc.Id = idf.Create(devObj.DeviceIdentificationNoSimulation, DeviceCategory.FunctionCard, ProductType.COMM_CARD, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
                 }
                 else
                 {
-                    emptyFunc.Id = idf.Create(FenlaRexConst.EMPTY_SLOT_TYPE, FenlaRexConst.EMPTY_SLOT_ID, FenlaRexConst.EMPTY_SLOT_VERSION, DeviceCategory.IOC, ProductType.RT, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
+                    emptyFunc.Id = idf.Create(FenlaRexConst.EMPTY_SLOT_TYPE, FenlaRexConst.EMPTY_SLOT_ID, FenlaRexConst.EMPTY_SLOT_VERSION, DeviceCategory.FunctionCard, ProductType.COMM_CARD, FenlaRexConst.UNKOWN_DDF_PRODUCT_CLASS, FenlaRexConst.UNKOWN_DDF_PRODUCT_CODE, FenlaRexConst.UNKOWN_DDF_VERSION);
                 }
             }
             catch

@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
             if (device.Id.DeviceCategory == DeviceCategory.Unknown)
             {
                 DiaDeviceIdentificationFactory factory = new DiaDeviceIdentificationFactory();
-                device.Id = factory.Create(device.Id.Type, device.Id.Id, device.Id.Version, DeviceCategory.Slave, device.Id.ProductType, device.Id.ProductClass, device.Id.ProductCode, device.Id.DDFVersion);
+                device.Id = factory.Create(device.Id.Type, device.Id.Id, device.Id.Version, DeviceCategory.SlaveDevice, device.Id.ProductType, device.Id.ProductClass, device.Id.ProductCode, device.Id.DDFVersion);
             }
 
             try
@@ -76,13 +76,13 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                 // Only ports with the Modbus flag keep the slave; for them the identity comes from
                 // the connected slave node or, if that fails, from the repository's Modbus slave
                 // product.
-                if ((p.Fieldbus & Fieldbus.Modbus) != 0)
+                if ((p.Fieldbus & FBusType.Modbus) != 0)
                 {
                     DiaDeviceIdentificationFactory factory = new DiaDeviceIdentificationFactory();
                     PELTELOR.ElreVia.Core.Device.IDeviceIdentification slaveDevId = GetDeviceIdentificaitonWithTreeNode(p.Connection.Adapter.GetSlaveAdapter());
                     if(slaveDevId != null)
                     {
-                        device.Id = factory.Create(slaveDevId.Type, slaveDevId.Id, slaveDevId.Version, ProductType.Dvp32ES200R, string.Empty, string.Empty, string.Empty);
+                        device.Id = factory.Create(slaveDevId.Type, slaveDevId.Id, slaveDevId.Version, ProductType.Slave, string.Empty, string.Empty, string.Empty);
                     }
                     else
                     {
@@ -100,7 +100,7 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
             
             if(removingPort != null)
             {
-                device.RemovePort((uint)removingPort.PortId);
+                device.RemovePort((int)removingPort.PortId);
             }
         }
 

@@ -2,7 +2,7 @@ using PelreLin.FenlaRex.Core.Interface;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.Interface.Archive;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PelreLin.FenlaRex.Core.View;
 using PelreLin.FenlaRex.Devices.Interface;
 using System;

@@ -1,6 +1,7 @@
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
+using PelreLin.FenlaRex.Core.Devices;
 using PelreLin.FenlaRex.Services;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -68,7 +69,7 @@ namespace PelreLin.FenlaRex.Core.Services
             IList<IDiaFieldbusAdapterProperty> fbAdapterProperties;
             // Only master adapters whose device id matches a controller adapter of the requested
             // fieldbus type count. The first match in adapter order wins.
-            if (!APEnvironment.DiaDeviceRepo.GetControllerAdapterProperties(device.Id, fieldbusType, FieldbusNodeRole.Controller, true, out fbAdapterProperties))
+            if (!APEnvironment.DiaDeviceRepo.GetControllerAdapterProperties(device.Id, fieldbusType, FieldbusNodeRole.Master, true, out fbAdapterProperties))
             {
                 return false;
             }
@@ -149,7 +150,7 @@ namespace PelreLin.FenlaRex.Core.Services
 
             // Undefined fieldbuses are not registered in the list. The connection is still bound
             // to their id and name.
-            if (fieldbus.Type != FBusType.Undefined)
+            if (fieldbus.Type != FBusType.UnKnown)
             {
                 AddFieldbus(fieldbus);
             }
@@ -280,7 +281,7 @@ namespace PelreLin.FenlaRex.Core.Services
             if (child.OriginalPorts.Count > 0)
             {
                 // Skip devices whose ports are all device ports
-                if (child.OriginalPorts.Count(port => port.Fieldbus != FBusType.Device) == 0)
+                if (child.OriginalPorts.Count(port => port.Fieldbus != FBusType.UnKnown) == 0)
                 {
                     return;
                 }
@@ -351,7 +352,7 @@ namespace PelreLin.FenlaRex.Core.Services
                             IDeviceObject deviceObject = APEnvironment.DeviceObjectHelper.GetDeviceObject(ips.ObjectGuid);
                             // The placeholder keeps the removed object's device type, id and
                             // version, with product type Empty.
-                            DiaDeviceIdentification did = new DiaDeviceIdentification(deviceObject.DeviceIdentification.Type, deviceObject.DeviceIdentification.Id, deviceObject.DeviceIdentification.Version, ProductType.Empty, null, null, null);
+                            DiaDeviceIdentification did = new DiaDeviceIdentification(deviceObject.DeviceIdentification.Type, deviceObject.DeviceIdentification.Id, deviceObject.DeviceIdentification.Version, ProductType.Unknown, null, null, null);
                             IDevice device = DeviceFactory.Create(did);
                             device.InstanceId = child.InstanceId;
                             device.Position = child.Position;
@@ -622,7 +623,7 @@ namespace PelreLin.FenlaRex.Core.Services
 
         public EventCategory Category
         {
-            get { return EventCategory.ConfigModification; }
+            get { return EventCategory.DeviceMgr; }
         }
 
         private IDeviceFactory2 DeviceFactory
@@ -715,7 +716,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 baseName = fieldbusType.ToString();
 
                 // Serial types are shown in upper case, for example "RS485_1".
-                if (fieldbusType == FBusType.RS232 || fieldbusType == FBusType.RS485)
+                if (fieldbusType == FBusType.RS232 || fieldbusType == FBusType.Modbus)
                 {
                     baseName = baseName.ToUpper(CultureInfo.InvariantCulture);
                 }

@@ -95,7 +95,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             {
                 // An EtherCAT device that offers a child connector for the module interface is
                 // treated as having no defined node role.
-                if (fieldbusType == FBusType.ETHERCAT)
+                if (fieldbusType == FBusType.EtherCAT)
                 {
                     if (DeviceTypeHelper.GetConnector(deviceDesc, ConnectorRole.Child, ECAT_MODULE_INTERFACE_NAME) != null)
                     {
@@ -121,7 +121,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             }
 
             // Defaults ensure the out values are defined when nothing matches.
-            fieldbusType = FBusType.NONFIELDBUS;
+            fieldbusType = FBusType.UnKnown;
             nodeRole = FieldbusNodeRole.Unknown;
 
             if (deviceDesc.DeviceInfo.Categories != null)

@@ -10,9 +10,9 @@ namespace PelreLin.FenlaRex.ControlLib
         /// </summary>
         protected virtual bool CanChange<T>(T value)
         {
-            if (ProjectTreeService.Instance.InProjectCompare())
+            if (HighSpeedIO.ProjectTreeService.Instance.InProjectCompare())
             {
-                APEnvironment.Engine.MessageService.Error(Resources.ERROR_MSG_CANNOT_MODIFY_IN_PROJECT_COMPARE);
+                HighSpeedIO.APEnvironment.Engine.MessageService.Error(HighSpeedIO.Resources.ERROR_MSG_CANNOT_MODIFY_IN_PROJECT_COMPARE);
                 return false;
             }
 

@@ -1,5 +1,6 @@
 using PelreLin.FenlaRex.ControlLib.ViewModel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
+using PelreLin.FenlaRex.HighSpeedIO;
 using GalaSoft.MvvmLight;
 
 namespace PelreLin.FenlaRex.ControlLib

@@ -10,6 +10,7 @@ using PelreLin.FenlaRex.Core.Interface.Validator;
 using PelreLin.FenlaRex.Core.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia;
 using Newtonsoft.Json;
 
 namespace PelreLin.FenlaRex.HighSpeedIO

@@ -6,15 +6,8 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Objects;
 using PelreLin.FenlaRex.Core.DiaException;
-using PelreLin.FenlaRex.Core.Control.DeviceTag;
-using PelreLin.FenlaRex.Core.Control.Model;
-using PelreLin.FenlaRex.Core.Constants;
 using PelreLin.FenlaRex.Core.Interface;
-using PelreLin.FenlaRex.Core.Control.FenlaRexPU;
 using PELTELOR.ElreVia.Core.Components;
-using PelreLin.AxInDeviceConfig;
-using PelreLin.AxInDeviceConfig.PublicAPI;
-using PelreLin.FenlaRex.Core.ConfigurableInterface;
 
 namespace PelreLin.FenlaRex.HighSpeedIO
 {

@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.HighSpeedIO.Model; using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using PelreLin.FenlaRex.ControlLib.Utility;
+using PelreLin.FenlaRex.ControlLib;
 using PELTELOR.ElreVia.Core.Attributes;
 
 namespace PelreLin.FenlaRex.HighSpeedIO
@@ -143,13 +144,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO
 		/// </summary>
 		public static LogicalFunctionType GetLogicalFunctionType(IDeviceIdentification deviceId)
 		{
-			if (IsCounter(deviceId)) return LogicalFunctionType.COUNTER;
-			else if (IsTimer(deviceId)) return LogicalFunctionType.TIMER;
-			else if (IsSsiEncoder(deviceId)) return LogicalFunctionType.SSI_ENCODER;
-			else if (IsPulseOutput(deviceId)) return LogicalFunctionType.PULSE_OUTPUT;
-			else if (IsCapture(deviceId)) return LogicalFunctionType.CAPTURE;
-			else if (IsCompare(deviceId)) return LogicalFunctionType.COMPARE;
-			return LogicalFunctionType.UNKNOWN;
+			if (IsCounter(deviceId)) return LogicalFunctionType.Cnt;
+			else if (IsTimer(deviceId)) return LogicalFunctionType.Tmr;
+			else if (IsSsiEncoder(deviceId)) return LogicalFunctionType.SSI;
+			else if (IsPulseOutput(deviceId)) return LogicalFunctionType.Po;
+			else if (IsCapture(deviceId)) return LogicalFunctionType.Cap;
+			else if (IsCompare(deviceId)) return LogicalFunctionType.Cmp;
+			return LogicalFunctionType.Unknown;
 		}
 
 		/// <summary>

@@ -24,11 +24,11 @@ namespace PelreLin.FenlaRex.ModbusEditor
         {
             if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_COM_MASTER))
             {
-                return MatchCode.Exact;
+                return MatchCode.Device;
             }
             else
             {
-                return MatchCode.No;
+                return MatchCode.Unknown;
             }
         }
 

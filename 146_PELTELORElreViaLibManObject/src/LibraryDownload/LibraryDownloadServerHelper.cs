@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.LibManObject.LibraryDownload
     using System.Linq;
     using PELTELOR.ElreVia.LibManObject.Options;
     using PELTELOR.ElreVia.Utilities;
-    using ELREVIA.Security.SecurityManager;
+    using global::ELREVIA.Security.SecurityManager;
 
     /// <summary>
     /// Secure server providers, when any exist, take over from the server list in the options.

@@ -71,7 +71,7 @@ namespace IEC61850Editor
 
             CGlobal.gsCurrentDirectory = System.Threading.Thread.GetDomain().BaseDirectory;
             DirectoryInfo di = new DirectoryInfo(Thread.GetDomain().BaseDirectory);
-            CGlobal.gsCurrentDirectory = di.Parent.FullName + "\\PlugIns\\" + m_strGuid + "\\" + m_strVersion + "\\";
+            CGlobal.gsCurrentDirectory = Path.Combine(di.Parent.FullName, "PlugIns", m_strGuid, m_strVersion) + Path.DirectorySeparatorChar;
         }
 
         #region Save- & Open-ProjectDialog

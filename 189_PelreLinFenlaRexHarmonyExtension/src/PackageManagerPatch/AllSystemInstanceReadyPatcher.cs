@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PackageManagerPatch
         /// <summary>
         /// This patcher's patches are applied only once every component instance is ready.
         /// </summary>
-        public AllSystemInstanceReadyPatcher() : base(EventId.ALL_COMPONENT_INSTANCES_READY)
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable)
         {
         }
     }

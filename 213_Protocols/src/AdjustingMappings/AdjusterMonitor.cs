@@ -58,8 +58,8 @@ namespace Protocols.AdjustingMappings
           {
             operatorGuids = new Dictionary<Operator, Guid>
             {
-              [Operator.InstanceVariableSelfAccess] = Guid.NewGuid(),
-              [Operator.InstanceAddress] = Guid.NewGuid(),
+              [Operator.ptGVL] = Guid.NewGuid(),
+              [Operator.ptMAPFunction] = Guid.NewGuid(),
             };
           }
 

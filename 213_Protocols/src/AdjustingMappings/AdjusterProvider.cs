@@ -130,7 +130,6 @@ namespace Protocols.AdjustingMappings
             string pouName = "MAP_" + this.suffixName;
             string interfaceSnippet = CodeBuilder.JoinLines(Prolog());
             string implementationSnippet = this.GetPouImplementationContent();
-            // Throws KeyNotFoundException if the dictionary has no entry for ptMAPFunction.
             ILMPOU pou = lmbuilder.CreatePou(pouName, this.languageModelGuids[Operator.ptMAPFunction]);
             pou.Interface = lmbuilder.ParseInterfaceSnippet(interfaceSnippet, false);
             pou.Body = (ISequenceStatement)lmbuilder.ParseSTSnippet(implementationSnippet, false);
@@ -159,7 +158,6 @@ namespace Protocols.AdjustingMappings
         private ILMGlobVarlist CreateGvl(ILanguageModelBuilder5 lmbuilder)
         {
             string interfaceSnippet = CodeBuilder.JoinLines(Prolog());
-            // Throws KeyNotFoundException if the dictionary has no entry for ptGVL.
             ILMGlobVarlist globVarlist = lmbuilder.CreateGlobVarlist(this.GetGvlName(), this.languageModelGuids[Operator.ptGVL]);
             globVarlist.Interface = lmbuilder.ParseInterfaceSnippet(interfaceSnippet, false);
             return globVarlist;

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.RunNoUIPatch
         /// The base class is given the all-system-instances-ready event, which decides when this
         /// patcher is applied.
         /// </summary>
-        public AllSystemInstanceReadyPatcher() : base(EventId.ALLSYSTEMINSTANCESREADY_EVENT)
+        public AllSystemInstanceReadyPatcher() : base(EventId.AllSystemInstancesAvailable)
         {
         }
     }

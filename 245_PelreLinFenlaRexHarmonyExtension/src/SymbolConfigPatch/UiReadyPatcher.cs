@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.SymbolConfigPatch
         /// interface is ready.
         /// </summary>
         public UiReadyPatcher()
-            : base(DIA_EventIDs.UIReady)
+            : base(EventId.UIReady)
         {
         }
     }

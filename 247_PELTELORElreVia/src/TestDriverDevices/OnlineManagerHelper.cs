@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.TestManager.Execution;
 using System;
 using System.Collections.Generic;

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ApplicationEnvironment;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.IEC61131;

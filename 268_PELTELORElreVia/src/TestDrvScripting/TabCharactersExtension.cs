@@ -33,11 +33,11 @@ namespace PELTELOR.ElreVia.TestDrvScripting
                 if (stLine[iCharPos] == '\t')
                 {
                     //get position of tab in line
-                    PointF stArrowBeginPos = _syned.OffsetToXY(nPhysicalLine, iCharPos).Value;
+                    PointF stArrowBeginPos = _syned.OffsetToXY(nPhysicalLine, iCharPos);
                     // The arrow spans the tab's on-screen width minus a 2-pixel gap on each side.
                     float fXBegin = stArrowBeginPos.X + BORDER_OFFSET;   // set some border next to line border for each side
 
-                    PointF stArrowEndPos = _syned.OffsetToXY(nPhysicalLine, iCharPos + 1).Value;
+                    PointF stArrowEndPos = _syned.OffsetToXY(nPhysicalLine, iCharPos + 1);
                     float fXEnd = stArrowEndPos.X - BORDER_OFFSET;
 
                     // Half the line height puts the arrow at the vertical middle of the line.

@@ -31,6 +31,10 @@ namespace PELTELOR.ElreVia.TestManager.Execution
         /// <summary>The names 256 uses: the running object's (step's) scope, the compile (script) scope and the global (run) scope.</summary>
         [ReleasedEnumMember] CurrObject = TestAction,
         [ReleasedEnumMember] Compile = TestScript,
-        [ReleasedEnumMember] Global = TestRun
+        [ReleasedEnumMember] Global = TestRun,
+        /// <summary>The name 259 uses for the scope an external process started by a step lives in until the run ends.</summary>
+        [ReleasedEnumMember] Target = TestRun,
+        /// <summary>The name 247 uses for the scope of a test script (the suite of test cases it runs).</summary>
+        [ReleasedEnumMember] TestSuite = TestScript
     }
 }

@@ -1,7 +1,9 @@
-// Written for this build: 011's access to the host services it uses (the part's generated APEnvironment was not shipped).
+// Written for this build: the ARM code generator's access to the host services it uses (the part's generated APEnvironment was not
+// shipped); 011 holds it for both halves of the namespace (174 sees it through InternalsVisibleTo).
 namespace PELTELOR.ElreVia.CodeARM
 {
     using System;
+    using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.Core.TargetSettings;
 
     /// <exclude/>
@@ -10,6 +12,16 @@ namespace PELTELOR.ElreVia.CodeARM
         public static ITargetSettingsProvider TargetSettingsProvider
         {
             get { return s_bag.Value.TargetSettingsProviderProvider.Value; }
+        }
+
+        public static ICompilerVersionManager CompilerVersionMgr
+        {
+            get { return s_bag.Value.CompilerVersionMgrProvider.Value; }
+        }
+
+        public static ILanguageModelManager21 LanguageModelMgr
+        {
+            get { return (ILanguageModelManager21)s_bag.Value.LanguageModelMgrProvider.Value; }
         }
 
         static Lazy<DependencyBag> s_bag = new Lazy<DependencyBag>(() => new DependencyBag());

@@ -1,7 +1,8 @@
-// Written for this build: the host dependencies injected into 011 (the part's generated DependencyBag was not shipped).
+// Written for this build: the host dependencies injected into the ARM code generator (the part's generated DependencyBag was not shipped).
 namespace PELTELOR.ElreVia.CodeARM
 {
     using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.Core.TargetSettings;
 
     /// <exclude/>
@@ -18,5 +19,11 @@ namespace PELTELOR.ElreVia.CodeARM
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<ITargetSettingsProvider> TargetSettingsProviderProvider { get; private set; }
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<ICompilerVersionManager> CompilerVersionMgrProvider { get; private set; }
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelMgrProvider { get; private set; }
     }
 }

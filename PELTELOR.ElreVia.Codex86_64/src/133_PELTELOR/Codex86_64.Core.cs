@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Codex86_64
     /// that the caller pushed (TopOfStack).
     /// </summary>
     [TypeGuid("{8CF55C3A-1400-439F-AF9C-2D2B20F195B5}")]
-    public partial class Codex86_64
+    public partial class Codex86_64 : IExpressionCodegenerator
     {
         readonly Stack<Attributes> m_stackAttributes = new Stack<Attributes>();
         readonly List<KeyValuePair<int, string>> m_comments = new List<KeyValuePair<int, string>>();

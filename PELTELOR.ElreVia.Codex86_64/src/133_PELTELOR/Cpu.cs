@@ -150,7 +150,7 @@ namespace PELTELOR.ElreVia.Codex86_64
         {
             switch (op)
             {
-                case Operator.Plus: case Operator.ADD: case Operator.Add: case Operator.LongPlus: case Operator.addAssign:
+                case Operator.Plus: case Operator.ADD: case Operator.LongPlus: case Operator.addAssign:
                     return Op.Add;
                 case Operator.Minus: case Operator.SUB: case Operator.LongMinus: case Operator.subAssign:
                     return Op.Sub;

@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.TestManager.MessageService
     {
         /// <summary>Whether every entry's value is valid for the prompt's controls; the failures are returned.</summary>
         bool Check(PELTELOR.ElreVia.Core.ICustomControlProvider controlProvider, out string[] failedValidations);
+
+        /// <summary>Adds the value for the control with that id.</summary>
+        void Add(string stId, object value);
     }
 }

@@ -81,7 +81,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ArrayComments.DeclarationEditorWatche
             }
 
             Control targetControlResult;
-            var success = Utilities.TryGetTargetControl(control.Controls, controlName, out targetControlResult);
+            var success = AXDeviceConfig.EditorWatcher.Utilities.TryGetTargetControl(control.Controls, controlName, out targetControlResult);
             if (!success) return null;
 
             return targetControlResult;

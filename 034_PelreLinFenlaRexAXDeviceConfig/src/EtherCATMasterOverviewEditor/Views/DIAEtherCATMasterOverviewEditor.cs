@@ -1,4 +1,5 @@
 using PelreLin.FenlaRex.AXDeviceConfig.DIAProgressDialog;
+using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Controls;
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Interfaces;
 using PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Models;

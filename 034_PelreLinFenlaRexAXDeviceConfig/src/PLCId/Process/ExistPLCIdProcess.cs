@@ -36,7 +36,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process
         {
             var result = base.Execute();
             if (result.Equals(FailedType.None))
-                return ActionParameters.PLCIdExist ? ErrorCode.Exist : ErrorCode.NotExist;
+                return ActionParameters.PLCIdExist ? ErrorCode.PlcIdExist : ErrorCode.PlcIdNotExist;
             return result;
         }
     }

@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Service
             Error = error;
             // An unsupported shell command gets the PLCIdNotSupported text rather than the
             // executor's localized error text.
-            if (error.Equals(ErrorCode.UnsupportedShellCmd))
+            if (error.Equals(ErrorCode.UnsupporetedShellCmd))
             {
                 Message = ControlLib.Utility.EnumHelper.GetEnumDescription(FailedMsgType.PLCIdNotSupported);
             }

@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds
         public PlcIDFunCmdInfo CmdInfo { get; private set; }
 
         /// <summary>
-        /// Returns ErrorCode.Succeed whenever the call got an answer, including the expected
+        /// Returns ErrorCode.Unknown whenever the call got an answer, including the expected
         /// negative status. The answer itself comes back in result. For example, a status equal to
         /// SucceedCode gives result true, while a status equal to ExpectedNegativeStatusCode gives
         /// result false.
@@ -38,10 +38,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds
 
             //For other commands in FW the status must be 0, but for PLC ID related commands such as PLCIdExist, 
             //we have the extra information inthe status 
-            if (errCode.Equals(ErrorCode.Succeed) || errCode.Equals(CmdInfo.ExpectedNegativeStatusCode))
+            if (errCode.Equals(ErrorCode.Unknown) || errCode.Equals(CmdInfo.ExpectedNegativeStatusCode))
             {
                 result = statusCode.ToString().Equals(sCmdExecutor.SucceedCode, StringComparison.InvariantCultureIgnoreCase) && !((int)CmdInfo.ExpectedNegativeStatusCode).Equals(statusCode);
-                return ErrorCode.Succeed;
+                return ErrorCode.Unknown;
             }
             else
             {

@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds
             base(PlcIDFunType.ClearPLCId, accessCode, cipherText)
         {
             // Clearing uses the same failure code as verify, because a wrong code stops the clear.
-            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.VerifyPLCIdFail;
+            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.PlcIdCompareError;
         }
     }
 }

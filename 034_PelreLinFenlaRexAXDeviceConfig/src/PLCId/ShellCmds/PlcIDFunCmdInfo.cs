@@ -82,7 +82,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds
         internal ExistPlcIDShellCmd()
             : base(PlcIDFunType.PLCIdExist)
         {
-            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.PlcIDNotExist;
+            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.PlcIdNotExist;
         }
     }
 }

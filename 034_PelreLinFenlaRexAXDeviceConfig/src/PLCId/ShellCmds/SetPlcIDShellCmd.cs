@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds
             base(PlcIDFunType.SetPLCId, accessCode, cipherText)
         {
             // A set is rejected with SetPLCIdIsNotEmpty when the device already holds a code.
-            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.SetPLCIdIsNotEmpty;
+            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.PlcIdExist;
         }
     }
 }

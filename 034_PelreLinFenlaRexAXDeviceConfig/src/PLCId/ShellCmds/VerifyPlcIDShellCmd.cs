@@ -10,7 +10,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ShellCmds
         {
             // A device reply with VerifyPLCIdFail is treated as an expected negative result, not
             // as a transport error.
-            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.VerifyPLCIdFail;
+            CmdInfo.ExpectedNegativeStatusCode = ErrorCode.PlcIdCompareError;
         }
     }
 }

@@ -1,5 +1,5 @@
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.Validator;
@@ -33,8 +33,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Validator
         /// <returns></returns>
         public MatchCode GetMatch(IDeviceIdentification id)
         {
-            if (!GetService().CanFindDevice(id)) return MatchCode.None;
-            return MatchCode.Genuine;
+            if (!GetService().CanFindDevice(id)) return MatchCode.Unknown;
+            return MatchCode.Device;
         }
 
         /// <summary>

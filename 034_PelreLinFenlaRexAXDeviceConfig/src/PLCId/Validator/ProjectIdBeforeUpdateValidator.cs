@@ -1,7 +1,7 @@
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.AXDeviceConfig.PLCId.View;
@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Validator
     {
         public MatchCode GetMatch(IDeviceIdentification id)
         {
-            return GetService().IsTargetDevice(id) ? MatchCode.Genuine : MatchCode.None;
+            return GetService().IsTargetDevice(id) ? MatchCode.Device : MatchCode.Unknown;
         }
 
         public bool ValidateBeforeUpdate(IPSNode currentNode, IDeviceIdentification newId,

@@ -95,12 +95,12 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
             if (newId.Length == 0)
             {
                 //PLC ID cleared.
-                msgCode |= (int)SuccessType.PLCIdCleared;
+                msgCode |= (int)SucceedType.Cleard;
             }
             else
             {
                 //New PLC update done.
-                msgCode |= (int)SuccessType.PLCIdUpdate;
+                msgCode |= (int)SucceedType.Set;
             }
             return true;
         }

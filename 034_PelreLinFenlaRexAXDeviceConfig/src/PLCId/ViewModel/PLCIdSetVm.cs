@@ -158,7 +158,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
                 {
                     code = Service.ClearPLCId(OnlineDevice, CurrentId);
                 }
-                if (code != (int)ErrorCode.Succeed)
+                if (code != (int)ErrorCode.Unknown)
                 {
                     return (FailedMsgType)((int)FailedMsgType.FunProcessed | code);
                 }
@@ -260,7 +260,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
                 onlinneDevice ?? GetOnlineDevice(),
                 out bool exist);
 
-            if(code != (int)ErrorCode.Succeed)
+            if(code != (int)ErrorCode.Unknown)
             {
                 // IsSupported reads SelectedOnlineDevice, so this branch needs a device to be
                 // selected.

@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;

@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher;
 using PelreLin.FenlaRex.AXDeviceConfig.EventReplacer;
@@ -126,7 +127,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
                 return false;
             }
 
-            if (!Utilities.GetMetaObject(iframe17.ActiveView, out IMetaObject currentMetaObject))
+            if (!AXDeviceConfig.EditorWatcher.Utilities.GetMetaObject(iframe17.ActiveView, out IMetaObject currentMetaObject))
             {
                 return false;
             }

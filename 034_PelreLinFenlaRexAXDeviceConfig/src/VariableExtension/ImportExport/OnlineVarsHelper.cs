@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport
 		/// application and writes values back. Plain variables, flattened members of structures and
 		/// arrays, and mapped persistent variables are all queued as var refs.
 		/// </summary>
-		internal static class OnlineVarsHelper
+		internal static partial class OnlineVarsHelper
 		{
 				public static void WriteVariablesToDevice(List<IOnlineVarRef8> vars)
 				{

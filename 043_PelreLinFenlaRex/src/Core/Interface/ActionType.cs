@@ -132,6 +132,18 @@ namespace PelreLin.FenlaRex.Core.Interface
         BuiltIn_DIO = 0x6,
         BuiltIn_Pulse_Encoder = 0x7,
         Adapter_DIO = 0x8,
+        /// <summary>
+        /// Added for 044 (its device converter names the role; no caller implies a value: this build numbers
+        /// it above 8): the node is a client of the network.
+        /// </summary>
+        Client = 0x9,
+        /// <summary>Added for 044 (as Client): the node is the bus adapter of the network.</summary>
+        Bus = 0xA,
+        // Added for 044 (its device catalogue names the masters of these buses beside Master; the device properties
+        // read the role by name; no caller implies a value: this build numbers them after Bus).
+        EtherCATMaster = 0xB,
+        ProfinetMaster = 0xC,
+        EtherNetIPMaster = 0xD,
     }
 
     /// <summary>
@@ -207,6 +219,54 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// 裝置被功能元件發出請求為預設裝置
         /// </summary>
         DefaultDevice = 0x100,
+        // Added for 044 (its device converter names them as bits of this mask; no caller implies a value: this build
+        // numbers them from the next free bit).
+        /// <summary>The update run carries out this entry itself.</summary>
+        IgnoreMainDevice = 0x200,
+        /// <summary>The entry of the node an update request was made for.</summary>
+        AliasDevice = 0x400,
+        /// <summary>The comparison of devices left this entry out of the update.</summary>
+        SkipUpdateFromCompareDevice = 0x800,
+        /// <summary>The entry has been updated (it stays selected).</summary>
+        Updated = 0x1000,
+        /// <summary>The device may be converted: its node is replaced by one of the new device.</summary>
+        Convertable = 0x2000,
+        /// <summary>The entry's original object is kept elsewhere; the update command is not run for it.</summary>
+        HasOriginalObject = 0x4000,
+        /// <summary>The device's node has been replaced by one of the new device.</summary>
+        DeviceConverted = 0x8000,
+        /// <summary>The node was found again under its parent; its new id is taken from the node.</summary>
+        FindNodeParent = 0x10000,
+        /// <summary>The device is not supported under its new parent.</summary>
+        UnsupportedDevice = 0x20000,
+        /// <summary>The new device is not supported; the node is removed.</summary>
+        UnsupportedTargetDevice = 0x40000,
+        /// <summary>The device exists in the project.</summary>
+        DeviceExist = 0x80000,
+        /// <summary>The device keeps its object guid.</summary>
+        SameDeviceBuGuid = 0x100000,
+        /// <summary>The old device is kept (same device, compatible version).</summary>
+        KeepOldDevice = 0x200000,
+        /// <summary>The device has no new id and is refreshed.</summary>
+        RefreshDevice = 0x400000,
+        /// <summary>The device's version is updated.</summary>
+        UpdateVersion = 0x800000,
+        /// <summary>Only the device's parameters are updated.</summary>
+        UpdateParameter = 0x1000000,
+        /// <summary>The update of an adapter the repository does not know.</summary>
+        UnknownAdapterUpdate = 0x2000000,
+        /// <summary>The device's interface is updated.</summary>
+        InterfaceUpdate = 0x4000000,
+        /// <summary>The entry's children are no devices under the new parent.</summary>
+        NonDeviceSubUpdate = 0x8000000,
+        /// <summary>The device is updated in place (its id stays).</summary>
+        DirectUpdate = 0x10000000,
+        /// <summary>A module of the root device handled by the device configuration.</summary>
+        HasEnsureDeviceConfigHandling = 0x20000000,
+        // Added for 056 (its high-speed IO updater rebuilds the sub-devices of an update from saved streams, or keeps the
+        // existing ones; no caller implies a value: this build gives them the two bits left, 30 and 31).
+        Stream = 0x40000000,
+        Existing = unchecked((int)0x80000000),
     }
 
     /// <summary>
@@ -222,7 +282,12 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// <summary>
         /// Converted message for debug.
         /// </summary>
-        ConvertedMessage = 0x2
+        ConvertedMessage = 0x2,
+        /// <summary>
+        /// Added for 044: a message of the device update's external check, reported by the validation
+        /// after the update (the next bit; no caller implies a value).
+        /// </summary>
+        ExternalCategoryCheck = 0x4
     }
 
     /// <summary>
@@ -253,6 +318,26 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// <summary>
         /// Device Manager.
         /// </summary>
-        DeviceMgr
+        DeviceMgr,
+        /// <summary>
+        /// Added for 044: events of the product line's application platform (the device converter's
+        /// project tree device update); this build numbers it.
+        /// </summary>
+        AP,
+        /// <summary>
+        /// Added for 044: events of the system (project load, save, switch) that its system event watcher
+        /// publishes; this build numbers it.
+        /// </summary>
+        System,
+        /// <summary>
+        /// Added for 044: events of the device repository service (the product list changed); this build
+        /// numbers it.
+        /// </summary>
+        DeviceRepo,
+        /// <summary>
+        /// Added for 056: events of the high-speed IO configuration (its logical functions enabled or bound);
+        /// this build numbers it.
+        /// </summary>
+        Io
     }
 }

@@ -81,6 +81,16 @@ namespace PelreLin.FenlaRex.Core.Interface
         /// 插入裝置
         /// </summary>
         PlugDevice = 14,
+        /// <summary>
+        /// Added for 044: one user command that wraps several actions (the device converter's update
+        /// run); this build numbers it.
+        /// </summary>
+        Cmd = 15,
+        /// <summary>
+        /// Added for 044: an action carried out directly by the plug-in (not through the host's own
+        /// undo entries), e.g. the device converter's device update action; this build numbers it.
+        /// </summary>
+        DirectAction = 16,
     }
 
     /// <summary>

@@ -8,6 +8,10 @@ namespace PelreLin.FenlaRex.Core.Interface
         None = 0,
         Any = 1,
         Left = 2,
-        Right = 3
+        Right = 3,
+        // Added for 044 (its device properties read the position by name: a member of a rack, an optional module
+        // on its left side; no caller implies a value: this build numbers them).
+        Member = 4,
+        OptionalLeft = 5
     }
 }

@@ -26,6 +26,14 @@ namespace PelreLin.FenlaRex.Devices.Interface
         /// Append new members here to keep the existing numbers.
         /// </summary>
         Usb,
+        // Added for 048 (its utility names them; no caller implies a value: this build numbers them).
+        PROFIBUS_DP_Master_DTM,
+        PROFIBUS_DP_Slave,
+        PROFIBUS_MPI_Master,
+        PROFIBUS_PA_Master,
+        PROFIBUS_FF_Master,
+        PROFIBUS_DP_Master,
+        DTM,
     }
     #endregion
 }

@@ -35,7 +35,29 @@ namespace PelreLin.FenlaRex.Devices.Interface
         /// <summary>
         /// The next new flag must be 8192.
         /// </summary>
-        MIO = 4096
+        MIO = 4096,
+        // Added for 044 (its device property reader reads them from device descriptions by name; no caller implies a
+        // value: this build numbers them, as further flags).
+        Master_Module = 8192,
+        Base_Driver = 16384,
+        Digital_Signal_Module = 32768,
+        Cam_Module = 65536,
+        Network_Expansion_Module = 131072,
+        Servo_Motor = 262144,
+        VIRTUAL_AXIS = 524288,
+        CNC = 1048576,
+        Conversion_Module = 2097152,
+        // Added for 048 (its device identification's product-to-category table names them: bus products and operator
+        // panels; no caller implies a value: this build numbers them, as further flags).
+        ASDs = 4194304,
+        VJD_5000A = 8388608,
+        TD = 16777216,
+        AS = 33554432,
+        DOP_INDUSTRIAL = 67108864,
+        OP320 = 134217728,
+        TDv = 268435456,
+        // Product type 034's AX5 validator names (numbered by this build, next bit).
+        SOFTMOTION_NEW = 536870912
     }
     #endregion
 }

@@ -482,7 +482,7 @@ namespace PelreLin.FenlaRex.Core
         /// <summary>
         /// 主框架表單
         /// </summary>
-        public static IWinFormWrapper FrameForm => SystemInstances.FrameForm;
+        public static System.Windows.Forms.Form FrameForm => SystemInstances.FrameForm;
 
         /// <summary>
         /// 用於在 DIA-Studio+ 中共享 DIA COE 參數檔案路徑

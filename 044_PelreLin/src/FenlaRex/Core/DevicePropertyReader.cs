@@ -43,7 +43,7 @@ namespace PelreLin.FenlaRex.Core
         {
             // Root must be non-null, which means the document must have a root element. The method
             // returns false when there is no Adapters element or it has no children.
-            XElement element = this._xDocument.Root.Element("Adapters");
+            XElement element = this._xDocument.Root?.Element("Adapters"); // this build: no device list (an empty document) has no adapters
             if (element == null)
                 return false;
             IEnumerable<XElement> xelements = element.Elements();
@@ -147,9 +147,9 @@ namespace PelreLin.FenlaRex.Core
             // With no ModuleId the shorter factory overload is used. An empty ModuleId counts the
             // same as a missing one.
             if (string.IsNullOrEmpty(str3))
-                id = this.DeviceIdFactory.Create(result1, str1, str2, DeviceCategory.Communication_Module, ProductType.NONE, string.Empty, string.Empty, string.Empty);
+                id = this.DeviceIdFactory.Create(result1, str1, str2, DeviceCategory.Adapter, ProductType.None, string.Empty, string.Empty, string.Empty);
             else
-                id = this.DeviceIdFactory.Create(result1, str1, str2, str3, DeviceCategory.Communication_Module, ProductType.NONE, string.Empty, string.Empty, string.Empty);
+                id = this.DeviceIdFactory.Create(result1, str1, str2, str3, DeviceCategory.Adapter, ProductType.None, string.Empty, string.Empty, string.Empty);
             fieldbusAdapter = (IDiaFieldbusAdapterProperty2)new DiaFieldbusAdapterProperty(fieldbusType, result2, deviceSeries, id, str4);
             return true;
         }
@@ -170,14 +170,14 @@ namespace PelreLin.FenlaRex.Core
           out RackPosition rackPosition)
         {
             rackType = 0;
-            rackPosition = RackPosition.Default;
+            rackPosition = RackPosition.Any;
             XElement xelement = deviceElement.Element("Rack");
             if (xelement == null)
                 return;
             XAttribute xattribute1 = xelement.Attribute("Type");
             // A non-numeric Rack Type throws FormatException. An unparsable Position keeps the
             // enum's default value after TryParse fails, which is not necessarily
-            // RackPosition.Default.
+            // RackPosition.Any.
             if (xattribute1 != null)
                 rackType = Convert.ToInt32(xattribute1.Value);
             XAttribute xattribute2 = xelement.Attribute("Position");
@@ -196,7 +196,7 @@ namespace PelreLin.FenlaRex.Core
         {
             ProductConfigType productConfigType;
             // Matching is case-insensitive. A missing or unknown ConfigType gives NotFixType.
-            return Enum.TryParse<ProductConfigType>(deviceElement.Attribute("ConfigType")?.Value, true, out productConfigType) ? productConfigType : ProductConfigType.NotFixType;
+            return Enum.TryParse<ProductConfigType>(deviceElement.Attribute("ConfigType")?.Value, true, out productConfigType) ? productConfigType : ProductConfigType.None;
         }
 
         protected void LoadDeltaDDFInfo(
@@ -319,8 +319,8 @@ namespace PelreLin.FenlaRex.Core
 
         protected DeviceCategory GetDeviceCategory(ProductType productType)
         {
-            // Product types without a case here map to DeviceCategory.NONE.
-            DeviceCategory deviceCategory = DeviceCategory.NONE;
+            // Product types without a case here map to DeviceCategory.Unknown.
+            DeviceCategory deviceCategory = DeviceCategory.Unknown;
             switch (productType)
             {
                 case ProductType.Master_Module:
@@ -337,15 +337,15 @@ namespace PelreLin.FenlaRex.Core
                 case ProductType.Servo_Motor:
                 case ProductType.VIRTUAL_AXIS:
                 case ProductType.CNC:
-                    deviceCategory = DeviceCategory.Slave_Module;
+                    deviceCategory = DeviceCategory.SlaveDevice;
                     break;
                 case ProductType.Conversion_Module:
                     deviceCategory = DeviceCategory.Drive;
                     break;
-                case ProductType.Digital_IN_OUT_Module:
+                case ProductType.DIO:
                     deviceCategory = DeviceCategory.Module;
                     break;
-                case ProductType.Analog_IN_OUT_Module:
+                case ProductType.AIO:
                     deviceCategory = DeviceCategory.Module_Derivative;
                     break;
             }
@@ -381,7 +381,7 @@ namespace PelreLin.FenlaRex.Core
             ProductType productType;
             // ProdType takes precedence over Product's Type attribute. Matching is
             // case-insensitive, and anything unparsable maps to NONE.
-            return !Enum.TryParse<ProductType>(value, true, out productType) ? ProductType.NONE : productType;
+            return !Enum.TryParse<ProductType>(value, true, out productType) ? ProductType.None : productType;
         }
 
         protected void LoadDeviceAppearInfoFromDeltaDDF(
@@ -559,7 +559,7 @@ namespace PelreLin.FenlaRex.Core
             ProductType productType = this.GetProductType(deviceElement);
             // Devices with a missing or unknown product type are dropped entirely, which gives an
             // empty list for that element.
-            if (productType == ProductType.NONE)
+            if (productType == ProductType.None)
                 return (DiaSharedDeviceProperty)null;
             ProductConfigType configType = this.GetConfigType(deviceElement);
             string prodSeries = this.GetProdSeries(deviceElement);
@@ -736,10 +736,10 @@ namespace PelreLin.FenlaRex.Core
                     // type gets a default station id.
                     switch (defaultPortType)
                     {
-                        case PortType.ETHERNET:
+                        case PortType.Ethernet:
                             port.IPAddress = DEFAULT_ETHERNET_IP_ADDRESS;
                             break;
-                        case PortType.ETHERCAT:
+                        case PortType.EtherCAT:
                             port.IPAddress = DEFAULT_ETHERCAT_IP_ADDRESS;
                             break;
                         default:

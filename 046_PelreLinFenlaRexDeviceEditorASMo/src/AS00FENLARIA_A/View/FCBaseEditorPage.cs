@@ -11,7 +11,7 @@ using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Resources;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.View

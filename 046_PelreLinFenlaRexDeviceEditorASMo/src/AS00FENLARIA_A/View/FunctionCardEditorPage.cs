@@ -9,7 +9,7 @@ using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Views;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.EditorSubscriber;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceEditor;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.View

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Utility;
+using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Archive;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Models;
@@ -19,6 +20,7 @@ using PelreLin.FenlaRex.DeviceEditor.ASModules.ViewModels;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Views;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
+using ModbusChannelPage = PelreLin.FenlaRex.DeviceEditor.ASModules.Views.ModbusChannelPage;
 using GalaSoft.MvvmLight.CommandWpf;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -227,7 +229,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
             set
             {
                 // This always writes to the model, even when the value is unchanged.
-                SetPropertyUpdate(ref _selectTransMode, value);
+                SetPropertyUpdate(ref _selectTransMode, value, nameof(SelectTransMode));
                 ConfigModel.SelectTransMode = value;
                 // RTU resets the data bits to the model's RTU default. Other modes keep the
                 // current data bits.
@@ -741,7 +743,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
             var window = new ModbusChannelPage();
             new WindowInteropHelper(window).Owner = SystemInstances.FrameForm.Handle;
 
-            var modbusChannelNodeVM = new ModbusChannelNodeVM(this, modbusChannelModel, EditStyle.Add);
+            var modbusChannelNodeVM = new ModbusChannelNodeVM(this, modbusChannelModel, EditStyle.New);
             window.DataContext = modbusChannelNodeVM;
             window.ShowInTaskbar = false;
 

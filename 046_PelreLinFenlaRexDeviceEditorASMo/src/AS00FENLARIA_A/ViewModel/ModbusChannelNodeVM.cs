@@ -11,6 +11,7 @@ using PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.Interface;
 using PelreLin.FenlaRex.DeviceEditor.ASModules.Models;
 using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
+using DeviceType = PelreLin.FenlaRex.DeviceEditor.ASModules.Models.DeviceType;
 
 namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
 {
@@ -65,7 +66,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
         public ModbusChannelNodeVM(FModbusConfigVM fModbusConfigVM,IModbusExchangeItem modbusChannelItem, EditStyle editStyle)
         {
             FModbusConfigVM = fModbusConfigVM;
-            IsNewItem = editStyle == EditStyle.Add;
+            IsNewItem = editStyle == EditStyle.New;
             ModbusChannelModel = new ModbusExchangeModel(modbusChannelItem);
             AccessTypeReadItems = new ObservableCollection<IModbusChannelAccessTypeItem>();
             AccessTypeWriteItems = new ObservableCollection<IModbusChannelAccessTypeItem>();
@@ -731,14 +732,14 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
                 switch (SelectedAccessTypeRead.AccessType)
                 {
                     case FCAccessType.ReadCoils:
-                    case FCAccessType.ReadCoilsWithValidation:
+                    case FCAccessType.CustomizeReadCoils:
                         return Resources.Resource.READ_COILS;
-                    case FCAccessType.ReadDiscreteInput:
-                    case FCAccessType.ReadHoldingRegister:
-                    case FCAccessType.ReadInputRegister:
-                    case FCAccessType.ReadWriteRegisters:
-                    case FCAccessType.ReadHoldingRegistersWithValidation:
-                    case FCAccessType.ReadWriteRegistersWithValidation:
+                    case FCAccessType.ReadDiscreteInputs:
+                    case FCAccessType.ReadHoldingRegisters:
+                    case FCAccessType.ReadInputRegisters:
+                    case FCAccessType.ReadWriteMultipleRegisters:
+                    case FCAccessType.CustomizeReadRegisters:
+                    case FCAccessType.CustomizeReadWriteRegisters:
                         return Resources.Resource.READ_REGISTER;
                     default:
                         return string.Empty;
@@ -757,15 +758,15 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
 
                 switch (SelectedAccessTypeWrite.AccessType)
                 {
-                    case FCAccessType.WriteSingleCoils:
+                    case FCAccessType.WriteSingleCoil:
                     case FCAccessType.WriteMultipleCoils:
-                    case FCAccessType.WriteMultipleCoilsWithDeselectBit:
+                    case FCAccessType.CustomizeWriteCoils:
                         return Resources.Resource.WRITE_COILS;
-                    case FCAccessType.WriteSingleRegisters:
+                    case FCAccessType.WriteSingleRegister:
                     case FCAccessType.WriteMultipleRegisters:
-                    case FCAccessType.ReadWriteRegisters:
-                    case FCAccessType.WriteMultipleRegistersWithDeselectBit:
-                    case FCAccessType.ReadWriteRegistersWithValidation:
+                    case FCAccessType.ReadWriteMultipleRegisters:
+                    case FCAccessType.CustomizeWriteRegisters:
+                    case FCAccessType.CustomizeReadWriteRegisters:
                         return Resources.Resource.WRITE_REGISTER;
                     default:
                         return string.Empty;
@@ -790,7 +791,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
         {
             AccessTypeReadItems.Clear();
             IList<FCAccessType> accessTypeList = RemoteDevRepository.GetFCAccessTypes(SelectedDeviceType);
-           FCAccessType readWriteRegister=FCAccessType.NULL;
+           FCAccessType readWriteRegister=FCAccessType.Unknown;
 
             foreach (var accessType in accessTypeList)
             {
@@ -811,7 +812,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
                 AccessTypeReadItems.Add(ModbusExchangeService.CreateModbusChannelAccessTypeItem(accessType));
             }
 
-            if (readWriteRegister!=FCAccessType.NULL)
+            if (readWriteRegister!=FCAccessType.Unknown)
             {
                 AccessTypeReadItems.Add(ModbusExchangeService.CreateModbusChannelAccessTypeItem(readWriteRegister));
             }
@@ -837,7 +838,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
             AccessTypeWriteItems.Clear();
 
             IList<FCAccessType> accessTypeList = RemoteDevRepository.GetFCAccessTypes(SelectedDeviceType);
-           FCAccessType readWriteRegister=FCAccessType.NULL;
+           FCAccessType readWriteRegister=FCAccessType.Unknown;
 
             foreach (var accessType in accessTypeList)
             {
@@ -857,7 +858,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
                 AccessTypeWriteItems.Add(ModbusExchangeService.CreateModbusChannelAccessTypeItem(accessType));
             }
 
-            if (readWriteRegister != FCAccessType.NULL)
+            if (readWriteRegister != FCAccessType.Unknown)
             {
                 AccessTypeWriteItems.Add(ModbusExchangeService.CreateModbusChannelAccessTypeItem(readWriteRegister));
             }
@@ -1299,7 +1300,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
         /// </summary>
         private bool IsReadWriteRegisters(FCAccessType accessType)
         {
-            return accessType == FCAccessType.ReadWriteRegisters || accessType== FCAccessType.ReadWriteRegistersWithValidation;
+            return accessType == FCAccessType.ReadWriteMultipleRegisters || accessType== FCAccessType.CustomizeReadWriteRegisters;
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using PelreLin.FenlaRex.Sdk.ModelView;
+using PelreLin.FenlaRex.HighSpeedIO;
 using GalaSoft.MvvmLight;
 
 namespace PelreLin.FenlaRex.ControlLib.ViewModel

@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.AX3
         {
             get
             {
-                return DeviceCategory.IoDevice;
+                return DeviceCategory.IODevice;
             }
             
         }

@@ -1,6 +1,6 @@
 namespace PelreLin.FenlaRex.HighSpeedIO.Converters
 {
-    using Model;
+    using ControlLib;
     using System;
     using System.Globalization;
     using System.Windows.Data;

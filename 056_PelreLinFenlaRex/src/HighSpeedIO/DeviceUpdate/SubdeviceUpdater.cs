@@ -6,7 +6,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
-using PelreLin.FenlaRex.Core.Interface.DDFWrapper.Extension;
 using PelreLin.FenlaRex.Devices.Interface;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate
@@ -57,7 +56,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate
 
             if (deviceConverter.UpdateDevices(targetDeviceUpdate.Node.ProjectHandle, newDeviceId, targetDeviceUpdate.ObjectGuid))
             {
-                var category = targetDeviceUpdate.Category ?? DeviceCategory.UNKNOWN;
+                var category = targetDeviceUpdate.Category ?? DeviceCategory.Unknown;
                 targetDeviceUpdate.SetNewDeviceId(APEnvironment.DiaDeviceRepo.CreateUnknownDeviceId(newDeviceId, category));
                 return true;
             }

@@ -3,16 +3,7 @@ using PelreLin.FenlaRex.HighSpeedIO.Model; using PelreLin.FenlaRex.HighSpeedIO.M
 
 namespace PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate
 {
-    /// <summary>
-    /// Decides whether a logical function of the old device may pass its settings to one of the new
-    /// device; Priority ranks the strategies.
-    /// </summary>
-    interface IUpdateStrategy
-    {
-        int Priority { get; }
-        bool CanUpdate(ILogicalFunction source, ILogicalFunction target);
-    }
-
+    // (This file's copy of 055's IUpdateStrategy, which it declared here, is left out: the strategies implement 055's.)
     class UpdateStrategyBase : IUpdateStrategy
     {
         public int Priority { get; private set; }

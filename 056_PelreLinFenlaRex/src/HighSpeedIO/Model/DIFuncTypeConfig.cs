@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 
-using static PelreLin.FenlaRex.Sdk.ConfigurableComponent.ConfigurationUtilities;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model
 {

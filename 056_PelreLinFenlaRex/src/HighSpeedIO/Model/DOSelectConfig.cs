@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.Core;
-using PelreLin.FenlaRex.HighSpeedIO.I18N;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia.DeviceObject;
 using System;

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Device;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model
 {
-    public abstract class DigitalIoCfgBase : IDigitalIOConfig, IDeviceObjectProvider
+    public abstract partial class DigitalIoCfgBase : IDigitalIOConfig, IDeviceObjectProvider
     {
         public static readonly int DIO_CONNECTOR_ID;
         protected readonly IHighSpeedIOConfig _highSpeedIoConfig;

@@ -1,6 +1,5 @@
 using System;
-using RALLAVIK.HighSpeedIO;
-using RALLAVIK.HighSpeedIO.Trigger;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model

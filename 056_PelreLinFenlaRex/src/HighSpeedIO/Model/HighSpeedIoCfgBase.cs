@@ -8,14 +8,10 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Reporting;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceObject.Parameters;
-using PELTELOR.ElreVia.DeviceObject.Types;
 using PELTELOR.ElreVia.ObjectsWin;
 
-using PelreLin.AXDeviceConfig.Model;
 using PelreLin.FenlaRex.Core.Interface;
 using RALLAVIK.CommonUtilities;
-using PelreLin.FenlaRex.HighSpeedIO.HWDefTools;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model

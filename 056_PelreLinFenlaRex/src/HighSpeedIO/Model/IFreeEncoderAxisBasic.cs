@@ -1,3 +1,4 @@
+using PelreLin.FenlaRex.ControlLib;
 namespace PelreLin.FenlaRex.HighSpeedIO.Model
 {
 	public interface IFreeEncoderAxisBasic

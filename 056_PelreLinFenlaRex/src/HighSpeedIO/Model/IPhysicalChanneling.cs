@@ -63,7 +63,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model
 			{
 				if (string.IsNullOrEmpty(_name))
 				{
-					string ioType = ChannelType == IOType.In ? "X" : "Y";
+					string ioType = ChannelType == IOType.Input ? "X" : "Y";
 					_name = string.Format("{0}{1}.{2}"
 										, ioType
 										, GroupId.ToString()
@@ -146,10 +146,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model
 
 			switch (ChannelType)
 			{
-				case IOType.In:
+				case IOType.Input:
 					str = "IN " + str;
 					break;
-				case IOType.Out:
+				case IOType.Output:
 					str = "OUT " + str;
 					break;
 			}

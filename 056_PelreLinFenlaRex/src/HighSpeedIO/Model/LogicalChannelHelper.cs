@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model
 	/// Classifies channel types by kind. The ILogicalChannel overloads throw on null and delegate
 	/// to the type overloads.
 	/// </summary>
-	internal static class LogicalChannelHelper
+	internal static partial class LogicalChannelHelper
     {
         /// <summary>
         /// None of these six arrays is assigned in this class. The methods that read them throw
@@ -111,7 +111,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model
         {
             // Timer, interrupt, SSI, capture and compare checks compare against fixed enum values,
             // so they do not depend on the arrays.
-            return type == LogicalChannelType.TimerChannel;
+            return type == LogicalChannelType.Timer;
         }
 
         internal static bool IsInterrupt(ILogicalChannel channel)
@@ -124,7 +124,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model
 
         internal static bool IsInterrupt(LogicalChannelType type)
         {
-            return type == LogicalChannelType.InterruptChannel;
+            return type == LogicalChannelType.Interrupt;
         }
 
         internal static bool IsSsi(ILogicalChannel channel)
@@ -137,8 +137,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model
 
         internal static bool IsSsi(LogicalChannelType type)
         {
-            return type == LogicalChannelType.SsiClockLink
-                    || type == LogicalChannelType.SsiDataLink;
+            return type == LogicalChannelType.SSI_Clock
+                    || type == LogicalChannelType.SSI_Data;
         }
 
         internal static bool IsCapture(ILogicalChannel channel)

@@ -1,5 +1,4 @@
-using RALLAVIK.HighSpeedIO;
-using RALLAVIK.HighSpeedIO.Trigger;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model

@@ -2,7 +2,7 @@ using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
@@ -81,15 +81,15 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
                 pages.Add(this._HWIOConfigCustomizedPage);
                 if (HighSpeedIoCfg != null)
                 {
-                    if (IsAnyFunctionEnabled(LogicalFunctionType.SSI_EncoderPlug) && this._ssiEncoderEditor != null)
+                    if (IsAnyFunctionEnabled(LogicalFunctionType.SSI) && this._ssiEncoderEditor != null)
                     {
                         pages.Add(this._ssiEncoderEditor);
                     }
-                    if (IsAnyFunctionEnabled(LogicalFunctionType.CounterPlug) && this._counterModePage != null)
+                    if (IsAnyFunctionEnabled(LogicalFunctionType.Cnt) && this._counterModePage != null)
                     {
                         pages.Add(this._counterModePage);
                     }
-                    if (IsAnyFunctionEnabled(LogicalFunctionType.PoAxisPlug) && this._poAxisParametersEditor != null)
+                    if (IsAnyFunctionEnabled(LogicalFunctionType.Po) && this._poAxisParametersEditor != null)
                     {
                         pages.Add(this._poAxisParametersEditor);
                     }
@@ -222,9 +222,9 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
         {
             this._HWIOConfigCustomizedPage?.Reload();
 
-            if (funcType == LogicalFunctionType.SSI_EncoderPlug)
+            if (funcType == LogicalFunctionType.SSI)
             {
-                if (this.IsAnyFunctionEnabled(LogicalFunctionType.SSI_EncoderPlug))
+                if (this.IsAnyFunctionEnabled(LogicalFunctionType.SSI))
                 {
                     if (_ssiEncoderEditor == null)
                         _ssiEncoderEditor = new SSIEncoderEditorPage(this.HighSpeedIoCfg);
@@ -237,21 +237,21 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
                     _ssiEncoderEditor = null;
                 }
             }
-            if (funcType == LogicalFunctionType.CounterPlug)
+            if (funcType == LogicalFunctionType.Cnt)
             {
                 if (_counterModePage == null)
                 {
-                    if (this.IsAnyFunctionEnabled(LogicalFunctionType.CounterPlug))
+                    if (this.IsAnyFunctionEnabled(LogicalFunctionType.Cnt))
                         _counterModePage = new CounterEditorPage(this.HighSpeedIoCfg);
                 }
                 else
                     _counterModePage.Reload();
             }
-            if (funcType == LogicalFunctionType.PoAxisPlug)
+            if (funcType == LogicalFunctionType.Po)
             {
                 if (this._poAxisParametersEditor == null)
                 {
-                    if (this.IsAnyFunctionEnabled(LogicalFunctionType.PoAxisPlug))
+                    if (this.IsAnyFunctionEnabled(LogicalFunctionType.Po))
                         this._poAxisParametersEditor = new PoAxisEditorPage(this.HighSpeedIoCfg);
                 }
                 else
@@ -271,21 +271,21 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
         private void ReloadAllPages()
         {
             this._HWIOConfigCustomizedPage?.Reload();
-            if (this.IsAnyFunctionEnabled(LogicalFunctionType.SSI_EncoderPlug))
+            if (this.IsAnyFunctionEnabled(LogicalFunctionType.SSI))
             {
                 if (_ssiEncoderEditor == null)
                     _ssiEncoderEditor = new SSIEncoderEditorPage(this.HighSpeedIoCfg);
                 else
                     _ssiEncoderEditor.Reload();
             }
-            if (this.IsAnyFunctionEnabled(LogicalFunctionType.CounterPlug))
+            if (this.IsAnyFunctionEnabled(LogicalFunctionType.Cnt))
             {
                 if (_counterModePage == null)
                     _counterModePage = new CounterEditorPage(this.HighSpeedIoCfg);
                 else
                     _counterModePage.Reload();
             }
-            if (this.IsAnyFunctionEnabled(LogicalFunctionType.PoAxisPlug))
+            if (this.IsAnyFunctionEnabled(LogicalFunctionType.Po))
             {
                 if (this._poAxisParametersEditor == null)
                     this._poAxisParametersEditor = new PoAxisEditorPage(this.HighSpeedIoCfg);

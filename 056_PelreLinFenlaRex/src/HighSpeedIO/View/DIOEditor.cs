@@ -14,7 +14,6 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Interface;
 using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PelreLin.FenlaRex.Core.Interface.Constants;
-using PELTELOR.ElreVia.DeviceObject.AX.NcParameter;
 
 
 /// <summary>

@@ -12,7 +12,6 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.Core.Interface;
 using PELTELOR.ElreVia.Core.Controls;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Objects.SystemRight;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View
 {

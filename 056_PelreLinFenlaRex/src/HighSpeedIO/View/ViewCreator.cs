@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Controls;
-using PELTELOR.ElreVia.Core.ConfigurableComponent;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceObject;
 

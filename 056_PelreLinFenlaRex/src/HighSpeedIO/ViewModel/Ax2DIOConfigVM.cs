@@ -5,6 +5,7 @@ using System.Windows.Controls;
 
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
+using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
 
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel

@@ -1,7 +1,7 @@
 using System;
 using PelreLin.FenlaRex.HighSpeedIO.Model;
 
-namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel
+namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 {
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.DeviceObject;

@@ -61,7 +61,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel
 
                     // Encoder and pulse generator functions also own an axis device object whose
                     // instances are listed under "<name>/Axis".
-                    if (logicalFunction.FunctionType == LogicalFunctionType.ENCODER || logicalFunction.FunctionType == LogicalFunctionType.PULSEGENERATOR)
+                    if (logicalFunction.FunctionType == LogicalFunctionType.Cnt || logicalFunction.FunctionType == LogicalFunctionType.Po)
                     {
                         IDeviceObject instantiatedAxisDeviceObject = this._highSpeedIOConfig.GetDeviceObjectToRead(logicalFunction.FunctionIdentifier + "/Axis", true);
                         AddTreeTableNodes(instantiatedAxisDeviceObject, logicalFunction.FunctionIdentifier + "/Axis", logicalFunction.VisibleName + "/" + Resources.IEC_OBJECTS_FREEENCODER_AXIS);
@@ -295,7 +295,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel
         /// </summary>
         private void RenameIecObject(IDeviceObject deviceObject, IFbInstance instance, IIoProvider ioProvider, string baseName, string newName, string oldName)
         {
-            Guid projectHandle = deviceObject.MetaObject.ProjectHandle;
+            int projectHandle = deviceObject.MetaObject.ProjectHandle;
             Guid deviceObjectGuid = deviceObject.MetaObject.ObjectGuid;
 
             ((IFbInstance5)instance).BaseName = baseName;
@@ -311,7 +311,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel
                        && parameter.IoMapping.VariableMappings[0] is IVariableMapping3
                        && (parameter.IoMapping.VariableMappings[0] as IVariableMapping3).IoChannelFBInstance == oldName)
                     {
-                        parameter.IoMapping.VariableMappings[0].Variable = parameter.IoMapping.VariableMappings[0].Variable.Replace(oldName, newName);
+                        ((IVariableMapping3)parameter.IoMapping.VariableMappings[0]).Variable = parameter.IoMapping.VariableMappings[0].Variable.Replace(oldName, newName);
                         break;
                     }
                 }

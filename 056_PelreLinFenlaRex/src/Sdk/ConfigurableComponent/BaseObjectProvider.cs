@@ -1,7 +1,6 @@
 using System;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
-using PelreLin.FenlaRex.Sdk.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 {

@@ -4,7 +4,6 @@ using System.Linq;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.Sdk.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 {
@@ -421,7 +420,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         public virtual IEnumerationValue[] GetParameterEnumArray()
         {
             var e = GetParamEnumDataElement();
-            return e?.EnumerationValues;
+            return e?.EnumerationValues?.OfType<IEnumerationValue>().ToArray();
         }
 
         public virtual bool ContainsParameter(long id)

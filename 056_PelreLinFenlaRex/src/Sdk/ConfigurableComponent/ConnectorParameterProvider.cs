@@ -3,7 +3,6 @@ using System.Linq;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PelreLin.FenlaRex.Sdk.Utilities;
 
 namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 {
@@ -17,7 +16,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         public IConnectorEditorObjectProvider ConnectorEditorObjectProvider { get; private set; }
 
         public ConnectorParameterProvider(IDeviceObjectProvider deviceObjectProvider, string deviceObjectIdentifier,
-            Int32 connectorId, long parameterId, string configItemPath)
+            Int32 connectorId, long parameterId, string configItemPath = null)
             : base(deviceObjectProvider, deviceObjectIdentifier, parameterId, configItemPath)
         {
             // Null when the object provider is not connector-editor aware; GetConnector then
@@ -214,7 +213,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         public override IEnumerationValue[] GetParameterEnumArray()
         {
             var e = GetParamEnumDataElement();
-            return e?.EnumerationValues;
+            return e?.EnumerationValues?.OfType<IEnumerationValue>().ToArray();
         }
 
         protected IConnector GetConnector(int connectorId, bool bModify)

@@ -2,8 +2,6 @@ using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using PelreLin.FenlaRex.Sdk.Help.ContextId;
-using PelreLin.FenlaRex.Sdk.Logging;
 using PELTELOR.ElreVia.DeviceEditor;
 using System;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.ModbusEditor.APEnvironment;
+using static PelreLin.FenlaRex.ModbusEditor.APEnvironment;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
@@ -296,10 +296,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             // stored sub-element unchanged.
             switch (item.ErrorHandling)
             {
-                case ErrorHandling.RetainLastValue:
+                case ErrorHandling.KeepLastValue:
                     parameter.SubElements[ChannelConstants.SUBPARAM_NAME_ERROR_HANDLING].Value = "True";
                     break;
-                case ErrorHandling.SetDefaultValue:
+                case ErrorHandling.SetZero:
                     parameter.SubElements[ChannelConstants.SUBPARAM_NAME_ERROR_HANDLING].Value = "False";
                     break;
             }
@@ -311,7 +311,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             // new string reference.
             if (parameter.VisibleName != item.ChannelName)
             {
-                IStringRef nameRef = parameterSet.StringTable.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
+                IStringRef nameRef = parameterSet.StringTable.CreateStringRef(ChannelConstants.DEFAULT_DIAG_KEYCOMPONENT, ChannelConstants.DEFAULT_DIAG_KEY, item.ChannelName);
                 (parameter as IParameter3).SetName(nameRef);
             }
         }
@@ -325,8 +325,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         protected virtual IParameter5 CreateConfigParameter(IParameterSet2 parameterset, IModbusChannelItem item)
         {
             IStringTable strTbl = parameterset.StringTable;
-            IStringRef nameRef = strTbl.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
-            IStringRef descriptionRef = strTbl.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, ChannelConstants.PARAM_NAME_CHANNEL_CONFIG);
+            IStringRef nameRef = strTbl.CreateStringRef(ChannelConstants.DEFAULT_DIAG_KEYCOMPONENT, ChannelConstants.DEFAULT_DIAG_KEY, item.ChannelName);
+            IStringRef descriptionRef = strTbl.CreateStringRef(ChannelConstants.DEFAULT_DIAG_KEYCOMPONENT, ChannelConstants.DEFAULT_DIAG_KEY, ChannelConstants.PARAM_NAME_CHANNEL_CONFIG);
             // The parameter ID is taken from item.ParamID. The caller must pick an ID that is not
             // already in the set.
             IParameter5 parameter = parameterset.AddParameter(item.ParamID, nameRef, descriptionRef, AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, ChannelConstants.PARAM_TYPE_LOCAL_AS_CHANNEL_PACKED, null) as IParameter5;
@@ -340,10 +340,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             parameter.SubElements[ChannelConstants.SUBPARAM_NAME_READ_LENGTH].Value = item.ReadLength.ToString();
             switch (item.ErrorHandling)
             {
-                case ErrorHandling.RetainLastValue:
+                case ErrorHandling.KeepLastValue:
                     parameter.SubElements[ChannelConstants.SUBPARAM_NAME_ERROR_HANDLING].Value = "True";
                     break;
-                case ErrorHandling.SetDefaultValue:
+                case ErrorHandling.SetZero:
                     parameter.SubElements[ChannelConstants.SUBPARAM_NAME_ERROR_HANDLING].Value = "False";
                     break;
             }
@@ -543,7 +543,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 uint readOffset = 0;
                 // An offset that fails to parse is skipped silently, and the default stays in
                 // place.
-                if (Common.Service.Utilities.Instance.TryParseUint(parameter.SubElements[ChannelConstants.SUBPARAM_NAME_READ_OFFSET].Value, out readOffset))
+                if (Common.Utilities.Instance.TryParseUint(parameter.SubElements[ChannelConstants.SUBPARAM_NAME_READ_OFFSET].Value, out readOffset))
                 {
                     newItem.ReadOffset = readOffset;
                 }
@@ -562,18 +562,18 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 // mirrors the "True"/"False" values that the config writers use.
                 if (parameter.SubElements[ChannelConstants.SUBPARAM_NAME_ERROR_HANDLING].Value.Equals(ChannelConstants.BOOL_VALUE_TRUE, StringComparison.OrdinalIgnoreCase))
                 {
-                    newItem.ErrorHandling = ErrorHandling.RetainLastValue;
+                    newItem.ErrorHandling = ErrorHandling.KeepLastValue;
                 }
                 else
                 {
-                    newItem.ErrorHandling = ErrorHandling.SetDefaultValue;
+                    newItem.ErrorHandling = ErrorHandling.SetZero;
                 }
             }
 
             if (parameter.SubElements.Contains(ChannelConstants.SUBPARAM_NAME_WRITE_OFFSET) && !string.IsNullOrEmpty(parameter.SubElements[ChannelConstants.SUBPARAM_NAME_WRITE_OFFSET].Value))
             {
                 uint writeOffset = 0;
-                if (Common.Service.Utilities.Instance.TryParseUint(parameter.SubElements[ChannelConstants.SUBPARAM_NAME_WRITE_OFFSET].Value, out writeOffset))
+                if (Common.Utilities.Instance.TryParseUint(parameter.SubElements[ChannelConstants.SUBPARAM_NAME_WRITE_OFFSET].Value, out writeOffset))
                 {
                     newItem.WriteOffset = writeOffset;
                 }
@@ -687,7 +687,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             IParameter2 param = parameterSet.GetParameter(paraId) as IParameter2;
 
-            IStringRef descriptionRef = parameterSet.StringTable.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, newItem.ChannelName);
+            IStringRef descriptionRef = parameterSet.StringTable.CreateStringRef(ChannelConstants.DEFAULT_DIAG_KEYCOMPONENT, ChannelConstants.DEFAULT_DIAG_KEY, newItem.ChannelName);
             // Sub-elements whose name already matches are skipped. All the changed names share one
             // string reference.
             foreach (IDataElement element in param.SubElements)
@@ -710,14 +710,14 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             long triggerParamId = GetTriggerParamId(item.ParamID);
             IStringTable is3 = parameterSet.StringTable;
-            IStringRef strRef = is3.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, item.ChannelName);
+            IStringRef strRef = is3.CreateStringRef(ChannelConstants.DEFAULT_DIAG_KEYCOMPONENT, ChannelConstants.DEFAULT_DIAG_KEY, item.ChannelName);
             string baseType = string.Format("std:BIT");
             string triggerDescription = string.Format("Trigger variable");
-            IStringRef triggerDescriptionRef = is3.CreateStringRef(PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEYCOMPONENT, PELTELOR.ElreVia.DeviceObject.Constants.DEFAULT_DIAG_KEY, triggerDescription);
+            IStringRef triggerDescriptionRef = is3.CreateStringRef(ChannelConstants.DEFAULT_DIAG_KEYCOMPONENT, ChannelConstants.DEFAULT_DIAG_KEY, triggerDescription);
 
             // A trigger parameter exists only for the CheckUpdate trigger type. Every other type
             // deletes it, if it is present.
-            if (item.TriggerType.Equals(TriggerType.CheckUpdate))
+            if (item.TriggerType.Equals(TriggerType.RISING_EDGE))
             {
                 if (!parameterSet.Contains(triggerParamId))
                 {

@@ -99,7 +99,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             if (parameter == null)
             {
                 // A null parameter is treated as a holding-register read.
-                return FCAccessType.ReadHoldReg;
+                return FCAccessType.ReadHoldingRegisters;
             }
 
             // A fresh item supplies the default access type when the parameter has no
@@ -314,7 +314,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             }
 
             MappingUnit mappingUnit = GetMappingUnit(param.RemoteDeviceType, param.AccessType, param.RegisterType);
-            if (mappingUnit == MappingUnit.Bit)
+            if (mappingUnit == MappingUnit.BYTE)
             {
                 for (ushort index = 0; index < param.Length; index++)
                 {
@@ -348,7 +348,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     }
                 }
             }
-            else if(mappingUnit == MappingUnit.Word)
+            else if(mappingUnit == MappingUnit.WORD)
             {
                 for (ushort index = 0; index < param.Length; index++)
                 {
@@ -481,13 +481,13 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             string result = null;
             switch (mappingUnit)
             {
-                case MappingUnit.Bit:
+                case MappingUnit.BYTE:
                     // 10 bits give 2 bytes, so the type is ARRAY[0..1] OF BYTE. A length of 0
                     // gives ARRAY[0..-1].
                     int byteLength = (length + BYTE_LENGTH - 1) / BYTE_LENGTH;
                     result = string.Format("std:ARRAY[0..{0}] OF BYTE", (byteLength - 1).ToString());
                     break;
-                case MappingUnit.Word:
+                case MappingUnit.WORD:
                     // One WORD per register, so a length of 4 gives ARRAY[0..3].
                     result = string.Format("std:ARRAY[0..{0}] OF WORD", (length - 1).ToString());
                     break;

@@ -12,7 +12,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         /// </summary>
         public static bool IsShowRegister(RemoteDeviceType deviceType)
         {
-            return deviceType != RemoteDeviceType.TypeSlave;
+            return deviceType != RemoteDeviceType.StandardModbusAddress;
         }
     }
 
@@ -90,7 +90,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 RegisterType registerType = (RegisterType)value[2];
                 // Slaves and coils show only the hex offset, for example 0x1F; other cases put the
                 // register type's description first, as in the description followed by 0x1F.
-                if ((value[3] as DeviceType).GetDeviceTypeEnum() == RemoteDeviceType.TypeSlave || registerType == RegisterType.RegisterType_Coil)
+                if ((value[3] as DeviceType).GetDeviceTypeEnum() == RemoteDeviceType.StandardModbusAddress || registerType == RegisterType.None)
                 {
                     maskOffset = $"0x{ offset  :X}";
                 }

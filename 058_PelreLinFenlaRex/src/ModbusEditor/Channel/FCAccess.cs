@@ -18,26 +18,26 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             // ReadWriteMultipleRegisters and VirtualReadWriteRegisters are in both this set and
             // the write set, so a channel of either type needs both read and write settings.
-            return accessType == FCAccessType.Coil ||
-                accessType == FCAccessType.DiscreteInput ||
-                accessType == FCAccessType.HoldingRegister ||
-                accessType == FCAccessType.InputRegister ||
+            return accessType == FCAccessType.ReadCoils ||
+                accessType == FCAccessType.ReadDiscreteInputs ||
+                accessType == FCAccessType.ReadHoldingRegisters ||
+                accessType == FCAccessType.ReadInputRegisters ||
                 accessType == FCAccessType.ReadWriteMultipleRegisters ||
-                accessType == FCAccessType.VirtualReadCoils ||
-                accessType == FCAccessType.VirtualReadRegisters ||
-                accessType == FCAccessType.VirtualReadWriteRegisters;
+                accessType == FCAccessType.CustomizeReadCoils ||
+                accessType == FCAccessType.CustomizeReadRegisters ||
+                accessType == FCAccessType.CustomizeReadWriteRegisters;
         }
 
         public bool CheckWriteAccess(FCAccessType accessType)
         {
-            return accessType == FCAccessType.SingleCoil ||
-                accessType == FCAccessType.SingleRegister ||
-                accessType == FCAccessType.MultipleCoils ||
-                accessType == FCAccessType.MultipleRegisters ||
+            return accessType == FCAccessType.WriteSingleCoil ||
+                accessType == FCAccessType.WriteSingleRegister ||
+                accessType == FCAccessType.WriteMultipleCoils ||
+                accessType == FCAccessType.WriteMultipleRegisters ||
                 accessType == FCAccessType.ReadWriteMultipleRegisters ||
-                accessType == FCAccessType.VirtualWriteCoils ||
-                accessType == FCAccessType.VirtualWriteRegisters ||
-                accessType == FCAccessType.VirtualReadWriteRegisters;
+                accessType == FCAccessType.CustomizeWriteCoils ||
+                accessType == FCAccessType.CustomizeWriteRegisters ||
+                accessType == FCAccessType.CustomizeReadWriteRegisters;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             switch (triggerType)
             {
-                case TriggerType.Cycle:
+                case TriggerType.CYCLIC:
                     return true;
                 default:
                     return false;
@@ -60,8 +60,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         /// </summary>
         public bool CheckWriteLengthAccess(FCAccessType accessType)
         {
-            if (accessType == FCAccessType.SingleCoil ||
-                accessType == FCAccessType.SingleRegister)
+            if (accessType == FCAccessType.WriteSingleCoil ||
+                accessType == FCAccessType.WriteSingleRegister)
                 return false;
 
             return true;
@@ -73,21 +73,21 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         /// </summary>
         public bool CheckReadOrWriteBitAccess(FCAccessType accessType)
         {
-            return accessType == FCAccessType.Coil ||
-                accessType == FCAccessType.DiscreteInput ||
-                accessType == FCAccessType.SingleCoil ||
-                accessType == FCAccessType.MultipleCoils ||
-                accessType == FCAccessType.VirtualReadCoils ||
-                accessType == FCAccessType.VirtualWriteCoils;
+            return accessType == FCAccessType.ReadCoils ||
+                accessType == FCAccessType.ReadDiscreteInputs ||
+                accessType == FCAccessType.WriteSingleCoil ||
+                accessType == FCAccessType.WriteMultipleCoils ||
+                accessType == FCAccessType.CustomizeReadCoils ||
+                accessType == FCAccessType.CustomizeWriteCoils;
         }
 
         public bool CheckWriteCoil(FCAccessType accessType)
         {
             switch (accessType)
             {
-                case FCAccessType.SingleCoil:
-                case FCAccessType.MultipleCoils:
-                case FCAccessType.VirtualWriteCoils:
+                case FCAccessType.WriteSingleCoil:
+                case FCAccessType.WriteMultipleCoils:
+                case FCAccessType.CustomizeWriteCoils:
                     return true;
                 default:
                     return false;
@@ -98,9 +98,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             switch (accessType)
             {
-                case FCAccessType.SingleRegister:
-                case FCAccessType.MultipleRegisters:
-                case FCAccessType.VirtualWriteRegisters:
+                case FCAccessType.WriteSingleRegister:
+                case FCAccessType.WriteMultipleRegisters:
+                case FCAccessType.CustomizeWriteRegisters:
                     return true;
                 default:
                     return false;
@@ -114,44 +114,44 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             {
                 // Coil and VirtualReadCoils share one text, so only the function-code suffix tells
                 // them apart.
-                case FCAccessType.Coil:
-                case FCAccessType.VirtualReadCoils:
+                case FCAccessType.ReadCoils:
+                case FCAccessType.CustomizeReadCoils:
                     fcText = "Read Coils";
                     break;
-                case FCAccessType.DiscreteInput:
+                case FCAccessType.ReadDiscreteInputs:
                     fcText = "Read Discrete Inputs";
                     break;
-                case FCAccessType.HoldingRegister:
+                case FCAccessType.ReadHoldingRegisters:
                     fcText = "Read Holding Registers";
                     break;
-                case FCAccessType.InputRegister:
+                case FCAccessType.ReadInputRegisters:
                     fcText = "Read Input Registers";
                     break;
-                case FCAccessType.SingleCoil:
+                case FCAccessType.WriteSingleCoil:
                     fcText = "Write Single Coil";
                     break;
-                case FCAccessType.SingleRegister:
+                case FCAccessType.WriteSingleRegister:
                     fcText = "Write Single Register";
                     break;
-                case FCAccessType.MultipleCoils:
+                case FCAccessType.WriteMultipleCoils:
                     fcText = "Write Multiple Coils";
                     break;
-                case FCAccessType.MultipleRegisters:
+                case FCAccessType.WriteMultipleRegisters:
                     fcText = "Write Multiple Registers";
                     break;
                 case FCAccessType.ReadWriteMultipleRegisters:
                     fcText = "Read/Write Multiple Registers";
                     break;
-                case FCAccessType.VirtualReadRegisters:
+                case FCAccessType.CustomizeReadRegisters:
                     fcText = "Read Registers";
                     break;
-                case FCAccessType.VirtualWriteCoils:
+                case FCAccessType.CustomizeWriteCoils:
                     fcText = "Write Coils";
                     break;
-                case FCAccessType.VirtualWriteRegisters:
+                case FCAccessType.CustomizeWriteRegisters:
                     fcText = "Write Registers";
                     break;
-                case FCAccessType.VirtualReadWriteRegisters:
+                case FCAccessType.CustomizeReadWriteRegisters:
                     fcText = "Read/Write Registers";
                     break;
                 default:

@@ -5,9 +5,8 @@ using System.Collections.Generic;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
-using PelreLin.FenlaRex.ModbusEditor.APEnvironment;
+using static PelreLin.FenlaRex.ModbusEditor.APEnvironment;
 using System.Collections.ObjectModel;
-using PelreLin.FenlaRex.ModbusEditor.ViewModel;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel
 {
@@ -185,7 +184,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 if (FCAccess.Instance.CheckWriteAccess(item.AccessType))
                 {
                     uint accessItemLocalAddress = 0;
-                    RegisterType accessItemRegisterType = RegisterType.Coil;
+                    RegisterType accessItemRegisterType = RegisterType.None;
                     // The remaining checks depend on the register type and local address, so an
                     // item whose offset cannot be mapped skips them.
                     if (!RemoteDevRepository.ConvertOffsetToRegister(deviceType.DevType, item.AccessType, item.WriteOffset, out accessItemRegisterType, out accessItemLocalAddress))

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         public ModbusChannelAccessTypeItem(FCAccessType accessType)
         {
             _accessType = accessType;
-            _description = FCAccess.Instance.GetAccessTypeText(accessType);
+            _description = FCAccess.Instance.GetAccessTypeText(accessType, true);
 
         }
 

@@ -18,7 +18,9 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 
 using PelreLin.FenlaRex.ControlLib.Utility;
+using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
+using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel
@@ -139,7 +141,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             // handlers rely on this numbering.
             newChannelModel.LineId = this.ModbusChannelItems.Count;
 
-            ModbusChannelNodeVM newChannelVM = new ModbusChannelNodeVM(newChannelModel, EditStyle.AddNew, this);
+            ModbusChannelNodeVM newChannelVM = new ModbusChannelNodeVM(newChannelModel, EditStyle.New, this);
             ModbusChannelPage channelPage = new ModbusChannelPage();
 
             // The owner is the main frame window, so the WPF dialog stays modal above it.
@@ -318,7 +320,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
 
         private void EditChannelItem(ModbusChannelModel item)
         {
-            ModbusChannelNodeVM editChannelVM = new ModbusChannelNodeVM(item, EditStyle.Modify, this);
+            ModbusChannelNodeVM editChannelVM = new ModbusChannelNodeVM(item, EditStyle.Edit, this);
             ModbusChannelPage channelPage = new ModbusChannelPage();
 
             new WindowInteropHelper(channelPage).Owner = SystemInstances.FrameForm.Handle;
@@ -426,13 +428,13 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 this.RemoteDevRepository.ConvertOffsetToRegister(DeviceType.DevType, item.AccessType, item.ReadOffset, out readType, out readRegister);
                 newChannelModel.ReadRegisterType = readType;
                 newChannelModel.ReadOffsetForUI = readRegister;
-                newChannelModel.WriteRegisterType = RegisterType.COIL;/*Default*/
+                newChannelModel.WriteRegisterType = RegisterType.None;/*Default*/
                 newChannelModel.WriteOffsetForUI = 0;/*Default*/
             }
             else if (!FCAccess.Instance.CheckReadAccess(item.AccessType) && FCAccess.Instance.CheckWriteAccess(item.AccessType))
             {
                 this.RemoteDevRepository.ConvertOffsetToRegister(DeviceType.DevType, item.AccessType, item.WriteOffset, out readType, out readRegister);
-                newChannelModel.ReadRegisterType = RegisterType.COIL;/*Default*/
+                newChannelModel.ReadRegisterType = RegisterType.None;/*Default*/
                 newChannelModel.ReadOffsetForUI = 0;/*Default*/
                 newChannelModel.WriteRegisterType = readType;
                 newChannelModel.WriteOffsetForUI = readRegister;
@@ -450,9 +452,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             }
             else
             {
-                newChannelModel.ReadRegisterType = RegisterType.COIL;/*Default*/
+                newChannelModel.ReadRegisterType = RegisterType.None;/*Default*/
                 newChannelModel.ReadOffsetForUI = 0;/*Default*/
-                newChannelModel.WriteRegisterType = RegisterType.COIL;/*Default*/
+                newChannelModel.WriteRegisterType = RegisterType.None;/*Default*/
                 newChannelModel.WriteOffsetForUI = 0;/*Default*/
             }
 

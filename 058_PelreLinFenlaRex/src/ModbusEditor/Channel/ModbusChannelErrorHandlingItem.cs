@@ -35,10 +35,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             string text = null;
             switch (errorHandling)
             {
-                case ErrorHandling.KeepLast:
+                case ErrorHandling.KeepLastValue:
                     text = Resources.CHANNEL_ERROR_HANDING_KEEP_LAST_VALUE;
                     break;
-                case ErrorHandling.SetToZero:
+                case ErrorHandling.SetZero:
                     text = Resources.CHANNEL_ERROR_HANDING_SET_ZERO;
                     break;
                 default:

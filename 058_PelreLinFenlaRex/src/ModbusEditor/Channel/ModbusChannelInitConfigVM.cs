@@ -12,8 +12,10 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
+using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.ControlLib.Utility;
+using PelreLin.FenlaRex.CommonUtilities;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 
@@ -212,7 +214,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
 
         private void EditChannelInitItem(ModbusChannelInitModel item)
         {
-            ModbusChannelInitNodeVM vm = new ModbusChannelInitNodeVM(item, EditStyle.Modify, this);
+            ModbusChannelInitNodeVM vm = new ModbusChannelInitNodeVM(item, EditStyle.Edit, this);
 
             ModbusSlaveChannelInitPage slavePage = new ModbusSlaveChannelInitPage();
             new System.Windows.Interop.WindowInteropHelper(slavePage).Owner = SystemInstances.FrameForm.Handle;

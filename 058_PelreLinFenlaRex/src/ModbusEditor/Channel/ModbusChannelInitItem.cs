@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         [StorageVersion("1.0.0.1")]
         [DefaultSerialization("InitAccessType")]
         [DefaultDuplication(DuplicationMethod.Deep)]
-        public FCAccessType AccessType { get; set; } = FCAccessType.ReadAndWrite;
+        public FCAccessType AccessType { get; set; } = FCAccessType.ReadWriteMultipleRegisters;
 
         [StorageVersion("1.0.0.1")]
         [DefaultSerialization("InitComment")]

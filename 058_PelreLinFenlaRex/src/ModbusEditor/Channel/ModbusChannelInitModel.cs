@@ -145,7 +145,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         /// <summary>
         /// These defaults match ModbusChannelInitItem, so a new model and a new item start equal.
         /// </summary>
-        private FCAccessType _accessType = FCAccessType.ReadAndWrite;
+        private FCAccessType _accessType = FCAccessType.ReadWriteMultipleRegisters;
         private string _comment = string.Empty;
         private int _defaultValue;
         private int _length = 1; // WRITE_SINGLE_ACCESS_TYPE_LENGTH_VALUE

@@ -39,7 +39,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             _channelInitConfigVM = channelInitConfigVM;
 
-            IsNewItem = editStyle == EditStyle.Add ? true : false;
+            IsNewItem = editStyle == EditStyle.New ? true : false;
             
             // Works on a copy, so edits reach the caller's model only if the caller takes
             // ModbusChannelInitItem back.
@@ -377,7 +377,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             if (Utilities.Instance.TryParseUint(newValue, out uValue))
             {
                 //Step 1: check if value out of range
-                if (this._channelInitConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusSlaveDevice)
+                if (this._channelInitConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusAddress)
                 {
                     string strMin = string.Format("0x{0:X}", 0);
                     string strMax = string.Format("0x{0:X}", ChannelConstants.STANDARD_MAX_DEVICE_ADDRESS - 1);
@@ -468,12 +468,12 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 else if (Utilities.Instance.TryParseUint(this.WriteOffsetText, out iWriteOffset))
                 {
                     uint maxDeviceAddress = 0;
-                    RegisterType writeRegister = RegisterType.Unknown;
+                    RegisterType writeRegister = RegisterType.None;
 
                     // Standard slave devices look up the maximum address with
-                    // RegisterType.Unknown; other devices need a selected register, and without
+                    // RegisterType.None; other devices need a selected register, and without
                     // one the check is skipped.
-                    if (_channelInitConfigVM.DeviceType.GetDeviceTypeEnum() != Interface.RemoteDeviceType.StandardModbusSlaveDevice)
+                    if (_channelInitConfigVM.DeviceType.GetDeviceTypeEnum() != Interface.RemoteDeviceType.StandardModbusAddress)
                     {
                         
                         if (this.SelectedWriteRegister == null)
@@ -545,7 +545,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             string result = string.Empty;
 
             // Standard slave devices do not require a write register.
-            if (_channelInitConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusSlaveDevice)
+            if (_channelInitConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusAddress)
                 return result;
 
             if (this.SelectedAccessType != null)

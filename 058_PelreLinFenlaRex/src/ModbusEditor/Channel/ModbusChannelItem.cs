@@ -43,7 +43,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         [StorageVersion("1.0.0.1")]
         [DefaultSerialization("AccessType")]
         [DefaultDuplication(DuplicationMethod.Deep)]
-        public FCAccessType AccessType { get; set; } = FCAccessType.Read;
+        public FCAccessType AccessType { get; set; } = FCAccessType.ReadHoldingRegisters;
 
         /// <summary>
         /// The name of the channel
@@ -59,7 +59,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         [StorageVersion("1.0.0.1")]
         [DefaultSerialization("TriggerType")]
         [DefaultDuplication(DuplicationMethod.Deep)]
-        public TriggerType TriggerType { get; set; } = TriggerType.Cyclic;
+        public TriggerType TriggerType { get; set; } = TriggerType.CYCLIC;
 
         /// <summary>
         /// Polling time

@@ -1,7 +1,6 @@
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.MVVM;
-using PelreLin.FenlaRex.ModbusEditor.ViewModel;
 using GalaSoft.MvvmLight;
 using System;
 
@@ -23,7 +22,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
 
         bool _isChannelEnabled;
 
-        FCAccessType _accessType = FCAccessType.Read;
+        FCAccessType _accessType = FCAccessType.ReadHoldingRegisters;
 
         string _channelName = "Channel 1";
 
@@ -35,7 +34,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
 
         RegisterType _writeRegisterType;
 
-        TriggerType _triggerType = TriggerType.Cyclic;
+        TriggerType _triggerType = TriggerType.CYCLIC;
 
         ErrorHandling _errorHandling;
 

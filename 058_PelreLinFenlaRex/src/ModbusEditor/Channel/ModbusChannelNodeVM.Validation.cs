@@ -27,7 +27,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             if (Utilities.Instance.TryParseUint(newValue, out parsedUint))
             {
                 //check device max address
-                if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == RemoteDeviceType.Standard)
+                if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusAddress)
                 {
                     string minAddress = $"0x{0:X}";
                     string maxAddress = $"0x{ChannelConstants.STANDARD_MAX_DEVICE_ADDRESS - 1:X}";
@@ -99,7 +99,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             if (Utilities.Instance.TryParseUint(newValue, out parsedUint))
             {
                 //check device max address
-                if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == RemoteDeviceType.Standard)
+                if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusAddress)
                 {
                     string minAddress = $"0x{0:X}";
                     string maxAddress = $"0x{ChannelConstants.STANDARD_MAX_DEVICE_ADDRESS - 1:X}";
@@ -186,10 +186,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 else if (Utilities.Instance.TryParseUint(ReadOffsetText, out startAddress))
                 {
                     uint maxAddress = 0;
-                    RegisterType readRegisterType = RegisterType.ZERO_PLACE_HOLDER;
+                    RegisterType readRegisterType = RegisterType.None;
                     // Standard devices look up the max address with ZERO_PLACE_HOLDER; other
                     // devices need the selected register type and pass while it is unset.
-                    if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() != RemoteDeviceType.Standard)
+                    if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() != Interface.RemoteDeviceType.StandardModbusAddress)
                     {
                         if (SelectedReadRegister == null)
                         {
@@ -253,8 +253,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 else if (Utilities.Instance.TryParseUint(WriteOffsetText, out startAddress))
                 {
                     uint maxAddress = 0;
-                    RegisterType writeRegisterType = RegisterType.ZERO_PLACE_HOLDER;
-                    if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() != RemoteDeviceType.Standard)
+                    RegisterType writeRegisterType = RegisterType.None;
+                    if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() != Interface.RemoteDeviceType.StandardModbusAddress)
                     {
                         if (SelectedWriteRegister == null)
                         {
@@ -299,7 +299,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         public string ValidateSelectedWriteRegister(ModbusChannelRegisterItem value)
         {
             string error = string.Empty;
-            if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == RemoteDeviceType.Standard)
+            if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusAddress)
             {
                 return error;
             }
@@ -322,7 +322,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             string error = string.Empty;
 
-            if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == RemoteDeviceType.Standard)
+            if (_channelConfigVM.DeviceType.GetDeviceTypeEnum() == Interface.RemoteDeviceType.StandardModbusAddress)
             {
                 return error;
             }

@@ -332,15 +332,15 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             {
                 switch (SelectedAccessType.AccessType)
                 {
-                    case FCAccessType.ReadCoilStatus:
-                    case FCAccessType.ApplianceIndividualCalled:
+                    case FCAccessType.ReadCoils:
+                    case FCAccessType.CustomizeReadCoils:
                         return Resources.READ_COILS;
-                    case FCAccessType.ReadInputStatus:
-                    case FCAccessType.ReadHoldingRegister:
-                    case FCAccessType.ReadInputRegister:
-                    case FCAccessType.ReadWriteMultipleRegister:
-                    case FCAccessType.ReadHoldingRegisterWord:
-                    case FCAccessType.SetBrilCalled:
+                    case FCAccessType.ReadDiscreteInputs:
+                    case FCAccessType.ReadHoldingRegisters:
+                    case FCAccessType.ReadInputRegisters:
+                    case FCAccessType.ReadWriteMultipleRegisters:
+                    case FCAccessType.CustomizeReadRegisters:
+                    case FCAccessType.CustomizeReadWriteRegisters:
                         return Resources.READ_REGISTER;
                 }
 
@@ -354,15 +354,15 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             {
                 switch (SelectedAccessType.AccessType)
                 {
-                    case FCAccessType.ForceOneCoil:
-                    case FCAccessType.ForceMultipleCoils:
-                    case FCAccessType.ApplianceMultipleCalled:
+                    case FCAccessType.WriteSingleCoil:
+                    case FCAccessType.WriteMultipleCoils:
+                    case FCAccessType.CustomizeWriteCoils:
                         return Resources.WRITE_COILS;
-                    case FCAccessType.PresetOneRegister:
-                    case FCAccessType.PresetMultipleRegister:
-                    case FCAccessType.ReadWriteMultipleRegister:
-                    case FCAccessType.PresetMultipleRegisterWord:
-                    case FCAccessType.SetBrilCalled:
+                    case FCAccessType.WriteSingleRegister:
+                    case FCAccessType.WriteMultipleRegisters:
+                    case FCAccessType.ReadWriteMultipleRegisters:
+                    case FCAccessType.CustomizeWriteRegisters:
+                    case FCAccessType.CustomizeReadWriteRegisters:
                         return Resources.WRITE_REGISTER;
                 }
 
@@ -421,15 +421,15 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
 
         private void InitTriggerList()
         {
-            TriggerItems.Add(new ModbusChannelTriggerItem(TriggerType.InMainTask));
-            TriggerItems.Add(new ModbusChannelTriggerItem(TriggerType.InCyclicTask));
-            TriggerItems.Add(new ModbusChannelTriggerItem(TriggerType.InAllTasks));
+            TriggerItems.Add(new ModbusChannelTriggerItem(TriggerType.CYCLIC));
+            TriggerItems.Add(new ModbusChannelTriggerItem(TriggerType.RISING_EDGE));
+            TriggerItems.Add(new ModbusChannelTriggerItem(TriggerType.APPLICATION));
         }
 
         private void InitErrorHandlingList()
         {
-            ErrorHandlingItems.Add(new ModbusChannelErrorHandlingItem(ErrorHandling.HoldValue));
-            ErrorHandlingItems.Add(new ModbusChannelErrorHandlingItem(ErrorHandling.SetDefault));
+            ErrorHandlingItems.Add(new ModbusChannelErrorHandlingItem(ErrorHandling.KeepLastValue));
+            ErrorHandlingItems.Add(new ModbusChannelErrorHandlingItem(ErrorHandling.SetZero));
         }
 
         #endregion

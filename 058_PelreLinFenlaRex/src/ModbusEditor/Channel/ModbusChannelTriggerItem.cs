@@ -50,13 +50,13 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             string text = null;
             switch (triggerType)
             {
-                case TriggerType.Cyclic:
+                case TriggerType.CYCLIC:
                     text =  Resources.CHANNEL_TRIGGER_CYCLIC;
                     break;
-                case TriggerType.RisingEdgeRead:
+                case TriggerType.RISING_EDGE:
                     text =  Resources.CHANNEL_TRIGGER_RISING_EDGE;
                     break;
-                case TriggerType.Application:
+                case TriggerType.APPLICATION:
                     text =  Resources.CHANNEL_TRIGGER_APPLICATION;
                     break;
             }

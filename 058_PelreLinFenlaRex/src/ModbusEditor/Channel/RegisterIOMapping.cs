@@ -2,7 +2,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Project;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
-using PelreLin.FenlaRex.ModbusEditor.APEnvironment;
+using static PelreLin.FenlaRex.ModbusEditor.APEnvironment;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Channel
 {

@@ -64,15 +64,15 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 // The protocol name is matched after trimming and without regard to case.
                 if (PROTOCOL_STANDARD_MDBS.Equals(curParam.SubElements[elementNameList.ProtocolType].Value.Trim(charsToTrim), StringComparison.InvariantCultureIgnoreCase))
                 {
-                    ProtocolType = ProtocolType.Standard;
+                    ProtocolType = ProtocolType.StandardModbus;
                 }
                 else if (PROTOCOL_AH.Equals(curParam.SubElements[elementNameList.ProtocolType].Value.Trim(charsToTrim), StringComparison.InvariantCultureIgnoreCase))
                 {
-                    ProtocolType = ProtocolType.AH;
+                    ProtocolType = ProtocolType.AHProtocol;
                 }
                 else
                 {
-                    ProtocolType = ProtocolType.Invalid;
+                    ProtocolType = ProtocolType.Unknown;
                 }
             }
 
@@ -105,14 +105,14 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     continue;
                 }
                 IEnumerable<int> accessList = new List<int>();
-                // For ProtocolType.Invalid, or a protocol that was never set, every series
+                // For ProtocolType.Unknown, or a protocol that was never set, every series
                 // contributes nothing, which yields an empty list.
                 switch (this.ProtocolType)
                 {
-                    case ProtocolType.Standard:
+                    case ProtocolType.StandardModbus:
                         accessList = series.DevFcn.Where(x => (x.Equals(1) || x.Equals(2) || x.Equals(3) || x.Equals(4) || x.Equals(23) || x.Equals(15) || x.Equals(16) || x.Equals(5) || x.Equals(6)));
                         break;
-                    case ProtocolType.AH:
+                    case ProtocolType.AHProtocol:
                         // The AH protocol keeps code 23 next to its 0x42xx codes. Any code not
                         // listed here is dropped, even if the series declares it.
                         accessList = series.DevFcn.Where(x => (x.Equals(0x4201) || x.Equals(0x4202) || x.Equals(0x420D) || x.Equals(23) || x.Equals(0x4203) || x.Equals(0x4204)));
@@ -145,15 +145,15 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             return new List<FCAccessType>()
             {
-                FCAccessType.Read_CoilStatus,           // Function Code 01
-                FCAccessType.Read_DiscreteInput,        // Function Code 02
-                FCAccessType.Read_InputRegister,        // Function Code 03
-                FCAccessType.Read_HoldingRegister,      // Function Code 04
-                FCAccessType.Write_Single_Coil,         // Function Code 05 
-                FCAccessType.Write_Single_Register,     // Function Code 06 
-                FCAccessType.Write_Multiple_Coil,       // Function Code 15 
-                FCAccessType.Write_Multiple_Register,   // Function Code 16 
-                FCAccessType.Read_Write_Multiple_Register//Function Code 23 
+                FCAccessType.ReadCoils,           // Function Code 01
+                FCAccessType.ReadDiscreteInputs,        // Function Code 02
+                FCAccessType.ReadInputRegisters,        // Function Code 03
+                FCAccessType.ReadHoldingRegisters,      // Function Code 04
+                FCAccessType.WriteSingleCoil,         // Function Code 05 
+                FCAccessType.WriteSingleRegister,     // Function Code 06 
+                FCAccessType.WriteMultipleCoils,       // Function Code 15 
+                FCAccessType.WriteMultipleRegisters,   // Function Code 16 
+                FCAccessType.ReadWriteMultipleRegisters//Function Code 23 
              };
         }
 
@@ -177,10 +177,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 IEnumerable<int> accessList = new List<int>();
                 switch (this.ProtocolType)
                 {
-                    case ProtocolType.Standard:
+                    case ProtocolType.StandardModbus:
                         accessList = series.DevFcn.Where(x => (x.Equals(5) || x.Equals(6) || x.Equals(15) || x.Equals(16)));
                         break;
-                    case ProtocolType.AH:
+                    case ProtocolType.AHProtocol:
                         // Only the AH single and multiple register writes count here. The AH
                         // read/write code is not included.
                         accessList = series.DevFcn.Where(x => (x.Equals(0x4203) || x.Equals(0x4204)));
@@ -210,10 +210,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             return new List<FCAccessType>()
             {
-                FCAccessType.Write_Single_Coil,         // Function Code 05
-                FCAccessType.Write_Single_Register,     // Function Code 06
-                FCAccessType.Write_Multiple_Coil,       // Function Code 15
-                FCAccessType.Write_Multiple_Register    // Function Code 16
+                FCAccessType.WriteSingleCoil,         // Function Code 05
+                FCAccessType.WriteSingleRegister,     // Function Code 06
+                FCAccessType.WriteMultipleCoils,       // Function Code 15
+                FCAccessType.WriteMultipleRegisters    // Function Code 16
             };
         }
 
@@ -237,24 +237,24 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 var registerType = GetRegisterTypeFromString(keyValue.Key);
                 switch (accessType)
                 {
-                    case FCAccessType.Read_CoilStatus:
-                    case FCAccessType.Read_DiscreteInput:
-                    case FCAccessType.Read_InputRegister:
-                    case FCAccessType.Read_HoldingRegister:
-                    case FCAccessType.AH_Read_InputRegister:
-                    case FCAccessType.AH_Read_HoldingRegister:
+                    case FCAccessType.ReadCoils:
+                    case FCAccessType.ReadDiscreteInputs:
+                    case FCAccessType.ReadInputRegisters:
+                    case FCAccessType.ReadHoldingRegisters:
+                    case FCAccessType.CustomizeReadCoils:
+                    case FCAccessType.CustomizeReadRegisters:
 
                         if (!readRegisters.Contains(registerType))
                         {
                             readRegisters.Add(registerType);
                         }
                         break;
-                    case FCAccessType.Write_Single_Coil:
-                    case FCAccessType.Write_Single_Register:
-                    case FCAccessType.Write_Multiple_Coil:
-                    case FCAccessType.Write_Multiple_Register:
-                    case FCAccessType.AH_Write_Single_Register:
-                    case FCAccessType.AH_Write_Multiple_Register:
+                    case FCAccessType.WriteSingleCoil:
+                    case FCAccessType.WriteSingleRegister:
+                    case FCAccessType.WriteMultipleCoils:
+                    case FCAccessType.WriteMultipleRegisters:
+                    case FCAccessType.CustomizeWriteCoils:
+                    case FCAccessType.CustomizeWriteRegisters:
 
                         // Series marked as input devices are never offered as write targets, even
                         // when they declare a write code.
@@ -263,8 +263,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                             writeRegisters.Add(registerType);
                         }
                         break;
-                    case FCAccessType.Read_Write_Multiple_Register:
-                    case FCAccessType.AH_Read_Write_Multiple_Register:
+                    case FCAccessType.ReadWriteMultipleRegisters:
+                    case FCAccessType.CustomizeReadWriteRegisters:
 
                         if (!readRegisters.Contains(registerType))
                         {
@@ -331,7 +331,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     rtn = RegisterType.ERegister;
                     break;
                 case "SM Coil":
-                    rtn = RegisterType.SM;
+                    rtn = RegisterType.SMCoil;
                     break;
                 case "%IW Register":
                     rtn = RegisterType.IWRegister;
@@ -511,14 +511,14 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             MappingUnit convertMappingType;
             // Only coil and discrete-input codes map to bits. Every other code, including the AH
             // codes, maps to registers.
-            if (fcAccessType == FCAccessType.Read_CoilStatus || fcAccessType == FCAccessType.Read_DiscreteInput ||
-                fcAccessType == FCAccessType.Write_Single_Coil || fcAccessType == FCAccessType.Write_Multiple_Coil)
+            if (fcAccessType == FCAccessType.ReadCoils || fcAccessType == FCAccessType.ReadDiscreteInputs ||
+                fcAccessType == FCAccessType.WriteSingleCoil || fcAccessType == FCAccessType.WriteMultipleCoils)
             {
-                convertMappingType = MappingUnit.Coil;
+                convertMappingType = MappingUnit.BYTE;
             }
             else
             {
-                convertMappingType = MappingUnit.Register;
+                convertMappingType = MappingUnit.WORD;
             }
 
             return convertMappingType;

@@ -276,8 +276,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             var coilTypes = new List<FCAccessType>()
             {
-                FCAccessType.ReadInputStatusCoil, FCAccessType.ReadCoilStatusCoil,
-                FCAccessType.WriteMultipleCoils, FCAccessType.ReadInputStatusCoilWithBitInfo,FCAccessType.ReadCoilStatusCoilWithBitInfo
+                FCAccessType.ReadDiscreteInputs, FCAccessType.ReadCoils,
+                FCAccessType.WriteMultipleCoils, FCAccessType.CustomizeReadCoils,FCAccessType.CustomizeReadCoils
             };
             return coilTypes.Any(o => o == accessType);
         }
@@ -286,9 +286,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
         {
             var registerTypes = new List<FCAccessType>()
             {
-                FCAccessType.ReadRegister, FCAccessType.ReadHoldRegister, FCAccessType.ReadWriteMultipleRegisters,
-                FCAccessType.WriteMultipleRegisters, FCAccessType.WriteMultipleRegistersWithBinaryData,
-                FCAccessType.ReadWriteMultipleRegistersWithBinaryData
+                FCAccessType.ReadInputRegisters, FCAccessType.ReadHoldingRegisters, FCAccessType.ReadWriteMultipleRegisters,
+                FCAccessType.WriteMultipleRegisters, FCAccessType.CustomizeWriteRegisters,
+                FCAccessType.CustomizeReadWriteRegisters
             };
             return registerTypes.Any(o => o == accessType);
         }

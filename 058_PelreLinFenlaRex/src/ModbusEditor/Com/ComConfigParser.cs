@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
-using PelreLin.FenlaRex.ModbusEditor.Constants;
-using PelreLin.FenlaRex.ModbusEditor.ModbusDeviceExtension.Common;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Com

@@ -1,6 +1,5 @@
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ModbusEditor.Com.Model;
-using PelreLin.FenlaRex.ModbusEditor.ControlLibrary.Common;
 using System.Collections.ObjectModel;
 using System.Globalization;
 
@@ -189,7 +188,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com
             get { return _selectTransMode; }
             set
             {
-                SetPropertyUpdate(ref _selectTransMode, value);
+                SetPropertyUpdate(ref _selectTransMode, value, nameof(SelectTransMode));
                 ComConfigModel.SelectTransMode = value;
                 // Choosing RTU forces the data bits to the model's RTU default and overwrites any
                 // value chosen earlier.

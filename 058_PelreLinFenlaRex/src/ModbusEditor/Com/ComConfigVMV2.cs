@@ -3,10 +3,8 @@ using System.Globalization;
 using System.Linq;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ModbusEditor.Com.Model;
-using PelreLin.FenlaRex.ModbusEditor.ConfigData.Serialize;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using PelreLin.FenlaRex.ModbusEditor.Service;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
 
@@ -120,7 +118,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com
             get { return _selectPortId; }
             set
             {
-                SetPropertyUpdate(ref _selectPortId, value);
+                SetPropertyUpdate(ref _selectPortId, value, nameof(SelectPortId));
                 // The model is updated only when the value is an item of the current list. A null
                 // value or a stale item leaves the model's port id unchanged.
                 if (PortIdItems.Any(item => item == value))

@@ -1,13 +1,10 @@
 using PelreLin.FenlaRex.ModbusEditor.Common;
-using PelreLin.FenlaRex.ModbusEditor.ConfigData.Serialize;
-using PelreLin.FenlaRex.ModbusEditor.Ethernet.View;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
-using PelreLin.FenlaRex.ModbusEditor.Service;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Com
 {

@@ -3,6 +3,7 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
+using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Com

@@ -5,8 +5,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
-using PelreLin.FenlaRex.ModbusEditor.Constants;
-using PelreLin.FenlaRex.ModbusEditor.ModbusDeviceExtension.Common;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Com
 {
@@ -78,7 +76,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com
 
             // Uses the display name of parameter 1 on the first COM connector. It must equal an
             // item's Type exactly, since == compares strings by ordinal.
-            foreach (var con in deviceObj.Connectors)
+            foreach (IConnector con in deviceObj.Connectors)
             {
                 if (con.ConnectorId.Equals((int)ConnectorId.COM))
                 {
@@ -104,7 +102,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com
 
             // The port id (parameter 2) must parse as an integer and appear in the matched type's
             // SupportedPortIds.
-            if (!int.TryParse(Utility.GetDeviceParamValue(deviceObj, (uint)ConnectorId.COM,
+            if (!int.TryParse(Utility.GetDeviceParamValue(deviceObj, (int)ConnectorId.COM,
                 2L), out portId))
             {
                 var errorMsg = Resources.MODBUSCOM_COM_INVALID_PORT_ID;

@@ -30,7 +30,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.ComMaster
             _deviceObjProvider = new ConnectorEditorObjectProvider(deviceObj.MetaObject.ProjectHandle,
                                                                    deviceObj.MetaObject.ObjectGuid,
                                                                    connectorContext.GetConnectorEditorFrame());
-            _comMasterConfig = new ComMasterConfig(_deviceObjProvider);
+            _comMasterConfig = new ComMasterConfig(_deviceObjProvider, null);
         }
 
         public ComMasterConfig ComMasterConfig

@@ -37,7 +37,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.ComMasterSlave
 
             this._deviceObjProvider = new ConnectorEditorObjectProvider(deviceObj.MetaObject.ProjectHandle, deviceObj.MetaObject.ObjectGuid, this._connectorContext.GetConnectorEditorFrame());
 
-            this._comSlaveConfig = new ComSlaveConfig(this._deviceObjProvider);
+            this._comSlaveConfig = new ComSlaveConfig(this._deviceObjProvider, null);
             // The constructor only fills the device type list. SelectDeviceType, ResponseTimeout
             // and SlaveAddress stay null until Reload calls InitializeData.
             this._comSlaveConfig.LoadConfiguration();
@@ -55,7 +55,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.ComMasterSlave
         {
             // The assignments go through the property setters, so each loaded in-range value is
             // also written back into ComSlaveConfig.
-            this.SelectDeviceType = Utility.GetCollectionSelection<EnumerationClass, uint>(DeviceTypeItems, this.ComSlaveConfig.DeviceTypeItems, this.ComSlaveConfig.DeviceType);
+            this.SelectDeviceType = Utility.GetCollectionSelection(DeviceTypeItems, this.ComSlaveConfig.DeviceTypeItems, this.ComSlaveConfig.DeviceType);
 
             this.ResponseTimeout = (uint)this.ComSlaveConfig.ResponseTimeout.Value;
             this.SlaveAddress = (uint)this.ComSlaveConfig.SlaveAddress.Value;

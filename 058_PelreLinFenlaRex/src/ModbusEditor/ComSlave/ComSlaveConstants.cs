@@ -1,4 +1,3 @@
-using RALLAVIK.Core;
 using System;
 
 namespace PelreLin.FenlaRex.ModbusEditor.ComSlave

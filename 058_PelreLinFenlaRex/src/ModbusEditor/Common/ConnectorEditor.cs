@@ -183,7 +183,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
             return ConnectorEditorFrame != null && ConnectorEditorFrame.Editor == editor;
         }
 
-        private bool OnParameterChanged(object sender, ParameterEventArgs e, out bool reload)
+        private bool OnParameterChanged(object sender, ParameterChangedEventArgs e, out bool reload)
         {
             // The outer reload is never requested, because the affected pages are reloaded one by
             // one below.

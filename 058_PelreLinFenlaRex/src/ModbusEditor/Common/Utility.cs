@@ -224,7 +224,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
                 IParameter param = connector.HostParameterSet.GetParameter(paramId);
                 if (param != null && param is IEnumerationDataElement)
                 {
-                    enumValues = (param as IEnumerationDataElement).EnumerationValues;
+                    enumValues = (param as IEnumerationDataElement).EnumerationValues?.OfType<IEnumerationValue>().ToArray();
                 }
             }
             return enumValues;
@@ -248,7 +248,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
         /// Empty input is returned unchanged. Any other text goes through the IEC integer
         /// converter, so a literal such as 16#FF comes back in the converter's printed form.
         /// </summary>
-        public static string ConvertFromIECValue(string value)
+        public static string ConvertFromIECValue(this string value)
         {
             object printValue;
             IConverterFromIEC converter = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
@@ -264,7 +264,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
         /// Only the first custom attribute on the enum field is read, and it is expected to be a
         /// DescriptionAttribute. A field with no attributes falls back to the member name.
         /// </summary>
-        public static string GetEnumDescription(Enum enumObj, bool bIgnoreCulture = false)
+        public static string GetEnumDescription(this Enum enumObj, bool bIgnoreCulture = false)
         {
             //Because enum names must follow the identifier rules they can’t 
             //have embedded white space, dictionary syntax, punctuation and other funny characters,
@@ -290,7 +290,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
         {
             if (startAddress + quantity > maxAddress + 1)
             {
-                return string.Format(CultureInfo.CurrentCulture, Common.Resources.ERROR_MSG_INVALID_MODBUS_START_ADDRESS, addressType, maxAddress + 1, quantityDesc, CultureInfo.CurrentCulture);
+                return string.Format(CultureInfo.CurrentCulture, Resources.ERROR_MSG_INVALID_MODBUS_START_ADDRESS, addressType, maxAddress + 1, quantityDesc, CultureInfo.CurrentCulture);
             }
             return string.Empty;
         }
@@ -302,7 +302,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common
         {
             if (value > maxvalue)
             {
-                return string.Format(CultureInfo.CurrentCulture, Common.Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", maxvalue, CultureInfo.CurrentCulture);
+                return string.Format(CultureInfo.CurrentCulture, Resources.MAXIMUM_VALUE_LIMIT_FOR_TOOLTIP, "0", maxvalue, CultureInfo.CurrentCulture);
             }
             return string.Empty;
         }

@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.DeviceEditor;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using PelreLin.FenlaRex.Common.Utilities;
 
 namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave
 {

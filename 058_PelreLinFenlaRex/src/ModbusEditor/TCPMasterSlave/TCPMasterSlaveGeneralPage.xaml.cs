@@ -1,8 +1,5 @@
-using PelreLin.FenlaRex.ConfigurableComponent.Itf.ProjectMetaData;
-using PelreLin.FenlaRex.ConfigurableComponent.PluginEditor.Implementation;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ModbusEditor.Common;
-using PelreLin.FenlaRex.ModbusEditor.Serial;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 using System.Collections.ObjectModel;
@@ -149,7 +146,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave
             // Return non-empty string when validation invalid
             if (!newValue.HasValue)
             {
-                return Resources.VALUE_SHOULD_NOT_BE_EMPTY;
+                return ControlLib.Resources.VALUE_SHOULD_NOT_BE_EMPTY;
             }
 
             return string.Empty;
@@ -191,7 +188,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave
             // Return non-empty string when validation invalid
             if (!newValue.HasValue)
             {
-                return Resources.VALUE_SHOULD_NOT_BE_EMPTY;
+                return ControlLib.Resources.VALUE_SHOULD_NOT_BE_EMPTY;
             }
 
             return string.Empty;
@@ -230,7 +227,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave
             // Return non-empty string when validation invalid
             if (!newValue.HasValue)
             {
-                return Resources.VALUE_SHOULD_NOT_BE_EMPTY;
+                return ControlLib.Resources.VALUE_SHOULD_NOT_BE_EMPTY;
             }
 
             return string.Empty;

@@ -1,6 +1,5 @@
 using System;
 using PelreLin.FenlaRex.Core.Interface;
-using PelreLin.FenlaRex.Common.Utilities;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 
 namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave

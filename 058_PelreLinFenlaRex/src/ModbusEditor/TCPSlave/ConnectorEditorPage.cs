@@ -2,7 +2,6 @@ using System.Windows.Controls;
 
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using Serial = PelreLin.FenlaRex.ModbusEditor.Common.Service;
-using PelreLin.FenlaRex.ASCII;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;

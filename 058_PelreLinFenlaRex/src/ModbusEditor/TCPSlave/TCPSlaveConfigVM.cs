@@ -1,5 +1,4 @@
 using System;
-using PelreLin.FenlaRex.ASCII;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;

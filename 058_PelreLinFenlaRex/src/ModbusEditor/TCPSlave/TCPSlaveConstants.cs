@@ -1,8 +1,6 @@
 using PelreLin.FenlaRex.Core.Utilities;
-using PelreLin.FenlaRex.ModbusEditor.ASCII;
 using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
-using PelreLin.FenlaRex.Protocol.Interface.Asci;
 
 namespace PelreLin.FenlaRex.ModbusEditor.TCPSlave
 {

@@ -23,14 +23,14 @@ namespace PelreLin.FenlaRex.ModbusEditor.Validators
         {
             if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_TCP_SLAVE))
             {
-                return MatchCode.Perfect;
+                return MatchCode.Device;
             }
             else if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_COM_SLAVE))
             {
-                return MatchCode.Perfect;
+                return MatchCode.Device;
             }
 
-            return MatchCode.Empty;
+            return MatchCode.Unknown;
         }
 
         public bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -862,7 +862,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
             var paramEnumDataElement = GetParamEnumDataElement();
 
             // Null rather than an empty array when there is no enumeration element.
-            return paramEnumDataElement?.EnumerationValues;
+            return paramEnumDataElement?.EnumerationValues?.OfType<IEnumerationValue>().ToArray();
         }
 
 

@@ -33,7 +33,17 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands
         Message7,
         Message8,
         Message9,
-        Message10
+        Message10,
+        Unknown,
+        Text1,
+        Text2,
+        Text3,
+        Text4,
+        Text5,
+        Text6,
+        Text7,
+        Text8,
+        Text9
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.Utilities;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
 using PELTELOR.ElreVia.AlarmConfigurationEditors.Compare.AssignmentDescription;
 using PELTELOR.ElreVia.Utilities;

@@ -517,7 +517,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages {
       this._mainTableLayoutPanel.SuspendLayout();
       this._deviceIdLableLayoutPanel.SuspendLayout();
       this.flowLayoutPanel1.SuspendLayout();
-      this._errorProvider.BeginInit();
+      ((ISupportInitialize) this._errorProvider).BeginInit();
       this.SuspendLayout();
       componentResourceManager.ApplyResources(this._mainTableLayoutPanel, "_mainTableLayoutPanel");
       this._mainTableLayoutPanel.Controls.Add((Control) this._deviceNameLabel, 0, 0);
@@ -616,7 +616,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages {
       this._deviceIdLableLayoutPanel.PerformLayout();
       this.flowLayoutPanel1.ResumeLayout(false);
       this.flowLayoutPanel1.PerformLayout();
-      this._errorProvider.EndInit();
+      ((ISupportInitialize) this._errorProvider).EndInit();
       this.ResumeLayout(false);
       this.PerformLayout();
     }

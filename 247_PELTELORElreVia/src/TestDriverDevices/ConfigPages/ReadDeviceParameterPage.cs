@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Storage;
 using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.Core.OnlineHelp;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {

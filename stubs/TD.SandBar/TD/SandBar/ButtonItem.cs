@@ -11,11 +11,20 @@ namespace TD.SandBar
 
         public event EventHandler Activate;
 
+        /// <summary>The button shows as pressed.</summary>
+        public bool Checked { get; set; }
+
+        /// <summary>With Toggle, pressing the button flips Checked before Activate is raised.</summary>
+        public AutoToggleType AutoToggle { get; set; }
+
         /// <summary>Presses the button: nothing happens while it is disabled.</summary>
         public void PerformActivate()
         {
-            if (Enabled)
-                Activate?.Invoke(this, EventArgs.Empty);
+            if (!Enabled)
+                return;
+            if (AutoToggle == AutoToggleType.Toggle)
+                Checked = !Checked;
+            Activate?.Invoke(this, EventArgs.Empty);
         }
     }
 }

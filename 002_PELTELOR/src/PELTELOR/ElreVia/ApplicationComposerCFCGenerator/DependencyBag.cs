@@ -61,20 +61,20 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<IOptionStorage> OptionStorageProvider { get; private set; }
 
-        [InjectSingleInstance]
+        [InjectSpecificInstance("{2F7E6B13-D849-4A05-97C1-8E3B5D0A6F29}")]
         public ISingleInstanceProvider<CFCObject.ICFCElement> CFCBoxElementObjectProvider { get; private set; }
 
         /// <summary>
         /// Input and output pins share the ICFCItem type but come from separate providers, so each
         /// must keep its own attribute.
         /// </summary>
-        [InjectSingleInstance]
+        [InjectSpecificInstance("{5D2C8F41-A736-4B09-9E15-C7B04D3A8F62}")]
         public ISingleInstanceProvider<CFCObject.ICFCItem> CFCInputPinObjectProvider { get; private set; }
 
         [InjectSingleInstance]
         public ISingleInstanceProvider<CFCObject.ICFCText> CFCTextObjectProvider { get; private set; }
 
-        [InjectSingleInstance]
+        [InjectSpecificInstance("{B8E14A27-3F6D-4C92-A0D5-61E9F7C2B348}")]
         public ISingleInstanceProvider<CFCObject.ICFCItem> CFCOutputPinObjectProvider { get; private set; }
 
         [InjectSingleInstance]
@@ -84,10 +84,10 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
         /// Box, input and output elements all use ICFCElement; only the property name tells them
         /// apart.
         /// </summary>
-        [InjectSingleInstance]
+        [InjectSpecificInstance("{94C0A5E8-1B62-4F37-AD93-3E7F2C814B5D}")]
         public ISingleInstanceProvider<CFCObject.ICFCElement> CFCInputElementObjectProvider { get; private set; }
 
-        [InjectSingleInstance]
+        [InjectSpecificInstance("{C1B96E42-7A08-4D53-B2F4-5D8E0A37C916}")]
         public ISingleInstanceProvider<CFCObject.ICFCElement> CFCOutputElementObjectProvider { get; private set; }
 
         [InjectSingleInstance]

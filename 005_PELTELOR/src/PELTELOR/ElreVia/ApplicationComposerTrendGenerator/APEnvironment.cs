@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
     [InjectSingleInstance]
     public ISingleInstanceProvider<ITrendRecordingManagerObject> TrendRecordingMgrObjectProvider { get; private set; }
 
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{C2EA72E3-365C-4CFD-B148-513264C28446}")]
     public ISingleInstanceProvider<IObjectProperty> AutoGenPropertyProvider { get; private set; }
 
     [InjectSingleInstance]
@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
     [InjectSingleInstance]
     public ISingleInstanceProvider<INamedStyleColor2> NamedStyleColorProvider { get; private set; }
 
-    [InjectSingleInstance]
+    [InjectSpecificInstance("{1E6F4B83-9C25-4A70-B3D8-5F0A27C9E614}")]
     public ISingleInstanceProvider<IFileLimit> NoLimitProvider { get; private set; }
 
     [InjectSingleInstance(Shared = true)]

@@ -453,7 +453,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator {
 			{
 			    // If the namespace cannot be resolved, the search falls back to the original
 			    // project.
-			    IProject textProject = APEnvironment.LanguageModelUtilities.PreCompileUtils.
+			    IProject textProject = ((IPreCompileUtilities3)APEnvironment.LanguageModelUtilities.PreCompileUtils).
 			        GetProjectByLibNamespacePath(nProj, ((ITextRef2) textRef).ProjectNamespacePath);
 			    nProj = textProject != null ? textProject.Handle : nProj;
 			}

@@ -231,7 +231,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 
             foreach (KeyValuePair<IObjectProperty, IList<ITrendVariable>> kvpMiTrendVarList in miTrendVarList)
             {
-                var trendRecording = FindTrendRecordingObjectByProperty(ProjectHandle, AppGuid, kvpMiTrendVarList.Key);
+                var trendRecording = FindTrendRecordingObjectByProperty(ProjectHandle, FolderGuid, kvpMiTrendVarList.Key); // (this build: the manager lies in the folder, not the application)
                 if (trendRecording == null)
                     return false;
 

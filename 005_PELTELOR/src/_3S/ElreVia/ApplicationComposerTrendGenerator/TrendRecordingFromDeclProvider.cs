@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
                             // The embedding target is a '/'-separated path resolved relative to
                             // the current instance, with the top-level instances as roots.
                             DPath visuTargetPath = new DPath(tr.TrendRecordingVisu.EmbeddingTarget, '/');
-                            IModuleInstanceObject visuTarget = GH.FollowRelativePath(toplevel, mihr, visuTargetPath);
+                            IModuleInstance visuTarget = GH.FollowRelativePath(toplevel, mihr, visuTargetPath);
                             if (null == visuTarget)
                             {
                                 args.Logger.Log(ELogSeverity.Error, new LPos(args.ProjectHandle, mihr.InstanceGuid, -1L, 0), string.Format(Properties.Resources.Err_UnableToFindVisuTarget, mihr.InstanceName, tr.TrendRecordingVisu.EmbeddingTarget, tr.Name));

@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.CloneDetection
 	{
 		internal static ITextDocument GetTextDocumentOfObject(IObject obj)
 		{
-			IImplementationObject impl = null;
+			IObject impl = null;
 			if (obj is IPOUObject)
 			{
 				impl = (obj as IPOUObject).Implementation;

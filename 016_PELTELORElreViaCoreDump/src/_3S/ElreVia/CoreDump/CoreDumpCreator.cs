@@ -818,7 +818,7 @@ namespace PELTELOR.ElreVia.CoreDump
 			switch (logSeverity)
 			{
 				case LogSeverity.ERROR:
-					CDsEventLogSeverity = RuntimeLogSeverity.SEVERITY_LOGGING_ERROR;
+					CDsEventLogSeverity = RuntimeLogSeverity.SEVERITY_ERROR;
 					break;
 				case LogSeverity.WARNING:
 					CDsEventLogSeverity = RuntimeLogSeverity.SEVERITY_WARNING;

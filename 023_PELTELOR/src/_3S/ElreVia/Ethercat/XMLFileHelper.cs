@@ -3902,7 +3902,7 @@ namespace PELTELOR.ElreVia.Ethercat {
             ChangeSGSL(ref stNull, slot.uiSlotGroup, uiModule);
           }
 
-          UtilitiesContrib.PrintFImplementation pf = new UtilitiesContrib.PrintFImplementation(stNull);
+          PELTELOR.ElreVia.Utilities.PrintFImplementation pf = new PELTELOR.ElreVia.Utilities.PrintFImplementation(stNull);
           if (arguments.Count > 0) {
             return pf.Printf(arguments.ToArray());
           }

@@ -30,7 +30,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
                 return State.Active;
             }
 
-            if (!result.Last().Error.Equals(ErrorCode.NoError))
+            if (!result.Last().Error.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result.Last().Error);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}, {1}",

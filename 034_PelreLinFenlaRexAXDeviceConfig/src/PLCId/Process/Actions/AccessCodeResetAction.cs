@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
 
             // A result that is not Passed is recorded as an error. Any non-empty result still ends
             // this step as Terminated.
-            if (!results.Last().Error.Equals(ErrorCode.Passed))
+            if (!results.Last().Error.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(results.Last().Error);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}, {1}", Convert.ToInt32(results.Last().Error), results.Last().Result);

@@ -29,13 +29,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
             var cmd = new ClearPlcIDShellCmd(Parameters.AccessCode, currentId);
             var isClearSuccess = false;
             var result = cmd.Execute(Parameters.CmdExecutor, out isClearSuccess);
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}", Convert.ToInt32(result));
             }
 
-            if (result.Equals(ErrorCode.NoError))
+            if (result.Equals(ErrorCode.Unknown))
             {
                 if (isClearSuccess)
                     return State.Active;

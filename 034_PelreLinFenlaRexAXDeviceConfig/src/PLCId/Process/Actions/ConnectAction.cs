@@ -19,13 +19,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
         public override State Execute()
         {
             var result = Parameters.CmdExecutor.Connect(Parameters.OnlineDevice as IOnlineDevice16);
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}", Convert.ToInt32(result));
             }
 
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
                 return State.Terminated;
 
             return (State.Active);

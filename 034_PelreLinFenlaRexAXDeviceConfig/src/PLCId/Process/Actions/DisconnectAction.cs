@@ -22,14 +22,14 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
         {
             var result = Parameters.CmdExecutor.Disconnect();
             (Parameters.CmdExecutor as IDisposable)?.Dispose();
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}", Convert.ToInt32(result));
             }
 
             Logger?.InfoFormat(this.ToTypeFullName(), "PLC ID Process end, Type code: {0}", ((int)Parameters.FwType).ToString());
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
                 return State.Terminated;
 
             return State.Inactive;

@@ -25,13 +25,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
             var cmd = new ExistPlcIDShellCmd();
             var exist = false;
             var result = cmd.Execute(Parameters.CmdExecutor, out exist);
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}", Convert.ToInt32(result));
             }
 
-            if (result.Equals(ErrorCode.NoError))
+            if (result.Equals(ErrorCode.Unknown))
             {
                 Parameters.PLCIdExist = exist;
                 if (!exist)

@@ -42,13 +42,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
             var cmd = new VerifyPlcIDShellCmd(Parameters.AccessCode, currrentProjectIdCipherText);
             var match = false;
             var result = cmd.Execute(Parameters.CmdExecutor, out match);
-            if (!result.Equals(ErrorCode.NoError))
+            if (!result.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result);
                 Logger?.ErrorFormat(this.ToTypeFullName(), "Execute result: {0}", Convert.ToInt32(result));
             }
             
-            if (result.Equals(ErrorCode.NoError))
+            if (result.Equals(ErrorCode.Unknown))
             {
                 if (match)
                     return State.Active;

@@ -22,8 +22,8 @@ namespace PelreLin.FenlaRex.Core.Interface.DDFWrapper
         /// <summary>
         /// Parameters are looked up per device and connector name.
         /// </summary>
-        IDDFWrapperParamList GetParameterList(IDeviceIdentification deviceId, string connectorName);
-        bool IsMatchedDevice(IDeviceIdentification deviceId, string connectorName);
+        IDDFWrapperParamList GetParameterList(IDeviceIdentification deviceId, string connectorName = null);
+        bool IsMatchedDevice(IDeviceIdentification deviceId, string connectorName = null);
         string GetIdentifier(IDeviceIdentification deviceId, string connectorName);
     }
 }

@@ -46,6 +46,19 @@ namespace PelreLin.FenlaRex.Core.Interface.ShellCmds
         [Description("ERROR_CODE_COMMERROR")]
         CommunicationError = 10002,
         [Description("ERROR_CODE_UNSUPPORTEDSHELLCMD")]
-        UnsupporetedShellCmd = 10003
+        UnsupporetedShellCmd = 10003,
+        // Client-side results that 044's shell command executors and access code command return and that this
+        // enum lacked; added for this build after the values above (which keep theirs), numbered by this build.
+        Unknown1 = 10004,
+        Unknown2 = 10005,
+        OperationFailed = 10006,
+        ReturnResultInvalid = 10007,
+        ReturnStatusInvalid = 10008,
+        // Client-side results of 034's PLC ID service that this enum lacked (numbered by this build after the values above).
+        SHELL_PLC_ID_NOTSET = 10009,
+        ConnectedDeviceIDMismatchModeSelected = 10010,
+        UnSupportedShellCmdOnDI4 = 10011,
+        // The name 241 gives the result of a command that ran without error (044's executors return Unknown then).
+        NoError = Unknown
     }
 }

@@ -3,7 +3,6 @@ namespace PelreLin.DranoVel.Configuration.CommonModel
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using PelreLin.FenlaRex.Core.Model;
     using PelreLin.DranoVel.Product.DDF;
     using PelreLin.FenlaRex.Devices.Interface;
     using PelreLin.DranoVel.Product.DDF.Parser;
@@ -60,7 +59,7 @@ namespace PelreLin.DranoVel.Configuration.CommonModel
                         if (eachPortItem.Interface.Value.ToString().ToUpper() == USB_NAME || eachPortItem.Interface.Value.ToString().ToUpper() == KEYPAD_NAME) continue;
                         // A protocol name that does not match an FBusType member, ignoring case,
                         // becomes NONE and so gets no station defaults.
-                        FBusType fBusType = (FBusType)(Enum.TryParse(eachPortItem.Protocol.ToString(), true, out fBusType) ? (int)fBusType : (int)FBusType.NONE);
+                        FBusType fBusType = (FBusType)(Enum.TryParse(eachPortItem.Protocol.ToString(), true, out fBusType) ? (int)fBusType : (int)FBusType.UnKnown);
 
                         var eachNetworkInfo = new NetworkInfo()
                         {
@@ -99,21 +98,19 @@ namespace PelreLin.DranoVel.Configuration.CommonModel
 
             switch (eachNetworkInfo.FieldbusType)
             { 
-                case FBusType.MODBUS_M: 
-                case FBusType.MODBUS_S: 
-                case FBusType.GENERAL_PURPOSE:                
+                case FBusType.Modbus:
                     eachNetworkInfo.StationInfo = isStationNumberNUll ? string.Empty : portItem.DefaultStationNumber.ToString();
                     // Example: baud 9600, 8 data bits, parity None, one stop bit gives "9600, 8,
                     // None, 1"; stop bits are written as their numeric enum value.
                     eachNetworkInfo.StationSubInfo = isFormatNull ? "125k" :
                     $"{portItem.DefaultBaudrate}, {portItem.DefaultFormat.DataBits}, {portItem.DefaultFormat.Parity}, {((int)portItem.DefaultFormat.StopBits).ToString()}";
                     break; 
-                case FBusType.ETHERNETIP_M: 
+                case FBusType.EtherNetIP: 
                     eachNetworkInfo.StationInfo = isStationNumberNUll ? string.Empty : portItem.DefaultStationNumber.ToString(); 
                     eachNetworkInfo.IPAddress = portItem.DefaultIPNumber ?? DEFAULT_IP; 
                     eachNetworkInfo.StationSubInfo = portItem.DefaultSubMask ?? string.Empty; 
                     break; 
-                case FBusType.ETHERNET: 
+                case FBusType.ModbusTcp: 
                     eachNetworkInfo.IPAddress = portItem.DefaultIPNumber ?? DEFAULT_IP; 
                     eachNetworkInfo.StationSubInfo = portItem.DefaultSubMask ?? string.Empty; 
                     break; 
@@ -159,8 +156,8 @@ namespace PelreLin.DranoVel.Configuration.CommonModel
                     {
                         foreach (var eachPortItem in eachPort.PortItems)
                         {
-                            FBusType fBusType = FBusType.NONE;
-                            fBusType = (FBusType)(Enum.TryParse(eachPortItem.Protocol.ToString(), true, out fBusType) ? (int)fBusType : (int)FBusType.NONE);
+                            FBusType fBusType = FBusType.UnKnown;
+                            fBusType = (FBusType)(Enum.TryParse(eachPortItem.Protocol.ToString(), true, out fBusType) ? (int)fBusType : (int)FBusType.UnKnown);
                             if (fBusType == fieldbusType)
                             {
                                 result = true;

@@ -5,7 +5,7 @@ namespace PelreLin.DranoVel.Product.DDF
     using PelreLin.DranoVel.Product.DDF.Parser;
     using PelreLin.FenlaRex.Core.Interface;
     using FenlaRex.Devices.Interface;
-    using static PelreLin.DranoVel.Product.DDF.Parser.DdfParser;
+    using static PelreLin.DranoVel.Product.DDF.Parser.Parser;
 
     /// <summary>
     /// Has no base type, so an instance cannot be cast to IDeviceDescription when created by

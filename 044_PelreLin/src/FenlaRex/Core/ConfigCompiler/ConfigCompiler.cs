@@ -10,10 +10,8 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface;
-using PelreLin.FenlaRex.Core.Interface.MetaData;
 using PelreLin.FenlaRex.Core.Interface.Message;
 using PelreLin.FenlaRex.Core.Services;
-using PelreLin.FenlaRex.Core.UI;
 using PelreLin.FenlaRex.Core.Utilities;
 
 namespace PelreLin.FenlaRex.Core.ConfigCompiler
@@ -58,7 +56,7 @@ namespace PelreLin.FenlaRex.Core.ConfigCompiler
             this.Messages.Clear();
 
             // Get all controllers
-            var controllerGuid = ProjectStructureHelper.Instance.GetRootControllerGuid(e.ApplicationGuid);
+            var controllerGuid = ProjectStructureHelper.Instance.GetRootControllerGuid(e.ApplicationGuid, ProjectStructureHelper.Instance.GetCurrentProjectHandle());
 
             // Messages were already cleared, so a project without a root controller ends the build
             // with an empty buffer.
@@ -91,7 +89,7 @@ namespace PelreLin.FenlaRex.Core.ConfigCompiler
             var validatorFactory = APEnvironment.ValidatorFactory;
 
             // Get all controllers
-            var controllerGuid = ProjectStructureHelper.Instance.GetRootControllerGuid(e.ApplicationGuid);
+            var controllerGuid = ProjectStructureHelper.Instance.GetRootControllerGuid(e.ApplicationGuid, ProjectStructureHelper.Instance.GetCurrentProjectHandle());
 
             if (controllerGuid == Guid.Empty)
             {
@@ -117,7 +115,7 @@ namespace PelreLin.FenlaRex.Core.ConfigCompiler
                 {
                     var targetIdentifier = this.GetIdentifier(compileValidator.GetType(), nameof(
                         ICompileValidator.ValidateAfterCompile));
-                    if (targetIdentifier != ValidatorMethodIdentifier.UNKNOWN)
+                    if (targetIdentifier != ValidatorMethodIdentifier.INVALID_VALUE)
                     {
                         if (alreadyValidated.Any(identifier => identifier == targetIdentifier))
                         {
@@ -149,13 +147,13 @@ namespace PelreLin.FenlaRex.Core.ConfigCompiler
             var members = type.GetMember(methodName);
             if (members == null || !members.Any())
             {
-                return ValidatorMethodIdentifier.UNKNOWN;
+                return ValidatorMethodIdentifier.INVALID_VALUE;
             }
 
             var attributes = members[0].GetCustomAttributes(typeof(ValidatorMethodAttribute), false) as ValidatorMethodAttribute[];
             if (attributes == null || attributes.Length == 0)
             {
-                return ValidatorMethodIdentifier.UNKNOWN;
+                return ValidatorMethodIdentifier.INVALID_VALUE;
             }
 
             return attributes.First().Identifier;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
-using PelreLin.FenlaRex.Core.UI;
 using PelreLin.FenlaRex.Core.Utilities;
 
 namespace PelreLin.FenlaRex.Core.DDFWrapper

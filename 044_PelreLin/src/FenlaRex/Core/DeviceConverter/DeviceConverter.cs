@@ -17,7 +17,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
 {
     [PELTELOR.ElreVia.Core.Components.TypeGuid("{720D7DD2-321F-4319-8987-003A1974BD20}")]
     [PELTELOR.ElreVia.Core.Components.SystemInterface("PelreLin.FenlaRex.Core.DeviceConverter.DeviceConverter")]
-    internal class DeviceConverter : PELTELOR.ElreVia.Core.Components.ISystemInstanceRequiresInitialization, IDeviceConverter2
+    internal class DeviceConverter : PELTELOR.ElreVia.Core.Components.ISystemInstanceRequiresInitialization, IDeviceConverter2, IEventSource
     {
         /// <summary>
         /// The map is static, so every instance shares it. Updaters of one category are kept in
@@ -123,7 +123,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
             // Subscribers get PreUpdate before the IDeviceUpdatedHandler runs and PostUpdate after
             // it.
             EventMgr.RaiseEvent(EventNameConstants.PROJTREE_DEVICE_UPDATED_EVENT_NAME, this,
-                DeviceUpdateEventArgs.Create(deviceEventArgs, UpdatedStage.PreUpdate));
+                DeviceUpdateEventArgs.Create(deviceEventArgs, UpdatedStage.BeforeConverterUpdated));
 
             // Device events raised outside UpdateDevices find an empty stack, so only the two
             // stage events are raised.
@@ -137,7 +137,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
             }
 
             EventMgr.RaiseEvent(EventNameConstants.PROJTREE_DEVICE_UPDATED_EVENT_NAME, this,
-                DeviceUpdateEventArgs.Create(deviceEventArgs, UpdatedStage.PostUpdate));
+                DeviceUpdateEventArgs.Create(deviceEventArgs, UpdatedStage.AfterConverterUpdated));
         }
 
 
@@ -351,7 +351,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
                 // Master updaters run before Label updaters. Only IDeviceUpdater2 implementations
                 // are called, and they receive the full list, including skipped and unflagged
                 // entries.
-                GetDeviceUpdater<IDeviceUpdater2>(DeviceCategory.Master)
+                GetDeviceUpdater<IDeviceUpdater2>(DeviceCategory.Controller)
                     .ForEach(deviceUpdater => deviceUpdater.HandleBeforeUpdate(updateList));
                 GetDeviceUpdater<IDeviceUpdater2>(DeviceCategory.Label)
                     .ForEach(deviceUpdater => deviceUpdater.HandleBeforeUpdate(updateList));

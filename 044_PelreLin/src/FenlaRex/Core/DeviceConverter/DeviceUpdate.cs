@@ -136,7 +136,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             get
             {
-                return HasUpdateFlags(DeviceUpdateFlags.Selected);
+                return HasUpdateFlags(DeviceUpdateFlags.IsSelected);
             }
         }
 
@@ -163,7 +163,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             get
             {
-                return DeviceCategory.Slave;
+                return DeviceCategory.SlaveDevice;
             }
         }
 
@@ -310,7 +310,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         private void ClearSelectedIfRequired()
         {
             if ((UpdateFlags & DeviceUpdateFlags.Updated) != 0)
-                UpdateFlags |= DeviceUpdateFlags.Selected;
+                UpdateFlags |= DeviceUpdateFlags.IsSelected;
         }
 
         private void SetNodeProperties(IPSNode node)
@@ -326,12 +326,12 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
             IDeviceIdentification id = DeviceObjectHelper.Instance.GetDeviceId(node);
             if (id != null)
             {
-                deviceId = APEnvironment.DiaDeviceRepo.CreateUnknownDeviceId(id, DeviceCategory.UnknownDevice);
+                deviceId = APEnvironment.DiaDeviceRepo.CreateUnknownDeviceId(id, DeviceCategory.Unknown);
             }
 
             if (newDeviceId != null)
             {
-                newDiaDeviceId = APEnvironment.DiaDeviceRepo.CreateUnknownDeviceId(newDeviceId, DeviceCategory.UnknownDevice);
+                newDiaDeviceId = APEnvironment.DiaDeviceRepo.CreateUnknownDeviceId(newDeviceId, DeviceCategory.Unknown);
             }
         }
 
@@ -462,7 +462,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             get
             {
-                return DeviceCategory.Master;
+                return DeviceCategory.Controller;
             }
         }
     }
@@ -479,7 +479,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             get
             {
-                return DeviceCategory.Slave;
+                return DeviceCategory.SlaveDevice;
             }
         }
     }
@@ -508,7 +508,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             get
             {
-                return DeviceCategory.IoModule;
+                return DeviceCategory.IODevice;
             }
         }
     }
@@ -524,7 +524,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter
         {
             get
             {
-                return DeviceCategory.PSEModules;
+                return DeviceCategory.NIODevice;
             }
         }
     }

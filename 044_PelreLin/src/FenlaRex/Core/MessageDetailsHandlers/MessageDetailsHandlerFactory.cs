@@ -30,7 +30,7 @@ namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
                 MatchCode score = guidToView.Value.GetMatch(message);
                 // SortedList.Add throws on a duplicate key, so the first handler found at each
                 // level is kept and later handlers with an equal score are dropped.
-                if (!score.Equals(MatchCode.NoMatch) && !matches.ContainsKey(score))
+                if (!score.Equals(MatchCode.Unknown) && !matches.ContainsKey(score))
                 {
                     matches.Add(score, guidToView.Value);
                 }

@@ -17,10 +17,10 @@ namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
         {
             // Both the message interface and the placeholder description must be implemented; the
             // type name check alone is not enough.
-            if (!(message is IMessage3 message3)) { return MatchCode.NotMatch; }
-            if (!(message is IUnresolvedUnboundPlaceholderDescription description)) { return MatchCode.NotMatch; }
+            if (!(message is IMessage3 message3)) { return MatchCode.Unknown; }
+            if (!(message is IUnresolvedUnboundPlaceholderDescription description)) { return MatchCode.Unknown; }
             // The library manager message type is matched by full name, ignoring case.
-            return message.GetType().FullName.Equals("PELTELOR.ElreVia.LibManObject.CouldNotOpenLibraryMessage", StringComparison.OrdinalIgnoreCase) ? MatchCode.Match : MatchCode.NotMatch;
+            return message.GetType().FullName.Equals("PELTELOR.ElreVia.LibManObject.CouldNotOpenLibraryMessage", StringComparison.OrdinalIgnoreCase) ? MatchCode.Common : MatchCode.Unknown;
         }
 
         public bool TryReplaceMessageWithHandler(IMessage message, out IMessage3 newMessage)

@@ -31,11 +31,11 @@ namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
 
         public MatchCode GetMatch(IMessage message)
         {
-            if (!(message is IMessage4 message4)) { return MatchCode.NotMatch; }
+            if (!(message is IMessage4 message4)) { return MatchCode.Unknown; }
             // Only message number 521 qualifies, and only while it has no handler of its own, so
             // an existing handler is never replaced.
-            if (!message4.Number.HasValue || !message4.Number.Value.Equals(521u) || message4.DetailsHandler != null) { return MatchCode.NotMatch; }
-            return MatchCode.Match;
+            if (!message4.Number.HasValue || !message4.Number.Value.Equals(521u) || message4.DetailsHandler != null) { return MatchCode.Unknown; }
+            return MatchCode.Common;
         }
 
         public bool TryReplaceMessageWithHandler(IMessage message, out IMessage3 newMessage)

@@ -3,6 +3,7 @@ using System;
 using System.Windows.Forms;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Resources;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers

@@ -40,6 +40,7 @@ namespace PelreLin.FenlaRex.Core.Services
         const string DefaultGatewayType = "TCP/IP";
 
         private readonly IDictionary<string, IOnlineDevicePath> _onlineDevices = new Dictionary<string, IOnlineDevicePath>();
+        private IOnlineDevicePath _lastPickedDevice; // written for this build: the default device of GetDefaultOnlineDevice
 
         public CustomizedOnlineService()
         {
@@ -94,6 +95,7 @@ namespace PelreLin.FenlaRex.Core.Services
             OnlineDeviceInfo device = new OnlineDeviceInfo(name, gateway, address, identity, type, version);
             // A repeat pick with the same Uid replaces the earlier entry.
             _onlineDevices[device.Uid] = device;
+            _lastPickedDevice = device;
 
             return device;
         }
@@ -254,6 +256,12 @@ namespace PelreLin.FenlaRex.Core.Services
             if (_onlineDevices.ContainsKey(uid))
                 return _onlineDevices[uid];
             return null;
+        }
+
+        /// <summary>Written for this build (the interface of 042 asks for it): the device picked last, null before any pick.</summary>
+        public IOnlineDevicePath GetDefaultOnlineDevice()
+        {
+            return _lastPickedDevice;
         }
 
         public ILogWrapper LogWrapper => APEnvironment.LogWrapper;

@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.Core.Services
             // Under a controller the device needs an adapter pairing with it; under other nodes
             // the check applies only when that node is an EtherCAT, PROFINET or EtherNet/IP
             // master, and is made against the root controller.
-            if (deviceProp.Id.ProductType == ProductType.Controller)
+            if (deviceProp.Id.ProductType == ProductType.Plc)
             {
                 if (!APEnvironment.DiaDeviceRepo.GetAdapterProperty(targetDeviceObject.DeviceIdentificationNoSimulation, devdesc.DeviceIdentification, true, true, out adapterProp))
                 {
@@ -88,7 +88,7 @@ namespace PelreLin.FenlaRex.Core.Services
             }
             else
             {
-                IDeviceObject5 dr = APEnvironment.PSHelper.GetRootController(mos.ObjectGuid) as IDeviceObject5;
+                IDeviceObject5 dr = APEnvironment.PSHelper.GetRootController(mos.ObjectGuid, mos.ProjectHandle) as IDeviceObject5;
                 IDiaFieldbusAdapterProperty FatherProperty;
                 APEnvironment.DiaDeviceRepo.GetAdapterProperty(dr.DeviceIdentificationNoSimulation, targetDeviceObject.DeviceIdentificationNoSimulation, true, true, out FatherProperty);
 

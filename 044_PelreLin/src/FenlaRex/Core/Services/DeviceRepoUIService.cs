@@ -96,7 +96,7 @@ namespace PelreLin.FenlaRex.Core.Services
         private void DeviceRepoDeviceInstalled(object sender, DeviceRepositoryEventArgs e)
         {
             APEnvironment.DiaDeviceRepo.AddDevice2Repo(e.DeviceIdentification);
-            APEnvironment.DiaDeviceRepo.InvokeDeviceRepoUpdated(isUpdated: false);
+            APEnvironment.DiaDeviceRepo.InvokeDeviceRepoUpdated(forceRefresh: false);
         }
 
         private bool IsTargetProcess(Process process)

@@ -63,7 +63,7 @@ namespace PelreLin.FenlaRex.Core.Services
             catch (Exception ex)
             {
                 FileVersionInfo version = FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location);
-                System.Windows.MessageBox.Show(ex.Message, version.ProductName);
+                System.Windows.Forms.MessageBox.Show(ex.Message, version.ProductName); // this build: WinForms' box (WPF does not load under Mono)
                 Environment.Exit(-1);
             }
 
@@ -645,7 +645,7 @@ namespace PelreLin.FenlaRex.Core.Services
         /// </summary>
         public bool GetFieldbusInfo(IDeviceIdentification adapterId, out FBusType fieldbusType, out FieldbusNodeRole nodeRole)
         {
-            fieldbusType = FBusType.None;
+            fieldbusType = FBusType.UnKnown;
             nodeRole = FieldbusNodeRole.Slave;
             if (adapterId == null)
             {
@@ -1069,7 +1069,7 @@ namespace PelreLin.FenlaRex.Core.Services
             }
 
             var devList = new List<IDiaDeviceProperty>();
-            foreach (var currentDevDesc in APEnvironment.ElreViaDevRepo.GetAllDevices())
+            foreach (IDeviceDescription currentDevDesc in APEnvironment.ElreViaDevRepo.GetAllDevices())
             {
                 if (TryPopulateDeviceProperty(currentDevDesc.DeviceIdentification, devicePropertyList, out IDiaDeviceProperty newDevProperty))
                 {

@@ -29,7 +29,7 @@ namespace PelreLin.FenlaRex.Core.Services
         public DiaFieldbusAdapterProperty(IDiaDeviceIdentification id)
             : base(id, string.Empty)
         {
-            FieldbusType = FBusType.Unknown;
+            FieldbusType = FBusType.UnKnown;
             NodeRole = FieldbusNodeRole.Unknown;
             DeviceSeries = string.Empty;
         }

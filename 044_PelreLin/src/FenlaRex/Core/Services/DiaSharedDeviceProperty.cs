@@ -76,7 +76,7 @@ namespace PelreLin.FenlaRex.Core.Services
         public DiaSharedDeviceProperty()
         {
             this.Series = string.Empty;
-            this.RackPosition = RackPosition.Unknow;
+            this.RackPosition = RackPosition.None;
             this.RackType = 0;
             this.NodeInfo = new DiaDeviceNodeInfo();
         }

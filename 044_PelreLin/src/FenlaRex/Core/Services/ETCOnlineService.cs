@@ -2,6 +2,7 @@ namespace PelreLin.FenlaRex.Core.Services
 {
     using System;
     using PELTELOR.ElreVia.DeviceEditorEthercat;
+    using PELTELOR.ElreVia.Core.Online; // the host's CreateService(long, ...) of an online device
 
     /// <summary>
     /// Describes one fieldbus online request: the target module instance and slave, the service

@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.Core.Services
                     }
 
                     // 检测modbusTCP master和相应的slave设备的插入规则
-                    if (CheckMasterBeforeAdd(modbusTcpMasterLimit, out modbusTcpMax, controllerdDevObject, devdesc.DeviceIdentification, FBusType.ModbusTCP)
+                    if (CheckMasterBeforeAdd(modbusTcpMasterLimit, out modbusTcpMax, controllerdDevObject, devdesc.DeviceIdentification, FBusType.ModbusTcp)
                         && !CheckNum(mos, context, devdesc, modbusTcpMax)
                         && !IsModbusTCPMasterUnderAX8Basic(controllerdDevObject, devdesc))
                     {
@@ -102,7 +102,7 @@ namespace PelreLin.FenlaRex.Core.Services
             return int.TryParse(masterLimit, out max) &&
                 APEnvironment.DiaDeviceRepo.GetAdapterProperty(controllerdDevObject.DeviceIdentification, deviceId, true, true, out IDiaFieldbusAdapterProperty adapterProperty) &&
                 adapterProperty.FieldbusType == busType &&
-                adapterProperty.NodeRole == FieldbusNodeRole.MasterNode;
+                adapterProperty.NodeRole == FieldbusNodeRole.Master;
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace PelreLin.FenlaRex.Core.Services
             APEnvironment.DiaDeviceRepo.GetDeviceProperty(deviceObject.DeviceIdentification, out IDiaDeviceProperty devProp);
             uint devNum = 0;
 
-            System.Collections.Generic.List<IPSNode> ListChildren = PSHelper.GetAllChildren<IDeviceObject>(mos.ProjectHandle, parentGuid);
+            System.Collections.Generic.IList<IPSNode> ListChildren = PSHelper.GetAllChildren<IDeviceObject>(mos.ProjectHandle, parentGuid);
             foreach (IPSNode node in ListChildren)
             {
                 var deviceObj = APEnvironment.DeviceObjectHelper.GetDeviceObject(node.ObjectGuid);

@@ -196,12 +196,23 @@ namespace PelreLin.FenlaRex.Core.Services
     {
         public static void AddHandler(EventPublisher<TEventArgs> source, EventHandler<TEventArgs> OnEvent)
         {
+            // This build: a runtime without WPF's weak event manager (Mono) subscribes the handler plainly.
+            try { AddWeakHandler(source, OnEvent); } catch (TypeLoadException) { source.Event += OnEvent; }
+        }
+
+        private static void AddWeakHandler(EventPublisher<TEventArgs> source, EventHandler<TEventArgs> OnEvent)
+        {
             // The handler is held weakly, so a subscriber that is otherwise unreferenced can be
             // collected without being removed first.
             System.Windows.WeakEventManager<EventPublisher<TEventArgs>, TEventArgs>.AddHandler(source, nameof(EventPublisher<TEventArgs>.Event), OnEvent);
         }
 
         public static void RemoveHandler(EventPublisher<TEventArgs> source, EventHandler<TEventArgs> OnEvent)
+        {
+            try { RemoveWeakHandler(source, OnEvent); } catch (TypeLoadException) { source.Event -= OnEvent; } // this build: as AddHandler
+        }
+
+        private static void RemoveWeakHandler(EventPublisher<TEventArgs> source, EventHandler<TEventArgs> OnEvent)
         {
             System.Windows.WeakEventManager<EventPublisher<TEventArgs>, TEventArgs>.RemoveHandler(source, nameof(EventPublisher<TEventArgs>.Event), OnEvent);
         }

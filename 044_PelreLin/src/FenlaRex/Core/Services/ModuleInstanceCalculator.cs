@@ -47,7 +47,7 @@ namespace PelreLin.FenlaRex.Core.Services
             // For a slot device the type of the device placed in the slot is used, not the slot
             // itself.
             var value = (masterDevice is ISlotDeviceObject) ?
-                hashtable[((masterDevice as ISlotDeviceObject).GetDeviceObject() as IIoProvider).TypeId] :
+                hashtable[((masterDevice as ISlotDeviceObject2).GetDeviceObject() as IIoProvider).TypeId] :
                 hashtable[(masterDevice as IIoProvider).TypeId];
             // Instances are numbered from 1, and 0 means the master's type was not counted. For
             // example, with two earlier devices of the same type the counter is 2 and the result

@@ -65,7 +65,7 @@ namespace PelreLin.FenlaRex.Core.Services
 
             // Append filtering applies only when the selected object's product type equals Master
             // exactly, unlike the bitwise test in IsTargetDevice.
-            if (!selectedDevProperty.Id.ProductType.Equals(ProductType.Master))
+            if (!selectedDevProperty.Id.ProductType.Equals(ProductType.Master_Module))
                 return false;
 
             if (!TryGetDeviceProperty(devdesc, out var targetDevProperty))
@@ -153,7 +153,7 @@ namespace PelreLin.FenlaRex.Core.Services
 
             // ProductType is tested as a flag set, so any value that carries the Master bit, alone
             // or combined with other bits, disqualifies the device.
-            if ((ProductType.Master & targetDevProperty.Id.ProductType) == ProductType.Master)
+            if ((ProductType.Master_Module & targetDevProperty.Id.ProductType) == ProductType.Master_Module)
                 return false;
 
             // Only modules at the OptionalLeft rack position take part. All others fall through to

@@ -85,7 +85,7 @@ namespace PelreLin.FenlaRex.Core.Services
             {
                 // All EtherCAT stations are renumbered together from the master. Once the first
                 // EtherCAT connection is handled, the remaining connections are skipped.
-                if (connection.FieldbusType == FBusType.ETHERCAT)
+                if (connection.FieldbusType == FBusType.EtherCAT)
                 {
                     var masterAdapterGuid = GetMasterAdapterGuid(connection);
                     if (!masterAdapterGuid.HasValue)
@@ -223,7 +223,7 @@ namespace PelreLin.FenlaRex.Core.Services
         private void UpdateAdapterStationId(IDeviceObject deviceObject, FBusType fieldbusType, FieldbusNodeRole nodeRole, IParameter changedParam, out bool refreshUI)
         {
             refreshUI = false;
-            if (fieldbusType == FBusType.ETHERCAT)
+            if (fieldbusType == FBusType.EtherCAT)
             {
                 //If autoconfig is checked, Connection's StationInfo(Slave usb port station id) is determinated by fix EtherCAT Address(i.e. Connection).
                 //In this case, UpdateEtherCATStationId(...) is just to write initial ID(ethercat master is initialized at 0 and ethercat slave offset is initialized by EtherCATAddress) and skip the auto(changedParam=null) update. 
@@ -235,14 +235,14 @@ namespace PelreLin.FenlaRex.Core.Services
             IConnection connection = null;
             switch (nodeRole)
             {
-                case FieldbusNodeRole.SLAVE_ADAPTER:
+                case FieldbusNodeRole.Adapter:
                     connection = DeviceMgr.GetConnection(deviceObject.MetaObject.ObjectGuid); break;
-                case FieldbusNodeRole.MASTER:
+                case FieldbusNodeRole.Master:
                     connection = DeviceMgr.GetMasterConnection(deviceObject.MetaObject.ObjectGuid); break;
-                case FieldbusNodeRole.SLAVE:
+                case FieldbusNodeRole.Slave:
                     connection = DeviceMgr.GetSlaveConnection(deviceObject.MetaObject.ObjectGuid); break;
                 
-                case FieldbusNodeRole.SLAVE_STANDALONE:
+                case FieldbusNodeRole.StandaloneSlave:
                     connection = DeviceMgr.GetSlaveConnectionByStandaloneGuid(deviceObject.MetaObject.ObjectGuid); break;
             }
 
@@ -306,7 +306,7 @@ namespace PelreLin.FenlaRex.Core.Services
             if (device == null)
                 return;
 
-            if (nodeRole == FieldbusNodeRole.SLAVE)
+            if (nodeRole == FieldbusNodeRole.Slave)
             {
                 foreach (var slaveAdapter in connection.Adapter.SlaveAdapters)
                 {
@@ -424,7 +424,7 @@ namespace PelreLin.FenlaRex.Core.Services
             string param;
             if (parameter != null
                 && slaveDeviceObject.MetaObject.ObjectGuid == deviceObject.MetaObject.ObjectGuid
-                && nodeRole == FieldbusNodeRole.SLAVE && parameter.Id == PARAM_ETHERCAT_ADDRESS)
+                && nodeRole == FieldbusNodeRole.Slave && parameter.Id == PARAM_ETHERCAT_ADDRESS)
             {
                 param = parameter.Value;
             }
@@ -473,7 +473,7 @@ namespace PelreLin.FenlaRex.Core.Services
                     // A pending autoconfig change takes effect only when it comes from the master
                     // itself. Any other change reads the value already stored on the parent
                     // connector.
-                    if (changedParam != null && changedParam.Id == AUTOCONFIG_PARAMETER && nodeRole == FieldbusNodeRole.MASTER)
+                    if (changedParam != null && changedParam.Id == AUTOCONFIG_PARAMETER && nodeRole == FieldbusNodeRole.Master)
                         param = changedParam.Value;
                     else
                         param = masterConn.HostParameterSet.GetParameter(AUTOCONFIG_PARAMETER).Value;
@@ -501,11 +501,11 @@ namespace PelreLin.FenlaRex.Core.Services
             var masterGuid = Guid.Empty;
             switch (nodeRole)
             {
-                case FieldbusNodeRole.MASTER:
+                case FieldbusNodeRole.Master:
                     masterGuid = deviceObject.MetaObject.ObjectGuid;                // ether cat manager
                     break;
 
-                case FieldbusNodeRole.SLAVE:
+                case FieldbusNodeRole.Slave:
                     masterGuid = deviceObject.MetaObject.ParentObjectGuid;          // ether cat manager
                     break;
             }

@@ -538,7 +538,7 @@ namespace PelreLin.FenlaRex.Core.Services
             var addingArgs = e as ObjectAddingEventArgs4;
             // Adds performed by the undo manager or by a paste command are not validated here.
             // Only ObjectAddingEventArgs4 carries the parent and object needed.
-            if (addingArgs == null || ProjectTreeUndoMgr.IsInExecute || ProjectTreeUndoMgr.IsCommandAction(EditActionType.Paste))
+            if (addingArgs == null || ProjectTreeUndoMgr.IsInExecute || ProjectTreeUndoMgr.IsCommandAction(EditActionType.NodePaste))
             {
                 return;
             }
@@ -599,7 +599,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 return;
             }
 
-            if (ProjectTreeUndoMgr.IsInExecute || ProjectTreeUndoMgr.IsCommandAction(EditActionType.Paste))
+            if (ProjectTreeUndoMgr.IsInExecute || ProjectTreeUndoMgr.IsCommandAction(EditActionType.NodePaste))
             {
                 return;
             }
@@ -651,7 +651,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 var validators = ValidatorFactory.GetValidators<INodeValidator>();
                 foreach (var validator in validators)
                 {
-                    if (validator.GetMatch(node.ObjectType) > NodeValidatorMatchLevel.None)
+                    if (validator.GetMatch(node.ObjectType) > MatchCode.Unknown)
                     {
                         var v = validator as IBeforeMoveValidator;
                         if (v != null && !v.ValidateBeforeMove(node, newParentNode, result))
@@ -807,7 +807,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 return;
             }
 
-            ModalWpfWindow.Current?.Close();
+            CloseModalWpfWindow(); // this build: in a method of its own, so that WPF is loaded only when a window is closed (not under Mono)
 
             // Application.OpenForms also lists modeless forms; only modal ones are closed.
             foreach (var form in Application.OpenForms)
@@ -818,6 +818,13 @@ namespace PelreLin.FenlaRex.Core.Services
                     f.Close();
                 }
             }
+        }
+
+        // Written for this build (see CloseAllModalWindow).
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void CloseModalWpfWindow()
+        {
+            ModalWpfWindow.Current?.Close();
         }
 
         private void OnProjectClosed(object sender, ProjectClosedEventArgs e)

@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
 
             var cmdPattern = ACCESS_CODE_GET;
             var errorCode = sCmdExecutor.Execute(cmdPattern, out string strShcCmdResult);
-            if (!ErrorCode.Success.Equals(errorCode))
+            if (!ErrorCode.Unknown.Equals(errorCode))
             {
                 result.Add(new ShellCmdResult(errorCode, string.Empty));
                 return result;
@@ -34,21 +34,21 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             var match = statusCodeRegex.Match(strShcCmdResult);
             if (!match.Success || match.Groups.Count < 1)
             {
-                result.Add(new ShellCmdResult(ErrorCode.ERROR, strShcCmdResult));
+                result.Add(new ShellCmdResult(ErrorCode.ReturnResultInvalid, strShcCmdResult));
                 return result;
             }
             // The status group is looked up by the name the executor supplies, not by a fixed
             // name.
             if (!match.Groups[sCmdExecutor.StatusCodeGroup].Success)
             {
-                result.Add(new ShellCmdResult(ErrorCode.ERROR, strShcCmdResult));
+                result.Add(new ShellCmdResult(ErrorCode.ReturnResultInvalid, strShcCmdResult));
                  return result;
             }
             // A status other than the executor's success code, compared ignoring case, is reported
             // as FAILED with the raw output.
             if (!match.Groups[sCmdExecutor.StatusCodeGroup].Value.Equals(sCmdExecutor.SucceedCode, StringComparison.InvariantCultureIgnoreCase))
             {
-                result.Add(new ShellCmdResult(ErrorCode.FAILED, strShcCmdResult));
+                result.Add(new ShellCmdResult(ErrorCode.ReturnStatusInvalid, strShcCmdResult));
                 return result;
             }
             accessCode = match.Groups[ACC_CODE_GROUP].Value;
@@ -67,7 +67,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             var errorCode = sCmdExecutor.Execute(cmdText,out string _);
             // The code is released from the keeper whether or not the reset command succeeded.
             sCmdExecutor.AccessCodeKeeper.ReleaseAccessCode(accessCode);
-            if (!ErrorCode.Success.Equals(errorCode))
+            if (!ErrorCode.Unknown.Equals(errorCode))
             {
                 result.Add(new ShellCmdResult(errorCode, string.Empty));
                 return result;
@@ -87,7 +87,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             var cmdPattern = ACCESS_CODE_KEEP;
             var cmdText = string.Format(cmdPattern, accessCode);
             var errorCode = sCmdExecutor.Execute(cmdText, out string _);
-            if (!ErrorCode.Success.Equals(errorCode))
+            if (!ErrorCode.Unknown.Equals(errorCode))
             {
                 result.Add(new ShellCmdResult(errorCode, string.Empty));
                 return result;

@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             catch (DeviceNotConnectedException dncEx)
             {
                 LogWrapper.Error(this.ToTypeFullName(), dncEx.Message, dncEx);
-                return ErrorCode.OnlineDeviceIsDisconnected;
+                return ErrorCode.NotConnected;
             }
             catch (Exception ex)
             {
@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
                 return ErrorCode.Unknown1;
             }
 
-            return ErrorCode.Success;
+            return ErrorCode.Unknown;
         }
 
         public virtual ErrorCode Execute(string sCmd, out string sResult)
@@ -106,7 +106,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             if (!onlineDev.IsConnected)
             {
                 LogWrapper.Error(this.ToTypeFullName(), "Online device is disconnected.");
-                return ErrorCode.OnlineDeviceIsDisconnected;
+                return ErrorCode.NotConnected;
             }
 
             try
@@ -146,7 +146,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
 
                     // With useDefaultCheck false, any reply counts as Success and the caller
                     // interprets sResult.
-                    return useDefaultCheck ? this.CheckResult(sResult) : ErrorCode.Success;
+                    return useDefaultCheck ? this.CheckResult(sResult) : ErrorCode.Unknown;
                 }
             }
             catch (Exception ex)
@@ -174,7 +174,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             if (!this.OnlineDevice.IsConnected)
             {
                 LogWrapper.Error(this.ToTypeFullName(), "Online device is disconnected.");
-                return ErrorCode.OnlineDeviceIsDisconnected;
+                return ErrorCode.NotConnected;
             }
 
             try
@@ -255,7 +255,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
 
             this.OnlineDevice = null;
 
-            return ErrorCode.Success;
+            return ErrorCode.Unknown;
         }
 
         /// <summary>
@@ -273,13 +273,13 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
             int ret = 0;
             if (int.TryParse(sResult, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ret))
             {
-                if (!Equals(ErrorCode.Success, (ErrorCode)ret))
+                if (!Equals(ErrorCode.Unknown, (ErrorCode)ret))
                 {
                     return (ErrorCode)ret;
                 }
             }
 
-            return ErrorCode.Success;
+            return ErrorCode.Unknown;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using ProjectMetaInfo;
+using static PelreLin.FenlaRex.Core.TagSharing.ProjectMetaInfo;
 
 namespace PelreLin.FenlaRex.Core.TagSharing
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using ProjectMetaInfo;
+using static PelreLin.FenlaRex.Core.TagSharing.ProjectMetaInfo;
 
 namespace PelreLin.FenlaRex.Core.TagSharing
 {

@@ -1,6 +1,5 @@
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.Core.Data;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
 using PELTELOR.ElreVia.Core.Objects;
@@ -9,7 +8,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
-using PelreLin.FenlaRex.Core.Interface.CoesCallbackInterfaces;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 namespace PelreLin.FenlaRex.Core.Utilities
@@ -540,7 +538,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             {
                 // Only host connectors, the ones that accept children, can supply default
                 // sub-devices.
-                if (connector.ConnectorRole != ConnectorRole.Host || connector.Adapters == null)
+                if (connector.ConnectorRole != ConnectorRole.Parent || connector.Adapters == null)
                     continue;
 
                 var subDevices = GetDefaultDevices(connector.Adapters);
@@ -647,7 +645,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
                     // are left out of the check; a null name keeps all connectors.
                     if (removedInterfaceName == null || !connector.VisibleInterfaceName.Contains(removedInterfaceName))
                     {
-                        if (connector.ConnectorRole == ConnectorRole.Host && FindConnectorWithRole(deviceDesc, connector, ConnectorRole.Client)) return true;
+                        if (connector.ConnectorRole == ConnectorRole.Parent && FindConnectorWithRole(deviceDesc, connector, ConnectorRole.Child)) return true;
                     }
                 }
             }
@@ -667,7 +665,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             {
                 foreach (IConnector connector in parentObj.Connectors)
                 {
-                    if (connector.ConnectorRole == ConnectorRole.Host && FindConnectorWithRole(devObj, connector, ConnectorRole.Client))
+                    if (connector.ConnectorRole == ConnectorRole.Parent && FindConnectorWithRole(devObj, connector, ConnectorRole.Child))
                     {
                         return true;
                     }
@@ -933,8 +931,8 @@ namespace PelreLin.FenlaRex.Core.Utilities
                 return false;
             }
 
-            IList<string> hostConNames = GetInterfaceNames(parentConnectors, ConnectorRole.Host);
-            IList<string> clientConNames = GetInterfaceNames(childConnectors, ConnectorRole.Client);
+            IList<string> hostConNames = GetInterfaceNames(parentConnectors, ConnectorRole.Parent);
+            IList<string> clientConNames = GetInterfaceNames(childConnectors, ConnectorRole.Child);
 
             IEnumerable<string> matche = hostConNames.Intersect(clientConNames);
             if (matche.Any()) // Check   
@@ -1112,7 +1110,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             {
                 // The loop variable holds the parent's host connectors, each of which is matched
                 // against the child's client connectors.
-                if (childConnector.ConnectorRole == ConnectorRole.Host && FindConnectorWithRole(childDevDesc, childConnector, ConnectorRole.Client))
+                if (childConnector.ConnectorRole == ConnectorRole.Parent && FindConnectorWithRole(childDevDesc, childConnector, ConnectorRole.Child))
                     return true;
             }
             return false;

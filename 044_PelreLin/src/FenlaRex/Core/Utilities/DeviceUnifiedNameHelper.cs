@@ -401,7 +401,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
                 return false;
             }
 
-            if (diaAdapterProperty.FieldbusType == FBusType.AXIO)
+            if (diaAdapterProperty.FieldbusType == FBusType.LocalBus)
             {
                 return true;
             }
@@ -601,10 +601,10 @@ namespace PelreLin.FenlaRex.Core.Utilities
             {
                 switch (adapterPorperty.FieldbusType)
                 {
-                    case FBusType.EthernetTCP:
+                    case FBusType.ModbusTcp:
                     case FBusType.UDPbus:
                     case FBusType.EAIbus:
-                    case FBusType.EIPbus:
+                    case FBusType.EtherNetIP:
                     case FBusType.DOEbus:
                     case FBusType.ECATIPbus:
                         name = Ethernet_NAME;
@@ -612,10 +612,10 @@ namespace PelreLin.FenlaRex.Core.Utilities
                     case FBusType.Modbus:
                         name = Modbus_NAME;
                         return true;
-                    case FBusType.CAN_OPEN:
+                    case FBusType.CANopen:
                         name = CANopen_NAME;
                         return true;
-                    case FBusType.AXIO:
+                    case FBusType.LocalBus:
                         // (AX5 local IO-bus uses empty) //
                         name = string.Empty;
                         return true;
@@ -664,11 +664,11 @@ namespace PelreLin.FenlaRex.Core.Utilities
         {
             switch (diaDeviceProperty.Id.ProductType)
             {
-                case ProductType.AC_Servo:
-                case ProductType.AC_Drive:
+                case ProductType.Asd:
+                case ProductType.Vfd:
                     baseName = "Drive";
                     return true;
-                case ProductType.DC_Drive:
+                case ProductType.RIO:
                     baseName = "RTU";
                     return true;
                 case ProductType.DIO:
@@ -677,13 +677,13 @@ namespace PelreLin.FenlaRex.Core.Utilities
                 case ProductType.AIO:
                     baseName = "AIO";
                     return true;
-                case ProductType.PS:
+                case ProductType.PWR:
                     baseName = "Power";
                     return true;
                 case ProductType.PIO:
                     baseName = "PIO";
                     return true;
-                case ProductType.EC_Extender:
+                case ProductType.COMM_CARD:
                     baseName = "FC";
                     return true;
                 case ProductType.NIO:
@@ -692,7 +692,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
                 case ProductType.MIO:
                     baseName = "MIO";
                     return true;
-                case ProductType.EC_Slave:
+                case ProductType.Slave:
                     if (diaDeviceProperty.Shared.Category.CategoryId.Equals("R2-EC", StringComparison.Ordinal))
                     {
                         baseName = "DIO";

@@ -464,7 +464,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             foreach (var p in rtInfos)
             {
                 // One running entry is enough; no entries or none available yields false.
-                if (p.StatusAvailable && IsRunningStatus(p.Status))
+                if (p.StatusAvailable && IsRunningStatus((ModuleStatus)p.Status))
                 {
                     return true;
                 }

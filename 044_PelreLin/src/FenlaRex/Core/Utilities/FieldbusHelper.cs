@@ -62,41 +62,41 @@ namespace PelreLin.FenlaRex.Core.Utilities
                 // Adapter; e.g. 65 is an EtherCAT slave, 66 the adapter side.
                 case 18:
                     nodeRole = FieldbusNodeRole.Slave;
-                    fieldbusType = FBusType.CanOpen;
+                    fieldbusType = FBusType.CANopen;
                     break;
                 case 17:
                 case 19:
-                    fieldbusType = FBusType.CanOpen;
+                    fieldbusType = FBusType.CANopen;
                     break;
                 case 65:
                     nodeRole = FieldbusNodeRole.Slave;
-                    fieldbusType = FBusType.eCAT;
+                    fieldbusType = FBusType.EtherCAT;
                     break;
                 case 66:
-                    fieldbusType = FBusType.eCAT;
+                    fieldbusType = FBusType.EtherCAT;
                     break;
                 case 91:
                     nodeRole = FieldbusNodeRole.Slave;
-                    fieldbusType = FBusType.RTU;
+                    fieldbusType = FBusType.Modbus;
                     break;
                 case 90:
                 case 92:
                 case 93:
-                    fieldbusType = FBusType.RTU;
+                    fieldbusType = FBusType.Modbus;
                     break;
                 case 89:
                     nodeRole = FieldbusNodeRole.Slave;
-                    fieldbusType = FBusType.ModbusTCP;
+                    fieldbusType = FBusType.ModbusTcp;
                     break;
                 case 88:
-                    fieldbusType = FBusType.ModbusTCP;
+                    fieldbusType = FBusType.ModbusTcp;
                     break;
                 case 101:
                     nodeRole = FieldbusNodeRole.Slave;
-                    fieldbusType = FBusType.EthernetIP;
+                    fieldbusType = FBusType.EtherNetIP;
                     break;
                 case 102:
-                    fieldbusType = FBusType.EthernetIP;
+                    fieldbusType = FBusType.EtherNetIP;
                     break;
                 default:
                     return false;
@@ -122,12 +122,12 @@ namespace PelreLin.FenlaRex.Core.Utilities
         public bool SupportMultiMasters(FBusType fbType)
         {
             // Fieldbus which support multi-master
-            return (fbType & (FBusType.ModbusTCP | FBusType.EthernetIP)) != 0;
+            return (fbType & (FBusType.ModbusTcp | FBusType.EtherNetIP)) != 0;
         }
 
 		public bool IsHWSupportedFieldbusType(FBusType fbType)
 		{
-			return (fbType & FBusType.eCAT) != 0;
+			return (fbType & FBusType.EtherCAT) != 0;
 		}
 
 		public bool IsMasterNode(IPSNode node)

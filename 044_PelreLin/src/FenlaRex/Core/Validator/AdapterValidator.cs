@@ -25,16 +25,16 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 if (property.FieldbusType >= FBusType.EtherNetIP)
                 {
-                    return MatchCode.Undefined;
+                    return MatchCode.Unknown;
                 }
-                if (property.NodeRole != FieldbusNodeRole.Device)
+                if (property.NodeRole != FieldbusNodeRole.Adapter)
                 {
-                    return MatchCode.Undefined;
+                    return MatchCode.Unknown;
                 }
 
-                return MatchCode.TrueForAll;
+                return MatchCode.Common;
             }
-            return MatchCode.Undefined;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

@@ -22,13 +22,13 @@ namespace PelreLin.FenlaRex.Core.Validator
             IDiaFieldbusAdapterProperty property;
             if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(id, false, out property))
             {
-                if (property.FieldbusType != FBusType.BuiltIn_IO)
+                if (property.FieldbusType != FBusType.BuiltInIO)
                 {
-                    return MatchCode.Undefined;
+                    return MatchCode.Unknown;
                 }
-                return MatchCode.TrueForAll;
+                return MatchCode.Common;
             }
-            return MatchCode.Undefined;
+            return MatchCode.Unknown;
         }
     }
 }

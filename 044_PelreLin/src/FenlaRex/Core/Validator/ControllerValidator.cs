@@ -28,14 +28,14 @@ namespace PelreLin.FenlaRex.Core.Validator
         public MatchCode GetMatch(IDeviceIdentification id)
         {
             if (!ValidationHelper.IsController(id, DeviceMgr))
-                return MatchCode.NoMatch;
-            return MatchCode.MatchDevice;
+                return MatchCode.Unknown;
+            return MatchCode.Device;
         }
 
         /// <summary>
         /// No post-compile checks are made; controllers always pass.
         /// </summary>
-        [ValidatorMethod(ValidatorMethodIdentifier.ValidateAfterCompile)]
+        [ValidatorMethod(ValidatorMethodIdentifier.CONTROLLER_NODE_COMPILE)]
         public bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
         {
             return true;

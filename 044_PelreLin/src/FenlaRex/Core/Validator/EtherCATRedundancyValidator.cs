@@ -22,9 +22,9 @@ namespace PelreLin.FenlaRex.Core.Validator
         {
             if (DeviceTypeHelper.Instance.IsSameDevice(id, DeviceTypeConstants.AX864_DEVICE_SERIES))
             {
-                return MatchCode.TrueFoAtleastOne;
+                return MatchCode.TypeId;
             }
-            return MatchCode.Undefined;
+            return MatchCode.Unknown;
         }
 
         /// <summary>
@@ -37,8 +37,8 @@ namespace PelreLin.FenlaRex.Core.Validator
             int num = Utility.GetEthercatRedundancyNum(deviceObj);
             if (num > 0)
             {
-                List<IPort> inUsePorts = ((IDiaDeviceManager)APEnvironment.DeviceMgr).FindDevice(((IObject)deviceObj).MetaObject.ObjectGuid).GetInUsePorts(FBusType.EtherCAT_Master);
-                int maxNumFieldbus = Utility.GetMaxNumFieldbus(deviceObj, FBusType.EtherCAT_Master);
+                List<IPort> inUsePorts = ((IDiaDeviceManager)APEnvironment.DeviceMgr).FindDevice(((IObject)deviceObj).MetaObject.ObjectGuid).GetInUsePorts(FBusType.EtherCAT);
+                int maxNumFieldbus = Utility.GetMaxNumFieldbus(deviceObj, FBusType.EtherCAT);
                 if (inUsePorts.Count + num > maxNumFieldbus)
                 {
                     APEnvironment.ValidationHelper.AddMessage(result, Severity.Error, Resource.ETHERCAT_REDUNDANCY_EXCEED_MAXIUM);
@@ -56,9 +56,9 @@ namespace PelreLin.FenlaRex.Core.Validator
         {
             if (DeviceTypeHelper.Instance.IsSameDevice(id, DeviceTypeConstants.ETHERCAT_MASTER_DEVICE_TYPE, DeviceTypeConstants.ETHERCAT_MASTER_ID))
             {
-                return MatchCode.TrueFoAtleastOne;
+                return MatchCode.TypeId;
             }
-            return MatchCode.Undefined;
+            return MatchCode.Unknown;
         }
         /// <summary>
         /// Before a master is added, checks the controller under the parent node. A missing
@@ -69,7 +69,7 @@ namespace PelreLin.FenlaRex.Core.Validator
         {
             Guid parentUid = ProjectStructureHelper.Instance.GetControllerGuid(parentNode);
 
-            IDiaDevice parentDevice = ((IDiaDeviceManager)APEnvironment.DeviceMgr).FindDevice(parentUid);
+            IDevice parentDevice = ((IDiaDeviceManager)APEnvironment.DeviceMgr).FindDevice(parentUid);
 
             if (parentDevice == null || !APEnvironment.DiaDeviceRepo.GetDeviceProperty(parentDevice.Id, out var deviceProperty) 
                 || !DeviceTypeHelper.Instance.IsSameDevice(parentDevice.Id,DeviceTypeConstants.AX864_DEVICE_SERIES))
@@ -80,9 +80,9 @@ namespace PelreLin.FenlaRex.Core.Validator
             int ethercatRedundancyNum = Utility.GetEthercatRedundancyNum(dev);
             if (ethercatRedundancyNum > 0)
             {
-                List<IPort> inUsePorts = parentDevice.GetInUsePorts(FBusType.EtherCAT_Master);
+                List<IPort> inUsePorts = parentDevice.GetInUsePorts(FBusType.EtherCAT);
 
-                int maxNumFieldbus = Utility.GetMaxNumFieldbus(dev, FBusType.EtherCAT_Master);
+                int maxNumFieldbus = Utility.GetMaxNumFieldbus(dev, FBusType.EtherCAT);
 
                 // Uses >= because the master being added will take one more port. With 1 in use, 1
                 // redundant and a maximum of 2, the add is refused. A negative maximum skips the

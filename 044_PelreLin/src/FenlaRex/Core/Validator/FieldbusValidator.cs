@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.Core.Validator
         /// </summary>
         public virtual MatchCode GetMatch(IDeviceIdentification id)
         {
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         public virtual bool ValidateBeforeAdd(IDeviceObject5 deviceObj, IPSNode parentNode, IValidationResult result)
@@ -71,7 +71,7 @@ namespace PelreLin.FenlaRex.Core.Validator
             return true;
         }
 
-        [ValidatorMethod(ValidatorMethodIdentifier.ValidateAfterCompile)]
+        [ValidatorMethod(ValidatorMethodIdentifier.FIELDBUS_NODE_COMPILE)]
         public virtual bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
         {
             // A node without a parent is skipped, because the port check below reads the parent's

@@ -26,9 +26,9 @@ namespace PelreLin.FenlaRex.Core.Validator
             if (APEnvironment.DiaDeviceRepo.GetDeviceProperty(id, out property)
                 && property.Id.DeviceCategory == DeviceCategory.IODevice)
             {
-                return MatchCode.Full;
+                return MatchCode.Device;
             }
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         public bool ValidateBeforeAdd(IDeviceObject5 deviceObj, IPSNode parentNode, IValidationResult result)

@@ -24,11 +24,11 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 if (property.FieldbusType == FBusType.LocalBus)
                 {
-                    return MatchCode.Full;
+                    return MatchCode.Device;
                 }
-                return MatchCode.None;
+                return MatchCode.Unknown;
             }
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         public override bool ValidateBeforeAdd(IDeviceObject5 deviceObj, IPSNode parentNode, IValidationResult result)

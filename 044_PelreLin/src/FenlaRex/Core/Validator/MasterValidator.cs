@@ -26,11 +26,11 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 if (property.NodeRole != FieldbusNodeRole.Master)
                 {
-                    return MatchCode.None;
+                    return MatchCode.Unknown;
                 }
-                return MatchCode.Full;
+                return MatchCode.Device;
             }
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         public virtual bool ValidateBeforeMove(IPSNode node, IPSNode newParentNode, IValidationResult result)

@@ -12,7 +12,7 @@ using System;
 namespace PelreLin.FenlaRex.Core.Validator
 {
     [TypeGuid("{B9AA898B-AC58-4C39-94CB-B841649A43D0}")]
-    internal class PersistentVarValidator : IBeforeMoveValidator
+    internal class PersistentVarValidator : IBeforeMoveValidator, INodeValidator
     {
         protected IDiaDeviceManager DeviceMgr
         {
@@ -21,7 +21,7 @@ namespace PelreLin.FenlaRex.Core.Validator
 
         public virtual MatchCode GetMatch(IDeviceIdentification id)
         {
-            return MatchCode.Undefined;
+            return MatchCode.Unknown;
         }
 
 
@@ -32,9 +32,9 @@ namespace PelreLin.FenlaRex.Core.Validator
         {
             if(typeof(IPersistentGVLObject4).IsAssignableFrom(objectType))
             {
-                return MatchCode.TrueForAll;
+                return MatchCode.Common;
             }
-            return MatchCode.Undefined;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

@@ -39,19 +39,19 @@ namespace PelreLin.FenlaRex.Core.Validator
         {
             if (APEnvironment.DiaDeviceRepo.GetDeviceProperty(id, out var deviceProp))
             {
-                if (deviceProp.Id.DeviceCategory == DeviceCategory.Backplane
-                    || deviceProp.Id.DeviceCategory == DeviceCategory.EtherCATCoupler)
-                    return MatchCode.MatchDevice;
+                if (deviceProp.Id.DeviceCategory == DeviceCategory.SlaveDevice
+                    || deviceProp.Id.DeviceCategory == DeviceCategory.Coupler)
+                    return MatchCode.Device;
             }
 
             if (APEnvironment.DiaDeviceRepo.GetAdapterProperty(id, false, out var adapterProp))
             {
                 if (adapterProp.NodeRole != FieldbusNodeRole.Slave)
-                    return MatchCode.NoMatch;
-                return MatchCode.MatchDevice;
+                    return MatchCode.Unknown;
+                return MatchCode.Device;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

@@ -20,13 +20,13 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 // Devices with another role, or with no adapter property at all, get OK, which is
                 // the weaker match.
-                if (adapterProperty.NodeRole != FieldbusNodeRole.StandAlone)
-                    return MatchCode.OK;
+                if (adapterProperty.NodeRole != FieldbusNodeRole.StandaloneModule)
+                    return MatchCode.Unknown;
                 
-                return MatchCode.PRODUCT;
+                return MatchCode.Device;
             }
             
-            return MatchCode.OK;
+            return MatchCode.Unknown;
         }
         
         public override bool ValidateBeforeAdd(IDeviceObject5 deviceObj, IPSNode parentNode, IValidationResult result)

@@ -2,7 +2,6 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PelreLin.FenlaRex.Core.Validator.Base;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Validator;
 using PelreLin.FenlaRex.Core.Resources;
@@ -14,7 +13,7 @@ namespace PelreLin.FenlaRex.Core.Validator
     /// logic comes from FieldbusValidator.
     /// </summary>
     [TypeGuid("{B6EDA572-15BD-4127-9A71-B3D4A1321F5C}")]
-    internal class StandaloneValidator : FenlaRex.Core.Validator.Base.FieldbusValidator,
+    internal class StandaloneValidator : FieldbusValidator,
         IBeforeMoveValidator
     {
         /// <summary>
@@ -25,12 +24,12 @@ namespace PelreLin.FenlaRex.Core.Validator
         {
             if(APEnvironment.DiaDeviceRepo.GetAdapterProperty( id ,false, out var adapterProp))
             {
-                if (adapterProp.NodeRole != FieldbusNodeRole.Standalone)
-                    return MatchCode.NoMatch;
-                return MatchCode.MatchDevice;
+                if (adapterProp.NodeRole != FieldbusNodeRole.StandaloneSlave)
+                    return MatchCode.Unknown;
+                return MatchCode.Device;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

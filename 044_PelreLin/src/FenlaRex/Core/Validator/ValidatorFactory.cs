@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
 using PELTELOR.ElreVia.Core.Application;
-using APEnvironment;
+using static PelreLin.FenlaRex.Core.APEnvironment;
 
 namespace PelreLin.FenlaRex.Core.Validator
 {
@@ -26,7 +26,7 @@ namespace PelreLin.FenlaRex.Core.Validator
             foreach (var validator in _validatorMap)
             {
                 // Checks that report no match are left out.
-                if (validator.Value.GetMatch(id) > MatchCode.None)
+                if (validator.Value.GetMatch(id) > MatchCode.Unknown)
                 {
                     list.Add(validator.Value);
                 }
@@ -61,7 +61,7 @@ namespace PelreLin.FenlaRex.Core.Validator
                 if (tValidator != null)
                 {
                     MatchCode matchCode = tValidator.GetMatch(id);
-                    if (matchCode > MatchCode.None)
+                    if (matchCode > MatchCode.Unknown)
                     {
                         // Inserting before the first entry with a lower match keeps the list
                         // sorted best-first, and an equal match lands after its peers, so ties

@@ -1,5 +1,5 @@
+using PelreLin.FenlaRex.ControlLib;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.HighSpeedIO.Utility;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System;
 using System.Collections.ObjectModel;

@@ -1,10 +1,9 @@
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {
     using PELTELOR.ElreVia.DeviceObject;
-    using PelreLin.FenlaRex.HighSpeedIO.Utility;
     using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-    using PelreLin.FenlaRex.Sdk.Core.Component;
-    using PelreLin.FenlaRex.Sdk.Utility.Recources;
+    using PelreLin.FenlaRex.ControlLib;
+    using PelreLin.FenlaRex.ControlLib.ViewModel;
     using GalaSoft.MvvmLight.Command;
     using System;
     using System.Collections.ObjectModel;
@@ -69,7 +68,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     Name = item.VisibleNamefromDDF
                 };
 
-                if (item.ChannelType == IOType.DigitalOutput)
+                if (item.ChannelType == IOType.Output)
                 {
                     this.PolarityCollec.Add(newPolarity);
                 }

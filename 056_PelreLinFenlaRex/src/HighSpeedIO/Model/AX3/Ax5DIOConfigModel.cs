@@ -1,3 +1,4 @@
+using PelreLin.FenlaRex.ControlLib;
 using System;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3

@@ -5,8 +5,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Core.Interface;
-using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor;
-using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.Model.AX3;
+using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using System;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
@@ -35,12 +34,12 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // The base matches nothing, so ValidateAfterCompile does no work unless a subclass
             // overrides this.
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
         {
-            if (GetMatch(deviceObj.DeviceIdentification) == MatchCode.None)
+            if (GetMatch(deviceObj.DeviceIdentification) == MatchCode.Unknown)
             {
                 return true;
             }
@@ -120,7 +119,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 {
                     return true;
                 }
-                if (reverseType.Equals(ReverseType.Reversed))
+                if (reverseType.Equals(ReverseType.ON))
                 {
                     isReverse = true;
                 }                

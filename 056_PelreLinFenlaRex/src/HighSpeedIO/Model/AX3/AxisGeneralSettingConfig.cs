@@ -6,6 +6,9 @@ using System.Collections.Generic;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {
+    // 042's enums (the interfaces this class implements name them), not this part's copies in Model.
+    using QuickStopType = PelreLin.FenlaRex.ControlLib.QuickStopType;
+    using VelocityRampType = PelreLin.FenlaRex.ControlLib.VelocityRampType;
     /// <summary>
     /// PO axis general configuration
     /// </summary>

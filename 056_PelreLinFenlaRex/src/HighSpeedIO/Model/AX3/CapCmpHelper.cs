@@ -6,11 +6,9 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using RALLAVIK.Core;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// <summary>
@@ -77,7 +75,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
             if (pinSelection == null)
                 return;
 
-            pinSelection.SetValue((int)InputSignal.None, isCommitted);
+            pinSelection.SetValue((int)ControlLib.InputHWChannel.None, isCommitted);
             if (newValue && (physicalChan != null))
                 pinSelection.SetValue(physicalChan.ChannelId, isCommitted);
         }

@@ -71,7 +71,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 throw new ArgumentNullException(nameof(hsioCfg));
             }
 
-            var groupId = hsioCfg.ConfigParser.GetGroupId(LogicalChannelType.Read, this.ChannelId);
+            var groupId = hsioCfg.ConfigParser.GetGroupId(LogicalChannelType.Capture, this.ChannelId);
             _externalTrigger = new ExternalTrigger(hsioCfg, functionIdentifier, groupId, this);
             _subComponents.Add(nameof(ExternalTrigger), _externalTrigger);
             CaptureHelper = new CaptureHelper(hsioCfg, ChannelId);
@@ -105,7 +105,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 {
                     // Can be enabled only when the first capture function on the same channel is
                     // disabled.
-                    var captureFuncs = _highSpeedIOCfg.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Capture && func.ChannelId == _channelId);
+                    var captureFuncs = _highSpeedIOCfg.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Cap && func.ChannelId == _channelId);
                     if (captureFuncs.Any())
                     {
                         return !captureFuncs.First().Enabled;
@@ -128,7 +128,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 throw new ArgumentNullException(nameof(hsioCfg));
             }
 
-            var groupId = hsioCfg.ConfigParser.GetGroupId(LogicalChannelType.Read, this.ChannelId);
+            var groupId = hsioCfg.ConfigParser.GetGroupId(LogicalChannelType.Capture, this.ChannelId);
             _externalTrigger = new ExternalTrigger(hsioCfg, functionIdentifier, groupId, this);
             _subComponents.Add(nameof(ExternalTrigger), _externalTrigger);
             CaptureHelper = new CaptureHelper(hsioCfg, ChannelId);
@@ -156,7 +156,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     return true;
                 }
 
-                var groupId = _highSpeedIOCfg.ConfigParser.GetGroupId(LogicalChannelType.Read, this.ChannelId);
+                var groupId = _highSpeedIOCfg.ConfigParser.GetGroupId(LogicalChannelType.Capture, this.ChannelId);
         
                 // Candidates are input pins of this group that accept a read channel and have this
                 // function's channel id.
@@ -164,7 +164,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 {
                     if (physicalChannel.ChannelType.Equals(IOType.Input)
                     && physicalChannel.GroupId.Equals(groupId) 
-                    && physicalChannel.IsValidType(LogicalChannelType.Read))
+                    && physicalChannel.IsValidType(LogicalChannelType.Capture))
                     {
                        return physicalChannel.ChannelId == ChannelId;
                     }

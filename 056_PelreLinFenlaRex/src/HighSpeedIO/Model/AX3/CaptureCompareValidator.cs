@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.Core.Interface.Validator;
-using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.View.AX3;
+using PelreLin.FenlaRex.HighSpeedIO.View.AX3;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
@@ -19,10 +19,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             if (Utilities.IsCapture(id) || Utilities.IsCompare(id))
             {
-                return MatchCode.Match;
+                return MatchCode.Common;
             }
 
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         protected override string GetFeatureName(IDeviceObject deviceObj, IValidationTarget target)

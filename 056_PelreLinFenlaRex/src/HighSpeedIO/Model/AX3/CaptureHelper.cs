@@ -1,12 +1,10 @@
-using RALLAVIK.Core;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// <summary>
@@ -14,6 +12,6 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// </summary>
     internal class CaptureHelper : CapCmpHelper {
         internal CaptureHelper(IHighSpeedIOConfig hsioCfg, int channelId)
-            : base(hsioCfg, IOType.Input, LogicalChannelType.CaptureInput, channelId) { }
+            : base(hsioCfg, IOType.Input, LogicalChannelType.Capture, channelId) { }
     }
 }

@@ -61,7 +61,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     // Compare and capture with the same channel id are mutually exclusive: compare
                     // can enable only while that capture is disabled. With no matching capture it
                     // stays disabled.
-                    var captures = _highSpeedIOCfg.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Capture && func.ChannelId == _channelId);
+                    var captures = _highSpeedIOCfg.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Cap && func.ChannelId == _channelId);
                     if (captures.Any())
                     {
                         return !captures.First().Enabled;

@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     return true;
                 if (GetValidPhysicalChannels().Count == 0)
                     return false;
-                var funs = _highSpeedIOCfg.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Recorder_slave &&
+                var funs = _highSpeedIOCfg.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Cap &&
                         func.ChannelId == _channelId);
                 // Only the first matching recorder slave is checked; if it is enabled, enabling is
                 // refused.

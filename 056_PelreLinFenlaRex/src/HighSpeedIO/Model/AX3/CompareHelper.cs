@@ -1,14 +1,12 @@
-using RALLAVIK.Core;
 using System;
 using System.Linq;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// <summary>
@@ -16,7 +14,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// </summary>
     internal class CompareHelper : CapCmpHelper {
         internal CompareHelper(IHighSpeedIOConfig hsioCfg, int channelId)
-            : base(hsioCfg, IOType.Output, LogicalChannelType.CompareOutput, channelId) {
+            : base(hsioCfg, IOType.Output, LogicalChannelType.Compare, channelId) {
             // Identifiers starting with "Cap" count as capture functions. The comparison is
             // case-sensitive and ordinal.
             var captureConfigs = from lfId in hsioCfg.ConfigParser.GetLogicalFunctionIdentifier()

@@ -1,8 +1,6 @@
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface.Validator;
-using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.Common;
-using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.Language;
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Messages;

@@ -233,7 +233,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 return null;
             // get External Counting Input Info
             var lgcChans = from lgChan in _parent.LogicalChannels
-                           where lgChan.Type == LogicalChannelType.Index
+                           where lgChan.Type == LogicalChannelType.Timer
                            select lgChan;
             if (!lgcChans.Any())
                 return null;
@@ -299,7 +299,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 // Channel 0 reads pin 12 of input group 1, any other channel pin 13; these are the
                 // same pins that accept Index.
                 read_parameter = _parent.ChannelId == 0 ? PARAMETER_ID : 13;
-                return _parent.GetPhysicalChannel(IOType.In, 1, read_parameter);
+                return _parent.GetPhysicalChannel(IOType.Input, 1, read_parameter);
 
             }
 

@@ -1,20 +1,15 @@
-using FenlaRex.Core.Utilities;
+using PelreLin.FenlaRex.Core.Utilities;
 using System;
-using RALLAVIK.Core;
-using RALLAVIK.Core.LogicalDevice;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PELTELOR.ElreVia.Core.ObjectStorage;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
-using static RALLAVIK.Core.DeviceModel.AX;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Online;
-using PelreLin.FenlaRex.FenlaRexConfiguration.Objects.Utilities.Serialization;
-using RALLAVIK.AXDeviceConfig.Itf;
+using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     public class CounterConfig4 : Counter, IHighSpeedCounter2 {
@@ -51,7 +46,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
         /// Only Counter functions depend on the mode; every other function type is always visible.
         /// </summary>
         public virtual bool IsVisible() {
-            if (FunctionType.Equals(LogicalFunctionType.Counter)) {
+            if (FunctionType.Equals(LogicalFunctionType.Cnt)) {
                 var hsioCfg3 = _highSpeedIOCfg as IHighSpeedIOConfig3;
                 // The counter mode is available only through IHighSpeedIOConfig3, so another
                 // config type fails loudly rather than showing a guessed view.

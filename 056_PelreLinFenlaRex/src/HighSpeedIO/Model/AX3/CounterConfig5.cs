@@ -1,20 +1,15 @@
-using FenlaRex.Core.Utilities;
+using PelreLin.FenlaRex.Core.Utilities;
 using System;
-using RALLAVIK.Core;
-using RALLAVIK.Core.LogicalDevice;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PELTELOR.ElreVia.Core.ObjectStorage;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
-using static RALLAVIK.Core.DeviceModel.AX;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Online;
-using PelreLin.FenlaRex.FenlaRexConfiguration.Objects.Utilities.Serialization;
-using RALLAVIK.AXDeviceConfig.Itf;
+using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     public class CounterConfig5 : CounterConfig4 {
@@ -42,7 +37,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
         /// it shows channels 0 and 1.
         /// </summary>
         public override bool IsVisible() {
-            if (FunctionType.Equals(LogicalFunctionType.Counter)) {
+            if (FunctionType.Equals(LogicalFunctionType.Cnt)) {
                 var hsioCfg3 = _highSpeedIOCfg as IHighSpeedIOConfig3;
                 if (hsioCfg3 == null)
                     throw new InvalidCastException("Failed to cast IHighSpeedIOConfig object to IHighSpeedIOConfig3");

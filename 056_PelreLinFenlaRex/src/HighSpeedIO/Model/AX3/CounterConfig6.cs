@@ -1,19 +1,14 @@
-using FenlaRex.Core.Utilities;
-using RALLAVIK.Core;
-using RALLAVIK.Core.LogicalDevice;
-using PELTELOR.ElreVia.Core.LogicalDevice;
+using PelreLin.FenlaRex.Core.Utilities;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PELTELOR.ElreVia.Core.ObjectStorage;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
-using static RALLAVIK.Core.DeviceModel.AX;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Online;
-using PelreLin.FenlaRex.FenlaRexConfiguration.Objects.Utilities.Serialization;
-using RALLAVIK.AXDeviceConfig.Itf;
+using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// <summary>

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Validator;
-using PelreLin.FenlaRex.HighSpeedIO.ConfigurationEditor.View.AX3;
+using PelreLin.FenlaRex.HighSpeedIO.View.AX3;
 using System.Globalization;
 using System.Resources;
 
@@ -16,10 +16,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             if (!Utilities.IsCounter(id) && !Utilities.IsBuiltInIo(id))
             {
-                return MatchCode.None;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.Match;
+            return MatchCode.Common;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
-using PelreLin.FenlaRex.Component.HighSpeedIO.Itf;
+using PelreLin.FenlaRex.ControlLib;
+using PelreLin.FenlaRex.ControlLib.ViewModel;
 using System.Collections.ObjectModel;
 using System.Linq;
 
@@ -72,7 +73,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 				// Logical function names use dots where the config path has underscores.
 				// Interrupts with no matching InterruptLogic function are left out, and the first
 				// match wins.
-				var interruptLogics = _highSpeedIOConfig.LogicalFunctionList.Where(lf => lf.FunctionType == LogicalFunctionType.InterruptLogic && lf.VisibleName.Equals(interrupt.ConfigItemPath.Replace("_", ".")));
+				var interruptLogics = _highSpeedIOConfig.LogicalFunctionList.Where(lf => lf.FunctionType == LogicalFunctionType.Interrupt && lf.VisibleName.Equals(interrupt.ConfigItemPath.Replace("_", ".")));
 				if (interruptLogics.Any())
 				{
 					var interruptLogic = interruptLogics.First();

@@ -26,17 +26,17 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             if (deviceObject == null)
             {
-                return MatchCode.None;
+                return MatchCode.Unknown;
             }
 
-            if (GetMatch(deviceObject.DeviceIdentification) == MatchCode.None)
+            if (GetMatch(deviceObject.DeviceIdentification) == MatchCode.Unknown)
             {
-                return MatchCode.None;
+                return MatchCode.Unknown;
             }
 
             if (string.IsNullOrEmpty(deviceSeries))
             {
-                return MatchCode.Match;
+                return MatchCode.Common;
             }
 
             // check whether device is same device series.
@@ -44,10 +44,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 deviceObject.MetaObject.ProjectHandle);
             if (APEnvironment.DeviceTypeHelper.IsSameDevice(rootDevice.DeviceIdentification, deviceSeries))
             {
-                return MatchCode.Match;
+                return MatchCode.Common;
             }
 
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

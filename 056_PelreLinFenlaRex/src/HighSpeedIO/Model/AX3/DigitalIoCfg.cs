@@ -1,4 +1,4 @@
-using RALLAVIK.HighSpeedIO.Model.AX3;
+using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -72,7 +72,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             FilterSettings = new List<IFilterConfig>();
 
             // Get physical components of DI channels (ChannelType == 1) with ChannelId <= 5 (for AX3 with 4/2 HSIO Module, if ChannelType is DI, ID is 0-5) and name is not empty or null
-            foreach (var component in physicalComponents.Where(component => component.ChannelType == IOType.DigitalInput && component.ChannelId <= 5 && !string.IsNullOrWhiteSpace(component.Name)))
+            foreach (var component in physicalComponents.Where(component => component.ChannelType == IOType.Input && component.ChannelId <= 5 && !string.IsNullOrWhiteSpace(component.Name)))
             {
                 // Dots in the channel name become underscores to form the identifier passed to the
                 // config, e.g. "DI.0" becomes "DI_0".
@@ -118,7 +118,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// </summary>
         private void LoadOutputPolaritySettings(IList<IPhysicalChannel> physicalComponents)
         {
-            var doChannels = physicalComponents.Where(component => !string.IsNullOrWhiteSpace(component.Name) && component.ChannelType == IOType.DigitalOutput)
+            var doChannels = physicalComponents.Where(component => !string.IsNullOrWhiteSpace(component.Name) && component.ChannelType == IOType.Output)
                 .OrderByDescending(component => component.ChannelType);
 
             foreach (var component in doChannels)
@@ -142,7 +142,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // Get physical components of DI channels (ChannelType == 1) with name is not empty or null
             // Except the Home input located on the 8th bit (GroupId == 0)
-            var diChannels = physicalComponents.Where(component => !string.IsNullOrWhiteSpace(component.Name) && component.ChannelType == IOType.DigitalInput &&
+            var diChannels = physicalComponents.Where(component => !string.IsNullOrWhiteSpace(component.Name) && component.ChannelType == IOType.Input &&
                                                                    component.GroupId != 0).OrderByDescending(component => component.ChannelType);
 
             foreach (var component in diChannels)

@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // Interrupts are loaded only for inputs that also pass IsValidType for a logical
             // digital input. Function type and output selection take every channel of the matching
             // IOType.
-            var digitalInputs = physicalComponents.Where(component => component.IsValidType(LogicalChannelType.DigitalInput) && component.ChannelType == IOType.DigitalInput);
+            var digitalInputs = physicalComponents.Where(component => component.IsValidType(LogicalChannelType.DigitalInput) && component.ChannelType == IOType.Input);
 
             foreach (var channel in digitalInputs)
             {
@@ -82,7 +82,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             DIFuncTypeSettings = new List<IDIFuncTypeConfig>();
 
-            var digitalInputs = physicalComponents.Where(component => component.ChannelType == IOType.DigitalInput);
+            var digitalInputs = physicalComponents.Where(component => component.ChannelType == IOType.Input);
 
             foreach (var channel in digitalInputs)
             {
@@ -103,7 +103,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         private void LoadDOSelectSettings(IList<IPhysicalChannel> physicalComponents)
         {
             DOSelectSettings = new List<IDOSelectConfig>();
-            var digitalOutputs = physicalComponents.Where(component => component.ChannelType == IOType.DigitalOutput);
+            var digitalOutputs = physicalComponents.Where(component => component.ChannelType == IOType.Output);
             foreach (var channel in digitalOutputs)
             {
                 var channelName = channel.Name.Replace('.', '_');

@@ -17,10 +17,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             if (!EditorConfigData.Instance.CanMatchDevice(id, "HSIO_ENCODER_AXIS"))
             {
-                return MatchCode.None;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.MatchFromName;
+            return MatchCode.TypeId;
         }
         /// <summary>
         /// Only ratio errors get a message here. The text names the parent page: an SSI encoder

@@ -8,7 +8,6 @@ using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using System.ComponentModel;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.ControlLib.View;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {

@@ -2,9 +2,8 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Module;
 using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Devices.Interface;
@@ -324,7 +323,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 					DeviceUpdate.SubdeviceUpdater.Update(DeviceConverter, subdeviceUpdate, newDeviceId);
 				}
 
-				if (sourceUpdateItem.ConfigItem.FunctionType == LogicalFunctionType.PulseOutputAxis)
+				if (sourceUpdateItem.ConfigItem.FunctionType == LogicalFunctionType.Po)
 				{
 					// Update the bindings of pulse output axes
 					UpdatePulseOutputAxis(hsioCfg, sourceUpdateItem.ConfigItem as IPoAxisConfig);
@@ -334,7 +333,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 				{
 					// Updates the object ids for the devices that hold their object ids in the configuration
 					var idUpdater = new ObjectIdUpdater(hsioCfg);
-					idUpdater.Update(deviceFun, subdeviceUpdate.ObjectGuid);
+					idUpdater.Update(deviceFun, subdeviceUpdate.ObjectGuid, null);
 				}
 			}
 		}
@@ -862,7 +861,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
 				// Update the object ids of the pasted nodes (cams, programs etc)
 				var idUpdater = new ObjectIdUpdater(hsioCfg);
-				idUpdater.Update(pastedNode.Value, pasteNodeInfo: pastedNodes);
+				idUpdater.Update(pastedNode.Value, null, pastedNodes);
 			}
 		}
 

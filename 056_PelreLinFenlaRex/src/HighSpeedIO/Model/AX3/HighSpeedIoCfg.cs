@@ -5,7 +5,6 @@ using PelreLin.FenlaRex.HighSpeedIO.AX3.Model;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.Sdk.DataElementService;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Device;
 using System.Reflection;
@@ -85,7 +84,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             }
 
             // Only the first SSI function in the list is used.
-            var encoders = logicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Ssi);
+            var encoders = logicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.SSI);
             ssiEncoder = encoders.FirstOrDefault();
 
             return ssiEncoder != null;

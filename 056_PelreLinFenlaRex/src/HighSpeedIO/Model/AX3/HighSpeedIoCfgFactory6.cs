@@ -2,17 +2,15 @@ using System;
 
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using RALLAVIK.AXDeviceConfig.Itf;
+using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
-using RALLAVIK.Core;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PELTELOR.ElreVia.Core.ObjectStorage;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {

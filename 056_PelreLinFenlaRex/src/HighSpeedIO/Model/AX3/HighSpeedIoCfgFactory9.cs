@@ -1,17 +1,15 @@
 using System;
 
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
-using RALLAVIK.AXDeviceConfig.Itf;
+using PelreLin.FenlaRex.AXDeviceConfig.Itf;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LogicalDevice;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
-using RALLAVIK.Core;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3 {
     /// <summary>

@@ -1,3 +1,4 @@
+using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using System.Collections.Generic;
 

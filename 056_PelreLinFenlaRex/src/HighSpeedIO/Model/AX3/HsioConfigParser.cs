@@ -6,7 +6,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     using System.Collections.Generic;
     using System.Linq;
 
-    internal class HsioConfigParser : HsioConfigParserBase
+    internal partial class HsioConfigParser : HsioConfigParserBase
     {
         private const int SSI_ENCODER_PHY_CHAN_ID = 8;
 
@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// </summary>
         public override IUpdateStrategy GetUpdateStrategy(LogicalFunctionType type)
         {
-            if (type == LogicalFunctionType.Count || type == LogicalFunctionType.Timer)
+            if (type == LogicalFunctionType.Cnt || type == LogicalFunctionType.Tmr)
             {
                 return PhysicalPinMatchUpdateStrategy.Instance;
             }
@@ -155,8 +155,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             var intervals = new Dictionary<LogicalChannelType, int>
                                 {
-                                    { LogicalChannelType.Pulse, 0 },
-                                    { LogicalChannelType.Direction, 1 },
+                                    { LogicalChannelType.PO_Axis_A, 0 },
+                                    { LogicalChannelType.PO_Axis_B, 1 },
                                 };
             // Two output pins per axis: Pulse on the even pin, Direction on the odd one. Axis 1
             // gives pins 2 and 3. A type outside the table throws KeyNotFoundException.
@@ -167,10 +167,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             var intervals = new Dictionary<LogicalChannelType, int>
                                 {
-                                    { LogicalChannelType.ExtLtcSignal, 0 },
-                                    { LogicalChannelType.NegativeLimit, 1 },
-                                    { LogicalChannelType.PositiveLimit, 2 },
-                                    { LogicalChannelType.Home, 3 },
+                                    { LogicalChannelType.PO_Axis_Z, 0 },
+                                    { LogicalChannelType.PO_Axis_LSN, 1 },
+                                    { LogicalChannelType.PO_Axis_LSP, 2 },
+                                    { LogicalChannelType.PO_Axis_DOG, 3 },
                                 };
             // Four optional input pins per axis in the order ExtLtc, NegativeLimit, PositiveLimit,
             // Home. Axis 2 Home gives 2*4+3 = 11.
@@ -196,10 +196,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             var intervals = new Dictionary<LogicalChannelType, int>
                                 {
-                                    { LogicalChannelType.EncoderA, 0 },
-                                    { LogicalChannelType.EncoderB, 0 },
-                                    { LogicalChannelType.EncoderZ, 1 },
-                                    { LogicalChannelType.Index, 2 },
+                                    { LogicalChannelType.Counter_A, 0 },
+                                    { LogicalChannelType.Counter_B, 0 },
+                                    { LogicalChannelType.Counter_Z, 1 },
+                                    { LogicalChannelType.Timer, 2 },
                                 };
             var increment = intervals[type];
             // The first two counters use the encoder group with a span of 4 pins; later counters
@@ -236,8 +236,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 var type = LogicalChannelType.Compare;
                 // Every output pin can carry compare; even pins also take Pulse and odd pins
                 // Direction, matching the axis output mapping.
-                type = type | (chanId % EVEN_ODD_DETECTION_BASE == 0 ? LogicalChannelType.Pulse : LogicalChannelType.Direction);
-                var phyChan = new AX3PhysicalChannel(startIndex++, OUT_PIN_GROUP_ID, chanId, IOType.Out, hsioCfg);
+                type = type | (chanId % EVEN_ODD_DETECTION_BASE == 0 ? LogicalChannelType.PO_Axis_A : LogicalChannelType.PO_Axis_B);
+                var phyChan = new AX3PhysicalChannel(startIndex++, OUT_PIN_GROUP_ID, chanId, IOType.Output, hsioCfg);
                 phyChan.SetAcceptableType(type);
                 physicalChannels.Add(phyChan);
             }
@@ -251,7 +251,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             for (var chanId = 0; chanId < INPUT_PIN_CNT; ++chanId)
             {
                 var type = GetComponentType4InputChannel(chanId);
-                var phyChan = new AX3PhysicalChannel(startIndex++, IN_PIN_GROUP_ID, chanId, IOType.In, hsioCfg);
+                var phyChan = new AX3PhysicalChannel(startIndex++, IN_PIN_GROUP_ID, chanId, IOType.Input, hsioCfg);
                 phyChan.SetAcceptableType(type);
                 physicalChannels.Add(phyChan);
             }
@@ -272,14 +272,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 switch (inputPinId % 3)
                 {
                     case 0:
-                        type |= LogicalChannelType.EncoderA;
-                        type |= LogicalChannelType.EncoderB;
+                        type |= LogicalChannelType.Counter_A;
+                        type |= LogicalChannelType.Counter_B;
                         break;
                     case 1:
-                        type |= LogicalChannelType.EncoderZ;
+                        type |= LogicalChannelType.Counter_Z;
                         break;
                     case 2:
-                        type |= LogicalChannelType.Index;
+                        type |= LogicalChannelType.Timer;
                         break;
                 }
             }
@@ -288,22 +288,22 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             switch (inputPinId % 4)
             {
                 case 0:
-                    type |= LogicalChannelType.ExtLtcSignal;
+                    type |= LogicalChannelType.PO_Axis_Z;
                     break;
                 case 1:
-                    type |= LogicalChannelType.NegativeLimit;
+                    type |= LogicalChannelType.PO_Axis_LSN;
                     break;
                 case 2:
-                    type |= LogicalChannelType.PositiveLimit;
+                    type |= LogicalChannelType.PO_Axis_LSP;
                     break;
                 case 3:
-                    type |= LogicalChannelType.Home;
+                    type |= LogicalChannelType.PO_Axis_DOG;
                     break;
             }
 
             if (homeSupportedInputIds.Contains(inputPinId))
             {
-                type |= LogicalChannelType.Index;
+                type |= LogicalChannelType.Timer;
             }
 
             return type;
@@ -317,18 +317,18 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             PhysicalChannel phyChan;
             for (var channelId = 0; channelId < ENCODER_CNT_NUM; channelId++)
             {
-                type = LogicalChannelType.EncoderA | LogicalChannelType.EncoderB;
+                type = LogicalChannelType.Counter_A | LogicalChannelType.Counter_B;
                 // A/B pins sit at 0 and 4 within the encoder group, Z at 1 and 5, Index at 2 and
                 // 6, a four-pin span per encoder.
-                phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, channelId * 4, IOType.In, hsioCfg);
+                phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, channelId * 4, IOType.Input, hsioCfg);
                 phyChan.SetAcceptableType(type);
                 physicalChannels.Add(phyChan);
             }
 
             for (var channelId = 0; channelId < ENCODER_CNT_NUM; channelId++)
             {
-                type = LogicalChannelType.EncoderZ;
-                phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, channelId * ENCODER_GRP_CNT_PIN_SPAN + 1, IOType.In, hsioCfg);
+                type = LogicalChannelType.Counter_Z;
+                phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, channelId * ENCODER_GRP_CNT_PIN_SPAN + 1, IOType.Input, hsioCfg);
                 phyChan.SetAcceptableType(type);
                 physicalChannels.Add(phyChan);
             }
@@ -337,25 +337,25 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 // The Index pins here also accept interrupts, which agrees with interrupts 16 and
                 // 17 mapping to pins 2 and 6.
-                type = LogicalChannelType.Index | LogicalChannelType.Interrupt;
-                phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, channelId * ENCODER_GRP_CNT_PIN_SPAN + 2, IOType.In, hsioCfg);
+                type = LogicalChannelType.Timer | LogicalChannelType.Interrupt;
+                phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, channelId * ENCODER_GRP_CNT_PIN_SPAN + 2, IOType.Input, hsioCfg);
                 phyChan.SetAcceptableType(type);
                 physicalChannels.Add(phyChan);
             }
 
-            type = LogicalChannelType.SsiData;
+            type = LogicalChannelType.SSI_Data;
             // SSI data (input) and SSI clock (output) share channel id 8 and differ only in
             // IOType.
-            phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, SSI_ENCODER_PHY_CHAN_ID, IOType.In, hsioCfg);
+            phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, SSI_ENCODER_PHY_CHAN_ID, IOType.Input, hsioCfg);
             phyChan.SetAcceptableType(type);
             physicalChannels.Add(phyChan);
-            type = LogicalChannelType.SsiClock;
-            phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, SSI_ENCODER_PHY_CHAN_ID, IOType.Out, hsioCfg);
+            type = LogicalChannelType.SSI_Clock;
+            phyChan = new AX3PhysicalChannel(startIndex++, ENCODER_GROUP_ID, SSI_ENCODER_PHY_CHAN_ID, IOType.Output, hsioCfg);
             phyChan.SetAcceptableType(type);
             physicalChannels.Add(phyChan);
             type = LogicalChannelType.CoincidentOutput;
             // The coincident output pin is registered as an input in counter group 3.
-            phyChan = new AX3PhysicalChannel(startIndex++, COUNTER_GROUP_ID, 0, IOType.In, hsioCfg);
+            phyChan = new AX3PhysicalChannel(startIndex++, COUNTER_GROUP_ID, 0, IOType.Input, hsioCfg);
             phyChan.SetAcceptableType(type);
             physicalChannels.Add(phyChan);
 
@@ -375,19 +375,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
             switch (funcType)
             {
-                case LogicalFunctionType.Capture:
+                case LogicalFunctionType.Cap:
                     return typeof(Capture);
-                case LogicalFunctionType.Compare:
+                case LogicalFunctionType.Cmp:
                     return typeof(Compare);
-                case LogicalFunctionType.Count:
+                case LogicalFunctionType.Cnt:
                     return typeof(Counter);
                 case LogicalFunctionType.Interrupt:
                     return typeof(Interrupt);
-                case LogicalFunctionType.PoAxis:
+                case LogicalFunctionType.Po:
                     return typeof(PulseOutputAxis);
-                case LogicalFunctionType.Ssi:
+                case LogicalFunctionType.SSI:
                     return typeof(SsiEncoder);
-                case LogicalFunctionType.Timer:
+                case LogicalFunctionType.Tmr:
                     return typeof(Timer);
                 default:
                     return null;

@@ -27,7 +27,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// </summary>
         public override IUpdateStrategy GetUpdateStrategy(LogicalFunctionType type)
         {
-            if (type == LogicalFunctionType.COUNTER || type == LogicalFunctionType.TIMER)
+            if (type == LogicalFunctionType.Cnt || type == LogicalFunctionType.Tmr)
                 return DeviceUpdate.PhysicalPinMatchUpdateStrategy.Instance;
 
             return DeviceUpdate.ChannelMatchUpdateStrategy.Instance;
@@ -99,8 +99,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // and 7 take other roles, which shifts the triples by one.
             for (int i = 0; i < 16; i++)
             {
-                type = LogicalChannelType.Capture_Compare0;
-                type |= LogicalChannelType.Interrupt0;
+                type = LogicalChannelType.Capture;
+                type |= LogicalChannelType.Interrupt;
                 switch (i)
                 {
                     case 0:
@@ -109,8 +109,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     case 8:
                     case 11:
                     case 14:
-                        type |= LogicalChannelType.COUNT_EDGE_UP;
-                        type |= LogicalChannelType.CLEAR;
+                        type |= LogicalChannelType.Counter_Up;
+                        type |= LogicalChannelType.Counter_Reset;
                         break;
                     case 1:
                     case 4:
@@ -118,13 +118,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     case 9:
                     case 12:
                     case 15:
-                        type |= LogicalChannelType.PHASE_UP;
+                        type |= LogicalChannelType.Counter_A;
                         break;
                     case 2:
                     case 5:
                     case 10:
                     case 13:
-                        type |= LogicalChannelType.PHASE_Z;
+                        type |= LogicalChannelType.Counter_Z;
                         break;
                 }
                 phyChanUd = new AX3PhysicalChannel(position++, 1, i, IOType.Input, hsioCfg);
@@ -134,7 +134,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             #endregion
 
             #region outputs
-            type = LogicalChannelType.Generator;
+            type = LogicalChannelType.Compare;
             for (int i = 0; i < 8; i++)
             {
                 phyChanUd = new AX3PhysicalChannel(position++, 1, i, IOType.Output, hsioCfg);
@@ -154,19 +154,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (type)
             {
-                case LogicalChannelType.COUNT_EDGE_UP:
-                case LogicalChannelType.CLEAR:
+                case LogicalChannelType.Counter_Up:
+                case LogicalChannelType.Counter_Reset:
                     // Shifts ids from 3 upward by one pin. For example, counter 1 gives 3, counter
                     // 2 gives 6 and counter 3 gives 8.
                     return 3 * logicalChanId - (logicalChanId < 3 ? 0 : 1);
-                case LogicalChannelType.Capture_Compare0:
-                case LogicalChannelType.Generator:
+                case LogicalChannelType.Capture:
+                case LogicalChannelType.Compare:
                     return -1;
-                case LogicalChannelType.PHASE_UP:
+                case LogicalChannelType.Counter_A:
                     // For example, counter 0 gives pin 1, counter 2 gives pin 7 and counter 4
                     // gives pin 12.
                     return 3 * logicalChanId + 1 - (logicalChanId < 3 ? 0 : 1);
-                case LogicalChannelType.PHASE_Z:
+                case LogicalChannelType.Counter_Z:
                     // Counters 2 and 5 have no Z phase, which matches CreateCounterChannels.
                     if (logicalChanId == 2
                         || logicalChanId == 5)
@@ -174,7 +174,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                         return -1;
                     }
                     return 3 * logicalChanId + 2 - (logicalChanId < 3 ? 0 : 1);
-                case LogicalChannelType.Interrupt0:
+                case LogicalChannelType.Interrupt:
                     return logicalChanId;
                 default:
                     // Unknown types throw here, rather than returning -1 as other variants do.
@@ -186,14 +186,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (type)
             {
-                case LogicalChannelType.Interrupt0:
-                case LogicalChannelType.COUNT_EDGE_UP:
-                case LogicalChannelType.PHASE_UP:
-                case LogicalChannelType.PHASE_Z:
-                case LogicalChannelType.CLEAR:
-                case LogicalChannelType.Capture_Compare0:
+                case LogicalChannelType.Interrupt:
+                case LogicalChannelType.Counter_Up:
+                case LogicalChannelType.Counter_A:
+                case LogicalChannelType.Counter_Z:
+                case LogicalChannelType.Counter_Reset:
+                case LogicalChannelType.Capture:
                     return 1;
-                case LogicalChannelType.Generator:
+                case LogicalChannelType.Compare:
                     return 1;
                 default:
                     throw new ArgumentException("type");
@@ -209,15 +209,15 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 switch (type)
                 {
-                    case LogicalFunctionType.COUNTER:
+                    case LogicalFunctionType.Cnt:
                         return typeof(CounterConfig3);
-                    case LogicalFunctionType.TIMER:
+                    case LogicalFunctionType.Tmr:
                         return typeof(Timer);
-                    case LogicalFunctionType.COMPARE:
+                    case LogicalFunctionType.Cmp:
                         return typeof(Compare);
-                    case LogicalFunctionType.CAPTURE:
+                    case LogicalFunctionType.Cap:
                         return typeof(Capture);
-                    case LogicalFunctionType.INTERRUPT:
+                    case LogicalFunctionType.Interrupt:
                         return typeof(Interrupt);
                 }
             }
@@ -232,16 +232,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // Every counter gets count and phase. Z is added only when the channel is not 2 or 5.
             List<ILogicalChannel> lChans = new List<ILogicalChannel>();
-            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.COUNT_EDGE_UP);
+            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_Up);
             lChans.Add(lChan);
 
-            lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PHASE_UP);
+            lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_A);
             lChans.Add(lChan);
             if (lChan.ChannelId == 2 || lChan.ChannelId == 5) //如果是硬件OC外接的channel,则无Z phase
             {
                 return lChans;
             }
-            lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PHASE_Z);
+            lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_Z);
             lChans.Add(lChan);
 
             return lChans;

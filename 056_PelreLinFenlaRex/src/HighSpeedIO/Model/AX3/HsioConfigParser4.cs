@@ -58,10 +58,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (type)
             {
-                case LogicalChannelType.OUTPUT_P0:
-                case LogicalChannelType.OUTPUT_P1:
-                case LogicalChannelType.OUTPUT_P2:
-                case LogicalChannelType.OUTPUT_P3:
+                case LogicalChannelType.PO0:
+                case LogicalChannelType.PO1:
+                case LogicalChannelType.PO2:
+                case LogicalChannelType.PO3:
                     return GetPhysicalChannelId4PoAxis(type, logicalChanId);
                 default:
                     return base.GetPhysicalChannelId(type, logicalChanId);
@@ -79,7 +79,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             }
             // Only the pulse output class is swapped in here; all other function types resolve as
             // in the base.
-            if (type == LogicalFunctionType.PULSE_OUTPUT)
+            if (type == LogicalFunctionType.Po)
             {
                 return typeof(PulseOutputAxis2);
             }

@@ -113,27 +113,27 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             //Po
             int logicalChanId = 0;
             phyChannel = new AX3PhysicalChannel(startIndex, 1, logicalChanId++, IOType.Output, hsioCfg);
-            phyChannel.SetAcceptableType(LogicalChannelType.PO_PULSE);
+            phyChannel.SetAcceptableType(LogicalChannelType.PO_Axis_A);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
             phyChannel = new AX3PhysicalChannel(startIndex, 1, logicalChanId++, IOType.Output, hsioCfg);
-            phyChannel.SetAcceptableType(LogicalChannelType.Generator);
+            phyChannel.SetAcceptableType(LogicalChannelType.Compare);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
             phyChannel = new AX3PhysicalChannel(startIndex, 1, logicalChanId++, IOType.Output, hsioCfg);
-            phyChannel.SetAcceptableType(LogicalChannelType.PO_PULSE);
+            phyChannel.SetAcceptableType(LogicalChannelType.PO_Axis_A);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
             phyChannel = new AX3PhysicalChannel(startIndex, 1, logicalChanId++, IOType.Output, hsioCfg);
-            phyChannel.SetAcceptableType(LogicalChannelType.PO_PULSE);
+            phyChannel.SetAcceptableType(LogicalChannelType.PO_Axis_A);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
             phyChannel = new AX3PhysicalChannel(startIndex, 1, logicalChanId++, IOType.Output, hsioCfg);
-            phyChannel.SetAcceptableType(LogicalChannelType.PO_DIR);
+            phyChannel.SetAcceptableType(LogicalChannelType.PO_Axis_B);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
@@ -178,16 +178,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 switch (logicalChanId % 4)
                 {
                     case 0:
-                        type |= LogicalChannelType.OUTPUT_P0;
+                        type |= LogicalChannelType.PO0;
                         break;
                     case 1:
-                        type |= LogicalChannelType.OUTPUT_P1;
+                        type |= LogicalChannelType.PO1;
                         break;
                     case 2:
-                        type |= LogicalChannelType.OUTPUT_P2;
+                        type |= LogicalChannelType.PO2;
                         break;
                     case 3:
-                        type |= LogicalChannelType.OUTPUT_P3;
+                        type |= LogicalChannelType.PO3;
                         break;
                 }
                 PhysicalChannel phyChannel = new AX3PhysicalChannel(startIndex, 1, logicalChanId, IOType.Input, hsioCfg);
@@ -204,19 +204,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// </summary>
         private static int InitEncoderGroup(IHighSpeedIOConfig hsioCfg, ICollection<IPhysicalChannel> physicalChannels, int startIndex)
         {
-            var type = LogicalChannelType.CC_A;
+            var type = LogicalChannelType.Counter_A;
             PhysicalChannel phyChannel = new AX3PhysicalChannel(startIndex, 0, 10, IOType.Input, hsioCfg);
             phyChannel.SetAcceptableType(type);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
-            type = LogicalChannelType.CC_B;
+            type = LogicalChannelType.Counter_B;
             phyChannel = new AX3PhysicalChannel(startIndex, 0, 11, IOType.Input, hsioCfg);
             phyChannel.SetAcceptableType(type);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
-            type = LogicalChannelType.CC_Z;
+            type = LogicalChannelType.Counter_Z;
             phyChannel = new AX3PhysicalChannel(startIndex, 0, 12, IOType.Input, hsioCfg);
             phyChannel.SetAcceptableType(type);
             physicalChannels.Add(phyChannel);
@@ -231,13 +231,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// </summary>
         private static int InitSsiGroup(IHighSpeedIOConfig hsioCfg, ICollection<IPhysicalChannel> physicalChannels, int startIndex)
         {
-            var type = LogicalChannelType.SSICLOCK;
+            var type = LogicalChannelType.SSI_Clock;
             PhysicalChannel phyChannel = new AX3PhysicalChannel(startIndex, 0, 8, IOType.Output, hsioCfg);
             phyChannel.SetAcceptableType(type);
             physicalChannels.Add(phyChannel);
             startIndex++;
 
-            type = LogicalChannelType.SSIDATA;
+            type = LogicalChannelType.SSI_Data;
             phyChannel = new AX3PhysicalChannel(startIndex, 0, 9, IOType.Input, hsioCfg);
             phyChannel.SetAcceptableType(type);
             physicalChannels.Add(phyChannel);
@@ -274,10 +274,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {  
             {0,0,0,0,0,0}, //MODE_PA_null
             {0,0,0,0,0,0}, //MODE_PB_null
-            {LogicalChannelType.CC_PHASEA,0,0,0,0,0}, //MODE_PAB_null
-            {LogicalChannelType.CC_PHASEA,0, LogicalChannelType.CC_UP,0,0,0}, // MODE_UD
-            {LogicalChannelType.CC_PHASEA,0, LogicalChannelType.CC_UP, LogicalChannelType.CC_DOWN, LogicalChannelType.CC_RESET, 0},  //MODE_UDR
-            {LogicalChannelType.CC_PHASEA,0, LogicalChannelType.CC_UP, LogicalChannelType.CC_DOWN, LogicalChannelType.CC_RESET, LogicalChannelType.CC_ENABLE} //MODE_UDRE
+            {LogicalChannelType.Counter_A,0,0,0,0,0}, //MODE_PAB_null
+            {LogicalChannelType.Counter_A,0, LogicalChannelType.Counter_Up,0,0,0}, // MODE_UD
+            {LogicalChannelType.Counter_A,0, LogicalChannelType.Counter_Up, LogicalChannelType.Counter_Down, LogicalChannelType.Counter_Reset, 0},  //MODE_UDR
+            {LogicalChannelType.Counter_A,0, LogicalChannelType.Counter_Up, LogicalChannelType.Counter_Down, LogicalChannelType.Counter_Reset, LogicalChannelType.Counter_Enable} //MODE_UDRE
         };
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 return GetPhysicalChannelId4Counter(type, logicalChanId);
             }
-            if (LogicalChannelType.PO_DIR == type)
+            if (LogicalChannelType.PO_Axis_B == type)
             {
                 return 4;
             }
@@ -355,11 +355,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (logicalType)
             {
-                case LogicalChannelType.CC_UP:
+                case LogicalChannelType.Counter_Up:
                     return logicalChannelId - 1;
-                case LogicalChannelType.CC_RESET:
+                case LogicalChannelType.Counter_Reset:
                     return logicalChannelId;
-                case LogicalChannelType.CC_ENABLE:
+                case LogicalChannelType.Counter_Enable:
                     return logicalChannelId + 1;
                 default:
                     return -1;
@@ -374,15 +374,15 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (logicalType)
             {
-                case LogicalChannelType.CC_A:
+                case LogicalChannelType.Counter_A:
                 case LogicalChannelType.CC_UP2:
                     return logicalChannelId - 1;
-                case LogicalChannelType.CC_B:
+                case LogicalChannelType.Counter_B:
                 case LogicalChannelType.CC_DOWN2:
                     return logicalChannelId;
-                case LogicalChannelType.CC_RESET:
+                case LogicalChannelType.Counter_Reset:
                     return logicalChannelId + 1;
-                case LogicalChannelType.CC_ENABLE:
+                case LogicalChannelType.Counter_Enable:
                     return logicalChannelId + 2;
                 default:
                     return -1;
@@ -396,11 +396,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (logicalType)
             {
-                case LogicalChannelType.CC_A:
+                case LogicalChannelType.Counter_A:
                     return 10;
-                case LogicalChannelType.CC_B:
+                case LogicalChannelType.Counter_B:
                     return 11;
-                case LogicalChannelType.CC_Z:
+                case LogicalChannelType.Counter_Z:
                     return 12;
                 default:
                     return -1;
@@ -413,7 +413,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         /// </summary>
         public override int GetGroupId(LogicalChannelType type, int logicalChanId)
         {
-            if (type == LogicalChannelType.CC_CLEAR || type == LogicalChannelType.Generator)
+            if (type == LogicalChannelType.CC_CLEAR || type == LogicalChannelType.Compare)
             {
                 return 1;
             }
@@ -448,15 +448,15 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             }
             switch (type)
             {
-                case LogicalFunctionType.CAPTURE:
+                case LogicalFunctionType.Cap:
                     return typeof(Capture2);
-                case LogicalFunctionType.COMPARE:
+                case LogicalFunctionType.Cmp:
                     return typeof(Compare2);
-                case LogicalFunctionType.COUNTER:
+                case LogicalFunctionType.Cnt:
                     return typeof(CounterConfig4);
-                case LogicalFunctionType.PULSE_OUTPUT:
+                case LogicalFunctionType.Po:
                     return typeof(PulseOutputAxis2);
-                case LogicalFunctionType.SSI_ENCODER:
+                case LogicalFunctionType.SSI:
                     return typeof(SsiEncoder);
                 default:
                     return null;
@@ -473,13 +473,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             var counterMode = GetCounterMode();
             switch (type)
             {
-                case LogicalChannelType.CC_A:
+                case LogicalChannelType.Counter_A:
                     format = GetChannelNameFormat4CounterA(logicalChanId, ref succeeded, counterMode);
                     break;
-                case LogicalChannelType.CC_B:
+                case LogicalChannelType.Counter_B:
                     format = GetChannelNameFormat4CounterB(logicalChanId, ref succeeded, counterMode);
                     break;
-                case LogicalChannelType.CC_Z:
+                case LogicalChannelType.Counter_Z:
                     format = GetChannelNameFormat4CounterZ(logicalChanId, ref succeeded);
                     break;
                 default:
@@ -548,7 +548,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             bool succeeded = true;
             switch (type)
             {
-                case LogicalChannelType.CC_UPDOWN:
+                case LogicalChannelType.Counter_UpDown:
                     format = "Cnt CH{0} UpDown";
                     break;
                 case LogicalChannelType.CC_DOWN2:
@@ -557,10 +557,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 case LogicalChannelType.CC_UP2:
                     format = "Cnt CH{0} Up";
                     break;
-                case LogicalChannelType.CC_RESET:
+                case LogicalChannelType.Counter_Reset:
                     format = "Cnt CH{0} Reset";
                     break;
-                case LogicalChannelType.CC_ENABLE:
+                case LogicalChannelType.Counter_Enable:
                     format = "Cnt CH{0} Enable";
                     break;
                 default:
@@ -686,7 +686,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
         private void CreateChannels4Ud(ILogicalFunction logicalFunction, ICollection<ILogicalChannel> result)
         {
-            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.CC_UP);
+            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_Up);
             result.Add(lChan);
         }
 
@@ -696,14 +696,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         private void CreateChannels4Udr(ILogicalFunction logicalFunction, ICollection<ILogicalChannel> result)
         {
             CreateChannels4Ud(logicalFunction, result);
-            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.CC_RESET);
+            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_Reset);
             result.Add(lChan);
         }
 
         private void CreateChannels4Udre(ILogicalFunction logicalFunction, ICollection<ILogicalChannel> result)
         {
             CreateChannels4Udr(logicalFunction, result);
-            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.CC_ENABLE);
+            LogicalChannel lChan = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_Enable);
             result.Add(lChan);
         }
 
@@ -716,26 +716,26 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_DOWN2);
             result.Add(lChan);
             //as used reset
-            lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_RESET);
+            lChan = new LogicalChannel(this, channelId, LogicalChannelType.Counter_Reset);
             result.Add(lChan);
             //as used enable
-            lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_ENABLE);
+            lChan = new LogicalChannel(this, channelId, LogicalChannelType.Counter_Enable);
             result.Add(lChan);
         }
 
         private void CreateChannels4Pab(int channelId, ICollection<ILogicalChannel> result)
         {
             //as used PA
-            LogicalChannel lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_A);
+            LogicalChannel lChan = new LogicalChannel(this, channelId, LogicalChannelType.Counter_A);
             result.Add(lChan);
             //as used PB
-            lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_B);
+            lChan = new LogicalChannel(this, channelId, LogicalChannelType.Counter_B);
             result.Add(lChan);
             //as used reset
-            lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_RESET);
+            lChan = new LogicalChannel(this, channelId, LogicalChannelType.Counter_Reset);
             result.Add(lChan);
             //as used enable
-            lChan = new LogicalChannel(this, channelId, LogicalChannelType.CC_ENABLE);
+            lChan = new LogicalChannel(this, channelId, LogicalChannelType.Counter_Enable);
             result.Add(lChan);
 
         }

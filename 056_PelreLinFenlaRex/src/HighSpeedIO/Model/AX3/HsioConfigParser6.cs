@@ -149,7 +149,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             for (int chanIdx = 0; chanIdx < opt_num; chanIdx++)
             {
                 // Channel Type
-                logicalType = LogicalChannelType.CMP_ID0;
+                logicalType = LogicalChannelType.Compare;
                 switch (chanIdx % 2)
                 {
                     case 0:
@@ -193,12 +193,12 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             for (int chanIdx = 0; chanIdx < 16; chanIdx++)
             {
                 // Channel Type
-                logicalType = chanIdx < COUNTER_PIN_NUM ? CounterChannelTypeMap[modeType][chanIdx] : LogicalChannelType.UNDEF;
+                logicalType = chanIdx < COUNTER_PIN_NUM ? CounterChannelTypeMap[modeType][chanIdx] : LogicalChannelType.None;
 
                 // 輸入腳不是只是計數器輸入才有作用，比較器、捕獲也會作用
                 if (chanIdx < COUNTER_PIN_NUM)
                 {
-                    logicalType |= LogicalChannelType.CAP_ID;
+                    logicalType |= LogicalChannelType.Capture;
                 }
 
                 // Each run of four pins repeats positive limit, negative limit, Z phase and home
@@ -206,19 +206,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 switch (chanIdx % 4)
                 {
                     case 0:
-                        logicalType |= LogicalChannelType.PO_AXIS_POSITIVE_LIMIT;
+                        logicalType |= LogicalChannelType.PO_Axis_LSP;
                         break;
 
                     case 1:
-                        logicalType |= LogicalChannelType.PO_AXIS_NEGATIVE_LIMIT;
+                        logicalType |= LogicalChannelType.PO_Axis_LSN;
                         break;
 
                     case 2:
-                        logicalType |= LogicalChannelType.PO_AXIS_ZPHASE;
+                        logicalType |= LogicalChannelType.PO_Axis_Z;
                         break;
 
                     case 3:
-                        logicalType |= LogicalChannelType.PO_AXIS_HOME_SWITCH;
+                        logicalType |= LogicalChannelType.PO_Axis_DOG;
                         break;
                 }
 
@@ -389,11 +389,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
             switch (logicalType)
             {
-                case LogicalChannelType.COUNTER_UPDOWN:
+                case LogicalChannelType.Counter_UpDown:
                     // The up/down input of counter n is pin n-1. For example, n = 1 gives pin 0.
                     return counterId - 1;
 
-                case LogicalChannelType.COUNTER_RESET:
+                case LogicalChannelType.Counter_Reset:
                     if (mode == CounterModeType2.MODE_UDR)
                     {
                         // id = 1  -> 1
@@ -412,7 +412,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     break;
 
                 // UDRE3 模式專用
-                case LogicalChannelType.COUNTER_ENABLE:
+                case LogicalChannelType.Counter_Enable:
                     if (mode == CounterModeType2.MODE_UDRE3)
                     {
                         return counterId - 1 + 3;
@@ -438,18 +438,18 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // CounterChannelTypeMap.
             Dictionary<LogicalChannelType, int> map = new Dictionary<LogicalChannelType, int>()
             {
-                { LogicalChannelType.COUNTER_UP, -1 },
-                { LogicalChannelType.COUNTER_DOWN, 0 },
-                { LogicalChannelType.COUNTER_RESET, 1 },
-                { LogicalChannelType.COUNTER_ENABLE, 2 },
+                { LogicalChannelType.Counter_Up, -1 },
+                { LogicalChannelType.Counter_Down, 0 },
+                { LogicalChannelType.Counter_Reset, 1 },
+                { LogicalChannelType.Counter_Enable, 2 },
             };
 
             switch (logicalType)
             {
-                case LogicalChannelType.COUNTER_UP:
-                case LogicalChannelType.COUNTER_DOWN:
-                case LogicalChannelType.COUNTER_RESET:
-                case LogicalChannelType.COUNTER_ENABLE:
+                case LogicalChannelType.Counter_Up:
+                case LogicalChannelType.Counter_Down:
+                case LogicalChannelType.Counter_Reset:
+                case LogicalChannelType.Counter_Enable:
                     // Types not in the map are handled by the return below, so the indexer never
                     // sees an unknown key.
                     return logicalChannelId + map[logicalType];
@@ -464,19 +464,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // matches the PAB row of CounterChannelTypeMap.
             Dictionary<LogicalChannelType, int> map = new Dictionary<LogicalChannelType, int>()
             {
-                { LogicalChannelType.COUNTER_PA, -1 },
-                { LogicalChannelType.COUNTER_PB, 0 },
-                { LogicalChannelType.COUNTER_RESET, 1 },
-                { LogicalChannelType.COUNTER_ENABLE, 2 },
+                { LogicalChannelType.Counter_A, -1 },
+                { LogicalChannelType.Counter_B, 0 },
+                { LogicalChannelType.Counter_Reset, 1 },
+                { LogicalChannelType.Counter_Enable, 2 },
             };
 
             switch (logicalType)
             {
                 // PA
-                case LogicalChannelType.COUNTER_PA:
-                case LogicalChannelType.COUNTER_PB:
-                case LogicalChannelType.COUNTER_RESET:
-                case LogicalChannelType.COUNTER_ENABLE:
+                case LogicalChannelType.Counter_A:
+                case LogicalChannelType.Counter_B:
+                case LogicalChannelType.Counter_Reset:
+                case LogicalChannelType.Counter_Enable:
                     return logicalChannelId + map[logicalType];
             }
 
@@ -545,16 +545,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
             switch (functionType)
             {
-                case LogicalFunctionType.CAPTURE:
+                case LogicalFunctionType.Cap:
                     return typeof(Capture2);
 
-                case LogicalFunctionType.COMPARE:
+                case LogicalFunctionType.Cmp:
                     return typeof(Compare2);
 
-                case LogicalFunctionType.COUNTER:
+                case LogicalFunctionType.Cnt:
                     return typeof(CounterConfig5);
 
-                case LogicalFunctionType.PO_AXIS:
+                case LogicalFunctionType.Po:
                     return typeof(PulseOutputAxis2);
 
                 case LogicalFunctionType.SSI:
@@ -581,14 +581,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
             Dictionary<LogicalChannelType, string> map = new Dictionary<LogicalChannelType, string>()
             {
-                { LogicalChannelType.COUNTER_UPDOWN, "Cnt CH{0} UpDown"},
-                { LogicalChannelType.COUNTER_DOWN, "Cnt CH{0} Down" },
-                { LogicalChannelType.COUNTER_UP, "Cnt CH{0} Up" },
-                { LogicalChannelType.COUNTER_RESET, "Cnt CH{0} Reset" },
-                { LogicalChannelType.COUNTER_PA, "Cnt CH{0} A Phase" },
-                { LogicalChannelType.COUNTER_PB, "Cnt CH{0} B Phase" },
-                { LogicalChannelType.COUNTER_ENABLE, "Cnt CH{0} Enable" },
-                { LogicalChannelType.COUNTER_ZPhase, "Cnt CH{0} Z Phase" }
+                { LogicalChannelType.Counter_UpDown, "Cnt CH{0} UpDown"},
+                { LogicalChannelType.Counter_Down, "Cnt CH{0} Down" },
+                { LogicalChannelType.Counter_Up, "Cnt CH{0} Up" },
+                { LogicalChannelType.Counter_Reset, "Cnt CH{0} Reset" },
+                { LogicalChannelType.Counter_A, "Cnt CH{0} A Phase" },
+                { LogicalChannelType.Counter_B, "Cnt CH{0} B Phase" },
+                { LogicalChannelType.Counter_Enable, "Cnt CH{0} Enable" },
+                { LogicalChannelType.Counter_Z, "Cnt CH{0} Z Phase" }
             };
 
             format = null;
@@ -609,11 +609,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (type)
             {
-                case LogicalChannelType.COUNTER_PA:
+                case LogicalChannelType.Counter_A:
                     format = "Cnt CH{0} PA";
                     return true;
 
-                case LogicalChannelType.COUNTER_PB:
+                case LogicalChannelType.Counter_B:
                     format = "Cnt CH{0} PB";
                     return true;
 
@@ -735,22 +735,22 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // Up
             LogicalChannel logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_UP);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Up);
             result.Add(logicalChannel);
 
             // Down
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_DOWN);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Down);
             result.Add(logicalChannel);
 
             // Reset
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_RESET);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Reset);
             result.Add(logicalChannel);
 
             // Enable
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_ENABLE);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Enable);
             result.Add(logicalChannel);
         }
 
@@ -758,17 +758,17 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // UpDown
             LogicalChannel logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_UPDOWN);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_UpDown);
             result.Add(logicalChannel);
 
             // Reset
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_RESET);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Reset);
             result.Add(logicalChannel);
 
             // Enable
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_ENABLE);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Enable);
             result.Add(logicalChannel);
         }
 
@@ -776,12 +776,12 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // Up Down
             LogicalChannel logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_UPDOWN);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_UpDown);
             result.Add(logicalChannel);
 
             // Reset
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_RESET);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Reset);
             result.Add(logicalChannel);
         }
 
@@ -789,7 +789,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // Up Down
             LogicalChannel logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_UPDOWN);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_UpDown);
             result.Add(logicalChannel);
         }
 
@@ -797,22 +797,22 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // PA
             LogicalChannel logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_PA);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_A);
             result.Add(logicalChannel);
 
             // PB
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_PB);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_B);
             result.Add(logicalChannel);
 
             // Reset
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_RESET);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Reset);
             result.Add(logicalChannel);
 
             // Enable
             logicalChannel = new LogicalChannel(
-                this, logicalFunction.ChannelId, LogicalChannelType.COUNTER_ENABLE);
+                this, logicalFunction.ChannelId, LogicalChannelType.Counter_Enable);
             result.Add(logicalChannel);
         }
         #endregion
@@ -826,46 +826,46 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // UD
             new LogicalChannelType[]
             {
-                LogicalChannelType.COUNTER_UPDOWN,
-                LogicalChannelType.UNDEF,
-                LogicalChannelType.UNDEF,
-                LogicalChannelType.UNDEF
+                LogicalChannelType.Counter_UpDown,
+                LogicalChannelType.None,
+                LogicalChannelType.None,
+                LogicalChannelType.None
             },
 
             // UDR
             new LogicalChannelType[]
             {
-                LogicalChannelType.COUNTER_UPDOWN,
-                LogicalChannelType.COUNTER_RESET,
-                LogicalChannelType.UNDEF,
-                LogicalChannelType.UNDEF
+                LogicalChannelType.Counter_UpDown,
+                LogicalChannelType.Counter_Reset,
+                LogicalChannelType.None,
+                LogicalChannelType.None
             },
 
             // UDRE3
             new LogicalChannelType[]
             {
-                LogicalChannelType.COUNTER_UPDOWN,
-                LogicalChannelType.COUNTER_RESET,
-                LogicalChannelType.COUNTER_ENABLE,
-                LogicalChannelType.UNDEF
+                LogicalChannelType.Counter_UpDown,
+                LogicalChannelType.Counter_Reset,
+                LogicalChannelType.Counter_Enable,
+                LogicalChannelType.None
             },
 
             // UDRE2
             new LogicalChannelType[]
             {
-                LogicalChannelType.COUNTER_UP,
-                LogicalChannelType.COUNTER_DOWN,
-                LogicalChannelType.COUNTER_RESET,
-                LogicalChannelType.COUNTER_ENABLE
+                LogicalChannelType.Counter_Up,
+                LogicalChannelType.Counter_Down,
+                LogicalChannelType.Counter_Reset,
+                LogicalChannelType.Counter_Enable
             },
 
             // PAB
             new LogicalChannelType[]
             {
-                LogicalChannelType.COUNTER_PA,
-                LogicalChannelType.COUNTER_PB,
-                LogicalChannelType.COUNTER_RESET,
-                LogicalChannelType.COUNTER_ENABLE
+                LogicalChannelType.Counter_A,
+                LogicalChannelType.Counter_B,
+                LogicalChannelType.Counter_Reset,
+                LogicalChannelType.Counter_Enable
             }
         };
         #endregion

@@ -107,11 +107,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             for (int chanIdx = 0; chanIdx < INPUT_PIN_CNT; chanIdx++)
             {
                 // Channel Type
-                logicalType = LogicalChannelType.CAP_ID;
+                logicalType = LogicalChannelType.Capture;
 
                 // Every input pin can serve as capture and as plain digital input, on top of the
                 // role picked by the switch below.
-                logicalType |= LogicalChannelType.DIGITAL_INPUT;
+                logicalType |= LogicalChannelType.DigitalInput;
 
                 // Pins are grouped in threes, one group per counter. Counter n uses pin 3n as
                 // ID/timer, 3n+1 as its capture and 3n+2 as its compare. This must stay in step
@@ -124,7 +124,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     case 6:
                     case 9:
                         logicalType |= LogicalChannelType.COUNTER_ID;
-                        logicalType |= LogicalChannelType.TIMER_ID;
+                        logicalType |= LogicalChannelType.Timer;
                         break;
 
                     // Pins 1, 4, 7 and 10 are the second pin of each counter group.
@@ -153,19 +153,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     switch (chanIdx % 4)
                     {
                         case 0:
-                            logicalType |= LogicalChannelType.PO_AXIS_POSITIVE_LIMIT;
+                            logicalType |= LogicalChannelType.PO_Axis_LSP;
                             break;
 
                         case 1:
-                            logicalType |= LogicalChannelType.PO_AXIS_NEGATIVE_LIMIT;
+                            logicalType |= LogicalChannelType.PO_Axis_LSN;
                             break;
 
                         case 2:
-                            logicalType |= LogicalChannelType.PO_AXIS_ZPHASE;
+                            logicalType |= LogicalChannelType.PO_Axis_Z;
                             break;
 
                         case 3:
-                            logicalType |= LogicalChannelType.PO_AXIS_HOME_SWITCH;
+                            logicalType |= LogicalChannelType.PO_Axis_DOG;
                             break;
                     }
                 }
@@ -184,7 +184,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             for (int chanIdx = 0; chanIdx < OUTPUT_PIN_CNT; chanIdx++)
             {
                 // Every output pin also accepts compare, in addition to one axis pulse output.
-                logicalType = LogicalChannelType.CMP_ID0;
+                logicalType = LogicalChannelType.Compare;
 
                 // Outputs alternate between axes: pins 0 and 2 belong to axis 1, pins 1 and 3 to
                 // axis 2. GetPhysicalChannelId inverts this with *2 and *2+1.
@@ -227,13 +227,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             switch (type)
             {
                 case LogicalChannelType.COUNTER_ID:
-                case LogicalChannelType.TIMER_ID:
+                case LogicalChannelType.Timer:
                     // Counter or timer n sits on the first pin of its group of three. For example,
                     // n = 2 gives pin 6.
                     return logicalChanId * 3;
 
-                case LogicalChannelType.CAP_ID:
-                case LogicalChannelType.CMP_ID0:
+                case LogicalChannelType.Capture:
+                case LogicalChannelType.Compare:
                     // Capture and compare return -1 and are not tied to one fixed pin.
                     return (-1);
 
@@ -247,10 +247,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     // 9 + 2 = 11.
                     return logicalChanId * 3 + 2;
 
-                case LogicalChannelType.PO_AXIS_POSITIVE_LIMIT:
-                case LogicalChannelType.PO_AXIS_NEGATIVE_LIMIT:
-                case LogicalChannelType.PO_AXIS_ZPHASE:
-                case LogicalChannelType.PO_AXIS_HOME_SWITCH:
+                case LogicalChannelType.PO_Axis_LSP:
+                case LogicalChannelType.PO_Axis_LSN:
+                case LogicalChannelType.PO_Axis_Z:
+                case LogicalChannelType.PO_Axis_DOG:
                     return GetPhysicalChannelId4PoAxis(type, logicalChanId);
 
                 case LogicalChannelType.AXIS1_PULSE_OUTPUT:
@@ -259,7 +259,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 case LogicalChannelType.AXIS2_PULSE_OUTPUT:
                     return logicalChanId * 2 + 1;   // 0*2+1=1, 1*2+1=3
 
-                case LogicalChannelType.DIGITAL_INPUT:
+                case LogicalChannelType.DigitalInput:
                     // A digital input's logical ID is the same as its pin index.
                     return logicalChanId;
 
@@ -283,21 +283,21 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // throw.
             switch (type)
             {
-                case LogicalChannelType.DIGITAL_INPUT:
+                case LogicalChannelType.DigitalInput:
                 case LogicalChannelType.COUNTER_ID:
                 case LogicalChannelType.COUNTER_CAP0:
                 case LogicalChannelType.COUNTER_CMP0:
-                case LogicalChannelType.TIMER_ID:
-                case LogicalChannelType.CAP_ID:
+                case LogicalChannelType.Timer:
+                case LogicalChannelType.Capture:
                     return 1;
 
-                case LogicalChannelType.CMP_ID0:
+                case LogicalChannelType.Compare:
                     return 1;
 
-                case LogicalChannelType.PO_AXIS_POSITIVE_LIMIT:
-                case LogicalChannelType.PO_AXIS_NEGATIVE_LIMIT:
-                case LogicalChannelType.PO_AXIS_ZPHASE:
-                case LogicalChannelType.PO_AXIS_HOME_SWITCH:
+                case LogicalChannelType.PO_Axis_LSP:
+                case LogicalChannelType.PO_Axis_LSN:
+                case LogicalChannelType.PO_Axis_Z:
+                case LogicalChannelType.PO_Axis_DOG:
                 case LogicalChannelType.AXIS1_PULSE_OUTPUT:
                 case LogicalChannelType.AXIS2_PULSE_OUTPUT:
                     return 1;
@@ -322,22 +322,22 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 switch (functionType)
                 {
-                    case LogicalFunctionType.COUNTER:
+                    case LogicalFunctionType.Cnt:
                         return typeof(CounterConfig6);
 
-                    case LogicalFunctionType.TIMER:
+                    case LogicalFunctionType.Tmr:
                         return typeof(Timer);
 
-                    case LogicalFunctionType.COMPARE:
+                    case LogicalFunctionType.Cmp:
                         return typeof(Compare3);
 
-                    case LogicalFunctionType.CAPTURE:
+                    case LogicalFunctionType.Cap:
                         return typeof(Capture);
 
-                    case LogicalFunctionType.PO_AXIS:
+                    case LogicalFunctionType.Po:
                         return typeof(PulseOutputAxis2);
 
-                    case LogicalFunctionType.INTERRUPT:
+                    case LogicalFunctionType.Interrupt:
                         return typeof(Interrupt);
 
                     default:

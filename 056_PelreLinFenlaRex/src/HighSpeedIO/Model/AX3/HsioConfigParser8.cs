@@ -1,5 +1,4 @@
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.HighSpeedIO.Utility;
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.Generic;
@@ -88,11 +87,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             switch (type)
             {
                 case LogicalChannelType.DigitalInput:           // 1 * 2^2
-                case LogicalChannelType.DigitalInputInterrupt:  // 1 * 2^3
-                case LogicalChannelType.PosInput:
-                case LogicalChannelType.NegInput:
-                case LogicalChannelType.Zphase:
-                case LogicalChannelType.HomeSwitch:
+                case LogicalChannelType.Interrupt:  // 1 * 2^3
+                case LogicalChannelType.PO_Axis_LSP:
+                case LogicalChannelType.PO_Axis_LSN:
+                case LogicalChannelType.PO_Axis_Z:
+                case LogicalChannelType.PO_Axis_DOG:
                     return 1;
                 case LogicalChannelType.DigitalOutput:          // 1 * 2^8
                     return 1;
@@ -100,8 +99,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 case LogicalChannelType.PO1:
                 case LogicalChannelType.PO2:
                 case LogicalChannelType.PO3:
-                case LogicalChannelType.Po0Command:             // 1 * 2^13
-                case LogicalChannelType.Po1Command:             // 1 * 2^14
+                case LogicalChannelType.PO_Axis_A:             // 1 * 2^13
+                case LogicalChannelType.PO_Axis_B:             // 1 * 2^14
                     return 1;
                 default:
                     throw new ArgumentException("type");                
@@ -113,23 +112,23 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             IList<IPhysicalChannel> physicalChannels = base.GetPhysicalChannels(hsioCfg);
 
             // Built-in IX0.0 ~ IX0.7 should all include the following flags
-            foreach (var input in physicalChannels.Where((c) => c.ChannelType.Equals(IOType.DigitalInput)))
+            foreach (var input in physicalChannels.Where((c) => c.ChannelType.Equals(IOType.Input)))
             {
                 // Each block of four inputs acts as positive, negative, Z-phase and home for one
                 // axis, so for example input Id 6 accepts Zphase.
                 switch (input.Id % 4)
                 {
                     case 0:
-                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.PosInput);
+                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.PO_Axis_LSP);
                         break;
                     case 1:
-                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.NegInput);
+                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.PO_Axis_LSN);
                         break;
                     case 2:
-                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.Zphase);
+                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.PO_Axis_Z);
                         break;
                     case 3:
-                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.HomeSwitch);
+                        input.SetAcceptableType(input.AcceptableType | LogicalChannelType.PO_Axis_DOG);
                         break;
                     default:
                         break;
@@ -137,16 +136,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             }
 
             // Built-in QX0.0 ~ QX0.1 should all include the following flags
-            foreach (var output in physicalChannels.Where((c) => c.ChannelType.Equals(IOType.DigitalOutput)))
+            foreach (var output in physicalChannels.Where((c) => c.ChannelType.Equals(IOType.Output)))
             {
                 // Even output Ids carry the Po0 command and odd Ids carry the Po1 command.
                 switch (output.Id % 2)
                 {
                     case 0:
-                        output.SetAcceptableType(output.AcceptableType | LogicalChannelType.Po0Command);
+                        output.SetAcceptableType(output.AcceptableType | LogicalChannelType.PO_Axis_A);
                         break;
                     case 1:
-                        output.SetAcceptableType(output.AcceptableType | LogicalChannelType.Po1Command);
+                        output.SetAcceptableType(output.AcceptableType | LogicalChannelType.PO_Axis_B);
                         break;
                     default:
                         break;
@@ -160,16 +159,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             switch (type)
             {
-                case LogicalChannelType.PosInput:               // 1 * 2^9
-                case LogicalChannelType.NegInput:               // 1 * 2^10
-                case LogicalChannelType.Zphase:                 // 1 * 2^11
-                case LogicalChannelType.HomeSwitch:             // 1 * 2^12
+                case LogicalChannelType.PO_Axis_LSP:               // 1 * 2^9
+                case LogicalChannelType.PO_Axis_LSN:               // 1 * 2^10
+                case LogicalChannelType.PO_Axis_Z:                 // 1 * 2^11
+                case LogicalChannelType.PO_Axis_DOG:             // 1 * 2^12
                     return this.GetPhysicalChannelId4PoAxis(type, logicalChanId);
-                case LogicalChannelType.Po0Command:             // 1 * 2^13
+                case LogicalChannelType.PO_Axis_A:             // 1 * 2^13
                     // For example logical channel 1 maps to physical output 2 for Po0Command and
                     // to output 3 for Po1Command, matching the even/odd flags above.
                     return logicalChanId * 2;
-                case LogicalChannelType.Po1Command:             // 1 * 2^14
+                case LogicalChannelType.PO_Axis_B:             // 1 * 2^14
                     return (logicalChanId * 2) + 1;
                 default:
                     return base.GetPhysicalChannelId(type, logicalChanId);
@@ -185,7 +184,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 // Pulse output axes use PulseOutputAxis2; identifiers that fail to parse return
                 // null.
-                if (type == LogicalFunctionType.PulseOutputAxis)
+                if (type == LogicalFunctionType.Po)
                 {
                     return typeof(PulseOutputAxis2);
                 }

@@ -53,7 +53,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
                 // Every input is created with first argument 1, while outputs use their index i
                 // there.
-                var ch1 = new AXPhysicalChannel(1, 1, i, IOType.DigitalInput, hsioCfg);
+                var ch1 = new AXPhysicalChannel(1, 1, i, IOType.Input, hsioCfg);
                 ch1.SetAcceptableType(flags);
                 ret.Add(ch1);
             }
@@ -62,9 +62,9 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             for (int i = 0; i < OUTPUT_PIN_CNT; i++)
             {
                 // NoFlag means no logical function can be assigned to these outputs.
-                var flags = LogicalChannelType.NoFlag;
+                var flags = LogicalChannelType.None;
 
-                var ch1 = new AXPhysicalChannel(i, 1, i, IOType.DigitalOutput, hsioCfg);
+                var ch1 = new AXPhysicalChannel(i, 1, i, IOType.Output, hsioCfg);
                 ch1.SetAcceptableType(flags);
                 ret.Add(ch1);
             }

@@ -1,7 +1,6 @@
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.Core.Utilities.Messages;
 using PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate;
 using PelreLin.FenlaRex.HighSpeedIO.View.AX3;
 using System;
@@ -125,21 +124,21 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     /// 取得以位元組為單位的內建IO設定檔標識的名稱
     /// </summary>
     /// <returns>
-    /// 回傳 <c>CONSTS.HSIO_DigitalIOCfg</c>，<c>HSIO_DigitalIOCfg</c> 是 MODBUS 的部份，
+    /// 回傳 <c>HighSpeedIOConstants.DIO_IDENTIFIER</c>，<c>HSIO_DigitalIOCfg</c> 是 MODBUS 的部份，
     /// 機種需要有<c>MODBUS_SLAVE</c>或<c>MODBUS_MASTER</c>，這個功能才有效果
     /// </returns>
     public string GetDIOIdentifier()
     {
-      return CONSTS.HSIO_DigitalIOCfg;
+      return HighSpeedIOConstants.DIO_IDENTIFIER;
     }
 
     /// <summary>
     /// 取得以字為單位的內建IO設定檔標記
     /// </summary>
-    /// <returns>回傳 <c>CONSTS.HSIO_AnalogIO</c></returns>
+    /// <returns>回傳 <c>HighSpeedIOConstants.AIO_IDENTIFIER</c></returns>
     public string GetAIOIdentifier()
     {
-      return CONSTS.HSIO_AnalogIO;
+      return HighSpeedIOConstants.AIO_IDENTIFIER;
     }
 
     /// <summary>
@@ -154,49 +153,49 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       bool bResult = true;
       switch (type)
       {
-        case LogicalChannelType.SSI_CLOCK:
+        case LogicalChannelType.SSI_Clock:
           format = "SSI Clock";
           break;
-        case LogicalChannelType.SSI_DATA:
+        case LogicalChannelType.SSI_Data:
           format = "SSI Data";
           break;
-        case LogicalChannelType.A_PHASE:
+        case LogicalChannelType.Counter_A:
           format = "Cnt CH{0} A Phase";
           break;
-        case LogicalChannelType.B_PHASE:
+        case LogicalChannelType.Counter_B:
           format = "Cnt CH{0} B Phase";
           break;
-        case LogicalChannelType.Z_PHASE:
+        case LogicalChannelType.Counter_Z:
           format = "Cnt CH{0} Z Phase";
           break;
-        case LogicalChannelType.TIMER_DONE:
+        case LogicalChannelType.Timer:
           format = "Tmr CH{0}";
           break;
-        case LogicalChannelType.POAXIS_LSP:
+        case LogicalChannelType.PO_Axis_LSP:
           format = "Po Axis CH{0} LSP";
           break;
-        case LogicalChannelType.POAXIS_LSN:
+        case LogicalChannelType.PO_Axis_LSN:
           format = "Po Axis CH{0} LSN";
           break;
-        case LogicalChannelType.POAXIS_Z:
+        case LogicalChannelType.PO_Axis_Z:
           format = "Po Axis CH{0} Z";
           break;
-        case LogicalChannelType.POAXIS_HOME_SWITCH:
+        case LogicalChannelType.PO_Axis_DOG:
           format = "Po Axis CH{0} Home Switch";
           break;
-        case LogicalChannelType.POAXIS_A:
+        case LogicalChannelType.PO_Axis_A:
           format = "Po Axis CH{0} A";
           break;
-        case LogicalChannelType.POAXIS_B:
+        case LogicalChannelType.PO_Axis_B:
           format = "Po Axis CH{0} B";
           break;
-        case LogicalChannelType.INTERRUPT_MODE:
+        case LogicalChannelType.Interrupt:
           format = "Interrupt CH{0}";
           break;
-        case LogicalChannelType.COINCIDENT_OUTPUT:
+        case LogicalChannelType.CoincidentOutput:
           format = "Cmp {0} CoincidentOutput";
           break;
-        case LogicalChannelType.CAPTURE_TRIGGER:
+        case LogicalChannelType.Capture:
           format = "Cap {0} ExternalTrigger";
           break;
         default:
@@ -246,17 +245,17 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       {
         case LogicalFunctionType.SSI:
           return Resources.LOGIC_FUNCTION_SSI;
-        case LogicalFunctionType.Counter:
+        case LogicalFunctionType.Cnt:
           return string.Format(Resources.LOGIC_FUNCTION_COUNTER, logicalChanId);
-        case LogicalFunctionType.Timer:
+        case LogicalFunctionType.Tmr:
           return string.Format(Resources.LOGIC_FUNCTION_TIMER, logicalChanId);
-        case LogicalFunctionType.Capture:
+        case LogicalFunctionType.Cap:
           return string.Format(Resources.LOGIC_FUNCTION_CAPTURE, logicalChanId);
-        case LogicalFunctionType.Compare:
+        case LogicalFunctionType.Cmp:
           return string.Format(Resources.LOGIC_FUNCTION_COMPARE, logicalChanId);
         case LogicalFunctionType.Interrupt:
           return this.GetLogicalFunctionName4Interrupt(logicalChanId);
-        case LogicalFunctionType.PoAxis:
+        case LogicalFunctionType.Po:
           return string.Format(Resources.LOGIC_FUNCTION_PO_AXIS, logicalChanId);
         default:
           return string.Empty;
@@ -271,7 +270,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     private string GetLogicalFunctionName4Interrupt(int logicalChanId)
     {
       // No physical channel is passed, so the name is always the computed IX/QX address.
-      return this.GetPhysicalChannelName(LogicalChannelType.INTERRUPT_MODE, logicalChanId, null);
+      return this.GetPhysicalChannelName(LogicalChannelType.Interrupt, logicalChanId, null);
     }
 
     /// <summary>
@@ -288,15 +287,15 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       {
         case LogicalFunctionType.SSI:
           return "SSI_Encoder";
-        case LogicalFunctionType.Counter:
+        case LogicalFunctionType.Cnt:
           return string.Format("Counter_{0}", channelId);
-        case LogicalFunctionType.Timer:
+        case LogicalFunctionType.Tmr:
           return string.Format("Timer_{0}", channelId);
-        case LogicalFunctionType.Capture:
+        case LogicalFunctionType.Cap:
           return string.Format("Capture_{0}", channelId);
-        case LogicalFunctionType.Compare:
+        case LogicalFunctionType.Cmp:
           return string.Format("Compare_{0}", channelId);
-        case LogicalFunctionType.PoAxis:
+        case LogicalFunctionType.Po:
           return string.Format("Pulse_Output_Axis_{0}", channelId);
         default:
           return string.Empty;
@@ -366,39 +365,39 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       switch (type)
       {
         case LogicalFunctionType.SSI:
-          types.Add(LogicalChannelType.SSI_CLOCK);
-          types.Add(LogicalChannelType.SSI_DATA);
+          types.Add(LogicalChannelType.SSI_Clock);
+          types.Add(LogicalChannelType.SSI_Data);
           break;
 
-        case LogicalFunctionType.Counter:
-          types.Add(LogicalChannelType.A_PHASE);
-          types.Add(LogicalChannelType.B_PHASE);
-          types.Add(LogicalChannelType.Z_PHASE);
+        case LogicalFunctionType.Cnt:
+          types.Add(LogicalChannelType.Counter_A);
+          types.Add(LogicalChannelType.Counter_B);
+          types.Add(LogicalChannelType.Counter_Z);
           break;
 
-        case LogicalFunctionType.Timer:
-          types.Add(LogicalChannelType.TIMER_DONE);
+        case LogicalFunctionType.Tmr:
+          types.Add(LogicalChannelType.Timer);
           break;
 
-        case LogicalFunctionType.Capture:
-          types.Add(LogicalChannelType.CAPTURE_TRIGGER);
+        case LogicalFunctionType.Cap:
+          types.Add(LogicalChannelType.Capture);
           break;
 
-        case LogicalFunctionType.Compare:
-          types.Add(LogicalChannelType.COINCIDENT_OUTPUT);
+        case LogicalFunctionType.Cmp:
+          types.Add(LogicalChannelType.CoincidentOutput);
           break;
 
         case LogicalFunctionType.Interrupt:
-          types.Add(LogicalChannelType.INTERRUPT_MODE);
+          types.Add(LogicalChannelType.Interrupt);
           break;
 
-        case LogicalFunctionType.PoAxis:
-          types.Add(LogicalChannelType.POAXIS_LSN);
-          types.Add(LogicalChannelType.POAXIS_LSP);
-          types.Add(LogicalChannelType.POAXIS_HOME_SWITCH);
-          types.Add(LogicalChannelType.POAXIS_A);
-          types.Add(LogicalChannelType.POAXIS_B);
-          types.Add(LogicalChannelType.POAXIS_Z);
+        case LogicalFunctionType.Po:
+          types.Add(LogicalChannelType.PO_Axis_LSN);
+          types.Add(LogicalChannelType.PO_Axis_LSP);
+          types.Add(LogicalChannelType.PO_Axis_DOG);
+          types.Add(LogicalChannelType.PO_Axis_A);
+          types.Add(LogicalChannelType.PO_Axis_B);
+          types.Add(LogicalChannelType.PO_Axis_Z);
           break;
 
         default:
@@ -420,17 +419,17 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       {
         case LogicalFunctionType.SSI:
           return this.CreateSSIChannels;
-        case LogicalFunctionType.Counter:
+        case LogicalFunctionType.Cnt:
           return this.CreateCounterChannels;
-        case LogicalFunctionType.Timer:
+        case LogicalFunctionType.Tmr:
           return this.CreateTimerChannels;
-        case LogicalFunctionType.Capture:
+        case LogicalFunctionType.Cap:
           return this.CreateCaptureChannels;
-        case LogicalFunctionType.Compare:
+        case LogicalFunctionType.Cmp:
           return this.CreateCompareChannels;
         case LogicalFunctionType.Interrupt:
           return this.CreateInterruptChannels;
-        case LogicalFunctionType.PoAxis:
+        case LogicalFunctionType.Po:
           return this.CreatePulseOutputChannels;
         default:
           return null;
@@ -574,24 +573,24 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         // The fallback path always opens the root node read-only, whatever the caller asked for.
         bModify = false;
       }
-      else if (functionIdentifier.Equals(CONSTS.HSIO_DigitalIOCfg, StringComparison.Ordinal)) // 取得 DIOConfig 通訊物件
+      else if (functionIdentifier.Equals(HighSpeedIOConstants.DIO_IDENTIFIER, StringComparison.Ordinal)) // 取得 DIOConfig 通訊物件
       {
         node = GetDIONode(this.HighSpeedIoObjectGuid);
       }
-      else if (functionIdentifier.Equals(CONSTS.HSIO_AnalogIO, StringComparison.Ordinal))
+      else if (functionIdentifier.Equals(HighSpeedIOConstants.AIO_IDENTIFIER, StringComparison.Ordinal))
       {
         // Analog IO has no node of its own, so this identifier always returns null.
         node = null;
       } 
-      else if (functionIdentifier.Equals(CONSTS.HSIO_CAPTURE_COMPARE, StringComparison.Ordinal))
+      else if (functionIdentifier.Equals(HighSpeedIOConstants.HSIO_CAPTURE_COMPARE, StringComparison.Ordinal))
       {
         node = GetCapCmpNode(this.HighSpeedIoObjectGuid);
       }
-      else if (functionIdentifier.Equals(CONSTS.HSIO_PULSE_ENCODER, StringComparison.Ordinal))
+      else if (functionIdentifier.Equals(HighSpeedIOConstants.HSIO_PULSE_ENCODER, StringComparison.Ordinal))
       {
         node = GetPulseEncoderNode(this.HighSpeedIoObjectGuid);
       }
-      else if (functionIdentifier.Equals(CONSTS.HSIO_PULSE_OUTPUT, StringComparison.Ordinal))
+      else if (functionIdentifier.Equals(HighSpeedIOConstants.HSIO_PULSE_OUTPUT, StringComparison.Ordinal))
       {
         node = GetPulseOutputNode(this.HighSpeedIoObjectGuid);
       }
@@ -648,13 +647,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       IPSNode node;
       switch (type)
       {
-        case LogicalFunctionType.Capture:
+        case LogicalFunctionType.Cap:
           node = this.GetCaptureNode(this.HighSpeedIoObjectGuid, channelId);
           break;
-        case LogicalFunctionType.Compare:
+        case LogicalFunctionType.Cmp:
           node = this.GetCompareNode(this.HighSpeedIoObjectGuid, channelId);
           break;
-        case LogicalFunctionType.Counter:
+        case LogicalFunctionType.Cnt:
           node = bAxis ? this.GetCounterAxisNode(this.HighSpeedIoObjectGuid, channelId)
                        : this.GetCounterNode(this.HighSpeedIoObjectGuid, channelId);
           break;
@@ -663,7 +662,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
           // channelId is ignored.
           node = this.GetDIONode(this.HighSpeedIoObjectGuid);
           break;
-        case LogicalFunctionType.PoAxis:
+        case LogicalFunctionType.Po:
           node = this.GetPoAxisNode(this.HighSpeedIoObjectGuid, channelId);
           break;
         case LogicalFunctionType.SSI:
@@ -672,7 +671,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
           node = bAxis ? this.GetSSIEncoderAxisNode(this.HighSpeedIoObjectGuid)
                        : this.GetSSIEncoderNode(this.HighSpeedIoObjectGuid);
           break;
-        case LogicalFunctionType.Timer:
+        case LogicalFunctionType.Tmr:
           node = this.GetTimerNode(this.HighSpeedIoObjectGuid, channelId);
           break;
         default:
@@ -800,9 +799,9 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       ILogicalChannel tempChannel;
       // The SSI clock and data channels use channel id -1, so matching does not depend on a fixed
       // physical channel number.
-      tempChannel = new LogicalChannel(this, -1, LogicalChannelType.SSI_CLOCK);
+      tempChannel = new LogicalChannel(this, -1, LogicalChannelType.SSI_Clock);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, -1, LogicalChannelType.SSI_DATA);
+      tempChannel = new LogicalChannel(this, -1, LogicalChannelType.SSI_Data);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -817,11 +816,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     {
       var subChannels = new List<ILogicalChannel>();
       ILogicalChannel tempChannel;
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.A_PHASE);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_A);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.B_PHASE);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_B);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Z_PHASE);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Counter_Z);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -836,7 +835,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     {
       var subChannels = new List<ILogicalChannel>();
       ILogicalChannel tempChannel;
-      tempChannel = new LogicalChannel(this, funcStatus.ChannelId, LogicalChannelType.TIMER_DONE);
+      tempChannel = new LogicalChannel(this, funcStatus.ChannelId, LogicalChannelType.Timer);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -851,7 +850,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     {
       var subChannels = new List<ILogicalChannel>();
       ILogicalChannel tempChannel;
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.CAPTURE_TRIGGER);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Capture);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -866,7 +865,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     {
       var subChannels = new List<ILogicalChannel>();
       ILogicalChannel tempChannel;
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.COINCIDENT_OUTPUT);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.CoincidentOutput);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -881,7 +880,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     {
       var subChannels = new List<ILogicalChannel>();
       ILogicalChannel tempChannel;
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.INTERRUPT_MODE);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.Interrupt);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -898,18 +897,18 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       ILogicalChannel tempChannel;
       // The order here matches GetComponentTypes for PoAxis: limit negative, limit positive, home,
       // then A, B and Z.
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.POAXIS_LSN);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PO_Axis_LSN);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.POAXIS_LSP);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PO_Axis_LSP);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.POAXIS_HOME_SWITCH);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PO_Axis_DOG);
       subChannels.Add(tempChannel);
 
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.POAXIS_A);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PO_Axis_A);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.POAXIS_B);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PO_Axis_B);
       subChannels.Add(tempChannel);
-      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.POAXIS_Z);
+      tempChannel = new LogicalChannel(this, logicalFunction.ChannelId, LogicalChannelType.PO_Axis_Z);
       subChannels.Add(tempChannel);
       return subChannels;
     }
@@ -1023,14 +1022,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       // The node lookup goes through the project of the root object, so it returns null if that
       // object is no longer found.
       if (psNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(psNode, PSEditorVisualElements.Subcategory_HSIO_DIO, null);
+      return this.GetChildNode(psNode, HighSpeedIOConstants.HSIO_DIO, null);
     }
 
     protected virtual IPSNode GetSSIEncoderNode(Guid objGuid)
     {
       IPSNode psNode = this.GetPSNode(objGuid);
       if (psNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(psNode, PSEditorVisualElements.Subcategory_HSIO_SSI_ENCODER, null);
+      return this.GetChildNode(psNode, HighSpeedIOConstants.HSIO_SSI_ENCODER, null);
     }
 
     protected virtual IPSNode GetSSIEncoderAxisNode(Guid objGuid)
@@ -1040,21 +1039,21 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       IPSNode encoderNode = GetSSIEncoderNode(objGuid);
       if (encoderNode == null) return null; // 可能發生連線中斷
 
-      return GetChildNode(encoderNode, PSEditorVisualElements.Subcategory_HSIO_ENCODER_AXIS, null);
+      return GetChildNode(encoderNode, HighSpeedIOConstants.HSIO_ENCODER_AXIS, null);
     }
 
     protected virtual IPSNode GetPulseEncoderNode(Guid objGuid)
     {
       IPSNode psNode = this.GetPSNode(objGuid);
       if (psNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(psNode, PSEditorVisualElements.Subcategory_HSIO_PULSE_ENCODER, null);
+      return this.GetChildNode(psNode, HighSpeedIOConstants.HSIO_PULSE_ENCODER, null);
     }
 
     protected virtual IPSNode GetCapCmpNode(Guid objGuid)
     {
       IPSNode psNode = this.GetPSNode(objGuid);
       if (psNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(psNode, PSEditorVisualElements.Subcategory_HSIO_CAPTURE_COMPARE, null);
+      return this.GetChildNode(psNode, HighSpeedIOConstants.HSIO_CAPTURE_COMPARE, null);
     }
 
     protected virtual IPSNode GetPulseOutputNode(Guid objGuid)    
@@ -1062,14 +1061,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       IPSNode psNode = this.GetPSNode(objGuid);
       if (psNode == null) return null; // 可能發生連線中斷
 
-      return this.GetChildNode(psNode, PSEditorVisualElements.Subcategory_HSIO_PULSE_OUTPUT, null);     
+      return this.GetChildNode(psNode, HighSpeedIOConstants.HSIO_PULSE_OUTPUT, null);     
     }
 
     protected virtual IPSNode GetCounterNode(Guid objGuid, int position)
     {
       IPSNode pulseNode = GetPulseEncoderNode(objGuid);
       if (pulseNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(pulseNode, PSEditorVisualElements.Subcategory_HSIO_COUNTER, position);
+      return this.GetChildNode(pulseNode, HighSpeedIOConstants.HSIO_COUNTER, position);
     }
 
     protected virtual IPSNode GetCounterAxisNode(Guid objGuid, int position)
@@ -1079,35 +1078,35 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       IPSNode counterNode = GetCounterNode(objGuid, position);
       if (counterNode == null) return null; // 可能發生連線中斷
 
-      return GetChildNode(counterNode, PSEditorVisualElements.Subcategory_HSIO_ENCODER_AXIS, null);
+      return GetChildNode(counterNode, HighSpeedIOConstants.HSIO_ENCODER_AXIS, null);
     }
 
     protected virtual IPSNode GetTimerNode(Guid objGuid, int position)
     {
       IPSNode pulseNode = GetPulseEncoderNode(objGuid);
       if (pulseNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(pulseNode, PSEditorVisualElements.Subcategory_HSIO_TIMER, position);
+      return this.GetChildNode(pulseNode, HighSpeedIOConstants.HSIO_TIMER, position);
     }
 
     protected virtual IPSNode GetCaptureNode(Guid objGuid, int position)
     {
       IPSNode cmpNode = GetCapCmpNode(objGuid);
       if (cmpNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(cmpNode, PSEditorVisualElements.Subcategory_HSIO_CAPTURE, position);
+      return this.GetChildNode(cmpNode, HighSpeedIOConstants.HSIO_CAPTURE, position);
     }
 
     protected virtual IPSNode GetCompareNode(Guid objGuid, int position)
     {
       IPSNode cmpNode = GetCapCmpNode(objGuid);
       if (cmpNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(cmpNode, PSEditorVisualElements.Subcategory_HSIO_COMPARE, position);
+      return this.GetChildNode(cmpNode, HighSpeedIOConstants.HSIO_COMPARE, position);
     }
 
     protected virtual IPSNode GetPoAxisNode(Guid objGuid, int position)
     {
       IPSNode poNode = this.GetPulseOutputNode(objGuid);
       if (poNode == null) return null; // 可能發生連線中斷
-      return this.GetChildNode(poNode, PSEditorVisualElements.Subcategory_HSIO_PO_AXIS, position);
+      return this.GetChildNode(poNode, HighSpeedIOConstants.HSIO_PO_AXIS, position);
     }
  
 
@@ -1125,31 +1124,31 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
       switch (type)
       {
-        case LogicalFunctionType.Counter:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_COUNTER, out deviceIdentification);
+        case LogicalFunctionType.Cnt:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_COUNTER, out deviceIdentification);
           break;
 
-        case LogicalFunctionType.Timer:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_TIMER, out deviceIdentification);
+        case LogicalFunctionType.Tmr:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_TIMER, out deviceIdentification);
           break;
 
-        case LogicalFunctionType.Capture:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_CAPTURE, out deviceIdentification);
+        case LogicalFunctionType.Cap:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_CAPTURE, out deviceIdentification);
           break;
 
-        case LogicalFunctionType.Compare:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_COMPARE, out deviceIdentification);
+        case LogicalFunctionType.Cmp:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_COMPARE, out deviceIdentification);
           break;
 
-        case LogicalFunctionType.PoAxis:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_PO_AXIS, out deviceIdentification);
+        case LogicalFunctionType.Po:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_PO_AXIS, out deviceIdentification);
           break;
 
         case LogicalFunctionType.SSI:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_SSI_ENCODER, out deviceIdentification);
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_SSI_ENCODER, out deviceIdentification);
           break;
         case LogicalFunctionType.Interrupt:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_DIO, out deviceIdentification);
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_DIO, out deviceIdentification);
           break;
       }
       return deviceIdentification;
@@ -1174,27 +1173,27 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       switch (pageIdentifier)
       {
         case "CounterEditor":
-          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_COUNTER, out urlList);
+          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_COUNTER, out urlList);
           break;
 
         case "PoAxisEditor":
-          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_PO_AXIS, out urlList);
+          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_PO_AXIS, out urlList);
           break;
 
         case "BuiltInIOGeneralEditor":
-          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_BUILT_IN_IO, out urlList);
+          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_BUILT_IN_IO, out urlList);
           break;
 
         case "DIO_Editor":
-          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_DIO, out urlList);
+          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_DIO, out urlList);
           break;
 
         case "SSIEncoderEditor":
-          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_SSI_ENCODER, out urlList);
+          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_SSI_ENCODER, out urlList);
           break;
 
         case "IECObjectsEditor":
-          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_IEC, out urlList);
+          EditorConfigData.Instance.GetOnlineHelpUrls(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_IEC, out urlList);
           break;
       }
 
@@ -1213,27 +1212,27 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       IDeviceIdentification deviceId;
       switch (type)
       {
-        case LogicalFunctionType.Compare:
-        case LogicalFunctionType.Capture:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_CAPTURE_COMPARE, out deviceId);
+        case LogicalFunctionType.Cmp:
+        case LogicalFunctionType.Cap:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_CAPTURE_COMPARE, out deviceId);
           return deviceId;
 
-        case LogicalFunctionType.Counter:
-        case LogicalFunctionType.Timer:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_PULSE_ENCODER, out deviceId);
+        case LogicalFunctionType.Cnt:
+        case LogicalFunctionType.Tmr:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_PULSE_ENCODER, out deviceId);
           return deviceId;
 
         case LogicalFunctionType.SSI:
           // SSI's parent is the built-in IO device, not a pulse or capture group.
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_BUILT_IN_IO, out deviceId);
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_BUILT_IN_IO, out deviceId);
           return deviceId;
 
-        case LogicalFunctionType.PoAxis:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_PULSE_OUTPUT, out deviceId);
+        case LogicalFunctionType.Po:
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_PULSE_OUTPUT, out deviceId);
           return deviceId;
 
         case LogicalFunctionType.Interrupt:
-          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, PSEditorVisualElements.Subcategory_HSIO_DIO, out deviceId);
+          EditorConfigData.Instance.GetDeviceIdentification(this._highSpeedIoObject, HighSpeedIOConstants.HSIO_DIO, out deviceId);
           return deviceId;
 
         default:
@@ -1281,21 +1280,21 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       // GetParentDeviceIdentification.
       switch (type)
       {
-        case LogicalFunctionType.Compare:
-        case LogicalFunctionType.Capture:
-          return CONSTS.HSIO_CAPTURE_COMPARE;
+        case LogicalFunctionType.Cmp:
+        case LogicalFunctionType.Cap:
+          return HighSpeedIOConstants.HSIO_CAPTURE_COMPARE;
 
-        case LogicalFunctionType.Counter:
-        case LogicalFunctionType.Timer:
-          return CONSTS.HSIO_PULSE_ENCODER;
+        case LogicalFunctionType.Cnt:
+        case LogicalFunctionType.Tmr:
+          return HighSpeedIOConstants.HSIO_PULSE_ENCODER;
 
         case LogicalFunctionType.SSI:
-          return CONSTS.HSIO_BUILT_IN_IO;
+          return HighSpeedIOConstants.HSIO_BUILT_IN_IO;
 
-        case LogicalFunctionType.PoAxis:
-          return CONSTS.HSIO_PULSE_OUTPUT;
+        case LogicalFunctionType.Po:
+          return HighSpeedIOConstants.HSIO_PULSE_OUTPUT;
         case LogicalFunctionType.Interrupt:
-          return CONSTS.HSIO_DIO;
+          return HighSpeedIOConstants.HSIO_DIO;
         default:
           return string.Empty;
       }
@@ -1335,7 +1334,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       {
         return false;
       }
-      return logicalFunction.FunctionType == LogicalFunctionType.PoAxis;
+      return logicalFunction.FunctionType == LogicalFunctionType.Po;
     }
 
     protected virtual bool CanEnablePoAxis(ILogicalFunction logicalFunction, IList<IPhysicalChannel> physicalChannels)

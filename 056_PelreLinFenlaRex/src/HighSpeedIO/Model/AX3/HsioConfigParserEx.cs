@@ -23,7 +23,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // Timers and counters are matched by physical pin when the device is updated; all
             // other functions are matched by channel.
-            if (type == LogicalFunctionType.Timer || type == LogicalFunctionType.Counter)
+            if (type == LogicalFunctionType.Tmr || type == LogicalFunctionType.Cnt)
             {
                 return DeviceUpdate.PhysicalPinMatchUpdateStrategy.Instance;
             }
@@ -139,7 +139,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 LogicalChannelType acceptableTypes = LogicalChannelType.Capture;
 
-                acceptableTypes |= LogicalChannelType.Input;
+                acceptableTypes |= LogicalChannelType.DigitalInput;
 
                 // The pin pattern repeats every three pins in two runs, 0-6 and 8-15, and pin 7 is
                 // left as a plain input.
@@ -152,7 +152,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     case 11:
                     case 14:
                         acceptableTypes |= LogicalChannelType.ExternalTrigger;
-                        acceptableTypes |= LogicalChannelType.CounterPhase;
+                        acceptableTypes |= LogicalChannelType.Counter_A;
                         break;
                     case 1:
                     case 4:
@@ -175,13 +175,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 switch (chanId % 4)
                 {
                     case 0:
-                        acceptableTypes |= LogicalChannelType.CounterUp;
+                        acceptableTypes |= LogicalChannelType.Counter_Up;
                         break;
                     case 1:
-                        acceptableTypes |= LogicalChannelType.CounterDown;
+                        acceptableTypes |= LogicalChannelType.Counter_Down;
                         break;
                     case 2:
-                        acceptableTypes |= LogicalChannelType.CounterUpDown;
+                        acceptableTypes |= LogicalChannelType.Counter_UpDown;
                         break;
                     case 3:
                         acceptableTypes |= LogicalChannelType.CounterUpAndDown;
@@ -205,7 +205,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             AX3PhysicalChannel physicalChannel;
             {//CLK
-                LogicalChannelType acceptableTypes = LogicalChannelType.SsiClkMaster;
+                LogicalChannelType acceptableTypes = LogicalChannelType.SSI_Clock;
                 // The SSI clock uses channel 8 of group 0 twice, once as input for master clock
                 // and once as output for slave clock.
                 physicalChannel = new AX3PhysicalChannel(startId++, 0, 8, IOType.Input, hsioCfg);
@@ -219,7 +219,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 physicalChannels.Add(physicalChannel);
             }
             {//DATA
-                LogicalChannelType acceptableTypes = LogicalChannelType.SsiData;
+                LogicalChannelType acceptableTypes = LogicalChannelType.SSI_Data;
                 physicalChannel = new AX3PhysicalChannel(startId++, 3, 0, IOType.Input, hsioCfg);
                 physicalChannel.SetAcceptableType(acceptableTypes);
                 physicalChannels.Add(physicalChannel);
@@ -235,7 +235,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 PhysicalChannel physicalChannel;
                 {
-                    LogicalChannelType acceptableTypes = LogicalChannelType.CounterPhase | LogicalChannelType.ExternalTrigger;
+                    LogicalChannelType acceptableTypes = LogicalChannelType.Counter_A | LogicalChannelType.ExternalTrigger;
                     physicalChannel = new AX3PhysicalChannel(startId++, 0, chanId * 4, IOType.Input, hsioCfg);
                     physicalChannel.SetAcceptableType(acceptableTypes);
                     physicalChannels.Add(physicalChannel);
@@ -247,7 +247,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     physicalChannels.Add(physicalChannel);
                 }
                 {
-                    LogicalChannelType acceptableTypes = LogicalChannelType.ExternalTriggerRising | LogicalChannelType.Input;
+                    LogicalChannelType acceptableTypes = LogicalChannelType.ExternalTriggerRising | LogicalChannelType.DigitalInput;
                     physicalChannel = new AX3PhysicalChannel(startId++, 0, chanId * 4 + 2, IOType.Input, hsioCfg);
                     physicalChannel.SetAcceptableType(acceptableTypes);
                     physicalChannels.Add(physicalChannel);
@@ -258,7 +258,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
         public override int GetPhysicalChannelId(LogicalChannelType type, int logicalChanId)
         {
-            if (type == LogicalChannelType.CounterPhase)
+            if (type == LogicalChannelType.Counter_A)
             {
                 if (logicalChanId < 2)
                 {
@@ -338,15 +338,15 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     return (logicalChanId - 2) * 3 + 1;
                 }
             }
-            else if (type == LogicalChannelType.CounterUp)
+            else if (type == LogicalChannelType.Counter_Up)
             {
                 return logicalChanId * 4;
             }
-            else if (type == LogicalChannelType.CounterDown)
+            else if (type == LogicalChannelType.Counter_Down)
             {
                 return logicalChanId * 4 + 1;
             }
-            else if (type == LogicalChannelType.CounterUpDown)
+            else if (type == LogicalChannelType.Counter_UpDown)
             {
                 return logicalChanId * 4 + 2;
             }
@@ -362,7 +362,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 return logicalChanId * 2 + 1;
             }
-            else if (type == LogicalChannelType.Input)
+            else if (type == LogicalChannelType.DigitalInput)
             {
                 // Logical inputs 16 and 17 sit in group 0 (see GetGroupId) on encoder pins 2 and
                 // 6, which InitPulseEncoderGroup marks as Input.
@@ -379,11 +379,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     return logicalChanId;
                 }
             }
-            else if (type == LogicalChannelType.SsiClkMaster || type == LogicalChannelType.SsiClkSlaver)
+            else if (type == LogicalChannelType.SSI_Clock || type == LogicalChannelType.SsiClkSlaver)
             {
                 return 8;
             }
-            else if (type == LogicalChannelType.SsiData)
+            else if (type == LogicalChannelType.SSI_Data)
             {
                 return 0;
             }
@@ -399,7 +399,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 return 1;
             }
             else if (type == LogicalChannelType.ExternalTrigger || type == LogicalChannelType.ExternalTriggerDisable ||
-                     type == LogicalChannelType.ExternalTriggerRising || type == LogicalChannelType.CounterPhase)
+                     type == LogicalChannelType.ExternalTriggerRising || type == LogicalChannelType.Counter_A)
             {
                 // Logical channels 0 and 1 use the encoder pins of group 0, and the rest use the
                 // input pins of group 1.
@@ -412,7 +412,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                     return 1;
                 }
             }
-            else if (type == LogicalChannelType.Input)
+            else if (type == LogicalChannelType.DigitalInput)
             {
                 // Only inputs 16 and 17 live in group 0; inputs 0 to 15 are the input pins of
                 // group 1.
@@ -422,7 +422,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 }
                 return 1;
             }
-            else if (type == LogicalChannelType.CounterUp || type == LogicalChannelType.CounterDown || type == LogicalChannelType.CounterUpDown || type == LogicalChannelType.CounterUpAndDown)
+            else if (type == LogicalChannelType.Counter_Up || type == LogicalChannelType.Counter_Down || type == LogicalChannelType.Counter_UpDown || type == LogicalChannelType.CounterUpAndDown)
             {
                 return 1;
             }
@@ -431,11 +431,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 return 1;
             }
-            else if (type == LogicalChannelType.SsiClkMaster || type == LogicalChannelType.SsiClkSlaver)
+            else if (type == LogicalChannelType.SSI_Clock || type == LogicalChannelType.SsiClkSlaver)
             {
                 return 0;
             }
-            else if (type == LogicalChannelType.SsiData)
+            else if (type == LogicalChannelType.SSI_Data)
             {
                 // SSI data sits alone in group 3, which AX3PhysicalChannel names from byte 3.
                 return 3;
@@ -453,19 +453,19 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 switch (type)
                 {
-                    case LogicalFunctionType.Counter:
+                    case LogicalFunctionType.Cnt:
                         return typeof(CounterConfigEx);
-                    case LogicalFunctionType.Timer:
+                    case LogicalFunctionType.Tmr:
                         return typeof(Timer);
-                    case LogicalFunctionType.Capture:
+                    case LogicalFunctionType.Cap:
                         return typeof(Capture);
-                    case LogicalFunctionType.Compare:
+                    case LogicalFunctionType.Cmp:
                         return typeof(Compare);
-                    case LogicalFunctionType.Ssi:
+                    case LogicalFunctionType.SSI:
                         return typeof(SsiEncoder);
                     case LogicalFunctionType.Interrupt:
                         return typeof(Interrupt);
-                    case LogicalFunctionType.PO:
+                    case LogicalFunctionType.Po:
                         return typeof(PulseOutputAxis);
                 }
             }

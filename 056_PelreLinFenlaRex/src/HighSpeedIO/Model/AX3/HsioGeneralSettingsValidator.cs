@@ -3,7 +3,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     using Sdk.ConfigurableComponent;
     using PelreLin.FenlaRex.Core;
     using PelreLin.FenlaRex.Core.Interface;
-    using global::FenlaRex.Core.Utilities;
+    using global::PelreLin.FenlaRex.Core.Utilities;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -27,17 +27,17 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // non-digital I/O matches.
             if (Utilities.IsDigitalIo(id))
             {
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
             }
 
-            return Utilities.IsBuiltInIo(id) ? MatchCode.ExactMatch : MatchCode.NoMatch;
+            return Utilities.IsBuiltInIo(id) ? MatchCode.Device : MatchCode.Unknown;
         }
 
         /// <inheritdoc/>
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
         {
             // Devices this validator does not match always pass.
-            if (this.GetMatch(deviceObj.DeviceIdentification) == MatchCode.NoMatch)
+            if (this.GetMatch(deviceObj.DeviceIdentification) == MatchCode.Unknown)
             {
                 return true;
             }
@@ -93,7 +93,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             bool bResult = true;
             // These function types add their own child devices; such a child existing while no pin
             // is occupied means the configuration is stale.
-            LogicalFunctionType[] logicalFuncOccupiedBySelf = { LogicalFunctionType.CntHSC, LogicalFunctionType.CntSSI, LogicalFunctionType.PoPulse, LogicalFunctionType.PoToggle, LogicalFunctionType.PoDirection, LogicalFunctionType.PWM2 };
+            LogicalFunctionType[] logicalFuncOccupiedBySelf = { LogicalFunctionType.Cnt, LogicalFunctionType.SSI, LogicalFunctionType.Po, LogicalFunctionType.PoToggle, LogicalFunctionType.PoDirection, LogicalFunctionType.PWM2 };
 
             foreach (var funcType in logicalFuncOccupiedBySelf)
             {

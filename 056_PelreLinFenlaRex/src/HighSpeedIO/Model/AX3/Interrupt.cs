@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             // A FaultDevice status still loads, as a warning; while enabling the value is left
             // untouched.
-            if(base.LoadConfigData() || Status == LogicalChannelStatus.FaultDevice)
+            if(base.LoadConfigData() || Status == ConfigurableComponentStatus.ChildComponetNotExist)
             {// status with FaultDevice should be take as warning, and can't be enable.
                 if(!_isEnabling)
                     UpdateValue();
@@ -59,7 +59,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
             // A CFC fault forces off, but a non-zero mode below turns it on again. The mode
             // decides: zero means off, anything else on.
-            if(_status == LogicalChannelStatus.CFCFault)
+            if(_status == ConfigurableComponentStatus.CFCFault)
             {
                 newVal = false;
             }

@@ -5,8 +5,6 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     using System.Runtime.InteropServices;
     using PelreLin.FenlaRex.ControlLib;
     using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-    using PelreLin.FenlaRex.Sdk.ConfigurableComponent.Models;
-    using DIAHighSpeedIOConfigDLLWrapper;
 
     /// <summary>
     /// HSIO Pulse output axis setting class
@@ -72,18 +70,18 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             int pinSelection;
             switch (this.ChannelType)
             {
-                case LogicalChannelType.PoPositiveLimit:
+                case LogicalChannelType.PO_Axis_LSP:
                     // Each axis owns four consecutive default pins in the order positive,
                     // negative, Z-phase, home, so axis 2 defaults to pins 8, 9, 10 and 11.
                     pinSelection = isFunctionEnableOn ? (int)this._poAxisHwLimitConfig.PositiveLimit : this.AxisId * 4;
                     break;
-                case LogicalChannelType.PoNegativeLimit:
+                case LogicalChannelType.PO_Axis_LSN:
                     pinSelection = isFunctionEnableOn ? (int)this._poAxisHwLimitConfig.NegativeLimit : this.AxisId * 4 + 1;
                     break;
-                case LogicalChannelType.PoZPhase:
+                case LogicalChannelType.PO_Axis_Z:
                     pinSelection = isFunctionEnableOn ? (int)this._poAxisHwLimitConfig.ZPhase : this.AxisId * 4 + 2;
                     break;
-                case LogicalChannelType.PoHomeSwitch:
+                case LogicalChannelType.PO_Axis_DOG:
                     pinSelection = isFunctionEnableOn ? (int)this._poAxisHwLimitConfig.HomeSwitch : this.AxisId * 4 + 3;
                     break;
                 // An unrecognised channel type, including one left unset by a malformed
@@ -126,16 +124,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             switch (segments[2])
             {
                 case "Positive":
-                    this.ChannelType = LogicalChannelType.PoPositiveLimit;
+                    this.ChannelType = LogicalChannelType.PO_Axis_LSP;
                     break;
                 case "Negative":
-                    this.ChannelType = LogicalChannelType.PoNegativeLimit;
+                    this.ChannelType = LogicalChannelType.PO_Axis_LSN;
                     break;
                 case "ZPhase":
-                    this.ChannelType = LogicalChannelType.PoZPhase;
+                    this.ChannelType = LogicalChannelType.PO_Axis_Z;
                     break;
                 case "HomeSwitch":
-                    this.ChannelType = LogicalChannelType.PoHomeSwitch;
+                    this.ChannelType = LogicalChannelType.PO_Axis_DOG;
                     break;
             }
         }

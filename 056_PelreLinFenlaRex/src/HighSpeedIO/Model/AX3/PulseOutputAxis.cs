@@ -20,7 +20,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             get { return _generalSettingConfig; }
         }
 
-        public IHomingSettingConfig HomingSettingConfig
+        public Model.IHomingSettingConfig HomingSettingConfig
         {
             get { return _homingSettingConfig; }
         }

@@ -5,7 +5,6 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
     using System.Linq;
     using PelreLin.FenlaRex.ControlLib;
     using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-    using PelreLin.FenlaRex.Sdk.ConfigurableComponent.Models;
 
     /// <summary>
     /// AX3 series logical function - Pulse Output (axis 2) function.
@@ -104,16 +103,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             // untouched.
             switch (logicalChannel.Type)
             {
-                case LogicalChannelType.PoPositiveLimit:
+                case LogicalChannelType.PO_Axis_LSP:
                     this.PoAxisHwLimitConfig.PositiveLimit = pinSelection;
                     break;
-                case LogicalChannelType.PoNegativeLimit:
+                case LogicalChannelType.PO_Axis_LSN:
                     this.PoAxisHwLimitConfig.NegativeLimit = pinSelection;
                     break;
-                case LogicalChannelType.PoZPhase:
+                case LogicalChannelType.PO_Axis_Z:
                     this.PoAxisHwLimitConfig.ZPhase = pinSelection;
                     break;
-                case LogicalChannelType.PoHomeSwitch:
+                case LogicalChannelType.PO_Axis_DOG:
                     this.PoAxisHwLimitConfig.HomeSwitch = pinSelection;
                     break;
             }

@@ -5,7 +5,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Validator;
-using PelreLin.FenlaRex.Sdk.Environment;
 using System;
 using System.Collections.Generic;
 
@@ -23,11 +22,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         {
             if (Utilities.IsPulseOutputAxis(id))
             {
-                return MatchCode.OK;
+                return MatchCode.Common;
             }
             else
             {
-                return MatchCode.NoResult;
+                return MatchCode.Unknown;
             }
         }
 

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.HighSpeedIO;
-using PelreLin.FenlaRex.Sdk.DataElementService;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 {
@@ -31,14 +30,14 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         #region Methods
         public override MatchCode GetMatch(IDeviceIdentification id)
         {
-            return Utilities.IsSsiEncoder(id) ? MatchCode.DEVICE_DESCRIPTOR : MatchCode.UNSUPPORTED;
+            return Utilities.IsSsiEncoder(id) ? MatchCode.Device : MatchCode.Unknown;
         }
 
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)
         {
             // Only devices of the AX-332 series are checked; any other device passes without
             // messages.
-            if(GetMatch(deviceObj, AX_332_SERIES) == MatchCode.UNSUPPORTED)
+            if(GetMatch(deviceObj, AX_332_SERIES) == MatchCode.Unknown)
             {
                 return true;
             }

@@ -149,12 +149,12 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
         }
         public bool InvertDirection
         {
-            get { return _invertDirection.Value.Equals(ReverseType.Reversed); }
+            get { return _invertDirection.Value.Equals(ReverseType.ON); }
             set
             {
                 if (value.Equals(_invertDirection.Value))
                     return;
-                _invertDirection.Value = value ? ReverseType.Reversed : ReverseType.NotReversed;
+                _invertDirection.Value = value ? ReverseType.ON : ReverseType.OFF;
                 // The ratio is computed with the new direction and compared by absolute value with
                 // the stored pair; only when magnitudes and denominator match is the stored pair
                 // rewritten, which flips the numerator sign.

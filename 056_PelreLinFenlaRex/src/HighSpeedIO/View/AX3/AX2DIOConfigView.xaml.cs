@@ -1,7 +1,7 @@
 using System;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
-using RALLAVIK.ControlLib;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.ControlLib;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel;
 using System.Windows.Controls;
 

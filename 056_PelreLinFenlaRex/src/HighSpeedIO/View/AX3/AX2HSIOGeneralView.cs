@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using Color = System.Windows.Media.Color;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3

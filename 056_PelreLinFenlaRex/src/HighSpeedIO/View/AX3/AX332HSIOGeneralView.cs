@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using PELTELOR.ElreVia.Core;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using Color = System.Windows.Media.Color;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
@@ -135,7 +135,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
             // Without an occupied group-1 input among these pins, the box stays unchecked and no
             // dialog opens.
             if (!config.PhysicalChannels.
-                Any(i => i.ChannelType == IOType.INPUT && i.IsOccupied && i.GroupId == 1 && pins.Contains(i.ChannelId)))
+                Any(i => i.ChannelType == IOType.Input && i.IsOccupied && i.GroupId == 1 && pins.Contains(i.ChannelId)))
             {
                 return;
             }

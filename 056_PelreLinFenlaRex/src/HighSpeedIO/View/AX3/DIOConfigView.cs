@@ -8,6 +8,7 @@ using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
+using PelreLin.FenlaRex.ControlLib;
 using CoreObjects = PELTELOR.ElreVia.Core.Objects;
 using CoreDevice = PELTELOR.ElreVia.DeviceObject;
 

@@ -235,7 +235,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
 
             // Negative pin values are not counted as assigned pins.
             var pinIds = config.PoAxisPinSettings.Where(i => i.AxisId == axisId && i.Value >= 0).Select(i => i.Value).ToList();
-            var occupied = config.PhysicalChannels.Any(i => i.ChannelType == IOType.Out && i.IsOccupied && i.GroupId == 1 && pinIds.Contains(i.ChannelId));
+            var occupied = config.PhysicalChannels.Any(i => i.ChannelType == IOType.Output && i.IsOccupied && i.GroupId == 1 && pinIds.Contains(i.ChannelId));
             if (!occupied)
             {
                 return;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3;
-using RALLAVIK.HighSpeedIO;
+using PelreLin.FenlaRex.HighSpeedIO;
 using PELTELOR.ElreVia.Core;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
         {
             var usedPins = config.PoAxisPinSettings.Where(i => i.AxisId == axisId && i.Value >= 0).Select(i => i.Value).ToList();
             // The group id comes from the parser for this axis.
-            var subDeviceId = config.ConfigParser.GetGroupId(LogicalChannelType.PoAxis, axisId);
+            var subDeviceId = config.ConfigParser.GetGroupId(LogicalChannelType.PO_Axis_A, axisId);
             return config.PhysicalChannels.Any(i => i.ChannelType == IOType.Input && i.IsOccupied && i.GroupId == subDeviceId && usedPins.Contains(i.ChannelId));
         }
     }

@@ -1,4 +1,3 @@
-using PelreLin.FenlaRex.ControlLib.Resources;
 using System.Windows;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3

@@ -193,13 +193,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             // split by input or output; e.g. input channel 3 goes to InputHighCollec.
             if (physicalChannel.ChannelId % 2 == 0)
             {
-                if (physicalChannel.ChannelType == IOType.IO_INPUT)
+                if (physicalChannel.ChannelType == IOType.Input)
                 {
                     targetCollection = this.InputLowCollec;
                     return true;
                 }
 
-                if (physicalChannel.ChannelType == IOType.IO_OUTPUT)
+                if (physicalChannel.ChannelType == IOType.Output)
                 {
                     targetCollection = this.OutputLowCollec;
                     return true;
@@ -209,13 +209,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                 return false;
             }
 
-            if (physicalChannel.ChannelType == IOType.IO_INPUT)
+            if (physicalChannel.ChannelType == IOType.Input)
             {
                 targetCollection = this.InputHighCollec;
                 return true;
             }
 
-            if (physicalChannel.ChannelType == IOType.IO_OUTPUT)
+            if (physicalChannel.ChannelType == IOType.Output)
             {
                 targetCollection = this.OutputHighCollec;
                 return true;

@@ -225,7 +225,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                 return;
             }
 
-            if (logicalFunction.FunctionType == LogicalFunctionType.Counter)
+            if (logicalFunction.FunctionType == LogicalFunctionType.Cnt)
             {
                 // Counters use CounterLogicalFunctionVM2 and skip the base handling; all other
                 // function types fall through to the base class.

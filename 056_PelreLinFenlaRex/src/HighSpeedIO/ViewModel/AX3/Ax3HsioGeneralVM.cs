@@ -201,11 +201,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             LogicalFunctionVM func;
             switch (logicalFunction.FunctionType)
             {
-                case LogicalFunctionType.TIMER:
+                case LogicalFunctionType.Tmr:
                     func = new LogicalFunctionVM(logicalFunction, _highSpeedIoObject, _builtInIOGuid);
                     TimerCollec.Add(func);
                     break;
-                case LogicalFunctionType.INTERRUPT:
+                case LogicalFunctionType.Interrupt:
                     func = new InterruptLogicalFunctionVM(logicalFunction, _highSpeedIoObject, _builtInIOGuid);
                     InterruptCollec.Add(func);
                     break;

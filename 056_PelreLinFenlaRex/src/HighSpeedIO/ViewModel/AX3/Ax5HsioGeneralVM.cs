@@ -158,7 +158,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 
             switch (logicalFunction.FunctionType)
             {
-                case LogicalFunctionType.Timer:
+                case LogicalFunctionType.Tmr:
                     var timerLogicalFunctionVm = new LogicalFunctionVM(logicalFunction, _highSpeedIoObject, _builtInIOGuid);
                     TimerCollec.Add(timerLogicalFunctionVm);
                     break;

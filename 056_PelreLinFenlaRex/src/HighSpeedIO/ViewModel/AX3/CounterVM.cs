@@ -53,7 +53,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 
         private void InitLogicalFuncs(ref ObservableCollection<CounterParameterVM> counterCollec)
         {     
-            foreach (ILogicalFunction logic in _highSpeedIOConfig.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Counter))
+            foreach (ILogicalFunction logic in _highSpeedIOConfig.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Cnt))
             {
                 CounterParameterVM counterParam = null;
                 foreach (var item in counterCollec)

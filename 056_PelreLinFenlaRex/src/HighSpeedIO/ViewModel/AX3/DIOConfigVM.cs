@@ -1,9 +1,8 @@
-using PelreLin.FenlaRex.Application;
+using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.HighSpeedIO.Model;
 using PelreLin.FenlaRex.HighSpeedIO.Model.AX3;
-using PelreLin.FenlaRex.HighSpeedIO.Model.Resource;
-using PelreLin.FenlaRex.HighSpeedIO.Util;
+using PelreLin.FenlaRex.ControlLib.ViewModel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using GalaSoft.MvvmLight;
 using PELTELOR.ElreVia.Core.Objects;

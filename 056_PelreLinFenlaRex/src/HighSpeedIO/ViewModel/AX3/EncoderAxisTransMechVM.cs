@@ -50,7 +50,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             SelectedMechanismType = EncoderTransMechEX.MechanismType;
             ScalingGearRatioNum = EncoderTransMechEX.GearRatioNum;
             ScalingGearRatioDenom = EncoderTransMechEX.GearRatioDenom;
-            SelectReverseType = EncoderTransMechEX.InvertDirection ? ReverseType.YES : ReverseType.NO;
+            SelectReverseType = EncoderTransMechEX.InvertDirection ? ReverseType.ON : ReverseType.OFF;
             AxisName = EncoderTransMechEX.AxisName;
         }
 
@@ -233,7 +233,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                 }
                 Set(ref _selectReverseType, value,"SelectReverseType");
                 // YES maps to InvertDirection true, NO to false.
-                EncoderTransMechEX.InvertDirection = value == ReverseType.YES;
+                EncoderTransMechEX.InvertDirection = value == ReverseType.ON;
             }
         }
 

@@ -9,6 +9,7 @@ using System;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 {
+    using Resources = PelreLin.FenlaRex.ControlLib.Resources; // 042's strings (the texts this view model shows)
     public class EncoderAxisBasicParamVM : ValidatableViewModelBase
     {
         #region Fields
@@ -147,7 +148,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             string errorInfo = string.Empty;
 
             // Non-linear axes skip every ratio check and pass with an empty error string.
-            if (SelectAxisType == AxisType.Linear)
+            if (SelectAxisType == AxisType.LinearAxis)
             {
                 // 轴长×分母
                 double tmpValue = length * FreeEncoderAxisConfig.RatioTechUnitsDenom;

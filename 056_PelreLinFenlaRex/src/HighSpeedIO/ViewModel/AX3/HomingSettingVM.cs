@@ -214,7 +214,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             // the current mode.
             if (modeAssistantDialog.ShowDialog().Value)
             {
-                SelectedHomingMode = modeAssistantVm.SelectedHomingMode;
+                SelectedHomingMode = (HomingMode)modeAssistantVm.SelectedHomingMode;
             }
         }
     }

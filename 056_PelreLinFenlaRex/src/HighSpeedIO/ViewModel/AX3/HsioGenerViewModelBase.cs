@@ -1,5 +1,5 @@
 using PelreLin.FenlaRex.ControlLib;
-using PelreLin.FenlaRex.HighSpeedIO.View.AX3.Model;
+using PelreLin.FenlaRex.HighSpeedIO.AX3.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -149,11 +149,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 
             // Only capture (CoincidentSwitch) and compare (CoincidentOutput) functions get a
             // default port; every other type is ignored here.
-            if (eventArgs.LogicalFunction.FunctionType == LogicalFunctionType.CoincidentSwitch)
+            if (eventArgs.LogicalFunction.FunctionType == LogicalFunctionType.Cap)
             {
                 this.DefaultPortSelection(eventArgs.LogicalFunction, CapCollec, eventArgs.Enabled);
             }
-            else if (eventArgs.LogicalFunction.FunctionType == LogicalFunctionType.CoincidentOutput) //CoincidentOutput
+            else if (eventArgs.LogicalFunction.FunctionType == LogicalFunctionType.Cmp) //CoincidentOutput
             {
                 this.DefaultPortSelection(eventArgs.LogicalFunction, CmpCollec, eventArgs.Enabled);
             }
@@ -201,12 +201,12 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             LogicalFunctionVM targetLogicalFunctionVm = null;
             switch (logicalFunction.FunctionType)
             {
-                case LogicalFunctionType.QuadratureCounter:
+                case LogicalFunctionType.Cnt:
                     targetLogicalFunctionVm = new CounterLogicalFunctionVM(logicalFunction,
                          _highSpeedIoObject, this._builtInIOGuid);
                     this.CounterCollec.Add(targetLogicalFunctionVm);
                     break;
-                case LogicalFunctionType.CoincidentSwitch:
+                case LogicalFunctionType.Cap:
                     {
                         targetLogicalFunctionVm = new LogicalFunctionVM(logicalFunction,
                          _highSpeedIoObject, this._builtInIOGuid);
@@ -219,7 +219,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                         this.CapCollec.Add(capPortVm);
                     }
                     break;
-                case LogicalFunctionType.CoincidentOutput: //CoincidentOutput
+                case LogicalFunctionType.Cmp: //CoincidentOutput
                     {
                         targetLogicalFunctionVm = new LogicalFunctionVM(logicalFunction,
                          _highSpeedIoObject, this._builtInIOGuid);
@@ -232,22 +232,22 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                         this.CmpCollec.Add(capPortVm);
                     }
                     break;
-                case LogicalFunctionType.PoAxis:
+                case LogicalFunctionType.Po:
                     {
                         targetLogicalFunctionVm = this.CreatePoAxisLogicalFunctionVM(logicalFunction, _highSpeedIoObject, _builtInIOGuid);
                         this.PoCollec.Add(targetLogicalFunctionVm);
                     }
                     break;
                 // No and SyncSignal functions produce no view model.
-                case LogicalFunctionType.No:
+                case LogicalFunctionType.Unknown:
                     break;
                 // Only one SSI encoder is kept; a later SSI function replaces the earlier one.
-                case LogicalFunctionType.SSIEncoder:
+                case LogicalFunctionType.SSI:
                     targetLogicalFunctionVm = new LogicalFunctionVM(logicalFunction,
                          _highSpeedIoObject, this._builtInIOGuid);
                     this.SSIEncoderFunc = targetLogicalFunctionVm;
                     break;
-                case LogicalFunctionType.SyncSignal:
+                case LogicalFunctionType.Tmr:
                     break;
                 default:
                     break;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using PELTELOR.ElreVia.DeviceObject;
-using PelreLin.FenlaRex.Mi;
 using EventArgs = System.EventArgs;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;

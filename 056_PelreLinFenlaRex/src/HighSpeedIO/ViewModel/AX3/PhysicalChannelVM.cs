@@ -1,4 +1,3 @@
-using PelreLin.FenlaRex.HighSpeedIO.Controls;
 using GalaSoft.MvvmLight;
 using System;
 
@@ -82,7 +81,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                 {
                     foreach (var logicalChannel in Model.Owner)
                     {
-                        if (logicalChannel.Type.Equals(LogicalChannelType.CAPTURE) || logicalChannel.Type.Equals(LogicalChannelType.GENERATE))
+                        if (logicalChannel.Type.Equals(LogicalChannelType.Capture) || logicalChannel.Type.Equals(LogicalChannelType.Compare))
                             toltips += string.IsNullOrEmpty(toltips) ? logicalChannel.LogicalName : "\r\n" + logicalChannel.LogicalName;
                     }
                 }

@@ -97,10 +97,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 
         protected void InitializeChannelOptions()
         {
-            LspOptionalPins = CreateChannelOptions(LogicalChannelType.PoAxisLsp);
-            LsnOptionalPins = CreateChannelOptions(LogicalChannelType.PoAxisLsn);
-            ZPhaseOptionalPins = CreateChannelOptions(LogicalChannelType.PoAxisZPhase);
-            HomeSwitchOptionalPins = CreateChannelOptions(LogicalChannelType.PoAxisHomeSwitch);
+            LspOptionalPins = CreateChannelOptions(LogicalChannelType.PO_Axis_LSP);
+            LsnOptionalPins = CreateChannelOptions(LogicalChannelType.PO_Axis_LSN);
+            ZPhaseOptionalPins = CreateChannelOptions(LogicalChannelType.PO_Axis_Z);
+            HomeSwitchOptionalPins = CreateChannelOptions(LogicalChannelType.PO_Axis_DOG);
         }
 
         protected virtual List<PoAxisPin> CreateChannelOptions(LogicalChannelType channelType)
@@ -119,13 +119,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                 {
                     // An occupied pin is offered only if every owner is one of this axis's four
                     // pin roles; any other owner, or a pin role of another axis, hides it.
-                    if (poAxisChannel.Owner.Any(i => ((i.Type & (LogicalChannelType.PoAxisLsn | LogicalChannelType.PoAxisLsp | LogicalChannelType.PoAxisZPhase | LogicalChannelType.PoAxisHomeSwitch)) == 0) 
+                    if (poAxisChannel.Owner.Any(i => ((i.Type & (LogicalChannelType.PO_Axis_LSN | LogicalChannelType.PO_Axis_LSP | LogicalChannelType.PO_Axis_Z | LogicalChannelType.PO_Axis_DOG)) == 0) 
                         || i.ChannelId != _axisId))
                     {
                         continue;
                     }
                 }
-                if ((poAxisChannel.AcceptableType & (LogicalChannelType.PoAxisLsn | LogicalChannelType.PoAxisLsp | LogicalChannelType.PoAxisZPhase | LogicalChannelType.PoAxisHomeSwitch)) != 0)
+                if ((poAxisChannel.AcceptableType & (LogicalChannelType.PO_Axis_LSN | LogicalChannelType.PO_Axis_LSP | LogicalChannelType.PO_Axis_Z | LogicalChannelType.PO_Axis_DOG)) != 0)
                 {
 
                     options.Add(new PoAxisPin(poAxisChannel.ChannelId, poAxisChannel.GetDisplayName()));
@@ -143,16 +143,16 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             {
                 switch (setting.ChannelType)
                 {
-                    case LogicalChannelType.PoAxisLsp:
+                    case LogicalChannelType.PO_Axis_LSP:
                         Lsp = GetPoAxisPin(setting, LspOptionalPins);
                         break;
-                    case LogicalChannelType.PoAxisLsn:
+                    case LogicalChannelType.PO_Axis_LSN:
                         Lsn = GetPoAxisPin(setting, LsnOptionalPins);
                         break;
-                    case LogicalChannelType.PoAxisZPhase:
+                    case LogicalChannelType.PO_Axis_Z:
                         ZPhase = GetPoAxisPin(setting, ZPhaseOptionalPins);
                         break;
-                    case LogicalChannelType.PoAxisHomeSwitch:
+                    case LogicalChannelType.PO_Axis_DOG:
                         HomeSwitch = GetPoAxisPin(setting, HomeSwitchOptionalPins);
                         break;
                     default:
@@ -179,18 +179,18 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             {
                 switch (settings.ChannelType)
                 {
-                    case LogicalChannelType.PoAxisLsp:
+                    case LogicalChannelType.PO_Axis_LSP:
                         // Only settings already present for this axis are written; a role with no
                         // setting entry is not persisted.
                         settings.Value = Lsp.ChannelId;
                         break;
-                    case LogicalChannelType.PoAxisLsn:
+                    case LogicalChannelType.PO_Axis_LSN:
                         settings.Value = Lsn.ChannelId;
                         break;
-                    case LogicalChannelType.PoAxisZPhase:
+                    case LogicalChannelType.PO_Axis_Z:
                         settings.Value = ZPhase.ChannelId;
                         break;
-                    case LogicalChannelType.PoAxisHomeSwitch:
+                    case LogicalChannelType.PO_Axis_DOG:
                         settings.Value = HomeSwitch.ChannelId;
                         break;
                     default:

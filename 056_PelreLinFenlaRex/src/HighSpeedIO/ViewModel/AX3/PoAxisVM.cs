@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 
         private void InitValue()
         {
-            IEnumerable<ILogicalFunction> funcs = _highSpeedIOConfig.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.PO_AXIS);
+            IEnumerable<ILogicalFunction> funcs = _highSpeedIOConfig.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.Po);
             // Oritinal PoAxisParams is ObservableCollection so can't use enumeration to change it in runtime 
             // Need to convert it to normal list collection and use enumeration
             ObservableCollection<PoAxisParameterVM> tempParams = new ObservableCollection<PoAxisParameterVM>();
@@ -105,7 +105,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                                            highSpeedIOConfig,
                                            logicalFunc)
             {
-                AxisHeader = string.Format(Properties.Resources.POAXIS_TAB_ITEM, index)
+                AxisHeader = string.Format(Resources.POAXIS_TAB_ITEM, index)
             };
             return poAxisParameterVM;
         }

@@ -24,7 +24,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
         public SSIEncoderVM(IHighSpeedIOConfig highSpeedIOConfig)
         {
             this._highSpeedIOConfig = highSpeedIOConfig;
-            var ssiFuncs = highSpeedIOConfig.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.SsiEncoder);
+            var ssiFuncs = highSpeedIOConfig.LogicalFunctionList.Where(func => func.FunctionType == LogicalFunctionType.SSI);
             // First() throws if the list holds no SsiEncoder function, so the configuration must
             // contain one.
             this.Model = ssiFuncs.First() as ISSIEncoderConfig;

@@ -1,20 +1,12 @@
 using PELTELOR.ElreVia.Core.Objects;
-using PelreLin.FenlaRex.BusinessLogic;
-using PelreLin.FenlaRex.BusinessLogic.Extension;
-using PelreLin.FenlaRex.BusinessLogic.List;
-using PelreLin.FenlaRex.BusinessLogic.Proxy.DeviceObject;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Utilities;
-using PelreLin.FenlaRex.DiagnosticViewer;
-using PelreLin.FenlaRex.HighSpeedIO.Extension;
 using PelreLin.FenlaRex.HighSpeedIO.Model;
-using PelreLin.RALLAVIK.AXDeviceConfig.Common.DeviceObject;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows;
-using static PelreLin.FenlaRex.HighSpeedIO.Model.AxisParameter;
 
 namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
 {

@@ -20,10 +20,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com.AX2
         {
             if (Utilities.Instance.IsComAdapterV2(id))
             {
-                return MatchCode.ExactMatch;
+                return MatchCode.Device;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         public bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

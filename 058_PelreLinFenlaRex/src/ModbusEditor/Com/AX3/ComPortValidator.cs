@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
+using PelreLin.FenlaRex.ModbusEditor.Common;
 using PelreLin.FenlaRex.ModbusEditor.Common.Service;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Device;
@@ -17,9 +18,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com.AX3
         {
             if (Utilities.Instance.IsComAdapter(id) || Utilities.Instance.IsComAdapterV2(id))
             {
-                return MatchCode.ExactMatch;
+                return MatchCode.Device;
             }
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         public bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -19,10 +19,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com.AX3332
         {
             if (Utilities.Instance.IsComAdapterV2(id))
             {
-                return MatchCode.ExactMatch;
+                return MatchCode.Device;
             }
 
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         public bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

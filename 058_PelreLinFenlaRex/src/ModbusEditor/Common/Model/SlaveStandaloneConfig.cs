@@ -4,10 +4,7 @@ using System.Linq;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
-using PelreLin.FenlaRex.Sdk.Command;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
-using PelreLin.FenlaRex.Sdk.Dialogs;
-using Rallavik.ModbusEditor.Internationalization;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using PELTELOR.ElreVia.Core.Objects;
@@ -15,15 +12,10 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Project;
-using PelreLin.FenlaRex.Core.Enums;
-using PelreLin.FenlaRex.Core.Interface.OnlineService;
-using PelreLin.FenlaRex.Core.Online;
 using PelreLin.FenlaRex.Core.Utilities;
-using PelreLin.FenlaRex.Sdk.Command.CommandService;
 using PELTELOR.ElreVia.Core.SpecificUIObjects;
-using PelreLin.FenlaRex.Core.CommonServices;
 using PELTELOR.ElreVia.Core.TargetSettings;
-using PelreLin.FenlaRex.Core.Actions;
+using PelreLin.FenlaRex.ModbusEditor.Common.Service.Interface;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Common.Model
 {

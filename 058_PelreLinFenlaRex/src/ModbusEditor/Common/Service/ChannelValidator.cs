@@ -8,6 +8,7 @@ using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.ComMasterSlave;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
 using PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave;
+using DeviceType = PelreLin.FenlaRex.ModbusEditor.Channel.DeviceType;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
 {
@@ -40,17 +41,17 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
             {
                 _maxChannel = ComMasterSlaveConstants.MAX_CHANNELS;
                 _maxChannelInit = ComMasterSlaveConstants.MAX_CHANNELS_INIT;
-                return MatchCode.OK;
+                return MatchCode.Device;
             }
             else if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_TCP_SLAVE))
             {
                 _maxChannel = TCPMasterSlaveConstants.MAX_CHANNELS;
                 _maxChannelInit = TCPMasterSlaveConstants.MAX_CHANNELS_INIT;
-                return MatchCode.OK;
+                return MatchCode.Device;
             }
             else
             {
-                return MatchCode.NO;
+                return MatchCode.Unknown;
             }
         }
 

@@ -9,6 +9,7 @@ using PelreLin.FenlaRex.ModbusEditor.Channel;
 using PelreLin.FenlaRex.ModbusEditor.Channel.Interface;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
 using PelreLin.FenlaRex.ModbusEditor.Common;
+using DeviceType = PelreLin.FenlaRex.ModbusEditor.Channel.DeviceType;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
 {

@@ -29,15 +29,15 @@ namespace PelreLin.FenlaRex.ModbusEditor.Common.Service
         {
             if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_COM_SLAVE_STANDALONE))
             {
-                return MatchCode.OK;
+                return MatchCode.Device;
             }
             else if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_TCP_SLAVE_STANDALONE))
             {
-                return MatchCode.OK;
+                return MatchCode.Device;
             }
             else
             {
-                return MatchCode.NO;
+                return MatchCode.Unknown;
             }
         }
 

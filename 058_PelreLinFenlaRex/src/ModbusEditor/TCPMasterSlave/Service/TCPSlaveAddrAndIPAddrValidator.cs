@@ -27,9 +27,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.TCPMasterSlave.Service
             // Only devices matching the Modbus TCP master are validated; every other device gets
             // no match.
             if (EditorConfigData.Instance.CanMatchDevice(id, CommonConstants.MODBUS_TCP_MASTER))
-                return MatchCode.Match;
+                return MatchCode.Device;
 
-            return MatchCode.No;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

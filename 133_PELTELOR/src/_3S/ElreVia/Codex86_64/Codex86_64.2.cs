@@ -152,7 +152,6 @@ namespace PELTELOR.ElreVia.Codex86_64
 
                     m_cpu.CodeFPUOp(Operator.Add, false);
                     break;
-                case Operator.Add:
                 case Operator.Mult:
                 case Operator.Plus:
                 case Operator.Minus:

@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.LibManObject; // ILibManItem3 (this build: the stand-in host declares the library manager interfaces there)
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Modules;
 using PELTELOR.ElreVia.Core.Views;

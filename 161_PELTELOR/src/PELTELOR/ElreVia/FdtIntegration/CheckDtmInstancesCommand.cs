@@ -99,6 +99,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
     // --------------------------------------------------------------------------------------------
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

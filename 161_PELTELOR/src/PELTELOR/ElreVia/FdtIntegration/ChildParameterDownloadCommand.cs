@@ -92,6 +92,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
     // --------------------------------------------------------------------------------------------
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.PlugIns;
 using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PELTELOR.ElreVia.FdtIntegration
 {

@@ -154,6 +154,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
       FdtIntegration.Singleton.ExecuteDtmFunction(myFunction, myFunction is UiFunction, _nProjectHandle, _objectGuid);
     }
 
+    public bool IsVisible(bool bContextMenu) { return true; }
+    public string[] CreateBatchArguments() { return new string[0]; }
     public void RemovedFromUI()
     {
     }

@@ -19,6 +19,7 @@ using OEMFDTContainer.Runtime;
 using OdfdtTS.Client.Communication;
 using OdfdtTS.Client;
 using Jigfdt.fdt100;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 
 
 namespace PELTELOR.ElreVia.FdtIntegration

@@ -191,6 +191,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
        }
     }
 
+    public bool IsVisible(bool bContextMenu) { return true; }
+    public string[] CreateBatchArguments() { return new string[0]; }
     public void RemovedFromUI()
     {
     }

@@ -150,6 +150,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
        FdtIntegration.Singleton.ExecuteDtmFunction(_functions[Convert.ToInt16(arguments[0])], true, _nProjectHandle, _objectGuid);
     }
 
+    public bool IsVisible(bool bContextMenu) { return true; }
+    public string[] CreateBatchArguments() { return new string[0]; }
     public void RemovedFromUI()
     {
     }

@@ -136,6 +136,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
         public static readonly string FILE_DEFAULT_DIR = "DtmExportImport";
 
         public static readonly string OEM_NAME_GARDENOR = "GardeNor";
+        public static readonly string OEM_NAME_SOMACHINE = "Sorvanta";
 
 		/// <summary>
 		/// A GUID kept as a string constant. The constants in the region below are Guid values
@@ -189,7 +190,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
         public static readonly Guid FDTUUID_GENERIC = new Guid("862B301C-8BB5-432e-82C0-7F13F3CC30CB");
 
         // Wago 767 DTMs
-        public static readonly Guid FDTUUID_WAGO767 = new Guid("654060E6-89FD-448F-94DA-64AB87E83777");
+        public static readonly Guid FDTUUID_OBLERIO767 = new Guid("654060E6-89FD-448F-94DA-64AB87E83777");
 
         // commands
         public static readonly Guid GUID_CMD_EDIT_DELETE = new Guid("{C5AAECF0-F55A-4864-871E-4584D1CCC9AF}");

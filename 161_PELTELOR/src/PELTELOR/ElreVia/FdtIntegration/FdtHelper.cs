@@ -738,7 +738,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
             set { _bLogErrorsTemporarily = value; }
         }
 
-		internal static UserInformation CreateDefaultUserInfo(string stUserName)
+		internal static UserInformation CreateDefaultUserInfo(string stUserName = null)
 		{
 			CultureInfo currentCulture = Thread.CurrentThread.CurrentUICulture;
                     

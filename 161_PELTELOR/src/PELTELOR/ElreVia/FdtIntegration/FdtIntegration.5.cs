@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Device;
 	using PELTELOR.ElreVia.Core.Objects;
+	using PELTELOR.ElreVia.Core.Online;
 	using PELTELOR.ElreVia.DeviceEditor;
 	using PELTELOR.ElreVia.DeviceObject;
 	using PELTELOR.ElreVia.FdtCommunicationManager;

@@ -23,6 +23,7 @@ using Fdt.Dtm;
 using Fdt.Dtm.Functions;
 using Fdt.Browsing;
 using Jigfdt.Fdt100;
+using ApplicationId = Fdt.ApplicationId;
 
 namespace PELTELOR.ElreVia.FdtIntegration
 {

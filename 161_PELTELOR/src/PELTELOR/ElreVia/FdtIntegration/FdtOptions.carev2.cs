@@ -19,6 +19,7 @@ using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.Utilities;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 #endregion
 
 namespace PELTELOR.ElreVia.FdtIntegration

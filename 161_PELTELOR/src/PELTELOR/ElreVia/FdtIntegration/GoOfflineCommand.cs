@@ -96,6 +96,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
     // --------------------------------------------------------------------------------------------
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

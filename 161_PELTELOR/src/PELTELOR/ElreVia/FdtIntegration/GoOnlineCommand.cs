@@ -88,6 +88,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
        get { return Strings.CommandDtmGoOnline_Name; }
     }
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

@@ -94,6 +94,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
        get { return Strings.CommandDtmParameterCancelTransfer_Name; }
     }
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

@@ -113,6 +113,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
     // --------------------------------------------------------------------------------------------
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

@@ -106,6 +106,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
        get { return Strings.CommandDtmParameterUpload_Name; }
     }
 
+    public bool IsVisible(bool bContextMenu) { return true; }
     public void RemovedFromUI()
     {
     }

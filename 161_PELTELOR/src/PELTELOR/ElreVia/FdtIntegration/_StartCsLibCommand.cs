@@ -108,6 +108,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
             get { return Strings.CommandExportDtm_Name; }
         }
 
+        public bool IsVisible(bool bContextMenu) { return true; }
         public void RemovedFromUI()
         {
         }
@@ -205,6 +206,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
             get { return Strings.CommandImportDtm_Name; }
         }
 
+        public bool IsVisible(bool bContextMenu) { return true; }
         public void RemovedFromUI()
         {
         }

@@ -29,6 +29,7 @@ using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime.DbAdapterConverter.BackwardCompatibility;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using OEMFDTContainer.Runtime.Exceptions;
+using DTMType = Fdt.Dtm.DtmCategory;
 
 namespace PELTELOR.ElreVia.FdtIntegration {
 	// **********************************************************************

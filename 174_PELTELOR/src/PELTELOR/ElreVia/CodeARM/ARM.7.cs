@@ -99,7 +99,7 @@ namespace PELTELOR.ElreVia.CodeARM
 						// for not-equal. Rd is written only under NE, so it keeps that value.
 						uiInstruction = MakeEmptyInstruction(SA_COP_NE);
 						uiRd = RegDest.Num << 12;
-						uiData = ((op == Operator.OpEq) || (op == Operator.OpEq2)) ? 0x03A00000 : 0x03A00001;
+						uiData = ((op == Operator.OpEq) || (op == Operator.OpEq2)) ? 0x03A00000u : 0x03A00001u;
 						// on difference write 0 or 1 to Rd
 						AppendInstruction(uiInstruction | uiRd | uiData);
 						// The low words are compared only under EQ, that is, only when the high
@@ -113,13 +113,13 @@ namespace PELTELOR.ElreVia.CodeARM
 						// 0x03A0000x is MOV Rd, #x with an immediate operand.
 						uiInstruction = MakeEmptyInstruction(SA_COP_EQ);
 						uiRd = RegDest.Num << 12;
-						uiData = ((op == Operator.OpEq) || (op == Operator.OpEq2)) ? 0x03A00001 : 0x03A00000;
+						uiData = ((op == Operator.OpEq) || (op == Operator.OpEq2)) ? 0x03A00001u : 0x03A00000u;
 						// on equal write 1 or 0 to Rd
 						AppendInstruction(uiInstruction | uiRd | uiData);
 						// final compare
 						uiInstruction = MakeEmptyInstruction(SA_COP_NE);
 						uiRd = RegDest.Num << 12;
-						uiData = ((op == Operator.OpEq) || (op == Operator.OpEq2)) ? 0x03A00000 : 0x03A00001;
+						uiData = ((op == Operator.OpEq) || (op == Operator.OpEq2)) ? 0x03A00000u : 0x03A00001u;
 						// result is 0 or 1 on difference
 						AppendInstruction(uiInstruction | uiRd | uiData);
 						return;

@@ -290,6 +290,7 @@ namespace PELTELOR.ElreVia.CodeARM
         public enum FPUType
         {
             None = 0,
+            Software = None,
             Single = 1,
             Double = 2,
         }

@@ -62,12 +62,12 @@ namespace PELTELOR.ElreVia.CodeARM
 				{	// FPU Offset
 					// The base and the index are added into RegIndex, which means the register
 					// passed as the index, or ScaleReg, is overwritten.
-					CodeOperator ( Operator.ADD, TypeClass.DINT, RegBase, RegIndex, ref RegIndex );
+					CodeOperator ( Operator.Add, TypeClass.DINT, RegBase, RegIndex, ref RegIndex );
 					if ( !FitsInFPUOffset ( nOffset ) )
 					{	// FPU
 						IRegister OffsetReg = AllocateRegister ( TypeClass.DINT );
 						CodeLoadConstant ( (UInt32) nOffset, OffsetReg, false, -1 );
-						CodeOperator ( Operator.ADD, TypeClass.DINT, OffsetReg, RegIndex, ref RegIndex );
+						CodeOperator ( Operator.Add, TypeClass.DINT, OffsetReg, RegIndex, ref RegIndex );
 						FreeRegister ( OffsetReg );
 						nOffset = 0;
 					}
@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.CodeARM
 				{
 					IRegister OffsetReg = AllocateRegister ( TypeClass.DINT );
 					CodeLoadConstant ( (uint) nOffset, OffsetReg, false, -1 );
-					CodeOperator ( Operator.ADD, TypeClass.DINT, RegBase, OffsetReg, ref OffsetReg );
+					CodeOperator ( Operator.Add, TypeClass.DINT, RegBase, OffsetReg, ref OffsetReg );
 					nOffset = 0;
 					UInt32 FPULoadStoreInst = GetFPULoadStore ( false, tc, OffsetReg, nOffset, RegSrc );
 					// FPU offset
@@ -159,7 +159,7 @@ namespace PELTELOR.ElreVia.CodeARM
 				IRegister reg = AllocateRegister ( TypeClass.DWORD );
 				OffScaleReg = reg;
 				CodeLoadConstant ( (uint) nOffset, reg, false, -1 );
-				CodeOperator ( Operator.ADD, TypeClass.INT, reg, RegIndex, ref reg );
+				CodeOperator ( Operator.Add, TypeClass.INT, reg, RegIndex, ref reg );
 				RegIndex = reg;
 				nOffset = 0;
 			}

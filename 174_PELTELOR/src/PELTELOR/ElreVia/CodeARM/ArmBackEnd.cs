@@ -2,6 +2,7 @@ using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using System.IO;
 using System.Diagnostics;
 using System.Collections.Generic;
@@ -123,9 +124,9 @@ namespace PELTELOR.ElreVia.CodeARM
 			else if(RegSource.Type == RegisterType.GPR && RegDest.Type == RegisterType.GPR)
 			{
 				uint hw = MakeEmptyInstruction(byCondition);		// MOV Rd, Rs
-				hw = ARM.InsertBits(hw, 0xD, 0x15, 4);		// Opcode = 1101  	
-				hw = ARM.InsertBits(hw, RegSource.Num, 0, 4);	// Shifter Operand = Rs
-				hw = ARM.InsertBits(hw, RegDest.Num, 0xc, 4);		// Rd
+				hw = InsertBits(hw, 0xD, 0x15, 4);		// Opcode = 1101  	
+				hw = InsertBits(hw, RegSource.Num, 0, 4);	// Shifter Operand = Rs
+				hw = InsertBits(hw, RegDest.Num, 0xc, 4);		// Rd
 				AppendInstruction(hw);
 
 				// For 64-bit values held in two GPRs, the high word is moved by a second MOV
@@ -681,13 +682,13 @@ namespace PELTELOR.ElreVia.CodeARM
 				}
 				else if(RegIndex != null)
 				{
-					CodeOperator(Operator.Add, TypeClass.DINT, RegBase, RegIndex, out RegIndex);
+					CodeOperator(Operator.Add, TypeClass.DINT, RegBase, RegIndex, ref RegIndex);
 
 					if(!FitsInFPUOffset(nOffset))
 					{
 						IRegister RegAccAdj = AllocateRegister(TypeClass.DINT);
 						CodeLoadConstant((uint)nOffset, RegAccAdj, false, -1);
-						CodeOperator(Operator.Add, TypeClass.DINT, RegAccAdj, RegIndex, out RegIndex);
+						CodeOperator(Operator.Add, TypeClass.DINT, RegAccAdj, RegIndex, ref RegIndex);
 						FreeRegister(RegAccAdj);
 		
 						nOffset = 0;
@@ -700,7 +701,7 @@ namespace PELTELOR.ElreVia.CodeARM
 				{
 					IRegister RegAccAdj = AllocateRegister(TypeClass.DINT);
 					CodeLoadConstant((uint)nOffset, RegAccAdj, false, -1);
-					CodeOperator(Operator.Add, TypeClass.DINT, RegBase, RegAccAdj, out RegAccAdj);
+					CodeOperator(Operator.Add, TypeClass.DINT, RegBase, RegAccAdj, ref RegAccAdj);
 					nOffset = 0;
 
 					uint uiLDF = GetFPULoadStore(true, tc, RegAccAdj, nOffset, RegDest);
@@ -794,7 +795,7 @@ namespace PELTELOR.ElreVia.CodeARM
 					}
 			
 					CodeLoadConstant((uint)nOffset, RegTmp, false, -1);
-					CodeOperator(Operator.Add, TypeClass.INT, RegTmp, RegIndex, out RegTmp);
+					CodeOperator(Operator.Add, TypeClass.INT, RegTmp, RegIndex, ref RegTmp);
 					RegIndex = RegTmp;
 					nOffset = 0;
 				}

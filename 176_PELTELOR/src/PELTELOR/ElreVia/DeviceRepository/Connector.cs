@@ -343,7 +343,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                 IDeviceObject dev = _owner.DeviceObject;
                 if (dev != null)
                 {
-                    foreach (IConnector connector in dev.Connectors)
+                    foreach (IConnector2 connector in dev.Connectors)
                     {
                         if (connector.ConnectorId == ConnectorId)
                         {
@@ -392,7 +392,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                 IDeviceObject dev = _owner.DeviceObject;
                 if (dev != null)
                 {
-                    foreach (IConnector connector in dev.Connectors)
+                    foreach (IConnector2 connector in dev.Connectors)
                     {
                         if (connector.ConnectorId == ConnectorId)
                         {

@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
         /// its own.
         /// </summary>
         public IDeviceDescriptionConverterFactory factory;
-        public IDeviceDescriptionConverter converter;
+        public IDeviceDescriptionConverter3 converter;
 		public LList<IDeviceDescription> descriptions = new LList<IDeviceDescription>();
         public LList<IDeviceDescription> descriptionsExternalConverter = new LList<IDeviceDescription>();
 	}

@@ -8,6 +8,7 @@ using System.IO;
 
 using PELTELOR.ElreVia.Utilities;
 
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 
@@ -33,7 +34,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
     /// </summary>
     [SystemInterface(typeof(IDeviceRepository))]
     [TypeGuid("{07710466-08C3-40fb-9676-E4A3AEF77B77}")]
-    public class DeviceRepository : IDeviceRepository4
+    public class DeviceRepository : IDeviceRepository4, IDeviceRepository7
     {
         public DeviceRepository()
         {
@@ -1178,7 +1179,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                     to[i].InterfaceName.Value = connectors[i].VisibleInterfaceName;
                 }
                 to[i].DriverInfo = new DriverInfoType();
-                to[i].DriverInfo.needsBusCycle = connectors[i].NeedsBusCycle;
+                to[i].DriverInfo.needsBusCycle = ((IConnector2)connectors[i]).NeedsBusCycle;
             }
 
 
@@ -1259,7 +1260,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                     if (desc is DeviceDescription)
                                     {
                                         DeviceDescription dd = (DeviceDescription)desc;
-                                        DevicesExchange devicesExchange = dd.DevicesInSameContext;
+                                        DeviceCollection devicesExchange = dd.DevicesInSameContext;
                                         devs.ImportPluginVersion = new DeviceCacheDescriptionDevicesImportPluginVersion();
                                         devs.ImportPluginVersion.Value = dd.ImportPluginVersion.ToString();
                                         devs.ImportPluginVersion.DevDescInvalid = dd.DevDescInvalid;
@@ -1351,7 +1352,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                         devs.Device.DeviceInfo = deviceinfo2;
                                         DeviceInfo deviceinfo3 = (DeviceInfo)desc.DeviceInfo;
                                         deviceinfo3.ExportForDeviceCache(deviceinfo2, files, stringrefs);
-                                        devs.Device.Connector = SaveConnectors(desc.Connectors);
+                                        devs.Device.Connector = SaveConnectors(((IDeviceDescription2)desc).Connectors);
                                         if (desc is DeviceDescription)
                                         {
                                             devs.Device.LogicalDevice = SaveLogicalDevices(((DeviceDescription)desc).LogicalDeviceList);

@@ -16,7 +16,6 @@ namespace PELTELOR.ElreVia.DeviceRepository
   using PELTELOR.ElreVia.Controls.Controls;
   using PELTELOR.ElreVia.Core.Objects;
   using PELTELOR.ElreVia.Core.OnlineHelp;
-  using PELTELOR.ElreVia.DeviceObject.APEnvironment;
   using PELTELOR.ElreVia.FdtIntegration;
   using PELTELOR.ElreVia.NavigatorControl;
   using System.IO;
@@ -155,7 +154,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
             if (!CheckDeviceProperties(mos, out id))
             {
               IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(iHandle, gui);
-              IDeviceObject5 obj = (mo.Object as ISlotDeviceObject).GetDeviceObject() as IDeviceObject5;
+              IDeviceObject5 obj = (mo.Object as ISlotDeviceObject2).GetDeviceObject() as IDeviceObject5;
               if (obj != null)
               {
                 id = obj.DeviceIdentificationNoSimulation;
@@ -1174,7 +1173,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
           {
             if (view is INavigatorControl)
             {
-              (view as INavigatorControl).Refill();
+              (view as INavigatorControl2)?.Refill();
             }
           }
         }

@@ -263,11 +263,11 @@ namespace PELTELOR.ElreVia.DeviceRepository
                             if (dcFactory is IDeviceCatalogueFactory2)
                             {
                                 bMatched = (dcFactory as IDeviceCatalogueFactory2).Match(contextStub, dev.Device, dev.Source,
-                                    ref bForceInvisible, _addDeviceContext);
+                                    out bForceInvisible, _addDeviceContext);
                             }
                             else
                             {
-                                bMatched = dcFactory.Match(contextStub, dev.Device, dev.Source, ref bForceInvisible);
+                                bMatched = dcFactory.Match(contextStub, dev.Device, dev.Source, out bForceInvisible);
                             }
                             // The first factory that matches wins. Later factories are not asked.
                             if (bMatched)

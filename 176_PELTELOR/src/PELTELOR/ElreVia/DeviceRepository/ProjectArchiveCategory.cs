@@ -14,7 +14,7 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProjectArchive;
 using PELTELOR.ElreVia.Compression;
-using PELTELOR.ElreVia.Compression.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using PELTELOR.ElreVia.Compression.Checksums;
 using PELTELOR.ElreVia.Utilities;
 
@@ -67,7 +67,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                 if (typeof(IDeviceObject).IsAssignableFrom(device.Object.GetType()))
                                 {
                                     IDeviceObject devObj = (IDeviceObject)(device.Object);
-                                    if (devObj.Namespace != Guid.Empty)
+                                    if (devObj is IDeviceObject6 && ((IDeviceObject6)devObj).Namespace != Guid.Empty)
                                     {
                                         // Modules are not archived as devices of their own.
                                         // Simulation devices are replaced by their real

@@ -6,12 +6,13 @@ using System.Xml.Schema;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.DeviceRepository
 {
-	using esDeviceObject = DeviceObject.IDeviceObject;
+	using esDeviceObject = DeviceObject.IDeviceObject6;
 
 
 

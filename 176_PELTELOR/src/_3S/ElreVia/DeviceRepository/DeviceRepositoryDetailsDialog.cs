@@ -127,8 +127,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 			// Icon and picture are always read from the description's own DeviceInfo, even when
 			// the text fields came from the device object.
-			Icon icon = _device.DeviceInfo.Icon;
-			Image image = _device.DeviceInfo.Image;
+			Icon icon = ((IDeviceInfo2)_device.DeviceInfo).Icon;
+			Image image = ((IDeviceInfo2)_device.DeviceInfo).Image;
 
 			if (icon != null)
 			{

@@ -4,7 +4,7 @@ using System.Net;
 using PELTELOR.ElreVia.Utilities;
 using System.Windows.Forms;
 using System.ComponentModel;
-using PELTELOR.ElreVia.Compression.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using PELTELOR.ElreVia.Core;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;

@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				return device.AllowTopLevel;
 
 			//Nun schauen wir nach, ob Wir ein passendes Schnittstellen ID finden
-			foreach (IConnector conn in device.Connectors)
+			foreach (IConnector conn in ((IDeviceDescription2)device).Connectors)
 			{
 
 				if (conn.ConnectorRole == ConnectorRole.Child)
@@ -260,7 +260,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			}
 			else
 			{
-				string stCommLink = device.Attributes != null ? device.Attributes["StdCommunicationLink"] : null;
+				string stCommLink = ((IDeviceDescription2)device).Attributes != null ? ((IDeviceDescription2)device).Attributes["StdCommunicationLink"] : null;
 				if (stCommLink != null && stCommLink.ToLowerInvariant() != "false" && stCommLink.ToLowerInvariant() != "0")
 					return true;
 				// Descriptions of other types expose no functional child objects, so the GUIDs are

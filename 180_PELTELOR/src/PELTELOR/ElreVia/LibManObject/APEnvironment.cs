@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// Static access point for injected services; nothing is resolved until the first member is
 	/// used, which builds the shared bag once.
 	/// </summary>
-	internal static class APEnvironment
+	internal static partial class APEnvironment
 	{
 		/// <summary>
 		/// Every accessor goes through the lazy bag, so the first call from any thread triggers
@@ -75,7 +75,7 @@ namespace PELTELOR.ElreVia.LibManObject
 		private static readonly Lazy<DependencyBag> s_bag = new Lazy<DependencyBag>(() => new DependencyBag());
 	}
 
-	internal class DependencyBag : IDependencyInjectable
+	internal partial class DependencyBag : IDependencyInjectable
 	{
 		/// <summary>
 		/// Dependencies are filled in by the component model during construction, before the bag is

@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// Static helpers shared by library manager objects. The class is abstract only to prevent
 	/// instantiation.
 	/// </summary>
-	internal abstract class Common
+	internal abstract partial class Common
 	{
 		public static readonly Guid GUID_PROJECTINFOOBJECT = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
 
@@ -204,10 +204,10 @@ namespace PELTELOR.ElreVia.LibManObject
 					arComponents.RemoveAt(i - 1); // remove previous path comp
 					i -= 2;
 				} else {
-					arComponents[i] = arComponents[i].ToLowerInvariant();
+					arComponents[i] = Path.DirectorySeparatorChar == '\\' ? arComponents[i].ToLowerInvariant() : arComponents[i];
 				}
 			}
-			return string.Join("\\", arComponents.ToArray());
+			return string.Join(Path.DirectorySeparatorChar.ToString(), arComponents.ToArray());
 		}
 
 		internal static object GetResolver(Guid resolverGuid)

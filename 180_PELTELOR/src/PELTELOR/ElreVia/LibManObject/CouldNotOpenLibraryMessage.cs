@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.LibManObject
    /// <summary>
    /// Reports a "Could not open library"-message.
    /// </summary>
-   public class CouldNotOpenLibraryMessage : IMessage
+   public partial class CouldNotOpenLibraryMessage : IMessage
    {
       /// <summary>
       /// Name of the library that could not be opened (latin character name, without quotes).

@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// </summary>
 	[TypeGuid("{adb5cb65-8e1d-4a00-b70a-375ea27582f3}")]
 	[StorageVersion("3.3.0.0")]
-	public class LibManObject : GenericObject2, ILibManObject7, ILibManObject6, ILibManObject5, ILibManObject4, ILibManObject3, ILibManObject2, ILibManObject, IEnumerable, ILanguageModelProvider2, ILanguageModelProvider, IPlaceholderRedirection, IDisposable, IHasLocalizedDisplayName, IMergeableObject, IObject2, IObject, IGenericObject, IArchivable, ICloneable, IComparable, IStructuredLanguageModelProvider
+	public partial class LibManObject : GenericObject2, ILibManObject7, ILibManObject6, ILibManObject5, ILibManObject4, ILibManObject3, ILibManObject2, ILibManObject, IEnumerable, ILanguageModelProvider2, ILanguageModelProvider, IPlaceholderRedirection, IDisposable, IHasLocalizedDisplayName, IMergeableObject, IObject2, IObject, IGenericObject, IArchivable, ICloneable, IComparable, IStructuredLanguageModelProvider
 	{
 		private LDictionary<long, ILibManItem> _idToItem = null;
 

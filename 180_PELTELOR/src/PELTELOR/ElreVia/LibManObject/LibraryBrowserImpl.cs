@@ -349,8 +349,8 @@ namespace PELTELOR.ElreVia.LibManObject
 		/// </summary>
 		/// <param name="library">The library to add.</param>
 		/// <param name="stPath">The path to the library to add. Optional, may be <b>null</b>.</param>
-		/// <param name="writeImmediately">If set to <b>true</b>, the changes are written to the legacy cache file.</param>
-		internal void AddLibrary(IManagedLibrary library, string stPath, bool writeImmediately)
+		/// <param name="writeCache">If set to <b>true</b>, the changes are written to the legacy cache file.</param>
+		internal void AddLibrary(IManagedLibrary library, string stPath, bool writeCache)
 		{
 			if (library == null)
 				throw new ArgumentNullException("library");
@@ -384,7 +384,7 @@ namespace PELTELOR.ElreVia.LibManObject
 				_libraries[_libraries.Length - 1] = CreateLibrary(library);
 			}
 
-			if (writeImmediately)
+			if (writeCache)
 			{
 				string stFile = Path.Combine(_repository.RootFolder, CACHE_FILE);
 				WriteLegacyCache(stFile, _libraries);

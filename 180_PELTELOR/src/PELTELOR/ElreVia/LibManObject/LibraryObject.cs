@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.LibManObject
 
 	#region LibraryList Class
 
-	[PELTELOR.ElreVia.Core.StorageVersion("3.3.0.0")]
+	[PELTELOR.ElreVia.Core.Components.StorageVersion("3.3.0.0")]
 	[PELTELOR.ElreVia.Core.Components.TypeGuid("{072E50AF-DEB7-4f75-8459-531A685203C1}")]
 	public class LibraryList : System.Collections.ArrayList, System.ICloneable
 	{

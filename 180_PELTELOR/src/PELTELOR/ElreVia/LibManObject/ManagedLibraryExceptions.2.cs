@@ -200,7 +200,7 @@ namespace PELTELOR.ElreVia.LibManObject
     /// <summary>
     /// Thrown when a required managed library is not installed
     /// </summary>
-    public class ManagedLibraryNotInstalledException : ManagedLibraryException
+    public partial class ManagedLibraryNotInstalledException : ManagedLibraryException
     {
         /// <summary>
         /// Starts empty rather than null, so the message gets an empty name when the parameterless
@@ -274,7 +274,7 @@ namespace PELTELOR.ElreVia.LibManObject
     /// <summary>
     /// Thrown when a library is to be resolved by placeholder but the library could not be verified
     /// </summary>
-    public class ManagedLibraryNotVerifiedException : ManagedLibraryException
+    public partial class ManagedLibraryNotVerifiedException : ManagedLibraryException
     {
         /// <summary>CTOR</summary>
         public ManagedLibraryNotVerifiedException(string library, string publicKeyToken)

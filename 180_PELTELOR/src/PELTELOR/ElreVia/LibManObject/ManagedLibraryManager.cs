@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// Zentrale Komponente für Instanzen des LibraryManagers.
 	/// </summary>
 	[TypeGuid("{2846AD45-4AB1-4511-8FB7-FA0376C588D6}")]
-	public class ManagedLibraryManager: IManagedLibraryManager10
+	public partial class ManagedLibraryManager: IManagedLibraryManager10
 	{
 		/// <summary>
 		/// Singleton der zugrunde liegende Klasse <see cref="UnderlyingManagedLibraryManager"/>,

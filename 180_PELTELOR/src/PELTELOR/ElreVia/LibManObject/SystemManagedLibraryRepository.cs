@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// </summary>
 	[TypeGuid("{4CD6EEFA-27A3-4e3a-876B-0CA6806ED65D}")]
 	[StorageVersion("3.3.0.0")]
-	public class SystemManagedLibraryRepository : AbstractFileBasedManagedLibraryRepository
+	public partial class SystemManagedLibraryRepository : AbstractFileBasedManagedLibraryRepository
 	{
 		#region Public Methods
 		/// <summary>

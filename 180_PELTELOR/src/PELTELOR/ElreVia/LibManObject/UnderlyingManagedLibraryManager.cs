@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// <summary>
 	/// Global interface to the Library Manager.
 	/// </summary>
-	internal class UnderlyingManagedLibraryManager : IManagedLibraryManager10
+	internal partial class UnderlyingManagedLibraryManager : IManagedLibraryManager10
 	{
 		#region Construction etc.
 
@@ -536,7 +536,7 @@ namespace PELTELOR.ElreVia.LibManObject
 				// Create a temporary repository so the user can check a repository before installing it and ...
 				UserDefinedManagedLibraryRepository reposTemp =
 					new UserDefinedManagedLibraryRepository(stRootPath, "<<TEMPORARY>>");
-				return reposTemp.CheckConsistency(out messages);
+				return reposTemp.CheckConsistency(out messages) == EConsistencyResult.Consistent;
 				// ... then (automatically) discard the temporary repository object afterwards without having
 				// installed it.
 			}

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// </summary>
 	[TypeGuid("{B8D40B08-7D22-4669-AFD2-1D431A18AAFC}")]
 	[StorageVersion("3.3.0.0")]
-	public class UserDefinedManagedLibraryRepository : AbstractFileBasedManagedLibraryRepository
+	public partial class UserDefinedManagedLibraryRepository : AbstractFileBasedManagedLibraryRepository
 	{
 		#region Public Methods
 		/// <summary>

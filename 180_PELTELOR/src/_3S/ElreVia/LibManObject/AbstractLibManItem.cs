@@ -3,6 +3,7 @@ using System.Reflection;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.External;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Utilities;
@@ -14,7 +15,7 @@ namespace PELTELOR.ElreVia.LibManObject
 	/// <summary>
 	/// Abstract base class of library items. Implements interfaces <see cref="ILibManItem5"/> and extended interfaces.
 	/// </summary>
-	public abstract class AbstractLibManItem : GenericObject2, ILibManItem5, IExtendedLibManItemAttributes5
+	public abstract partial class AbstractLibManItem : GenericObject2, ILibManItem5, IExtendedLibManItemAttributes5
 	{
         #region serialized data
 

@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 {
     [_3scoo.AssociatedOnlineHelpTopicAttribute("elrevia.chm::/_cds_cmd_project_compare.htm")]
     [_3scoo.AssociatedOnlineHelpTopicAttribute("core.FileCommands.File.chm::/project_compare.htm")]
-	public class ProjectDiffView : UserControl, IEmbeddedDiffViewer2
+	public partial class ProjectDiffView : UserControl, IEmbeddedDiffViewer2
 	{
         ProjectDiffViewModel _model;
         string _stToolTip;

@@ -676,15 +676,15 @@ namespace PELTELOR.ElreVia.ProjectCompare
 			// boolean flag tells the viewer which side holds the object.
 			if (leftObjectGuid == Guid.Empty) // the object was only on the right
 			{
-				var viewer = new AddedOrRemovedObjectDiffViewer(_leftProject.ProjectHandle, _rightProject.ProjectHandle, rightObjectGuid, true);
-				viewer.AcceptStateChanged += AcceptStateChanged;
-				return viewer;
+				var oneSideViewer = new AddedOrRemovedObjectDiffViewer(_leftProject.ProjectHandle, _rightProject.ProjectHandle, rightObjectGuid, true);
+				oneSideViewer.AcceptStateChanged += AcceptStateChanged;
+				return oneSideViewer;
 			}
 			if (rightObjectGuid == Guid.Empty) // the object was only on the left
 			{
-				var viewer = new AddedOrRemovedObjectDiffViewer(_leftProject.ProjectHandle, _rightProject.ProjectHandle, leftObjectGuid, false);
-				viewer.AcceptStateChanged += AcceptStateChanged;
-				return viewer;
+				var oneSideViewer = new AddedOrRemovedObjectDiffViewer(_leftProject.ProjectHandle, _rightProject.ProjectHandle, leftObjectGuid, false);
+				oneSideViewer.AcceptStateChanged += AcceptStateChanged;
+				return oneSideViewer;
 			}
 			IMetaObjectStub mosLeft = APEnvironment.ObjectMgr.GetMetaObjectStub(_leftProject.ProjectHandle, leftObjectGuid);
 			IMetaObjectStub mosRight = APEnvironment.ObjectMgr.GetMetaObjectStub(_rightProject.ProjectHandle, rightObjectGuid);

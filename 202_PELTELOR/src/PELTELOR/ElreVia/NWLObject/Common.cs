@@ -16,7 +16,7 @@ using PELTELOR.ElreVia.ProjectLocalization;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
-    public static class Common
+    public static partial class Common
     {
         public static readonly Version V3_2_2_3 = new Version(3, 2, 2, 3);
         public static readonly Version V3_3_0_0 = new Version(3, 3, 0, 0);

@@ -91,7 +91,7 @@ namespace PELTELOR.ElreVia.NWLObject
 			if(!_implVariables.ContainsKey(stVarName))
 			{
 				ImplicitVariable newVar = new ImplicitVariable(stVarName, stType);
-				newVar.AddAttribute(new PELTELOR.ElreVia.PLCOpenXML.Attribute("hide", null));
+				newVar.AddAttribute(new PELTELOR.ElreVia.NWLObject.Attribute("hide", null));
 				_implVariables.Add(stVarName, newVar);
 				return newVar;
 			}

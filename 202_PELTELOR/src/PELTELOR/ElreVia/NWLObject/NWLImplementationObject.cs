@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.NWLObject
 	/// </summary>
 	[TypeGuid("{25E509DE-33D4-4447-93F8-C9E4EA381C8B}")]
 	[StorageVersion("3.3.0.0")]
-	public class NWLImplementationObject : GenericObject2, INWLImplementationObject2, ILanguageModelSnippetProvider, ISignatureAttribute, IFindReplace2, IConsistent, IStructuredLanguageModelSnippetProvider, ISupportRefactoring, IEditorSupportsUpdatePins, ISupportLocalization
+	public partial class NWLImplementationObject : GenericObject2, INWLImplementationObject2, ILanguageModelSnippetProvider, ISignatureAttribute, IFindReplace2, IConsistent, IStructuredLanguageModelSnippetProvider, ISupportRefactoring, IEditorSupportsUpdatePins, ISupportLocalization
 	{
         /// <summary>
         /// Si serialization

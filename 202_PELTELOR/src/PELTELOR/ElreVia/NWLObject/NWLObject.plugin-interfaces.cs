@@ -126,7 +126,7 @@ public class OperatorInfo
 /// These are per-user editor options kept in option storage. Getters never throw on a missing or
 /// wrongly typed value and return 0 or false instead.
 /// </summary>
-internal abstract class OptionsHelper
+internal abstract partial class OptionsHelper
 {
     /// <summary>
     /// EnableIL comes from a separate subkey and has no setter here, so this class never writes it.

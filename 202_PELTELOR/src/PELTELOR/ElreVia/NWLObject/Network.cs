@@ -12,7 +12,7 @@ using PELTELOR.ElreVia.Core.Project;
 namespace PELTELOR.ElreVia.NWLObject
 {
 	[System.Diagnostics.DebuggerDisplay("Network. Top = {_networkItems.Count > 0 ? _networkItems[0] : null }, TitleCommentLabel = {_stTitle} {_stComment} {_stLabel}, Id = {_id}")]
-	[Components.TypeGuid("{D9A99D73-B633-47db-B876-A752ACB25871}")]
+	[TypeGuid("{D9A99D73-B633-47db-B876-A752ACB25871}")]
 	[StorageVersion("3.3.0.0")]
 	public class Network : AbstractNWLItem, INetworkWithIL
 	{
@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
 						#endregion
 						break;
-					case "CAL":
+					case "CAL": {
 						#region Cal
 						if (parent != null)
 							AppendTree(parent);
@@ -420,7 +420,7 @@ namespace PELTELOR.ElreVia.NWLObject
 						}
 						parent = newBox;
 						#endregion
-						break;
+						break; }
 					default:
                         // ":=" lines assign a named input of the box above. The name match ignores
                         // case because stOp is already upper case. An unknown name is added as a

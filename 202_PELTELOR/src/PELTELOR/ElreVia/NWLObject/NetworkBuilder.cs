@@ -394,7 +394,7 @@ namespace PELTELOR.ElreVia.NWLObject
                 }
             }
 
-            IExpression[] args = call.InputAssigns;
+            IAssignmentExpression[] args = call.InputAssigns;
             IVariable[] inputs = new IVariable[0];
             IVariable[] inOuts = new IVariable[0];
 

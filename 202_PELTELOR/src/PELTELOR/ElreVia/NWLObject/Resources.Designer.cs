@@ -171,6 +171,18 @@ namespace PELTELOR.ElreVia.NWLObject {
             }
         }
         
+        internal static string ImportVisitor_CreateBoxTreeBox_The_calculation_of_the_starting_element_of_the_subTree_failed {
+            get {
+                return ResourceManager.GetString("ImportVisitor_CreateBoxTreeBox_The_calculation_of_the_starting_element_of_the_subTree_failed", resourceCulture);
+            }
+        }
+        
+        internal static string The_type_0_is_not_supported {
+            get {
+                return ResourceManager.GetString("The_type_0_is_not_supported", resourceCulture);
+            }
+        }
+        
         internal static string ImportVisitor_GetAlreadyInsertedAssgin_The_assigned__gob__is_not_of_type__Coil__or__Jump {
             get {
                 return ResourceManager.GetString("ImportVisitor_GetAlreadyInsertedAssgin_The_assigned__gob__is_not_of_type__Coil__or__Jump", resourceCulture);

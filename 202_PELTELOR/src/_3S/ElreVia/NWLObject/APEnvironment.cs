@@ -39,7 +39,7 @@ using PELTELOR.ElreVia.Core.Language.Assign;
 
 namespace PELTELOR.ElreVia.NWLObject
 {
-	internal static class APEnvironment
+	internal static partial class APEnvironment
 	{
 		/// <summary>
 		/// The dependency bag is built lazily on first access to any member.

@@ -1,5 +1,6 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.NWLObject
 {

@@ -433,7 +433,7 @@ namespace PELTELOR.ElreVia.NWLObject
                         {
                             if (ChangeTextPossible(text, oldText, offsetL, node.Length))
                             {
-                                bModified |= this.DoTextChangeIfPossible(ref text, stPos, oldText, offsetL, node.Length);
+                                bModified |= this.DoTextChangeIfPossible(ref text, stPos, oldText, offsetL, node.Length, false);
                             }
                         }
                     }
@@ -513,7 +513,7 @@ namespace PELTELOR.ElreVia.NWLObject
                                     // the old name, ignoring case.
                                     if (ChangeTextPossible(boxType, oldName, c.PositionOffset, c.Length))
                                     {
-                                        bModified |= this.DoTextChangeIfPossible(ref boxType, newName, oldName, c.PositionOffset, c.Length);
+                                        bModified |= this.DoTextChangeIfPossible(ref boxType, newName, oldName, c.PositionOffset, c.Length, false);
                                         ibtb.BoxType = boxType;
                                     }
                                     else

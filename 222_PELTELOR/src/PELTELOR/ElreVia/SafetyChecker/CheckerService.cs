@@ -31,19 +31,19 @@ namespace PELTELOR.ElreVia.SafetyChecker
 			return Language.GetUserOperators(MyTranslateExternalToFacade(codeClass));
 		}
 		/// <summary>
-		/// Identity mapping that only admits the six listed code classes; any other value throws
+		/// Maps the editor's code classes to the ones of the language rules; any other value throws
 		/// ArgumentException instead of reaching the language rules.
 		/// </summary>
 		private static CodeChecker.CodeClass MyTranslateExternalToFacade(
             CodeChecker.CodeClass codeClass )
         {
 			switch (codeClass) { 
-				case CodeChecker.CodeClass.Function:			return CodeChecker.CodeClass.Function;
-				case CodeChecker.CodeClass.FunctionBlock:		return CodeChecker.CodeClass.FunctionBlock;
-                case CodeChecker.CodeClass.Method:				return CodeChecker.CodeClass.Method;
-				case CodeChecker.CodeClass.GlobalVarCollection:	return CodeChecker.CodeClass.GlobalVarCollection;
-				case CodeChecker.CodeClass.Structure:			return CodeChecker.CodeClass.Structure;
-				case CodeChecker.CodeClass.Union:				return CodeChecker.CodeClass.Union;
+				case CodeChecker.CodeClass.GVL:				return CodeChecker.CodeClass.GVL;
+				case CodeChecker.CodeClass.FBBasic:			return CodeChecker.CodeClass.FBBasic;
+                case CodeChecker.CodeClass.PRGBasic:			return CodeChecker.CodeClass.PRGBasic;
+				case CodeChecker.CodeClass.FBExtended:		return CodeChecker.CodeClass.FBExtended;
+				case CodeChecker.CodeClass.PRGExtended:		return CodeChecker.CodeClass.PRGExtended;
+				case CodeChecker.CodeClass.FBExternal:		return CodeChecker.CodeClass.FBExternal;
 				default: throw new ArgumentException("invalid enumeration value", "CodeClass");
 			}
 		}

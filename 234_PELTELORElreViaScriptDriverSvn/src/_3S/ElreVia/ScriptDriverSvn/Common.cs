@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
       () => CommonServices.CreateRevision(SvnRevisionType.Working));
 
     internal static readonly Lazy<ISvnRevision> S_ZERO_REVISION = new Lazy<ISvnRevision>(
-      () => CommonServices.CreateRevision(0));
+      () => CommonServices.CreateRevision(0L));
 
     #endregion
 

@@ -19,6 +19,7 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Security;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Engine;
 using PELTELOR.ElreVia.POUObject;

@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.TestDrvDebugging
   /// This class must not be derived from.
   /// </summary>
   [TypeGuid("{FB62ECBD-E490-4ed1-BB6B-7013B498BB8B}")]
-  public class TestRunner : ITestRunner2
+  public class TestRunner : ITestRunner2, ITestCaseConfigurator
   {
     /// <summary>
     /// The verbs supported. Null if not yet initialized.

@@ -2,6 +2,7 @@ using System;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 using System.Diagnostics;
@@ -9,6 +10,7 @@ using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
     /// <summary>A TestCaseExecutor to acknowledge the diagnosis messages of a device or connector</summary>
     internal class AcknowledgeDiagMessagesExecutor : AbstractTestCaseExecutor
     {

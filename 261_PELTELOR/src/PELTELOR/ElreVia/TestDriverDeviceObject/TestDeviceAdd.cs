@@ -16,7 +16,8 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject
 	{
 		Add,
 		Insert,
-		Plug
+		Plug,
+		External = Add // this build: the name the executor uses for Add (a device added at the end, also at the top)
 	}
 	/// <summary>
 	/// Raises both TypeChanged and the standard PropertyChanged, so listeners may subscribe to

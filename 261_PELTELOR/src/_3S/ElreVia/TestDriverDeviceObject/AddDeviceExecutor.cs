@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core.Commands;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
 	/// <summary>
 	/// Adds a device below a parent as External, Insert or Plug; all object changes run inside one
 	/// undo compound action.

@@ -1,5 +1,6 @@
 using System;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.TestDriverDevices;
 using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.TestManager.Storage;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
 	/// <summary>
 	/// Runs a shell command on a device over a shared connection and compares the output with the
 	/// expected text, either exactly after whitespace trimming or as a regular expression.

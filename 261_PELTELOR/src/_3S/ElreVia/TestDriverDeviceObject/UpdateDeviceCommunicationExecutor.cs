@@ -3,13 +3,15 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
-using PELTELOR.ElreVia.TestDriverShared.DeviceObject.DeviceCommunicationService;
+using PELTELOR.ElreVia.TestDriverDevices;
+using static PELTELOR.ElreVia.TestDriverShared.DeviceObject.DeviceCommunicationService;
 using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
 	/// <summary>
 	/// Sets device communication first, then credentials, then certificate handling; the target
 	/// name returned by the update is stored back into the model before credentials and certificate

@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.TestManager.Storage;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
 	internal class UpdateDeviceExecutor : AbstractTestCaseExecutor
 	{
 		internal override void Execute(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs, IExecutionContext context)

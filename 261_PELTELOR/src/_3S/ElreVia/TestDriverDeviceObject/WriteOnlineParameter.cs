@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
 	internal class WriteOnlineParameter : AbstractParameterTestCaseExecutor
 	{
 		internal override void Execute(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs, IExecutionContext context)

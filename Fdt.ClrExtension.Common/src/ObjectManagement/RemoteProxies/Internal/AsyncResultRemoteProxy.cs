@@ -57,7 +57,7 @@ namespace Fdt.ClrExtension.Common.ObjectManagement.RemoteProxies.Internal
         {
             if (_progress != null)
             {
-                _progress(progressInfo);
+                _progress(progressInfo, AsyncState);
             }
         }
     }

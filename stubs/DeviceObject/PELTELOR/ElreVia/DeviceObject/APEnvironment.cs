@@ -39,6 +39,12 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
 
         /// <summary>The plug-in's own controller of device events.</summary>
+        /// <summary>The device repository of the program; null when it has none.</summary>
+        public static IDeviceRepository DeviceRepository
+        {
+            get { return s_bag.Value.DeviceRepositoryProvider.Value; }
+        }
+
         public static DeviceController DeviceController
         {
             get { return s_deviceController; }

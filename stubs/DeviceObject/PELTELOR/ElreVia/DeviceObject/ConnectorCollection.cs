@@ -40,5 +40,17 @@ namespace PELTELOR.ElreVia.DeviceObject
         {
             return _connectors.GetEnumerator();
         }
+
+        /// <summary>Adds a connector (a device takes its connectors from its description).</summary>
+        /// <summary>Takes every connector out (a device plugged into a slot takes the connectors of its description).</summary>
+        internal void Clear()
+        {
+            _connectors.Clear();
+        }
+
+        internal void Add(IConnector connector)
+        {
+            _connectors.Add(connector);
+        }
     }
 }

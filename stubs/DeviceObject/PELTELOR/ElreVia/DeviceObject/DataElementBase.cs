@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return !string.IsNullOrEmpty(_stTypeName); }
         }
 
+        /// <summary>The type name as the description gives it (empty for none).</summary>
+        public string Type
+        {
+            get { return _stTypeName; }
+        }
+
         public string GetTypeName(string stPrefix)
         {
             return stPrefix + _stTypeName;

@@ -33,5 +33,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         [InjectSingleInstance(Shared = true)]
         public ISharedSingleInstanceProvider<ITargetSettingsProvider> TargetSettingsProviderProvider { get; private set; }
+
+        /// <summary>The device repository the devices read their descriptions from (a program may have none).</summary>
+        [InjectSingleInstance(Shared = true, Optional = true)]
+        public ISharedSingleInstanceProvider<IDeviceRepository> DeviceRepositoryProvider { get; private set; }
     }
 }

@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// strategy and no I/O mappings of its own.
     /// </summary>
     [TypeGuid("{3F8A2D61-9C4B-4E17-B2A5-6D0E8F1C7A39}")]
-    public partial class DeviceObject : IIoProvider, ILanguageModelProvider
+    public partial class DeviceObject : IIoProvider, ILanguageModelProvider, ICloneable
     {
         internal const string GVL_IOCONFIG_GLOBALS = "IoConfig_Globals";
         internal const string GVL_IOCONFIG_GLOBALS_MAPPING = "IoConfig_Globals_Mapping";
@@ -43,11 +43,66 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public DeviceObject()
         {
+            _parameterSet.Device = this;
         }
 
         public DeviceObject(IDeviceIdentification deviceIdentification)
         {
+            _parameterSet.Device = this;
             DeviceIdentification = deviceIdentification;
+            ReadDescription();
+        }
+
+        IDeviceDescription _description;
+
+        /// <summary>
+        /// The device's description in the device repository (when the program has one that describes the device):
+        /// the device takes its device info and its connectors (with their host parameters) from it.
+        /// </summary>
+        void ReadDescription()
+        {
+            if (DeviceIdentification == null)
+                return;
+            // The repository's connectors give their host parameters through a device it makes of the description
+            // (the host's device object reads them from the description's XML). Such a device, made while this one
+            // reads the same description, would read it again without end: it reads none.
+            string stKey = DescriptionKey(DeviceIdentification);
+            if (s_descriptionsBeingRead == null)
+                s_descriptionsBeingRead = new List<string>();
+            if (s_descriptionsBeingRead.Contains(stKey))
+                return;
+            s_descriptionsBeingRead.Add(stKey);
+            try
+            {
+                try
+                {
+                    IDeviceRepository repository = APEnvironment.DeviceRepository;
+                    _description = repository == null ? null : repository.GetDevice(DeviceIdentification);
+                }
+                catch (Exception)
+                {
+                    _description = null;
+                }
+                IConnectorCollection connectors = _description == null ? null : _description.Connectors;
+                if (connectors == null)
+                    return;
+                foreach (IConnector connector in connectors)
+                    _connectors.Add(new Connector(this, connector));
+            }
+            finally
+            {
+                s_descriptionsBeingRead.Remove(stKey);
+            }
+        }
+
+        /// <summary>The descriptions the devices of this thread are reading now (by <see cref="DescriptionKey"/>).</summary>
+        [ThreadStatic]
+        static List<string> s_descriptionsBeingRead;
+
+        static string DescriptionKey(IDeviceIdentification identification)
+        {
+            var module = identification as IModuleIdentification;
+            return identification.Type + "|" + identification.Id + "|" + identification.Version + "|" + (module == null ? null : module.ModuleId);
         }
 
         /// <summary>A disabled device is left out of the configuration that is built for the controller.</summary>
@@ -63,7 +118,25 @@ namespace PELTELOR.ElreVia.DeviceObject
             }
         }
 
-        public IDeviceIdentification DeviceIdentification { get; }
+        /// <summary>Set again when the device is updated to another description (the host's update device command).</summary>
+        public IDeviceIdentification DeviceIdentification { get; internal set; }
+
+        /// <summary>A copy of the device as it is now (identification, switch, parameter values and driver settings), not placed in a project.</summary>
+        public object Clone()
+        {
+            var copy = new DeviceObject(DeviceIdentification) { Disable = Disable };
+            _parameterSet.CopyTo(copy._parameterSet);
+            _driverInfo.CopyTo(copy._driverInfo);
+            foreach (Connector connector in _connectors)
+            {
+                foreach (Connector copied in copy._connectors)
+                {
+                    if (copied.ConnectorId == connector.ConnectorId)
+                        connector.CopyTo(copied);
+                }
+            }
+            return copy;
+        }
 
         /// <summary>The stand-in does not simulate devices.</summary>
         public bool SimulationMode
@@ -77,10 +150,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return DeviceIdentification; }
         }
 
-        /// <summary>The stand-in reads no device descriptions, so there is no description info.</summary>
+        /// <summary>The info of the device's description in the device repository; null without one.</summary>
         public IDeviceInfo DeviceInfo
         {
-            get { return null; }
+            get { return _description == null ? null : _description.DeviceInfo; }
         }
 
         public IConnectorCollection Connectors
@@ -102,6 +175,27 @@ namespace PELTELOR.ElreVia.DeviceObject
         public ICommunicationSettings CommunicationSettings
         {
             get { return null; }
+        }
+
+        /// <summary>The name space of the device's name: that of the device object factory.</summary>
+        public Guid Namespace
+        {
+            get { return new Guid("{1ee21fdd-5562-44a0-a3ce-665d74916d50}"); }
+        }
+
+        readonly DeviceAttributesCollection _attributes = new DeviceAttributesCollection();
+        readonly CustomItemList _customItems = new CustomItemList();
+
+        /// <summary>The attributes its description in the device repository gives the device.</summary>
+        public IDeviceAttributesCollection Attributes
+        {
+            get { _attributes.Identification = DeviceIdentification; return _attributes; }
+        }
+
+        /// <summary>The stand-in device reads no description, so it has no custom items.</summary>
+        public ICustomItemList CustomItems
+        {
+            get { return _customItems; }
         }
 
         #region IIoProvider
@@ -139,6 +233,50 @@ namespace PELTELOR.ElreVia.DeviceObject
                 }
                 return children.ToArray();
             }
+        }
+
+        /// <summary>The device above this one in the project (null at the top, or when the object above is no I/O provider).</summary>
+        public IIoProvider Parent
+        {
+            get
+            {
+                if (_metaObject == null || _metaObject.ParentObjectGuid == Guid.Empty)
+                    return null;
+                return APEnvironment.ObjectMgr.GetObjectToRead(_nProjectHandle, _metaObject.ParentObjectGuid).Object as IIoProvider;
+            }
+        }
+
+        /// <summary>
+        /// The stand-in reads no device descriptions, so its devices have no slots and nothing is plugged into one:
+        /// there is no device to take out.
+        /// </summary>
+        public void UnplugDeviceFromSlot(Guid slotObjectGuid)
+        {
+            throw new NotSupportedException("The stand-in's devices have no slots to unplug a device from.");
+        }
+
+        /// <summary>
+        /// The stand-in's slot is a device node of the project: plugging makes it a device of that identification (its
+        /// connectors and parameters those of the installed description) and renames it (when a name is given).
+        /// </summary>
+        public void PlugDevice(Guid slotObjectGuid, IDeviceIdentification deviceId, string stName)
+        {
+            if (deviceId == null)
+                throw new ArgumentNullException(nameof(deviceId));
+            int nProjectHandle = _nProjectHandle;
+            IMetaObject slot = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, slotObjectGuid);
+            var device = slot.Object as DeviceObject;
+            if (device == null)
+            {
+                APEnvironment.ObjectMgr.SetObject(slot, false, null);
+                throw new ArgumentException("The slot object is no device object.", nameof(slotObjectGuid));
+            }
+            device.DeviceIdentification = deviceId;
+            device._connectors.Clear();
+            device.ReadDescription();
+            APEnvironment.ObjectMgr.SetObject(slot, true, null);
+            if (!string.IsNullOrEmpty(stName))
+                APEnvironment.ObjectMgr.RenameObject(nProjectHandle, slotObjectGuid, stName);
         }
 
         /// <summary>The application the device's I/O is mapped in: the first application object below the device; null without one.</summary>

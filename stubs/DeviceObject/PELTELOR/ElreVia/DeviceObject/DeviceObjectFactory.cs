@@ -28,10 +28,24 @@ namespace PELTELOR.ElreVia.DeviceObject
         }
 
         /// <summary>The device of the description: arguments type (a number), id and version.</summary>
+        /// <summary>The identification of a module of a device (the fourth argument of Create: its module id).</summary>
+        class ModuleIdentification : Identification, IModuleIdentification
+        {
+            public string ModuleId { get; set; }
+        }
+
         public IObject Create(string[] arguments)
         {
             if (arguments == null || arguments.Length < 3)
                 throw new ArgumentException("A device is created from its type, id and version.", "arguments");
+            if (arguments.Length > 3 && !string.IsNullOrEmpty(arguments[3]))
+                return new DeviceObject(new ModuleIdentification
+                {
+                    Type = int.Parse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture),
+                    Id = arguments[1],
+                    Version = arguments[2],
+                    ModuleId = arguments[3]
+                });
             return new DeviceObject(new Identification
             {
                 Type = int.Parse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture),

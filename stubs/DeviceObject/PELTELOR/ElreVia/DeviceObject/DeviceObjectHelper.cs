@@ -15,6 +15,34 @@ namespace PELTELOR.ElreVia.DeviceObject
         static readonly LDictionary<Guid, bool> s_hasManualAddresses = new LDictionary<Guid, bool>();
         static readonly LDictionary<Guid, ISequenceStatement> s_ioConfigPou = new LDictionary<Guid, ISequenceStatement>();
 
+        /// <summary>
+        /// The text as an IEC identifier (the name of a new device): each run of characters other than ASCII letters and
+        /// digits becomes one '_', a leading digit gets a '_' before it; empty for no text.
+        /// </summary>
+        internal static string BuildIecIdentifier(string stBase)
+        {
+            if (string.IsNullOrEmpty(stBase))
+                return string.Empty;
+            var builder = new System.Text.StringBuilder();
+            if (char.IsDigit(stBase[0]) && stBase[0] < 128)
+                builder.Append('_');
+            bool bUnderscore = builder.Length > 0;
+            foreach (char c in stBase)
+            {
+                if ((c >= '0' && c <= '9') || (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z'))
+                {
+                    builder.Append(c);
+                    bUnderscore = false;
+                }
+                else if (!bUnderscore)
+                {
+                    builder.Append('_');
+                    bUnderscore = true;
+                }
+            }
+            return builder.ToString();
+        }
+
         /// <summary>Objects that add modules to the I/O configuration (IAdditionalModules).</summary>
         public static LList<Guid> AdditionalModules
         {

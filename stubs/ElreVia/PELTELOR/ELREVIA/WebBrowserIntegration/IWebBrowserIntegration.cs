@@ -15,6 +15,9 @@ namespace PELTELOR.ELREVIA.WebBrowserIntegration
         IWBIChromiumWebBrowser LaunchBrowserForWindowsForms(string url, IWBIDownloadHandler downloadHandler, bool bPersistCookies, bool bShowDevTools,
             string customVersion, WBIBrowserSettings settings, IWebProxy proxy);
 
+        /// <summary>Creates a browser for a WinForms view with the settings only (no download handler, cookies, tools or proxy).</summary>
+        IWBIChromiumWebBrowser LaunchBrowserForWindowsForms(string url, WBIBrowserSettings settings);
+
         /// <summary>Runs the action on the control's UI thread (at once when already on it).</summary>
         void InvokeOnUiThreadIfRequired(Control control, Action action);
     }

@@ -11,5 +11,8 @@ namespace PELTELOR.ELREVIA.WebBrowserIntegration
         }
 
         public bool IsLoading { get; }
+
+        /// <summary>Whether the browser can go back in its history (the browsers that tell it raise <see cref="WBILoadingStateChangedEventArgs2"/>; false else).</summary>
+        public bool CanGoBack { get; protected set; }
     }
 }

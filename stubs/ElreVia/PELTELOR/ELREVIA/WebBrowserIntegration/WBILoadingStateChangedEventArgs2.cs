@@ -11,8 +11,6 @@ namespace PELTELOR.ELREVIA.WebBrowserIntegration
             CanGoForward = bCanGoForward;
         }
 
-        public bool CanGoBack { get; }
-
         public bool CanGoForward { get; }
     }
 }

@@ -4,5 +4,10 @@ namespace PELTELOR.ElreVia.CFCObject
     /// <summary>A connection between two pins.</summary>
     public interface ICFCConnection : ICFCItem
     {
+        /// <summary>The output pin the value comes from.</summary>
+        ICFCPin SourcePin { get; set; }
+
+        /// <summary>The input pin the value goes to.</summary>
+        ICFCPin DestinationPin { get; set; }
     }
 }

@@ -17,5 +17,8 @@ namespace PELTELOR.ElreVia.CFCObject
 
         /// <summary>Whether the box has the EN input and ENO output.</summary>
         bool EnEno { get; }
+
+        /// <summary>How the element is called (in the order of the data flow).</summary>
+        KindOfCall KindOfCall { get; set; }
     }
 }

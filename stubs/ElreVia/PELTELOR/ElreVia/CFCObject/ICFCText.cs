@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.CFCObject
     public interface ICFCText : ICFCItem
     {
         string Text { get; set; }
+
+        /// <summary>Whether the user may edit the text in the editor.</summary>
+        bool Modifiable { get; set; }
     }
 }

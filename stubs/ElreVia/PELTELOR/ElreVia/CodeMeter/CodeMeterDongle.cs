@@ -39,6 +39,18 @@ namespace PELTELOR.ElreVia.CodeMeter
                 stTicketId, dongleInfo == null ? "" : dongleInfo.SerialNumber);
         }
 
+        /// <summary>Encrypts with the container's secret; there are no containers, so no instance exists to call it on.</summary>
+        public byte[] Encrypt(byte[] data)
+        {
+            throw new LicenseNotFoundException("The stand-in host has no licence containers.");
+        }
+
+        /// <summary>Decrypts with the container's secret; there are no containers, so no instance exists to call it on.</summary>
+        public byte[] Decrypt(byte[] data)
+        {
+            throw new LicenseNotFoundException("The stand-in host has no licence containers.");
+        }
+
         public void Dispose()
         {
         }

@@ -10,5 +10,15 @@ namespace PELTELOR.ElreVia.Core
             : base(commandGuid)
         {
         }
+
+        /// <summary>Creates the arguments with the batch arguments the command is run with.</summary>
+        public CommandExecutingEventArgs(Guid commandGuid, string[] batchArguments)
+            : base(commandGuid)
+        {
+            BatchArguments = batchArguments;
+        }
+
+        /// <summary>The batch arguments the command is run with (empty when the raiser did not tell them).</summary>
+        public string[] BatchArguments { get; } = new string[0];
     }
 }

@@ -13,6 +13,14 @@ namespace PELTELOR.ElreVia.Core
             public IEditorView EditorViewInFront
             {
                 get { return frame.ActiveView as IEditorView ?? frame.GetViews().OfType<IEditorView>().LastOrDefault(); }
+                /// <summary>Brings the editor view to the front: it becomes the active view.</summary>
+                set { frame.ActiveView = value as IView; }
+            }
+
+            /// <summary>The open editor views, in the order they were opened.</summary>
+            public IEditorView[] GetEditorViews()
+            {
+                return frame.GetViews().OfType<IEditorView>().ToArray();
             }
         }
     }

@@ -43,6 +43,12 @@ namespace PELTELOR.ElreVia.Core
             return null;
         }
 
+        /// <summary>The icon of the object with its overlays (the stand-in frame has no object icons: null).</summary>
+        public static Image GetComplexIconForObject(this IFrame frame, IMetaObjectStub metaObject, bool bLarge)
+        {
+            return null;
+        }
+
         /// <summary>The picture of an object with its overlays (open or closed); null, the stand-in shows objects without icons.</summary>
         public static Image GetComplexIconForObject(this IFrame2 frame, IMetaObjectStub metaObject, bool bOpen)
         {

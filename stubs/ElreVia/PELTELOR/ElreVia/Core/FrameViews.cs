@@ -22,6 +22,8 @@ namespace PELTELOR.ElreVia.Core
         class OpenViews
         {
             public readonly List<KeyValuePair<Guid, IView>> Views = new List<KeyValuePair<Guid, IView>>();
+            /// <summary>The instance name each view was opened with.</summary>
+            public readonly Dictionary<IView, string> InstanceNames = new Dictionary<IView, string>();
             public IView Active;
         }
 
@@ -32,8 +34,54 @@ namespace PELTELOR.ElreVia.Core
             return s_views.GetValue(frame, f => new OpenViews());
         }
 
+        /// <summary>The factory and instance name of a view the frame opened; null for another view.</summary>
+        internal static IViewInfo GetViewInfo(IFrame frame, IView view)
+        {
+            OpenViews views = Of(frame);
+            lock (views)
+            {
+                foreach (KeyValuePair<Guid, IView> open in views.Views)
+                {
+                    if (open.Value == view)
+                    {
+                        views.InstanceNames.TryGetValue(view, out string instanceName);
+                        return new PELTELOR.ElreVia.StandIn.ViewInfo(open.Key, instanceName);
+                    }
+                }
+            }
+            return null;
+        }
+
         extension(IFrame frame)
         {
+            /// <summary>Opens the object in the editor of that view factory (no instance name).</summary>
+            public IEditorView OpenEditorView(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub objectStub, Guid editorFactoryGuid)
+            {
+                return frame.OpenEditorView(objectStub, editorFactoryGuid, null);
+            }
+
+            /// <summary>
+            /// Shows a context menu at the point of the control with the loaded commands of the category (all of them for
+            /// Guid.Empty) that the filter lets through; choosing one runs it.
+            /// </summary>
+            public void DisplayContextMenu(Guid commandCategory, object reserved, ContextMenuFilterCallback filter, Control control, System.Drawing.Point point)
+            {
+                if (control == null)
+                    return;
+                var menu = new ContextMenuStrip();
+                foreach (Guid commandGuid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(PELTELOR.ElreVia.Core.Commands.ICommand).FullName))
+                {
+                    if (filter != null && !filter(commandGuid))
+                        continue;
+                    var command = ComponentManager.Singleton.CreateInstance(commandGuid) as PELTELOR.ElreVia.Core.Commands.ICommand;
+                    if (command == null || (commandCategory != Guid.Empty && command.Category != commandCategory))
+                        continue;
+                    menu.Items.Add(command.Name ?? commandGuid.ToString(), null, (s, e) => command.ExecuteBatch(command.CreateBatchArguments()));
+                }
+                if (menu.Items.Count > 0)
+                    menu.Show(control, point);
+            }
+
             /// <summary>The view that has the focus; a view that is a control is brought to the front.</summary>
             /// <summary>The frame's view and editor view factories.</summary>
             public IViewFactoryManager ViewFactoryManager
@@ -72,7 +120,7 @@ namespace PELTELOR.ElreVia.Core
             }
 
             /// <summary>
-            /// Closes the open view: it leaves the main window (a control is disposed) and the
+            /// Closes the open view (unless a ViewClosing handler cancels): it leaves the main window (a control is disposed) and the
             /// stand-in frame raises ViewClosed.
             /// </summary>
             public void CloseView(IView view)
@@ -80,8 +128,16 @@ namespace PELTELOR.ElreVia.Core
                 OpenViews views = Of(frame);
                 lock (views)
                 {
+                    if (!views.Views.Any(v => v.Value == view))
+                        return;
+                }
+                if ((frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewClosing(view) == true)
+                    return;
+                lock (views)
+                {
                     if (views.Views.RemoveAll(v => v.Value == view) == 0)
                         return;
+                    views.InstanceNames.Remove(view);
                     if (views.Active == view)
                         views.Active = null;
                 }
@@ -107,6 +163,8 @@ namespace PELTELOR.ElreVia.Core
                 lock (views)
                 {
                     views.Views.Add(new KeyValuePair<Guid, IView>(factoryGuid, view));
+                    if (view != null)
+                        views.InstanceNames[view] = stInstanceName;
                 }
                 Control control = view as Control;
                 if (control != null && frame.Form != null)
@@ -122,12 +180,15 @@ namespace PELTELOR.ElreVia.Core
             /// <summary>
             /// Opens the object in the editor made by the view factory of that type guid; the
             /// stand-in knows no default editor of an object type, so with Guid.Empty none opens (null).
+            /// The host's device editor is opened on the object (the views of parts are given their object by their callers).
             /// </summary>
             public IEditorView OpenEditorView(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub objectStub, Guid editorFactoryGuid, string stInstanceName)
             {
                 if (objectStub == null)
                     throw new ArgumentNullException("objectStub");
-                return editorFactoryGuid == Guid.Empty ? null : frame.OpenView(editorFactoryGuid, stInstanceName) as IEditorView;
+                var view = editorFactoryGuid == Guid.Empty ? null : frame.OpenView(editorFactoryGuid, stInstanceName) as IEditorView;
+                (view as PELTELOR.ElreVia.StandIn.DeviceEditorView)?.SetObject(objectStub.ProjectHandle, objectStub.ObjectGuid);
+                return view;
             }
         }
     }

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.Commands;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public interface IEngine9 : IEngine7
+    public interface IEngine9 : IEngine8
     {
         ICommandLineManager CommandLineManager { get; }
 

@@ -12,11 +12,14 @@ namespace PELTELOR.ElreVia.Core
 
         TimeFormat TimeFormat { get; }
 
-        /// <summary>The raw time stamp in the unit of <see cref="TimeFormat"/>.</summary>
-        ulong TimestampTick { get; }
+        /// <summary>The raw time stamp in the unit of <see cref="TimeFormat"/> (32 bits, as the device's log holds it).</summary>
+        uint TimestampTick { get; }
 
         DateTime TimeStamp { get; }
 
         string Info { get; }
+
+        /// <summary>The error id of the entry (its component's own number; 023's logger filter reads it).</summary>
+        uint ErrorID { get; }
     }
 }

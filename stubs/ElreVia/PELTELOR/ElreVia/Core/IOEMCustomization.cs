@@ -8,12 +8,15 @@ namespace PELTELOR.ElreVia.Core
 
         string GetStringValue(string stCategory, string stKey);
 
-        /// <summary>The value of the first provider that has it; throws when none has.</summary>
+        /// <summary>The value of the first provider that has it; null when none has.</summary>
         object GetValue(string stCategory, string stKey);
 
         bool GetBoolValue(string stCategory, string stKey);
 
         /// <summary>The product's folder name in per-product paths (e.g. below the common application data).</summary>
         string ProductPathComponent { get; }
+
+        /// <summary>The product's name (the value "Product"/"Name" of a customization provider, else the stand-in's own).</summary>
+        string ProductName { get; }
     }
 }

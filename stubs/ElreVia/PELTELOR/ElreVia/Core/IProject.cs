@@ -7,7 +7,8 @@ namespace PELTELOR.ElreVia.Core
         int Handle { get; }
 
         /// <summary>The project's identifier (unique among the open projects).</summary>
-        string Id { get; }
+        /// <summary>The project's identifier (by default its path).</summary>
+        string Id { get; set; }
 
         /// <summary>The project file.</summary>
         string Path { get; set; }
@@ -20,8 +21,11 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>The application that online commands and compiles work on, or Guid.Empty when none is active.</summary>
         System.Guid ActiveApplication { get; set; }
 
+        /// <summary>Raised when <see cref="ActiveApplication"/> is set to another application.</summary>
+        event ActiveApplicationChangedEventHandler ActiveApplicationChanged;
+
         /// <summary>The nodes selected in the navigator (none when nothing is selected).</summary>
-        Objects.ISVNode[] SelectedSVNodes { get; }
+        Objects.ISVNode[] SelectedSVNodes { get; set; }
 
         /// <summary>Saves the project to its file.</summary>
         void Save();
@@ -29,6 +33,12 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>Closes the project (without saving); whether it was closed.</summary>
         bool Close();
 
-        bool HasAttribute(ProjectAttributes attribute);
+        bool HasAttribute(System.Guid attribute);
+
+        /// <summary>The attributes the project was created or opened with (see <see cref="ProjectAttributes"/>).</summary>
+        System.Guid[] Attributes { get; }
+
+        /// <summary>Raised when the project becomes marked as changed.</summary>
+        event ProjectDirtyEventHandler DirtyChanged;
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core
     public interface IProjects4 : IProjects
     {
         /// <summary>Opens the project; bCheckForUpdates asks for updates of its libraries and devices.</summary>
-        IProject OpenProject(string stPath, bool bCheckForUpdates, ProjectAttributes[] attributes);
+        IProject OpenProject(string stPath, bool bCheckForUpdates, System.Guid[] attributes);
     }
 }

@@ -5,7 +5,10 @@ namespace PELTELOR.ElreVia.Core
     public interface IProjects5 : IProjects
     {
         /// <summary>Creates a project file &lt;location&gt;/&lt;name&gt;.project with the attributes.</summary>
-        IProject CreateProject(string stLocation, string stName, params ProjectAttributes[] attributes);
+        IProject CreateProject(string stLocation, string stName, params System.Guid[] attributes);
+
+        /// <summary>A project made from a project source (no file is read) with the profile.</summary>
+        IProject CreateProject(string stLocation, string stName, string stProfileName, Components.Profile profile, IProjectSource source, System.Guid[] attributes);
 
         /// <summary>Raised after the primary project changed (after PrimaryProjectSwitched).</summary>
         event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;

@@ -12,5 +12,8 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The icon embedded in the assembly of the type under that resource name, or null when there is none.</summary>
         Icon GetIcon(Type type, string stResourceName);
+
+        /// <summary>The picture embedded in the assembly of the type under that resource name, or null when there is none.</summary>
+        Bitmap GetBitmap(Type type, string stResourceName);
     }
 }

@@ -10,7 +10,15 @@ namespace PELTELOR.ElreVia.Core
         YesNoCancel,
         RetryCancel,
         AbortRetryIgnore,
+        /// <summary>Yes, Yes to all, No, No to all.</summary>
+        YesYesAllNoNoAll,
         /// <summary>The name 256 uses.</summary>
-        OkCancel = OKCancel
+        OkCancel = OKCancel,
+        // Names 034 uses (added for this build).
+        YESNO = YesNo,
+        /// <summary>The name 003 uses.</summary>
+        Ok = OK,
+        /// <summary>Yes, No and a third button, More (the name 161 uses).</summary>
+        YesNoMore = 100
     }
 }

@@ -15,6 +15,13 @@ namespace PELTELOR.ElreVia.Core
         Unknown,
         /// <summary>The names 256 uses: no response, and OK.</summary>
         None = Unknown,
-        Ok = OK
+        Ok = OK,
+        // Names 034 uses (added for this build).
+        YES = Yes,
+        NO = No,
+        /// <summary>The third button of a Yes/No/More prompt (the names 161 uses).</summary>
+        More = 100,
+        /// <summary>No response expected or given (the name 259 uses).</summary>
+        Undefined = Unknown
     }
 }

@@ -10,6 +10,21 @@ namespace PELTELOR.ElreVia.Core
         readonly List<T> _items = new List<T>();
         readonly HashSet<T> _lookup = new HashSet<T>();
 
+        public Set()
+        {
+        }
+
+        public Set(IEnumerable<T> items)
+        {
+            foreach (T item in items)
+                Add(item);
+        }
+
+        public bool Contains(T item)
+        {
+            return _lookup.Contains(item);
+        }
+
         /// <summary>Adds the value unless the set holds it already.</summary>
         public void Add(T item)
         {

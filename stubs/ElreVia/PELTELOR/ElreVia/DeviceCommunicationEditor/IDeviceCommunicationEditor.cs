@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
     {
         /// <summary>Raised when another gateway path to the device is chosen.</summary>
         event EventHandler ActivePathChanged;
+
+        /// <summary>The device the editor edits (to change it, or to read it).</summary>
+        PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify);
     }
 }

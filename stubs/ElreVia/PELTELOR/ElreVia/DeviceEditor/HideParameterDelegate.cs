@@ -2,5 +2,5 @@
 namespace PELTELOR.ElreVia.DeviceEditor
 {
     /// <summary>Filter of a connector editor: true hides the parameter in the generic parameter editor.</summary>
-    public delegate bool HideParameterDelegate(long lParameterId);
+    public delegate bool HideParameterDelegate(long lParameterId, string[] componentPath);
 }

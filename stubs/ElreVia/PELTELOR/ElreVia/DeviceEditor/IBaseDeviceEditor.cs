@@ -6,5 +6,11 @@ namespace PELTELOR.ElreVia.DeviceEditor
     {
         /// <summary>Writes the editor's changes to the device (when <paramref name="bCommit"/>).</summary>
         void Save(bool bCommit);
+
+        /// <summary>The pages of the editor.</summary>
+        IEditorPage[] Pages { get; }
+
+        /// <summary>Reads the device again into the pages.</summary>
+        void Reload();
     }
 }

@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
 
         /// <summary>The device editor the frame shows.</summary>
         IBaseDeviceEditor Editor { get; }
+
+        /// <summary>Raised when the controller of the edited device goes online or offline.</summary>
+        event System.EventHandler OnlineStateChanged;
     }
 }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
     {
         /// <summary>The device of the editor: its object to read, or (bToModify) the copy that the editor changes.</summary>
         IDeviceObject GetDeviceObject(bool bToModify);
+
+        /// <summary>Raised after a parameter of the device was changed in the editor.</summary>
+        event ParameterChangedEventHandler ParameterChanged;
     }
 }

@@ -3,5 +3,10 @@ namespace PELTELOR.ElreVia.DeviceEditor
 {
     public interface IDeviceEditorFrame2 : IDeviceEditorFrame
     {
+        /// <summary>The device editors whose pages the frame shows.</summary>
+        IBaseDeviceEditor[] BaseDeviceEditors { get; }
+
+        /// <summary>Raised when a parameter of the edited device changed.</summary>
+        event DeviceObject.ParameterChangedEventHandler ParameterChanged;
     }
 }

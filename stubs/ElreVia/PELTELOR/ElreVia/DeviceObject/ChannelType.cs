@@ -15,6 +15,16 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// <summary>Another name of "no channel" (parts 086, 144, 161 use it).</summary>
         None = NoChannel,
         Input = InputChannel,
-        Output = OutputChannel
+        Output = OutputChannel,
+        /// <summary>An output channel that may only be read (part 176's builder names it).</summary>
+        IsOutputReadOnly = 3,
+        /// <summary>Other names of the channel kinds (part 176's builder uses them).</summary>
+        IsNoChannel = NoChannel,
+        IsInput = InputChannel,
+        IsOutput = OutputChannel,
+        Undefined = NoChannel,
+        /// <summary>Names 023 uses (added for this build) for parameters that are no I/O channel.</summary>
+        Both = NoChannel,
+        NotSeparated = NoChannel
     }
 }

@@ -7,6 +7,16 @@ namespace PELTELOR.ElreVia.DeviceObject
         Parent,
         Child,
         Master,
-        Slave
+        Slave,
+        /// <summary>The names 161 uses: a connector that takes children (the server of a backplane), one that plugs into a parent (its client).</summary>
+        Server = Parent,
+        Client = Child,
+        // Names 029 uses for the connector to the devices below (a master's) and to the device above (a slave's).
+        MasterConnector = Parent,
+        SlaveConnector = Child,
+        // A name 261 uses (added for this build).
+        ChildRole = Child,
+        // A name 075 uses (added for this build).
+        PARENT = Parent
     }
 }

@@ -5,6 +5,9 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface ICommunicationSettings
     {
         /// <summary>The device's address on its gateway, or null.</summary>
-        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; }
+        PELTELOR.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
+
+        /// <summary>The gateway the device is reached through (Guid.Empty: none set).</summary>
+        System.Guid Gateway { get; set; }
     }
 }

@@ -2,8 +2,11 @@
 namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>Communication settings with the information of the scan that found the device.</summary>
-    public interface ICommunicationSettings5 : ICommunicationSettings
+    public interface ICommunicationSettings5 : ICommunicationSettings2
     {
         IScanInformation ScanInformation { get; }
+
+        /// <summary>How the settings find the controller again.</summary>
+        DeviceTrackingMode TrackingMode { get; set; }
     }
 }

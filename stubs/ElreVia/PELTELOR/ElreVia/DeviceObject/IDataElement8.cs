@@ -6,5 +6,13 @@ namespace PELTELOR.ElreVia.DeviceObject
         void SetDefaultValue(string stDefaultValue);
 
         void SetAccessRight(bool bOnline, AccessRight accessRight);
+
+        /// <summary>Gives the element another name the user sees.</summary>
+        void SetName(IStringRef name);
+
+        void SetDescription(IStringRef description);
+
+        /// <summary>The user's comment on the element.</summary>
+        string UserComment { get; set; }
     }
 }

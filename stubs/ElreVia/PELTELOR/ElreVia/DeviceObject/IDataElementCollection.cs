@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         bool Contains(string stIdentifier);
 
         IDataElement this[string stIdentifier] { get; }
+
+        /// <summary>The sub-element at the position.</summary>
+        IDataElement this[int nIndex] { get; }
     }
 }

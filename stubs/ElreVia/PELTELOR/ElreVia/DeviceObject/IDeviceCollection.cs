@@ -3,8 +3,8 @@ using System.Collections;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    /// <summary>A list of device descriptions (of <see cref="IDeviceDescription"/>).</summary>
-    public interface IDeviceCollection : IEnumerable
+    /// <summary>A list of device descriptions (of <see cref="IDeviceDescription"/>). Implemented by part 176 (DeviceCollection).</summary>
+    public interface IDeviceCollection : ICollection
     {
     }
 }

@@ -7,5 +7,11 @@ namespace PELTELOR.ElreVia.DeviceObject
     public interface IDeviceController
     {
         IModuleRuntimeInfo[] GetDeviceInfo(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>The status of the device's module on that connector as the controller reported it; false when none was reported.</summary>
+        bool GetModuleStatus(int nProjectHandle, Guid objectGuid, int nConnectorId, out ModuleStatus status);
+
+        /// <summary>Raised when the runtime status of a device changes.</summary>
+        event ModuleStatusEventHandler ModuleStatusChanged;
     }
 }

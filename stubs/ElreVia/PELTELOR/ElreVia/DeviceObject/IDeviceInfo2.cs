@@ -6,5 +6,11 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         /// <summary>The name a new instance of the device gets; null when the description sets none.</summary>
         string DefaultInstanceName { get; }
+
+        /// <summary>The small icon of the device; null when the description has none.</summary>
+        System.Drawing.Icon Icon { get; }
+
+        /// <summary>The picture of the device; null when the description has none.</summary>
+        System.Drawing.Image Image { get; }
     }
 }

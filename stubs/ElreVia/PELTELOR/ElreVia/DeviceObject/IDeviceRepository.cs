@@ -3,13 +3,13 @@ using PELTELOR.ElreVia.Core.Device;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
-    /// <summary>The repository of the installed device descriptions (a system instance). (Members are added as parts need them.)</summary>
+    /// <summary>The repository of the installed device descriptions (a system instance). Part 176 (DeviceRepository) implements it; members are added as parts need them.</summary>
     public interface IDeviceRepository
     {
         IDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion);
 
-        /// <summary>All installed device descriptions.</summary>
-        IDeviceDescription[] GetAllDevices();
+        /// <summary>All installed device descriptions (of <see cref="IDeviceDescription"/>).</summary>
+        IDeviceCollection GetAllDevices();
 
         /// <summary>The installed device descriptions that may be added below the device <paramref name="contextDeviceId"/>.</summary>
         IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId);
@@ -28,5 +28,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         /// <summary>Raised when an installed device description is updated.</summary>
         event DescriptionEventHandler DescriptionUpdated;
+
+        /// <summary>The description of the device of that identification; null when the repository has none.</summary>
+        IDeviceDescription GetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId);
     }
 }

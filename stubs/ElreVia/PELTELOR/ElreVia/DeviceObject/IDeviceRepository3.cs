@@ -2,9 +2,7 @@
 namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>Newer face of the device repository.</summary>
-    public interface IDeviceRepository3 : IDeviceRepository
+    public interface IDeviceRepository3 : IDeviceRepository2
     {
-        /// <summary>All installed device descriptions.</summary>
-        new IDeviceDescription[] GetAllDevices();
     }
 }

@@ -3,5 +3,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceRepository7 : IDeviceRepository3
     {
+        /// <summary>The installed description of the device, or null.</summary>
+        IDeviceDescription GetDevice(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceId);
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>A later version of the driver information. (Members are added as parts need them.)</summary>
     public interface IDriverInfo3 : IDriverInfo2
     {
+        /// <summary>Whether the devices below can be found by a network scan (the scan command is offered).</summary>
+        bool DeviceScanSupported { get; }
     }
 }

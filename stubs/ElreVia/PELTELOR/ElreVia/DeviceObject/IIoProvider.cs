@@ -11,6 +11,9 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         IMetaObject GetMetaObject();
 
+        /// <summary>The driver of the I/O (its required libraries and their function block instances).</summary>
+        IDriverInfo DriverInfo { get; }
+
         /// <summary>The application the I/O of this provider is mapped in.</summary>
         IMetaObject GetApplication();
 
@@ -20,5 +23,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         IParameterSet ParameterSet { get; }
 
         IIoProvider[] Children { get; }
+
+        /// <summary>The I/O provider above this one (the device or connector it hangs below), or null.</summary>
+        IIoProvider Parent { get; }
     }
 }

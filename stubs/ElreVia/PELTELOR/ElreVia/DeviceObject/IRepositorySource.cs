@@ -4,6 +4,13 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>A source (folder) of the device repository.</summary>
     public interface IRepositorySource
     {
-        string RepositoryName { get; }
+        /// <summary>The name; setting it on an internal source throws.</summary>
+        string RepositoryName { get; set; }
+
+        /// <summary>Where the source is, as a URL (a file URL of its folder); setting it on an internal source throws.</summary>
+        string LocationUrl { get; set; }
+
+        /// <summary>Whether the source is the program's own (its name and location are fixed).</summary>
+        bool Internal { get; }
     }
 }

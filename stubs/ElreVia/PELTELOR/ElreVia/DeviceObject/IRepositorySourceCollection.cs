@@ -4,10 +4,11 @@ using System.Collections;
 namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>The sources (folders) of the device repository.</summary>
-    public interface IRepositorySourceCollection : IEnumerable
+    public interface IRepositorySourceCollection : ICollection
     {
-        int Count { get; }
-
         IRepositorySource this[int nIndex] { get; }
+
+        /// <summary>Adds a source of the name (with no location yet) and returns it.</summary>
+        IRepositorySource AddRepositorySource(string stName);
     }
 }

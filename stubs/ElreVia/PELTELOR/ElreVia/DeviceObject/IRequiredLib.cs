@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         string Vendor { get; }
 
         string Version { get; }
+
+        /// <summary>The function block instances the library needs.</summary>
+        IFbInstanceList FbInstances { get; }
     }
 }

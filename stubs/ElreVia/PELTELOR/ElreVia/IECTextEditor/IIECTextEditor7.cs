@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.IECTextEditor
     public interface IIECTextEditor7 : IIECTextEditor6
     {
         void DisableImplicitReturn();
+
+        /// <summary>The editor's control.</summary>
+        System.Windows.Forms.Control Control { get; }
+
+        /// <summary>Shows the text of its document anew.</summary>
+        void Reload();
     }
 }

@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.IECTextEditor
         /// <summary>Values inline in the text.</summary>
         Monitoring,
         /// <summary>A watch list in place of the text.</summary>
-        Debug
+        Debug,
+        // Names 010 uses (added for this build).
+        None = Inactive
     }
 }

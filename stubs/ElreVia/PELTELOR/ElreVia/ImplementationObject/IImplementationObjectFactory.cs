@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.ImplementationObject
         string Name { get; }
 
         /// <summary>A new, empty implementation object of the language.</summary>
-        IObject Create();
+        IImplementationObject Create();
     }
 }

@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.InputAssistant
     {
         None = 0,
         /// <summary>Arguments as name := value.</summary>
-        NamedParameters = 1
+        NamedParameters = 1,
+        /// <summary>For an initialisation: " := (" with the inputs (and statics of action blocks), no outputs.</summary>
+        AddOutputs = 2
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.InputAssistant
     {
         string Name { get; set; }
 
-        AcceptSubSignatureEventHandler CallbackSubSignature { get; set; }
+        AcceptSubSignatureEventHandler CallbackSubSignature { set; }
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.InputAssistant
     /// <summary>Collects the items of categories for the completion list of an editor.</summary>
     public interface IIntelliSenseBuilder
     {
-        IInputAssistantCategory[] Categories { get; set; }
+        IInputAssistantCategory[] Categories { set; }
 
         IInputAssistantItem[] GetItems(string stFilter, int nProjectHandle, Guid objectGuid);
     }

@@ -11,6 +11,14 @@ namespace PELTELOR.ElreVia.InputAssistant
         /// <summary>The item is a global variable list.</summary>
         GVLName = 1,
         /// <summary>Its variables are named with the list's prefix.</summary>
-        GVLPrefix = 2
+        GVLPrefix = 2,
+        /// <summary>The item is a variable of a global variable list (reachable with the list's name as prefix).</summary>
+        GVLVisibility = 4,
+        /// <summary>The list's name must prefix it (the list is qualified-only).</summary>
+        GVLVisibilityMandatory = 8,
+        /// <summary>The item is a global variable (of a variable declaration block).</summary>
+        Global = 0x10,
+        /// <summary>The item must be named qualified.</summary>
+        Qualified = 0x20
     }
 }

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// <summary>Declarations of the symbol.</summary>
         Declaration = 0x2,
         /// <summary>The symbol itself, not the symbols it is derived from or implements.</summary>
-        Direct = 0x4
+        Direct = 0x4,
+        // Names 202 uses (added for this build).
+        Token = 0x8,
+        AllStatements = 0x10
     }
 }

@@ -11,6 +11,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// <summary>The whole name matches.</summary>
         ExactMatch = 0x1,
         /// <summary>The found name begins with the searched one.</summary>
-        BeginsWith = 0x2
+        BeginsWith = 0x2,
+        /// <summary>The whole name matches (the name 202 uses).</summary>
+        Full = ExactMatch
     }
 }

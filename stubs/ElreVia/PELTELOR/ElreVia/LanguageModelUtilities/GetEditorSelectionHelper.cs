@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     /// </summary>
     [TypeGuid("{2E7A5C90-4B1D-4F36-9A82-D6C3E1F07B54}")]
     [SystemInterface("PELTELOR.ElreVia.LanguageModelUtilities.IBrowserCommandHelper")]
-    public class GetEditorSelectionHelper : IBrowserCommandHelper
+    public class GetEditorSelectionHelper : IBrowserCommandHelper3
     {
         public void GetCurrentSelection(WhatToFind whatToFind, out IExpression6 expFound, out string stExpression, out Guid objectGuid, out IPreCompileContext pcc)
         {

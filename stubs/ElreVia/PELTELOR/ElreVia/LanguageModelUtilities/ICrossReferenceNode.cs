@@ -41,5 +41,11 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         string Location { get; }
 
         string CommentText { get; }
+
+        /// <summary>How the node's name matches the searched name.</summary>
+        CrossReferenceMatchType MatchType { get; }
+
+        /// <summary>Where the node is found (a document, ...).</summary>
+        CrossReferenceScopeType ScopeType { get; }
     }
 }

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface ICrossReferenceService
     {
         /// <summary>A position in an object's text: the line (by id), the offset in the line and the length.</summary>
-        ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long nLineId, short nOffset, short nLength);
+        ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long nLineId, short? nOffset, short nLength);
 
         IAccessInfo2 CreateAccessInfo(ISourcePosition position, AccessFlag access, Guid applicationGuid, Guid objectGuid);
 

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     {
         /// <summary>The signature an alias type stands for, looked up in the scope.</summary>
         ISignature ResolveAlias(ISignature signature, IPrecompileScope6 scope);
+
+        /// <summary>Whether evaluating the expression may change something (calls, assignments).</summary>
+        bool ExpressionHasSideEffects(IExpression expression, ISignature signature, IPreCompileContext9 context);
     }
 }

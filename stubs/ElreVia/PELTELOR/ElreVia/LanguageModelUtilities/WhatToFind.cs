@@ -9,6 +9,13 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         eOperand,
         Outermost,
         /// <summary>Whatever is at the selection.</summary>
-        eAll
+        eAll,
+        // Names 034 uses (added for this build).
+        POU,
+        /// <summary>The expression enclosing the position (the name 202 uses).</summary>
+        Enclosing,
+        // Other names of the kinds above. Keep them last: a member added after them would take an existing value.
+        /// <summary>The statement at the position (the name the ARM code generator, 174, uses for its listing).</summary>
+        UInt = Outermost
     }
 }

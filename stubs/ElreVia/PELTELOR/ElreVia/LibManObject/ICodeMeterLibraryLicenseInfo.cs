@@ -6,6 +6,10 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         uint FirmCode { get; }
 
+        uint ProductCode { get; }
+
         string ActivationUrl { get; }
+
+        string ActivationMail { get; }
     }
 }

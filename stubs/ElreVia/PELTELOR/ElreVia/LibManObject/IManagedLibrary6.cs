@@ -7,5 +7,11 @@ namespace PELTELOR.ElreVia.LibManObject
     {
         /// <summary>The certificate the library is signed with, or null.</summary>
         X509Certificate2 Certificate { get; }
+
+        /// <summary>Whether the library carries a signature that can be checked.</summary>
+        bool SupportsVerification { get; }
+
+        /// <summary>Whether the certificate the library is signed with has expired.</summary>
+        bool IsCertificateExpired { get; }
     }
 }

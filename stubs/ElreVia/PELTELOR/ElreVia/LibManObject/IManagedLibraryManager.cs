@@ -1,7 +1,7 @@
 // Stand-in of the host (IDE core) type IManagedLibraryManager: a plain replacement so the parts compile and run; not the real host.
 namespace PELTELOR.ElreVia.LibManObject
 {
-    /// <summary>The installed libraries of all repositories (its implementation is the library manager plug-in, part 180).</summary>
+    /// <summary>The installed libraries of all repositories (its implementation is the library manager plug-in, part 180's ManagedLibraryManager).</summary>
     public interface IManagedLibraryManager
     {
         /// <summary>The library of that display name and the repository holding it, or null.</summary>
@@ -22,5 +22,11 @@ namespace PELTELOR.ElreVia.LibManObject
 
         /// <summary>Removes a library from a repository.</summary>
         void UninstallLibrary(IManagedLibraryRepository repos, IManagedLibrary library);
+
+        /// <summary>The library's file in its repository, or null.</summary>
+        string GetFilePath(IManagedLibrary library);
+
+        /// <summary>The repository at the index (0 is the system repository).</summary>
+        IManagedLibraryRepository GetRepository(int nIndex);
     }
 }

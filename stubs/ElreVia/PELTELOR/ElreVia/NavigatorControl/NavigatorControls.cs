@@ -17,6 +17,12 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
         extension(INavigatorControl navigator)
         {
+            /// <summary>The guid the navigator keeps its layout under: in the stand-in, the guid of the structured view it shows.</summary>
+            public System.Guid PersistenceGuid
+            {
+                get { return navigator.StructuredViewGuid; }
+            }
+
             /// <summary>The project the navigator shows (-1: none).</summary>
             public int ProjectHandle
             {

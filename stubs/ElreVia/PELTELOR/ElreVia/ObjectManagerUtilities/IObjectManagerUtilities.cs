@@ -14,8 +14,11 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
         /// <summary>The stubs of the objects of the type (or implementing it) below the parent (Guid.Empty: in the whole project), at any depth.</summary>
         IList<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type typeToFind, Guid guidObjectParent);
 
+        /// <summary>The objects of the project whose object is a <paramref name="typeToFind"/>, anywhere in it.</summary>
+        IList<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type typeToFind);
+
         /// <summary>The objects (to read) of the type (or implementing it) in the project.</summary>
-        IList<IObject> GetAllObjects(int nProjectHandle, Type typeToFind);
+        List<IObject> GetAllObjects(int nProjectHandle, Type typeToFind);
 
         /// <summary>The nearest parent of the object whose object is of the type (or implements it); null when none is.</summary>
         IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type typeToFind);

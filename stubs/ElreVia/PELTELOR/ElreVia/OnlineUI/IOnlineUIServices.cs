@@ -11,5 +11,11 @@ namespace PELTELOR.ElreVia.OnlineUI
 
         /// <summary>Asks for the online state (application and instance) to show an object in; false when none is chosen.</summary>
         bool SelectOnlineState(int nProjectHandle, System.Guid objectGuid, ref OnlineState onlineState);
+
+        /// <summary>An application was logged in (the arguments name it).</summary>
+        event System.EventHandler<OnlineUIServicesEventArgs> AfterLogin;
+
+        /// <summary>An application was logged out.</summary>
+        event System.EventHandler<OnlineUIServicesEventArgs> AfterLogout;
     }
 }

@@ -11,6 +11,19 @@ namespace PELTELOR.ElreVia.POUEditor
     /// </summary>
     public class POUEditor : IPOUEditor, IEditor, IView
     {
+        readonly TabularDeclarationEditor.SwitchableDeclarationEditor _interfaceEditorView;
+
+        public POUEditor()
+        {
+            _interfaceEditorView = new TabularDeclarationEditor.SwitchableDeclarationEditor(this);
+        }
+
+        /// <summary>The declaration part of the editor (text or table).</summary>
+        public TabularDeclarationEditor.SwitchableDeclarationEditor InterfaceEditorView
+        {
+            get { return _interfaceEditorView; }
+        }
+
         public string Text { get; set; }
 
         public string SavedText { get; private set; }

@@ -73,32 +73,67 @@ namespace PELTELOR.ElreVia.PackageManagement
 
         /// <summary>
         /// A package file is a zip archive with the entry "package.manifest": &lt;Package&gt;&lt;General&gt;
-        /// with the elements Id, Version and Name.
+        /// with the elements Id, Version and Name. The archive is extracted into a new folder below the temporary
+        /// folder (the package's content is installed from there), then its manifest is read.
         /// </summary>
         public IPackage LoadCompressedPackage(Stream stream)
         {
+            if (stream == null)
+                throw new ArgumentNullException("stream");
+            string stTemp = Path.GetTempPath();
+            string stFolder = Path.Combine(stTemp, Path.GetRandomFileName());
+            ExtractPackage(stream, stFolder);
+            return ReadManifest(Path.Combine(stFolder, "package.manifest"));
+        }
+
+        static void ExtractPackage(Stream stream, string stFolder)
+        {
+            Directory.CreateDirectory(stFolder);
             try
             {
                 using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Read, true))
                 {
-                    var entry = archive.GetEntry("package.manifest");
-                    if (entry == null)
-                        throw new InvalidOperationException("The package has no package.manifest.");
-                    XElement general;
-                    using (var manifest = entry.Open())
-                        general = XElement.Load(manifest).Element("General");
-                    return new Package
+                    foreach (System.IO.Compression.ZipArchiveEntry entry in archive.Entries)
                     {
-                        Id = new Guid((string)general.Element("Id")),
-                        Version = new Version((string)general.Element("Version")),
-                        Name = (string)general.Element("Name") ?? string.Empty
-                    };
+                        string stPath = Path.GetFullPath(Path.Combine(stFolder, entry.FullName));
+                        if (!stPath.StartsWith(Path.GetFullPath(stFolder) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                            throw new InvalidDataException("The entry " + entry.FullName + " lies outside the package.");
+                        if (entry.FullName.EndsWith("/", StringComparison.Ordinal))
+                        {
+                            Directory.CreateDirectory(stPath);
+                            continue;
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(stPath));
+                        using (Stream source = entry.Open())
+                        using (FileStream target = File.Create(stPath))
+                            source.CopyTo(target);
+                    }
                 }
             }
-            catch (Exception ex) when (ex is InvalidDataException || ex is System.Xml.XmlException || ex is FormatException || ex is ArgumentException || ex is NullReferenceException)
+            catch (InvalidDataException ex)
             {
                 throw new InvalidOperationException("The file is no package: " + ex.Message, ex);
             }
+        }
+
+        static IPackage ReadManifest(string stManifest)
+        {
+            if (!File.Exists(stManifest))
+                throw new InvalidOperationException("The package has no package.manifest.");
+            XElement general;
+            try
+            {
+                general = XElement.Load(stManifest).Element("General");
+            }
+            catch (System.Xml.XmlException ex)
+            {
+                throw new InvalidOperationException("The file is no package: " + ex.Message, ex);
+            }
+            Guid id;
+            Version version;
+            if (general == null || !Guid.TryParse((string)general.Element("Id"), out id) || !Version.TryParse((string)general.Element("Version"), out version))
+                throw new InvalidOperationException("The file is no package: its manifest has no valid Id and Version.");
+            return new Package { Id = id, Version = version, Name = (string)general.Element("Name") ?? string.Empty };
         }
 
         public IPackageInstallationContext CreateContext(IPackage package, InstallationMode mode, bool bHideInUi, string stPackageFilePath)

@@ -2,10 +2,17 @@
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     /// <summary>
-    /// The content of two compared objects for the generic diff. (Members are added as parts need them: no caller in
-    /// this build reads one; the generic diff service and view are part 185.)
+    /// The content of two compared objects for the generic diff: the tree of each side (the children of the returned
+    /// root nodes are compared), and the writing of the taken-over differences.
     /// </summary>
-    public interface IDiffGenericContentProvider
+    public interface IDiffGenericContentProvider : IDiffGenericContentProviderBase
     {
+        IDiffGenericViewer ParentViewer { get; set; }
+
+        IDiffGenericNode GetLeftTree();
+
+        IDiffGenericNode GetRightTree();
+
+        void Finish(bool bCommit);
     }
 }

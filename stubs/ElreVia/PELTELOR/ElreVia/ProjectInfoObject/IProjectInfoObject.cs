@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.ProjectInfoObject
 
         void PutValue(string stKey, object value);
 
+        /// <summary>Whether the property is set.</summary>
+        bool ContainsValue(string stKey);
+
         /// <summary>Whether the project generates accessor functions for its properties.</summary>
         bool GeneratePropertyAccessorFunctions { get; set; }
     }

@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.ProjectLocalization
     /// <summary>The project localization manager. (Members are added as parts need them.)</summary>
     public interface ILocalizationManager
     {
+        ILocalizationHelper Helper { get; }
     }
 }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.RecipeManObject
     public interface IRecipeDefinitionObject
     {
         IRecipeVariableList Variables { get; }
+
+        /// <summary>The recipes of the definition.</summary>
+        System.Collections.Generic.IList<IRecipe> Recipes { get; }
     }
 }

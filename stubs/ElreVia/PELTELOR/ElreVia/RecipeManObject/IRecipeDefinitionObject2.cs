@@ -7,5 +7,12 @@ namespace PELTELOR.ElreVia.RecipeManObject
     public interface IRecipeDefinitionObject2 : IRecipeDefinitionObject
     {
         IMetaObject MetaObject { get; }
+
+        IRecipe CreateRecipe(string stName);
+
+        IRecipeVariable CreateVariable();
+
+        /// <summary>Online access to the definition's variables (null when not logged in).</summary>
+        IRecipeDefinitionOnlineAccess CreateOnlineAccess();
     }
 }

@@ -9,5 +9,9 @@ namespace PELTELOR.ElreVia.RecipeManObject
         int Count { get; }
 
         IRecipeVariable this[int nIndex] { get; }
+
+        void Add(IRecipeVariable variable);
+
+        bool Remove(IRecipeVariable variable);
     }
 }

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         /// <summary>Automatic refactoring of renames etc., as the contexts are configured.</summary>
         IAutomaticRefactoringHelper AutomaticRefactoringHelper { get; }
+
+        /// <summary>The helper of the refactoring operations (cross references to change, standard text operations).</summary>
+        IRefactoringHelper Helper { get; }
     }
 }

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
 
 namespace PELTELOR.ElreVia.ScriptEngine
 {
@@ -16,5 +17,14 @@ namespace PELTELOR.ElreVia.ScriptEngine
 
         /// <summary>As for a string; reads the first lines of the stream and puts it back to where it was.</summary>
         Encoding ParseEncodingMarkers(Stream stream, Encoding defaultEncoding);
+
+        /// <summary>An empty list of the script language.</summary>
+        IList<object> CreatePythonList();
+
+        /// <summary>The object wrapped with the extensions that the object extenders of the loaded plug-ins give it (what scripts get).</summary>
+        IExtendedObject<T> CreateExtendedObject<T>(T baseObject) where T : BasicFunctionality.IBaseObject<T>;
+
+        /// <summary>Whether the value is a slice of the script language (e.g. [3:]); then its parts (null where left open).</summary>
+        bool ParseSlice(object value, out object start, out object end, out object step);
     }
 }

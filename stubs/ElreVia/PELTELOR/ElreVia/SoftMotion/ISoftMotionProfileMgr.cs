@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.SoftMotion
 
         /// <summary>The versions installed, newest first.</summary>
         Version[] AvailableVersions { get; }
+
+        /// <summary>Makes the newest available version the current one.</summary>
+        void SetNewestVersion();
     }
 }

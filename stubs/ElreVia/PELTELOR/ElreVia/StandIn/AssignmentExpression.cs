@@ -13,6 +13,12 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IExpression RValue { get; }
 
+        /// <summary>A positional input has no left side.</summary>
+        public IExpression LValue
+        {
+            get { return null; }
+        }
+
         public override ILiteralValue Literal(IScope scope)
         {
             return RValue.Literal(scope);

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The value format of the stand-in's binary archive writer and reader.</summary>
     internal static class BinaryArchive
     {
-        const byte NULL = 0, BOOL = 1, INT = 2, LONG = 3, DOUBLE = 4, STRING = 5, GUID = 6, BYTES = 7, ARRAY = 8, OBJECT = 9, DICTIONARY = 10;
+        const byte NULL = 0, BOOL = 1, INT = 2, LONG = 3, DOUBLE = 4, STRING = 5, GUID = 6, BYTES = 7, ARRAY = 8, OBJECT = 9, DICTIONARY = 10, LIST = 11, TYPED_DICTIONARY = 12, UINT = 13;
 
         const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -36,6 +36,7 @@ namespace PELTELOR.ElreVia.StandIn
             if (value is bool) { writer.Write(BOOL); writer.Write((bool)value); }
             else if (value is int) { writer.Write(INT); writer.Write((int)value); }
             else if (value is long) { writer.Write(LONG); writer.Write((long)value); }
+            else if (value is uint) { writer.Write(UINT); writer.Write((uint)value); }
             else if (value is double) { writer.Write(DOUBLE); writer.Write((double)value); }
             else if (value is string) { writer.Write(STRING); writer.Write((string)value); }
             else if (value is Guid) { writer.Write(GUID); writer.Write(((Guid)value).ToByteArray()); }
@@ -63,11 +64,35 @@ namespace PELTELOR.ElreVia.StandIn
                     WriteValue(writer, entry.Value);
                 }
             }
+            else if (type.IsGenericType && value is System.Collections.IDictionary)
+            {
+                // Another dictionary class (e.g. the host's LDictionary): its own type, then its pairs.
+                System.Collections.IDictionary dictionary = (System.Collections.IDictionary)value;
+                writer.Write(TYPED_DICTIONARY);
+                writer.Write(type.AssemblyQualifiedName);
+                writer.Write(dictionary.Count);
+                foreach (System.Collections.DictionaryEntry entry in dictionary)
+                {
+                    WriteValue(writer, entry.Key);
+                    WriteValue(writer, entry.Value);
+                }
+            }
+            else if (type.IsGenericType && value is System.Collections.IList)
+            {
+                // A list (e.g. List<T> or the host's LList<T>): its own type, then its elements.
+                System.Collections.IList list = (System.Collections.IList)value;
+                writer.Write(LIST);
+                writer.Write(type.AssemblyQualifiedName);
+                writer.Write(list.Count);
+                foreach (object element in list)
+                    WriteValue(writer, element);
+            }
             else if (value is IArchivable)
             {
                 TypeGuidAttribute typeGuid = TypeGuidAttribute.FromType(type);
                 if (typeGuid == null)
                     throw new ArgumentException(string.Format("The type {0} has no type guid; it can't be archived.", type.FullName));
+                (value as GenericObject2)?.BeforeSerialize(null);
                 writer.Write(OBJECT);
                 writer.Write(typeGuid.Guid.ToByteArray());
                 List<KeyValuePair<string, MemberInfo>> members = new List<KeyValuePair<string, MemberInfo>>(StoredMembers(type));
@@ -91,6 +116,7 @@ namespace PELTELOR.ElreVia.StandIn
                 case BOOL: return reader.ReadBoolean();
                 case INT: return reader.ReadInt32();
                 case LONG: return reader.ReadInt64();
+                case UINT: return reader.ReadUInt32();
                 case DOUBLE: return reader.ReadDouble();
                 case STRING: return reader.ReadString();
                 case GUID: return new Guid(reader.ReadBytes(16));
@@ -116,6 +142,29 @@ namespace PELTELOR.ElreVia.StandIn
                     }
                     return dictionary;
                 }
+                case TYPED_DICTIONARY:
+                {
+                    Type dictionaryType = Type.GetType(reader.ReadString(), true);
+                    System.Collections.IDictionary dictionary = (System.Collections.IDictionary)Activator.CreateInstance(dictionaryType);
+                    Type[] pairTypes = PairTypes(dictionaryType);
+                    int nPairs = reader.ReadInt32();
+                    for (int i = 0; i < nPairs; i++)
+                    {
+                        object key = ToType(ReadValue(reader), pairTypes[0]);
+                        dictionary.Add(key, ToType(ReadValue(reader), pairTypes[1]));
+                    }
+                    return dictionary;
+                }
+                case LIST:
+                {
+                    Type listType = Type.GetType(reader.ReadString(), true);
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(listType);
+                    Type elementType = ElementType(listType);
+                    int nElements = reader.ReadInt32();
+                    for (int i = 0; i < nElements; i++)
+                        list.Add(ToType(ReadValue(reader), elementType));
+                    return list;
+                }
                 case OBJECT:
                 {
                     object obj = ComponentManager.Singleton.CreateInstance(new Guid(reader.ReadBytes(16)));
@@ -129,17 +178,39 @@ namespace PELTELOR.ElreVia.StandIn
                         object value = ReadValue(reader);
                         MemberInfo member;
                         if (!members.TryGetValue(stName, out member))
+                        {
+                            (obj as GenericObject2)?.SetSerializableValue(stName, value, null);
                             continue;
+                        }
                         if (member is PropertyInfo)
                             ((PropertyInfo)member).SetValue(obj, ToType(value, ((PropertyInfo)member).PropertyType), null);
                         else
                             ((FieldInfo)member).SetValue(obj, ToType(value, ((FieldInfo)member).FieldType));
                     }
+                    (obj as GenericObject2)?.AfterDeserialize();
                     return obj;
                 }
                 default:
                     throw new InvalidDataException("The archive is damaged.");
             }
+        }
+
+        /// <summary>The element type of a generic list type (of its IList&lt;T&gt;), else object.</summary>
+        static Type ElementType(Type listType)
+        {
+            foreach (Type itf in listType.GetInterfaces())
+                if (itf.IsGenericType && itf.GetGenericTypeDefinition() == typeof(IList<>))
+                    return itf.GetGenericArguments()[0];
+            return typeof(object);
+        }
+
+        /// <summary>The key and value types of a generic dictionary type (of its IDictionary&lt;K, V&gt;), else object.</summary>
+        static Type[] PairTypes(Type dictionaryType)
+        {
+            foreach (Type itf in dictionaryType.GetInterfaces())
+                if (itf.IsGenericType && itf.GetGenericTypeDefinition() == typeof(IDictionary<,>))
+                    return itf.GetGenericArguments();
+            return new[] { typeof(object), typeof(object) };
         }
 
         static object ToType(object value, Type type)

@@ -18,6 +18,12 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IAssignmentExpression[] InputAssigns { get; }
 
+        /// <summary>The stand-in's parser reads positional inputs only: no outputs.</summary>
+        public IAssignmentExpression[] OutputAssigns
+        {
+            get { return new IAssignmentExpression[0]; }
+        }
+
         public override void AcceptVisitor(IExprVisitor visitor)
         {
             visitor.visit(this);
@@ -59,6 +65,17 @@ namespace PELTELOR.ElreVia.StandIn
                 default:
                     return null;
             }
+        }
+        /// <summary>A call written in text is unconditional.</summary>
+        public IExpression Condition
+        {
+            get { return null; }
+        }
+
+        /// <summary>The stand-in lays out no scratch space.</summary>
+        public int ScratchOffset
+        {
+            get { return 0; }
         }
     }
 }

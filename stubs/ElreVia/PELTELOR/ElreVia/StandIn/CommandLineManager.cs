@@ -28,6 +28,11 @@ namespace PELTELOR.ElreVia.StandIn
             return new CommandLine().ContainsSwitch(stSwitch);
         }
 
+        public string[] Subjects
+        {
+            get { return new CommandLine().Subjects; }
+        }
+
         public string GetOption(string stOption)
         {
             return new CommandLine().GetOptionValue(stOption);

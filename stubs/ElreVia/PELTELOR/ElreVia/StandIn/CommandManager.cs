@@ -10,9 +10,9 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
     /// The commands of the stand-in host: every loaded class with a [TypeGuid] that implements
-    /// ICommand, created once at first use.
+    /// ICommand, or IListCommand (held as a command, see ListCommandAsCommand), created once at first use.
     /// </summary>
-    internal class CommandManager : ICommandManager12, ICommandManager2, ICommandManager11, ICommandManager7
+    internal class CommandManager : ICommandManager12, ICommandManager2, ICommandManager11, ICommandManager10
     {
         /// <summary>Told before each command of <see cref="ExecuteCommand"/> runs.</summary>
         public event EventHandler<CommandExecutingEventArgs> CommandExecuting;
@@ -33,13 +33,22 @@ namespace PELTELOR.ElreVia.StandIn
                 ICommand command;
                 if (_commands.TryGetValue(commandGuid, out command))
                     return command;
-                command = ComponentManager.Singleton.TryCreateInstance<ICommand>(commandGuid);
+                object instance = ComponentManager.Singleton.TryCreateInstance<object>(commandGuid);
+                command = instance as ICommand;
+                if (command == null && instance is IListCommand)
+                    command = new ListCommandAsCommand((IListCommand)instance);
                 if (command is IStandardCommand)
                     command = Customized(commandGuid, (IStandardCommand)command);
                 if (command != null)
                     _commands.Add(commandGuid, command);
                 return command;
             }
+        }
+
+        public bool GetCommandEnabled(Guid commandGuid)
+        {
+            ICommand command = GetCommand(commandGuid);
+            return command != null && command.Enabled;
         }
 
         /// <summary>The command as the loaded customizations of it change it (the first one found; none: the command itself).</summary>
@@ -64,7 +73,7 @@ namespace PELTELOR.ElreVia.StandIn
             ICommand command = GetCommand(commandGuid);
             if (command == null)
                 throw new ArgumentException(string.Format("No command with guid {0} is loaded.", commandGuid.ToString("B")), "commandGuid");
-            CommandExecuting?.Invoke(this, new CommandExecutingEventArgs(commandGuid));
+            CommandExecuting?.Invoke(this, new CommandExecutingEventArgs(commandGuid, arguments ?? new string[0]));
             try
             {
                 command.ExecuteBatch(arguments ?? new string[0]);
@@ -123,6 +132,8 @@ namespace PELTELOR.ElreVia.StandIn
                 if (!_bAllCreated)
                 {
                     foreach (Guid guid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICommand).FullName))
+                        GetCommand(guid);
+                    foreach (Guid guid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IListCommand).FullName))
                         GetCommand(guid);
                     _bAllCreated = true;
                 }

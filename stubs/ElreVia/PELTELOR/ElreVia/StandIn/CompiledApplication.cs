@@ -53,6 +53,16 @@ namespace PELTELOR.ElreVia.StandIn
             return variable;
         }
 
+        /// <summary>The names of the declared variables (for the recipe editor's walk over structured variables).</summary>
+        internal string[] VariableNames
+        {
+            get
+            {
+                lock (_variables)
+                    return _variables.Values.Select(v => v.Name).ToArray();
+            }
+        }
+
         /// <summary>The variable the path names (case and white space do not count), or null.</summary>
         internal ApplicationVariable GetVariable(string stPath)
         {
@@ -119,6 +129,12 @@ namespace PELTELOR.ElreVia.StandIn
             return null;
         }
 
+        /// <summary>The stand-in's signatures are its variable lists, which belong to no object: null.</summary>
+        public ISignature GetSignature(Guid objectGuid)
+        {
+            return null;
+        }
+
         /// <summary>The variable list of that id (the stand-in's only signatures), or null.</summary>
         public ISignature GetSignatureById(int nSignatureId)
         {
@@ -176,6 +192,18 @@ namespace PELTELOR.ElreVia.StandIn
             lock (_areas)
                 _areas.Add(area);
             return area;
+        }
+        /// <summary>The variable lists of that name (the stand-in's only signatures).</summary>
+        public ISignature[] FindSignature(string stName)
+        {
+            lock (_variableLists)
+                return _variableLists.Where(l => string.Equals(l.OrgName, stName, StringComparison.OrdinalIgnoreCase)).ToArray();
+        }
+
+        /// <summary>The index of the first memory area (0 when none is declared).</summary>
+        public int FirstArea
+        {
+            get { lock (_areas) return _areas.Count == 0 ? 0 : _areas.Min(a => (int)a.Index); }
         }
     }
 }

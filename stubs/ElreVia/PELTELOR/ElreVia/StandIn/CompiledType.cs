@@ -11,6 +11,15 @@ namespace PELTELOR.ElreVia.StandIn
             Class = typeClass;
         }
 
+        /// <summary>A type of the class known by its name as declared (e.g. a function block type).</summary>
+        public CompiledType(TypeClass typeClass, string stName)
+            : this(typeClass)
+        {
+            _stName = stName;
+        }
+
+        readonly string _stName;
+
         public TypeClass Class { get; }
 
         /// <summary>The stand-in language model has no reference types.</summary>
@@ -21,13 +30,25 @@ namespace PELTELOR.ElreVia.StandIn
 
         public override string ToString()
         {
-            return TypeNames.Name(Class);
+            return _stName ?? TypeNames.Name(Class);
         }
 
         /// <summary>The stand-in's types are elementary: no base type.</summary>
         public ICompiledType BaseType
         {
             get { return null; }
+        }
+        /// <summary>
+        /// The size of an elementary value in bytes: a STRING (of the default length, 80 characters and its end) 81, a
+        /// WSTRING 162; 0 for the other classes that are no scalar.
+        /// </summary>
+        public int Size(IScope scope)
+        {
+            if (Class == TypeClass.STRING)
+                return 81;
+            if (Class == TypeClass.WSTRING)
+                return 162;
+            return TypeNames.Size(Class);
         }
     }
 }

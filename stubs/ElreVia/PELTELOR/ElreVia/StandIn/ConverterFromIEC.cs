@@ -88,6 +88,73 @@ namespace PELTELOR.ElreVia.StandIn
                 GetInteger(stText, out value, out typeClass);
         }
 
+        /// <summary>A real literal: an optional type prefix (REAL#, LREAL#), a sign, digits with a decimal point and/or an exponent.</summary>
+        public void GetReal(string stLiteral, out object value, out TypeClass typeClass)
+        {
+            if (stLiteral == null)
+                throw new ArgumentNullException("stLiteral");
+            string stText = stLiteral.Trim().Replace("_", "");
+            typeClass = TypeClass.LREAL;
+            int nHash = stText.IndexOf('#');
+            if (nHash > 0)
+            {
+                TypeClass named;
+                if (!Enum.TryParse(stText.Substring(0, nHash), true, out named) || (named != TypeClass.REAL && named != TypeClass.LREAL))
+                    throw new FormatException("Unknown type prefix in " + stLiteral);
+                typeClass = named;
+                stText = stText.Substring(nHash + 1);
+            }
+            double d;
+            if (stText.Length == 0 || !double.TryParse(stText, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                throw new FormatException("No real literal: " + stLiteral);
+            value = typeClass == TypeClass.REAL ? (object)(float)d : d;
+        }
+
+        /// <summary>
+        /// Reads T#, TIME#, LT# or LTIME# with numbers of days (d), hours (h), minutes (m), seconds (s), milliseconds
+        /// (ms), microseconds (us) and nanoseconds (ns), in this order, each once; the last may have a fraction, an
+        /// optional '-' after the '#' makes the duration negative.
+        /// </summary>
+        public TimeSpan GetDuration(string stLiteral)
+        {
+            string stText = (stLiteral ?? "").Trim().Replace("_", "");
+            int nHash = stText.IndexOf('#');
+            string stPrefix = nHash < 0 ? null : stText.Substring(0, nHash).ToUpperInvariant();
+            if (stPrefix != "T" && stPrefix != "TIME" && stPrefix != "LT" && stPrefix != "LTIME")
+                throw new FormatException("No time literal: " + stLiteral);
+            stText = stText.Substring(nHash + 1).ToLowerInvariant();
+            bool bNegative = stText.StartsWith("-");
+            if (bNegative)
+                stText = stText.Substring(1);
+            string[] units = { "d", "h", "ms", "m", "s", "us", "ns" };
+            double[] ticksPerUnit = { TimeSpan.TicksPerDay, TimeSpan.TicksPerHour, TimeSpan.TicksPerMillisecond, TimeSpan.TicksPerMinute, TimeSpan.TicksPerSecond, 10, 0.01 };
+            int[] order = { 0, 1, 3, 4, 2, 5, 6 };
+            double ticks = 0;
+            int nLastOrder = -1, nPos = 0;
+            while (nPos < stText.Length)
+            {
+                int nStart = nPos;
+                while (nPos < stText.Length && (char.IsDigit(stText[nPos]) || stText[nPos] == '.'))
+                    nPos++;
+                double number;
+                if (nPos == nStart || !double.TryParse(stText.Substring(nStart, nPos - nStart), NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                    throw new FormatException("No time literal: " + stLiteral);
+                int nUnit = -1;
+                for (int i = 0; i < units.Length && nUnit < 0; i++)
+                    if (string.CompareOrdinal(stText, nPos, units[i], 0, units[i].Length) == 0)
+                        nUnit = i;
+                if (nUnit < 0 || order[nUnit] <= nLastOrder)
+                    throw new FormatException("No time literal: " + stLiteral);
+                nLastOrder = order[nUnit];
+                ticks += number * ticksPerUnit[nUnit];
+                nPos += units[nUnit].Length;
+            }
+            if (nLastOrder < 0)
+                throw new FormatException("No time literal: " + stLiteral);
+            TimeSpan duration = TimeSpan.FromTicks((long)Math.Round(ticks));
+            return bNegative ? duration.Negate() : duration;
+        }
+
         public bool GetBoolean(string stLiteral)
         {
             string stText = (stLiteral ?? "").Trim();
@@ -96,6 +163,42 @@ namespace PELTELOR.ElreVia.StandIn
             if (stText.Equals("FALSE", StringComparison.OrdinalIgnoreCase))
                 return false;
             throw new FormatException("No boolean literal: " + stLiteral);
+        }
+
+        /// <summary>The text of a single-byte string literal: the quotes removed and the $-escapes ($$, $', $L, $N, $P, $R, $T, $hh) resolved.</summary>
+        public string GetSingleByteString(string stLiteral)
+        {
+            if (stLiteral == null || stLiteral.Length < 2 || stLiteral[0] != '\'' || stLiteral[stLiteral.Length - 1] != '\'')
+                return stLiteral;
+            string inner = stLiteral.Substring(1, stLiteral.Length - 2);
+            var sb = new System.Text.StringBuilder();
+            for (int i = 0; i < inner.Length; i++)
+            {
+                char c = inner[i];
+                if (c != '$' || i + 1 >= inner.Length)
+                {
+                    sb.Append(c);
+                    continue;
+                }
+                char e = inner[++i];
+                switch (char.ToUpperInvariant(e))
+                {
+                    case 'L': case 'N': sb.Append('\n'); break;
+                    case 'P': sb.Append('\f'); break;
+                    case 'R': sb.Append('\r'); break;
+                    case 'T': sb.Append('\t'); break;
+                    default:
+                        if (i + 1 < inner.Length && System.Uri.IsHexDigit(e) && System.Uri.IsHexDigit(inner[i + 1]))
+                        {
+                            sb.Append((char)System.Convert.ToByte(inner.Substring(i, 2), 16));
+                            i++;
+                        }
+                        else
+                            sb.Append(e);
+                        break;
+                }
+            }
+            return sb.ToString();
         }
     }
 }

@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>Writes integers as IEC literals: 2#1010, 10, 16#A (the radix prefix where asked for; decimal has none).</summary>
-    internal class ConverterToIEC : IConverterToIEC
+    internal class ConverterToIEC : IConverterToIEC3
     {
         readonly bool _bWithRadixPrefix;
         readonly DisplayMode _displayMode;
@@ -39,6 +39,18 @@ namespace PELTELOR.ElreVia.StandIn
             if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long || value is ulong)
                 return GetInteger(value, typeClass);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public string GetBoolean(bool bValue)
+        {
+            return bValue ? "TRUE" : "FALSE";
+        }
+
+        /// <summary>The real in invariant notation (with a decimal point).</summary>
+        public string GetReal(double dValue, TypeClass typeClass)
+        {
+            string stValue = dValue.ToString("R", CultureInfo.InvariantCulture);
+            return stValue.IndexOfAny(new[] { '.', 'E', 'e', 'N', 'I' }) < 0 ? stValue + ".0" : stValue;
         }
     }
 }

@@ -56,6 +56,12 @@ namespace PELTELOR.ElreVia.StandIn
 
         public ISignature Signature { get; }
 
+        /// <summary>How the name matched the searched name (set by the service that made the node).</summary>
+        public CrossReferenceMatchType MatchType { get; internal set; } = CrossReferenceMatchType.Full;
+
+        /// <summary>The stand-in finds nodes in documents (texts).</summary>
+        public CrossReferenceScopeType ScopeType { get; internal set; } = CrossReferenceScopeType.Document;
+
         public IVariable Variable { get; }
 
         public IMetaObject MetaObject { get; }

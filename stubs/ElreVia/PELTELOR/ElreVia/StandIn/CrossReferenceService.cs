@@ -13,9 +13,9 @@ namespace PELTELOR.ElreVia.StandIn
     [SystemInterface("PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceService")]
     public class CrossReferenceService : ICrossReferenceService3
     {
-        public ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long nLineId, short nOffset, short nLength)
+        public ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long nLineId, short? nOffset, short nLength)
         {
-            return new SourcePosition(nProjectHandle, objectGuid, nLineId, nOffset, nLength);
+            return new SourcePosition(nProjectHandle, objectGuid, nLineId, nOffset ?? 0, nLength);
         }
 
         public IAccessInfo2 CreateAccessInfo(ISourcePosition position, AccessFlag access, Guid applicationGuid, Guid objectGuid)
@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (accessInfo == null)
                 throw new ArgumentNullException("accessInfo");
-            return new CrossReferenceNode(accessInfo);
+            return new CrossReferenceNode(stName, accessInfo, variable, signature, null, null, null, null, null) { MatchType = matchType };
         }
     
         /// <summary>

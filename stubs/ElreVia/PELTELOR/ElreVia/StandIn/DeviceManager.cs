@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5B0E7C29-8D4A-4F16-9E3B-2A7C1D6F8E45}")]
     [SystemInterface("PELTELOR.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager, IDeviceManager9
+    public class DeviceManager : IDeviceManager, IDeviceManager9, IDeviceManager10
     {
         class Info : IDeviceManagerInfo
         {
@@ -108,6 +108,25 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>The stand-in does not update devices, so this is never raised.</summary>
-        public event DeviceCancelEventHandler DeviceUpdating { add { } remove { } }
+        public event DeviceCancelEventHandler DeviceUpdating;
+
+        /// <summary>Raised after a device was updated (by the host's update device command, in the device object stand-in).</summary>
+        public event DeviceEventHandler DeviceUpdated;
+
+        /// <summary>The stand-in's devices have no slots (nothing is plugged): never raised.</summary>
+        public event DeviceEventHandler DevicePlugged { add { } remove { } }
+
+        /// <summary>Tells that the device is about to be updated; false when a handler cancels.</summary>
+        public bool OnDeviceUpdating(int nProjectHandle, Guid objectGuid)
+        {
+            var e = new DeviceCancelEventArgs(nProjectHandle, objectGuid);
+            DeviceUpdating?.Invoke(this, e);
+            return !e.Cancel;
+        }
+
+        public void OnDeviceUpdated(DeviceEventArgs e)
+        {
+            DeviceUpdated?.Invoke(this, e);
+        }
     }
 }

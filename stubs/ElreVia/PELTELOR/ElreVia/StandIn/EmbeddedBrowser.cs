@@ -10,9 +10,10 @@ namespace PELTELOR.ElreVia.StandIn
     /// A browser of the stand-in host: it has no engine, so it fetches and shows no page (its
     /// control shows the address) and runs no script. It is initialized when its control gets a
     /// window handle; loading an address raises BeforeBrowse and the loading events and keeps the
-    /// back/forward history.
+    /// back/forward history. HTML text given to LoadHtml is kept as the page: its control shows that text (the source,
+    /// there is no engine to render it); nothing can be selected, so Copy and SelectAll do nothing.
     /// </summary>
-    internal class EmbeddedBrowser : IWBIChromiumWebBrowser2, IWBIWebBrowser2, IWBIWebbrowserExtension
+    internal class EmbeddedBrowser : IWBIChromiumWebBrowser2, IWBIWebBrowser2, IWBIWebbrowserExtension, IWBIBrowser
     {
         readonly Label _control = new Label();
         readonly List<string> _history = new List<string>();
@@ -63,6 +64,44 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (_nCurrent < _history.Count - 1)
                 GoTo(_nCurrent + 1);
+        }
+
+        /// <summary>The HTML text shown as the page (address "about:blank").</summary>
+        public void LoadHtml(string html)
+        {
+            Load("about:blank");
+            _control.Text = html ?? string.Empty;
+        }
+
+        /// <summary>Nothing of the page can be selected in the stand-in: nothing is copied.</summary>
+        public void Copy()
+        {
+        }
+
+        public void SelectAll()
+        {
+        }
+
+        public IWBIContextMenuHandler MenuHandler { get; set; }
+
+        public IWBIBrowser GetBrowser()
+        {
+            return this;
+        }
+
+        /// <summary>The stand-in's browser has nothing to close beyond its control (see Dispose).</summary>
+        public void CloseBrowser(bool forceClose)
+        {
+        }
+
+        public bool IsDisposed
+        {
+            get { return _control.IsDisposed; }
+        }
+
+        public void Dispose()
+        {
+            _control.Dispose();
         }
 
         /// <summary>The stand-in host has no script engine: every script fails.</summary>

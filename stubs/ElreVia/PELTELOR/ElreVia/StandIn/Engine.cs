@@ -16,7 +16,9 @@ namespace PELTELOR.ElreVia.StandIn
     /// The engine of the stand-in host (a system instance): projects in memory, the frame, the
     /// message service and the command manager. When the console (--noUI) or the main window is
     /// ready it runs what the command line asks for: --executecommand=&lt;batch words and
-    /// arguments&gt; runs that command; --runscript= is reported, as there is no script engine.
+    /// arguments&gt; runs that command; --runscript=&lt;file&gt; runs the script through the loaded script
+    /// engine, with the objects of the script drivers. A script that can't be run is reported as an error,
+    /// and ends a console start with exit code 1.
     /// </summary>
     [TypeGuid("{0B5C9E41-7D2A-4F63-8C1E-5A9D3B7F2E10}")]
     [SystemInterface("PELTELOR.ElreVia.Core.IEngine")]
@@ -53,12 +55,23 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        /// <summary>The stand-in has no user management: an existing object may be accessed in any way.</summary>
+        public Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, ObjectPermissionKind permissionKind)
+        {
+            var objectManager = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
+            if (!objectManager.ExistsObject(nProjectHandle, objectGuid))
+                return new ArgumentException(string.Format("The object {0} does not exist in project {1}.", objectGuid, nProjectHandle), "objectGuid");
+            return null;
+        }
+
         /// <summary>The vendor's customization (none in the stand-in).</summary>
         public IOEMCustomization OEMCustomization { get; } = new OEMCustomization();
 
         public IResourceManager ResourceManager { get; } = new ResourceManager();
 
         public ITemporaryFileService TemporaryFileService { get; } = new TemporaryFileService();
+
+        public Core.External.IFileReferenceManager FileReferenceManager { get; } = new FileReferenceManager();
 
         public PELTELOR.ElreVia.Core.Objects.IEditorManager EditorManager { get; } = new EditorManager();
 
@@ -169,7 +182,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         public void ReportConsoleReady()
         {
-            RunCommandLineRequests();
+            if (!RunCommandLineRequests())
+            {
+                Shutdown();
+                Environment.Exit(1);
+            }
         }
 
         /// <summary>Called by the main window once it is shown; errors go to the message service.</summary>
@@ -186,15 +203,49 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        void RunCommandLineRequests()
+        /// <summary>False when the script given could not be run (it is reported).</summary>
+        bool RunCommandLineRequests()
         {
             var cmdLine = new CommandLine();
             string script = cmdLine.GetOptionValue("runscript");
-            if (script != null)
-                MessageService.Error(string.Format("The script '{0}' cannot be run: no script engine is installed.", script));
+            if (script != null && !RunScript(script))
+                return false;
             string command = cmdLine.GetOptionValue("executecommand");
             if (!string.IsNullOrWhiteSpace(command))
                 _commandManager.ExecuteBatchWords(command.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+            return true;
+        }
+
+        /// <summary>Runs the script file in a new executor of the script engine, with the objects of all script drivers.</summary>
+        bool RunScript(string stFile)
+        {
+            var scriptEngine = ComponentManager.Singleton.TryGetSystemInstance<ScriptEngine.IScriptEngine2>();
+            if (scriptEngine == null)
+            {
+                MessageService.Error(string.Format("The script '{0}' cannot be run: no script engine is installed.", stFile));
+                return false;
+            }
+            try
+            {
+                string stSource = System.IO.File.ReadAllText(stFile);
+                ScriptEngine.IScriptExecutor2 executor = scriptEngine.CreateScriptExecutor(null);
+                executor.LoadDrivers(null);
+                executor.ExecuteSource(stSource, System.IO.Path.GetFullPath(stFile));
+                return true;
+            }
+            catch (ScriptEngine.SyntaxErrorException ex)
+            {
+                MessageService.Error(string.Format("The script '{0}' cannot be run: {1} (line {2}, column {3}).", stFile, ex.Message, ex.Line, ex.Column));
+            }
+            catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException)
+            {
+                MessageService.Error(string.Format("The script '{0}' cannot be run: {1}", stFile, ex.Message));
+            }
+            catch (Exception ex)
+            {
+                MessageService.Error(string.Format("The script '{0}' failed: {1}", stFile, ex.Message));
+            }
+            return false;
         }
     }
 }

@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>A node of an expression tree of the stand-in parser.</summary>
-    internal abstract class ExpressionNode : IExpression
+    internal abstract class ExpressionNode : IExpression, IExpression2
     {
         /// <summary>Set by the typifier.</summary>
         public ICompiledType Type { get; internal set; }
@@ -13,6 +13,12 @@ namespace PELTELOR.ElreVia.StandIn
         public virtual ILiteralValue Literal(IScope scope)
         {
             return null;
+        }
+
+        /// <summary>The constant value in a precompile scope: the stand-in folds literals only, so no scope is needed.</summary>
+        ILiteralValue IExpression2.Literal(IPrecompileScope scope)
+        {
+            return Literal((IScope)null);
         }
 
         public abstract void AcceptVisitor(IExprVisitor visitor);
@@ -35,10 +41,12 @@ namespace PELTELOR.ElreVia.StandIn
             return ExpressionText.Write(this, null);
         }
 
-        /// <summary>The stand-in parser keeps no source positions.</summary>
+        /// <summary>Where the node stands in the text parsed (a name: line 0, its offset and length), when the parser tells it; else null.</summary>
         public ISourcePosition Position
         {
-            get { return null; }
+            get { return SourcePosition; }
         }
+
+        internal ISourcePosition SourcePosition { get; set; }
     }
 }

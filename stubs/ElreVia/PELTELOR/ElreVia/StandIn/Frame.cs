@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The frame of the stand-in host: its main window, created by the launcher under this type guid.</summary>
     [TypeGuid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}")]
-    public class Frame : IFrame2
+    public class Frame : IFrame17, IFrame5, IFrame11
     {
         readonly MainWindow _window;
 
@@ -25,16 +25,44 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ViewEventHandler ViewClosed;
 
+        /// <summary>Raised when a view was opened (it becomes the active one) or closed.</summary>
+        public event System.EventHandler ActiveViewChanged;
+
         internal void OnViewClosed(IView view)
         {
             ViewClosed?.Invoke(this, new ViewEventArgs(view));
+            ActiveViewChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
         public event ViewEventHandler ViewOpened;
 
+        /// <summary>Raised by CloseView before the view closes; a handler may cancel.</summary>
+        public event ViewCancelEventHandler ViewClosing;
+
+        /// <summary>Asks the ViewClosing handlers; true when one cancelled.</summary>
+        internal bool OnViewClosing(IView view)
+        {
+            var e = new ViewCancelEventArgs(view);
+            ViewClosing?.Invoke(this, e);
+            return e.Cancel;
+        }
+
+        /// <summary>The factory and instance name the view was opened with; null for a view this frame did not open.</summary>
+        public IViewInfo GetViewInfo(IView view)
+        {
+            return FrameViews.GetViewInfo(this, view);
+        }
+
         internal void OnViewOpened(IView view)
         {
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
+            ActiveViewChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>The stand-in's views are docked in the main window: none floats.</summary>
+        public System.Drawing.Rectangle GetFloatingRectangle(IView view, bool bScreenCoordinates)
+        {
+            return System.Drawing.Rectangle.Empty;
         }
     }
 }

@@ -38,6 +38,11 @@ namespace PELTELOR.ElreVia.StandIn
             {
                 get { return _form.InvokeRequired; }
             }
+
+            public object Invoke(Delegate method, params object[] args)
+            {
+                return _form.Invoke(method, args);
+            }
         }
     }
 }

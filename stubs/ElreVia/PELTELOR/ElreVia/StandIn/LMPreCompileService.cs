@@ -13,5 +13,14 @@ namespace PELTELOR.ElreVia.StandIn
         public event SignatureChangedEventHandler SignatureInserted { add { } remove { } }
 
         public event CompiledPOUChangedEventHandler CompiledPOUChanged { add { } remove { } }
+
+        /// <summary>The stand-in's pre-compiled project (the only language model it has) when it holds the signature; else null.</summary>
+        public IPreCompileContext GetPrecompileSetOfSignature(ISignature signature)
+        {
+            PreCompileContext context = (Core.SystemInstances.LanguageModelMgr as LanguageModelManager)?.PrecompiledContext;
+            if (context == null || signature == null)
+                return null;
+            return context.GetSignature(signature.ObjectGuid) != null ? context : null;
+        }
     }
 }

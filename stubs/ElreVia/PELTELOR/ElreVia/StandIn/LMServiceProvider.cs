@@ -13,5 +13,13 @@ namespace PELTELOR.ElreVia.StandIn
         public ILMCompileService CompileService { get; } = new LMCompileService();
 
         public ILMPreCompileService PreCompileService { get; } = new LMPreCompileService();
+
+        /// <summary>One configuration for the whole program (the stand-in keeps no compile options per project).</summary>
+        public ILMConfigurationService ConfigurationService
+        {
+            get { return s_configuration; }
+        }
+
+        static readonly ILMConfigurationService s_configuration = new LMConfigurationService();
     }
 }

@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24
+    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24, ILanguageModelManager9, ILanguageModelManager29
     {
         PreCompileContext _precompiledContext;
         int _nNextPrecompileId = 1;
@@ -26,13 +26,45 @@ namespace PELTELOR.ElreVia.StandIn
         public void Precompile(int nProjectHandle, Guid applicationGuid)
         {
             var objectManager = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
+            if (!_bWatchingChanges)
+            {
+                // a change of an object makes the precompiled model out of date
+                _bWatchingChanges = true;
+                objectManager.ObjectAdded += (sender, e) => _bPrecompileDirty = true;
+                objectManager.ObjectModified += (sender, e) => _bPrecompileDirty = true;
+                objectManager.ObjectRemoved += (sender, e) => _bPrecompileDirty = true;
+            }
             _precompiledContext = PreCompileContext.Build(objectManager, nProjectHandle, applicationGuid, ref _nNextPrecompileId);
+            _bPrecompileDirty = false;
+        }
+
+        bool _bWatchingChanges;
+        bool _bPrecompileDirty = true;
+
+        /// <summary>
+        /// Precompiles the primary project when the precompiled model is not of it (for its active application), or
+        /// when an object was added, changed or removed since the last precompile (for the same application).
+        /// </summary>
+        public void FinishPrecompileChecks()
+        {
+            Core.IProject primary = Core.SystemInstances.Engine.Projects.PrimaryProject;
+            if (primary == null)
+                return;
+            if (_precompiledContext == null || _precompiledContext.ProjectHandle != primary.Handle)
+                Precompile(primary.Handle, primary.ActiveApplication);
+            else if (_bPrecompileDirty)
+                Precompile(primary.Handle, _precompiledContext.ApplicationGuid);
         }
 
         /// <summary>The context of the last <see cref="Precompile"/>, else null.</summary>
         internal PreCompileContext PrecompiledContext
         {
             get { return _precompiledContext; }
+        }
+
+        ISignature6 ILanguageModelManager29.GetSignatureForPrecompileID(int nPrecompileId)
+        {
+            return _precompiledContext == null ? null : _precompiledContext.FindSignatureById(nPrecompileId);
         }
 
         public ISignature GetSignatureForPrecompileID(int nPrecompileId)
@@ -53,13 +85,82 @@ namespace PELTELOR.ElreVia.StandIn
 
         public bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags)
         {
-            return IsHiddenSignature(signature, flags) || (variable != null && variable.HasAttribute("hide"));
+            return IsHiddenSignature(signature, flags) || IsHiddenVariable(variable, flags);
         }
 
-        /// <summary>The stand-in precompiles at once when asked (<see cref="Precompile"/>): always up to date.</summary>
+        public bool IsHiddenVariable(IVariable variable, GUIHidingFlags flags)
+        {
+            return variable != null && variable.HasAttribute("hide");
+        }
+
+        /// <summary>As the three-argument call: where the variable is seen from does not change what is hidden in the stand-in.</summary>
+        public bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags, ISignature signCurrent)
+        {
+            return IsHiddenVariable(signature, variable, flags);
+        }
+
+        /// <summary>The stand-in precompiler reads no inheritance (EXTENDS): no signature has a base.</summary>
+        public ISignature2 GetBaseSignature(ISignature2 signature, Guid applicationGuid)
+        {
+            return null;
+        }
+
+        /// <summary>The stand-in precompiler reads no inheritance (EXTENDS): no signature has a base.</summary>
+        public ISignature2 GetBaseSignature(ISignature2 signature)
+        {
+            return null;
+        }
+
+        /// <summary>The variables of the signature in its own scope (as the overload with an application: its own).</summary>
+        public IVariable2[] GetAllVariables(ISignature2 signature)
+        {
+            return GetAllVariables(signature, Guid.Empty);
+        }
+
+        /// <summary>The variables of the signature (the stand-in precompiler reads no inheritance: its own).</summary>
+        public IVariable2[] GetAllVariables(ISignature2 signature, Guid applicationGuid)
+        {
+            if (signature == null)
+                throw new ArgumentNullException(nameof(signature));
+            return (((ISignature)signature).All ?? new IVariable[0]).OfType<IVariable2>().ToArray();
+        }
+
+        /// <summary>The methods read below the signature's POU in the last precompile (the stand-in reads no inheritance).</summary>
+        public ISignature[] GetAllMethods(ISignature2 signature, Guid applicationGuid)
+        {
+            if (signature == null)
+                throw new ArgumentNullException(nameof(signature));
+            PreCompileContext context = _precompiledContext;
+            return context == null ? new ISignature[0] : context.GetSubSignatures(signature.ObjectGuid);
+        }
+
+        /// <summary>The name of the application added as compiled (the stand-in keeps no device names with it), else null.</summary>
+        public string GetApplicationNameByGuid(Guid applicationGuid, bool bWithDevice)
+        {
+            return GetApplicationNameByGuid(applicationGuid);
+        }
+
+        /// <summary>The applications added as compiled.</summary>
+        public ICompileContext[] CompileContexts
+        {
+            get
+            {
+                lock (_applications)
+                    return _applications.Values.Cast<ICompileContext>().ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The stand-in precompiles at once when asked (<see cref="Precompile"/>, and here: the primary project's model
+        /// is brought up to date, see <see cref="FinishPrecompileChecks"/>): always up to date.
+        /// </summary>
         public bool PrecompileInformationUpToDate
         {
-            get { return true; }
+            get
+            {
+                FinishPrecompileChecks();
+                return true;
+            }
         }
 
         readonly List<string> _languageModels = new List<string>();
@@ -92,7 +193,18 @@ namespace PELTELOR.ElreVia.StandIn
             return application;
         }
 
-        CompiledApplication GetApplication(Guid applicationGuid)
+        /// <summary>
+        /// Makes the application known as compiled (see <see cref="AddCompiledApplication(Guid, string)"/>) with the memory
+        /// areas the target settings of its device lay out for data of that size.
+        /// </summary>
+        public CompiledApplication AddCompiledApplication(Guid applicationGuid, string stName, Core.TargetSettings.ITargetSettings targetSettings, long lDataSize)
+        {
+            CompiledApplication application = AddCompiledApplication(applicationGuid, stName);
+            PELTELOR.ElreVia.LanguageModelManager.MemorySettingsHelperX.AddMemoryAreasFromTargetSettings(this, applicationGuid, lDataSize, targetSettings, DataSegmentFlags.None);
+            return application;
+        }
+
+        internal CompiledApplication GetApplication(Guid applicationGuid)
         {
             lock (_applications)
             {
@@ -145,6 +257,15 @@ namespace PELTELOR.ElreVia.StandIn
             return new Parser(standInScanner);
         }
 
+        /// <summary>Asks the project language model (the stand-in's objects carry no exclusion of their own).</summary>
+        public bool IsExcludedFromBuild(int nProjectHandle, Guid objectGuid)
+        {
+            bool bExcluded = false;
+            ComponentManager.Singleton.GetSystemInstance<Core.ProjectLanguageModel.IProjectLanguageModel>()
+                .IsExcludedFromBuild(nProjectHandle, objectGuid, ref bExcluded);
+            return bExcluded;
+        }
+
         /// <summary>A typifier in the global scope of the compiled application (position and flags do not change what the stand-in does).</summary>
         public IExpressionTypifier CreateTypifier(Guid applicationGuid, int nPosition, bool bCheckAccess, bool bForWriting)
         {
@@ -161,9 +282,10 @@ namespace PELTELOR.ElreVia.StandIn
             return new ConverterFromIEC();
         }
 
+        /// <summary>The context of the last <see cref="Precompile"/> if it was of that application, else null.</summary>
         public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
         {
-            return null;
+            return _precompiledContext != null && _precompiledContext.ApplicationGuid == applicationGuid ? _precompiledContext : null;
         }
 
         /// <summary>The context of the last <see cref="Precompile"/> (there are no libraries), else none.</summary>
@@ -218,9 +340,79 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>The stand-in queues no library precompiles: nothing to process.</summary>
-        public void ProcessQueuedLibraryPreCompileContexts(bool bWait)
+        public void ProcessQueuedLibraryPreCompileContexts(bool asyncOnly)
         {
         }
+
+        /// <summary>The stand-in loads no library language models: none.</summary>
+        IPreCompileContext[] ILanguageModelManager21.LibraryContexts
+        {
+            get { return LibraryContexts.ToArray(); }
+        }
+
+        /// <summary>There is no compiler, so no precompile context can be stored as a compiled library's language model.</summary>
+        public void SavePreCompileContextToArchive(IPreCompileContext preCompileContext, Core.Objects.IArchiveWriter2 archiveWriter, Core.Objects.ISharedDataStorage sharedDataStorage, Profile profile, Core.Objects.IArchiveReporter reporter)
+        {
+            throw new NotSupportedException("The stand-in host has no compiler: no language model can be stored.");
+        }
+
+        /// <summary>There is no compiler, so no precompile context can be stored as a compiled library's language model.</summary>
+        public void SavePreCompileContextToArchive(IPreCompileContext preCompileContext, Core.Objects.IArchiveWriter archiveWriter)
+        {
+            throw new NotSupportedException("The stand-in host has no compiler: no language model can be stored.");
+        }
+
+        /// <summary>As <see cref="RemoveLanguageModelOfObject(int, Guid)"/>; the stand-in keeps no dependent models.</summary>
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid, bool bUpdateDependents)
+        {
+            RemoveLanguageModelOfObject(nProjectHandle, objectGuid);
+        }
+
+        /// <summary>There is no compiler to compare the interfaces with: no messages.</summary>
+        public Core.Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext olderLibraryContext, IPreCompileContext newerLibraryContext)
+        {
+            return new Core.Messages.IMessage[0];
+        }
+
+        /// <summary>
+        /// The stand-in reads no compiled language models: the library gets no precompile context. The completion is
+        /// reported at once (with the caller's data), then the post-processing runs until its handlers are done.
+        /// </summary>
+        public void EnqueueSetLibraryPreCompileContextFromArchive(System.IO.Stream languageModelStream, Guid archiveReaderTypeGuid, string stLibraryId, Core.Objects.ISharedDataStorage sharedDataStorage, EventHandler<SetLibraryPreCompileContextCompletionEventArgs> completion, object callerData)
+        {
+            completion?.Invoke(this, new SetLibraryPreCompileContextCompletionEventArgs(stLibraryId, callerData));
+            EventHandler<SetLibraryPreCompileContextCompletionPostProcessEventArgs> postProcess = SetLibraryPreCompileContextCompletionPostProcess;
+            if (postProcess == null)
+                return;
+            foreach (EventHandler<SetLibraryPreCompileContextCompletionPostProcessEventArgs> handler in postProcess.GetInvocationList())
+            {
+                SetLibraryPreCompileContextCompletionPostProcessEventArgs args;
+                int nCalls = 0;
+                do
+                {
+                    args = new SetLibraryPreCompileContextCompletionPostProcessEventArgs(callerData, true, false);
+                    handler(this, args);
+                }
+                while (!args.IsDone && ++nCalls < 1000);
+            }
+        }
+
+        /// <summary>The stand-in reads no compiled language models: the library gets no precompile context.</summary>
+        public void SetLibraryPreCompileContextFromArchive(Core.Objects.IArchiveReader2 archiveReader, string stLibraryId, Core.Objects.ISharedDataStorage sharedDataStorage)
+        {
+        }
+
+        /// <summary>The stand-in reads no compiled language models: the library gets no precompile context.</summary>
+        public void SetLibraryPreCompileContextFromArchive(Core.Objects.IArchiveReader archiveReader, string stLibraryId)
+        {
+        }
+
+        /// <summary>The stand-in holds no library language models: nothing to remove.</summary>
+        public void RemoveLanguageModelOfProject(string stProjectId)
+        {
+        }
+
+        public event EventHandler<SetLibraryPreCompileContextCompletionPostProcessEventArgs> SetLibraryPreCompileContextCompletionPostProcess;
 
         /// <summary>There is no compiler: no application is up to date with a download.</summary>
         public bool IsUpToDate(Guid applicationGuid, out bool bOnlineChangePossible)
@@ -234,6 +426,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>The stand-in has no "clean all": never raised.</summary>
         public event EventHandler AfterClearAll;
+
+        /// <summary>The stand-in has no "clean all": never raised.</summary>
+        public event EventHandler BeforeClearAll;
 
         /// <summary>The stand-in loads no libraries in the background.</summary>
         public int PendingLibrariesInLoadQueue
@@ -261,15 +456,42 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>There is no compiler: compiling changes nothing; it tells the compile, code and location handlers in turn.</summary>
-        public void Compile(Guid applicationGuid)
+        public bool Compile(Guid applicationGuid)
         {
-            BeforeCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
+            // Before the compile, as the host does: the global variable lists meet their linked files, and the project's
+            // POUs are precompiled for the application.
+            var objectManager = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
+            foreach (Core.IProject project in Core.SystemInstances.Engine.Projects.Projects)
+            {
+                if (applicationGuid == Guid.Empty || !objectManager.ExistsObject(project.Handle, applicationGuid))
+                    continue;
+                foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
+                {
+                    if (typeof(GVLObject.IGVLObject2).IsAssignableFrom(objectManager.GetMetaObjectStub(project.Handle, objectGuid).ObjectType))
+                        ((GVLObject.IGVLObject2)objectManager.GetObjectToRead(project.Handle, objectGuid).Object).UpdateFileLink();
+                }
+                Precompile(project.Handle, applicationGuid);
+                break;
+            }
+            var before = new BeforeCompileEventArgs(applicationGuid);
+            BeforeCompile?.Invoke(this, before);
+            // the messages of the handlers go to the compiler's messages (the "Build" category)
+            foreach (Core.Messages.IMessage message in before.Messages)
+                Core.SystemInstances.MessageStorage.AddMessage(new CompileMessageCategory(), message);
             // There is no code generator: the AfterGenerateCode handlers are told at the end of the compile.
             AfterGenerateCode?.Invoke(this, new CompileEventArgs(applicationGuid));
             // There is no memory to locate either: the location handlers are told before the compile ends.
             BeforeLocation?.Invoke(this, new CompileEventArgs(applicationGuid));
             AfterLocation?.Invoke(this, new CompileEventArgs(applicationGuid));
             AfterCompile?.Invoke(this, new CompileEventArgs(applicationGuid));
+            // Nothing is checked, so nothing fails.
+            return true;
+        }
+
+        /// <summary>There is no code generator: generating code is a compile (see <see cref="Compile"/>).</summary>
+        public bool GenerateCode(Guid applicationGuid, bool bOnlineChange, bool bForce)
+        {
+            return Compile(applicationGuid);
         }
 
         public event CompileEventHandler BeforeCompile;
@@ -322,6 +544,12 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>Removes the models whose elements name the object (attribute object-id or id).</summary>
         /// <summary>The stand-in scanner gives no comment, pragma or white-space tokens, whatever the flags.</summary>
+        /// <summary>The stand-in has no builder of structured language model nodes (no compiler): null.</summary>
+        public ILanguageModelBuilder CreateLanguageModelBuilder()
+        {
+            return null;
+        }
+
         public IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace)
         {
             return new Scanner(stText);
@@ -374,15 +602,24 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        /// <summary>The signature declared for the object (SetSignature), or null; there is no precompile context.</summary>
+        /// <summary>
+        /// The signature declared for the object (SetSignature; no precompile context), else the object's signature in the last
+        /// precompile (with that context), else null.
+        /// </summary>
         public ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc)
         {
             pcc = null;
             lock (_signatures)
             {
                 ISignature signature;
-                return _signatures.TryGetValue(objectGuid, out signature) ? signature : null;
+                if (_signatures.TryGetValue(objectGuid, out signature))
+                    return signature;
             }
+            PreCompileContext context = _precompiledContext;
+            ISignature precompiled = context == null ? null : context.GetSignature(objectGuid);
+            if (precompiled != null)
+                pcc = context;
+            return precompiled;
         }
 
         /// <summary>The declared signatures (SetSignature) with that name, ignoring case; the stand-in keeps one set for all projects.</summary>
@@ -394,15 +631,37 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        /// <summary>The stand-in's online values are values, not raw bytes: nothing to convert.</summary>
-        public bool CanConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder)
+        /// <summary>The stand-in knows one set of signatures (no library or application scopes): those of the name.</summary>
+        public ISignature[] FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid objectGuid, string stName)
         {
-            return false;
+            return FindSignaturesByName(nProjectHandle, objectGuid, stName);
         }
 
+        /// <summary>The signatures known (the stand-in has no libraries or hidden POUs).</summary>
+        public ISignature[] AllPrecompiledSignatures(bool bIncludeLibraries, bool bIncludeHidden)
+        {
+            lock (_signatures)
+            {
+                return _signatures.Values.ToArray();
+            }
+        }
+
+        /// <summary>Whether the bytes hold a value of the type (elementary types and arrays of them; see <see cref="RawValues"/>).</summary>
+        public bool CanConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            return RawValues.CanConvert(rawValue, type);
+        }
+
+        /// <summary>The value the bytes hold (elementary types and arrays of them; see <see cref="RawValues"/>).</summary>
         public object ConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder)
         {
-            throw new NotSupportedException("The stand-in host has no raw values to convert.");
+            return RawValues.ToValue(rawValue, type, byteOrder);
+        }
+
+        /// <summary>The bytes of a value of the type (elementary types and arrays of them; see <see cref="RawValues"/>).</summary>
+        public byte[] ConvertToRaw(object value, IType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            return RawValues.ToRaw(value, type as ICompiledType, byteOrder);
         }
     }
 }

@@ -19,6 +19,23 @@ namespace PELTELOR.ElreVia.StandIn
 
         public TypeClass ConstantType { get; }
 
+        /// <summary>The value of an integer literal (an unsigned one as its bits); 0 for a literal of another kind.</summary>
+        public long LongValue
+        {
+            get
+            {
+                switch (LiteralValue.KindOf)
+                {
+                    case KindOfLiteral.LT_SIGNED_INT:
+                        return LiteralValue.SignedLong;
+                    case KindOfLiteral.LT_UNSIGNED_INT:
+                        return unchecked((long)LiteralValue.UnsignedLong);
+                    default:
+                        return 0;
+                }
+            }
+        }
+
         public override bool IsLiteral
         {
             get { return true; }

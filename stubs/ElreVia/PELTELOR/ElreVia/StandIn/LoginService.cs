@@ -7,9 +7,9 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
     /// The login service of the stand-in host. No controller is reachable, so no login starts and its
-    /// events are never raised.
+    /// events are never raised. Its type guid is the host's own (the plug-ins create the login service by it).
     /// </summary>
-    [TypeGuid("{6B3E9A12-7C4D-4F58-A1E6-2D8B5C9F0E37}")]
+    [TypeGuid("{560CFF22-3AAB-4707-853D-91B6D702C666}")]
     public class LoginService : ILoginService3
     {
         public event EventHandler<LoginServiceEventArgs> CompoundLoginStarted;

@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>An object of the stand-in object manager with its place in the project.</summary>
-    internal class MetaObject : IMetaObject, IMetaObjectStub
+    internal class MetaObject : IMetaObject2, IMetaObjectStub
     {
         readonly ObjectManager _manager;
 
@@ -24,7 +24,16 @@ namespace PELTELOR.ElreVia.StandIn
 
         public int ProjectHandle { get; }
 
-        public IObject Object { get; }
+        public IObject Object { get; private set; }
+
+        /// <summary>Puts another object in place of the object (of an object got to be modified).</summary>
+        public void ReplaceObject(IObject obj)
+        {
+            if (obj == null)
+                throw new ArgumentNullException("obj");
+            Object = obj;
+            obj.MetaObject = this;
+        }
 
         /// <summary>Set while the object is handed out to be changed, until it is given back (SetObject).</summary>
         public bool IsToModify { get; internal set; }
@@ -48,20 +57,55 @@ namespace PELTELOR.ElreVia.StandIn
             get { return Object.GetType(); }
         }
 
-        /// <summary>A device has its device property; other objects have none.</summary>
+        /// <summary>A device has its device property; then the properties added to the object.</summary>
         public IObjectProperty[] Properties
         {
             get
             {
+                var properties = new List<IObjectProperty>();
                 var device = Object as DeviceObject.IDeviceObject;
-                return device == null ? new IObjectProperty[0] : new IObjectProperty[] { new DeviceProperty(device.DeviceIdentification) };
+                if (device != null)
+                    properties.Add(new DeviceProperty(device.DeviceIdentification));
+                lock (_properties)
+                    properties.AddRange(_properties);
+                return properties.ToArray();
             }
         }
 
-        /// <summary>Devices are named in the devices' namespace; other objects in none.</summary>
+        readonly List<IObjectProperty> _properties = new List<IObjectProperty>();
+
+        /// <summary>Adds the property in place of one of the same type guid (the ObjectPropertyModifying handlers may cancel).</summary>
+        internal void AddProperty(IObjectProperty property)
+        {
+            if (property == null)
+                throw new ArgumentNullException("property");
+            Guid propertyGuid = PropertyGuid(property);
+            _manager.RaisePropertyModifying(ProjectHandle, ObjectGuid, propertyGuid);
+            lock (_properties)
+            {
+                _properties.RemoveAll(p => PropertyGuid(p) == propertyGuid);
+                _properties.Add(property);
+            }
+        }
+
+        /// <summary>Removes the property of the type guid, if the object has one (the ObjectPropertyModifying handlers may cancel).</summary>
+        internal void RemoveProperty(Guid propertyGuid)
+        {
+            _manager.RaisePropertyModifying(ProjectHandle, ObjectGuid, propertyGuid);
+            lock (_properties)
+                _properties.RemoveAll(p => PropertyGuid(p) == propertyGuid);
+        }
+
+        static Guid PropertyGuid(IObjectProperty property)
+        {
+            var typeGuid = Core.Components.TypeGuidAttribute.FromObject(property);
+            return typeGuid == null ? Guid.Empty : typeGuid.Guid;
+        }
+
+        /// <summary>Devices are named in the devices' namespace, POUs in the POUs' namespace; other objects in none.</summary>
         public Guid Namespace
         {
-            get { return Object is DeviceObject.IDeviceObject ? ObjectManager.DeviceNamespaceGuid : Guid.Empty; }
+            get { return Object is DeviceObject.IDeviceObject ? ObjectManager.DeviceNamespaceGuid : Object is PELTELOR.ElreVia.POUObject.IPOUObject ? ObjectManager.PouNamespaceGuid : Guid.Empty; }
         }
 
         /// <summary>The types of the objects the object lists as embedded (its EmbeddedObjects array, when it has one).</summary>

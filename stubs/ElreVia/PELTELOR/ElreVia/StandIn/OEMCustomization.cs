@@ -21,17 +21,18 @@ namespace PELTELOR.ElreVia.StandIn
             return Provider(stCategory, stKey) != null;
         }
 
+        /// <summary>The value as text; null when no provider has it.</summary>
         public string GetStringValue(string stCategory, string stKey)
         {
-            return Convert.ToString(GetValue(stCategory, stKey), CultureInfo.InvariantCulture);
+            object value = GetValue(stCategory, stKey);
+            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         public object GetValue(string stCategory, string stKey)
         {
+            // No provider has the value: none (null), as the callers read an absent value (e.g. 161's FDT folder and limits).
             IOEMCustomizationProvider provider = Provider(stCategory, stKey);
-            if (provider == null)
-                throw new ArgumentException(string.Format("No customization value {0}/{1}.", stCategory, stKey));
-            return provider.GetValue(stCategory, stKey);
+            return provider == null ? null : provider.GetValue(stCategory, stKey);
         }
 
         /// <summary>The first loaded provider that has the value, or null.</summary>
@@ -41,6 +42,11 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>The stand-in host's product folder name.</summary>
+        public string ProductName
+        {
+            get { return HasValue("Product", "Name") ? GetStringValue("Product", "Name") : "ElreVia"; }
+        }
+
         public string ProductPathComponent
         {
             get { return "ElreVia"; }

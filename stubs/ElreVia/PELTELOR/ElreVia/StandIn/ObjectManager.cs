@@ -19,14 +19,28 @@ namespace PELTELOR.ElreVia.StandIn
 
         public Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex)
         {
+            return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, nIndex, true);
+        }
+
+        /// <summary>Adds the object without asking the ObjectAdding handlers.</summary>
+        public Guid AddObjectUnchecked(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex)
+        {
+            return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, nIndex, false);
+        }
+
+        Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex, bool bCheck)
+        {
             if (obj == null)
                 throw new ArgumentNullException("obj");
             if (objectGuid == Guid.Empty)
                 objectGuid = Guid.NewGuid();
-            var adding = new ObjectAddingEventArgs(nProjectHandle, parentGuid, obj);
-            ObjectAdding?.Invoke(this, adding);
-            if (adding.CancelException != null)
-                throw adding.CancelException;
+            if (bCheck)
+            {
+                var adding = new ObjectAddingEventArgs4(nProjectHandle, parentGuid, obj, stName, null);
+                ObjectAdding?.Invoke(this, adding);
+                if (adding.CancelException != null)
+                    throw adding.CancelException;
+            }
             lock (_projects)
             {
                 Dictionary<Guid, MetaObject> objects;
@@ -49,7 +63,7 @@ namespace PELTELOR.ElreVia.StandIn
                 obj.MetaObject = metaObject;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
-            ObjectAdded?.Invoke(this, new ObjectEventArgs(nProjectHandle, objectGuid));
+            ObjectAdded?.Invoke(this, new ObjectAddedEventArgs2(nProjectHandle, objectGuid, nIndex, null, false));
             return objectGuid;
         }
 
@@ -58,9 +72,25 @@ namespace PELTELOR.ElreVia.StandIn
             return Find(nProjectHandle, objectGuid) != null;
         }
 
+        /// <summary>The stand-in's project files keep no shared string and schema tables: null.</summary>
+        public ISharedDataStorage GetSharedDataStorage(int nProjectHandle)
+        {
+            return null;
+        }
+
         /// <summary>The stand-in holds every object of a project in memory from the start: nothing is left to load.</summary>
         public void FinishLoadProject(int nProjectHandle)
         {
+        }
+
+        /// <summary>
+        /// Makes the next save store the project in the newest storage format; the stand-in writes every project in
+        /// its one format, so only the handle is checked (an unknown one throws).
+        /// </summary>
+        public void ForceUpgradeStorageProfile(int nProjectHandle)
+        {
+            if (!ExistsProject(nProjectHandle))
+                throw new ArgumentException(string.Format("No project with handle {0} is open.", nProjectHandle), "nProjectHandle");
         }
 
         /// <summary>Always finished, with no module loading (see <see cref="FinishLoadProject"/>).</summary>
@@ -96,12 +126,26 @@ namespace PELTELOR.ElreVia.StandIn
             return Get(nProjectHandle, objectGuid);
         }
 
-        /// <summary>The stand-in holds one copy of each object: the object to change is the object itself.</summary>
+        /// <summary>
+        /// The stand-in holds one copy of each object: the object to change is the object itself. The
+        /// ObjectModificationRequested handlers may cancel (their reason is thrown); then ObjectModifying is raised.
+        /// </summary>
         public IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid)
         {
             MetaObject metaObject = Get(nProjectHandle, objectGuid);
+            var request = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
+            ObjectModificationRequested?.Invoke(this, request);
+            if (request.CancelReason != null)
+                throw request.CancelReason;
+            ObjectModifying?.Invoke(this, new ObjectEventArgs(nProjectHandle, objectGuid));
             metaObject.IsToModify = true;
             return metaObject;
+        }
+
+        public bool IsObjectToModify(IMetaObject metaObject)
+        {
+            MetaObject standIn = metaObject as MetaObject;
+            return standIn != null && standIn.IsToModify;
         }
 
         /// <summary>The changes are already in the object held in memory; the object must still exist.</summary>
@@ -180,6 +224,9 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>The namespace of the devices' names.</summary>
         internal static readonly Guid DeviceNamespaceGuid = new Guid("{1ee21fdd-5562-44a0-a3ce-665d74916d50}");
 
+        /// <summary>The namespace the POUs are named in (the guid parts give GetUniqueName for POU names).</summary>
+        internal static readonly Guid PouNamespaceGuid = new Guid("{E5B60C93-5445-4e40-ADA9-CD9C005549B4}");
+
         readonly Dictionary<int, ProjectStructure> _structures = new Dictionary<int, ProjectStructure>();
         readonly Dictionary<int, IUndoManager> _undoManagers = new Dictionary<int, IUndoManager>();
 
@@ -257,7 +304,7 @@ namespace PELTELOR.ElreVia.StandIn
                 metaObject.Name = stNewName;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Rename, objectGuid);
-            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName));
+            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName));
         }
 
         /// <summary>The undo manager of the project: an instance of the loaded plug-in type that implements IUndoManager.</summary>
@@ -317,7 +364,7 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        /// <summary>Writes the project file (a zip of the auxiliary file entries) into the stream, which stays open.</summary>
+        /// <summary>Writes the project file (a zip of the auxiliary file entries and the archivable objects, see ProjectFileObjects) into the stream, which stays open.</summary>
         public void SaveProject(int nProjectHandle, System.IO.Stream stream, string stFileName)
         {
             var e = new ProjectSavingEventArgs(nProjectHandle);
@@ -337,6 +384,7 @@ namespace PELTELOR.ElreVia.StandIn
                     using (var entryStream = archive.CreateEntry(AUXILIARY_FOLDER + entry.Key).Open())
                         entryStream.Write(entry.Value, 0, entry.Value.Length);
                 }
+                ProjectFileObjects.Write(this, nProjectHandle, archive);
             }
         }
 
@@ -365,6 +413,7 @@ namespace PELTELOR.ElreVia.StandIn
                             PutAuxiliaryFileEntry(nProjectHandle, entry.FullName.Substring(AUXILIARY_FOLDER.Length), buffer);
                         }
                     }
+                    ProjectFileObjects.Read(this, nProjectHandle, archive);
                 }
             }
         }
@@ -409,6 +458,23 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ObjectCancelEventHandler ObjectRemoving;
 
+        public event ObjectCancelEventHandler ObjectModificationRequested;
+
+        public event ObjectEventHandler ObjectModifying;
+
+        public event ObjectMovingEventHandler ObjectMoving;
+
+        public event ObjectPropertyModifyingEventHandler ObjectPropertyModifying;
+
+        /// <summary>Asks the ObjectPropertyModifying handlers before a property of the object changes; throws the reason of a cancel.</summary>
+        internal void RaisePropertyModifying(int nProjectHandle, Guid objectGuid, Guid propertyGuid)
+        {
+            var e = new ObjectPropertyCancelEventArgs(nProjectHandle, objectGuid, propertyGuid);
+            ObjectPropertyModifying?.Invoke(this, e);
+            if (e.CancelReason != null)
+                throw e.CancelReason;
+        }
+
         /// <summary>Raised before an object is renamed; a handler may cancel.</summary>
         public event ObjectRenamingEventHandler ObjectRenaming;
 
@@ -422,6 +488,14 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>Not raised by the stand-in.</summary>
         public event ProjectCreatedEventHandler ProjectCreated { add { } remove { } }
+
+        /// <summary>Raised by the project manager before it creates a new project (not when it opens one).</summary>
+        public event ProjectCreatingEventHandler ProjectCreating;
+
+        internal void RaiseProjectCreating(string stPath)
+        {
+            ProjectCreating?.Invoke(this, new ProjectCreatingEventArgs(stPath));
+        }
 
         /// <summary>Not raised by the stand-in.</summary>
         public event ProjectLoadedEventHandler ProjectLoaded { add { } remove { } }
@@ -447,9 +521,15 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>Removes the object and those below it (a handler of ObjectRemoving may cancel: then nothing is removed).</summary>
+        /// <summary>The stand-in asks no parent before removing an object: the same as <see cref="RemoveObject"/>.</summary>
+        public void RemoveObjectWithoutParentCheck(int nProjectHandle, Guid objectGuid)
+        {
+            RemoveObject(nProjectHandle, objectGuid);
+        }
+
         public void RemoveObject(int nProjectHandle, Guid objectGuid)
         {
-            var cancel = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
+            var cancel = new ObjectRemovingEventArgs(nProjectHandle, objectGuid);
             ObjectRemoving?.Invoke(this, cancel);
             if (cancel.CancelReason != null)
                 throw cancel.CancelReason;
@@ -462,13 +542,17 @@ namespace PELTELOR.ElreVia.StandIn
                 Find(nProjectHandle, metaObject.ParentObjectGuid)?.Children.Remove(objectGuid);
                 _projects[nProjectHandle].Remove(objectGuid);
             }
-            Structure(nProjectHandle).RaiseChanged(PSChangeAction.Remove, objectGuid);
+            Structure(nProjectHandle).RaiseChanged(PSChangeAction.Remove, objectGuid, metaObject);
             ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(nProjectHandle, objectGuid, metaObject));
         }
 
-        /// <summary>Moves the object below the new parent (Guid.Empty: to the top) at the index (-1: at the end).</summary>
-        internal void MoveObject(int nProjectHandle, Guid objectGuid, Guid newParentGuid, int nIndex)
+        /// <summary>Moves the object below the new parent (Guid.Empty: to the top) at the index (-1: at the end); an ObjectMoving handler may cancel.</summary>
+        public void MoveObject(int nProjectHandle, Guid objectGuid, Guid newParentGuid, int nIndex)
         {
+            var moving = new ObjectMovingEventArgs(nProjectHandle, objectGuid, newParentGuid);
+            ObjectMoving?.Invoke(this, moving);
+            if (moving.CancelReason != null)
+                throw moving.CancelReason;
             lock (_projects)
             {
                 MetaObject metaObject = Get(nProjectHandle, objectGuid);
@@ -532,6 +616,65 @@ namespace PELTELOR.ElreVia.StandIn
                 MetaObject metaObject;
                 return _projects.TryGetValue(nProjectHandle, out objects) && objects.TryGetValue(objectGuid, out metaObject) ? metaObject : null;
             }
+        }
+
+        /// <summary>The type guid of the host's device object factory (its objects are made from the device's identification).</summary>
+        static readonly Guid GUID_DEVICEOBJECTFACTORY = new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}");
+
+        /// <summary>
+        /// Writes the object: to the meta stream its name, guid, the guid of the factory that makes it again and its
+        /// properties; to the object stream a device's identification (its factory makes it again from that), any other
+        /// object with the archive writer of the guid.
+        /// </summary>
+        public void ExportObject(int nProjectHandle, Guid objectGuid, System.IO.Stream metaStream, System.IO.Stream objectStream, Guid archiveWriterGuid)
+        {
+            IMetaObject metaObject = GetObjectToRead(nProjectHandle, objectGuid);
+            if (metaObject == null)
+                throw new ArgumentException("The project holds no object " + objectGuid + ".", "objectGuid");
+            IArchiveWriter writer = ComponentManager.Singleton.CreateInstance(archiveWriterGuid) as IArchiveWriter;
+            if (writer == null)
+                throw new ArgumentException("No archive writer has the type guid " + archiveWriterGuid + ".", "archiveWriterGuid");
+            var device = metaObject.Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject;
+            var meta = new System.IO.BinaryWriter(metaStream, System.Text.Encoding.UTF8);
+            meta.Write(metaObject.Name);
+            meta.Write(objectGuid.ToByteArray());
+            meta.Write((device != null ? GUID_DEVICEOBJECTFACTORY : Guid.Empty).ToByteArray());
+            BinaryArchive.WriteValue(meta, metaObject.Properties);
+            meta.Flush();
+            if (device != null)
+            {
+                var obj = new System.IO.BinaryWriter(objectStream, System.Text.Encoding.UTF8);
+                obj.Write(device.DeviceIdentification.Type);
+                obj.Write(device.DeviceIdentification.Id ?? string.Empty);
+                obj.Write(device.DeviceIdentification.Version ?? string.Empty);
+                obj.Flush();
+            }
+            else
+            {
+                writer.Initialize(objectStream, System.Text.Encoding.UTF8);
+                writer.Save(metaObject.Object);
+            }
+        }
+
+        public void ImportObject(System.IO.Stream metaStream, System.IO.Stream objectStream, Guid archiveReaderGuid, ref Guid factoryGuid, ref Guid objectGuid, ref IObject objectInstance, ref string stName, ref IObjectProperty[] properties)
+        {
+            var meta = new System.IO.BinaryReader(metaStream, System.Text.Encoding.UTF8);
+            stName = meta.ReadString();
+            objectGuid = new Guid(meta.ReadBytes(16));
+            factoryGuid = new Guid(meta.ReadBytes(16));
+            properties = ((Array)BinaryArchive.ReadValue(meta)).Cast<IObjectProperty>().ToArray();
+            if (factoryGuid == GUID_DEVICEOBJECTFACTORY)
+            {
+                var obj = new System.IO.BinaryReader(objectStream, System.Text.Encoding.UTF8);
+                string[] identification = { obj.ReadInt32().ToString(System.Globalization.CultureInfo.InvariantCulture), obj.ReadString(), obj.ReadString() };
+                objectInstance = ((IObjectFactory)ComponentManager.Singleton.CreateInstance(factoryGuid)).Create(identification);
+                return;
+            }
+            IArchiveReader reader = ComponentManager.Singleton.CreateInstance(archiveReaderGuid) as IArchiveReader;
+            if (reader == null)
+                throw new ArgumentException("No archive reader has the type guid " + archiveReaderGuid + ".", "archiveReaderGuid");
+            reader.Initialize(objectStream);
+            objectInstance = (IObject)reader.Load();
         }
     }
 }

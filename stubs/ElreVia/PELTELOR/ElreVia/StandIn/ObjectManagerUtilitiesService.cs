@@ -24,6 +24,11 @@ namespace PELTELOR.ElreVia.StandIn
             return string.Join(".", names);
         }
 
+        public IList<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type typeToFind)
+        {
+            return GetAllMetaObjectStubs(nProjectHandle, typeToFind, Guid.Empty);
+        }
+
         public IList<IMetaObjectStub> GetAllMetaObjectStubs(int nProjectHandle, Type typeToFind, Guid guidObjectParent)
         {
             IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
@@ -42,7 +47,7 @@ namespace PELTELOR.ElreVia.StandIn
             return result;
         }
 
-        public IList<IObject> GetAllObjects(int nProjectHandle, Type typeToFind)
+        public List<IObject> GetAllObjects(int nProjectHandle, Type typeToFind)
         {
             IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             var result = new List<IObject>();

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.Core.Online;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The online device of a device object in the stand-in host: there is no controller, so it never connects.</summary>
-    internal class OnlineDevice : IOnlineDevice
+    internal class OnlineDevice : PELTELOR.ElreVia.OnlineManager.OnlineDevice, IOnlineDevice
     {
         readonly Guid _deviceObjectGuid;
 

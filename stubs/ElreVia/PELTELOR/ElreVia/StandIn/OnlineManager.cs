@@ -1,6 +1,7 @@
 // Stand-in of the host (IDE core) type OnlineManager: a plain replacement so the parts compile and run; not the real host.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
@@ -11,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The online layer of the stand-in host: one online device per device object; no controller is reachable.</summary>
     [TypeGuid("{8D2F4A61-5C3B-4E97-A1D0-7B6E9C2F3A85}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager10
+    public class OnlineManager : IOnlineManager15, IOnlineManager8
     {
         readonly Dictionary<Guid, IOnlineDevice> _devices = new Dictionary<Guid, IOnlineDevice>();
 
@@ -38,6 +39,263 @@ namespace PELTELOR.ElreVia.StandIn
             lock (_applications)
             {
                 _applications[application.ApplicationGuid] = application;
+            }
+            application.ApplicationStateChanged += OnApplicationStateChanged;
+            AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(application.ApplicationGuid));
+        }
+
+        /// <summary>Raised when an attached (logged-in) application changes its state.</summary>
+        public event ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        void OnApplicationStateChanged(object sender, OnlineEventArgs e)
+        {
+            ApplicationStateChanged?.Invoke(this, e);
+        }
+
+        /// <summary>Raised when an application is attached (logged in: <see cref="AttachApplication"/>).</summary>
+        public event OnlineEventHandler AfterApplicationLogin;
+
+        /// <summary>Raised when an attached application is detached (<see cref="DetachApplication"/>).</summary>
+        public event OnlineEventHandler AfterApplicationLogout;
+
+        AfterApplicationLogoutEventHandler _afterApplicationLogoutOlder;
+
+        event AfterApplicationLogoutEventHandler IOnlineManager.AfterApplicationLogout
+        {
+            add { _afterApplicationLogoutOlder += value; }
+            remove { _afterApplicationLogoutOlder -= value; }
+        }
+
+        /// <summary>Ends the login of an attached application: it is no longer the online application of its guid.</summary>
+        public void DetachApplication(Guid applicationGuid)
+        {
+            lock (_applications)
+            {
+                if (!_applications.ContainsKey(applicationGuid))
+                    return;
+            }
+            BeforeApplicationLogout?.Invoke(this, new OnlineCancelEventArgs(applicationGuid));
+            bool removed;
+            IOnlineApplication application;
+            lock (_applications)
+            {
+                _applications.TryGetValue(applicationGuid, out application);
+                removed = _applications.Remove(applicationGuid);
+            }
+            if (application != null)
+                application.ApplicationStateChanged -= OnApplicationStateChanged;
+            if (removed)
+            {
+                AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
+                _afterApplicationLogoutOlder?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            }
+        }
+
+        /// <summary>The attached applications that are still logged in (the stand-in holds no device applications apart).</summary>
+        public IOnlineApplication[] GetLoggedInApplications(bool bIncludeDeviceApplications)
+        {
+            lock (_applications)
+            {
+                return _applications.Values.Where(a => a.IsLoggedIn).ToArray();
+            }
+        }
+
+        readonly List<IGatewayDriver> _gatewayDrivers = new List<IGatewayDriver> { new TcpIpGatewayDriver() };
+        readonly List<IGateway> _gateways = new List<IGateway>();
+
+        /// <summary>The stand-in offers one driver, TCP/IP (parameter 0 the address, 1 the port).</summary>
+        public IGatewayDriver[] GetGatewayDrivers()
+        {
+            return _gatewayDrivers.ToArray();
+        }
+
+        public IGateway[] GetGateways()
+        {
+            lock (_gateways)
+                return _gateways.ToArray();
+        }
+
+        /// <summary>The configured gateway of that name, or of that guid written as a string; null for none.</summary>
+        public IGateway GetGateway(string stGateway)
+        {
+            Guid gatewayGuid;
+            if (Guid.TryParse(stGateway, out gatewayGuid))
+                return GetGateway(gatewayGuid);
+            lock (_gateways)
+                return _gateways.FirstOrDefault(g => string.Equals(g.Name, stGateway, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public IGateway GetGateway(Guid gatewayGuid)
+        {
+            lock (_gateways)
+                return _gateways.FirstOrDefault(g => g.GatewayGuid == gatewayGuid);
+        }
+
+        /// <summary>Adds the gateway to the configured ones (no connection is made); null when no driver has the guid.</summary>
+        public IGateway AddGateway(string stName, Guid driverGuid, IGatewayParams gatewayParams)
+        {
+            if (GetGatewayDriver(driverGuid) == null)
+                return null;
+            var gateway = new Gateway(this, stName, Guid.NewGuid(), driverGuid, gatewayParams);
+            lock (_gateways)
+                _gateways.Add(gateway);
+            return gateway;
+        }
+
+        public IGatewayDriver GetGatewayDriver(Guid driverGuid)
+        {
+            return _gatewayDrivers.FirstOrDefault(d => d.DriverGuid == driverGuid);
+        }
+
+        public void RemoveGateway(Guid gatewayGuid)
+        {
+            lock (_gateways)
+            {
+                if (_gateways.RemoveAll(g => g.GatewayGuid == gatewayGuid) == 0)
+                    throw new ArgumentException("No gateway has the guid " + gatewayGuid.ToString("B") + ".", "gatewayGuid");
+            }
+        }
+
+        public void RemoveGateway(string stGateway)
+        {
+            IGateway gateway = GetGateway(stGateway);
+            if (gateway == null)
+                throw new ArgumentException("No gateway is named '" + stGateway + "'.", "stGateway");
+            RemoveGateway(gateway.GatewayGuid);
+        }
+
+        /// <summary>
+        /// A configured gateway. The stand-in host runs no gateway service, so a gateway cannot be connected: Connect
+        /// and a network scan throw.
+        /// </summary>
+        sealed class Gateway : IGateway3
+        {
+            readonly OnlineManager _owner;
+
+            internal Gateway(OnlineManager owner, string name, Guid gatewayGuid, Guid driverGuid, IGatewayParams gatewayParams)
+            {
+                _owner = owner;
+                Name = name;
+                GatewayGuid = gatewayGuid;
+                DriverGuid = driverGuid;
+                DriverParameters = gatewayParams;
+            }
+
+            public IGatewayDriver Driver
+            {
+                get { return _owner.GetGatewayDriver(DriverGuid); }
+            }
+
+            public string Name { get; }
+
+            public Guid GatewayGuid { get; }
+
+            public Guid DriverGuid { get; set; }
+
+            public IGatewayParams Params
+            {
+                get { return DriverParameters; }
+            }
+
+            public IGatewayParams DriverParameters { get; set; }
+
+            /// <summary>A configured gateway runs neither in this program nor on this machine's gateway service.</summary>
+            public GatewayFlags Flags
+            {
+                get { return GatewayFlags.None; }
+            }
+
+            public bool IsConnected
+            {
+                get { return false; }
+            }
+
+            public void Connect()
+            {
+                throw new InvalidOperationException(string.Format("Gateway '{0}' is not reachable: the host has no gateway service.", Name));
+            }
+
+            public void Disconnect()
+            {
+            }
+
+            public IAsyncResult BeginEnumDevices(EnumDevicesCallback enumCallback, AsyncCallback finishedCallback, object asyncState)
+            {
+                throw new GWNotConnectedException();
+            }
+
+            public void EndEnumDevices(IAsyncResult asyncResult)
+            {
+                throw new GWNotConnectedException();
+            }
+        }
+
+        sealed class TcpIpGatewayDriver : IGatewayDriver
+        {
+            public string Name
+            {
+                get { return "TCP/IP"; }
+            }
+
+            public Guid DriverGuid { get; } = new Guid("{3D1B2B0E-6C4A-4F8E-9B57-2E1A8C0D4F61}");
+
+            /// <summary>The address as written (node numbers separated by dots).</summary>
+            public IDeviceAddress CreateDeviceAddress(string stAddress)
+            {
+                return new DeviceAddress(stAddress);
+            }
+
+            public IGatewayParams CreateParams()
+            {
+                var p = new GatewayParams();
+                foreach (IGatewayParamDescription description in GetParameterDescriptions())
+                    p[description.Id] = description.Default;
+                return p;
+            }
+
+            /// <summary>Parameter 0 the address (a string), 1 the port (an unsigned 16-bit number).</summary>
+            public IGatewayParamDescription[] GetParameterDescriptions()
+            {
+                return new IGatewayParamDescription[]
+                {
+                    new GatewayParamDescription(0L, "IP-Address", ParamType.PT_STRING, "localhost"),
+                    new GatewayParamDescription(1L, "Port", ParamType.PT_UINT16, (ushort)1217),
+                };
+            }
+        }
+
+        sealed class GatewayParamDescription : IGatewayParamDescription
+        {
+            internal GatewayParamDescription(long lId, string stName, ParamType type, object defaultValue)
+            {
+                Id = lId;
+                Name = stName;
+                ParamType = type;
+                Default = defaultValue;
+            }
+
+            public long Id { get; }
+
+            public string Name { get; }
+
+            public ParamType ParamType { get; }
+
+            public object Default { get; }
+        }
+
+        sealed class GatewayParams : IGatewayParams
+        {
+            readonly SortedDictionary<long, object> _values = new SortedDictionary<long, object>();
+
+            public object this[long lParamId]
+            {
+                get { object v; return _values.TryGetValue(lParamId, out v) ? v : null; }
+                set { _values[lParamId] = value; }
+            }
+
+            public long[] Ids
+            {
+                get { return _values.Keys.ToArray(); }
             }
         }
 
@@ -112,6 +370,54 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
         public event OnlineEventHandler AfterApplicationDownload2;
+
+        /// <summary>No controller is reachable, so nothing is downloaded: never raised (the handlers are kept).</summary>
+        event AfterApplicationDownload2EventHandler IOnlineManager8.AfterApplicationDownload2
+        {
+            add { _afterApplicationDownload2Handlers += value; }
+            remove { _afterApplicationDownload2Handlers -= value; }
+        }
+
+        AfterApplicationDownload2EventHandler _afterApplicationDownload2Handlers;
+
+        /// <summary>Raised after a device was logged out: the stand-in raises it when an online device is force-disconnected.</summary>
+        public event OnlineEventHandler AfterDeviceLogout;
+
+        internal void OnAfterDeviceLogout(Guid deviceObjectGuid)
+        {
+            AfterDeviceLogout?.Invoke(this, new OnlineEventArgs(deviceObjectGuid));
+            _afterDeviceLogoutOlder?.Invoke(this, new OnlineEventArgs(deviceObjectGuid));
+        }
+
+        AfterDeviceLogoutEventHandler _afterDeviceLogoutOlder;
+
+        event AfterDeviceLogoutEventHandler IOnlineManager.AfterDeviceLogout
+        {
+            add { _afterDeviceLogoutOlder += value; }
+            remove { _afterDeviceLogoutOlder -= value; }
+        }
+
+        /// <summary>The stand-in logs no device in (it has no controller to connect to): never raised.</summary>
+        public event AfterDeviceLoginEventHandler AfterDeviceLogin { add { } remove { } }
+
+        /// <summary>Raised before an attached application is detached (<see cref="DetachApplication"/>).</summary>
+        public event OnlineCancelEventHandler BeforeApplicationLogout;
+
+        /// <summary>The stand-in's applications don't change their operating state on their own: never raised.</summary>
+        public event OperatingStateChangedEventHandler OperatingStateChanged { add { } remove { } }
+
+        /// <summary>
+        /// A device at the address behind the gateway: no controller is reachable, so it is an online device that never
+        /// connects; null when the gateway is not configured.
+        /// </summary>
+        public IOnlineDevice CreateOnlineDevice(string stGateway, IDeviceAddress address, PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentification, bool bTemporary)
+        {
+            if (address == null)
+                throw new ArgumentNullException("address");
+            if (GetGateway(stGateway) == null)
+                return null;
+            return new OnlineDevice(Guid.Empty);
+        }
 
         /// <summary>
         /// Connects the device object to a controller reached through <paramref name="device"/> (e.g. a simulated

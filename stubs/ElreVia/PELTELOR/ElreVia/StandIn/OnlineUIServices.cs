@@ -11,6 +11,11 @@ namespace PELTELOR.ElreVia.StandIn
     [SystemInterface("PELTELOR.ElreVia.OnlineUI.IOnlineUIServices")]
     public class OnlineUIServices : IOnlineUIServices3
     {
+        /// <summary>The stand-in's user interface logs in no application: never raised.</summary>
+        public event EventHandler<OnlineUIServicesEventArgs> AfterLogin { add { } remove { } }
+
+        public event EventHandler<OnlineUIServicesEventArgs> AfterLogout { add { } remove { } }
+
         readonly Stack<OnlineState> _preselected = new Stack<OnlineState>();
 
         public void BeginPreselectOnlineState(OnlineState onlineState)

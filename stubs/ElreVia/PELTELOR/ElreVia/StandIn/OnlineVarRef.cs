@@ -9,16 +9,21 @@ namespace PELTELOR.ElreVia.StandIn
     /// A watch of the stand-in online layer: its value is the one the controller holds for the
     /// variable, and each new value is reported through Changed (not while suspended).
     /// </summary>
-    internal class OnlineVarRef : IOnlineVarRef
+    internal class OnlineVarRef : IOnlineVarRef2
     {
         readonly ApplicationVariable _variable;
         readonly VariableExpression _expression;
         bool _bSuspended;
         bool _bReleased;
+        readonly Guid _applicationGuid;
+
+        /// <summary>The watches that hold a prepared value not written yet (IOnlineApplication.PreparedVarRefs).</summary>
+        static readonly System.Collections.Generic.List<OnlineVarRef> s_prepared = new System.Collections.Generic.List<OnlineVarRef>();
 
         public OnlineVarRef(VarRef varRef)
         {
             _variable = varRef.Variable;
+            _applicationGuid = varRef.ApplicationGuid;
             _expression = new VariableExpression(_variable.Name) { Type = _variable.Type };
             _variable.ValueChanged += OnValueChanged;
             Timestamp = DateTime.Now;
@@ -54,6 +59,8 @@ namespace PELTELOR.ElreVia.StandIn
         public void Release()
         {
             _bReleased = true;
+            lock (s_prepared)
+                s_prepared.Remove(this);
             _variable.ValueChanged -= OnValueChanged;
         }
 
@@ -94,7 +101,29 @@ namespace PELTELOR.ElreVia.StandIn
             get { return null; }
         }
 
-        public object PreparedValue { get; set; }
+        public object PreparedValue
+        {
+            get { return _preparedValue; }
+            set
+            {
+                _preparedValue = value;
+                lock (s_prepared)
+                {
+                    s_prepared.Remove(this);
+                    if (value != null && !_bReleased)
+                        s_prepared.Add(this);
+                }
+            }
+        }
+
+        object _preparedValue;
+
+        /// <summary>The watches of variables of the application that hold a prepared value.</summary>
+        internal static OnlineVarRef[] PreparedOf(Guid applicationGuid)
+        {
+            lock (s_prepared)
+                return s_prepared.FindAll(r => r._applicationGuid == applicationGuid).ToArray();
+        }
 
         /// <summary>Writes the prepared value (if any) to the controller's variable and clears it.</summary>
         /// <summary>

@@ -61,6 +61,54 @@ namespace PELTELOR.ElreVia.StandIn
             return OpenSubKey(stSubKeyName) != null;
         }
 
+        /// <summary>Writes the key's values and sub keys (values as the binary archive writes them).</summary>
+        internal void WriteTo(System.IO.BinaryWriter writer)
+        {
+            lock (_values)
+            {
+                writer.Write(_values.Count);
+                foreach (KeyValuePair<string, object> value in _values)
+                {
+                    writer.Write(value.Key);
+                    BinaryArchive.WriteValue(writer, value.Value);
+                }
+            }
+            lock (_subKeys)
+            {
+                writer.Write(_subKeys.Count);
+                foreach (KeyValuePair<string, OptionKey> subKey in _subKeys)
+                {
+                    writer.Write(subKey.Key);
+                    subKey.Value.WriteTo(writer);
+                }
+            }
+        }
+
+        /// <summary>Replaces the key's values and sub keys by those written with <see cref="WriteTo"/>.</summary>
+        internal void ReadFrom(System.IO.BinaryReader reader)
+        {
+            lock (_values)
+            {
+                _values.Clear();
+                for (int i = reader.ReadInt32(); i > 0; i--)
+                {
+                    string stName = reader.ReadString();
+                    _values[stName] = BinaryArchive.ReadValue(reader);
+                }
+            }
+            lock (_subKeys)
+            {
+                _subKeys.Clear();
+                for (int i = reader.ReadInt32(); i > 0; i--)
+                {
+                    string stName = reader.ReadString();
+                    var key = new OptionKey(_changed) { Name = stName };
+                    key.ReadFrom(reader);
+                    _subKeys.Add(stName, key);
+                }
+            }
+        }
+
         public IOptionKey CreateSubKey(string stSubKeyName)
         {
             lock (_subKeys)

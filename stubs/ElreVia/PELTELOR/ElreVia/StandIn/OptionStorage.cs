@@ -27,5 +27,19 @@ namespace PELTELOR.ElreVia.StandIn
                 return key;
             }
         }
+
+        /// <summary>Writes the options of the root (in the stand-in's own binary layout).</summary>
+        public void Save(OptionRoot root, System.IO.Stream stream)
+        {
+            var writer = new System.IO.BinaryWriter(stream);
+            ((OptionKey)GetRootKey(root)).WriteTo(writer);
+            writer.Flush();
+        }
+
+        /// <summary>Replaces the options of the root by those saved with <see cref="Save"/>.</summary>
+        public void Load(OptionRoot root, System.IO.Stream stream)
+        {
+            ((OptionKey)GetRootKey(root)).ReadFrom(new System.IO.BinaryReader(stream));
+        }
     }
 }

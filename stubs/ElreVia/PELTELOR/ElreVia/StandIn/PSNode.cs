@@ -17,6 +17,15 @@ namespace PELTELOR.ElreVia.StandIn
             ObjectGuid = objectGuid;
         }
 
+        /// <summary>The node of an object that was removed: it still tells what the object was (<paramref name="removed"/>).</summary>
+        internal PSNode(ObjectManager manager, int nProjectHandle, Guid objectGuid, IMetaObjectStub removed)
+            : this(manager, nProjectHandle, objectGuid)
+        {
+            _removed = removed;
+        }
+
+        readonly IMetaObjectStub _removed;
+
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
@@ -33,6 +42,11 @@ namespace PELTELOR.ElreVia.StandIn
                 Guid parent = GetMetaObjectStub().ParentObjectGuid;
                 return parent == Guid.Empty ? null : new PSNode(_manager, ProjectHandle, parent);
             }
+        }
+
+        public int Index
+        {
+            get { return _manager.GetIndex(ProjectHandle, ObjectGuid, GetMetaObjectStub().ParentObjectGuid); }
         }
 
         public IPSNode[] GetNodes()
@@ -60,13 +74,15 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IMetaObjectStub GetMetaObjectStub()
         {
+            if (_removed != null && !_manager.ExistsObject(ProjectHandle, ObjectGuid))
+                return _removed;
             return _manager.GetMetaObjectStub(ProjectHandle, ObjectGuid);
         }
 
-        /// <summary>The stand-in has no folder objects.</summary>
+        /// <summary>The node's object is a folder.</summary>
         public bool IsFolder
         {
-            get { return false; }
+            get { return typeof(IFolderObject).IsAssignableFrom(ObjectType); }
         }
 
         public IPSNode AddNode(Guid objectGuid, IObject obj, string stName, int nIndex)
@@ -82,6 +98,21 @@ namespace PELTELOR.ElreVia.StandIn
         public void Move(IPSNode newParent, int nIndex)
         {
             _manager.MoveObject(ProjectHandle, ObjectGuid, newParent == null ? Guid.Empty : newParent.ObjectGuid, nIndex);
+        }
+
+        public void Remove()
+        {
+            _manager.RemoveObject(ProjectHandle, ObjectGuid);
+        }
+
+        public bool CanPasteFromStream(System.IO.Stream stream)
+        {
+            return ((ProjectStructure)_manager.GetProjectStructure(ProjectHandle)).CanPasteFromStream(stream);
+        }
+
+        public void PasteFromStream(System.IO.Stream stream, EventHandler<PSPasteEventArgs> pasted, EventHandler<PSPasteConflictEventArgs> conflict)
+        {
+            ((ProjectStructure)_manager.GetProjectStructure(ProjectHandle)).Paste(stream, ObjectGuid, Guid.Empty, null, pasted, conflict);
         }
 
         public IMetaObject GetObjectToRead()

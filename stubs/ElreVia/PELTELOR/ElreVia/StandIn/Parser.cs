@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// expressions (names, literals, unary and binary operators, component access, indexing, calls
     /// and X_TO_Y conversions) and of elementary type names. It does not typify.
     /// </summary>
-    internal class Parser : IParser2
+    internal class Parser : IParser2, IParser4
     {
         enum Kind { Name, Integer, Real, String, WString, Symbol, End }
 
@@ -38,20 +38,50 @@ namespace PELTELOR.ElreVia.StandIn
         static readonly HashSet<string> s_keywords = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "OR", "XOR", "AND", "MOD", "NOT", "TRUE", "FALSE" };
 
         readonly Scanner _scanner;
-        readonly string _stText;
+        /// <summary>The scanner's text (read anew, since a caller may initialize the scanner with another text).</summary>
+        string _stText
+        {
+            get { return _scanner.Text; }
+        }
         List<Token> _tokens;
         int _nToken;
 
         public Parser(Scanner scanner)
         {
             _scanner = scanner ?? throw new ArgumentNullException("scanner");
-            _stText = scanner.Text;
         }
 
+        /// <summary>
+        /// The type the text declares: an elementary type by its name, or an array, a string of a length, a pointer, a
+        /// reference or a subrange as <see cref="DeclaredTypes"/> reads them; null for anything else (a user type's name too).
+        /// </summary>
         public ICompiledType ParseTypeDeclaration()
         {
             TypeClass typeClass;
-            return TypeNames.TryGetClass(_stText.Trim(), out typeClass) ? new CompiledType(typeClass) : null;
+            string stText = _stText.Trim();
+            if (TypeNames.TryGetClass(stText, out typeClass))
+                return new CompiledType(typeClass);
+            ICompiledType type = DeclaredTypes.Parse(stText);
+            return type is UserdefType ? null : type;
+        }
+
+        /// <summary>
+        /// The signature of a global variable list of that name: the variables of the VAR_GLOBAL sections of the text
+        /// (with their attributes and initial values; pragmas such as {allowpaths} are skipped).
+        /// </summary>
+        public ISignature ParseGlobalVarlist(string stName)
+        {
+            var signature = new PrecompileSignature(-1, stName, Operator.GVL, 0, null, null, null);
+            List<SourceToken> all = SourceToken.Read(_stText, true);
+            var code = new List<SourceToken>();
+            foreach (SourceToken token in all)
+            {
+                if (!token.IsComment)
+                    code.Add(token);
+            }
+            int nNextId = 0;
+            PreCompileContext.ReadSections(signature, _stText, all, code, 0, ref nNextId);
+            return signature;
         }
 
         public IExpression ParseExpression()
@@ -64,6 +94,19 @@ namespace PELTELOR.ElreVia.StandIn
             if (Current.Kind != Kind.End)
                 return Error();
             return expression;
+        }
+
+        /// <summary>One operand (a literal, or a name with its accesses and calls) from where the last operand ended; null at the end.</summary>
+        public IExpression ParseOperand()
+        {
+            if (_tokens == null)
+            {
+                _tokens = Tokenize();
+                _nToken = 0;
+            }
+            if (Current.Kind == Kind.End)
+                return null;
+            return ParsePrimary();
         }
 
         Token Current
@@ -142,7 +185,7 @@ namespace PELTELOR.ElreVia.StandIn
                     if (token.Text.Contains("__") && !_scanner.AllowMultipleUnderlines)
                         return Error();
                     _nToken++;
-                    return ParseAccesses(new VariableExpression(token.Text));
+                    return ParseAccesses(new VariableExpression(token.Text) { SourcePosition = new SourcePosition(0, Guid.Empty, 0, (short)token.Offset, (short)token.Text.Length) });
                 default:
                     return Error();
             }

@@ -14,11 +14,13 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
     /// The precompiled model of the POUs of a project (<see cref="LanguageModelManager.Precompile"/>): for each
-    /// POU with a textual declaration, its signature with the variables of its VAR sections. Nothing is typified.
+    /// POU (and interface, and method below a POU) with a textual declaration, its signature with the variables of its
+    /// VAR sections; the global variable lists too (also apart: <see cref="GVLSignatures"/>). Nothing is typified.
     /// </summary>
-    internal class PreCompileContext : IPreCompileContext12
+    internal class PreCompileContext : IPreCompileContext12, IPreCompileContext7, IPreCompileContext4, IPreCompileContext9, ICompileContextCommon, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IPreCompileContext
     {
         readonly List<PrecompileSignature> _signatures = new List<PrecompileSignature>();
+        readonly List<PrecompileSignature> _gvlSignatures = new List<PrecompileSignature>();
 
         PreCompileContext(int nProjectHandle, Guid applicationGuid)
         {
@@ -42,11 +44,24 @@ namespace PELTELOR.ElreVia.StandIn
             foreach (Guid objectGuid in objectManager.GetAllObjects(nProjectHandle))
             {
                 IMetaObject metaObject = objectManager.GetObjectToRead(nProjectHandle, objectGuid);
+                var gvl = metaObject == null ? null : metaObject.Object as GVLObject.IGVLObject;
+                var gvlDeclaration = gvl == null ? null : gvl.Interface as ITextVarDeclObject;
+                if (gvlDeclaration != null)
+                {
+                    // a global variable list: a signature of its name with the variables of its VAR_GLOBAL sections
+                    var gvlSignature = new PrecompileSignature(nNextId++, metaObject.Name, Operator.GVL, 0, metaObject, gvlDeclaration.TextDocument, null);
+                    string stGvlText = gvlDeclaration.TextDocument.Text;
+                    List<SourceToken> gvlAll = SourceToken.Read(stGvlText, true);
+                    ReadSections(gvlSignature, stGvlText, gvlAll, gvlAll.Where(t => !t.IsComment).ToList(), 0, ref nNextId);
+                    context._gvlSignatures.Add(gvlSignature);
+                    continue;
+                }
                 var pou = metaObject == null ? null : metaObject.Object as IPOUObject;
-                var declaration = pou == null ? null : pou.Interface as ITextVarDeclObject;
+                var method = metaObject == null ? null : metaObject.Object as MethodObject.IPOUMethodObject;
+                var declaration = (pou != null ? pou.Interface : method != null ? method.Interface : null) as ITextVarDeclObject;
                 if (declaration == null)
                     continue;
-                var implementation = pou.Implementation as ISTImplementationObject;
+                var implementation = (pou != null ? pou.Implementation : method.Implementation) as ISTImplementationObject;
                 PrecompileSignature signature = ReadDeclaration(metaObject, declaration.TextDocument, implementation == null ? null : implementation.TextDocument, ref nNextId);
                 if (signature != null)
                     context._signatures.Add(signature);
@@ -68,16 +83,27 @@ namespace PELTELOR.ElreVia.StandIn
                 pouType = Operator.FB;
             else if (code[0].Is("FUNCTION"))
                 pouType = Operator.FUNCTION;
+            else if (code[0].Is("INTERFACE"))
+                pouType = Operator.KInterfaceDecl;
+            else if (code[0].Is("METHOD"))
+                pouType = Operator.METHOD;
             else
                 return null;
             var signature = new PrecompileSignature(nNextId++, code[1].Text, pouType, code[1].Offset, metaObject, declaration, implementation);
             int i = 2;
-            if (pouType == Operator.FUNCTION && i + 1 < code.Count && code[i].Is(":"))
+            if ((pouType == Operator.FUNCTION || pouType == Operator.METHOD) && i + 1 < code.Count && code[i].Is(":"))
             {
                 // the return value: an output with the function's name
-                signature.Variables.Add(new PrecompileVariable(nNextId++, code[1].Text, VarFlag.Output, code[i + 1].Text, null, null, code[1].Offset));
+                signature.Variables.Add(new PrecompileVariable(nNextId++, code[1].Text, VarFlag.Output | VarFlag.Return | VarFlag.PouLocal, code[i + 1].Text, null, null, code[1].Offset));
                 i += 2;
             }
+            ReadSections(signature, stText, all, code, i, ref nNextId);
+            return signature;
+        }
+
+        /// <summary>Reads the variables of the VAR sections from the token on.</summary>
+        internal static void ReadSections(PrecompileSignature signature, string stText, List<SourceToken> all, List<SourceToken> code, int i, ref int nNextId)
+        {
             VarFlag section = 0;
             bool bInSection = false;
             while (i < code.Count)
@@ -103,7 +129,6 @@ namespace PELTELOR.ElreVia.StandIn
                 }
                 i = ReadVariables(signature, stText, all, code, i, section, ref nNextId);
             }
-            return signature;
         }
 
         static VarFlag SectionFlags(string stKeyword)
@@ -149,13 +174,46 @@ namespace PELTELOR.ElreVia.StandIn
             while (i < code.Count && !code[i].Is(":=") && !code[i].Is(";") && !code[i].Is("END_VAR"))
                 i++;
             string stType = nTypeStart < i ? stText.Substring(code[nTypeStart].Offset, code[i - 1].Offset + code[i - 1].Text.Length - code[nTypeStart].Offset) : string.Empty;
+            int nInitStart = i < code.Count && code[i].Is(":=") ? i + 1 : -1;
             while (i < code.Count && !code[i].Is(";") && !code[i].Is("END_VAR"))
                 i++;
+            string stInitial = nInitStart >= 0 && nInitStart < i ? stText.Substring(code[nInitStart].Offset, code[i - 1].Offset + code[i - 1].Text.Length - code[nInitStart].Offset) : null;
             int nEnd = i < code.Count ? code[i].Offset : stText.Length;
             string stComment = CommentAfter(stText, all, nEnd);
+            List<KeyValuePair<string, string>> attributes = AttributesBefore(all, names[0].Offset);
+            // declared in the POU itself (the stand-in reads no inheritance)
             foreach (SourceToken name in names)
-                signature.Variables.Add(new PrecompileVariable(nNextId++, name.Text, section, stType, stAddress, stComment, name.Offset));
+            {
+                var variable = new PrecompileVariable(nNextId++, name.Text, section | VarFlag.PouLocal, stType, stAddress, stComment, name.Offset) { InitialText = stInitial };
+                foreach (KeyValuePair<string, string> attribute in attributes)
+                    variable.AddAttribute(attribute.Key, attribute.Value);
+                if (signature.Declaration != null && signature.MetaObject != null)
+                {
+                    // the position of the name: its line's id and the offset in the line
+                    int nLine = signature.Declaration.FindLineByOffset(name.Offset);
+                    if (nLine >= 0)
+                        variable.Position = new SourcePosition(signature.MetaObject.ProjectHandle, signature.MetaObject.ObjectGuid, signature.Declaration.GetLineId(nLine),
+                            (short)(name.Offset - signature.Declaration.GetLineStartOffset(nLine)), (short)name.Text.Length);
+                }
+                signature.Variables.Add(variable);
+            }
             return i < code.Count && code[i].Is(";") ? i + 1 : i;
+        }
+
+        static readonly System.Text.RegularExpressions.Regex ATTRIBUTE = new System.Text.RegularExpressions.Regex(@"^\{\s*attribute\s+'(?<name>[^']*)'\s*(?::=\s*'(?<value>[^']*)')?\s*\}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>The attribute pragmas ({attribute 'name' [:= 'value']}) right before the declaration, after the token before them.</summary>
+        static List<KeyValuePair<string, string>> AttributesBefore(List<SourceToken> all, int nOffset)
+        {
+            var attributes = new List<KeyValuePair<string, string>>();
+            int nIndex = all.FindIndex(t => t.Offset == nOffset);
+            for (int j = nIndex - 1; j >= 0 && all[j].IsComment; j--)
+            {
+                System.Text.RegularExpressions.Match match = ATTRIBUTE.Match(all[j].Text);
+                if (match.Success)
+                    attributes.Insert(0, new KeyValuePair<string, string>(match.Groups["name"].Value, match.Groups["value"].Success ? match.Groups["value"].Value : string.Empty));
+            }
+            return attributes;
         }
 
         /// <summary>The text of a comment that follows the declaration on its line, else null.</summary>
@@ -172,7 +230,94 @@ namespace PELTELOR.ElreVia.StandIn
 
         internal PrecompileSignature FindSignatureById(int nPrecompileId)
         {
-            return _signatures.FirstOrDefault(s => s.PrecompileId == nPrecompileId);
+            return _signatures.FirstOrDefault(s => s.PrecompileId == nPrecompileId) ?? _gvlSignatures.FirstOrDefault(s => s.PrecompileId == nPrecompileId);
+        }
+
+        List<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ICompiledPOU> _compiledPOUs;
+
+        /// <summary>
+        /// The POUs with a structured text implementation, each with the parse tree of its text (read once per
+        /// precompile; names resolved to the POU's own variables, then to the global variables).
+        /// </summary>
+        public IEnumerable<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ICompiledPOU> AllCompiledPOUs
+        {
+            get
+            {
+                if (_compiledPOUs == null)
+                {
+                    _compiledPOUs = new List<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ICompiledPOU>();
+                    foreach (PrecompileSignature signature in _signatures.Where(s => s.Implementation != null && s.MetaObject != null))
+                    {
+                        var source = new ParseTree.StSource(signature.Implementation.Text, signature.Implementation, ProjectHandle, signature.ObjectGuid);
+                        PrecompileSignature owner = signature;
+                        ParseTree.StSequenceStatement tree = ParseTree.StParseTreeReader.Read(source, stName => Resolve(owner, stName));
+                        _compiledPOUs.Add(new ParseTree.StCompiledPOU(signature.OrgName, signature.ObjectGuid, tree));
+                    }
+                }
+                return _compiledPOUs;
+            }
+        }
+
+        /// <summary>The signature id and variable id a name stands for in the POU: its own variable, else a global one; null when none.</summary>
+        Tuple<int, int> Resolve(PrecompileSignature owner, string stName)
+        {
+            PrecompileVariable variable = owner.FindVariable(stName);
+            if (variable != null)
+                return Tuple.Create(owner.PrecompileId, variable.PrecompileId);
+            foreach (PrecompileSignature gvl in _gvlSignatures)
+            {
+                variable = gvl.FindVariable(stName);
+                if (variable != null)
+                    return Tuple.Create(gvl.PrecompileId, variable.PrecompileId);
+            }
+            return null;
+        }
+
+        /// <summary>The signature of the object (a POU's or a global variable list's), or null.</summary>
+        public PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ISignature this[Guid objectGuid]
+        {
+            get { return (PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ISignature)GetSignature(objectGuid); }
+        }
+
+        /// <summary>
+        /// The size of each variable: of its declared type (see <see cref="DeclaredTypes"/>); a user type's is that of
+        /// the variables of the signature of its name in this context, -1 when the context does not know it.
+        /// </summary>
+        public void CalculateVariableSizes(List<ISignature> signatures, List<IVariable> variables, ref List<int> sizes)
+        {
+            if (sizes == null)
+                sizes = new List<int>();
+            sizes.Clear();
+            foreach (IVariable variable in variables)
+                sizes.Add(variable == null ? -1 : SizeOf(variable.Type as ICompiledType, 0));
+        }
+
+        int SizeOf(ICompiledType type, int nDepth)
+        {
+            if (type == null || nDepth > 16)
+                return -1;
+            if (type is UserdefType userdef)
+            {
+                PrecompileSignature signature = FindSignatureByName(userdef.Name);
+                if (signature == null)
+                    return -1;
+                int nSize = 0;
+                foreach (PrecompileVariable member in signature.Variables)
+                {
+                    int nMember = SizeOf(member.Type as ICompiledType, nDepth + 1);
+                    if (nMember < 0)
+                        return -1;
+                    nSize += nMember;
+                }
+                return nSize;
+            }
+            if (type is ArrayType array)
+            {
+                int nElement = SizeOf(array.BaseType, nDepth + 1);
+                int nOfBytes = new ArrayType(array.Dimensions, new CompiledType(TypeClass.BYTE), array.ToString()).Size(null);
+                return nElement < 0 || nOfBytes < 0 ? -1 : nElement * nOfBytes;
+            }
+            return type.Size(null);
         }
 
         internal PrecompileSignature FindSignatureByObject(Guid objectGuid)
@@ -192,7 +337,7 @@ namespace PELTELOR.ElreVia.StandIn
 
         public ISignature GetSignature(Guid objectGuid)
         {
-            return FindSignatureByObject(objectGuid);
+            return (ISignature)FindSignatureByObject(objectGuid) ?? _gvlSignatures.FirstOrDefault(s => s.ObjectGuid == objectGuid);
         }
 
         public ISignature GetSignature(string stName)
@@ -200,10 +345,34 @@ namespace PELTELOR.ElreVia.StandIn
             return FindSignatureByName(stName);
         }
 
-        /// <summary>The context of the project's own POUs: no library.</summary>
+        /// <summary>The context of the project's own POUs: no library (empty).</summary>
         public string LibraryPath
         {
-            get { return null; }
+            get { return string.Empty; }
+        }
+
+        /// <summary>The context of the project's own POUs: no namespace (empty).</summary>
+        public string Namespace
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The project's own POUs are named without a namespace.</summary>
+        public bool QualifiedAccessOnly
+        {
+            get { return false; }
+        }
+
+        /// <summary>The signatures of the methods read below the object's POU.</summary>
+        public ISignature[] GetSubSignatures(Guid objectGuid)
+        {
+            return _signatures.Where(s => s.ParentObjectGuid == objectGuid && objectGuid != Guid.Empty).ToArray();
+        }
+
+        /// <summary>The stand-in precompiler makes no statement trees: null.</summary>
+        public ICompiledPOU GetCompiledPOU(Guid objectGuid)
+        {
+            return null;
         }
 
         /// <summary>The variables of the signature that the type of the variable named by the path is (an instance of a function block).</summary>
@@ -244,12 +413,13 @@ namespace PELTELOR.ElreVia.StandIn
             return _signatures.Count == 0;
         }
 
+        /// <summary>The signatures of the POUs and of the global variable lists.</summary>
         public ISignature[] AllSignatures
         {
-            get { return _signatures.ToArray(); }
+            get { return _signatures.Concat(_gvlSignatures).ToArray(); }
         }
 
-        /// <summary>The stand-in precompiler reads no methods or actions: the signatures themselves.</summary>
+        /// <summary>All signatures (of the POUs, their methods and the global variable lists).</summary>
         public ISignature[] GetAllSignaturesFlat()
         {
             return AllSignatures;
@@ -266,10 +436,10 @@ namespace PELTELOR.ElreVia.StandIn
             return new ISignature[0];
         }
 
-        /// <summary>The stand-in precompiler reads POUs only, no global variable lists.</summary>
+        /// <summary>The global variable lists (a signature each, named as the list, with its variables).</summary>
         public ISignature[] GVLSignatures
         {
-            get { return new ISignature[0]; }
+            get { return _gvlSignatures.ToArray(); }
         }
     }
 }

@@ -43,27 +43,71 @@ namespace PELTELOR.ElreVia.StandIn
 
         public string Path { get; set; }
 
-        /// <summary>The stand-in identifies a project by the path it was created or opened with.</summary>
+        /// <summary>The stand-in identifies a project by the path it was created or opened with, unless an id is set.</summary>
         public string Id
         {
-            get { return Path; }
+            get { return _stId ?? Path; }
+            set { _stId = value; }
+        }
+
+        string _stId;
+
+        System.Collections.Generic.List<System.Guid> _attributes = new System.Collections.Generic.List<System.Guid>();
+
+        internal void SetAttributes(System.Guid[] attributes)
+        {
+            _attributes = new System.Collections.Generic.List<System.Guid>(attributes);
+        }
+
+        /// <summary>The attributes the project was created or opened with (Primary as it is now).</summary>
+        public System.Guid[] Attributes
+        {
+            get
+            {
+                var attributes = new System.Collections.Generic.List<System.Guid>(_attributes);
+                attributes.Remove(ProjectAttributes.Primary);
+                if (Primary)
+                    attributes.Add(ProjectAttributes.Primary);
+                return attributes.ToArray();
+            }
         }
 
         public bool Primary { get; internal set; }
 
-        /// <summary>A project is a library when its file is a library file (*.library).</summary>
+        /// <summary>A project is a library when it was opened as one or its file is a library file (*.library).</summary>
         public bool Library
         {
-            get { return Path != null && Path.EndsWith(".library", System.StringComparison.OrdinalIgnoreCase); }
+            get { return _attributes.Contains(ProjectAttributes.Library) || (Path != null && Path.EndsWith(".library", System.StringComparison.OrdinalIgnoreCase)); }
         }
 
-        /// <summary>No application is made active in the stand-in (no online or compile state).</summary>
-        public System.Guid ActiveApplication { get; set; }
+        System.Guid _activeApplication;
 
-        /// <summary>The project's attributes: Primary as set; the stand-in's projects provide no language model of their own.</summary>
-        public bool HasAttribute(ProjectAttributes attribute)
+        /// <summary>The application set active (Guid.Empty: none); a change raises ActiveApplicationChanged.</summary>
+        public System.Guid ActiveApplication
         {
-            return attribute == ProjectAttributes.Primary && Primary;
+            get { return _activeApplication; }
+            set
+            {
+                if (value == _activeApplication)
+                    return;
+                _activeApplication = value;
+                ActiveApplicationChanged?.Invoke(this);
+            }
+        }
+
+        public event ActiveApplicationChangedEventHandler ActiveApplicationChanged;
+
+        public event ProjectDirtyEventHandler DirtyChanged;
+
+        internal void RaiseDirtyChanged()
+        {
+            DirtyChanged?.Invoke(this);
+        }
+
+        /// <summary>The project's attributes: Primary as it is now; the others as the project was created or opened with.</summary>
+        public bool HasAttribute(System.Guid attribute)
+        {
+            return attribute == ProjectAttributes.Primary ? Primary : System.Array.IndexOf(Attributes, attribute) >= 0;
         }
     }
 }

@@ -18,5 +18,10 @@ namespace PELTELOR.ElreVia.StandIn
             bExcluded = false;
             return bExcluded;
         }
+
+        /// <summary>The stand-in keeps no language model of objects between calls (it precompiles when asked): nothing to update.</summary>
+        public void UpdateLanguageModel(Core.Objects.IMetaObject metaObject, bool bRecursive)
+        {
+        }
     }
 }

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The structure of one project of the stand-in object manager; tells the changes the manager makes.</summary>
-    internal class ProjectStructure : IProjectStructure6, IProjectStructure2, IStructuredView2
+    internal class ProjectStructure : IProjectStructure9, IStructuredView2
     {
         readonly ObjectManager _manager;
         readonly int _nProjectHandle;
@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.StandIn
             _nProjectHandle = nProjectHandle;
         }
 
-        public event PSChangedEventHandler Changed;
+        public event System.EventHandler<PSChangedEventArgs> Changed;
 
         public int ProjectHandle
         {
@@ -31,6 +31,12 @@ namespace PELTELOR.ElreVia.StandIn
             return _manager.GetAllObjects(_nProjectHandle)
                 .Where(g => _manager.GetMetaObjectStub(_nProjectHandle, g).ParentObjectGuid == Guid.Empty)
                 .Select(g => (IPSNode)new PSNode(_manager, _nProjectHandle, g)).ToArray();
+        }
+
+        /// <summary>Every object of the project as a node, at any depth.</summary>
+        public IPSNode[] GetAllNodes()
+        {
+            return _manager.GetAllObjects(_nProjectHandle).Select(g => (IPSNode)new PSNode(_manager, _nProjectHandle, g)).ToArray();
         }
 
         public ISVNode GetNode(Guid objectGuid)
@@ -59,10 +65,16 @@ namespace PELTELOR.ElreVia.StandIn
 
         internal void RaiseChanged(PSChangeAction action, Guid objectGuid)
         {
+            RaiseChanged(action, objectGuid, null);
+        }
+
+        /// <summary>Raises the change; <paramref name="removed"/>: the stub of a removed object (its node still tells its type and name).</summary>
+        internal void RaiseChanged(PSChangeAction action, Guid objectGuid, IMetaObjectStub removed)
+        {
             // Each change of the stand-in is a transaction of its own.
             DateTime now = DateTime.UtcNow;
             LastChange = now > LastChange ? now : LastChange.AddTicks(1);
-            PSNode node = new PSNode(_manager, _nProjectHandle, objectGuid);
+            PSNode node = removed == null ? new PSNode(_manager, _nProjectHandle, objectGuid) : new PSNode(_manager, _nProjectHandle, objectGuid, removed);
             PSChangedEventArgs e = new PSChangedEventArgs(new IPSChange[] { new PSChange(action, node) });
             Changed?.Invoke(this, e);
             TransactionCompleted?.Invoke(this, e);
@@ -81,6 +93,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event PSChangedEventHandler TransactionCompleted;
 
+        /// <summary>Each change of the stand-in is a transaction of its own that always completes: never raised.</summary>
+        public event PSQueryRollbackEventHandler QueryRollback { add { } remove { } }
+
         public event SVNodeEventHandler NodeAdded;
 
         public event SVNodeEventHandler NodeRemoved;
@@ -97,6 +112,13 @@ namespace PELTELOR.ElreVia.StandIn
         public ISVNode[] Children
         {
             get { return GetNodes().Cast<ISVNode>().ToArray(); }
+        }
+
+        public void Remove(ISVNode[] nodes)
+        {
+            foreach (ISVNode node in nodes)
+                if (node != null && _manager.ExistsObject(_nProjectHandle, node.ObjectGuid))
+                    _manager.RemoveObject(_nProjectHandle, node.ObjectGuid);
         }
 
         public void RemoveNodes(IPSNode[] nodes)
@@ -167,7 +189,53 @@ namespace PELTELOR.ElreVia.StandIn
                 WriteObject(writer, child, true);
         }
 
-        void Paste(Stream stream, Guid parentGuid, Guid beforeGuid, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
+        /// <summary>Whether the stream, from its position on, holds the stand-in's copy format (the position is kept).</summary>
+        public bool CanPasteFromStream(Stream stream)
+        {
+            if (stream == null || !stream.CanRead || !stream.CanSeek || stream.Length - stream.Position < sizeof(int))
+                return false;
+            long lPosition = stream.Position;
+            try
+            {
+                BinaryReader reader = new BinaryReader(stream);
+                int nCount = reader.ReadInt32();
+                if (nCount < 0)
+                    return false;
+                for (int i = 0; i < nCount; i++)
+                    SkipObject(reader);
+                return true;
+            }
+            catch (Exception ex) when (ex is EndOfStreamException || ex is IOException || ex is ArgumentException || ex is InvalidOperationException || ex is NotSupportedException || ex is InvalidCastException)
+            {
+                return false;
+            }
+            finally
+            {
+                stream.Position = lPosition;
+            }
+        }
+
+        public void PasteFromStream(Stream stream, EventHandler<PSPasteEventArgs> pasted, EventHandler<PSPasteConflictEventArgs> conflict)
+        {
+            Paste(stream, Guid.Empty, Guid.Empty, null, pasted, conflict);
+        }
+
+        void SkipObject(BinaryReader reader)
+        {
+            if (!reader.ReadBoolean())
+                return;
+            reader.ReadBytes(16);
+            reader.ReadString();
+            BinaryArchive.ReadValue(reader);
+            int nChildren = reader.ReadInt32();
+            if (nChildren < 0)
+                throw new InvalidOperationException("Not a stream of copied objects.");
+            for (int i = 0; i < nChildren; i++)
+                SkipObject(reader);
+        }
+
+        internal void Paste(Stream stream, Guid parentGuid, Guid beforeGuid, EventHandler<StructuredViewPasteSkipEventArgs> skipped,
+            EventHandler<PSPasteEventArgs> pasted = null, EventHandler<PSPasteConflictEventArgs> conflict = null)
         {
             BinaryReader reader = new BinaryReader(stream);
             int nIndex = -1;
@@ -176,12 +244,13 @@ namespace PELTELOR.ElreVia.StandIn
             int nCount = reader.ReadInt32();
             bool bParentExists = parentGuid == Guid.Empty || _manager.ExistsObject(_nProjectHandle, parentGuid);
             for (int i = 0; i < nCount; i++)
-                if (ReadObject(reader, bParentExists ? parentGuid : (Guid?)null, nIndex, skipped) != Guid.Empty && nIndex >= 0)
+                if (ReadObject(reader, bParentExists ? parentGuid : (Guid?)null, nIndex, skipped, pasted, conflict) != Guid.Empty && nIndex >= 0)
                     nIndex++;
         }
 
         /// <summary>Adds a copy of the object (a new guid; the name made unique below the parent; parent null: skipped). Guid.Empty: skipped.</summary>
-        Guid ReadObject(BinaryReader reader, Guid? parentGuid, int nIndex, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
+        Guid ReadObject(BinaryReader reader, Guid? parentGuid, int nIndex, EventHandler<StructuredViewPasteSkipEventArgs> skipped,
+            EventHandler<PSPasteEventArgs> pasted = null, EventHandler<PSPasteConflictEventArgs> conflict = null)
         {
             if (!reader.ReadBoolean())
                 return Guid.Empty;
@@ -192,14 +261,18 @@ namespace PELTELOR.ElreVia.StandIn
             if (obj != null && parentGuid.HasValue)
             {
                 Guid conflicting;
+                string stOriginalName = stName;
                 stName = _manager.GetUniqueName(_nProjectHandle, parentGuid.Value, Guid.Empty, stName, out conflicting);
+                if (conflicting != Guid.Empty)
+                    conflict?.Invoke(this, new PSPasteConflictEventArgs(stOriginalName, conflicting));
                 newGuid = _manager.AddObject(_nProjectHandle, parentGuid.Value, Guid.NewGuid(), obj, stName, nIndex);
+                pasted?.Invoke(this, new PSPasteEventArgs(newGuid, parentGuid.Value == Guid.Empty ? null : FindNode(parentGuid.Value, true)));
             }
             else
                 skipped?.Invoke(this, new StructuredViewPasteSkipEventArgs(sourceGuid));
             int nChildren = reader.ReadInt32();
             for (int i = 0; i < nChildren; i++)
-                ReadObject(reader, newGuid == Guid.Empty ? (Guid?)null : newGuid, -1, skipped);
+                ReadObject(reader, newGuid == Guid.Empty ? (Guid?)null : newGuid, -1, skipped, pasted, conflict);
             return newGuid;
         }
 

@@ -38,5 +38,15 @@ namespace PELTELOR.ElreVia.StandIn
                 return stream == null ? null : new Icon(stream);
             }
         }
+
+        public Bitmap GetBitmap(Type type, string stResourceName)
+        {
+            if (type == null)
+                throw new ArgumentNullException("type");
+            using (Stream stream = type.Assembly.GetManifestResourceStream(stResourceName))
+            {
+                return stream == null ? null : new Bitmap(stream);
+            }
+        }
     }
 }

@@ -4,9 +4,9 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
-    /// The structured text scanner of the stand-in host. It knows the token types that the parts ask
-    /// for (the end of the text, identifiers); white space before a token is skipped. Key words are
-    /// not told apart from identifiers.
+    /// The structured text scanner of the stand-in host: identifiers, key words and operators (both as operator
+    /// tokens with their codes), literals and direct addresses; white space, comments and pragmas before a token are
+    /// skipped.
     /// </summary>
     internal class Scanner : IScanner
     {
@@ -36,13 +36,26 @@ namespace PELTELOR.ElreVia.StandIn
             public int Length { get; }
         }
 
-        readonly string _stText;
+        string _stText;
         int _nPosition;
 
         public Scanner(string stText)
         {
             _stText = stText ?? string.Empty;
             CurrentToken = new Token(TokenType.Undefined, 0);
+        }
+
+        public void Initialize(string stText)
+        {
+            _stText = stText ?? string.Empty;
+            _nPosition = 0;
+            CurrentToken = new Token(TokenType.Undefined, 0);
+        }
+
+        /// <summary>The text scanned.</summary>
+        public override string ToString()
+        {
+            return _stText;
         }
 
         /// <summary>The token read last by either scanner.</summary>
@@ -65,40 +78,73 @@ namespace PELTELOR.ElreVia.StandIn
         public bool AllowMultipleUnderlines { get; set; }
 
         /// <summary>
-        /// An identifier is a letter or underscore followed by letters, digits and underscores (two
-        /// underscores in a row only with AllowMultipleUnderlines); any other character is an Error token.
+        /// The next token: an identifier (a letter or underscore followed by letters, digits and underscores; two
+        /// underscores in a row only with AllowMultipleUnderlines, else it is an Error token), a key word or operator
+        /// (an Operator token: GetOperator gives its code), TRUE or FALSE (Boolean), a literal, a direct address; Eof at
+        /// the end of the text.
         /// </summary>
         public TokenType GetNext(out IToken token)
         {
-            while (_nPosition < _stText.Length && char.IsWhiteSpace(_stText[_nPosition]))
-                _nPosition++;
-            int nOffset = _nPosition;
-            if (nOffset >= _stText.Length)
+            while (_nPosition < _stText.Length)
             {
-                token = CurrentToken = new Token(TokenType.Eof, nOffset);
-                return TokenType.Eof;
+                StLexer.Lexeme lexeme = StLexer.Next(_stText, _nPosition, false);
+                _nPosition += System.Math.Max(1, lexeme.Length);
+                TokenType type;
+                switch (lexeme.ScanType)
+                {
+                    case TokenType.Whitespace:
+                    case TokenType.Comment:
+                    case TokenType.PragmaBegin:
+                        continue;
+                    case TokenType.Identifier:
+                        if (lexeme.LineType == TokenType.DirectVariableAbsolute)
+                            type = TokenType.DirectVariable;
+                        else if (!AllowMultipleUnderlines && _stText.IndexOf("__", lexeme.Offset, lexeme.Length, System.StringComparison.Ordinal) >= 0)
+                            type = TokenType.Error;
+                        else
+                            type = TokenType.Identifier;
+                        break;
+                    case TokenType.Keyword:
+                        type = lexeme.LineType == TokenType.Boolean ? TokenType.Boolean : lexeme.Operator != Operator.Invalid ? TokenType.Operator : TokenType.Keyword;
+                        break;
+                    case TokenType.Operator:
+                        type = TokenType.Operator;
+                        break;
+                    case TokenType.InvalidToken:
+                        type = TokenType.Error;
+                        break;
+                    default:
+                        // a literal, as the line scanner tells it (e.g. a WSTRING literal apart from a STRING literal)
+                        type = lexeme.LineType;
+                        break;
+                }
+                token = CurrentToken = new Token(type, lexeme.Offset, lexeme.Length);
+                return type;
             }
-            char c = _stText[nOffset];
-            if (!char.IsLetter(c) && c != '_')
-            {
-                _nPosition++;
-                token = CurrentToken = new Token(TokenType.Error, nOffset, 1);
-                return TokenType.Error;
-            }
-            int nEnd = nOffset + 1;
-            while (nEnd < _stText.Length && (char.IsLetterOrDigit(_stText[nEnd]) || _stText[nEnd] == '_'))
-            {
-                if (!AllowMultipleUnderlines && _stText[nEnd] == '_' && _stText[nEnd - 1] == '_')
-                    break;
-                nEnd++;
-            }
-            _nPosition = nEnd;
-            token = CurrentToken = new Token(TokenType.Identifier, nOffset, nEnd - nOffset);
-            return TokenType.Identifier;
+            token = CurrentToken = new Token(TokenType.Eof, _stText.Length);
+            return TokenType.Eof;
         }
 
+        /// <summary>
+        /// Whether the next token is of the type: for Eof, whether only white space is left (its offset); for another type,
+        /// the length of the next token when it is of that type (read on when asked to consume it); -1 and no token when not.
+        /// </summary>
         public int Match(TokenType type, bool bConsume, out IToken token)
         {
+            if (type != TokenType.Eof)
+            {
+                int nSaved = _nPosition;
+                IToken savedCurrent = CurrentToken;
+                IToken next;
+                bool bMatch = GetNext(out next) == type;
+                if (!bMatch || !bConsume)
+                {
+                    _nPosition = nSaved;
+                    CurrentToken = savedCurrent;
+                }
+                token = bMatch ? next : null;
+                return bMatch ? next.Length : -1;
+            }
             int nOffset = _nPosition;
             while (nOffset < _stText.Length && char.IsWhiteSpace(_stText[nOffset]))
                 nOffset++;
@@ -113,21 +159,19 @@ namespace PELTELOR.ElreVia.StandIn
 
         #region The full structured text scanner (keywords, operators, literals, comments), read with GetNext(ref token)
 
-        int _nFullPosition;
-
-        /// <summary>Where the full scanner goes on (after the last token it read).</summary>
+        /// <summary>Where scanning goes on (after the last token read).</summary>
         public int SourceOffset
         {
-            get { return _nFullPosition; }
+            get { return _nPosition; }
         }
 
         /// <summary>The next token of the full scanner (white space skipped); Eof at the end of the text.</summary>
         internal TokenType GetNextToken(ref IToken token)
         {
-            while (_nFullPosition < _stText.Length)
+            while (_nPosition < _stText.Length)
             {
-                StLexer.Lexeme lexeme = StLexer.Next(_stText, _nFullPosition, false);
-                _nFullPosition += System.Math.Max(1, lexeme.Length);
+                StLexer.Lexeme lexeme = StLexer.Next(_stText, _nPosition, false);
+                _nPosition += System.Math.Max(1, lexeme.Length);
                 if (lexeme.ScanType == TokenType.Whitespace)
                     continue;
                 token = CurrentToken = new Token(lexeme.ScanType, lexeme.Offset, lexeme.Length);
@@ -135,6 +179,21 @@ namespace PELTELOR.ElreVia.StandIn
             }
             token = CurrentToken = new Token(TokenType.Eof, _stText.Length, 0);
             return TokenType.Eof;
+        }
+
+        /// <summary>The identifier the token stands for: its text.</summary>
+        public string GetIdentifier(IToken token)
+        {
+            return token == null ? null : GetTokenText(token);
+        }
+
+        /// <summary>Scanning goes on after the token (the next token read is the one after it).</summary>
+        public void SetPosition(IToken token)
+        {
+            if (token == null)
+                throw new System.ArgumentNullException("token");
+            _nPosition = System.Math.Min(_stText.Length, token.SourceOffset + token.Length);
+            CurrentToken = token;
         }
 
         public string GetTokenText(IToken token)
@@ -150,6 +209,13 @@ namespace PELTELOR.ElreVia.StandIn
         public string GetOperatorText(Operator op)
         {
             return StLexer.TextOf(op);
+        }
+
+        /// <summary>The operator's text in upper case (<paramref name="bUpperCase"/>) or as the scanner knows it; null when it has none.</summary>
+        public string GetOperatorText(Operator op, bool bUpperCase)
+        {
+            string stText = StLexer.TextOf(op);
+            return stText != null && bUpperCase ? stText.ToUpperInvariant() : stText;
         }
 
         public Operator StrToOpr(string stText)

@@ -79,6 +79,13 @@ namespace PELTELOR.ElreVia.StandIn
                 return value;
             }
 
+            public byte ReadByte()
+            {
+                if (_nEnd - _nPos < 1)
+                    throw new InvalidOperationException(string.Format("Tag 0x{0:x} holds no more data.", TagId));
+                return _content[_nPos++];
+            }
+
             public byte[] ReadBytes()
             {
                 var data = new byte[_nEnd - _nPos];

@@ -15,6 +15,19 @@ namespace PELTELOR.ElreVia.StandIn
     {
         public Version CurrentVersion { get; set; }
 
+        /// <summary>Makes the newest available version the current one (none is installed here: nothing changes).</summary>
+        public void SetNewestVersion()
+        {
+            Version newest = null;
+            foreach (Version version in AvailableVersions)
+            {
+                if (newest == null || version > newest)
+                    newest = version;
+            }
+            if (newest != null)
+                CurrentVersion = newest;
+        }
+
         /// <summary>The stand-in installs no SoftMotion package: no version.</summary>
         public Version[] AvailableVersions
         {

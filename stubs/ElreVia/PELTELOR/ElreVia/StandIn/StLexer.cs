@@ -47,10 +47,55 @@ namespace PELTELOR.ElreVia.StandIn
             { ":=", Operator.assign }, { "+", Operator.Plus }, { "-", Operator.Minus }, { "*", Operator.Times }, { "/", Operator.Divide },
             { "=", Operator.Equal }, { "<>", Operator.NotEqual }, { "<", Operator.Less }, { ">", Operator.Greater },
             { "<=", Operator.LessEqual }, { ">=", Operator.GreaterEqual }, { ".", Operator.Access },
-            { "CASE", Operator.kwCASE }, { "OF", Operator.kwOF }, { "ELSE", Operator.kwELSE }, { "END_CASE", Operator.kwEND_CASE }
+            { "CASE", Operator.kwCASE }, { "OF", Operator.kwOF }, { "ELSE", Operator.kwELSE }, { "END_CASE", Operator.kwEND_CASE },
+            // operators of the language the input assistant offers, and the symbols of the declarations (their codes)
+            { "**", Operator.EXPT }, { "ADR", Operator.ADR }, { "MIN", Operator.MIN }, { "MAX", Operator.MAX }, { "LIMIT", Operator.LIMIT },
+            { "MUX", Operator.MUX }, { "SEL", Operator.SEL }, { "SHL", Operator.SHL }, { "SHR", Operator.SHR }, { "ROL", Operator.ROL },
+            { "ROR", Operator.ROR }, { "ABS", Operator.ABS }, { "SQRT", Operator.SQRT },
+            { ":", Operator.Colon }, { ",", Operator.Comma }, { ";", Operator.EOp_Semicolon }, { "[", Operator.EOp_Index_Start },
+            { "]", Operator.EOp_Index_End }, { "(", Operator.ESym_Paren_O }, { ")", Operator.ESym_Paren_C }, { "..", Operator.EOp_Long_Dot },
+            { "#", Operator.Hash }
         };
 
-        static readonly Operator[] s_dataTypes = { Operator.Bool, Operator.Int, Operator.DInt, Operator.UInt, Operator.Long, Operator.Real, Operator.String, Operator.Time, Operator.Word };
+        /// <summary>The operators (words and symbols of expressions) the language offers, in the order listed.</summary>
+        static readonly string[] s_languageOperators =
+        {
+            "AND", "OR", "XOR", "NOT", "MOD", "+", "-", "*", "/", "**", "=", "<>", "<", ">", "<=", ">=", ":=",
+            "ADR", "MIN", "MAX", "LIMIT", "MUX", "SEL", "SHL", "SHR", "ROL", "ROR", "ABS", "SQRT"
+        };
+
+        /// <summary>The key words that have an operator code of their own (the others are numbered after their place in the list of key words).</summary>
+        static readonly Dictionary<string, Operator> s_keywordOperators = new Dictionary<string, Operator>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "PROGRAM", Operator.PROGRAM }, { "FUNCTION", Operator.FUNCTION }, { "FUNCTION_BLOCK", Operator.FB }, { "METHOD", Operator.METHOD },
+            { "ACTION", Operator.ACTION }, { "PROPERTY", Operator.KProperty }, { "INTERFACE", Operator.KInterfaceDecl }, { "TYPE", Operator.KTypeDecl },
+            { "VAR", Operator.VAR }, { "VAR_INPUT", Operator.VarInputBegin }, { "VAR_OUTPUT", Operator.VarOutputBegin },
+            { "VAR_IN_OUT", Operator.VarInputOutputBegin }, { "VAR_GLOBAL", Operator.VarGlobalBegin }, { "VAR_TEMP", Operator.VarTempBegin },
+            { "VAR_STAT", Operator.VarStaticBegin }, { "VAR_EXTERNAL", Operator.VarExternalBegin }, { "VAR_CONFIG", Operator.VarConfigBegin },
+            { "END_VAR", Operator.VarEnd }, { "CONSTANT", Operator.VarConstantBegin }, { "RETAIN", Operator.VarRetainBegin },
+            { "PERSISTENT", Operator.VarPersistentBegin }, { "AT", Operator.At }, { "STRUCT", Operator.ETok_StType },
+            { "END_STRUCT", Operator.ETok_EndStType }, { "UNION", Operator.ETok_UnionType }, { "END_UNION", Operator.ETok_EndUnionType },
+            { "END_TYPE", Operator.ETok_EndType }, { "EXTENDS", Operator.ETok_Extends }, { "IMPLEMENTS", Operator.ETok_Implements },
+            { "ARRAY", Operator.ETok_Array }, { "REFERENCE", Operator.ETok_Reference }, { "TO", Operator.ETok_To },
+            { "WSTRING", Operator.ETok_String_Int }, { "PUBLIC", Operator.ETok_Public }, { "PRIVATE", Operator.ETok_Private },
+            { "PROTECTED", Operator.ETok_Protected }, { "INTERNAL", Operator.ETok_Internal }, { "FINAL", Operator.ETok_Final },
+            { "RETURN", Operator.Return }, { "__TRY", Operator.__TRY }, { "__NEW", Operator.__NEW }, { "__DELETE", Operator.__DELETE }
+        };
+
+        /// <summary>The texts of kinds of POU that no key word names with that code (e.g. a global variable list).</summary>
+        static readonly Dictionary<Operator, string> s_pouKinds = new Dictionary<Operator, string> { { Operator.GVL, "VAR_GLOBAL" } };
+
+        /// <summary>Key words without a code of their own are numbered from here, after their place in the list of key words.</summary>
+        const int FIRST_NUMBERED_KEYWORD = 40000;
+
+        /// <summary>The elementary types; those without a code of their own are numbered from here, after their place in this list.</summary>
+        static readonly string[] s_elementaryTypes =
+        {
+            "BOOL", "BYTE", "WORD", "DWORD", "LWORD", "SINT", "USINT", "INT", "UINT", "DINT", "UDINT", "LINT", "ULINT",
+            "REAL", "LREAL", "STRING", "WSTRING", "TIME", "LTIME", "DATE", "TIME_OF_DAY", "TOD", "DATE_AND_TIME", "DT", "BIT"
+        };
+
+        const int FIRST_NUMBERED_TYPE = 41000;
 
         static readonly string[] s_conversionOperators = { "BOOL_TO_INT", "INT_TO_BOOL", "INT_TO_REAL", "REAL_TO_INT", "INT_TO_STRING", "STRING_TO_INT", "DINT_TO_REAL", "REAL_TO_DINT" };
 
@@ -61,11 +106,21 @@ namespace PELTELOR.ElreVia.StandIn
             return Array.IndexOf(s_keywords, stWord.ToUpperInvariant()) >= 0;
         }
 
-        /// <summary>The operator code of a word or symbol; Invalid when it is none.</summary>
+        /// <summary>The operator code of a word or symbol (an operator, a key word, an elementary type); Invalid when it is none.</summary>
         internal static Operator OperatorOf(string stText)
         {
+            if (stText == null)
+                return Operator.Invalid;
             Operator op;
-            return stText != null && s_operators.TryGetValue(stText, out op) ? op : Operator.Invalid;
+            if (s_operators.TryGetValue(stText, out op) || s_keywordOperators.TryGetValue(stText, out op))
+                return op;
+            int nKeyword = Array.IndexOf(s_keywords, stText.ToUpperInvariant());
+            if (nKeyword >= 0)
+                return (Operator)(FIRST_NUMBERED_KEYWORD + nKeyword);
+            if (stText.ToUpperInvariant() == "BIT")
+                return Operator.BIT;
+            int nType = Array.IndexOf(s_elementaryTypes, stText.ToUpperInvariant());
+            return nType >= 0 ? (Operator)(FIRST_NUMBERED_TYPE + nType) : Operator.Invalid;
         }
 
         /// <summary>The text of an operator code; null when it has none.</summary>
@@ -74,27 +129,54 @@ namespace PELTELOR.ElreVia.StandIn
             foreach (KeyValuePair<string, Operator> pair in s_operators)
                 if (pair.Value == op)
                     return pair.Key;
-            return null;
+            foreach (KeyValuePair<string, Operator> pair in s_keywordOperators)
+                if (pair.Value == op)
+                    return pair.Key;
+            string stKind;
+            if (s_pouKinds.TryGetValue(op, out stKind))
+                return stKind;
+            if (op == Operator.BIT)
+                return "BIT";
+            int nKeyword = (int)op - FIRST_NUMBERED_KEYWORD;
+            if (nKeyword >= 0 && nKeyword < s_keywords.Length)
+                return s_keywords[nKeyword];
+            int nType = (int)op - FIRST_NUMBERED_TYPE;
+            return nType >= 0 && nType < s_elementaryTypes.Length ? s_elementaryTypes[nType] : null;
         }
 
-        /// <summary>The word operators (keywords the language treats as operators), for the keyword lists.</summary>
+        /// <summary>The operators of expressions (words and symbols), for the operator lists.</summary>
         internal static Operator[] GetOperators()
         {
             List<Operator> ops = new List<Operator>();
-            foreach (KeyValuePair<string, Operator> pair in s_operators)
-                if (!ops.Contains(pair.Value))
-                    ops.Add(pair.Value);
+            foreach (string stOperator in s_languageOperators)
+                ops.Add(OperatorOf(stOperator));
             return ops.ToArray();
         }
 
+        /// <summary>The key words (each with its code), in the order of the list of key words.</summary>
         internal static Operator[] GetKeywordOperators()
         {
-            return new[] { Operator.kwCASE, Operator.kwOF, Operator.kwELSE, Operator.kwEND_CASE };
+            List<Operator> ops = new List<Operator>();
+            foreach (string stKeyword in s_keywords)
+            {
+                Operator op = OperatorOf(stKeyword);
+                if (!ops.Contains(op))
+                    ops.Add(op);
+            }
+            return ops.ToArray();
         }
 
+        /// <summary>The elementary types (each with its code).</summary>
         internal static Operator[] GetDataTypes()
         {
-            return (Operator[])s_dataTypes.Clone();
+            List<Operator> ops = new List<Operator>();
+            foreach (string stType in s_elementaryTypes)
+            {
+                Operator op = OperatorOf(stType);
+                if (!ops.Contains(op))
+                    ops.Add(op);
+            }
+            return ops.ToArray();
         }
 
         internal static string[] GetConversionOperators()
@@ -241,11 +323,13 @@ namespace PELTELOR.ElreVia.StandIn
                     type = TokenType.TimeOfDay;
                     break;
                 default:
-                    // a typed number (e.g. INT#5, 16#FF) or an enumeration value (E_Color#Red)
-                    type = char.IsDigit(s[nHash + 1 < s.Length ? nHash + 1 : nHash]) ? TokenType.Integer : TokenType.Identifier;
+                    // a typed number (e.g. INT#5, 16#FF, REAL#1.5) or an enumeration value (E_Color#Red)
+                    type = char.IsDigit(s[nHash + 1 < s.Length ? nHash + 1 : nHash]) || s[nHash + 1 < s.Length ? nHash + 1 : nHash] == '-' ? TokenType.Integer : TokenType.Identifier;
+                    if (type == TokenType.Integer && (stPrefix == "REAL" || stPrefix == "LREAL" || s.IndexOf('.', nHash, i - nHash) >= 0))
+                        type = TokenType.Real;
                     break;
             }
-            return Make(lx, i, type, type == TokenType.Integer ? TokenType.IntConstant : TokenType.Identifier);
+            return Make(lx, i, type, type == TokenType.Integer ? TokenType.IntConstant : type == TokenType.Real ? TokenType.RealConstant : TokenType.Identifier);
         }
 
         static Lexeme Make(Lexeme lx, int nEnd, TokenType lineType, TokenType scanType)

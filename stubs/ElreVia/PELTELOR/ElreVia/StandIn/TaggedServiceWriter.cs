@@ -147,6 +147,11 @@ namespace PELTELOR.ElreVia.StandIn
                 Write(BitConverter.GetBytes(value));
             }
 
+            public void Write(ushort value)
+            {
+                Write(BitConverter.GetBytes(value));
+            }
+
             public void Write(byte[] data)
             {
                 _data.Write(data, 0, data.Length);

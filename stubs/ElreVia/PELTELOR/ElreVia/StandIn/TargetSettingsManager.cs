@@ -46,6 +46,11 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        /// <summary>The stand-in keeps the target settings its callers set, in memory; it reads none from the descriptions, so there is nothing to read again.</summary>
+        public void Reload()
+        {
+        }
+
         static string Key(IDeviceIdentification deviceId)
         {
             return deviceId.Type + "|" + deviceId.Id + "|" + deviceId.Version;

@@ -16,9 +16,27 @@ namespace PELTELOR.ElreVia.StandIn
         readonly List<KeyValuePair<long, string>> _lines = new List<KeyValuePair<long, string>>();
         long _nNextId = 1;
 
+        PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator _idGenerator;
+
+        /// <summary>New line ids come from the generator from now on (the ids of the object the document is part of).</summary>
+        public void SetUniqueIdGenerator(PELTELOR.ElreVia.Core.Objects.IUniqueIdGenerator idGenerator)
+        {
+            _idGenerator = idGenerator;
+        }
+
+        long NextLineId()
+        {
+            if (_idGenerator == null)
+                return _nNextId++;
+            long nId = _idGenerator.GetNext(true);
+            while (FindLineById(nId) >= 0)
+                nId = _idGenerator.GetNext(true);
+            return nId;
+        }
+
         public TextDocument()
         {
-            _lines.Add(new KeyValuePair<long, string>(_nNextId++, string.Empty));
+            _lines.Add(new KeyValuePair<long, string>(NextLineId(), string.Empty));
         }
 
         public string Text
@@ -108,7 +126,7 @@ namespace PELTELOR.ElreVia.StandIn
             string[] newLines = stOld.Remove(nOffset - nStart, nLength).Insert(nOffset - nStart, stNew).Split('\n');
             long nFirstId = _lines[nFirst].Key;
             _lines.RemoveRange(nFirst, nLast - nFirst + 1);
-            _lines.InsertRange(nFirst, newLines.Select((l, i) => new KeyValuePair<long, string>(i == 0 ? nFirstId : _nNextId++, l)));
+            _lines.InsertRange(nFirst, newLines.Select((l, i) => new KeyValuePair<long, string>(i == 0 ? nFirstId : NextLineId(), l)));
         }
     }
 }

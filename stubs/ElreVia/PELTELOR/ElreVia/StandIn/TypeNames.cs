@@ -29,10 +29,15 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        /// <summary>The type the IEC name stands for; false when it names no elementary type.</summary>
+        /// <summary>
+        /// The type the IEC name stands for; false when it names no elementary type. The other names the enum gives an
+        /// elementary type count too: a part may write a type class as it prints (e.g. into a conversion's name).
+        /// </summary>
         public static bool TryGetClass(string stName, out TypeClass typeClass)
         {
-            return s_byName.TryGetValue(stName ?? string.Empty, out typeClass);
+            if (s_byName.TryGetValue(stName ?? string.Empty, out typeClass))
+                return true;
+            return stName != null && Enum.IsDefined(typeof(TypeClass), stName) && s_names.ContainsKey(typeClass = (TypeClass)Enum.Parse(typeof(TypeClass), stName));
         }
 
         /// <summary>The IEC name of the type (the enum name when it has none).</summary>
@@ -74,6 +79,28 @@ namespace PELTELOR.ElreVia.StandIn
         public static bool IsString(TypeClass typeClass)
         {
             return typeClass == TypeClass.STRING || typeClass == TypeClass.WSTRING;
+        }
+
+        /// <summary>The size in bytes of a value of an elementary class; 0 for a class that is no scalar (strings, user types).</summary>
+        public static int Size(TypeClass typeClass)
+        {
+            switch (typeClass)
+            {
+                case TypeClass.BOOL:
+                case TypeClass.BIT:
+                    return 1;
+                case TypeClass.REAL:
+                    return 4;
+                case TypeClass.LREAL:
+                case TypeClass.POINTER:
+                case TypeClass.LTime:
+                case TypeClass.LDATE:
+                case TypeClass.LDATEANDTIME:
+                case TypeClass.LTIMEOFDAY:
+                    return 8;
+                default:
+                    return IntegerBits(typeClass) / 8;
+            }
         }
     }
 }

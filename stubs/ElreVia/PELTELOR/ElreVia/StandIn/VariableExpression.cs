@@ -25,5 +25,16 @@ namespace PELTELOR.ElreVia.StandIn
         {
             return _stName;
         }
+
+        public string Name
+        {
+            get { return _stName; }
+        }
+
+        /// <summary>The stand-in's variables are the compiled application's (no declared IVariable): null.</summary>
+        public IVariable GetVariable(IScope scope)
+        {
+            return null;
+        }
     }
 }

@@ -80,5 +80,40 @@ namespace PELTELOR.ElreVia.StandIn
         {
             get { return new IVariable[0]; }
         }
+
+        /// <summary>The stand-in keeps the list's variables in the application (see All): no data of its own.</summary>
+        public int Size
+        {
+            get { return 0; }
+        }
+
+        public int CalleeSize
+        {
+            get { return 0; }
+        }
+
+        /// <summary>A variable list has no outputs.</summary>
+        public IVariable[] Outputs
+        {
+            get { return new IVariable[0]; }
+        }
+
+        /// <summary>The stand-in keeps the list's variables in the application (see All): null.</summary>
+        public IVariable this[string stName]
+        {
+            get { return null; }
+        }
+
+        /// <summary>A variable list has no inputs.</summary>
+        public IVariable[] AllInputs
+        {
+            get { return new IVariable[0]; }
+        }
+
+        /// <summary>A variable list has no code.</summary>
+        public IDataLocation FPDataLocation
+        {
+            get { return null; }
+        }
     }
 }

@@ -8,6 +8,19 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The frame's view factories: the loaded editor view factories, asked in turn whether they accept an object type.</summary>
     internal class ViewFactoryManager : IViewFactoryManager
     {
+        /// <summary>The view factory of that type guid, made by the component model; null when there is none.</summary>
+        public IViewFactory GetViewFactory(Guid factoryGuid)
+        {
+            try
+            {
+                return ComponentManager.Singleton.CreateInstance(factoryGuid) as IViewFactory;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         public Guid GetDefaultEditorViewFactory(Type objectType, Type[] embeddedObjectTypes)
         {
             ComponentManager.Singleton.EnsurePlugInCache();

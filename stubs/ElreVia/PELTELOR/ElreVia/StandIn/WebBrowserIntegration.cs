@@ -21,6 +21,11 @@ namespace PELTELOR.ElreVia.StandIn
             return new EmbeddedBrowser(url);
         }
 
+        public IWBIChromiumWebBrowser LaunchBrowserForWindowsForms(string url, WBIBrowserSettings settings)
+        {
+            return new EmbeddedBrowser(url);
+        }
+
         public void InvokeOnUiThreadIfRequired(Control control, Action action)
         {
             if (action == null)

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.TaskConfig
 {
     /// <summary>The POUs a task calls, in call order (implemented by the task object plug-in, 148).</summary>
-    public interface IPouObjectList
+    public interface IPouObjectList : System.Collections.IEnumerable
     {
         int Add(IPouObject pou);
 

@@ -18,5 +18,32 @@ namespace PELTELOR.ElreVia.TaskConfig
 
         /// <summary>The parameters of the freewheeling trigger.</summary>
         IParamInstanceList FreewheelingParameters { get; }
+
+        /// <summary>The name of the task.</summary>
+        string Name { get; }
+
+        /// <summary>How the task is triggered.</summary>
+        KindOfTask KindOf { get; set; }
+
+        /// <summary>The cycle time of a cyclic task, as written (e.g. "10"), in <see cref="IntervalUnit"/>.</summary>
+        string Interval { get; set; }
+
+        /// <summary>The unit of <see cref="Interval"/> ("ms", "µs", ...).</summary>
+        string IntervalUnit { get; set; }
+
+        /// <summary>The priority, as written (e.g. "1").</summary>
+        string Priority { get; set; }
+
+        /// <summary>The external event of an external-event task.</summary>
+        string ExternalEvent { get; set; }
+
+        /// <summary>The POUs the task calls, in call order.</summary>
+        IPouObjectList POUs { get; }
+
+        /// <summary>Makes a POU call of that name (not yet added to <see cref="POUs"/>).</summary>
+        IPouObject CreatePOU(string stName);
+
+        /// <summary>The task's watchdog settings (259 changes them).</summary>
+        IWatchdog Watchdog { get; }
     }
 }

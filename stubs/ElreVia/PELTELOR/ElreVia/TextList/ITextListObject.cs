@@ -11,7 +11,18 @@ namespace PELTELOR.ElreVia.TextList
 
         ITextListRow GetTextListRowAt(int nIndex);
 
-        /// <summary>The languages the list has a translation column for.</summary>
-        string[] Languages { get; }
+        /// <summary>The languages (strings) the list has a translation column for, in their order (a copy).</summary>
+        System.Collections.ArrayList Languages { get; }
+
+        /// <summary>Adds a translation column (nothing when the list has it already).</summary>
+        void AddLanguage(string stLanguage);
+
+        /// <summary>Adds a row with empty id and texts at the end.</summary>
+        void AddEmptyRow();
+
+        void RemoveRow(int nIndex);
+
+        /// <summary>Writes the languages and the rows as text (read back by ITextListObject3).</summary>
+        void Dump(System.IO.TextWriter writer);
     }
 }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.TraceObject
 {
     /// <summary>A trace object of a project.</summary>
-    public interface ITraceObject6
+    public interface ITraceObject6 : ITraceObject
     {
         ITraceRecord6 Record { get; }
     }

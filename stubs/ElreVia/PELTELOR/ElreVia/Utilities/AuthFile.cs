@@ -67,5 +67,70 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return new AuthFileStream(stPath, mode, access, share);
         }
+
+        public static void WriteAllLines(string stPath, System.Collections.Generic.IEnumerable<string> lines)
+        {
+            File.WriteAllLines(stPath, lines);
+        }
+
+        public static FileAttributes GetAttributes(string stPath)
+        {
+            return File.GetAttributes(stPath);
+        }
+
+        public static void SetAttributes(string stPath, FileAttributes attributes)
+        {
+            File.SetAttributes(stPath, attributes);
+        }
+
+        public static System.DateTime GetCreationTimeUtc(string stPath)
+        {
+            return File.GetCreationTimeUtc(stPath);
+        }
+
+        public static System.DateTime GetLastAccessTimeUtc(string stPath)
+        {
+            return File.GetLastAccessTimeUtc(stPath);
+        }
+
+        public static System.DateTime GetLastWriteTimeUtc(string stPath)
+        {
+            return File.GetLastWriteTimeUtc(stPath);
+        }
+
+        public static void SetCreationTime(string stPath, System.DateTime time)
+        {
+            File.SetCreationTime(stPath, time);
+        }
+
+        public static void SetCreationTimeUtc(string stPath, System.DateTime time)
+        {
+            File.SetCreationTimeUtc(stPath, time);
+        }
+
+        public static void SetLastAccessTime(string stPath, System.DateTime time)
+        {
+            File.SetLastAccessTime(stPath, time);
+        }
+
+        public static void SetLastAccessTimeUtc(string stPath, System.DateTime time)
+        {
+            File.SetLastAccessTimeUtc(stPath, time);
+        }
+
+        public static void SetLastWriteTime(string stPath, System.DateTime time)
+        {
+            File.SetLastWriteTime(stPath, time);
+        }
+
+        public static void SetLastWriteTimeUtc(string stPath, System.DateTime time)
+        {
+            File.SetLastWriteTimeUtc(stPath, time);
+        }
+
+        public static string[] ReadAllLines(string stPath)
+        {
+            return File.ReadAllLines(stPath);
+        }
     }
 }

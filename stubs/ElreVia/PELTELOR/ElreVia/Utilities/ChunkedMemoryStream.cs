@@ -15,5 +15,11 @@ namespace PELTELOR.ElreVia.Utilities
             : base(buffer)
         {
         }
+
+        /// <summary>A stream that reads <paramref name="nCount"/> bytes of the buffer from <paramref name="nIndex"/>.</summary>
+        public ChunkedMemoryStream(byte[] buffer, int nIndex, int nCount)
+            : base(buffer, nIndex, nCount)
+        {
+        }
     }
 }

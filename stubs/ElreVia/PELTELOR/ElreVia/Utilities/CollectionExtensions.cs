@@ -26,5 +26,14 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return (first ?? Enumerable.Empty<T>()).Concat(second ?? Enumerable.Empty<T>());
         }
+
+        /// <summary>The items in a new dictionary, keyed and valued by the selectors (a key twice throws).</summary>
+        public static LDictionary<TKey, TValue> ToLDictionary<T, TKey, TValue>(this IEnumerable<T> items, System.Func<T, TKey> keySelector, System.Func<T, TValue> valueSelector)
+        {
+            var dictionary = new LDictionary<TKey, TValue>();
+            foreach (T item in items)
+                dictionary.Add(keySelector(item), valueSelector(item));
+            return dictionary;
+        }
     }
 }

@@ -19,5 +19,11 @@ namespace PELTELOR.ElreVia.Utilities
             : base(collection)
         {
         }
+
+        /// <summary>The items that match, as the host's list.</summary>
+        public new LList<T> FindAll(System.Predicate<T> match)
+        {
+            return new LList<T>(base.FindAll(match));
+        }
     }
 }

@@ -6,7 +6,38 @@ namespace PELTELOR.ElreVia.Utilities
     /// <summary>The host's string builder: a plain wrapper of StringBuilder.</summary>
     public class LStringBuilder
     {
-        readonly StringBuilder _sb = new StringBuilder();
+        readonly StringBuilder _sb;
+
+        public LStringBuilder()
+        {
+            _sb = new StringBuilder();
+        }
+
+        /// <summary>The character at the index.</summary>
+        public char this[int nIndex]
+        {
+            get { return _sb[nIndex]; }
+            set { _sb[nIndex] = value; }
+        }
+
+        public LStringBuilder Insert(int nIndex, string stText)
+        {
+            _sb.Insert(nIndex, stText);
+            return this;
+        }
+
+        /// <summary>A builder that starts with the text.</summary>
+        public LStringBuilder(string stText)
+            : this()
+        {
+            Append(stText);
+        }
+
+        /// <summary>A builder with room for the number of characters given.</summary>
+        public LStringBuilder(int nCapacity)
+        {
+            _sb = new StringBuilder(nCapacity);
+        }
 
         public int Length
         {
@@ -45,6 +76,12 @@ namespace PELTELOR.ElreVia.Utilities
         public LStringBuilder AppendFormat(string stFormat, params object[] args)
         {
             _sb.AppendFormat(stFormat, args);
+            return this;
+        }
+
+        public LStringBuilder Remove(int nStartIndex, int nLength)
+        {
+            _sb.Remove(nStartIndex, nLength);
             return this;
         }
 

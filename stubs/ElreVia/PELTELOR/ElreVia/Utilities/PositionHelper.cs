@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Utilities
     /// </summary>
     public static class PositionHelper
     {
-        public static long CombinePosition(long nLineId, short nOffset)
+        public static long CombinePosition(this long nLineId, short nOffset)
         {
             return (nLineId << 16) | (ushort)nOffset;
         }

@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.Utilities
     public static class TextUtilities
     {
         /// <summary>Where the word around the offset starts (letters, digits, '_' and the extra characters are word characters).</summary>
-        public static int FindWordStart(string stLine, int nOffset, string stExtraWordChars)
+        public static int FindWordStart(string stLine, int nOffset, string stExtraWordChars = null)
         {
             int nStart = Math.Max(0, Math.Min(nOffset, stLine.Length));
             while (nStart > 0 && IsWordChar(stLine[nStart - 1], stExtraWordChars))
@@ -17,7 +17,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>Where the word around the offset ends.</summary>
-        public static int FindWordEnd(string stLine, int nOffset, string stExtraWordChars)
+        public static int FindWordEnd(string stLine, int nOffset, string stExtraWordChars = null)
         {
             int nEnd = Math.Max(0, Math.Min(nOffset, stLine.Length));
             while (nEnd < stLine.Length && IsWordChar(stLine[nEnd], stExtraWordChars))

@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Utilities
         }
 
         /// <summary>Calls every handler whose target is alive with the arguments; collected ones are dropped.</summary>
-        public void Invoke(object[] args)
+        public void Invoke(params object[] args)
         {
             foreach (Entry entry in _entries.ToArray())
             {

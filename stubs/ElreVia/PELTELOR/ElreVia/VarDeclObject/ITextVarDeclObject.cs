@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.TextDocument;
 namespace PELTELOR.ElreVia.VarDeclObject
 {
     /// <summary>A declaration held as text.</summary>
-    public interface ITextVarDeclObject
+    public interface ITextVarDeclObject : IVarDeclObject
     {
         ITextDocument TextDocument { get; }
     }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.VarDeclObject
 {
     /// <summary>The declaration part of an object, second version. (Members are added as parts need them.)</summary>
-    public interface IVarDeclObject2 : IVarDeclObject
+    public interface IVarDeclObject2 : IVarDeclObject, PELTELOR.ElreVia.Core.Objects.IEmbeddedObject
     {
     }
 }

@@ -8,5 +8,9 @@ namespace PELTELOR.ElreVia.VarDeclObject
     public enum VarDeclarationFlags
     {
         None = 0,
+        // Names 034 uses (added for this build).
+        Constant = 0x1,
+        Retain = 0x2,
+        Persistent = 0x4
     }
 }

@@ -10,8 +10,12 @@ namespace PELTELOR.ElreVia.VarDeclObject
         Output,
         InOut,
         Global,
+        /// <summary>The same as <see cref="Global"/> (VAR_GLOBAL).</summary>
+        VAR_GLOBAL = Global,
         Static,
         Temp,
-        External
+        External,
+        // Names 034 uses (added for this build).
+        Config
     }
 }

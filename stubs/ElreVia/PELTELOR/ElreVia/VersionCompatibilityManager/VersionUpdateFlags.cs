@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.VersionCompatibilityManager
         CompilerVersionUpdate = 4,
         LibraryVersionUpdate = 8,
         VisuProfileUpdate = 16,
+        KeepInternalLibraryReferences = 32,
         All = LibraryMgrVersionUpdate | ProjectVersionUpdate | CompilerVersionUpdate | LibraryVersionUpdate | VisuProfileUpdate
     }
 }

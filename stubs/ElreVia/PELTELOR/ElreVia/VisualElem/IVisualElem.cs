@@ -18,5 +18,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         /// <summary>What a frame shows; null for an element that is no frame.</summary>
         IFrameInformation FrameInformation { get; }
+
+        /// <summary>Places the element in its visualization (its rectangle).</summary>
+        void SetRect(int nX, int nY, int nWidth, int nHeight);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in of the host (IDE core) type IVisualObject: a plain replacement so the parts compile and run; not the real host.
-using System.Collections.Generic;
+using System.Drawing;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 
@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.VisualObject
     public interface IVisualObject : IObject
     {
         /// <summary>The elements of the visualization, in drawing order.</summary>
-        IList<IVisualElem> VisualElemList { get; }
+        IVisualElemList VisualElemList { get; }
+
+        /// <summary>The size of the visualization's page.</summary>
+        Size Size { get; }
     }
 }

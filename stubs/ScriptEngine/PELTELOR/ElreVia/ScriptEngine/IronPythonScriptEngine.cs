@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using IronPython.Runtime;
 using IronPython.Runtime.Types;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
 
 namespace PELTELOR.ElreVia.ScriptEngine
 {
@@ -84,6 +85,39 @@ namespace PELTELOR.ElreVia.ScriptEngine
         public IList<object> CreatePythonTuple(IEnumerable<object> items)
         {
             return new PythonTuple(items.ToArray());
+        }
+
+        public IList<object> CreatePythonList()
+        {
+            return new PythonList();
+        }
+
+        public IExtendedObject<T> CreateExtendedObject<T>(T baseObject) where T : IBaseObject<T>
+        {
+            return new ExtendedObject<T>(baseObject, ObjectExtenders);
+        }
+
+        public bool ParseSlice(object value, out object start, out object end, out object step)
+        {
+            var slice = value as Slice;
+            start = slice?.start;
+            end = slice?.stop;
+            step = slice?.step;
+            return slice != null;
+        }
+
+        List<IObjectExtender> _objectExtenders;
+
+        /// <summary>The object extenders of the loaded plug-ins, each created once.</summary>
+        internal IEnumerable<IObjectExtender> ObjectExtenders
+        {
+            get
+            {
+                if (_objectExtenders == null)
+                    _objectExtenders = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IObjectExtender).FullName)
+                        .Select(guid => ComponentManager.Singleton.CreateInstance<IObjectExtender>(guid)).ToList();
+                return _objectExtenders;
+            }
         }
     }
 }

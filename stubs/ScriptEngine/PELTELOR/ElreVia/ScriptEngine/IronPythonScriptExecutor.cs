@@ -4,15 +4,19 @@ using System.Collections.Generic;
 using IronPython.Hosting;
 using Microsoft.Scripting;
 using Microsoft.Scripting.Hosting;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using Severity = PELTELOR.ElreVia.Core.Messages.Severity;
 
 namespace PELTELOR.ElreVia.ScriptEngine
 {
     /// <summary>
     /// Runs Python sources with an IronPython engine of its own in its main scope. The import filter, implicit
     /// imports and the search path list are held for the callers; this stand-in does not apply them (scripts set
-    /// sys.path themselves).
+    /// sys.path themselves). Script messages go to the message store under the script category; it shows no progress.
     /// </summary>
-    public class IronPythonScriptExecutor : IScriptExecutor2
+    public class IronPythonScriptExecutor : IScriptExecutor2, IScriptExecutor4
     {
         /// <summary>Where the engine puts the formatted text of a script's exception (in its Data).</summary>
         public const string FORMATTED_MESSAGE_KEY = "PELTELOR.ElreVia.ScriptEngine.Formatted";
@@ -27,6 +31,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
             _scriptEngine = scriptEngine;
             _engine = Python.CreateEngine(overrides ?? new Dictionary<string, object>());
             _mainScope = _engine.CreateScope();
+            ProgressCallbackFactory = DefaultProgressCallbackFactory;
         }
 
         public IScriptEngine Engine => _scriptEngine;
@@ -42,6 +47,26 @@ namespace PELTELOR.ElreVia.ScriptEngine
         public bool AddScriptDirectoryToPath { get; set; }
 
         public bool TraceActive { get; set; }
+
+        public IMessageCategory ScriptMessageCategory { get; } = new ScriptMessageCategory();
+
+        public void AddScriptMessage(Severity severity, string stMessage)
+        {
+            AddScriptMessage(severity, stMessage, -1, Guid.Empty, -1, 0);
+        }
+
+        public void AddScriptMessage(Severity severity, string stMessage, int nProjectHandle, Guid objectGuid, long lPosition, short sLength)
+        {
+            ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().AddMessage(ScriptMessageCategory, new ScriptMessage(severity, stMessage, nProjectHandle, objectGuid, lPosition, sLength));
+        }
+
+        public IProgressCallback CurrentProgressCallback => null;
+
+        public bool AbortAutocheck { get; set; }
+
+        public Func<IProgressCallback> DefaultProgressCallbackFactory => () => null;
+
+        public Func<IProgressCallback> ProgressCallbackFactory { get; set; }
 
         public event EventHandler<ScriptExecutionEventArgs> Executing;
 

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.TestManager
     /// that name; a reference to no argument stays as it is.
     /// </summary>
     [TypeGuid("{FA128F1C-8E99-49f7-AA5E-B6D4A81E21DF}")]
-    public class ArgumentsHelper : IArgumentsHelper
+    public class ArgumentsHelper : IArgumentsHelper2
     {
         private static readonly Regex s_reference = new Regex(@"\{([^{}]+)\}");
 
@@ -25,6 +25,12 @@ namespace PELTELOR.ElreVia.TestManager
                 ITestCaseInputArgument argument = args.Contains(m.Groups[1].Value) ? args[m.Groups[1].Value] : null;
                 return argument != null ? Convert.ToString(argument.Value, CultureInfo.InvariantCulture) : m.Value;
             });
+        }
+
+        /// <summary>As above, with the input arguments the script runner holds, if it holds any (else every reference stays).</summary>
+        public string SubstitutePlaceHolders(string stInput, ITestScriptRunner runner, string stConfigurationName)
+        {
+            return SubstitutePlaceHolders(stInput, runner as ITestCaseInputArguments, stConfigurationName);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.Sdk.Online
     /// Tracks whether one application is logged in, identified by its GUID or found from a device
     /// object, and raises login and logout events for it.
     /// </summary>
-    internal class AppStateWatcher : IAppStateWatcher
+    internal class AppStateWatcher : IAppStateWatcher, IDisposable
     {
         private bool _isDisposed = false;
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters;
 using PelreLin.FenlaRex.Core.Interface;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateCommon;
@@ -39,7 +39,7 @@ internal class DeviceUpdateHelper
                     ParamConverter.Instance.ConvertParameter(deviceUpdate.ParentDeviceUpdate?.OriginalDeviceObject, 
                                                              sourceDeviceObj,
                                                              targetDeviceObj
-                                                             , convertIoParams: true);
+                                                             , true);
                 }
         );
     }

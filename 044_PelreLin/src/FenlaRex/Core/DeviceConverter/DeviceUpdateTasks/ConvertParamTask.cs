@@ -175,7 +175,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks {
       targetDeviceInfo = null;
       // The configuration path is used only for conversion updates with both old and new device
       // ids configured.
-      return deviceUpdate.HasUpdateFlags(DeviceUpdateFlags.IsConvert)
+      return deviceUpdate.HasUpdateFlags(DeviceUpdateFlags.ConvertDevice)
              && FindDevices(deviceUpdate, out sourceDeviceInfo, out targetDeviceInfo);
     }
 

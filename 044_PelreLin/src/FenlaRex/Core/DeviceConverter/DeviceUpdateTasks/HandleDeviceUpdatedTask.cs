@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks {
       if (DeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.FindNodeParent))
         DeviceUpdate.SetNewDeviceId(DeviceUpdate.Node, DeviceCategory.FunctionalModule);
       // Devices just added as defaults skip the parameter update.
-      if (!DeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.AddedByDefaultDevice))
+      if (!DeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.DefaultDevice))
         DeviceUpdateHelper.UpdateDeviceParams(DeviceUpdate);
 
       return DeivceUpdateState.Active;
@@ -77,7 +77,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks {
         // again.
         if (subDeviceUpdate != null && action.NodeInAction != null) {
           DeviceUpdateHelper.SetNodeProperties(subDeviceUpdate, action.NodeInAction);
-          subDeviceUpdate.SetUpdateFlags(DeviceUpdateFlags.AddedByDefaultDevice);
+          subDeviceUpdate.SetUpdateFlags(DeviceUpdateFlags.DefaultDevice);
         }
       }
       return true;

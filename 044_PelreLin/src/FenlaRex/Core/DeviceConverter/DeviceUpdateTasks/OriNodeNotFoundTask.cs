@@ -67,7 +67,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks
             // Under an adapter the new device id is taken from the found node as a slave.
             if(parentDeviceUpdate is AdapterUpdate)
             {
-                deviceUpdate.SetNewDeviceId(foundChildNode, Devices.Interface.DeviceCategory.Slave);
+                deviceUpdate.SetNewDeviceId(foundChildNode, Devices.Interface.DeviceCategory.SlaveDevice);
             }
         }
 
@@ -97,7 +97,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdateTasks
         {
             while (parentDeviceUpdate != null)
             {
-                if (parentDeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.Selected) && parentDeviceUpdate.Node != null)
+                if (parentDeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.IsSelected) && parentDeviceUpdate.Node != null)
                 {
                     return parentDeviceUpdate;
                 }

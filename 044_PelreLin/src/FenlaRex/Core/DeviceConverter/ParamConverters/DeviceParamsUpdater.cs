@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.Core.APEnvironment;
+using DeviceObjectHelper = PelreLin.FenlaRex.Core.Utilities.DeviceObjectHelper;
+using DeviceTypeHelper = PelreLin.FenlaRex.Core.Utilities.DeviceTypeHelper;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
@@ -259,9 +261,9 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
             bool result = false;
             foreach (var paramMapping in paramMappingList)
             {
-                var sourceParam = DataElementHelper.GetDataElement(paramMapping.SourceParam, paramMapping.SourcePath);
+                var sourceParam = APEnvironment.DataElementHelper.GetDataElement(paramMapping.SourceParam, paramMapping.SourcePath);
                 var targetNewParam =
-                    DataElementHelper.GetDataElement(targetParam, paramMapping.TargetPath);
+                    APEnvironment.DataElementHelper.GetDataElement(targetParam, paramMapping.TargetPath);
                 if (targetNewParam != null && sourceParam != null)
                 {
                     targetNewParam.Value = sourceParam.Value;

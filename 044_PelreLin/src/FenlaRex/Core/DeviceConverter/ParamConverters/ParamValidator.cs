@@ -1,6 +1,6 @@
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using SystemInstances = PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using System;

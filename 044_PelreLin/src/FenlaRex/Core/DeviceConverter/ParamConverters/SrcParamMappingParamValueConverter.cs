@@ -1,6 +1,6 @@
 using System;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.Core.APEnvironment;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using PelreLin.FenlaRex.Core.Interface;
 

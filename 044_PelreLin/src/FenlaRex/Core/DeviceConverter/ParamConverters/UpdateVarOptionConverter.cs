@@ -80,7 +80,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
                 return new List<string>();
             }
 
-            var intfNames = this.GetInterfaceNames(deviceObj.Connectors, ConnectorRole.parent);
+            var intfNames = this.GetInterfaceNames(deviceObj.Connectors, ConnectorRole.Parent);
             return intfNames;
         }
 

@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
         }
         public AdapterTypeHandler() { }
 
-        public virtual IDeviceUpdate CreateAdapterDeviceUpdate(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification id, IDiaFieldbusAdapterProperty expectedAdapter)
+        public virtual IDeviceUpdate CreateAdapterDeviceUpdate(ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification id, IDiaFieldbusAdapterProperty expectedAdapter)
         {
             var adapterDeviceId = expectedAdapter.Id;
             // If the parent connector is already full, the update is created with a null Id
@@ -30,7 +30,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return newDeviceUpdate;
         }
 
-        protected static void SetAdapterUpdateFlags(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification id, IDeviceUpdate deviceUpdate, IDiaFieldbusAdapterProperty expectedAdapter)
+        protected static void SetAdapterUpdateFlags(ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification id, IDeviceUpdate deviceUpdate, IDiaFieldbusAdapterProperty expectedAdapter)
         {
             var updateFlags = DeviceUpdateFlags.UpdateVersion;
             // The same device only needs its parameters updated, unless it is a client or bus
@@ -48,7 +48,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             deviceUpdate.SetUpdateFlags(updateFlags);
         }
 
-        protected bool ExceedMaxDevices(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification newDeviceId, IDeviceUpdate parentDeviceUpdate)
+        protected bool ExceedMaxDevices(ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification newDeviceId, IDeviceUpdate parentDeviceUpdate)
         {
             // Without a known parent Id or device description, no limit can be checked, so adding
             // is allowed.
@@ -82,7 +82,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return CheckDeviceCount(param, newDeviceId, parentDeviceUpdate.SubdeviceUpdateList, newParentDeviceDesc, interfaceName);
         }
 
-        protected virtual bool CheckDeviceCount(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification newDeviceId, System.Collections.Generic.IList<IDeviceUpdate> subdeviceUpdateList, PELTELOR.ElreVia.DeviceObject.IDeviceDescription newParentDeviceDesc, string interfaceName)
+        protected virtual bool CheckDeviceCount(ProcessInterface.IDeviceUpdateRequestParameter param, IDeviceIdentification newDeviceId, System.Collections.Generic.IList<IDeviceUpdate> subdeviceUpdateList, PELTELOR.ElreVia.DeviceObject.IDeviceDescription newParentDeviceDesc, string interfaceName)
         {
             var newParentDevConnector = param.CommonServiceProvider.DeviceTypeHelperInstance.GetConnector(newParentDeviceDesc, PELTELOR.ElreVia.DeviceObject.ConnectorRole.Parent, interfaceName);
             if (newParentDevConnector == null)
@@ -110,6 +110,6 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             return maxDevice >= 0 && sameSubDevCount >= maxDevice;
         }
 
-        public DeviceConverter.ProcessHandlers.ExpectedDeviceTypeHandler.Utility Util { get; }
+        public ExpectedDeviceTypeHandler.Utility Util { get; }
     }
 }

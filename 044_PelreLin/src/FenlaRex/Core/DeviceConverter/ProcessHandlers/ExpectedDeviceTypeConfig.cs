@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Core.Device;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
 {

@@ -13,6 +13,7 @@ using PelreLin.FenlaRex.Core.DeviceConverter.ProcessInterface;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface.Exceptions;
+using FBusType = PelreLin.FenlaRex.Devices.Interface.FBusType;
 using PelreLin.FenlaRex.DIASys.Node.Interface;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers

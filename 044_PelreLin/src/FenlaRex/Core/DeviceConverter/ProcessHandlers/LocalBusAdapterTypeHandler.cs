@@ -6,7 +6,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
         {
         }
 
-        public override Interface.IDeviceUpdate CreateAdapterDeviceUpdate(DeviceConverter.ProcessInterface.IDeviceUpdateRequestParameter param, PELTELOR.ElreVia.Core.Device.IDeviceIdentification id, Interface.IDiaFieldbusAdapterProperty expectedAdapter)
+        public override Interface.IDeviceUpdate CreateAdapterDeviceUpdate(ProcessInterface.IDeviceUpdateRequestParameter param, PELTELOR.ElreVia.Core.Device.IDeviceIdentification id, Interface.IDiaFieldbusAdapterProperty expectedAdapter)
         {
             // The adapter is kept only when the existing type equals the expected adapter type;
             // otherwise a device update is created with a null Id.

@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
       param.CurrentDeviceUpdate.SetUpdateFlags(DeviceUpdateFlags.DeviceExist);
 
       if (param.CommonServiceProvider.DeviceConverter.IsHiddenNode(param.CurrentNode))
-        param.CurrentDeviceUpdate.SetUpdateFlags(DeviceUpdateFlags.HideNodeForBuild);
+        param.CurrentDeviceUpdate.SetUpdateFlags(DeviceUpdateFlags.IsHidden);
 
       // A device with no new id is refreshed unless some ancestor is converted with config
       // handling, because that ancestor then rebuilds it.
@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
 
       // RootDeviceUpdate must be master
       // Target device must exist config settings
-      return param.RootDeviceUpdate.Category == DeviceCategory.Master &&
+      return param.RootDeviceUpdate.Category == DeviceCategory.Controller &&
         !param.CommonServiceProvider.DiaDeviceRepo.GetDeviceProperty(param.RootDeviceUpdate.OldDeviceId, out _) &&
         param.CommonServiceProvider.DiaDeviceRepo.GetDeviceProperty(param.ControllerId, out _);
     }

@@ -109,7 +109,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers {
       }
 
       // Slot devices are accepted unless the parent is being converted.
-      if ((childDeviceObj is ISlotDeviceObject) && !parentDeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.IsConvert))
+      if ((childDeviceObj is ISlotDeviceObject) && !parentDeviceUpdate.HasUpdateFlags(DeviceUpdateFlags.ConvertDevice))
         return true;
 
       var targetParentConnectors = GetTargetParentConnectors(param, parentDeviceUpdate);

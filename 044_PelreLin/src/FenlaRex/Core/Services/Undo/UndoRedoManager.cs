@@ -95,7 +95,7 @@ namespace PelreLin.FenlaRex.Core.Services.Undo
             this._isInExecute = false;
             this.ClearUndoStack();
             this.ClearRedoStack();
-            IUndoManager6 undoMgr = UndoRedoManager.NativeUndoManager;
+            IUndoManager5 undoMgr = UndoRedoManager.NativeUndoManager;
             if (undoMgr != null)
             {
                 undoMgr.Clear();
@@ -447,7 +447,7 @@ namespace PelreLin.FenlaRex.Core.Services.Undo
         /// Returns null when no project is open. Clear checks for that; the compound-action code
         /// does not.
         /// </summary>
-        protected static IUndoManager6 NativeUndoManager
+        protected static IUndoManager5 NativeUndoManager // this build: the face of the program's undo manager (142) that has what is used here
         {
             get
             {
@@ -455,7 +455,7 @@ namespace PelreLin.FenlaRex.Core.Services.Undo
                 {
                     return null;
                 }
-                return APEnvironment.ObjectMgr.GetUndoManager(APEnvironment.Engine.Projects.PrimaryProject.Handle) as IUndoManager6;
+                return APEnvironment.ObjectMgr.GetUndoManager(APEnvironment.Engine.Projects.PrimaryProject.Handle) as IUndoManager5;
             }
         }
 

@@ -56,7 +56,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             // The parameterless form always uses the stored device, applies the default result
             // check and does not trim.
             ErrorCode errorCode = InternalServiceExecute(null, sCmd, true, false, out sResult);
-            if (errorCode == ErrorCode.UNSUPPORT_SERVICE)
+            if (errorCode == ErrorCode.UnsupporetedShellCmd)
             {
                 // Any other error, such as DISCONNECTED or NO_ACCESS_RIGHT, is returned without
                 // falling back.
@@ -69,7 +69,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
         public override ErrorCode Execute(IOnlineDevice16 onlineDevice, string sCmd, bool checkResult, bool trimResult, out string sResult)
         {
             ErrorCode errorCode = InternalServiceExecute(onlineDevice, sCmd, checkResult, trimResult, out sResult);
-            if (errorCode == ErrorCode.UNSUPPORT_SERVICE)
+            if (errorCode == ErrorCode.UnsupporetedShellCmd)
             {
                 errorCode = InternalExecute(onlineDevice, sCmd, checkResult, trimResult, out sResult);
             }
@@ -87,12 +87,12 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             if (targetDevice == null)
             {
                 LogWrapper.Error(this.ToTypeFullName(), "OnlineDevice object is null.");
-                return ErrorCode.NULL_POINTER;
+                return ErrorCode.Unknown1;
             }
             if (!targetDevice.IsConnected)
             {
                 LogWrapper.Error(this.ToTypeFullName(), "Online device is disconnected.");
-                return ErrorCode.DISCONNECTED;
+                return ErrorCode.NotConnected;
             }
             try
             {
@@ -107,7 +107,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
                     {
                         // No registered service for this word signals the caller to retry on the
                         // generic channel.
-                        return ErrorCode.UNSUPPORT_SERVICE;
+                        return ErrorCode.UnsupporetedShellCmd;
                     }
 
                     string[] sSendBuf = parameters.Skip(1).ToArray();
@@ -116,7 +116,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
                     // The device passed here is the caller's argument, which may be null even
                     // though the connection check used the stored device.
                     sResult = svrs.SyncExecuteShellCommand(onlineDevice, sSendBuf);
-                    OnEndExecuteShellCommand(sCmd);
+                    OnEndExecuteShellCommand(sCmd, null);
 
                     if (trimResult)
                     {
@@ -124,23 +124,23 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
                     }
 
                     // With checking off, any returned text counts as success.
-                    return useDefaultCheck ? CheckResult(sResult) : ErrorCode.SUCCESS;
+                    return useDefaultCheck ? CheckResult(sResult) : ErrorCode.Unknown;
                 }
             }
             catch (NotImplementedServiceException)
             {
-                return ErrorCode.UNSUPPORT_SERVICE;
+                return ErrorCode.UnsupporetedShellCmd;
             }
             catch (NoAccessRightsException)
             {
-                return ErrorCode.NO_ACCESS_RIGHT;
+                return ErrorCode.AccessDenied;
             }
         }
 
         public override ErrorCode ExecutefromWorkerThread(string sCmd, out string sResult)
         {
             ErrorCode errorCode = InternalExecuteServicefromWorkerThread(sCmd, out sResult);
-            if(errorCode == ErrorCode.UNSUPPORT_SERVICE)
+            if(errorCode == ErrorCode.UnsupporetedShellCmd)
             {
                 return InternalExecutefromWorkerThread(sCmd, out sResult);
             }
@@ -159,13 +159,13 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             if (OnlineDevice == null)
             {
                 LogWrapper.Error(this.ToTypeFullName(), "OnlineDevice object is null.");
-                return ErrorCode.NULL_POINTER;
+                return ErrorCode.Unknown1;
             }
 
             if (!OnlineDevice.IsConnected)
             {
                 LogWrapper.Error(this.ToTypeFullName(), "Online device is disconnected.");
-                return ErrorCode.DISCONNECTED;
+                return ErrorCode.NotConnected;
             }
 
             try
@@ -197,7 +197,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
                     IShellCmdService svrs = PlcShellCmdServiceFactory.Instance.GetShellCmdService(parameters[0]);
                     if (null == svrs)
                     {
-                        return ErrorCode.UNSUPPORT_SERVICE;
+                        return ErrorCode.UnsupporetedShellCmd;
                     }
 
                     string[] sSendBuf = parameters.Skip(1).ToArray();
@@ -220,11 +220,11 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             }
             catch (NotImplementedServiceException)
             {
-                return  ErrorCode.UNSUPPORT_SERVICE;
+                return  ErrorCode.UnsupporetedShellCmd;
             }
             catch (NoAccessRightsException)
             {
-                return ErrorCode.NO_ACCESS_RIGHT;
+                return ErrorCode.AccessDenied;
             }
         }
     }

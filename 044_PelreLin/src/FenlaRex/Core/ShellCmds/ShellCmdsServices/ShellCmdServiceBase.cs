@@ -72,7 +72,7 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
 
         private void CBExecuteShellCommand(IAsyncResult asyncResult)
         {
-            IServiceTagReader[] responses = _onlineDevice.EndExecuteService(asyncResult);
+            IServiceReader responses = _onlineDevice.EndExecuteService(asyncResult);
 
             // The common result tag sets ServiceErrorCode, the unsupported-service tag sets
             // Exception, and every other tag goes to the subclass.

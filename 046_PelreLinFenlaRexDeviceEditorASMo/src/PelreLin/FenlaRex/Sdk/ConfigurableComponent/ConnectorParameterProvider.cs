@@ -348,7 +348,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         public override IEnumerationValue[] GetParameterEnumArray()
         {
             IEnumerationDataElement dataElement = this.GetParamEnumDataElement();
-            return dataElement == null ? null : dataElement.EnumerationValues;
+            return dataElement == null ? null : dataElement.EnumerationValues?.OfType<IEnumerationValue>().ToArray();
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ModbusEditor.ConfigData;
 using ModbusUtility = PelreLin.FenlaRex.ModbusEditor.Common.Utility;
 using ModbusCommonConstants = PelreLin.FenlaRex.ModbusEditor.Common.CommonConstants;
-using ModbusServiceUtilities = PelreLin.FenlaRex.ModbusEditor.Common.Service.Utilities;
+using ModbusServiceUtilities = PelreLin.FenlaRex.ModbusEditor.Common.Utilities;
 using System.Linq;
 
 namespace PelreLin.FenlaRex.ModbusEditor.Com.AX3.Service

@@ -7,6 +7,9 @@ using PELTELOR.ElreVia.DocXml;
 using PELTELOR.ElreVia.Interface;
 using PELTELOR.ElreVia.Lang;
 using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.NWLObject.PLCopenXML;
+using ELREVIA.PLCopenXMLCommon;
+using Common = PELTELOR.ElreVia.NWLObject.PLCopenXML.Common;
 using PELTELOR.ElreVia.PLCopenXML.Ladder.Helpers;
 using PELTELOR.ElreVia.PLCopenXML.Ladder.Import;
 using PELTELOR.ElreVia.PLCopenXML.UserDef;
@@ -16,6 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Label = ELREVIA.PLCopenXMLCommon.Label;
 using System.Xml;
 
 namespace PELTELOR.ElreVia.PLCopenXML.Ladder
@@ -119,7 +123,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
 
                 GraphicalObjectBase gobNextGroup = gobStack.Pop();
 
-                List<GraphicalObjectBase> gobsBefore = importVisitor.GetFollowers(gobNextGroup, false, true);
+                List<GraphicalObjectBase> gobsBefore = importVisitor.GetSuccessors(gobNextGroup, false, true);
                 gobsBefore = importVisitor.GetUnProcessedElements(gobsBefore);
                 foreach (GraphicalObjectBase followerGob in gobsBefore)
                 {
@@ -526,7 +530,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
         {
             while (true)
             {
-                List<GraphicalObjectBase> gobsAfter = importVisitor.GetFollowers(selectedGob, true, true);
+                List<GraphicalObjectBase> gobsAfter = importVisitor.GetSuccessors(selectedGob, true, true);
                 gobsAfter = importVisitor.GetUnProcessedElements(gobsAfter);
                 if (gobsAfter == null || gobsAfter.Count == 0)
                     break;

@@ -4,6 +4,10 @@ using System.Linq;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.NWLObject;
+using PELTELOR.ElreVia.NWLObject.PLCopenXML;
+using ELREVIA.PLCopenXMLCommon;
+using Common = PELTELOR.ElreVia.NWLObject.PLCopenXML.Common;
+using NWLBranchReferenceFinder = PELTELOR.ElreVia.NWLObject.PLCopenXML.NWLBranchReferenceFinder;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Diagnostics;
@@ -437,7 +441,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                     var beam = new BTRangeSelection(element);                     
                     // A focused range inside a wired AND box is split: the inputs up to EndIndex
                     // become the demux input, and the rest keep reading from the branch.
-                    if (beam.RangeParent != null && (element.TypeOfFocusedElement != ((ulong)TVFocusType.Diagram))) 
+                    if (beam.RangeParent != null && (element.TypeOfFocusedElement != ((long)TVFocusType.Diagram))) 
                     {                   
                         IBoxTreeBox ibb = beam.RangeParent as IBoxTreeBox;
 
@@ -1094,11 +1098,11 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                 }
                 else
                 {
-                    if (element.TypeOfFocusedElement == (ulong)TVFocusType.OutputConnection)
+                    if (element.TypeOfFocusedElement == (long)TVFocusType.OutputConnection)
                     {
                         posRelativeToElement = Pos.Right;
                     }
-                    if (element.WorkObject is IBoxTreeBox && element.TypeOfFocusedElement == (ulong)TVFocusType.SelectionFrame)
+                    if (element.WorkObject is IBoxTreeBox && element.TypeOfFocusedElement == (long)TVFocusType.SelectionFrame)
                     {
                         if (posRelativeToElement == Pos.Left || posRelativeToElement == Pos.Inside)
                         {
@@ -1107,17 +1111,17 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                     }
                     else if (element.WorkObject is IBoxTreeOperand || element.WorkObject is IBoxTreeBox)
                     {
-                        if (element.TypeOfFocusedElement == (ulong)TVFocusType.BoxTree)
+                        if (element.TypeOfFocusedElement == (long)TVFocusType.BoxTree)
                         {
 
                             posRelativeToElement = Pos.Right;
                         }
                     }
                     else if (element.WorkObject is IBoxTreeDemux && 
-                        element.TypeOfFocusedElement == (ulong)TVFocusType.VarIdChip &&
+                        element.TypeOfFocusedElement == (long)TVFocusType.VarIdChip &&
                         posRelativeToElement == Pos.Inside)
                     { posRelativeToElement = Pos.Right; }
-                    else if (element.TypeOfFocusedElement == (ulong)TVFocusType.OutputItemChip)
+                    else if (element.TypeOfFocusedElement == (long)TVFocusType.OutputItemChip)
                     {
                         posRelativeToElement = Pos.Right;
                     }
@@ -1378,8 +1382,8 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                 boxTreeAssgn.Outputs.AppendOutputItem(outputItem);
 
                 if ((element.CurrentNetwork.NetworkItemCount == 0) ||
-                    (element.TypeOfFocusedElement == (ulong)TVFocusType.OutputConnection) ||
-                    (element.TypeOfFocusedElement == (ulong)TVFocusType.OutputItemChip) ||
+                    (element.TypeOfFocusedElement == (long)TVFocusType.OutputConnection) ||
+                    (element.TypeOfFocusedElement == (long)TVFocusType.OutputItemChip) ||
                     (element.Parent == null))
                 {
                     if (element.CurrentNetwork.NetworkItemCount == 0)
@@ -1424,7 +1428,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                             element.CurrentNetwork.AppendTree(boxTreeAssgn);
                         }
                     }
-                    else if (element.TypeOfFocusedElement == (ulong)TVFocusType.OutputConnection)
+                    else if (element.TypeOfFocusedElement == (long)TVFocusType.OutputConnection)
                     {
                         IBoxTree temp = element.CurrentNetwork.GetTree(element.IndexNetworkItem);
                         boxTreeAssgn.RValue = temp;
@@ -1540,7 +1544,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
             var isContainerWithoutIO = false;
             if (containerElement != null)
             {
-                if (element.TypeOfFocusedElement == (ulong)TVFocusType.SelectionFrame || element.TypeOfFocusedElement == (ulong)TVFocusType.BoxTree)
+                if (element.TypeOfFocusedElement == (long)TVFocusType.SelectionFrame || element.TypeOfFocusedElement == (long)TVFocusType.BoxTree)
                 {
                     isContainerWithoutIO = false;
                 }
@@ -1551,16 +1555,16 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
             }
             // containerElement is kept only when the box itself is focused; only then are its
             // parameters merged.
-            if (containerElement != null && !(element.TypeOfFocusedElement == (ulong)TVFocusType.Box || element.TypeOfFocusedElement == (ulong)TVFocusType.None))
+            if (containerElement != null && !(element.TypeOfFocusedElement == (long)TVFocusType.Box || element.TypeOfFocusedElement == (long)TVFocusType.None))
             { containerElement = null; }
           
-            if (element.WorkObject == null || element.TypeOfFocusedElement == (ulong)TVFocusType.OutputConnection)
+            if (element.WorkObject == null || element.TypeOfFocusedElement == (long)TVFocusType.OutputConnection)
             {
                 if (element.CurrentNetwork.NetworkItemCount == 0)
                 {
                     element.CurrentNetwork.AppendTree(boxToBeInserted);
                 }
-                else if (element.TypeOfFocusedElement == (ulong)TVFocusType.OutputConnection)
+                else if (element.TypeOfFocusedElement == (long)TVFocusType.OutputConnection)
                 {
                     IBoxTree a = element.CurrentNetwork.GetTree(element.IndexNetworkItem);
                     //insert the selected element in the current network this only applies to single element - and not to selections that include several elements.
@@ -1986,7 +1990,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                             // wiredbox != parenttree (which is a common wiredbox) 
                             //and insert an element at index 1 with the name of the target - otherwise it doesn't work with the TRUE-Box-insertion
                             if (element.WorkObject is IBoxTreeOperand && 
-                                element.TypeOfFocusedElement == (ulong)TVFocusType.Box &&
+                                element.TypeOfFocusedElement == (long)TVFocusType.Box &&
                                 containerElement == null &&
                                 _ld.IsWiredAnd(parentParent, TypeHandlingMode.Reconstruct))
                             {
@@ -2051,7 +2055,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                         IBoxTreeAssign parentParent = element.Parent as IBoxTreeAssign;
                         if (parentParent != null)
                         {
-                            if (element.WorkObject is IBoxTreeOperand && element.TypeOfFocusedElement == (ulong)TVFocusType.Box && pos != Pos.Right && containerElement == null)
+                            if (element.WorkObject is IBoxTreeOperand && element.TypeOfFocusedElement == (long)TVFocusType.Box && pos != Pos.Right && containerElement == null)
                             {
                                 var wiredAnd = APEnvironment.CreateBoxTreeBox();
                                 wiredAnd.BoxType = "AND";
@@ -2270,7 +2274,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                             var startingGob = GetStartingGob(boxSubTreeGobListOfTreeOnly);
                             if (startingGob == null)
                             {
-                                throw new Exception(Properties.Resources.ImportVisitor_CreateBoxTreeBox_The_calculation_of_the_starting_element_of_the_subTree_failed);
+                                throw new Exception(Resources.ImportVisitor_CreateBoxTreeBox_The_calculation_of_the_starting_element_of_the_subTree_failed);
                             }
                             visitor.CreateNetwork(Common.SubTreeTempNetworkId, startingGob, true);
                             // The finished subtree is the first tree of the temporary network.
@@ -2822,7 +2826,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
             // record it.
             if (_processedElements.Contains(localId) && localId != Common.ReservedIdLeftPowerRail)
             {
-                throw new Exception(string.Format(Properties.Resources.ImportVisitor_MarkGobAsInserted_The_instance_with_the_localId_0_was_already_added, localId));
+                throw new Exception(string.Format(Resources.ImportVisitor_MarkGobAsInserted_The_instance_with_the_localId_0_was_already_added, localId));
             }
             _processedElements.Add(localId);
         }
@@ -2844,7 +2848,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
         {
             if (!(gob is Coil) && !(gob is Jump) && !(gob is Return) && !(gob is OutVariable))
             {
-                throw new Exception(string.Format(Properties.Resources.ImportVisitor_GetAlreadyInsertedAssgin_The_assigned__gob__is_not_of_type__Coil__or__Jump));
+                throw new Exception(string.Format(Resources.ImportVisitor_GetAlreadyInsertedAssgin_The_assigned__gob__is_not_of_type__Coil__or__Jump));
             }
             foreach (var insertedId in _processedElements)
             {
@@ -3237,7 +3241,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
             int counter = 0;
             do
             {
-                commentsOrTitles = _ld.Objects.Where(c => (c is PELTELOR.ElreVia.PLCopenXML.Ladder.Comment|| c is VendorElement) && !commentTitleListAdded.Contains(c)).ToList();
+                commentsOrTitles = _ld.Objects.Where(c => (c is Comment|| c is VendorElement) && !commentTitleListAdded.Contains(c)).ToList();
                 lengthBefore = commentsOrTitles.Count;
                 if (lengthBefore == 0) { break; }
                 var gobFirst = commentsOrTitles.First();
@@ -3295,7 +3299,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                 var networkInsertionIndex = CalculateNetworkInsertionIndex(generatedNetworkId);
                 INetwork emptyNetwork = Common.CreateEmptyNetwork(generatedNetworkId, comment, vendorElement, label);
                 _implObj.InsertNetwork(networkInsertionIndex, emptyNetwork);
-                commentsOrTitles = _ld.Objects.Where(c => (c is PELTELOR.ElreVia.PLCopenXML.Ladder.Comment || c is VendorElement) && !commentTitleListAdded.Contains(c)).ToList();
+                commentsOrTitles = _ld.Objects.Where(c => (c is Comment || c is VendorElement) && !commentTitleListAdded.Contains(c)).ToList();
                 counter = commentsOrTitles.Count;
             } while (commentsOrTitles.Count > 0 && counter < lengthBefore);
         }

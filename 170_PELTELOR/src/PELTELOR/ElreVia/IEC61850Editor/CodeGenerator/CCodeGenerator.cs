@@ -1,5 +1,5 @@
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class;
 using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc;
 using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden;
@@ -29,10 +29,10 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
             // application is used.
             if (_guidAppl.Equals(Guid.Empty))
             {
-                _guidAppl = Engine.Projects.PrimaryProject.ActiveApplication;
+                _guidAppl = SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication;
             }
 
-            _hProjectHandle = Engine.Projects.PrimaryProject.Handle;
+            _hProjectHandle = SystemInstances.Engine.Projects.PrimaryProject.Handle;
             Guid pouIEC61850Folder = Guid.Empty;
             // Earlier generated objects and tasks are removed first so a rerun does not leave
             // duplicates; this also happens when the server has no devices, which then leaves the

@@ -618,7 +618,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
 				sCode+= C_TAB + "(* GOOSE receive values *)" + C_CR;
 				foreach (CgooseBlock.CGooseSubsciberMappingAttr MapAttr in cDataSet.glGooseRxNameList)
 				{
-					if (MapAttr.Enum_Type == enuAttrType.Attr)
+					if (MapAttr.Enum_Type == CgooseBlock.ENUM_GOOSE_STRUCT_TYPE.ATTRIBUTE)
 					{
 						sCode+= C_TAB + MapAttr.Name + "			: " + MapAttr.VarType + ";" + C_CR;
 					}
@@ -745,7 +745,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
 			{
 				foreach (CgooseBlock.CGooseSubsciberMappingAttr MapAttr in cGCB.glSubsMappingList)
 				{
-					if (MapAttr.Enum_Type == enuAttrType.Attr)
+					if (MapAttr.Enum_Type == CgooseBlock.ENUM_GOOSE_STRUCT_TYPE.ATTRIBUTE)
 					{
 						// Attributes without a mapped variable are still decoded, into byTemp with
 						// size 0. This keeps the position of the following values in the message.

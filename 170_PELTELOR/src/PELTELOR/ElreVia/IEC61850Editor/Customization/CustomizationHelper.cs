@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.Customization
         }
     }
 
-    internal static class CustomizationHelper
+    internal static partial class CustomizationHelper
     {
         /// <summary>
         /// Flattens the attribute tree depth-first into leaf paths only; nodes with children add no

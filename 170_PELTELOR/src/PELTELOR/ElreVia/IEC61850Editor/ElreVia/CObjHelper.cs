@@ -30,7 +30,7 @@ using System.Reflection;
 
 
 namespace PELTELOR.ElreVia.IEC61850Editor.ElreVia {
-	internal static class CObjHelper {
+	internal static partial class CObjHelper {
 		static Guid GUID_STIMPL_OBJ = new Guid("{3B83B776-FB25-43b8-99F2-3C507C9143FC}");		
 		static	Guid GUID_TASK_CONFIG_OBJ = new Guid("{AE1DE277-A207-4a28-9EFB-456C06BD52F3}");
 		static Guid GUID_APPL_OBJ = new Guid("{639B491F-5557-464c-AF91-1471BAC9F549}");
@@ -336,7 +336,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.ElreVia {
 			return CreateInstance<ISTImplementationObject>(GUID_STIMPL_OBJ);
 		}
 
-		static void SetVarDecl(IVarDeclObject vdo, String stDecl)
+		static void SetVarDecl(object vdo, String stDecl)
 		{
 			((ITextVarDeclObject)vdo).TextDocument.Text = stDecl;
 		}

@@ -268,7 +268,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 
                                 // With no signature, the last type reported for the box is used as
                                 // the guess.
-                                Common.GetBoxTypes(box, Guid.Empty, out names, out types);
+                                NWLObject.Common.GetBoxTypes(box, Guid.Empty, out names, out types);
                                 if (types.Length != 0)
                                 {
                                     _stGuessType = types[types.Length - 1];
@@ -313,7 +313,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
         {
             // Built-in operators have no signature to look up. Otherwise the first signature found
             // by name is used.
-            if (Common.GetOperator(stBoxType) != Operator.None)
+            if (NWLObject.Common.GetOperator(stBoxType) != Operator.None)
             {
                 return null;
             }

@@ -3,7 +3,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using ELREVIA.PLCopenXMLCommon;
+    using global::ELREVIA.PLCopenXMLCommon;
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.PLCopenXML;
     using PELTELOR.ElreVia.Utilities;
@@ -1272,7 +1272,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
         {
             destinations = null;
 
-            IList<GraphicalObjectBase> objects = _fbd.GetAllObjects();
+            IList<GraphicalObjectBase> objects = _fbd.GetAllObjects().ToList();
             foreach (GraphicalObjectBase obj in objects)
             {
                 IEnumerable<Connection> connections = obj.GetInputConnections();
@@ -1349,7 +1349,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             return null;
         }
 
-        public FBDImplementationPart CreateImplementationPart(ELREVIA.PLCopenXMLCommon.Action action)
+        public FBDImplementationPart CreateImplementationPart(global::ELREVIA.PLCopenXMLCommon.Action action)
         {
             _reporter.ReportWarning(Resources.ImportWarning_FBD_ActionIgnored);
             _pending.Remove(action.LocalId);

@@ -10,14 +10,14 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 {
-    class LD : IGraphicalLanguage
+    partial class LD : IGraphicalLanguage
     {
 		#region Variables
 
 		/// <summary> 
 		/// The list of <see cref="GraphicalObjectBase"/>.
 		/// </summary>
-		private List<GraphicalObjectBase> _objects = new List<GraphicalObjectBase>();
+		internal List<GraphicalObjectBase> _objects = new List<GraphicalObjectBase>();
 
         public INWLImplementationObject _implObj;
 

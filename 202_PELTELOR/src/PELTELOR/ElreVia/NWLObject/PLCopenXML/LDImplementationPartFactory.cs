@@ -411,9 +411,9 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                         }
                         else
                         {
-                            IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(stTypeName, false, false, false, false);
+                            IScanner typeNameScanner = APEnvironment.LanguageModelMgr.CreateScanner(stTypeName, false, false, false, false);
                             IToken typeNameToken = null;
-                            if (scanner.Match(TokenType.Identifier, false, out typeNameToken) > 0)
+                            if (typeNameScanner.Match(TokenType.Identifier, false, out typeNameToken) > 0)
                             {
                                 if (stInstanceName != null)
                                 {
@@ -427,7 +427,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                             }
                             else if (typeNameToken.Type == TokenType.Operator)
                             {
-                                boxBox.CallType = scanner.GetOperator(typeNameToken);
+                                boxBox.CallType = typeNameScanner.GetOperator(typeNameToken);
                             }
                             else
                             {
@@ -1052,7 +1052,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 
         }
 
-        public LDImplementationPart CreateImplementationPart(ELREVIA.PLCopenXMLCommon.Action action)
+        public LDImplementationPart CreateImplementationPart(global::ELREVIA.PLCopenXMLCommon.Action action)
         {
             _reporter.ReportWarning(Resources.ImportWarning_LD_ActionIgnored);
             _pending.Remove(action.LocalId);

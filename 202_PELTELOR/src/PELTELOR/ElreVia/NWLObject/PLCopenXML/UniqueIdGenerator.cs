@@ -47,6 +47,12 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             objects.Add(gob);
         }
 
+        public void AddGob(GraphicalObjectBase gob, ulong branchId)
+        {
+            Add(gob);
+            gobBrunchId[gob] = branchId;
+        }
+
         public GraphicalObjectBase Get(ulong localId)
         {
             GraphicalObjectBase value;

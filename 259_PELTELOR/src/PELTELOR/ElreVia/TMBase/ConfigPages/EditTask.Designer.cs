@@ -398,7 +398,7 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
             // 
             // _editTaskBindingSource
             // 
-            this._editTaskBindingSource.DataSource = typeof(PELTELOR.ElreVia.TMBase.ConfigPages.EditTasksModel);
+            this._editTaskBindingSource.DataSource = typeof(PELTELOR.ElreVia.TMBase.EditTasksModel);
             // 
             // _tlpMain
             // 

@@ -50,10 +50,10 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 
         public void Reload()
         {
-            filterRegexModelBindingSource.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)filterRegexModelBindingSource).BeginInit();
             _model.Load(TMBaseHelper.CreateDataWrapper(_testAction), null);
             filterRegexModelBindingSource.DataSource = _model;
-            filterRegexModelBindingSource.EndInit();
+            ((System.ComponentModel.ISupportInitialize)filterRegexModelBindingSource).EndInit();
             // The editors are not data-bound, so their text is set by hand here and copied back in
             // SaveAndValidate.
             synEdControlRegex.Text = _model.Regex;

@@ -67,9 +67,9 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._downloadComboBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this._downloadComboBox.FormattingEnabled = true;
 			this._downloadComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_YES,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NO});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_YES,
+            Strings.DLG_LOGIN_OPTION_NO});
 			this._downloadComboBox.Location = new System.Drawing.Point(139, 3);
 			this._downloadComboBox.Name = "_downloadComboBox";
 			this._downloadComboBox.Size = new System.Drawing.Size(143, 21);
@@ -93,9 +93,9 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._updateBootAppComboBox.Enabled = false;
 			this._updateBootAppComboBox.FormattingEnabled = true;
 			this._updateBootAppComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NO,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_YES});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_NO,
+            Strings.DLG_LOGIN_OPTION_YES});
 			this._updateBootAppComboBox.Location = new System.Drawing.Point(139, 57);
 			this._updateBootAppComboBox.Name = "_updateBootAppComboBox";
 			this._updateBootAppComboBox.Size = new System.Drawing.Size(143, 21);
@@ -127,10 +127,10 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._variableLocationChangedComboBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this._variableLocationChangedComboBox.FormattingEnabled = true;
 			this._variableLocationChangedComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_YES,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NO,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_IGNORE});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_YES,
+            Strings.DLG_LOGIN_OPTION_NO,
+            Strings.DLG_LOGIN_OPTION_IGNORE});
 			this._variableLocationChangedComboBox.Location = new System.Drawing.Point(139, 84);
 			this._variableLocationChangedComboBox.Name = "_variableLocationChangedComboBox";
 			this._variableLocationChangedComboBox.Size = new System.Drawing.Size(143, 21);
@@ -151,9 +151,9 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._unknownAppInRunComboBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this._unknownAppInRunComboBox.FormattingEnabled = true;
 			this._unknownAppInRunComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_YES,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NO});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_YES,
+            Strings.DLG_LOGIN_OPTION_NO});
 			this._unknownAppInRunComboBox.Location = new System.Drawing.Point(139, 165);
 			this._unknownAppInRunComboBox.Name = "_unknownAppInRunComboBox";
 			this._unknownAppInRunComboBox.Size = new System.Drawing.Size(145, 21);
@@ -174,10 +174,10 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._initPersistentVarsComboBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this._initPersistentVarsComboBox.FormattingEnabled = true;
 			this._initPersistentVarsComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_YES,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NO,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_IGNORE});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_YES,
+            Strings.DLG_LOGIN_OPTION_NO,
+            Strings.DLG_LOGIN_OPTION_IGNORE});
 			this._initPersistentVarsComboBox.Location = new System.Drawing.Point(139, 138);
 			this._initPersistentVarsComboBox.Name = "_initPersistentVarsComboBox";
 			this._initPersistentVarsComboBox.Size = new System.Drawing.Size(143, 21);
@@ -198,10 +198,10 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._foreignAppsComboBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this._foreignAppsComboBox.FormattingEnabled = true;
 			this._foreignAppsComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NO,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_ALL,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_NONE});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_NO,
+            Strings.DLG_LOGIN_OPTION_ALL,
+            Strings.DLG_LOGIN_OPTION_NONE});
 			this._foreignAppsComboBox.Location = new System.Drawing.Point(139, 111);
 			this._foreignAppsComboBox.Name = "_foreignAppsComboBox";
 			this._foreignAppsComboBox.Size = new System.Drawing.Size(143, 21);
@@ -222,11 +222,11 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 			this._onlineChangeComboBox.Anchor = System.Windows.Forms.AnchorStyles.Left;
 			this._onlineChangeComboBox.FormattingEnabled = true;
 			this._onlineChangeComboBox.Items.AddRange(new object[] {
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_UNEXPECTED,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_ONLINE_CHANGE,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_DOWNLOAD,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_LOGIN_WITHOUT_CHANGE,
-            PELTELOR.ElreVia.TestManager.Storage.Strings.DLG_LOGIN_OPTION_CANCEL});
+            Strings.DLG_LOGIN_OPTION_UNEXPECTED,
+            Strings.DLG_LOGIN_OPTION_ONLINE_CHANGE,
+            Strings.DLG_LOGIN_OPTION_DOWNLOAD,
+            Strings.DLG_LOGIN_OPTION_LOGIN_WITHOUT_CHANGE,
+            Strings.DLG_LOGIN_OPTION_CANCEL});
 			this._onlineChangeComboBox.Location = new System.Drawing.Point(139, 30);
 			this._onlineChangeComboBox.Name = "_onlineChangeComboBox";
 			this._onlineChangeComboBox.Size = new System.Drawing.Size(143, 21);

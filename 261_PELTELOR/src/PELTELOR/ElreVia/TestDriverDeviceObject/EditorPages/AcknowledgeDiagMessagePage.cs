@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.TestManager.Storage;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
     /// <summary>
     /// Editor page for the device whose diagnostic messages are acknowledged. One model instance is
     /// kept for the page's lifetime and reloaded in place.

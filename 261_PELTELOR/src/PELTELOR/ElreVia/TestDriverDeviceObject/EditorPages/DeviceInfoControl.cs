@@ -4,12 +4,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.TestManager.Util;
 using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Forms;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.TestDriverShared.DeviceObject;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
     public class DeviceInfoControl : System.Windows.Forms.UserControl
     {
         #region Designer Part

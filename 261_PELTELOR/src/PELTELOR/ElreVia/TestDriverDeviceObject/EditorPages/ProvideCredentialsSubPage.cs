@@ -120,9 +120,9 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
             // The user name box is bound to LoginUsername in the designer. Setting DataSource here
             // points that binding at this model instance.
             _internalDatamodel = new DeviceCredentialsModel(deviceNameDefinedByFirstPage);
-            deviceCredentialsModelBindingSource.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)deviceCredentialsModelBindingSource).BeginInit();
             deviceCredentialsModelBindingSource.DataSource = _internalDatamodel;
-            deviceCredentialsModelBindingSource.EndInit();
+            ((System.ComponentModel.ISupportInitialize)deviceCredentialsModelBindingSource).EndInit();
             //  Binding is done in Designer
         }
 
@@ -137,12 +137,12 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
         /// </summary>
         public void Reload()
         {
-            deviceCredentialsModelBindingSource.BeginInit();
+            ((System.ComponentModel.ISupportInitialize)deviceCredentialsModelBindingSource).BeginInit();
             TestConfigData conf = new TestConfigData(_action);
             _internalDatamodel = conf.LoadDeviceCredentialsConfig(_action, _bDeviceNameDefinedByFirstPage);
             deviceCredentialsModelBindingSource.DataSource = _internalDatamodel;
 
-            deviceCredentialsModelBindingSource.EndInit();
+            ((System.ComponentModel.ISupportInitialize)deviceCredentialsModelBindingSource).EndInit();
             if (true == _bDeviceNameDefinedByFirstPage) // new model feature
             {
                 _selectObjectControl.Control.Visible = false;

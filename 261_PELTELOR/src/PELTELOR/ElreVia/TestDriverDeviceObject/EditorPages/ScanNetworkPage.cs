@@ -279,7 +279,7 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
             // _rbModeMatch
             // 
             this._rbModeMatch.AutoSize = true;
-            this._rbModeMatch.CheckAlign = ContentAlignment.TopLeft;
+            this._rbModeMatch.CheckAlign = System.Drawing.ContentAlignment.TopLeft;
             this._rbModeMatch.Location = new Point(112, 77);
             this._rbModeMatch.Name = "_rbModeMatch";
             this._rbModeMatch.Size = new Size(131, 30);

@@ -14,6 +14,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
 	public partial class UpdateDevicePage : UserControl, ITestCaseConfiguratorPage
 	{
 		private ITestAction _action;
@@ -61,9 +62,9 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
 			}
 			// The designer binds to the model type, so the loaded instance must be set as
 			// DataSource here before the text boxes show its values.
-			updateDeviceModelBindingSource.BeginInit();
+			((System.ComponentModel.ISupportInitialize)updateDeviceModelBindingSource).BeginInit();
 			updateDeviceModelBindingSource.DataSource = _model;
-			updateDeviceModelBindingSource.EndInit();
+			((System.ComponentModel.ISupportInitialize)updateDeviceModelBindingSource).EndInit();
 			// The handler is attached to the model just loaded. The call below shows its current
 			// type at once, without waiting for a change.
 			_model.TypeChanged += delegate()

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
 {
+	using Util = PELTELOR.ElreVia.TestDriverShared.DeviceObject.Util; // this build: the host's namespace PELTELOR.ElreVia.Util hides the type otherwise
     public partial class UpdateParameterPage : UserControl, ITestCaseConfiguratorPage
     {
         private readonly ParameterTestModel _model;
@@ -82,7 +83,7 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
             {
                 // BeginInit/EndInit suspends binding while the data source is replaced; the
                 // finally block makes sure EndInit runs even if loading throws.
-                _parameterTestModelBindingSource.BeginInit();
+                ((System.ComponentModel.ISupportInitialize)_parameterTestModelBindingSource).BeginInit();
                 TestCaseData testData = new TestCaseData(_action);
                 _model.LoadFrom(testData);
 
@@ -90,7 +91,7 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
             }
             finally
             {
-                _parameterTestModelBindingSource.EndInit();
+                ((System.ComponentModel.ISupportInitialize)_parameterTestModelBindingSource).EndInit();
             }
             // Only the timeout model has a Timeout property. Binding this source for the other
             // actions would leave the timeout spinner bound to a type it cannot read.

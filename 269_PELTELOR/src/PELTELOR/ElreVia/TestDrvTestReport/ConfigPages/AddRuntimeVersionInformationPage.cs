@@ -75,7 +75,7 @@ namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
 		public void Reload()
         {
             // start batch update of data source
-            _addRuntimeVersionInformationModelBindingSource.BeginInit();
+            ((ISupportInitialize)_addRuntimeVersionInformationModelBindingSource).BeginInit();
 
             // Load fills the existing model while the binding source is in init mode, so bound
             // controls refresh once at EndInit rather than on each change.
@@ -85,7 +85,7 @@ namespace PELTELOR.ElreVia.TestDrvTestReport.ConfigPages
             _addRuntimeVersionInformationModelBindingSource.DataSource = _model;
 
             // finish batch update, forces rebinding of displayed controls
-            _addRuntimeVersionInformationModelBindingSource.EndInit();
+            ((ISupportInitialize)_addRuntimeVersionInformationModelBindingSource).EndInit();
         }
 
 		/// <summary>

@@ -31,6 +31,11 @@ namespace PELTELOR.ElreVia.Compression.Checksums
             _crc = 0;
         }
 
+        public void Update(byte[] buffer)
+        {
+            Update(buffer, 0, buffer.Length);
+        }
+
         public void Update(byte[] buffer, int nOffset, int nCount)
         {
             uint c = _crc ^ 0xFFFFFFFF;

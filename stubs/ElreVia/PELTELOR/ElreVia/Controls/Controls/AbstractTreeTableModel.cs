@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
     /// <summary>Base of the parts' tree table models: they fill the underlying model with columns and rows.</summary>
     public abstract class AbstractTreeTableModel : ITreeTableModel
     {
-        readonly TreeTableModel _underlyingModel = new TreeTableModel();
+        readonly DefaultTreeTableModel _underlyingModel = new DefaultTreeTableModel();
 
         protected AbstractTreeTableModel()
         {
@@ -13,6 +13,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public TreeTableModel UnderlyingModel
         {
             get { return _underlyingModel; }
+        }
+
+        /// <summary>The model that holds the columns and the root nodes.</summary>
+        public DefaultTreeTableModel GetUnderlyingModel()
+        {
+            return _underlyingModel;
         }
 
         public ITreeTableNode Sentinel
@@ -54,7 +60,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             remove { _underlyingModel.Removed -= value; }
         }
 
-        public void RaiseChanged(TreeTableModelEventArgs e)
+        public virtual void RaiseChanged(TreeTableModelEventArgs e)
         {
             _underlyingModel.RaiseChanged(e);
         }
@@ -69,11 +75,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _underlyingModel.RaiseRemoved(e);
         }
 
-        /// <summary>Sorts the nodes below the node (and, when recursive, those below each of them) with the comparer, by swapping them.</summary>
+        /// <summary>Sorts the nodes below the node (the root nodes when null; when recursive, those below each of them too) with the comparer, by swapping them.</summary>
         public void Sort(ITreeTableNode node, bool bRecursive, System.Collections.IComparer comparer)
         {
             if (node == null)
-                throw new System.ArgumentNullException("node");
+                node = Sentinel;
             if (comparer == null)
                 throw new System.ArgumentNullException("comparer");
             int nCount = node.ChildCount;

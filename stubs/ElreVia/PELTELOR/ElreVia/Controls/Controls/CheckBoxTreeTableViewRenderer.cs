@@ -5,5 +5,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
     public class CheckBoxTreeTableViewRenderer : ITreeTableViewRenderer
     {
         public static readonly CheckBoxTreeTableViewRenderer CheckBox = new CheckBoxTreeTableViewRenderer();
+
+        public CheckBoxTreeTableViewRenderer()
+        {
+        }
+
+        /// <summary>The flag tells the host's renderer to show read-only cells greyed; the stand-in draws nothing.</summary>
+        public CheckBoxTreeTableViewRenderer(bool bConsiderReadOnly)
+        {
+        }
     }
 }

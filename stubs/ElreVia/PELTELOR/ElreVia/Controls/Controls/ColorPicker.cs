@@ -25,6 +25,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public event EventHandler SelectedColorChanged;
 
+        /// <summary>The name of the colour chosen among the named colours; null when the colour has no name (or none was chosen).</summary>
+        public string SelectedNamedColor
+        {
+            get { return _color.IsNamedColor ? _color.Name : null; }
+            set
+            {
+                if (value != null)
+                    Color = Color.FromName(value);
+            }
+        }
+
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);

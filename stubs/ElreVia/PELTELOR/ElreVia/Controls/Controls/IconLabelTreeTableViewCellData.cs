@@ -16,6 +16,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public string Text { get; }
 
+        /// <summary>The text (another name of <see cref="Text"/>).</summary>
+        public string Label
+        {
+            get { return Text; }
+        }
+
         public override string ToString()
         {
             return Text ?? string.Empty;

@@ -512,22 +512,19 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return _buffer.GetLineStartOffset(_nFirstLine + nScreenLine);
         }
 
-        /// <summary>The point of the text area where that offset of the buffer is drawn; null outside the text.</summary>
-        public Point? OffsetToXY(int nOffset)
+        /// <summary>The point of the text area where that offset of the buffer is drawn (an offset outside the text: at the nearer end of it).</summary>
+        public Point OffsetToXY(int nOffset)
         {
+            nOffset = Math.Max(0, Math.Min(nOffset, _buffer.Length));
             int nLine = _buffer.FindLineByOffset(nOffset);
-            if (nLine < 0)
-                return null;
             return OffsetToXY(nLine, nOffset - _buffer.GetLineStartOffset(nLine));
         }
 
-        /// <summary>The point of the text area where that offset of the line is drawn; null outside the text.</summary>
-        public Point? OffsetToXY(int nLine, int nLineOffset)
+        /// <summary>The point of the text area where that offset of the line is drawn (an offset outside the line: at the nearer end of it; a line outside the text has no characters).</summary>
+        public Point OffsetToXY(int nLine, int nLineOffset)
         {
-            if (nLine < 0 || nLine >= _buffer.LineCount || nLineOffset < 0)
-                return null;
-            string stLine = _buffer.GetLineText(nLine);
-            int nColumn = ToColumn(stLine, Math.Min(nLineOffset, stLine.Length));
+            string stLine = nLine >= 0 && nLine < _buffer.LineCount ? _buffer.GetLineText(nLine) : string.Empty;
+            int nColumn = ToColumn(stLine, Math.Max(0, Math.Min(nLineOffset, stLine.Length)));
             return new Point(nColumn * _textArea.CharWidth - _nHorizontalOffset, (nLine - _nFirstLine) * _textArea.LineHeight);
         }
 
@@ -561,9 +558,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Chunk chunk = GetToken(nOffset) as Chunk ?? (nOffset > 0 ? GetToken(nOffset - 1) as Chunk : null);
             if (chunk != null && chunk.InlineTextBox != null)
             {
-                Point? end = OffsetToXY(nLine, chunk.Offset + chunk.Length);
                 inlineTextBox = chunk.InlineTextBox;
-                nBoxLeft = end.HasValue ? end.Value.X : 0;
+                nBoxLeft = OffsetToXY(nLine, chunk.Offset + chunk.Length).X;
                 using (Graphics g = _textArea.CreateGraphics())
                     nBoxWidth = chunk.InlineTextBox.CalculateWidth(g);
             }

@@ -4,28 +4,12 @@ using System.Windows.Forms;
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     /// <summary>A column of a tree table: header text, alignment, how its cells are drawn and edited.</summary>
-    public class TreeTableColumn
+    /// <summary>A column of a tree table model: its header text, alignment, renderer and editor (the data sits in <see cref="TreeTableViewColumn"/>, its base).</summary>
+    public class TreeTableColumn : TreeTableViewColumn
     {
         internal TreeTableColumn(string stText, HorizontalAlignment alignment, ITreeTableViewRenderer renderer, ITreeTableViewEditor editor, bool bResizable)
+            : base(stText, alignment, renderer, editor, bResizable)
         {
-            Text = stText;
-            Alignment = alignment;
-            Renderer = renderer;
-            Editor = editor;
-            Resizable = bResizable;
         }
-
-        public string Text { get; }
-
-        public HorizontalAlignment Alignment { get; }
-
-        public ITreeTableViewRenderer Renderer { get; }
-
-        public ITreeTableViewEditor Editor { get; }
-
-        public bool Resizable { get; }
-
-        /// <summary>The width of the column's cells in the view, in pixels.</summary>
-        public int Width { get; set; } = 100;
     }
 }

@@ -8,7 +8,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
     /// <summary>The columns and root rows of a tree table.</summary>
     public class TreeTableModel : ITreeTableModel
     {
-        readonly List<TreeTableColumn> _columns = new List<TreeTableColumn>();
+        // The host keeps its columns in a list of view columns (the scan dialog's extension reads it by name).
+        internal readonly PELTELOR.ElreVia.Utilities.LList<TreeTableViewColumn> _columns = new PELTELOR.ElreVia.Utilities.LList<TreeTableViewColumn>();
         readonly List<ITreeTableNode> _rootNodes = new List<ITreeTableNode>();
         SentinelNode _sentinel;
 
@@ -31,7 +32,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public TreeTableColumn GetColumn(int nColumnIndex)
         {
-            return _columns[nColumnIndex];
+            return (TreeTableColumn)_columns[nColumnIndex];
         }
 
         public void AddColumn(string stText, HorizontalAlignment alignment, ITreeTableViewRenderer renderer, ITreeTableViewEditor editor, bool bResizable)

@@ -18,5 +18,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public int Index { get; }
 
         public ITreeTableNode Node { get; }
+
+        /// <summary>The row (another name of <see cref="Node"/>).</summary>
+        public ITreeTableNode Child
+        {
+            get { return Node; }
+        }
     }
 }

@@ -61,8 +61,123 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <summary>Raised after a row was expanded (the stand-in has no expand button: rows are expanded by code).</summary>
         public event TreeTableViewEventHandler AfterExpand;
 
-        /// <summary>Raised after an edit of a cell was accepted (the stand-in's immediate edit box does not accept edits).</summary>
+        /// <summary>Raised after an edit of a cell was accepted (the value written to the model node).</summary>
         public event TreeTableViewEditEventHandler AfterEditAccepted;
+
+        /// <summary>Raised after an edit of a cell ended with its value accepted.</summary>
+        public event TreeTableViewEditEventHandler AfterEdit;
+
+        /// <summary>Raised when an edit of a cell begins, before its edit box opens.</summary>
+        public event TreeTableViewEditEventHandler BeforeEdit;
+
+        /// <summary>Raised after an edit of a cell was cancelled (the model node keeps its value).</summary>
+        public event TreeTableViewEditEventHandler AfterEditCancelled;
+
+        TreeTableViewNode _editNode;
+        int _nEditColumnIndex = -1;
+
+        /// <summary>
+        /// Opens an edit box over the cell with its value as text (a read-only view or cell edits nothing); an edit
+        /// already open is accepted first.
+        /// </summary>
+        internal void BeginEdit(TreeTableViewNode node, int nColumnIndex)
+        {
+            if (_editNode != null)
+                EndEdit(_editNode, _nEditColumnIndex, false);
+            if (ReadOnly || node == null || node.View != this || !node.ModelNode.IsEditable(nColumnIndex))
+                return;
+            BeforeEdit?.Invoke(this, new TreeTableViewEditEventArgs(node, nColumnIndex));
+            _editNode = node;
+            _nEditColumnIndex = nColumnIndex;
+            object value = node.ModelNode.GetValue(nColumnIndex);
+            _listView.OpenEdit(System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), node.GetBounds(nColumnIndex, CellBoundsPortion.Bounds));
+        }
+
+        internal bool IsEditing(TreeTableViewNode node, int nColumnIndex)
+        {
+            return _editNode != null && _editNode == node && _nEditColumnIndex == nColumnIndex;
+        }
+
+        /// <summary>Closes the cell's edit box: accepted, its text becomes the model node's value; cancelled, nothing changes.</summary>
+        internal void EndEdit(TreeTableViewNode node, int nColumnIndex, bool bCancel)
+        {
+            if (!IsEditing(node, nColumnIndex))
+                return;
+            string stText = _listView.CloseEdit();
+            _editNode = null;
+            _nEditColumnIndex = -1;
+            var args = new TreeTableViewEditEventArgs(node, nColumnIndex, stText);
+            if (bCancel)
+            {
+                AfterEditCancelled?.Invoke(this, args);
+                return;
+            }
+            node.ModelNode.SetValue(nColumnIndex, stText);
+            node.ReadCellValues();
+            Invalidate();
+            AfterEditAccepted?.Invoke(this, args);
+            AfterEdit?.Invoke(this, args);
+        }
+
+        /// <summary>How the control scales (kept; the stand-in view does not scale).</summary>
+        public AutoScaleMode AutoScaleMode { get; set; }
+
+        /// <summary>Raised when the user changed the width of a column.</summary>
+        public event System.EventHandler ColumnWidthChanged;
+
+        /// <summary>Raises <see cref="ColumnWidthChanged"/>.</summary>
+        protected virtual void OnColumnWidthChanged(System.EventArgs e)
+        {
+            ColumnWidthChanged?.Invoke(this, e);
+        }
+
+        /// <summary>Makes the cells of the column editable or not (a column is editable when it has an editor and is not switched off here).</summary>
+        public void SetColumnEditable(int nColumnIndex, bool bEditable)
+        {
+            if (_model == null || nColumnIndex < 0 || nColumnIndex >= _model.ColumnCount)
+                throw new System.ArgumentOutOfRangeException("nColumnIndex");
+            _model.GetColumn(nColumnIndex).Editable = bEditable;
+        }
+
+        /// <summary>
+        /// The left mouse button pressed at the point (in the view's coordinates): selects the row there and gives its cell
+        /// the focus; nothing below the last row.
+        /// </summary>
+        void HookLButtonDown(System.Drawing.Point point)
+        {
+            int nColumnIndex;
+            TreeTableViewNode node = GetNodeAt(point.X, point.Y, out nColumnIndex);
+            if (node == null)
+                return;
+            SetSelected(node, true);
+            FocusCell(node, nColumnIndex);
+        }
+
+        /// <summary>The columns of the model shown, as view columns.</summary>
+        public IList<TreeTableViewColumn> Columns2
+        {
+            get { return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<TreeTableViewColumn>(Columns)); }
+        }
+
+        /// <summary>The editor of the column; null without one (or without a model).</summary>
+        public ITreeTableViewEditor GetColumnEditor(int nColumnIndex)
+        {
+            return _model == null || nColumnIndex < 0 || nColumnIndex >= _model.ColumnCount ? null : _model.GetColumn(nColumnIndex).Editor;
+        }
+
+        /// <summary>Sets the editor of the column.</summary>
+        public void SetColumnEditor(int nColumnIndex, ITreeTableViewEditor editor)
+        {
+            if (_model == null || nColumnIndex < 0 || nColumnIndex >= _model.ColumnCount)
+                throw new System.ArgumentOutOfRangeException("nColumnIndex");
+            _model.GetColumn(nColumnIndex).SetEditor(editor);
+        }
+
+        /// <summary>The renderer of the column; null without one (or without a model).</summary>
+        public ITreeTableViewRenderer GetColumnRenderer(int nColumnIndex)
+        {
+            return _model == null || nColumnIndex < 0 || nColumnIndex >= _model.ColumnCount ? null : _model.GetColumn(nColumnIndex).Renderer;
+        }
 
         /// <summary>Raised when the rows are scrolled (the stand-in shows all rows and does not scroll).</summary>
         public event System.EventHandler Scroll;
@@ -71,6 +186,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public TreeTableViewNode TopNode
         {
             get { return _rows.Count > 0 ? _rows[0] : null; }
+            // The stand-in's list shows the rows from the first one on: the node is brought into view.
+            set { value?.EnsureVisible(0); }
         }
 
         /// <summary>The row after the given one in the order shown; null after the last.</summary>
@@ -130,11 +247,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
 
         /// <summary>The selected rows, in the order they were selected.</summary>
-        public TreeTableViewNodeCollection SelectedNodes
+        public SelectedTreeTableViewNodeCollection SelectedNodes
         {
             get
             {
-                var nodes = new TreeTableViewNodeCollection();
+                var nodes = new SelectedTreeTableViewNodeCollection();
                 foreach (TreeTableViewNode node in _selectedNodes)
                     nodes.Add(node);
                 return nodes;
@@ -254,6 +371,62 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Invalidate();
         }
 
+        /// <summary>Fits the columns to the control: each as wide as its header or widest cell text (the flags are drawing options of the host's view).</summary>
+        public void FitToControl(bool bShrinkOnly, bool bLastColumnOnly)
+        {
+            AdjustColumnWidths();
+        }
+
+        /// <summary>The row at the point (in the view's coordinates: every row is shown, one below the other); null below the last row.</summary>
+        public TreeTableViewNode GetNodeAt(int x, int y)
+        {
+            int nRow = y < 0 ? -1 : y / ItemHeight;
+            return nRow >= 0 && nRow < _rows.Count ? _rows[nRow] : null;
+        }
+
+        /// <summary>The row at the point and the column the point is in (-1 outside the columns).</summary>
+        public TreeTableViewNode GetNodeAt(int x, int y, out int nColumnIndex)
+        {
+            nColumnIndex = -1;
+            int nLeft = 0;
+            for (int i = 0; _model != null && i < _model.ColumnCount; i++)
+            {
+                int nWidth = _model.GetColumn(i).Width;
+                if (x >= nLeft && x < nLeft + nWidth)
+                {
+                    nColumnIndex = i;
+                    break;
+                }
+                nLeft += nWidth;
+            }
+            return GetNodeAt(x, y);
+        }
+
+        /// <summary>Empties the view: it lets go of its model and its rows.</summary>
+        public void Clear()
+        {
+            Model = null;
+        }
+
+        readonly List<ITreeTableNode> _storedExpandedNodes = new List<ITreeTableNode>();
+
+        /// <summary>Remembers which model nodes are expanded, for <see cref="RestoreExpandedNodes"/>.</summary>
+        public void StoreExpandedNodes()
+        {
+            _storedExpandedNodes.Clear();
+            foreach (TreeTableViewNode row in _rows)
+                if (row.Expanded)
+                    _storedExpandedNodes.Add(row.ModelNode);
+        }
+
+        /// <summary>Expands the rows of the model nodes remembered by <see cref="StoreExpandedNodes"/> and collapses the others.</summary>
+        public void RestoreExpandedNodes()
+        {
+            foreach (TreeTableViewNode row in _rows)
+                row.Expanded = _storedExpandedNodes.Contains(row.ModelNode);
+            Invalidate();
+        }
+
         /// <summary>The images of the rows (the stand-in draws the cells' own icons).</summary>
         public ImageList SmallImageList { get; set; }
 
@@ -292,6 +465,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
         internal int GetRowIndex(TreeTableViewNode node)
         {
             return _rows.IndexOf(node);
+        }
+
+        /// <summary>Drops the row and the rows below it (taken out of their collection by the caller).</summary>
+        internal void RemoveRows(TreeTableViewNode node)
+        {
+            foreach (TreeTableViewNode child in node.Nodes)
+                RemoveRows(child);
+            _rows.Remove(node);
+            _viewNodes.Remove(node.ModelNode);
+            _selectedNodes.Remove(node);
+            if (_focusedNode == node)
+                _focusedNode = null;
+            node.View = null;
+            Invalidate();
         }
 
         /// <summary>The row of the focused cell; null when no cell has the focus.</summary>
@@ -334,6 +521,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _viewNodes.Clear();
             _focusedNode = null;
             _nodes.Clear();
+            _listView.ShowColumns(Columns);
             if (_model != null)
             {
                 ITreeTableNode sentinel = _model.Sentinel;
@@ -399,7 +587,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
 
         /// <summary>The list that shows the rows and takes the keyboard input; an immediate edit happens in a text box on it.</summary>
-        class InternalListView : Control
+        class InternalListView : ListView
         {
             const int WM_CHAR = 0x102;
             readonly TreeTableView _view;
@@ -408,16 +596,56 @@ namespace PELTELOR.ElreVia.Controls.Controls
             internal InternalListView(TreeTableView view)
             {
                 _view = view;
+                View = System.Windows.Forms.View.Details;
+                ColumnWidthChanged += (sender, e) => _view.OnColumnWidthChanged(e);
+            }
+
+            /// <summary>Shows the model's columns as the list's column headers (a column already shown by another list stays there).</summary>
+            internal void ShowColumns(IList<TreeTableColumn> columns)
+            {
+                BeginUpdate();
+                try
+                {
+                    Columns.Clear();
+                    foreach (TreeTableColumn column in columns)
+                        if (column.ListView == null)
+                            Columns.Add(column);
+                }
+                finally
+                {
+                    EndUpdate();
+                }
             }
 
             internal void TypeImmediate(char c)
             {
                 if (_editControl == null)
                 {
-                    _editControl = new TextBox();
+                    _editControl = new TreeTableViewCellEditControl(string.Empty);
                     Controls.Add(_editControl);
                 }
                 _editControl.Text += c;
+            }
+
+            /// <summary>Opens the edit box (a text box in a frame) over the cell, with the text.</summary>
+            internal void OpenEdit(string stText, System.Drawing.Rectangle bounds)
+            {
+                CloseEdit();
+                _editControl = new TreeTableViewCellEditControl(stText) { Bounds = bounds };
+                Controls.Add(_editControl);
+            }
+
+            /// <summary>Closes the edit box; the text it had (null when none was open).</summary>
+            internal string CloseEdit()
+            {
+                if (_editControl == null)
+                    return null;
+                string stText = _editControl.Text;
+                Control editControl = _editControl;
+                _editControl = null;
+                Controls.Remove(editControl);
+                editControl.Dispose();
+                return stText;
             }
 
             protected override void WndProc(ref Message m)

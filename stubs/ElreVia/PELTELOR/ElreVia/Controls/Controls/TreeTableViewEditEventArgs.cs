@@ -10,6 +10,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
             ColumnIndex = nColumnIndex;
         }
 
+        /// <summary>The row and column of the cell, with the value the edit gave.</summary>
+        public TreeTableViewEditEventArgs(TreeTableViewNode node, int nColumnIndex, object value)
+            : this(node, nColumnIndex)
+        {
+            Value = value;
+        }
+
         public int ColumnIndex { get; }
+
+        /// <summary>The value the edit gave (null when the event carries none).</summary>
+        public object Value { get; set; }
     }
 }

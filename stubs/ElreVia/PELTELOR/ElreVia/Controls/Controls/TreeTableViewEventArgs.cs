@@ -4,13 +4,22 @@ using System;
 namespace PELTELOR.ElreVia.Controls.Controls
 {
     /// <summary>Event data naming a row of a tree table view.</summary>
-    public class TreeTableViewEventArgs : EventArgs
+    public class TreeTableViewEventArgs : System.ComponentModel.CancelEventArgs
     {
         public TreeTableViewEventArgs(TreeTableViewNode node)
         {
             Node = node;
         }
 
+        public TreeTableViewEventArgs(TreeTableViewNode node, TreeTableViewAction action)
+            : this(node)
+        {
+            Action = action;
+        }
+
         public TreeTableViewNode Node { get; }
+
+        /// <summary>What happened to the node (Unknown when the event says nothing of it).</summary>
+        public TreeTableViewAction Action { get; }
     }
 }

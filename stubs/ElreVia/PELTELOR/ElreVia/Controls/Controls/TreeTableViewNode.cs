@@ -44,6 +44,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
             get { return _nodes; }
         }
 
+        /// <summary>The number of rows below this one (only its children, or all rows below it).</summary>
+        public int GetNodeCount(bool bIncludeSubTrees)
+        {
+            int nCount = _nodes.Count;
+            if (bIncludeSubTrees)
+                foreach (TreeTableViewNode node in _nodes)
+                    nCount += node.GetNodeCount(true);
+            return nCount;
+        }
+
         /// <summary>Whether the row's children are shown as expanded.</summary>
         public bool Expanded { get; set; }
 
@@ -69,7 +79,30 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Expanded = true;
         }
 
+        public void Collapse()
+        {
+            Expanded = false;
+        }
+
         /// <summary>The position of the row among the rows below its parent (or among the root rows); -1 once it is not shown.</summary>
+        /// <summary>Whether an edit of the cell is open.</summary>
+        public bool IsEditing(int nColumnIndex)
+        {
+            return View != null && View.IsEditing(this, nColumnIndex);
+        }
+
+        /// <summary>Opens an edit of the cell in its view.</summary>
+        public void BeginEdit(int nColumnIndex)
+        {
+            View?.BeginEdit(this, nColumnIndex);
+        }
+
+        /// <summary>Ends an open edit of the cell, accepting its text or cancelling it.</summary>
+        public void EndEdit(int nColumnIndex, bool bCancel)
+        {
+            View?.EndEdit(this, nColumnIndex, bCancel);
+        }
+
         public int Index
         {
             get { return Parent != null ? ((IList)Parent.Nodes).IndexOf(this) : View != null ? ((IList)View.Nodes).IndexOf(this) : -1; }
@@ -83,12 +116,28 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         internal ITreeTableNode ModelNode { get; }
 
+        /// <summary>The row as a list item: its text is the text of the first cell.</summary>
+        public System.Windows.Forms.ListViewItem Item
+        {
+            get { return new System.Windows.Forms.ListViewItem(_cellValues != null && _cellValues.Count > 0 ? System.Convert.ToString(_cellValues[0], System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty : string.Empty); }
+        }
+
         /// <summary>Scrolls the cell of the column into view; the stand-in view shows every row, so there is nothing to scroll.</summary>
         public void EnsureVisible(int nColumnIndex)
         {
         }
 
         /// <summary>Gives the row's cell in the column the focus of its view.</summary>
+        /// <summary>Whether this row has the focus; <paramref name="nColumnIndex"/> is then the focused column (else -1).</summary>
+        public bool IsFocused(out int nColumnIndex)
+        {
+            nColumnIndex = -1;
+            if (View == null || View.FocusedNode != this)
+                return false;
+            View.GetFocusedNode(out nColumnIndex);
+            return true;
+        }
+
         public void Focus(int nColumnIndex)
         {
             View?.FocusCell(this, nColumnIndex);
@@ -103,6 +152,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _cellValues = new ReadOnlyCollection<object>(values);
         }
 
+        /// <summary>The area of the whole row (all columns), in the view's coordinates.</summary>
+        public Rectangle Bounds
+        {
+            get
+            {
+                if (View == null || View.Model == null)
+                    return Rectangle.Empty;
+                int nWidth = 0;
+                for (int i = 0; i < View.Model.ColumnCount; i++)
+                    nWidth += View.Model.GetColumn(i).Width;
+                return new Rectangle(0, View.GetRowIndex(this) * View.ItemHeight, nWidth, View.ItemHeight);
+            }
+        }
+
         /// <summary>The area of the row's cell in the column, in the view's coordinates (every row is shown, one below the other).</summary>
         public Rectangle GetBounds(int nColumnIndex, CellBoundsPortion portion)
         {
@@ -112,6 +175,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             for (int i = 0; i < nColumnIndex; i++)
                 x += View.Model.GetColumn(i).Width;
             int nHeight = View.ItemHeight;
+            // The stand-in draws no separate icon or label: each portion is the whole cell.
             return new Rectangle(x, View.GetRowIndex(this) * nHeight, View.Model.GetColumn(nColumnIndex).Width, nHeight);
         }
     }

@@ -33,6 +33,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _nodes.Clear();
         }
 
+        /// <summary>Takes the row (and the rows below it) out of the view; the model keeps its node.</summary>
+        public void Remove(TreeTableViewNode node)
+        {
+            if (node != null && _nodes.Remove(node))
+                node.View?.RemoveRows(node);
+        }
+
         public IEnumerator<TreeTableViewNode> GetEnumerator()
         {
             return _nodes.GetEnumerator();
@@ -104,6 +111,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         void IList.RemoveAt(int nIndex)
         {
             throw new System.NotSupportedException();
+        }
+
+        public void CopyTo(TreeTableViewNode[] array, int nIndex)
+        {
+            _nodes.CopyTo(array, nIndex);
         }
 
         void ICollection.CopyTo(System.Array array, int nIndex)

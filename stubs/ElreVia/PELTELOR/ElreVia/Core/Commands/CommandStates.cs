@@ -4,8 +4,8 @@ namespace PELTELOR.ElreVia.Core.Commands
     /// <summary>
     /// Whether a command is enabled and shown. Some parts (command customizations) ask any ICommand for
     /// them; ICommand has implementers in the repository without them (tests' commands), so they are
-    /// extension members that ask the command as IStandardCommand. A command that is not a standard
-    /// command is enabled and shown.
+    /// extension members that ask the command as IStandardCommand (or as IListCommand). A command that is
+    /// neither is enabled and shown.
     /// </summary>
     public static class CommandStates
     {
@@ -13,12 +13,12 @@ namespace PELTELOR.ElreVia.Core.Commands
         {
             public bool Enabled
             {
-                get { return (command as IStandardCommand)?.Enabled ?? true; }
+                get { return (command as IStandardCommand)?.Enabled ?? (command as IListCommand)?.Enabled ?? true; }
             }
 
             public bool IsVisible(bool bContextMenu)
             {
-                return (command as IStandardCommand)?.IsVisible(bContextMenu) ?? true;
+                return (command as IStandardCommand)?.IsVisible(bContextMenu) ?? (command as IListCommand)?.IsVisible(bContextMenu) ?? true;
             }
         }
     }

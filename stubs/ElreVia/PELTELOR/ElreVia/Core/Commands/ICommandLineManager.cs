@@ -12,6 +12,9 @@ namespace PELTELOR.ElreVia.Core.Commands
         /// <summary>True when the switch (e.g. "--noUI" for "noUI") is on the command line.</summary>
         bool HasSwitch(string stSwitch);
 
+        /// <summary>The arguments of the program's command line that are neither switches nor options, in order.</summary>
+        string[] Subjects { get; }
+
         /// <summary>The value of the option (e.g. "--profile=x" gives "x" for "profile"), or null when it is not given.</summary>
         string GetOption(string stOption);
     }

@@ -95,7 +95,10 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             return InstanceFactory.CreateInstance(type);
         }
 
-        /// <summary>One instance per type, created at first use.</summary>
+        /// <summary>
+        /// One instance per type, created at first use. When creating it asks for the shared instance of its own type
+        /// again, the instance kept is the one finished first.
+        /// </summary>
         internal object GetShared(Type type)
         {
             lock (_shared)
@@ -104,7 +107,11 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 if (!_shared.TryGetValue(type, out obj))
                 {
                     obj = CreateNew(type);
-                    _shared.Add(type, obj);
+                    object created;
+                    if (_shared.TryGetValue(type, out created))
+                        obj = created;
+                    else
+                        _shared.Add(type, obj);
                 }
                 return obj;
             }

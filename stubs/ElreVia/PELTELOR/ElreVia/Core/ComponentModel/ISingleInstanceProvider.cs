@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     public interface ISingleInstanceProvider<T>
     {
         T Create();
+
+        /// <summary>The type guid of the instances it creates (Guid.Empty when no type is loaded).</summary>
+        System.Guid TypeGuid { get; }
     }
 }

@@ -25,6 +25,19 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             return type == null ? default(T) : (T)ComponentModel.Singleton.CreateNew(type);
         }
 
+        /// <summary>The guid it was given, else the guid of the type it finds; Guid.Empty when none is loaded.</summary>
+        public Guid TypeGuid
+        {
+            get
+            {
+                if (_typeGuid.HasValue)
+                    return _typeGuid.Value;
+                Type type = ComponentModel.Singleton.FindType(typeof(T), null, true);
+                Components.TypeGuidAttribute attribute = type == null ? null : Components.TypeGuidAttribute.FromType(type);
+                return attribute == null ? Guid.Empty : attribute.Guid;
+            }
+        }
+
         public T Value
         {
             get

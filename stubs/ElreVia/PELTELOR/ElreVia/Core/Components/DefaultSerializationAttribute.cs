@@ -12,7 +12,25 @@ namespace PELTELOR.ElreVia.Core.Components
             Name = stName;
         }
 
+        /// <summary>The key is given by <see cref="StorageName"/>.</summary>
+        public DefaultSerializationAttribute()
+        {
+        }
+
         /// <summary>The key the value is stored under.</summary>
         public string Name { get; private set; }
+
+        /// <summary>The key the value is stored under (the same as <see cref="Name"/>, set by name).</summary>
+        /// <summary>The name the value is stored by (the same as Name).</summary>
+        public string ValueName
+        {
+            get { return Name; }
+        }
+
+        public string StorageName
+        {
+            get { return Name; }
+            set { Name = value; }
+        }
     }
 }

@@ -16,6 +16,35 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>The same as DeepCopy (the name 258 uses).</summary>
         Clone = DeepCopy,
         /// <summary>The same as Shallow: the value itself is taken over (the name 258 uses).</summary>
-        Value = Shallow
+        Value = Shallow,
+        /// <summary>The same as Shallow: the reference itself is taken over (the name 048 uses).</summary>
+        Reference = Shallow,
+        /// <summary>The same as Skip: the member is not taken over (the name 180 uses).</summary>
+        DontCopy = Skip,
+        /// <summary>The copy gets a new value of the member, made from the original's (the name 180 uses).</summary>
+        CreateNew = 100,
+        /// <summary>The same as Skip: duplicating the member is forbidden (the name 176 uses).</summary>
+        Forbidden = Skip,
+        /// <summary>The same as DeepCopy (the name 202 uses).</summary>
+        Duplicate = DeepCopy,
+        /// <summary>The same as DeepCopy: a child object is duplicated with its owner (the name 202 uses).</summary>
+        Child = DeepCopy,
+        /// <summary>The same as Shallow: no duplication, the value is taken over (the name 202 uses).</summary>
+        No = Shallow,
+        /// <summary>The same as Shallow: the value is copied (the name 202 uses).</summary>
+        Copy = Shallow,
+        /// <summary>The same as Shallow: the copy refers to the same object (the names 202 uses).</summary>
+        ReferTo = Shallow,
+        ReferenceCopy = Shallow,
+        /// <summary>The same as Shallow: the copy shares the value until one of them changes it (the name 202 uses).</summary>
+        CopyOnWrite = Shallow,
+        /// <summary>The same as Skip: the member is not taken over (the name 003 uses).</summary>
+        Ignore = Skip,
+        /// <summary>The same as Shallow: the copy keeps the value (the same reference) (the name 161 uses).</summary>
+        Keep = Shallow,
+        /// <summary>The same as Shallow: the value is taken over as it is (the name 161 uses).</summary>
+        StaticDuplication = Shallow,
+        /// <summary>The same as DeepCopy: the copy gets its own copy of the value (the name 002 uses).</summary>
+        CleanCopy = DeepCopy
     }
 }

@@ -12,6 +12,18 @@ namespace PELTELOR.ElreVia.Core.Components
             Version = new Version(stVersion);
         }
 
-        public Version Version { get; }
+        /// <summary>The version is given by <see cref="VersionAdded"/>.</summary>
+        public StorageVersionAttribute()
+        {
+        }
+
+        public Version Version { get; private set; }
+
+        /// <summary>The version as text (the same as <see cref="Version"/>, set by name).</summary>
+        public string VersionAdded
+        {
+            get { return Version?.ToString(); }
+            set { Version = value == null ? null : new Version(value); }
+        }
     }
 }

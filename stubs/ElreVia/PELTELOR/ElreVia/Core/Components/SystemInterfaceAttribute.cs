@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.Core.Components
             InterfaceName = stInterfaceName;
         }
 
+        /// <summary>The interface given by its type (its full name).</summary>
+        public SystemInterfaceAttribute(Type interfaceType)
+        {
+            InterfaceName = interfaceType.FullName;
+        }
+
         public string InterfaceName { get; }
     }
 }

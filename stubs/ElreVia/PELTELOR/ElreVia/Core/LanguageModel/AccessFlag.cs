@@ -14,6 +14,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>A use of a type as the declared type of a declaration.</summary>
         OtDeclaredType,
         /// <summary>The declaration of the symbol, as the cross references of the precompiled model mark it.</summary>
-        IECWriterWAIT = 0x100
+        IECWriterWAIT = 0x100,
+        // Names 202 uses (added for this build; numbered apart).
+        ReadAccess = 0x1000,
+        WriteAccess = 0x1001,
+        Create = 0x1002,
+        Instance = 0x1003,
+        Comment = 0x1004
     }
 }

@@ -8,5 +8,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public enum AccessModeFlags
     {
         None = 0,
+        /// <summary>The value is read.</summary>
+        mode_READ = 1,
+        /// <summary>The value is written.</summary>
+        mode_WRITE = 2,
+        /// <summary>The address is taken instead of the value.</summary>
+        mode_REF = 4,
+        /// <summary>The (bit) value is set when the source is TRUE.</summary>
+        mode_SET = 8,
+        /// <summary>The (bit) value is cleared when the source is TRUE.</summary>
+        mode_RESET = 16,
+        /// <summary>A handle (the address of an instance) is accessed.</summary>
+        mode_HANDLE = 32,
     }
 }

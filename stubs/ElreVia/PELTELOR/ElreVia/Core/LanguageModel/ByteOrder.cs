@@ -5,6 +5,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public enum ByteOrder
     {
         IntelOrder,
-        MotorolaOrder
+        MotorolaOrder,
+        // Names 034 uses (added for this build; numbered apart, since the members above end with other names).
+        IntelByteOrder = IntelOrder,
+        MotorolaByteOrderSwapWords = 2,
+        // Names 023 uses (added for this build): other names of the Intel (little endian) order, which the machine's is.
+        Intel = IntelOrder,
+        LittleEndian = IntelOrder,
+        MachineDependent = IntelOrder
     }
 }

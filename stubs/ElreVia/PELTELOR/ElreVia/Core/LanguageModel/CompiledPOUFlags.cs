@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         None = 0,
         IsCodePOU = 0x01,
         IsDataType = 0x02,
-        InitOnOnlineChange = 0x04
+        InitOnOnlineChange = 0x04,
+        /// <summary>The code generator lists the POU's local data (a system entry: its prolog and epilog save more).</summary>
+        ListLocalData = 0x08
     }
 }

@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         InterfaceOnly = 1,
         CaseSensitive = 2,
         ExactMatch = 4,
-        IncludeOCs = 8
+        IncludeOCs = 8,
+        /// <summary>The elements of the path's type whatever kind the last element is (177).</summary>
+        IgnoreCurrentSubelementKind = 16
     }
 }

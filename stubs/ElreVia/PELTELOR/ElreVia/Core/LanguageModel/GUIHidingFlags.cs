@@ -11,6 +11,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Hidden in every online view.</summary>
         OnlineAll = 0x1,
         /// <summary>Hidden in the views that list symbols (cross references, input assistant, ...).</summary>
-        OnlineViewAll = 0x2
+        OnlineViewAll = 0x2,
+        // Names the input assistant (179) uses (added for this build).
+        A_General = 0x4,
+        ImplAttributeHidden = 0x8,
+        InputAssistant = 0x10,
+        MetaLevel = 0x20,
+        ModifierFinal = 0x40,
+        UsageHidden = 0x80,
+        HideNodeInChildrenTreeIfVariableHidden = 0x100,
+        // Names 141 uses (added for this build): the library documentation, the generated signature view.
+        Documentation = 0x200,
+        GEN_SIGNATURE = 0x400,
+        All = -1
     }
 }

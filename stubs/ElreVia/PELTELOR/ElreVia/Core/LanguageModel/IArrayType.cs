@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IArrayType : IType
     {
         IType Base { get; }
+
+        /// <summary>The dimensions of the array, with their borders.</summary>
+        IArrayDimension[] Dimensions { get; }
     }
 }

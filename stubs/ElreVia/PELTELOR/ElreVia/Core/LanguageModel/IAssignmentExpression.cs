@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The assigned value (of a call input: the actual argument).</summary>
         IExpression RValue { get; }
+
+        /// <summary>The left side (the name 202 uses).</summary>
+        IExpression LValue { get; }
     }
 }

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The statement the breakpoint stands at.</summary>
         ISourcePosition Position { get; }
+
+        /// <summary>Notes a code offset that can follow the position's first instruction (for stepping).</summary>
+        void AddAssemblySuccessor(int nCodeOffset);
     }
 }

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The breakpoint position of the statement at the source position, or null.</summary>
         IBreakpoint FindBySourcePosition(ISourcePosition position);
+
+        /// <summary>The breakpoint position whose code starts at the offset, or null.</summary>
+        IBreakpoint GetByCodePosition(int nCodeOffset);
     }
 }

@@ -9,5 +9,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The inputs, in order; a positional input has no left side.</summary>
         IAssignmentExpression[] InputAssigns { get; }
+
+        /// <summary>The outputs (name =&gt; variable).</summary>
+        IAssignmentExpression[] OutputAssigns { get; }
+        /// <summary>The condition of a conditional call (of the graphical languages), or null.</summary>
+        IExpression Condition { get; }
+
+        /// <summary>The offset of the call's intermediate results in the scratch space of the calling POU.</summary>
+        int ScratchOffset { get; }
     }
 }

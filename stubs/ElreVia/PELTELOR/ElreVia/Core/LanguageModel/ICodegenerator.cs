@@ -13,12 +13,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         void EndGeneration();
 
-        /// <summary>The machine code of the last generation (complete after EndGeneration).</summary>
-        byte[] Code { get; }
-
-        /// <summary>Generates the code of a whole expression, the start of a generation.</summary>
-        void GenerateExpression(IExpression expr);
-
         void GenerateLiteral(ILiteralExpression literalexp);
 
         /// <summary>Generates an operator; anNestingDepths holds the depth of each operand's tree.</summary>

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>Code generation of conversions and CASE statements.</summary>
-    public interface ICodegenerator2
+    public interface ICodegenerator2 : ICodegenerator
     {
         bool Generate(IConversionExpression conv);
 

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>A later version of the code generator interface (no member is asked for through it here).</summary>
-    public interface ICodegenerator6
+    public interface ICodegenerator6 : ICodegenerator5
     {
     }
 }

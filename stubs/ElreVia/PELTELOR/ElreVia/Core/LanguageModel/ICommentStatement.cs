@@ -4,5 +4,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A comment.</summary>
     public interface ICommentStatement : IStatement
     {
+
+        /// <summary>The comment as written.</summary>
+        string Text { get; }
     }
 }

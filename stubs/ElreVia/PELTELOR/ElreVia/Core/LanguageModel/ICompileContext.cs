@@ -13,5 +13,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The compiled POU of the object, or null when it was not compiled.</summary>
         ICompiledPOU GetCompiledPOU(System.Guid objectGuid);
+
+        /// <summary>The signature of the object (a POU, a GVL); null when the context has none.</summary>
+        ISignature GetSignature(System.Guid objectGuid);
+
+        /// <summary>The application compiled.</summary>
+        System.Guid ApplicationGuid { get; }
     }
 }

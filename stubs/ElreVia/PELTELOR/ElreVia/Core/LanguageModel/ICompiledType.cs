@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The base type (e.g. of an enumeration); null when none.</summary>
         ICompiledType BaseType { get; }
+
+        /// <summary>The size of a value of the type in bytes.</summary>
+        int Size(IScope scope);
     }
 }

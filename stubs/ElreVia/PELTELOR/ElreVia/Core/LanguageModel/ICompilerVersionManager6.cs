@@ -6,5 +6,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>Whether projects are compiled with the newest installed compiler.</summary>
         bool UseNewestVersion { get; set; }
+
+        /// <summary>Raised when the compiler version of the primary project changes.</summary>
+        event System.EventHandler<CompilerVersionChangedEventArgs> CompilerVersionChanged;
+
+        /// <summary>The compiler version the project compiles with.</summary>
+        System.Version CompilerVersionToUse();
     }
 }

@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The value as an IEC literal of the type class.</summary>
         string GetLiteralText(object value, TypeClass typeClass);
+
+        /// <summary>The IEC literal of the boolean (TRUE, FALSE).</summary>
+        string GetBoolean(bool bValue);
     }
 }

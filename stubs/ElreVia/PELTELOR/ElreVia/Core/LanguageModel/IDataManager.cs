@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IDataManager
     {
         IArea[] Areas { get; }
+
+        /// <summary>The index of the first memory area (the one a POU's prolog addresses first).</summary>
+        int FirstArea { get; }
     }
 }

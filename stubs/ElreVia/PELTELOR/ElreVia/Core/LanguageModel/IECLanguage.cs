@@ -5,6 +5,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public enum IECLanguage
     {
         ST,
-        Declarations
+        Declarations,
+        // Names the input assistant (179) uses (added for this build).
+        IL,
+        FBD,
+        INSTRUCTION_LIST = IL
     }
 }

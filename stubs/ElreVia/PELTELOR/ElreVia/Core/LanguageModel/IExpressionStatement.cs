@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>An expression used as a statement.</summary>
     public interface IExpressionStatement : IStatement
     {
+        IExpression Expr { get; }
     }
 }

@@ -4,5 +4,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A JMP statement.</summary>
     public interface IJumpStatement : IStatement
     {
+        /// <summary>The condition of a conditional jump; null for an unconditional one.</summary>
+        IExpression Condition { get; }
+
+        string Label { get; }
     }
 }

@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event SignatureChangedEventHandler SignatureInserted;
 
         event CompiledPOUChangedEventHandler CompiledPOUChanged;
+
+        /// <summary>The pre-compiled language model the signature belongs to (the project's or a library's), or null.</summary>
+        IPreCompileContext GetPrecompileSetOfSignature(ISignature signature);
     }
 }

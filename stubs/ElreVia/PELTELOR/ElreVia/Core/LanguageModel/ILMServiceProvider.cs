@@ -10,5 +10,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The signatures of the pre-compiled language model.</summary>
         ILMPreCompileService PreCompileService { get; }
+
+        ILMConfigurationService ConfigurationService { get; }
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A jump label.</summary>
     public interface ILabelStatement : IStatement
     {
+
+        string Text { get; }
     }
 }

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         void AddPou(ILMPOU pou);
 
         void AddGlobalVariableList(ILMGlobVarlist globVarList);
+
+        /// <summary>The libraries the model references.</summary>
+        ILMLibraryList LMLibraryList { get; set; }
     }
 }

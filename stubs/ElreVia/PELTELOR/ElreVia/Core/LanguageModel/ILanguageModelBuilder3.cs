@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Creates the nodes of a structured language model (statements, declarations, POUs, lists).</summary>
     public interface ILanguageModelBuilder3 : ILanguageModelBuilder
     {
-        ISequenceStatement CreateSequenceStatement(IExprementPosition position);
+        ISequenceStatement2 CreateSequenceStatement(IExprementPosition position);
 
         IStatement CreatePragmaStatement2(IExprementPosition position, string stPragma);
 
@@ -32,5 +32,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Parses statements written in structured text.</summary>
         IStatement ParseSTSnippet(string stCode);
+
+        /// <summary>Parses a type; with bWithPositions the position pragmas in the text set the positions.</summary>
+        ICompiledType ParseType(string stType, bool bWithPositions);
+
+        IVariableDeclarationStatement CreateVariableDeclarationStatement(IExprementPosition position, string stName, ICompiledType type, IExpression initialValue, IExpression address);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in of the host (IDE core) type ILanguageModelBuilder5: a plain replacement so the parts compile and run; not the real host.
 using System;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
@@ -12,6 +13,46 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISequenceStatement ParseInterfaceSnippet(string stCode, bool bWithPositions);
 
         /// <summary>Parses structured text statements.</summary>
-        IStatement ParseSTSnippet(string stCode, bool bWithPositions);
+        ISequenceStatement2 ParseSTSnippet(string stCode, bool bWithPositions);
+
+        /// <summary>The position of the nodes made for an element (its position id).</summary>
+        IExprementPosition CreateExprementPosition(long nPosition);
+
+        ICompoAccessExpression CreateCompoAccessExpression(IExprementPosition position, IExpression left, IVariableExpression2 right);
+
+        IOperatorExpression CreateOperatorExpression(IExprementPosition position, Operator op, IExpression operand);
+
+        IOperatorExpression CreateOperatorExpression(IExprementPosition position, Operator op, List<IExpression> operands);
+
+        IConversionExpression CreateConversionExpression(IExprementPosition position, TypeClass fromType, TypeClass toType, IExpression expression);
+
+        IPragmaStatement CreatePragmaAttributeStatement(IExprementPosition position, string stAttributeName, string stAttributeValue);
+
+        IExpressionStatement CreateExpressionStatement(IExpression expression);
+
+        ILabelStatement CreateLabelStatement(IExprementPosition position, string stLabel);
+
+        IIfStatement CreateIfStatement(IExprementPosition position, IExpression condition, ISequenceStatement2 thenBlock);
+
+        IIfStatement CreateIfStatement(IExprementPosition position, IExpression condition, ISequenceStatement2 thenBlock, ISequenceStatement2 elseBlock);
+
+        ICallExpression2 CreateCallExpression(IExprementPosition position, IExpression callee, IExpression instance, IExpression target, List<IAssignmentExpression> inputAssignments, List<IAssignmentExpression> outputAssignments);
+
+        ICallExpression2 CreateNonFormalCallExpression(IExprementPosition position, IExpression callee, IExpression instance, IExpression target, IList<IExpression> inputs, IList<IAssignmentExpression> outputAssignments);
+
+        IVariableReference CreateVariableReference(IExprementPosition position, IExpression variable);
+
+        IHasTypeExpression CreateHasTypeExpression(IExprementPosition position, IVariableReference variable, ICompiledType type);
+
+        /// <summary>A pragma that reports the error when the condition does not hold at compile time.</summary>
+        IStatement CreatePragmaAssertion(IExprementPosition position, IExpression condition, string stError);
+
+        IReturnStatement CreateReturnStatement(IExprementPosition position, IExpression condition);
+
+        IJumpStatement CreateJumpStatement(IExprementPosition position, IExpression condition, string stLabel);
+
+        IBaseExpression CreateSuperExpression(IExprementPosition position);
+
+        IThisExpression CreateThisExpression(IExprementPosition position);
     }
 }

@@ -6,6 +6,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>The language model manager (a system instance): the models handed to the compiler.</summary>
     public interface ILanguageModelManager
     {
+        /// <summary>The precompiled states of the libraries loaded (the stand-in loads no library language models: none).</summary>
+        System.Collections.Generic.IEnumerable<IPreCompileContext> LibraryContexts { get; }
+
         /// <summary>A converter that writes values as IEC literals in the display mode.</summary>
         IConverterToIEC GetConverterToIEC(bool bWithTypePrefix, bool bWithRadixPrefix, DisplayMode displayMode);
 
@@ -33,7 +36,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ICompileContext GetCompileContext(Guid applicationGuid);
 
         /// <summary>Compiles the application (Guid.Empty: the library of the primary project).</summary>
-        void Compile(Guid applicationGuid);
+        /// <summary>Compiles the application; true when it compiled without errors.</summary>
+        bool Compile(Guid applicationGuid);
 
         /// <summary>Raised when an application is about to be compiled.</summary>
         event CompileEventHandler BeforeCompile;
@@ -71,10 +75,31 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace);
 
+        /// <summary>A parser of the text that the scanner reads.</summary>
+        IParser CreateParser(IScanner scanner);
+
         /// <summary>The signatures named <paramref name="stName"/> (ignoring case) known to the project.</summary>
         ISignature[] FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName);
 
+        /// <summary>The signatures named <paramref name="stName"/> (ignoring case) visible from the object in the application.</summary>
+        ISignature[] FindSignaturesByName(int nProjectHandle, Guid applicationGuid, Guid objectGuid, string stName);
+
+        /// <summary>The signatures of all precompiled POUs (with bIncludeLibraries: also of the libraries).</summary>
+        ISignature[] AllPrecompiledSignatures(bool bIncludeLibraries, bool bIncludeHidden);
+
         /// <summary>A reader of IEC literals.</summary>
         IConverterFromIEC GetConverterFromIEC();
+
+        /// <summary>The precompile contexts of the projects (with those of libraries, hidden ones).</summary>
+        IPreCompileContext[] AllPreCompileContexts(bool bIncludeLibraries, bool bIncludeHidden);
+
+        /// <summary>Whether the raw bytes of a value of the type can be converted to a value.</summary>
+        bool CanConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>The value the raw bytes of a value of the type stand for.</summary>
+        object ConvertRaw(byte[] rawValue, ICompiledType type, Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>Generates the code of the application; true when it succeeded.</summary>
+        bool GenerateCode(Guid applicationGuid, bool bOnlineChange, bool bForce);
     }
 }

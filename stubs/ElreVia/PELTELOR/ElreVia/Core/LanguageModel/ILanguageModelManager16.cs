@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The code and data ids of the download before the last one; Guid.Empty when there was none.</summary>
         void GetLastDownloadIds(Guid applicationGuid, out Guid codeId, out Guid dataId);
 
-        void ProcessQueuedLibraryPreCompileContexts(bool bWait);
+        void ProcessQueuedLibraryPreCompileContexts(bool asyncOnly);
 
         bool IsUpToDate(Guid applicationGuid, out bool bOnlineChangePossible);
 
@@ -25,5 +25,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Raised when all compile information was cleared.</summary>
         event EventHandler AfterClearAll;
+
+        /// <summary>A builder of structured language model nodes; null when the language model has none.</summary>
+        ILanguageModelBuilder CreateLanguageModelBuilder();
+
+        /// <summary>The expression at the source position (what to find: e.g. the enclosing one) and the context it is compiled in; null when none is found.</summary>
+        IExprement FindExpressionAtSourcePosition(ISourcePosition position, PELTELOR.ElreVia.LanguageModelUtilities.WhatToFind whatToFind, out IPreCompileContext pcc);
     }
 }

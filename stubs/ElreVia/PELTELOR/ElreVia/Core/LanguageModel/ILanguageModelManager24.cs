@@ -8,11 +8,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The precompile contexts of the loaded libraries.</summary>
         IEnumerable<IPreCompileContext> LibraryContexts { get; }
 
-        /// <summary>Whether the signature is hidden (attribute 'hide') where the flags say.</summary>
-        bool IsHiddenSignature(ISignature signature, GUIHidingFlags flags);
-
-        /// <summary>Whether the variable (or its signature) is hidden where the flags say.</summary>
-        bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags);
+        /// <summary>Whether the variable (or its signature) is hidden where the flags say, seen from the signature being edited.</summary>
+        bool IsHiddenVariable(ISignature signature, IVariable variable, GUIHidingFlags flags, ISignature signCurrent);
 
         /// <summary>Whether the precompiled model holds the last changes of the code.</summary>
         bool PrecompileInformationUpToDate { get; }

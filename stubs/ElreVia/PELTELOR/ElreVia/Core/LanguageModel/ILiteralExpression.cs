@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The type class of the literal as written (e.g. STRING or WSTRING for a string literal).</summary>
         TypeClass ConstantType { get; }
+
+        /// <summary>The value of an integer literal.</summary>
+        long LongValue { get; }
     }
 }

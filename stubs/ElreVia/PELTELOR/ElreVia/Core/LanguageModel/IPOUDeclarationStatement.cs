@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IPOUDeclarationStatement : IStatement
     {
         List<IExpression> ExtendsList { get; set; }
+
+        /// <summary>The variable lists of the declaration, in order.</summary>
+        List<IVariableDeclarationListStatement> DeclarationLists { get; }
     }
 }

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The type the text names (e.g. INT), or null when it names none.</summary>
         ICompiledType ParseTypeDeclaration();
+
+        /// <summary>Parses one operand (a variable, literal or access) at the parser's position.</summary>
+        IExpression ParseOperand();
     }
 }

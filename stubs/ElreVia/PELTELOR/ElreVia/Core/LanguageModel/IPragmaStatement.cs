@@ -4,5 +4,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A pragma.</summary>
     public interface IPragmaStatement : IStatement
     {
+
+        /// <summary>The pragma as written.</summary>
+        string Text { get; }
     }
 }

@@ -30,5 +30,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>All signatures of the precompiled application or library.</summary>
         ISignature[] AllSignatures { get; }
+
+        /// <summary>The signatures of the global variable lists.</summary>
+        ISignature[] GVLSignatures { get; }
+
+        /// <summary>The signatures below the object's (its methods, actions and properties); none when it has none.</summary>
+        ISignature[] GetSubSignatures(Guid objectGuid);
+
+        /// <summary>The compiled POU of the object (with its statements), null when the context has none.</summary>
+        ICompiledPOU GetCompiledPOU(Guid objectGuid);
+
+        /// <summary>The namespace of a library's context (empty for the project's).</summary>
+        string Namespace { get; }
     }
 }

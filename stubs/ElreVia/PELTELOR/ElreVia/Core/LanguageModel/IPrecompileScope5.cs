@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>What the identifier names, seen from the scope (its own variables first, then the global ones).</summary>
         IIdentifierInfo[] GetIdentifierInfo(string stIdentifier);
+
+        /// <summary>The declaration a name stands for in the scope: the variable, the signature and the scope it is declared in.</summary>
+        bool FindDeclaration(string stName, out IVariable variable, out ISignature signature, out IPrecompileScope scope);
     }
 }

@@ -4,5 +4,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A REPEAT loop.</summary>
     public interface IRepeatStatement : IStatement
     {
+
+        /// <summary>The condition of UNTIL.</summary>
+        IExpression Condition { get; }
+
+        /// <summary>The body.</summary>
+        IStatement Controlled { get; }
     }
 }

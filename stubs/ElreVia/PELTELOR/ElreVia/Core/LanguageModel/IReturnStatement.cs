@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A RETURN statement.</summary>
     public interface IReturnStatement : IStatement
     {
+        /// <summary>The condition of a conditional return; null for an unconditional one.</summary>
+        IExpression Condition { get; }
     }
 }

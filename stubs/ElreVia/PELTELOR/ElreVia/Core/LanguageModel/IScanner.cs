@@ -43,5 +43,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Operator[] GetDataTypes();
 
         string[] GetConversionOperators();
+
+        /// <summary>The identifier the token stands for (its text).</summary>
+        string GetIdentifier(IToken token);
+
+        /// <summary>Goes back (or on) to the token: the next token read is the one after it.</summary>
+        void SetPosition(IToken token);
+
+        /// <summary>Starts scanning the text from its beginning.</summary>
+        void Initialize(string stText);
+
+        /// <summary>The text of the operator in upper case (<paramref name="bUpperCase"/>) or lower case.</summary>
+        string GetOperatorText(Operator op, bool bUpperCase);
     }
 }

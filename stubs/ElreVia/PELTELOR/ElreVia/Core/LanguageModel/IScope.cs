@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The signature of that id in the scope; null when there is none.</summary>
         ISignature this[int nSignatureId] { get; }
+
+        /// <summary>The signatures of the name visible in the scope (e.g. a library function); empty when there is none.</summary>
+        ISignature[] FindSignature(string stName);
     }
 }

@@ -44,5 +44,23 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The object its messages refer to.</summary>
         Guid MessageGuid { get; }
+
+        /// <summary>The size of its data in bytes (of a POU: its parameters and locals).</summary>
+        int Size { get; }
+
+        /// <summary>The size of the part of its data the called POU keeps on the stack.</summary>
+        int CalleeSize { get; }
+
+        /// <summary>Its outputs (of a function: the return value first).</summary>
+        IVariable[] Outputs { get; }
+
+        /// <summary>The variable of the name, or null.</summary>
+        IVariable this[string stName] { get; }
+
+        /// <summary>Its inputs (in declaration order).</summary>
+        IVariable[] AllInputs { get; }
+
+        /// <summary>Where the address of its code is kept (the "function pointer" of a POU), or null.</summary>
+        IDataLocation FPDataLocation { get; }
     }
 }

@@ -16,5 +16,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The expression naming the POU (its qualified name as text).</summary>
         IExpression NameExpression { get; }
+
+        /// <summary>The interfaces the POU implements; null or empty when none.</summary>
+        IExpression[] InterfaceExpressions { get; }
+
+        /// <summary>The messages of parsing the signature's declaration.</summary>
+        PELTELOR.ElreVia.Core.Messages.IMessage[] Messages { get; }
     }
 }

@@ -5,5 +5,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ISignature3 : ISignature
     {
         string Comment { get; }
+
+        /// <summary>The checksum of the signature's layout and initial values, and the one without the initial values.</summary>
+        uint Checksum { get; }
+
+        uint ChecksumNoInit { get; }
     }
 }

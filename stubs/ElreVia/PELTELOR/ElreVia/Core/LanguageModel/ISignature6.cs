@@ -13,5 +13,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         bool IsCompiledLibraryObject { get; }
 
         IVariable[] AllOutputs { get; }
+
+        /// <summary>The variable of the signature with that precompile id, or null.</summary>
+        IVariable4 GetVariableForPrecompileId(int nPrecompileId);
     }
 }

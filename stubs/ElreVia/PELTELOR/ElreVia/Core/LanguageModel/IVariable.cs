@@ -25,10 +25,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IExpression Initial { get; }
 
         /// <summary>The address (AT ...), null when none is declared.</summary>
-        IExpression Address { get; }
+        IDirectVariable Address { get; }
 
         bool HasAttribute(string stAttribute);
 
         string GetAttributeValue(string stAttribute);
+
+        /// <summary>Its type as the compiler resolved it.</summary>
+        ICompiledType CompiledType { get; }
+
+        /// <summary>Where its data lies (area and offset; for a parameter, relative to its POU's frame).</summary>
+        IDataLocation DataLocation { get; }
+
+        /// <summary>Where the variable is declared; null when that is not known.</summary>
+        ISourcePosition SourcePosition { get; }
     }
 }

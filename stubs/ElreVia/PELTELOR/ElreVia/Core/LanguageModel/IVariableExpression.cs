@@ -6,5 +6,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The id of the signature (e.g. the variable list) that declares the variable; -1 when not typified or not found.</summary>
         int SignatureId { get; }
+
+        /// <summary>The declared variable the expression names, or null.</summary>
+        IVariable GetVariable(IScope scope);
+
+        /// <summary>The name of the variable as written.</summary>
+        string Name { get; }
     }
 }

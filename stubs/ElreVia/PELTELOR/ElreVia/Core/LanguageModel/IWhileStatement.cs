@@ -4,5 +4,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A WHILE loop.</summary>
     public interface IWhileStatement : IStatement
     {
+
+        IExpression Condition { get; }
+
+        /// <summary>The body.</summary>
+        IStatement Controlled { get; }
     }
 }

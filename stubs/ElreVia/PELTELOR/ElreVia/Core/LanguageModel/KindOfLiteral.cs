@@ -8,6 +8,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         LT_SIGNED_INT,
         LT_UNSIGNED_INT,
         LT_FLOAT,
-        LT_STRING
+        LT_STRING,
+        Bool = LT_BOOL,
+        SInt = LT_SIGNED_INT,
+        UInt = LT_UNSIGNED_INT,
+        Float = LT_FLOAT,
+        String = LT_STRING,
+        // The names the RISC front end (186) uses for the kinds above.
+        Signed = LT_SIGNED_INT,
+        Unsigned = LT_UNSIGNED_INT,
+        // Names 010 uses (added for this build).
+        Int = LT_SIGNED_INT
     }
 }

@@ -46,6 +46,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Alias,
         SubrangeSigned,
         SubrangeUnsigned,
+        /// <summary>Any type (the generic ANY of the language; part 044's parameter converter falls back to it).</summary>
+        Any,
+        // Types of the RISC code generators (012, 174, 186).
+        /// <summary>A character of a STRING (CHAR) and of a WSTRING (WCHAR).</summary>
+        Char,
+        Char16,
+        /// <summary>A pointer to a function.</summary>
+        FunctionPointer,
+        /// <summary>A class a code generator does not support.</summary>
+        NotSupported,
+        /// <summary>No class (the count of the classes): "none given".</summary>
+        T_MAX,
+        /// <summary>The pointer types of the generic ANY parameters (to the value, to an array with its dimensions).</summary>
+        ANY_ANYTOP_POINTER,
+        ANY_HASDIMENSION_POINTER,
         // Other names of the types above. Keep them last: a member added after them would take an existing value.
         WORD = Word,
         DWORD = DWord,
@@ -79,6 +94,113 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         WString = WSTRING,
         DateTime = DT,
         ET_DATE = DATE,
-        ET_TOD = TOD
+        ET_TOD = TOD,
+        // The names of 044's parameter rules (its "data_type" values).
+        T_BOOL = BOOL,
+        T_BYTE = BYTE,
+        T_USINT = USINT,
+        T_SINT = SINT,
+        T_WORD = Word,
+        T_UINT = UInt,
+        T_INT = INT,
+        T_DINT = DINT,
+        T_UDINT = UDINT,
+        T_DWORD = DWord,
+        T_LINT = LINT,
+        T_ULINT = ULINT,
+        T_LWORD = LWORD,
+        T_REAL = REAL,
+        T_LREAL = LREAL,
+        T_STRING = STRING,
+        /// <summary>No type (part 044's converter starts from it before a literal is read).</summary>
+        None = TYPE_UNKNOWN,
+        /// <summary>The class of the elementary types as a whole (no type's class is it: a query for elementary types).</summary>
+        CLASS_ELEMENTARY = 1000,
+        // Names 034 uses (added for this build).
+        AnyDate,
+        AnyInt,
+        AnyNum,
+        AnyReal,
+        AnyString,
+        BitConst,
+        LDate,
+        LDateAndTime,
+        LTimeOfDay,
+        Lazy,
+        Params,
+        VARIABLE_LENGTH_ARRAY_REFERENCE_BASE,
+        VarLenArray,
+        Vector,
+        XWord,
+        XInt,
+        XString,
+        SubRange = Subrange,
+        UserDef = UserDefined,
+        // Names 202 uses (added for this build): a function block type.
+        FunctionBlock = 2000,
+        FUNCTIONBLOCK = FunctionBlock,
+        T_FUNCTION_BLOCK = FunctionBlock,
+        // The names the RISC code generators (012, 174, 186) use for the types above.
+        LTIME = LTime,
+        LDATE = LDate,
+        LDATEANDTIME = LDateAndTime,
+        LTIMEOFDAY = LTimeOfDay,
+        TIMEOFDAY = TOD,
+        ENUM = Enum,
+        NONE = TYPE_UNKNOWN,
+        T_POINTER = POINTER,
+        T_REFERENCE = Reference,
+        T_USERDEF = UserDefined,
+        c_dword = DWord,
+        c_longlong = LINT,
+        c_real = REAL,
+        c_lreal = LREAL,
+        c_struct = UserDefined,
+        eTypeClass_SInt8 = SINT,
+        eTypeClass_UInt8 = USINT,
+        eTypeClass_SInt32 = DINT,
+        eTypeClass_UInt32 = UDINT,
+        eTypeClass_SInt64 = LINT,
+        eTypeClass_UInt64 = ULINT,
+        eTypeClass_LREAL = LREAL,
+        // Names the input assistant (179) uses (added for this build): other names of the members above (a structure or
+        // function block instance is of the class of the user's types), and classes numbered apart.
+        ARRAY = Array,
+        T_ARRAY = Array,
+        TC_ARRAY = Array,
+        Boolean = BOOL,
+        DATE_AND_TIME = DT,
+        TIME_OF_DAY = TOD,
+        DERIVED = UserDefined,
+        USERDEF = UserDefined,
+        TC_USERDEF = UserDefined,
+        User = UserDefined,
+        Struct = UserDefined,
+        REFERENCE = Reference,
+        TC_STRING = STRING,
+        TC_WSTRING = WSTRING,
+        TC_PARAMS = Params,
+        TC_NONE = TYPE_UNKNOWN,
+        Prim = 3000,
+        Unit = 3001,
+        TreeRef = 3002,
+        TreeRef_AnyRef = 3003,
+        // Names 177 uses (added for this build): other names of the members above.
+        TC_POINTER = POINTER,
+        TC_REFERENCE = Reference,
+        TC_SUBRANGE = Subrange,
+        TC_USER_DEF = UserDefined,
+        Structured = UserDefined,
+        // Names 010 uses (added for this build): other names of the members above.
+        TC_REAL = REAL,
+        TC_LREAL = LREAL,
+        TC_ANYREAL = AnyReal,
+        TC_ANYSTRING = AnyString,
+        // A name 247 uses (added for this build): no type class could be found.
+        Empty = TYPE_UNKNOWN,
+        // A name 261 uses (added for this build): no valid type class.
+        INVALID = V_INVALID,
+        // A name 170 uses (added for this build): other name of Subrange.
+        SUBRANGE = Subrange
     }
 }

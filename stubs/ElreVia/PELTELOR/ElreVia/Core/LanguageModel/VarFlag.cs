@@ -26,6 +26,56 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         InputOnly = Input,
         OutputOnly = Output,
-        Tempory = Temp
+        Tempory = Temp,
+        VAR_FLAG_INOUT = InOut,
+        VAR_FLAG_CONSTANT = Constant,
+        // Names 034 uses (added for this build).
+        IS_CONSTANT = Constant,
+        TEMP_VAR = Temp,
+        IS_INTERNAL = 0x8000,
+        IS_PROTECTED = 0x10000,
+        PRIVATE = 0x20000,
+        PUBLIC = 0x40000,
+        // Names 202 uses (added for this build).
+        VarNone = 0,
+        INPUT = Input,
+        OUTPUT = Output,
+        INOUT = InOut,
+        RETAIN = Retain,
+        // Names the input assistant (179) uses (added for this build).
+        ALIAS = 0x80000,
+        /// <summary>Made by a callback provider (e.g. of a library), not declared.</summary>
+        FromCallback = 0x100000,
+        /// <summary>Declared in the POU itself (not inherited).</summary>
+        PouLocal = 0x200000,
+        NAMESPACE_PREVIEW = 0x400000,
+        /// <summary>The return value of a function or method.</summary>
+        Return = 0x800000,
+        In = Input,
+        Out = Output,
+        VarIn_Out = InOut,
+        VAR_INPUT = Input,
+        VAR_OUTPUT = Output,
+        VAR_IN_OUT = InOut,
+        VAR_GLOBAL = Global,
+        VAR_STATIC = Static,
+        Public = PUBLIC,
+        Private = PRIVATE,
+        Enum = EnumElement,
+        // Names 141 uses (added for this build; numbered apart).
+        ADVANCED_RETAIN = 0x1000000,
+        DUMMY = 0x2000000,
+        HIDDEN = 0x4000000,
+        IS_INITONZERO = 0x8000000,
+        IS_PARAM_BYVALUE = 0x10000000,
+        LOCATED = 0x20000000,
+        IS_PARAM_IN = Input,
+        IS_PARAM_OUT = Output,
+        IS_PARAM_INOUT = InOut,
+        PERSISTENT = Persistent,
+        // Names 015 uses (added for this build): a variable of a persistent variable list; a variable kept in memory over an
+        // online change (numbered apart).
+        GVL_Persistent = Persistent,
+        MEMORYRETAIN = 0x40000000
     }
 }

@@ -11,6 +11,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The value comes from calling a function (on the controller).</summary>
         NeedsFunctionCallExecution = 1,
         /// <summary>The value shown is the return value of a function call.</summary>
-        FunctionCallReturnValueUsed = 2
+        FunctionCallReturnValueUsed = 2,
+        // Names 034 uses (added for this build).
+        Constant = 4,
+        VALIDITY_CHECKED_AND_INVALID = 8
     }
 }

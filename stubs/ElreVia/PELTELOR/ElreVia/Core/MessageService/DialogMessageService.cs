@@ -49,6 +49,8 @@ namespace PELTELOR.ElreVia.Core.MessageService
                 case PromptChoice.YesNoCancel: buttons = MessageBoxButtons.YesNoCancel; break;
                 case PromptChoice.RetryCancel: buttons = MessageBoxButtons.RetryCancel; break;
                 case PromptChoice.AbortRetryIgnore: buttons = MessageBoxButtons.AbortRetryIgnore; break;
+                // a message box has no button named More: its third button (Cancel) stands for it
+                case PromptChoice.YesNoMore: buttons = MessageBoxButtons.YesNoCancel; break;
                 default: throw new ArgumentException("choice");
             }
             switch (Show(stMessage, buttons, MessageBoxIcon.Question))
@@ -59,7 +61,7 @@ namespace PELTELOR.ElreVia.Core.MessageService
                 case DialogResult.Abort: return PromptResult.Abort;
                 case DialogResult.Retry: return PromptResult.Retry;
                 case DialogResult.Ignore: return PromptResult.Ignore;
-                case DialogResult.Cancel: return PromptResult.Cancel;
+                case DialogResult.Cancel: return choice == PromptChoice.YesNoMore ? PromptResult.More : PromptResult.Cancel;
                 default: return defaultResult;
             }
         }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.Messages
 {
     /// <summary>A message with an icon and an optional prefix and number (e.g. "C0032").</summary>
-    public interface IMessage4 : IMessage
+    public interface IMessage4 : IMessage3
     {
         System.Drawing.Icon Icon { get; }
 

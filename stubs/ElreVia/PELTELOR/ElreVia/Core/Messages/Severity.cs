@@ -11,10 +11,14 @@ namespace PELTELOR.ElreVia.Core.Messages
         Error = 2,
         Warning = 4,
         Information = 8,
+        /// <summary>The name 161 uses.</summary>
+        Info = Information,
         Text = 16,
         Script = 32,
         Exception = 64,
         Abort = 128,
-        Failure = 256
+        Failure = 256,
+        /// <summary>A success message (the name 202 uses; added for this build).</summary>
+        Success = 512
     }
 }

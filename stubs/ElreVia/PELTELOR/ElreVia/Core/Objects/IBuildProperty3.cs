@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         /// <summary>The object itself is marked to be left out of the build.</summary>
         bool ExcludeFromBuildLocal { get; }
+
+        /// <summary>The object is linked into the application even when nothing references it.</summary>
+        bool LinkAlways { get; set; }
     }
 }

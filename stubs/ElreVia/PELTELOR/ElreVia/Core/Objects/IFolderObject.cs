@@ -2,8 +2,8 @@
 namespace PELTELOR.ElreVia.Core.Objects
 {
     /// <summary>A folder object: it groups objects and names the structured view its content belongs to. Implemented by parts: a member added here must be in every implementer.</summary>
-    public interface IFolderObject
+    public interface IFolderObject : IObject
     {
-        System.Guid StructuredViewGuid { get; }
+        System.Guid StructuredViewGuid { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace PELTELOR.ElreVia.Core.Objects
 {
     /// <summary>An object of a project with its place in the project (read or modify copy). Implemented by parts (079): members added here must be there too.</summary>
-    public interface IMetaObject : IReadObject2, IScannedObject
+    public interface IMetaObject : IReadObject2, IScannedObject, IMetaObjectStub, IArchivable, IObjectHandle
     {
         Guid ObjectGuid { get; }
 

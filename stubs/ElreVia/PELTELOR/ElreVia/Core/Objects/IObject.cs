@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.Objects
 {
     /// <summary>An object of a project. (Members are added as parts need them.)</summary>
-    public interface IObject
+    public interface IObject : IArchivable
     {
         /// <summary>The object's place in its project (set by the object manager).</summary>
         IMetaObject MetaObject { get; set; }

@@ -33,8 +33,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The object to change; hand it back with <see cref="SetObject"/>.</summary>
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
 
-        /// <summary>Stores the changed object (got by <see cref="GetObjectToModify"/>); <paramref name="bUnlock"/> ends the modification.</summary>
-        void SetObject(IMetaObject metaObject, bool bUnlock, object hint = null);
+        /// <summary>Stores the changed object (got by <see cref="GetObjectToModify"/>); <paramref name="store"/> ends the modification.</summary>
+        void SetObject(IMetaObject metaObject, bool store, object nPositionInHistory = null);
 
         /// <summary>Adds the object at the end of the parent's children.</summary>
         Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);

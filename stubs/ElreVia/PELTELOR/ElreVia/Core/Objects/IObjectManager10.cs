@@ -1,7 +1,7 @@
 // Stand-in of the host (IDE core) type IObjectManager10: a plain replacement so the parts compile and run; not the real host.
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager10 : IObjectManager8
+    public interface IObjectManager10 : IObjectManager9
     {
     }
 }

@@ -2,7 +2,9 @@
 namespace PELTELOR.ElreVia.Core.Objects
 {
     /// <summary>Newer face of the object manager. (Members are added as parts need them.)</summary>
-    public interface IObjectManager20 : IObjectManager10
+    public interface IObjectManager20 : IObjectManager13
     {
+        /// <summary>Raised before a new project is created.</summary>
+        event ProjectCreatingEventHandler ProjectCreating;
     }
 }

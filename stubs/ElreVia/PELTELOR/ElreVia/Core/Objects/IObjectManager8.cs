@@ -5,6 +5,10 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IObjectManager8 : IObjectManager7
     {
         /// <summary>Raised when a project is loaded completely.</summary>
-        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+        /// <summary>Makes the next save store the project in the newest storage format.</summary>
+        void ForceUpgradeStorageProfile(int nProjectHandle);
+
+        /// <summary>Moves the object below the new parent (Guid.Empty: to the top) at the index (-1: at the end).</summary>
+        void MoveObject(int nProjectHandle, System.Guid objectGuid, System.Guid newParentGuid, int nIndex);
     }
 }

@@ -15,6 +15,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The parent node; null at the top level.</summary>
         IPSNode ParentNode { get; }
 
+        /// <summary>The node's position among its parent's children (-1 for a node at the top).</summary>
+        int Index { get; }
+
         IPSNode[] GetNodes();
 
         string GetName(bool bQualified);
@@ -34,5 +37,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Moves the node below the new parent (null: to the top) at the index (-1: at the end).</summary>
         void Move(IPSNode newParent, int nIndex);
+
+        /// <summary>Removes the node's object (and those below it) from the project.</summary>
+        void Remove();
+
+        /// <summary>Whether the stream holds objects (written by CopyToStream) that can be pasted below this node.</summary>
+        bool CanPasteFromStream(System.IO.Stream stream);
+
+        /// <summary>Pastes the objects of the stream below this node; tells each pasted object and each name that clashed.</summary>
+        void PasteFromStream(System.IO.Stream stream, System.EventHandler<PSPasteEventArgs> pasted, System.EventHandler<PSPasteConflictEventArgs> conflict);
     }
 }

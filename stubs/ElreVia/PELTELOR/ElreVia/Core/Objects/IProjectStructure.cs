@@ -7,11 +7,14 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The top-level nodes.</summary>
         IPSNode[] GetNodes();
 
+        /// <summary>Every node of the project (at any depth).</summary>
+        IPSNode[] GetAllNodes();
+
         /// <summary>The project the structure is of.</summary>
         int ProjectHandle { get; }
 
         /// <summary>Raised when objects were added, removed, renamed or moved.</summary>
-        event PSChangedEventHandler Changed;
+        event System.EventHandler<PSChangedEventArgs> Changed;
 
         /// <summary>The node of the object (searched below the top nodes too when <paramref name="bRecursive"/>), or null.</summary>
         IPSNode FindNode(System.Guid objectGuid, bool bRecursive);
@@ -33,5 +36,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Removes the objects of the nodes (and those below them); null entries are passed over.</summary>
         void RemoveNodes(IPSNode[] nodes);
+
+        /// <summary>Whether the stream holds objects (written by CopyToStream) that can be pasted.</summary>
+        bool CanPasteFromStream(System.IO.Stream stream);
+
+        /// <summary>Pastes the objects of the stream at the top of the project; tells each pasted object and each name that clashed.</summary>
+        void PasteFromStream(System.IO.Stream stream, System.EventHandler<PSPasteEventArgs> pasted, System.EventHandler<PSPasteConflictEventArgs> conflict);
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IProjectStructure6 : IProjectStructure
     {
         /// <summary>Raised after nodes were added, removed or renamed.</summary>
-        event PSChangedEventHandler Changed;
+        event System.EventHandler<PSChangedEventArgs> Changed;
     }
 }

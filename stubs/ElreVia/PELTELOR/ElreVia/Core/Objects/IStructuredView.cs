@@ -30,5 +30,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         event SVNodeMovedEventHandler NodeMoved;
 
         event SVNodeRenamedEventHandler NodeRenamed;
+
+        /// <summary>Removes the nodes' objects (with the objects below them).</summary>
+        void Remove(ISVNode[] nodes);
     }
 }

@@ -19,6 +19,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public IObject Object { get; }
 
+        /// <summary>The name the object gets (set by the later versions of the event args; null here).</summary>
+        public string Name { get; protected set; }
+
         /// <summary>The reason a handler gave to stop the adding; null while nobody stopped it.</summary>
         public Exception CancelException { get; private set; }
 

@@ -12,6 +12,16 @@ namespace PELTELOR.ElreVia.Core.Objects
             ObjectGuid = objectGuid;
         }
 
+        /// <summary>The object of the project at the position below its parent (-1: not known).</summary>
+        public ObjectCancelEventArgs(int projectHandle, Guid objectGuid, int nIndex)
+            : this(projectHandle, objectGuid)
+        {
+            Index = nIndex;
+        }
+
+        /// <summary>The position of the object below its parent (-1 when not known).</summary>
+        public int Index { get; } = -1;
+
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
@@ -24,5 +34,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Why a handler cancelled; null when none did.</summary>
         public Exception CancelReason { get; private set; }
+
+        /// <summary>The reason of the cancel (the same as CancelReason), or null.</summary>
+        public Exception Exception
+        {
+            get { return CancelReason; }
+        }
     }
 }

@@ -12,6 +12,16 @@ namespace PELTELOR.ElreVia.Core.Objects
             ObjectGuid = objectGuid;
         }
 
+        /// <summary>The object of the project at the position below its parent (-1: not known).</summary>
+        public ObjectEventArgs(int projectHandle, Guid objectGuid, int nIndex)
+            : this(projectHandle, objectGuid)
+        {
+            Index = nIndex;
+        }
+
+        /// <summary>The position of the object below its parent (-1 when not known).</summary>
+        public int Index { get; } = -1;
+
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }

@@ -15,5 +15,14 @@ namespace PELTELOR.ElreVia.Core.Objects
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
+
+        public ObjectModifiedEventArgs(int projectHandle, Guid objectGuid, object editor)
+            : this(projectHandle, objectGuid)
+        {
+            Editor = editor;
+        }
+
+        /// <summary>The editor the change was made in; null when it was made by code.</summary>
+        public object Editor { get; }
     }
 }

@@ -18,5 +18,15 @@ namespace PELTELOR.ElreVia.Core.Objects
         public Guid ObjectGuid { get; }
 
         public string OldObjectName { get; }
+
+        /// <summary>Creates the arguments with the name the object has now.</summary>
+        public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid, string oldObjectName, string newName)
+            : this(projectHandle, objectGuid, oldObjectName)
+        {
+            NewName = newName;
+        }
+
+        /// <summary>The name the object has now (null when the raiser did not tell it).</summary>
+        public string NewName { get; }
     }
 }

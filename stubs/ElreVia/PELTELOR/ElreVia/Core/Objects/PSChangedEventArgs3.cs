@@ -11,5 +11,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
 
         public TransactionContext TransactionContext { get; }
+
+        /// <summary>The project the changed nodes are in (that of the first change); -1 without changes.</summary>
+        public int ProjectHandle
+        {
+            get { return Changes != null && Changes.Length > 0 && Changes[0].AffectedNode != null ? Changes[0].AffectedNode.ProjectHandle : -1; }
+        }
     }
 }

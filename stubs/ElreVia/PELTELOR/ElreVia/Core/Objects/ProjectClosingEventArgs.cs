@@ -12,5 +12,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
 
         public int ProjectHandle { get; }
+
+        /// <summary>Why the closing failed or was refused (null when it goes on).</summary>
+        public Exception Exception { get; set; }
     }
 }

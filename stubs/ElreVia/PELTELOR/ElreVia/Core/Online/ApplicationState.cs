@@ -26,6 +26,15 @@ namespace PELTELOR.ElreVia.Core.Online
         run = Run,
         stop = Stop,
         halt_on_bp = BreakpointReached,
-        unknown = Unknown
+        unknown = Unknown,
+        /// <summary>The application is being started, loaded to or unloaded from the controller (the names 161 uses).</summary>
+        Starting = 100,
+        Loading = 101,
+        Unloading = 102,
+        // Names 004 uses (added for this build).
+        ApplicationRunning = Run,
+        ApplicationStopped = Stop,
+        /// <summary>The application is logged in (the state 038's CoE editor asks for; numbered apart by this build).</summary>
+        LoggedIn = 103
     }
 }

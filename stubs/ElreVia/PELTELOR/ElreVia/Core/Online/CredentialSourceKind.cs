@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>No other source.</summary>
         None = 0,
+        // Added for this build (247's login fallback options): the project's user management, asking the user.
+        ProjectUserManagement = 0x1,
+        Interactive = 0x2,
     }
 }

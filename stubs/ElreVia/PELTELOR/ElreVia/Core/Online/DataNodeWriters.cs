@@ -12,5 +12,19 @@ namespace PELTELOR.ElreVia.Core.Online
             writer.Write(encoding.GetBytes(value ?? string.Empty));
             writer.Write((byte)0);
         }
+
+        /// <summary>Writes <paramref name="nCount"/> bytes of the data from <paramref name="nOffset"/> on.</summary>
+        public static void Write(this IDataNodeWriter writer, byte[] data, int nOffset, int nCount)
+        {
+            var part = new byte[nCount];
+            System.Array.Copy(data, nOffset, part, 0, nCount);
+            writer.Write(part);
+        }
+
+        /// <summary>Writes a signed 32-bit number (Intel byte order).</summary>
+        public static void Write(this IDataNodeWriter writer, int value)
+        {
+            writer.Write(unchecked((uint)value));
+        }
     }
 }

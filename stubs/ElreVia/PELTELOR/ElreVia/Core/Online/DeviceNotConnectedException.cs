@@ -12,6 +12,11 @@ namespace PELTELOR.ElreVia.Core.Online
         {
         }
 
+        public DeviceNotConnectedException(string message)
+            : base(string.IsNullOrEmpty(message) ? "The device is not connected." : message)
+        {
+        }
+
         protected DeviceNotConnectedException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {

@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.Core.Online
 
         void Write(uint value);
 
+        /// <summary>Writes a 16-bit number (Intel byte order).</summary>
+        void Write(ushort value);
+
         void Write(byte[] data);
 
         /// <summary>Writes the text in the encoding, without a terminating zero.</summary>

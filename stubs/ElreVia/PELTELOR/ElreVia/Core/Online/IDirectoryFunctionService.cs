@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>The entries of the directory; null when the controller has no such directory.</summary>
         IDirInfo[] EndGetDirectoryInfo(IAsyncResult asyncResult);
+
+        /// <summary>Stops a reading of directory infos begun with BeginGetDirectoryInfos.</summary>
+        void CancelGetDirectoryInfo(IAsyncResult asyncResult);
     }
 }

@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IMonitoringExpression
     {
         IVarRef VarRef { get; }
+
+        /// <summary>Whether the expression's variable is forced on the controller.</summary>
+        bool Forced { get; set; }
     }
 }

@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>Reads up to nSize bytes of the controller memory at the address; readSize tells how many were read.</summary>
         byte[] ReadFromAddress(int nPointerSize, ulong address, int nSize, out int readSize);
+
+        /// <summary>Raised before the application is downloaded; a handler may cancel.</summary>
+        event OnlineCancelEventHandler BeforeApplicationDownload;
     }
 }

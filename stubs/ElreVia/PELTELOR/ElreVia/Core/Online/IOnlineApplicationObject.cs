@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>The application this one is a child application of; Guid.Empty for none.</summary>
         Guid ParentApplicationGuid { get; }
+
+        /// <summary>The guid of the device object the application belongs to.</summary>
+        Guid DeviceGuid { get; }
     }
 }

@@ -4,8 +4,11 @@ using PELTELOR.ElreVia.Core.Device;
 namespace PELTELOR.ElreVia.Core.Online
 {
     /// <summary>A controller connection that tells the target it is connected to.</summary>
-    public interface IOnlineDevice11 : IOnlineDevice10, IOnlineDevice6
+    public interface IOnlineDevice11 : IOnlineDevice10, IOnlineDevice6, IOnlineDevice4
     {
         IDeviceIdentification GetTargetIdent(out string stTargetName, out string stVendorName, out string stNodeName);
+
+        /// <summary>Disconnects at once, without asking the applications.</summary>
+        void ForceDisconnect();
     }
 }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineDevice5 : IOnlineDevice3
     {
         bool HasProperty(string stProperty);
+
+        /// <summary>Raised after the device was logged out (disconnected).</summary>
+        event OnlineEventHandler AfterDeviceLogout;
     }
 }

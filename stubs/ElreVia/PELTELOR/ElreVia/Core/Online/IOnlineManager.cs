@@ -21,7 +21,22 @@ namespace PELTELOR.ElreVia.Core.Online
         /// </summary>
         IDisposable SetTemporaryLoginCredentialsContext(ITemporaryLoginCredentialsContext context);
 
+        /// <summary>The configured gateways.</summary>
+        IGateway[] GetGateways();
+
+        /// <summary>The gateway driver of that guid; null for none.</summary>
+        IGatewayDriver GetGatewayDriver(Guid driverGuid);
+
         /// <summary>Raised before a login to the application (the object guid); a handler may cancel.</summary>
         event OnlineCancelEventHandler BeforeApplicationLogin;
+
+        /// <summary>An application was logged out (the older delegate; IOnlineManager3 names the event with OnlineEventHandler).</summary>
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
+        /// <summary>A device was logged in (056's editors go online then).</summary>
+        event AfterDeviceLoginEventHandler AfterDeviceLogin;
+
+        /// <summary>A device was logged out (the older delegate; IOnlineManager13 names the event with OnlineEventHandler).</summary>
+        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
     }
 }

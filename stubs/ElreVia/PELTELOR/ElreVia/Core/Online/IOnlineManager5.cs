@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.Online
 {
     /// <summary>Fifth version of the online manager.</summary>
-    public interface IOnlineManager5 : IOnlineManager
+    public interface IOnlineManager5 : IOnlineManager3
     {
     }
 }

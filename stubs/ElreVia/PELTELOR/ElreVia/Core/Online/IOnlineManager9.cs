@@ -3,9 +3,6 @@ namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager9 : IOnlineManager5
     {
-        /// <summary>Raised when an application was downloaded (before its state is updated).</summary>
-        event OnlineEventHandler AfterApplicationDownload;
-
         /// <summary>Raised when the download of an application is over (successful or not).</summary>
         event OnlineEventHandler AfterApplicationDownload2;
     }

@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.Core.Online
 
         ushort ReadUShort();
 
+        /// <summary>Reads one byte of the tag's data.</summary>
+        byte ReadByte();
+
         /// <summary>The data not read yet.</summary>
         byte[] ReadBytes();
 

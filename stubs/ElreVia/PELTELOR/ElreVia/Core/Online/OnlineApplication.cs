@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.Core.Online
     /// declared by the caller (a test): its state and ids, call stack, memory at addresses and area start
     /// addresses. Reads return the declared memory; bytes not declared cannot be read.
     /// </summary>
-    public class OnlineApplication : IOnlineApplication22, IOnlineApplication5
+    public class OnlineApplication : PELTELOR.ElreVia.OnlineManager.OnlineApplication, IOnlineApplication22, IOnlineApplication5, IOnlineApplication15
     {
         readonly List<KeyValuePair<ulong, byte[]>> _memory = new List<KeyValuePair<ulong, byte[]>>();
         readonly Dictionary<int, ulong> _areaStartAddresses = new Dictionary<int, ulong>();
@@ -79,6 +79,23 @@ namespace PELTELOR.ElreVia.Core.Online
         }
 
         public Guid CodeId { get; set; }
+
+        /// <summary>Downloads the code of the download info (in full): the controller then runs that code with that data layout.</summary>
+        public void Download(PELTELOR.ElreVia.Core.LanguageModel.IDownloadInfo dli)
+        {
+            DownloadInternal(false, BootProjectTransferMode.LetController, dli);
+        }
+
+        protected override void OnDownload(PELTELOR.ElreVia.Core.LanguageModel.IDownloadInfo dli, bool bOnlineChange, BootProjectTransferMode transferMode)
+        {
+            CodeId = dli.CodeId;
+            DataId = dli.DataId;
+        }
+
+        /// <summary>The code and data id of the persistent variables' info file the controller holds for the application (empty: none).</summary>
+        public Guid PersistentInfoCodeId { get; internal set; }
+
+        public Guid PersistentInfoDataId { get; internal set; }
 
         public Guid DataId { get; set; }
 
@@ -175,5 +192,11 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>The stand-in logs in no application, so this is never raised.</summary>
         public event OnlineEventHandler AfterApplicationLogin { add { } remove { } }
+
+        /// <summary>The stand-in monitors no values in cycles: never raised.</summary>
+        public event OnlineEventHandler AfterMonitoringCycleFinished { add { } remove { } }
+
+        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        public event OnlineCancelEventHandler BeforeApplicationDownload { add { } remove { } }
     }
 }

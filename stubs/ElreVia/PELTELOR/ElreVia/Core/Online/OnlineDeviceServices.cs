@@ -20,6 +20,18 @@ namespace PELTELOR.ElreVia.Core.Online
             return device.CreateService((ushort)lServiceGroup, (ushort)nService);
         }
 
+        /// <summary>
+        /// A request of the command group and command with a session key. The group may carry a vendor id in its
+        /// upper 16 bits; the stand-in's requests have a 16-bit group and no session, so the request is made
+        /// with the group's lower 16 bits (the vendor id and the key are not sent).
+        /// </summary>
+        public static ITaggedServiceWriter CreateService(this IOnlineDevice device, long lCommandGroup, int nService, int nSessionKey)
+        {
+            if (lCommandGroup < 0 || lCommandGroup > uint.MaxValue)
+                throw new ArgumentOutOfRangeException("lCommandGroup");
+            return device.CreateService(lCommandGroup & 0xFFFF, nService);
+        }
+
         /// <summary>Executes the request and waits for the reply.</summary>
         public static IServiceReader ExecuteService(this IOnlineDevice device, ITaggedServiceWriter service)
         {

@@ -7,6 +7,11 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>The application stopped on an exception.</summary>
         Exception = 0x1,
-        ExceptionOccurred = Exception
+        ExceptionOccurred = Exception,
+        // Names 034 uses (added for this build).
+        None = 0,
+        Run = 0x2,
+        /// <summary>The application is being logged out (the name 161 uses).</summary>
+        Logout = 0x100
     }
 }

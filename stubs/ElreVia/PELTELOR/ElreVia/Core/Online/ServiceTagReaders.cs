@@ -15,12 +15,29 @@ namespace PELTELOR.ElreVia.Core.Online
             return (high << 16) | low;
         }
 
+        /// <summary>Reads a signed 32-bit number (Intel byte order).</summary>
+        public static int ReadInt(this IServiceTagReader reader)
+        {
+            return unchecked((int)reader.ReadUInt());
+        }
+
         /// <summary>Reads a 64-bit number (Intel byte order).</summary>
         public static ulong ReadULong(this IServiceTagReader reader)
         {
             ulong low = reader.ReadUInt();
             ulong high = reader.ReadUInt();
             return (high << 32) | low;
+        }
+
+        /// <summary>Reads the next <paramref name="nCount"/> bytes of the tag's data.</summary>
+        public static byte[] ReadBytes(this IServiceTagReader reader, int nCount)
+        {
+            if (nCount < 0)
+                throw new ArgumentOutOfRangeException("nCount");
+            var data = new byte[nCount];
+            for (int i = 0; i < nCount; i++)
+                data[i] = reader.ReadByte();
+            return data;
         }
 
         /// <summary>Reads the rest of the tag's data as a string in the encoding, up to the first zero byte.</summary>

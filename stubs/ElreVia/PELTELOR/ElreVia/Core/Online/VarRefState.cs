@@ -27,6 +27,14 @@ namespace PELTELOR.ElreVia.Core.Online
         NotMonitoredYet = Monitoring,
         NotLoggedIn = NoMonitoring,
         /// <summary>The value has been read from the device.</summary>
-        VAR_READ = Ok
+        VAR_READ = Ok,
+        /// <summary>The watch is monitored and its value is current (004's spelling).</summary>
+        Active = Ok,
+        // Names 247 uses (added for this build): a watch with a valid value; no value since not logged in.
+        RS_VALID = Ok,
+        RS_NOTLOGGEDIN = NoMonitoring,
+        // Names 056 uses (added for this build): a watch that cannot be monitored (an invalid one, or one of a write-only variable).
+        Invalid = Error,
+        WriteOnly = Error
     }
 }

@@ -6,6 +6,12 @@ namespace PELTELOR.ElreVia.Core.Options
     {
         IOptionKey GetRootKey(OptionRoot root);
 
+        /// <summary>Writes the options of the root to the stream.</summary>
+        void Save(OptionRoot root, System.IO.Stream stream);
+
+        /// <summary>Replaces the options of the root by those read from the stream.</summary>
+        void Load(OptionRoot root, System.IO.Stream stream);
+
         /// <summary>Raised after a value of an option key was set.</summary>
         event OptionEventHandler OptionChanged;
     }

@@ -25,11 +25,39 @@ namespace PELTELOR.ElreVia.Core.Options
         LocalMachine,
 
         CurrentUserCurrentProject,
+
+        /// <summary>The options that travel with the project (the project keeps them in its workspace object).</summary>
+        World,
+
+        /// <summary>The application's options of the active profile.</summary>
+        ProfileApplication,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         HKCU = CurrentUser,
         UserRegistry = CurrentUser,
         PROJECT_ROOT = Project,
         /// <summary>The name 060, 176 and 268 use for the user's options of the application (e.g. 268's editor font).</summary>
-        Application = User
+        Application = User,
+        /// <summary>The program's main options (the name 180 uses; the same as User).</summary>
+        MAIN_OPTIONS = User,
+        UserProfile = User,
+        // Names 034 uses (added for this build).
+        LocalUser = Local,
+        Machine = LocalMachine,
+        // Names 202 uses (added for this build).
+        OpenUser = User,
+        // Names 161 uses (added for this build): the general options (the user's), the target system database (the machine's).
+        General = User,
+        TargetSystemDB = LocalMachine,
+        // The name the input assistant (179) uses (added for this build): the user's options on this machine.
+        LOCAL_MACHINE_USER = Local,
+        // The name 002 uses (added for this build): the options of the current user.
+        CURRENT_USER = CurrentUser,
+        // The name 038 uses (added for this build): the user's options of a plug-in.
+        PluginUser = User,
+        // The name 056 uses (added for this build): the options of the installed applications (plug-ins) on this machine.
+        Applications = Local,
+        // Names 029 uses (added for this build): the user's options (dialog layouts, the scan extension's switches).
+        OptionsRoot = User,
+        UNI_USER = User
     }
 }

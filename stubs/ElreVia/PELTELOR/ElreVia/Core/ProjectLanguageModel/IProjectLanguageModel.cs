@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.ProjectLanguageModel
     {
         /// <summary>Whether the object is excluded from the build (bExcluded is set to the same).</summary>
         bool IsExcludedFromBuild(int nProjectHandle, Guid objectGuid, ref bool bExcluded);
+
+        /// <summary>Brings the language model of the object up to date; <paramref name="bRecursive"/>: also of the objects below it.</summary>
+        void UpdateLanguageModel(Core.Objects.IMetaObject metaObject, bool bRecursive);
     }
 }

@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.Core.Security
     [Flags]
     public enum CredentialsType
     {
-        Device = 1
+        Device = 1,
+        // Added for this build (247): a user name and password.
+        Basic = 2
     }
 }

@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Core.Security
     {
         /// <summary>The TLS communication validator of the node of a device object.</summary>
         ITlsCommunicationValidator GetTlsCommunicationValidator(string stNodeName, IDeviceIdentification deviceId, Guid objectGuid);
+
+        /// <summary>Whether the certificate is self-signed and not among the trusted ones.</summary>
+        bool IsUntrustedSelfSignedCertificate(System.Security.Cryptography.X509Certificates.X509Certificate2 certificate);
     }
 }

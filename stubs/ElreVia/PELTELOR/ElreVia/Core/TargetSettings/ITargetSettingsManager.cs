@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.TargetSettings
     public interface ITargetSettingsManager
     {
         ITargetSettingsList Settings { get; }
+
+        /// <summary>Reads the target settings of the installed device descriptions again (after the repository changed).</summary>
+        void Reload();
     }
 }

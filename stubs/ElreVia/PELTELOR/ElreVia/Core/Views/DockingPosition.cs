@@ -13,6 +13,8 @@ namespace PELTELOR.ElreVia.Core.Views
         Top = 8,
         Bottom = 16,
         Center = 32,
-        AnySide = Left | Right | Top | Bottom
+        AnySide = Left | Right | Top | Bottom,
+        // Other names of the members above.
+        Float = Floating
     }
 }

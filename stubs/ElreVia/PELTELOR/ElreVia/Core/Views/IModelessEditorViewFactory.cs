@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.Views
 {
     /// <summary>Creates editor views that open beside the others (not as a dialog).</summary>
-    public interface IModelessEditorViewFactory
+    public interface IModelessEditorViewFactory : IEditorViewFactory
     {
     }
 }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         /// <summary>The type guid of the editor view factory that opens objects of the type, Guid.Empty when none does.</summary>
         Guid GetDefaultEditorViewFactory(Type objectType, Type[] embeddedObjectTypes);
+
+        /// <summary>The view factory of that type guid (created by the component model); null when there is none.</summary>
+        IViewFactory GetViewFactory(Guid factoryGuid);
     }
 }

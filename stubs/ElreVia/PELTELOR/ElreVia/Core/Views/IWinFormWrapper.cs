@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         /// <summary>True when the caller is on another thread than the main window's.</summary>
         bool InvokeRequired { get; }
+
+        /// <summary>Runs the method on the window's thread and returns its result.</summary>
+        object Invoke(System.Delegate method, params object[] args);
     }
 }

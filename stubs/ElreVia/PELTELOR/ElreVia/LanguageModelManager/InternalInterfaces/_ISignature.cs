@@ -6,5 +6,17 @@ namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
     {
         /// <summary>Inserts the variable at the index.</summary>
         void InsertVariable(_IVariable variable, int nIndex);
+
+        string OrgName { get; }
+
+        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.SignatureFlag flag);
+
+        bool HasAttribute(string stAttribute);
+
+        /// <summary>The library the signature comes from (empty for the project's own).</summary>
+        string LibraryPath { get; }
+
+        /// <summary>The variable of that id; null when the signature has none.</summary>
+        PELTELOR.ElreVia.Core.LanguageModel.IVariable this[int nId] { get; }
     }
 }

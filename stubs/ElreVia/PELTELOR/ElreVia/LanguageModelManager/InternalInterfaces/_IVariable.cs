@@ -4,5 +4,13 @@ namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
     /// <summary>A variable of a signature as the language model manager holds it. (Members are added as parts need them.)</summary>
     public interface _IVariable
     {
+
+        /// <summary>Whether the variable is a property (read through accessor methods).</summary>
+        bool IsProperty { get; }
+
+        /// <summary>The id of the variable in its signature.</summary>
+        int Id { get; }
+
+        bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag flag);
     }
 }

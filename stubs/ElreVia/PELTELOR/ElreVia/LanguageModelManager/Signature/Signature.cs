@@ -32,6 +32,33 @@ namespace PELTELOR.ElreVia.LanguageModelManager.Signature
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>The name of the signature as written.</summary>
+        public string OrgName { get; set; } = string.Empty;
+
+        /// <summary>The stand-in's signature carries no flags.</summary>
+        public bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.SignatureFlag flag)
+        {
+            return false;
+        }
+
+        /// <summary>The stand-in's signature carries no attributes.</summary>
+        public bool HasAttribute(string stAttribute)
+        {
+            return false;
+        }
+
+        /// <summary>The variable of that id (as a variable of the language model); null when the signature has none.</summary>
+        public PELTELOR.ElreVia.Core.LanguageModel.IVariable this[int nId]
+        {
+            get { return m_alVariables.Find(v => v.Id == nId) as PELTELOR.ElreVia.Core.LanguageModel.IVariable; }
+        }
+
+        /// <summary>A signature of the project itself: no library (empty).</summary>
+        public string LibraryPath
+        {
+            get { return string.Empty; }
+        }
+
         void RemoveVariableAt(int nIndex)
         {
             m_alVariables.RemoveAt(nIndex);

@@ -2,8 +2,11 @@
 namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
 {
     /// <summary>A project as scripts see it.</summary>
-    public interface IScriptProject
+    public interface IScriptProject : IBaseObject<IScriptProject>
     {
+        /// <summary>The handle of the project.</summary>
+        int handle { get; }
+
         /// <summary>The active application, or null.</summary>
         IExtendedObject<IScriptObject> active_application { get; }
     }

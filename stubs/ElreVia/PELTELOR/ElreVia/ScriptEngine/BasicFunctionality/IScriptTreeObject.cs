@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
 
         /// <summary>The handle of the node's project.</summary>
         int handle { get; }
+
+        /// <summary>The node's project as scripts see it.</summary>
+        IExtendedObject<IScriptProject> project { get; }
     }
 }

@@ -11,7 +11,8 @@ namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
         void exit(int exitcode);
         bool trace { get; set; }
         bool ui_present { get; }
-        void write_message(Severity severity, string stMessage, IScriptTreeObject obj, long position, short length);
+        /// <summary>Without an object, a plain message of the script category.</summary>
+        void write_message(Severity severity, string stMessage, IScriptTreeObject obj = null, long position = 0, short length = 0);
         IList<string> get_messages(Guid categoryGuid);
         IList<string> get_messages(string stCategoryGuid);
         void clear_messages(string stCategoryGuid);

@@ -13,6 +13,8 @@ namespace PELTELOR.ElreVia.TestManager.MessageService
 
         public void Add(ISubControl control) => _controls.Add(control);
 
+        public void Add(string stId, object value) => _controls.Add(new SubControl { Id = stId, Value = value });
+
         /// <summary>Every entry needs an id; the entries without one are the failures.</summary>
         public bool Check(ICustomControlProvider controlProvider, out string[] failedValidations)
         {

@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.DDFWrapper;
 using PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping;
+using MatchCode = PelreLin.FenlaRex.Core.Interface.Services.DeviceConverter.DeviceMapping.MatchCode;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
 {
@@ -80,7 +81,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
         public MatchCode GetMatch(IDeviceObject5 targetDeviceObj, String targetConnectorName)
         {
             if (DDFWrapper == null || targetDeviceObj == null)
-                return MatchCode.None;
+                return MatchCode.Unknown;
 
             PELTELOR.ElreVia.Core.Device.IDeviceIdentification targetDeviceId = targetDeviceObj.DeviceIdentificationNoSimulation;
             if (DDFWrapper.IsMatchedDevice(targetDeviceId, targetConnectorName))
@@ -91,17 +92,17 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
 
                 String identifier = DDFWrapper.GetIdentifier(targetDeviceId, targetConnectorName);
                 if (String.IsNullOrWhiteSpace(identifier))
-                    return MatchCode.None;
+                    return MatchCode.Unknown;
 
                 // A target with the same identifier as the source is reported as None, because
                 // only a different identifier needs mapping.
                 if (_targetParamList != null && (!identifier.Equals(_sourceIdentifier)))
                 {
-                    return MatchCode.Support;
+                    return MatchCode.Common;
                 }
-                return MatchCode.None;
+                return MatchCode.Unknown;
             }
-            return MatchCode.None;
+            return MatchCode.Unknown;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.DeviceMapping
         {
             targetConnectorName = null;
             IDeviceMapping instanceToReturn = null;
-            MatchCode theHighMatchCode = MatchCode.NonMatchedByItem;
+            MatchCode theHighMatchCode = MatchCode.Unknown;
             foreach (var instance in _instanceList)
             {
                 // Plugins that reject the source device and connector are skipped.

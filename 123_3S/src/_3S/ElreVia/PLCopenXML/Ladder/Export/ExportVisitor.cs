@@ -4,6 +4,9 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 	using System.Collections.Generic;
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.NWLObject;
+	using PELTELOR.ElreVia.NWLObject.PLCopenXML;
+	using global::ELREVIA.PLCopenXMLCommon;
+	using Common = PELTELOR.ElreVia.NWLObject.PLCopenXML.Common;
 	using PELTELOR.ElreVia.PLCopenXML;
 	using PELTELOR.ElreVia.Utilities;
 	using System.Linq;
@@ -317,7 +320,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
             else
                 addDataInDocumnet = new AddData(addData);
 
-            foreach (IPLCopenXMLAddDataProvider provider in APEnvironment.PLCopenXMLAddDataProviders)
+            foreach (IPLCopenXMLAddDataProviderNWL provider in APEnvironment.AddDataProviders)
             {
                 IData[] ldata = provider.GetAddDataObjectLDBody(stElement, ((IEmbeddedObject)_ld._implObj).OwnerObject.MetaObject.ProjectHandle,
                                                                 ((IEmbeddedObject)_ld._implObj).OwnerObject.MetaObject.ObjectGuid, item, _reporter);
@@ -593,7 +596,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 			else
 			{
 				Type inputType = refDemux.Input.GetType();
-				throw new NotSupportedException(string.Format(Properties.Resources.The_type_0_is_not_supported, inputType));
+				throw new NotSupportedException(string.Format(Resources.The_type_0_is_not_supported, inputType));
 			}
 
 			return localIDList;
@@ -917,7 +920,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 			}
 			else
 			{
-				throw new Exception(string.Format(Properties.Resources.ExportVisitor_CalculateRefLocalId_The_type_0_of_the_input_is_not_supported, boxTree.GetType()));
+				throw new Exception(string.Format(Resources.ExportVisitor_CalculateRefLocalId_The_type_0_of_the_input_is_not_supported, boxTree.GetType()));
 			}
 
 		}
@@ -966,7 +969,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 
 			if (index == -1)
 			{
-				throw new Exception(string.Format(Properties.Resources.ExportVisitor_CalculateRefLocalId_InputParameter_0_not_found_, ibto));
+				throw new Exception(string.Format(Resources.ExportVisitor_CalculateRefLocalId_InputParameter_0_not_found_, ibto));
 			}
 
 			// When no suitable ancestor exists, the operand connects to 0.
@@ -1095,7 +1098,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 
 			if (localId == -1)
 			{
-				throw new Exception(string.Format(Properties.Resources.ExportVisitor_GenerateFBDBlock_The_localId_for_the_element_0_callType_1_instance_2_was_not_generated, ibtb, ibtb.CallType, ibtb.Instance));
+				throw new Exception(string.Format(Resources.ExportVisitor_GenerateFBDBlock_The_localId_for_the_element_0_callType_1_instance_2_was_not_generated, ibtb, ibtb.CallType, ibtb.Instance));
 			}
 
 			// Type of the FBD Block

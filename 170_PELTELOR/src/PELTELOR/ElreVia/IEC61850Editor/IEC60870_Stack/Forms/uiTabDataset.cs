@@ -586,7 +586,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
         /// </summary>
         private void tbxDataset_DynamicCount_Leave(object sender, EventArgs e)
         {
-            if (!CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 50, true))
+            if (!CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 50u, true))
             {
                 if ((sender != null) && (sender is Control))
                 {

@@ -764,7 +764,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
                 if (_cCurrentGCB.sVLAN_Prio.Equals(tbxGoose_VLAN_Prio.Text) == false)
                 {
                     // The priority must lie between 0 and 7.
-                    if (CGlobal.CheckNewTextboxValue(sender as TextBox, 0, 7, blame))
+                    if (CGlobal.CheckNewTextboxValue(sender as TextBox, 0, 7u, blame))
                     {
                         _cCurrentGCB.sVLAN_Prio = tbxGoose_VLAN_Prio.Text;
                     }

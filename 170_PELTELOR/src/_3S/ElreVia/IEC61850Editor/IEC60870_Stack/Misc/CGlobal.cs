@@ -19,7 +19,7 @@ using PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms;
 
 namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
 {
-    public class CGlobal
+    public partial class CGlobal
     {
         #region "Konstanten"
 

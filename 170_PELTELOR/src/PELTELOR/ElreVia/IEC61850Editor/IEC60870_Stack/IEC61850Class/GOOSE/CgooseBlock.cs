@@ -89,6 +89,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
             ATTRIBUTE = 0,
             STRUCT_START = 1,
             STRUCT_STOP = 2,
+            VAR = 3,
         }
 
         private string _sSrcMac=null;

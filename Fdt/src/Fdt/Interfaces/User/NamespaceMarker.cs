@@ -1,0 +1,7 @@
+// Missing vendor code (FDT interfaces): the namespace Fdt.Interfaces.User, named by using lines of part 161 that use none of its types; only this marker, written for this build.
+namespace Fdt.Interfaces.User
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Missing vendor code (FDT container runtime), written for this build with only the members the callers use; not the vendor library.
+namespace OEMFDTContainer.Runtime.Callbacks.DTMDialog
+{
+    /// <summary>The kind of a message a DTM shows.</summary>
+    public enum MessageTypeEnum
+    {
+        Information,
+        Warning,
+        Error,
+        Question
+    }
+}

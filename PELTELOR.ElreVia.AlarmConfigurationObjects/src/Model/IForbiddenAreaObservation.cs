@@ -1,0 +1,8 @@
+// Written for this build: part of 101's own code that was not shipped.
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects
+{
+    /// <summary>The ForbiddenArea observation.</summary>
+    public interface IForbiddenAreaObservation : IAreaObservation, IHysteresisSupportingObservation
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Written for this build: part of 101's own code that was not shipped.
+namespace PELTELOR.ElreVia.AlarmConfigurationObjects
+{
+    /// <summary>The kinds of observation an alarm may have, one empty instance each.</summary>
+    public interface IObservationTypeFactory
+    {
+        IObservationType[] SupportedInstances { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Written for this build: part of the PROFIBUS device editor's code that was not shipped with 092 (the values of bit 2 of the second diagnosis status byte).
+namespace PELTELOR.ElreVia.DeviceEditorProfibus
+{
+    /// <summary>The two values of bit 2 of the second status byte of a DP slave's diagnosis (a bit: 0 or 1).</summary>
+    internal static class SlaveDiatStatus2Bit2Enums
+    {
+        public static readonly EnumValueDefinition Status2Bit2_0 = new EnumValueDefinition("std:BIT", "0");
+        public static readonly EnumValueDefinition Status2Bit2_1 = new EnumValueDefinition("std:BIT", "1");
+    }
+}

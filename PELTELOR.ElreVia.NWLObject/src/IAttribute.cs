@@ -1,0 +1,12 @@
+// Written for this build: the network object plug-in's own IAttribute (not shipped), with only the members its callers use.
+using System;
+
+namespace PELTELOR.ElreVia.NWLObject
+{
+    public interface IAttribute
+    {
+        string Name { get; }
+
+        string Value { get; }
+    }
+}

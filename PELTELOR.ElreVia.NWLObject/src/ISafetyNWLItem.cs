@@ -1,0 +1,9 @@
+// Written for this build: the network object plug-in's own ISafetyNWLItem (not shipped), with only the members its callers use.
+using System;
+
+namespace PELTELOR.ElreVia.NWLObject
+{
+    public interface ISafetyNWLItem
+    {
+    }
+}

@@ -1,0 +1,29 @@
+// Written for this build: the host dependencies injected into 186 (the part's generated DependencyBag was not shipped).
+namespace PELTELOR.ElreVia.RISCFrontEnd
+{
+    using PELTELOR.ElreVia.Core.ComponentModel;
+    using PELTELOR.ElreVia.Core.LanguageModel;
+    using PELTELOR.ElreVia.Core.TargetSettings;
+
+    /// <exclude/>
+    class DependencyBag : IDependencyInjectable
+    {
+        public DependencyBag()
+        {
+            ComponentModel.Singleton.InjectDependencies(this, this.GetType());
+        }
+
+        public void InjectionComplete()
+        {
+        }
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<ITargetSettingsProvider> TargetSettingsProviderProvider { get; private set; }
+
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<ICompilerVersionManager> CompilerVersionMgrProvider { get; private set; }
+
+        [InjectAnyInstance]
+        public IAnyInstanceProvider<IRiscBackEnd> RiscBackEndProvider { get; private set; }
+    }
+}

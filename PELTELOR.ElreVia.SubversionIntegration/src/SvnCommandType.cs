@@ -1,0 +1,20 @@
+// Written for this build: a type of the Subversion integration plug-in (part 126) that its interfaces name but that was not shipped.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.SubversionIntegration
+{
+    public enum SvnCommandType
+    {
+        Unknown,
+        Add,
+        Checkout,
+        Commit,
+        Update,
+        Switch,
+        Revert,
+        Lock,
+        Unlock,
+        Import,
+    }
+}

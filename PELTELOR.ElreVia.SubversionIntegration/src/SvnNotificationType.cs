@@ -1,0 +1,13 @@
+// Written for this build: a type of the Subversion integration plug-in (part 126) that its interfaces name but that was not shipped.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.SubversionIntegration
+{
+    public enum SvnNotificationType
+    {
+        Information,
+        Operation,
+        Error,
+    }
+}

@@ -1,0 +1,7 @@
+// Written for this build (043's missing interface): the saved form of a function card, as 048's archives use it.
+namespace PelreLin.FenlaRex.Core.Interface.Archive
+{
+    public interface IFuncCardDeviceArchive : IFieldbusDeviceArchive
+    {
+    }
+}

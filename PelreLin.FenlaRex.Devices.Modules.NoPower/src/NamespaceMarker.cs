@@ -1,0 +1,8 @@
+// Written for this build: the family namespace PelreLin.FenlaRex.Devices.Modules.NoPower, which using lines of part 048 name while 048 uses no
+// type of it; this internal marker is all it holds (compiled into 048).
+namespace PelreLin.FenlaRex.Devices.Modules.NoPower
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Missing vendor code (compiled into 044): no part of this build uses a type of namespace PelreLin.FenlaRex.DiaDeviceCommon.AXDevice.CommonCommand, but using lines of
+// part 044's device converter name it, so it must exist; this internal marker is all it holds until a part needs more.
+namespace PelreLin.FenlaRex.DiaDeviceCommon.AXDevice.CommonCommand
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

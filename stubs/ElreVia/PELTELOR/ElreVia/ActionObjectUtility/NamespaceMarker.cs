@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) namespace PELTELOR.ElreVia.ActionObjectUtility: not the real host. No part of this build uses
+// a type of it, but using lines name it (part 202), so it must exist; this internal marker is all it holds until a part needs more.
+namespace PELTELOR.ElreVia.ActionObjectUtility
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in of the host (the namespace PELTELOR.ElreVia.Core.CPath): the using lines of 177 name it; no type of it is used.
+namespace PELTELOR.ElreVia.Core.CPath
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

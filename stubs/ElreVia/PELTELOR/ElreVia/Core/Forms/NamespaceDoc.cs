@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) namespace PELTELOR.ElreVia.Core.Forms: a plain replacement so the parts compile; not the real host.
+namespace PELTELOR.ElreVia.Core.Forms
+{
+    /// <summary>
+    /// Part 261 names this namespace in a using directive but uses none of its types, so the stand-in
+    /// declares the namespace only.
+    /// </summary>
+    public static class NamespaceDoc
+    {
+    }
+}

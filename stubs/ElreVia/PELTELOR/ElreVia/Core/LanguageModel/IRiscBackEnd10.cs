@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IRiscBackEnd10: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    /// <summary>A later version of the RISC back end (no member is asked for through it here).</summary>
+    public interface IRiscBackEnd10 : IRiscBackEnd9
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type IVariableExpression2: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IVariableExpression2 : IVariableExpression
+    {
+    }
+}

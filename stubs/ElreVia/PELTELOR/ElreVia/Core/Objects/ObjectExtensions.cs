@@ -1,0 +1,55 @@
+// Stand-in of the host (IDE core) type ObjectExtensions: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    /// <summary>
+    /// Members of the host's IObject that the stand-in's interface leaves out (parts and tests implement it): they
+    /// read the object's own member of that name when it has one.
+    /// </summary>
+    public static class ObjectExtensions
+    {
+        extension(IObject obj)
+        {
+            /// <summary>The object's embedded objects (its EmbeddedObjects member), or none.</summary>
+            public IEmbeddedObject[] EmbeddedObjects
+            {
+                get
+                {
+                    var embedded = Member(obj, "EmbeddedObjects") as IEnumerable;
+                    var result = new List<IEmbeddedObject>();
+                    if (embedded != null)
+                        foreach (object item in embedded)
+                            if (item is IEmbeddedObject embeddedObject)
+                                result.Add(embeddedObject);
+                    return result.ToArray();
+                }
+            }
+
+            /// <summary>The object may be renamed (its CanRename member; without one: yes).</summary>
+            public bool CanRename
+            {
+                get { return !(Member(obj, "CanRename") is bool b) || b; }
+            }
+
+            /// <summary>The name is allowed for the object (its CheckName method; without one: any name that is not empty).</summary>
+            public bool CheckName(string stName)
+            {
+                MethodInfo method = obj.GetType().GetMethod("CheckName", BindingFlags.Public | BindingFlags.Instance, null, new[] { typeof(string) }, null);
+                if (method != null && method.ReturnType == typeof(bool))
+                    return (bool)method.Invoke(obj, new object[] { stName });
+                return !string.IsNullOrEmpty(stName);
+            }
+        }
+
+        static object Member(object obj, string stName)
+        {
+            if (obj == null)
+                throw new ArgumentNullException("obj");
+            return obj.GetType().GetProperty(stName, BindingFlags.Public | BindingFlags.Instance)?.GetValue(obj, null);
+        }
+    }
+}

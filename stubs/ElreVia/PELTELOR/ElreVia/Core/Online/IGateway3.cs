@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IGateway3: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    /// <summary>Newer face of a gateway (no members of its own are used yet).</summary>
+    public interface IGateway3 : IGateway
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type IX509CertificateProvider: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Security
+{
+    /// <summary>Checks certificates for a use.</summary>
+    public interface IX509CertificateProvider
+    {
+        /// <summary>Throws when the certificates are not valid for the use at the time.</summary>
+        void ValidateCertificates(X509UseCase useCase, System.Security.Cryptography.X509Certificates.X509Certificate2Collection certificates, DateTime validationTime);
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type X509UsageException: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Security
+{
+    /// <summary>A certificate may not be used for what it is asked for.</summary>
+    public class X509UsageException : Exception
+    {
+        public X509UsageException(string stMessage)
+            : base(stMessage)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (the namespace PELTELOR.ElreVia.Core.SpecificUIObjects): the using lines of part 058 name it, so it must exist; this internal
+// marker is all it holds until a part needs more.
+namespace PELTELOR.ElreVia.Core.SpecificUIObjects
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

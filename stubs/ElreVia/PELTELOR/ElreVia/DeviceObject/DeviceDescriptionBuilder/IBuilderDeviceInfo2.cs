@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IBuilderDeviceInfo2: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
+{
+    /// <summary>A later version of the builder's device info. (Members are added as callers need them.)</summary>
+    public interface IBuilderDeviceInfo2 : IBuilderDeviceInfo
+    {
+    }
+}

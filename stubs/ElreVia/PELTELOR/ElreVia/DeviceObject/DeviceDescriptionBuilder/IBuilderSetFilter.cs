@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IBuilderSetFilter: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceObject.DeviceDescriptionBuilder
+{
+    /// <summary>A builder node that takes filter flags. (Members are added as callers need them.)</summary>
+    public interface IBuilderSetFilter
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type IVariableMapping3: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    /// <summary>A variable mapping of a channel, third version: the function block instance whose I/O channel it maps (empty: none).</summary>
+    public interface IVariableMapping3 : IVariableMapping2
+    {
+        string IoChannelFBInstance { get; set; }
+
+        /// <summary>The mapped variable, which this version lets change (056 renames the instance in it).</summary>
+        new string Variable { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type InstalledDtmsChangedEventHandler: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.FdtIntegration
+{
+    /// <summary>Handler of the FDT integration's event of that name.</summary>
+    public delegate void InstalledDtmsChangedEventHandler(object sender, EventArgs e);
+}

@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type IFBDImplementationKeywordsInputAssistantCategory: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    /// <summary>The category of the keywords and operators of function block diagrams.</summary>
+    public interface IFBDImplementationKeywordsInputAssistantCategory : IInputAssistantCategory2
+    {
+        string Name { get; set; }
+
+        AcceptOperatorEventHandler CallbackOperator { set; }
+    }
+}

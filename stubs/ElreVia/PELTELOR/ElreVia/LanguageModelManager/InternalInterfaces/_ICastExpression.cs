@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type _ICastExpression: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
+{
+    public interface _ICastExpression : _IExpression
+    {
+        IType ExplicitelySpecifiedType { get; }
+        _IExpression BaseExpression { get; }
+        _IExpression ExpWithType { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type _IDefineStatement: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
+{
+    public interface _IDefineStatement : _IStatement
+    {
+        string Define { get; }
+        string Ident { get; }
+        string Value { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in of the host (IDE core) type _IHasTypeExpression: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
+{
+    public interface _IHasTypeExpression : _IExpression
+    {
+        IType ReferencedType { get; }
+        _IExpression Variable { get; }
+        bool Exact { get; }
+    }
+}

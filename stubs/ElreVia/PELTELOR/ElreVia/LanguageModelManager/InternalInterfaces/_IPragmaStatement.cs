@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type _IPragmaStatement: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
+{
+    public interface _IPragmaStatement : _IStatement
+    {
+        string Text { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of the host (IDE core) type ILibManObject6: a plain replacement so the parts compile and run; not the real host.
+
+namespace PELTELOR.ElreVia.LibManObject
+{
+    /// <summary>Face 6 of the library manager object (implemented by part 180's LibManObject). (Members are added as parts need them.)</summary>
+    public interface ILibManObject6 : ILibManObject5
+    {
+    }
+}

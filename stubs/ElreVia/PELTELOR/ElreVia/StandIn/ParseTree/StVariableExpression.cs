@@ -1,0 +1,31 @@
+// Stand-in of the host (IDE core): a name, with the precompiled signature and variable it stands for (-1 when none) of the stand-in's structured text parse tree; not the real host.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
+
+namespace PELTELOR.ElreVia.StandIn.ParseTree
+{
+    /// <summary>A name, with the precompiled signature and variable it stands for (-1 when none).</summary>
+    internal class StVariableExpression : StExpression, _IVariableExpression
+    {
+        public StVariableExpression(StSource source, int nOffset, int nLength, string pName, int pPrecompileSignatureId, int pPrecompileVariableId)
+            : base(source, nOffset, nLength)
+        {
+            Name = pName;
+            PrecompileSignatureId = pPrecompileSignatureId;
+            PrecompileVariableId = pPrecompileVariableId;
+        }
+
+        public string Name { get; }
+
+        public int PrecompileSignatureId { get; }
+
+        public int PrecompileVariableId { get; }
+
+        public override void Accept(IExprementVisitor visitor)
+        {
+            visitor.visit((_IVariableExpression)this);
+        }
+    }
+}

@@ -1,0 +1,129 @@
+// Stand-in of the host (IDE core) type ProjectFileObjects: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>
+    /// The objects in a project file of the stand-in (a zip archive). An object whose type has a type guid is stored
+    /// as the entries "&lt;object guid&gt;.object" (the object in the binary archive format) and "&lt;object guid&gt;.meta"
+    /// (its name, parent and place, a dictionary in that format) - the entry names of a compiled library; objects that
+    /// can't be archived stay in memory only. Entries "&lt;name&gt;.auxiliary" (as a compiled library has them) are read
+    /// as auxiliary file entries.
+    /// </summary>
+    internal static class ProjectFileObjects
+    {
+        const string OBJECT = ".object", META = ".meta", AUXILIARY = ".auxiliary";
+
+        internal static void Write(ObjectManager objectManager, int nProjectHandle, ZipArchive archive)
+        {
+            foreach (Guid objectGuid in objectManager.GetAllObjects(nProjectHandle))
+            {
+                IMetaObject metaObject = objectManager.GetObjectToRead(nProjectHandle, objectGuid);
+                if (metaObject?.Object == null || TypeGuidAttribute.FromType(metaObject.Object.GetType()) == null)
+                    continue;
+                byte[] objectData, metaData;
+                try
+                {
+                    objectData = Archive(metaObject.Object);
+                    metaData = Archive(new Dictionary<string, object>
+                    {
+                        { "Name", metaObject.Name },
+                        { "ParentObjectGuid", metaObject.ParentObjectGuid },
+                        { "Index", metaObject.Index }
+                    });
+                }
+                catch (ArgumentException)
+                {
+                    // A value of the object can't be archived: it stays in memory only.
+                    continue;
+                }
+                Put(archive, objectGuid + OBJECT, objectData);
+                Put(archive, objectGuid + META, metaData);
+            }
+        }
+
+        internal static void Read(ObjectManager objectManager, int nProjectHandle, ZipArchive archive)
+        {
+            var objects = new Dictionary<Guid, Tuple<IObject, string, Guid, int>>();
+            foreach (ZipArchiveEntry entry in archive.Entries)
+            {
+                if (entry.FullName.EndsWith(AUXILIARY, StringComparison.OrdinalIgnoreCase) && entry.FullName.IndexOf('/') < 0)
+                {
+                    objectManager.PutAuxiliaryFileEntry(nProjectHandle, entry.FullName.Substring(0, entry.FullName.Length - AUXILIARY.Length), new MemoryStream(Content(entry)));
+                    continue;
+                }
+                Guid objectGuid;
+                if (!entry.FullName.EndsWith(OBJECT, StringComparison.OrdinalIgnoreCase)
+                    || !Guid.TryParse(entry.FullName.Substring(0, entry.FullName.Length - OBJECT.Length), out objectGuid))
+                    continue;
+                ZipArchiveEntry metaEntry = archive.GetEntry(objectGuid + META);
+                if (metaEntry == null)
+                    continue;
+                try
+                {
+                    var obj = (IObject)Unarchive(Content(entry));
+                    var meta = (Dictionary<string, object>)Unarchive(Content(metaEntry));
+                    objects[objectGuid] = Tuple.Create(obj, (string)meta["Name"], (Guid)meta["ParentObjectGuid"], (int)meta["Index"]);
+                }
+                catch (Exception ex) when (ex is InvalidDataException || ex is InvalidCastException || ex is KeyNotFoundException || ex is InvalidOperationException || ex is ArgumentException)
+                {
+                    // Not an object of the stand-in's layout, or its type is not loaded: left out.
+                }
+            }
+            // Parents before their children, each in its place.
+            var added = new HashSet<Guid>();
+            bool bProgress = true;
+            while (bProgress)
+            {
+                bProgress = false;
+                foreach (var pair in objects.Where(o => !added.Contains(o.Key)).OrderBy(o => o.Value.Item4).ToList())
+                {
+                    Guid parentGuid = pair.Value.Item3;
+                    if (parentGuid != Guid.Empty && !added.Contains(parentGuid))
+                        continue;
+                    objectManager.AddObject(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2, -1);
+                    added.Add(pair.Key);
+                    bProgress = true;
+                }
+            }
+        }
+
+        static byte[] Archive(object value)
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream, Encoding.UTF8);
+            writer.Write(Encoding.UTF8.CodePage);
+            BinaryArchive.WriteValue(writer, value);
+            writer.Flush();
+            return stream.ToArray();
+        }
+
+        static object Unarchive(byte[] data)
+        {
+            var stream = new MemoryStream(data);
+            int nCodePage = new BinaryReader(stream).ReadInt32();
+            return BinaryArchive.ReadValue(new BinaryReader(stream, Encoding.GetEncoding(nCodePage)));
+        }
+
+        static void Put(ZipArchive archive, string stName, byte[] data)
+        {
+            using (Stream stream = archive.CreateEntry(stName).Open())
+                stream.Write(data, 0, data.Length);
+        }
+
+        static byte[] Content(ZipArchiveEntry entry)
+        {
+            var buffer = new MemoryStream();
+            using (Stream stream = entry.Open())
+                stream.CopyTo(buffer);
+            return buffer.ToArray();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type IVisualElemInitData: a plain replacement so the parts compile and run; not the real host.
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>What a new visual element is made of (first version; the members are on <see cref="IVisualElemInitData3"/>).</summary>
+    public interface IVisualElemInitData
+    {
+    }
+}

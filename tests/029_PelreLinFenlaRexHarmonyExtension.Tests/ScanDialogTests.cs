@@ -1,0 +1,99 @@
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Ethercat;
+using PELTELOR.ElreVia.StandIn;
+using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
+using Xunit;
+
+namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Tests
+{
+    /// <summary>The host's scan dialog for an EtherCAT master, extended by 029's patches (applied when the host started).</summary>
+    public class ScanDialogTests
+    {
+        static Controller AttachController(MasterProject project, params (uint vendor, uint product, ushort address)[] slaves)
+        {
+            var controller = new Controller();
+            foreach (var slave in slaves)
+                controller.Slaves.Add((slave.vendor, slave.product, slave.address, (ushort)0));
+            ((OnlineManager)SystemInstances.OnlineMgr).AttachOnlineDevice(project.Master, controller);
+            return controller;
+        }
+
+        [Fact]
+        public void ScanComparesTheSlavesFoundWithThoseOfTheProject()
+        {
+            using (var project = new MasterProject(Host.SLAVE_A))
+            {
+                AttachController(project, (2, 0x0A0A0001, 1001), (2, 0x0B0B0002, 1002));
+                using (DeviceScanForm form = Host.ShowScanDialog(project.MasterDevice))
+                {
+                    Host.Field<Button>(form, "_btScan").PerformClick();
+
+                    var scanControl = Host.Field<ScanControlEx>(form, "scanControl1");
+                    Assert.Equal(new[] { Result.Matched, Result.Added }, scanControl.FilteredDevices.Cast<ScannedDeviceEx>().Select(d => d.ComparisonResult).ToArray());
+                    Assert.Equal(Result.Matched, ((ScannedDeviceEx)scanControl.ConfigDevices.Single()).ComparisonResult);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheScannersAddressButtonWritesAliasesAndItsOwnClickIsLeftOut()
+        {
+            using (var project = new MasterProject(Host.SLAVE_A))
+            {
+                Controller controller = AttachController(project, (2, 0x0A0A0001, 1001));
+                using (DeviceScanForm form = Host.ShowScanDialog(project.MasterDevice))
+                {
+                    var factory = (EthercatScanFactory)form.ScanFactory;
+                    var button = Host.Field<Button>(factory, "_btAssignAddress");
+                    Assert.Equal(Resource.BTN_CAPTION_WRITE_ALIAS, button.Text);
+
+                    factory.DeviceSelectChanged(factory.GetAdditionalParameters(64).Select(p => { p.stValue = "1001"; return p; }).ToList());
+                    controller.ServiceGroups.Clear();
+                    Host.Messages.Shown.Clear();
+                    typeof(EthercatScanFactory).GetMethod("btAssignAddress_MouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(factory, new object[] { button, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+
+                    Assert.Empty(controller.ServiceGroups);
+                    Assert.Empty(Host.Messages.Shown);
+                }
+            }
+        }
+
+        [Fact]
+        public void BeforeTheScanTheProgramStateIsAskedWhenTheIOsStopWithTheApplication()
+        {
+            using (var project = new MasterProject(Host.SLAVE_A))
+            {
+                ((IDriverInfo5)((IDeviceObject2)project.MasterDevice).DriverInfo).UpdateIOsInStop = false;
+                Controller controller = AttachController(project);
+
+                using (var form = new DeviceScanForm())
+                {
+                    Assert.Equal(new[] { "getprgstat" }, controller.ShellCommands);
+                    Assert.False(controller.Connected);
+                }
+            }
+        }
+
+        [Fact]
+        public void ABatchScanPutsTheSlavesIntoTheProjectAndLeavesTheDialogExtended()
+        {
+            using (var project = new MasterProject())
+            {
+                AttachController(project, (2, 0x0A0A0001, 1001), (2, 0x0B0B0002, 1002));
+
+                SystemInstances.Engine.CommandManager.GetBatchCommand("device", "scan").ExecuteBatch();
+
+                IMetaObject master = SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, project.Master);
+                Assert.Equal(new[] { Host.SLAVE_A, Host.SLAVE_B }, master.SubObjectGuids.Select(g => ((IDeviceObject)SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, g).Object).DeviceIdentification.Id));
+                using (DeviceScanForm form = Host.ShowScanDialog(project.MasterDevice))
+                    Assert.IsType<ScanControlEx>(Host.Field<ScanControl>(form, "scanControl1"));
+            }
+        }
+    }
+}

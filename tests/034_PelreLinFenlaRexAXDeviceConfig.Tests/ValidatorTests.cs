@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
+using PelreLin.FenlaRex.Core.Interface;
+using Xunit;
+
+namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
+{
+    /// <summary>Job: validation of the controller's hardware configuration (compile validators, login checks).</summary>
+    public class ValidatorTests
+    {
+        static IValidationResult ConfigCompiler()
+        {
+            return (IValidationResult)ComponentManager.Singleton.GetSystemInstance("PelreLin.FenlaRex.Core.ConfigCompiler");
+        }
+
+        [Fact]
+        public void Compile_ReportsAModuleWhoseParameterBreaksTheAfterCompileRule_AndNotOneThatKeepsIt()
+        {
+            int nProject = Host.NewProject().Handle;
+            Guid controller = Devices.Add(nProject, Guid.Empty, Devices.New(Devices.CONTROLLER_TYPE, Devices.CONTROLLER_ID), "PLC");
+            Guid app = SystemInstances.ObjectMgr.AddObject(nProject, controller, Guid.NewGuid(), new TestApplication(), "Application", -1);
+            Guid bad = Devices.Add(nProject, controller, Devices.New(Host.CHECKED_MODULE_TYPE, Host.CHECKED_MODULE_ID, (1000L, "4")), "Bad");
+            Guid good = Devices.Add(nProject, controller, Devices.New(Host.CHECKED_MODULE_TYPE, Host.CHECKED_MODULE_ID, (1000L, "8")), "Good");
+
+            SystemInstances.LanguageModelMgr.Compile(app);
+
+            var messages = ConfigCompiler().Messages;
+            IMessage message = Assert.Single(messages);
+            Assert.Equal(bad, message.ObjectGuid);
+            Assert.Equal(Severity.Error, message.Severity);
+            Assert.Contains("CycleTime 8", message.Text);
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.Core.Utilities;
+using Xunit;
+
+// The tests share one host (its primary project is the one the family's helpers work on): they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PelreLin.FenlaRex.Core.Tests
+{
+    /// <summary>Tests of 044's core folders (root files, Utilities, ReleaseNotes, UserManual, ConfigCompiler), through the component model.</summary>
+    public class CoreTests
+    {
+        static readonly Guid UTILITY_ALLOCATOR = new Guid("{FEA6739E-776F-4F8F-981C-6317F23B217A}");
+        static readonly Guid RELEASE_NOTES_COMMAND = new Guid("{26A1F607-9E0E-41BF-A45C-E42679171D0F}");
+        static readonly Guid USER_MANUAL_COMMAND = new Guid("{220C6E34-27D4-44A9-9DBB-4AB8025E0286}");
+        static readonly Guid HELP_CATEGORY = new Guid("{AB91AD5B-A221-457b-B0A7-04DEC62342CB}");
+
+        class Device : IDeviceObject
+        {
+            public IDeviceIdentification DeviceIdentification { get; set; }
+            public IDeviceInfo DeviceInfo => null;
+            public IConnectorCollection Connectors => null;
+            public IParameterSet DeviceParameterSet => null;
+            public bool Disable { get; set; }
+            public ICommunicationSettings CommunicationSettings => null;
+            public IMetaObject MetaObject { get; set; }
+        }
+
+        static IUtilityAllocator Utilities
+        {
+            get
+            {
+                HostD.Start();
+                return ComponentManager.Singleton.CreateInstance<IUtilityAllocator>(UTILITY_ALLOCATOR);
+            }
+        }
+
+        static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+
+        /// <summary>A new primary project with a controller "Controller_1", a coupler below it and a module below that.</summary>
+        static (IProject project, Guid controller, Guid coupler, Guid module) CreateProject()
+        {
+            HostD.Start();
+            string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(location);
+            IProject project = SystemInstances.Engine.Projects.CreateProject(location, "Machine", ProjectAttributes.Primary);
+            Guid controller = ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new Device(), "Controller_1", -1);
+            Guid coupler = ObjectMgr.AddObject(project.Handle, controller, Guid.NewGuid(), new Device(), "Coupler", -1);
+            Guid module = ObjectMgr.AddObject(project.Handle, coupler, Guid.NewGuid(), new Device(), "DIO_1", -1);
+            return (project, controller, coupler, module);
+        }
+
+        [Fact]
+        public void HelpMenu_ReleaseNotes_IsAMenuCommand_ThatOpensNothingWithoutInstalledNotes()
+        {
+            HostD.Start();
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(RELEASE_NOTES_COMMAND);
+
+            Assert.Equal("Help Documentation", command.Name);
+            Assert.Equal(HELP_CATEGORY, command.Category);
+            Assert.True(command.IsVisible(false));
+            Assert.False(command.IsVisible(true));
+            // The program folder holds no release notes: nothing is opened, nothing fails.
+            command.ExecuteBatch();
+        }
+
+        [Fact]
+        public void HelpMenu_UserManuals_ListsTheInstalledManuals_AndStaysHiddenWithoutAny()
+        {
+            HostD.Start();
+            var command = ComponentManager.Singleton.CreateInstance<IListCommand>(USER_MANUAL_COMMAND);
+
+            Assert.Equal("User manual", command.Name);
+            command.AddedToUI();
+            // This build installs no manual (the mapping lists none): no subcommand, not shown.
+            Assert.Empty(command.Subcommands);
+            Assert.False(command.IsVisible(false));
+            Assert.Equal(new[] { "2" }, command.CreateBatchArguments(2));
+            command.ExecuteBatch("0");
+            Assert.Throws<FormatException>(() => command.ExecuteBatch("second"));
+        }
+
+        [Fact]
+        public void Helpers_IECIdentifiers_AreBuiltFromFreeText()
+        {
+            var iec = Utilities.GetUtility<IIECHelper>();
+
+            Assert.Equal("_3_Axis_Drive", iec.BuildIECIdentifier("3 Axis-Drive!"));
+            Assert.Equal("Axis_1", iec.ReplaceToIECIdentifier("Axis 1"));
+            Assert.True(iec.IsIECIdentifier("Axis_1"));
+            Assert.False(iec.IsIECIdentifier("1Axis"));
+            Assert.Equal(string.Empty, iec.BuildIECIdentifier("--"));
+        }
+
+        [Fact]
+        public void Helpers_DeviceTypeCodes_HaveVisibleNames()
+        {
+            var translater = Utilities.GetUtility<IDeviceTypeTranslater>();
+
+            Assert.Equal("Ethercat:Slave", translater.GetVisibleTypeName(65));
+            Assert.Equal("CANopen:Manager", translater.GetVisibleTypeName(16));
+            Assert.Equal("IEC61850:Logical:Node", translater.GetVisibleTypeName(580));
+            Assert.Equal("Unknown", translater.GetVisibleTypeName(-1));
+        }
+
+        [Fact]
+        public void Helpers_DataBindings_AreReplacedByTheirValuesOnTheContext()
+        {
+            var factory = Utilities.GetUtility<IDataBindingResolverFactory>();
+
+            Assert.True(factory.Create().TryResolve("Axis {Index + 1} of {Name}", new { Index = 2, Name = "Drive" }, out string text));
+            Assert.Equal("Axis 3 of Drive", text);
+            Assert.True(factory.Create("$(", ")").TryResolve("$(Name)_$(Name)", new { Name = "IO" }, out text));
+            Assert.Equal("IO_IO", text);
+            Assert.False(factory.Create().TryResolve("{Missing + 1}", new { Name = "IO" }, out text));
+            Assert.False(factory.Create().TryResolve("{Name}", null, out text));
+        }
+
+        [Fact]
+        public void Helpers_ProjectStructure_FindsTheControllerAboveAnObject_AndMovesNodes()
+        {
+            var (project, controller, coupler, module) = CreateProject();
+            var structure = Utilities.GetUtility<IProjectStructureHelper>();
+
+            Assert.Equal(controller, structure.GetRootControllerGuid(module, project.Handle));
+            Assert.Equal(Guid.Empty, structure.GetRootControllerGuid(Guid.NewGuid(), project.Handle));
+            Assert.Equal(new[] { coupler, module, controller }, structure.GetAllNodes(controller).Select(n => n.ObjectGuid).ToArray());
+
+            Assert.True(structure.MoveNode(module, controller, 0));
+            Assert.Equal(controller, structure.FindNode(module, project.Handle).ParentNode.ObjectGuid);
+            Assert.Equal(new[] { module, coupler }, structure.GetChildren(project.Handle, controller).Select(n => n.ObjectGuid).ToArray());
+            Assert.True(structure.ExistsObject(project.Handle, coupler));
+        }
+
+        [Fact]
+        public void Helpers_ControllerNames_GetTheFirstFreeSuffix()
+        {
+            var (project, controller, coupler, module) = CreateProject();
+            var names = Utilities.GetUtility<IDeviceNameHelper>();
+
+            // The naming rule option is off by default: a new controller "Controller" is numbered, and _1 is taken.
+            Assert.Equal("Controller_2", names.CreateUniqueIdentifier("Controller", Guid.Empty));
+            Assert.Equal("DIO_2", names.CreateUniqueIdentifier("DIO", Guid.Empty));
+            Assert.False(names.CheckUniqueIdentifierRecursive("dio_1", Guid.Empty, controller));
+            Assert.True(names.CheckUniqueIdentifierRecursive("DIO_1", module, controller));
+        }
+
+        [Fact]
+        public void ConfigCompiler_IsASystemInstance_AndRunsItsChecksOnEveryCompile()
+        {
+            var (project, controller, coupler, module) = CreateProject();
+            var compiler = ComponentManager.Singleton.GetSystemInstance("PelreLin.FenlaRex.Core.ConfigCompiler") as PelreLin.FenlaRex.Core.Interface.IValidationResult;
+            Assert.NotNull(compiler);
+            compiler.AddMessage(new TestMessage());
+
+            // A compile clears what an earlier run left and validates the devices below the controller; these test
+            // devices are unknown to the device repository, so no check applies and no message is left.
+            ((PELTELOR.ElreVia.StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(module);
+            Assert.Empty(compiler.Messages);
+        }
+
+        class TestMessage : PELTELOR.ElreVia.Core.Messages.IMessage
+        {
+            public int ProjectHandle => -1;
+            public Guid ObjectGuid => Guid.Empty;
+            public long Position => 0;
+            public short PositionOffset => 0;
+            public short Length => 0;
+            public string Text => "left from before";
+            public PELTELOR.ElreVia.Core.Messages.Severity Severity => PELTELOR.ElreVia.Core.Messages.Severity.Error;
+        }
+    }
+}

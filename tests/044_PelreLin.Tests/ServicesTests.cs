@@ -1,0 +1,432 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Ionic.Zip;
+using Newtonsoft.Json.Linq;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.DeviceEditorEthercat;
+using PELTELOR.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.ControlLib;
+using PelreLin.FenlaRex.Core.Interface;
+using Xunit;
+
+namespace PelreLin.FenlaRex.Core.Tests
+{
+    /// <summary>
+    /// The jobs of 044's services (Core/Services, Online, Messages, TagSharing): the device repository service, the online
+    /// services, the tag-sharing file and the event manager of the core service library, each reached as the program
+    /// reaches it (system instances and type guids of the component model).
+    /// </summary>
+    public class ServicesTests
+    {
+        static readonly Guid EVENT_MGR_FACTORY = new Guid("{44E674A1-9CC5-4B80-AC6B-5276882C25B0}");
+        static readonly Guid ETC_SERVICES = new Guid("{5426635F-2909-4C4A-A663-03B5B5AE4B64}");
+        static readonly Guid DEVICE_OBJECT_FACTORY = new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}");
+        static readonly Guid UPDATE_DEVICE_COMMAND = new Guid("{361c88a2-559e-4893-9fc5-c2fc635dcbc4}");
+
+        /// <summary>The program as the tests run it: the host started with its system instances and initialized, as the launcher does.</summary>
+        static class HostC
+        {
+            static readonly Lazy<bool> s_started = new Lazy<bool>(() =>
+            {
+                HostD.Start();
+                SystemInstances.Engine.Initialize();
+                return true;
+            });
+
+            public static void Start()
+            {
+                _ = s_started.Value;
+            }
+
+            public static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+
+            /// <summary>The main window of the program (the stand-in host's frame), as the launcher creates it in its UI mode.</summary>
+            static readonly Guid MAIN_FRAME = new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}");
+
+            /// <summary>Runs the action with the program's main window (not shown), then without a window again.</summary>
+            public static void WithMainWindow(Action action)
+            {
+                var frame = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IFrame>(MAIN_FRAME);
+                SystemInstances.Engine.Frame = frame;
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                    frame.Form.Dispose();
+                }
+            }
+        }
+
+        public class TestDescription : IDeviceDescription, IDeviceInfo
+        {
+            public IDeviceIdentification DeviceIdentification { get; set; }
+            public IDeviceInfo DeviceInfo => this;
+            public bool AllowTopLevel => true;
+            public bool HideInCatalogue => false;
+            public string Name { get; set; }
+            public string Description => Name;
+            public string Vendor => "Test";
+            public string OrderNumber => null;
+            public int[] Categories => new int[0];
+            public string[] Families => new string[0];
+            public string Custom => null;
+        }
+
+        /// <summary>The host's device repository with the descriptions the tests install (part 176 is not in this test's program).</summary>
+        [TypeGuid("{4E8A1D73-2C5B-4F06-9A3E-7B1D6C2F8E45}")]
+        public class TestDeviceRepository : IDeviceRepository7
+        {
+            static readonly System.Collections.Generic.List<IDeviceDescription> s_devices = new System.Collections.Generic.List<IDeviceDescription>();
+
+            public static TestDescription Install(int type, string id, string version, string name)
+            {
+                var description = new TestDescription { DeviceIdentification = new Identification { Type = type, Id = id, Version = version }, Name = name };
+                s_devices.Add(description);
+                return description;
+            }
+
+            class Collection : System.Collections.ArrayList, IDeviceCollection
+            {
+                public Collection(System.Collections.ICollection devices) : base(devices) { }
+            }
+
+            public IDeviceIdentification CreateDeviceIdentification(int nType, string stId, string stVersion) => new Identification { Type = nType, Id = stId, Version = stVersion };
+            public IDeviceCollection GetAllDevices() => new Collection(s_devices);
+            public IDeviceCollection GetAllDevices(IDeviceIdentification contextDeviceId) => new Collection(s_devices);
+            public IRepositorySourceCollection Sources => throw new NotSupportedException();
+            public IDeviceCollection GetAllDevices(IRepositorySource source) => throw new NotSupportedException();
+            public IDeviceDescription GetDevice(IDeviceIdentification deviceId) =>
+                s_devices.Find(d => d.DeviceIdentification.Type == deviceId.Type && d.DeviceIdentification.Id == deviceId.Id && d.DeviceIdentification.Version == deviceId.Version);
+            public event DescriptionEventHandler DescriptionInstalled { add { } remove { } }
+            public event DescriptionEventHandler DescriptionUninstalled { add { } remove { } }
+            public event DescriptionEventHandler DescriptionUpdated { add { } remove { } }
+        }
+
+        /// <summary>A raiser of events, as a system instance of the family is one.</summary>
+        class Source : IEventSource
+        {
+            public EventCategory Category => EventCategory.ProjectTree;
+            public void PublishEvents() { }
+            public void RevokeEvents() { }
+            public void Dispose() { }
+        }
+
+        static readonly Guid DEVICE_ADD_INSERT_CATALOGUE = new Guid("{4957C024-8E07-4A58-8925-EDF8CAACAFA9}");
+        static readonly Guid PACKAGE_MANAGER = new Guid("{7d20f8e2-a557-47ff-abab-70d417887ac3}");
+
+        /// <summary>The product line's device list beside the program (Common/Device/Device.xml): a controller and a module users may not add.</summary>
+        const string DEVICE_LIST =
+            "<DeviceList>" +
+            "<Device Type='4096' Id='1013 0001' Version='1.2.0.0' Series='AX-3' CompatibleVer='1.*'><ProdType>Master_Module</ProdType><Name>AX-308E</Name></Device>" +
+            "<Device Type='4097' Id='1013 1016' Version='1.0.0.0' Series='AX-3'><ProdType>DIO</ProdType><Name>AS16AP</Name><DeviceNodeInfo CanAddByUser='false'/></Device>" +
+            "</DeviceList>";
+
+        /// <summary>
+        /// The host's package manager command (not in the stand-in host): the package it installs brings the device descriptions
+        /// its arguments name ("type|id|version|name") into the host's device repository.
+        /// </summary>
+        [TypeGuid("{7d20f8e2-a557-47ff-abab-70d417887ac3}")]
+        public class PackageManagerCommand : PELTELOR.ElreVia.Core.Commands.IStandardCommand
+        {
+            public Guid Category => Guid.Empty;
+            public string Name => "Package Manager";
+            public string Description => Name;
+            public string ToolTipText => Name;
+            public System.Drawing.Icon SmallIcon => null;
+            public System.Drawing.Icon LargeIcon => null;
+            public string[] BatchCommand => new[] { "tools", "packagemanager" };
+            public string[] CreateBatchArguments() => new string[0];
+            public void ExecuteBatch(params string[] arguments)
+            {
+                foreach (string[] device in arguments.Select(a => a.Split('|')))
+                    TestDeviceRepository.Install(int.Parse(device[0]), device[1], device[2], device[3]);
+            }
+            public void AddedToUI() { }
+            public void RemovedFromUI() { }
+            public bool Enabled => true;
+            public bool IsVisible(bool bContextMenu) => true;
+        }
+
+        [Fact]
+        public void AfterAPackageIsInstalled_TheDeviceRepositoryServiceListsItsProducts_AndTheCatalogueHidesThoseUsersMayNotAdd()
+        {
+            HostC.Start();
+            string list = Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "Device", "Device.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(list));
+            File.WriteAllText(list, DEVICE_LIST);
+            IEventManager events = ComponentManager.Singleton.CreateInstance<IEventMgrFactory>(EVENT_MGR_FACTORY).Create();
+            int changed = 0;
+            EventHandler<EventArgs> onChanged = (sender, e) => changed++;
+            events.AddEventHandler(EventNameConstants.PRODUCT_LIST_DEVICE_REPO_CHANGED, onChanged);
+
+            SystemInstances.Engine.CommandManager.ExecuteCommand(PACKAGE_MANAGER, "4096|1013 0001|1.3.0.0|AX-308E", "4097|1013 1016|1.0.0.0|AS16AP");
+
+            events.RemoveEventHandler(EventNameConstants.PRODUCT_LIST_DEVICE_REPO_CHANGED, onChanged);
+            Assert.Equal(1, changed);
+            var repository = (IDiaDeviceRepository)ComponentManager.Singleton.InstanceFactory.GetSystemInstance("PelreLin.FenlaRex.Core.Services.DiaDeviceRepository");
+            // The installed 1.3.0.0 is taken in by the listed 1.2.0.0 (compatible with 1.*); 2.0.0.0 is not compatible.
+            Assert.True(repository.GetDeviceProperty(4096, "1013 0001", "1.3.0.0", null, out IDiaDeviceProperty controller));
+            Assert.Equal("1.3.0.0", controller.Id.Version);
+            Assert.Equal("AX-308E", controller.ProductName);
+            Assert.True(controller.IsInstalled);
+            Assert.False(repository.GetDeviceProperty(4096, "1013 0001", "2.0.0.0", null, out _));
+
+            string folder = Path.Combine(Path.GetTempPath(), "catalogue-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IProject project = SystemInstances.Engine.Projects.CreateProject(folder, "Catalogue", ProjectAttributes.Primary);
+            try
+            {
+                IObject device = ComponentManager.Singleton.CreateInstance<IObjectFactory>(DEVICE_OBJECT_FACTORY).Create(new[] { "4096", "1013 0001", "1.3.0.0" });
+                Guid plc = HostC.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
+                var catalogue = ComponentManager.Singleton.CreateInstance<IDeviceCatalogueFactory2>(DEVICE_ADD_INSERT_CATALOGUE);
+                var module = new TestDescription { DeviceIdentification = new Identification { Type = 4097, Id = "1013 1016", Version = "1.0.0.0" }, Name = "AS16AP" };
+
+                Assert.True(catalogue.Match(HostC.ObjectMgr.GetMetaObjectStub(project.Handle, plc), module, null, out bool hidden, AddDeviceContext.AddNormal));
+                Assert.True(hidden);
+                Assert.False(catalogue.Match(HostC.ObjectMgr.GetMetaObjectStub(project.Handle, plc), module, null, out hidden, AddDeviceContext.Replace));
+            }
+            finally
+            {
+                project.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheEventManager_HandsARaisedEventToItsHandlers_WithItsRaiserOnTheEventStack()
+        {
+            HostC.Start();
+            IEventManager events = ComponentManager.Singleton.CreateInstance<IEventMgrFactory>(EVENT_MGR_FACTORY).Create();
+            var raiser = new Source();
+            string name = "ServicesTests.Changed." + Guid.NewGuid();
+            Assert.True(events.AddEventPublisher(name, new EventPublisher<UnhandledExceptionEventArgs>(raiser)));
+            Assert.False(events.AddEventPublisher(name, new EventPublisher<UnhandledExceptionEventArgs>(new Source())));
+            UnhandledExceptionEventArgs received = null;
+            System.Collections.Generic.IList<System.Collections.Generic.KeyValuePair<string, IEventSource>> stack = null;
+            EventHandler<UnhandledExceptionEventArgs> handler = (sender, e) =>
+            {
+                received = e;
+                stack = events.GetEventStackSnapshot();
+            };
+            events.AddEventHandler(name, handler);
+            var args = new UnhandledExceptionEventArgs("changed", false);
+
+            events.RaiseEvent(name, raiser, args);
+
+            Assert.Same(args, received);
+            Assert.Equal(name, stack.Single().Key);
+            Assert.Same(raiser, stack.Single().Value);
+            Assert.Equal(0, events.EventStackDeeps);
+            Assert.True(events.RemoveEventPublisher(name));
+            GC.KeepAlive(handler);
+        }
+
+        static readonly Guid UNDO_MANAGER = new Guid("{59C170AC-CC12-4B96-8F59-92D1B7439EE7}");
+
+        /// <summary>An editor's configuration change, as an editor hands it to the undo manager.</summary>
+        class Change : IEditorConfigAction
+        {
+            public bool Succeeds;
+            public int RolledBack, Undone, Redone;
+            public uint ActionId { get; set; }
+            public bool CanExecute() => true;
+            public bool Execute() => Succeeds;
+            public void Rollback() => RolledBack++;
+            public void Undo() => Undone++;
+            public void Redo() => Redone++;
+            public void Cleanup() { }
+            public void UpdateActionInfo(IPSNode node, EditActionType type) { }
+            public IPSNode NodeInAction => null;
+            public EditActionType ActionType => EditActionType.EditorConfig;
+            public void UpdateStationId() { }
+            public INativeConfigAction NativeAction { get; set; }
+        }
+
+        [Fact]
+        public void TheUndoManager_RollsBackAFailedChange_UndoesAndRedoesADoneOne_ButNotWhileOnline()
+        {
+            HostC.Start();
+            string folder = Path.Combine(Path.GetTempPath(), "undo-" + Guid.NewGuid().ToString("N"));
+            IProject project = SystemInstances.Engine.Projects.CreateProject(folder, "Undo", ProjectAttributes.Primary);
+            try
+            {
+                HostC.WithMainWindow(() =>
+                {
+                    IConfigUndoManager undo = ComponentManager.Singleton.CreateInstance<IConfigUndoManager>(UNDO_MANAGER);
+                    var failing = new Change { Succeeds = false, ActionId = undo.GenerateActionId() };
+                    undo.AddAction(failing);
+                    Assert.Equal(1, failing.RolledBack);
+                    Assert.False(undo.CanUndo());
+
+                    var done = new Change { Succeeds = true, ActionId = undo.GenerateActionId() };
+                    undo.AddAction(done);
+                    var onlineMgr = (PELTELOR.ElreVia.StandIn.OnlineManager)SystemInstances.OnlineMgr;
+                    var application = new OnlineApplication(Guid.NewGuid(), Guid.NewGuid(), null);
+                    onlineMgr.AttachApplication(application);
+                    Assert.False(undo.CanUndo());
+                    onlineMgr.DetachApplication(application.ApplicationGuid);
+                    Assert.True(undo.CanUndo());
+
+                    undo.Undo();
+                    Assert.Equal(1, done.Undone);
+                    Assert.True(undo.CanRedo());
+                    undo.Redo();
+                    Assert.Equal(1, done.Redone);
+                    Assert.True(undo.CanUndo());
+                    Assert.Equal(0, done.RolledBack);
+                });
+            }
+            finally
+            {
+                project.Close();
+            }
+        }
+
+        [Fact]
+        public void TheOnlineMonitor_IsOnlineOnlyWhileAnApplicationIsLoggedIn()
+        {
+            HostC.Start();
+            var monitor = (IOnlineMonitor)ComponentManager.Singleton.InstanceFactory.GetSystemInstance("PelreLin.FenlaRex.Core.OnlineMonitor");
+            var onlineMgr = (PELTELOR.ElreVia.StandIn.OnlineManager)SystemInstances.OnlineMgr;
+            var application = new OnlineApplication(Guid.NewGuid(), Guid.NewGuid(), null);
+
+            onlineMgr.AttachApplication(application);
+            Assert.True(monitor.IsOnlineMode());
+            Assert.Same(application, monitor.GetApplication(application.ApplicationGuid));
+            onlineMgr.DetachApplication(application.ApplicationGuid);
+            Assert.False(monitor.IsOnlineMode());
+        }
+
+        /// <summary>The host's select-device dialog as the user answers it: the controller found behind the gateway.</summary>
+        [TypeGuid("{0B6F3E21-7C4A-4D58-9E16-2A8C5D7B3F90}")]
+        public class PickingSelectDeviceServiceProvider : ICustomSelectDeviceServiceProvider
+        {
+            public static string Gateway = "Gateway-1";
+            public static readonly Target Picked = new Target { Name = "AX-308E", Address = new Address("0301.1002") };
+            public static readonly Identification PickedId = new Identification { Type = 4096, Id = "1013 0001", Version = "1.2.0.0" };
+
+            public ISelectDeviceService GetCustomSelectDeviceService() => new Service();
+
+            class Service : ISelectDeviceService3
+            {
+                public void Invoke(IWin32Window owner, out string stGateway, out ITargetDescription2 targetDescription, out IDeviceIdentification deviceIdentification)
+                {
+                    stGateway = Gateway;
+                    targetDescription = Picked;
+                    deviceIdentification = PickedId;
+                }
+
+                public void InvokeWithFilter(IWin32Window owner, out string stGateway, out ITargetDescription2 targetDescription, out IDeviceIdentification deviceIdentification,
+                    IDeviceIdentification filterDeviceId, IGateway gateway, bool bFilterByType, bool bFilterById)
+                {
+                    Invoke(owner, out stGateway, out targetDescription, out deviceIdentification);
+                }
+            }
+        }
+
+        public class Target : ITargetDescription2
+        {
+            public string Name { get; set; }
+            public IDeviceAddress Address { get; set; }
+        }
+
+        public class Address : IDeviceAddress
+        {
+            readonly string _text;
+            public Address(string text) { _text = text; }
+            public override string ToString() => _text;
+        }
+
+        public class Identification : IDeviceIdentification
+        {
+            public int Type { get; set; }
+            public string Id { get; set; }
+            public string Version { get; set; }
+        }
+
+        [Fact]
+        public void TheOnlineService_RemembersTheDevicePickedInTheSelectDeviceDialog()
+        {
+            HostC.Start();
+            var service = (ICustomizedOnlineService)ComponentManager.Singleton.InstanceFactory.GetSystemInstance("PelreLin.FenlaRex.Core.Services.CustomizedOnlineService");
+            service.SetIsFromProject(false);
+
+            IOnlineDevicePath picked = service.BrowseOnlineDevice();
+
+            Assert.Equal("AX-308E", picked.Name);
+            Assert.Equal("Gateway-1", picked.Gateway);
+            Assert.Equal("0301.1002", picked.Address);
+            Assert.Equal("1013 0001", picked.Id);
+            Assert.Equal("4096", picked.Type);
+            Assert.Equal("1.2.0.0", picked.Version);
+            Assert.Same(picked, service.GetOnlineDevice(picked.Uid));
+            Assert.Same(picked, service.GetDefaultOnlineDevice());
+            Assert.Null(service.GetOnlineDevice("Gateway-1/0301.9999"));
+        }
+
+        [Fact]
+        public void AnEtherCATService_IsNotSentWithoutAMaster()
+        {
+            HostC.Start();
+            IETCServices services = ComponentManager.Singleton.CreateInstance<IETCServices>(ETC_SERVICES);
+
+            Assert.False(services.SendETCService(ETCOnlineServiceType.CoEService, null, null, null, null));
+            Assert.Throws<ArgumentNullException>(() => services.SendAsyncService(null));
+        }
+
+        /// <summary>The host's application object, as the project holds it.</summary>
+        public class Application : IApplicationObject9
+        {
+            public IMetaObject MetaObject { get; set; }
+            public Guid ApplicationGuid => MetaObject.ObjectGuid;
+            public Guid ParentApplicationGuid => Guid.Empty;
+            public Guid DeviceGuid { get; set; }
+        }
+
+        [Fact]
+        public void AfterADeviceUpdate_TheTagSharingFileOfTheProject_ListsItsControllerAndApplication()
+        {
+            HostC.Start();
+            string folder = Path.Combine(Path.GetTempPath(), "tagsharing-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IProject project = SystemInstances.Engine.Projects.CreateProject(folder, "Machine", ProjectAttributes.Primary);
+            try
+            {
+                int handle = project.Handle;
+                IObject device = ComponentManager.Singleton.CreateInstance<IObjectFactory>(DEVICE_OBJECT_FACTORY).Create(new[] { "4096", "1013 0001", "1.0.0.0" });
+                Guid deviceGuid = HostC.ObjectMgr.AddObject(handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
+                Guid appGuid = HostC.ObjectMgr.AddObject(handle, deviceGuid, Guid.NewGuid(), new Application { DeviceGuid = deviceGuid }, "App", -1);
+
+                SystemInstances.Engine.CommandManager.ExecuteCommand(UPDATE_DEVICE_COMMAND,
+                    handle.ToString(), "4096", "1013 0001", "1.1.0.0", deviceGuid.ToString());
+
+                string metaFile = Path.Combine(folder, "Machine.tgs");
+                JObject meta;
+                using (var zip = ZipFile.Read(metaFile))
+                using (var reader = new StreamReader(zip["Project.json"].OpenReader()))
+                    meta = JObject.Parse(reader.ReadToEnd());
+                JToken controller = meta["Controllers"].Single();
+                Assert.Equal("PLC", (string)controller["Name"]);
+                Assert.Equal("1.1.0.0", (string)controller["Version"]);
+                JToken application = controller["Applications"].Single();
+                Assert.Equal("App", (string)application["Name"]);
+                Assert.Equal(appGuid, (Guid)application["ObjectGuid"]);
+            }
+            finally
+            {
+                project.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}

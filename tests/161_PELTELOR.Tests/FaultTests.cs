@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.FdtIntegration;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.ProjectArchive;
+using Xunit;
+
+namespace FdtIntegrationTests
+{
+    /// <summary>The rules the jobs rest on: what a DTM needs to go online, which DTMs the commands serve, what is refused.</summary>
+    public class FaultTests
+    {
+        [Fact]
+        public void ADtmStaysOfflineWhenNoDeviceOfItsTypeAnswersAtItsAddress()
+        {
+            using (var project = new DtmProject())
+            {
+                Host.Fdt.SetDtmOnline(project.Handle, project.Sensor);
+                Assert.Equal("COMMUNICATIONSET", project.State(project.Sensor));
+
+                project.Connect("5", "XX7");
+                Host.Fdt.SetDtmOnline(project.Handle, project.Sensor);
+                Assert.Equal("COMMUNICATIONSET", project.State(project.Sensor));
+
+                var download = ComponentManager.Singleton.CreateInstance<IMultipleDownloadExtensionProvider>(new Guid("{B57B5907-CFD0-4d6b-9C72-CE0EF4C236CB}")).GetExtensions().Single();
+                Assert.Throws<FdtException>(() => download.PerformDownload(null));
+            }
+        }
+
+        [Fact]
+        public void ADeviceWhoseDtmIsNoLongerInstalledGetsNoDtm()
+        {
+            string setup = Host.InstallDtm("gone", Dtms.Device("Test.Gone", "Flow Meter", "FM1"));
+            ComponentManager.Singleton.CreateInstance<IDtmCatalogManager>(Host.CatalogueManager).InstallDtmsToDeviceRepository();
+            File.Delete(setup);
+            using (var project = new DtmProject())
+            {
+                Assert.Throws<FdtException>(() => project.Add(project.Master, "Test.Gone", "Meter"));
+            }
+        }
+
+        [Fact]
+        public void TheCommandsServeOnlyTheDtmTheyCanTransfer()
+        {
+            using (var project = new DtmProject())
+            {
+                Assert.False(((IStandardCommand)Host.Command("fdt", "goonline")).Enabled);
+                Assert.Empty(((IListCommand)Host.Command("fdt", "dtmfunctions")).Subcommands);
+
+                project.Select(project.Master);
+                Assert.False(((IStandardCommand)Host.Command("fdt", "parameterupload")).Enabled);
+                Assert.False(((IStandardCommand)Host.Command("fdt", "parameterdownload")).Enabled);
+            }
+        }
+
+        [Fact]
+        public void TheDtmEditorServesTheConnectorOfTheDtmsKind()
+        {
+            using (var project = new DtmProject())
+            {
+                var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(new Guid("{5046B4F9-5D3C-48d8-B943-0C4FA918076A}"));
+                IDeviceObject sensor = project.Device(project.Sensor);
+                IDeviceObject master = project.Device(project.Master);
+                Assert.Equal(-1, factory.GetMatch(sensor, new TestConnector(sensor, ConnectorRole.Child, 4055)));
+                Assert.Equal(100, factory.GetMatch(master, new TestConnector(master, ConnectorRole.Child, 4057)));
+                Assert.Equal(-1, factory.GetMatch(master, new TestConnector(master, ConnectorRole.Parent, 4057)));
+            }
+        }
+
+        [Fact]
+        public void TheScannerOffersOnlyDevicesThatAnInstalledDtmDescribes()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Connect("8", "PS1");
+                project.Connect("9", "ZZ9");
+                project.Select(project.Master);
+                var scanner = ComponentManager.Singleton.CreateInstance<IDeviceScannerFactory>(new Guid("{F65D43DB-CFE2-4384-9DCB-508440B272BF}"));
+                Host.AnswerDialog("FdtScanOptionsForm", "_btOk");
+                Assert.Equal(new[] { "8" }, scanner.ScanForDevices(project.Device(project.Master)).Select(i => i.AdditionalParams.Single().stValue));
+
+                project.Select(project.Sensor);
+                bool bMatch;
+                Assert.False(scanner.Enabled(4055, out bMatch));
+            }
+        }
+
+        [Fact]
+        public void AnArchiveItemThatNamesAFolderOutsideTheBulkDataIsNotExtracted()
+        {
+            var category = ComponentManager.Singleton.CreateInstance<IProjectArchiveCategory>(new Guid("{1B515979-B1F3-4fd2-AECB-4A48C67DEA6F}"));
+            string outside = Path.Combine(Host.Folder, "outside");
+            Assert.False(category.ExtractArchiveItem(Path.Combine(Host.Folder, "a.project"), "Master." + outside + ".zip", new MemoryStream(), null));
+            Assert.False(Directory.Exists(outside));
+        }
+
+        [Fact]
+        public void TheCatalogueGivesEachKindOfDtmItsDeviceTypeAndConnectors()
+        {
+            Host.InstallDtm("gateway", Dtms.Gateway("Test.Gateway", "Bus Coupler", "GW1"));
+            ComponentManager.Singleton.CreateInstance<IDtmCatalogManager>(Host.CatalogueManager).InstallDtmsToDeviceRepository();
+            string bus = "Common.DTM." + Dtms.TestBus.ToString().ToUpperInvariant();
+
+            var master = (IDeviceDescription2)Host.Description("Test.BusMaster");
+            Assert.Equal(4057, master.DeviceIdentification.Type);
+            Assert.Equal(new[] { ConnectorRole.Child }, master.Connectors.Cast<IConnector>().Where(c => c.Interface == bus).Select(c => c.ConnectorRole).ToArray());
+            var gateway = (IDeviceDescription2)Host.Description("Test.Gateway");
+            Assert.Equal(4056, gateway.DeviceIdentification.Type);
+            Assert.Equal(new[] { ConnectorRole.Parent, ConnectorRole.Child }, gateway.Connectors.Cast<IConnector>().Where(c => c.Interface == bus).Select(c => c.ConnectorRole).ToArray());
+        }
+    }
+}

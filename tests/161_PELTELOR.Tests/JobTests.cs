@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using System.Windows.Forms;
+using System.IO;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.FdtIntegration;
+using Xunit;
+
+namespace FdtIntegrationTests
+{
+    /// <summary>One test per job of the FDT integration, through the program's own classes.</summary>
+    public class JobTests
+    {
+        [Fact]
+        public void TheSystemInstanceHostsADtmForEachDeviceAndTakesItOnlineWithTheDeviceOnTheBus()
+        {
+            Assert.IsType<FdtSystemInstance>(Host.Fdt);
+            using (var project = new DtmProject())
+            {
+                Assert.True(Host.Fdt.IsObjectDtmEnabled(project.Handle, project.Master));
+                Assert.True(Host.Fdt.IsObjectDtmEnabled(project.Handle, project.Sensor));
+                Assert.Equal("10", project.Parameter(project.Sensor, "Range"));
+
+                project.Connect("5", "PS1");
+                Host.Fdt.SetDtmOnline(project.Handle, project.Sensor);
+                Assert.Equal("ONLINE", project.State(project.Sensor));
+                Host.Fdt.SetDtmOffline(project.Handle, project.Sensor);
+                Assert.NotEqual("ONLINE", project.State(project.Sensor));
+            }
+        }
+
+        [Fact]
+        public void TheCommandsTakeTheSelectedDtmOnlineAndTransferItsParameters()
+        {
+            using (var project = new DtmProject())
+            {
+                var device = project.Connect("5", "PS1");
+                project.Select(project.Sensor);
+
+                Host.Command("fdt", "goonline").ExecuteBatch(new string[0]);
+                Assert.Equal("ONLINE", project.State(project.Sensor));
+
+                ICommand download = Host.Command("fdt", "parameterdownload");
+                Assert.True(((IStandardCommand)download).Enabled);
+                download.ExecuteBatch(new string[0]);
+                Assert.Equal("10", device.Parameters["Range"]);
+                Assert.Equal("bar", device.Parameters["Unit"]);
+
+                device.Parameters["Range"] = "25";
+                ICommand upload = Host.Command("fdt", "parameterupload");
+                Assert.True(((IStandardCommand)upload).Enabled);
+                upload.ExecuteBatch(new string[0]);
+                Assert.Equal("25", project.Parameter(project.Sensor, "Range"));
+
+                Host.Command("fdt", "gooffline").ExecuteBatch(new string[0]);
+                Assert.NotEqual("ONLINE", project.State(project.Sensor));
+                Assert.All(new[] { "childparameterdownload", "parametercanceltransfer", "checkdtminstances" }, w => Assert.NotNull(Host.Command("fdt", w)));
+            }
+        }
+    
+        [Fact]
+        public void TheFunctionMenusListTheDtmsFunctionsItsStandardFunctionsAndItsDocuments()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Select(project.Sensor);
+                Assert.Equal(new[] { "Parameters", "Reset Counter" }, ((IListCommand)Host.Command("fdt", "dtmfunctions")).Subcommands);
+                Assert.Contains("Diagnosis", ((IListCommand)Host.Command("fdt", "dtmstandardfunctions")).Subcommands.Select(s => s.Trim(' ', '-')));
+                Assert.Contains("Manual", ((IListCommand)Host.Command("fdt", "dtmrootelementdocumentation")).Subcommands.Select(s => s.Trim(' ', '-')));
+            }
+        }
+
+        [Fact]
+        public void TheDtmEditorShowsTheDtmOfTheDeviceAndItsCommunicationDtm()
+        {
+            // The DTM's functions open in pages that host the DTM's user interface through the WPF interop host, which
+            // Mono lacks: the editor opens without its default function (the user's FDT option).
+            Host.SetOption("OpenDefaultDtmFuncWithEditor", false);
+            using (var project = new DtmProject())
+            {
+                var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(new Guid("{5046B4F9-5D3C-48d8-B943-0C4FA918076A}"));
+                IDeviceObject sensor = project.Device(project.Sensor);
+                var connector = new TestConnector(sensor, ConnectorRole.Parent, 4055);
+                Assert.Equal(100, factory.GetMatch(sensor, connector));
+
+                IConnectorEditor editor = factory.Create(sensor, connector, null);
+                editor.ConnectorEditorFrame = new TestEditorFrame(project.Handle, project.Sensor, connector);
+                editor.Reload();
+                Control page = editor.Pages.First().Control;
+                Assert.Equal("Pressure Sensor", page.Controls.Find("_lbDtmName", true).Single().Text);
+                Assert.Equal("Zallanex Electric", page.Controls.Find("_lbDtmVendor", true).Single().Text);
+                Assert.Equal("Master", page.Controls.Find("_lbCommDtm", true).Single().Text);
+            }
+        }
+    
+        [Fact]
+        public void TheInstallDialogTakesTheSelectedInstalledDtmsIntoTheDeviceRepository()
+        {
+            Host.InstallDtm("valve", Dtms.Device("Test.Valve", "Valve Positioner", "VP1"));
+            Host.AnswerDialog("InstallDtmDialog", "_btSelectAll", "_okButton");
+            IDeviceIdentification[] installed = Host.Fdt.SelectAndInstallDtms(null);
+
+            var valve = (IDeviceDescription3)Host.Description("Test.Valve");
+            Assert.Contains(installed, id => id.Id == valve.DeviceIdentification.Id);
+            Assert.Equal(4055, valve.DeviceIdentification.Type);
+            Assert.Equal("Valve Positioner", valve.DeviceInfo.Name);
+            Assert.Equal("Test.Valve", valve.GetFunctionalAttribute("dtmProgID"));
+            Assert.Equal("device", valve.GetFunctionalAttribute("dtmType"));
+            Assert.Contains("Test.Valve", Host.Fdt.InstalledDtms);
+        }
+
+        [Fact]
+        public void TheScannerListsTheDevicesOnTheBusOfTheSelectedCommunicationDtm()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Connect("7", "PS1");
+                project.Select(project.Master);
+                var scanner = ComponentManager.Singleton.CreateInstance<IDeviceScannerFactory>(new Guid("{F65D43DB-CFE2-4384-9DCB-508440B272BF}"));
+                bool bMatch;
+                Assert.True(scanner.Enabled(4057, out bMatch) && bMatch);
+
+                Host.AnswerDialog("FdtScanOptionsForm", "_btOk");
+                ScannerDeviceItem item = scanner.ScanForDevices(project.Device(project.Master)).Single();
+                Assert.Equal(Host.Description("Test.Sensor").DeviceIdentification.Id, item.DeviceType);
+                Assert.Equal("7", item.AdditionalParams.Single().stValue);
+            }
+        }
+
+        [Fact]
+        public void TheOptionPageStoresTheUsersFdtOptions()
+        {
+            var page = ComponentManager.Singleton.CreateInstance<IOptionEditor>(new Guid("{555125A3-AB0E-4783-8155-864625DD8CA9}"));
+            Control control = page.CreateControl();
+            var closeWithEditor = (CheckBox)control.Controls.Find("_cbCloseDtmFunctionsWithEditor", true).Single();
+            closeWithEditor.Checked = !closeWithEditor.Checked;
+            string stMessage = null;
+            Control failed = null;
+            Assert.True(page.Save(control, ref stMessage, ref failed));
+            Assert.Equal(closeWithEditor.Checked, SystemInstances.OptionStorage.GetRootKey(OptionRoot.User).CreateSubKey(Host.FdtOptionKey)["CloseDtmFunctionsWithEditor"]);
+        }
+
+        [Fact]
+        public void TheArchiveCategoryPacksTheBulkDataOfTheDtmsAndTheMultipleDownloadWritesTheirParameters()
+        {
+            using (var project = new DtmProject())
+            {
+                var category = ComponentManager.Singleton.CreateInstance<IProjectArchiveCategory>(new Guid("{1B515979-B1F3-4fd2-AECB-4A48C67DEA6F}"));
+                string id = category.GetArchiveItemIds(project.Handle).Single();
+                Assert.StartsWith("Master.", id);
+                string bulk = Path.Combine(FdtFolderCustomization.BulkDataDirectory, id.Split('.')[1]);
+                Directory.CreateDirectory(bulk);
+                File.WriteAllText(Path.Combine(bulk, "trend.csv"), "1;2");
+                var archived = new MemoryStream();
+                category.SaveArchiveItem(project.Handle, id, archived);
+                Directory.Delete(bulk, true);
+                archived.Position = 0;
+                Assert.True(category.ExtractArchiveItem(Path.Combine(Host.Folder, "restored.project"), id, archived, null));
+                Assert.Equal("1;2", File.ReadAllText(Path.Combine(bulk, "trend.csv")));
+
+                var device = project.Connect("5", "PS1");
+                var downloads = ComponentManager.Singleton.CreateInstance<IMultipleDownloadExtensionProvider>(new Guid("{B57B5907-CFD0-4d6b-9C72-CE0EF4C236CB}"));
+                Assert.True(downloads.GetExtensions().Single().PerformDownload(null));
+                Assert.Equal("10", device.Parameters["Range"]);
+            }
+        }
+
+        [Fact]
+        public void ExportAndImportOfADtmNeedTheFileDialogsOfTheMainWindow()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Select(project.Sensor);
+                var export = (IStandardCommand)Host.Command("fdt", "exportdtm");
+                Assert.True(export.Enabled);
+                project.Select(project.Master);
+                var import = (IStandardCommand)Host.Command("fdt", "importdtm");
+                Assert.True(import.Enabled);
+
+                int nObjects = SystemInstances.ObjectMgr.GetAllObjects(project.Handle).Length;
+                import.ExecuteBatch(new string[0]);
+                Assert.Equal(nObjects, SystemInstances.ObjectMgr.GetAllObjects(project.Handle).Length);
+            }
+        }
+    }
+}

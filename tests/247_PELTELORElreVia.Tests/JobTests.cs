@@ -1,0 +1,130 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Security;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using Xunit;
+using static TestDriverDevices.Tests.Host;
+
+namespace TestDriverDevices.Tests
+{
+    /// <summary>One test per job of the driver 'TestManager.Devices', run as the test manager runs a step.</summary>
+    public class JobTests
+    {
+        [Fact]
+        public void AddDeviceTakesTheNewestDescriptionAndUpdateDeviceChangesItsVersion()
+        {
+            IMetaObject device = AddDevice();
+            Assert.Equal("2.0.0.0", ((IDeviceObject)device.Object).DeviceIdentification.Version);
+
+            Run(Step("UpdateDevice").Set("DevicePath", device.Name).Set("DeviceID", "TD-1").Set("DeviceType", "4096").Set("Version", "1.0.0.0"));
+
+            Assert.Equal("1.0.0.0", ((IDeviceObject)Object(device.Name).Object).DeviceIdentification.Version);
+        }
+
+        [Fact]
+        public void ConfigureGatewayCreatesAndChangesAGatewayAndDeleteGatewayRemovesIt()
+        {
+            string stDriver = OnlineMgr.GetGatewayDrivers().Single().DriverGuid.ToString();
+            string stGateway = "GW-" + Guid.NewGuid().ToString("N");
+            string stPort(int nPort) => (int)ParamType.PT_UINT16 + ";Port;" + nPort;
+
+            Run(Step("ConfigureGateway").Set("GatewayName", stGateway).Set("DriverGuid", stDriver).Set("AutoCreate", "true")
+                .Set("Param_0", (int)ParamType.PT_STRING + ";IP-Address;localhost").Set("Param_1", stPort(1217)));
+            Run(Step("ConfigureGateway").Set("GatewayName", stGateway).Set("DriverGuid", stDriver).Set("AutoCreate", "false")
+                .Set("Param_1", stPort(1218)));
+
+            IGateway gateway = OnlineMgr.GetGateway(stGateway);
+            Assert.Equal((ushort)1218, gateway.DriverParameters[1]);
+            Assert.Equal("localhost", gateway.DriverParameters[0]);
+
+            Run(Step("DeleteGateway").Set("RemoveAllGateways", "false").Set("GatewayName", stGateway));
+            Assert.Null(OnlineMgr.GetGateway(stGateway));
+        }
+
+        [Fact]
+        public void ProvideLoginPasswordAnswersTheOnlineLayerForThatDeviceUntilClearLoginPassword()
+        {
+            IMetaObject device = AddDevice();
+            var context = new Context();
+
+            Run(Step("ProvideLoginPassword").Set("LoginCredentialsScope", "Device").Set("DevicePath", device.Name)
+                .Set("LoginUsername", "{user}").Set("LoginPassword", "secret"), context, new TestCaseArgument("user", "tester"));
+            Run(Step("SetLoginFallbackOptions").Set("LoginFallbackOptions", "Interactive"), context);
+
+            ITemporaryLoginCredentialsContext credentials = OnlineMgr.TemporaryLoginCredentialsContexts.First();
+            var query = new DeviceQuery(device);
+            Assert.True(credentials.QueryForCredentials(this, query));
+            Assert.Equal("tester", query.Credentials.Username);
+            Assert.Equal("secret", query.Credentials.Password);
+            Assert.Equal(CredentialSourceKind.Interactive, credentials.PermittedSourceKindsForFallback);
+
+            Run(Step("ClearLoginPassword").Set("LoginCredentialsScope", "Device").Set("DevicePath", device.Name), context);
+            Assert.False(credentials.QueryForCredentials(this, new DeviceQuery(device)));
+        }
+
+        [Fact]
+        public void UpdateOfflineDeviceParameterWritesTheParameterThatReadOfflineDeviceParameterReadsBack()
+        {
+            IMetaObject device = AddDevice();
+            ((IDeviceObject)device.Object).DeviceParameterSet.AddParameter(1000, "Speed", AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, "std:INT").Value = "5";
+            TestAction Parameter(string stVerb) => Step(stVerb).Set("DevicePath", device.Name).Set("IsDeviceParameter", "true").Set("ParamID", "1000");
+
+            Run(Parameter("UpdateOfflineDeviceParameter").Set("Value", "7"));
+            TestCaseArguments outputs = Run(Parameter("ReadOfflineDeviceParameter").Set("Value", "7").Set("Timeout", "100").Set("OutputVar", "speed"),
+                null, new TestCaseArgument("speed", null));
+
+            Assert.Equal("7", outputs.Find("speed").Value);
+            Assert.Equal("7", ((IDeviceObject)Object(device.Name).Object).DeviceParameterSet.GetParameter(1000).Value);
+        }
+
+        [Fact]
+        public void ExecuteShellCommandRunsTheCommandOnTheDevicesControllerAndChecksItsAnswer()
+        {
+            IMetaObject device = AddDevice();
+            var controller = new Controller { Answers = { ["plcload"] = "  42%\r\n" } };
+            OnlineMgr.AttachOnlineDevice(device.ObjectGuid, controller);
+
+            TestCaseArguments outputs = Run(Step("ExecuteShellCommand").Set("DeviceName", device.Name).Set("ShellCommand", " plcload ")
+                .Set("Timeout", "200").Set("StringCompare", "true").Set("ExpectedResult", "42%").Set("OutputVar", "load"),
+                null, new TestCaseArgument("load", null));
+
+            Assert.Equal("42%", outputs.Find("load").Value);
+            Assert.Equal(new[] { "plcload" }, controller.Commands);
+            Assert.False(controller.IsConnected);
+        }
+
+        [Fact]
+        public void TheTestCaseEditorGetsThePagesOfAStep()
+        {
+            _ = Project;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == DRIVER);
+
+            ITestCaseConfiguratorPage[] pages = configurator.CreateConfigPages(Step("SetCommunicationPath"));
+
+            Assert.Equal(new[] { "SetCommunicationPathPage", "ProvideCredentialsSubPage" }, pages.Select(p => p.GetType().Name));
+        }
+
+        /// <summary>The online layer asks for a user and password for the device.</summary>
+        internal class DeviceQuery : IProvideDeviceCredentialsArgs
+        {
+            internal DeviceQuery(IMetaObject device)
+            {
+                DeviceObjectProjectHandle = device.ProjectHandle;
+                DeviceObjectGuid = device.ObjectGuid;
+            }
+
+            public CredentialsType SupportedCredentialTypes => CredentialsType.Basic;
+            public UserPasswordCredentials Credentials { get; set; }
+            public int DeviceObjectProjectHandle { get; }
+            public Guid DeviceObjectGuid { get; }
+        }
+    }
+}
