@@ -10,10 +10,11 @@ passed=0; failed=0; log=$(mktemp)
 for dll in tests/*/bin/*.Tests.dll; do
   [ -f "${dll%.dll}.runtimeconfig.json" ] && continue   # a net10.0 test assembly: run by dotnet test below
   # WinForms needs an X display: each test assembly gets a fresh virtual one; an assembly whose
-  # display could not be opened (an X server hiccup, not a test result) is run once more.
+  # display could not be opened (an X server hiccup, not a test result) is run once more, and so is one
+  # whose run hung after its tests (Mono can hang unloading the test domain when it aborts the timer thread).
   for try in 1 2; do
-    timeout 600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
-    grep -aq "Could not open display" "$log" || break
+    timeout 300 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
+    if ! grep -aq "Could not open display" "$log" && grep -aqE "^\s+\S+\s+Total: [0-9]+" "$log"; then break; fi
   done
   cat "$log"
   # (grep -a: a dying X connection can leave binary bytes in the log)

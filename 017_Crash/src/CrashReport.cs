@@ -94,6 +94,30 @@ namespace Crash {
 				}
 			}
 		}
+		// Added for 194 (written for this build; 194 was built against a newer crash library): the exception file saved
+		// without a dialog, into the product's exception folder.
+
+		/// <summary>The folder name (below the user's local application data) where exception files are saved.</summary>
+		public static string ExceptionPath { get; set; }
+
+		/// <summary>
+		/// Saves the exception file (as the report holds it) into the local application data folder named by
+		/// <see cref="ExceptionPath"/> (the product name when unset) and returns its path.
+		/// </summary>
+		public static string AutoSaveExceptionFile(Exception exception) {
+			if (exception == null) {
+				throw new ArgumentNullException("exception");
+			}
+			string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+				string.IsNullOrEmpty(ExceptionPath) ? (CrashCustom.ProductName ?? "Crash") : ExceptionPath, "Exceptions");
+			Directory.CreateDirectory(folder);
+			string target = Path.Combine(folder, "Exception_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff", CultureInfo.InvariantCulture) + ".txt");
+			CrashExtraFile file = CreateExceptionFile(exception);
+			File.Copy(file.File, target, true);
+			File.Delete(file.File);
+			return target;
+		}
+
 		#region CreateReport
 		private static CrashExtraFile CreateExceptionFile(Exception ex) 
 		{

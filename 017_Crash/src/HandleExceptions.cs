@@ -13,6 +13,30 @@ namespace Crash {
 			_showErrorMessageCallback(errorMessage);
 		}
 
+        // Added for 194 (written for this build; 194 was built against a newer crash library): the error-message and
+        // project-path callbacks set apart from binding, binding without a callback, and the dialog for a caught exception.
+        public static void SetCallbacks(Action<string> showErrorMessageCallback, Func<string> projectPathCallback) {
+            if (showErrorMessageCallback != null) {
+                _showErrorMessageCallback = showErrorMessageCallback;
+            }
+            _projectPathCallback = projectPathCallback;
+        }
+
+        /// <summary>The path of the open project (for the report's extra files); null when none is open or known.</summary>
+        public static string CurrentProjectPath {
+            get { return _projectPathCallback?.Invoke(); }
+        }
+
+        [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags=SecurityPermissionFlag.UnmanagedCode)]
+        public static void BindUnhandleExceptionsEvents() {
+            BindUnhandleExceptionsEvents(null);
+        }
+
+        /// <summary>Shows the crash dialog for an exception that was caught; the program then ends (code 1).</summary>
+        public static void ShowCrashReportDialog(Exception exception) {
+            HandleException(exception);
+        }
+
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags=SecurityPermissionFlag.UnmanagedCode)]
         public static void BindUnhandleExceptionsEvents(Action<String> showErrorMessageCallback) {
             // Each call adds the handlers again, so call this once. A null callback keeps the
@@ -88,5 +112,6 @@ namespace Crash {
 		}
 
 		private static Action<string> _showErrorMessageCallback = m => { };
+		private static Func<string> _projectPathCallback;
     }
 }

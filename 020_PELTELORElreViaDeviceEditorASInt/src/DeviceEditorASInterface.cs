@@ -135,7 +135,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
                 // If there is none, it falls back to the highest version of the scan import ID. If
                 // neither is found, the whole call returns false, and slaves added earlier in the
                 // loop stay in the project.
-                var availableDevices = APEnvironment.DeviceRepository.GetAllDevices(null);
+                var availableDevices = APEnvironment.DeviceRepository.GetAllDevices((IRepositorySource)null);
                 latestBackupDevice = FindSlaveDeviceIdentification(availableDevices, defaultID);
                 if (latestBackupDevice == null)
                     latestBackupDevice = FindSlaveDeviceIdentification(availableDevices, ConfigManager.ScanImportDeviceID);
@@ -328,7 +328,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
                         // Only the first plug connector of the slave type that supports
                         // IConnector5 receives the data. The method returns true as soon as one is
                         // written.
-                        if (con.ModuleType == ASiModuleType.SLAVE && con.ConnectorRole == ConnectorRole.Plug && (con is IConnector5))
+                        if (con.ModuleType == ASiModuleType.SLAVE && con.ConnectorRole == ConnectorRole.Child && (con is IConnector5))
                         {
                             subdevice.SaveData(con);
                             // The I/O channels are adjusted only for generic devices and only
@@ -364,7 +364,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
 
             // Uses only the first master host connector. If there is none, the result is an empty
             // list.
-            foreach (IConnector con in rootdevice.FindConnectors(ASiModuleType.MASTER, ConnectorRole.Host))
+            foreach (IConnector con in rootdevice.FindConnectors(ASiModuleType.MASTER, ConnectorRole.Parent))
             {
                 slaves = LoadExistingSlaves(con);
                 return slaves;
@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
             foreach (IConnector con in rootdevice.Connectors)
             {
                 if (   (con.ModuleType == ASiModuleType.MASTER)
-                    && (con.ConnectorRole == ConnectorRole.Host)
+                    && (con.ConnectorRole == ConnectorRole.Parent)
                     && (con is IConnector5))
                 {
                     slaves = LoadExistingSlaves(con);
@@ -398,7 +398,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
                 foreach (IConnector con in rootdevice.Connectors)
                 {
                     if (     (con.ModuleType == ASiModuleType.MASTER)
-                          && (con.ConnectorRole == ConnectorRole.Host)
+                          && (con.ConnectorRole == ConnectorRole.Parent)
                           && (con is IConnector5))
                     {
                         return con;

@@ -19,5 +19,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
 	{
 		M3 = 0,
 		M4 = 1,
+		// Named by ASiAddressManager's profile check and missing here (added for this build): a master of the S-3.0 profile.
+		S_3_0_ASI_MASTER = 2,
 	}
 }

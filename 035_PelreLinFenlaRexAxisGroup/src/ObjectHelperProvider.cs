@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.Environment;
+// using PELTELOR.ElreVia.Core.Environment; (no type of it is used; declaring that host namespace in the stand-in would hide System.Environment from the host code under PELTELOR.ElreVia.Core)
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.IEC61131.Device;

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using APEnvironment;
+using static PelreLin.FenlaRex.Commission.APEnvironment; // the part's environment class (a namespace of that name is not declared)
 using PelreLin.FenlaRex.Commission.LCWizard.Interfaces;
 using PelreLin.FenlaRex.Commission.LCWizard.Mvvm;
 

@@ -75,7 +75,7 @@ namespace PelreLin.FenlaRex.Commission
         {
             foreach (IOnlineVarRef onlineVar in uploadVarList)
             {
-                if (onlineVar.State != VarRefState.OK)
+                if (onlineVar.State != VarRefState.Ok) // the stand-in's spelling of the state (OK)
                 {
                     continue;
                 }

@@ -7,7 +7,7 @@ using System;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Document;
-using PELTELOR.ElreVia.Document;
+// using PELTELOR.ElreVia.Document; (no type of it is used; declaring that host namespace in the stand-in would hide names of the host code around it)
 using PELTELOR.ElreVia.Engine;
 using PelreLin.FenlaRex.Core.Interface;
 

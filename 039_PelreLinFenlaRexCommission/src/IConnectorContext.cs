@@ -1,8 +1,8 @@
 using System;
-using PELTELOR.ElreVia.Core.Editors;
+// using PELTELOR.ElreVia.Core.Editors; (no type of it is used; declaring that host namespace in the stand-in would hide names of the host code around it)
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Meta;
+// using PELTELOR.ElreVia.Core.Meta; (no type of it is used; declaring that host namespace in the stand-in would hide names of the host code around it)
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
 
@@ -13,7 +13,7 @@ namespace PelreLin.FenlaRex.Commission
     /// </summary>
     public interface IConnectorContext : IContext
     {
-        IDeviceObject GetDevice(bool bToModify);
+        IDeviceObject GetDevice(bool bToModify = false);
 
         IConnector3 GetConnector(bool bToModify);
 

@@ -1,7 +1,7 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Meta;
+// using PELTELOR.ElreVia.Core.Meta; (no type of it is used; declaring that host namespace in the stand-in would hide names of the host code around it)
 using PELTELOR.ElreVia.Core.Online;
 
 namespace PelreLin.FenlaRex.Commission

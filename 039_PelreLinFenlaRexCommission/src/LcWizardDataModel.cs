@@ -7,7 +7,7 @@ namespace PelreLin.FenlaRex.Commission {
     using System.Globalization;
     using System.Linq;
 
-    using Resources = LitecellDiagWizard.Resources;
+    // using Resources = LitecellDiagWizard.Resources; (another spelling of the part's own Resources class, which this namespace names already)
 
     internal class LcWizardDataModel
     {

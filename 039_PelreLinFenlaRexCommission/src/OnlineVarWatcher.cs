@@ -313,7 +313,7 @@ namespace PelreLin.FenlaRex.Commission
                 {
                     if (varRef == ovr)
                     {
-                        if (varRef.State == VarRefState.Accessible)
+                        if (varRef.State == VarRefState.Ok) // the stand-in's spelling of the state (Accessible: the value is current)
                         {
                             var res = predict(varRef);
                             if (res)

@@ -16,6 +16,13 @@ namespace PelreLin.FenlaRex.ControlLib
         /// <summary>
         /// Red
         /// </summary>
-        Abnormal
+        Abnormal,
+        // The light names 039 (commissioning) uses, as the same three lights (added for this build).
+        Off = Idle,
+        Gray = Idle,
+        On = Normal,
+        Green = Normal,
+        Error = Abnormal,
+        Red = Abnormal
     }//enum IndicatorStatus
 }//namespace PelreLin.FenlaRex.ControlLib

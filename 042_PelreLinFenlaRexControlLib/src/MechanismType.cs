@@ -13,5 +13,10 @@ namespace PelreLin.FenlaRex.ControlLib
         /// </summary>
         [LocalizedDescription("LINEARMOTOR", typeof(Resources))]
         LinearMotor = 4,
+        // Named by 065's axis pages for drives with their own scaling (another version of this enum): no mechanism, a rotary
+        // and a linear mechanism. Added for this build with values of their own.
+        NoMechanism = 5,
+        Rotary = 6,
+        Linear = 7,
     }//enum MechanismType
 }//namespace PelreLin.FenlaRex.ControlLib

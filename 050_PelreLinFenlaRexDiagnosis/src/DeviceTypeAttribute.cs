@@ -11,9 +11,9 @@ namespace PelreLin.FenlaRex.Diagnosis
         private readonly int _type;
         private readonly string _moduleId;
 
-        public DeviceTypeAttribute(int type, string moduleId = null)
+        public DeviceTypeAttribute(int deviceType, string moduleId = null)
         {
-            _type = type;
+            _type = deviceType;
             _moduleId = moduleId;
         }
 

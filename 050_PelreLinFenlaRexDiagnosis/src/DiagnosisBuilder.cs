@@ -206,7 +206,7 @@ namespace PelreLin.FenlaRex.Diagnosis
         protected IEnumerable<Type> GetTypesOfIGeneralDiagnosis()
         {
             Type itemType = typeof(DiagnosisBuilder);
-            return Assembly.GetAssembly(itemType).GetTypes().
+            return Assembly.GetAssembly(itemType).GetLoadableTypes().
                 Where(x => typeof(IDiagnosis).IsAssignableFrom(x) && !x.IsInterface && !x.IsAbstract);
         }
 

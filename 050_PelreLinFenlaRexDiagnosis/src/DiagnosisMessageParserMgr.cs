@@ -124,7 +124,7 @@ namespace PelreLin.FenlaRex.Diagnosis
             // Any concrete IDiagnosisMessageParser in this assembly is picked up automatically.
             // The manager itself is excluded so that it cannot pick itself.
             var parserTypes =
-                Assembly.GetAssembly(typeof(DiagnosisMessageParserMgr)).GetTypes().Where(x =>
+                Assembly.GetAssembly(typeof(DiagnosisMessageParserMgr)).GetLoadableTypes().Where(x =>
                     typeof(IDiagnosisMessageParser).IsAssignableFrom(x)
                     && !typeof(DiagnosisMessageParserMgr).IsAssignableFrom(x)
                     && !x.IsInterface && !x.IsAbstract);

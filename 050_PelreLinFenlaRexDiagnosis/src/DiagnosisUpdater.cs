@@ -283,7 +283,7 @@ namespace PelreLin.FenlaRex.Diagnosis
                     return false;
                 }
 
-                if (ovr.State == VarRefState.NoError)
+                if (ovr.State == VarRefState.Ok)
                 {
                     // An enumeration gives the visible name of the matching value, or empty when
                     // none matches.

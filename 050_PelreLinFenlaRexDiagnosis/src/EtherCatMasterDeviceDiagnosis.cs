@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.Diagnosis
     [DeviceType(deviceType: ETHERCAT_MASTER_DEVICE_TYPE, moduleId: null)]
     class EtherCatMasterDeviceDiagnosis : DiagnosisBase
     {
-        const int ETHERCAT_MASTER_DEVICE_TYPE = (int)PELTELOR.ElreVia.Core.Device.DeviceType.DT_ETHERCAT_MASTER;
+        const int ETHERCAT_MASTER_DEVICE_TYPE = (int)PelreLin.FenlaRex.Core.CmpDeviceType.DeviceType.EthercatMaster;
 
         public EtherCatMasterDeviceDiagnosis(IDeviceObject deviceObject, IParameter2 parameter,
             IConnector connector = null,

@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.Diagnosis
     [DeviceType(deviceType: ETHERCAT_SLAVE_DEVICE_TYPE, moduleId: null)]
     class EtherCatSlaveDeviceDiagnosis : DiagnosisBase
     {
-        const int ETHERCAT_SLAVE_DEVICE_TYPE = (int)PELTELOR.ElreVia.Core.Device.DeviceType.DT_ETHERCAT_SLAVE;
+        const int ETHERCAT_SLAVE_DEVICE_TYPE = (int)PelreLin.FenlaRex.Core.CmpDeviceType.DeviceType.EthercatSlave;
 
         public EtherCatSlaveDeviceDiagnosis(IDeviceObject deviceObject, IParameter2 parameter,
             IConnector connector = null,

@@ -385,13 +385,13 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
         private void InitCategory()
         {
             this.FavoriteCategory = CalleTiaTreeNodeItemCreater.BuildCategoryNode(null,
-                EvvoLia.Addon.Resources.Resources.MY_FAVORITE_CATEGORY_NAME,
-                EvvoLia.Addon.Resources.Resources.MY_FAVORITE_CATEGORY_NAME,
+                Resources.Resources.MY_FAVORITE_CATEGORY_NAME,
+                Resources.Resources.MY_FAVORITE_CATEGORY_NAME,
                 CategoryTypes.MyFavorite);
 
             ActiveViewCategory = CalleTiaTreeNodeItemCreater.BuildCategoryNode(null,
-                EvvoLia.Addon.Resources.Resources.BASIC_INSTRUCTION_CATEGORY_NAME,
-                EvvoLia.Addon.Resources.Resources.BASIC_INSTRUCTION_CATEGORY_DESC,
+                Resources.Resources.BASIC_INSTRUCTION_CATEGORY_NAME,
+                Resources.Resources.BASIC_INSTRUCTION_CATEGORY_DESC,
                 CategoryTypes.ActiveViewItems);
 
             RootCategory = new List<ICalleTiaTreeNodeItem>();

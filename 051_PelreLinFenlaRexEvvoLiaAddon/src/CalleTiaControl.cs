@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core; // (this build: the frame's views are extension members there)
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.ToolBox;
 using PelreLin.FenlaRex.Core.Utilities;
@@ -142,7 +143,7 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
         public void BuildItems(IHasToolBoxItems[] activeHTBIs, IView _editorViewInFront)
         {
             // 获取当前支持的EditorType
-            string editorType = EditorIdentificationHelper.TryGetSupportedEditorType(_editorViewInFront, out LoadPOU);
+            string editorType = EditorIdentificationHelper.TryGetSupportedEditorType(_editorViewInFront, ref LoadPOU);
 
             if (string.IsNullOrEmpty(editorType))
             {

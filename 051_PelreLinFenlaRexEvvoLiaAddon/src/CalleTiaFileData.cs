@@ -30,7 +30,7 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
         public string LibTitle { get; set; } = string.Empty;
 
         [System.Xml.Serialization.XmlElement("Operator")]
-        public Operator Operator { get; set; } = null;
+        public Operator Operator { get; set; } = default;
 
         [System.Xml.Serialization.XmlElement("ViewTypeID")]
         public string ViewTypeID { get; set; } = string.Empty;

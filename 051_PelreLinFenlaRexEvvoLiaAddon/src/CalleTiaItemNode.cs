@@ -5,7 +5,7 @@ using System.Windows.Media;
 using PELTELOR.ElreVia.ToolBox;
 using PelreLin.FenlaRex.EvvoLia.Addon;
 using GalaSoft.MvvmLight.Command;
-using FenlaRex.Core.Utilities;
+using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Core.Utilities;
 
 namespace PelreLin.FenlaRex.EvvoLia.Addon

@@ -17,7 +17,7 @@ using TOOLBOX = PELTELOR.ElreVia.ToolBox;
 using PELTELOR.ElreVia.ToolBox;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Utilities.Help;
-using PelreLin.FenlaRex.EvvoLia.MessageBox;
+// (this build: the namespace PelreLin.FenlaRex.EvvoLia.MessageBox is not shipped; declared, it would hide the MessageBox alias of CalleTiaItemHandler) using PelreLin.FenlaRex.EvvoLia.MessageBox;
 
 namespace PelreLin.FenlaRex.EvvoLia.Addon
 {

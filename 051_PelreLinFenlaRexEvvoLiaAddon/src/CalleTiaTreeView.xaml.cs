@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FenlaRex.Core.Utilities;
+using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Core.Utilities;
 using System.Windows.Media;
 

@@ -105,7 +105,7 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
         /// <summary>
         /// Get the element name in toolbox by pou's implementation object
         /// </summary>
-        private static string GetTypeByImplementation(IImplementationObject implementationObj, ref bool LoadPOU)
+        private static string GetTypeByImplementation(IObject implementationObj, ref bool LoadPOU) // (this build: the host's objects give their implementation as IObject)
         {
             // Reset first so a caller's earlier value never survives for CFC, SFC or unsupported
             // implementations; only NWL and ST set it to true.

@@ -114,7 +114,7 @@ namespace PelreLin.FwPkg.Update
 						}
 					}
 				}
-				catch (Exception ex)
+				catch (System.Exception ex)
 				{
 					log.Error("calculate local file md5 failed with exception " + ex.Message);
 					return string.Empty;
@@ -193,7 +193,7 @@ namespace PelreLin.FwPkg.Update
 					File.Delete(tempPath);
 				}
 			}
-			catch (Exception ex)
+			catch (System.Exception ex)
 			{
 				// Any failure, whether in the download call or in copying, is reported as a copy
 				// failure.

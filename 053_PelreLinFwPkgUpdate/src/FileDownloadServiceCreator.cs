@@ -32,7 +32,7 @@ namespace PelreLin.FwPkg.Update
         {
             // Only EtherCAT modules get the module-specific download service; every other device
             // type, including any added later, falls back to the general one.
-            if (_deviceType == DeviceType.EtherCATModule)
+            if (_deviceType == DeviceType.ETHERCAT_MODULE)
             {
                 return new ECATModuleFileDownloadService(progressCallback, msgService);
             }

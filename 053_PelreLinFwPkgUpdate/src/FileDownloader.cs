@@ -58,7 +58,7 @@ namespace PelreLin.FwPkg.Update
                     return false;
                 }
             }
-            catch(Exception e)
+            catch(System.Exception e)
             {
                 LogException(e);
                 return false;
@@ -89,7 +89,7 @@ namespace PelreLin.FwPkg.Update
                     client.DownloadFileCompleted -= OnWebClientDownloadFileCompleted;
                 }
             }
-            catch(Exception e)
+            catch(System.Exception e)
             {
                 item.State = DownloadState.DOWNLOAD_ERROR;
                 LogException(e);
@@ -127,7 +127,7 @@ namespace PelreLin.FwPkg.Update
             log.Info("Downloading: " + downloadUrl.ToString() + " to path: " + downloadPath);
         }
 
-        private void LogException(Exception e)
+        private void LogException(System.Exception e)
         {
             WebException we = e as WebException;
             if(we != null) {
@@ -137,7 +137,7 @@ namespace PelreLin.FwPkg.Update
             log.Error("Downloading failed with exception " + e.Message);
         }
 
-        private void ParseError(Exception e, IFileDownloadItem item)
+        private void ParseError(System.Exception e, IFileDownloadItem item)
         {
             if(e is WebException)
             {

@@ -1,4 +1,4 @@
-using Core.Utilities;
+using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.CommonUtilities;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.ComponentModel;

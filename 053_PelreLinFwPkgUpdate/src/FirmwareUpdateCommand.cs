@@ -72,7 +72,7 @@ namespace PelreLin.FwPkg.Update
 
                 var validator = new FoETaskValidator();
                 // Only a matching root is validated; any other root leaves the command enabled.
-                if (validator.GetMatch(root.DeviceIdentificationNoSimulation).Equals(MatchCode.Match))
+                if (validator.GetMatch(root.DeviceIdentificationNoSimulation).Equals(MatchCode.Device))
                 {
                     return validator.Validate(root);
                 }

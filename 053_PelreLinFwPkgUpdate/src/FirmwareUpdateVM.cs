@@ -16,8 +16,10 @@ using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
+using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FwPkg.Update.Communication;
 using PelreLin.FwPkg.Update.Contract;
+using IDiaDeviceIdentification = PelreLin.FenlaRex.Devices.Interface.IDiaDeviceIdentification;
 using PelreLin.FwPkg.Update.Exception;
 using PelreLin.FwPkg.Update.State;
 using PelreLin.FwPkg.Update.ViewModel;
@@ -133,7 +135,7 @@ namespace PelreLin.FwPkg.Update
 
             CategoryDeviceType = new Dictionary<string, DeviceType>
                 {
-                    {GlobalConstants.ETHERCAT_SLAVE_CATEGORY, PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATSlave},
+                    {GlobalConstants.ETHERCAT_SLAVE_CATEGORY, PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_SLAVE},
                 };
 
             if (OptionsHelper.FirmwarePackageLocations.Count > 0)
@@ -157,10 +159,10 @@ namespace PelreLin.FwPkg.Update
                 if (nd != null)
                 {
                     SelectedDevice = APEnvironment.DeviceObjectHelper.GetDeviceObject(nd.ObjectGuid) as IDeviceObject5;
-                    if (SelectedDevice != null && SelectedDevice.DeviceIdentificationNoSimulation.Type == (int)PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATSlave)
+                    if (SelectedDevice != null && SelectedDevice.DeviceIdentificationNoSimulation.Type == (int)PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_SLAVE)
                     {
                         IsECATDevice = true;
-                        TargetDeviceType = PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATSlave;
+                        TargetDeviceType = PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_SLAVE;
                         ScannedECATSlaveVM = new ScannedECATSlaveVM(_window);
                         // The slave view model is initialized with whatever online device is
                         // selected at this point, which can be null when the window first opens.
@@ -170,10 +172,10 @@ namespace PelreLin.FwPkg.Update
                         ScannedECATSlaveVM.SlaveInfoChanged += OnSlaveInfoLoaded;
                     }
 
-                    if (SelectedDevice != null && SelectedDevice.DeviceIdentificationNoSimulation.Type == (int)PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATModule)
+                    if (SelectedDevice != null && SelectedDevice.DeviceIdentificationNoSimulation.Type == (int)PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_MODULE)
                     {
                         IsECATDevice = true;
-                        TargetDeviceType = PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATModule;
+                        TargetDeviceType = PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_MODULE;
                         // A module uses the module subclass but the same property, so every later
                         // EtherCAT check treats slaves and modules alike.
                         ScannedECATSlaveVM = new ScannedECATModuleVM(_window);
@@ -872,7 +874,7 @@ namespace PelreLin.FwPkg.Update
             if (devicePath == null)
                 return false;
 
-            if (targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATSlave || targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATModule)
+            if (targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_SLAVE || targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_MODULE)
             {
                 if (!ScannedECATSlaveVM.DeviceIsEqual)
                 {
@@ -1044,13 +1046,13 @@ namespace PelreLin.FwPkg.Update
                 return true;
             }
 
-            var diaId = DiaIdFactory.Create(onlineType, id, version, ProductType.Undefine, string.Empty, string.Empty, string.Empty);
+            var diaId = DiaIdFactory.Create(onlineType, id, version, PelreLin.FenlaRex.Devices.Interface.ProductType.Unknown, string.Empty, string.Empty, string.Empty);
 
             if (!APEnvironment.DiaDeviceRepo.GetDeviceProperty(diaId, false, out var deviceProperty))
                 return true;
 
             var compileFlag = APEnvironment.DeviceTypeHelper.IsSameDevice(diaId, "AX-8xx");
-            return !compileFlag && deviceProperty.Id.DeviceCategory == DeviceCategory.CPU;
+            return !compileFlag && deviceProperty.Id.DeviceCategory == DeviceCategory.Controller;
         }
 
         /// <summary>
@@ -1120,13 +1122,13 @@ namespace PelreLin.FwPkg.Update
             IFileDownloadService fileService)
         {
             FirmwareUpdateService updateService;
-            if (targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATSlave || targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.EtherCATModule)
+            if (targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_SLAVE || targetDeviceType == PelreLin.FenlaRex.Core.Interface.DeviceType.ETHERCAT_MODULE)
             {
                 updateService = new ECATSlaveFWUpdateService(onlineMgr, fileService, null, ScannedECATSlaveVM.Address);
             }
             else
             {
-                updateService = new FirmwareUpdateService(onlineMgr, fileService);
+                updateService = new FirmwareUpdateService(onlineMgr, fileService, null);
             }
 
             return updateService;
@@ -1139,7 +1141,7 @@ namespace PelreLin.FwPkg.Update
         private IDeviceAddress GetOnlineDeviceAddress(IOnlineDevicePath devicePath, out IDiaDeviceIdentification deviceId, out IOnlineManager14 onlineMgr)
         {
             deviceId = DiaIdFactory.Create(int.Parse(devicePath.Type, CultureInfo.InvariantCulture), devicePath.Id, devicePath.Version,
-                ProductType.Undefine, string.Empty, string.Empty, string.Empty);
+                PelreLin.FenlaRex.Devices.Interface.ProductType.Unknown, string.Empty, string.Empty, string.Empty);
 
             onlineMgr = APEnvironment.OnlineMgr;
 
@@ -1234,7 +1236,7 @@ namespace PelreLin.FwPkg.Update
                         return false;
 
                     var targetDeviceId = DiaIdFactory.Create(int.Parse(this.DeviceType, CultureInfo.InvariantCulture), this.DeviceId, this.DeviceVersion,
-                            ProductType.Undefine, string.Empty, string.Empty, string.Empty);
+                            PelreLin.FenlaRex.Devices.Interface.ProductType.Unknown, string.Empty, string.Empty, string.Empty);
 
                     fwValidator.ValidateBeforeFwUpdate(devicePath.Gateway, deviceAddress, deviceId, targetDeviceId, validationResult);
                 }

@@ -8,12 +8,20 @@ namespace PelreLin.FwPkg.Update
 {
     class MEFContainer
     {
+        static System.Type[] LoadableTypes(Assembly assembly)
+        {
+            try { return assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return System.Array.FindAll(e.Types, t => t != null); }
+        }
+
         private readonly ILog log = LogManagerWrapper.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         public void InitializeMEF(object sender)
         {
             AggregateCatalog aggregateCatalog = new AggregateCatalog();
 
-            aggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(MEFContainer).Assembly));
+            // Mended for this build: the parts of the assembly's types that load (a type on a library that cannot be loaded, as WPF
+            // under Mono, would make an assembly catalog throw for all of them).
+            aggregateCatalog.Catalogs.Add(new TypeCatalog(LoadableTypes(typeof(MEFContainer).Assembly)));
 
             var _container = new CompositionContainer(aggregateCatalog);
 

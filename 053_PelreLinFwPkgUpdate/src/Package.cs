@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using Delta.RALLAVIK.CommonUtilities;
+using RALLAVIK.CommonUtilities;
 using PelreLin.FwPkg.Update.Contract;
 using log4net;
 
@@ -116,7 +116,7 @@ namespace PelreLin.FwPkg.Update
 
         public void AddContent(ContentType type, string src, string dst)
         {
-            Content c = new Content(type, src, dst);
+            Content c = new Content(type, src, dst, null);
             AddContent(c);
         }
 
@@ -136,7 +136,7 @@ namespace PelreLin.FwPkg.Update
 
         public void RemoveContent(ContentType type, string src, string dst)
         {
-            IContent target = new Content(type, src, dst);
+            IContent target = new Content(type, src, dst, null);
             // AddContent never stores duplicates, so at most one entry can match.
             var toRemove = _contentList.Find(content => content.Equals(target));
             if (toRemove != null)
@@ -252,7 +252,7 @@ namespace PelreLin.FwPkg.Update
                     AddContents(dir.FullName);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 log.Error(e.Message);
                 eventArgs = new EnumerateSourceEventArgs(e);

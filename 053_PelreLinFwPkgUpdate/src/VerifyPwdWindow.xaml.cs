@@ -28,7 +28,7 @@ namespace PelreLin.FwPkg.Update
         {
             if (!_packageLoaderService.VerifyPasscode(_package, pwd.Password))
             {
-                MessageBox.Show(this, Resources.VERIFY_PWD_WINDOW_INVALID_PWD, Resources.PRODUCT_NAME, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(this, Properties.Resources.VERIFY_PWD_WINDOW_INVALID_PWD, Properties.Resources.PRODUCT_NAME, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
             DialogResult = true;

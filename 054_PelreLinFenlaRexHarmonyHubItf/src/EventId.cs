@@ -16,6 +16,8 @@ namespace PelreLin.FenlaRex.HarmonyHub.Itf
         UIReady                     = 1L << 3,
         ViewOpened                  = 1L << 4,
         // The event 029's patcher waits for (added for this build): all system instances are created and initialized.
-        AllSystemInstancesCreatedAndReady = 1L << 5
+        AllSystemInstancesCreatedAndReady = 1L << 5,
+        // The event 077's patcher waits for (added for this build): the main window has loaded (the hub raises it with UIReady).
+        OnLoadComplete              = 1L << 6
     }
 }

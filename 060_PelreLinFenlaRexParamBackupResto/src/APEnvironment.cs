@@ -110,7 +110,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
             get { return s_bag.Value.PlcShellCmdExecutorWrapperProvider.Value; }
         }
 
-        public static IAccessCodeShellCmd AccessCodeShellCmd
+        public static PelreLin.FenlaRex.Core.Interface.ShellCmds.IAccessCodeShellCmd AccessCodeShellCmd
         {
             get { return s_bag.Value.AccessCodeShellCmdProvider.Value; }
         }

@@ -9,6 +9,7 @@ using PelreLin.FenlaRex.ControlLib;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {
+#if DUPLICATE_TYPE_LEFT_OUT // another version of CompatibilitySetting (CompatibilitySetting.cs, the one the part uses, is built)
 	/// <summary>
 	/// Bit flags, so both BASE_ON_ values can be set together (value 3); DISABLE is the no-bits
 	/// case.
@@ -19,6 +20,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
 		BASE_ON_CONFIG = 1,
 		BASE_ON_MINIMUM_SUPPORT_VERSION = 2,
 	}
+#endif
 
 	/// <summary>
 	/// Binds one flag of a CompatibilitySetting to a check box: the converter parameter names the

@@ -70,6 +70,6 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         public ISharedSingleInstanceProvider<IPlcShellCmdExecutorWrapper2> PlcShellCmdExecutorWrapperProvider { get; private set; }
 
         [InjectSingleInstance(Shared = true)]
-        public ISharedSingleInstanceProvider<IAccessCodeShellCmd> AccessCodeShellCmdProvider { get; private set; }
+        public ISharedSingleInstanceProvider<PelreLin.FenlaRex.Core.Interface.ShellCmds.IAccessCodeShellCmd> AccessCodeShellCmdProvider { get; private set; }
     }
 }

@@ -100,7 +100,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
             string moduleId = ( deviceId as IModuleIdentification ).ModuleId;
             // Any one id in the entry's id list is enough for a match.
             foreach ( string devId in dev.Ids ) {
-                if ( Utility.IsMatchWithCompatibleVersion(deviceId.Type, deviceId.Id, moduleId, deviceId.Version, dev.Type, devId, dev.ModuleId, dev.CompatibleVersion) ) {
+                if ( ControlLib.Utility.Utility.IsMatchWithCompatibleVersion(deviceId.Type, deviceId.Id, moduleId, deviceId.Version, dev.Type, devId, dev.ModuleId, dev.CompatibleVersion) ) {
                     deviceInfo = dev;
                     return true;
                 }
@@ -111,7 +111,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
 
         private bool IsMatchedDevice(IDeviceIdentification deviceId, MasterDevice dev, out MasterDevice deviceInfo) {
             foreach ( string devId in dev.Ids ) {
-                if ( Utility.IsMatchWithCompatibleVersion(deviceId.Type, deviceId.Id, deviceId.Version,  dev.Type, devId, dev.CompatibleVersion )) {
+                if ( ControlLib.Utility.Utility.IsMatchWithCompatibleVersion(deviceId.Type, deviceId.Id, deviceId.Version,  dev.Type, devId, dev.CompatibleVersion )) {
                     deviceInfo = dev;
                     return true;
                 }

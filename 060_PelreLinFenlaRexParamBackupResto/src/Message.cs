@@ -6,7 +6,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
     /// <summary>
     /// A step message; the severity decides whether the workflow stops.
     /// </summary>
-    internal class Message : IMessage
+    internal class Message : IMessage, IVariable
     {
         public Guid InstanceId { get; protected set; }
         public Severity Severity { get; protected set; }

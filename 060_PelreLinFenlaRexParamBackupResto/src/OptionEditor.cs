@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
 
         public OptionRoot OptionRoot
         {
-            get { return OptionRoot.ApplicationOptions; }
+            get { return OptionRoot.Application; }
         }
 
         public Icon SmallIcon
@@ -98,7 +98,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         private static IOptionKey OptionKey
         {
             // CreateSubKey runs on every access, so the key is opened or created on demand.
-            get { return APEnvironment.OptionStorage.GetRootKey(OptionRoot.ApplicationOptions).CreateSubKey(SUB_KEY_IDENTIFIER); }
+            get { return APEnvironment.OptionStorage.GetRootKey(OptionRoot.Application).CreateSubKey(SUB_KEY_IDENTIFIER); }
         }
 
         /// <summary>

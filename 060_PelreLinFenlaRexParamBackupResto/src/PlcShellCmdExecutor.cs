@@ -28,7 +28,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
             Core.Interface.ShellCmds.ErrorCode returnCode = _exectuor.Connect(onlineDevice);
             // Success is tested by comparing integer values, so any code whose numeric value
             // equals Success counts as success.
-            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.Success))
+            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.NoError))
             {
                 return string.Empty;
             }
@@ -37,7 +37,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         public string Execute(string sCmd, out string sResult)
         {
             Core.Interface.ShellCmds.ErrorCode returnCode = _exectuor.Execute(sCmd, out sResult);
-            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.Success))
+            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.NoError))
             {
                 return string.Empty;
             }
@@ -49,7 +49,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         public string ExecutefromWorkerThread(string sCmd, out string sResult)
         {
             Core.Interface.ShellCmds.ErrorCode returnCode = _exectuor.ExecutefromWorkerThread(sCmd, out sResult);
-            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.Success))
+            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.NoError))
             {
                 return string.Empty;
             }
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         public string Disconnect()
         {
             Core.Interface.ShellCmds.ErrorCode returnCode = _exectuor.Disconnect();
-            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.Success))
+            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.NoError))
             {
                 return string.Empty;
             }
@@ -71,7 +71,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         public string CheckResult(string sResult)
         {
             Core.Interface.ShellCmds.ErrorCode returnCode = _exectuor.CheckResult(sResult);
-            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.Success))
+            if (Convert.ToInt32(returnCode).Equals((int)Core.Interface.ShellCmds.ErrorCode.NoError))
             {
                 return string.Empty;
             }

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Xml;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Constants;
 using PelreLin.FenlaRex.Core.Utilities;
 using PelreLin.FenlaRex.Devices.Interface;
@@ -67,7 +69,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                     FBusType fbusType;
                     FieldbusNodeRole role;
                     FieldbusHelper.GetFieldbusInfo(deviceObject.DeviceIdentificationNoSimulation.Type, out fbusType, out role);
-                    if (fbusType != FBusType.ETHERCAT || role != FieldbusNodeRole.SLAVE ||
+                    if (fbusType != FBusType.EtherCAT || role != FieldbusNodeRole.Slave ||
                         !APEnvironment.DeviceObjectHelper.GetEtherCATSlaveAddress(enableMasterForcing, connector, deviceObject, out address) ||
                         address == 0)
                     {

@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Online;
 using System.Collections.Generic;
+using PelreLin.FenlaRex.CommonUtilities.StateMachine;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore
 {

@@ -15,6 +15,9 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
     FatalError = 1,
     [LocalizedDescription("MESSAGE_SEVERITY_ERROR", typeof(Resources))]
     Error = 2,
+    // Written for this build: the steps compare with it ("Severity <= Severity.Question" stops a step); its value
+    // lies between Error and Warning, as the steps imply (a question stops a step like an error, a warning doesn't).
+    Question = 3,
     [LocalizedDescription("MESSAGE_SEVERITY_WARNING", typeof(Resources))]
     Warning = 4,
     [LocalizedDescription("MESSAGE_SEVERITY_INFORMATION", typeof(Resources))]

@@ -160,7 +160,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
 
             // Both backup kinds get the backup wording, and every other action type gets the
             // restore wording.
-            var tmp = actionType == ActionType.Backup || actionType == ActionType.BACKUP_TO_SD_CARD
+            var tmp = actionType == ActionType.BACKUP_TO_FILE || actionType == ActionType.BACKUP_TO_SD_CARD
                 ? Resources.USER_CANCEL_BACKUP_MESSAGE : Resources.USER_CANCEL_RESTORE_MESSAGE;
 
             variables.Add(

@@ -10,7 +10,7 @@ using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.ResourceMonitor.ConfigData;
 using PelreLin.FenlaRex.ResourceMonitor.Online;
 using PelreLin.FenlaRex.ResourceMonitor.Resources;
-using FenlaRex.Core.Utilities.MessageLogging;
+using PelreLin.FenlaRex.Core.Utilities.MessageLogging;
 
 namespace PelreLin.FenlaRex.ResourceMonitor
 {
@@ -54,7 +54,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor
         {
             get
             {
-                if (APEnvironment.Engine.Projects.PrimaryProject == null || !Utilities.IsExistSupportedController())
+                if (APEnvironment.Engine.Projects.PrimaryProject == null || !ConfigData.Utilities.IsExistSupportedController() /* (this build: Utilities alone names the namespace PelreLin.FenlaRex.Utilities) */)
                 {
                     return false;
                 }

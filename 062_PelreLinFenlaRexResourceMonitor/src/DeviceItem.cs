@@ -1,4 +1,6 @@
+using PELTELOR.ElreVia.Core; // (this build: the frame's views are extension members there)
 using PelreLin.FenlaRex.ControlLib;
+using RALLAVIK.CommonUtilities; // (this build: ObservableCollectionAdv is declared there, in 042)
 using GalaSoft.MvvmLight;
 using System;
 using System.Collections.Generic;

@@ -91,7 +91,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor
         /// </summary>
         public bool IsVisible(bool bContextMenu)
         {
-            return !bContextMenu && APEnvironment.Engine.Projects.PrimaryProject != null && Utilities.IsExistSupportedController();
+            return !bContextMenu && APEnvironment.Engine.Projects.PrimaryProject != null && ConfigData.Utilities.IsExistSupportedController(); // (this build: Utilities alone names the namespace PelreLin.FenlaRex.Utilities)
         }
 
         public void AddedToUI()

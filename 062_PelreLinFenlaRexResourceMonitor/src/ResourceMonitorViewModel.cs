@@ -23,9 +23,12 @@ namespace PelreLin.FenlaRex.ResourceMonitor
     using PelreLin.FenlaRex.ResourceMonitor.Interface;
     using PelreLin.FenlaRex.ResourceMonitor.Models;
     using PelreLin.FenlaRex.CommonUtilities;
+    using RALLAVIK.CommonUtilities; // (this build: ObservableCollectionAdv is declared there, in 042)
     using System.Globalization;
     using PelreLin.FenlaRex.ResourceMonitor.Online;
     using PELTELOR.ElreVia.Core.MetaObject;
+    // (this build: the online manager's older login events, the project's active-application event and the frame's ViewClosed
+    // are reached through the stand-in host's declaring interfaces: IOnlineManager, ActiveApplicationChangedEventHandler, IFrame2)
 
     /// <summary>
     /// ViewModel of class ResourceMonitorView.
@@ -359,11 +362,11 @@ namespace PelreLin.FenlaRex.ResourceMonitor
             APEnvironment.LanguageModelMgr.SignatureChanged += new SignatureChangedEventHandler(OnCompiledChanged);
             APEnvironment.LanguageModelMgr.SignatureInserted += new SignatureChangedEventHandler(OnCompiledChanged);
             APEnvironment.LanguageModelMgr.SignatureDeleted += new SignatureChangedEventHandler(OnCompiledChanged);
-            APEnvironment.OnlineManager.AfterApplicationLogin += new AfterApplicationLoginEventHandler(OnAfterAppLogin);
-            APEnvironment.OnlineManager.AfterApplicationLogout += new AfterApplicationLogoutEventHandler(OnAfterAppLogout);
+            ((IOnlineManager)APEnvironment.OnlineManager).AfterApplicationLogin += new AfterApplicationLoginEventHandler(OnAfterAppLogin);
+            ((IOnlineManager)APEnvironment.OnlineManager).AfterApplicationLogout += new AfterApplicationLogoutEventHandler(OnAfterAppLogout);
             APEnvironment.Engine.Projects.PrimaryProjectSwitched += new PrimaryProjectSwitchedEventHandler(OnPrimaryProjectSwitched);
-            APEnvironment.Engine.Projects.PrimaryProject.ActiveApplicationChanged += new ProjectChangedEventHandler(OnActiveApplicationChanged);
-            APEnvironment.Engine.Frame.ViewClosed += new ViewEventHandler(OnClosedView);
+            APEnvironment.Engine.Projects.PrimaryProject.ActiveApplicationChanged += new ActiveApplicationChangedEventHandler(OnActiveApplicationChanged);
+            ((IFrame2)APEnvironment.Engine.Frame).ViewClosed += new ViewEventHandler(OnClosedView);
             APEnvironment.DeviceMgr.DeviceUpdated += new DeviceEventHandler(OnDeviceUpdated);
         }
 
@@ -1043,17 +1046,17 @@ namespace PelreLin.FenlaRex.ResourceMonitor
                 APEnvironment.LanguageModelMgr.SignatureDeleted -= new SignatureChangedEventHandler(OnCompiledChanged);
                 APEnvironment.LanguageModelMgr.AfterClearAll -= new EventHandler(OnAfterClearAll);
                 APEnvironment.LanguageModelMgr.AfterGenerateCode -= new CompileEventHandler(OnAfterGenerateCode);
-                APEnvironment.OnlineManager.AfterApplicationLogin -= new AfterApplicationLoginEventHandler(OnAfterAppLogin);
-                APEnvironment.OnlineManager.AfterApplicationLogout -= new AfterApplicationLogoutEventHandler(OnAfterAppLogout);
+                ((IOnlineManager)APEnvironment.OnlineManager).AfterApplicationLogin -= new AfterApplicationLoginEventHandler(OnAfterAppLogin);
+                ((IOnlineManager)APEnvironment.OnlineManager).AfterApplicationLogout -= new AfterApplicationLogoutEventHandler(OnAfterAppLogout);
                 APEnvironment.Engine.Projects.PrimaryProjectSwitched -= new PrimaryProjectSwitchedEventHandler(OnPrimaryProjectSwitched);
                 APEnvironment.DeviceMgr.DeviceUpdated -= new DeviceEventHandler(OnDeviceUpdated);
 
                 // Skipped when no project is open.
                 if (APEnvironment.Engine.Projects.PrimaryProject != null)
                 {
-                    APEnvironment.Engine.Projects.PrimaryProject.ActiveApplicationChanged -= new ProjectChangedEventHandler(OnActiveApplicationChanged);
+                    APEnvironment.Engine.Projects.PrimaryProject.ActiveApplicationChanged -= new ActiveApplicationChangedEventHandler(OnActiveApplicationChanged);
                 }
-                APEnvironment.Engine.Frame.ViewClosed -= new ViewEventHandler(OnClosedView);
+                ((IFrame2)APEnvironment.Engine.Frame).ViewClosed -= new ViewEventHandler(OnClosedView);
             }
 
             _disposed = true;

@@ -183,7 +183,7 @@ namespace PelreLin.FenlaRex.RetainSetting
 
                 // The first entry with the same name and object decides: if its type is not a
                 // structure, the warning stays.
-                if (varMem.CompiledType.DeRefType.Class != TypeClass.Structure)
+                if (varMem.CompiledType.DeRefType.Class != TypeClass.Struct)
                 {
                     break;
                 }
@@ -370,7 +370,7 @@ namespace PelreLin.FenlaRex.RetainSetting
             if (!string.IsNullOrWhiteSpace(variable.Address) || !ContainVarName(allVars, variable.Name, out var varObj)) return false;
             // Structure types are rejected with an error when the controller does not support
             // DUTs.
-            if (!RetainSettingHelper.IsDUTSupported(ControllerDeviceObj) && varObj.CompiledType.DeRefType.Class == TypeClass.Structure)
+            if (!RetainSettingHelper.IsDUTSupported(ControllerDeviceObj) && varObj.CompiledType.DeRefType.Class == TypeClass.Struct)
             {
                 Utilities.ValidationHelper.AddMessage(result, Severity.Error, Resource.AX3_DUT_ERROR, sign.ObjectGuid, varObj.SourcePosition.Position, varObj.SourcePosition.PositionOffset, varObj.SourcePosition.Length);
                 return false;

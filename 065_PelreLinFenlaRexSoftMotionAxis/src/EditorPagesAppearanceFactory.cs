@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceEditor;
 using System;
 using System.Collections.Generic;

@@ -47,7 +47,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis
             {
                 return;
             }
-            ExecuteCustomized(deviceEditorFrame.BaseDeviceEditors);
+            ExecuteCustomized(deviceEditorFrame.BaseDeviceEditors.ToList());
         }
 
         public void Save(bool bCommit)

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis {
-	public static class SDOUtility {
+	public static partial class SDOUtility {
 		/// <summary>
 		/// Gets the SDO value.
 		/// </summary>

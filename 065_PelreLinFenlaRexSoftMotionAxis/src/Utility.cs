@@ -11,9 +11,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Projects;
-using PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Primitives;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis {
 	/// <summary>
@@ -77,7 +75,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis {
 		/// SDOParamConfig
 		/// </returns>
 		public static SDOParamConfig CreateSDO(IDeviceObjectProvider driveDevObjProvider, long paramId, ushort index, byte subIndex, uint val, ushort size,
-			bool abortIfError, bool jumpToLine, ushort line, TransEnum transition, bool completeAccess) {
+			bool abortIfError = false, bool jumpToLine = false, ushort line = 0, TransEnum transition = TransEnum.PS, bool completeAccess = false) {
 			// The true flag is passed only when building a new entry; the loaders pass false when
 			// wrapping an existing parameter.
 			var sdoParam = new SDOParamConfig(driveDevObjProvider, null, paramId, true) {
@@ -367,7 +365,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis {
 		/// </summary>
 		public static string ConvertFromIECValue(string value) {
 			// Throws if value is not an integer literal the IEC converter accepts.
-			LanguageModelMgr.GetConverterFromIEC().GetInteger(value, out var retVal, out TypeClass _);
+			APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(value, out var retVal, out TypeClass _);
 			return retVal.ToString();
 		}
 

@@ -127,7 +127,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis
         {
             if (sdo == null || sdo.SDOConfig.CommonCases == null)
             {
-                return Severity.None;
+                return (Severity)0;
             }
 
             var @case = sdo.SDOConfig.CommonCases.FirstOrDefault(commonCase => commonCase.CheckPoint == checkPoint);
@@ -136,7 +136,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis
                 return @case.CaseSeverity;
             }
 
-            return Severity.None;
+            return (Severity)0;
         }
 
 

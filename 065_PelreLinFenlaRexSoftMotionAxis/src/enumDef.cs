@@ -198,6 +198,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis
     /// </summary>
     public enum HomingMode
     {
+        // Added for this build: "no homing mode" (the homing view model compares with it); the modes keep their values.
+        Invalid = 0,
+
         [LocalizedDescription("MODE1", typeof(ControlLib.Resources))]
         Mode1 = 1,
 

@@ -7,6 +7,7 @@ using System.Linq.Expressions;
 using System.IO;
 using System.Windows.Threading;
 
+using Resources = PelreLin.FenlaRex.StartupCommand.Resource.Resources; // (this build: 042's public Resources class would make the name ambiguous)
 namespace PelreLin.FenlaRex.StartupCommand
 {
     /// <summary>

@@ -92,8 +92,8 @@ namespace PelreLin.FenlaRex.StartupCommand
                         // Create project archive category.
                         IProjectArchiveCategory cat = APEnvironment.CreateProjectArchiveCategory(CatGuid);
                         // Create project archive item.
-                        string[] stIds =
-                            cat.GetArchiveItemIds(APEnvironment.Engine.Projects.PrimaryProject.Handle);
+                        string[] stIds = System.Linq.Enumerable.ToArray( // (this build: the host gives the ids as a sequence)
+                            cat.GetArchiveItemIds(APEnvironment.Engine.Projects.PrimaryProject.Handle));
                         foreach (string stId in stIds)
                         {
                             ProjectArchiveItem item =

@@ -12,6 +12,7 @@ using Microsoft.Win32;
 using PelreLin.FenlaRex.StartupCommand.Resource;
 using System.Management;
 using PelreLin.FenlaRex.CommonUtilities;
+using RALLAVIK.CommonUtilities; // (this build: ObservableCollectionAdv is declared there, in 042)
 using System.Resources;
 using System.Reflection;
 using PelreLin.FenlaRex.StartupCommand.ViewModel;
@@ -24,6 +25,7 @@ using System.Threading.Tasks;
 using PelreLin.FwPkg.Updater;
 using PelreLin.RALLAVIK.ControlLib;
 
+using Resources = PelreLin.FenlaRex.StartupCommand.Resource.Resources; // (this build: 042's public Resources class would make the name ambiguous)
 namespace PelreLin.FenlaRex.StartupCommand
 {
     internal class StartupCmdViewModel : ViewModelBase, IDisposable

@@ -2,6 +2,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Trace;
 using System;
 using System.Globalization;
 using System.Reflection;

@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Trace.EditorWatcher;

@@ -173,7 +173,7 @@ namespace PelreLin.FenlaRex.Trace
 
             this.UnSubscribeProjectEventsEvents();
 
-            this.AutoSaveTraceConfigObject = Utility.GetAutoSaveTraceConfigObject(this.TraceGuid, useTraceConfigurationFallback: true);
+            this.AutoSaveTraceConfigObject = Utility.GetAutoSaveTraceConfigObject(this.TraceGuid, createIfNotFound: true);
 
             if (this.AutoSaveTraceConfigObject == null)
             {

@@ -30,9 +30,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatSlaveEditorPagePatch
     #region PATCHES
 
     [DiaAutoHarmonyPatch(
-        patchId: "{1CC36A69-A6FF-46A1-A5CF-4E9657F7EE03}",
-        targetTypeName: "PELTELOR.ElreVia.Ethercat.EthercatSlaveEditorPage",
-        targetMethodName: "ShowAliasAddress")]
+        "{1CC36A69-A6FF-46A1-A5CF-4E9657F7EE03}",
+        "PELTELOR.ElreVia.Ethercat.EthercatSlaveEditorPage",
+        "ShowAliasAddress")]
     public static class ShowAliasAddressPatch
     {
         private const ushort ADO_0X12 = 18;

@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 			APEnvironment.OnlineMgr.AfterApplicationLogout -= new AfterApplicationLogoutEventHandler(OnApplicationLoginOrLogout);
 			if (APEnvironment.Engine.Projects.PrimaryProject != null)
 			{
-				APEnvironment.Engine.Projects.PrimaryProject.ActiveApplicationChanged -= new ProjectChangedEventHandler(OnActiveApplicationChanged);
+				APEnvironment.Engine.Projects.PrimaryProject.ActiveApplicationChanged -= new ActiveApplicationChangedEventHandler(OnActiveApplicationChanged);
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 					_onlineUserName = _onlApp.Equals(Guid.Empty) ? null : UserManagementHelper.GetOnlineUserName(_onlApp.OnlineDevice);
 					if (_onlApp.OnlineDevice is IOnlineDevice4)
 					{
-						PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddress = ((IOnlineDevice4)_onlApp.OnlineDevice).GetDeviceAddressInUse();
+						PELTELOR.ElreVia.Core.Online.IDeviceAddress deviceAddress = (PELTELOR.ElreVia.Core.Online.IDeviceAddress)((IOnlineDevice4)_onlApp.OnlineDevice).GetDeviceAddressInUse();
 						// The address is only read for devices that implement IOnlineDevice4;
 						// otherwise the texts keep the empty values set by ResetTexts.
 						_targetNodeAddress = deviceAddress.ToString();

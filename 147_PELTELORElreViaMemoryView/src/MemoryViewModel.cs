@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.CoreDump;
 
 namespace PELTELOR.ElreVia.MemoryView
 {
@@ -369,8 +370,8 @@ namespace PELTELOR.ElreVia.MemoryView
 
 		    // Reads at most 512 bytes and never past the end of the area; for example, an area of
 		    // size 300 loaded at offset 100 reads 200 bytes.
-		    int nBytesDump = Math.Min(MAX_N_BYTES_TO_DUMP, area.Size - (int)offset);
-		    AreaDataLoader dataLoader = new AreaDataLoader(SelectedApplication, area, _pointerSize);
+		    int nBytesDump = (int)Math.Min(MAX_N_BYTES_TO_DUMP, area.Size - (int)offset);
+		    AreaDataLoader dataLoader = new AreaDataLoader(SelectedApplication, area as IArea2, _pointerSize);
 		    byte[] data = ReadArea(dataLoader, offset, nBytesDump);
             // If the read fails, _data stays null after Reset, so MemoryLoaded reports false.
             if(data.Length == 0)
@@ -529,7 +530,7 @@ namespace PELTELOR.ElreVia.MemoryView
 							val = byteAtAddress.Value;
 
 							// We've reverted it to the original, so remove it
-							if (byteAtAddress.Changed == false)
+							if (byteAtAddress.Changed == NibbleChanged.None)
 								_writeList.Remove(address);
 							else
 								changedPositions.Add(sb.Length);
@@ -715,7 +716,7 @@ namespace PELTELOR.ElreVia.MemoryView
 		private ulong GetAreaStartAddress(int areaIndex)
 		{
 			AreaDataLoader dataLoader = new AreaDataLoader(SelectedApplication, null, _pointerSize);
-			return dataLoader.ReadAreaAddress(areaIndex);
+			return Convert.ToUInt64(dataLoader.ReadAreaAddress(areaIndex));
 		}
 
 		public bool IsOffsetValid(int areaIndex, ulong offsetOrPointer)

@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.CodeMeter;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Online;
+using ILicenseInfo = PELTELOR.ElreVia.LicenseManagement.ILicenseInfo;
 
 namespace LicenseManager
 {

@@ -13,6 +13,7 @@ using PELTELOR.ElreVia.LicenseManagement;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.CodeMeter;
+using ILicenseInfo = PELTELOR.ElreVia.LicenseManagement.ILicenseInfo;
 
 namespace LicenseManager
 {

@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.AutoDeclare;
 using PELTELOR.ElreVia.Compiler;
 using PELTELOR.ElreVia.Controls.Controls;
+using QueryTextToDropEventArgs = PELTELOR.ElreVia.Controls.Controls.QueryTextToDropEventArgs;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Components;

@@ -11,7 +11,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Printing;
 using PELTELOR.ElreVia.Core.Documents;
 using PELTELOR.ElreVia.Core.Workspace;
-using PELTELOR.ElreVia.Core.Design;
+// using PELTELOR.ElreVia.Core.Design; -- left out for this build: no type of it is used, and the host stand-in declares none.
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Core.Compiler;

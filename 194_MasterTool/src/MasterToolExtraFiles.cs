@@ -26,6 +26,9 @@ namespace MasterTool
         /// Iterator method: nothing is created until the result is enumerated, and each enumeration
         /// repeats both steps.
         /// </summary>
+        // 017's contract asks without the project path (written for this build; 194 was built against a newer crash library).
+        IEnumerable<CrashExtraFile> ICrashExtraFiles.GetExtraFiles() => GetExtraFiles(HandleExceptions.CurrentProjectPath);
+
         public IEnumerable<CrashExtraFile> GetExtraFiles(string projectPath)
         {
             CreateProjectFile(projectPath);

@@ -69,7 +69,7 @@ namespace MasterTool
             CreateProductInformation(BCSBasic6M, "BCS Tools Basic", "Basic"),
             CreateProductInformation(BCSUnitedProgram6M, "BCS Tools United Program License", "Basic", () => UnitedProgramName),
             CreateProductInformation(BcsToolsUnitedProgramProfCode, "BCS Tools United Program Professional License", "Professional", () => UnitedProgramName + " " + OperationModesToString.ToString("Professional")),
-        }.ToDictionary(p => p.Code));
+        }.ToDictionary(p => p.OrderCode));
 
         /// <summary>
         /// Loaded from the default path on the first read of Options and kept afterwards.

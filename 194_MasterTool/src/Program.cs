@@ -275,6 +275,8 @@ namespace MasterTool
     private static void ImportOptions()
     {
       IOptionStorage4 optionStorage = (IOptionStorage4)SystemInstances.OptionStorage;
+      // Mended for this build: no common application folder (nothing installed it) means nothing to import.
+      if (!Directory.Exists(ProductDef.CommonApplicationFolder)) return;
       foreach (var file in Directory.GetFiles(ProductDef.CommonApplicationFolder, "*.import.opt"))
       {
         using (FileStream fs = File.OpenRead(file))
@@ -420,7 +422,7 @@ namespace MasterTool
         IEngine2 engine2 = (IEngine2)SystemInstances.Engine;
         // The message service and handler are set before Initialize, so messages from
         // initialisation already reach the console.
-        engine2.SetMessageService(new ConsoleMessageService());
+        engine2.SetMessageService(new MessageService());
         SystemInstances.MessageStorage.MessageAdded += OnMessageAdded;
         SystemInstances.Engine.Initialize();
         SystemInstances.Engine.Frame = _componentManager.CreateInstance<IFrame>(EngineFrameGuid);
@@ -568,13 +570,13 @@ namespace MasterTool
       Crash.CrashCustom.ProductLogo = ProductOEMCustomization.FormIcon.ToBitmap();
       Crash.CrashCustom.SupportContact = customization.ContactSupportUrl;
       Crash.CrashCustom.CrashExtraFiles = new MasterToolExtraFiles();
-      Crash.CrashCustom.ApplicationPath = Application.ExecutablePath;
-      Crash.CrashCustom.AddExceptionToShowAsMessage(typeof(UnauthorizedAccessException));
-      Crash.CrashCustom.AddExceptionToShowAsMessage(typeof(DeviceNotConnectedException));
-      Crash.CrashCustom.AddExceptionToShowAsMessage(typeof(ExternalException));
-      Crash.CrashCustom.AddExceptionToShowAsMessage(typeof(CancelledByUserException));
-      Crash.CrashCustom.AddExceptionToShowAsMessage(typeof(GWNotConnectedException));
-      Crash.CrashCustom.AddExceptionToShowAsMessage(typeof(PermissionNotGrantedException));
+      Crash.CrashCustom.ProductAssembly = Assembly.GetEntryAssembly();
+      Crash.CrashCustom.AddShowExceptionAsMessage(typeof(UnauthorizedAccessException));
+      Crash.CrashCustom.AddShowExceptionAsMessage(typeof(DeviceNotConnectedException));
+      Crash.CrashCustom.AddShowExceptionAsMessage(typeof(ExternalException));
+      Crash.CrashCustom.AddShowExceptionAsMessage(typeof(CancelledByUserException));
+      Crash.CrashCustom.AddShowExceptionAsMessage(typeof(GWNotConnectedException));
+      Crash.CrashCustom.AddShowExceptionAsMessage(typeof(PermissionNotGrantedException));
     }
 
     private void Form_Shown(object sender, EventArgs e)
@@ -622,9 +624,9 @@ namespace MasterTool
       Splasher.SetStatusInfo(Strings.Program_InitializingComponentManager, 0, 1);
 
       _componentManager = new ComponentManager5();
-      bool isUpgrade;
+      bool isUpgrade = false;
 
-      _componentManager.InitializePlugInCache(OnInitializePluginCache, new LicensingInitializationReporter(), out isUpgrade);
+      _componentManager.InitializePlugInCache(new InitializePlugInCacheCallback(OnInitializePluginCache), new LicensingInitializationReporter(), ref isUpgrade);
 
       if (isUpgrade)
       {

@@ -26,7 +26,7 @@ using PELTELOR.ElreVia.UserManagement;
 
 namespace PELTELOR.ElreVia.RepToolVisu
 {
-	class RepToolVisu
+	partial class RepToolVisu
 	{
 		static private readonly Guid GUID_MANAGEDLIBRARYMANAGER				= new Guid("{2846AD45-4AB1-4511-8FB7-FA0376C588D6}");
 		static private readonly Guid GUID_PROJECTINFOOBJECTTYPE				= new Guid("{085AFE48-C5D8-4ea5-AB0D-B35701FA6009}");

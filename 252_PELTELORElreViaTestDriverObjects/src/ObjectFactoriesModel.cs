@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ProjectInfoObject;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DataSourceObject;
+using PELTELOR.ElreVia.DataSourcesObject;
 
 namespace PELTELOR.ElreVia.TestDriverObjects
 {

@@ -388,7 +388,7 @@ namespace PELTELOR.ElreVia.TestTableEditor
         /// duplicate variables later cells are never found; a null name matches cells whose
         /// Variable is null.
         /// </summary>
-        public static InputCellData FindVariable(List<InputCellData> dataList, string stVariable)
+        public static InputCellData FindVariable(this List<InputCellData> dataList, string stVariable)
         {
             foreach (InputCellData data in dataList)
             {
@@ -404,7 +404,7 @@ namespace PELTELOR.ElreVia.TestTableEditor
         /// Same first-match rule; expression checks have a null Variable, so searching for null can
         /// return one of them.
         /// </summary>
-        public static CheckCellData FindVariable(List<CheckCellData> dataList, string stVariable)
+        public static CheckCellData FindVariable(this List<CheckCellData> dataList, string stVariable)
         {
             foreach (CheckCellData data in dataList)
             {
@@ -421,7 +421,7 @@ namespace PELTELOR.ElreVia.TestTableEditor
         /// not by ListIndex. Returns null when no expression check carries that index, including
         /// when the list came from the condition-duration path, which never sets ExpressionIndex.
         /// </summary>
-        public static CheckCellData FindExpression(List<CheckCellData> dataList, int nIndex)
+        public static CheckCellData FindExpression(this List<CheckCellData> dataList, int nIndex)
         {
             foreach (CheckCellData data in dataList)
             {

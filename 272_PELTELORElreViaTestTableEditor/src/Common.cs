@@ -1,9 +1,8 @@
 using System;
 using System.Drawing;
 using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core; // the frame's GetIconForObject (added for this build)
 using Core = PELTELOR.ElreVia.Core;
-using LanguageModel = PELTELOR.ElreVia.Core.LanguageModel;
-using Objects = PELTELOR.ElreVia.Core.Objects;
 using POUObject = PELTELOR.ElreVia.POUObject;
 using TableObject = PELTELOR.ElreVia.TestTableObject;
 using System.Diagnostics.CodeAnalysis;
@@ -11,6 +10,8 @@ using System.Numerics;
 
 namespace PELTELOR.ElreVia.TestTableEditor
 {
+    using LanguageModel = PELTELOR.ElreVia.Core.LanguageModel;
+    using Objects = PELTELOR.ElreVia.Core.Objects;
     /// <summary>
     /// Static helpers for the test table editor: recognising program units, reading IEC literals,
     /// checking bounds and choosing icons.
@@ -161,11 +162,11 @@ namespace PELTELOR.ElreVia.TestTableEditor
                 throw new ArgumentNullException("iii");
             }
 
-            if (0 != (iii.Flags & LanguageModel.IdentifierInfoFlags.Variable))
+            if (0 != (iii.Flags & LanguageModel.IdentifierFlags.Variable))
             {
                 return GetIcon(iii.Variable);
             }
-            else if (0 != (iii.Flags & LanguageModel.IdentifierInfoFlags.Signature))
+            else if (0 != (iii.Flags & LanguageModel.IdentifierFlags.Signature))
             {
                 return GetIcon(iii.Signature);
             }
@@ -254,7 +255,7 @@ namespace PELTELOR.ElreVia.TestTableEditor
             {
                 return Properties.Resources.VarStatSmall;
             }
-            else if (variable.GetFlag(LanguageModel.VarFlag.Temporary))
+            else if (variable.GetFlag(LanguageModel.VarFlag.Temp))
             {
                 return Properties.Resources.VarTempSmall;
             }

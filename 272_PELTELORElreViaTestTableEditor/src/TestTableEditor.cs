@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.TestTableEditor
     /// <summary>
     /// editor for the test table object
     /// </summary>
-    public partial class TestTableEditor : UserControl, IEditorView
+    public partial class TestTableEditor : UserControl, IEditorView, IEditor
     {
         #region fields
 

@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.TestTableEditor
 		Edge,
 		Range,
 		Linear,
-		Expression
+		Expression,
+		Uut // the check row of the testee call (named by CheckNode; added for this build)
 	}
 }

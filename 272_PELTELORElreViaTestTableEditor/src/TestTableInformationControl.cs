@@ -134,12 +134,12 @@ namespace PELTELOR.ElreVia.TestTableEditor
         {
             var lmPosition = APEnvironment.LMPosition;
 
-            if (lmPosition.IsTableAttribute(nPosition, LMPositionTable.ttdTimeout))
+            if (lmPosition.IsTableAttribute(nPosition, LMPositionTable.Timeout))
             {
                 _timeoutTextBox.Focus();
                 _timeoutTextBox.SelectAll();
             }
-            else if (lmPosition.IsTableAttribute(nPosition, LMPositionTable.ttdTestCaseTimeout))
+            else if (lmPosition.IsTableAttribute(nPosition, LMPositionTable.TestCaseTimeout))
             {
                 _testCaseTimeoutTextBox.Focus();
                 _testCaseTimeoutTextBox.SelectAll();

@@ -2,6 +2,7 @@ namespace PELTELOR.ElreVia.TestTableObject
 {
 	using System.Collections.Generic;
 	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Utilities;
 

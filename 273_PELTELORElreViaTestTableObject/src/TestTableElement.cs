@@ -1,6 +1,7 @@
 namespace PELTELOR.ElreVia.TestTableObject
 {
 	using PELTELOR.ElreVia.Core;
+	using PELTELOR.ElreVia.Core.Components;
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.Utilities;
 

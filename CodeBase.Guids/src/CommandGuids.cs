@@ -1,5 +1,5 @@
 // Missing vendor code (CodeBase.Guids), written for this build with only the members that the parts in the build use
-// (166's IEC 61850 code generation); not the vendor's own file. Compiled into 013_CodeBase.
+// (166's IEC 61850 code generation, 194's start); not the vendor's own file. Compiled into 013_CodeBase.
 namespace CodeBase.Guids
 {
 	using System;
@@ -18,5 +18,10 @@ namespace CodeBase.Guids
 		/// The host's command that logs in to the active application (the guid part 034 watches too).
 		/// </summary>
 		public static readonly Guid LoginActiveApplicationCommandGuid = new Guid("{C7A2DCEA-D175-45b1-A85B-4D589BCDBCBE}");
+
+		/// <summary>
+		/// The host's command that opens a project file (argument: the path); 194 runs it for "--file" (this build's guid).
+		/// </summary>
+		public static readonly Guid OpenCommandGuid = new Guid("{3E6B0F7A-2C41-4D8E-9A15-7B2C9D0E4F61}");
 	}
 }

@@ -32,6 +32,9 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         public AcceptSignatureEventHandler CallbackSignature { get; set; }
 
+        /// <summary>The kinds of POU offered (e.g. only programs); null offers programs, functions, and the callable methods and actions.</summary>
+        public Operator[] POUTypes { get; set; }
+
         public InputAssistantScope AssistantScope
         {
             get { return _siacBase.AssistantScope; }
@@ -74,6 +77,8 @@ namespace PELTELOR.ElreVia.InputAssistant
         bool CollectorCallbackSignature(IPreCompileContext pcc, ISignature signature, ISignature signParent, ISignature signCurrent)
         {
             if (!Common.Check(signature))
+                return false;
+            if (POUTypes != null && Array.IndexOf(POUTypes, signature.POUType) < 0)
                 return false;
             switch (signature.POUType)
             {

@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.NWLObject
         LD,
         FBD,
         IL,
+        /// <summary>The ladder shown as a table (added for 059, which takes it for a ladder view).</summary>
+        TableDisplay,
         /// <summary>The mode a value has when none was chosen: ladder (as in the LD body's type checks).</summary>
         Default = LD
     }

@@ -44,7 +44,12 @@ namespace PelreLin.FenlaRex.HarmonyHub
             IEngine engine = SystemInstances.EngineOrNull;
             if (engine != null)
             {
-                engine.UIReady += () => Raise(EventId.UIReady, engine);
+                engine.UIReady += () =>
+                {
+                    Raise(EventId.UIReady, engine);
+                    // The main window's loading is complete once it is shown (the stand-in host has no separate event).
+                    Raise(EventId.OnLoadComplete, engine);
+                };
                 // The host raises no event before the switch: both calls happen when it switches.
                 engine.Projects.PrimaryProjectSwitched += (oldProject, newProject) =>
                     ForEach<IPrimaryProjectSwitchedEventHandler>(handler =>

@@ -2,7 +2,7 @@
 // its callers (034) use.
 namespace PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments
 {
-    public interface IIECArrayComment : IIECComment
+    public interface IIECArrayComment : IIECComment, IHasChildComment
     {
         /// <summary>The comment of the element at the position.</summary>
         IIECComment GetChildBy(int index);

@@ -9,6 +9,9 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments
         /// <summary>The comment text of this element.</summary>
         string Content { get; set; }
 
+        /// <summary>The type of the commented value.</summary>
+        IType Type { get; }
+
         /// <summary>Makes the comments of the element's children (the array elements or structure members).</summary>
         void BuildChildComment(IIdentifierInfo[] childElements, IPrecompileScope pcs);
     }

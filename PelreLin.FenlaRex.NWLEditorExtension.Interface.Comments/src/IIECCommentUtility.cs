@@ -28,5 +28,15 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments
 
         /// <summary>The comment with escaped characters restored.</summary>
         string RestoreKeywords(string comment);
+
+        /// <summary>The comment stored for the array element the expression names; its elements' comments by expression.</summary>
+        bool GetArrayMemberComment(int projectHandle, ISignature signature, string variableName,
+            IType type, string operandExpr, out string comment,
+            out Dictionary<string, string> arrayMemberComments);
+
+        string GetArrayMemberComment(int projectHandle, ISignature signature, string targetvarname);
+
+        /// <summary>The comment stored for the members of the variable.</summary>
+        string GetMemberComment(int projectHandle, ISignature signature, string variableName);
     }
 }

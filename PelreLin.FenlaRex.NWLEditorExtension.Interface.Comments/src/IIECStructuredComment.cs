@@ -2,7 +2,7 @@
 // members its callers (034) use.
 namespace PelreLin.FenlaRex.NWLEditorExtension.Interface.Comments
 {
-    public interface IIECStructuredComment : IIECComment
+    public interface IIECStructuredComment : IIECComment, IHasChildComment
     {
         /// <summary>The comment of the member of that name.</summary>
         IIECComment GetChildBy(string name);

@@ -27,6 +27,9 @@ namespace PELTELOR.ElreVia.TaskObject.Tests
             public readonly List<string> TaskNames = new List<string>();
             public IMetaObject MetaObject { get; set; }
             public ITaskChecker Checker => this;
+            public bool CheckPriority(string stPriority, int nMin, int nMax) => true;
+            public bool CheckSensitivity(string stSensitivity) => true;
+            public bool CheckPOUName(string stPouName) => true;
             public bool CheckTaskName(string stName, ref string stMessage)
             {
                 if (!TaskNames.Contains(stName))

@@ -25,6 +25,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
     {
         public string Name { get; set; }
         public AcceptSignatureEventHandler CallbackSignature { get; set; }
+        public PELTELOR.ElreVia.Core.LanguageModel.Operator[] POUTypes { get; set; }
         public bool GetFlag(CategoryFlags cfFlag) => false;
         public void SetFlag(CategoryFlags cfFlag, bool bSetTrue) { }
         public bool EnableStructuredView => false;

@@ -19,6 +19,20 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LoadProjectPatch.Tests
             public bool IsProperty => false;
             public int Id => 0;
             public bool GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag flag) => false;
+            // _IVariable is a variable of the language model (since 219): the rest of IVariable, empty.
+            public string OrgName => "v";
+            public string Name => "v";
+            public bool HasFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag flag) => false;
+            public IType Type => null;
+            public IType OriginalType => null;
+            public string Comment => null;
+            public IExpression Initial => null;
+            public IDirectVariable Address => null;
+            public bool HasAttribute(string stAttribute) => false;
+            public string GetAttributeValue(string stAttribute) => null;
+            public ICompiledType CompiledType => null;
+            public IDataLocation DataLocation => null;
+            public ISourcePosition SourcePosition => null;
         }
 
         static UiReadyPatcherTests()

@@ -3,3 +3,6 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("016_PELTELORElreViaCoreDump.Tests")]
+// 147 (memory view) reads the memory areas of a logged-in application with the part's AreaDataLoader.
+[assembly: InternalsVisibleTo("147_PELTELORElreViaMemoryView")]
+[assembly: InternalsVisibleTo("147_PELTELORElreViaMemoryView.Tests")]

@@ -1,6 +1,7 @@
 // Written for this build: the part uses this type but does not hold it (the part is a fragment of the core dump plug-in).
 using System;
 using System.Runtime.CompilerServices;
+using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.CoreDump
@@ -48,6 +49,16 @@ namespace PELTELOR.ElreVia.CoreDump
                 ActiveAppObjectGuid = appGuid;
             }
             return reader;
+        }
+
+        /// <summary>
+        /// The runtime system version of the controller the application is logged in on (its online device tells it);
+        /// 0.0.0.0 when the application is not logged in or its device does not tell it.
+        /// </summary>
+        internal static Version GetRuntimeVersion(Guid appGuid)
+        {
+            IOnlineDevice17 device = APEnvironment.OnlineMgr.GetApplication(appGuid)?.OnlineDevice as IOnlineDevice17;
+            return device?.RuntimeSystemVersion ?? new Version(0, 0, 0, 0);
         }
 
         /// <summary>Closes the core dump of the active application.</summary>

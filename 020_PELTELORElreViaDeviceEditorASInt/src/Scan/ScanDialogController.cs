@@ -465,7 +465,7 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface.Scan
                     // Otherwise check if the profile matches exactly:
                     foreach (IConnector plug in device.Connectors)
                     {
-                        if (plug.ConnectorRole == ConnectorRole.SLAVE)
+                        if (plug.ConnectorRole == ConnectorRole.Slave)
                         {
                             SlaveConfig config = new SlaveConfig();
                             config.LoadAsiData(plug);

@@ -296,12 +296,12 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
                 return msg;
             }
 
-            if (!kinematicProvider.ValidateSpecificAxis(proAGObject, AxisName, out listMsg))
+            if (!kinematicProvider.ValidateSpecificAxis(proAGObject, AxisName, ref listMsg))
             {
                 msg = listMsg.Count > 0 ? listMsg[0].Text : string.Empty;
                 IsAxisLinkEnabled = false;
             }
-            else if (!kinematicProvider.ValidateSpecificBusTask(proAGObject, AxisName, out listMsg))
+            else if (!kinematicProvider.ValidateSpecificBusTask(proAGObject, AxisName, ref listMsg))
             {
                 msg = listMsg.Count > 0 ? listMsg[0].Text : string.Empty;
                 IsAxisLinkEnabled = false;

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.NameService;
+using ICrossRefCollection = PELTELOR.ElreVia.LanguageModelUtilities.ICrossRefCollection; // the stand-in host keeps it there
 
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject

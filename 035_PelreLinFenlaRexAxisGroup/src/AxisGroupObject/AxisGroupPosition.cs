@@ -59,7 +59,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
             var DW1 = (Id & 0xFFFFFFUL) << 9;
             var DW2 = bRegular ? 0UL : (Column & 0x7FFFUL) << 33;
             var wColumn = bRegular ? (short)Column : (short)0;
-            return PositionHelper.CombinePosition(lIndicator | (long)byPart | (long)DW1 | (long)DW2, wColumn);
+            return PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(lIndicator | (long)byPart | (long)DW1 | (long)DW2, wColumn);
         }
 
         public static AxisGroupPosition FromPosition(long lPosition)
@@ -72,7 +72,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
 
             long lPos;
             short wCol;
-            PositionHelper.SplitPosition(lPosition, out lPos, out wCol);
+            PELTELOR.ElreVia.Utilities.PositionHelper.SplitPosition(lPosition, out lPos, out wCol);
             unchecked
             {
                 var pos = lPos;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq; // Contains on the login event's guid array (added for this build)
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;

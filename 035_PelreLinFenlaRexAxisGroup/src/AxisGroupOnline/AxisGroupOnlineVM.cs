@@ -1,12 +1,14 @@
 using PelreLin.FenlaRex.AxisGroup.AXKinematics;
 using PelreLin.FenlaRex.AxisGroup.Itf;
 using System;
+using System.Linq; // Contains on the login event's guid array (added for this build)
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.OnlineCommands;
 using PelreLin.FenlaRex.ControlLib;
+using Constants = PelreLin.FenlaRex.AxisGroup.AXKinematics.Constants; // 042 also has a public Constants class
 
 namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
 {

@@ -4,6 +4,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
     using System.Collections.Generic;
     using System.Linq;
     using PELTELOR.ElreVia;
+    using PELTELOR.ElreVia.Core; // the frame's open views (added for this build)
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.Online;
     using PELTELOR.ElreVia.NavigatorControl;

@@ -1,4 +1,4 @@
-// Written for this build (the family's missing code): reads the [Description] of an enum value, as 044's shell command executor calls it.
+// Written for this build (the family's missing code): reads the [Description] of an enum value, as 044's shell command executor calls it (and, with format arguments, 060).
 using System;
 using System.ComponentModel;
 using System.Reflection;
@@ -17,6 +17,12 @@ namespace PelreLin.FenlaRex.ControlLib.Utility
                 return value.ToString();
             var attribute = (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
             return attribute != null ? attribute.Description : value.ToString();
+        }
+
+        /// <summary>The value's description used as a format with the given arguments (as 060 calls it).</summary>
+        public static string GetEnumDescription(this Enum value, params object[] args)
+        {
+            return string.Format(GetEnumDescription(value), args);
         }
     }
 }

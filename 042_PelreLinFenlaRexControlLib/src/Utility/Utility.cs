@@ -90,6 +90,32 @@ namespace PelreLin.FenlaRex.ControlLib.Utility
         /// the same compatible id. Another id has none (false), unless <paramref name="bAnyId"/> is set: then it
         /// is its own compatible id. The version does not take part (revisions are in the id).
         /// </summary>
+        /// <summary>
+        /// Whether two device ids name the same device, ignoring case and, for EtherCAT ids, the revision part (065's
+        /// user-unit table and validator configuration match drives with it).
+        /// </summary>
+        public static bool IsCompatibleId(string id, string otherId)
+        {
+            if (id == null || otherId == null)
+                return false;
+            if (string.Equals(id, otherId, StringComparison.OrdinalIgnoreCase))
+                return true;
+            return GetCompatibleId(id, null, false, out string compatible) && GetCompatibleId(otherId, null, false, out string otherCompatible)
+                && string.Equals(compatible, otherCompatible, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// A unit as the axis pages show it: in brackets ("rpm" gives "[ rpm ]"); an empty unit stays empty and a unit
+        /// already in brackets is kept (065's homing pages use it).
+        /// </summary>
+        public static string FormatUnit(this string unit)
+        {
+            if (string.IsNullOrWhiteSpace(unit))
+                return string.Empty;
+            string trimmed = unit.Trim();
+            return trimmed.StartsWith("[", StringComparison.Ordinal) ? trimmed : "[ " + trimmed + " ]";
+        }
+
         public static bool GetCompatibleId(string id, string version, bool bAnyId, out string compatibleId)
         {
             compatibleId = null;

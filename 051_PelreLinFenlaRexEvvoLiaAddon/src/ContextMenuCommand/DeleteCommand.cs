@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core; // (this build: the frame's views are extension members there)
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.EvvoLia.Addon.Resources;
 using GalaSoft.MvvmLight;

@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Online;
 using PelreLin.FwPkg.Update.Contract;
+using IDeviceIdentification = PELTELOR.ElreVia.Core.Device.IDeviceIdentification;
 
 namespace PelreLin.FwPkg.Update.Communication
 {

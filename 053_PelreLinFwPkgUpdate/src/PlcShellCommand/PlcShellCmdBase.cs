@@ -140,7 +140,7 @@ namespace PelreLin.FwPkg.Update.PlcShellCommand
                 // Maps to StatusCode
                 string text = result["StatusCode"];
                 statusCode = _statusCodeMap.ContainsKey(text) ?
-                             _statusCodeMap[text] : StatusCode.Unkown;
+                             _statusCodeMap[text] : StatusCode.Unknown;
             }
             return statusCode;
         }

@@ -51,7 +51,7 @@ namespace PelreLin.FwPkg.Update.PlcShellCommand
 
             // Added once the prefix is valid, even if no application line matches. Add throws if
             // an application is named StatusCode or a name appears twice.
-            results.Add(nameof(ErrorCode.StatusCode), "0");
+            results.Add(PlcShellCmdConst.STATUS_CODE, "0");
             Regex regex = new Regex(regex_pattern);
             foreach (Match match in regex.Matches(text))
             {

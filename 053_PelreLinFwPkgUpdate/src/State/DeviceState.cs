@@ -22,5 +22,7 @@ namespace PelreLin.FwPkg.Update.State
         UpdateInProcess = 12,
         ReadyForReboot = 13,
         Error = 14,
+        // Named by FirmwareUpdateVM (the master ready after a module update or a reboot); added for this build, next value.
+        MasterReady = 15,
     }
 }

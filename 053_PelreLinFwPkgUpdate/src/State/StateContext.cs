@@ -82,7 +82,7 @@ namespace PelreLin.FwPkg.Update.State
                 {
                     handler.Invoke(this, args);
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     log.ErrorFormat(System.Globalization.CultureInfo.CurrentCulture, "Exception in OnStateChanged:{0}", e.Message);
                 }

@@ -17,6 +17,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.MethodEditor;
 using PELTELOR.ElreVia.NWLObject;
 using PELTELOR.ElreVia.PropertyEditor;

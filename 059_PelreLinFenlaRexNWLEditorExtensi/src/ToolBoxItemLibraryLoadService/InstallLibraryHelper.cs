@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ToolBoxItemLibraryLoadService
     /// Builds the library import file filter and installs library files, converting them first when
     /// a converter factory applies.
     /// </summary>
-    internal static class InstallLibraryHelper
+    internal static partial class InstallLibraryHelper
     {
         /// <summary>
         /// Create a filter

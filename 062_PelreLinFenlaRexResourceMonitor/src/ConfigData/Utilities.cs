@@ -1,5 +1,5 @@
 using PELTELOR.ElreVia.DeviceObject;
-using FenlaRex.Core.Utilities;
+using PelreLin.FenlaRex.Core.Utilities;
 
 namespace PelreLin.FenlaRex.ResourceMonitor.ConfigData
 {
@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor.ConfigData
         /// <summary>
         /// [FenlaRex #4571]判斷 Controller 是否支援 Resource Monitor
         /// </summary>
-        public static bool IsSupportResourceMonitor(PELTELOR.ElreVia.Core.Objects.IPSNode controllerNode)
+        public static bool IsSupportResourceMonitor(this PELTELOR.ElreVia.Core.Objects.IPSNode controllerNode) // (this build: an extension, as CpuUsageService calls it)
         {
             // The cast yields null for devices that are not IDeviceObject5, and the null is passed
             // on as the identification.

@@ -10,7 +10,7 @@ using PelreLin.FenlaRex.CommonUtilities;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.ResourceMonitor.ConfigData;
 using PelreLin.FenlaRex.ResourceMonitor.Resources;
-using FenlaRex.Core.Utilities.MessageLogging;
+using PelreLin.FenlaRex.Core.Utilities.MessageLogging;
 
 namespace PelreLin.FenlaRex.ResourceMonitor.Online
 {

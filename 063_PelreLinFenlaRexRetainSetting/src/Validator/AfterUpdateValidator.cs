@@ -62,7 +62,7 @@ public class AfterUpdateValidator : BaseValidator, IAfterUpdateValidator
                 // A full compile context is preferred; the precompile context is used only when no
                 // compile context exists. An application with neither is skipped.
                 ICompileContextCommon? context =
-                    Utilities.LanguageModelMgr.GetCompileContext(application.ObjectGuid) ??
+                    (ICompileContextCommon)Utilities.LanguageModelMgr.GetCompileContext(application.ObjectGuid) ??
                     Utilities.LanguageModelMgr.GetPrecompileContext(application.ObjectGuid);
                 if (context == null)
                 {
@@ -91,7 +91,7 @@ public class AfterUpdateValidator : BaseValidator, IAfterUpdateValidator
     private bool Validate(ICompileContextCommon? context, RetainSettingInfo retainSettingInfo, IValidationResult result)
     {
         var assignedMemories = RetainSettingHelper.GetAssginedPerstMemAddrInfo(context,
-            orderBySourceOnly: false);
+            false);
 
         var messages = new List<Message>();
         foreach (var assigned in assignedMemories)

@@ -33,21 +33,21 @@ public abstract class BaseValidator : IValidator
     {
         if (!APEnvironment.DiaDeviceRepo.GetDeviceProperty(id, out var deviceProperty))
         {
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         if (deviceProperty.Id.ProductType != ProductType.Dva)
         {
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
         RetainSettingDDFWrapper ddfWrapper = new RetainSettingDDFWrapper();
         if (!ddfWrapper.IsTargetDevice(id))
         {
-            return MatchCode.NoMatch;
+            return MatchCode.Unknown;
         }
 
-        return MatchCode.Match;
+        return MatchCode.Type;
     }
 
     /// <summary>

@@ -106,7 +106,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Common
 
         public virtual MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id)
         {
-            return MatchCode.BadMatch;
+            return MatchCode.Unknown;
         }
 
         #region private/protected method

@@ -52,7 +52,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ConfigData
         /// </summary>
         public object ConvertFromIECValue(string value)
         {
-            ILanguageModelString iecConverter = SystemInstances.LanguageModelMgr.GetConverterFromIEC();
+            var iecConverter = SystemInstances.LanguageModelMgr.GetConverterFromIEC();
 
             object intValue = null;
             TypeClass typeClass;

@@ -65,7 +65,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ConfigData
         }
 
         public string GetUserUnit(IDeviceIdentification deviceId, ushort index, byte subIndex,
-            SMMotorType motorType = SMMotorType.Servo)
+            SMMotorType motorType = SMMotorType.DeltaSPM)
         {
             foreach (DeviceUserUnit info in _userUnitDataList)
             {

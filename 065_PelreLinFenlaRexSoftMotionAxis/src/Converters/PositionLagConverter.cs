@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Converters
                 return false;
 
             // Both casts throw if the bound values are not a bool and a PositionLagType.
-            if (!(bool)values[0] && (PositionLagType)values[1] != PositionLagType.Normal)
+            if (!(bool)values[0] && (PositionLagType)values[1] != PositionLagType.Deactivated)
                 return true;
             
             return false;

@@ -14,7 +14,7 @@ using System.Linq;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.DeviceUpdate
 {
-    [TypeGuid(GuidAttribute = "{E9D05938-B69D-445E-BF0A-3C52C8ECBEA5}")]
+    [TypeGuid("{E9D05938-B69D-445E-BF0A-3C52C8ECBEA5}")]
     public class ECATVelocityAndPositionDriveUpdater : IDeviceUpdater2
     {
         public DeviceCategory Category

@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.DeviceUpdate
 {
-    [TypeGuid(GuidAttribute = "{93CCBA6A-6F57-4774-8196-5911E464F993}")]
+    [TypeGuid("{93CCBA6A-6F57-4774-8196-5911E464F993}")]
     public class SMDeviceMapping : IDeviceMapping
     {
         private readonly IDeviceUpdatable _deviceUpdateMatch;
@@ -43,12 +43,12 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.DeviceUpdate
         {
             if (targetDeviceObj == null)
             {
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
             }
             if (_deviceUpdateMatch != null)
             {
                 return _deviceUpdateMatch.IsMatched(targetDeviceObj.DeviceIdentificationNoSimulation) ?
-                    MatchCode.ExactlyMatch : MatchCode.NoMatch;
+                    MatchCode.Special : MatchCode.Unknown;
             }
 
             // Without a matcher, a target only counts as a match if its child connector's object
@@ -58,7 +58,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.DeviceUpdate
             IBaseODManager baseODManager = APEnvironment.ODManagerFactory.Create();
 
             return targetConnector != null && baseODManager.Load(targetDeviceObj, targetConnector.ConnectorId) ?
-                MatchCode.ParameterCodeMatch : MatchCode.NoMatch;
+                MatchCode.Type : MatchCode.Unknown;
         }
 
         /// <summary>

@@ -10,6 +10,8 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis
     public interface IAxisGeneralConfig : IAxisTypeLimitsConfig, IMotionParaConfig, IPositionLagConfig
     {
         void LoadConfiguration();
+
+        string GetAxisVarName();
     }
 
     public interface IPositionLagConfig

@@ -28,21 +28,21 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
 
             _motorTypeItems = new ObservableCollection<SMMotorType>();
             _motorTypeItems.Add(SMMotorType.LinearMotor);
-            _motorTypeItems.Add(SMMotorType.RotatingMotor);
+            _motorTypeItems.Add(SMMotorType.DeltaSPM);
         }
 
         public void Reload(object sender, ParameterChangedEventArgs e) {
             // Keeps the setters from re-initialising the UI and from messaging the editor while
             // stored values load. An early return leaves it false.
             Initialized = false;
-            var connector = Utility.GetConnector(_connectorContext.GetDevice(false), Constants.AXIS_CONNECTOR_ID);
+            var connector = Utility.GetConnector(_connectorContext.GetDevice(false), SoftMotionAxis.Constants.AXIS_CONNECTOR_ID);
             var parameterSet = connector.HostParameterSet as IParameterSet2;
             if (parameterSet == null) {
                 return;
             }
 
             // 讀參數值
-            var motorSelectedParameter = parameterSet.GetParameter(Constants.MOTOR_SELECTION);
+            var motorSelectedParameter = parameterSet.GetParameter(SoftMotionAxis.Constants.MOTOR_SELECTION);
             if (motorSelectedParameter == null) {
                 SelectMotorType = SMMotorType.LinearMotor;
             } else {
@@ -53,7 +53,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
             }
 
             // 根據 motor type 設定相關 UI 或參數
-            if (_selectMotorType == SMMotorType.RotatingMotor) {
+            if (_selectMotorType == SMMotorType.DeltaSPM) {
                 // With Initialized false, the EncoderConnected setter skips its UI update, so the
                 // matching Init call follows explicitly.
                 EncoderConnected = true;
@@ -64,7 +64,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
             }
 
             // 更新其他 UI 設定
-            var encoderSettingParameter = parameterSet.GetParameter(Constants.LINEAR_MOTOR_MPP);
+            var encoderSettingParameter = parameterSet.GetParameter(SoftMotionAxis.Constants.LINEAR_MOTOR_MPP);
             if (encoderSettingParameter == null) {
                 // 值不存在
                 EncoderResolution = EncoderResolutionMinValue.ToString();
@@ -84,15 +84,15 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
             IsEncoderSettingHidden = false;
             // 初始一次編碼器解析度參數
             EncoderResolutionLabelName = Resources.LINEAR_MOTOR_ENCODER_REVOLUTION_LABEL;
-            EncoderResolutionUnit = Resources.LINEAR_MOTOR_ENCODER_REVOLUTION_UNIT;
+            EncoderResolutionUnit = SoftMotionAxis.Resources.LINEAR_MOTOR_ENCODER_REVOLUTION_UNIT;
         }
 
         private void InitEncoderNotConnectedUI() {
             // 不連接編碼器
             IsEncoderSettingHidden = true;
             // 顯示PPR
-            EncoderResolutionLabelName = Resources.VELOCITY_AXIS_ENCODER_PULSES_PER_REVOLUTION;
-            EncoderResolutionUnit = Resources.AXIS_MOTOR_SETTING_PPR_UNIT;
+            EncoderResolutionLabelName = SoftMotionAxis.Resources.VELOCITY_AXIS_ENCODER_PULSES_PER_REVOLUTION;
+            EncoderResolutionUnit = SoftMotionAxis.Resources.AXIS_MOTOR_SETTING_PPR_UNIT;
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
                 // Editor messages go out only after Reload has finished. The token carries the
                 // device object's GUID, so only listeners registered for that device receive them.
                 if (Initialized) {
-                    if (_selectMotorType == SMMotorType.RotatingMotor) {
+                    if (_selectMotorType == SMMotorType.DeltaSPM) {
                         // 使用旋轉馬達
                         EncoderConnected = true;
                         // Assigning the current value again still re-sends the resolution to the
@@ -124,7 +124,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
                         EncoderConnected = false;
                     }
                     // 把訊息送出去給 editor, 讓他更新內部的值
-                    Messenger.Default.Send<SMMotorType>(value, Constants.MESSENGER_CONFIG_MODIFIED + _connectorContext.GetDevice(false).MetaObject.ObjectGuid.ToString());
+                    Messenger.Default.Send<SMMotorType>(value, SoftMotionAxis.Constants.MESSENGER_CONFIG_MODIFIED + _connectorContext.GetDevice(false).MetaObject.ObjectGuid.ToString());
                 }
                 // Set already notified if the value changed. This raises the event again, even
                 // when the value is unchanged.
@@ -187,7 +187,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis {
                 // input is stored and validated but not sent. No message is sent while Reload
                 // runs.
                 if (Initialized && int.TryParse(value, out intValue)) {
-                    Messenger.Default.Send<int>(intValue, Constants.MESSENGER_ENCODER_MPP_MODIFIED + _connectorContext.GetDevice(false).MetaObject.ObjectGuid.ToString());
+                    Messenger.Default.Send<int>(intValue, SoftMotionAxis.Constants.MESSENGER_ENCODER_MPP_MODIFIED + _connectorContext.GetDevice(false).MetaObject.ObjectGuid.ToString());
                 }
                 RaisePropertyChanged("EncoderResolution");
             }

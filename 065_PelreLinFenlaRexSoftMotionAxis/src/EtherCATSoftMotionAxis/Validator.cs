@@ -3,7 +3,6 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.CoreCompileService;
-using PELTELOR.ElreVia.Device;
 using PELTELOR.ElreVia.Core.Application;
 using PELTELOR.ElreVia.Core.Help;
 using PelreLin.FenlaRex.Core.Utilities;
@@ -23,14 +22,14 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis
         public override MatchCode GetMatch(IDeviceIdentification id)
         {
             if (id == null)
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
 
             // A non-null identification that DeviceMatcher does not recognise as an EtherCAT axis
             // is also rejected.
             if (!DeviceMatcher.Instance.IsECATAxis(id))
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
 
-            return MatchCode.Ok;
+            return MatchCode.Device;
         }
 
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -79,7 +79,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder
         {
             // The cast yields null when the device object does not implement IDeviceObject5, and
             // that null is passed on to IsMatchedDevice.
-            return EditorConfigData.EditorConfigData.ConfigData.IsMatchedDevice(deviceObject as IDeviceObject5, Constants.DMC_ENCODER);
+            return EditorConfigData.ConfigData.IsMatchedDevice(deviceObject as IDeviceObject5, Constants.DMC_ENCODER);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder
         {
             // Matches by identification alone, so it can be used before a device object exists, as
             // the validator's GetMatch does.
-            return EditorConfigData.EditorConfigData.ConfigData.CanMatchDevice(id, Constants.DMC_ENCODER);
+            return EditorConfigData.ConfigData.CanMatchDevice(id, Constants.DMC_ENCODER);
         }
     }
 }

@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder
                 return false;
             }
             // Virtual variables are rejected.
-            if (variable.GetFlag(VarFlag.VIRTUAL))
+            if (variable.GetFlag(VarFlag.VARFLAG_BUILTIN))
             {
                 return false;
             }

@@ -2,7 +2,6 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.Object.Information;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.ApplicationObject;
@@ -12,8 +11,6 @@ using PELTELOR.ElreVia.Core.Compiler;
 using PelreLin.FenlaRex.Core.Interface;
 using Newtonsoft.Json.Linq;
 using Objects = PELTELOR.ElreVia.Core.Objects;
-using ICoreObject = PelreLin.FenlaRex.Core.Interface.ICoreObject;
-using IGenericObject = PelreLin.FenlaRex.Core.Interface.IGenericObject;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder
 {
@@ -26,7 +23,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder
         public override MatchCode GetMatch(IDeviceIdentification id)
         {
             // Only revision-level matches for the encoder type; every other device gets NoMatch.
-            return DMC_EncoderType.Match(id) ? MatchCode.MatchTypeRevision : MatchCode.NoMatch;
+            return DMC_EncoderType.Match(id) ? MatchCode.Device : MatchCode.Unknown;
         }
 
         protected override long ParamId_ScalingGearOutput1

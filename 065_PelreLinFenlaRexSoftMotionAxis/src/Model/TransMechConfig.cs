@@ -46,7 +46,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Model
         private readonly Int64Component _ratioTechUnitsNum;
         protected BoolComponent _invertDirection;
 
-        public TransMechConfig(IDeviceObjectProvider devObjProvider, string devObjIdentifier) : base(null)
+        public TransMechConfig(IDeviceObjectProvider devObjProvider, string devObjIdentifier = null) : base(null)
         {
             _deviceObjectProvider = devObjProvider;
 
@@ -155,7 +155,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Model
                 // rotational.
                 if (!_motorTypeConnParamProvider.ContainsParameter(Constants.MOTOR_SELECTION))
                 {
-                    return SMMotorType.Rotational;
+                    return SMMotorType.DeltaSPM;
                 }
                 return _motorType.Value;
             }
@@ -474,12 +474,12 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Model
 
         protected double CalculateFloatingScallingUnits(MechanismType mechanismType)
         {
-            return Utility.Utility.CalculateFloatingScallingUnits(mechanismType, FloatingScalingUnits);
+            return ControlLib.Utility.Utility.CalculateFloatingScallingUnits(mechanismType, FloatingScalingUnits);
         }
 
         protected double CalculateFloatingScallingUnits(MechanismType mechanismType, double scalingUnits)
         {
-            return Utility.Utility.CalculateFloatingScallingUnits(mechanismType, scalingUnits);
+            return ControlLib.Utility.Utility.CalculateFloatingScallingUnits(mechanismType, scalingUnits);
         }
 
         public string ScalingUnitsTooltip
@@ -543,7 +543,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Model
                 // The trial ratio is computed with the new direction, and UpdateRatioPara only
                 // runs when its magnitude and denominator equal the stored ones, so a direction
                 // flip that leaves the ratio unchanged in size still rewrites the stored sign.
-                if (Utility.Utility.CreateRatioTechUnitsDriveByFloat(Convert.ToInt32(ScalingIncs,CultureInfo.InvariantCulture), MotorTurns1, MotorTurns2, GearOutput1, GearOutput2, tmpFloatingScalingUnits, value, out num, out denom))
+                if (ControlLib.Utility.Utility.CreateRatioTechUnitsDriveByFloat(Convert.ToInt32(ScalingIncs,CultureInfo.InvariantCulture), MotorTurns1, MotorTurns2, GearOutput1, GearOutput2, tmpFloatingScalingUnits, value, out num, out denom))
                 {
                     // Comparing absolute values ignores the sign that InvertDirection changes; if
                     // the magnitudes differ, the stored ratio is left as it was.
@@ -602,7 +602,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Model
                 long denom;
                 // The stored pair changes only when the utility reports success, so a failed
                 // conversion keeps the previous numerator and denominator.
-                if (Utility.Utility.CreateRatioTechUnitsDriveByFloat(scalingIncs, motorTurns1, motorTurns2, gearOutput1, gearOutput2, scalingUnits, InvertDirection, out num, out denom))
+                if (ControlLib.Utility.Utility.CreateRatioTechUnitsDriveByFloat(scalingIncs, motorTurns1, motorTurns2, gearOutput1, gearOutput2, scalingUnits, InvertDirection, out num, out denom))
                 {
                     RatioTechUnitsDenom = Convert.ToUInt64(denom);
                     RatioTechUnitsNum = num;
@@ -629,10 +629,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Model
             if (scalingIncs <= 0 || scalingUnits <= 0 || gearOutput1 <= 0 || motorTurns2 <= 0)
                 return false;
 
-            scalingUnits = Utility.Utility.CalculateFloatingScallingUnits(MechanismType, scalingUnits);
+            scalingUnits = ControlLib.Utility.Utility.CalculateFloatingScallingUnits(MechanismType, scalingUnits);
 
             long num, denom;
-            return Utility.Utility.CreateRatioTechUnitsDriveByFloat(scalingIncs, motorTurns1, motorTurns2, gearOutput1, gearOutput2, scalingUnits, InvertDirection, out num, out denom);
+            return ControlLib.Utility.Utility.CreateRatioTechUnitsDriveByFloat(scalingIncs, motorTurns1, motorTurns2, gearOutput1, gearOutput2, scalingUnits, InvertDirection, out num, out denom);
         }
 
         public event TransMechChangedEventHandler OnTransMechChanged;

@@ -92,7 +92,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ParametersConfig
 
                 int sDOCount = 0;
                 var converterFromIEC = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
-                var converterToIEC = APEnvironment.LanguageModelMgr.GetConverterToIEC(isLhsCallForConversion: true, isRhsCallForConversion: true, DisplayMode.Hexadecimal);
+                var converterToIEC = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.Hexadecimal);
                 if (connector.HostParameterSet.Contains(1627389952))
                 {
                     // An unparsable or absent count leaves sDOCount at 0, so the loop does

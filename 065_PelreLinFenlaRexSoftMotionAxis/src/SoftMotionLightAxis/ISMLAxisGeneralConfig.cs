@@ -9,7 +9,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
     {
         UNKNOWN = 0,
         IM = 1,
-        PM = 2
+        PM = 2,
+        // Added for this build: the motor selection code of a permanent-magnet motor under its own commutation, which the
+        // velocity axis reads as PM.
+        PM_COMMD = 3
     }
 
     /// <summary>

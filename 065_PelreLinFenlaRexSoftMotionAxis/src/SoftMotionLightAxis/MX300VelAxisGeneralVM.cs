@@ -1,10 +1,10 @@
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.ControlLib.ViewModel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.Sdk.Core;
-using PelreLin.FenlaRex.SoftMotionAxis.Utility;
 using System.Windows;
 using PelreLin.FenlaRex.SoftMotionAxis.ViewModel;
 using System.Collections.Generic;

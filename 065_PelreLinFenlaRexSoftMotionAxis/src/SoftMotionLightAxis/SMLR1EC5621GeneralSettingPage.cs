@@ -28,7 +28,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
             // 
             // elementHost
             //             
-            this.elementHost.Child = this._smlAxisGeneralSettingView;
+            this.elementHost.Child = (System.Windows.UIElement)this._smlAxisGeneralSettingView;
             // 
             // SMLR1EC5621GeneralSettingPage
             // 

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Reference;
-using PELTELOR.ElreVia.Core.Session;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LogicalDevicesCooperation;
 using APCMAXISBASEACCESSLib;

@@ -10,7 +10,6 @@ using System.Linq;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using RALLAVIK.APCore.DeviceObject;
 using System.Windows;
-using PELTELOR.ElreVia.Core.Reference;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 {
@@ -60,7 +59,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
             {
                 tmpDeviceID = parentDevice.DeviceIdentification.Id;
             }
-            Dictionary<string, Model.ServoGearRatio> ratio = Model.ConfigDataMatcher.Instance.GetRatio(tmpDeviceID);
+            Dictionary<string, SoftMotionAxis.Model.ServoGearRatio> ratio = SoftMotionAxis.Model.ConfigDataMatcher.Instance.GetRatio(tmpDeviceID);
             // Both the NUMERATOR_NAME and DENOMINATOR_NAME entries must be in the table, or the
             // dictionary indexer throws KeyNotFoundException.
             _numeratorName = ratio[Constants.NUMERATOR_NAME].Text;

@@ -1,3 +1,4 @@
+using PelreLin.FenlaRex.SoftMotionAxis.SoftDrive.Model;
 using System;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
@@ -7,7 +8,6 @@ using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.ControlLib.ViewModel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.Sdk.Core;
-using PelreLin.FenlaRex.SoftMotionAxis.Utility;
 using PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis

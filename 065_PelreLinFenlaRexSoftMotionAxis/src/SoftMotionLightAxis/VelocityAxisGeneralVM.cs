@@ -42,7 +42,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 
             // The trans-mech config is loaded and subscribed first because the general-setting
             // config and the limits view model below both take it.
-            _transMechConfig = new Model.VelPosAxisTransMechConfig(_deviceObjProvider, null);
+            _transMechConfig = new SoftDrive.Model.VelPosAxisTransMechConfig(_deviceObjProvider, null);
             _transMechConfig.LoadConfiguration();
             _transMechConfig.OnTransMechChanged += OnTransMechChanged;
 
@@ -109,7 +109,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
                 var scalegIncDataProvider = dataProviders.FirstOrDefault(item => item.IsSupported(Constants.DATA_SRC_AXIS_TRANSMECH_SCALINGINCS) > 0);
                 if (scalegIncDataProvider != null)
                 {
-                    var transMechConfig = _transMechConfig as Model.VelPosAxisTransMechConfig;
+                    var transMechConfig = _transMechConfig as SoftDrive.Model.VelPosAxisTransMechConfig;
                     transMechConfig.UpdateEncoderConnected(_deviceObjProvider);
                     string data = scalegIncDataProvider.GetValue(Constants.DATA_SRC_AXIS_TRANSMECH_SCALINGINCS, null) as string;
                     if (data != null)
@@ -168,7 +168,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
 
         private void OnConfigModified(int value)
         {
-            var transMechConfig = _transMechConfig as Model.VelPosAxisTransMechConfig;
+            var transMechConfig = _transMechConfig as SoftDrive.Model.VelPosAxisTransMechConfig;
             if(transMechConfig != null)
             {
                 transMechConfig.EncoderTypeSelection = Convert.ToUInt32(value);

@@ -40,7 +40,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
             var parentGuid = APEnvironment.ObjectHelper.GetParentGuid(deviceObjext.MetaObject.ProjectHandle, deviceObjext.MetaObject.ObjectGuid);
             // Keyed on the parent device's GUID, so edits to the parent device, not to this axis,
             // trigger a reload.
-            GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<PELTELOR.ElreVia.DeviceObject.IDeviceObject>(this, $"{Constants.MESSENGER_OBJECT_MODIFIED}{parentGuid}", OnObjectModified);
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<PELTELOR.ElreVia.DeviceObject.IDeviceObject>(this, $"{SoftMotionAxis.Constants.MESSENGER_OBJECT_MODIFIED}{parentGuid}", OnObjectModified);
         }
 
         private void OnObjectModified(PELTELOR.ElreVia.DeviceObject.IDeviceObject deviceObject)
@@ -52,13 +52,13 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis
                 // in place before Reload, which loads and reads it.
                 _velocityAxisGeneralVM.TransMechConfig = null;
 
-                if (EditorConfigData.ConfigData.IsMatchedDevice(deviceObject, Constants.DML_MX300_VEL_MODULE))
+                if (EditorConfigData.ConfigData.IsMatchedDevice(deviceObject, SoftMotionAxis.Constants.DML_MX300_VEL_MODULE))
                 {
                     _velocityAxisGeneralVM.TransMechConfig = new MX300VelTransMechConfig(_velocityAxisGeneralVM.DeviceObjProvider, null);
                 }
                 else {
 
-                _velocityAxisGeneralVM.TransMechConfig = new Model.VelPosAxisTransMechConfig(_velocityAxisGeneralVM.DeviceObjProvider, null);
+                _velocityAxisGeneralVM.TransMechConfig = new SoftDrive.Model.VelPosAxisTransMechConfig(_velocityAxisGeneralVM.DeviceObjProvider, null);
                 }
                 _velocityAxisGeneralVM.Reload(null);
             }

@@ -17,15 +17,15 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         {
             if (id == null)
             {
-                return Core.Interface.MatchCode.NoMatch;
+                return Core.Interface.MatchCode.Unknown;
             }
 
             if (!DeviceMatcher.Instance.IsASDDrive(id) && !DeviceMatcher.Instance.IsDMLDrive(id) && !DeviceMatcher.Instance.IsMX300Module(id))
             {
-                return Core.Interface.MatchCode.NoMatch;
+                return Core.Interface.MatchCode.Unknown;
             }
 
-            return Core.Interface.MatchCode.Perfect;
+            return Core.Interface.MatchCode.Device;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using PelreLin.FenlaRex.Core.Interface;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;

@@ -1,7 +1,7 @@
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.SoftMotionAxis.APEnvironment;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Collections.Generic;

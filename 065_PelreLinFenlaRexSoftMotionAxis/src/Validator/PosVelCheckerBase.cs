@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         protected const int MODE_8 = 8;
         public MatchCode GetMatch(IDeviceIdentification id)
         {
-            return MatchCode.RequiredMatch;
+            return MatchCode.Device;
         }
 
         public virtual string CheckPoint

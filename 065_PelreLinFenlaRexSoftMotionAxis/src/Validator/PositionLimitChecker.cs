@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.SoftMotionAxis.APEnvironment;
 using ElreViaExtension.Utility;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Utility;
@@ -43,9 +43,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         {
             if (EditorConfigData.ConfigData.CanMatchDevice(id, Constants.ETHERCAT_DML_R1EC5621_DRIVE))
             {
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
             }
-            return MatchCode.RequiredMatch;
+            return MatchCode.Device;
         }
 
         public string CheckPoint
@@ -118,7 +118,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         private bool IsSyncSoftwareLimitActivate(IConnector axisConnector)
         {
             AxisType axisType = (AxisType)Enum.ToObject(typeof(AxisType), int.Parse(axisConnector.HostParameterSet.GetParameter(AXIS_TYPE_PARAMETER_ID).Value, CultureInfo.InvariantCulture));
-            if (axisType != AxisType.Linear)
+            if (axisType != AxisType.LinearAxis)
             {
                 return false;
             }

@@ -14,9 +14,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         {
             if (!EditorConfigData.ConfigData.CanMatchDevice(id, Constants.ETHERCAT_DML_R1EC5621_DRIVE))
             {
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
             }
-            return MatchCode.RequiredMatch;
+            return MatchCode.Device;
         }
 
         protected override uint MinInvalidValue

@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
 
         public virtual MatchCode GetMatch(IDeviceObject driveObject, IDeviceObject axisObject)
         {
-            return MatchCode.Exact;
+            return MatchCode.Device;
         }
 
         /// <summary>

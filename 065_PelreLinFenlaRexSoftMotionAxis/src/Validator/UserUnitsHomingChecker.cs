@@ -2,7 +2,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.SoftMotionAxis.APEnvironment;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         protected IDeviceObject _deviceObject = null;
         public virtual MatchCode GetMatch(IDeviceIdentification id)
         {
-            return MatchCode.RequiredMatch;
+            return MatchCode.Device;
         }
 
         public string CheckPoint

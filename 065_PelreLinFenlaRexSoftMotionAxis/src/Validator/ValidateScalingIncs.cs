@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.SoftMotionAxis.APEnvironment;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.Core.Interface;
@@ -33,9 +33,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         {
             if (!DeviceMatcher.Instance.IsASDDrive(id))
             {
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
             }
-            return MatchCode.Match;
+            return MatchCode.Device;
         }
 
         public string CheckPoint

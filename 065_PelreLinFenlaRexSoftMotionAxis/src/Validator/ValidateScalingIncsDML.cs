@@ -17,9 +17,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
         {
             if (!DeviceMatcher.Instance.IsDMLDrive(id))
             {
-                return MatchCode.NotMatch;
+                return MatchCode.Unknown;
             }
-            return MatchCode.Match;
+            return MatchCode.Device;
         }
 
         protected override long MaxResolution

@@ -168,7 +168,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             {
                 // Only the first config with a compatible id is used, so the order of entries in
                 // the config decides between overlapping ids.
-                if (config.DeviceIds.Find(p => Utility.IsCompatibleId(deviceId, p)) != null)
+                if (config.DeviceIds.Find(p => ControlLib.Utility.Utility.IsCompatibleId(deviceId, p)) != null)
                 {
                     // This hands out the config's own list, so changes by the caller affect later
                     // lookups.
@@ -193,7 +193,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
             incrementList = null;
             foreach (ValidatorConfig config in ConfigData.ConfigList)
             {
-                if (config.DeviceIds.Find(p => Utility.IsCompatibleId(deviceId, p)) != null)
+                if (config.DeviceIds.Find(p => ControlLib.Utility.Utility.IsCompatibleId(deviceId, p)) != null)
                 {
                     incrementList = config.Increments;
                     result = true;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using APEnvironment;
+using static PelreLin.FenlaRex.SoftMotionAxis.APEnvironment;
 using PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.SoftMotionAxis.Model;

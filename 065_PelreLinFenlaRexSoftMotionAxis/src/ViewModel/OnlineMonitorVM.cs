@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ViewModel
       // monitor
       _onlineApplication = SystemInstances.OnlineMgr.GetApplication(_appWatcher.ApplicationGuid) as IOnlineApplication22;
       if (_onlineApplication != null)
-        _onlineApplication.AfterMonitoringCycleFinished += OnAfterMonitoringCycleFinished;
+        ((IOnlineApplication15)_onlineApplication).AfterMonitoringCycleFinished += OnAfterMonitoringCycleFinished;
     }
 
 
@@ -189,7 +189,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ViewModel
     protected void OnAfterMonitoringCycleFinished(object sender, OnlineEventArgs e)
     {
       // watches invalided -> repeat
-      if (_onlineVars.Any(i => i.State == VarRefState.Invalidated || i.State == VarRefState.InvalidatedByDevice))
+      if (_onlineVars.Any(i => i.State == VarRefState.Invalid))
       {
         CreateWatches();
       }
@@ -355,7 +355,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ViewModel
         {
           // Unsubscribing here keeps the online application from calling back into a disposed
           // object.
-          _onlineApplication.AfterMonitoringCycleFinished -= OnAfterMonitoringCycleFinished;
+          ((IOnlineApplication15)_onlineApplication).AfterMonitoringCycleFinished -= OnAfterMonitoringCycleFinished;
           _onlineApplication = null;
         }
         _onlineVars = null;

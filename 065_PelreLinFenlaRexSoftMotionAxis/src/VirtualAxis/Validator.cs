@@ -22,9 +22,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.VirtualAxis
         public override MatchCode GetMatch(IDeviceIdentification id)
         {
             if (!AX3VirtualAxisType.Match(id))
-                return MatchCode.NoMatch;
+                return MatchCode.Unknown;
 
-            return MatchCode.ExtendedMatch;
+            return MatchCode.Device;
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.W3ParametersConfig
             var stub = ((IObjectManager)APEnvironment.ObjectMgr).GetMetaObjectStub(projectHandle, deviceObjGuid);
             if (typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
             {
-                IObjectToModify handle = ((IObjectManager)APEnvironment.ObjectMgr).GetObjectToModify(projectHandle, deviceObjGuid);
+                IMetaObject handle = ((IObjectManager)APEnvironment.ObjectMgr).GetObjectToModify(projectHandle, deviceObjGuid);
                 return handle.Object as IDeviceObject;
             }
             return null;

@@ -1,4 +1,5 @@
 using PelreLin.FenlaRex.AXDeviceConfig.Itf.EditorWatcher;
+using PELTELOR.ElreVia.Core.Views;
 using PelreLin.FenlaRex.Core.Interface;
 using System;
 using System.Windows.Forms;

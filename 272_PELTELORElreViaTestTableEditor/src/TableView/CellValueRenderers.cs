@@ -170,7 +170,7 @@ namespace PELTELOR.ElreVia.TestTableEditor.TableView
                 CheckCellData data = value as CheckCellData;
 
                 // NoCheck shows an empty cell, so no failure mark is added either.
-                if (data.CheckType == CheckType.NoCheck)
+                if (data.CheckType == CheckType.Skip)
                 {
                     return "";
                 }
@@ -244,19 +244,19 @@ namespace PELTELOR.ElreVia.TestTableEditor.TableView
                     case CheckType.Ramp:
                         switch (data.RampType)
                         {
-                            case RampType.POS:
+                            case RampType.Const:
                                 sb.Append("↠");
                                 break;
-                            case RampType.NEG:
+                            case RampType.Falling:
                                 sb.Append("↘");
                                 break;
-                            case RampType.NEG_POS:
+                            case RampType.Increasing:
                                 sb.Append("↗");
                                 break;
-                            case RampType.NEG_NEG:
+                            case RampType.Strictly_Falling:
                                 sb.Append("↘↘");
                                 break;
-                            case RampType.NEG_POS_POS:
+                            case RampType.Strictly_Increasing:
                                 sb.Append("↗↗");
                                 break;
                             default:
@@ -811,7 +811,7 @@ namespace PELTELOR.ElreVia.TestTableEditor.TableView
             {
                 CheckCellData data = value as CheckCellData;
 
-                if (data.CheckType == CheckType.NoCheck)
+                if (data.CheckType == CheckType.Skip)
                 {
                     return "";
                 }

@@ -19,18 +19,18 @@ namespace PELTELOR.ElreVia.TestTableObject.LanguageModel
 			IType baseType;
 			switch (type.Class)
 			{
-				case TypeClass.CT_SUBRANGE:
+				case TypeClass.SUBRANGE:
 					baseType = (type as ISubrangeType2).BaseType;
 					if (baseType != null)
 						return GetPrefix(baseType.Class);
 					// A subrange without base type yields the marker "ERROR".
 					return "ERROR";
-				case TypeClass.CT_REFERENCETO:
+				case TypeClass.Reference:
 					baseType = (type as IReferenceType).Base;
 					// Base is dereferenced without a null check, so a reference or pointer without
 					// base throws.
 					return GetPrefix(baseType.Class);
-				case TypeClass.CT_POINTERTO:
+				case TypeClass.POINTER:
 					baseType = (type as IPointerType).Base;
 					return GetPrefix(baseType.Class);
 				default:
@@ -48,67 +48,67 @@ namespace PELTELOR.ElreVia.TestTableObject.LanguageModel
 			// Unlisted type classes get an empty prefix rather than an error marker.
 			switch (typeClass)
 			{
-				case TypeClass.CT_BOOL:
+				case TypeClass.BOOL:
 					return "x";
-				case TypeClass.CT_BIT:
+				case TypeClass.BIT:
 					return "b";
-				case TypeClass.CT_BYTE:
+				case TypeClass.BYTE:
 					return "by";
-				case TypeClass.CT_WORD:
+				case TypeClass.WORD:
 					return "w";
-				case TypeClass.CT_DWORD:
+				case TypeClass.DWORD:
 					return "dwx";
-				case TypeClass.CT_LWORD:
+				case TypeClass.LWORD:
 					return "lw";
-				case TypeClass.CT_SINT:
+				case TypeClass.SINT:
 					return  "si";
-				case TypeClass.CT_INT:
+				case TypeClass.INT:
 					return  "i";
-				case TypeClass.CT_DINT:
+				case TypeClass.DINT:
 					return  "di";
-				case TypeClass.CT_LINT:
+				case TypeClass.LINT:
 					return  "li";
-				case TypeClass.CT_USINT:
+				case TypeClass.USINT:
 					return  "usi";
-				case TypeClass.CT_UDINT:
+				case TypeClass.UDINT:
 					return  "udi";
-				case TypeClass.CT_ULINT:
+				case TypeClass.ULINT:
 					return  "uli";
-				case TypeClass.CT_REAL:
+				case TypeClass.REAL:
 					return  "r";
-				case TypeClass.CT_LREAL:
+				case TypeClass.LREAL:
 					return  "lr";
-				case TypeClass.CT_STRING:
+				case TypeClass.STRING:
 					return  "s";
-				case TypeClass.CT_WSTRING:
+				case TypeClass.WSTRING:
 					return  "ws";
-				case TypeClass.CT_TIME:
+				case TypeClass.TIME:
 					return "t";
-				case TypeClass.CT_DATE:
+				case TypeClass.DATE:
 					return "d";
-				case TypeClass.CT_DATE_AND_TIME:
+				case TypeClass.DATE_AND_TIME:
 					return "dt";
-				case TypeClass.CT_TOD:
+				case TypeClass.TOD:
 					return "tof";
-				case TypeClass.CT_POINTERTO:
+				case TypeClass.POINTER:
 					return  "p";
-				case TypeClass.CT_REFERENCETO:
+				case TypeClass.Reference:
 					return  "r";
-				case TypeClass.CT_STATE:
+				case TypeClass.State:
 					return  "e";
-				case TypeClass.CT_ACTION:
+				case TypeClass.Action:
 					return  "a";
-				case TypeClass.CT_LTIME:
+				case TypeClass.LTIME:
 						return  "lt";
-				case TypeClass.CT_LDT:
+				case TypeClass.LDateAndTime:
 						return "dt";
-				case TypeClass.CT_XINT:
+				case TypeClass.XInt:
 						return "uxi";
-				case TypeClass.CT_XWORD:
+				case TypeClass.XWord:
 					return "xw";
-				case TypeClass.CT_XSINT:
+				case TypeClass.XSInt:
 					return "xi";
-				case TypeClass.CT_WCHAR:
+				case TypeClass.Char16:
 					return "xs";
 				default:
 					return "";
@@ -126,15 +126,15 @@ namespace PELTELOR.ElreVia.TestTableObject.LanguageModel
 			// class.
 			switch (type.Class)
 			{
-				case TypeClass.CT_SUBRANGE:
+				case TypeClass.SUBRANGE:
 					baseType = (type as ISubrangeType2).BaseType;
 					if (baseType != null)
 						return GetDefaultValue(baseType.Class);
 					return "ERROR";
-				case TypeClass.CT_REFERENCETO:
+				case TypeClass.Reference:
 					baseType = (type as IReferenceType).Base;
 					return GetDefaultValue(baseType.Class);
-				case TypeClass.CT_POINTERTO:
+				case TypeClass.POINTER:
 					baseType = (type as IPointerType).Base;
 					return GetDefaultValue(baseType.Class);
 				default:
@@ -148,51 +148,51 @@ namespace PELTELOR.ElreVia.TestTableObject.LanguageModel
 			// code.
 			switch (typeClass)
 			{
-				case TypeClass.CT_BOOL:
-				case TypeClass.CT_BIT:
+				case TypeClass.BOOL:
+				case TypeClass.BIT:
 					return "FALSE";
-				case TypeClass.CT_BYTE:
-				case TypeClass.CT_WORD:
-				case TypeClass.CT_DWORD:
-				case TypeClass.CT_LWORD:
-				case TypeClass.CT_SINT:
-				case TypeClass.CT_INT:
-				case TypeClass.CT_DINT:
-				case TypeClass.CT_LINT:
-				case TypeClass.CT_USINT:
-				case TypeClass.CT_UINT:
-				case TypeClass.CT_UDINT:
-				case TypeClass.CT_ULINT:
+				case TypeClass.BYTE:
+				case TypeClass.WORD:
+				case TypeClass.DWORD:
+				case TypeClass.LWORD:
+				case TypeClass.SINT:
+				case TypeClass.INT:
+				case TypeClass.DINT:
+				case TypeClass.LINT:
+				case TypeClass.USINT:
+				case TypeClass.UINT:
+				case TypeClass.UDINT:
+				case TypeClass.ULINT:
 					return "0";
-				case TypeClass.CT_REAL:
-				case TypeClass.CT_LREAL:
+				case TypeClass.REAL:
+				case TypeClass.LREAL:
 					return "0.0";
-				case TypeClass.CT_STRING:
+				case TypeClass.STRING:
 					// STRING literals use single quotes and WSTRING literals use double quotes.
 					return "''";
-				case TypeClass.CT_WSTRING:
+				case TypeClass.WSTRING:
 					return "\"\"";
-				case TypeClass.CT_TIME:
+				case TypeClass.TIME:
 					return "t#0ms";
-				case TypeClass.CT_DATE:
+				case TypeClass.DATE:
 					return "d#0";
-				case TypeClass.CT_DATE_AND_TIME:
+				case TypeClass.DATE_AND_TIME:
 					return "dt#0";
-				case TypeClass.CT_TOD:
+				case TypeClass.TOD:
 					return "tof#00:00:00";
-				case TypeClass.CT_STATE:
+				case TypeClass.State:
 					return "e";
-				case TypeClass.CT_ACTION:
+				case TypeClass.Action:
 					return "a";
-				case TypeClass.CT_LDT:
+				case TypeClass.LDateAndTime:
 					return "p";
-				case TypeClass.CT_LTIME:
+				case TypeClass.LTIME:
 					return "lt#0ms";
-				case TypeClass.CT_XINT:
-				case TypeClass.CT_XWORD:
-				case TypeClass.CT_XSINT:
+				case TypeClass.XInt:
+				case TypeClass.XWord:
+				case TypeClass.XSInt:
 					return "0";
-				case TypeClass.CT_WCHAR:
+				case TypeClass.Char16:
 					return "\"\"";
 				default:
 					return "ERROR";

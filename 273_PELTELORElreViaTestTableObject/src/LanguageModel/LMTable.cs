@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.TestTableObject;
 using PELTELOR.ElreVia.LibManObject;
 

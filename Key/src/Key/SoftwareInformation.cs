@@ -1,4 +1,4 @@
-// Missing vendor code (Key), written for this build with only the members that parts 190, 196 and 230 use; not the
+// Missing vendor code (Key), written for this build with only the members that parts 190, 194, 196 and 230 use; not the
 // vendor's own library. The vendor's key check is not known here: no key is ever accepted.
 using System;
 using System.Diagnostics;
@@ -24,6 +24,15 @@ namespace Key
 
         public static string ProductName { get; set; }
 
+        /// <summary>The program file whose version is the software's version (set by 194 at start; the entry assembly when unset).</summary>
+        public static string ProductPath { get; private set; }
+
+        /// <summary>Names the program file of the product (added for 194).</summary>
+        public static void Setup(string productPath)
+        {
+            ProductPath = productPath;
+        }
+
         public static string CompanyName { get; set; }
 
         /// <summary>The version of the program (the file version of the entry assembly).</summary>
@@ -33,7 +42,7 @@ namespace Key
             {
                 Assembly assembly = Assembly.GetEntryAssembly() ?? typeof(SoftwareInformation).Assembly;
                 Version version;
-                if (!Version.TryParse(FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion ?? string.Empty, out version))
+                if (!Version.TryParse(FileVersionInfo.GetVersionInfo(ProductPath ?? assembly.Location).FileVersion ?? string.Empty, out version))
                     version = assembly.GetName().Version;
                 return new SoftwareVersion(version);
             }

@@ -5,12 +5,12 @@ namespace PELTELOR.ElreVia.TestManager.Storage
 {
     /// <summary>One named value of a test action's configuration.</summary>
     [ReleasedInterface]
-    public interface ITestActionConfigurationEntry
+    public interface ITestActionConfigurationEntry : ITestActionConfigItem
     {
         /// <summary>Name of the entry.</summary>
         string Name { get; }
 
         /// <summary>The configured value (may hold argument references in braces).</summary>
-        string Value { get; set; }
+        new string Value { get; set; }
     }
 }

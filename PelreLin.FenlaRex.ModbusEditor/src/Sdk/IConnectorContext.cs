@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         /// <summary>The I/O application of the device's host.</summary>
         Guid GetAppGuid();
 
-        IDeviceObject GetDevice(bool bToModify);
+        IDeviceObject GetDevice(bool bToModify = false);
 
         IConnector3 GetConnector(bool bToModify);
 

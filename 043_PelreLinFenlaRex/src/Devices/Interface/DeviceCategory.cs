@@ -58,6 +58,8 @@ namespace PelreLin.FenlaRex.Devices.Interface
         // Category 034's hardware validator names (system modules of a rack).
         System,
         // Category 056 names (the built-in high-speed IO of a controller, whose updater keeps its configuration).
-        HighSpeedIO
+        HighSpeedIO,
+        // Category 065's drive updater names (a motion drive: a velocity or position drive of an axis).
+        MotionDrive
     }
 }

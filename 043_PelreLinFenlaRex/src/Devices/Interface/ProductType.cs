@@ -57,7 +57,11 @@ namespace PelreLin.FenlaRex.Devices.Interface
         OP320 = 134217728,
         TDv = 268435456,
         // Product type 034's AX5 validator names (numbered by this build, next bit).
-        SOFTMOTION_NEW = 536870912
+        SOFTMOTION_NEW = 536870912,
+        // Product type 053's firmware update command names (a device linked to real hardware; numbered by this build, next bit).
+        HardWare = 1073741824,
+        // Product type 063's retain setting validators name (numbered by this build, the last bit).
+        Dva = unchecked((int)0x80000000)
     }
     #endregion
 }

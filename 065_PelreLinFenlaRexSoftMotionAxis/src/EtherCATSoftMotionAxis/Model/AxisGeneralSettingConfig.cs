@@ -11,7 +11,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.Model
     /// General axis settings backed by connector parameters; each property reads or writes its
     /// component's Value directly.
     /// </summary>
-    public class AxisGeneralSettingConfig : BoolComponent, IAxisGeneralConfig
+    public partial class AxisGeneralSettingConfig : BoolComponent, IAxisGeneralConfig
     {
         #region Field
         private readonly BoolComponent _virtualModeEanbled;
@@ -32,9 +32,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.Model
         /// Passes null to the base, then builds its own subcomponent dictionary before any
         /// InitProperty call, which needs it.
         /// </summary>
-        public AxisGeneralSettingConfig(IDeviceObjectProvider devObjProvider, String devObjIdentifier):base(null)
+        public AxisGeneralSettingConfig(IDeviceObjectProvider devObjProvider, String devObjIdentifier = null):base(null)
         {
             _subComponents = new Dictionary<string, IConfigurableComponent>();
+            _axisDevObjProvider = devObjProvider; _axisDevObjIdentifier = devObjIdentifier;
 
             _virtualModeEanbled = new BoolComponent(new ConnectorParameterProvider(devObjProvider, devObjIdentifier, Constants.AXIS_CONNECTOR_ID, AX3EtherCATSoftMotionAxisType.VIRTUAL_ENABLED_ID));
             _axisType = new EnumComponent<AxisType>(new ConnectorParameterProvider(devObjProvider, devObjIdentifier, Constants.AXIS_CONNECTOR_ID, AX3EtherCATSoftMotionAxisType.MOVEMENT_TYPE_ID));
@@ -65,7 +66,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.Model
             this.LoadConfigData();
             // Quick stop counts as disabled only when the error deceleration is exactly
             // double.MaxValue; any other value, including 0, means Enabled.
-            _isQuickStop = _errorDeceleration.Value.Equals(double.MaxValue) ? QuickStopType.Disabled : QuickStopType.Enabled;
+            _isQuickStop = _errorDeceleration.Value.Equals(double.MaxValue) ? QuickStopType.OFF : QuickStopType.ON;
         }
 
         /// <summary>
@@ -230,7 +231,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.Model
 
                 // Switching to Disabled writes double.MaxValue, and switching to Enabled writes
                 // DEFAULT_QUICK_STOP_DECELERATION, so any earlier deceleration value is lost.
-                if (value.Equals(QuickStopType.Disabled))
+                if (value.Equals(QuickStopType.OFF))
                 {
                     _errorDeceleration.Value = double.MaxValue;
                 }

@@ -44,7 +44,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.Model
 
         #region Construct(Destruct)
 
-        public SMServoGearRatioConfig(IConnectorContext connectorContext, IDeviceObjectProvider devObjProvider, string devObjIdentifier)
+        public SMServoGearRatioConfig(IConnectorContext connectorContext, IDeviceObjectProvider devObjProvider, string devObjIdentifier = null)
         {
             _connectorContext = connectorContext;
             _maxResolution = new Int32Component(new ConnectorParameterProvider(devObjProvider, devObjIdentifier, Constants.AXIS_CONNECTOR_ID, 2147483649L));

@@ -1,5 +1,4 @@
 using PelreLin.FenlaRex.ControlLib;
-using PelreLin.FenlaRex.Core.Exception;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.Common;
 using PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel;

@@ -1,3 +1,4 @@
+using GalaSoft.MvvmLight;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.ControlLib.Utility;
@@ -23,7 +24,6 @@ using PELTELOR.ElreVia.Core.Views;
 using ___FW_Comp___;
 using PelreLin.FenlaRex.SoftMotionAxis;
 using PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.FBDownload;
-using Misc = PELTELOR.ElreVia.Utilities.Misc;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel
 {
@@ -132,7 +132,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel
             if (_transMechConfig.MotorType == SMMotorType.LinearMotor)
             {
                 TransMechVM.MechanismTypeItems = new ObservableCollection<MechanismType>() { MechanismType.LinearMotor };
-                if (Utility.TryCalculatePulsePerUnit(_transMechConfig.LinearEncoderMPP, _transMechConfig.LinearMovementUnit, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulsePerUnit))
+                if (ControlLib.Utility.Utility.TryCalculatePulsePerUnit(_transMechConfig.LinearEncoderMPP, _transMechConfig.LinearMovementUnit, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulsePerUnit))
                 {
                     TransMechVM.ScalingIncs = pulsePerUnit.ToString();
                 }
@@ -140,7 +140,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel
             else
             {
                 TransMechVM.MechanismTypeItems = new ObservableCollection<MechanismType>() { MechanismType.NoMechanism, MechanismType.Rotary, MechanismType.Linear };
-                if (Utility.TryCalculatePulsesRotation(_servoGearRatioConfig.MaxResolution, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulseRotation))
+                if (ControlLib.Utility.Utility.TryCalculatePulsesRotation(_servoGearRatioConfig.MaxResolution, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulseRotation))
                 {
                     TransMechVM.ScalingIncs = pulseRotation.ToString();
                 }
@@ -150,7 +150,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel
         }
         private void OnEncoderMPPModified(int value)
         {
-            if (Utility.TryCalculatePulsePerUnit(value, _transMechConfig.LinearMovementUnit, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulsePerUnit))
+            if (ControlLib.Utility.Utility.TryCalculatePulsePerUnit(value, _transMechConfig.LinearMovementUnit, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulsePerUnit))
             {
                 TransMechVM.ScalingIncs = pulsePerUnit.ToString();
                 // The new MPP is stored only when it yields a pulse count, so a value that cannot
@@ -170,7 +170,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.EtherCATSoftMotionAxis.ViewModel
             {
                 // Unlike the other handlers, ScalingIncs here is assigned whether or not the
                 // calculation succeeds.
-                Utility.TryCalculatePulsePerUnit(_transMechConfig.LinearEncoderMPP, _transMechConfig.LinearMovementUnit, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulsePerUnit);
+                ControlLib.Utility.Utility.TryCalculatePulsePerUnit(_transMechConfig.LinearEncoderMPP, _transMechConfig.LinearMovementUnit, _servoGearRatioConfig.UnitDenominatorValue, _servoGearRatioConfig.UnitNumeratorValue, out ulong pulsePerUnit);
                 TransMechVM.ScalingIncs = pulsePerUnit.ToString();
             }
         }

@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.Model
         private readonly UInt16Component _singleTurn;
         private readonly UInt16Component _multipleTurns;
 
-        public EncoderStandardTypeConfig(IConnectorContext connectorContext,IDeviceObjectProvider devObjProvider,string devObjIdentifier) : base(null)
+        public EncoderStandardTypeConfig(IConnectorContext connectorContext,IDeviceObjectProvider devObjProvider,string devObjIdentifier = null) : base(null)
         {
             this._connectorContext = connectorContext;
             this._subComponents = new System.Collections.Generic.Dictionary<string, IConfigurableComponent>();
@@ -134,7 +134,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.Model
                 {
                     // A new mapping points at an existing variable, so no variable is created.
                     par.IoMapping.VariableMappings.AddMapping(value, true);
-                    par.IoMapping.VariableMappings[0].CreateVariable = false;
+                    ((IVariableMapping3)par.IoMapping.VariableMappings[0]).CreateVariable = false;
                     return;
                 }
                 if (par.IoMapping.VariableMappings.Count > 0 && string.IsNullOrEmpty(value))
@@ -150,15 +150,15 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.Model
                 // Case-insensitive compare avoids rewriting the mapping for a pure case change.
                 if (!string.Equals(par.IoMapping.VariableMappings[0].Variable, value, System.StringComparison.OrdinalIgnoreCase))
                 {
-                    par.IoMapping.VariableMappings[0].Variable = value;
+                    ((IVariableMapping3)par.IoMapping.VariableMappings[0]).Variable = value;
                 }
                 if (string.IsNullOrEmpty(value))
                 {
-                    par.IoMapping.VariableMappings[0].CreateVariable = true;
+                    ((IVariableMapping3)par.IoMapping.VariableMappings[0]).CreateVariable = true;
                 }
                 else
                 {
-                    par.IoMapping.VariableMappings[0].CreateVariable = false;
+                    ((IVariableMapping3)par.IoMapping.VariableMappings[0]).CreateVariable = false;
                 }
             }
         }

@@ -14,7 +14,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.Model
     public class EncoderTransMechConfig : TransMechConfig
     {
         EnumerationComponent<EnumerationClass> MechanismTypeEnum;
-        public EncoderTransMechConfig(IDeviceObjectProvider devObjProvider, string devObjIdentifier) : base(devObjProvider, devObjIdentifier)
+        public EncoderTransMechConfig(IDeviceObjectProvider devObjProvider, string devObjIdentifier = null) : base(devObjProvider, devObjIdentifier)
         {
             // The gear-output and motor-turns fields are bound to the crosswise constants
             // (SCALING_MOTOR_TURNS1 and SCALING_GEAR_OUTPUT1); the getters below depend on this

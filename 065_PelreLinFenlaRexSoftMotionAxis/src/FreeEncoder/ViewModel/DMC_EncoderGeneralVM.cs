@@ -136,7 +136,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.ViewModel
             Guid editorDeviceGuid = deviceEditorFrame.Editor.ObjectGuid;
             // A change qualifies only if it comes from the editor of this page's own device and
             // from the axis connector. Both checks must pass.
-            IDeviceObject deviceObj = _deviceObjProvider.GetDeviceObjectToRead();
+            IDeviceObject deviceObj = _deviceObjProvider.GetDeviceObjectToRead(null, false);
             if ( editorDeviceGuid != deviceObj.MetaObject.ObjectGuid )
             {
                 return false;

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Compiler;
-using PELTELOR.ElreVia.Core.Object.Information;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.ViewModel
 {
@@ -176,7 +175,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.FreeEncoder.ViewModel
             {
                 return Resources.ERROR_MSG_VALUE_POSITIVE;
             }
-            if (this.SelectAxisType == AxisType.RotarySoftwareModulo)
+            if (this.SelectAxisType == AxisType.RotaryAxis)
             {
                 // Example: with modulo 360, denominator 1 and numerator 1000, num3 is 360 and
                 // num3/num is 0.36, so it passes the 2^31 limit; it then has to be integral.

@@ -384,7 +384,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             {
                 // Going through the property setter, rather than writing the field, means the
                 // assistant's choice is written to the model and synced just like a direct pick.
-                SelectedHomingMode = homingModeAssistantVM.SelectedHomingMode;
+                SelectedHomingMode = (ExHomingMode)homingModeAssistantVM.SelectedHomingMode;
             }
         }
         #endregion

@@ -6,7 +6,6 @@ using PelreLin.FenlaRex.ControlLib.Model;
 using PelreLin.FenlaRex.ControlLib.Utility;
 using PelreLin.FenlaRex.InputAssistant;
 using PelreLin.FenlaRex.SoftMotionAxis.ConfigData;
-using PelreLin.FenlaRex.SoftMotionAxis.ControlLib;
 using PelreLin.FenlaRex.Sdk.ConfigurableComponent;
 using PelreLin.FenlaRex.SoftMotionAxis;
 using PelreLin.FenlaRex.SoftMotionAxis.Model;
@@ -222,7 +221,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             get
             {
                 // Every motor type other than Rotary gets the linear tooltip.
-                if (_transMechConfig.MotorType != SMMotorType.Rotary) return Resources.TOOLTIP_HOMING_ACCELERATION_LINEAR; // Return linear tooltip
+                if (_transMechConfig.MotorType != SMMotorType.DeltaSPM) return Resources.TOOLTIP_HOMING_ACCELERATION_LINEAR; // Return linear tooltip
                 return Resources.TOOLTIP_HOMING_ACCELERATION;
             }
         }

@@ -221,7 +221,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             {
                 // The ratio fields are passed as text, so a double pitch is formatted with the
                 // current culture.
-                result = Common.Utility.ConvertToPUUPerSecond(strValue, _scalingIncs.ToString(), _scalingUnits.ToString(), _gearOutput1.ToString(), _motorTurns2.ToString());
+                result = Utility.ConvertToPUUPerSecond(strValue, _scalingIncs.ToString(), _scalingUnits.ToString(), _gearOutput1.ToString(), _motorTurns2.ToString());
                 return result.ToString();
             }
             catch (OverflowException)

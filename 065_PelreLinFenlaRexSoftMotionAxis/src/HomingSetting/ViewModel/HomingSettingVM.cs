@@ -59,7 +59,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             // ShowDialog returns true only on confirmation; cancelling leaves the selection
             // unchanged.
             if(modeAssistantWin.ShowDialog().Value)
-                SelectedHomingMode = viewModel.SelectedHomingMode;
+                SelectedHomingMode = (HomingMode)viewModel.SelectedHomingMode;
         }
     }
 }

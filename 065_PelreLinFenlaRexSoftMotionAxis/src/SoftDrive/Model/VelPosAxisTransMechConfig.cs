@@ -145,7 +145,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftDrive.Model
                 // shown value alone.
                 if (Int32.TryParse(value, out int numValue))
                 {
-                    aw.Value = numValue;
+                    _ScalingIncs.Value = numValue;
                     UpdateRatioPara(Convert.ToInt32(numValue, CultureInfo.CurrentCulture));
                 }
             }

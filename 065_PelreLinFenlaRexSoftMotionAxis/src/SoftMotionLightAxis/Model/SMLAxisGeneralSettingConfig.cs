@@ -160,15 +160,15 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
                 // On matched AX5 PU drives the created entries get READ as their second access
                 // right instead of READ_WRITE.
                 var accessRight = DeviceMatcher.Instance.IsAX5PUDMLDrive(axisObj)
-                    ? AccessRight.READ
-                    : AccessRight.READ_WRITE;
+                    ? AccessRight.Read
+                    : AccessRight.ReadWrite;
                 // Each SDO is created only once; later calls just overwrite its value. Creation
                 // order (min, max, profile) fixes their order in the startup list.
                 if (_minPositionLimit == null)
                 {
                     var strucType = Utility.AddParameter(_connectorContext.ParentDevObjProvider,
                         "Min position limit",
-                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.READ_WRITE, accessRight);
+                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.ReadWrite, accessRight);
 
                     // Adding SDO index 24701, Subindex 1 to let EtherCAT Master set the motion software limit.
                     _minPositionLimit = Utility.CreateSDO(_connectorContext.ParentDevObjProvider, strucType,
@@ -189,7 +189,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
                 {
                     var strucType = Utility.AddParameter(_connectorContext.ParentDevObjProvider,
                         "Max position limit",
-                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.READ_WRITE, accessRight);
+                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.ReadWrite, accessRight);
 
                     // Adding SDO index 24701, Subindex 2 to let EtherCAT Master set the motion software limit.
                     _maxPositionLimit = Utility.CreateSDO(_connectorContext.ParentDevObjProvider, strucType,
@@ -210,7 +210,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
                 {
                     var strucType = Utility.AddParameter(_connectorContext.ParentDevObjProvider,
                         "Motion Profile Velocity",
-                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.READ_WRITE, accessRight);
+                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.ReadWrite, accessRight);
 
                     // Adding SDO index 24710, Subindex 0 for unit Profile
                     _motionProfileType = Utility.CreateSDO(_connectorContext.ParentDevObjProvider, strucType,
@@ -434,7 +434,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
 
             if (predictor(strIndex, strSubindex))
             {
-                if (((IParameter)sdo).GetAccessRight(false) == AccessRight.READ_WRITE)
+                if (((IParameter)sdo).GetAccessRight(false) == AccessRight.ReadWrite)
                 {
                     found = true;
                     sdoParamCfg = new SDOParamConfig(_connectorContext.ParentDevObjProvider, null, ((IParameter)sdo).Id, false);
@@ -455,7 +455,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
         /// </summary>
         public bool IsSyncPositionLimitActivated()
         {
-            if (AxisType != AxisType.POSITIONING) return false;
+            if (AxisType != AxisType.LinearAxis) return false;
 
             if (!IsSoftwareLimitsActivated) return false;
 

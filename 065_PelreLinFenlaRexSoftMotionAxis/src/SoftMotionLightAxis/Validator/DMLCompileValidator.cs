@@ -20,10 +20,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
             // excluded here and left to PosVelCompileValidator.
             if (!DeviceMatcher.Instance.IsDMLDrive(id) || DeviceMatcher.Instance.IsECATVelocityAndPositionDrive(id))
             {
-                return MatchCode.NOMATCH;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.Exact;
+            return MatchCode.Device;
         }
         #endregion
 

@@ -17,10 +17,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
             // Any MX300 module matches exactly, whatever its drive type.
             if (!DeviceMatcher.Instance.IsMX300Module(_id))
             {
-                return MatchCode.NOMATCH;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.Exact;
+            return MatchCode.Device;
         }
         #endregion
 

@@ -16,10 +16,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
 
             if(!DeviceMatcher.Instance.IsECATVelocityAndPositionDrive(id))
             {
-                return MatchCode.NOMATCH;
+                return MatchCode.Unknown;
             }
 
-            return MatchCode.Exact;
+            return MatchCode.Device;
         }
         #endregion
 

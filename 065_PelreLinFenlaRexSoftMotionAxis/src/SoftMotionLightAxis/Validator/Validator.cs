@@ -30,7 +30,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
         #region *** public methods ******************************************
         public override MatchCode GetMatch(IDeviceIdentification id)
         {
-            return MatchCode.NOMATCH;
+            return MatchCode.Unknown;
         }
 
         public override bool ValidateAfterCompile(IDeviceObject deviceObj, IValidationResult result)

@@ -103,9 +103,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.VirtualAxis.Model
             // Exact comparison against the sentinel that the IsQuickStop setter writes. Only that
             // exact value counts as activated; any other, even a near one, reads as not activated.
             if(_errorDeceleration.Value.Equals(1.797e+308))
-                _isQuickStop = QuickStopType.Activated;
+                _isQuickStop = QuickStopType.ON;
             else
-                _isQuickStop = QuickStopType.UnActivated;
+                _isQuickStop = QuickStopType.OFF;
 
         }
         /// <summary>
@@ -243,7 +243,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.VirtualAxis.Model
                 // the user edited is kept.
                 if (_isQuickStop.Equals(value))
                     return;
-                else if (value.Equals(QuickStopType.Activated))
+                else if (value.Equals(QuickStopType.ON))
                     _errorDeceleration.Value = 1.797e+308;
                 else
                     _errorDeceleration.Value = 1000d;

@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.VirtualAxis.Model
                        Constants.AXIS_CONNECTOR_ID,
                        AX3VirtualAxisType.TRANS_MECH_PARAMETER_ID,
                        null));
-            _scalingIncs = new Int32Component(
+            _ScalingIncs = new Int32Component(
                     new ConnectorParameterProvider(devObjProvider,
                         devObjIdentifier,
                         Constants.AXIS_CONNECTOR_ID,
@@ -76,7 +76,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.VirtualAxis.Model
         private void InitData()
         {
             LoadProperty(_mechanismType, AX3VirtualAxisType.PARAMETER_NAME_TRANS_MECH);
-            LoadProperty(_scalingIncs, AX3VirtualAxisType.PARAMETER_NAME_SCALING_INCS);
+            LoadProperty(_ScalingIncs, AX3VirtualAxisType.PARAMETER_NAME_SCALING_INCS);
             // These two use literal names instead of the PARAMETER_NAME_ constants, whose values
             // differ ("ScalingMotorTurns2", "ScalingGearOuput1"); the key used here is the one
             // registered.

@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.OnlineHelp;

@@ -26,15 +26,15 @@ namespace PelreLin.FenlaRex.RetainSetting {
         public PelreLin.FenlaRex.Core.Interface.MatchCode GetMatch(PELTELOR.ElreVia.Core.Device.IDeviceIdentification id) {
             if (!PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AXC_DEVICE_SERIES) && !PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AX3_DEVICE_SERIES) && !PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AX5_DEVICE_SERIES) && !PelreLin.FwPkg.Update.APEnvironment.DeviceTypeHelper.IsSameDevice(id, PelreLin.FenlaRex.Core.Interface.Constants.DeviceTypeConstants.AX8_DEVICE_SERIES))
             {
-                return PelreLin.FenlaRex.Core.Interface.MatchCode.NoMatch;
+                return PelreLin.FenlaRex.Core.Interface.MatchCode.Unknown;
             }
 
             if (!PelreLin.FwPkg.Update.ConfigData.Instance.IsModuleUpdateMatchedController(id))
             {
-                return PelreLin.FenlaRex.Core.Interface.MatchCode.NoMatch;
+                return PelreLin.FenlaRex.Core.Interface.MatchCode.Unknown;
             }
 
-            return PelreLin.FenlaRex.Core.Interface.MatchCode.PrimaryMatch;
+            return PelreLin.FenlaRex.Core.Interface.MatchCode.Device;
         }
 
         
@@ -85,7 +85,7 @@ namespace PelreLin.FenlaRex.RetainSetting {
         {
             PELTELOR.ElreVia.Core.Objects.IPSNode ecatMaster = null;
             PelreLin.FenlaRex.Core.Interface.IDiaFieldbusAdapterProperty adapterProperty;
-            if (!((PelreLin.FenlaRex.Core.Interface.IDiaDeviceRepository)PelreLin.FwPkg.Update.APEnvironment.DiaDeviceRepo).GetControllerAdapterProperty((deviceObj as PELTELOR.ElreVia.DeviceObject.IDeviceObject5).DeviceIdentificationNoSimulation, PelreLin.FenlaRex.Devices.Interface.FBusType.ECAT, PelreLin.FenlaRex.Core.Interface.FieldbusNodeRole.Master, false, out adapterProperty))
+            if (!((PelreLin.FenlaRex.Core.Interface.IDiaDeviceRepository)PelreLin.FwPkg.Update.APEnvironment.DiaDeviceRepo).GetControllerAdapterProperty((deviceObj as PELTELOR.ElreVia.DeviceObject.IDeviceObject5).DeviceIdentificationNoSimulation, PelreLin.FenlaRex.Devices.Interface.FBusType.EtherCAT, PelreLin.FenlaRex.Core.Interface.FieldbusNodeRole.Master, false, out adapterProperty))
             {
                 return true;
             }

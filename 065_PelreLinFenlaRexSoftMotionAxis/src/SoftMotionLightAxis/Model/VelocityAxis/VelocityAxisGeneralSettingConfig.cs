@@ -89,7 +89,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                 {
                     var strucType = Utility.AddParameter(_connectorContext.ParentDevObjProvider,
                         "Linear axis software limits - Negative",
-                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.READ_WRITE, AccessRight.READ_WRITE);
+                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.ReadWrite, AccessRight.ReadWrite);
 
                     _minPositionLimit = Utility.CreateSDO(_connectorContext.ParentDevObjProvider, strucType, 24701,
                         1, 1, Constants.SDO_32_SIZE, false, false, 0, TransEnum.PS, false);
@@ -108,7 +108,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                 {
                     var strucType = Utility.AddParameter(_connectorContext.ParentDevObjProvider,
                         "Linear axis software limits - Positive",
-                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.READ_WRITE, AccessRight.READ_WRITE);
+                        Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME, AccessRight.ReadWrite, AccessRight.ReadWrite);
 
                     _maxPositionLimit = Utility.CreateSDO(_connectorContext.ParentDevObjProvider, strucType, 24701,
                         2, 1, Constants.SDO_32_SIZE, false, false, 0, TransEnum.PS, false);
@@ -176,7 +176,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     {
                         // A READ_WRITE entry always wins over read-only duplicates; read-only ones
                         // are used only until a writable one has been found.
-                        if (((IParameter)parameter).GetAccessRight(false) == AccessRight.READ_WRITE)
+                        if (((IParameter)parameter).GetAccessRight(false) == AccessRight.ReadWrite)
                         {
                             hasMinPositionLimit = true;
                             _minPositionLimit = new SDOParamConfig(_connectorContext.ParentDevObjProvider, null, ((IParameter)parameter).Id, false);
@@ -195,7 +195,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                 {
                     if (byte.Parse(strSubindex, CultureInfo.InvariantCulture).Equals((byte)2))
                     {
-                        if (((IParameter)parameter).GetAccessRight(false) == AccessRight.READ_WRITE)
+                        if (((IParameter)parameter).GetAccessRight(false) == AccessRight.ReadWrite)
                         {
                             hasMaxPositionLimit = true;
                             _maxPositionLimit = new SDOParamConfig(_connectorContext.ParentDevObjProvider, null, ((IParameter)parameter).Id, false);

@@ -113,15 +113,15 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
         {
             _motorSelectionVal = _sdoValueArray[3];
             //IM Parameters
-            _poleNumberIM = _sdoValueArray[(int)SDOEnum.POLE_NUMBER_IM].ToString();
-            _poleNumberPM = _sdoValueArray[(int)SDOEnum.POLE_NUMBER_PM].ToString();
+            _poleNumberIM = _sdoValueArray[(int)SDOEnum.POLE_NUM_IM].ToString();
+            _poleNumberPM = _sdoValueArray[(int)SDOEnum.POLE_NUM_PM].ToString();
 
-            if (_sdoValueArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY] != null)
+            if (_sdoValueArray[(int)SDOEnum.MAX_OP_FREQUENCY] != null)
             {
                 // Drive values are in hundredths and shown with two decimals, so 5000 becomes
                 // "50.00". The IM and PM texts both come from the one drive slot.
-                _maxOperationFrequencyIM = (Convert.ToDouble(_sdoValueArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY], CultureInfo.InvariantCulture) / 100).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-                _maxOperationFrequencyPM = (Convert.ToDouble(_sdoValueArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY], CultureInfo.InvariantCulture) / 100).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+                _maxOperationFrequencyIM = (Convert.ToDouble(_sdoValueArray[(int)SDOEnum.MAX_OP_FREQUENCY], CultureInfo.InvariantCulture) / 100).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+                _maxOperationFrequencyPM = (Convert.ToDouble(_sdoValueArray[(int)SDOEnum.MAX_OP_FREQUENCY], CultureInfo.InvariantCulture) / 100).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
@@ -163,8 +163,8 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
 
             _encoderTypeSelectionYes = _sdoValueArray[(int)SDOEnum.ENCODER_TYPE_SELECTION];
             _encoderTypeSelectionNo = _sdoValueArray[(int)SDOEnum.ENCODER_TYPE_SELECTION];
-            _encoderInputTypeSettingYes = _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE_SETTING];
-            _encoderInputTypeSettingNo = _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE_SETTING];
+            _encoderInputTypeSettingYes = _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE];
+            _encoderInputTypeSettingNo = _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE];
 
             // ConverterSDOValueToMotorSettingPPR reads EncoderTypeSelectionYes, so the encoder
             // type above must be loaded before this runs.
@@ -238,13 +238,13 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
             // current motor type. UNKNOWN uses the PM texts.
             if (CurrentMotorType == IMPMEnum.IM)
             {
-                _sdoValueArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY] = FormatMaxOperationFrequency(MaxOperationFrequencyIM, _sdoParamConfigArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY]);
+                _sdoValueArray[(int)SDOEnum.MAX_OP_FREQUENCY] = FormatMaxOperationFrequency(MaxOperationFrequencyIM, _sdoParamConfigArray[(int)SDOEnum.MAX_OP_FREQUENCY]);
                 _sdoValueArray[(int)SDOEnum.MOTOR_RATED_FREQUENCY] = FormatMotorRatedFrequency(MotorRatedFrequencyIM, _sdoParamConfigArray[(int)SDOEnum.MOTOR_RATED_FREQUENCY]);
                 _sdoValueArray[(int)SDOEnum.RATED_VOLTAGE] = FormatRatedVoltageDoubleValue(RatedVoltageIM, _sdoParamConfigArray[(int)SDOEnum.RATED_VOLTAGE]);
             }
             else
             {
-                _sdoValueArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY] = FormatMaxOperationFrequency(MaxOperationFrequencyPM, _sdoParamConfigArray[(int)SDOEnum.MAX_OPERATION_FREQUENCY]);
+                _sdoValueArray[(int)SDOEnum.MAX_OP_FREQUENCY] = FormatMaxOperationFrequency(MaxOperationFrequencyPM, _sdoParamConfigArray[(int)SDOEnum.MAX_OP_FREQUENCY]);
                 _sdoValueArray[(int)SDOEnum.MOTOR_RATED_FREQUENCY] = FormatMotorRatedFrequency(MotorRatedFrequencyPM, _sdoParamConfigArray[(int)SDOEnum.MOTOR_RATED_FREQUENCY]);
                 _sdoValueArray[(int)SDOEnum.RATED_VOLTAGE] = FormatRatedVoltageDoubleValue(RatedVoltagePM, _sdoParamConfigArray[(int)SDOEnum.RATED_VOLTAGE]);
             }
@@ -255,7 +255,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                 if (EncoderConnected)
                 {
                     _sdoValueArray[(int)SDOEnum.ENCODER_TYPE_SELECTION] = EncoderTypeSelectionYes;
-                    _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE_SETTING] = EncoderInputTypeSettingYes;
+                    _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE] = EncoderInputTypeSettingYes;
                     // For a partial-close external encoder the text holds four times the drive
                     // value, so it is divided by 4 with integer division: "4000" becomes 1000, and
                     // "4002" also becomes 1000. The divided branch is also taken when the text is
@@ -269,7 +269,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     // With no encoder connected, the drive gets type 0, input type 0 and 1 pulse
                     // per revolution, whatever was edited.
                     _sdoValueArray[(int)SDOEnum.ENCODER_TYPE_SELECTION] = 0;
-                    _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE_SETTING] = 0;
+                    _sdoValueArray[(int)SDOEnum.ENCODER_INPUT_TYPE] = 0;
                     _sdoValueArray[(int)SDOEnum.ENCODER_PULSES_PER_REVOLUTION] = 1;
                 }
             }
@@ -660,7 +660,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                 }
                 _poleNumberIM = value;
                 ForceProjectDirty();
-                _sdoValueArray[(int)SDOEnum.POLE_NUMBER_IM] = FormatPoleNumberIM(value, _sdoParamConfigArray[(int)SDOEnum.POLE_NUMBER_IM]);
+                _sdoValueArray[(int)SDOEnum.POLE_NUM_IM] = FormatPoleNumberIM(value, _sdoParamConfigArray[(int)SDOEnum.POLE_NUM_IM]);
                 // The rated speed limit also depends on the pole number, so the rated speed is
                 // re-converted here too for IM.
                 if (CurrentMotorType.Equals(IMPMEnum.IM))
@@ -681,7 +681,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                 }
                 _poleNumberPM = value;
                 ForceProjectDirty();
-                _sdoValueArray[(int)SDOEnum.POLE_NUMBER_PM] = FormatPoleNumberPM(value, _sdoParamConfigArray[(int)SDOEnum.POLE_NUMBER_PM]);
+                _sdoValueArray[(int)SDOEnum.POLE_NUM_PM] = FormatPoleNumberPM(value, _sdoParamConfigArray[(int)SDOEnum.POLE_NUM_PM]);
             }
         }
         #endregion // End of IM ctrler Parameters

@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Project;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
@@ -103,7 +104,7 @@ namespace PELTELOR.ElreVia.AutoDeclare
 					else if (typeof(PropertyObject.IPropertyAccessorObject).IsAssignableFrom(objStub.ObjectType))
 					{
 						// get/set FB-Scope variables on properties
-						IObject obj = APEnvironment.ObjectMgr.GetObjectToRead(objStub.ProjectHandle, objStub.ObjectGuid);
+						IMetaObject obj = APEnvironment.ObjectMgr.GetObjectToRead(objStub.ProjectHandle, objStub.ObjectGuid);
 						PropertyObject.IPropertyAccessorObject pao = (PropertyObject.IPropertyAccessorObject)obj.Object;
 						IMetaObjectStub objStubProp = APEnvironment.ObjectMgr.GetMetaObjectStub(objStub.ProjectHandle, objStub.ParentObjectGuid);
 						// Property accessors are parsed in the scope of the generated accessor

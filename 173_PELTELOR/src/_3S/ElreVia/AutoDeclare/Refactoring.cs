@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.AutoDeclare
         /// </summary>
         static readonly Lazy<IAutomaticRefactoringHelper3> s_autoRefactoringHelper3 = new(() =>
         {
-            return APEnvironment.RefactoringService.AutomaticRefactoringHelper as IAutomaticRefactoringHelper3;
+            return APEnvironment.RefactoringService?.AutomaticRefactoringHelper as IAutomaticRefactoringHelper3;
         });
 
 

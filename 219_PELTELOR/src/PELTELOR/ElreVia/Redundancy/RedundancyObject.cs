@@ -6,9 +6,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Reflection;
-using PELTELOR.ElreVia.Core.SettingsProfiles;
 using PELTELOR.ElreVia.Core.Storage;
-using PELTELOR.ElreVia.Core.XmlSerialization;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 using PELTELOR.ElreVia.LibManObject;
@@ -518,6 +516,8 @@ namespace PELTELOR.ElreVia.Redundancy
         public void visit(ILabelStatement label)
         {
         }
+
+        public void visit(ICommentStatement comment) { } // this build: the host's visitor interface also visits comments
 
         public void visit(IPragmaStatement pragma)
         {

@@ -14,6 +14,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.RedundancyObject;
 
 using PELTELOR.ElreVia.Redundancy.VisuRedundancy;
 

@@ -13,9 +13,9 @@ using PELTELOR.ElreVia.GVLObject;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.POUObject;
-using PELTELOR.ElreVia.Redundancy.Commands;
 using PELTELOR.ElreVia.Redundancy.Properties;
 using PELTELOR.ElreVia.TargetSettings;
+using ITargetSettings = PELTELOR.ElreVia.Core.TargetSettings.ITargetSettings; // this build: the stand-in declares it there
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -829,7 +829,7 @@ namespace PELTELOR.ElreVia.Redundancy
                             break;
                         }
 
-                        ICompiledPOU4 dissectCall = comcon.GetAllCompiledPOUsEx()[vfInitPosition];
+                        ICompiledPOU4 dissectCall = (ICompiledPOU4)comcon.GetAllCompiledPOUsEx()[vfInitPosition]; // this build: the stand-in's context hands ICompiledPOU
 
                         // A vfInit that the user added to the compile is left unchanged.
                         if (dissectCall.GetFlag(CompiledPOUFlags.UserAddedToCompile) == true)

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProjectInfoObject;
-using PELTELOR.ElreVia.DataSourceObject;
+using PELTELOR.ElreVia.DataSourcesObject;
 using PELTELOR.ElreVia.ControlsContrib.Controls;
 
 namespace PELTELOR.ElreVia.TMObjects

@@ -11,7 +11,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.DeviceObject;
-using TestDriver = PELTELOR.ElreVia.TestManager.TestDriver;
+using TestDriver = PELTELOR.ElreVia.TMObjects.TestDriver;
 
 namespace PELTELOR.ElreVia.TMObjects
 {

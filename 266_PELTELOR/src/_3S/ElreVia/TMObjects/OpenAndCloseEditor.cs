@@ -264,7 +264,7 @@ namespace PELTELOR.ElreVia.TMObjects
 
         // The handler is attached before CloseView so that a close event raised during the call is
         // not missed.
-        APEnvironment.Engine.Frame.ViewClosed += viewHandler;
+        ((IFrame2)APEnvironment.Engine.Frame).ViewClosed += viewHandler;
         try
         {
           timer.Start();
@@ -280,7 +280,7 @@ namespace PELTELOR.ElreVia.TMObjects
         finally
         {
           // Always detached, so the handler does not outlive this wait.
-          APEnvironment.Engine.Frame.ViewClosed -= viewHandler;
+          ((IFrame2)APEnvironment.Engine.Frame).ViewClosed -= viewHandler;
         }
       }
       // If the loop never ran, the view is counted as closed even without an event.

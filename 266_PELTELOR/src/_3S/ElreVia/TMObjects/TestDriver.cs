@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.TMObjects
   /// Exports TestDriver interface; only access to this driver should occur by using the according verbs and arguments through the interface.
   /// </summary>
   [TypeGuid("{8D047526-33AF-438e-84D0-90BD9382B19F}")]
-	public class TestDriver : TestManager.Execution.ITestRunner3, TestManager.Execution.ITestRunner2, TestManager.Execution.ITestRunner, TestManager.Execution.ITestExecutorBase
+	public partial class TestDriver : TestManager.Execution.ITestRunner3, TestManager.Execution.ITestRunner2, TestManager.Execution.ITestRunner, TestManager.Execution.ITestExecutorBase
 	{
     #region Implementation
 

@@ -208,7 +208,8 @@ namespace PELTELOR.ElreVia.Trace
 		{
 			if (iIndex<0)
 			{
-				iIndex = this.UnderlyingModel.AddRootNode(recordNode);
+				this.UnderlyingModel.AddRootNode(recordNode);
+				iIndex = this.Sentinel.ChildCount - 1; // the host model's AddRootNode returns no index here
 			}
 			else
 			{

@@ -88,6 +88,12 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return null; }
         }
 
+        /// <summary>An iterator of the I/O tree that starts at this connector.</summary>
+        public IIoModuleIterator CreateModuleIterator()
+        {
+            return new ModuleIterator(this);
+        }
+
         /// <summary>The host of the connector: the device at the top of the device's tree (the controller it is below); the device itself at the top.</summary>
         public IDeviceObject GetHost()
         {

@@ -6,7 +6,7 @@ using System.Linq;
 namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>The custom items of a device or a connector (the stand-in device reads none from a description; callers may add their own).</summary>
-    internal class CustomItemList : ArrayList, ICustomItemList2
+    internal class CustomItemList : ArrayList, ICustomItemList3
     {
         ICustomItem ICustomItemList.this[int nIndex]
         {

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             /// <summary>The function block instance whose I/O channel the mapping maps (empty: none).</summary>
             public string IoChannelFBInstance { get; set; } = string.Empty;
 
-            public bool CreateVariable { get; }
+            public bool CreateVariable { get; set; }
         }
 
         private sealed class VariableMappingCollection : IVariableMappingCollection

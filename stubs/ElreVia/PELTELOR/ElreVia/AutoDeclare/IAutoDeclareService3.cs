@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.Views;
 namespace PELTELOR.ElreVia.AutoDeclare
 {
     /// <summary>Third version: declares a variable for an editor and returns it (null when cancelled).</summary>
-    public interface IAutoDeclareService3 : IAutoDeclareService
+    public interface IAutoDeclareService3 : IAutoDeclareService2
     {
         IAutoDeclare Invoke(IEditorView editorView, string stPreselectedType, string stPreselectedVariable);
     }

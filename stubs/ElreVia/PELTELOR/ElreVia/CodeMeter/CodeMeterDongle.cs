@@ -39,6 +39,44 @@ namespace PELTELOR.ElreVia.CodeMeter
                 stTicketId, dongleInfo == null ? "" : dongleInfo.SerialNumber);
         }
 
+        /// <summary>Opens the container with the serial number; the stand-in host has no containers, so this always throws.</summary>
+        public static CodeMeterDongle CreateBySerialNumber(string stSerialNumber, bool bAllowNetwork)
+        {
+            throw new CodeMeterException(200, string.Format(
+                "Licence container {0} not found: the stand-in host has no licence containers.", stSerialNumber));
+        }
+
+        /// <summary>Gives the licence back to the licence server; the stand-in host has no containers: always the error text.</summary>
+        public static string ReturnLicense(string stTicketId, uint nFirmCode, string stUrl, List<int> licenseIds, CodeMeterDongleInfo dongleInfo)
+        {
+            return string.Format("Licence ticket {0} could not be returned from container {1}: the stand-in host has no licence containers.",
+                stTicketId, dongleInfo == null ? "" : dongleInfo.SerialNumber);
+        }
+
+        /// <summary>The licences of the container (of the firm codes, all when null); no instance exists to call it on.</summary>
+        public CodeMeterLicenseInfo[] GetLicenses(uint[] firmCodes, bool bIncludeModules)
+        {
+            throw new LicenseNotFoundException("The stand-in host has no licence containers.");
+        }
+
+        /// <summary>Lets the container's light blink; no instance exists to call it on.</summary>
+        public void Blink()
+        {
+            throw new LicenseNotFoundException("The stand-in host has no licence containers.");
+        }
+
+        /// <summary>Writes the container's context file; no instance exists to call it on.</summary>
+        public void CreateContextFile(uint[] firmCodes, string stFileName)
+        {
+            throw new LicenseNotFoundException("The stand-in host has no licence containers.");
+        }
+
+        /// <summary>Installs a licence update file; no instance exists to call it on.</summary>
+        public bool InstallUpdateFile(string stFileName)
+        {
+            throw new LicenseNotFoundException("The stand-in host has no licence containers.");
+        }
+
         /// <summary>Encrypts with the container's secret; there are no containers, so no instance exists to call it on.</summary>
         public byte[] Encrypt(byte[] data)
         {

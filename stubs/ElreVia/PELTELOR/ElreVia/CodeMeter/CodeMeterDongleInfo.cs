@@ -16,5 +16,8 @@ namespace PELTELOR.ElreVia.CodeMeter
         public string DisplayName { get; }
 
         public bool IsHardDongle { get; }
+
+        /// <summary>The container's id (a number) as the runtime gives it.</summary>
+        public string ID { get; set; }
     }
 }

@@ -11,6 +11,23 @@ namespace PELTELOR.ElreVia.CodeMeter
         {
         }
 
+        /// <summary>The subsystem of a licence server at the address.</summary>
+        public CodeMeterSubSystem(System.Net.IPAddress address, bool bAllowNetwork)
+        {
+        }
+
+        /// <summary>The licence servers known to the subsystem: none in the stand-in host.</summary>
+        public static string[] GetIpAddressesOfRemoteServers()
+        {
+            return new string[0];
+        }
+
+        /// <summary>The licences of the subsystem (of the firm codes, all when null): none in the stand-in host.</summary>
+        public CodeMeterLicenseInfo[] GetLicenses(uint[] firmCodes)
+        {
+            return new CodeMeterLicenseInfo[0];
+        }
+
         /// <summary>The connected containers: none in the stand-in host.</summary>
         public IEnumerable<CodeMeterDongleInfo> GetConnectedDongles()
         {

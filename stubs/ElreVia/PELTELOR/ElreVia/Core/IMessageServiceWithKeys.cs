@@ -6,6 +6,9 @@ namespace PELTELOR.ElreVia.Core
     {
         void Error(string stMessage, string stMessageKey, params object[] messageArguments);
 
+        /// <summary>Forgets the answer stored under the key (the user is asked again).</summary>
+        void ResetStoredResult(string stStoredResultKey);
+
         void Warning(string stMessage, string stMessageKey, params object[] messageArguments);
 
         void Information(string stMessage, string stMessageKey, params object[] messageArguments);

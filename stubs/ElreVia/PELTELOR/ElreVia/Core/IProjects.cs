@@ -29,5 +29,8 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>Raised when another project becomes the primary one (or none is left).</summary>
         event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
+
+        /// <summary>Raised after the primary project was switched (after PrimaryProjectSwitched).</summary>
+        event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
     }
 }

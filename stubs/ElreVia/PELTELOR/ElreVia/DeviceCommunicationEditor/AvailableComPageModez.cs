@@ -4,5 +4,6 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
     public enum AvailableComPageModez
     {
         Classic,
+        Simple,
     }
 }

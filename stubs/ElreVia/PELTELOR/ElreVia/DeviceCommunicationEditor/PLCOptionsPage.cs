@@ -13,19 +13,66 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
     /// the undo manager), the page is shown anew; after a change of one of its options the open editors of the device are
     /// reloaded too (at once).
     /// </summary>
-    public class PLCOptionsPage : UserControl
+    public class PLCOptionsPage : UserControl, IEditorPage
     {
-        readonly IDeviceEditorFrame _deviceEditor;
-        readonly IUndoManager2 _undoMgr;
+        IDeviceEditorFrame _deviceEditor;
+        IUndoManager2 _undoMgr;
         readonly CheckBox _cbUpdateIoInStop = new CheckBox { Text = "Update I/O while in stop", Dock = DockStyle.Top };
         bool _bReloadActive;
         bool _bReloadEditors;
 
-        public PLCOptionsPage(IDeviceEditorFrame deviceEditor)
+        /// <summary>A page not yet shown in a device's editor (see <see cref="Initialize"/>).</summary>
+        public PLCOptionsPage()
         {
-            _deviceEditor = deviceEditor;
+            Name = "PLCOptionsPage";
             Controls.Add(_cbUpdateIoInStop);
             _cbUpdateIoInStop.CheckedChanged += (sender, e) => { if (!_bReloadActive) _bReloadEditors = true; };
+        }
+
+        public PLCOptionsPage(IDeviceEditorFrame deviceEditor)
+            : this()
+        {
+            Attach(deviceEditor);
+        }
+
+        /// <summary>Shows the page in the communication editor of a device (the editor's frame).</summary>
+        public void Initialize(ICommunicationEditor communicationEditor)
+        {
+            if (communicationEditor.DeviceEditorFrame != null)
+                Attach(communicationEditor.DeviceEditorFrame);
+        }
+
+        /// <summary>The frame of the device's editor the page is in.</summary>
+        public IDeviceEditorFrame DeviceEditorFrame
+        {
+            get { return _deviceEditor; }
+            set
+            {
+                if (value != null && value != _deviceEditor)
+                    Attach(value);
+            }
+        }
+
+        public Control Control
+        {
+            get { return this; }
+        }
+
+        public System.Drawing.Icon Icon
+        {
+            get { return null; }
+        }
+
+        public string PageName
+        {
+            get { return "PLC Settings"; }
+        }
+
+        void Attach(IDeviceEditorFrame deviceEditor)
+        {
+            if (_undoMgr != null)
+                _undoMgr.AfterEndCompoundAction -= _undoMgr_AfterEndCompoundAction;
+            _deviceEditor = deviceEditor;
             IDeviceObject device = deviceEditor.GetDeviceObject(false);
             _undoMgr = device?.MetaObject == null ? null : SystemInstances.ObjectMgr.GetUndoManager(device.MetaObject.ProjectHandle) as IUndoManager2;
             if (_undoMgr != null)

@@ -10,14 +10,21 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
     /// The simple communication page of a device's editor: the controllers found on the network in a list; the one
     /// chosen is described below it (one line per description item, "name: value").
     /// </summary>
-    public class SimpleComPage : UserControl
+    public class SimpleComPage : UserControl, PELTELOR.ElreVia.DeviceEditor.IEditorPage, IDeviceCommunicationEditor
     {
         readonly IDeviceCommunicationEditor _comEditor;
         readonly ComboBox _comboPlcs = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
         readonly ListBox _listDescription = new ListBox { Dock = DockStyle.Fill };
 
+        /// <summary>The page of a device's communication editor (the device is the editor frame's).</summary>
+        public SimpleComPage(PELTELOR.ElreVia.DeviceEditor.ICommunicationEditor comEditor)
+            : this(new FrameEditor(comEditor))
+        {
+        }
+
         public SimpleComPage(IDeviceCommunicationEditor comEditor)
         {
+            Name = "SimpleComPage";
             _comEditor = comEditor;
             Controls.Add(_listDescription);
             Controls.Add(_comboPlcs);
@@ -48,6 +55,60 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             var plc = _comboPlcs.SelectedItem as OnlineDeviceEventArgs;
             if (plc != null)
                 UpdatePlcDescription(plc);
+        }
+
+        public event EventHandler ActivePathChanged;
+
+        /// <summary>The device of the editor the page is in.</summary>
+        public PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
+        {
+            return _comEditor.GetDeviceObject(bToModify);
+        }
+
+        /// <summary>Shows the controller chosen anew (the list of controllers found stays).</summary>
+        public void Reload()
+        {
+            var plc = _comboPlcs.SelectedItem as OnlineDeviceEventArgs;
+            if (plc != null)
+                UpdatePlcDescription(plc);
+        }
+
+        /// <summary>The page keeps nothing of its own to write into the device (a chosen path is set when chosen).</summary>
+        public void Save(bool bCommit)
+        {
+        }
+
+        public Control Control
+        {
+            get { return this; }
+        }
+
+        public System.Drawing.Icon Icon
+        {
+            get { return null; }
+        }
+
+        public string PageName
+        {
+            get { return "Communication Settings"; }
+        }
+
+        /// <summary>The device of a communication editor, reached through its frame.</summary>
+        sealed class FrameEditor : IDeviceCommunicationEditor
+        {
+            readonly PELTELOR.ElreVia.DeviceEditor.ICommunicationEditor _editor;
+
+            internal FrameEditor(PELTELOR.ElreVia.DeviceEditor.ICommunicationEditor editor)
+            {
+                _editor = editor;
+            }
+
+            public event EventHandler ActivePathChanged;
+
+            public PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
+            {
+                return _editor.DeviceEditorFrame?.GetDeviceObject(bToModify);
+            }
         }
 
         void UpdatePlcDescription(OnlineDeviceEventArgs data)

@@ -8,6 +8,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         Child,
         Master,
         Slave,
+        // The name 219 uses (added for this build): the connector of an I/O module.
+        IoConnector,
         /// <summary>The names 161 uses: a connector that takes children (the server of a backplane), one that plugs into a parent (its client).</summary>
         Server = Parent,
         Client = Child,

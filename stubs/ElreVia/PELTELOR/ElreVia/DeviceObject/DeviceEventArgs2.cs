@@ -8,13 +8,11 @@ namespace PELTELOR.ElreVia.DeviceObject
     public class DeviceEventArgs2 : DeviceEventArgs
     {
         public DeviceEventArgs2(int nProjectHandle, Guid objectGuid, IDeviceIdentification devId, IDeviceIdentification devIdOld)
-            : base(nProjectHandle, objectGuid)
+            : base(nProjectHandle, objectGuid, devId)
         {
-            DeviceIdentification = devId;
             DeviceIdentificationOld = devIdOld;
         }
 
-        public IDeviceIdentification DeviceIdentification { get; }
 
         public IDeviceIdentification DeviceIdentificationOld { get; }
     }

@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         StaticAddress,
         IPAdressTCP,
         DNSNameTCP,
+        IPAddress,
+        Trusted,
+        Volatile,
     }
 }

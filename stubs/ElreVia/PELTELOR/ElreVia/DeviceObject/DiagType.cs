@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         IsNoDiag,
         IsDiag,
         IsDiagAck,
+        // The life-sign parameter of a device or connector, whose online value is the device's diagnosis message (050; numbered by this build).
+        DTLifeSign = 3,
         // A name 247 and 261 use (added for this build): the parameter acknowledges the diagnosis messages.
         Acknowledge = IsDiagAck
     }

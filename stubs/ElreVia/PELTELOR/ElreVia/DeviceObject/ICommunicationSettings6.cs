@@ -3,5 +3,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface ICommunicationSettings6 : ICommunicationSettings5
     {
+        /// <summary>Whether the communication with the device is encrypted.</summary>
+        bool IsCommunicationEncrypted { get; set; }
     }
 }

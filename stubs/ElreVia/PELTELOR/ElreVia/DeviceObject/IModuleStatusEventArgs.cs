@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         /// <summary>The device object (or connector node) whose status changed.</summary>
         Guid ObjectGuid { get; }
+
+        /// <summary>The connector of the device whose status changed (-1: the device itself).</summary>
+        int ConnectorId { get; }
     }
 }

@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>What a network scan found of a device.</summary>
     public interface IScanInformation
     {
-        string DeviceName { get; }
+        string DeviceName { get; set; }
     }
 }

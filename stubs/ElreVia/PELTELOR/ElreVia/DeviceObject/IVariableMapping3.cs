@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         /// <summary>The mapped variable, which this version lets change (056 renames the instance in it).</summary>
         new string Variable { get; set; }
+
+        /// <summary>Whether the mapping creates its variable, which this version lets change (065's free encoder maps to an existing one).</summary>
+        new bool CreateVariable { get; set; }
     }
 }

@@ -31,5 +31,10 @@ namespace PELTELOR.ElreVia.DeviceObject
         OPERATIONAL = 0x20000,
         ERROR = 0x40000,
         WARNING = 0x80000,
+        // Bits 050's diagnosis names (numbered by this build, after the bits above): a fatal error of the module was
+        // cleared; the diagnosis state is OK; the diagnosis state is not known yet.
+        FatalErrorFixed = 0x100000,
+        DSOK = 0x200000,
+        DSUndefined = 0x400000,
     }
 }

@@ -42,6 +42,12 @@ namespace PELTELOR.ElreVia.DeviceScan
                 get { return ((ScannedDevice)device).uiRevision; }
             }
 
+            /// <summary>The identification of the description that fits it (053 compares it); null when none does.</summary>
+            public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DevIdentification
+            {
+                get { return ((ScannedDevice)device).devIdent; }
+            }
+
             /// <summary>The description that fits it; null when none does.</summary>
             public IDeviceDescription2 DevDesc
             {

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.GVLObject
 {
     public interface IGVLObject4 : IGVLObject3
     {
+        /// <summary>Whether the list takes the 'subsequent' attribute (219: lists of a redundant application).</summary>
+        bool AddAttributeSubsequent { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 {
     /// <summary>Settings of an input assistant category.</summary>
     [Flags]
-    public enum CategoryFlags
+    public enum CategoryFlags : long
     {
         None = 0,
         /// <summary>Types that can be instantiated.</summary>
@@ -48,6 +48,23 @@ namespace PELTELOR.ElreVia.InputAssistant
         /// <summary>Variables: only the function block instances that are always used.</summary>
         ALWAYS_USED_FB_ONLY = 0x400000,
         /// <summary>Variables: only the local variables (not the global ones).</summary>
-        LOCAL = 0x800000
+        LOCAL = 0x800000,
+        // Names 051 uses (added for this build): list instances, list the documentation, hide the basic data types for TYPEOF.
+        INSTANCE = 0x1000000,
+        DOCUSORS = 0x2000000,
+        HIDE_BASICDATATYPES_FOR_TYPEOF = 0x4000000,
+        // Names 035 uses (added for this build): a category the user cannot hide; variable categories that list every declaration.
+        CATEGORY_FLAG_NOT_HIDEABLE = 0x8000000,
+        CATEGORY_FLAG_FIND_ALL_VAR_DECL = 0x10000000,
+        // Names 065 uses (added for this build): a category whose items can be expanded; the generic (non-typed) listing.
+        Expandable = 0x20000000,
+        Generic = 0x40000000,
+        // The name 273 uses: offer only POUs that carry the category's pragma.
+        ShowOnlyIfPOUsHavePragma = 0x80000000,
+        // Names 272 uses (added for this build; the enum is 64 bits wide for them): list global variables, list local
+        // variables, offer the browse mode.
+        ShowGlobalVariables = 0x100000000,
+        ShowLocalVariables = 0x200000000,
+        BrowseMode = 0x400000000
     }
 }

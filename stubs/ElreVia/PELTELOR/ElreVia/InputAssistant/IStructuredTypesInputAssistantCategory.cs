@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.InputAssistant
 
         /// <summary>The kinds of POU offered.</summary>
         Operator[] POUTypes { get; set; }
+
+        /// <summary>Asked for each signature whether the category lists it.</summary>
+        AcceptSignatureEventHandler CallbackSignature { get; set; }
     }
 }

@@ -19,6 +19,10 @@ namespace PELTELOR.ElreVia.InputAssistant
         /// <summary>The item is a global variable (of a variable declaration block).</summary>
         Global = 0x10,
         /// <summary>The item must be named qualified.</summary>
-        Qualified = 0x20
+        Qualified = 0x20,
+        // Names 272 uses (added for this build): the item stands for a data-reference list of a provider; the item is a row set
+        // (together: a global variable list).
+        FLAG_IAPROV_BITSIZE_DATAREFLIST = 0x40,
+        FLAG_ROWSET = 0x80
     }
 }

@@ -28,5 +28,11 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         IEvaluationContext CreateContext3(int nProjectHandle, int nContextProjectHandle, Guid objectGuid, IGetLibInformation libInfo);
 
         IConstantEvaluator CreateConstantEvaluator(IEvaluationContext context);
+
+        /// <summary>The evaluation context of a signature of the project (273 calls it).</summary>
+        IEvaluationContext GetContextFromSignature(int nProjectHandle, ISignature signature);
+
+        /// <summary>The signature of the named type, or null (273 calls it).</summary>
+        ISignature2 FindTypeSignature2(IEvaluationContext context, string stType);
     }
 }

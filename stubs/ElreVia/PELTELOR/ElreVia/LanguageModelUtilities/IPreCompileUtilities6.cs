@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     {
         /// <summary>Hands each variable the expression uses to the visitor, with its access and the scope of the signature (in the context).</summary>
         void VisitAllVariables(IVariableVisitor visitor, ISignature4 signature, IPreCompileContext9 context, IExpression expression);
+
+        /// <summary>The type an alias type stands for, or null if it does not resolve (273 calls it).</summary>
+        IType ResolveAliasType(IEvaluationContext context, IType type);
     }
 }

@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         /// <summary>Whether evaluating the expression may change something (calls, assignments).</summary>
         bool ExpressionHasSideEffects(IExpression expression, ISignature signature, IPreCompileContext9 context);
+
+        /// <summary>The expression prefixed with the path of the active application.</summary>
+        string AddDeviceApplicationPrefix(string stExpression);
     }
 }

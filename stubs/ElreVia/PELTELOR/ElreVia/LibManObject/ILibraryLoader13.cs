@@ -6,6 +6,12 @@ namespace PELTELOR.ElreVia.LibManObject
     /// <summary>Thirteenth face of the library loader. (Members are added as parts need them.)</summary>
     public interface ILibraryLoader13 : ILibraryLoader
     {
+        /// <summary>The libraries of an application were added or removed (035 subscribes here).</summary>
+        event EventHandler<LibrarySetChangedEventArgs> LibrarySetChanged;
+
+        /// <summary>The type guid of the host's default placeholder resolver.</summary>
+        Guid DefaultPlaceholderResolverTypeGuid { get; }
+
         /// <summary>Splits a library display name "Title, Version (Company)"; false when it is not one.</summary>
         bool ParseDisplayName(string stDisplayName, out string stTitle, out string stVersion, out string stCompany);
 

@@ -26,6 +26,9 @@ namespace PELTELOR.ElreVia.LibManObject
         /// <summary>The library's file in its repository, or null.</summary>
         string GetFilePath(IManagedLibrary library);
 
+        /// <summary>Adds a repository at the folder (created if missing) under the name, at the index.</summary>
+        IManagedLibraryRepository InsertRepository(int nIndex, string stRootFolder, string stName);
+
         /// <summary>The repository at the index (0 is the system repository).</summary>
         IManagedLibraryRepository GetRepository(int nIndex);
     }

@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.LibManObject
     /// <summary>A library repository, face 5 (implemented by part 146's AbstractManagedLibraryRepository). (Members are added as parts need them.)</summary>
     public interface IManagedLibraryRepository5 : IManagedLibraryRepository4
     {
+        /// <summary>When set, installing and uninstalling leave the library browser's cache as it is.</summary>
+        bool OmitUpdateLibraryBrowserCache { get; set; }
     }
 }

@@ -15,5 +15,11 @@ namespace PELTELOR.ElreVia.LicenseManagement
         }
 
         public IOnlineDevice Device { get; }
+
+        /// <summary>A controller's licences.</summary>
+        public LicenseTarget Target => LicenseTarget.Device;
+
+        /// <summary>Held in the controller's soft container.</summary>
+        public LicenseContainer Container => LicenseContainer.Soft;
     }
 }

@@ -27,6 +27,21 @@ namespace PELTELOR.ElreVia.PInvoke
             return true;
         }
 
+        /// <summary>
+        /// The short (8.3) form of the path: this machine's file systems have no short names, so it is the full path
+        /// (cut to the buffer). The length of the path; the buffer size needed when it does not fit.
+        /// </summary>
+        public static uint GetShortPathName(string stLongPath, System.Text.StringBuilder shortPath, uint nBufferSize)
+        {
+            if (stLongPath == null)
+                return 0;
+            shortPath.Clear();
+            if (stLongPath.Length >= nBufferSize)
+                return (uint)stLongPath.Length + 1;
+            shortPath.Append(stLongPath);
+            return (uint)stLongPath.Length;
+        }
+
         public static bool AllocConsole()
         {
             return true;

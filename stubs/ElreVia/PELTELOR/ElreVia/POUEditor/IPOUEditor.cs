@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.POUEditor
     /// <summary>The editor of a POU (declaration and implementation). (Members are added as parts need them.)</summary>
     public interface IPOUEditor
     {
+        /// <summary>The view of the implementation part (the language editor of the POU's body), or null.</summary>
+        PELTELOR.ElreVia.Core.Views.IEditorView ImplementationEditorView { get; }
     }
 }

@@ -24,6 +24,9 @@ namespace PELTELOR.ElreVia.POUEditor
             get { return _interfaceEditorView; }
         }
 
+        /// <summary>The view of the implementation part; the stand-in sets none unless a caller gives one.</summary>
+        public IEditorView ImplementationEditorView { get; set; }
+
         public string Text { get; set; }
 
         public string SavedText { get; private set; }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Refactoring
         string OldName { get; }
 
         string NewName { get; }
+
+        /// <summary>The signature the renamed item belongs to (null when none).</summary>
+        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
     }
 }

@@ -6,6 +6,6 @@ namespace PELTELOR.ElreVia.Refactoring
     public interface IRefactoringRenameSignatureOperation : IRefactoringRenameOperation
     {
         /// <summary>The signature being renamed.</summary>
-        PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
+        new PELTELOR.ElreVia.Core.LanguageModel.ISignature Signature { get; }
     }
 }

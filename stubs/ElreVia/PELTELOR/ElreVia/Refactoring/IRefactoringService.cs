@@ -9,5 +9,17 @@ namespace PELTELOR.ElreVia.Refactoring
 
         /// <summary>The helper of the refactoring operations (cross references to change, standard text operations).</summary>
         IRefactoringHelper Helper { get; }
+
+        /// <summary>Creates refactoring operations.</summary>
+        IRefactoringFactories Factories { get; }
+
+        /// <summary>Raised when a refactoring was committed.</summary>
+        event System.EventHandler<RefactoringCommittedEventArgs> RefactoringCommitted;
+
+        /// <summary>Which automatic refactoring operations are on in which context.</summary>
+        IAutomaticRefactoringConfiguration Configuration { get; }
+
+        /// <summary>Raised when a refactoring was performed (before it is committed).</summary>
+        event System.EventHandler<RefactoringExecutionEventArgs> RefactoringPerformed;
     }
 }

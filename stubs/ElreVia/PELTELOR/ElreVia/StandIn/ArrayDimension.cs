@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The bounds of one dimension of an array type, as expressions.</summary>
-    internal class ArrayDimension : IArrayDimension
+    internal class ArrayDimension : IArrayDimension, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IArrayDimension
     {
         public ArrayDimension(IExpression lower, IExpression upper)
         {
@@ -15,5 +15,26 @@ namespace PELTELOR.ElreVia.StandIn
         public IExpression LowerBorder { get; }
 
         public IExpression UpperBorder { get; }
+
+        /// <summary>The lower border when it is an integer literal (the stand-in evaluates no constants).</summary>
+        public int LowerBorderInt(out bool bEvaluated, IPrecompileScope scope)
+        {
+            return Evaluate(LowerBorder, out bEvaluated);
+        }
+
+        public int UpperBorderInt(out bool bEvaluated, IPrecompileScope scope)
+        {
+            return Evaluate(UpperBorder, out bEvaluated);
+        }
+
+        static int Evaluate(IExpression border, out bool bEvaluated)
+        {
+            ILiteralExpression literal = border as ILiteralExpression;
+            bEvaluated = literal != null && literal.LiteralValue != null
+                && (literal.LiteralValue.KindOf == KindOfLiteral.Signed || literal.LiteralValue.KindOf == KindOfLiteral.Unsigned);
+            if (!bEvaluated)
+                return 0;
+            return literal.LiteralValue.KindOf == KindOfLiteral.Signed ? (int)literal.LiteralValue.SignedLong : (int)literal.LiteralValue.UnsignedLong;
+        }
     }
 }

@@ -38,6 +38,7 @@ namespace PELTELOR.ElreVia.StandIn
             else if (value is long) { writer.Write(LONG); writer.Write((long)value); }
             else if (value is uint) { writer.Write(UINT); writer.Write((uint)value); }
             else if (value is double) { writer.Write(DOUBLE); writer.Write((double)value); }
+            else if (value is float) { writer.Write(DOUBLE); writer.Write((double)(float)value); }
             else if (value is string) { writer.Write(STRING); writer.Write((string)value); }
             else if (value is Guid) { writer.Write(GUID); writer.Write(((Guid)value).ToByteArray()); }
             else if (value is byte[]) { writer.Write(BYTES); writer.Write(((byte[])value).Length); writer.Write((byte[])value); }
@@ -77,9 +78,9 @@ namespace PELTELOR.ElreVia.StandIn
                     WriteValue(writer, entry.Value);
                 }
             }
-            else if (type.IsGenericType && value is System.Collections.IList)
+            else if ((type.IsGenericType || type == typeof(System.Collections.ArrayList)) && value is System.Collections.IList)
             {
-                // A list (e.g. List<T> or the host's LList<T>): its own type, then its elements.
+                // A list (e.g. List<T>, the host's LList<T>, or an ArrayList as 183's header/footer keeps): its own type, then its elements.
                 System.Collections.IList list = (System.Collections.IList)value;
                 writer.Write(LIST);
                 writer.Write(type.AssemblyQualifiedName);
@@ -217,6 +218,9 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (value != null && type.IsEnum)
                 return Enum.ToObject(type, value);
+            // A float (e.g. 183's border thickness) is archived as a double.
+            if (value is double && type == typeof(float))
+                return (float)(double)value;
             return value;
         }
     }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// (<see cref="LanguageModelManager.AddCompiledApplication"/>, <see cref="SetVariable"/>).
     /// Its only scope is the global one: itself.
     /// </summary>
-    public class CompiledApplication : ICompileContext17, IScope, IDataManager
+    public class CompiledApplication : ICompileContext17, ICompileContext6, IScope, IDataManager, IDataManager4
     {
         readonly Dictionary<string, ApplicationVariable> _variables = new Dictionary<string, ApplicationVariable>(StringComparer.OrdinalIgnoreCase);
 
@@ -172,6 +172,69 @@ namespace PELTELOR.ElreVia.StandIn
         public IDataManager GetDataManager()
         {
             return this;
+        }
+
+        readonly List<ISignature> _signatures = new List<ISignature>();
+
+        /// <summary>Declares a signature (e.g. of a POU with its variables) a compile would give the application.</summary>
+        public void AddSignature(ISignature signature)
+        {
+            lock (_signatures)
+                _signatures.Add(signature);
+        }
+
+        /// <summary>The application's signatures: its variable lists, then the signatures declared with <see cref="AddSignature"/>.</summary>
+        public ISignature[] GetAllSignaturesFlatEx()
+        {
+            var all = new List<ISignature>();
+            lock (_variableLists)
+                all.AddRange(_variableLists);
+            lock (_signatures)
+                all.AddRange(_signatures);
+            return all.ToArray();
+        }
+
+        /// <summary>All signatures of the application (as <see cref="GetAllSignaturesFlatEx"/>).</summary>
+        public ISignature[] AllSignatures
+        {
+            get { return GetAllSignaturesFlatEx(); }
+        }
+
+        /// <summary>The global variable lists: the application's variable lists.</summary>
+        public ISignature[] GVLSignatures
+        {
+            get { lock (_variableLists) return _variableLists.ToArray<ISignature>(); }
+        }
+
+        /// <summary>The declared signatures below the object (methods, actions, properties of a POU).</summary>
+        public ISignature[] GetSubSignatures(Guid objectGuid)
+        {
+            lock (_signatures)
+                return _signatures.Where(s => objectGuid != Guid.Empty && s.ParentObjectGuid == objectGuid).ToArray();
+        }
+
+        /// <summary>A compiled application declared by a caller is its compile's result: it can tell, and it is up to date.</summary>
+        public bool IsUpToDate(out bool bUpToDate)
+        {
+            bUpToDate = true;
+            return true;
+        }
+
+        readonly List<IDataSegment> _dataSegments = new List<IDataSegment>();
+
+        /// <summary>The data segments declared with <see cref="AddDataSegment"/>.</summary>
+        public IDataSegment[] DataSegments
+        {
+            get { lock (_dataSegments) return _dataSegments.ToArray(); }
+        }
+
+        /// <summary>Declares a data segment a compile would allocate in that area.</summary>
+        public IDataSegment AddDataSegment(int nArea, int nSizeAllocated, DataSegmentFlags flags)
+        {
+            var segment = new DataSegment(nArea, nSizeAllocated, flags);
+            lock (_dataSegments)
+                _dataSegments.Add(segment);
+            return segment;
         }
 
         /// <summary>The stand-in's applications are built on no other context: null.</summary>

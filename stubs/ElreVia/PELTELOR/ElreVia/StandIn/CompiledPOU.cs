@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// A POU as the stand-in compiler hands it to a code generator: its name and body; it has no signature in
     /// the compiled application (no parameters, no locals) and no scratch space. The generator sets its code.
     /// </summary>
-    public class CompiledPOU : ICompiledPOU5
+    public class CompiledPOU : ICompiledPOU5, ICompiledPOU4
     {
         readonly CompiledPOUFlags _flags;
 

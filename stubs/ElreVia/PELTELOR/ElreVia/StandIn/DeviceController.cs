@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// reports it with <see cref="ReportModuleStatus"/>.
     /// </summary>
     [TypeGuid("{6C1F3B2A-8D47-4E95-A0B3-5E2D7F9C1A64}")]
-    public class DeviceController : IDeviceController2
+    public class DeviceController : IDeviceController3
     {
         readonly Dictionary<Tuple<int, Guid, int>, ModuleStatus> _status = new Dictionary<Tuple<int, Guid, int>, ModuleStatus>();
         readonly Dictionary<Tuple<int, Guid>, IModuleRuntimeInfo[]> _runtimeInfo = new Dictionary<Tuple<int, Guid>, IModuleRuntimeInfo[]>();

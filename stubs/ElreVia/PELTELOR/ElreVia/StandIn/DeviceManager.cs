@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5B0E7C29-8D4A-4F16-9E3B-2A7C1D6F8E45}")]
     [SystemInterface("PELTELOR.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager, IDeviceManager9, IDeviceManager10
+    public class DeviceManager : IDeviceManager, IDeviceManager2, IDeviceManager9, IDeviceManager10
     {
         class Info : IDeviceManagerInfo
         {
@@ -28,7 +28,37 @@ namespace PELTELOR.ElreVia.StandIn
                 get { return Object is IDeviceObject; }
             }
 
+            public bool IsExplicitConnector
+            {
+                get { return Object is IExplicitConnector; }
+            }
+
             public IObject Object { get; }
+
+            public int ProjectHandle
+            {
+                get { return Object.MetaObject.ProjectHandle; }
+            }
+
+            public Guid ObjectGuid
+            {
+                get { return Object.MetaObject.ObjectGuid; }
+            }
+
+            public IList<IConnector> FindConnectors(int nModuleType)
+            {
+                var connectors = new List<IConnector>();
+                IConnectorCollection all = (Object as IDeviceObject)?.Connectors;
+                if (all != null)
+                {
+                    foreach (IConnector connector in all)
+                    {
+                        if (connector.ModuleType == nModuleType)
+                            connectors.Add(connector);
+                    }
+                }
+                return connectors;
+            }
 
             public IList<IConnector> FindConnectors(int nModuleType, ConnectorRole role)
             {
@@ -127,6 +157,12 @@ namespace PELTELOR.ElreVia.StandIn
         public void OnDeviceUpdated(DeviceEventArgs e)
         {
             DeviceUpdated?.Invoke(this, e);
+        }
+
+        /// <summary>The stand-in host has no dialog that adds a device of the catalogue (the device tree adds them).</summary>
+        public ICreateDeviceDialog GetCreateDeviceDialog(IMetaObject target, IDeviceCatalogueFilter filter)
+        {
+            throw new NotSupportedException("The stand-in host has no dialog that adds a device of the catalogue.");
         }
     }
 }

@@ -33,6 +33,12 @@ namespace PELTELOR.ElreVia.StandIn
             return Inner.Prompt(stMessage, items, choice, defaultResult, out selection);
         }
 
+        public void ResetStoredResult(string stStoredResultKey)
+        {
+            var storing = Inner as IMessageService2;
+            if (storing != null) storing.ResetStoredResult(stStoredResultKey);
+        }
+
         public void Error(string stMessage, string stMessageKey, params object[] messageArguments)
         {
             var keyed = Inner as IMessageService3;

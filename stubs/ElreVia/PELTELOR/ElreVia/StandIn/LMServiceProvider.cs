@@ -21,5 +21,8 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         static readonly ILMConfigurationService s_configuration = new LMConfigurationService();
+
+        /// <summary>The creator service: its type facts are those of the stand-in language model.</summary>
+        public ILMCreatorService CreatorService { get; } = new LMCreatorService();
     }
 }

@@ -14,8 +14,15 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24, ILanguageModelManager9, ILanguageModelManager29
+    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24, ILanguageModelManager9, ILanguageModelManager29, ILanguageModelManager30
     {
+        /// <summary>The stand-in has no background precompiler that changes signatures: these are never raised.</summary>
+        public event SignatureChangedEventHandler SignatureChanged { add { } remove { } }
+
+        public event SignatureChangedEventHandler SignatureInserted { add { } remove { } }
+
+        public event SignatureChangedEventHandler SignatureDeleted { add { } remove { } }
+
         PreCompileContext _precompiledContext;
         int _nNextPrecompileId = 1;
 
@@ -307,9 +314,11 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>There is no compiler: no application has a scope.</summary>
+        /// <summary>The scope of a signature in an application added as compiled: the application's own scope (the stand-in has one
+        /// scope per application); null for any other application (there is no compiler).</summary>
         public IScope CreateScope(ISignature signature, Guid applicationGuid)
         {
-            return null;
+            return GetApplication(applicationGuid);
         }
 
         /// <summary>There is no compiler: no variable can be resolved.</summary>
@@ -477,7 +486,12 @@ namespace PELTELOR.ElreVia.StandIn
             BeforeCompile?.Invoke(this, before);
             // the messages of the handlers go to the compiler's messages (the "Build" category)
             foreach (Core.Messages.IMessage message in before.Messages)
-                Core.SystemInstances.MessageStorage.AddMessage(new CompileMessageCategory(), message);
+            {
+                var filter = new FilterMessageOutputEventArgs(message);
+                FilterMessageOutput?.Invoke(this, filter);
+                if (!filter.Ignore)
+                    Core.SystemInstances.MessageStorage.AddMessage(new CompileMessageCategory(), message);
+            }
             // There is no code generator: the AfterGenerateCode handlers are told at the end of the compile.
             AfterGenerateCode?.Invoke(this, new CompileEventArgs(applicationGuid));
             // There is no memory to locate either: the location handlers are told before the compile ends.
@@ -509,6 +523,9 @@ namespace PELTELOR.ElreVia.StandIn
         public event AddLanguageModelEventHandler AddLateLanguageModel { add { } remove { } }
 
         public event CompileEventHandler AfterGenerateCode;
+
+        /// <summary>Raised in <see cref="Compile"/> for each message of the compile handlers before it goes to the store.</summary>
+        public event EventHandler<FilterMessageOutputEventArgs> FilterMessageOutput;
 
         /// <summary>The stand-in loads no libraries lazily: it is never raised.</summary>
         public event EventHandler AfterLazyLibraryLoad;
@@ -622,13 +639,21 @@ namespace PELTELOR.ElreVia.StandIn
             return precompiled;
         }
 
-        /// <summary>The declared signatures (SetSignature) with that name, ignoring case; the stand-in keeps one set for all projects.</summary>
+        /// <summary>
+        /// The declared signatures (SetSignature) with that name, ignoring case (the stand-in keeps one set for all projects);
+        /// when none is declared, the POUs of that name of the last precompile of the project.
+        /// </summary>
         public ISignature[] FindSignaturesByName(int nProjectHandle, Guid objectGuid, string stName)
         {
+            ISignature[] declared;
             lock (_signatures)
             {
-                return _signatures.Values.Where(signature => string.Equals(signature.Name, stName, StringComparison.OrdinalIgnoreCase)).ToArray();
+                declared = _signatures.Values.Where(signature => string.Equals(signature.Name, stName, StringComparison.OrdinalIgnoreCase)).ToArray();
             }
+            PreCompileContext context = _precompiledContext;
+            if (declared.Length > 0 || context == null || context.ProjectHandle != nProjectHandle || string.IsNullOrEmpty(stName))
+                return declared;
+            return context.FindSignature(stName);
         }
 
         /// <summary>The stand-in knows one set of signatures (no library or application scopes): those of the name.</summary>

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// events are never raised. Its type guid is the host's own (the plug-ins create the login service by it).
     /// </summary>
     [TypeGuid("{560CFF22-3AAB-4707-853D-91B6D702C666}")]
-    public class LoginService : ILoginService3
+    public class LoginService : ILoginService3, ILoginService
     {
         public event EventHandler<LoginServiceEventArgs> CompoundLoginStarted;
 

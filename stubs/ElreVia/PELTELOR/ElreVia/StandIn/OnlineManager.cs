@@ -42,6 +42,7 @@ namespace PELTELOR.ElreVia.StandIn
             }
             application.ApplicationStateChanged += OnApplicationStateChanged;
             AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(application.ApplicationGuid));
+            _afterApplicationLoginOlder?.Invoke(this, new OnlineEventArgs(application.ApplicationGuid));
         }
 
         /// <summary>Raised when an attached (logged-in) application changes its state.</summary>
@@ -59,6 +60,14 @@ namespace PELTELOR.ElreVia.StandIn
         public event OnlineEventHandler AfterApplicationLogout;
 
         AfterApplicationLogoutEventHandler _afterApplicationLogoutOlder;
+
+        AfterApplicationLoginEventHandler _afterApplicationLoginOlder;
+
+        event AfterApplicationLoginEventHandler IOnlineManager.AfterApplicationLogin
+        {
+            add { _afterApplicationLoginOlder += value; }
+            remove { _afterApplicationLoginOlder -= value; }
+        }
 
         event AfterApplicationLogoutEventHandler IOnlineManager.AfterApplicationLogout
         {
@@ -227,6 +236,11 @@ namespace PELTELOR.ElreVia.StandIn
             public void EndEnumDevices(IAsyncResult asyncResult)
             {
                 throw new GWNotConnectedException();
+            }
+
+            /// <summary>No resolve runs on a gateway that cannot be connected: nothing to finish.</summary>
+            public void FinishResolveOperation(uint uiTimeout, GwClient.AdjustTimeoutUseCase useCase)
+            {
             }
         }
 

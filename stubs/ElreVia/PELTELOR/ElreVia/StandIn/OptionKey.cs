@@ -61,6 +61,15 @@ namespace PELTELOR.ElreVia.StandIn
             return OpenSubKey(stSubKeyName) != null;
         }
 
+        /// <summary>Removes the sub key with its values and sub keys (nothing if there is none).</summary>
+        public void DeleteSubKey(string stSubKeyName)
+        {
+            lock (_subKeys)
+            {
+                _subKeys.Remove(stSubKeyName);
+            }
+        }
+
         /// <summary>Writes the key's values and sub keys (values as the binary archive writes them).</summary>
         internal void WriteTo(System.IO.BinaryWriter writer)
         {
@@ -107,6 +116,11 @@ namespace PELTELOR.ElreVia.StandIn
                     _subKeys.Add(stName, key);
                 }
             }
+        }
+
+        ISubKey IRootKey.CreateSubKey(string stSubKeyName)
+        {
+            return CreateSubKey(stSubKeyName);
         }
 
         public IOptionKey CreateSubKey(string stSubKeyName)

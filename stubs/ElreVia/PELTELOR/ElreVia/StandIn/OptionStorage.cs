@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The option storage of the stand-in host: one key tree per root, held in memory.</summary>
     [TypeGuid("{3F6C1B2E-94A7-4D58-B0E3-7A2D5C8E1F49}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Options.IOptionStorage")]
-    public class OptionStorage : IOptionStorage2
+    public class OptionStorage : IOptionStorage4
     {
         readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
 
@@ -40,6 +40,22 @@ namespace PELTELOR.ElreVia.StandIn
         public void Load(OptionRoot root, System.IO.Stream stream)
         {
             ((OptionKey)GetRootKey(root)).ReadFrom(new System.IO.BinaryReader(stream));
+        }
+
+        /// <summary>Writes the root's options for <see cref="Import"/>: the root (as an Int32), then as <see cref="Save"/> does.</summary>
+        public void Export(OptionRoot root, System.IO.Stream stream)
+        {
+            var writer = new System.IO.BinaryWriter(stream);
+            writer.Write((int)root);
+            writer.Flush();
+            Save(root, stream);
+        }
+
+        /// <summary>Reads options written by <see cref="Export"/> into their root (replacing its options).</summary>
+        public void Import(System.IO.Stream stream)
+        {
+            var root = (OptionRoot)new System.IO.BinaryReader(stream).ReadInt32();
+            Load(root, stream);
         }
     }
 }

@@ -35,6 +35,12 @@ namespace PELTELOR.ElreVia.StandIn
             get { return GetMetaObjectStub().ObjectType; }
         }
 
+        /// <summary>The project's structure, the one view of the stand-in.</summary>
+        public IStructuredView StructuredView
+        {
+            get { return (IStructuredView)_manager.GetProjectStructure(ProjectHandle); }
+        }
+
         public IPSNode ParentNode
         {
             get

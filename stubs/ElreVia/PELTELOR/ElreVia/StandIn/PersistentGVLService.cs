@@ -58,6 +58,34 @@ namespace PELTELOR.ElreVia.StandIn
             return false;
         }
 
+        /// <summary>The stand-in host has no generator of persistent variable lists in the new mode: false.</summary>
+        public bool CanSupportNewMode()
+        {
+            return false;
+        }
+
+        /// <summary>The stand-in service keeps no addresses of its own, so it clears none: false (the caller clears the declarations).</summary>
+        public bool ClearAllAddress(Guid applicationObjectGuid)
+        {
+            return false;
+        }
+
+        readonly System.Collections.Generic.Dictionary<Guid, bool> _memoryModes = new System.Collections.Generic.Dictionary<Guid, bool>();
+
+        /// <summary>Keeps the retain mode told for the controller (see <see cref="IsMemoryMode"/>).</summary>
+        public void UpdatePersistentMode(int projectHandle, Guid deviceObjectGuid, bool memoryMode)
+        {
+            lock (_memoryModes)
+                _memoryModes[deviceObjectGuid] = memoryMode;
+        }
+
+        /// <summary>The retain mode last told for the controller (true: R/M memory).</summary>
+        public bool IsMemoryMode(Guid deviceObjectGuid)
+        {
+            lock (_memoryModes)
+                return _memoryModes.TryGetValue(deviceObjectGuid, out bool memoryMode) && memoryMode;
+        }
+
         static bool HasNewModeList(IPSNode node)
         {
             return node.GetNodes().Any(child => IsNewModeList(child) || HasNewModeList(child));

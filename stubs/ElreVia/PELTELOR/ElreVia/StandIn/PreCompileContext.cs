@@ -363,6 +363,12 @@ namespace PELTELOR.ElreVia.StandIn
             get { return false; }
         }
 
+        /// <summary>The signatures read below the object's POU, as the internal interface hands them.</summary>
+        public IEnumerable<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ISignature> _GetSubSignatures(Guid objectGuid)
+        {
+            return GetSubSignatures(objectGuid).Cast<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ISignature>();
+        }
+
         /// <summary>The signatures of the methods read below the object's POU.</summary>
         public ISignature[] GetSubSignatures(Guid objectGuid)
         {
@@ -434,6 +440,73 @@ namespace PELTELOR.ElreVia.StandIn
         public ISignature[] FindSubSignatures(ISignature baseSignature)
         {
             return new ISignature[0];
+        }
+
+        /// <summary>
+        /// The identifiers of the text that the scope of the POU (its method or action when named) does not know: not a
+        /// variable of it (or of its POU), of a global variable list, not a POU, type or key word; not a member after '.',
+        /// nor called with '('. The type is derived from an assignment with a typed operand alone on the other side
+        /// (a variable, TRUE/FALSE, an integer (INT) or real (REAL) literal).
+        /// </summary>
+        internal IDeclarationInfo[] ParseForUnknownIdentifiers(string stContent, string stPou, string stMethod)
+        {
+            PrecompileSignature gvl = _gvlSignatures.FirstOrDefault(s => string.Equals(s.OrgName, stPou, StringComparison.OrdinalIgnoreCase));
+            PrecompileSignature pou = gvl ?? FindSignatureByName(stPou);
+            if (pou == null)
+                return new IDeclarationInfo[0];
+            PrecompileSignature method = string.IsNullOrEmpty(stMethod) ? null
+                : _signatures.FirstOrDefault(s => s.ParentObjectGuid == pou.ObjectGuid && string.Equals(s.OrgName, stMethod, StringComparison.OrdinalIgnoreCase));
+            Func<string, PrecompileVariable> find = stName =>
+                (method == null ? null : method.FindVariable(stName)) ?? pou.FindVariable(stName)
+                ?? _gvlSignatures.Select(g => g.FindVariable(stName)).FirstOrDefault(v => v != null);
+            List<SourceToken> tokens = SourceToken.Read(stContent, false);
+            var result = new List<IDeclarationInfo>();
+            for (int i = 0; i < tokens.Count; i++)
+            {
+                SourceToken token = tokens[i];
+                if (token.Type != TokenType.Identifier)
+                    continue;
+                if (i > 0 && (tokens[i - 1].Is(".") || tokens[i - 1].Is("#")))
+                    continue;
+                if (i + 1 < tokens.Count && (tokens[i + 1].Is("(") || tokens[i + 1].Is("#")))
+                    continue;
+                TypeClass typeClass;
+                if (find(token.Text) != null || FindSignatureByName(token.Text) != null || _gvlSignatures.Any(g => g.OrgName.Equals(token.Text, StringComparison.OrdinalIgnoreCase))
+                    || TypeNames.TryGetClass(token.Text, out typeClass) || StLexer.IsKeyword(token.Text))
+                    continue;
+                if (result.Any(d => string.Equals(d.Name, token.Text, StringComparison.OrdinalIgnoreCase)))
+                    continue;
+                ICompiledType derived = null;
+                if (i + 3 < tokens.Count && tokens[i + 1].Is(":=") && (tokens[i + 3].Is(";") || tokens[i + 3].Type == TokenType.Eof))
+                    derived = TypeOf(tokens[i + 2], find);
+                else if (i + 2 == tokens.Count - 1 && tokens[i + 1].Is(":="))
+                    derived = TypeOf(tokens[i + 2], find);
+                else if (i >= 2 && tokens[i - 1].Is(":=") && (i + 1 == tokens.Count || tokens[i + 1].Is(";")) && (i == 2 || tokens[i - 3].Is(";")))
+                    derived = TypeOf(tokens[i - 2], find);
+                Guid objectGuid = method != null ? method.ObjectGuid : pou.ObjectGuid;
+                result.Add(new DeclarationInfo(token.Text, gvl != null ? VarFlag.Global : VarFlag.Local, derived, objectGuid));
+            }
+            return result.ToArray();
+        }
+
+        static ICompiledType TypeOf(SourceToken operand, Func<string, PrecompileVariable> find)
+        {
+            switch (operand.Type)
+            {
+                case TokenType.Boolean:
+                    return new CompiledType(TypeClass.Bool);
+                case TokenType.Integer:
+                    return new CompiledType(TypeClass.Int);
+                case TokenType.Real:
+                    return new CompiledType(TypeClass.Real);
+                case TokenType.Identifier:
+                    PrecompileVariable variable = find(operand.Text);
+                    return variable == null ? null : variable.Type as ICompiledType;
+                default:
+                    if (operand.Is("TRUE") || operand.Is("FALSE"))
+                        return new CompiledType(TypeClass.Bool);
+                    return null;
+            }
         }
 
         /// <summary>The global variable lists (a signature each, named as the list, with its variables).</summary>

@@ -15,8 +15,19 @@ namespace PELTELOR.ElreVia.StandIn
     /// project whose id is the library's display name; a namespace path names library references (by their namespace) from
     /// the library managers of the project down.
     /// </summary>
-    internal class PreCompileUtilities : IPreCompileUtilities4, IPreCompileUtilities6
+    internal class PreCompileUtilities : IPreCompileUtilities4, IPreCompileUtilities6, IPreCompileUtilities8
     {
+        /// <summary>
+        /// The expression prefixed with the name of the compiled application (the stand-in language model names a
+        /// variable of an application that way); unchanged when the application is not compiled.
+        /// </summary>
+        public string AddDeviceApplicationPrefix(string stExpression, Guid applicationGuid)
+        {
+            var languageModelMgr = Core.Components.ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>() as LanguageModelManager;
+            CompiledApplication application = languageModelMgr?.GetApplication(applicationGuid);
+            return application == null ? stExpression : application.Name + "." + stExpression;
+        }
+
         /// <summary>
         /// The variable names of the expression, read (a component access hands on its left side, an index access its
         /// variable and its indexes, a call its inputs), in the scope of the signature.
@@ -143,6 +154,29 @@ namespace PELTELOR.ElreVia.StandIn
         public IEvaluationContext CreateContext3(int nProjectHandle, int nContextProjectHandle, Guid objectGuid, IGetLibInformation libInfo)
         {
             return new EvaluationContext();
+        }
+
+        /// <summary>The stand-in's evaluation context carries nothing: the precompiled model is one for all.</summary>
+        public IEvaluationContext GetContextFromSignature(int nProjectHandle, ISignature signature)
+        {
+            return new EvaluationContext();
+        }
+
+        /// <summary>The precompiled signature of that name (IEC names without case), or null.</summary>
+        public ISignature2 FindTypeSignature2(IEvaluationContext context, string stType)
+        {
+            ILanguageModelManager lmm = Core.Components.ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>();
+            var manager = lmm as LanguageModelManager;
+            if (manager == null || string.IsNullOrEmpty(stType))
+                return null;
+            return manager.AllPrecompiledSignatures(true, true)
+                .FirstOrDefault(s => string.Equals(s.Name, stType, StringComparison.OrdinalIgnoreCase)) as ISignature2;
+        }
+
+        /// <summary>The stand-in's signatures hold no alias base types: an alias does not resolve (null).</summary>
+        public IType ResolveAliasType(IEvaluationContext context, IType type)
+        {
+            return null;
         }
 
         public IConstantEvaluator CreateConstantEvaluator(IEvaluationContext context)

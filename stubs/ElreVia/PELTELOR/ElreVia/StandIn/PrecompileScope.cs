@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The names seen from a POU: its own variables, then the POUs of the project.</summary>
-    internal class PrecompileScope : IPrecompileScope5, IPrecompileScope4, IPrecompileScope2
+    internal class PrecompileScope : IPrecompileScope5, IPrecompileScope4, IPrecompileScope2, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IPrecompileScope
     {
         readonly PreCompileContext _context;
         readonly Guid _objectGuid;

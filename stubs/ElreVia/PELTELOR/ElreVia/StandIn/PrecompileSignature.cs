@@ -55,6 +55,12 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>The structured text implementation, else null.</summary>
         internal ITextDocument Implementation { get; }
 
+        /// <summary>The variables, as the internal interface hands them (219).</summary>
+        public IList<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IVariable> AllVariables
+        {
+            get { return _variables.Cast<PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IVariable>().ToList(); }
+        }
+
         internal List<PrecompileVariable> Variables
         {
             get { return _variables; }

@@ -148,6 +148,19 @@ namespace PELTELOR.ElreVia.StandIn
             Paste(stream, destinationNode == null ? Guid.Empty : destinationNode.ObjectGuid, nodeBefore == null ? Guid.Empty : nodeBefore.ObjectGuid, skipped);
         }
 
+        public void PasteFromStream(ISVNode destinationNode, Stream stream, Guid archiveReaderGuid, ISVNode nodeBefore, StructuredViewPasteConflictEventHandler conflict, StructuredViewPasteSkipEventHandler skipped)
+        {
+            Paste(stream, destinationNode == null ? Guid.Empty : destinationNode.ObjectGuid, nodeBefore == null ? Guid.Empty : nodeBefore.ObjectGuid,
+                skipped == null ? null : new EventHandler<StructuredViewPasteSkipEventArgs>(skipped),
+                conflict: conflict == null ? null : new EventHandler<PSPasteConflictEventArgs>((s, e) => conflict(s, new StructuredViewPasteConflictEventArgs(e.Name, e.ExistingObjectGuid))));
+        }
+
+        /// <summary>The stand-in has one view of a project's objects (the host's navigator view).</summary>
+        public Guid StructuredViewGuid
+        {
+            get { return Guid.Empty; }
+        }
+
         public void PasteFromStream(Stream stream, Guid archiveReaderGuid, IPSNode parentNode, IPSNode nodeBefore, EventHandler<StructuredViewPasteSkipEventArgs> skipped)
         {
             Paste(stream, parentNode == null ? Guid.Empty : parentNode.ObjectGuid, nodeBefore == null ? Guid.Empty : nodeBefore.ObjectGuid, skipped);

@@ -77,6 +77,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         public bool AllowMultipleUnderlines { get; set; }
 
+        /// <summary>Whether GetNext hands white space as Whitespace tokens (else it skips it).</summary>
+        public bool IncludeWhitespaces { get; set; }
+
         /// <summary>
         /// The next token: an identifier (a letter or underscore followed by letters, digits and underscores; two
         /// underscores in a row only with AllowMultipleUnderlines, else it is an Error token), a key word or operator
@@ -93,6 +96,10 @@ namespace PELTELOR.ElreVia.StandIn
                 switch (lexeme.ScanType)
                 {
                     case TokenType.Whitespace:
+                        if (!IncludeWhitespaces)
+                            continue;
+                        type = TokenType.Whitespace;
+                        break;
                     case TokenType.Comment:
                     case TokenType.PragmaBegin:
                         continue;

@@ -28,6 +28,12 @@ namespace PELTELOR.ElreVia.StandIn
             get { return null; }
         }
 
+        /// <summary>The stand-in has no user management: no user is logged in.</summary>
+        public object CurrentUser
+        {
+            get { return null; }
+        }
+
         /// <summary>Self-signed (subject is issuer) and not trusted in this run; false for no certificate.</summary>
         public bool IsUntrustedSelfSignedCertificate(X509Certificate2 certificate)
         {

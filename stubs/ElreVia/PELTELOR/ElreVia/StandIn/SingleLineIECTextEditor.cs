@@ -12,9 +12,16 @@ namespace PELTELOR.ElreVia.StandIn
     /// input assistant categories are kept for the caller but the stand-in offers no completion list.
     /// </summary>
     [TypeGuid("{CAA263F7-7301-49c4-8777-36D1300AFBB5}")]
-    public class SingleLineIECTextEditor : ISingleLineIECTextEditor6
+    public class SingleLineIECTextEditor : ISingleLineIECTextEditor6, ISingleLineIECTextEditor3
     {
         readonly TextBox _textBox = new TextBox { Multiline = false };
+
+        public SingleLineIECTextEditor()
+        {
+            _textBox.KeyDown += (sender, e) => KeyDown?.Invoke(this, e);
+        }
+
+        public event KeyEventHandler KeyDown;
 
         IntelliSenseItemsCallback _intelliSenseItemsCallback;
 

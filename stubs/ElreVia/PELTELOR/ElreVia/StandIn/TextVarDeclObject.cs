@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// and offset of the text document.
     /// </summary>
     [TypeGuid("{a9ed5b7e-75c5-4651-af16-d2c27e98cb94}")]
-    public class TextVarDeclObject : IObject, ITextVarDeclObject, IVarDeclObject, ILanguageModelSnippetProvider, IFindReplace2
+    public class TextVarDeclObject : IObject, ITextVarDeclObject, IVarDeclObject, IVarDeclObject2, ILanguageModelSnippetProvider, IFindReplace2
     {
         readonly TextDocument _textDocument = new TextDocument();
 
@@ -52,6 +52,44 @@ namespace PELTELOR.ElreVia.StandIn
         public void Declare(IVarDeclaration declaration)
         {
             Declare(_textDocument, declaration);
+        }
+
+        public void ReplaceDeclaration(string stName, IVarDeclaration declaration)
+        {
+            RemoveDeclaration(stName);
+            Declare(_textDocument, declaration);
+        }
+
+        public void RemoveDeclaration(string stName)
+        {
+            string stText = _textDocument.Text ?? string.Empty;
+            Match line = Regex.Match(stText, @"^[ \t]*" + Regex.Escape(stName ?? string.Empty) + @"[ \t]*(AT[ \t]+\S+[ \t]*)?:[^\n]*\n?", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+            if (line.Success)
+                _textDocument.Text = stText.Remove(line.Index, line.Length);
+        }
+
+        /// <summary>
+        /// The plain checks of a declaration's property: a name is an identifier and no key word, a type is given, an address
+        /// is a direct address (%I, %Q, %M); the error text, null when it is right.
+        /// </summary>
+        public static string CheckVarDeclarationProperty(IVarDeclaration declaration, string stProperty)
+        {
+            switch (stProperty)
+            {
+                case "Name":
+                    if (string.IsNullOrEmpty(declaration.Name) || !Regex.IsMatch(declaration.Name, @"^[A-Za-z_][A-Za-z0-9_]*$"))
+                        return "'" + declaration.Name + "' is no valid identifier.";
+                    if (StLexer.IsKeyword(declaration.Name))
+                        return "'" + declaration.Name + "' is a key word.";
+                    return null;
+                case "Type":
+                    return string.IsNullOrWhiteSpace(declaration.Type) ? "A type is expected." : null;
+                case "Address":
+                    return string.IsNullOrEmpty(declaration.Address) || Regex.IsMatch(declaration.Address, @"^%[IQM][XBWDL]?\*?[0-9.]*$", RegexOptions.IgnoreCase)
+                        ? null : "'" + declaration.Address + "' is no direct address.";
+                default:
+                    return null;
+            }
         }
 
         public SearchableTextBlock[] GetSearchableTextBlocks()

@@ -4,12 +4,28 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>What the stand-in language model knows of its elementary types: their kind, IEC name and value range.</summary>
-    internal class TypeInfo : ITypeInfo3
+    internal class TypeInfo : ITypeInfo4
     {
         public bool IsInteger(TypeClass typeClass)
         {
             return TypeNames.IntegerBits(typeClass) > 0 && typeClass != TypeClass.TIME && typeClass != TypeClass.DATE
                 && typeClass != TypeClass.DT && typeClass != TypeClass.TOD;
+        }
+
+        public bool IsSigned(TypeClass typeClass)
+        {
+            return TypeNames.IsSigned(typeClass);
+        }
+
+        public bool IsReal(TypeClass typeClass)
+        {
+            return typeClass == TypeClass.REAL || typeClass == TypeClass.LREAL;
+        }
+
+        /// <summary>A 64-bit type: LREAL, or an integer class of 64 bits (LINT, ULINT, LWORD, ...).</summary>
+        public bool IsLType(TypeClass typeClass)
+        {
+            return typeClass == TypeClass.LREAL || TypeNames.IntegerBits(typeClass) == 64;
         }
 
         public bool IsBoolean(TypeClass typeClass)

@@ -21,6 +21,31 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        public Guid[] GetEditorViewFactories(Type objectType, Type[] embeddedObjectTypes)
+        {
+            ComponentManager.Singleton.EnsurePlugInCache();
+            var factories = new System.Collections.Generic.List<Guid>();
+            foreach (Guid typeGuid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IEditorViewFactory).FullName))
+            {
+                var factory = ComponentManager.Singleton.CreateInstance(typeGuid) as IEditorViewFactory;
+                if (factory != null && factory.AcceptsObjectType(objectType, embeddedObjectTypes ?? new Type[0]))
+                    factories.Add(typeGuid);
+            }
+            return factories.ToArray();
+        }
+
+        public IEditorViewFactory GetEditorViewFactory(Guid factoryGuid)
+        {
+            try
+            {
+                return ComponentManager.Singleton.CreateInstance(factoryGuid) as IEditorViewFactory;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         public Guid GetDefaultEditorViewFactory(Type objectType, Type[] embeddedObjectTypes)
         {
             ComponentManager.Singleton.EnsurePlugInCache();

@@ -13,5 +13,11 @@ namespace PELTELOR.ElreVia.TaskConfig
         bool SupportFreewheeling { get; }
         /// <summary>Status tasks.</summary>
         bool SupportStatus { get; }
+        /// <summary>The lowest priority a task may have.</summary>
+        int MinTaskPriority { get; }
+        /// <summary>The highest priority a task may have.</summary>
+        int MaxTaskPriority { get; }
+        /// <summary>Whether times may be given in microseconds.</summary>
+        bool SupportMicroseconds { get; }
     }
 }

@@ -4,5 +4,13 @@ namespace PELTELOR.ElreVia.TaskConfig
     /// <summary>The checks of a task configuration (the later versions add the checks).</summary>
     public interface ITaskChecker
     {
+        /// <summary>Whether the text is a priority between nMin and nMax.</summary>
+        bool CheckPriority(string stPriority, int nMin, int nMax);
+
+        /// <summary>Whether the text is a watchdog sensitivity.</summary>
+        bool CheckSensitivity(string stSensitivity);
+
+        /// <summary>Whether the text may name a POU a task calls.</summary>
+        bool CheckPOUName(string stPouName);
     }
 }

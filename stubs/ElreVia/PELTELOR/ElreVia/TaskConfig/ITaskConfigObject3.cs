@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.TaskConfig
 {
-    public interface ITaskConfigObject3 : ITaskConfigObject
+    public interface ITaskConfigObject3 : ITaskConfigObject2
     {
         /// <summary>The external events the target offers for tasks.</summary>
         List<string> ExternalEvents { get; }

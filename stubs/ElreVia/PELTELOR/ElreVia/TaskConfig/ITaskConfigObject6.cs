@@ -8,8 +8,5 @@ namespace PELTELOR.ElreVia.TaskConfig
     {
         /// <summary>The tasks of the parent application that a task of this configuration can be a slave of.</summary>
         IList<Guid> ParentTasks { get; }
-        
-        /// <summary>What kinds of task the target supports; null when the target doesn't say.</summary>
-        ITargetTaskInfo GetITargetTaskInfo();
     }
 }

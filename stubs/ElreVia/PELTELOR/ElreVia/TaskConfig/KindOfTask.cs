@@ -26,6 +26,8 @@ namespace PELTELOR.ElreVia.TaskConfig
         /// <summary>The same as <see cref="NormalTask"/>: cyclic (the name 259 uses).</summary>
         Interval = NormalTask,
         /// <summary>The same as <see cref="NormalTask"/>: cyclic (the name 170 uses).</summary>
-        Cyclic = NormalTask
+        Cyclic = NormalTask,
+        // The name 219 uses (added for this build): a task run at its interval.
+        TaskInterval = NormalTask
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.ToolBox
     /// <summary>An editor or provider that offers toolbox items.</summary>
     public interface IHasToolBoxItems
     {
+        /// <summary>The items it offers now (null or empty when none).</summary>
+        IToolBoxItem[] ToolBoxItems { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.TransitionObject
 {
     public interface ITransitionObject : PELTELOR.ElreVia.Core.Objects.IObject
     {
+        /// <summary>The implementation of the transition's condition (e.g. an ST implementation).</summary>
+        PELTELOR.ElreVia.Core.Objects.IObject Implementation { get; }
     }
 }

@@ -15,6 +15,12 @@ namespace PELTELOR.ElreVia.Utilities
             return list;
         }
 
+        /// <summary>The one item as a sequence.</summary>
+        public static IEnumerable<T> ToEnumerable<T>(this T item)
+        {
+            yield return item;
+        }
+
         public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
         {
             foreach (T item in items)

@@ -30,12 +30,33 @@ namespace PELTELOR.ElreVia.Utilities
                     _subjects.Add(arg);
                     continue;
                 }
+                if (name.Length == 0 || name[0] == '=')
+                {
+                    if (Error == null)
+                        Error = string.Format("Invalid argument '{0}': the name is missing.", arg);
+                    continue;
+                }
                 int eq = name.IndexOf('=');
                 if (eq > 0)
                     _options.Add(new KeyValuePair<string, string>(name.Substring(0, eq), name.Substring(eq + 1).Trim('"')));
                 else
                     _switches.Add(name);
             }
+        }
+
+        /// <summary>True when an argument could not be read (a switch or option without a name).</summary>
+        public bool HasError
+        {
+            get { return Error != null; }
+        }
+
+        /// <summary>What was wrong with the first argument that could not be read; null when none.</summary>
+        public string Error { get; private set; }
+
+        /// <summary>The program's command line as one text, without the program itself (arguments with blanks are quoted).</summary>
+        public static string CommandLineWithoutExeName
+        {
+            get { return string.Join(" ", Environment.GetCommandLineArgs().Skip(1).Select(a => a.Contains(" ") ? "\"" + a + "\"" : a)); }
         }
 
         static string StripPrefix(string arg)

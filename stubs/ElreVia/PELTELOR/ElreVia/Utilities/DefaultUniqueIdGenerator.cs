@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Utilities
 {
-    /// <summary>Hands out ids (from 0 up) that are not used yet and remembers the used ones.</summary>
+    /// <summary>Hands out ids (from 1 up: 0 means "no id", as the test table (273) reads it) that are not used yet and remembers the used ones.</summary>
     public class DefaultUniqueIdGenerator
     {
         readonly SortedSet<long> _used = new SortedSet<long>();
@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Utilities
         /// <summary>The lowest id not used yet; marked as used if asked.</summary>
         public long GetNext(bool bMarkAsUsed)
         {
-            long nId = 0;
+            long nId = 1;
             while (_used.Contains(nId))
                 nId++;
             if (bMarkAsUsed)

@@ -9,6 +9,12 @@ namespace PELTELOR.ElreVia.Utilities
     public static class Fun
     {
         /// <summary>The element at the zero-based position; throws when the sequence is shorter.</summary>
+        /// <summary>The value itself (the identity function).</summary>
+        public static T Id<T>(T x)
+        {
+            return x;
+        }
+
         public static T Nth<T>(int n, IEnumerable<T> seq)
         {
             return seq.ElementAt(n);

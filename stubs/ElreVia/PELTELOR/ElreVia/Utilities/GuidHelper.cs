@@ -11,7 +11,17 @@ namespace PELTELOR.ElreVia.Utilities
         public enum UUIDVersion
         {
             MD5 = 3,
-            SHA1 = 5
+            SHA1 = 5,
+            // The name 039 uses (added for this build).
+            V5 = SHA1,
+            // The name 273 uses (added for this build).
+            UUIDVersion5 = SHA1
+        }
+
+        /// <summary>A name-based guid of a name inside an object: the object's guid is first made a guid of the namespace, then the name one of it.</summary>
+        public static Guid CreateNameBasedGuid(Guid namespaceGuid, Guid objectGuid, string stName, UUIDVersion version)
+        {
+            return CreateNameBasedGuid(CreateNameBasedGuid(namespaceGuid, objectGuid.ToString("D"), version), stName, version);
         }
 
         public static Guid CreateNameBasedGuid(Guid namespaceGuid, string stName, UUIDVersion version)

@@ -31,6 +31,12 @@ namespace PELTELOR.ElreVia.Utilities
             get { return _entries.Select(e => e.Key).ToList(); }
         }
 
+        /// <summary>The values, the most recently used first.</summary>
+        public ICollection<TValue> Values
+        {
+            get { return _entries.Select(e => e.Value).ToList(); }
+        }
+
         public void Add(TKey key, TValue value)
         {
             LinkedListNode<KeyValuePair<TKey, TValue>> node;

@@ -57,6 +57,13 @@ namespace PELTELOR.ElreVia.Utilities
             return this;
         }
 
+        /// <summary>Appends the characters (as StringBuilder does; 147's memory view appends its text column so).</summary>
+        public LStringBuilder Append(char[] value)
+        {
+            _sb.Append(value);
+            return this;
+        }
+
         public LStringBuilder Append(object value)
         {
             _sb.Append(value);

@@ -16,6 +16,12 @@ namespace PELTELOR.ElreVia.VarDeclObject
         Temp,
         External,
         // Names 034 uses (added for this build).
-        Config
+        Config,
+        // Names 173 uses (added for this build; explicit values, apart from the others).
+        InputConfig = 10,
+        /// <summary>A global variable in a list that is not persistent.</summary>
+        GVLNonPersistent = 11,
+        /// <summary>No scope (the identifier is no variable).</summary>
+        Invalid = 12
     }
 }

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.TestManager
 {
     /// <summary>
     /// Finds the objects a step names in the project (by their dotted path, e.g. "Device.PLC_Logic.App") and waits. The
-    /// stand-in host shows no structured views, so the members about their nodes find none.
+    /// stand-in host has one structured view of a project, its project structure: the members about nodes use it.
     /// </summary>
     [TypeGuid("{DA4C9DA1-2AEA-4677-9C8F-8697C36744B8}")]
     public class TestExecutionHelper : ITestExecutionHelper2
@@ -51,20 +51,27 @@ namespace PELTELOR.ElreVia.TestManager
         public ISVNode FindSVNodeByPath(int iProjectHandle, string stPath)
         {
             ISVNode node = FindSVNodeByPathNoThrow(iProjectHandle, stPath);
-            if (node == null)
+            if (node == null && !string.IsNullOrEmpty(stPath))
                 throw new TestFailedException("The object '" + stPath + "' is not shown in a structured view.");
             return node;
         }
 
+        /// <summary>The node of the one object of that dotted path in the project's structure (the stand-in's one view); null for an empty path, or none or several objects.</summary>
         public ISVNode FindSVNodeByPathNoThrow(int iProjectHandle, string stPath)
         {
-            return null;
+            if (string.IsNullOrEmpty(stPath))
+                return null;
+            Guid[] found = GetGuidOfObjectsByName(iProjectHandle, stPath);
+            if (found.Length != 1)
+                return null;
+            return ObjectMgr.GetProjectStructure(iProjectHandle).FindNode(found[0], true) as ISVNode;
         }
 
+        /// <summary>The node of the path (none for an empty path) and its view; the project's view for no node.</summary>
         public IStructuredView FindUniqueSVNodeAndAccordingStructuredView(int iProjectHandle, string stPath, out ISVNode optSVNode)
         {
-            optSVNode = null;
-            return null;
+            optSVNode = FindSVNodeByPath(iProjectHandle, stPath);
+            return optSVNode != null ? optSVNode.StructuredView : GetStructuredView(iProjectHandle, false);
         }
 
         /// <summary>The dotted path of the node's object.</summary>
@@ -73,9 +80,10 @@ namespace PELTELOR.ElreVia.TestManager
             return ObjectMgr.GetDottedFullName(svnode.ProjectHandle, svnode.ObjectGuid);
         }
 
+        /// <summary>The project's structure: the stand-in has one view of all objects, for devices and POUs alike.</summary>
         public IStructuredView GetStructuredView(int nProjectHandle, bool bDevicesSV)
         {
-            return null;
+            return ObjectMgr.GetProjectStructure(nProjectHandle) as IStructuredView;
         }
 
         public bool IsObjectInDeviceStructuredView(IMetaObjectStub mos)

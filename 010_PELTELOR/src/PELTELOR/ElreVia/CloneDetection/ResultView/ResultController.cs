@@ -15,6 +15,7 @@ namespace PELTELOR.ElreVia.CloneDetection.ResultView
 	using PELTELOR.ElreVia.Core.Objects;
 	using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 	using PELTELOR.ElreVia.TextDocument;
+	using PELTELOR.ElreVia.Core.Views;
 
 	/// <summary>
 	/// Controls the three different parts (namely: workspace, top-right editor and bottom-left editor) of the

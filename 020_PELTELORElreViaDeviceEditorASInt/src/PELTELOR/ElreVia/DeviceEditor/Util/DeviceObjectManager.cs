@@ -57,7 +57,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util {
 			if ( null != (onlineRef = CreateOnlineRef(param)))   {
 				onlineRef.Changed += changeHandler;
 				onlineRefs[onlineRef] = changeHandler;
-				if (onlineRef.State == VarRefState.OK) {
+				if (onlineRef.State == VarRefState.Ok) {
 					changeHandler(onlineRef);
 				}
 			}
@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util {
 
 		#region access to watch values
 		internal T GetValue<T>(IOnlineVarRef varRef) {
-			if (varRef.State == VarRefState.OK) {
+			if (varRef.State == VarRefState.Ok) {
 				if (varRef.Value.GetType() == typeof(T)) {
 					return (T) varRef.Value;
 				}
@@ -90,7 +90,7 @@ namespace PELTELOR.ElreVia.DeviceEditor.Util {
 		/// </summary>
 		public T[] GetArray<T>(IOnlineVarRef varRef) {
 			int length = 0;
-			if (varRef.State == VarRefState.OK) {
+			if (varRef.State == VarRefState.Ok) {
 				if (varRef.Value is object[]) {
 					object[] a = (object[]) varRef.Value;
 					length = a.Length;

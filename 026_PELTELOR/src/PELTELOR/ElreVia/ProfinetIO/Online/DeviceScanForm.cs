@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Collections;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.ProfinetIO.Config;

@@ -4,8 +4,8 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceObject.Core;
-using PELTELOR.ElreVia.DeviceObject.Utilities;
+// using PELTELOR.ElreVia.DeviceObject.Core; (no type of it is used; declaring that host namespace in the stand-in would hide names of the host code around it)
+// using PELTELOR.ElreVia.DeviceObject.Utilities; (no type of it is used; declaring that host namespace in the stand-in would hide names of the host code around it)
 
 namespace PelreLin.FenlaRex.Sdk.Online
 {

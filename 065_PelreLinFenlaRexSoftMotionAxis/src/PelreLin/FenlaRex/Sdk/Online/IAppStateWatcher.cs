@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.Core.Environment;
 
 namespace PelreLin.FenlaRex.Sdk.Online
 {

@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.TestTableEditor.TableView
 		public object AcceptEdit(TreeTableViewNode node, Control control)
 		{
 			var durationEdit = control as DurationEditControl;
-			DurationCellData cellData = durationEdit.Data;
+			DurationCellData cellData = (DurationCellData)durationEdit.Data;
 			return cellData;
 		}
 

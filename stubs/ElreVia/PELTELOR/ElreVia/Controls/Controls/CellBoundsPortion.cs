@@ -35,6 +35,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
         // Names 141 uses (added for this build).
         ValueOnly = Label,
         // Names 277 uses (added for this build).
-        ContentArea = Label
+        ContentArea = Label,
+        // Names 272 uses (added for this build).
+        Content = Label,
+        CellTextZone = Label,
+        CellEditor = Bounds
     }
 }

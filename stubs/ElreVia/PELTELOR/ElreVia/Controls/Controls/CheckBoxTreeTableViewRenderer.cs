@@ -14,5 +14,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public CheckBoxTreeTableViewRenderer(bool bConsiderReadOnly)
         {
         }
+
+        /// <summary>Draws a check box, checked when the cell's value is true.</summary>
+        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, System.Drawing.Graphics g)
+        {
+            if (node?.View == null || g == null || nColumnIndex < 0 || nColumnIndex >= node.CellValues.Count)
+                return;
+            System.Drawing.Rectangle bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Content);
+            bool isChecked = node.CellValues[nColumnIndex] is bool b && b;
+            System.Windows.Forms.ControlPaint.DrawCheckBox(g, bounds.Left, bounds.Top, 13, 13,
+                isChecked ? System.Windows.Forms.ButtonState.Checked : System.Windows.Forms.ButtonState.Normal);
+        }
     }
 }

@@ -31,6 +31,21 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         internal GfxControl OwnerControl { get; set; }
 
+        /// <summary>The topmost cell this one is (a sub-cell of); itself at the top.</summary>
+        public GfxCell TopLevelParent
+        {
+            get
+            {
+                GfxCell cell = this;
+                while (cell.ParentCell != null)
+                    cell = cell.ParentCell;
+                return cell;
+            }
+        }
+
+        /// <summary>Data the editor keeps with the cell.</summary>
+        public object Tag { get; set; }
+
         /// <summary>The control that shows the cell (the one its topmost parent was added to); null when none.</summary>
         public GfxControl Control
         {

@@ -15,6 +15,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
         readonly GfxCellCollection _selected = new GfxCellCollection();
         GfxCell _hovered;
 
+        /// <summary>The cell under the mouse; null when none.</summary>
+        public GfxCell HoveredCell
+        {
+            get { return _hovered; }
+        }
+
         public GfxControl()
         {
             _cells = new GfxCellCollection(this);

@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <summary>Raised when a property (the address) changed.</summary>
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>Raised when a field of the address changed (in the stand-in: whenever the address is set).</summary>
+        public event System.EventHandler<FieldChangedEventArgs> FieldChangedEvent;
+
         byte[] _addressBytes = new byte[4];
 
         /// <summary>The four bytes of the address.</summary>
@@ -18,6 +21,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 _addressBytes = value == null ? new byte[4] : (byte[])value.Clone();
                 Text = string.Join(".", _addressBytes);
                 PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("AddressBytes"));
+                FieldChangedEvent?.Invoke(this, new FieldChangedEventArgs());
             }
         }
 

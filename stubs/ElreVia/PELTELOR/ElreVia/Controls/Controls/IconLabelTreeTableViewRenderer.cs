@@ -20,6 +20,41 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return new SolidBrush(node?.View != null ? node.View.ForeColor : SystemColors.WindowText);
         }
 
+        /// <summary>The part of a cell that takes a click to edit: the whole cell.</summary>
+        public virtual Rectangle GetEditableArea(TreeTableViewNode node, int nColumnIndex, Graphics g)
+        {
+            return node != null ? node.GetBounds(nColumnIndex, CellBoundsPortion.Bounds) : Rectangle.Empty;
+        }
+
+        /// <summary>Draws the cell's text (its value converted by ConvertToString) in its bounds.</summary>
+        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g)
+        {
+            if (node?.View == null || g == null || nColumnIndex < 0 || nColumnIndex >= node.CellValues.Count)
+                return;
+            Rectangle bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Bounds);
+            using (Font font = new Font(node.View.Font, GetFontStyle(node, nColumnIndex)))
+            using (Brush brush = GetForeColorBrush(node, nColumnIndex))
+                g.DrawString(ConvertToString(node.CellValues[nColumnIndex]) ?? string.Empty, font, brush, bounds.Left, bounds.Top);
+        }
+
+        /// <summary>The text shown for a cell's value: its ToString, null for null.</summary>
+        protected virtual string ConvertToString(object value)
+        {
+            return value?.ToString();
+        }
+
+        /// <summary>The format of a cell's text: one line, cut with an ellipsis.</summary>
+        protected StringFormat GetStringFormat(TreeTableView view, int nColumnIndex)
+        {
+            return new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter };
+        }
+
+        /// <summary>The brush of the cell's background: the view's back colour.</summary>
+        protected virtual Brush GetBackColorBrush(TreeTableViewNode node, int nColumnIndex)
+        {
+            return new SolidBrush(node?.View != null ? node.View.BackColor : SystemColors.Window);
+        }
+
         protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex)
         {
             return node?.View != null ? node.View.Font.Style : FontStyle.Regular;

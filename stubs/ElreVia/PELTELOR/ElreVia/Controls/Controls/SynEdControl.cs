@@ -54,6 +54,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
             _textArea = new TextArea(this) { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9.0f) };
             _marginArea = new MarginArea(this) { Dock = DockStyle.Left };
             _textArea.LostFocus += (s, e) => CommitChangedLine(true);
+            _textArea.AllowDrop = true;
+            _textArea.DragEnter += (s, e) => e.Effect = DragDropEffects.Copy;
+            _textArea.DragDrop += (s, e) =>
+            {
+                Point point = _textArea.PointToClient(new Point(e.X, e.Y));
+                IInlineTextBox inlineTextBox;
+                int nBoxLeft, nBoxWidth;
+                DropData(e.Data, XYToOffset(point.X, point.Y, false, out inlineTextBox, out nBoxLeft, out nBoxWidth));
+            };
             Controls.Add(_textArea);
             Controls.Add(_marginArea);
         }
@@ -645,6 +654,23 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public event EventHandler VisiblePartChanged;
 
         public event EventHandler<QueryTextToDropEventArgs> TextAreaQueryTextToDrop;
+
+        /// <summary>
+        /// Drops the data at the offset: the text to insert is the data's text, as the handlers of
+        /// <see cref="TextAreaQueryTextToDrop"/> change it (they get the dropped data object too); nothing is inserted
+        /// when it ends up empty.
+        /// </summary>
+        public void DropData(IDataObject data, int nOffset)
+        {
+            string stText = data != null ? (data.GetData(DataFormats.UnicodeText) ?? data.GetData(DataFormats.Text)) as string : null;
+            var e = new QueryTextToDropEventArgs2(stText ?? string.Empty, Math.Max(0, Math.Min(nOffset, _buffer.Length)), data);
+            TextAreaQueryTextToDrop?.Invoke(this, e);
+            if (string.IsNullOrEmpty(e.TextToDrop))
+                return;
+            _selection = new Selection[0];
+            CaretPosition = e.Offset;
+            SelectedText = e.TextToDrop;
+        }
 
         public event EventHandler<BeginDragDropEventArgs> TextAreaBeginDragDrop;
 

@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (node == null)
                 throw new ArgumentNullException("node");
             TextBox textBox = new TextBox();
-            textBox.Text = cImmediate != '\0' && !char.IsControl(cImmediate) ? cImmediate.ToString() : Convert.ToString(node.CellValues[nColumnIndex]);
+            textBox.Text = cImmediate != '\0' && !char.IsControl(cImmediate) ? cImmediate.ToString() : ConvertToString(node.CellValues[nColumnIndex]);
             return textBox;
         }
 
@@ -25,6 +25,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (control == null)
                 throw new ArgumentNullException("control");
             return control.Text;
+        }
+
+        /// <summary>The text the edit box starts with for a cell's value.</summary>
+        protected virtual string ConvertToString(object value)
+        {
+            return Convert.ToString(value);
         }
     }
 }

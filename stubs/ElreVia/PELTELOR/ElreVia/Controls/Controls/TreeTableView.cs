@@ -73,6 +73,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
         /// <summary>Raised after an edit of a cell was cancelled (the model node keeps its value).</summary>
         public event TreeTableViewEditEventHandler AfterEditCancelled;
 
+        /// <summary>Raised when a row begins to be dragged (the stand-in starts no drag with the mouse).</summary>
+        public event TreeTableViewDragEventHandler NodeDrag;
+
         TreeTableViewNode _editNode;
         int _nEditColumnIndex = -1;
 
@@ -171,6 +174,27 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (_model == null || nColumnIndex < 0 || nColumnIndex >= _model.ColumnCount)
                 throw new System.ArgumentOutOfRangeException("nColumnIndex");
             _model.GetColumn(nColumnIndex).SetEditor(editor);
+        }
+
+        /// <summary>Draws the column's cells with the renderer (nothing without a model or for a column it lacks).</summary>
+        public void SetColumnRenderer(int nColumnIndex, ITreeTableViewRenderer renderer)
+        {
+            if (_model != null && nColumnIndex >= 0 && nColumnIndex < _model.ColumnCount)
+                _model.GetColumn(nColumnIndex).Renderer = renderer;
+            Invalidate();
+        }
+
+        /// <summary>How the view sizes itself when AutoSize is on.</summary>
+        public AutoSizeMode AutoSizeMode
+        {
+            get { return GetAutoSizeMode(); }
+            set { SetAutoSizeMode(value); }
+        }
+
+        /// <summary>The view scales with its parent (it has no scaling of its own): lays itself out anew.</summary>
+        public void PerformAutoScale()
+        {
+            PerformLayout();
         }
 
         /// <summary>The renderer of the column; null without one (or without a model).</summary>
@@ -373,6 +397,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         /// <summary>Fits the columns to the control: each as wide as its header or widest cell text (the flags are drawing options of the host's view).</summary>
         public void FitToControl(bool bShrinkOnly, bool bLastColumnOnly)
+        {
+            AdjustColumnWidths();
+        }
+
+        /// <summary>As <see cref="FitToControl(bool, bool)"/>; the third flag is a drawing option of the host's view too.</summary>
+        public void FitToControl(bool bShrinkOnly, bool bLastColumnOnly, bool bIncludeHeaders)
         {
             AdjustColumnWidths();
         }

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public HorizontalAlignment Alignment => TextAlign;
 
-        public ITreeTableViewRenderer Renderer { get; }
+        public ITreeTableViewRenderer Renderer { get; internal set; }
 
         public ITreeTableViewEditor Editor => _editor;
 

@@ -74,6 +74,29 @@ namespace PELTELOR.ElreVia.Controls.Controls
             get { return View?.GetPrevRow(this); }
         }
 
+        /// <summary>The next row below the same parent (or the next root row); null for the last.</summary>
+        public TreeTableViewNode NextNode
+        {
+            get { return Sibling(+1); }
+        }
+
+        /// <summary>The previous row below the same parent (or the previous root row); null for the first.</summary>
+        public TreeTableViewNode PrevNode
+        {
+            get { return Sibling(-1); }
+        }
+
+        TreeTableViewNode Sibling(int nStep)
+        {
+            IList siblings = Parent != null ? (IList)Parent.Nodes : View != null ? (IList)View.Nodes : null;
+            if (siblings == null)
+                return null;
+            int nIndex = siblings.IndexOf(this);
+            if (nIndex < 0 || nIndex + nStep < 0 || nIndex + nStep >= siblings.Count)
+                return null;
+            return (TreeTableViewNode)siblings[nIndex + nStep];
+        }
+
         public void Expand()
         {
             Expanded = true;

@@ -92,6 +92,9 @@ namespace PELTELOR.ElreVia.ControlsContrib.Controls
 
         public Status EnableCloseButton { get { return StatusOf(_close); } set { _close.Enabled = value == Status.Enabled; } }
 
+        /// <summary>Whether the owner offers its update action (the stand-in shows no button for it).</summary>
+        public Status EnableUpdateButton { get; set; } = Status.Disabled;
+
         static Status StatusOf(Button button)
         {
             return button.Enabled ? Status.Enabled : Status.Disabled;

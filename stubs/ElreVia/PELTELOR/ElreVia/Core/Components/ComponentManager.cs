@@ -38,10 +38,15 @@ namespace PELTELOR.ElreVia.Core.Components
             _instanceFactory = new InstanceFactory(_plugInCache);
             lock (s_lock)
             {
-                if (s_singleton == null)
+                // A singleton the getter made on demand (e.g. asked "is there one?" before the launcher created its
+                // manager) gives way to the first manager created, as long as it has not read the plug-ins yet.
+                if (s_singleton == null || (s_singleton._bImplicit && !s_singleton._bPlugInCacheInitialized))
                     s_singleton = this;
             }
         }
+
+        /// <summary>Made by the getter of <see cref="Singleton"/>, not by a launcher.</summary>
+        bool _bImplicit;
 
         public static ComponentManager Singleton
         {
@@ -50,7 +55,7 @@ namespace PELTELOR.ElreVia.Core.Components
                 lock (s_lock)
                 {
                     if (s_singleton == null)
-                        s_singleton = new ComponentManager();
+                        s_singleton = new ComponentManager { _bImplicit = true };
                     return s_singleton;
                 }
             }

@@ -45,6 +45,18 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>The same as Shallow: the value is taken over as it is (the name 161 uses).</summary>
         StaticDuplication = Shallow,
         /// <summary>The same as DeepCopy: the copy gets its own copy of the value (the name 002 uses).</summary>
-        CleanCopy = DeepCopy
+        CleanCopy = DeepCopy,
+        /// <summary>The same as DeepCopy: the copy gets its own clone of the value (the name 183 uses).</summary>
+        ContainerUniqueClone = DeepCopy,
+        /// <summary>The same as Shallow: the copy keeps the value, which is not updated afterwards (the name 183 uses).</summary>
+        ContainerUniqueNoUpdate = Shallow,
+        /// <summary>The same as DeepCopy: the copy gets a memberwise clone (or copy) of the value (the name 273 uses).</summary>
+        MemberwiseCloneOrCopy = DeepCopy,
+        /// <summary>The same as Shallow: the value is set on the copy (the name 273 uses).</summary>
+        SetValue = Shallow,
+        /// <summary>The same as Shallow: the value is taken over as it is (the name 272 uses).</summary>
+        Normal = Shallow,
+        /// <summary>The same as DeepCopy: the copy is made by the value's copy constructor (the name 272 uses).</summary>
+        CallCopyConstructor = DeepCopy
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace PELTELOR.ElreVia.Core.Components
 {
     /// <summary>The version of the host since which a persistent class (or member) is stored in this form.</summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Enum | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
     public class StorageVersionAttribute : Attribute
     {
         public StorageVersionAttribute(string stVersion)

@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // Names 023 uses (added for this build): other names of the Intel (little endian) order, which the machine's is.
         Intel = IntelOrder,
         LittleEndian = IntelOrder,
-        MachineDependent = IntelOrder
+        MachineDependent = IntelOrder,
+        // Name 016's area data loader uses (added for this build) beside IntelByteOrder.
+        MotorolaByteOrder = MotorolaOrder
     }
 }

@@ -41,6 +41,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_QUALIFIED_ONLY = ATTRIBUTE_QUALIFIED_ACCESS_ONLY;
         public const string ATTRIBUTE_SHOW = "show";
         public const string ATTRIBUTE_MONITORING = "monitoring";
+        // Values of the monitoring attribute (068 checks them; added for this build).
+        public const string ATTRIBUTEVALUE_VARIABLE = "variable";
+        public const string ATTRIBUTEVALUE_CALL = "call";
         public const string ATTRIBUTE_IMPLICIT_CODE = "implicit_code";
         // Names 177 uses (added for this build).
         public const string ATTRIBUTE_EXTERNAL_NAME = "external_name";

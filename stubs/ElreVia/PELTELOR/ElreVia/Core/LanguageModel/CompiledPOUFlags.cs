@@ -11,6 +11,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IsDataType = 0x02,
         InitOnOnlineChange = 0x04,
         /// <summary>The code generator lists the POU's local data (a system entry: its prolog and epilog save more).</summary>
-        ListLocalData = 0x08
+        ListLocalData = 0x08,
+        // The name 219 uses (added for this build): a POU the user added to the compile.
+        UserAddedToCompile = 0x10
     }
 }

@@ -8,6 +8,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Byte,
         Word,
         DWord,
-        LWord
+        LWord,
+        /// <summary>No size given (e.g. "%I*"): the variable's type decides (a name 062 uses, added for this build).</summary>
+        Default,
+        // Other names of the members above (names 062 uses, added for this build). Keep them last.
+        DIRVARSIZE_BIT = Bit,
+        DIRVARSIZE_BYTE = Byte,
+        DIRVARSIZE_WORD = Word,
+        DIRVARSIZE_DWORD = DWord,
+        DIRVARSIZE_LWORD = LWord,
+        DIRVARSIZE_DEFAULT = Default
     }
 }

@@ -14,6 +14,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ExactMatch = 4,
         IncludeOCs = 8,
         /// <summary>The elements of the path's type whatever kind the last element is (177).</summary>
-        IgnoreCurrentSubelementKind = 16
+        IgnoreCurrentSubelementKind = 16,
+        // Names 059 uses (added for this build): enumeration items; the kinds of function block members and the top level
+        // without externals that a search includes.
+        FindEnumItems = 32,
+        RefFB_VAR_EXTERNAL = 64,
+        RefFB_VAR_IN = 128,
+        RefFB_VAR_INOUT = 256,
+        RefFB_VAR_OUT = 512,
+        RefTopNoExternal = 1024
     }
 }

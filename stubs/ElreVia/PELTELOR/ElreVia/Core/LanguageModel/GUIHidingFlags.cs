@@ -23,6 +23,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // Names 141 uses (added for this build): the library documentation, the generated signature view.
         Documentation = 0x200,
         GEN_SIGNATURE = 0x400,
-        All = -1
+        All = -1,
+        // The name 219 uses (added for this build): every flag named above.
+        AllKnownFlags = 0x7FF
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>The initialisation of an array by element values.</summary>
     public interface IArrayInitialization : IExpression
     {
+        /// <summary>The element expressions of the initialisation (273 counts them).</summary>
+        IExpression[] InitValues { get; }
     }
 }

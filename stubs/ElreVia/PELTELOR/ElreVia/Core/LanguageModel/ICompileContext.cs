@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>The compiled state of an application.</summary>
-    public interface ICompileContext
+    public interface ICompileContext : ICompileContextCommon
     {
         IScope CreateGlobalIScope();
 

@@ -7,5 +7,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISequenceStatement Interface { get; set; }
 
         ISequenceStatement Body { get; set; }
+
+        /// <summary>The evaluation slot of an implicit task function (035 sets it).</summary>
+        int Slot { get; set; }
+
+        /// <summary>The task the function is bound to (035 sets it).</summary>
+        System.Guid TaskReference { get; set; }
     }
 }

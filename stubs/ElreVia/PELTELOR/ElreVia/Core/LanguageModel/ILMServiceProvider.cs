@@ -12,5 +12,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ILMPreCompileService PreCompileService { get; }
 
         ILMConfigurationService ConfigurationService { get; }
+
+        /// <summary>The creator service (type facts).</summary>
+        ILMCreatorService CreatorService { get; }
     }
 }

@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The libraries the model references.</summary>
         ILMLibraryList LMLibraryList { get; set; }
+
+        /// <summary>Adds a data type to the model (273 calls it).</summary>
+        void AddDataType(ILMDataType dataType);
     }
 }

@@ -6,6 +6,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Creates the nodes of a structured language model.</summary>
     public interface ILanguageModelBuilder
     {
+        /// <summary>A new POU of the language model (035 calls it on this interface).</summary>
+        ILMPOU CreatePou(string stName, System.Guid objectGuid);
+
+        /// <summary>The statements of a piece of ST code (035 calls it on this interface).</summary>
+        ISequenceStatement ParseSTSnippet(string stCode);
+
         IVariableExpression2 CreateVariableExpression(IExprementPosition position, string stName);
 
         ILiteralExpression CreateLiteralExpression(IExprementPosition position, ulong ulValue, TypeClass typeClass);

@@ -7,6 +7,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Creates the nodes of a structured language model (statements, declarations, POUs, lists).</summary>
     public interface ILanguageModelBuilder3 : ILanguageModelBuilder
     {
+        /// <summary>The declarations of a piece of interface code (035 calls it).</summary>
+        ISequenceStatement ParseInterfaceSnippet(string stCode);
+
+        /// <summary>The same with the second switch of ILanguageModelBuilder5 (035 calls it on this interface).</summary>
+        ISequenceStatement ParseInterfaceSnippet(string stCode, bool bWithPositions);
+
         ISequenceStatement2 CreateSequenceStatement(IExprementPosition position);
 
         IStatement CreatePragmaStatement2(IExprementPosition position, string stPragma);
@@ -37,5 +43,20 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ICompiledType ParseType(string stType, bool bWithPositions);
 
         IVariableDeclarationStatement CreateVariableDeclarationStatement(IExprementPosition position, string stName, ICompiledType type, IExpression initialValue, IExpression address);
+
+        /// <summary>A position in the source of the object (moved here from ILanguageModelBuilder5: 273 calls it on this interface).</summary>
+        IExprementPosition CreateExprementPosition(long nPosition);
+
+        /// <summary>The pragma naming the object whose messages the statements raise (273 calls it).</summary>
+        IStatement CreateMessageGuidPragmaStatement(System.Guid objectGuid);
+
+        /// <summary>A new data type (273 calls it).</summary>
+        ILMDataType CreateDataType(string stName, System.Guid objectGuid);
+
+        /// <summary>A STRUCT declaration with its members (273 calls it).</summary>
+        IStatement CreateStructDeclaration(IExprementPosition position, string stName, string stExtends, ISequenceStatement attributes, ISequenceStatement members, SignatureFlag flags);
+
+        /// <summary>Parses an initial value such as an array initialisation (273 calls it).</summary>
+        IExpression ParseInitialisation(string stInitialisation);
     }
 }

@@ -16,8 +16,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISequenceStatement2 ParseSTSnippet(string stCode, bool bWithPositions);
 
         /// <summary>The position of the nodes made for an element (its position id).</summary>
-        IExprementPosition CreateExprementPosition(long nPosition);
-
         ICompoAccessExpression CreateCompoAccessExpression(IExprementPosition position, IExpression left, IVariableExpression2 right);
 
         IOperatorExpression CreateOperatorExpression(IExprementPosition position, Operator op, IExpression operand);
@@ -54,5 +52,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IBaseExpression CreateSuperExpression(IExprementPosition position);
 
         IThisExpression CreateThisExpression(IExprementPosition position);
+
+        // Members 039 uses (added for this build; the interface has no implementer in the repository).
+        ISequenceStatement2 CreateSequenceStatement(IExprementPosition position, List<IStatement> statements);
+
+        ISequenceStatement2 CreateSequenceStatementEx(IExprementPosition position, IEnumerable<IStatement> statements);
+
+        IPragmaStatement CreatePragmaAttributeStatement(IExprementPosition position, string stAttributeName);
+
+        IPOUDeclarationStatement CreatePOUDeclarationStatement(IExprementPosition position, Operator kind, string stName, IType returnType, List<IVariableDeclarationListStatement> declarations);
     }
 }

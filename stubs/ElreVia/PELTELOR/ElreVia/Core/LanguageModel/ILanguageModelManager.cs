@@ -73,7 +73,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The signature of an object (with its precompile context); null when there is none.</summary>
         ISignature FindSignature(Guid objectGuid, out IPreCompileContext pcc);
 
-        IScanner CreateScanner(string stText, bool bComments, bool bPragmas, bool bAttributes, bool bWhitespace);
+        IScanner CreateScanner(string name, bool keepComments, bool useDirectives, bool doNotModify, bool keepWhitespace);
 
         /// <summary>A parser of the text that the scanner reads.</summary>
         IParser CreateParser(IScanner scanner);

@@ -62,5 +62,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The methods (and actions, properties) of the signature with those it inherits.</summary>
         ISignature[] GetAllMethods(ISignature2 signature, System.Guid applicationGuid);
+
+        /// <summary>Raised for each compile message before it is put out; a handler may hide it (Ignore).</summary>
+        event EventHandler<FilterMessageOutputEventArgs> FilterMessageOutput;
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>The precompiled state of one application.</summary>
-    public interface IPreCompileContext
+    public interface IPreCompileContext : ICompileContextCommon
     {
         Guid ApplicationGuid { get; }
 

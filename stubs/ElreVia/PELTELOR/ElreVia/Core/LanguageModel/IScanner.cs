@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Whether names may hold two or more underscores in a row (else such a name is an error).</summary>
         bool AllowMultipleUnderlines { get; set; }
 
+        /// <summary>Whether GetNext hands white space as tokens (219).</summary>
+        bool IncludeWhitespaces { get; set; }
+
         /// <summary>Reads the next token; returns its type.</summary>
         TokenType GetNext(out IToken token);
 

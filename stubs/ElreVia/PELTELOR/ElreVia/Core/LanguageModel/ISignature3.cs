@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>Third version of a signature: its comment.</summary>
-    public interface ISignature3 : ISignature
+    public interface ISignature3 : ISignature2
     {
         string Comment { get; }
 

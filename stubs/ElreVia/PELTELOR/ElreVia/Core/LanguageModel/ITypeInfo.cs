@@ -4,5 +4,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Facts about the IEC basic types.</summary>
     public interface ITypeInfo
     {
+        bool IsInteger(TypeClass typeClass);
+
+        /// <summary>Whether the class is a signed integer.</summary>
+        bool IsSigned(TypeClass typeClass);
     }
 }

@@ -4,7 +4,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>Kind, value range and IEC name of a basic type.</summary>
     public interface ITypeInfo3 : ITypeInfo
     {
-        bool IsInteger(TypeClass typeClass);
+        /// <summary>As ITypeInfo.IsInteger (kept here too, for callers built against this interface).</summary>
+        new bool IsInteger(TypeClass typeClass);
         bool IsBoolean(TypeClass typeClass);
         ulong GetTypeRangeHigh(TypeClass typeClass);
         long GetTypeRangeLow(TypeClass typeClass);

@@ -665,6 +665,39 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // A name 038 uses (added for this build): the sign of a negative literal.
         Negative = Negate,
         // A name 141 uses (added for this build): an enumeration type (as a POU type).
-        ENUM = 30055
+        ENUM = 30055,
+        // Names 051 uses (added for this build; numbered apart): the ST statements of its toolbox, and calls of POUs and global instances.
+        st_for = 30056,
+        st_case = 30057,
+        st_if = 30058,
+        st_while = 30059,
+        st_repeat = 30060,
+        CallPou = 30061,
+        CallGlobalInstance = 30062,
+        // A name 035 uses (added for this build): the POU type of a function block signature.
+        OBJECT_TYPE_FB = KFunctionBlockDecl,
+        // Names 173 uses (added for this build): data types of 64 bits and LREAL/LTIME (LINT is the scanner's Long; the
+        // others numbered apart).
+        LWord = 30063,
+        ULInt = 30064,
+        LTime = 30065,
+        LReal = 30066,
+        // A name 171 uses (added for this build; numbered apart): the IF statement of a toolbox item.
+        If = 30067,
+        LInt = Long,
+        // The names 273 uses: a program, and a structure type (a TYPE declaration).
+        Prog = PT_PROGRAM,
+        Struct = TYPE,
+        // Names 219 uses (added for this build): the POU types of a function block, a structure type, a class, a method of a
+        // module, a holder of actions, a structure type definition; and "no operator yet" (numbered apart where new).
+        FunctionBlockDeclaration = KFunctionBlockDecl,
+        structdefine = KTypeDecl,
+        Class = CLASS,
+        ModuleMethod = KMethod,
+        ACTION_HOLDER = 30068,
+        STRUCT_TYPE_DEFINITION = KTypeDecl,
+        nop = 30069,
+        // The name 272 uses (added for this build): a program (with its actions) as a testee.
+        PROGACTION = PT_PROGRAM
     }
 }

@@ -5,5 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public static class Operators
     {
         public const Operator ScopeResolution = Operator.ScopeResolution;
+
+        public const Operator Comma = Operator.Comma;
     }
 }

@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         CalleeRemovesParameters,
         /// <summary>The signature has attributes (pragmas).</summary>
         WithAttributes,
+        // Name 063 uses (added for this build; next of the numbered members above): a list of persistent variables.
+        PersistentVariable,
         // Names the input assistant (179) uses (added for this build; numbered apart).
         ALIAS = 0x100,
         BrowseVisible_LibDevice = 0x200,
@@ -45,6 +47,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // Names 141 uses (added for this build; numbered apart).
         LIBRARY = 0x8000000,
         RETURN = 0x10000000,
-        PROPERTY = Property
+        PROPERTY = Property,
+        // Names 051 uses (added for this build; numbered apart): union and structure types.
+        UNION = 0x20000000,
+        STRUCT = 0x40000000,
+        // The names 273 uses: no flag, and the structure flag.
+        None = 0,
+        Struct = STRUCT
     }
 }

@@ -121,6 +121,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         True = Boolean,
         FloatLiteral = Real,
         Comma = Operator,
-        Eos = Eof
+        Eos = Eof,
+        // Names 219 uses (added for this build): a time literal, a decimal integer literal.
+        KeyWordTime = Duration,
+        DecimalInteger = Integer
     }
 }

@@ -61,6 +61,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The pointer types of the generic ANY parameters (to the value, to an array with its dimensions).</summary>
         ANY_ANYTOP_POINTER,
         ANY_HASDIMENSION_POINTER,
+        /// <summary>REFERENCE TO a type (a name 051 uses, added for this build: a class of its own).</summary>
+        REF,
+        /// <summary>An instance of a function block (a name 035 uses, added for this build: a class of its own).</summary>
+        CLASS_FBInstance,
         // Other names of the types above. Keep them last: a member added after them would take an existing value.
         WORD = Word,
         DWORD = DWord,
@@ -201,6 +205,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // A name 261 uses (added for this build): no valid type class.
         INVALID = V_INVALID,
         // A name 170 uses (added for this build): other name of Subrange.
-        SUBRANGE = Subrange
+        SUBRANGE = Subrange,
+        // Distinct type classes 273 names (a signed XINT of byte size, an SFC step state, an action); explicit values.
+        XSInt = 4000,
+        State = 4001,
+        Action = 4002,
+        // The name 219 uses (added for this build; numbered apart): a method.
+        Method = 4003
     }
 }

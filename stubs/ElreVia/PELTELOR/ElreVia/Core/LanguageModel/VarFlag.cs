@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>The kind of a declaration block.</summary>
     [Flags]
-    public enum VarFlag
+    public enum VarFlag : long
     {
         Var = 0x1,
         OutOrInOut = 0x2,
@@ -76,6 +76,22 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // Names 015 uses (added for this build): a variable of a persistent variable list; a variable kept in memory over an
         // online change (numbered apart).
         GVL_Persistent = Persistent,
-        MEMORYRETAIN = 0x40000000
+        MEMORYRETAIN = 0x40000000,
+        // Names 062 uses (added for this build): a variable at a direct address (located); a variable the compiler adds itself.
+        VARFLAG_AT_ADRESSED = LOCATED,
+        VARFLAG_BUILTIN = 0x80000000,
+        // Names 173 uses (added for this build): a variable of VAR_EXTERNAL, and an input of the configuration (the stand-in
+        // precompiler sets neither: it reads VAR_EXTERNAL as a plain VAR).
+        External = 0x100000000,
+        InputConfig = 0x200000000,
+        // The name 273 uses: a variable declared with the static attribute.
+        AttributeStatic = 0x400000000,
+        // Names 219 uses (added for this build; numbered apart): an instance of a function block, of a method; a variable the
+        // system defines; a step of a function block; a constant referenced by a constant expression.
+        FunctionBlock = 0x800000000,
+        Method = 0x1000000000,
+        SystemDefined = 0x2000000000,
+        FB_STEP = 0x4000000000,
+        CONSTANTEXPRREFERENCED = 0x8000000000
     }
 }

@@ -14,6 +14,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         FunctionCallReturnValueUsed = 2,
         // Names 034 uses (added for this build).
         Constant = 4,
-        VALIDITY_CHECKED_AND_INVALID = 8
+        VALIDITY_CHECKED_AND_INVALID = 8,
+        // A name 020 uses (added for this build): the reference adds a variable the application does not declare yet.
+        Add = 16
     }
 }

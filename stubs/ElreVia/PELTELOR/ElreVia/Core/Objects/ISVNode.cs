@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.Core.Objects
     {
         int ProjectHandle { get; }
 
+        /// <summary>The view the node belongs to.</summary>
+        IStructuredView StructuredView { get; }
+
         Guid ObjectGuid { get; }
 
         /// <summary>The type of the node's object.</summary>

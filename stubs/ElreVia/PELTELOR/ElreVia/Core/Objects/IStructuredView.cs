@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.Core.Objects
     /// <summary>A view of a project's objects as a navigator shows them (e.g. the devices).</summary>
     public interface IStructuredView
     {
+        /// <summary>Which view this is (e.g. the devices view).</summary>
+        Guid StructuredViewGuid { get; }
+
         /// <summary>The node of the object, or null when the view does not show it.</summary>
         ISVNode GetNode(Guid objectGuid);
 

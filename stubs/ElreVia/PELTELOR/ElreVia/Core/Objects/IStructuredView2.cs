@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Objects
     public interface IStructuredView2 : IStructuredView
     {
         void PasteFromStream(ISVNode destinationNode, Stream stream, Guid archiveReaderGuid, ISVNode nodeBefore, object hint, EventHandler<StructuredViewPasteSkipEventArgs> skipped);
+
+        /// <summary>The paste that tells each name conflict (the object is pasted under a unique name) and each skipped object.</summary>
+        void PasteFromStream(ISVNode destinationNode, Stream stream, Guid archiveReaderGuid, ISVNode nodeBefore, StructuredViewPasteConflictEventHandler conflict, StructuredViewPasteSkipEventHandler skipped);
     }
 }

@@ -12,6 +12,15 @@ namespace PELTELOR.ElreVia.Core.Objects
             ObjectGuid = objectGuid;
         }
 
+        /// <summary>No object of that guid in that project.</summary>
+        public InvalidObjectGuidException(int nProjectHandle, Guid objectGuid)
+            : this(objectGuid)
+        {
+            ProjectHandle = nProjectHandle;
+        }
+
         public Guid ObjectGuid { get; }
+
+        public int ProjectHandle { get; }
     }
 }

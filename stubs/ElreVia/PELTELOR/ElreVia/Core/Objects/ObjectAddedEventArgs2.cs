@@ -3,21 +3,17 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectAddedEventArgs2 : ObjectEventArgs
+    public class ObjectAddedEventArgs2 : ObjectAddedEventArgs
     {
         public ObjectAddedEventArgs2(int nProjectHandle, Guid objectGuid, int nIndex, IPastedObject pastedObject, bool bUndoRedo)
-            : base(nProjectHandle, objectGuid)
+            : base(nProjectHandle, objectGuid, pastedObject)
         {
             Index = nIndex;
-            PastedObject = pastedObject;
             UndoRedo = bUndoRedo;
         }
         
         /// <summary>The position under the parent (-1: appended).</summary>
         public int Index { get; }
-        
-        /// <summary>What the object was pasted from; null when it was not pasted.</summary>
-        public IPastedObject PastedObject { get; }
         
         /// <summary>Whether the add is an undo or redo.</summary>
         public bool UndoRedo { get; }

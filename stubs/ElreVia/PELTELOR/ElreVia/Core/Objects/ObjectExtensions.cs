@@ -43,6 +43,16 @@ namespace PELTELOR.ElreVia.Core.Objects
                     return (bool)method.Invoke(obj, new object[] { stName });
                 return !string.IsNullOrEmpty(stName);
             }
+
+            /// <summary>Whether the object may stand under the parent with these children (its CheckRelationships method:
+            /// 0 = allowed; without one: allowed).</summary>
+            public int CheckRelationships(IObject parentObject, IObject[] childObjects)
+            {
+                MethodInfo method = obj.GetType().GetMethod("CheckRelationships", BindingFlags.Public | BindingFlags.Instance, null, new[] { typeof(IObject), typeof(IObject[]) }, null);
+                if (method != null && method.ReturnType == typeof(int))
+                    return (int)method.Invoke(obj, new object[] { parentObject, childObjects });
+                return 0;
+            }
         }
 
         static object Member(object obj, string stName)

@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         InProgressInit,
         InProgressDownload,
-        InProgressFinish
+        InProgressFinish,
+        // A block of the file was sent (053 counts the progress by it).
+        BufferSent
     }
 }

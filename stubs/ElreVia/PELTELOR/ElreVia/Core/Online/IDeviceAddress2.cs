@@ -4,6 +4,6 @@ namespace PELTELOR.ElreVia.Core.Online
     /// <summary>A device address that also names the node it was made for while the address is in use.</summary>
     public interface IDeviceAddress2 : IDeviceAddress
     {
-        string VolatileNodeName { get; }
+        string VolatileNodeName { get; set; }
     }
 }

@@ -13,5 +13,17 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>Stops a reading of directory infos begun with BeginGetDirectoryInfos.</summary>
         void CancelGetDirectoryInfo(IAsyncResult asyncResult);
+
+        /// <summary>Starts deleting a directory on the controller (053's file download clears a target folder).</summary>
+        IAsyncResult BeginDeleteDir(AsyncCallback callback, object asyncState, string stDirectory);
+
+        /// <summary>Starts deleting a file on the controller.</summary>
+        IAsyncResult BeginDeleteFile(AsyncCallback callback, object asyncState, string stFile);
+
+        /// <summary>Ends a delete (of a file or a directory); throws what the controller answered if it failed.</summary>
+        void EndDeleteFile(IAsyncResult asyncResult);
+
+        /// <summary>Creates a directory on the controller.</summary>
+        void CreateDirectory(string stDirectory);
     }
 }

@@ -25,7 +25,10 @@ namespace PELTELOR.ElreVia.Core.Online
         ICallStackEntry[] CallStack { get; }
 
         /// <summary>Raised when the application is logged in.</summary>
-        event OnlineEventHandler AfterApplicationLogin;
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        /// <summary>Raised when the application is logged out.</summary>
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
         OperatingState OperatingState { get; }
 

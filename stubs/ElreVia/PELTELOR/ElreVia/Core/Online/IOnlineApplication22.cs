@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>Reads up to nSize bytes of the area; readSize tells how many were read.</summary>
         byte[] ReadFromArea(int nPointerSize, int nArea, int nOffset, int nSize, out int readSize);
 
+        /// <summary>Writes the bytes into the area from the offset on; returns how many were written (the controller's memory ends there).</summary>
+        int WriteToArea(int nPointerSize, int nArea, int nOffset, byte[] data);
+
         /// <summary>Reads up to nSize bytes of the controller memory at the address; readSize tells how many were read.</summary>
         byte[] ReadFromAddress(int nPointerSize, ulong address, int nSize, out int readSize);
 

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>Forgets the user logged on to the device (the next login asks again).</summary>
         void ResetLoggedOnUser();
+
+        /// <summary>Sets the user logged on to the device (as after a scan that logged in).</summary>
+        void SetLoggedOnUser(string stUser, string stPassword);
     }
 }

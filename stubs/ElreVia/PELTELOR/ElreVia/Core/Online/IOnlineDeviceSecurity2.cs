@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>The kind of password encryption the controller uses.</summary>
         uint UsedCryptType { get; }
+
+        /// <summary>Raised when another user is logged on to the device.</summary>
+        event OnlineEventHandler ActiveOnlineUserChanged;
     }
 }

@@ -30,8 +30,14 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>Raised before a login to the application (the object guid); a handler may cancel.</summary>
         event OnlineCancelEventHandler BeforeApplicationLogin;
 
+        /// <summary>An application is about to be logged out (035 subscribes through this interface).</summary>
+        event OnlineCancelEventHandler BeforeApplicationLogout;
+
         /// <summary>An application was logged out (the older delegate; IOnlineManager3 names the event with OnlineEventHandler).</summary>
         event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
+        /// <summary>An application was logged in (the older delegate; IOnlineManager3 names the event with OnlineEventHandler).</summary>
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
         /// <summary>A device was logged in (056's editors go online then).</summary>
         event AfterDeviceLoginEventHandler AfterDeviceLogin;

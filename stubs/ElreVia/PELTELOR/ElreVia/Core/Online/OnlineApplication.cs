@@ -137,6 +137,39 @@ namespace PELTELOR.ElreVia.Core.Online
             return ReadFromAddress(nPointerSize, start + (ulong)nOffset, nSize, out readSize);
         }
 
+        /// <summary>The session id the controller gave this login (the caller declares it).</summary>
+        public uint SessionId { get; set; }
+
+        /// <summary>Writes into the declared memory of the area; a byte that was not declared ends the write.</summary>
+        public int WriteToArea(int nPointerSize, int nArea, int nOffset, byte[] data)
+        {
+            CheckLoggedIn();
+            ulong start;
+            lock (_areaStartAddresses)
+            {
+                if (!_areaStartAddresses.TryGetValue(nArea, out start))
+                    return 0;
+            }
+            ulong address = start + (ulong)nOffset;
+            int nWritten = 0;
+            lock (_memory)
+            {
+                while (nWritten < data.Length)
+                {
+                    ulong current = address + (ulong)nWritten;
+                    int nBlock = _memory.FindIndex(b => current >= b.Key && current < b.Key + (ulong)b.Value.Length);
+                    if (nBlock < 0)
+                        break;
+                    KeyValuePair<ulong, byte[]> block = _memory[nBlock];
+                    int nStart = (int)(current - block.Key);
+                    int nCount = Math.Min(data.Length - nWritten, block.Value.Length - nStart);
+                    Array.Copy(data, nWritten, block.Value, nStart, nCount);
+                    nWritten += nCount;
+                }
+            }
+            return nWritten;
+        }
+
         public byte[] ReadFromAddress(int nPointerSize, ulong address, int nSize, out int readSize)
         {
             lock (_memory)
@@ -191,7 +224,10 @@ namespace PELTELOR.ElreVia.Core.Online
         }
 
         /// <summary>The stand-in logs in no application, so this is never raised.</summary>
-        public event OnlineEventHandler AfterApplicationLogin { add { } remove { } }
+        public event AfterApplicationLoginEventHandler AfterApplicationLogin { add { } remove { } }
+
+        /// <summary>The stand-in logs in no application, so none is logged out: never raised.</summary>
+        public event AfterApplicationLogoutEventHandler AfterApplicationLogout { add { } remove { } }
 
         /// <summary>The stand-in monitors no values in cycles: never raised.</summary>
         public event OnlineEventHandler AfterMonitoringCycleFinished { add { } remove { } }

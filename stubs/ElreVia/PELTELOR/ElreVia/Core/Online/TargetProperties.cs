@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>The target can run a halted application for a single cycle.</summary>
         public const string CanSingleCycle = "CanSingleCycle";
+
+        /// <summary>The target resolves pointers to pointers in its memory (the memory view needs it).</summary>
+        public const string PointerToPointer = "PointerToPointer";
     }
 }

@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.Core.Online
         Error,
         /// <summary>The value is current.</summary>
         Ok,
+        /// <summary>The request does not fit the controller's buffer or the memory read (147's and 016's raw data loader).</summary>
+        BUFFER_OVERFLOW,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         Good = Ok,
         Valid = Ok,
@@ -35,6 +37,9 @@ namespace PELTELOR.ElreVia.Core.Online
         RS_NOTLOGGEDIN = NoMonitoring,
         // Names 056 uses (added for this build): a watch that cannot be monitored (an invalid one, or one of a write-only variable).
         Invalid = Error,
-        WriteOnly = Error
+        WriteOnly = Error,
+        // Names 035 uses (added for this build): a watch whose value is current.
+        VALID = Ok,
+        VAR_STATE_OK = Ok
     }
 }

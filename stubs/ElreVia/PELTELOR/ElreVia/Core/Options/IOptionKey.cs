@@ -4,10 +4,10 @@ using System;
 namespace PELTELOR.ElreVia.Core.Options
 {
     /// <summary>A key of the option storage: named values and sub keys.</summary>
-    public interface IOptionKey
+    public interface IOptionKey : IRootKey, ISubKey
     {
         /// <summary>The value of that name; null when there is none.</summary>
-        object this[string stValueName] { get; set; }
+        new object this[string stValueName] { get; set; }
 
         /// <summary>True when a value of that name is stored and is of the type (or derives from it).</summary>
         bool HasValue(string stValueName, Type type);
@@ -17,8 +17,10 @@ namespace PELTELOR.ElreVia.Core.Options
 
         bool HasSubKey(string stSubKeyName);
 
+        void DeleteSubKey(string stSubKeyName);
+
         /// <summary>The sub key of that name, created when there is none.</summary>
-        IOptionKey CreateSubKey(string stSubKeyName);
+        new IOptionKey CreateSubKey(string stSubKeyName);
 
         /// <summary>The name of the key (the root keys have an empty name).</summary>
         string Name { get; }

@@ -58,6 +58,14 @@ namespace PELTELOR.ElreVia.Core.Options
         Applications = Local,
         // Names 029 uses (added for this build): the user's options (dialog layouts, the scan extension's switches).
         OptionsRoot = User,
-        UNI_USER = User
+        UNI_USER = User,
+        // The name 035 uses (added for this build): the user's options of a plug-in (as PluginUser).
+        Plugin = User,
+        // The name 062 uses (added for this build): the user's options.
+        OptionUserData = User,
+        // The name 147 uses (added for this build): the user's options of plug-ins, each under its own sub key.
+        CUSTOM = User,
+        // The name 272 uses (added for this build): options kept with the project's application (per object).
+        ApplicationOptions = Project
     }
 }

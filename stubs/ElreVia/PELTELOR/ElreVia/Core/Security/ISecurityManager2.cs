@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.Security
     public interface ISecurityManager2 : ISecurityManager
     {
         IX509CertificateProvider X509CertificateProvider { get; }
+
+        /// <summary>The user logged in to the security manager, or null.</summary>
+        object CurrentUser { get; }
     }
 }

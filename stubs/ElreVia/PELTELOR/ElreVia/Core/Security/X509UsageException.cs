@@ -10,5 +10,14 @@ namespace PELTELOR.ElreVia.Core.Security
             : base(stMessage)
         {
         }
+
+        /// <summary>The use case whose certificate is missing or not usable (the constructor 067 calls, added for this build).</summary>
+        public X509UsageException(X509UseCase useCase, string stMessage)
+            : base(string.IsNullOrEmpty(stMessage) ? "No usable certificate for " + useCase + "." : stMessage)
+        {
+            UseCase = useCase;
+        }
+
+        public X509UseCase UseCase { get; }
     }
 }

@@ -5,6 +5,9 @@ namespace PELTELOR.ElreVia.Core.Security
     /// <summary>What a certificate is checked for.</summary>
     public enum X509UseCase
     {
-        Signing
+        Signing,
+        // Use cases 067 names (added for this build): signing the application, encrypting it with the application password.
+        SignApp,
+        EncryptWithAppPassword
     }
 }

@@ -14,7 +14,11 @@ namespace PELTELOR.ElreVia.Core.Views
         Bottom = 16,
         Center = 32,
         AnySide = Left | Right | Top | Bottom,
+        /// <summary>In the document area (as an editor).</summary>
+        Document = 64,
         // Other names of the members above.
-        Float = Floating
+        Float = Floating,
+        // The name 272 uses (added for this build): in a window of its own.
+        Window = 128
     }
 }

@@ -11,5 +11,11 @@ namespace PELTELOR.ElreVia.Core.Views
 
         /// <summary>The view factory of that type guid (created by the component model); null when there is none.</summary>
         IViewFactory GetViewFactory(Guid factoryGuid);
+
+        /// <summary>The type guids of the editor view factories that accept the object type.</summary>
+        Guid[] GetEditorViewFactories(Type objectType, Type[] embeddedObjectTypes);
+
+        /// <summary>The editor view factory of that type guid; null when there is none.</summary>
+        IEditorViewFactory GetEditorViewFactory(Guid factoryGuid);
     }
 }

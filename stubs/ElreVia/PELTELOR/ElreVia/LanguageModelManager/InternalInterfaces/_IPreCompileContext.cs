@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
         IEnumerable<_ICompiledPOU> AllCompiledPOUs { get; }
         /// <summary>The signature of the object.</summary>
         _ISignature this[Guid objectGuid] { get; }
+
+        /// <summary>The signatures below the object's signature (methods, actions, steps; 219).</summary>
+        IEnumerable<_ISignature> _GetSubSignatures(Guid objectGuid);
     }
 }

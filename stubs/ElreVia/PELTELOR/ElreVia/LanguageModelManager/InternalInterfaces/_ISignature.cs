@@ -2,8 +2,15 @@
 namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
 {
     /// <summary>A signature as the language model manager holds it. (Members are added as parts need them.)</summary>
-    public interface _ISignature
+    // 219 hands an _ISignature where a signature of the language model is taken: it is one (added for this build).
+    public interface _ISignature : PELTELOR.ElreVia.Core.LanguageModel.ISignature
     {
+        /// <summary>The variables (219).</summary>
+        System.Collections.Generic.IList<_IVariable> AllVariables { get; }
+
+        /// <summary>The id of the signature in its precompile context (219).</summary>
+        int PrecompileId { get; }
+
         /// <summary>Inserts the variable at the index.</summary>
         void InsertVariable(_IVariable variable, int nIndex);
 

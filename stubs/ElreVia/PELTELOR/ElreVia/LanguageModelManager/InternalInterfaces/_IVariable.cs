@@ -2,7 +2,8 @@
 namespace PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces
 {
     /// <summary>A variable of a signature as the language model manager holds it. (Members are added as parts need them.)</summary>
-    public interface _IVariable
+    // 219 hands an _IVariable where a variable of the language model is taken: it is one (added for this build).
+    public interface _IVariable : PELTELOR.ElreVia.Core.LanguageModel.IVariable
     {
 
         /// <summary>Whether the variable is a property (read through accessor methods).</summary>

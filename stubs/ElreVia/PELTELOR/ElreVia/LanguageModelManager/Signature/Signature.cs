@@ -50,13 +50,82 @@ namespace PELTELOR.ElreVia.LanguageModelManager.Signature
         /// <summary>The variable of that id (as a variable of the language model); null when the signature has none.</summary>
         public PELTELOR.ElreVia.Core.LanguageModel.IVariable this[int nId]
         {
-            get { return m_alVariables.Find(v => v.Id == nId) as PELTELOR.ElreVia.Core.LanguageModel.IVariable; }
+            get { return m_alVariables.Find(v => v.Id == nId); }
         }
 
         /// <summary>A signature of the project itself: no library (empty).</summary>
         public string LibraryPath
         {
             get { return string.Empty; }
+        }
+
+        // The members of the language model's signature (the internal interface extends it; added for this build).
+        public Guid ObjectGuid { get; set; }
+
+        public Guid ParentObjectGuid { get; set; }
+
+        public Guid MessageGuid { get; set; }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.Operator POUType { get; set; }
+
+        public string Name
+        {
+            get { return OrgName; }
+        }
+
+        public int Id { get; set; }
+
+        public int PrecompileId { get; set; }
+
+        public int ParentSignatureId { get; set; } = -1;
+
+        /// <summary>The stand-in's signature carries no attributes.</summary>
+        public string GetAttributeValue(string stAttribute)
+        {
+            return null;
+        }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.IVariable[] All
+        {
+            get { return m_alVariables.ToArray(); }
+        }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.IVariable[] AllInputs
+        {
+            get { return m_alVariables.FindAll(v => v.GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag.Input)).ToArray(); }
+        }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.IVariable[] Outputs
+        {
+            get { return m_alVariables.FindAll(v => v.GetFlag(PELTELOR.ElreVia.Core.LanguageModel.VarFlag.Output)).ToArray(); }
+        }
+
+        /// <summary>The variable of that name (case-insensitive); null when the signature has none.</summary>
+        public PELTELOR.ElreVia.Core.LanguageModel.IVariable this[string stName]
+        {
+            get { return m_alVariables.Find(v => string.Equals(v.Name, stName, StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        /// <summary>A signature of its own: no sub-signatures.</summary>
+        public PELTELOR.ElreVia.Core.LanguageModel.ISignature[] SubSignatures
+        {
+            get { return new PELTELOR.ElreVia.Core.LanguageModel.ISignature[0]; }
+        }
+
+        /// <summary>Not laid out in memory by the stand-in: no size, no data location.</summary>
+        public int Size
+        {
+            get { return 0; }
+        }
+
+        public int CalleeSize
+        {
+            get { return 0; }
+        }
+
+        public PELTELOR.ElreVia.Core.LanguageModel.IDataLocation FPDataLocation
+        {
+            get { return null; }
         }
 
         void RemoveVariableAt(int nIndex)

@@ -1,0 +1,8 @@
+// Written for this build: the family namespace FenlaRex.APEnvironment, which using lines of 053 name but whose code was not shipped and no
+// caller uses a type of; this internal marker is all it holds.
+namespace FenlaRex.APEnvironment
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

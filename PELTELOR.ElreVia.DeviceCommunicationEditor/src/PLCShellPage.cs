@@ -1,0 +1,28 @@
+// Written for this build: the device communication editor's own page PLCShellPage (not shipped), in its plainest working form.
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.DeviceEditor;
+
+namespace PELTELOR.ElreVia.DeviceCommunicationEditor
+{
+    public class PLCShellPage : UserControl, IEditorPage
+    {
+        DeviceCommunicationEditor _editor;
+
+        public PLCShellPage()
+        {
+            Name = "PLCShellPage";
+        }
+
+        public void Initialize(DeviceCommunicationEditor editor)
+        {
+            _editor = editor;
+        }
+
+        public Control Control { get { return this; } }
+
+        public Icon Icon { get { return null; } }
+
+        public string PageName { get { return Strings.PLCShellPageName; } }
+    }
+}

@@ -1,0 +1,59 @@
+// Written for this build: part of the PROFINET IO plug-in's code that was not shipped with 026 (the configurations of the open projects).
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
+
+namespace PELTELOR.ElreVia.ProfinetIO.Config
+{
+    /// <summary>
+    /// The PROFINET configurations of the open projects: one for each controller device (a device with a connector of
+    /// module type <see cref="ProfinetModuleTypes.Controller"/>), read from the project tree each time it is asked for.
+    /// </summary>
+    internal class ConfigController
+    {
+        readonly ConfigManager _configManager = new ConfigManager();
+
+        /// <summary>Loads and writes the configuration of controllers and devices.</summary>
+        public ConfigManager ConfigManager
+        {
+            get { return _configManager; }
+        }
+
+        /// <summary>The configurations by the object guid of their controller device.</summary>
+        public Dictionary<Guid, PNIOConfig> PNConfigs
+        {
+            get
+            {
+                var configs = new Dictionary<Guid, PNIOConfig>();
+                IEngine engine = SystemInstances.EngineOrNull;
+                if (engine == null)
+                    return configs;
+                foreach (IProject project in engine.Projects.Projects)
+                {
+                    foreach (Guid guid in APEnvironment.ObjectMgr.GetAllObjects(project.Handle))
+                    {
+                        IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(project.Handle, guid);
+                        if (mo.Object is IDeviceObject device && FindConnector(device, ProfinetModuleTypes.Controller) != null)
+                            configs[guid] = PNIOConfig.Read(project.Handle, mo, device);
+                    }
+                }
+                return configs;
+            }
+        }
+
+        /// <summary>The first connector of the device with the module type, or null.</summary>
+        internal static IConnector FindConnector(IDeviceObject device, int moduleType)
+        {
+            if (device.Connectors == null)
+                return null;
+            foreach (IConnector connector in device.Connectors)
+            {
+                if (connector.ModuleType == moduleType)
+                    return connector;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Written for this build: the namespace PelreLin.FenlaRex.Core.Extensions, which using lines of part 051 name; this internal marker is
+// all it holds until a caller needs a type of it (compiled into 051).
+namespace PelreLin.FenlaRex.Core.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

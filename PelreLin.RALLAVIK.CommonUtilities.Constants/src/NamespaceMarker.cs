@@ -1,0 +1,8 @@
+// Written for this build: the family namespace PelreLin.RALLAVIK.CommonUtilities.Constants, which using lines of 053 name but whose code was not shipped and no
+// caller uses a type of; this internal marker is all it holds.
+namespace PelreLin.RALLAVIK.CommonUtilities.Constants
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in of the host (IDE core) type IVariable5: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IVariable5 : IVariable
+    {
+        /// <summary>The object that messages about the variable name (Guid.Empty: the signature's).</summary>
+        Guid MessageGuid { get; }
+    }
+}

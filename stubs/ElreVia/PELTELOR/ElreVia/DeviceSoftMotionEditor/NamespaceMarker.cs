@@ -1,0 +1,8 @@
+// Stand-in of the host namespace PELTELOR.ElreVia.DeviceSoftMotionEditor, which using lines of part 065 name; this internal marker is all it holds
+// until a caller needs a type of it.
+namespace PELTELOR.ElreVia.DeviceSoftMotionEditor
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

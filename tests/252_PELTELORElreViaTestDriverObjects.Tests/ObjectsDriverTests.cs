@@ -1,0 +1,159 @@
+using System;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Execution;
+using PELTELOR.ElreVia.TestManager.Storage;
+using PELTELOR.ElreVia.VarDeclObject;
+using Xunit;
+
+namespace TestDriverObjects.Tests
+{
+    /// <summary>A factory of folders, as a plug-in offers one to the "add object" dialog; its argument is not used.</summary>
+    [TypeGuid("{2E6B1C0D-5A4F-4B8E-9C3D-7F1A2B3C4D01}")]
+    public class TestFolderFactory : IObjectFactory
+    {
+        public IObject Create(params string[] arguments) => (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{738BEA1E-99BB-4f04-90BB-A7A567E74E3A}"));
+        public void ObjectCreated(int nProjectHandle, Guid objectGuid) { }
+        public IObject Create() => Create(new string[0]);
+        public Type ObjectType => typeof(IFolderObject);
+        public string Name => "Folder";
+        public string Description => "Folder";
+        public System.Drawing.Icon LargeIcon => null;
+        public string ObjectBaseName => "Folder";
+        public Guid Namespace => Guid.Empty;
+        public System.Windows.Forms.Control WizardPage => null;
+        public System.Windows.Forms.Control ObjectNameControl => null;
+    }
+
+    public class ObjectsDriverTests : IDisposable
+    {
+        const string Driver = "TestManager.Objects";
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "tdobjects-" + Guid.NewGuid().ToString("N"));
+        static readonly Lazy<bool> s_host = new Lazy<bool>(() => { ComponentManager.Singleton.CreateSystemInstances(null); return true; });
+        readonly int _project;
+
+        public ObjectsDriverTests()
+        {
+            _ = s_host.Value;
+            Directory.CreateDirectory(_dir);
+            _project = SystemInstances.Engine.Projects.CreateProject(Path.Combine(_dir, "objects.project"), true).Handle;
+        }
+
+        public void Dispose()
+        {
+            SystemInstances.Engine.Projects.PrimaryProject?.Close();
+            Directory.Delete(_dir, true);
+        }
+
+        /// <summary>The runner as the test manager finds it: a plug-in type implementing ITestRunner2, by its name.</summary>
+        static ITestRunner2 Runner() => ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestRunner2).FullName)
+            .Select(g => ComponentManager.Singleton.CreateInstance<ITestRunner2>(g)).Single(r => r.Name == Driver);
+
+        static TestAction Step(string stVerb) => new TestAction(stVerb, Driver, stVerb);
+
+        static readonly TestCaseArguments NoArgs = new TestCaseArguments();
+
+        Guid Add(Guid parent, string stName, IObject obj) => SystemInstances.ObjectMgr.AddObject(_project, parent, Guid.NewGuid(), obj, stName, -1);
+
+        Guid AddFolder(Guid parent, string stName) => Add(parent, stName, new TestFolderFactory().Create());
+
+        Guid AddPou(Guid parent, string stName, string stDeclaration)
+        {
+            var pou = (IPOUObject)ComponentManager.Singleton.CreateInstance(new Guid("{6F9DAC99-8DE1-4efc-8465-68AC443B7D08}"));
+            ((ITextVarDeclObject)pou.Interface).TextDocument.Text = stDeclaration;
+            return Add(parent, stName, pou);
+        }
+
+        Guid[] Find(string stPath) => SystemInstances.ObjectMgr.GetAllObjects(_project, stPath.Split('.')) ?? new Guid[0];
+
+        // Job: object actions (AddNewObject) - the object the named factory creates is added below the parent.
+        [Fact]
+        public void AddNewObjectAddsTheFactorysObjectBelowTheParent()
+        {
+            AddFolder(Guid.Empty, "Parent");
+            Runner().Execute(Step("AddNewObject").Set("ObjectName", "{name}").Set("ObjectParent", "Parent")
+                .Set("FactoryName", typeof(TestFolderFactory).FullName), new TestCaseArguments(new TestCaseArgument("name", "Child")), NoArgs, null);
+            Guid child = Find("Parent.Child").Single();
+            Assert.True(typeof(IFolderObject).IsAssignableFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(_project, child).ObjectType));
+        }
+
+        [Fact]
+        public void AddNewObjectNeedsALoadedFactory()
+        {
+            var ex = Assert.Throws<MissingTestActionConfigurationEntryException>(() => Runner().Execute(
+                Step("AddNewObject").Set("ObjectName", "X").Set("FactoryName", "No.Such.Factory"), NoArgs, NoArgs, null));
+            Assert.Contains("No.Such.Factory", ex.Message);
+        }
+
+        // Job: structure actions (RenameObject, CopyObjects) - through the project's structured view.
+        [Fact]
+        public void RenameObjectRenamesAndRefusesAnUnsuitableName()
+        {
+            Guid folder = AddFolder(Guid.Empty, "F");
+            Guid pou = AddPou(folder, "Old", "PROGRAM Old\nVAR END_VAR");
+            Runner().Execute(Step("RenameObject").Set("ObjectPath", "F.Old").Set("NewObjectName", "New"), NoArgs, NoArgs, null);
+            Assert.Equal("New", SystemInstances.ObjectMgr.GetMetaObjectStub(_project, pou).Name);
+
+            var ex = Assert.Throws<TestFailedException>(() =>
+                Runner().Execute(Step("RenameObject").Set("ObjectPath", "F.Missing").Set("NewObjectName", "Other"), NoArgs, NoArgs, null));
+            Assert.Contains("F.Missing", ex.Message);
+        }
+
+        [Fact]
+        public void CopyObjectsPastesACopyBelowTheParentAndReportsANameConflict()
+        {
+            AddFolder(Guid.Empty, "Source");
+            Guid target = AddFolder(Guid.Empty, "Target");
+            // Object names are unique in the project's name space: the copy is pasted under another name, and the step
+            // fails naming the conflicting object.
+            var ex = Assert.Throws<TestFailedException>(() => Runner().Execute(
+                Step("CopyObjects").Set("ObjectParent", "Target").Set("NumObjects", "1").Set("ObjectPath_0", "Source"), NoArgs, NoArgs, null));
+            Assert.Contains("Source conflicting", ex.Message);
+            Assert.Single(SystemInstances.ObjectMgr.GetMetaObjectStub(_project, target).SubObjectGuids);
+            Assert.Single(Find("Source"));
+        }
+
+        // Job: content actions (ChangeDeclaration) - the POU's declaration text is replaced, placeholders filled in.
+        [Fact]
+        public void ChangeDeclarationReplacesTheDeclarationText()
+        {
+            Guid pou = AddPou(Guid.Empty, "Prg", "PROGRAM Prg\nVAR END_VAR");
+            Runner().Execute(Step("ChangeDeclaration").Set("POUName", "Prg").Set("ST-Code", "PROGRAM Prg\nVAR x : INT; END_VAR"), NoArgs, NoArgs, null);
+            var obj = (IPOUObject)SystemInstances.ObjectMgr.GetObjectToRead(_project, pou).Object;
+            Assert.Equal("PROGRAM Prg\nVAR x : INT; END_VAR", ((ITextVarDeclObject)obj.Interface).TextDocument.Text);
+
+            Assert.Throws<TestPreconditionsException>(() =>
+                Runner().Execute(Step("ChangeDeclaration").Set("POUName", "Nothing").Set("ST-Code", "x"), NoArgs, NoArgs, null));
+        }
+
+        [Fact]
+        public void ChangeTaskNeedsATaskBelowATaskConfiguration()
+        {
+            AddFolder(Guid.Empty, "NoTask");
+            Assert.ThrowsAny<TestExecutionException>(() =>
+                Runner().Execute(Step("ChangeTask").Set("Task", "NoTask").Set("ChangePriority", "true").Set("Priority", "3"), NoArgs, NoArgs, null));
+        }
+
+        // Job: the test case editor gets the action's page (RenameObject: object and new name; CopyObjects: parent and objects).
+        [Fact]
+        public void TestCaseEditorGetsTheRenamePage()
+        {
+            var pages = ((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step("RenameObject"));
+            Assert.Equal("RenameObjectPage", Assert.Single(pages).GetType().Name);
+            Assert.Equal("CopyObjectsPage", Assert.Single(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step("CopyObjects"))).GetType().Name);
+            Assert.Equal("ChangeTaskPage", Assert.Single(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step("ChangeTask"))).GetType().Name);
+            Assert.Empty(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step("CopySelectedObjects")));
+        }
+
+        [Fact]
+        public void UnknownVerbIsRefused()
+        {
+            Assert.Throws<UnknownTestExecutorVerbException>(() => Runner().Execute(Step("Explode"), NoArgs, NoArgs, null));
+        }
+    }
+}

@@ -1,0 +1,206 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.TestTableObject;
+using Xunit;
+using Editor = PELTELOR.ElreVia.TestTableEditor.TestTableEditor;
+
+namespace TestTableEditorPart.Tests
+{
+    /// <summary>The test table editor as the program joins it: the host's editor factory opens it on a test table object
+    /// (made by part 273's factory) in the main window; its commands act on the active editor.</summary>
+    public class TestTableEditorTests
+    {
+        static readonly Guid FRAME = new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}");
+        static readonly Guid TABLE_FACTORY = new Guid("{b71a8181-ce71-4caf-a39e-9b8285f671cc}");
+        static readonly Guid EDITOR_FACTORY = new Guid("{4700cb08-9c7b-4d0e-867e-c30006773a9b}");
+
+        static IEngine Start()
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            IEngine engine = SystemInstances.Engine;
+            if (engine.Frame == null)
+                engine.Frame = ComponentManager.Singleton.CreateInstance<IFrame>(FRAME);
+            return engine;
+        }
+
+        /// <summary>A new test table (testee PLC_PRG, input x, output y) in a new project, opened in its editor as the active view.</summary>
+        static Editor Open(IEngine engine, out int nProject, out Guid objectGuid)
+        {
+            nProject = engine.Projects.CreateProject("TestTableEditorTests" + Guid.NewGuid() + ".project", false).Handle;
+            var factory = (IObjectFactory)ComponentManager.Singleton.CreateInstance(TABLE_FACTORY);
+            IObject table = ((IObjectFactory2)factory).Create(new[] { "TT", "PLC_PRG", "input:x:INT", "output:y:BOOL" });
+            objectGuid = ComponentManager.Singleton.GetSystemInstance<IObjectManager>().AddObject(nProject, Guid.Empty, Guid.NewGuid(), table, "TT", -1);
+            var editorFactory = (IEditorViewFactory)ComponentManager.Singleton.CreateInstance(EDITOR_FACTORY);
+            Assert.True(editorFactory.AcceptsObjectType(table.GetType(), null));
+            var editor = (Editor)editorFactory.Create();
+            editor.SetObject(nProject, objectGuid);
+            engine.Frame.ActiveView = editor;
+            // The editor is shown in a window and has the focus, as a view of the main window has when its commands run.
+            var window = new Form { Width = 900, Height = 600 };
+            editor.Dock = DockStyle.Fill;
+            window.Controls.Add(editor);
+            window.Show();
+            window.Activate();
+            Application.DoEvents();
+            Control focus = Descendants(editor).FirstOrDefault(c => c is PELTELOR.ElreVia.TestTableEditor.TableView.TestTableTableView) ?? editor;
+            focus = Descendants(focus).LastOrDefault(c => c.CanFocus) ?? focus;
+            focus.Focus();
+            Application.DoEvents();
+            return editor;
+        }
+
+        [Fact]
+        public void EditorFactory_OpensTheTableInTheEditor()
+        {
+            IEngine engine = Start();
+            Editor editor = Open(engine, out int nProject, out Guid objectGuid);
+
+            var table = (ITestTableObject)editor.GetObjectToRead().Object;
+            Assert.Equal("PLC_PRG", table.Testee);
+            Assert.Equal(objectGuid, editor.ObjectGuid);
+            Assert.Same(editor, engine.Frame.ActiveView);
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
+        static T Command<T>(string stGuid) where T : class
+        {
+            return (T)ComponentManager.Singleton.CreateInstance(new Guid(stGuid));
+        }
+
+        static ITestTableObject Table(Editor editor)
+        {
+            return (ITestTableObject)editor.GetObjectToRead().Object;
+        }
+
+        const string ADD_TEST_CASE = "{5580543C-AB83-4BE9-9FE0-32685D98DB8D}";
+        const string ADD_TEST_STEP = "{C68DADB4-3A39-488F-9276-D8C353742FA8}";
+
+        /// <summary>Adds a test case to the table and a step to the case, as the batch commands do in the active editor.</summary>
+        static ITestCase AddCaseWithStep(Editor editor)
+        {
+            Command<IStandardCommand>(ADD_TEST_CASE).ExecuteBatch(new[] { Table(editor).Position.ToString() });
+            var testCase = (ITestCase)Table(editor).Last();
+            Command<IStandardCommand>(ADD_TEST_STEP).ExecuteBatch(new[] { testCase.Position.ToString() });
+            return (ITestCase)Table(editor).Last();
+        }
+
+        [Fact]
+        public void AddCommands_AddACaseAndAStep_AsUndoableActions()
+        {
+            IEngine engine = Start();
+            Editor editor = Open(engine, out _, out _);
+
+            Assert.Same(editor, PELTELOR.ElreVia.Utilities.UIHelper.GetFirstFocusedUiElement<Editor>());
+            ITestCase testCase = AddCaseWithStep(editor);
+
+            Assert.Single(Table(editor));
+            Assert.Single(testCase.Teststeps);
+            var addCase = Command<IStandardCommand>(ADD_TEST_CASE);
+            Assert.Equal(new[] { "TestTable", "AddTestCase" }, addCase.BatchCommand);
+            Assert.Throws<BatchWrongArgumentTypeException>(() => addCase.ExecuteBatch(new[] { "first" }));
+        }
+
+        const string SAVE_XML = "{7889603E-DF13-4CF5-A7B1-485898458660}";
+        const string LOAD_XML = "{44D6285C-5E31-4CAE-90B9-7D954BE4B3DA}";
+        const string MERGE_XML = "{ED086115-60B4-451F-9D04-F388EFDD4C1A}";
+
+        [Fact]
+        public void SaveLoadAndMergeXml_WriteTheTableToAFileAndReadItBack()
+        {
+            IEngine engine = Start();
+            Editor editor = Open(engine, out _, out _);
+            AddCaseWithStep(editor);
+            string stFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "TestTableEditorTests" + Guid.NewGuid() + ".xml");
+            try
+            {
+                Command<IStandardCommand>(SAVE_XML).ExecuteBatch(new[] { stFile, "false" });
+                Assert.Contains("PLC_PRG", System.IO.File.ReadAllText(stFile));
+                Command<IStandardCommand>(ADD_TEST_CASE).ExecuteBatch(new[] { Table(editor).Position.ToString() });
+                Assert.Equal(2, Table(editor).Count);
+
+                Command<IStandardCommand>(LOAD_XML).ExecuteBatch(new[] { stFile });
+
+                ITestCase loaded = Assert.IsAssignableFrom<ITestCase>(Assert.Single(Table(editor)));
+                Assert.Single(loaded.Teststeps);
+                // Merging keeps the table's cases and adds those of the file (one of the same name would be replaced).
+                loaded.Name = "Other";
+                Command<IStandardCommand>(MERGE_XML).ExecuteBatch(new[] { stFile });
+                Assert.Equal(new[] { "Other", "TC" }, Table(editor).Select(c => c.Name == "Other" ? "Other" : "TC").ToArray());
+                // An existing file is kept unless overwriting is asked for; a missing file is not read.
+                Assert.ThrowsAny<Exception>(() => Command<IStandardCommand>(SAVE_XML).ExecuteBatch(new[] { stFile, "false" }));
+                Assert.Throws<BatchExecutionException>(() => Command<IStandardCommand>(LOAD_XML).ExecuteBatch(new[] { stFile + ".missing" }));
+            }
+            finally
+            {
+                System.IO.File.Delete(stFile);
+            }
+        }
+
+        [Fact]
+        public void TableColumnService_StoresTheColumnsOfANewTable_AsTheObjectFactoryCallsIt()
+        {
+            Start();
+            var factory = (IObjectFactory2)ComponentManager.Singleton.CreateInstance(TABLE_FACTORY);
+            Guid objectGuid = Guid.NewGuid();
+
+            factory.ObjectCreated(0, objectGuid, new[] { "TT", "PLC_PRG", "input:inA:INT", "output:outB:BOOL" });
+
+            var storage = ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.Options.IOptionStorage>();
+            var key = storage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.ApplicationOptions)
+                .CreateSubKey("{6EA49DFA-2253-46F3-B325-3DC122E3E3EF}").CreateSubKey(objectGuid.ToString());
+            string stColumns = key["TableColumns"] as string;
+            Assert.NotNull(stColumns);
+            Assert.True(stColumns.IndexOf("inA") >= 0 && stColumns.IndexOf("outB") > stColumns.IndexOf("inA"), stColumns);
+        }
+
+        const string EDIT_COMMENT = "{CD5D9E95-FE6B-4E6F-BC33-CD7A9C554AD9}";
+
+        /// <summary>Answers the next dialog that opens: types the text into its text box and presses OK.</summary>
+        static void AnswerNextDialog(string stText)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                Descendants(dialog).OfType<TextBox>().First().Text = stText;
+                dialog.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void EditComment_SetsTheCommentOfTheSelectedTestCase()
+        {
+            IEngine engine = Start();
+            Editor editor = Open(engine, out _, out _);
+            ITestCase testCase = AddCaseWithStep(editor);
+            var command = Command<IStandardCommand>(EDIT_COMMENT);
+            Assert.False(command.Enabled);
+
+            editor.Select(testCase.Position, 0);
+            Assert.True(command.Enabled);
+            AnswerNextDialog("checks the start value");
+            command.ExecuteBatch(new string[0]);
+
+            Assert.Equal("checks the start value", ((ITestCase)Table(editor).Single()).Comment);
+        }
+    }
+}
