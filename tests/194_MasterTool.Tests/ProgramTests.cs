@@ -49,6 +49,27 @@ namespace MasterTool.Tests
         }
 
         [Fact]
+        public void FileOptionOpensTheProjectAtStart()
+        {
+            string project = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N") + ".project");
+            using (var file = File.Create(project))
+            using (new System.IO.Compression.ZipArchive(file, System.IO.Compression.ZipArchiveMode.Create))
+            {
+            }
+            try
+            {
+                var result = Run("--file=" + project);
+
+                Assert.Equal(3, result.ExitCode);
+                Assert.Contains("project: " + project, result.Out);
+            }
+            finally
+            {
+                File.Delete(project);
+            }
+        }
+
+        [Fact]
         public void LicenseCheckAtStartRefusesPlugInsProtectedByADongle()
         {
             var reporter = new LicensingInitializationReporter();

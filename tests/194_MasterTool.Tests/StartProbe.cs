@@ -40,6 +40,7 @@ namespace MasterTool.Tests
             var license = Key.SoftwareInformation.Instance.License;
             Console.WriteLine("licence: valid=" + license.IsValid + ", edition=" + license.ProductCode.LicenseName);
             Console.WriteLine("profile: " + ComponentManager.Singleton.ActiveProfileName);
+            Console.WriteLine("project: " + SystemInstances.Engine.Projects.PrimaryProject?.Path);
             Console.Out.Flush();
             Environment.Exit(3);
         }
