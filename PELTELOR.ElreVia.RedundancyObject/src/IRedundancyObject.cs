@@ -41,6 +41,17 @@ namespace PELTELOR.ElreVia.Redundancy
 
         void UnregisterNonRedundantArea(Guid objectGuid);
 
+        /// <summary>Raised when the default (by name) non-redundant areas change.</summary>
+        event EventHandler DefaultNonRedundantAreasChanged;
+
+        bool IsDefaultNonRedundantArea(string stName, ObjectType objectType);
+
+        void RegisterDefaultNonRedundantArea(string stName, ObjectType objectType);
+
+        void UnregisterDefaultNonRedundantArea(string stName, ObjectType objectType);
+
+        void UnregisterAllDefaultNonRedundantAreas();
+
         /// <summary>The programs below the application of the redundancy object.</summary>
         Guid[] GetLocalPrograms();
 

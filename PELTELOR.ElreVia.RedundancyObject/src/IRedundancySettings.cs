@@ -58,6 +58,9 @@ namespace PELTELOR.ElreVia.RedundancyObject
     public interface IRedundancySettings5 : IRedundancySettings4
     {
         UInt32 SyncWaitTime { get; set; }
+
+        /// <summary>Exchanges the two controllers' communication settings (218 calls it on this level).</summary>
+        void SwapCommunicationSettings();
     }
 
     /// <summary>The settings with the visualization redundancy.</summary>
@@ -66,7 +69,5 @@ namespace PELTELOR.ElreVia.RedundancyObject
         IVisuRedundancySettings VisuSettings { get; set; }
 
         IVisuRedundancySettings CreateVisuSettings(IRedundancyObject redundObj);
-
-        void SwapCommunicationSettings();
     }
 }

@@ -149,6 +149,29 @@ namespace PELTELOR.ElreVia.Redundancy
         public void UnregisterAllDefaultNonRedundantAreas()
         {
             _defaultNonRedundantAreas.Clear();
+            DefaultNonRedundantAreasChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public event EventHandler DefaultNonRedundantAreasChanged;
+
+        /// <summary>True when a default area names this object (name compared ignoring case) of this kind.</summary>
+        public bool IsDefaultNonRedundantArea(string stName, ObjectType objectType) =>
+            _defaultNonRedundantAreas.Any(a => a.ObjectType == objectType && string.Equals(a.Name, stName, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>Adds a default area by name (once), entered by the user (not from the device description).</summary>
+        public void RegisterDefaultNonRedundantArea(string stName, ObjectType objectType)
+        {
+            if (IsDefaultNonRedundantArea(stName, objectType))
+                return;
+            long nId = _defaultNonRedundantAreas.Count == 0 ? 0 : _defaultNonRedundantAreas.Max(a => a.Id) + 1;
+            _defaultNonRedundantAreas.Add(new NonRedundantArea(nId, stName, objectType, false));
+            DefaultNonRedundantAreasChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void UnregisterDefaultNonRedundantArea(string stName, ObjectType objectType)
+        {
+            if (_defaultNonRedundantAreas.RemoveAll(a => a.ObjectType == objectType && string.Equals(a.Name, stName, StringComparison.OrdinalIgnoreCase)) > 0)
+                DefaultNonRedundantAreasChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public Guid[] GetLocalPrograms() => Children(ParentGuid, ObjectType.Program);

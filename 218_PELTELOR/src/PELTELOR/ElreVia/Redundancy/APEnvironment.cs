@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Messages;

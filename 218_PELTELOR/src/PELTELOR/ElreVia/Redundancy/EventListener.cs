@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
@@ -69,7 +70,7 @@ namespace PELTELOR.ElreVia.Redundancy
             // Handlers are attached only here, once every system instance exists; attaching them
             // in the constructor could reach services that are not yet created.
             APEnvironment.OnlineScout.OperationDetected += new EventHandler<OnlineEventArgs2>(OnlineScoutDetected);
-            APEnvironment.OnlineMgr.AfterApplicationDownload2 += new AfterApplicationDownload2EventHandler(AfterApplicationDownload2);
+            APEnvironment.OnlineMgr.AfterApplicationDownload2 += AfterApplicationDownload2;
 
             APEnvironment.DeviceMgr.DeviceUpdated += new DeviceEventHandler(OnDeviceUpdated);
         }

@@ -216,6 +216,7 @@ namespace PELTELOR.ElreVia.Redundancy
 
     };
 
+#if REDUNDANCY_MESSAGE_COPY // a copy: 219's RedundancyMessage is built (it has these constructors and this guid)
     [TypeGuid( "{011C3CCD-D8EA-417C-B217-5262DCD930B6}" )]
     public class RedundancyMessage : IMessage
     {
@@ -274,4 +275,5 @@ namespace PELTELOR.ElreVia.Redundancy
 
         #endregion
     }
+#endif
 }

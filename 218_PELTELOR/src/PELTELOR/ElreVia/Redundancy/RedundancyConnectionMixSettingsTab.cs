@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.Windows.Forms;
 using System.Drawing;
 using PELTELOR.ElreVia.DeviceEditor;

@@ -1022,7 +1022,8 @@ namespace PELTELOR.ElreVia.Redundancy
             }
 
             // Editor is this control, so its own project handle and object GUID are passed.
-            return uiServices.SelectOnlineState(Editor.ProjectHandle, Editor.ObjectGuid, out onlineState);
+            onlineState = new OnlineState(); // the host's SelectOnlineState takes it by ref (as 178 calls it)
+            return uiServices.SelectOnlineState(Editor.ProjectHandle, Editor.ObjectGuid, ref onlineState);
         }
 
         /// <summary>

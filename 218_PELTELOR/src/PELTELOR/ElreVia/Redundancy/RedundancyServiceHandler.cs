@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
@@ -776,7 +777,7 @@ namespace PELTELOR.ElreVia.Redundancy
 				throw new ArgumentException("asRes");
 			try
 			{
-				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes);
+				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes).Tags();
 				foreach (IServiceTagReader reader in readers)
 				{
 					switch (reader.TagId)
@@ -826,7 +827,7 @@ namespace PELTELOR.ElreVia.Redundancy
 			asHandler.Settings = APEnvironment.CreateRedundancySettings();
 			try
 			{
-				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes);
+				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes).Tags();
 				foreach (IServiceTagReader reader in readers)
 				{
 
@@ -843,7 +844,7 @@ namespace PELTELOR.ElreVia.Redundancy
 								// their vendor id into the upper 16 bits, so they still land on
 								// TagCustomExtension. For example, vendor 5 arrives as
 								// TagCustomExtension + 0x50000.
-								Int32 nTagId = (resReader.TagId & 0xFF);
+								Int32 nTagId = (Int32)(resReader.TagId & 0xFF);
 								switch (nTagId)
 								{
 									case (Int32)RedundancyServiceTagIds.TagIpAddressPlc1FirstLink:
@@ -1097,7 +1098,7 @@ namespace PELTELOR.ElreVia.Redundancy
 				asRes.AsyncState as ReadRedundancyStateServiceAsyncHandler;
 			try
 			{
-				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes);
+				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes).Tags();
 				foreach (IServiceTagReader reader in readers)
 				{
 
@@ -1181,7 +1182,7 @@ namespace PELTELOR.ElreVia.Redundancy
 				asRes.AsyncState as RedundancyServiceAsyncHandler;
 			try
 			{
-				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes);
+				IEnumerable<IServiceTagReader> readers = _onlineDevice.EndExecuteService(asRes).Tags();
 				foreach (IServiceTagReader reader in readers)
 				{
 

@@ -156,6 +156,24 @@ namespace PELTELOR.ElreVia.Redundancy
         /// Id for <see cref="RedundancyRequestSeamlessDownloadSwitchedResult"/>
         /// </summary>
         TagSeamlessDownloadSwitchedResult = 48,
+        // The names the service handler uses (written for this build: the same tags under the handler's names).
+        TagCallerSessionId = TagSessionId,
+        TagIpAddressPlc1FirstLink = TagIpAddressLocalFirstLink,
+        TagIpAddressPlc2FirstLink = TagIpAddressPeerFirstLink,
+        TagIpAddressPlc1SecondLink = TagIpAddressLocalSecondLink,
+        TagIpAddressPlc2SecondLink = TagIpAddressPeerSecondLink,
+        TagBootapplication = TagBootprojectName,
+        TagTaskName = TagRedundancyTaskName,
+        TagSynchService = TagService,
+        TagUseEthernet = TagFieldbuses,
+        TagMacAddressEthercat = TagEthercatNICSetting,
+        TagMacAddressPlc1 = TagMacAddress,
+        TagMacAddressEthercatRed = TagEthercatNICSettingRedundancy,
+        TagCustomExtension = TagCustomRedundancySettings,
+        TagServiceExecSuccess = TagRdcySuccess,
+        TagServiceExecFailed = TagRdcyError,
+        TagActualState = TagRdcyState,
+        TagResultMask = 41,
         
 	}
 }

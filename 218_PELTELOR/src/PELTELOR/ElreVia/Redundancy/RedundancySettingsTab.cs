@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Redundancy.Properties;
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

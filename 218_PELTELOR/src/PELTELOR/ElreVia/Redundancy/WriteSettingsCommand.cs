@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Redundancy.VisuRedundancy;
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Redundancy

@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.Redundancy
         /// <summary>
         /// Returns no arguments, although ExecuteBatch demands exactly three.
         /// </summary>
-        string[] IStandardCommand.CreateBatchArguments()
+        string[] ICommand.CreateBatchArguments()
         {
             return new string[0];
         }

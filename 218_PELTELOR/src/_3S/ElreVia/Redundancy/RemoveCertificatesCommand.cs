@@ -67,7 +67,7 @@ namespace PELTELOR.ElreVia.Redundancy
             return true;
         }
 
-        string[] IStandardCommand.CreateBatchArguments()
+        string[] ICommand.CreateBatchArguments()
         {
             return new string[0];
         }

@@ -1,4 +1,5 @@
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.Linq;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
@@ -16,7 +17,7 @@ namespace PELTELOR.ElreVia.Redundancy
     /// </summary>
     [TypeGuid("{73BAA0A0-13BF-4C1D-A22C-2D6729011122}")]
     [AssociatedOnlineHelpTopic("elrevia.chm::/_cds_using_redundancy.htm")]
-    public class SwapPlcCommunicationSettings : AbstractRedundancyCommand
+    public partial class SwapPlcCommunicationSettings : AbstractRedundancyCommand
     {
         public static readonly Guid COMMAND_GUID = new Guid("{73BAA0A0-13BF-4C1D-A22C-2D6729011122}");
 

@@ -671,8 +671,13 @@ namespace PELTELOR.ElreVia.Redundancy
     /// <summary>
     /// RAM target message
     /// </summary>
+    [TypeGuid( "{011C3CCD-D8EA-417C-B217-5262DCD930B6}" )] // joined with 218's copy: this one is built, 218's is left out
     public class RedundancyMessage : IMessage
     {
+        // 218's constructors (its checker's messages): project handle -1, located by object guid and position.
+        public RedundancyMessage() : this(null, default(Severity), Guid.Empty, 0L) { }
+        public RedundancyMessage(string stMessage, Severity severity, Guid objectGuid, long lPosition)
+            : this(-1, objectGuid, lPosition, 0, 0, stMessage, severity) { }
         public RedundancyMessage(int nProjectHandle, Guid objGuid, long nPosition, short nPositionOffset, short nLength,
             string stText, Severity severity)
         {

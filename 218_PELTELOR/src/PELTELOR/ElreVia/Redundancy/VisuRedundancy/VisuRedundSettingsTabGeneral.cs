@@ -3,6 +3,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.Redundancy.Properties;
 using System;
+using PELTELOR.ElreVia.RedundancyObject;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
