@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.CoEParameterEditor.Tests;
 
 namespace PelreLin.FenlaRex.DeviceEditor.AXModules.Tests
 {

@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Options;
 using Xunit;
+using PelreLin.FenlaRex.HarmonyExtension.ShowIPMACAddressPatch.Tests;
 
 namespace PelreLin.FenlaRex.ParamBackupRestore.Tests
 {

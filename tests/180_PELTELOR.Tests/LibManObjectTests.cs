@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LibManObject;
 using Xunit;
+using LibManObject.Tests;
 
 namespace LibManObjectHalf.Tests
 {

@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Options;
 using Xunit;
+using LibManObject.Tests;
 
 namespace LibManObjectHalf.Tests
 {

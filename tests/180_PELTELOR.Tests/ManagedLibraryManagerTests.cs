@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.LibManObject;
 using Xunit;
+using LibManObject.Tests;
 
 namespace LibManObjectHalf.Tests
 {

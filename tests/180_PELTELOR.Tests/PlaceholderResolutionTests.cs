@@ -3,6 +3,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.StandIn;
 using Xunit;
+using LibManObject.Tests;
 
 namespace LibManObjectHalf.Tests
 {

@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.ProjectArchive;
 using Xunit;
+using LibManObject.Tests;
 
 namespace LibManObjectHalf.Tests
 {

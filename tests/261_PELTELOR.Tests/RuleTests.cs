@@ -13,6 +13,7 @@ using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 using Xunit;
 using static TestDriverDeviceObject.Tests.Host;
+using TestDriverDevices.Tests;
 
 namespace TestDriverDeviceObject.Tests
 {
