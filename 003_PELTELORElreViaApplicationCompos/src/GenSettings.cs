@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis
     [DefaultSerialization("stStackTemp"), StorageVersion("3.5.3.0"), StorageIgnorable, DefaultDuplication(DuplicationMethod.Ignore)]
     private string m_stStackTemp;
 
-    [DefaultSerialization("stStackTemp"), StorageVersion("3.5.4.0"), StorageIgnorable, DefaultDuplication(DuplicationMethod.Ignore)]
+    [DefaultSerialization("stDetailsTemp"), StorageVersion("3.5.4.0"), StorageIgnorable, DefaultDuplication(DuplicationMethod.Ignore)]
     private string m_stDetailsTemp;
 
     [DefaultSerialization("Width"), StorageVersion("3.5.3.0"), StorageIgnorable, DefaultDuplication(DuplicationMethod.Ignore)]

@@ -17,11 +17,14 @@ namespace PELTELOR.ElreVia.CoreDump
             ILanguageModelBuilder5 lbuilder = APEnvironment.LanguageModelMgr.CreateLanguageModelBuilder() as ILanguageModelBuilder5;
             // The void type marks this expression as carrying no value, so consumers that check
             // the type can tell it apart from a real expression.
-            Type = lbuilder.CreateSimpleType(TypeClass.t_void); // t_void
+            Type = lbuilder.CreateSimpleType(TypeClass.VOID) as ICompiledType; // t_void
         }
         #endregion
 
         #region IExpression5 Members
+
+        /// <summary> The type of the expression (void). </summary>
+        public ICompiledType Type { get; private set; }
 
         /// <summary> Gets the signature of the variable. </summary>
         public ISignature GetSignatureEx(IScope scope)

@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.CoreDump
        protected override bool CreateSection(BinaryWriter binWriter)
         {
             SetupCodeFiltering();
-            if ((_area.Flags & AreaFlags2.Encoded) != AreaFlags2.Standard && !_bCodeLocationsKnown)
+            if ((_area.Flags & DataSegmentFlags.Encoded) != DataSegmentFlags.None && !_bCodeLocationsKnown)
                 return false;
             binWriter.Seek((int)Offset, SeekOrigin.Begin);
             binWriter.Write(_area.Index);
@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.CoreDump
                 _compression.WriteZero(binWriter, location.CodeSize);
                 offset = location.OffsetCodeLocation + location.CodeSize;
             }
-            readSize = _area.Size - offset;
+            readSize = (int)_area.Size - offset;
             if (!ReadAndStoreAreaPart(binWriter, offset, readSize))
                 return false;
             return true;

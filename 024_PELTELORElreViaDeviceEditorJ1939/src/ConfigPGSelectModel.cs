@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.DeviceEditorJ1939.Errors;
 using PELTELOR.ElreVia.DeviceEditorJ1939.Errors.PGErrors;
 using PELTELOR.ElreVia.DeviceEditorJ1939.ECUPages;
 using PELTELOR.ElreVia.DeviceEditorJ1939.Util;
+using PGType = PELTELOR.ElreVia.DeviceEditorJ1939.DAOLayer.ParameterGroup.PGType;
 
 namespace PELTELOR.ElreVia.DeviceEditorJ1939
 {

@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 
 		#region event handler
 
-		private void _propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+		private void _propertyGrid_PropertyValueChanged(object s, System.Windows.Forms.PropertyValueChangedEventArgs e)
 		{
 			// Only the parent group of the first selected node is re-sorted by bit position, and
 			// only when property key 3 or 4 changed.

@@ -257,7 +257,9 @@ namespace PelreLin.FenlaRex.AxisGroup
                 return;
 
             var catalog = new AggregateCatalog();
-            catalog.Catalogs.Add(new AssemblyCatalog(typeof(SystemEventWatcher).Assembly));
+            // Mended for this build: the loadable types only (as 053/050; WPF types fail to load under Mono): the exported parts whose members load.
+            Type[] types; try { types = typeof(SystemEventWatcher).Assembly.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            catalog.Catalogs.Add(new TypeCatalog(types.Where(t => { try { return t.IsDefined(typeof(ExportAttribute), false) && t.GetProperties() != null; } catch (TypeLoadException) { return false; } }).ToArray()));
             _container = new CompositionContainer(catalog);
             // This fills axisGroupImplicitCallsProviders with the exports found in this assembly.
             AttributedModelServices.ComposeParts(_container, this);

@@ -59,9 +59,9 @@ namespace PelreLin.FenlaRex.ResourceMonitor
                     return false;
                 }
 
-                // Controllers are queried again only when the Seconds part of the elapsed time is
-                // at least 1. Other polls reuse the service's last list.
-                if ((DateTime.Now - _time).Seconds >= 1)
+                // Controllers are queried again when at least a second has passed. Other polls
+                // reuse the service's last list.
+                if ((DateTime.Now - _time).TotalSeconds >= 1)
                 {
                     _time = DateTime.Now;
                     CpuUsageService.Instance.GetAllLoggedInDeviceStatus();

@@ -194,7 +194,7 @@ namespace PELTELOR.ElreVia.ExtractFunction {
         /// Guid.Empty.
         /// </summary>
         private void CreateNewPOU(ExtractFunctionResult result, IMetaObject callerMo, out Core.Objects.IObject newPOU, out Guid parentGuid) {
-            if (result.ResultPouType == Operator.Method) {
+            if (result.ResultPouType == Operator.FunctionBlockCall) {
                 newPOU = Helper.CreatePOUMethodObject(result.NewInterface, result.NewImplementation);
                 var config = result.OriginalConfig;
 
@@ -216,7 +216,7 @@ namespace PELTELOR.ElreVia.ExtractFunction {
                     parentGuid = callerMo.ParentObjectGuid;
                 }
             }else {
-                // Only Method and Function results are handled; any other type stops before any
+                // Only method (FunctionBlockCall) and Function results are handled; any other type stops before any
                 // object is added.
                 throw new InvalidOperationException($"Unkown extract type: {result.ResultPouType}");
             }

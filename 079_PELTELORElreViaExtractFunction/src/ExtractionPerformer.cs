@@ -46,9 +46,11 @@ namespace PELTELOR.ElreVia.ExtractFunction
 				case Operator.Method:
 				case Operator.FunctionBlock:
 				case Operator.FunctionBlockCall:
+				case Operator.METHOD: case Operator.FB: // the stand-in host's POU types of a method and a function block
 					return Operator.FunctionBlockCall;
 				case Operator.Function:
 				case Operator.Declaration:
+				case Operator.FUNCTION: case Operator.PROGRAM: // the stand-in host's POU types of a function and a program
 					return Operator.Function;
 			}
 			throw new InvalidOperationException(string.Format("Unknown pou type{0}.", pouType));

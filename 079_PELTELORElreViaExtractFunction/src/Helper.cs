@@ -8,6 +8,7 @@ using ImplObj = PELTELOR.ElreVia.ImplementationObject;
 using STObj = PELTELOR.ElreVia.STObject;
 using ApplicationObject = PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ExtractFunction
 {
@@ -299,7 +300,7 @@ namespace PELTELOR.ElreVia.ExtractFunction
         }
 
         /// <summary>
-        /// For a type other than Function or Method, every name is accepted.
+        /// For a type other than Function or a method (FunctionBlockCall), every name is accepted.
         /// </summary>
         public string Check(string newName)
         {
@@ -307,7 +308,7 @@ namespace PELTELOR.ElreVia.ExtractFunction
             {
                 return CheckFunctionName(newName);
             }
-            else if (_type == Core.LanguageModel.Operator.Method)
+            else if (_type == Core.LanguageModel.Operator.FunctionBlockCall)
             {
                 return CheckMethodName(newName);
             }

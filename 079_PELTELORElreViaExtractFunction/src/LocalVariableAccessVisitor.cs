@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.ExtractFunction
     /// <summary>
     ///     Usage Example for IVariableVisitor, checks if variable is local, and not a constant
     /// </summary>
-    public class LocalVariableAccessVisitor : IVariableVisitor
+    public partial class LocalVariableAccessVisitor : IVariableVisitor
     {
         private ISignature6 _localSignature;
         List<Access> Accesses = new List<Access>();

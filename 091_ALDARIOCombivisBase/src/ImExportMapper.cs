@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using ALDARIO.Combivis.Base.ParameterList.ImExport;
 using ALDARIO.Combivis.Controls;
 using ALDARIO.Combivis.Controls.Dialogs;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base;
 

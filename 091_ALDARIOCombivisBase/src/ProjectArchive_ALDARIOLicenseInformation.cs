@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ProjectArchive;
 using ICSharpCode.SharpZipLib.Zip;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using ALDARIO.Security.Licensing;
 
 
@@ -78,7 +78,7 @@ namespace ALDARIO.Combivis.Base
                 // written by SaveArchiveItem; the empty filters extract every entry.
                 oFastZip.ExtractZip(sTempFile, sTempDir, FastZip.Overwrite.Always, null, string.Empty, string.Empty, true);
             }
-            catch (CancelledByUserException)
+            catch (PELTELOR.ElreVia.Core.Online.CancelledByUserException)
             {
                 return false;
             }
@@ -135,7 +135,7 @@ namespace ALDARIO.Combivis.Base
         {
             // License files are offered for archiving only while the full license is valid;
             // otherwise the category yields no items.
-            if (ALDARIO_LicenseChecker.SINGLETON.CheckLicense("CV_FULL") == LICENSE_STATE.LS_VALID)
+            if (ALDARIO_LicenseChecker.SINGLETON.CheckLicense("CV_FULL") == LICENSE_STATE.VALID)
             {
                 // Get the license files.
                 IEnumerable<FileInfo> licenseFiles = getValidLicenseFiles();
@@ -169,7 +169,7 @@ namespace ALDARIO.Combivis.Base
                 file => file.FullName);
             foreach (string file in files)
             {
-                if (ALDARIO_LicenseChecker.SINGLETON.CheckLicenseFile(file) == LICENSE_STATE.LS_VALID)
+                if (ALDARIO_LicenseChecker.SINGLETON.CheckLicenseFile(file) == LICENSE_STATE.VALID)
                 {
                     yield return new FileInfo(file);
                 }

@@ -13,7 +13,7 @@ using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.InputAssistant;
 using PELTELOR.ElreVia.LanguageModelUtilities;
-using PELTELOR.ElreVia.PlotLib;
+// using PELTELOR.ElreVia.PlotLib; (this build: nothing of it is used here, and that namespace would hide the type _PlotLib.PlotLib from the editor)
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.CNCFBInstance;
 using PELTELOR.ElreVia.Refactoring;
@@ -95,7 +95,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				Din66025Pos pos = new Din66025Pos(lPos);
 				// An OverflowColumn position cannot carry its own length, so the caller's nLength
 				// is used; every other encoding uses the length decoded from lPos.
-				int nOverflowFixedLength = type == Din66025Pos.Enc.OverflowColumn ? nLength:iLength;
+				int nOverflowFixedLength = type == Din66025Pos.Enc.REGULAR ? nLength:iLength;
 				if (pos.Line < LineCount)
 				{
 					int nPos = GetLineStartOffset(pos.Line) + pos.Column;
@@ -268,7 +268,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 		#region Interface IEditorObjectSelection
 		public void SelectionChanged(ICNCEditorSelection sel)
 		{
-			if (sel != null && sel.Source==CNCSelSource.Queue)
+			if (sel != null && sel.Source==SelSource.GRAPHICAL_EDITOR)
 			{
 				// The caret handler is detached while the caret moves. Otherwise OnCaretUpdate
 				// would select the object again and echo the queue selection back to the caller.
@@ -969,14 +969,14 @@ namespace PELTELOR.ElreVia.CNCEditor
 				UpdateProperties();
 		}
 
-		static SyntaxStyle Cvt (Properties prp, SHStyle s)
+		static SyntaxStyle Cvt (Controls.Controls.Properties prp, SHStyle s)
 		{
 			return new SyntaxStyle (prp, s.Fore, s.Back, s.Style);
 		}
 
 		private void UpdateProperties()
 		{
-			Properties prp = _syned.Properties;
+			Controls.Controls.Properties prp = _syned.Properties;
 			prp.UndoCount = TextEditorOptions.UndoCount;
 			prp.Font = TextEditorOptions.Font;
 			prp.FontSize = TextEditorOptions.FontSize;

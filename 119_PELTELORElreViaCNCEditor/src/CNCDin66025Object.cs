@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.LanguageModel;
-using PELTELOR.ElreVia.PlotLib;
+// using PELTELOR.ElreVia.PlotLib; (this build: nothing of it is used here, and that namespace would hide the type _PlotLib.PlotLib from the editor)
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.TextDocument;
 
@@ -409,7 +409,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			if ( Din66025Pos.IsValid( pos.PositionCombination, out kind, out iOffsetOfStrPositionRelativeToIECVar ) )
 			{
 				Din66025Pos posOrig = new Din66025Pos( pos.PositionCombination );
-				int length = kind == Din66025Pos.Enc.Normal ? pos.Length : iOffsetOfStrPositionRelativeToIECVar;
+				int length = kind == Din66025Pos.Enc.REGULAR ? pos.Length : iOffsetOfStrPositionRelativeToIECVar;
 				int offset = TextDocument.GetLineStartOffset( posOrig.Line ) + posOrig.Column;
 				String stExpression = TextDocument.GetText( offset, length );
 				// Only the first case-insensitive occurrence of the old name inside the expression
@@ -626,7 +626,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				switch ( w.Address )
 				{
 					case 'L':
-						iModeHC = ( w.Type == NumValType.INT ? w.IntValue : w.DoubleValue ) >= 0 ? 2 : 3;
+						iModeHC = ( w.Type == GVType.INT ? w.IntValue : w.DoubleValue ) >= 0 ? 2 : 3;
 						break;
 					case 'H':
 						if ( iModeHC != 0 &&
@@ -1116,7 +1116,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 					GWord w = o as GWord;
 					if ( w != null )
 					{
-						if ( w.Address == 'G' && w.Type == NumValType.INT )
+						if ( w.Address == 'G' && w.Type == GVType.INT )
 						{
 							int i = w.IntValue;
 							switch ( i )
@@ -1212,7 +1212,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			out Set<int> varLines,
 			out IList<String> usedStrings )
 		{
-			int iState = GHelpers.GetPreprocState( pathPreprocessors );
+			GHelpers.PreProcState iState = GHelpers.GetPreprocState( pathPreprocessors );
 			return GHelpers.Parse( stProgText, iState, false, false, verCompiler,
 				cncCompileMode, out usedIECVars, messages, out iNumLines, out varLines,
 				out usedStrings );

@@ -156,12 +156,12 @@ namespace PELTELOR.ElreVia.CNCEditor
             m_gdApp = gdApp;
 
 
-            Utilities.Set<string> usedVarsSet = new Utilities.Set<string>(
+            Core.Set<string> usedVarsSet = new Core.Set<string>(
                 Utilities.Fun.Map(vr => vr.stVarname, usedVars)
                 );
             // Starts as all used names. Each name that has a stored value is removed, so the
             // remainder are used variables with no value yet.
-            Utilities.Set<string> setVarsNotInUsed = new Utilities.Set<string>(usedVarsSet);
+            Core.Set<string> setVarsNotInUsed = new Core.Set<string>(usedVarsSet);
 
             m_lv.BeginUpdate();
             foreach (OfflineVarVal var in m_vals)

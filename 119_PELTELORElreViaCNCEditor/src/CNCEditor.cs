@@ -443,7 +443,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				var messages = prog.SourceObject.RebuildQueue();
 				foreach (var m in messages)
 				{
-					if (m.Severity == CNCMessageSeverity.Error)
+					if (m.Severity == CNCMessageSeverity.ERROR)
 					{
 						msi.Error(m.Text, "CNC_ANALYZE_DYNAMICS_GCODE_ERROR");
 						return;

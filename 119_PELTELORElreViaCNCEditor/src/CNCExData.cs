@@ -305,7 +305,7 @@ namespace PELTELOR.ElreVia.CNCEditor
     /// Storage for additional ElreVia-CNC information.
     /// </summary>
     [DebuggerDisplay("({X},{Y},{Z}), A=({A1}, {A2}, {A3}, {A4}, {A5}, {A6}")]
-    public class PosInfo : IPosData, IVector3
+    public partial class PosInfo : IPosData, IVector3 // this build: partial (its constants PosInfoAuxData in PELTELOR.ElreVia.CNCEditor/src)
     {
         #region fields, ctors
         private ushort _AUXDATA;

@@ -13,7 +13,7 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.CNCEditor
 {
     [TypeGuid("{09B4CCF3-BC1D-4d77-8215-BE97964FC93E}")]
-    public class CNCSettingsEditor : System.Windows.Forms.UserControl, IEditorView, ICNCSettingsEditor
+    public class CNCSettingsEditor : System.Windows.Forms.UserControl, IEditorView, IEditor, ICNCSettingsEditor // this build: IEditor, which it implements and hands out as its editor
     {
         /// <summary>
         /// A project handle of -1 marks the editor as unbound until SetObject is called;

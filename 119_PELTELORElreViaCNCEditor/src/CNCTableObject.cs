@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 					yield return te;
 
 					if (te is IGeoElem)
-						ps = ((IGeoElem)te).Params.Clone();
+						ps = (GeoElemParams)((IGeoElem)te).Params.Clone();
 
 					// Turn-off flags are applied only after the row has been yielded, so the
 					// element that carries the off mark still shows the state as active.

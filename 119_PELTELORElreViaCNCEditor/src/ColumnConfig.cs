@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 		}
 	}
 
-	internal class ColumnConfig : IColumnConfig
+	internal class ColumnConfig : IColumnConfig, IEnumerable<IColDesc> // this build: IEnumerable, as its enumerators say
 	{
 		/// <summary>
 		/// The sign marks default visibility: a positive value is shown and a negative value is

@@ -97,21 +97,21 @@ namespace PELTELOR.ElreVia.CNCEditor
             g.FillRectangle(Brushes.White, this.ClientRectangle);
             if (m_dxfi != null) {
                 // Only the selected elements are drawn.
-                foreach (CNCEditor.dxf.GElement ge in m_dxfi.SelectedElems) {
+                foreach (dxf.GElement ge in m_dxfi.SelectedElems) {
                     PaintElem(ge, m_proj, g);
                 }
             }
             base.OnPaint(e);
         }
 
-        private static void PaintElem(CNCEditor.dxf.GElement ge, IProjection pr, Graphics gr)
+        private static void PaintElem(dxf.GElement ge, IProjection pr, Graphics gr)
         {
             foreach (IGeoInfo gi in ge.GeoInfos) {
                 Helpers.PaintGI(gr, Pens.Black, pr, gi);
             }
         }
 
-        private static BBox GetDimensionXYZ(CNCEditor.dxf.GElement ge)
+        private static BBox GetDimensionXYZ(dxf.GElement ge)
         {
             return Fun.Foldl<IGeoInfo, BBox>(ge.GeoInfos,
                     (bb, gi) => bb + gi.GetDimensionXYZ(),
@@ -120,9 +120,9 @@ namespace PELTELOR.ElreVia.CNCEditor
         /// <summary>
         /// Folds the boxes of all elements with +, starting from an empty box.
         /// </summary>
-        private static BBox GetDimensionXYZ(IEnumerable<CNCEditor.dxf.GElement> ges)
+        private static BBox GetDimensionXYZ(IEnumerable<dxf.GElement> ges)
         {
-            return Fun.Foldl<CNCEditor.dxf.GElement, BBox>(ges,
+            return Fun.Foldl<dxf.GElement, BBox>(ges,
                     (bb,ge) => bb + GetDimensionXYZ(ge),
                     new BBox());
         }

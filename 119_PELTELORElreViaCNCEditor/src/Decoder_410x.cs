@@ -666,8 +666,8 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 v3DN.z = dK;
                                 v3DN = MathU.NormalizedA(v3DN);
                                 Matrix3 mA = MathU.ArbitraryAxis(v3DN);
-                                v3DX = mA.Col(0);
-                                v3DY = mA.Col(1);
+                                v3DX = MathU.Col(mA, 0);
+                                v3DY = MathU.Col(mA, 1);
                                 bKeepGCode = false;
                                 break;
                             case 17:

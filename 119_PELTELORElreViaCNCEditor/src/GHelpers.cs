@@ -7,6 +7,7 @@ using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.CNCFBInstance;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core; // this build: Set<T>
 
 namespace PELTELOR.ElreVia.CNCEditor {
 	public class GHelpers {

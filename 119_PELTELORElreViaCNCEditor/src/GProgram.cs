@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core; // this build: Set<T>
 
 namespace PELTELOR.ElreVia.CNCEditor
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Utilities; // this build: Pair
 
 
 namespace PELTELOR.ElreVia.CNCEditor {

@@ -293,7 +293,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			double sa = System.Math.Sin( dAlpha );
 			// The head strokes start at vb, point back along the shaft, and are rotated by
 			// ±dAlpha.
-			Vector2 vD = -( dLen * tau );
+			Vector2 vD = ( -dLen ) * tau; // this build: Vector2 has no unary minus
 			DrawLine( gr, pen, vb + Rotate( ca, sa, vD ), vb );
 			DrawLine( gr, pen, vb + Rotate( ca, -sa, vD ), vb );
 		}
@@ -308,7 +308,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				Vector2 vE = proj.Apply( dir );
 				// A direction seen end-on projects onto the origin and has no arrow, so it is not
 				// drawn.
-				if( Vector2.Dist( vO, vE ) > MiscHelpers.EPS * MiscHelpers.EPS )
+				if( Vector2.Dist( vO, vE ) > MathU.EPS * MathU.EPS )
 				{
 					Line2 l = vO.LineTo( vE, true, false );
 					Vector2? pEnd = l.IntersectionWithRectangle( vUL, vLR );

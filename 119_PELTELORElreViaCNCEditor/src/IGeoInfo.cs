@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.CNCEditor {
 
     /// <summary>Geometric element interface with declared parameters (P1 .. P18)
     /// and a generic curve interface (GetPnt).</summary>
-    public interface IGeoInfo : IGeoData4 {
+    public partial interface IGeoInfo : IGeoData4 { // this build: partial (its move type numbers in PELTELOR.ElreVia.CNCEditor/src)
         /// <summary>
         /// Generic parameter slots whose meaning depends on the element type.
         /// </summary>

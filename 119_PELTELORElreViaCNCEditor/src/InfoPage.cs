@@ -69,7 +69,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 					// severity stops the scan and becomes the shown error.
 					foreach (ICNCMessage msg in cnc.RebuildQueue())
 					{
-						if (msg.Severity == RtsSeverity.Error)
+						if (msg.Severity == CNCMessageSeverity.ERROR)
 						{
 							stError = msg.Text;
 							break;

@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                     (double)m_nudA4.Value,
                     (double)m_nudA5.Value,
                     0,
-					(ushort)(DCEType.DCE_X | DCEType.DCE_Y | DCEType.DCE_Z));
+					(ushort)(IPosInfo.AUXDATA.aaux_setxx | IPosInfo.AUXDATA.aaux_setyy | IPosInfo.AUXDATA.aaux_setzz));
             }
 		}
     }

@@ -129,7 +129,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 		/// </summary>
 		public void SelectionChanged(ICNCEditorSelection sel)
 		{
-			if (sel != null && sel.Source == ICNCEditorSelection.EnumSource.ncTable)
+			if (sel != null && sel.Source == SelSource.SUBEDITOR)
 			{
 				m_table.SelectRow(sel.LineNumber);     // for notification of editor framework
 			}
@@ -211,7 +211,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			ITableElem te = m_table.GetElem(n);
 			// Rows built from the queue do not carry the preprocessing state, so it is taken from
 			// the existing table row and passed to the factory; non-geometry rows use None.
-			PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.None;
+			PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.NONE;
 			m_table.ModifyElem(n, TableElemFactory.Create(to.Queue[n], st));
 			return true;
 		}
@@ -246,7 +246,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 					return false;
 			}
 			ITableElem te = m_table.GetElem(n);
-			PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.None;
+			PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.NONE;
 			m_table.ModifyElem(n, TableElemFactory.Create(to.Queue[n], st));
 			// Modifying row n fires ElemModified, which rebuilds the queue, so the follower's
 			// element is built from the copy made before that rebuild.
@@ -254,7 +254,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			{
 				Trace.Assert(gi_next != null);
 				ITableElem te_next = m_table.GetElem(n + 1);
-				PreProcState st_next = te_next is IGeoElem ? ((IGeoElem) te_next).Params.PreProc : PreProcState.None;
+				PreProcState st_next = te_next is IGeoElem ? ((IGeoElem) te_next).Params.PreProc : PreProcState.NONE;
 				ITableElem teNext = TableElemFactory.Create(gi_next, st_next);
 				// Row n + 1 is only replaced when its regenerated element actually differs
 				// (tolerance 1e-07), which avoids an extra undo step and queue rebuild.
@@ -282,7 +282,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				if (!to.Queue[n].ModifyMidPoint(v_W))
 					return false;
 				ITableElem te = m_table.GetElem(n);
-				PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.None;
+				PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.NONE;
 				m_table.ModifyElem(n, TableElemFactory.Create(to.Queue[n], st));
 				return true;
 			}
@@ -308,7 +308,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				if (!to.Queue[n].ModifyTangentStart(vT_W))
 					return false;
 				ITableElem te = m_table.GetElem(n);
-				PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.None;
+				PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.NONE;
 				m_table.ModifyElem(n, TableElemFactory.Create(to.Queue[n], st));
 				return true;
 			}
@@ -334,7 +334,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				if (!to.Queue[n].ModifyTangentDest(vT_W))
 					return false;
 				ITableElem te = m_table.GetElem(n);
-				PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.None;
+				PreProcState st = te is IGeoElem ? ((IGeoElem) te).Params.PreProc : PreProcState.NONE;
 				m_table.ModifyElem(n, TableElemFactory.Create(to.Queue[n], st));
 				return true;
 			}
@@ -467,7 +467,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 
 		private static GeoElemParams ParamsFromProps(ICNCProperty prop)
 		{
-			return new GeoElemParams(false, new CNCPosition(), prop.DefaultVelocity, prop.DefaultAcceleration, prop.DefaultDeceleration, 0.0, 0, new List<HFun>(), PreProcState.None);
+			return new GeoElemParams(false, new CNCPosition(), prop.DefaultVelocity, prop.DefaultAcceleration, prop.DefaultDeceleration, 0.0, 0, new List<HFun>(), PreProcState.NONE);
 		}
 
 		private static bool IsPositionElem(ITableElem te)
@@ -786,12 +786,12 @@ namespace PELTELOR.ElreVia.CNCEditor
 					GeoElemArc ga = (GeoElemArc)ge;
 					// Swapping the orientation makes the arc or ellipse run the opposite way
 					// between its swapped end points.
-					ga.Orient = ga.Orient == Orientation.Orthogonal ? Orientation.Paraxial : Orientation.Orthogonal;
+					ga.Orient = ga.Orient == Orientation.CLW ? Orientation.CCLW : Orientation.CLW;
 				}
 				else if (ge is GeoElemEllipse)
 				{
 					GeoElemEllipse ge1 = (GeoElemEllipse)ge;
-					ge1.Orient = ge1.Orient == Orientation.Orthogonal ? Orientation.Paraxial : Orientation.Orthogonal;
+					ge1.Orient = ge1.Orient == Orientation.CLW ? Orientation.CCLW : Orientation.CLW;
 				}
 				return ge;
 			}

@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 
 	using PELTELOR.ElreVia.ToolBox;
 	using PELTELOR.ElreVia.Core.Views;
+	using PELTELOR.ElreVia.Core; // this build: the frame's OpenView
 
 	public class PathPaintPanel : System.Windows.Forms.Panel, PELTELOR.ElreVia.ToolBox.IHasToolBoxItems
 	{

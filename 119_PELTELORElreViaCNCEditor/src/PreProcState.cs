@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.CNCEditor {
     /// <summary>State of pre-processing methods.</summary>
     [Flags]
     public enum PreProcState : uint {
+        /// <summary>No pre-processing (this build: the zero value its callers name).</summary>
+        NONE           = 0x0,
         /// <summary>
         /// Flag bits that may be combined, such as TOOLCORR_LEFT | SMOOTHPATH, which is 0x5.
         /// </summary>

@@ -248,6 +248,15 @@ namespace PELTELOR.ElreVia.CNCEditor
 		/// Cancels any edit while no editable program exists, so queued actions always have a
 		/// target.
 		/// </summary>
+		// This build: the host's ContentModifying hands over the buffer and a cancel flag; this passes them on as the
+		// editor and CancelEventArgs that the handler below takes.
+		private void OnContentModifying(Controls.Controls.Buffer buffer, ref bool bCancel)
+		{
+			CancelEventArgs e = new CancelEventArgs(bCancel);
+			OnContentModifying(m_syned, e);
+			bCancel = e.Cancel;
+		}
+
 		private void OnContentModifying(object sender, CancelEventArgs e)
 		{
 			SynEdControl syned = sender as SynEdControl;

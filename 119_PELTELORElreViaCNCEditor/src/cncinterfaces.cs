@@ -69,6 +69,7 @@ namespace PELTELOR.ElreVia.CNCEditor
     {
         ICNCObjectI MasterObject { get; set; }
         void BuildFromQueue(List<IGeoInfo> queue);
+        void HandleRenamed(); // this build: its implementers have it and CNCObject calls it
         ICNCProgramSourceType SourceType { get; }
         List<IGeoInfo> Queue { get; }
         IList<GVarRef> UsedIECVariables { get; }

@@ -87,7 +87,10 @@ namespace PELTELOR.ElreVia.CNCEditor
     public enum GMode
     {
         ABSOLUTE,
-        RELATIVE
+        RELATIVE,
+        // This build: the other spellings the decoders of the library versions use for the two modes.
+        Absolute = ABSOLUTE, absolute = ABSOLUTE, Abs = ABSOLUTE, MD_ABS = ABSOLUTE, G90 = ABSOLUTE,
+        INCREMENTAL = RELATIVE, Incremental = RELATIVE, incremental = RELATIVE, Relative = RELATIVE, Rel = RELATIVE, MD_INC = RELATIVE, G91 = RELATIVE
     }
     internal delegate void EmptyNodeChangeEvent(EmptyNode node, TableElemType t);
     internal delegate void EventT<T>(object sender, T e);

@@ -139,18 +139,18 @@ namespace Hadron
             var size = 0;
             switch (directVariable.Size)
             {
-                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.BIT:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.Bit:
                     break;
-                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.BYTE:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.Byte:
                     size = 1;
                     break;
-                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.WORD:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.Word:
                     size = 2;
                     break;
-                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.DWORD:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.DWord:
                     size = 4;
                     break;
-                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.LWORD:
+                case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.LWord:
                     size = 8;
                     break;
             }

@@ -133,7 +133,7 @@ namespace Hadron
 					string symbol = string.Empty;
 					// Any other AlarmType leaves the symbol empty, which gives an assignment with
 					// no operator.
-					if (alarmBinding.AlarmType == AlarmTypeEnum.MoreThan)
+					if (alarmBinding.AlarmType == AlarmTypeEnum.GreaterThan)
 					{
 						symbol += ">";
 					}

@@ -40,7 +40,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get 
             {
-                return ((int)m_Decl.DeclType & 0x00) != 0;
+                return (int)m_Decl.DeclType == 0x00;
             }
         }
 

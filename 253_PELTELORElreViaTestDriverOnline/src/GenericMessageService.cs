@@ -347,7 +347,7 @@ namespace PELTELOR.ElreVia.TestDriverOnline
                 _scopeObject = new MessageServiceScopeObject(this);
                 // The scope object is bound to method scope, so leaving the executing method
                 // disposes it, which uninstalls this service if the test did not.
-                executionContext.ScopeObjects.Add(_scopeObject.Identifier, _scopeObject, Scope.Method);
+                executionContext.ScopeObjects.Add(_scopeObject.Identifier, _scopeObject, Scope.TestAction);
             }
 
             // Set last: while _bActive is false, CheckMessage forwards every message, and the

@@ -9,6 +9,9 @@ namespace ALDARIO.Combivis.Base.Communication
         READ = Read,
         WRITE = Write,
         ReadRequest = Read,
-        WriteRequest = Write
+        WriteRequest = Write,
+        ReadService = Read,
+        ReadTransaction = Read,
+        WriteTransaction = Write
     }
 }

@@ -7,6 +7,10 @@ namespace ALDARIO.Combivis.Controls.Dialogs
         OK,
         Cancel,
         Yes,
-        No
+        No,
+        // written for part 091: "ignore all" of the YesNoCancelIgnoreAll dialog
+        IgnoreAll = 4,
+        // the spelling of part 091's parameter search
+        Ok = OK
     }
 }

@@ -6,6 +6,14 @@ namespace ALDARIO.Combivis.Controls.Dialogs
     {
         OK,
         OKCancel,
-        YesNo
+        YesNo,
+        // written for part 091 (up/download errors)
+        YesNoCancel = 3,
+        YesNoCancelIgnoreAll = 4,
+        // spellings of part 091's parameter-list editor
+        OkCancel = OKCancel,
+        Button2 = OKCancel,
+        ShowOkCancel = OKCancel,
+        ShowYesNo = YesNo,
     }
 }

@@ -11,6 +11,12 @@ namespace ALDARIO.Combivis.Controls.Dialogs
         /// Asks for a text: the box starts with <paramref name="text"/>; on OK the entered text is
         /// handed back in it (on Cancel it stays as it was).
         /// </summary>
+        /// <summary>The same over an owner window (written for part 091).</summary>
+        public static DialogResult GetString(IWin32Window owner, string caption, string prompt, ref string text)
+        {
+            return GetString(caption, prompt, ref text);
+        }
+
         public static DialogResult GetString(string caption, string prompt, ref string text)
         {
             using (Form form = new Form())

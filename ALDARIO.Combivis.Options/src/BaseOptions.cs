@@ -106,5 +106,130 @@ namespace ALDARIO.Combivis.Options
             get { return Get("LanguageIndex", 1); }
             set { Set("LanguageIndex", value); }
         }
+
+        // The columns of the parameter list editor that are shown (written for part 091).
+
+        public bool ParaListColumnIdx
+        {
+            get { return Get("ParaListColumnIdx", true); }
+            set { Set("ParaListColumnIdx", value); }
+        }
+
+        public bool ParaListColumnDref
+        {
+            get { return Get("ParaListColumnDref", true); }
+            set { Set("ParaListColumnDref", value); }
+        }
+
+        public bool ParaListColumnDeviceName
+        {
+            get { return Get("ParaListColumnDeviceName", true); }
+            set { Set("ParaListColumnDeviceName", value); }
+        }
+
+        public bool ParaListColumnAddress
+        {
+            get { return Get("ParaListColumnAddress", true); }
+            set { Set("ParaListColumnAddress", value); }
+        }
+
+        public bool ParaListColumnSubIndex
+        {
+            get { return Get("ParaListColumnSubIndex", true); }
+            set { Set("ParaListColumnSubIndex", value); }
+        }
+
+        public bool ParaListColumnSet
+        {
+            get { return Get("ParaListColumnSet", true); }
+            set { Set("ParaListColumnSet", value); }
+        }
+
+        public bool ParaListColumnRWFlags
+        {
+            get { return Get("ParaListColumnRWFlags", true); }
+            set { Set("ParaListColumnRWFlags", value); }
+        }
+
+        public bool ParaListColumnIDText
+        {
+            get { return Get("ParaListColumnIDText", true); }
+            set { Set("ParaListColumnIDText", value); }
+        }
+
+        public bool ParaListColumnName
+        {
+            get { return Get("ParaListColumnName", true); }
+            set { Set("ParaListColumnName", value); }
+        }
+
+        public bool ParaListColumnUserDefName
+        {
+            get { return Get("ParaListColumnUserDefName", true); }
+            set { Set("ParaListColumnUserDefName", value); }
+        }
+
+        public bool ParaListColumnOfflineValue
+        {
+            get { return Get("ParaListColumnOfflineValue", true); }
+            set { Set("ParaListColumnOfflineValue", value); }
+        }
+
+        public bool ParaListColumnOnlineValue
+        {
+            get { return Get("ParaListColumnOnlineValue", true); }
+            set { Set("ParaListColumnOnlineValue", value); }
+        }
+
+        public bool ParaListColumnComment
+        {
+            get { return Get("ParaListColumnComment", true); }
+            set { Set("ParaListColumnComment", value); }
+        }
+    
+
+        // Options of part 091's parameter-list editor.
+
+        /// <summary>Lock the device channels for other clients while a list is up- or downloaded.</summary>
+        public bool LockChannelsDuringUpDownload
+        {
+            get { return Get("LockChannelsDuringUpDownload", true); }
+            set { Set("LockChannelsDuringUpDownload", value); }
+        }
+
+        /// <summary>Close the property editor when a value is accepted.</summary>
+        public bool CloseDialoguesOnOK
+        {
+            get { return Get("CloseDialoguesOnOK", true); }
+            set { Set("CloseDialoguesOnOK", value); }
+        }
+
+        /// <summary>Export DW5 files with CANopen addresses (index and sub index) instead of the direct ones.</summary>
+        public bool CANopenDW5Export
+        {
+            get { return Get("CANopenDW5Export", false); }
+            set { Set("CANopenDW5Export", value); }
+        }
+
+        /// <summary>The list editor draws grid lines.</summary>
+        public bool ParaListGridEnabled
+        {
+            get { return Get("ParaListGridEnabled", true); }
+            set { Set("ParaListGridEnabled", value); }
+        }
+
+        /// <summary>The list editor marks values that differ from the device's (quick compare).</summary>
+        public bool ParaListQuickCompareEnabled
+        {
+            get { return Get("ParaListQuickCompareEnabled", false); }
+            set { Set("ParaListQuickCompareEnabled", value); }
+        }
+
+        /// <summary>The list editor's information box is expanded.</summary>
+        public bool ParaListInfoGroupBoxExpanded
+        {
+            get { return Get("ParaListInfoGroupBoxExpanded", true); }
+            set { Set("ParaListInfoGroupBoxExpanded", value); }
+        }
     }
 }

@@ -16,5 +16,18 @@ namespace ALDARIO.Combivis.Options
         {
             get { return s_updateOptions; }
         }
+
+        static readonly System.Guid GUID_ParameterSearchOptions = new System.Guid("{1BBD079E-0A3F-4131-8EB8-861E37B28D79}");
+        static ParameterSearch.IParameterSearchOptions s_parameterSearchOptions;
+
+        /// <summary>The options of the parameter search (part 091's class, created by its type guid).</summary>
+        public static ParameterSearch.IParameterSearchOptions ParameterSearchOptions
+        {
+            get
+            {
+                return s_parameterSearchOptions ?? (s_parameterSearchOptions =
+                    PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ParameterSearch.IParameterSearchOptions>(GUID_ParameterSearchOptions));
+            }
+        }
     }
 }

@@ -36,6 +36,16 @@ namespace ALDARIO.Combivis.Options
             set { Set("LoggingEnabled", value); }
         }
 
+        /// <summary>
+        /// Where the update information file (the list of update components) is read from (written for part 091): a URL
+        /// or file URI; by default Update/UpdateInfo.xml beside the program.
+        /// </summary>
+        public string ConfigPath
+        {
+            get { return Get("ConfigPath", new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Update", "UpdateInfo.xml")).AbsoluteUri); }
+            set { Set("ConfigPath", value); }
+        }
+
         public string LogFilePath
         {
             get { return Get("LogFilePath", Path.Combine(Path.GetTempPath(), "ALDARIOUpdate.log")); }

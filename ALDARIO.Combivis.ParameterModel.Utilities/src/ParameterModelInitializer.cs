@@ -7,7 +7,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using ALDARIO.ParameterModel.ViewModel;
+using ALDARIO.ParameterModel.ViewModel.Parameter;
 using ALDARIO.ParameterModel.ViewModel.Wizards;
+using IXML_DeviceViewModel = ALDARIO.ParameterModel.ViewModel.IXML_DeviceViewModel;
 
 namespace ALDARIO.Combivis.ParameterModel.Utilities
 {
@@ -25,7 +27,7 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities
             public IList<IXML_DeviceViewModel> Devices { get; } = new List<IXML_DeviceViewModel>();
         }
 
-        class DeviceViewModel : IXML_DeviceViewModel
+        class DeviceViewModel : IXML_DeviceViewModel, ALDARIO.ParameterModel.ViewModel.Parameter.IXML_DeviceViewModel
         {
             public int ConfigID { get; set; }
 
@@ -36,6 +38,28 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities
             public short OnlineDefinition { get; set; }
 
             public IList<IXML_WizardViewModel> Wizards { get; } = new List<IXML_WizardViewModel>();
+
+            // written for part 091: the configuration's parameters (Paras/Para), groups (Grps/Grp) and header addresses
+            public IList<IXML_ParameterViewModel> Parameters { get; } = new List<IXML_ParameterViewModel>();
+            public IList<IXML_ParameterGroupViewModel> ParameterGroups { get; } = new List<IXML_ParameterGroupViewModel>();
+            public IList<IXML_InitParameterViewModel> InitParas { get; } = new List<IXML_InitParameterViewModel>();
+            public int MaxSet { get; set; }
+            public int SetPointerAddress { get; set; }
+            public int PasswordAddress { get; set; }
+            public int StartProgramAddress { get; set; }
+            public int StartProgram { get; set; }
+            public int SaveParameterAddress { get; set; }
+            public int SaveParameter { get; set; }
+
+            public bool IsOperator
+            {
+                get { return (TypeName ?? string.Empty).StartsWith("OP", StringComparison.OrdinalIgnoreCase); }
+            }
+
+            public IXML_ParameterViewModel GetParameter(int address)
+            {
+                return Parameters.FirstOrDefault(p => p.Address == address) ?? new DummyParameter(address, this);
+            }
         }
 
         class WizardViewModel : IXML_WizardViewModel
@@ -83,6 +107,53 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities
             return new DeviceViewModel { ConfigID = configId, TypeName = string.Empty };
         }
 
+        static int address(XElement e, string name)
+        {
+            string text = (string)e.Element(name);
+            return string.IsNullOrWhiteSpace(text) ? 0 : DescriptionParameter.ParseAddress(text);
+        }
+
+        /// <summary>
+        /// Gives each configuration of the file the parameters found in it (Founds; none: all), its groups (Grps/Grp:
+        /// Name1, Prop bit 0x40 = wizard group, AssignedParameters/Address) and init parameters (InitParas/Para: Adr).
+        /// A configuration whose type name starts with "OP" is an operator: its parameters are operator parameters.
+        /// </summary>
+        static void readParameters(XElement library, List<DeviceViewModel> devices)
+        {
+            var parameters = library.Elements("Paras").Elements("Para").Select(DescriptionMainParameter.Read).ToList();
+            foreach (DeviceViewModel device in devices)
+            {
+                bool isOperator = device.IsOperator;
+                foreach (DescriptionMainParameter p in parameters.Where(p => p.ConfigIDs.Count == 0 || p.ConfigIDs.Contains(device.ConfigID)))
+                    device.Parameters.Add(p.CopyFor(device, isOperator));
+                foreach (XElement g in library.Elements("Grps").Elements("Grp"))
+                {
+                    string founds = (string)g.Element("Founds");
+                    if (!string.IsNullOrEmpty(founds) && !founds.Split(',').Select(x => x.Trim()).Contains(device.ConfigID.ToString(CultureInfo.InvariantCulture)))
+                        continue;
+                    var group = new ParameterGroup
+                    {
+                        Name = ((string)g.Element("Name1") ?? string.Empty).Trim(),
+                        IsWizardGroup = (address(g, "Prop") & 0x40) != 0,
+                    };
+                    foreach (XElement a in g.Elements("AssignedParameters").Elements("Address"))
+                    {
+                        IXML_ParameterViewModel p = device.GetParameter(DescriptionParameter.ParseAddress(a.Value));
+                        if (!p.IsDummy)
+                            group.Parameters.Add(p);
+                    }
+                    device.ParameterGroups.Add(group);
+                }
+                foreach (XElement i in library.Elements("InitParas").Elements("Para"))
+                {
+                    string founds = (string)i.Element("Founds");
+                    if (!string.IsNullOrEmpty(founds) && !founds.Split(',').Select(x => x.Trim()).Contains(device.ConfigID.ToString(CultureInfo.InvariantCulture)))
+                        continue;
+                    device.InitParas.Add(new InitParameter { Parameter = device.GetParameter(address(i, "Adr")) });
+                }
+            }
+        }
+
         IXML_LibraryRootViewModel load()
         {
             var root = new LibraryRootViewModel();
@@ -95,13 +166,22 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities
                 try
                 {
                     XElement library = XDocument.Load(file).Root;
-                    devices.AddRange(library.Elements("FileHeaders").Elements("Header").Select(h => new DeviceViewModel
+                    var fileDevices = library.Elements("FileHeaders").Elements("Header").Select(h => new DeviceViewModel
                     {
                         ConfigID = (int)h.Element("Cfgid"),
                         TypeName = (string)h.Element("Typename") ?? string.Empty,
                         OfflineDefinition = (short?)(int?)h.Element("OfflineDefinition") ?? 0,
-                        OnlineDefinition = (short?)(int?)h.Element("OnlineDefinition") ?? 0
-                    }).ToList());
+                        OnlineDefinition = (short?)(int?)h.Element("OnlineDefinition") ?? 0,
+                        MaxSet = (int?)h.Element("MaxSet") ?? 0,
+                        SetPointerAddress = address(h, "AdrSetPtr"),
+                        PasswordAddress = address(h, "AdrPassword"),
+                        StartProgramAddress = address(h, "AdrStartPgm"),
+                        StartProgram = (int?)h.Element("StartProgram") ?? 0,
+                        SaveParameterAddress = address(h, "AdrSavePara"),
+                        SaveParameter = (int?)h.Element("SavePara") ?? 0,
+                    }).ToList();
+                    readParameters(library, fileDevices);
+                    devices.AddRange(fileDevices);
                     wizards.AddRange(library.Elements("Wizards").Elements("Wizard").Select(w => new WizardViewModel
                     {
                         Name = (string)w.Element("Name"),

@@ -1,6 +1,9 @@
 // Missing vendor code (ALDARIO.Combivis.ParameterModel.Utilities), written for part 086: access to the loaded parameter descriptions.
 using System.Linq;
+using ALDARIO.ParameterModel;
 using ALDARIO.ParameterModel.ViewModel;
+using ALDARIO.ParameterModel.ViewModel.Parameter;
+using IXML_DeviceViewModel = ALDARIO.ParameterModel.ViewModel.IXML_DeviceViewModel;
 
 namespace ALDARIO.Combivis.ParameterModel.Utilities
 {
@@ -21,6 +24,12 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities
         public static IXML_DeviceViewModel GetDeviceInfo(int configId)
         {
             return Initializer.XML_ParameterViewModel.Devices.FirstOrDefault(d => d.ConfigID == configId) ?? Initializer.CreateEmptyDevice(configId);
+        }
+
+        /// <summary>A parameter of the device with this reference (written for part 091).</summary>
+        public static IKEBDeviceParameter CreateDeviceParameter(IXML_ParameterBaseViewModel xmlParameter, int deviceReference)
+        {
+            return new DeviceParameter(xmlParameter, deviceReference);
         }
     }
 }

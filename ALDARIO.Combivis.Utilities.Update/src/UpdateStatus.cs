@@ -6,6 +6,9 @@ namespace ALDARIO.Combivis.Utilities.Update
     {
         NotStarted,
         Started,
-        Error
+        Error,
+        // written for part 091: its components end in SUCCESS or FAILED (= Error)
+        SUCCESS = 3,
+        FAILED = Error
     }
 }

@@ -142,5 +142,47 @@ namespace ALDARIO.Combivis.Utilities
             }
             return digits;
         }
+
+        /// <summary>The lines of a text stream in that encoding (written for part 091's legacy list files); the stream is left open.</summary>
+        public static List<string> ReadLinesFromStream(System.IO.Stream stream, System.Text.Encoding encoding)
+        {
+            var lines = new List<string>();
+            var reader = new System.IO.StreamReader(stream, encoding);
+            string line;
+            while ((line = reader.ReadLine()) != null)
+                lines.Add(line);
+            return lines;
+        }
+    
+        /// <summary>The number of bits set in the value (written for part 091: a set code names one set when it has exactly one bit).</summary>
+        public static int CountTrueBits(int value)
+        {
+            int count = 0;
+            for (uint v = (uint)value; v != 0; v &= v - 1)
+                count++;
+            return count;
+        }
+    
+
+        /// <summary>The object as XML text (XmlSerializer; indented when asked), e.g. the parameter search's stored search terms.</summary>
+        public static string XMLSerializeToString<T>(T value, bool indent)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+            var settings = new System.Xml.XmlWriterSettings { Indent = indent, OmitXmlDeclaration = true };
+            using (var text = new System.IO.StringWriter())
+            {
+                using (var writer = System.Xml.XmlWriter.Create(text, settings))
+                    serializer.Serialize(writer, value);
+                return text.ToString();
+            }
+        }
+
+        /// <summary>The object read back from the XML text of XMLSerializeToString.</summary>
+        public static T XMLDeserializeString<T>(string xml)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+            using (var text = new System.IO.StringReader(xml))
+                return (T)serializer.Deserialize(text);
+        }
     }
 }

@@ -12,6 +12,15 @@ namespace ALDARIO.Combivis.Utilities
     {
         #region Component guids
 
+        /// <summary>The standard edit commands an editor serves (written for part 091's parameter-list editor; this build's host has no own guids for them).</summary>
+        public static readonly Guid GUID_EDITDELETECOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F51}");
+        public static readonly Guid GUID_EDITCUTCOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F52}");
+        public static readonly Guid GUID_EDITCOPYCOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F53}");
+        public static readonly Guid GUID_EDITPASTECOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F54}");
+        public static readonly Guid GUID_EDITSELECTALLCOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F55}");
+        public static readonly Guid GUID_UNDOCOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F56}");
+        public static readonly Guid GUID_REDOCOMMAND = new Guid("{5B8E2C41-7A3D-4F19-9C6E-0D4A1B2E3F57}");
+
         /// <summary>The command category "ALDARIO" (part 086, ALDARIOCommandCategory).</summary>
         public static readonly Guid GUID_ALDARIOCommandCategory = new Guid("{AD0542DD-3B5C-42D9-83F8-BE1B393F8884}");
 

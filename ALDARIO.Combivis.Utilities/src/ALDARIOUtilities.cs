@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.DeviceObject;
 
 namespace ALDARIO.Combivis.Utilities
 {
@@ -34,6 +36,12 @@ namespace ALDARIO.Combivis.Utilities
         static IFileDialogStatePersistence2 _fileDialogStates;
         static IKEBDeviceObjectInfoFactory _deviceObjectInfoFactory;
         static readonly DeviceReferenceHelper s_deviceReferenceHelper = new DeviceReferenceHelper();
+
+        /// <summary>The project helper of the program (the system instance of part 086; written for part 091's instant importer).</summary>
+        public static IProjectHelper ProjectHelper
+        {
+            get { return (IProjectHelper)ComponentManager.Singleton.GetSystemInstance("ALDARIO.Combivis.Utilities.IProjectHelper"); }
+        }
 
         public static IKEBMessageHandler MessageHandler
         {
@@ -108,6 +116,78 @@ namespace ALDARIO.Combivis.Utilities
             return ComponentManager.Singleton.PlugInCache.GetTypes(typeof(T).FullName)
                 .Select(guid => ComponentManager.Singleton.CreateInstance<T>(guid))
                 .ToList();
+        }
+
+        // Written for part 091: the object and device tree helper's questions as extension members (the callers import this class statically).
+
+        /// <summary>The object is an ALDARIO device.</summary>
+        public static bool IsAldarioDeviceObject(this IObject obj)
+        {
+            return obj != null && ObjectAndDeviceTreeHelper.IsAldarioDeviceObject(obj);
+        }
+
+        /// <summary>The stub's object is an ALDARIO device.</summary>
+        public static bool IsAldarioDeviceObject(this IMetaObjectStub stub)
+        {
+            return stub != null && ObjectAndDeviceTreeHelper.IsAldarioDeviceObject(stub.ProjectHandle, stub.ObjectGuid);
+        }
+
+        public static ushort GetDeviceReferenceForDeviceObject(this IDeviceObject deviceObject)
+        {
+            return ObjectAndDeviceTreeHelper.GetDeviceReferenceForDeviceObject(deviceObject);
+        }
+
+        public static int GetConfigIDForDeviceObject(this IDeviceObject deviceObject)
+        {
+            return ObjectAndDeviceTreeHelper.GetConfigIDForDeviceObject(deviceObject);
+        }
+
+        public static int GetOperatorCfgIDForDeviceObject(this IDeviceObject deviceObject)
+        {
+            return ObjectAndDeviceTreeHelper.GetOperatorCfgIDForDeviceObject(deviceObject);
+        }
+
+        /// <summary>The ALDARIO device the object is below (null in the project root).</summary>
+        public static IDeviceObject GetParentALDARIODeviceObject(this IObject obj)
+        {
+            return ObjectAndDeviceTreeHelper.GetParentALDARIODeviceObject(obj);
+        }
+
+        public static string GetDeviceName(this ushort deviceReference)
+        {
+            return ObjectAndDeviceTreeHelper.GetDeviceName(deviceReference);
+        }
+
+        public static string GetDeviceName(this int deviceReference)
+        {
+            return ObjectAndDeviceTreeHelper.GetDeviceName(deviceReference);
+        }
+
+        /// <summary>Moves the object below another (at the end) in the project of this handle; opens its editor if asked.</summary>
+        public static void MoveObjectInProject(this int projectHandle, Guid objectGuid, Guid newParentGuid, bool openAfterwards)
+        {
+            var objectManager = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr as IObjectManager8;
+            if (objectManager == null)
+                throw new InvalidOperationException("The object manager cannot move objects.");
+            objectManager.MoveObject(projectHandle, objectGuid, newParentGuid, -1);
+            if (openAfterwards)
+            {
+                IMetaObjectStub stub = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid);
+                PELTELOR.ElreVia.Core.FrameViews.OpenEditorView(PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame, stub, Guid.Empty, null);
+            }
+        }
+    
+
+        /// <summary>The dialog that asks for a device reference (written for part 091's parameter-list editor).</summary>
+        public static DeviceRefSelectionDialog CreateDeviceRefSelectionDialog()
+        {
+            return new DeviceRefSelectionDialog();
+        }
+
+        /// <summary>The language id of the online help: the program's UI language (e.g. 1031 for German, 1033 for English).</summary>
+        public static int GetCurrentOnlineHelpLanguageId()
+        {
+            return System.Globalization.CultureInfo.CurrentUICulture.LCID;
         }
     }
 }

@@ -18,5 +18,8 @@ namespace ALDARIO.Combivis.Utilities
 
         /// <summary>Writes the text to the ALDARIO category of the message store, for the object of the project.</summary>
         void LogMessage(string text, Severity severity, int projectHandle, Guid objectGuid);
+
+        /// <summary>A message at a position (e.g. a list entry) of the object (written for part 091; part 086 implements it).</summary>
+        void LogMessage(string text, Severity severity, int projectHandle, Guid objectGuid, long positionId);
     }
 }

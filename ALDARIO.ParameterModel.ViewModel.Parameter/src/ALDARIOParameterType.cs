@@ -14,5 +14,9 @@ namespace ALDARIO.ParameterModel.ViewModel.Parameter
         // The spelling part 110 uses.
         BYTE = Byte,
         WORD = Word,
+
+        // The spelling of part 091's list editor.
+        UINT8 = Byte,
+        UINT16 = Word,
     }
 }

@@ -1,4 +1,4 @@
-// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for parts 111, 110 and 107: the view of one device parameter.
+// Missing vendor code (ALDARIO.ParameterModel.ViewModel.Parameter), written for parts 111, 110, 107 and 091: the view of one device parameter.
 using ALDARIO.ParameterModel.ViewModel.Enums;
 using ALDARIO.ParameterModel.ViewModel.PlainTexts;
 
@@ -36,5 +36,38 @@ namespace ALDARIO.ParameterModel.ViewModel.Parameter
         string FullName { get; }
         /// <summary>The device type the parameter belongs to.</summary>
         IXML_DeviceViewModel Device { get; }
+
+        // Members of the description that part 091 (parameter lists) reads.
+
+        /// <summary>The parameter's address on the device.</summary>
+        int Address { get; }
+
+        /// <summary>The name in the current language.</summary>
+        string LocalizedName { get; }
+
+        /// <summary>Stands for an address the description does not have.</summary>
+        bool IsDummy { get; }
+
+        /// <summary>The (main) parameter this one belongs to (itself for a main parameter).</summary>
+        IXML_ParameterViewModel MainParameter { get; }
+
+        int DefaultValue { get; }
+
+        bool IsWriteOnly { get; }
+
+        bool IsWriteAlways { get; }
+
+        bool IsReadOnlyForUpDownload { get; }
+
+        bool IsSetProgrammable { get; }
+
+        /// <summary>VAR, or ARRAY/STRUCT for a parameter with elements (an element itself is VAR).</summary>
+        CANopenType CANopenType { get; }
+
+        /// <summary>An operator (not drive) parameter.</summary>
+        bool IsOperatorParameter { get; }
+
+        /// <summary>The value's text as the display shows it (formatted by the parameter's settings).</summary>
+        string DeviceValueToString(int deviceValue);
     }
 }

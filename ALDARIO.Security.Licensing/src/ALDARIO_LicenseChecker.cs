@@ -25,6 +25,15 @@ namespace ALDARIO.Security.Licensing
             return LICENSE_STATE.INVALID_NO_FILE;
         }
 
+        /// <summary>
+        /// The state of a licence file (written for part 091's project archive): this build makes and knows no key, so a file
+        /// is never valid (INVALID_NO_FILE when it does not exist, else INVALID_FILE).
+        /// </summary>
+        public LICENSE_STATE CheckLicenseFile(string filePath)
+        {
+            return System.IO.File.Exists(filePath) ? LICENSE_STATE.INVALID_FILE : LICENSE_STATE.INVALID_NO_FILE;
+        }
+
         /// <summary>Forgets results of earlier checks; the checks of this build keep none, so there is nothing to forget.</summary>
         public void ClearCache()
         {

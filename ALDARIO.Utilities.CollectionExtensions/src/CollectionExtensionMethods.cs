@@ -1,4 +1,5 @@
 // Missing vendor code (ALDARIO.Utilities.CollectionExtensions), written for part 086: collection helpers.
+using System;
 using System.Collections.Generic;
 
 namespace ALDARIO.Utilities.CollectionExtensions
@@ -10,6 +11,13 @@ namespace ALDARIO.Utilities.CollectionExtensions
         {
             foreach (T item in items)
                 collection.Add(item);
+        }
+
+        /// <summary>Runs the action for each item (written for part 091).</summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
         }
     }
 }

@@ -10,6 +10,12 @@ namespace ALDARIO.Utilities.DateAndTime
     /// </summary>
     public static class DateTimeFomatter
     {
+        /// <summary>The date in the short date pattern of the culture (written for part 091).</summary>
+        public static string ToShortDateString(DateTime dateTime, CultureInfo culture)
+        {
+            return dateTime.ToString((culture ?? CultureInfo.CurrentCulture).DateTimeFormat.ShortDatePattern, culture ?? CultureInfo.CurrentCulture);
+        }
+
         public static string ToString(DateTime dateTime, bool includeDate, bool includeTime, bool includeMs, int maxMsPlaces)
         {
             string format = includeDate ? CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern : string.Empty;

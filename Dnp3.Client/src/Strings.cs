@@ -25,5 +25,61 @@ namespace Dnp3.Client
         {
             get { return ResourceManager.GetString("TerminalGeneralParameters_PageName", Culture); }
         }
+    
+
+        internal static string Dnp3Qualifier_Range
+        {
+            get { return ResourceManager.GetString("Dnp3Qualifier_Range", Culture); }
+        }
+
+        internal static string Dnp3Qualifier_All
+        {
+            get { return ResourceManager.GetString("Dnp3Qualifier_All", Culture); }
+        }
+
+        internal static string Dnp3Qualifier_Count
+        {
+            get { return ResourceManager.GetString("Dnp3Qualifier_Count", Culture); }
+        }
+
+        internal static string OutstationMappingBinding_Size
+        {
+            get { return ResourceManager.GetString("OutstationMappingBinding_Size", Culture); }
+        }
+
+        internal static string OutstationMappingBinding_Range
+        {
+            get { return ResourceManager.GetString("OutstationMappingBinding_Range", Culture); }
+        }
+
+        internal static string QualifierVerifier_FullMessage
+        {
+            get { return ResourceManager.GetString("QualifierVerifier_FullMessage", Culture); }
+        }
+
+        internal static string QualifierVerifier_ShortMessage
+        {
+            get { return ResourceManager.GetString("QualifierVerifier_ShortMessage", Culture); }
+        }
+
+        internal static string RangeStopVerifier_Message
+        {
+            get { return ResourceManager.GetString("RangeStopVerifier_Message", Culture); }
+        }
+
+        internal static string StaticObjectVerifierAttribute_DnpIsNotFromLib
+        {
+            get { return ResourceManager.GetString("StaticObjectVerifierAttribute_DnpIsNotFromLib", Culture); }
+        }
+
+        internal static string StaticObjectVerifier_FullMessage
+        {
+            get { return ResourceManager.GetString("StaticObjectVerifier_FullMessage", Culture); }
+        }
+
+        internal static string StaticObjectVerifier_ShortMessage
+        {
+            get { return ResourceManager.GetString("StaticObjectVerifier_ShortMessage", Culture); }
+        }
     }
 }

@@ -29,6 +29,16 @@ namespace Hadron
         /// <summary>The Hadron (HX) controller family, as the set repository defines it.</summary>
         public static INextoSet NextoHX => ComponentManager.Singleton.GetSystemInstance<INextoSetRepository>().GetNextoSet<INextoHXTag>();
 
+        /// <summary>The Vickie controller family (its I/O modules carry the Hadron modules' diagnostics), as the set repository defines it.</summary>
+        public static INextoSet NextoVickie => ComponentManager.Singleton.GetSystemInstance<INextoSetRepository>().GetNextoSet<INextoVickieTag>();
+
+        /// <summary>The family's object helpers (part 007's implementation).</summary>
+        public static CdsObjectsHelper.IObjectHelper ObjectHelper => LazyBag.Value.ObjectHelperProvider.Value;
+
+        /// <summary>The guard of protected objects (part 213).</summary>
+        public static Protocols.PreventModification.IPreventObjectModification PreventObjectModification =>
+            ComponentManager.Singleton.GetSystemInstance<Protocols.PreventModification.IPreventObjectModification>();
+
         public static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
         public static IOnlineManager OnlineMgr => ComponentManager.Singleton.GetSystemInstance<IOnlineManager>();
@@ -48,6 +58,9 @@ namespace Hadron
         {
             [InjectFrameForm]
             public IWinFormWrapperProxy FrameFormProxy { get; private set; }
+
+            [InjectSingleInstance(Shared = true)]
+            public ISharedSingleInstanceProvider<CdsObjectsHelper.IObjectHelper> ObjectHelperProvider { get; private set; }
 
             public void InjectionComplete()
             {

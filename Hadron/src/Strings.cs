@@ -27,5 +27,23 @@ namespace Hadron
         internal static string DeviceCategory_Iec61850 => ResourceManager.GetString("DeviceCategory_Iec61850", Culture);
 
         internal static string Iec61850GenerateCode_CannotRename => ResourceManager.GetString("Iec61850GenerateCode_CannotRename", Culture);
+
+        internal static string MappingsVerifier_NotRepeatIec61850 => ResourceManager.GetString("MappingsVerifier_NotRepeatIec61850", Culture);
+
+        internal static string MappingsVerifier_MustBeIec61850 => ResourceManager.GetString("MappingsVerifier_MustBeIec61850", Culture);
+
+        internal static string RedundantMemoryUtils_MaximumOverhead => ResourceManager.GetString("RedundantMemoryUtils_MaximumOverhead", Culture);
+
+        internal static string RedundantMemoryUtils_MaximumOverheadError => ResourceManager.GetString("RedundantMemoryUtils_MaximumOverheadError", Culture);
+
+        internal static string RedundantMemoryUtils_TotalUsed => ResourceManager.GetString("RedundantMemoryUtils_TotalUsed", Culture);
+
+        internal static string RedundantMemoryUtils_SymbolicVariables => ResourceManager.GetString("RedundantMemoryUtils_SymbolicVariables", Culture);
+
+        internal static string RedundantMemoryUtils_InputOutputVariables => ResourceManager.GetString("RedundantMemoryUtils_InputOutputVariables", Culture);
+
+        internal static string RedundantMemoryUtils_EventsQueue => ResourceManager.GetString("RedundantMemoryUtils_EventsQueue", Culture);
+
+        internal static string RedundantMemoryUtils_ExceededError => ResourceManager.GetString("RedundantMemoryUtils_ExceededError", Culture);
     }
 }

@@ -15,6 +15,8 @@ namespace PELTELOR.ElreVia.ProfinetIO
         public byte[] Mac = new byte[6];
         public byte[] IPAddress = new byte[4];
         public byte[] SubnetMask = new byte[4];
+        /// <summary>The gateway the station reported (null: none).</summary>
+        public byte[] DefaultGateway;
         /// <summary>Whether the station reported the ident number of its access point (module).</summary>
         public bool hasIdentNr;
         public uint IdentNr;

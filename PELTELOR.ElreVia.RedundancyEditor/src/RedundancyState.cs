@@ -1,7 +1,7 @@
 // Written for this build: the redundancy state a controller reports (218's own type; values are this build's own numbering).
 namespace PELTELOR.ElreVia.Redundancy
 {
-    public enum RedundancyState
+    public enum RedundancyState : short
     {
         Startup = 0,
         StartSync = 1,

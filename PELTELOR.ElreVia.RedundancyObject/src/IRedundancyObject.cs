@@ -37,6 +37,9 @@ namespace PELTELOR.ElreVia.Redundancy
 
         bool LocatedHidden { get; set; }
 
+        /// <summary>Adds a synchronized area of that start address and size (in bytes).</summary>
+        void RegisterRedundantArea(string start, long size);
+
         void RegisterNonRedundantArea(Guid objectGuid);
 
         void UnregisterNonRedundantArea(Guid objectGuid);

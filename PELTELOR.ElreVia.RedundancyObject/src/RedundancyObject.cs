@@ -120,6 +120,13 @@ namespace PELTELOR.ElreVia.Redundancy
 
         public bool DisablePointerChecks { get { return _bDisablePointerChecks; } set { _bDisablePointerChecks = value; } }
 
+        /// <summary>Adds a synchronized area of that start address and size; its id follows the highest one.</summary>
+        public void RegisterRedundantArea(string start, long size)
+        {
+            long nId = _redundantAreas.Count == 0 ? 0 : _redundantAreas.Max(a => a.Id) + 1;
+            _redundantAreas.Add(new RedundantArea(nId, start, size, false));
+        }
+
         /// <summary>Marks the object (POU or GVL) as not synchronized; once only.</summary>
         public void RegisterNonRedundantArea(Guid objectGuid)
         {

@@ -285,6 +285,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         string ElementsFile => Path.Combine(Folder, "elements.txt");
 
+        /// <summary>The file of the profile's element texts (tab separated: Id, Default, one column per language), which the localization plug-in (155) exports and imports.</summary>
+        public string TextsFile => Path.Combine(Folder, "texts.csv");
+
         public string Name => Path.GetFileName(Folder);
 
         public IVisualizationProfile2 Profile => this;

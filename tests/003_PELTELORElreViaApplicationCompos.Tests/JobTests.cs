@@ -171,5 +171,24 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis.Tests
                 Assert.Equal(1024, Rect(page.VisualElemList.Single(e => e.InstanceName == "DDG_Background")).Width);
             }
         }
+
+        [Fact]
+        public void StoredSettings_KeepTheStackAndTheDetailsTemplate()
+        {
+            IGeneratorFactory factory = new GeneratorFactory();
+            var settings = (IGenSettings)factory.CreateDefaultSettings();
+            settings.StackTemp = "MyStack";
+            settings.DetailsTemp = "MyDetails";
+            var stream = new System.IO.MemoryStream();
+            var writer = new PELTELOR.ElreVia.StandIn.BinaryArchiveWriter();
+            writer.Initialize(stream, null);
+            writer.Save((IArchivable)settings);
+            stream.Position = 0;
+            var reader = new PELTELOR.ElreVia.StandIn.BinaryArchiveReader();
+            reader.Initialize(stream);
+            var loaded = (IGenSettings)reader.Load();
+            Assert.Equal("MyStack", loaded.StackTemp);
+            Assert.Equal("MyDetails", loaded.DetailsTemp);
+        }
     }
 }

@@ -10,9 +10,34 @@ using PELTELOR.ElreVia.ProfinetIO.Scan;
 namespace ProfinetIO.Tests
 {
     /// <summary>The test's PROFINET controller online: the stations on its network answer the identification request.</summary>
-    internal class ProfinetController : IOnlineDevice, IPNIOStationScan
+    internal class ProfinetController : IOnlineDevice, IPNIOStationScan, IPNIOTopologyScan
     {
         internal readonly List<PNScanInfo> Stations = new List<PNScanInfo>();
+        /// <summary>The ports each station reports: station name, then its ports' neighbours (port number, peer station, peer port name).</summary>
+        internal readonly Dictionary<string, List<Tuple<ushort, string, string>>> Links = new Dictionary<string, List<Tuple<ushort, string, string>>>();
+
+        internal void Link(string station, ushort port, string peerStation, string peerPort)
+        {
+            if (!Links.ContainsKey(station))
+                Links[station] = new List<Tuple<ushort, string, string>>();
+            Links[station].Add(Tuple.Create(port, peerStation, peerPort));
+        }
+
+        public IList<PELTELOR.ElreVia.ProfinetIO.PNStructures.PDPortDataReal> ReadPortData(PNScanInfo station)
+        {
+            var ports = new List<PELTELOR.ElreVia.ProfinetIO.PNStructures.PDPortDataReal>();
+            List<Tuple<ushort, string, string>> links;
+            if (Links.TryGetValue(station.StationName, out links))
+            {
+                foreach (var link in links)
+                {
+                    var port = new PELTELOR.ElreVia.ProfinetIO.PNStructures.PDPortDataReal { subslot = (ushort)(0x8000 + link.Item1), OwnPortName = string.Format("port-{0:000}", link.Item1) };
+                    port.peers.Add(new PELTELOR.ElreVia.ProfinetIO.PNStructures.Peer { PeerStationName = link.Item2, PeerPortName = link.Item3 });
+                    ports.Add(port);
+                }
+            }
+            return ports;
+        }
 
         internal void AddStation(int vendor, int product, string stationName, string ip, string mask)
         {

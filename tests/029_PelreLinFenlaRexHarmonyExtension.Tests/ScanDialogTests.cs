@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
@@ -36,6 +37,30 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Tests
                     var scanControl = Host.Field<ScanControlEx>(form, "scanControl1");
                     Assert.Equal(new[] { Result.Matched, Result.Added }, scanControl.FilteredDevices.Cast<ScannedDeviceEx>().Select(d => d.ComparisonResult).ToArray());
                     Assert.Equal(Result.Matched, ((ScannedDeviceEx)scanControl.ConfigDevices.Single()).ComparisonResult);
+                }
+            }
+        }
+
+        /// <summary>A coupler with a slave below it, configured below slave 1, is scanned at the top: auto resolve adds it anew and
+        /// leaves the configured one removed (a device with EtherCAT slaves below it is paired with none).</summary>
+        [Fact]
+        public void AutoResolvePairsNoRemovedSlaveThatHasSlavesBelowIt()
+        {
+            using (var project = new MasterProject(Host.SLAVE_B))
+            {
+                Guid coupler = Host.AddDevice(project.Handle, SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, project.Master).SubObjectGuids[0], 65, Host.SLAVE_A, "Repeater");
+                Host.AddDevice(project.Handle, coupler, 65, Host.SLAVE_B, "Below");
+                AttachController(project, (2, 0x0B0B0002, 1001), (2, 0x0A0A0001, 1002));
+                using (DeviceScanForm form = Host.ShowScanDialog(project.MasterDevice))
+                {
+                    Host.Field<Button>(form, "_btScan").PerformClick();
+                    var scanControl = Host.Field<ScanControlEx>(form, "scanControl1");
+                    ((Button)typeof(ScanControlEx).GetProperty("AutoResolveBtn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scanControl)).PerformClick();
+
+                    var repeater = (ScannedDeviceEx)scanControl.ConfigDevices[0].subDevices.Single();
+                    Assert.Equal(coupler, repeater.guidConfig);
+                    Assert.True(repeater.ComparisonResult.HasFlag(Result.Removed));
+                    Assert.Equal(Guid.Empty, scanControl.ConfigDevices.Last().guidConfig);
                 }
             }
         }

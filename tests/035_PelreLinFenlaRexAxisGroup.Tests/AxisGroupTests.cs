@@ -168,6 +168,25 @@ namespace PelreLin.FenlaRex.AxisGroup.Tests
         }
 
         [Fact]
+        public void Compile_PutsTheImplicitCallsOfTheAxisGroupsOfAMotionControllerOnly()
+        {
+            // The system event watcher, started by the host, composes its implicit call providers (loadable types under Mono).
+            var project = Host.NewProject();
+            Guid gdApp = Host.ControllerWithApplication(project.Handle, Host.MOTION_TYPE, Host.MOTION_ID, out _);
+            Guid gdPlainApp = Host.ControllerWithApplication(project.Handle, Host.PLAIN_TYPE, Host.PLAIN_ID, out _);
+            AddAxisGroup(project.Handle, gdApp, "AxisGroup1");
+            var lmm = (PELTELOR.ElreVia.StandIn.LanguageModelManager)SystemInstances.LanguageModelMgr;
+
+            Func<IDiaAxisGroupImplicitCallsProvider[]> put = () => lmm.StructuredProviders.OfType<IDiaAxisGroupImplicitCallsProvider>().ToArray();
+            int nBefore = put().Length;
+            lmm.Compile(gdPlainApp);
+            Assert.Equal(nBefore, put().Length);
+            lmm.Compile(gdApp);
+            Assert.Equal(nBefore + 1, put().Length);
+            Assert.Equal(gdApp, put().Last().AppGuid);
+        }
+
+        [Fact]
         public void LanguageModel_ParameterInitialisationCarriesThePositionOfTheParameter()
         {
             _ = Host.NewProject();

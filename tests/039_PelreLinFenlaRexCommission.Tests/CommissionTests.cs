@@ -89,6 +89,46 @@ namespace PelreLin.FenlaRex.Commission.Tests
             Assert.Null(ProviderOf(plainApp));
         }
 
+        /// <summary>
+        /// Job "calibration wizard": the commissioning session of a load cell against its controller (the stand-in host's
+        /// controller holds the hidden application's variables): start, a calibration point confirmed by the controller (its
+        /// raw value handed to the wizard), stop.
+        /// </summary>
+        [Fact]
+        public void Calibration_DrivesTheCommissioningBlockOfTheModuleOnTheController()
+        {
+            var project = Host.NewProject();
+            Guid plc = ControllerInOnlineConfigMode(project.Handle, "PLC", out Guid gdApp);
+            Guid lc = Host.AddDevice(project.Handle, plc, Host.LC_TYPE, Host.LC_ID, "LC1");
+            var controller = LanguageModelMgr.AddCompiledApplication(gdApp, "HiddenOnlineConfigModeApp_PLC");
+            string fb = LIST + ".LC1.";
+            var channel = controller.SetVariable(fb + LCWizardConst.CALIBRATION_VAR_CHAN_ID, TypeClass.INT, 0);
+            var start = controller.SetVariable(fb + LCWizardConst.CALIBRATION_VAR_START, TypeClass.BOOL, false);
+            var point = controller.SetVariable(fb + LCWizardConst.CALIBRATION_VAR_CUR_POINT, TypeClass.INT, 0);
+            var trigger = controller.SetVariable(fb + LCWizardConst.CALIBRATION_VAR_TRIGGER, TypeClass.BOOL, false);
+            var raw = controller.SetVariable(fb + LCWizardConst.CALIBRATION_VAR_RAWDATA, TypeClass.DINT, 0);
+            ((PELTELOR.ElreVia.StandIn.OnlineManager)SystemInstances.OnlineMgr).AttachApplication(new PELTELOR.ElreVia.Core.Online.OnlineApplication(gdApp, plc, null));
+            var context = new LCCommissionContext(new TestConnectorContext(project.Handle, lc, gdApp), null) { ChannelId = 2 };
+
+            context.Start();
+            Assert.True(context.Started);
+            Assert.Equal((2, true), (Convert.ToInt32(channel.Value), (bool)start.Value));
+
+            var accepted = new System.Threading.ManualResetEventSlim();
+            uint rawValue = 0;
+            context.Calibrate(1, r => { rawValue = r; accepted.Set(); }, null);
+            Assert.Equal((1, true, true), (Convert.ToInt32(point.Value), (bool)trigger.Value, context.IsCommandInProgress));
+            // the controller takes the point: it measures the raw value and drops the trigger
+            raw.Value = 52011;
+            trigger.Value = false;
+            Assert.True(accepted.Wait(5000));
+            Assert.Equal(52011u, rawValue);
+
+            context.Stop();
+            Assert.False((bool)start.Value);
+            Assert.False(context.Started);
+        }
+
         static ComissionDataModel DataModel(int nProject, Guid device, params (string name, string value)[] values)
         {
             var parameters = values.Select(v => (ICommissionParameter)new CommissionParameter { Name = v.name, Value = v.value, IsDownload = true, DownloadPath = v.name }).ToList();
@@ -184,11 +224,12 @@ namespace PelreLin.FenlaRex.Commission.Tests
     {
         readonly int _project;
         readonly Guid _device;
+        readonly Guid _app;
 
-        public TestConnectorContext(int nProject, Guid device) { _project = nProject; _device = device; }
+        public TestConnectorContext(int nProject, Guid device, Guid app = default(Guid)) { _project = nProject; _device = device; _app = app; }
         public IDeviceObject GetDevice(bool bToModify) => (IDeviceObject)Host.Read(_project, _device);
         public IConnector3 GetConnector(bool bToModify) => null;
-        public Guid GetAppGuid() => Guid.Empty;
+        public Guid GetAppGuid() => _app;
         public IConnectorEditorFrame GetConnectorEditorFrame() => null;
         public int GetPosition() => -1;
     }

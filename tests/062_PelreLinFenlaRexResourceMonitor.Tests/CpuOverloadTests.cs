@@ -37,5 +37,23 @@ namespace PelreLin.FenlaRex.ResourceMonitor.Tests
             Assert.Equal(Color.Red, status.BackColor);
             Assert.Equal(new Guid("{1322EA61-EAD2-4E72-A733-60341BF42964}"), TypeGuidAttribute.FromType(status.DoubleClickCommand.GetType()).Guid);
         }
+
+        [Fact]
+        public void StatusField_AsksTheControllersAgainAMinuteAfterTheLastPoll()
+        {
+            Project project = Host.NewProject();
+            var application = project.Application("App");
+            var status = (CpuOverloadTextStatus)ComponentManager.Singleton.CreateInstance<ITextStatusField>(GUID_STATUS);
+            CpuUsageService.Instance.GetAllLoggedInDeviceStatus();
+
+            var controller = new Controller { Answers = { ["resmon"] = "CPU load: 35%\ncore 0: 20%" } };
+            var onlineManager = (PELTELOR.ElreVia.StandIn.OnlineManager)ComponentManager.Singleton.GetSystemInstance<IOnlineManager>();
+            onlineManager.AttachOnlineDevice(project.Controller, controller);
+            onlineManager.AttachApplication(new OnlineApplication(application.ApplicationGuid, project.Controller, controller));
+            // The last poll was a minute ago.
+            typeof(CpuOverloadTextStatus).GetField("_time", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(status, DateTime.Now.AddMinutes(-1));
+
+            Assert.True(status.Visible);
+        }
     }
 }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.Interface;
 using Xunit;
 
@@ -12,8 +14,8 @@ using Xunit;
 namespace PelreLin.FenlaRex.RetainSetting.Tests
 {
     /// <summary>
-    /// Jobs of 063: the addresses of retain/persistent variables and their compile check. (The retain setting page is WPF: its
-    /// factory and view model reach the WPF control and do not run under Mono.)
+    /// Jobs of 063: the retain setting page's view model (its WPF control does not run under Mono) on controllers its retain
+    /// definition names; the addresses of retain/persistent variables and their compile check.
     /// </summary>
     public class RetainSettingTests
     {
@@ -24,6 +26,60 @@ namespace PelreLin.FenlaRex.RetainSetting.Tests
             ComponentManager.Singleton.ActiveProfileName = ProfileList.DefaultProfileName;
             ComponentManager.Singleton.CreateSystemInstances(null);
             SystemInstances.Engine.Initialize();
+        }
+
+        static readonly Guid DEVICE_OBJECT_FACTORY = new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}");
+
+        /// <summary>Job "retain page": the page's view model on the AX-332 of the definition reads and writes its retain parameters.</summary>
+        [Fact]
+        public void RetainPage_ShowsForANamedControllerAndWritesItsStartAddress()
+        {
+            var frame = Controller("7002 0332", mode: "1");
+            var vm = new ViewModel.RetainSettingsVM(frame);
+
+            Assert.True(vm.IsSupported);
+            Assert.Equal(ViewModel.RetainMode.MDev, vm.RetainMemoryMode);
+            Assert.Equal("100", vm.StartAddress);
+            Assert.NotEmpty(vm.ValidateStartAddress("201"));
+            Assert.Empty(vm.ValidateStartAddress("200"));
+            vm.StartAddress = "150";
+            Assert.Equal("150", frame.GetDeviceObject(false).DeviceParameterSet.GetParameter(55011).Value);
+        }
+
+        /// <summary>A controller the definition does not name gets no page; in retain-variable mode the start address is not range-checked.</summary>
+        [Fact]
+        public void RetainPage_NotForOtherControllersAndNoRangeInRetainVariableMode()
+        {
+            Assert.False(new ViewModel.RetainSettingsVM(Controller("7002 0900", mode: "1")).IsSupported);
+            var vm = new ViewModel.RetainSettingsVM(Controller("7002 0300", mode: "0"));
+            Assert.Equal(ViewModel.RetainMode.RetainVar, vm.RetainMemoryMode);
+            Assert.Empty(vm.ValidateStartAddress("5000"));
+        }
+
+        /// <summary>A controller (type 4096, the id) in a new project, with the retain parameters its description gives (start 100..200).</summary>
+        static Frame Controller(string stId, string mode)
+        {
+            var project = SystemInstances.Engine.Projects.CreateProject(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "retain" + Guid.NewGuid().ToString("N") + ".project"), true);
+            var device = (PELTELOR.ElreVia.DeviceObject.IDeviceObject)ComponentManager.Singleton.CreateInstance<IObjectFactory>(DEVICE_OBJECT_FACTORY).Create(new[] { "4096", stId, "1.0.0.0" });
+            var set = device.DeviceParameterSet;
+            foreach (var (id, value) in new[] { (55010L, mode), (55011L, "100"), (55012L, "200"), (55013L, "4") })
+            {
+                var parameter = set.AddParameter(id, "P" + id, AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.NoChannel, "std:UDINT");
+                parameter.Value = value;
+                ((PELTELOR.ElreVia.DeviceObject.IDataElement7)parameter).SetDefaultValue(value);
+            }
+            return new Frame(project.Handle, SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1));
+        }
+
+        /// <summary>The device editor the page sits in: it gives the controller (to change, through the object manager).</summary>
+        class Frame : PELTELOR.ElreVia.DeviceEditor.IDeviceEditorFrame
+        {
+            readonly int _nProject;
+            readonly Guid _guid;
+            public Frame(int nProject, Guid guid) { _nProject = nProject; _guid = guid; }
+            public PELTELOR.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify) =>
+                (PELTELOR.ElreVia.DeviceObject.IDeviceObject)(bToModify ? SystemInstances.ObjectMgr.GetObjectToModify(_nProject, _guid) : SystemInstances.ObjectMgr.GetObjectToRead(_nProject, _guid)).Object;
+            public event ParameterChangedEventHandler ParameterChanged { add { } remove { } }
         }
 
         /// <summary>Job "assign memory addresses": a free address after the assigned blocks, aligned to the granularity.</summary>

@@ -16,8 +16,15 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Tests
     {
         static readonly Guid DEVICE_OBJECT_FACTORY = new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}");
 
+        /// <summary>The product line's device list beside the program: the controller the tests put drives under.</summary>
+        const string DEVICE_LIST =
+            "<DeviceList><Device Type='4096' Id='7002 0001' Version='1.0.0.0' Series='AX-8'><ProdType>Plc</ProdType><Name>Controller</Name></Device></DeviceList>";
+
         static readonly Lazy<bool> s_started = new Lazy<bool>(() =>
         {
+            string folder = System.IO.Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "Device");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Device.xml"), DEVICE_LIST);
             ComponentManager.Singleton.ActiveProfileName = ProfileList.DefaultProfileName;
             ComponentManager.Singleton.CreateSystemInstances(null);
             SystemInstances.Engine.Initialize();

@@ -64,11 +64,12 @@ namespace PelreLin.FenlaRex.Trace.Tests
         internal TraceEditorDouble(IMetaObject trace) { _trace = trace; }
 
         internal bool Running;
-        internal int Starts, Stops;
+        internal int Starts, Stops, Downloads;
 
         public bool IsRunning() => Running;
         public void Start() { Running = true; Starts++; }
         public void Stop() { Running = false; Stops++; }
+        public void DownloadTrace() => Downloads++;
         string GetPacketName() => "Trace";
         bool PeriodicRefreshActive => Running;
 

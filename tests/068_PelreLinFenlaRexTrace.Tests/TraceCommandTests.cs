@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Trace.Itf;
 using Xunit;
@@ -37,6 +38,42 @@ namespace PelreLin.FenlaRex.Trace.Tests
 
             Assert.Throws<BatchTooManyArgumentsException>(() => start.ExecuteBatch(new[] { "x" }, original));
             PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame = null;
+        }
+
+        /// <summary>The host's download command (by its guid, as the command manager customizes it): the monitor of the trace flushes the rows it recorded before into a file.</summary>
+        [Fact]
+        public void Download_ThroughTheHostCommand_FlushesTheRowsRecordedBeforeIntoAFile()
+        {
+            Project project = Host.NewProject();
+            IAutoSaveTraceConfigObject config = Utility.GetAutoSaveTraceConfigObject(project.Trace, true);
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trace" + Guid.NewGuid().ToString("N"))).FullName;
+            config.OutputPath = folder;
+            config.IsAutoSave = true;
+            var editor = new TraceEditorDouble(project.TraceObject);
+            var engine = PELTELOR.ElreVia.Core.SystemInstances.Engine;
+            engine.Frame = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+            engine.Frame.ActiveView = editor;
+            using (var monitor = new TraceProcessMonitor(editor, project.TraceObject))
+            {
+                TraceEditorWatcher.TraceProcessMonitors = new System.Collections.Generic.Dictionary<Guid, TraceProcessMonitor> { [project.Trace] = monitor };
+                var saver = (ITraceSaver)typeof(TraceProcessMonitor).GetProperty("TraceSaver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(monitor);
+                saver.StoreTraceVariableData(new[] { new SignalDouble("a", (10, 1.5), (20, 2.5)), new SignalDouble("b", (10, -1), (20, 7)) });
+
+                engine.CommandManager.ExecuteCommand(new Guid("{1781907e-cf91-424e-a5b3-8a5b34a10194}"));
+
+                Assert.Equal(1, editor.Downloads);
+                Assert.Equal(0u, saver.DataCount);
+                TraceEditorWatcher.TraceProcessMonitors = null;
+            }
+            engine.Frame = null;
+            string file = Directory.GetFiles(folder, "Trace_*.csv").Single();
+            string text = "";
+            for (int i = 0; i < 50 && !text.Contains("1.5"); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                try { text = File.ReadAllText(file); } catch (IOException) { }
+            }
+            Assert.Contains("1,1.5,-1", text);
         }
 
         [Fact]

@@ -32,7 +32,11 @@ namespace EthercatSlaveEditorPagePatchTests
         public Guid Namespace => Guid.Empty;
         public IDeviceAttributesCollection Attributes => this;
         public ICustomItemList CustomItems => null;
-        string IDeviceAttributesCollection.this[string stName] => _attributes.TryGetValue(stName, out string stValue) ? stValue : null;
+        string IDeviceAttributesCollection.this[string stName]
+        {
+            get => _attributes.TryGetValue(stName, out string stValue) ? stValue : null;
+            set => _attributes[stName] = value;
+        }
         IEnumerator IEnumerable.GetEnumerator() => _attributes.Keys.GetEnumerator();
     }
 

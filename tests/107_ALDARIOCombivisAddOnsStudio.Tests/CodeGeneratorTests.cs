@@ -65,6 +65,19 @@ namespace ALDARIO.Combivis.AddOns.Studio.Tests
 
         class Parameter : IXML_ParameterBaseViewModel
         {
+            // members of the description that part 091 reads (not used here)
+            public int Address => 0;
+            public string LocalizedName => FullName;
+            public bool IsDummy => false;
+            public IXML_ParameterViewModel MainParameter => null;
+            public int DefaultValue => 0;
+            public bool IsWriteOnly => false;
+            public bool IsWriteAlways => false;
+            public bool IsReadOnlyForUpDownload => false;
+            public bool IsSetProgrammable => false;
+            public ALDARIO.ParameterModel.CANopenType CANopenType => ALDARIO.ParameterModel.CANopenType.VAR;
+            public bool IsOperatorParameter => false;
+            public string DeviceValueToString(int deviceValue) => deviceValue.ToString();
             public ALDARIOParameterType ParameterType => ALDARIOParameterType.Word;
             public SpecialDisplayFormat DisplayFormat => SpecialDisplayFormat.DEFAULT;
             public bool IsSigned => false;

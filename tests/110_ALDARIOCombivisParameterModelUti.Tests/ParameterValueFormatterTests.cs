@@ -15,6 +15,19 @@ namespace ALDARIO.Combivis.ParameterModel.Utilities.Tests
     {
         private class Parameter : IXML_ParameterBaseViewModel
         {
+            // members of the description that part 091 reads (not used here)
+            public int Address => 0;
+            public string LocalizedName => FullName;
+            public bool IsDummy => false;
+            public IXML_ParameterViewModel MainParameter => null;
+            public int DefaultValue => 0;
+            public bool IsWriteOnly => false;
+            public bool IsWriteAlways => false;
+            public bool IsReadOnlyForUpDownload => false;
+            public bool IsSetProgrammable => false;
+            public ALDARIO.ParameterModel.CANopenType CANopenType => ALDARIO.ParameterModel.CANopenType.VAR;
+            public bool IsOperatorParameter => false;
+            public string DeviceValueToString(int deviceValue) => deviceValue.ToString();
             public ALDARIOParameterType ParameterType { get; set; }
             public SpecialDisplayFormat DisplayFormat { get; set; }
             public bool IsSigned { get; set; }

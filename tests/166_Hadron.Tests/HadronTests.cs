@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CodeObject;
 using NextoSet;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.ComponentModel;
@@ -22,7 +23,7 @@ namespace Hadron.Tests
         });
 
         /// <summary>The host creates its system instances once.</summary>
-        static void Start() => _ = Started.Value;
+        internal static void Start() => _ = Started.Value;
 
         [Fact]
         public void AChangedIec61850ServerOfAHadronControllerHasItsCodeGeneratedAtTheNextCompile()
@@ -113,7 +114,7 @@ namespace Hadron.Tests
     {
     }
 
-    /// <summary>The Hadron family of the test: controller HX-T (its bus, CPU and modules are of no matter here).</summary>
+    /// <summary>The Hadron family of the test: controller HX-T, its CPU the device "074B HX3040" below it (its bus and modules are of no matter here).</summary>
     [TypeGuid("{5b0e2d71-8c3a-4f19-b6d4-166000000001}")]
     public class TestHXDefinitionProvider : INextoSetDefinitionProvider, INextoSetMatchCriteria, INextoSetAccesses, IDependencyInjectable
     {
@@ -131,10 +132,11 @@ namespace Hadron.Tests
 
         public bool IsTargetDevice(IDeviceIdentification deviceIdentification) => deviceIdentification.Type == 4096 && deviceIdentification.Id == "HX-T";
         public bool IsBusDevice(IDeviceIdentification deviceIdentification) => false;
-        public bool IsCpuDevice(IDeviceIdentification deviceIdentification) => false;
+        public bool IsCpuDevice(IDeviceIdentification deviceIdentification) => deviceIdentification.Id == "074B HX3040";
         public bool IsModuleDevice(IDeviceIdentification deviceIdentification) => false;
         public IMetaObjectStub GetBusDevice(IMetaObjectStub plcStub) => null;
-        public IMetaObjectStub GetCpuDevice(IMetaObjectStub plcStub) => null;
+        public IMetaObjectStub GetCpuDevice(IMetaObjectStub plcStub) =>
+            plcStub?.GetChildren<IDeviceObject>(c => IsCpuDevice(CodeObject.Devicer.GetDeviceIdentification(c))).FirstOrDefault();
         public IEnumerable<IMetaObjectStub> GetModuleDevices(IMetaObjectStub plcStub) => Enumerable.Empty<IMetaObjectStub>();
     }
 
@@ -148,9 +150,14 @@ namespace Hadron.Tests
         public IMetaObject MetaObject { get; set; }
         public IDeviceIdentification DeviceIdentification { get; }
         public IDeviceInfo DeviceInfo => null;
-        public IConnectorCollection Connectors => null;
+        public IConnectorCollection Connectors { get; } = new NoConnectors();
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
         public ICommunicationSettings CommunicationSettings => null;
+    }
+
+    /// <summary>A device's connectors: none.</summary>
+    public class NoConnectors : List<IConnector>, IConnectorCollection
+    {
     }
 }

@@ -36,7 +36,8 @@ namespace Protocols.Tests
             var listen = ComponentManager.Singleton.GetSystemInstance<IStoreListenDeviceBinding>();
             listen.Add(typeof(TestBinding));
             listen.Add(typeof(TestBinding));
-            Assert.Equal(new[] { typeof(TestBinding) }, listen.GetTypes());
+            // Other tests register their own types in the one store: only this type counts here.
+            Assert.Single(listen.GetTypes().Where(t => t == typeof(TestBinding)));
         }
 
         [Fact]
@@ -181,6 +182,8 @@ namespace Protocols.Tests
         public override IEnumerable<OriginVariable> GetOriginVariables() => Variables.Select(v => CreateOriginVariable(Binding, v, 7));
     }
 
+    [DeviceBind("TEST_BINDING", "")]
+    [ConnectorBind("TestBus")]
     public class TestBinding : IDeviceBinding
     {
         [PositionId(7)]
@@ -233,7 +236,7 @@ namespace Protocols.Tests
         public IMetaObject MetaObject { get; set; }
         public IDeviceIdentification DeviceIdentification { get; }
         public IDeviceInfo DeviceInfo => null;
-        public IConnectorCollection Connectors => null;
+        public IConnectorCollection Connectors { get; } = new NoConnectors();
         public IParameterSet DeviceParameterSet => null;
         public bool Disable { get; set; }
         public ICommunicationSettings CommunicationSettings => null;
@@ -252,5 +255,10 @@ namespace Protocols.Tests
         public ISignature Signature => null;
         public IType Type => null;
         public string Comment => null;
+    }
+
+    /// <summary>A device's connectors: none.</summary>
+    public class NoConnectors : List<IConnector>, IConnectorCollection
+    {
     }
 }

@@ -96,6 +96,19 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer.Tests
             Assert.True(_repository.scan_all_modules());
         }
 
+        [Fact]
+        public void IecDeclaration_OfAModuleImplementedByAFunctionBlock_IsAFunctionBlock()
+        {
+            var pou = new PELTELOR.ElreVia.StandIn.POUObject();
+            ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)pou.Interface).TextDocument.Text = "FUNCTION_BLOCK FB_Valve\n";
+            SystemInstances.ObjectMgr.AddObject(_nProject, Guid.Empty, Guid.NewGuid(), pou, "FB_Valve", -1);
+            _repository.create_module_declaration_object("Valve", "MODULE Valve IMPLEMENTED_BY FB_Valve\n");
+
+            IScriptModuleIECDecl declaration = _repository.find_module("Valve").BaseObject.iec_declaration;
+            Assert.Equal("FB_Valve", declaration.name);
+            Assert.True(declaration.is_fb);
+        }
+
         sealed class Executor : IScriptExecutor
         {
             public readonly Dictionary<string, object> Objects = new Dictionary<string, object>();

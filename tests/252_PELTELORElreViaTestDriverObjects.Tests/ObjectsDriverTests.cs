@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.TestManager;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
@@ -137,6 +138,71 @@ namespace TestDriverObjects.Tests
             AddFolder(Guid.Empty, "NoTask");
             Assert.ThrowsAny<TestExecutionException>(() =>
                 Runner().Execute(Step("ChangeTask").Set("Task", "NoTask").Set("ChangePriority", "true").Set("Priority", "3"), NoArgs, NoArgs, null));
+        }
+
+        /// <summary>A controller of the device tree, of the device description the test names (its target settings are set by the test).</summary>
+        class DeviceDouble : PELTELOR.ElreVia.DeviceObject.IDeviceObject, PELTELOR.ElreVia.Core.Device.IDeviceIdentification
+        {
+            public IMetaObject MetaObject { get; set; }
+            public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification => this;
+            public PELTELOR.ElreVia.DeviceObject.IDeviceInfo DeviceInfo => null;
+            public PELTELOR.ElreVia.DeviceObject.IConnectorCollection Connectors => null;
+            public PELTELOR.ElreVia.DeviceObject.IParameterSet DeviceParameterSet => null;
+            public bool Disable { get; set; }
+            public PELTELOR.ElreVia.DeviceObject.ICommunicationSettings CommunicationSettings => null;
+            public int Type => 4096;
+            public string Id { get; } = "tdobjects-" + Guid.NewGuid().ToString("N");
+            public string Version => "1.0.0.0";
+        }
+
+        /// <summary>A device (its target settings: the task limits) with a task configuration holding the task "MainTask" (the task object plug-in's, 148).</summary>
+        ITaskObject AddTask(params string[] settings)
+        {
+            var device = new DeviceDouble();
+            var targetSettings = ((PELTELOR.ElreVia.StandIn.TargetSettingsManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager>()).GetOrAddTargetSettings(device);
+            for (int i = 0; i < settings.Length; i += 2)
+                targetSettings.SetValue("taskconfiguration\\" + settings[i], settings[i + 1]);
+            Guid config = Add(Add(Guid.Empty, "PLC", device), "TaskConfiguration", (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{AE1DE277-A207-4a28-9EFB-456C06BD52F3}")));
+            Guid task = Add(config, "MainTask", (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{98A2708A-9B18-4f31-82ED-A1465B24FA2D}")));
+            return (ITaskObject)SystemInstances.ObjectMgr.GetObjectToRead(_project, task).Object;
+        }
+
+        static ITaskObject Read(ITaskObject task) => (ITaskObject)SystemInstances.ObjectMgr.GetObjectToRead(task.MetaObject.ProjectHandle, task.MetaObject.ObjectGuid).Object;
+
+        // Job: content actions (ChangeTask) - priority, interval, watchdog and called POUs, checked against the device's task limits.
+        [Fact]
+        public void ChangeTaskChangesTheTaskWithinTheDevicesLimits()
+        {
+            var task = AddTask("max_priority", "15", "cycletime_min", "1000", "cycletime_max", "100000", "cycletime_modulo", "1000");
+            Runner().Execute(Step("ChangeTask").Set("Task", "{task}").Set("ChangePriority", "true").Set("Priority", "15")
+                .Set("ChangeInverval", "true").Set("IntervalTime", "20").Set("IntervalUnit", "ms")
+                .Set("ChangeWatchdog", "true").Set("WatchdogEnableState", "true").Set("WatchdogTime", "50").Set("WatchdogUnit", "ms").Set("WatchdogSensivity", "2")
+                .Set("AddPouEnabled", "true").Set("AddPouName", "PLC_PRG"),
+                new TestCaseArguments(new TestCaseArgument("task", "MainTask")), NoArgs, null);
+            task = Read(task);
+            Assert.Equal(new[] { "15", "20", "ms", "True 50 ms 2", "PLC_PRG" },
+                new[] { task.Priority, task.Interval, task.IntervalUnit, $"{task.Watchdog.Enabled} {task.Watchdog.Time} {task.Watchdog.TimeUnit} {task.Watchdog.Sensitivity}", string.Join(",", task.POUs.Cast<PELTELOR.ElreVia.TaskConfig.IPouObject>().Select(p => p.Name)) });
+
+            Runner().Execute(Step("ChangeTask").Set("Task", "MainTask").Set("RemovePouEnabled", "true").Set("RemovePouName", "PLC_PRG"), NoArgs, NoArgs, null);
+            Assert.Empty(Read(task).POUs.Cast<object>());
+        }
+
+        // The limits refuse the step, and a refused step leaves the task as it was.
+        [Theory]
+        [InlineData("ChangePriority", "Priority", "16", null, null)]                 // above max_priority
+        [InlineData("ChangeInverval", "IntervalTime", "1500", "IntervalUnit", "µs")]  // not a multiple of the modulo (and no µs)
+        [InlineData("ChangeInverval", "IntervalTime", "200", "IntervalUnit", "ms")]   // above cycletime_max
+        [InlineData("ChangeWatchdog", "WatchdogTime", "3", "WatchdogUnit", "s")]      // above watchdog_time_max
+        public void ChangeTaskRefusesValuesOutsideTheDevicesLimits(string stChange, string stKey, string stValue, string stUnitKey, string stUnit)
+        {
+            var task = AddTask("max_priority", "15", "cycletime_min", "1000", "cycletime_max", "100000", "cycletime_modulo", "1000", "watchdog_time_max", "2000000");
+            string State(ITaskObject t) => $"{t.Priority}|{t.Interval}|{t.IntervalUnit}|{t.Watchdog.Time}|{t.Watchdog.TimeUnit}|{t.Watchdog.Enabled}";
+            string stBefore = State(task);
+            var step = Step("ChangeTask").Set("Task", "MainTask").Set(stChange, "true").Set(stKey, stValue).Set("WatchdogSensivity", "1").Set("WatchdogEnableState", "true");
+            if (stUnitKey != null)
+                step.Set(stUnitKey, stUnit);
+            Assert.Throws<TestFailedException>(() => Runner().Execute(step, NoArgs, NoArgs, null));
+            Assert.Equal(stBefore, State(Read(task)));
         }
 
         // Job: the test case editor gets the action's page (RenameObject: object and new name; CopyObjects: parent and objects).

@@ -12,6 +12,16 @@ using Xunit;
 
 namespace TMObjects.Tests
 {
+    /// <summary>An object with one stored text (archived by its type guid), as a plug-in's object is.</summary>
+    [TypeGuid("{5B0F3C2A-9D1E-4C7B-8A6F-2E4D1C3B5A07}")]
+    public class NoteObject : GenericObject2, IObject
+    {
+        public IMetaObject MetaObject { get; set; }
+
+        [DefaultSerialization("Text")]
+        public string Text { get; set; }
+    }
+
     /// <summary>
     /// The older object driver 'ElreVia.Objects' works only when the host's test driver activator signs it. This build's
     /// host has no activator (licensing always refuses): the test manager finds the driver and its configurator, but they
@@ -92,6 +102,69 @@ namespace TMObjects.Tests
                 test.Execute(Step("ExistsObject").Set("ObjectPath", "F").Set("ObjectTypeFilter", "IPOUObject"), NoArgs, NoArgs));
             Assert.Throws<TestFailedException>(() =>
                 test.Execute(Step("ExistsObject").Set("ObjectPath", "Missing").Set("ObjectTypeFilter", "IFolderObject"), NoArgs, NoArgs));
+        }
+        Guid AddNote(Guid parent, string stName, string stText) => SystemInstances.ObjectMgr.AddObject(_project, parent, Guid.NewGuid(), new NoteObject { Text = stText }, stName, -1);
+
+        string Text(Guid note) => ((NoteObject)SystemInstances.ObjectMgr.GetObjectToRead(_project, note).Object).Text;
+
+        void SetText(Guid note, string stText)
+        {
+            var meta = SystemInstances.ObjectMgr.GetObjectToModify(_project, note);
+            ((NoteObject)meta.Object).Text = stText;
+            SystemInstances.ObjectMgr.SetObject(meta, true, null);
+        }
+
+        // Job: object verbs (SaveObject, ReplaceObject) - a saved object's content replaces an object's; its name, place
+        // and the objects below it stay, and no other object is left behind.
+        [Fact]
+        public void ReplaceObjectPutsTheSavedContentInPlace()
+        {
+            Guid note = AddNote(AddFolder(Guid.Empty, "F"), "N", "saved");
+            Guid child = AddNote(note, "C", "child");
+            string stFile = Path.Combine(_dir, "n.export");
+            ObjectExportImport.Export(Utilities.FindSVNodeByPath(_project, "F.N"), stFile);
+            SetText(note, "changed");
+            int nObjects = SystemInstances.ObjectMgr.GetAllObjects(_project).Length;
+
+            new ReplaceObjectTestcase().Execute(Step("ReplaceObject").Set("ObjectPath", "F.N").Set("SourceFileName", "{file}"),
+                new TestCaseArguments(new TestCaseArgument("file", stFile)), NoArgs);
+            Assert.Equal("saved", Text(note));
+            Assert.Equal("N", SystemInstances.ObjectMgr.GetMetaObjectStub(_project, note).Name);
+            Assert.Equal(new[] { child }, SystemInstances.ObjectMgr.GetMetaObjectStub(_project, note).SubObjectGuids);
+            Assert.Equal(nObjects, SystemInstances.ObjectMgr.GetAllObjects(_project).Length);
+        }
+
+        // The configurator keeps the single-object export in the step as text; that text replaces the object.
+        [Fact]
+        public void ReplaceObjectTakesTheConfiguratorsExportAsText()
+        {
+            Guid note = AddNote(Guid.Empty, "N", "v1");
+            var export = new MemoryStream();
+            ObjectExportImport.ExportObjectOnly(Utilities.FindSVNodeByPath(_project, "N"), export);
+            string stData = ReplaceObjectTestcase.DataInConfigurationEncoding.GetString(export.ToArray());
+            SetText(note, "v2");
+
+            new ReplaceObjectTestcase().Execute(Step("ReplaceObject").Set("ObjectPath", "N").Set("DataFromConfiguration", "true").Set("ObjectData", stData), NoArgs, NoArgs);
+            Assert.Equal("v1", Text(note));
+        }
+
+        // An object of another type, or data that holds no object, is refused; the object stays as it was.
+        [Fact]
+        public void ReplaceObjectRefusesAnotherTypeAndUnreadableData()
+        {
+            Guid note = AddNote(Guid.Empty, "N", "kept");
+            AddFolder(Guid.Empty, "F");
+            var export = new MemoryStream();
+            ObjectExportImport.ExportObjectOnly(Utilities.FindSVNodeByPath(_project, "F"), export);
+            int nObjects = SystemInstances.ObjectMgr.GetAllObjects(_project).Length;
+
+            var ex = Assert.Throws<TestFailedException>(() => new ReplaceObjectTestcase().Execute(Step("ReplaceObject").Set("ObjectPath", "N")
+                .Set("DataFromConfiguration", "true").Set("ObjectData", System.Text.Encoding.UTF8.GetString(export.ToArray())), NoArgs, NoArgs));
+            Assert.Contains("NoteObject", ex.Message);
+            Assert.Throws<TestFailedException>(() => new ReplaceObjectTestcase().Execute(Step("ReplaceObject").Set("ObjectPath", "N")
+                .Set("DataFromConfiguration", "true").Set("ObjectData", "AAAAAA=="), NoArgs, NoArgs));
+            Assert.Equal("kept", Text(note));
+            Assert.Equal(nObjects, SystemInstances.ObjectMgr.GetAllObjects(_project).Length);
         }
     }
 }

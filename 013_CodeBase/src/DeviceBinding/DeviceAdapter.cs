@@ -17,7 +17,7 @@ using CodeBase.Messages;
 using CodeBase.Verifiers;
 using CodeObject;
 using NetExtensions;
-using NetExtensions.Contracts;
+using static NetExtensions.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -1365,7 +1365,7 @@ namespace CodeBase.DeviceBinding
                 ioMappingData.Type = string.Empty;
             }
 
-            ioMappingData.Unit = dataElement.Unit;
+            ioMappingData.Unit = (dataElement as IParameter12)?.Unit;
             ioMappingData.Description = dataElement.Description;
         }
 

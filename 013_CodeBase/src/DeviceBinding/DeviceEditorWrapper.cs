@@ -334,7 +334,7 @@ namespace CodeBase.DeviceBinding
 				return null;
 			}
 
-			return dataElement.BaseType;
+			return (dataElement as IDataElement2)?.BaseType;
 		}
 
 

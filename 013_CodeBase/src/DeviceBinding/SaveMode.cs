@@ -12,6 +12,15 @@ namespace CodeBase.DeviceBinding
 
 		TryUseEditor,
 
-		TryUseEditorSave
+		TryUseEditorSave,
+
+		// Added for this build (014 saves with them): writes into the open editor, which saves on demand; writes and saves
+		// the open editor (as TryUseEditorSave), after the device grid changed its rows.
+		SaveOnlyOnDemand,
+
+		UpdateInstancePath,
+
+		// Added for this build (213's parameter update saves with it): saved through the object manager, as UseObjectManager.
+		Persistent
 	}
 }

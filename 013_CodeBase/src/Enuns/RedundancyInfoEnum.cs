@@ -8,6 +8,10 @@ namespace CodeBase.Enuns
 		NotRedundant,
 		ClusterRedundant,
 		CpuRedundant,
-		Invalid
+		Invalid,
+		// The names 166's project-constraints verifier uses (another version of this enum), added for this build.
+		NotRedundantProject,
+		RedundantPair,
+		RedundantSingle
 	}
 }

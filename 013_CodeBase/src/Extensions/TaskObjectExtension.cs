@@ -53,7 +53,7 @@ namespace CodeBase.Extensions
                 // The converter returns milliseconds, so T#10ms gives 10 and the result is 10000
                 // µs.
                 var durationInMs = converter.GetDuration(taskObject.Interval);
-                return durationInMs * ms2µs;
+                return (long)durationInMs.TotalMilliseconds * ms2µs;
             }
 
             // A plain number is read as an integer with invariant culture; text that is not an

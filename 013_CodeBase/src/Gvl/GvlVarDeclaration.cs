@@ -38,7 +38,7 @@ namespace CodeBase.Gvl
         public string Name { get; set; }
 
         /// <inheritdoc />
-        public VarDeclarationScope Scope => VarDeclarationScope.VarGlobal;
+        public VarDeclarationScope Scope => VarDeclarationScope.Global;
 
         /// <inheritdoc />
         public string Type { get; set; }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace CodeBase.Helper

@@ -19,7 +19,7 @@ namespace CodeBase.Helper
         /// <summary>
         /// A null stub gives a null editor, so callers that pass the result on must check for it.
         /// </summary>
-        public static GenericEditor ToGenericEditor(IMetaObjectStub stub)
+        public static GenericEditor ToGenericEditor(this IMetaObjectStub stub)
         {
             if (stub == null)
             {

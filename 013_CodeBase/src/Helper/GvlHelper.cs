@@ -18,7 +18,7 @@ namespace CodeBase.Helper
 
 #pragma warning disable SA1401 // FieldsMustBePrivate
 
-    using static CodeBase.Instances;
+    using static CodeBase.SystemInstances;
 
 #pragma warning restore SA1401 // FieldsMustBePrivate
 

@@ -166,7 +166,7 @@ namespace CodeBase.Messages
             Guid objectGuid,
             string text,
             Severity severity,
-            bool isDeniedSave,
+            bool isDeniedSave = false,
             long position = -1L,
             short positionOffset = 0,
             short length = 0)

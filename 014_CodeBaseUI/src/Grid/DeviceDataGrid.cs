@@ -4,6 +4,9 @@ namespace CodeBaseUI.Grid
 {
     using CodeBase;
     using CodeBase.DeviceBinding;
+    using CodeBase.DeviceBinding.ParameterBinding;
+    using ParameterBinding = CodeBase.DeviceBinding.ParameterBinding;
+    using Strings = CodeBaseUI.Strings;
     using CodeBase.Extensions;
     using CodeBase.Grid;
     using CodeBase.Guids;

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Message = CodeBase.Messages.Message;
 
 namespace CodeBaseUI.Grid
 {

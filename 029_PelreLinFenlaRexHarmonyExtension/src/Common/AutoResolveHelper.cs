@@ -293,7 +293,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
             // No partner...
             if (removedDevice.subDevices.Any(d => IsECATSlave(d)))
             {
-                // Devices that have a child with Id 65 are never paired. This is the same check
+                // Devices that have an EtherCAT slave child are never paired. This is the same check
                 // TryFindAddedConfiguredWithSameDeviceId uses to exclude candidates.
                 return;
             }
@@ -376,9 +376,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
             {
                 return false;
             }
-            // Compares Id against the integer 65. This only succeeds if Id.Equals treats that
-            // integer as equal.
-            return id.Id.Equals(65);
+            return id.Type == Constants.ETHERCAT_SLAVE_DEVICE_TYPE;
         }
         
         private bool AddToConfiguredDevices(ScannedDeviceEx scannedDevice, LList<ScannedDevice> configDevices)
@@ -527,7 +525,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
             {
                 // Walks depth-first in iIndex order and returns the first match. A candidate must
                 // be Matched, have an empty guidConfig (so it was added during this run and not
-                // loaded from the project), and have no Id 65 child.
+                // loaded from the project), and have no EtherCAT slave child.
                 if (device is ScannedJunctionEx == false && SameDeviceIds(targetId, device.GetDeviceId()))
                 {
                     // EK1110 같은 리피터 장비는 EtherCAT에 subDevice인 Slave가 있는데 

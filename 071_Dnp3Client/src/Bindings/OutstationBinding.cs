@@ -175,7 +175,7 @@ namespace Dnp3.Client.Bindings
                 else if (_parametersDependentsOfConfirmationMode.Contains(propertyDescription.ParameterId.Value))
                 {
                     // With NoConfirm the timeout and retries are unused and are not verified.
-                    return SendsConfirmedUserDataFrames != Dnp3ConfirmationMode.NoConfirm;
+                    return SendsConfirmedUserDataFrames != Dnp3ConfirmationMode.Never;
                 }
             }
             return true;

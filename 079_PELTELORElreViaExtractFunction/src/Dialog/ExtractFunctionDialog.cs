@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.ExtractFunction.Dialog
             txt_Callee.Control.Size = splitCode.Panel2.ClientSize;
             txt_Callee.Control.TabIndex = 20;
             _stCalleeEditor = new STSnippetEditor(Guid.Empty, APEnvironment.CreateSTImplementationObject(), new LocalUniqueIdGenerator());
-            txt_Callee.Initialize(_stCalleeEditor, null, null, TEXT_DOCUMENT_PROVIDER, MonitoringMode.NONE, false);
+            txt_Callee.Initialize(_stCalleeEditor, null, null, TEXT_DOCUMENT_PROVIDER, MonitoringMode.None, false);
             txt_Callee.EnableInputAssistant = false;
             txt_Callee.ShowPrecompileErrors = false;
             txt_Callee.ReadOnly = true;
@@ -64,7 +64,7 @@ namespace PELTELOR.ElreVia.ExtractFunction.Dialog
             txt_Caller.Control.Size = splitCode.Panel1.ClientSize;
             txt_Caller.Control.TabIndex = 19;
             _stCallerEditor = new STSnippetEditor(Guid.Empty, APEnvironment.CreateSTImplementationObject(), new LocalUniqueIdGenerator());
-            txt_Caller.Initialize(_stCallerEditor, null, null, TEXT_DOCUMENT_PROVIDER, MonitoringMode.NONE, false);
+            txt_Caller.Initialize(_stCallerEditor, null, null, TEXT_DOCUMENT_PROVIDER, MonitoringMode.None, false);
             txt_Caller.EnableInputAssistant = false;
             txt_Caller.ShowPrecompileErrors = false;
             txt_Caller.ReadOnly = true;
@@ -120,7 +120,7 @@ namespace PELTELOR.ElreVia.ExtractFunction.Dialog
             Control relatedControl;
             switch (position)
             {
-                case EEditorPosition.NAME:
+                case EEditorPosition.NewName:
                     relatedControl = txtNewName;
                     break;
                 default:

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.ExtractFunction.Dialog
 	/// </summary>
 	[TypeGuid("{4DEAFC7B-DC1A-4A6C-B1B3-703F88DEC1E9}")]
 	[StorageVersion("4.3.0.0")]
-	class STSnippetMetaObject : GenericObject2, IMetaObject
+	partial class STSnippetMetaObject : GenericObject2, IMetaObject
 	{
 
 		#region Fields

@@ -8,7 +8,7 @@ using ALDARIO.Combivis.Base.ParameterSearch.Views;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.OnlineHelp;
 using ALDARIO.Combivis.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using ALDARIO.Utilities.Icons;
 
 namespace ALDARIO.Combivis.Base.Commands

@@ -14,7 +14,7 @@ namespace Utility
         /// <summary>
         /// Format the string.
         /// </summary>
-        public static string FormatStr(string format, params object[] args)
+        public static string FormatStr(this string format, params object[] args)
         {
             // The invariant culture keeps numbers and dates identical on every machine, so output
             // does not change with the user's regional settings.

@@ -10,7 +10,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.TextDocument;
-using PELTELOR.ElreVia.PlotLib;
+// using PELTELOR.ElreVia.PlotLib; (this build: nothing of it is used here, and that namespace would hide the type _PlotLib.PlotLib from the editor)
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 
@@ -184,7 +184,7 @@ namespace PELTELOR
       /// The type GUID and storage version tie stored projects to this class; changing either
       /// breaks reading rows already saved.
       /// </summary>
-      [Components.TypeGuid( "{655067EA-0BBB-437d-910D-D247494B9A83}" )]
+      [Core.Components.TypeGuid( "{655067EA-0BBB-437d-910D-D247494B9A83}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class MFunElem : GenericObject2, IMFunElem
       {    
@@ -267,7 +267,7 @@ namespace PELTELOR
       #endregion
 
       #region public class GeoElemBase
-      [Components.TypeGuid( "{D03D8712-1D64-4838-B9B3-A4ECBDC121C3}" )]
+      [Core.Components.TypeGuid( "{D03D8712-1D64-4838-B9B3-A4ECBDC121C3}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemBase : GenericObject2
       {
@@ -325,7 +325,7 @@ namespace PELTELOR
       #endregion
       #region public class GeoElemPos
 
-      [Components.TypeGuid( "{8D55F352-4C9D-400a-B567-745E61FE18C4}" )]
+      [Core.Components.TypeGuid( "{8D55F352-4C9D-400a-B567-745E61FE18C4}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemPos : GeoElemBase, IGeoElem
       {
@@ -370,7 +370,7 @@ namespace PELTELOR
 
       #region public class GeoElemRapidPos
 
-      [Components.TypeGuid( "{206FD70B-872D-4994-A967-665D981B5082}" )]
+      [Core.Components.TypeGuid( "{206FD70B-872D-4994-A967-665D981B5082}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemRapidPos : GeoElemBase, IGeoElem
       {
@@ -411,7 +411,7 @@ namespace PELTELOR
 
       #region public class GeoElemLin
 
-      [Components.TypeGuid( "{B376CAFF-20C6-48df-8704-F6BB44902F3D}" )]
+      [Core.Components.TypeGuid( "{B376CAFF-20C6-48df-8704-F6BB44902F3D}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemLin : GeoElemBase, IGeoElem
       {
@@ -453,7 +453,7 @@ namespace PELTELOR
 
       #region public class GeoElemArc
 
-      [Components.TypeGuid( "{63BFE613-D407-41c7-BF8B-607937974203}" )]
+      [Core.Components.TypeGuid( "{63BFE613-D407-41c7-BF8B-607937974203}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemArc : GeoElemBase, IGeoElem
       {      
@@ -467,7 +467,7 @@ namespace PELTELOR
         public GeoElemArc() : base()
         {
           // Default arc is clockwise about the origin in the XY plane, normal (0, 0, 1).
-          m_sOrientation = (short)Orientation.CW;
+          m_sOrientation = (short)Orientation.CLW;
           m_center = GeoElemBase.Vec2Arr(new Vector3(0, 0, 0));
           m_normal = GeoElemBase.Vec2Arr(new Vector3(0, 0, 1));
         }
@@ -480,7 +480,7 @@ namespace PELTELOR
         }
 
         public GeoElemArc(IGeoInfo gi, PreProcState pps) : this(new GeoElemParams(gi, pps),
-          gi.MOVTYP == 2 ? Orientation.CW : Orientation.CCW,
+          gi.MOVTYP == 2 ? Orientation.CLW : Orientation.CCLW,
           GetCenterWorld(gi),
           gi.vN)
         {
@@ -553,7 +553,7 @@ namespace PELTELOR
 
       #region public class GeoElemEllipse
 
-      [Components.TypeGuid( "{9B479CFF-8A19-46ba-8222-14F3334C2AF5}" )]
+      [Core.Components.TypeGuid( "{9B479CFF-8A19-46ba-8222-14F3334C2AF5}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemEllipse : GeoElemBase, IGeoElem
       {
@@ -572,7 +572,7 @@ namespace PELTELOR
         /// </summary>
         public GeoElemEllipse() : base()
         {
-          m_sOrientation = (short)Orientation.CW;
+          m_sOrientation = (short)Orientation.CLW;
           m_center = GeoElemBase.Vec2Arr(new Vector3(0, 0, 0));
           m_dPitch = 0;
           m_dRatio = 1.0;
@@ -592,7 +592,7 @@ namespace PELTELOR
         }
 
         public GeoElemEllipse(IGeoInfo gi, PreProcState pps) : this(new GeoElemParams(gi, pps),
-          gi.MOVTYP == 8 ? Orientation.CW : Orientation.CCW,
+          gi.MOVTYP == 8 ? Orientation.CLW : Orientation.CCLW,
           MathU.V3(gi.P1, gi.P2, gi.START_POS.Z),
           gi.P7, gi.P8)
         {
@@ -659,7 +659,7 @@ namespace PELTELOR
 
       #region public class GeoElemSpline3
 
-      [Components.TypeGuid( "{D1C64F5B-9E86-4a99-B3B4-547E825F173D}" )]
+      [Core.Components.TypeGuid( "{D1C64F5B-9E86-4a99-B3B4-547E825F173D}" )]
       [StorageVersion( "3.4.0.0" )]
       internal class GeoElemSpline3 : GeoElemBase, IGeoElem
       {

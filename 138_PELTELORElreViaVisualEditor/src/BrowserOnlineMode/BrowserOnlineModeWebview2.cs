@@ -238,7 +238,7 @@ namespace PELTELOR.ElreVia.VisualEditor.BrowserOnlineMode
                 _onlineDev = (IOnlineDevice9)dev;
 
                 _commBufferSize = _onlineDev.CommunicationBufferSize;
-                _sessionId = dev.SessionId;
+                _sessionId = unchecked((int)dev.SessionId);
                 // This byte order is used in both directions: for the session id patched into
                 // requests and for the response headers written back.
                 _motorolaByteOrder = IsMotorolaByteorder(APEnvironment.Engine.Projects.PrimaryProject.Handle, onlineApp);

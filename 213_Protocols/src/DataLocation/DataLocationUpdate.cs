@@ -5,7 +5,6 @@ using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
 using CodeBase.Objects;
 using static Protocols.AP;
-using static Protocols.SystemInstances;
 using System;
 using System.Collections;
 using System.Collections.Generic;

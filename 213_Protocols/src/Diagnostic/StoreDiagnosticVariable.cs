@@ -19,6 +19,7 @@ namespace Protocols.Diagnostic
   using PELTELOR.ElreVia.VarDeclObject;
   using CodeBase.Helper;
   using CodeBase.Messages;
+  using Message = CodeBase.Messages.Message;
   using NetExtensions;
 
   [TypeGuid(StoreDiagnosticVariableGuidValue)]
@@ -346,7 +347,7 @@ namespace Protocols.Diagnostic
         }
 
         // Variables without their own comment get a generated one naming the shortened variable.
-        string comment = var.Comment ?? string.Format(CultureInfo.InvariantCulture, "{0} diagnostics variable", n);
+        string comment = (var as CodeBase.Gvl.GvlVarDeclaration)?.Comment ?? string.Format(CultureInfo.InvariantCulture, "{0} diagnostics variable", n);
 
         text.AppendFormat(CultureInfo.InvariantCulture, "\t//{0}\n", comment);
 

@@ -44,7 +44,7 @@ namespace Protocols.Diagnostic
 
 		private void AttachStoreDiagnosticVariable()
 		{
-			StoreDiagnosticVariable.Add(this);
+			AP.StoreDiagnosticVariable.Add(this);
 		}
 
 		private void AttachObjectManager()
@@ -59,7 +59,7 @@ namespace Protocols.Diagnostic
 		{
 			if (IsUpdateDiagnosticVariable(e.ProjectHandle, e.ObjectGuid))
 			{
-				StoreDiagnosticVariable.NeedUpdate();
+				AP.StoreDiagnosticVariable.NeedUpdate();
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace Protocols.Diagnostic
 		{
 			if (IsUpdateDiagnosticVariable(e.ProjectHandle, e.ObjectGuid))
 			{
-				StoreDiagnosticVariable.NeedUpdate();
+				AP.StoreDiagnosticVariable.NeedUpdate();
 			}
 		}
 
@@ -79,7 +79,7 @@ namespace Protocols.Diagnostic
 		{
 			if (IsUpdateDiagnosticVariable(e.ProjectHandle, e.ObjectGuid))
 			{
-				StoreDiagnosticVariable.NeedUpdate();
+				AP.StoreDiagnosticVariable.NeedUpdate();
 			}
 		}
 

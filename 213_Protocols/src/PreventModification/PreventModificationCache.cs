@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using PELTELOR.ElreVia;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
@@ -98,7 +99,7 @@ namespace Protocols.PreventModification
         /// <exception cref="ArgumentNullException">
         /// <paramref name="stub" /> cannot be null
         /// </exception>
-        public void RegisterCodeObject(IMetaObjectStub stub, ModificationOption modificationOption = ModificationOption.PreventAll)
+        public void RegisterCodeObject(IMetaObjectStub stub, ModificationOption modificationOption = ModificationOption.None)
         {
             ValidateStubForRegister(stub);
 
@@ -362,7 +363,7 @@ namespace Protocols.PreventModification
         {
             if (!objRef.Exists())
             {
-                return ModificationOption.None;
+                return ModificationOption.All;
             }
             // options from declaration, implementation and all extended-implementations must be collected here
             ModificationOption modificationOption = this.optionsByObjectCache
@@ -385,7 +386,7 @@ namespace Protocols.PreventModification
             // this cache.
             if (!IsCodeObject(stub))
             {
-                return ModificationOption.None;
+                return ModificationOption.All;
             }
 
             var modificationOption = GetModificationOption(stub, out var _, out var _);
@@ -417,7 +418,7 @@ namespace Protocols.PreventModification
         {
             if (!TryGetNamesFrom(referenceStub, out names, out plcStub))
             {
-                modificationOption = ModificationOption.None;
+                modificationOption = ModificationOption.All;
                 return false;
             }
 
@@ -447,7 +448,7 @@ namespace Protocols.PreventModification
                 return modificationOption;
             }
 
-            return ModificationOption.None;
+            return ModificationOption.All;
         }
 
         #endregion

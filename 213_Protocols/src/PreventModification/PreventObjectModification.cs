@@ -101,7 +101,7 @@ namespace Protocols.PreventModification
             /// <param name="type">Type of the corresponding <see cref="IMetaObjectStub"/></param>
             /// <param name="option">Specified option flags</param>
             /// <param name="predicate">predicate for filtering if needed</param>
-            public PreventObject(Type type, ModificationOption option = ModificationOption.PreventAll, Predicate<IMetaObjectStub> predicate = null)
+            public PreventObject(Type type, ModificationOption option = ModificationOption.None, Predicate<IMetaObjectStub> predicate = null)
             {
                 Type = type;
                 Option = option;
@@ -132,7 +132,7 @@ namespace Protocols.PreventModification
                     return Option;
                 }
 
-                return ModificationOption.None;
+                return ModificationOption.All;
             }
         }
 
@@ -160,7 +160,7 @@ namespace Protocols.PreventModification
             // If an object is protected, the Editing Object must not be opened. 
             // So these handlers must be called if the CDS object manager has refused to do anything and should
             // be called after any other potential registrations are being called.
-            SystemInstances.ObjectMgr.ObjectModificationRequested += OnObjectModificationRequested;
+            ((IObjectManager21)SystemInstances.ObjectMgr).ObjectModificationRequested += OnObjectModificationRequested;
             // Registered after the modification handler; the comment above explains why this order
             // matters.
             SystemInstances.ObjectMgr.ObjectRemoving += OnObjectRemoving;
@@ -176,7 +176,7 @@ namespace Protocols.PreventModification
         /// <see cref="IPreventObjectModification.Add(Type,ModificationOption,Predicate{IMetaObjectStub})"/>
         /// </summary>
         public void Add(Type type,
-            ModificationOption modificationOption = ModificationOption.PreventAll,
+            ModificationOption modificationOption = ModificationOption.None,
             Predicate<IMetaObjectStub> predicate = null)
         {
             // Only the bound GetModificationOption delegate is kept, so the PreventObject itself
@@ -199,7 +199,7 @@ namespace Protocols.PreventModification
         /// </summary>
         public void Add(int projectHandle,
             Guid objectGuid,
-            ModificationOption modificationOption = ModificationOption.PreventAll,
+            ModificationOption modificationOption = ModificationOption.None,
             params string[] tags)
         {
             // Stored as the numeric value so combined flags survive; GetAttributeOption parses it
@@ -237,7 +237,7 @@ namespace Protocols.PreventModification
         /// <summary>
         /// <see cref="IPreventObjectModification.RegisterCodeObject"/>
         /// </summary>
-        public void RegisterCodeObject(IMetaObjectStub stub, ModificationOption modificationOption = ModificationOption.PreventAll)
+        public void RegisterCodeObject(IMetaObjectStub stub, ModificationOption modificationOption = ModificationOption.None)
         {
             cache.RegisterCodeObject(stub, modificationOption);
         }
@@ -334,7 +334,7 @@ namespace Protocols.PreventModification
             if (!SystemInstances.ObjectMgr.ExistsObject(projectHandle, objectGuid) ||
                 _isSuspendAll || _suspendedGuidList.Contains(objectGuid))
             {
-                return ModificationOption.None;
+                return ModificationOption.All;
             }
 
             var mos = SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid);
@@ -342,12 +342,12 @@ namespace Protocols.PreventModification
             // All sources are ORed, e.g. cache PreventRename plus property PreventRemove gives
             // both flags.
             ModificationOption modificationOption =
-                cache.GetModificationOption(projectHandle, objectGuid) | GetPropertyOption() | GetAttributeOption();
+                cache.GetModificationOption(projectHandle, objectGuid) & GetPropertyOption() & GetAttributeOption();
 
             // getting all prevent modifications
             foreach (var preventModification in this._preventModifications)
             {
-                modificationOption |= preventModification(mos);
+                modificationOption &= preventModification(mos);
             }
 
             // The override runs last and sees the combined value, so it is the only step that can
@@ -367,7 +367,7 @@ namespace Protocols.PreventModification
                     return (ModificationOption)attribOption;
                 }
 
-                return ModificationOption.None;
+                return ModificationOption.All;
             }
 
             ModificationOption GetPropertyOption()
@@ -376,7 +376,7 @@ namespace Protocols.PreventModification
 
                 if (property == null)
                 {
-                    return ModificationOption.None;
+                    return ModificationOption.All;
                 }
 
                 // Every matching property override is applied in sequence, each receiving the
@@ -498,7 +498,7 @@ namespace Protocols.PreventModification
             ModificationOption modificationOption = GetModificationOption(e.ProjectHandle, e.ObjectGuid);
             // Any overlap with PreventModifications cancels the edit, not only when all its bits
             // are set.
-            if ((modificationOption & ModificationOption.PreventModifications) > 0)
+            if ((modificationOption & ModificationOption.EditOrModify) != ModificationOption.EditOrModify)
             {
                 // The object is read only to put its name into the message.
                 var metaObject = SystemInstances.ObjectMgr.GetObjectToRead(e.ProjectHandle, e.ObjectGuid);
@@ -510,7 +510,7 @@ namespace Protocols.PreventModification
         private void OnObjectRemoving(object sender, ObjectCancelEventArgs e)
         {
             ModificationOption modificationOption = GetModificationOption(e.ProjectHandle, e.ObjectGuid);
-            if ((modificationOption & ModificationOption.PreventRemove) > 0)
+            if ((modificationOption & ModificationOption.Remove) == 0)
             {
                 e.Cancel(new PreventObjectModificationException(Strings.PreventModification_CannotBeDeleted));
             }
@@ -519,7 +519,7 @@ namespace Protocols.PreventModification
         private void OnObjectRenaming(object sender, ObjectRenamingEventArgs e)
         {
             ModificationOption modificationOption = GetModificationOption(e.ProjectHandle, e.ObjectGuid);
-            if ((modificationOption & ModificationOption.PreventRename) > 0)
+            if ((modificationOption & ModificationOption.Rename) == 0)
             {
                 e.Cancel(new PreventObjectModificationException(Strings.PreventModification_CannotBeRenamed));
             }
@@ -548,24 +548,24 @@ namespace Protocols.PreventModification
 
             bool ShouldDisableCommand()
             {
-                if (option == ModificationOption.None)
+                if (option == ModificationOption.All)
                 {
                     return false;
                 }
                 
                 // PreventAll without the rename and remove bits, so a rename-only or remove-only
                 // object still allows adding children.
-                if (HasOptionFlag(ModificationOption.PreventAll & ~(ModificationOption.PreventRename | ModificationOption.PreventRemove), ModifyCommands))
+                if (HasOptionFlag(ModificationOption.EditOrModify, ModifyCommands))
                 {
                     return true;
                 }
 
-                if (HasOptionFlag(ModificationOption.PreventRemove, RemoveCommands))
+                if (HasOptionFlag(ModificationOption.Remove, RemoveCommands))
                 {
                     return true;
                 }
 
-                if (HasOptionFlag(ModificationOption.PreventRename, RenameCommands))
+                if (HasOptionFlag(ModificationOption.Rename, RenameCommands))
                 {
                     return true;
                 }
@@ -575,7 +575,7 @@ namespace Protocols.PreventModification
 
             bool HasOptionFlag(ModificationOption flag, Guid[] commandGuids)
             {
-                return option.HasFlag(flag) && commandGuids.Contains(commandGuid);
+                return (option & flag) == 0 && commandGuids.Contains(commandGuid);
             }
 
             ModificationOption GetModificationOptionFromSelectedSVNodes()
@@ -584,14 +584,14 @@ namespace Protocols.PreventModification
                 // Suspended nodes are skipped so a suspended object never disables commands for
                 // the selection.
                 var nodesNotSuspended = svNodes.Where(node => !IsObjectSuspended(node.ObjectGuid));
-                ModificationOption result = ModificationOption.None;
+                ModificationOption result = ModificationOption.All;
                 foreach (var svNode in nodesNotSuspended)
                 {
                     // Flags of all selected nodes are ORed, so one protected node disables the
                     // command for the whole selection.
-                    result |= GetModificationOption(svNode.ProjectHandle, svNode.ObjectGuid);
+                    result &= GetModificationOption(svNode.ProjectHandle, svNode.ObjectGuid);
                     // add early termination if all options are enabled already.
-                    if (result == ModificationOption.PreventAll)
+                    if (result == ModificationOption.None)
                     {
                         break;
                     }

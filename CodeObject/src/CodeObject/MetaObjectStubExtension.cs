@@ -1,4 +1,4 @@
-// Missing vendor code (CodeObject), written for this build with only the members that parts 007, 200 and 201 use; not the
+// Missing vendor code (CodeObject), written for this build with only the members that parts 007, 013, 200 and 201 use; not the
 // vendor's own library.
 using System;
 using System.Collections.Generic;
@@ -64,6 +64,30 @@ namespace CodeObject
                 return null;
             IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             return objectManager.GetMetaObjectStub(stub.ProjectHandle, stub.ParentObjectGuid);
+        }
+
+        /// <summary>Whether the stub's object is a <typeparamref name="T1"/> or a <typeparamref name="T2"/>.</summary>
+        public static bool IsAnyTypes<T1, T2>(this IMetaObjectStub stub)
+        {
+            return stub.IsType<T1>() || stub.IsType<T2>();
+        }
+
+        /// <summary>Whether the stub's object is one of the three types (written for 213's object-modification guard).</summary>
+        public static bool IsAnyTypes<T1, T2, T3>(this IMetaObjectStub stub)
+        {
+            return stub.IsType<T1>() || stub.IsType<T2>() || stub.IsType<T3>();
+        }
+
+        /// <summary>How object names are compared (names of a project differ by more than case).</summary>
+        public const StringComparison DefaultNameComparison = StringComparison.OrdinalIgnoreCase;
+
+        /// <summary>The node of the stub's object in its project's structure; null when it has none.</summary>
+        public static IPSNode ToPSNode(this IMetaObjectStub stub)
+        {
+            if (stub == null)
+                return null;
+            IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            return objectManager.GetProjectStructure(stub.ProjectHandle)?.FindNode(stub.ObjectGuid, true);
         }
     }
 }

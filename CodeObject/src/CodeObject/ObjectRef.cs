@@ -1,4 +1,4 @@
-// Missing vendor code (CodeObject), written for this build with only the members that parts 007 and 120 use; not the
+// Missing vendor code (CodeObject), written for this build with only the members that parts 007, 013 and 120 use; not the
 // vendor's own library.
 using System;
 using PELTELOR.ElreVia.Core.Components;
@@ -26,12 +26,32 @@ namespace CodeObject
             return new ObjectRef(stub.ProjectHandle, stub.ObjectGuid);
         }
 
+        /// <summary>The object of the project-structure node.</summary>
+        public static ObjectRef ToObjectRef(IPSNode node)
+        {
+            if (node == null)
+                throw new ArgumentNullException(nameof(node));
+            return new ObjectRef(node.ProjectHandle, node.ObjectGuid);
+        }
+
         /// <summary>The object the editor shows.</summary>
         public static ObjectRef ToObjectRef(IEditor editor)
         {
             if (editor == null)
                 throw new ArgumentNullException(nameof(editor));
             return new ObjectRef(editor.ProjectHandle, editor.ObjectGuid);
+        }
+
+        /// <summary>The stub of the object (written for 213's object-modification guard).</summary>
+        public IMetaObjectStub ToStub()
+        {
+            return Stubber.ToStub(this);
+        }
+
+        /// <summary>The object, read, as a <typeparamref name="T"/>; null when it is none.</summary>
+        public T To<T>() where T : class
+        {
+            return ToStub().To<T>();
         }
 
         /// <summary>True while the project is open and holds the object.</summary>

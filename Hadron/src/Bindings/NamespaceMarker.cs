@@ -1,6 +1,5 @@
-// The part's own namespace Hadron.Bindings: its files (src/Bindings) need 013's device-binding core and stay out of the
-// build, but GenerateCode names the namespace in a using line, so it must exist; this internal marker is all it holds.
-// Compiled into 166_Hadron.
+// Namespace marker (Hadron.Bindings), written for this build when the part's bindings were out of the build (GenerateCode
+// names the namespace in a using line). Compiled into 166_Hadron.
 namespace Hadron.Bindings
 {
     internal static class NamespaceMarker

@@ -14,6 +14,32 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
     internal class ConfigController
     {
         readonly ConfigManager _configManager = new ConfigManager();
+        EventHandler _pnConfigReloaded;
+
+        /// <summary>
+        /// Raised when an object of an open project was changed (the configurations are read anew each time they are asked
+        /// for): the pages showing a configuration reload.
+        /// </summary>
+        public event EventHandler PNConfigReloaded
+        {
+            add
+            {
+                if (_pnConfigReloaded == null)
+                    APEnvironment.ObjectMgr.ObjectModified += OnObjectModified;
+                _pnConfigReloaded += value;
+            }
+            remove
+            {
+                _pnConfigReloaded -= value;
+                if (_pnConfigReloaded == null)
+                    APEnvironment.ObjectMgr.ObjectModified -= OnObjectModified;
+            }
+        }
+
+        void OnObjectModified(object sender, ObjectModifiedEventArgs e)
+        {
+            _pnConfigReloaded?.Invoke(this, EventArgs.Empty);
+        }
 
         /// <summary>Loads and writes the configuration of controllers and devices.</summary>
         public ConfigManager ConfigManager
@@ -41,6 +67,21 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
                 }
                 return configs;
             }
+        }
+
+        /// <summary>The configuration of the controller <paramref name="deviceGuid"/>, or of the controller above that device; null for none.</summary>
+        public PNIOConfig FindPNConfigByDevice(int projectHandle, Guid deviceGuid)
+        {
+            IObjectManager objectMgr = APEnvironment.ObjectMgr;
+            Guid guid = deviceGuid;
+            while (guid != Guid.Empty && objectMgr.ExistsObject(projectHandle, guid))
+            {
+                IMetaObject mo = objectMgr.GetObjectToRead(projectHandle, guid);
+                if (mo.Object is IDeviceObject device && FindConnector(device, ProfinetModuleTypes.Controller) != null)
+                    return PNIOConfig.Read(projectHandle, mo, device);
+                guid = mo.ParentObjectGuid;
+            }
+            return null;
         }
 
         /// <summary>The first connector of the device with the module type, or null.</summary>

@@ -34,6 +34,15 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
             }
         }
 
+        /// <summary>The cyclic data of the submodules together.</summary>
+        internal IODataLen GetIODataLen(List<Submodule> submodules)
+        {
+            var len = new IODataLen();
+            foreach (Submodule submodule in submodules)
+                len += submodule.ioData;
+            return len;
+        }
+
         /// <summary>The device of a device manager info: the device itself, or the device of an explicit connector.</summary>
         static IDeviceObject DeviceOf(IDeviceManagerInfo info)
         {
@@ -102,6 +111,43 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
             finally
             {
                 APEnvironment.ObjectMgr.SetObject(mo, true, null);
+            }
+        }
+
+        /// <summary>
+        /// Writes the neighbour of the port of the controller or device <paramref name="guid"/> (an empty station: none) into
+        /// the project (<paramref name="portData"/>, read before, stays as it was read); the line delay stays as configured when none is given, and goes with
+        /// the neighbour. False when the device has no PROFINET connector or no configuration of that port.
+        /// </summary>
+        internal bool UpdatePortConfig(int projectHandle, Guid guid, PortData portData, string peerStationName, ushort peerPortNr, uint? lineDelay)
+        {
+            IObjectManager objectMgr = APEnvironment.ObjectMgr;
+            if (!objectMgr.ExistsObject(projectHandle, guid))
+                return false;
+            IMetaObject mo = objectMgr.GetObjectToModify(projectHandle, guid);
+            bool written = false;
+            try
+            {
+                var device = (IDeviceObject)mo.Object;
+                IConnector con = ConfigController.FindConnector(device, ProfinetModuleTypes.Controller) ?? ConfigController.FindConnector(device, ProfinetModuleTypes.Device);
+                if (con == null || !con.HostParameterSet.Contains(PDevConfig.PortConfigId(portData.portSubmoduleNr)))
+                    return false;
+                PeerPortConfig old = PDevConfig.ReadPortConfig(portData.portSubmoduleNr, new DeviceEditor.Util.ParameterSetAdapter(con.HostParameterSet)) ?? new PeerPortConfig();
+                bool none = string.IsNullOrEmpty(peerStationName);
+                var peer = new PeerPortConfig
+                {
+                    StationName = peerStationName ?? string.Empty,
+                    portNr = none ? (ushort)0 : peerPortNr,
+                    CableDelay = none ? 0 : (lineDelay ?? old.CableDelay),
+                    MAUType = none ? (ushort)0 : old.MAUType
+                };
+                SubModuleData2.UpdatePortConfig(con, portData.portSubmoduleNr, peer.StationName, peer.portNr, peer.CableDelay, peer.MAUType);
+                written = true;
+                return true;
+            }
+            finally
+            {
+                objectMgr.SetObject(mo, written, null);
             }
         }
 

@@ -13,5 +13,13 @@ namespace PELTELOR.ElreVia.ProfinetIO.Data
         public byte[] DefaultSlaveSubnetMask = new byte[4];
         /// <summary>Whether the controller's scan reports the ident numbers of the devices' access points.</summary>
         public bool ScanModuleIdentNrSupported;
+        /// <summary>The task that drives the controller's bus cycle (Guid.Empty: none set), its kind and cycle time in µs (0: not known).</summary>
+        public System.Guid busCycleTaskGuid;
+        public TaskConfig.KindOfTask busCycleType = TaskConfig.KindOfTask.NormalTask;
+        public long busCycleTime;
+        /// <summary>Whether the bus cycle is driven by the external event of the controller's fieldbus card.</summary>
+        public bool externalEventCIFX;
+        /// <summary>The shortest send interval the controller takes (in 31.25 µs; 0: none).</summary>
+        public ushort MinDeviceInterval;
     }
 }

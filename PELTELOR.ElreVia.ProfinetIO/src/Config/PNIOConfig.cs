@@ -15,6 +15,25 @@ namespace PELTELOR.ElreVia.ProfinetIO
     internal class PNIOConfig : PNDevice
     {
         public MasterConfig masterConfig = new MasterConfig();
+        /// <summary>The options of the controller (those of this build's controllers: none set).</summary>
+        public ConfigOptions configOptions = new ConfigOptions();
+        /// <summary>The interfaces of the redundant controller (ports configured apart, see <see cref="PDevConfig.PortConfigIdR"/>).</summary>
+        public List<PDevConfig> pdevsR = new List<PDevConfig>();
+
+        public override string StationName
+        {
+            get { return masterConfig.StationName; }
+        }
+
+        /// <summary>The controller, the redundant controller or the device of the station name (case-insensitive), or null.</summary>
+        public PNDevice FindDevice(string stationName)
+        {
+            if (string.Equals(StationName, stationName, StringComparison.InvariantCultureIgnoreCase))
+                return this;
+            if (IsPlcRedundancyActive && string.Equals(masterConfig.StationNameR, stationName, StringComparison.InvariantCultureIgnoreCase))
+                return new PNControllerR(this);
+            return slaveDevices.Find(s => string.Equals(s.StationName, stationName, StringComparison.InvariantCultureIgnoreCase));
+        }
         public List<SlaveConfig> slaveDevices = new List<SlaveConfig>();
 
         public Guid Guid
@@ -49,10 +68,20 @@ namespace PELTELOR.ElreVia.ProfinetIO
         /// <summary>Reads the configuration of the controller <paramref name="mo"/> from the project tree.</summary>
         internal static PNIOConfig Read(int projectHandle, IMetaObject mo, IDeviceObject controller)
         {
-            var config = new PNIOConfig { guid = mo.ObjectGuid, deviceName = mo.Name, exclude = controller.Exclude };
+            var config = new PNIOConfig { guid = mo.ObjectGuid, deviceName = mo.Name, exclude = controller.Exclude, projectHandle = projectHandle, deviceID = controller.DeviceIdentification };
             config.masterConfig.StationName = StationNameOf(controller, ProfinetModuleTypes.Controller, mo.Name);
+            IParameterSet parameters = ConfigController.FindConnector(controller, ProfinetModuleTypes.Controller).HostParameterSet;
+            config.masterConfig.IPAddress = IPOf(parameters, ProfinetMasterConstants.PARAMETERIPADDRESS);
+            config.masterConfig.StationNameR = TextOf(parameters, ProfinetMasterConstants.StationNameR);
+            config.pdevs = PDevConfig.ReadPDevs(parameters, false);
+            long cycleTime = 0;
+            var busDevice = controller as IDeviceObject16;
+            config.masterConfig.busCycleTaskGuid = busDevice == null ? Guid.Empty : busDevice.GetBusTask(out cycleTime);
+            config.masterConfig.busCycleTime = cycleTime;
+            config.pdevsR = PDevConfig.ReadPDevs(parameters, true);
             foreach (Guid child in ChildDevices(projectHandle, mo.ObjectGuid))
                 AddSlaves(config, projectHandle, child, config.exclude);
+            config.IsIRT = config.slaveDevices.Exists(s => s.IsIRT && !s.exclude);
             return config;
         }
 
@@ -76,13 +105,25 @@ namespace PELTELOR.ElreVia.ProfinetIO
         internal static SlaveConfig ReadSlave(int projectHandle, IMetaObject mo, IDeviceObject device, bool exclude)
         {
             Guid objectGuid = mo.ObjectGuid;
-            var slave = new SlaveConfig { guid = objectGuid, deviceName = mo.Name, exclude = exclude, ioData = IOData(device) };
+            var slave = new SlaveConfig { guid = objectGuid, deviceName = mo.Name, exclude = exclude, ioData = IOData(device), projectHandle = projectHandle, deviceID = device.DeviceIdentification };
             slave.slaveCom.StationName = StationNameOf(device, ProfinetModuleTypes.Device, mo.Name);
             IParameterSet parameters = ConfigController.FindConnector(device, ProfinetModuleTypes.Device).HostParameterSet;
+            slave.slaveCom.IPAddress = IPOf(parameters, ProfinetMasterConstants.PARAMETERIPADDRESS);
+            slave.slaveCom.SubnetMask = IPOf(parameters, ProfinetMasterConstants.PARAMETERNETMASK);
+            slave.slaveCom.DefaultGateway = Util.IPTool.ParseIP(TextOf(parameters, ProfinetMasterConstants.PARAMETERGATEWAY));
+            slave.pdevs = PDevConfig.ReadPDevs(parameters, false);
+            var slaveParameters = new DeviceEditor.Util.ParameterSetAdapter(parameters).ReadStruct(Parameters.SlaveParameters.Id);
+            slave.IsIRT = slaveParameters.Exists && slaveParameters.ReadNumberOrZero<ushort>("RTClass") == (ushort)RT_Class.RT_CLASS_3;
+            SlaveData.Read(slaveParameters, slave.slaveParams);
             slave.slaveParams.vendorID = (uint)NumberOf(parameters, ProfinetMasterConstants.PARAMETERVENDORID);
             slave.slaveParams.deviceID = (uint)NumberOf(parameters, ProfinetMasterConstants.PARAMETERDEVICEID);
+            slave.internalSubmodules.Add(new Submodule { subslotNumber = 1, ioData = slave.ioData });
             foreach (Guid child in ChildDevices(projectHandle, objectGuid))
-                AddModules(slave, projectHandle, child, exclude);
+                AddModules(slave, projectHandle, child, exclude, null);
+            var slaveLimits = new DeviceEditor.Util.ParameterSetAdapter(parameters).ReadStruct(Parameters.SlaveParameters.Id);
+            slave.slaveParams.MaxInputLength = Limit(slaveLimits, "MaxInputLength", 1440);
+            slave.slaveParams.MaxOutputLength = Limit(slaveLimits, "MaxOutputLength", 1440);
+            slave.slaveParams.MaxDataLength = Limit(slaveLimits, "MaxDataLength", 2880);
             return slave;
         }
 
@@ -98,6 +139,12 @@ namespace PELTELOR.ElreVia.ProfinetIO
             return ulong.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The IP address of the parameter (0.0.0.0 when it has none).</summary>
+        static byte[] IPOf(IParameterSet parameters, long id)
+        {
+            return Util.IPTool.ParseIP(TextOf(parameters, id)) ?? new byte[4];
+        }
+
         /// <summary>The value of the parameter without string quotes, null when the set has none.</summary>
         internal static string TextOf(IParameterSet parameters, long id)
         {
@@ -106,16 +153,40 @@ namespace PELTELOR.ElreVia.ProfinetIO
             return parameters.GetParameter(id).Value?.Trim('\'');
         }
 
-        static void AddModules(SlaveConfig slave, int projectHandle, Guid objectGuid, bool parentExcluded)
+        /// <summary>The member of the device's limits (0 or absent: the PROFINET limit <paramref name="fallback"/>).</summary>
+        static int Limit(DeviceEditor.Util.StructParameter limits, string member, int fallback)
+        {
+            int value = limits.Exists ? limits.ReadNumberOrZero<int>(member) : 0;
+            return value > 0 ? value : fallback;
+        }
+
+        /// <summary>
+        /// The devices below a device are its modules (in slot order), those below a module its submodules (to any depth);
+        /// <see cref="SlaveConfig.modules"/> lists all of them. A module's own channels are its internal submodule.
+        /// </summary>
+        static void AddModules(SlaveConfig slave, int projectHandle, Guid objectGuid, bool parentExcluded, ModuleConfig parentModule)
         {
             IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, objectGuid);
             var device = mo.Object as IDeviceObject;
             if (device == null)
                 return;
             bool exclude = parentExcluded || device.Exclude;
-            slave.modules.Add(new PNDevice { guid = objectGuid, deviceName = mo.Name, exclude = exclude, ioData = IOData(device) });
+            var module = new ModuleConfig { guid = objectGuid, deviceName = mo.Name, exclude = exclude, ioData = IOData(device), projectHandle = projectHandle, deviceID = device.DeviceIdentification };
+            slave.modules.Add(module);
+            if (parentModule == null)
+            {
+                module.module.slotNumber = (ushort)(slave.moduleDevices.Count + 1);
+                if (module.ioData.inputLen + module.ioData.outputLen > 0)
+                    module.internalSubmodules.Add(new Submodule { subslotNumber = 1, ioData = module.ioData });
+                slave.moduleDevices.Add(module);
+            }
+            else
+            {
+                var submodule = new Submodule { subslotNumber = (ushort)(parentModule.internalSubmodules.Count + parentModule.submoduleDevices.Count + 1), ioData = module.ioData };
+                parentModule.submoduleDevices.Add(new SubmoduleConfig { guid = objectGuid, exclude = exclude, enabled = !exclude, submodule = submodule });
+            }
             foreach (Guid child in ChildDevices(projectHandle, objectGuid))
-                AddModules(slave, projectHandle, child, exclude);
+                AddModules(slave, projectHandle, child, exclude, parentModule ?? module);
         }
 
         internal static IEnumerable<Guid> ChildDevices(int projectHandle, Guid objectGuid)
@@ -203,6 +274,13 @@ namespace PELTELOR.ElreVia.ProfinetIO
         }
     }
 
+    /// <summary>Options of a controller.</summary>
+    internal class ConfigOptions
+    {
+        /// <summary>Whether the controller's own IP parameters are edited on its page (the bus cycle is then not checked).</summary>
+        public bool ShowControllerIPParameterEditor;
+    }
+
     /// <summary>A device or module of a configuration.</summary>
     internal class PNDevice
     {
@@ -210,5 +288,18 @@ namespace PELTELOR.ElreVia.ProfinetIO
         public string deviceName;
         public bool exclude;
         internal ConfigManager.IODataLen ioData;
+        public int projectHandle;
+        /// <summary>The identification of the device's description.</summary>
+        public Core.Device.IDeviceIdentification deviceID;
+        /// <summary>The interfaces with their ports (see <see cref="PDevConfig"/>).</summary>
+        public List<PDevConfig> pdevs = new List<PDevConfig>();
+        /// <summary>Whether the device communicates in RT class 3 (IRT): the RTClass member of its parameters (1024) is 3.</summary>
+        public bool IsIRT;
+
+        /// <summary>The device's PROFINET station name (a module: its name).</summary>
+        public virtual string StationName
+        {
+            get { return deviceName; }
+        }
     }
 }

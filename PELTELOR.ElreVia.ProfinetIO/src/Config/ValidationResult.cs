@@ -17,6 +17,12 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
         {
         }
 
+        /// <summary>A finding about a port: its submodule number (1..255) is carried in bits 12..19 of the position.</summary>
+        internal ValidationResult(Guid objectGuid, string message, ushort portSubmoduleNr, ValidationPos position)
+            : this(objectGuid, message, (ValidationPos)((long)position | ((long)(portSubmoduleNr & 0xFF) << 12)), Severity.Error)
+        {
+        }
+
         internal ValidationResult(Guid objectGuid, string message, ValidationPos position, Severity severity)
         {
             this.objectGuid = objectGuid;

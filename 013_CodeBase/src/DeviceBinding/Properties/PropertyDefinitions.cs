@@ -63,7 +63,7 @@ namespace CodeBase.DeviceBinding.Properties
             PropertyBinding propertyBind,
             IConnector connector)
         {
-            ParameterBind paramBind = propertyBind.ParameterBind;
+            var paramBind = propertyBind.ParameterBind;
             // Properties with no parameter binding have no description.
             if (paramBind == null)
             {

@@ -8,6 +8,7 @@ namespace Dnp3.Client.Bindings.Verifiers
     using Dnp3.Common.Verifiers;
 
     using PELTELOR.ElreVia.Core.Messages;
+    using Strings = Dnp3.Client.Strings;
 
     /// <summary>
     /// Limits which static object groups a mapped variable type may use, and adds a library-origin

@@ -2,14 +2,14 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core; using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.NavigatorControl;
 using ALDARIO.Combivis.Base.ParameterList.Model;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Combivis.Utilities.ObjectFactoryDialog;
 using ALDARIO.Utilities.Icons;
 

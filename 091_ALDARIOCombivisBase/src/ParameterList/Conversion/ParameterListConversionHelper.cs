@@ -5,9 +5,9 @@ using ALDARIO.Combivis.Base.DeviceCommSettings;
 using ALDARIO.Combivis.Base.OnlineStatus;
 using ALDARIO.Combivis.Base.ParameterList.Conversion.Converters;
 using ALDARIO.Combivis.Base.ParameterList.Entries;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 
 namespace ALDARIO.Combivis.Base.ParameterList.Conversion
 {
@@ -173,7 +173,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion
 
         public static bool DeviceHasSetPointer(ushort deviceRef)
         {
-            string cfgId = ObjectAndDeviceTreeHelper.GetCfgIdForDeviceReference(deviceRef, -1);
+            int cfgId = ObjectAndDeviceTreeHelper.GetCfgIdForDeviceReference(deviceRef, -1);
             ALDARIO.ParameterModel.ViewModel.IXML_DeviceViewModel setPointerAddress = ParameterModelUtilities.GetDeviceInfo(cfgId);
             // A dummy parameter at the set pointer address means the device has no usable set
             // pointer.

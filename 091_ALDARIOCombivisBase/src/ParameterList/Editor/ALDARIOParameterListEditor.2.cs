@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using ALDARIO.Combivis.Base.Communication;
 using PELTELOR.ElreVia.Controls.Controls;
 using ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel;
-using ALDARIO.Combivis.Options.OptionAccess;
+using static ALDARIO.Combivis.Options.OptionAccess; using ALDARIO.Combivis.Options;
 using ALDARIO.ParameterModel.ViewModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Combivis.ParameterModel;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Base.ParameterList.Communication;
@@ -21,18 +21,18 @@ using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Combivis.Base.Dialogs;
 using ALDARIO.Combivis.Base.ParameterList.Dialogs.Setcode;
 using ALDARIO.Combivis.Base.PropertyEditor;
-using ALDARIO.Combivis.Base.Options;
+// (no such namespace; it would hide ALDARIO.Combivis.Options for relative names) using ALDARIO.Combivis.Base.Options;
 using ALDARIO.Combivis.Base.Data;
 using ALDARIO.Combivis.Base.ParameterList.Clipboard;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
 using ALDARIO.Combivis.Options.Base;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using ALDARIO.Utilities.Cursors;
 using ALDARIO.WPFLibrary.Interop.ExtensionMethods;
 using ALDARIO.Combivis.Base.Project.UserActivityStatistics;
 using ALDARIO.Utilities.Language;
 using ALDARIO.Combivis.Base.Project;
-using PELTELOR.ElreVia.Core.DocumentDataSource.DataModel.XmlDataModel.Export;
+// (host namespace not in the stand-in; nothing of it is used) using PELTELOR.ElreVia.Core.DocumentDataSource.DataModel.XmlDataModel.Export;
 
 namespace ALDARIO.Combivis.Base.ParameterList.Editor
 {
@@ -261,7 +261,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
 			_lastTopNode = treeTableViewParameters.TopNode;
 			
 			// comm disabled => nothing to read
-			if (ParameterListState != ParameterListState.Normal)
+			if (ParameterListState != ParameterListState.Standard)
 			{
 				return;
 			}

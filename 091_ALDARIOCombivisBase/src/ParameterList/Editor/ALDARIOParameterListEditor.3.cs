@@ -17,7 +17,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
     using ALDARIO.Combivis.Framework.AppTypes;
     using ALDARIO.Combivis.Utilities;
     using ALDARIO.ALDARIOControlLibrary.Communication;
-    using ALDARIO.ParameterModel;
+    using ALDARIO.ParameterModel; using ALDARIO.ParameterModel.ViewModel.Parameter;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
@@ -25,7 +25,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using PELTELOR.ElreVia.Controls.Controls;
-    using PELTELOR.ElreVia.Controls.Enums;
+    // (host namespace not in the stand-in; nothing of it is used) using PELTELOR.ElreVia.Controls.Enums;
     using PELTELOR.ElreVia.Core;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.OnlineHelp;
@@ -754,7 +754,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
             {
                 // The view cannot be closed while an upload or download is running. The close is
                 // cancelled and the framework registration stays in place.
-                if (this.ParameterListState != UpDownloadState.None)
+                if (this.ParameterListState != ParameterListState.Standard)
                 {
                     ALDARIOUtilities.MessageHandler.MessageBox(Resources.rsParameterListCannotBeClosedDuringUpDownload, PELTELOR.ElreVia.Core.Messages.Severity.Error);
                     e.Cancel = true;
@@ -980,7 +980,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
         /// <summary>
         /// Updates the display when a device with its device reference has been removed.
         /// </summary>
-        private void OnlineStatusMonitor_DeviceRemoved(object sender, DeviceReferenceEventArgs e)
+        private void OnlineStatusMonitor_DeviceRemoved(object sender, OnlineStatus.DeviceReferenceEventArgs e)
         {
             this.reloadParameterInfosForDeviceReference(e.DeviceReference);
         }
@@ -988,7 +988,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor {
         /// <summary>
         /// Updates the display when a device with its device reference has been added.
         /// </summary>
-        private void OnlineStatusMonitor_DeviceAdded(object sender, DeviceReferenceEventArgs e)
+        private void OnlineStatusMonitor_DeviceAdded(object sender, OnlineStatus.DeviceReferenceEventArgs e)
         {
             this.reloadParameterInfosForDeviceReference(e.DeviceReference);
         }

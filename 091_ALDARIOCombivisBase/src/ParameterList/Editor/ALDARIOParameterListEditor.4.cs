@@ -23,12 +23,12 @@ using ALDARIO.Combivis.ParameterModel.ObjectSearch;
 using ALDARIO.Combivis.Utilities;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Environment;
+// (host namespace not in the stand-in; it would hide System.Environment) using PELTELOR.ElreVia.Core.Environment;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.DocumentDatabase;
+// (host namespace not in the stand-in; nothing of it is used) using PELTELOR.ElreVia.DocumentDatabase;
 using ALDARIO.Combivis.DocumentationModel.Interfaces;
 using ALDARIO.Combivis.ParameterModel.ObjectInstantiation;
 using ALDARIO.Combivis.ParameterModel.ParameterList;
@@ -159,7 +159,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
                     treeTableViewParameters.Cursor = Cursors.WaitCursor;
                     treeTableViewParameters.BeginUpdate();
                     treeTableViewParameters.SuspendLayout();
-                    var viewModel = getViewModel(writeAccess: true);
+                    var viewModel = getViewModel(toModify: true);
                     var removeSpeedUpApproach = RemoveParametersSpeedUpApproach.RemoveSelected;
                     try
                     {
@@ -326,7 +326,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         }
 
 
-        private IUpDownloadHelper upDownloadHelper
+        private UpDownloadHelper upDownloadHelper
         {
             get
             {
@@ -334,7 +334,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
                 // calls reuse the same instance.
                 if (_udHelper == null)
                 {
-                    _udHelper = UpDownloadHelperFactory.CreateUpDownloadHelper();
+                    _udHelper = (UpDownloadHelper)UpDownloadHelperFactory.CreateUpDownloadHelper();
                     _udHelper.SetObjectInfo(ProjectHandle, ObjectGuid);
                     _udHelper.StateOrProgressChanged += new EventHandler<UpDownloadStateEventArgs>(upDownloadHelper_StateOrProgressChanged);
                     _udHelper.AllowIgnore = true;
@@ -426,7 +426,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
 
         private void initGuiForUpDownload()
         {
-            var viewModel = getViewModel(writeAccess: false);
+            var viewModel = getViewModel(toModify: false);
             // Delay and other special entries alone do not make a transfer; without a real list
             // parameter the state is reset to Standard, which the callers check before starting.
             if (!viewModel.Entries.Where(p => p.Type == SpecialListParameterType.ListParameter).Any())
@@ -496,7 +496,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
                         return;
                     // The helper works on a copy of the entries, so later edits to the view model
                     // do not change the list being transferred.
-                    upDownloadHelper.Entries = new List<IParameterListEntry>(getViewModel(writeAccess: false).Entries);
+                    upDownloadHelper.Entries = new List<IParameterListEntry>(getViewModel(toModify: false).Entries);
                     ALDARIOUtilities.MessageHandler.LogMessage(string.Format(Base.Properties.Resources.rsUpDownloadStarted, Base.Properties.Resources.rsDownload), Severity.Information, _projectHandle, _objectGuid,
                         upDownloadHelper.Entries.First().PositionID);
                     upDownloadHelper.StartDownload(OptionAccess.BaseOptions.LockChannelsDuringUpDownload);
@@ -518,7 +518,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
                 _executingMenuCommand = true;
                 // Write-only parameters cannot be read back, so their presence adds a warning text
                 // and a warning icon to the confirmation.
-                bool waParameterInList = getViewModel(writeAccess: false).Entries.OfType<IDefaultParameterListEntry>().Any(p => p.AccessMode == ParameterAccessModes.WriteOnly);
+                bool waParameterInList = getViewModel(toModify: false).Entries.OfType<IDefaultParameterListEntry>().Any(p => p.AccessMode == ParameterAccessModes.WriteOnly);
 
                 if (ALDARIO.Combivis.Controls.Dialogs.ALDARIODialogs.Show(ALDARIO.Combivis.Controls.Dialogs.ALDARIODialogType.Button2,
                     Base.Properties.Resources.rsParameterListUploadListConfirmationCaption,
@@ -536,7 +536,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
                     initGuiForUpDownload();
                     if (ParameterListState != ParameterListState.Upload)
                         return;
-                    upDownloadHelper.Entries = new List<IParameterListEntry>(getViewModel(writeAccess: true).Entries);
+                    upDownloadHelper.Entries = new List<IParameterListEntry>(getViewModel(toModify: true).Entries);
                     // Unlike the download, the upload is started before the start message is
                     // logged.
                     upDownloadHelper.StartUpload(OptionAccess.BaseOptions.LockChannelsDuringUpDownload);
@@ -559,7 +559,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         /// <param name="e"></param>
         private void PropertyEditor_ParameterValueChanged(object sender, ALDARIOParameterValueChangedEventArgs e)
         {
-            var viewModel = getViewModel(writeAccess: true);
+            var viewModel = getViewModel(toModify: true);
             var column = _treeTableAdapterModel.GetColumnForEditorColumnIndex(_currentColumnIndex);
             // Rows with no entry are skipped, and a failure on one row is swallowed so the other
             // selected rows are still processed.
@@ -590,7 +590,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
                                     refreshNodeUpDownloadValue(node);
                                 }
                                 break;
-                            case ParameterListColumnIndex.Value:
+                            case ParameterListColumnIndex.OnlineValue:
                                 if (node.ParameterListEntry.Type == SpecialListParameterType.ListParameter)
                                 {
                                     // Online writes are not sent here but queued under the comm
@@ -625,7 +625,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         /// <param name="e"></param>
         private void PropertyEditor_StringEntered(object sender, StringEventArgs e)
         {
-            var viewModel = getViewModel(writeAccess: true);
+            var viewModel = getViewModel(toModify: true);
 
             foreach (TreeTableViewNode selectedNode in treeTableViewParameters.SelectedNodes)
             {
@@ -664,7 +664,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         private void PropertyEditor_NumericValueEntered(object sender, IntegerEventArgs e)
         {
             ParameterListColumnIndex column = _treeTableAdapterModel.GetColumnForEditorColumnIndex(_currentColumnIndex);
-            var viewModel = getViewModel(writeAccess: true);
+            var viewModel = getViewModel(toModify: true);
             switch (column)
             {
                 case ParameterListColumnIndex.SubIndex:
@@ -699,12 +699,12 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void PropertyEditor_DropDownValueEntered(object sender, ObjectEventArgs e)
+        private void PropertyEditor_DropDownValueEntered(object sender, PropertyEditor.ObjectEventArgs e)
         {
             ParameterListColumnIndex column = _treeTableAdapterModel.GetColumnForEditorColumnIndex(_currentColumnIndex);
             if (column == ParameterListColumnIndex.AccessMode)
             {
-                var viewModel = getViewModel(writeAccess: true);
+                var viewModel = getViewModel(toModify: true);
                 // Only real list parameters have an access mode; the cast to the default entry
                 // type is assumed to hold for them.
                 foreach (ALDARIOParameterListNode node in getSelectedModelNodes().Where(n => n.ParameterListEntry.Type == SpecialListParameterType.ListParameter) )

@@ -23,10 +23,10 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
   using ALDARIO.Combivis.Base.ParameterList.Reporting;
   using ALDARIO.Combivis.Base.PropertyEditor;
   using ALDARIO.Combivis.Base.PropertyEditor.EditControls;
-  using ALDARIO.Combivis.Options.OptionAccess;
+  using static ALDARIO.Combivis.Options.OptionAccess; using ALDARIO.Combivis.Options;
   using ALDARIO.Combivis.Utilities;
-  using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
-  using ALDARIO.ParameterModel;
+  using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
+  using ALDARIO.ParameterModel; using ALDARIO.ParameterModel.ViewModel.Parameter;
   using ALDARIO.Utilities;
 
 
@@ -362,7 +362,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
 
         // Reads are only generated while the editor is visible, enabled and the main frame is not
         // minimized. In other states requests are still generated, so queued writes keep flowing.
-        if (this.ParameterListState == ParameterListState.ReadValuesFromDevice)
+        if (this.ParameterListState == ParameterListState.Upload)
         {
           if (!this.Visible)
           {
@@ -410,7 +410,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         {
           return;
         }
-        else if (this.ParameterListState == ParameterListState.ReadValuesFromDevice)
+        else if (this.ParameterListState == ParameterListState.Upload)
         {
           this.handleStandardResponse(response);
         }
@@ -487,7 +487,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
           if (response.ResultCode != CommErrorCode.NOERROR)
           {
             // Fehler bei Parameter %0%:%n%Fehlercode: %1%
-            string msg = string.Format(Properties.Resources.Error_1_WritingParameter_0_, parameter.GetFullDisplayName(false, true), CommErrorCodeHelper.GetErrorString(response.ResultCode));
+            string msg = string.Format(Base.Properties.Resources.Error_1_WritingParameter_0_, parameter.GetFullDisplayName(false, true), CommErrorCodeHelper.GetErrorString(response.ResultCode));
 
             // The message id is the position id of the first selected row, not necessarily the row
             // that was written. It stays 0 when nothing is selected.
@@ -511,7 +511,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
             if (request.Parameter.XML_Parameter.IsPASSdisplay)
             {
               ALDARIO.Combivis.Utilities.ALDARIOUtilities.MessageHandler.DefaultMessage(
-                string.Format("{0}: {1}", request.Parameter.XML_Parameter.LocalizedName, Properties.Resources.rsPASS),
+                string.Format("{0}: {1}", request.Parameter.XML_Parameter.LocalizedName, Base.Properties.Resources.rsPASS),
                 Severity.Information,
                 this._projectHandle,
                 this._objectGuid);
@@ -666,7 +666,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
           return this._pendingWriteRequests.Dequeue();
         }
         // if no writing ops are pending .. try to get some more values
-        else if (this._parameterListState == ParameterListState.ReadValuesFromDevice)
+        else if (this._parameterListState == ParameterListState.Upload)
         {
           return this._continousReadingRingList.GetNextItem();
         }

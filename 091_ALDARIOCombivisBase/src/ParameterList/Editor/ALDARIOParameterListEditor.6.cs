@@ -26,7 +26,7 @@ using ALDARIO.Utilities.CollectionExtensions;
 using ALDARIO.Utilities.FileUtilities;
 using ALDARIO.XMLDataModel;
 using ALDARIOBrightIdeasLibrary;
-using ALDARIOCommScheduler.OfflineSchedule;
+// (a class of the family, not a namespace; nothing of it is used) using ALDARIOCommScheduler.OfflineSchedule;
 using ALDARIOPropertyEditor.Editor.EditorUtilities;
 using ALDARIOPropertyEditor.Editor.MemoryWindows.Controls;
 using ALDARIOPropertyEditor.Editor.ParameterHelpPopup.Controls;
@@ -53,7 +53,7 @@ using BrightIdeasSoftware;
 using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Combivis.Options.OptionControls.ParameterList;
 using ALDARIO.Combivis.Documentation.DocumentationInterop.Result;
-using PELTELOR.ElreVia.PLCInterface;
+// (host namespace not in the stand-in; nothing of it is used) using PELTELOR.ElreVia.PLCInterface;
 using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Base;
 using ALDARIO.Combivis.Base.ParameterList;
@@ -124,7 +124,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         // the device tree is treated as address 0.
         var fallbackAddresses = new Dictionary<int, int>();
         List<ushort> deviceReferencesOfParameterListsAllParameters =
-            getDeviceReferencesOfParameterListsAllParameters();
+            getDeviceReferencesOfParameterListsAllParameters().ToList();
         foreach (var deviceReference in deviceReferencesOfParameterListsAllParameters)
         {
           int deviceAddress = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetNodeAdressForDeviceReference(deviceReference, _projectHandle);
@@ -189,7 +189,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
 
         var fallbackAddresses = new Dictionary<int, int>();
         List<ushort> deviceReferencesOfParameterLists =
-            getDeviceReferencesOfParameterListsAllParameters();
+            getDeviceReferencesOfParameterListsAllParameters().ToList();
         foreach (var deviceReference in deviceReferencesOfParameterLists)
         {
           int deviceAddress = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetNodeAdressForDeviceReference(deviceReference, _projectHandle);

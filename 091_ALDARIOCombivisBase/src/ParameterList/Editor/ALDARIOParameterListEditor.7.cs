@@ -37,7 +37,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
     using ALDARIO.Csp.ObjectUpdate.CccModel;
     using ALDARIO.ParameterModel;
     using ALDARIO.Utilities.Icons;
-    using ObjectListView;
+    // (a type of the list-view library, not a namespace) using ObjectListView;
     using Parameterization;
     using System;
     using System.Collections;

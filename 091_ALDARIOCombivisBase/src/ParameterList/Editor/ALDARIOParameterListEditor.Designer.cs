@@ -5,7 +5,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
 		/// <summary>
 		/// Erforderliche Designervariable.
 		/// </summary>
-		private System.ComponentModel.IContainer components = null;
+		// (declared in ALDARIOParameterListEditor.cs) private System.ComponentModel.IContainer components = null;
 
 		/// <summary>
 		/// Erforderliche Methode für die Designerunterstützung.

@@ -57,7 +57,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
     private ContinousReadingRingList<IKEBDeviceParameterCommRequest> _continousReadingRingList = new ContinousReadingRingList<IKEBDeviceParameterCommRequest>();
     private int _descriptionBoxFullHeight = 85;
     private readonly object SEMA_COMM_REQUEST = new object();
-    private IUpDownloadHelper _udHelper;
+    private UpDownloadHelper _udHelper;
     private IParameterList _viewModel;
     private ListDeviceAssignmentRecommendation _recommendation = new ListDeviceAssignmentRecommendation(ListDeviceAssignmentRecommendationType.NoWarning, -1, -1);
     private Queue<IKEBDeviceParameterCommRequest> _pendingWriteRequests = new Queue<IKEBDeviceParameterCommRequest>();
@@ -345,7 +345,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
         // The index is reset so a later Disposed or unregister call does not unregister again.
         this._commClientIndex = -1;
       }
-      this.setParameterInPropertyEditor((ALDARIOParameterListNode) null, false, null);
+      this.setParameterInPropertyEditor((ALDARIO.ParameterModel.IKEBDeviceParameter) null, false, null);
       this.unregisterFrameworkEvents();
     }
 
@@ -413,8 +413,8 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor
       // 3 and 1 give a result of 2.
       if (positionList1 == positionList2)
         return (int) parameterListIndex1 - (int) parameterListIndex2;
-      ALDARIOParameterListEntry entryById1 = this._treeTableAdapterModel.GetEntryById(positionList1);
-      ALDARIOParameterListEntry entryById2 = this._treeTableAdapterModel.GetEntryById(positionList2);
+      IParameterListEntry entryById1 = this._treeTableAdapterModel.GetEntryById(positionList1);
+      IParameterListEntry entryById2 = this._treeTableAdapterModel.GetEntryById(positionList2);
       // Positions in different entries are ordered by their text in the current sort column, and
       // the result is negated for a descending sort, so the order matches what is on screen.
       string columnContent1 = entryById1.GetColumnContent((ParameterListColumnIndex) this._sortColumnIndex);

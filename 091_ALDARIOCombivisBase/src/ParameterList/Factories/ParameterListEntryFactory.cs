@@ -2,7 +2,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
 {
     using ALDARIO.Combivis.Base.ParameterList.StorageModel;
     using ALDARIO.ParameterModel;
-    using ALDARIO.ParameterModel.Utilities;
+    using ALDARIO.Combivis.ParameterModel.Utilities;
     using ALDARIO.ParameterModel.ViewModel.Parameter;
     using PELTELOR.ElreVia.Core.Components;
 

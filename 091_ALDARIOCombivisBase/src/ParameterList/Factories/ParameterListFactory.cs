@@ -2,12 +2,12 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
 {
     using System;
     using ALDARIO.Combivis.Base.ParameterList.StorageModel;
-    using PELTELOR.ElreVia.Core.Components;
+    using PELTELOR.ElreVia.Core.Components; using PELTELOR.ElreVia.Core;
     using System.Collections.Generic;
     using System.Linq;
     using ALDARIO.Combivis.Base.ParameterList.Utilities;
     using ALDARIO.Combivis.Utilities;
-    using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+    using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
     [TypeGuid("{81E5629B-32D3-4104-8C53-625B3E59EACE}")]
     public class ParameterListFactory : IParameterListFactory
@@ -55,7 +55,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Factories
                 parentObjectGuid,
                 ALDARIOCommonConstants.GUID_NAMESPACE,
                 objectName,
-                ref guid); // ... by getting a unique name
+                out guid); // ... by getting a unique name
 
             Guid newObjectGuid = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.AddObject(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle,
                 parentObjectGuid,

@@ -12,7 +12,7 @@ using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.WR5;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Controls.Dialogs;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.ParameterList.ImExport
 {

@@ -11,9 +11,9 @@ using ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL;
 using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.DW5;
 using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.WR5;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
-using ALDARIO.Combivis.Options.OptionAccess;
+using static ALDARIO.Combivis.Options.OptionAccess; using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 
 
 namespace ALDARIO.Combivis.Base.ParameterList.ImExport
@@ -118,7 +118,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport
             String projectName = parameterListFileType + "_" + "Project";
             // Every import gets its own temporary project, named after the file type, e.g.
             // "DW5_Project".
-            IProject6 importProject = ProjectHelper.CreateNewTemporaryProject(projectName, ProjectHelper.GetDefaultProjectDirectory(), "EmptyProject.template", true, false);
+            IProject6 importProject = ALDARIOUtilities.ProjectHelper.CreateNewTemporaryProject(projectName, ALDARIOUtilities.ProjectHelper.GetDefaultProjectDirectory(), "EmptyProject.template", true, false);
 
             // obtain a new parameter list object
             IPelteVia newPL = ParameterListUtilities.CreateParameterListObject() as IPelteVia;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Combivis.Base.Properties;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using ALDARIO.Utilities.CollectionExtensions;
 
 namespace ALDARIO.Combivis.Base.ParameterList.ListDeviceAssignment

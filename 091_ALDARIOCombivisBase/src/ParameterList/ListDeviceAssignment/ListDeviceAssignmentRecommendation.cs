@@ -1,4 +1,4 @@
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Utilities.NotifyPropertyChanged;
 
 namespace ALDARIO.Combivis.Base.ParameterList.ListDeviceAssignment

@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Files;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.SystemInstances.Engine;
+// (host namespace not in the stand-in; nothing of it is used) using PELTELOR.ElreVia.Core.SystemInstances.Engine;
 using PELTELOR.ElreVia.DeviceObject;
 using ALDARIO.Combivis.Base.Commands.AddDevice;
 using ALDARIO.Combivis.Base.ParameterList.ImExport;
@@ -19,8 +19,8 @@ using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.WR5;
 using ALDARIO.Combivis.Base.ParameterList.StorageModel;
 using ALDARIO.Combivis.Controls.Others;
 using ALDARIO.Combivis.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
-using ALDARIO.ParameterModel.Utilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Utilities.Icons;
 using DataGridViewComboBoxCell = System.Windows.Forms.DataGridViewComboBoxCell;
 
@@ -348,14 +348,14 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
             {
                 var projDev = projDevices[iProj];
                 if(projDev.DeviceReference != importDevice.DeviceReference ||
-                    projDev.ConfigId != importDevice.DeviceConfigID)
+                    projDev.DeviceConfigID != importDevice.DeviceConfigID)
                 {
                     continue;
                 }
 
                 // An operator config ID of zero or less in the file counts as "don't care", so it
                 // cannot stop an exact match.
-                if(importDevice.OperatorConfigID > 0 && projDev.OperatorConfigId != importDevice.OperatorConfigID)
+                if(importDevice.OperatorConfigID > 0 && projDev.OperatorConfigID != importDevice.OperatorConfigID)
                 {
                     continue;
                 }
@@ -385,7 +385,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
             for(var iProj = 0; iProj < projDevices.Count; iProj++)
             {
                 var projDev = projDevices[iProj];
-                if(projDev.ConfigId == importDevice.DeviceConfigID && projDev.OperatorConfigId == importDevice.OperatorConfigID)
+                if(projDev.DeviceConfigID == importDevice.DeviceConfigID && projDev.OperatorConfigID == importDevice.OperatorConfigID)
                 {
                     bestMatchIdx = iProj;
                     bestMatchLevel = DeviceTypeMatch.Both;
@@ -397,14 +397,14 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
                 {
                     continue;
                 }
-                if(projDev.ConfigId == importDevice.DeviceConfigID)
+                if(projDev.DeviceConfigID == importDevice.DeviceConfigID)
                 {
                     // Matching device config IDs
                     bestMatchIdx = iProj;
                     bestMatchLevel = DeviceTypeMatch.Device;
                 }
                 else if(bestMatchLevel == DeviceTypeMatch.None &&
-                    projDev.OperatorConfigId == importDevice.OperatorConfigID)
+                    projDev.OperatorConfigID == importDevice.OperatorConfigID)
                 {
                     // Matching operator config IDs
                     bestMatchIdx = iProj;
@@ -471,7 +471,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
                     {
                         dcColor = SystemColors.ControlLight;
                     }
-                    else if(_cvxplImportFileDevices[iRow].DeviceConfigID == _availableDevices[idx].ConfigId)
+                    else if(_cvxplImportFileDevices[iRow].DeviceConfigID == _availableDevices[idx].DeviceConfigID)
                     {
                         dcColor = Color.LightGreen;
                     }
@@ -484,7 +484,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
                     {
                         ocColor = SystemColors.ControlLight;
                     }
-                    else if(_cvxplImportFileDevices[iRow].OperatorConfigID == _availableDevices[idx].OperatorConfigId)
+                    else if(_cvxplImportFileDevices[iRow].OperatorConfigID == _availableDevices[idx].OperatorConfigID)
                     {
                         ocColor = Color.LightGreen;
                     }
@@ -599,11 +599,11 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
                 {
                     var curMatchLevel = DeviceTypeMatch.None;
                     var currentInvInfo = (IAvailableDeviceInformation)comboBoxAvailableDevices.Items[i];
-                    if(currentInvInfo.ConfigId > 0 && currentInvInfo.ConfigId == deviceCfgIdOfFile)
+                    if(currentInvInfo.DeviceConfigID > 0 && currentInvInfo.DeviceConfigID == deviceCfgIdOfFile)
                     {
                         curMatchLevel = DeviceTypeMatch.Device;
                     }
-                    if(currentInvInfo.OperatorConfigId > 0 && currentInvInfo.OperatorConfigId == operatorCfgIdOfFile)
+                    if(currentInvInfo.OperatorConfigID > 0 && currentInvInfo.OperatorConfigID == operatorCfgIdOfFile)
                     {
                         // Adding Operator to a Device match gives 30, which is Both; the enum has
                         // no member for 10 + 0 other than Operator.
@@ -681,7 +681,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Model
             };
             // A negative reference means adding the device was cancelled or failed; it is reported
             // as an exception so Create stops.
-            int assignedDeviceReference = vm.AddDeviceToProject(Projects.PrimaryProject.Handle);
+            int assignedDeviceReference = vm.AddDeviceToProject(PELTELOR.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle);
             if(assignedDeviceReference < 0)
             {
                 throw new ArgumentException(Properties.Resources.rsOperationCancelled);

@@ -12,7 +12,7 @@ using System.Linq;
 using ALDARIO.Combivis.Base.ParameterList.ViewModel;
 using ALDARIO.Combivis.Utilities;
 using ALDARIO.Combivis.Options;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 
 namespace ALDARIO.Combivis.Base.ParameterList.StorageModel
 {

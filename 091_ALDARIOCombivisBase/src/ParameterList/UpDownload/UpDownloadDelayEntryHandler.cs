@@ -149,7 +149,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.UpDownload
                                 PELTELOR.ElreVia.Core.SystemInstances.FrameForm,
                                 Resources.rsUserInput,
                                 _currentEntry.Comment,
-                                ALDARIODialogImage.Information);
+                                ALDARIODialogImage.Info);
                         this.OnCompleted();
                     }), new object[0], true);
                 }

@@ -1,7 +1,7 @@
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances; using PELTELOR.ElreVia.Core;
 using ALDARIO.Combivis.Base.Communication;
 using ALDARIO.Combivis.Base.Communication.CommDeviceFinder;
 using ALDARIO.Combivis.Base.ParameterList;
@@ -12,7 +12,7 @@ using ALDARIO.ParameterModel;
 using ALDARIO.Utilities;
 using System;
 using System.Collections.Generic;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using PELTELOR.ElreVia.DeviceObject;
 
 namespace ALDARIO.Combivis.Base.ParameterList.UpDownload

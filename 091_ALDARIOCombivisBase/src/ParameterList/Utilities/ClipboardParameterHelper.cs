@@ -1,6 +1,6 @@
 using ALDARIO.Combivis.Base.ParameterList.Clipboard;
 using ALDARIO.Combivis.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

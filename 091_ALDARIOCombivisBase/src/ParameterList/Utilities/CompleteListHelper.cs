@@ -3,9 +3,9 @@ using ALDARIO.Combivis.Base.DeviceCommSettings;
 using ALDARIO.Combivis.Base.Properties;
 using ALDARIO.Combivis.Controls.Dialogs;
 using ALDARIO.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.ParameterModel.ViewModel;
-using ALDARIO.ParameterModel.ViewModel.Parameter;
+using ALDARIO.ParameterModel.ViewModel.Parameter; using IXML_DeviceViewModel = ALDARIO.ParameterModel.ViewModel.IXML_DeviceViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -186,7 +186,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Utilities
 			else if (!suppressNoSetPtrWarning && deviceInfo.MaxSet > 0 && deviceInfo.Parameters.Any((IXML_ParameterViewModel p) => p.IsSetProgrammable))
 			{
 				string message = string.Format(Resources.rsSetPointerUndefinedForCfgID, configId) + "\n\r" + Resources.rsIndirectModeMayBeFaulty;
-				if (ALDARIODialogs.Show(SystemInstances.FrameForm, ALDARIODialogType.OkCancel, message, ALDARIODialogImage.Warning) != ALDARIODialogResult.Ok)
+				if (ALDARIODialogs.Show(SystemInstances.FrameForm, ALDARIODialogType.OKCancel, message, ALDARIODialogImage.Warning) != ALDARIODialogResult.OK)
 				{
 					return null;
 				}

@@ -4,9 +4,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using ALDARIO.Combivis.Base.DeviceCommSettings;
 using ALDARIO.Combivis.Base.OnlineStatus;
 using ALDARIO.Combivis.Base.ParameterList.StorageModel;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
 using ALDARIO.Utilities.NotifyPropertyChanged;
 

@@ -3,7 +3,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
     using DeviceEditor;
 
     using PELTELOR.ElreVia;
-    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Views; using PELTELOR.ElreVia.Core;
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using System;

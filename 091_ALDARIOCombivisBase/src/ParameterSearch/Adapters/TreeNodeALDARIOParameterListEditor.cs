@@ -3,7 +3,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Adapters {
 
     using PELTELOR.ElreVia;
     using PELTELOR.ElreVia.Utilities;
-    using PELTELOR.ElreVia.Core.Views;
+    using PELTELOR.ElreVia.Core.Views; using PELTELOR.ElreVia.Core;
     using System.Collections.ObjectModel;
     using System.Collections.Generic;
     using System;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ALDARIO.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
 using ALDARIO.Search.Attributes;
 using ALDARIO.Search.Interfaces;

@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Core.Views; using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
-using Engine = PELTELOR.ElreVia.Core.SystemInstances.Engine;
+using static PELTELOR.ElreVia.Core.SystemInstances; // was: using Engine = ...SystemInstances.Engine (a property of the class in the stand-in)
 
 using ALDARIO.Combivis.Base.ParameterSearch.Adapters;
 using ALDARIO.Combivis.Base.ParameterSearch.Utilities;
@@ -52,8 +52,8 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Views
             initPageFilter();
 
             //register event handlers
-            Engine.Frame.ViewOpened += new ViewEventHandler(Frame_ViewOpened);
-            Engine.Frame.ViewClosed += new ViewEventHandler(Frame_ViewClosed);
+            ((IFrame2)Engine.Frame).ViewOpened += new ViewEventHandler(Frame_ViewOpened);
+            ((IFrame2)Engine.Frame).ViewClosed += new ViewEventHandler(Frame_ViewClosed);
             ALDARIODeviceEditor.ALDARIODeviceEditorOpenedOrClosed += ALDARIODeviceEditor_OpenedOrClosed;      
         }
 

@@ -254,7 +254,7 @@ namespace ALDARIO.Combivis.Base.ParameterSearch.Views
             {
               // With searchParents, a result is also removed when any of its ancestors is in the
               // list to remove, e.g. removing a group removes all its parameter results.
-              comparisonNodes.AddRange(TreeHelper.GetAllParents(listItem.Value, includeStartNode: false));
+              comparisonNodes.AddRange(TreeHelper.GetAllParents(listItem.Value, includeNode: false));
             }
           }
 

@@ -264,7 +264,7 @@ namespace ALDARIO.Combivis.Base.Update.Components
         /// <summary>
         /// Command to show the details of the component.
         /// </summary>
-        public ICommand ShowDetailsCommand { get; protected set; }
+        public System.Windows.Input.ICommand ShowDetailsCommand { get; protected set; }
 
         #endregion
     }

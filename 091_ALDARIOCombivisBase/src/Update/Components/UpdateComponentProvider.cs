@@ -1,6 +1,6 @@
 using ALDARIO.Combivis.Base.Update.UpdateInfoFile;
 using ALDARIO.Combivis.Options;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Combivis.Utilities.Update;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;

@@ -2,12 +2,12 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using System;
 using System.Drawing;
 using System.IO;
 using System.Text.RegularExpressions;
-using ALDARIO.Utilities.BaseTypeExtensions;
+using ALDARIO.Utilities.BaseTypeExtensions; using Aldario.Common.BaseTypeExtensions;
 using ALDARIO.Combivis.Utilities.Update;
 
 namespace ALDARIO.Combivis.Base.Update.Components

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Messages;
-using ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
+using static ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
 using ALDARIO.Combivis.Utilities.Update;
 
 namespace ALDARIO.Combivis.Base.Update.Components
@@ -62,14 +62,14 @@ namespace ALDARIO.Combivis.Base.Update.Components
                 OnProgressMessage(UpdateResources.Status_DownloadingFile, Severity.Information);
 
                 Exception error = null;
-                UpdateHelper.DownloadFileFromServerAsync(_serverFileLocation, localFile, (o, ea) =>
+                UpdateUtilities.UpdateHelper.DownloadFileFromServerAsync(_serverFileLocation, localFile, (o, ea) =>
                 {
                     ProgressPercentage = (int)(ea.ProgressPercentage * (_zipped ? .5 : 1.0));
                 }, (o, ea) =>
                 {
                     error = ea.Error;
                     if (ea.Cancelled)
-                        error = new CancelledByUserException();
+                        error = new PELTELOR.ElreVia.Core.Online.CancelledByUserException();
                     wh.Set();
                 });
 

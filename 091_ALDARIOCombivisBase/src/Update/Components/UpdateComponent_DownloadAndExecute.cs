@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using PELTELOR.ElreVia.Core.Messages;
-using ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
+using static ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
 using System.Linq;
 using ALDARIO.Combivis.Utilities.Update;
 

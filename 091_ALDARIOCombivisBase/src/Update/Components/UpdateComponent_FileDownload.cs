@@ -1,7 +1,7 @@
 using PELTELOR.ElreVia.Core;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using ALDARIO.Combivis.Utilities.Update;
-using ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
+using static ALDARIO.Combivis.Utilities.Update.UpdateUtilities;
 using ALDARIO.Utilities.DateAndTime;
 using System;
 using System.Collections.Generic;
@@ -60,7 +60,7 @@ namespace ALDARIO.Combivis.Base.Update.Components
                 SetStatusAndMessage(UpdateResources.Status_DownloadingFile, Severity.Information);
 
                 Exception error = null;
-                UpdateHelper.DownloadFileFromServerAsync(_serverFileLocation, localFile, (o, ea) =>
+                UpdateUtilities.UpdateHelper.DownloadFileFromServerAsync(_serverFileLocation, localFile, (o, ea) =>
                 {
                     ProgressPercentage = (int)(ea.ProgressPercentage * (_zipped ? .75 : 1.0));
                     if (_cancellationPending)
@@ -71,7 +71,7 @@ namespace ALDARIO.Combivis.Base.Update.Components
                 {
                     error = ea.Error;
                     if (ea.Cancelled)
-                        error = new CancelledByUserException();
+                        error = new PELTELOR.ElreVia.Core.Online.CancelledByUserException();
                     wh.Set();
                 });
 

@@ -2,11 +2,11 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances;
 using System;
 using System.Drawing;
 using System.IO;
-using ALDARIO.Utilities.BaseTypeExtensions;
+using ALDARIO.Utilities.BaseTypeExtensions; using Aldario.Common.BaseTypeExtensions;
 using ALDARIO.Combivis.Utilities.Update;
 
 namespace ALDARIO.Combivis.Base.Update.Components

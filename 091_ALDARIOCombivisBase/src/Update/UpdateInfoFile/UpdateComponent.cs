@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities; using ALDARIO.Combivis.Utilities;
 using ALDARIO.Utilities.FileUtilities;
 using System.IO;
 using System.Windows.Forms;

@@ -1,4 +1,3 @@
-using AP.NextoVickie.Looks;
 using CodeBase.DeviceBinding;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
@@ -30,7 +29,7 @@ namespace Hadron.Bindings.ModulesBase
 		public bool IsMatch ( IDeviceIdentification deviceIdentification )
 		{
 			// Module.IsDevice alone decides which devices receive the diagnostic binding.
-			return Module.IsDevice( deviceIdentification );
+			return AP.NextoVickie.Looks.Module.IsDevice( deviceIdentification );
 		}
 
 		/// <summary>

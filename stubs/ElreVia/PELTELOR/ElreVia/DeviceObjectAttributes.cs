@@ -34,6 +34,7 @@ namespace PELTELOR.ElreVia
             public string this[string stName]
             {
                 get { return null; }
+                set { throw new System.NotSupportedException("The object holds no attributes."); }
             }
 
             public System.Collections.IEnumerator GetEnumerator()

@@ -72,6 +72,7 @@ namespace PELTELOR.ElreVia.ProfinetIO
 
             // Prefer the slave model when one exists, otherwise use the master model for the
             // shared station name and IP fields.
+            masterModel = new MasterModel();
             if (slaveModel != null)
                 identModel = slaveModel;
             else

@@ -27,6 +27,7 @@ namespace PELTELOR.ElreVia.ProfinetIO
         public static readonly int PARAMETERDEVICEID = 129;
         /** parameter for PNIO device's or PNIO master's station name*/
         public static readonly int PARAMETERSTATIONNAME = 130;
+        public static readonly int StationNameR = 131;
 
         /** parameter for PNIO master's IP address*/
         public static readonly int PARAMETERIPADDRESS = 256;

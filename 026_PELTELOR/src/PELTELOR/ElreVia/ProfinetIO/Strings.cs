@@ -48,6 +48,9 @@ namespace PELTELOR.ElreVia.ProfinetIO
 		public static string GsdmlConfigPage_Descr { get { return "@DEVEDIT:GSDMLCONFIGPAGE_DESCR"; } }
 		/// <summary>Master general page name</summary>
 		public static string PNIOMasterParametersPage { get { return "@DEVEDIT:PNIOMASTERPARAMETERSPAGE_NAME"; } }
+		public static string PNIOSlaveOptionsPage_Name { get { return "@DEVEDIT:PNIOSLAVEOPTIONSPAGE_NAME"; } }
+		public static string PNIOParametersPage_Name { get { return "@DEVEDIT:PNIOPARAMETERSPAGE_NAME"; } }
+		public static System.Drawing.Icon SubmoduleIcon { get { return APEnvironment.Engine.ResourceManager.GetIcon(typeof(Strings), "PELTELOR.ElreVia.ProfinetIO.Resources.Submodule.ico"); } }
 		/// <summary>Master general page description</summary>
 		public static string PNIOMasterParametersPage_Descr { get { return "@DEVEDIT:PNIOMASTERPARAMETERSPAGE_DESCR"; } }
 

@@ -1,5 +1,5 @@
 using ALDARIO.Combivis.Base.ParameterList;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Utilities.Diff;
 using ALDARIO.Utilities.Diff.Engine;
 using System.Collections.Generic;

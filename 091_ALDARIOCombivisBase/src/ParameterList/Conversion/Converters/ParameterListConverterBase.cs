@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.ParameterModel;
 using ALDARIO.ParameterModel.ViewModel;
-using ALDARIO.ParameterModel.ViewModel.Parameter;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.ParameterModel.ViewModel.Parameter; using IXML_DeviceViewModel = ALDARIO.ParameterModel.ViewModel.IXML_DeviceViewModel;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Device;
 using ALDARIO.Combivis.Base.ParameterList.Model;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.ParameterModel;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;

@@ -1,6 +1,6 @@
 namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
 {
-    using ALDARIO.ParameterModel.Utilities;
+    using ALDARIO.Combivis.ParameterModel.Utilities;
 
     public class CVXPLDeviceInfo
     {

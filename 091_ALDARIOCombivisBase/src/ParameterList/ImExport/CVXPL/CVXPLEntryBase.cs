@@ -1,9 +1,9 @@
 namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
 {
     using ALDARIO.Combivis.Base.DeviceCommSettings;
-    using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+    using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
     using ALDARIO.ParameterModel;
-    using ALDARIO.ParameterModel.Utilities;
+    using ALDARIO.Combivis.ParameterModel.Utilities;
     using System;
     using System.Collections.Generic;
     using System.Xml.Serialization;

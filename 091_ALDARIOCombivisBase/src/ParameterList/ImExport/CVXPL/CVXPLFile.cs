@@ -262,7 +262,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
                 else
                 {
                     // old format, not clear what to do..
-                    if (ALDARIO.ParameterModel.Utilities.ParameterModelUtilities.GetDeviceInfo(param.ConfigId).IsOperator)
+                    if (ALDARIO.Combivis.ParameterModel.Utilities.ParameterModelUtilities.GetDeviceInfo(param.ConfigId).IsOperator)
                     {
                         devs[param.DeviceReference].OperatorConfigID = param.ConfigId;
                     }

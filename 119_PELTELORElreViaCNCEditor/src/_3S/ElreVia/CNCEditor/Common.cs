@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core; // this build: IProject
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
@@ -43,7 +44,7 @@ namespace PELTELOR.ElreVia.CNCEditor
         /// <returns>The Version</returns>
         public static Version CNCVersionToUse(ICNCSettings settings)
         {
-            CNCControllerAccess access = settings.Access;
+            CNCFBInstance.IFBAccess access = settings.Access;
             return access.Version;
         }
         

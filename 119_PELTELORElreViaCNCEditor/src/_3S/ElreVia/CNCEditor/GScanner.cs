@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core; // this build: Set<T>
 
 namespace PELTELOR.ElreVia.CNCEditor
 {

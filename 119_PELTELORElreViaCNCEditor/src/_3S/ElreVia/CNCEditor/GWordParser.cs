@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.CNCEditor
             r._iLength =  val.m_iCol + val.m_iLength - addr.m_iCol;
 
             // Negative sentence numbers are rejected and replaced by an error element.
-            if (r.Address == 'N' && r.Type == GVType.INTEGRAL && r.IntValue < 0)
+            if (r.Address == 'N' && r.Type == GVType.INT && r.IntValue < 0)
             {
                 return CreateError(Strings.CkNegSenNum, r.GetTextRepresentation(), 
                     r._iSourceLine, r._iColumnNumber, r._iLength);
@@ -399,7 +399,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 }
 
                 // apply step size suppression
-                if (r.Type == GVType.INTEGRAL || r.Type == GVType.REAL)
+                if (r.Type == GVType.INT || r.Type == GVType.REAL)
                 {
                     // A real sentence number is first converted to an integer before step
                     // suppression is applied.

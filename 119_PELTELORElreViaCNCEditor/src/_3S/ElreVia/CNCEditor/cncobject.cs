@@ -39,6 +39,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 string st = string.Format(Strings.CNCObject_InvalidSourceType, t.Name);
                 throw new ArgumentException(st);
             }
+            m_SourceObject.MasterObject = this; // this build: the stand-in host keeps the added object itself (no stored copy whose AfterClone/AfterDeserialize would set it)
         }
 
         public ICNCProgramSource SourceObject { get { return m_SourceObject; } }
@@ -584,13 +585,13 @@ namespace PELTELOR.ElreVia.CNCEditor
             sb.Append(stIndent);
             sb.Append("(byLetter := ");
             sb.Append((ushort)gcw.Address);
-            if (gcw.Type == GVType.INTEGER ||
+            if (gcw.Type == GVType.INT ||
                 gcw.Type == GVType.REAL) {
                 // Both the REAL and integer fields are always filled: an integer 5 gives fValue
                 // 5.0, and a REAL 2.6 gives diValue 3 by rounding.
                 double dblValue = gcw.Type == GVType.REAL ?
                                                 gcw.DoubleValue : gcw.IntValue;
-                int    iValue   = gcw.Type == GVType.INTEGER ?
+                int    iValue   = gcw.Type == GVType.INT ?
                                                  gcw.IntValue : (int)Math.Round(gcw.DoubleValue);
                 sb.Append(", ");
                 GeoHelpers.SerializeI(sb, dblValue, "fValue");

@@ -370,7 +370,7 @@ namespace PELTELOR.ElreVia.LegacyCrossReferenceView
                 if (firstFocusedUiElement != null)
                 {
                     bool bShowArrays = false;
-                    string selectedExpression = firstFocusedUiElement.GetSelectedExpression(false, ref bShowArrays);
+                    string selectedExpression = firstFocusedUiElement.GetSelectedExpression(false, out bShowArrays);
                     // For a dotted expression only the last member is looked up. For example,
                     // "a.b.c" becomes "c".
                     if (selectedExpression.Contains("."))

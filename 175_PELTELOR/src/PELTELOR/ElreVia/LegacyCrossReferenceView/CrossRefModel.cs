@@ -5,7 +5,6 @@ using System.Drawing;
 
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core.Printing;
-using PELTELOR.ElreVia.Controls.Controls.Printing;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.CrossReferenceView;
 using PELTELOR.ElreVia.Core;

@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.LegacyCrossReferenceView
 	/// Represents a single cross reference as displayed by the
 	/// cross reference view.
 	/// </summary>
-	internal class CrossRefNode : ITreeTableNode, IMessage
+	internal partial class CrossRefNode : ITreeTableNode, IMessage
 	{
 		/// <summary>
 		/// Creates a new instance of this type.

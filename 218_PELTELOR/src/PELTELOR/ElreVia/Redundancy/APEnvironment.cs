@@ -67,7 +67,7 @@ namespace PELTELOR.ElreVia.Redundancy {
     /// Optional multiple-instance injection. Only the first provider is taken and any others are
     /// ignored, so registration order decides which one wins.
     /// </summary>
-    public static DeviceEditor.ICustomSelectDeviceServiceProvider TryCreateFirstCustomSelectDeviceServiceProvider ()
+    public static Core.Online.ICustomSelectDeviceServiceProvider TryCreateFirstCustomSelectDeviceServiceProvider ()
      => s_bag.Value.CustomSelectDeviceServiceProvidersProvider.CreateFirst();
 
     /// <summary>
@@ -206,7 +206,7 @@ namespace PELTELOR.ElreVia.Redundancy {
     /// of the image providers.
     /// </summary>
     [InjectMultipleInstances (Optional = true)]
-    public IMultipleInstancesProvider<DeviceEditor.ICustomSelectDeviceServiceProvider> CustomSelectDeviceServiceProvidersProvider {get; private set; }
+    public IMultipleInstancesProvider<Core.Online.ICustomSelectDeviceServiceProvider> CustomSelectDeviceServiceProvidersProvider {get; private set; }
 
     [InjectMultipleInstances (Optional = true)]
     public IMultipleInstancesProvider<DeviceCommunicationEditor.ICustomImageProvider> CustomImageProvidersProvider { get; private set; }

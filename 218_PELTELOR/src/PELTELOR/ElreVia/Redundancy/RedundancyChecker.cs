@@ -147,10 +147,10 @@ namespace PELTELOR.ElreVia.Redundancy
 
                         switch ( addressExpr.DirectAddress.Size )
                         {
-                            case DirectVariableSize.B:
+                            case DirectVariableSize.Byte:
                                 lStart += addressExpr.DirectAddress.Components[0];
                                 break;
-                            case DirectVariableSize.W:
+                            case DirectVariableSize.Word:
                                 // With byte addressing the component is already a byte offset, so
                                 // it is not scaled by the element width.
                                 if ( bByteAddressing )
@@ -158,13 +158,13 @@ namespace PELTELOR.ElreVia.Redundancy
                                 else
                                     lStart += addressExpr.DirectAddress.Components[0] * 2;
                                 break;
-                            case DirectVariableSize.D:
+                            case DirectVariableSize.DWord:
                                 if ( bByteAddressing )
                                     lStart += addressExpr.DirectAddress.Components[0];
                                 else
                                     lStart += addressExpr.DirectAddress.Components[0] * 4;
                                 break;
-                            case DirectVariableSize.L:
+                            case DirectVariableSize.LWord:
                                 if ( bByteAddressing )
                                     lStart += addressExpr.DirectAddress.Components[0] ;
                                 else
@@ -172,7 +172,7 @@ namespace PELTELOR.ElreVia.Redundancy
                                 break;
                             // With bit-word addressing a bit address counts words, so the first
                             // component is scaled by 2.
-                            case DirectVariableSize.X:
+                            case DirectVariableSize.Bit:
                                 if ( bBitWordAddressing )
                                     lStart += addressExpr.DirectAddress.Components[0] * 2;
                                 else

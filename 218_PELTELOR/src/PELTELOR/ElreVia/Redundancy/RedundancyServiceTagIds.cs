@@ -173,7 +173,7 @@ namespace PELTELOR.ElreVia.Redundancy
         TagServiceExecSuccess = TagRdcySuccess,
         TagServiceExecFailed = TagRdcyError,
         TagActualState = TagRdcyState,
-        TagResultMask = 41,
+        TagResultMask = TagRdcysReply,
         
 	}
 }

@@ -69,7 +69,7 @@ namespace PELTELOR.ElreVia.Redundancy
             // The start is valid only if it parses as an address expression with a direct size,
             // and its text form is as long as the trimmed input, so text the parser did not
             // consume fails the check.
-            bool bInvalidStart = startAddress is IAddressExpression ? (startAddress as IAddressExpression).DirectAddress.Size == DirectVariableSize.None || startAddress.ToString().Length != stAddress.Length : true;
+            bool bInvalidStart = startAddress is IAddressExpression ? (startAddress as IAddressExpression).DirectAddress.Size == DirectVariableSize.Default || startAddress.ToString().Length != stAddress.Length : true;
             
             if (string.IsNullOrEmpty(stAddress) || bInvalidStart)
             {

@@ -200,7 +200,7 @@ namespace PELTELOR.ElreVia.Redundancy
                         op = scanner.GetOperator(tok);
                         break;
                     }
-                return op == Operator.OpenParen;
+                return op == Operator.ESym_Paren_O;
             }
 
             return false;

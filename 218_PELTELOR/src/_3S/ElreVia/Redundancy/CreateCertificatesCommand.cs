@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.Redundancy
             var certs = new VisuRedundancy.CreateCertificates();
             string tempPfxFile;
             // The pfx path written through the out parameter is discarded.
-            certs.CreateNewSelfSignedCert(validDays, keyLength, null, out tempPfxFile, useSha2);
+            certs.CreateNewSelfSignedCert(keyLength, validDays, null, out tempPfxFile, useSha2);
         }
     }
 }

@@ -701,7 +701,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
 		{
 			stEnumError = null;
 			stError = null;
-			eFailureMode = FailureMode.Fail;
+			eFailureMode = FailureMode.AbortTestCase;
 
 			if (_ovrErrorEnum == null && _ovrErrorString == null)
 				return false;

@@ -249,9 +249,9 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
                             return "by";
                         case TypeClass.Word:
                             return "w";
-                        case TypeClass.Dword:
+                        case TypeClass.DWord:
                             return "dw";
-                        case TypeClass.Lword:
+                        case TypeClass.LWord:
                             return "lw";
                         case TypeClass.SInt:
                             return "si";
@@ -275,11 +275,11 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
                             return "lr";
                         case TypeClass.String:
                             return "s";
-                        case TypeClass.Wstring:
+                        case TypeClass.WString:
                             return "ws";
                         case TypeClass.Time:
                             return "t";
-                        case TypeClass.Ltime:
+                        case TypeClass.LTime:
                             return "lt";
                         case TypeClass.TimeOfDay:
                             return "tod";
@@ -287,7 +287,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestExecution.TestImp
                             return "dt";
                         case TypeClass.Date:
                             return "date";
-                        case TypeClass.Enumeration:
+                        case TypeClass.Enum:
                             return "e";
                         case TypeClass.Pointer:
                             return "p";

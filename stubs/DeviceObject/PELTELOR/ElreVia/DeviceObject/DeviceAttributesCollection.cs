@@ -31,6 +31,7 @@ namespace PELTELOR.ElreVia.DeviceObject
                 IDeviceDescription3 description = repository == null ? null : repository.GetDevice(Identification) as IDeviceDescription3;
                 return description == null ? null : description.GetFunctionalAttribute(stName);
             }
+            set { _attributes[stName] = value; }
         }
 
         public IEnumerator GetEnumerator()

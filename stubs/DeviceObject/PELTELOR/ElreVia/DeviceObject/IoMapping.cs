@@ -10,11 +10,16 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         private sealed class VariableMapping : IVariableMapping3
         {
-            public VariableMapping(string stVariable, bool bCreateVariable)
+            public VariableMapping(string stVariable, bool bCreateVariable, long lId)
             {
                 Variable = stVariable;
                 CreateVariable = bCreateVariable;
+                Id = lId;
             }
+
+            public string DefaultVariable { get; set; } = string.Empty;
+
+            public long Id { get; }
 
             public string Variable { get; set; }
 
@@ -27,6 +32,7 @@ namespace PELTELOR.ElreVia.DeviceObject
         private sealed class VariableMappingCollection : IVariableMappingCollection
         {
             readonly List<IVariableMapping> _mappings = new List<IVariableMapping>();
+            long _lLastId;
 
             public int Count
             {
@@ -40,7 +46,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
             public IVariableMapping AddMapping(string stVariable, bool bCreateVariable)
             {
-                var mapping = new VariableMapping(stVariable, bCreateVariable);
+                var mapping = new VariableMapping(stVariable, bCreateVariable, ++_lLastId);
                 _mappings.Add(mapping);
                 return mapping;
             }

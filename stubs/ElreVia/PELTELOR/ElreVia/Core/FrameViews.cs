@@ -154,6 +154,12 @@ namespace PELTELOR.ElreVia.Core
             /// Opens a new view made by the factory of that type guid; a view that is a control is
             /// shown in the main window.
             /// </summary>
+            /// <summary>Opens (or brings to the front) the view of the factory, without an instance name.</summary>
+            public IView OpenView(Guid factoryGuid)
+            {
+                return frame.OpenView(factoryGuid, null);
+            }
+
             public IView OpenView(Guid factoryGuid, string stInstanceName)
             {
                 object factory = ComponentManager.Singleton.CreateInstance(factoryGuid);

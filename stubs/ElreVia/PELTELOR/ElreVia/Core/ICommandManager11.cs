@@ -3,5 +3,7 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICommandManager11 : ICommandManager10
     {
+        /// <summary>Told when the enabled state of a command is asked; a listener may disable the command.</summary>
+        event System.EventHandler<QueryCommandEnabledEventArgs> QueryCommandEnabled;
     }
 }

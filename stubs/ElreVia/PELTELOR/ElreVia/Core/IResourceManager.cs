@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The picture embedded in the assembly of the type under that resource name, or null when there is none.</summary>
         Bitmap GetBitmap(Type type, string stResourceName);
+
+
+        System.Windows.Forms.Cursor GetCursor(Type type, string stResourceName);
     }
 }

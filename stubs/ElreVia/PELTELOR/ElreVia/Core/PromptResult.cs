@@ -21,6 +21,8 @@ namespace PELTELOR.ElreVia.Core
         NO = No,
         /// <summary>The third button of a Yes/No/More prompt (the names 161 uses).</summary>
         More = 100,
+        /// <summary>An expected prompt the test leaves unanswered (the name 253's message service uses, added for this build).</summary>
+        NotHandled = 101,
         /// <summary>No response expected or given (the name 259 uses).</summary>
         Undefined = Unknown
     }

@@ -46,5 +46,22 @@ namespace PELTELOR.ElreVia.Core
         {
             return GetEnumerator();
         }
+
+
+        public void Clear()
+        {
+            _items.Clear();
+            _lookup.Clear();
+        }
+
+
+        /// <summary>Removes the value; false if it was not in the set.</summary>
+        public bool Remove(T item)
+        {
+            if (!_lookup.Remove(item))
+                return false;
+            _items.Remove(item);
+            return true;
+        }
     }
 }

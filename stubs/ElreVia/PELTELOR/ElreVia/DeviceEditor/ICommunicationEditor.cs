@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.DeviceEditor
     public interface ICommunicationEditor
     {
 
-        /// <summary>The device editor frame the communication page is in.</summary>
-        IDeviceEditorFrame DeviceEditorFrame { get; }
+        /// <summary>The device editor frame the communication page is in (218 hands its own).</summary>
+        IDeviceEditorFrame DeviceEditorFrame { get; set; }
     }
 }

@@ -12,5 +12,10 @@ namespace PELTELOR.ElreVia.DeviceObject
         IPAddress,
         Trusted,
         Volatile,
+        // 218 (redundancy communication page): whether a controller is tracked, and by IP address or by name.
+        Disabled = 100,
+        Enabled = 101,
+        IP = 102,
+        Name = 103,
     }
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.DeviceObject
     /// <summary>The attributes of a device.</summary>
     public interface IDeviceAttributesCollection : IEnumerable
     {
-        /// <summary>The value of the attribute; null when the device has none of that name.</summary>
-        string this[string stName] { get; }
+        /// <summary>The value of the attribute; null when the device has none of that name. Set: the device holds the value.</summary>
+        string this[string stName] { get; set; }
     }
 }

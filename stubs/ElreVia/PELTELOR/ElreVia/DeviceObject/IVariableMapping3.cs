@@ -6,6 +6,12 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         string IoChannelFBInstance { get; set; }
 
+        /// <summary>The variable the device gives the channel by default (empty: none).</summary>
+        string DefaultVariable { get; set; }
+
+        /// <summary>The number of the mapping within its channel's mappings.</summary>
+        long Id { get; }
+
         /// <summary>The mapped variable, which this version lets change (056 renames the instance in it).</summary>
         new string Variable { get; set; }
 

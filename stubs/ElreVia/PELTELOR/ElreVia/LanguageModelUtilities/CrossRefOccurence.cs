@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// <summary>Places that name it through an interface.</summary>
         InterfaceReference = 0x8,
         /// <summary>Places in its actions.</summary>
-        ActionReference = 0x10
+        ActionReference = 0x10,
+        /// <summary>Places in a variable expression of another language (a CNC program's; added for this build, for 119).</summary>
+        VariableExpression = 0x20
     }
 }

@@ -16,6 +16,9 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         Direct = 0x4,
         // Names 202 uses (added for this build).
         Token = 0x8,
-        AllStatements = 0x10
+        AllStatements = 0x10,
+        // Names 119 uses (added for this build): the search for a variable, for a symbol (signature) by its name.
+        Variable = Call,
+        SymbolName = Declaration
     }
 }

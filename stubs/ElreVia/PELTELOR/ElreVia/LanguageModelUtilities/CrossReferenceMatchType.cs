@@ -13,6 +13,10 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// <summary>The found name begins with the searched one.</summary>
         BeginsWith = 0x2,
         /// <summary>The whole name matches (the name 202 uses).</summary>
-        Full = ExactMatch
+        Full = ExactMatch,
+        /// <summary>The whole name matches (the name 119 uses).</summary>
+        Exact = ExactMatch,
+        /// <summary>A reference whose name a rename would make conflict with another, renamed with it (added for this build, for 119).</summary>
+        GetConflictRenamed = 0x4
     }
 }

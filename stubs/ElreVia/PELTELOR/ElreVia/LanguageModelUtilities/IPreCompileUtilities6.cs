@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
 
         /// <summary>The type an alias type stands for, or null if it does not resolve (273 calls it).</summary>
         IType ResolveAliasType(IEvaluationContext context, IType type);
+
+        /// <summary>Walks the statement or expression and calls the visitor's visit of each node it reaches (see <see cref="IExprementVisitorNoTraversion"/>).</summary>
+        void DoStandardTreeTraversal(IExprementVisitorNoTraversion visitor, ISignature4 signature, IPreCompileContext9 context, IExprement exprement);
     }
 }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.OnlineUI
 {
     /// <summary>A later version of the online services of the user interface. (Members are added as parts need them.)</summary>
-    public interface IOnlineUIServices3 : IOnlineUIServices
+    public interface IOnlineUIServices3 : IOnlineUIServices2
     {
     }
 }

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         None,
         Object,
+        /// <summary>The context is a signature (added for this build, for 119).</summary>
+        Signature = 2
     }
 }

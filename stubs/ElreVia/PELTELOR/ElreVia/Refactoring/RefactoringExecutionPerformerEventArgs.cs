@@ -6,5 +6,17 @@ namespace PELTELOR.ElreVia.Refactoring
     /// <summary>The refactoring a performer carries out. (Members are added as parts need them.)</summary>
     public class RefactoringExecutionPerformerEventArgs : EventArgs
     {
+        public RefactoringExecutionPerformerEventArgs()
+            : this(new IRefactoringOperation[0])
+        {
+        }
+
+        public RefactoringExecutionPerformerEventArgs(IRefactoringOperation[] operations)
+        {
+            Operation = operations ?? new IRefactoringOperation[0];
+        }
+
+        /// <summary>The operations of the refactoring.</summary>
+        public IRefactoringOperation[] Operation { get; }
     }
 }

@@ -24,5 +24,11 @@ namespace PELTELOR.ElreVia.StandIn
         public AccessFlag Access { get; }
 
         public Guid ApplicationGuid { get; }
+
+        /// <summary>Empty: the stand-in's accesses are places in texts.</summary>
+        public Guid MessageGuid
+        {
+            get { return Guid.Empty; }
+        }
     }
 }

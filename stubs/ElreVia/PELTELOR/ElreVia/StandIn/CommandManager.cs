@@ -23,6 +23,9 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>Told when a command of <see cref="ExecuteCommand"/> threw (the exception goes on to the caller).</summary>
         public event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
 
+        /// <summary>Told by <see cref="GetCommandEnabled"/> for an enabled command; a listener may disable it.</summary>
+        public event EventHandler<QueryCommandEnabledEventArgs> QueryCommandEnabled;
+
         readonly Dictionary<Guid, ICommand> _commands = new Dictionary<Guid, ICommand>();
         bool _bAllCreated;
 
@@ -48,7 +51,11 @@ namespace PELTELOR.ElreVia.StandIn
         public bool GetCommandEnabled(Guid commandGuid)
         {
             ICommand command = GetCommand(commandGuid);
-            return command != null && command.Enabled;
+            if (command == null || !command.Enabled)
+                return false;
+            var args = new QueryCommandEnabledEventArgs(commandGuid);
+            QueryCommandEnabled?.Invoke(this, args);
+            return !args.WillBeDisabled;
         }
 
         /// <summary>The command as the loaded customizations of it change it (the first one found; none: the command itself).</summary>

@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5B0E7C29-8D4A-4F16-9E3B-2A7C1D6F8E45}")]
     [SystemInterface("PELTELOR.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager, IDeviceManager2, IDeviceManager9, IDeviceManager10
+    public class DeviceManager : IDeviceManager, IDeviceManager2, IDeviceManager9, IDeviceManager10, IDeviceManagerMessageStorage
     {
         class Info : IDeviceManagerInfo
         {
@@ -113,6 +113,34 @@ namespace PELTELOR.ElreVia.StandIn
         static IObjectManager ObjectMgr
         {
             get { return ComponentManager.Singleton.GetSystemInstance<IObjectManager>(); }
+        }
+
+        readonly Dictionary<Tuple<Guid, Guid, Guid>, List<Core.Messages.IMessage>> _checkMessages = new Dictionary<Tuple<Guid, Guid, Guid>, List<Core.Messages.IMessage>>();
+
+        /// <summary>Forgets the messages of the object's check for that application and host device.</summary>
+        public void ClearMessages(Guid applicationGuid, Guid hostGuid, Guid objectGuid)
+        {
+            lock (_checkMessages)
+                _checkMessages.Remove(Tuple.Create(applicationGuid, hostGuid, objectGuid));
+        }
+
+        /// <summary>Keeps a message of the object's check (for that application and host device).</summary>
+        public void AddMessage(Guid applicationGuid, Guid hostGuid, Guid objectGuid, Core.Messages.IMessage message)
+        {
+            var key = Tuple.Create(applicationGuid, hostGuid, objectGuid);
+            lock (_checkMessages)
+            {
+                if (!_checkMessages.TryGetValue(key, out List<Core.Messages.IMessage> messages))
+                    _checkMessages.Add(key, messages = new List<Core.Messages.IMessage>());
+                messages.Add(message);
+            }
+        }
+
+        /// <summary>The messages kept for the object's check (for that application and host device), in order.</summary>
+        public Core.Messages.IMessage[] GetMessages(Guid applicationGuid, Guid hostGuid, Guid objectGuid)
+        {
+            lock (_checkMessages)
+                return _checkMessages.TryGetValue(Tuple.Create(applicationGuid, hostGuid, objectGuid), out List<Core.Messages.IMessage> messages) ? messages.ToArray() : new Core.Messages.IMessage[0];
         }
 
         public IMetaObjectStub GetPlcDevice(int nProjectHandle, Guid objectGuid)

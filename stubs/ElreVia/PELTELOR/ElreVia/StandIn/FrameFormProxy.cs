@@ -39,6 +39,12 @@ namespace PELTELOR.ElreVia.StandIn
                 get { return _form.InvokeRequired; }
             }
 
+            public Cursor Cursor
+            {
+                get { return _form.Cursor; }
+                set { _form.Cursor = value; }
+            }
+
             public object Invoke(Delegate method, params object[] args)
             {
                 return _form.Invoke(method, args);

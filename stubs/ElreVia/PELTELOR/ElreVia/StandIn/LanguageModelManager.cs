@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{A4E2B8C1-6D3F-4A75-8B9E-0C1D2E3F4A56}")]
     [SystemInterface("PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24, ILanguageModelManager9, ILanguageModelManager29, ILanguageModelManager30
+    public class LanguageModelManager : ILanguageModelManager26, ILanguageModelManager24, ILanguageModelManager9, ILanguageModelManager29, ILanguageModelManager30, ILanguageModelManager4
     {
         /// <summary>The stand-in has no background precompiler that changes signatures: these are never raised.</summary>
         public event SignatureChangedEventHandler SignatureChanged { add { } remove { } }
@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.StandIn
             return _precompiledContext == null ? null : _precompiledContext.FindSignatureById(nPrecompileId);
         }
 
-        public ISignature GetSignatureForPrecompileID(int nPrecompileId)
+        public ISignature6 GetSignatureForPrecompileID(int nPrecompileId)
         {
             return _precompiledContext == null ? null : _precompiledContext.FindSignatureById(nPrecompileId);
         }
@@ -256,6 +256,30 @@ namespace PELTELOR.ElreVia.StandIn
             return application == null ? null : GetVarReference(application.ApplicationGuid, stExpression.Substring(application.Name.Length + 1), true);
         }
 
+        /// <summary>The facts about type classes (which are integers, which signed).</summary>
+        public ITypeInfo TypeInfo { get; } = new TypeInfo();
+
+        /// <summary>
+        /// The variable an expression "Application.POU.variable" names in the application's precompiled model; null (with
+        /// bThrowOnError an ArgumentException) when it names none.
+        /// </summary>
+        public IVariable GetVariable(string stExpression, bool bThrowOnError)
+        {
+            if (stExpression == null)
+                throw new ArgumentNullException(nameof(stExpression));
+            string[] parts = stExpression.Split('.');
+            IVariable variable = null;
+            if (parts.Length == 3)
+            {
+                var context = GetPrecompileContext(GetApplicationGuidByName(parts[0])) as IPreCompileContext2;
+                ISignature signature = context == null ? null : context.FindSignature(parts[1]).FirstOrDefault();
+                variable = signature == null ? null : signature.All.FirstOrDefault(v => string.Equals(v.OrgName, parts[2], StringComparison.OrdinalIgnoreCase));
+            }
+            if (variable == null && bThrowOnError)
+                throw new ArgumentException("The expression names no variable: " + stExpression, nameof(stExpression));
+            return variable;
+        }
+
         public IParser CreateParser(IScanner scanner)
         {
             var standInScanner = scanner as Scanner;
@@ -321,10 +345,13 @@ namespace PELTELOR.ElreVia.StandIn
             return GetApplication(applicationGuid);
         }
 
-        /// <summary>There is no compiler: no variable can be resolved.</summary>
+        /// <summary>
+        /// The variable that the controller holds under the instance path and the expression (a plain variable path, as
+        /// <see cref="GetVarReference(Guid, string, bool)"/>); null when the application or the variable is not declared.
+        /// </summary>
         public IVarRef GetVarReference(Guid applicationGuid, string stInstancePath, string stExpression, int nProjectHandle, Guid objectGuid)
         {
-            return null;
+            return GetVarReference(applicationGuid, string.IsNullOrEmpty(stInstancePath) ? stExpression : stInstancePath + "." + stExpression, true);
         }
 
         /// <summary>The name of the application added as compiled, else null.</summary>

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5C1E7A93-2B4D-4F86-9E03-7D6A1B8C4F25}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager8, IObjectManager21
+    public class ObjectManager : IObjectManager8, IObjectManager21, IObjectManager14
     {
         readonly Dictionary<int, Dictionary<Guid, MetaObject>> _projects = new Dictionary<int, Dictionary<Guid, MetaObject>>();
 

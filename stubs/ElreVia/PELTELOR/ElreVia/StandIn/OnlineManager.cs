@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>The online layer of the stand-in host: one online device per device object; no controller is reachable.</summary>
     [TypeGuid("{8D2F4A61-5C3B-4E97-A1D0-7B6E9C2F3A85}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager15, IOnlineManager8
+    public class OnlineManager : IOnlineManager15, IOnlineManager8, IOnlineManager2
     {
         readonly Dictionary<Guid, IOnlineDevice> _devices = new Dictionary<Guid, IOnlineDevice>();
 
@@ -378,6 +378,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
         public event OnlineEventHandler AfterApplicationDownload;
+
+        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        public event OnlineEventHandler DuringApplicationDownload;
 
         /// <summary>The stand-in frame has no login command: never raised.</summary>
         public event OnlineCancelEventHandler BeforeApplicationLogin { add { } remove { } }

@@ -62,6 +62,14 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>Removes the sub key with its values and sub keys (nothing if there is none).</summary>
+        public void DeleteValue(string stValueName)
+        {
+            lock (_values)
+            {
+                _values.Remove(stValueName);
+            }
+        }
+
         public void DeleteSubKey(string stSubKeyName)
         {
             lock (_subKeys)

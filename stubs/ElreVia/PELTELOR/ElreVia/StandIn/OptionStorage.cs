@@ -14,6 +14,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event OptionEventHandler OptionChanged;
 
+        /// <summary>The stand-in's keys report every write as a change (OptionChanged); creating and deleting raise nothing yet.</summary>
+        public event OptionEventHandler OptionCreated { add { } remove { } }
+
+        public event OptionEventHandler OptionDeleted { add { } remove { } }
+
         public IOptionKey GetRootKey(OptionRoot root)
         {
             lock (_roots)

@@ -1,4 +1,5 @@
 // Stand-in of the host (IDE core) type POUMethodObject: a plain replacement so the parts compile and run; not the real host.
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.MethodObject;
@@ -22,6 +23,25 @@ namespace PELTELOR.ElreVia.StandIn
             get { return _interface; }
         }
 
-        public IObject Implementation { get; set; }
+        IObject _implementation;
+
+        /// <summary>The implementation; an embedded one gets this method as its owner.</summary>
+        public IObject Implementation
+        {
+            get { return _implementation; }
+            set
+            {
+                _implementation = value;
+                IEmbeddedObject embedded = value as IEmbeddedObject;
+                if (embedded != null)
+                    embedded.OwnerObject = this;
+            }
+        }
+
+        /// <summary>The declaration and the implementation, those of them that are embedded objects (as a POU's).</summary>
+        public IEmbeddedObject[] EmbeddedObjects
+        {
+            get { return new object[] { _interface, _implementation }.OfType<IEmbeddedObject>().ToArray(); }
+        }
     }
 }

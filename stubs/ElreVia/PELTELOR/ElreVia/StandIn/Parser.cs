@@ -14,7 +14,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     internal class Parser : IParser2, IParser4
     {
-        enum Kind { Name, Integer, Real, String, WString, Symbol, End }
+        enum Kind { Name, Integer, Real, String, WString, Symbol, Address, End }
 
         struct Token
         {
@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IExpression ParseExpression()
         {
-            _tokens = Tokenize();
+            _tokens = Tokenize(true);
             _nToken = 0;
             if (Current.Kind == Kind.End)
                 return null;
@@ -101,7 +101,7 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (_tokens == null)
             {
-                _tokens = Tokenize();
+                _tokens = Tokenize(false);
                 _nToken = 0;
             }
             if (Current.Kind == Kind.End)
@@ -164,6 +164,12 @@ namespace PELTELOR.ElreVia.StandIn
                 case Kind.Integer:
                     _nToken++;
                     return IntegerLiteral(token.Text);
+                case Kind.Address:
+                    AddressExpression address = AddressExpression.TryParse(token.Text);
+                    if (address == null)
+                        return Error();
+                    _nToken++;
+                    return address;
                 case Kind.Real:
                     _nToken++;
                     return new LiteralExpression(token.Text, LiteralValue.FromFloat(double.Parse(token.Text.Replace("_", ""), CultureInfo.InvariantCulture)), TypeClass.LREAL);
@@ -308,7 +314,8 @@ namespace PELTELOR.ElreVia.StandIn
             return sb.ToString();
         }
 
-        List<Token> Tokenize()
+        /// <summary>The tokens of the text; direct addresses (%MW10) are one token only for a whole expression (bAddresses).</summary>
+        List<Token> Tokenize(bool bAddresses)
         {
             var tokens = new List<Token>();
             string s = _stText;
@@ -325,7 +332,15 @@ namespace PELTELOR.ElreVia.StandIn
                     return tokens;
                 }
                 char c = s[i];
-                if (char.IsLetter(c) || c == '_')
+                if (bAddresses && c == '%' && i + 1 < s.Length && char.IsLetter(s[i + 1]))
+                {
+                    // A direct address (%IX0.1, %MW10, %Q*): read as one token.
+                    i++;
+                    while (i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] == '.' || s[i] == '*'))
+                        i++;
+                    kind = Kind.Address;
+                }
+                else if (char.IsLetter(c) || c == '_')
                 {
                     while (i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] == '_'))
                         i++;

@@ -330,6 +330,24 @@ namespace PELTELOR.ElreVia.StandIn
             return _signatures.FirstOrDefault(s => string.Equals(s.OrgName, stName, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>
+        /// The expression text parsed by the host's parser (one operand: a literal, a direct address, a name); null for an
+        /// empty text or one the parser reads nothing of. The type of a literal is its constant type.
+        /// </summary>
+        public IExpressionInfo GetExpressionInfo(Guid applicationGuid, string stExpression)
+        {
+            if (string.IsNullOrWhiteSpace(stExpression))
+                return null;
+            var lm = PELTELOR.ElreVia.Core.SystemInstances.LanguageModelMgr;
+            IExpression parsed = lm.CreateParser(lm.CreateScanner(stExpression.Trim(), false, false, false, false)).ParseOperand();
+            if (parsed == null)
+                return null;
+            ICompiledType type = parsed.Type;
+            if (type == null && parsed is ILiteralExpression literal)
+                type = new CompiledType(literal.ConstantType);
+            return new ExpressionInfo(parsed, type);
+        }
+
         public IPrecompileScope CreatePrecompileScope(Guid objectGuid)
         {
             return new PrecompileScope(this, objectGuid);
@@ -375,10 +393,13 @@ namespace PELTELOR.ElreVia.StandIn
             return _signatures.Where(s => s.ParentObjectGuid == objectGuid && objectGuid != Guid.Empty).ToArray();
         }
 
-        /// <summary>The stand-in precompiler makes no statement trees: null.</summary>
+        /// <summary>
+        /// The POU of the object with the parse tree of its structured text (statements and expressions with their
+        /// positions in the implementation's document), or null when the object has no structured text implementation.
+        /// </summary>
         public ICompiledPOU GetCompiledPOU(Guid objectGuid)
         {
-            return null;
+            return AllCompiledPOUs.OfType<ParseTree.StCompiledPOU>().FirstOrDefault(p => p.ObjectGuid == objectGuid);
         }
 
         /// <summary>The variables of the signature that the type of the variable named by the path is (an instance of a function block).</summary>

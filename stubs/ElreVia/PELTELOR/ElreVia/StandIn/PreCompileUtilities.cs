@@ -40,6 +40,12 @@ namespace PELTELOR.ElreVia.StandIn
             Visit(visitor, expression, scope);
         }
 
+        /// <summary>The standard traversal of a statement or expression in the scope of the signature (see <see cref="StandardTreeTraversal"/>).</summary>
+        public void DoStandardTreeTraversal(IExprementVisitorNoTraversion visitor, ISignature4 signature, IPreCompileContext9 context, IExprement exprement)
+        {
+            StandardTreeTraversal.Run(visitor, signature, context, exprement);
+        }
+
         static void Visit(IVariableVisitor visitor, IExpression expression, IPrecompileScope5 scope)
         {
             if (expression is IVariableExpression variable)

@@ -73,6 +73,16 @@ namespace PELTELOR.ElreVia.StandIn
             return false;
         }
 
+        /// <summary>The signature of that name read below the scope's POU (a method; in a method's scope: below the method's POU), or null.</summary>
+        public ISignature FindSignatureLocal(string stName)
+        {
+            if (string.IsNullOrWhiteSpace(stName))
+                return null;
+            PrecompileSignature own = _context.FindSignatureByObject(_objectGuid);
+            Guid pou = own != null && own.POUType == Operator.METHOD ? own.ParentObjectGuid : _objectGuid;
+            return _context.GetSubSignatures(pou).FirstOrDefault(s => string.Equals(s.OrgName, stName.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
         public IIdentifierInfo[] GetIdentifierInfo(string stIdentifier)
         {
             return _context.GetIdentifierInfoFast(_objectGuid, stIdentifier);

@@ -9,7 +9,7 @@ using PELTELOR.ElreVia.TextDocument;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The signature of a POU (program, function block, function) read from its textual declaration.</summary>
-    internal class PrecompileSignature : ISignature6, ISignature2, ISignature4, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ISignature
+    internal class PrecompileSignature : ISignature7, ISignature6, ISignature2, ISignature4, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._ISignature
     {
         readonly List<PrecompileVariable> _variables = new List<PrecompileVariable>();
 
@@ -113,6 +113,12 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>The stand-in precompiler reads no attributes.</summary>
+        /// <summary>Where the signature is named (called) in the structured text of the POU with that precompile id.</summary>
+        public ICrossReference[] GetCrossReference(int nPrecompileId)
+        {
+            return CodeCrossReferences.Find(nPrecompileId, e => string.Equals(e.Name, OrgName, StringComparison.OrdinalIgnoreCase) && e.PrecompileVariableId < 0);
+        }
+
         public bool HasAttribute(string stAttribute)
         {
             return false;

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>A variable declared in a POU's textual declaration, numbered within its signature.</summary>
-    internal class PrecompileVariable : IVariable4, IVariable3, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IVariable
+    internal class PrecompileVariable : IVariable5, IVariable4, IVariable3, PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces._IVariable
     {
         readonly VarFlag _flags;
 
@@ -104,6 +104,18 @@ namespace PELTELOR.ElreVia.StandIn
         internal string InitialText { get; set; }
 
         /// <summary>The attributes of the declaration ({attribute 'name' := 'value'} before it) and those added since.</summary>
+        /// <summary>Messages about the variable name the signature's object (Guid.Empty).</summary>
+        public Guid MessageGuid
+        {
+            get { return Guid.Empty; }
+        }
+
+        /// <summary>Where the variable is named in the structured text of the POU with that precompile id.</summary>
+        public ICrossReference[] GetCrossReference(int nPrecompileId)
+        {
+            return CodeCrossReferences.Find(nPrecompileId, e => e.PrecompileVariableId == PrecompileId);
+        }
+
         public bool HasAttribute(string stAttribute)
         {
             return _attributes.Any(a => string.Equals(a.Key, stAttribute, StringComparison.OrdinalIgnoreCase));

@@ -39,6 +39,17 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        /// <summary>The cursor stored as the manifest resource of the type's assembly, or null.</summary>
+        public System.Windows.Forms.Cursor GetCursor(Type type, string stResourceName)
+        {
+            if (type == null)
+                throw new ArgumentNullException("type");
+            using (Stream stream = type.Assembly.GetManifestResourceStream(stResourceName))
+            {
+                return stream == null ? null : new System.Windows.Forms.Cursor(stream);
+            }
+        }
+
         public Bitmap GetBitmap(Type type, string stResourceName)
         {
             if (type == null)

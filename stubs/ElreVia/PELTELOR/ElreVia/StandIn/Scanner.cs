@@ -28,6 +28,11 @@ namespace PELTELOR.ElreVia.StandIn
 
             public int Offset { get; }
 
+            public int PositionOffset
+            {
+                get { return Offset; }
+            }
+
             public int SourceOffset
             {
                 get { return Offset; }

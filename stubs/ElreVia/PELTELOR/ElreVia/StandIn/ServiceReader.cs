@@ -10,10 +10,13 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly List<IServiceTagReader> _tags;
 
+        readonly byte[] _content;
+
         public ServiceReader(byte[] content)
         {
             if (content == null)
                 throw new ArgumentNullException("content");
+            _content = content;
             _tags = Parse(content, 0, content.Length);
         }
 
@@ -26,6 +29,12 @@ namespace PELTELOR.ElreVia.StandIn
         public IServiceHeader Header
         {
             get { return null; }
+        }
+
+        /// <summary>The content the reply was made of.</summary>
+        public byte[] GetContent()
+        {
+            return _content;
         }
 
         static List<IServiceTagReader> Parse(byte[] content, int nStart, int nEnd)

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// The text document of the stand-in host (created for objects that hold a text, e.g. declarations): lines
     /// separated by "\n", each with an id that stays with the line while other lines are edited.
     /// </summary>
-    [TypeGuid("{9F3C0E71-5A2B-4D8E-B6C4-2E7A1D0F8B93}")]
+    [TypeGuid("{f3878285-8e4f-490b-bb1b-9acbb7eb04db}")] // the guid the plug-ins create the host's text document by (e.g. 119)
     public class TextDocument : ITextDocument3
     {
         readonly List<KeyValuePair<long, string>> _lines = new List<KeyValuePair<long, string>>();
@@ -112,6 +112,14 @@ namespace PELTELOR.ElreVia.StandIn
         public void Remove(int nOffset, int nLength)
         {
             Replace(nOffset, nLength, string.Empty);
+        }
+
+        /// <summary>Appends an empty line with the id (a new id if the id is taken or not positive).</summary>
+        public void AppendEmptyLine(long nLineId)
+        {
+            if (nLineId <= 0 || FindLineById(nLineId) >= 0)
+                nLineId = NextLineId();
+            _lines.Add(new KeyValuePair<long, string>(nLineId, string.Empty));
         }
 
         /// <summary>Replaces a range; the first line touched keeps its id, lines the new text adds get new ones.</summary>

@@ -28,6 +28,8 @@ namespace PELTELOR.ElreVia.TaskConfig
         /// <summary>The same as <see cref="NormalTask"/>: cyclic (the name 170 uses).</summary>
         Cyclic = NormalTask,
         // The name 219 uses (added for this build): a task run at its interval.
-        TaskInterval = NormalTask
+        TaskInterval = NormalTask,
+        // The name 013 uses (added for this build): a task triggered by an external event.
+        External = ExtEventTask
     }
 }

@@ -246,5 +246,92 @@ namespace PELTELOR.ElreVia.Utilities
             if (order == DFSOrder.Postorder)
                 yield return root;
         }
+
+
+        /// <summary>Folds the sequence from the left: f(...f(f(start, x0), x1)..., xn).</summary>
+        public static A Foldl<T, A>(IEnumerable<T> seq, Fun2<A, T, A> f, A start)
+        {
+            A acc = start;
+            foreach (T x in seq)
+                acc = f(acc, x);
+            return acc;
+        }
+
+        /// <summary>Whether the two sequences are of the same length and pairwise equal by eq.</summary>
+        public static bool SeqEq<T>(Fun2<T, T, bool> eq, IEnumerable<T> seq1, IEnumerable<T> seq2)
+        {
+            using (IEnumerator<T> e1 = seq1.GetEnumerator())
+            using (IEnumerator<T> e2 = seq2.GetEnumerator())
+            {
+                while (true)
+                {
+                    bool b1 = e1.MoveNext();
+                    bool b2 = e2.MoveNext();
+                    if (b1 != b2)
+                        return false;
+                    if (!b1)
+                        return true;
+                    if (!eq(e1.Current, e2.Current))
+                        return false;
+                }
+            }
+        }
+
+        /// <summary>Whether the predicate holds for every element.</summary>
+        public static bool ForAll<T>(IEnumerable<T> seq, Fun1<T, bool> pred)
+        {
+            foreach (T x in seq)
+            {
+                if (!pred(x))
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>count values: start, start + step, start + 2 * step, ...</summary>
+        public static IEnumerable<double> Seq(double start, double step, int count)
+        {
+            for (int i = 0; i < count; i++)
+                yield return start + i * step;
+        }
+
+        /// <summary>The elements grouped into classes of elements that same says are the same, in the order of their first elements.</summary>
+        public static IEnumerable<IList<T>> Partition<T>(Fun2<T, T, bool> same, IEnumerable<T> seq)
+        {
+            var classes = new List<IList<T>>();
+            foreach (T x in seq)
+            {
+                IList<T> cls = classes.Find(c => same(c[0], x));
+                if (cls == null)
+                    classes.Add(new List<T> { x });
+                else
+                    cls.Add(x);
+            }
+            return classes;
+        }
+
+        /// <summary>A collection (of the initial capacity) holding the elements.</summary>
+        public static ICollection<T> CollFromEnum<T>(int capacity, IEnumerable<T> seq)
+        {
+            var list = new List<T>(Math.Max(0, capacity));
+            list.AddRange(seq);
+            return list;
+        }
+
+        /// <summary>Copying between element types.</summary>
+        public static class Co<T, S>
+        {
+            /// <summary>Copies the values into the array from its start, each converted (boxed or cast) to T.</summary>
+            public static void py(T[] dest, IEnumerable<S> src)
+            {
+                int i = 0;
+                foreach (S x in src)
+                {
+                    if (i >= dest.Length)
+                        break;
+                    dest[i++] = (T)(object)x;
+                }
+            }
+        }
     }
 }

@@ -5,5 +5,21 @@ namespace PELTELOR.ElreVia.VisualEditor
     /// <summary>The texts of the visual editor (Strings.resx beside this file, read through the host's resource manager).</summary>
     internal class Strings
     {
+        /// <summary>Shown by the browser online mode's page when the visualization fails.</summary>
+        internal static string ErrorDuringVisualization
+        {
+            get { return Get("ErrorDuringVisualization"); }
+        }
+
+        /// <summary>Shown by the browser online mode's page until its client is registered on the controller.</summary>
+        internal static string WaitingForVisuRegistration
+        {
+            get { return Get("WaitingForVisuRegistration"); }
+        }
+
+        static string Get(string stName)
+        {
+            return APEnvironment.Engine.ResourceManager.GetString(typeof(Strings), stName);
+        }
     }
 }

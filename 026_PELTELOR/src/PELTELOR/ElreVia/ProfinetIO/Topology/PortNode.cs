@@ -3,6 +3,7 @@ using System.Drawing;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ProfinetIO.ConfigControls;
+using PELTELOR.ElreVia.ProfinetIO.Online;
 using PELTELOR.ElreVia.ProfinetIO.PNStructures;
 using PELTELOR.ElreVia.ProfinetIO.Util;
 

@@ -22,6 +22,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
             Properties = properties;
         }
 
+        public TopologyNode(IList<ITopologyConnector> connectors) : this(connectors, null) { }
+
         /// <summary>
         /// Properties stays null when built this way; only the two-list constructor sets it, and it
         /// has no setter.

@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				{
 					System.Guid guid = pnConfig.masterConfig.busCycleTaskGuid;
 					string message = PELTELOR.ElreVia.ProfinetIO.Config.ValidationRes.ErrorInvalidBusCycleTime;
-					if (pnConfig.masterConfig.busCycleType == PELTELOR.ElreVia.TaskConfig.KindOfTask.Cyclic)
+					if (pnConfig.masterConfig.busCycleType == PELTELOR.ElreVia.TaskConfig.KindOfTask.NormalTask)
 					{
 						// Only these cycle times in microseconds are accepted, and only for a
 						// cyclic task; only then are per-device send clock settings checked.
@@ -61,7 +61,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				}
 			}
 			else if (pnConfig.masterConfig.externalEventCIFX && pnConfig.masterConfig.busCycleTaskGuid != System.Guid.Empty &&
-					 pnConfig.masterConfig.busCycleType == PELTELOR.ElreVia.TaskConfig.KindOfTask.Cyclic && pnConfig.masterConfig.busCycleTime > 0)
+					 pnConfig.masterConfig.busCycleType == PELTELOR.ElreVia.TaskConfig.KindOfTask.NormalTask && pnConfig.masterConfig.busCycleTime > 0)
 			{
 				// The start value 128 caps the send clock used for the check; devices with larger
 				// values do not raise it.

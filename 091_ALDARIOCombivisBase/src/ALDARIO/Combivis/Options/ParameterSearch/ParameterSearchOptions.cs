@@ -3,7 +3,7 @@ using System;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
-using ALDARIO.Combivis.Options.OptionAccess;
+using static ALDARIO.Combivis.Options.OptionAccess;
 using ALDARIO.Combivis.Options.Base;
 
 

@@ -11,7 +11,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core.SystemInstances;
+using static PELTELOR.ElreVia.Core.SystemInstances; using PELTELOR.ElreVia.Core;
 
 namespace ALDARIO.Utilities.Diff.Display
 {

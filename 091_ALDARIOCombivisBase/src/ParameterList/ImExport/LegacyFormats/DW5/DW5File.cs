@@ -1,7 +1,7 @@
 using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.Base;
 using ALDARIO.Combivis.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
-using ALDARIO.ParameterModel.Utilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;

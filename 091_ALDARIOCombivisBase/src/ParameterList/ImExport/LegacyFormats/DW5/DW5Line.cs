@@ -1,9 +1,9 @@
 using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.Base;
 using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.WR5;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
 using System;
 using System.Collections.Generic;

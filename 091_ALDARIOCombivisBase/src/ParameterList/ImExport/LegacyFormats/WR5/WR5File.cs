@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using ALDARIO.Combivis.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using System.Linq;
 using ALDARIO.Combivis.Base.ParameterList.Objects;
 

@@ -3,9 +3,9 @@ using ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.Base;
 using System.Collections.Generic;
 using System.Linq;
 using ALDARIO.ParameterModel;
-using ALDARIO.ParameterModel.Utilities;
+using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.ParameterModel.ViewModel.Parameter;
-using ALDARIO.Combivis.Utilities.ALDARIOUtilities;
+using static ALDARIO.Combivis.Utilities.ALDARIOUtilities;
 using ALDARIO.Combivis.Base.ParameterList.Utilities;
 
 namespace ALDARIO.Combivis.Base.ParameterList.ImExport.LegacyFormats.WR5

@@ -297,5 +297,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (nLine < 0 || nLine >= _lineStarts.Count)
                 throw new ArgumentOutOfRangeException("nLine");
         }
+
+
+        /// <summary>Whether edits are being gathered into one compound action.</summary>
+        public bool InsideCompoundAction
+        {
+            get { return _nCompoundDepth > 0; }
+        }
     }
 }

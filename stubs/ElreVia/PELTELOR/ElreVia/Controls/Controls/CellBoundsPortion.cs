@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         Indented,
         /// <summary>The middle part of the cell (the stand-in gives the whole cell).</summary>
         Center,
+        /// <summary>The caption part of the cell (218: its check box area; the stand-in gives the whole cell).</summary>
+        Caption,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         ALL = Everything,
         CENTER = Center,
@@ -27,6 +29,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         TextAndEditor = Label,
         // Names 034 uses (added for this build; numbered apart, since the members above end with other names).
         ExcludingNode = 100,
+        /// <summary>The cell with its margins (the name 175's legacy renderer uses, added for this build; the stand-in gives the whole cell).</summary>
+        OuterRectangle = 101,
         // Names 010 uses (added for this build).
         Cell = Bounds,
         // Names 029 uses (added for this build).

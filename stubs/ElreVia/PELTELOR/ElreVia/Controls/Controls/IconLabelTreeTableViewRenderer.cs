@@ -13,6 +13,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
         }
 
+        /// <summary>The flags are drawing options of the host's renderer (path ellipses, read-only look); the stand-in keeps none.</summary>
+        public IconLabelTreeTableViewRenderer(bool bOption, bool bConsiderReadOnly)
+        {
+        }
+
         /// <summary>The font style of the cell's text: that of the view's font.</summary>
         /// <summary>The brush of the cell's text: the view's fore colour.</summary>
         protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex)

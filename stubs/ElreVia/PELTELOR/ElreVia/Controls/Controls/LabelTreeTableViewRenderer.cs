@@ -18,9 +18,19 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
         }
 
-        /// <summary>The flags are drawing options of the host's renderer (path ellipses, read-only look); the stand-in keeps none.</summary>
+        /// <summary>The first flag is a drawing option of the host's renderer (path ellipses); the second asks for the read-only look of cells that can't be edited.</summary>
         public LabelTreeTableViewRenderer(bool bOption, bool bConsiderReadOnly)
         {
+            _bConsiderReadOnly = bConsiderReadOnly;
+        }
+
+        /// <summary>True when cells that can't be edited are drawn with <see cref="GetReadOnlyForeColorBrush"/>.</summary>
+        protected bool _bConsiderReadOnly;
+
+        /// <summary>The brush of the text of a cell that can't be edited: the grey text colour.</summary>
+        protected virtual Brush GetReadOnlyForeColorBrush(TreeTableViewNode node, int nColumnIndex)
+        {
+            return new SolidBrush(SystemColors.GrayText);
         }
 
         /// <summary>The text of the cell: its value converted by <see cref="ConvertToString"/>.</summary>

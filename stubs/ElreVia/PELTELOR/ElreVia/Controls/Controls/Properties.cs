@@ -9,9 +9,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
         readonly SyntaxStyle[] _syntaxStyles = new SyntaxStyle[256];
 
         /// <summary>The style of each token id (null: the editor's default colours).</summary>
+        /// <summary>The styles by token kind; setting copies the styles given into them.</summary>
         public SyntaxStyle[] SyntaxStyles
         {
             get { return _syntaxStyles; }
+            set
+            {
+                if (value == null)
+                    return;
+                System.Array.Copy(value, _syntaxStyles, System.Math.Min(value.Length, _syntaxStyles.Length));
+            }
         }
 
         public SyntaxStyle FoldLineStyle { get; set; }

@@ -144,9 +144,52 @@ namespace PELTELOR.ElreVia.Controls.Controls
             get { return Math.Min(_nCaret, _buffer.Length); }
             set
             {
+                int nOld = _nCaret;
                 _nCaret = Math.Max(0, Math.Min(value, _buffer.Length));
                 _textArea.Invalidate();
+                if (nOld != _nCaret)
+                    CaretUpdate?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>Moves the caret to the offset (with the scroll flag: scrolls it into view); the selection is dropped.</summary>
+        public void SetCaretPosition(int nOffset, bool bScrollIntoView)
+        {
+            _selection = new Selection[0];
+            if (bScrollIntoView)
+                MoveCaretPosition(nOffset);
+            else
+                CaretPosition = nOffset;
+        }
+
+        /// <summary>Selects the line of the caret (with its line break).</summary>
+        public void SelectLine()
+        {
+            int nLine = CaretLine;
+            int nStart = _buffer.GetLineStartOffset(nLine);
+            int nEnd = nLine + 1 < _buffer.LineCount ? _buffer.GetLineStartOffset(nLine + 1) : _buffer.Length;
+            SetSelection(new RangeSelection(nStart, nEnd));
+        }
+
+        /// <summary>Deletes the line of the caret (with its line break).</summary>
+        public void DeleteLine()
+        {
+            if (_buffer.ReadOnly)
+                return;
+            int nLine = CaretLine;
+            int nStart = _buffer.GetLineStartOffset(nLine);
+            int nEnd = nLine + 1 < _buffer.LineCount ? _buffer.GetLineStartOffset(nLine + 1) : _buffer.Length;
+            _selection = new Selection[0];
+            _buffer.Remove(nStart, nEnd - nStart);
+            CaretPosition = nStart;
+        }
+
+        /// <summary>Replaces the text of the selection by the text.</summary>
+        public void SetSelectedText(Selection selection, string stText)
+        {
+            SetSelection(selection);
+            CaretPosition = Math.Min(selection.Start, _buffer.Length);
+            SelectedText = stText;
         }
 
         public int CaretLine
@@ -642,9 +685,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         #region Events
 
-        public event EventHandler<ContentChangedEventArgs> ContentInserted;
+        public event ContentInsertedEventHandler ContentInserted;
 
-        public event EventHandler<ContentChangedEventArgs> ContentRemoved;
+        public event ContentRemovedEventHandler ContentRemoved;
+
+        /// <summary>Raised when the caret moves.</summary>
+        public event CaretUpdateEventHandler CaretUpdate;
 
         public event ContentModifyingEventHandler ContentModifying;
 

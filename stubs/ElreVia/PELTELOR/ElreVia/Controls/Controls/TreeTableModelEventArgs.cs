@@ -24,5 +24,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             get { return Node; }
         }
+
+        /// <summary>The parent of the node (null: a root node).</summary>
+        public ITreeTableNode Parent
+        {
+            get { return ParentNode; }
+        }
     }
 }

@@ -55,6 +55,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         #endregion
 
+        /// <summary>Raised when a column header is clicked (written for part 091's list editor).</summary>
+        public event ColumnClickEventHandler ColumnClick;
+
+        /// <summary>Raised when another column of the focused row gets the focus.</summary>
+        public event System.EventHandler FocusedColumnChanged;
+
+        /// <summary>Raised when a row is activated (double click or Enter).</summary>
+        public event System.EventHandler NodeActivate;
+
         /// <summary>Raised when rows were selected or deselected.</summary>
         public event System.EventHandler SelectionChanged;
 
@@ -312,7 +321,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
         internal void FocusCell(TreeTableViewNode node, int nColumnIndex)
         {
             _focusedNode = node;
+            bool columnChanged = _nFocusedModelColumnIndex != nColumnIndex;
             _nFocusedModelColumnIndex = nColumnIndex;
+            if (columnChanged)
+                FocusedColumnChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
         internal bool IsSelected(TreeTableViewNode node)
@@ -628,6 +640,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 _view = view;
                 View = System.Windows.Forms.View.Details;
                 ColumnWidthChanged += (sender, e) => _view.OnColumnWidthChanged(e);
+                ColumnClick += (sender, e) => _view.ColumnClick?.Invoke(_view, e);
+                ItemActivate += (sender, e) => _view.NodeActivate?.Invoke(_view, e);
             }
 
             /// <summary>Shows the model's columns as the list's column headers (a column already shown by another list stays there).</summary>
@@ -684,6 +698,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
                     return;
                 base.WndProc(ref m);
             }
+        }
+
+
+        /// <summary>The row index the node is shown at, else -1.</summary>
+        public int GetRowOfNode(TreeTableViewNode node)
+        {
+            return VisibleRows.IndexOf(node);
         }
     }
 }

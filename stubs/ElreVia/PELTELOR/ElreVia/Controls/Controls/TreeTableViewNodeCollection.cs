@@ -23,6 +23,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
             get { return _nodes[nIndex]; }
         }
 
+        /// <summary>The position of the row in this collection (-1: not in it); 218 calls it.</summary>
+        public int IndexOf(TreeTableViewNode node)
+        {
+            return _nodes.IndexOf(node);
+        }
+
         internal void Add(TreeTableViewNode node)
         {
             _nodes.Add(node);

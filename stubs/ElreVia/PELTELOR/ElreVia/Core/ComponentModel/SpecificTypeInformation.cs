@@ -17,5 +17,11 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
         {
             get { return ComponentManager.Singleton.GetPlugInType(TypeGuid, false); }
         }
+
+
+        public TypeInformation TypeInformation
+        {
+            get { return ComponentManager.Singleton.PlugInCache.GetTypeInformation(TypeGuid); }
+        }
     }
 }

@@ -199,6 +199,12 @@ namespace PELTELOR.ElreVia.Core.Components
             return _instanceFactory.GetSystemInstance(stInterfaceName);
         }
 
+        /// <summary>Whether a system instance of the interface is there (014's device grid asks before it subscribes).</summary>
+        public bool IsSystemInstanceAvailable<T>() where T : class
+        {
+            return TryGetSystemInstance<T>() != null;
+        }
+
         public T TryGetSystemInstance<T>() where T : class
         {
             return _instanceFactory.TryGetSystemInstance<T>();

@@ -57,6 +57,12 @@ namespace PELTELOR.ElreVia.Core.Components
         /// <summary>The same as Shallow: the value is taken over as it is (the name 272 uses).</summary>
         Normal = Shallow,
         /// <summary>The same as DeepCopy: the copy is made by the value's copy constructor (the name 272 uses).</summary>
-        CallCopyConstructor = DeepCopy
+        CallCopyConstructor = DeepCopy,
+        /// <summary>The same as Default: the member is taken over the usual way (the name 119 uses).</summary>
+        Standard = Default,
+        /// <summary>The same as DeepCopy: the copy gets its own, unique value (the name 119 uses).</summary>
+        Unique = DeepCopy,
+        /// <summary>The same as Shallow: the reference is assigned to the copy (the name 119 uses).</summary>
+        AssignRef = Shallow
     }
 }

@@ -41,6 +41,17 @@ namespace PELTELOR.ElreVia.Core.Components
             return (T)obj;
         }
 
+        /// <summary>Creates the type of the guid in a version the constraint accepts (the stand-in loads one version of each
+        /// plug-in); gives the name of the plug-in holding it.</summary>
+        public T CreateInstance<T>(Guid typeGuid, VersionConstraint versionConstraint, out PlugInName plugInName)
+        {
+            T obj = CreateInstance<T>(typeGuid);
+            Type type = _cache.GetPlugInType(typeGuid);
+            PlugInInformation info = type == null ? null : _cache.GetPlugInOfType(type);
+            plugInName = info == null ? null : info.Name;
+            return obj;
+        }
+
         /// <summary>As CreateInstance, but null where the type is missing or cannot be created.</summary>
         public T TryCreateInstance<T>(Guid typeGuid) where T : class
         {

@@ -4,8 +4,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>How a cross reference uses a symbol.</summary>
     public enum AccessFlag
     {
+        /// <summary>
+        /// No access flag (a name 079 uses, added for this build). Declared before DEF, which has the same value, so that
+        /// Mono still prints that value as DEF.
+        /// </summary>
+        None = 0,
         /// <summary>Its declaration.</summary>
-        DEF,
+        DEF = 0,
         READ,
         WRITE,
         CALL,
@@ -20,6 +25,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         WriteAccess = 0x1001,
         Create = 0x1002,
         Instance = 0x1003,
-        Comment = 0x1004
+        Comment = 0x1004,
+        // Names 079 uses (added for this build): how an expression accesses a variable, as flags (bits apart; None, above,
+        // is no flag). In and Out are the directions of a parameter of an extracted function: a value written before the
+        // selection flows in, one read after it flows out.
+        Read = 0x10000,
+        Write = 0x20000,
+        Call = 0x40000,
+        HardWrite = 0x80000,
+        ACCESS_WRITEADDRESS = 0x100000,
+        /// <summary>A mere occurrence of the name (in a comment or a string; the name 175's legacy view uses, added for this build).</summary>
+        OCCURRENCE = 0x200000,
+        In = Write,
+        Out = Read
     }
 }

@@ -13,6 +13,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The code generator lists the POU's local data (a system entry: its prolog and epilog save more).</summary>
         ListLocalData = 0x08,
         // The name 219 uses (added for this build): a POU the user added to the compile.
-        UserAddedToCompile = 0x10
+        UserAddedToCompile = 0x10,
+        // Names 016's older memory-area writer uses (added for this build): a POU of the fast task system, a task's terminate POU.
+        FastsPOU = 0x20,
+        TaskTerminate = 0x40
     }
 }

@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Used = 0x20,
         /// <summary>The area of VAR_IN_OUT parameters (the name 147 uses, added for this build).</summary>
         InOutParameters = 0x40,
+        /// <summary>The area holds encoded code (016's older memory-area writer skips its code places; added for this build).</summary>
+        Encoded = 0x80,
         DataSegmentFlags_Retain = Retain,
         DataSegmentFlags_Persistent = Persistent
     }

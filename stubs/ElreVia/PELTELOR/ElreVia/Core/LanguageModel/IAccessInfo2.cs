@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISourcePosition SourcePosition { get; }
 
         Guid ApplicationGuid { get; }
+
+        /// <summary>The object of a message the access is reported under when it lies in no text (empty for a place in a text).</summary>
+        Guid MessageGuid { get; }
     }
 }

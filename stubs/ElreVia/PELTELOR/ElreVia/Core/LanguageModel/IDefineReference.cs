@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>A reference to a define.</summary>
-    public interface IDefineReference : IExprement
+    public interface IDefineReference : IExpression
     {
     }
 }

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A face of the language model manager. (Members are added as parts need them.)</summary>
     public interface ILanguageModelManager17 : ILanguageModelManager15
     {
+        /// <summary>Whether the object (or an object above it) is excluded from the build.</summary>
+        bool IsExcludedFromBuild(int nProjectHandle, System.Guid objectGuid);
     }
 }

@@ -7,8 +7,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ILanguageModelManager20 : ILanguageModelManager18, ILanguageModelManager16
     {
         IParser CreateParser(IScanner scanner);
-
-        /// <summary>Whether the object (or an object above it) is excluded from the build.</summary>
-        bool IsExcludedFromBuild(int nProjectHandle, Guid objectGuid);
     }
 }

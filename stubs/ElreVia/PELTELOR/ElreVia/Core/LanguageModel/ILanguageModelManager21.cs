@@ -9,6 +9,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IParser CreateParser(IScanner scanner);
 
+        /// <summary>A signature of an application was changed, added or removed (014's device grid re-checks its rows).</summary>
+        event SignatureChangedEventHandler SignatureChanged;
+
+        event SignatureChangedEventHandler SignatureInserted;
+
+        event SignatureChangedEventHandler SignatureDeleted;
+
         /// <summary>How many libraries wait to be loaded in the background.</summary>
         int PendingLibrariesInLoadQueue { get; }
 

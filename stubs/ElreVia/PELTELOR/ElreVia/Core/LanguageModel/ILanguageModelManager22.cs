@@ -19,7 +19,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IVarRef GetVarReference(Guid applicationGuid, string stExpression, bool bForMonitoring);
 
         /// <summary>The signature of the precompiled model with that number, or null.</summary>
-        ISignature GetSignatureForPrecompileID(int nPrecompileId);
+        ISignature6 GetSignatureForPrecompileID(int nPrecompileId);
+
+        /// <summary>Brings the precompiled model up to date before it is read.</summary>
+        void FinishPrecompileChecks();
 
         /// <summary>Messages about differences of the newer interface library from the older one (errors make them incompatible).</summary>
         Messages.IMessage[] CheckInterfaceLibraryCompatibility(IPreCompileContext olderLibraryContext, IPreCompileContext newerLibraryContext);

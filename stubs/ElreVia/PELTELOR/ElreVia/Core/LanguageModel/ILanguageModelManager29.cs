@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ILanguageModelManager29 : ILanguageModelManager26, ILanguageModelManager24
     {
         /// <summary>Brings the precompiled model up to date (the host waits for its background precompile).</summary>
-        void FinishPrecompileChecks();
+        new void FinishPrecompileChecks();
 
         /// <summary>The signature of the precompiled model with that number, or null.</summary>
         new ISignature6 GetSignatureForPrecompileID(int nPrecompileId);

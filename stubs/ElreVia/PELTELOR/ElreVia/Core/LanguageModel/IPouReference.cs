@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>A reference to a POU.</summary>
-    public interface IPouReference : IExprement
+    public interface IPouReference : IExpression
     {
     }
 }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>An assertion of a pragma.</summary>
-    public interface IPragmaAssertion : IExprement
+    public interface IPragmaAssertion : IStatement
     {
     }
 }

@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IPrecompileScope CreatePrecompileScope(Guid objectGuid);
 
+        /// <summary>An expression text read in the application: the parsed expression and its type; null when nothing is read.</summary>
+        IExpressionInfo GetExpressionInfo(Guid applicationGuid, string stExpression);
+
         /// <summary>The signature of the object, or null.</summary>
         ISignature GetSignature(Guid objectGuid);
 

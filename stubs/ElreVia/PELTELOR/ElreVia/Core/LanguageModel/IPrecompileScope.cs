@@ -6,5 +6,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>The global signature of the (upper-case) name, or null.</summary>
         ISignature FindSignatureGlobal(string stName);
+
+        /// <summary>The signature of that name declared in the scope's own POU (a method, an action, ...), or null.</summary>
+        ISignature FindSignatureLocal(string stName);
+
+        /// <summary>The declaration a name stands for in the scope: the variable, the signature and the scope it is declared in.</summary>
+        bool FindDeclaration(string stName, out IVariable variable, out ISignature signature, out IPrecompileScope scope);
     }
 }

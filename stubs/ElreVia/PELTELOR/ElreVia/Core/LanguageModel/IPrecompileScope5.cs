@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IIdentifierInfo[] GetIdentifierInfo(string stIdentifier);
 
         /// <summary>The declaration a name stands for in the scope: the variable, the signature and the scope it is declared in.</summary>
-        bool FindDeclaration(string stName, out IVariable variable, out ISignature signature, out IPrecompileScope scope);
+        new bool FindDeclaration(string stName, out IVariable variable, out ISignature signature, out IPrecompileScope scope);
     }
 }

@@ -13,5 +13,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         int SourceOffset { get; }
 
         int Length { get; }
+
+        /// <summary>The offset of the token in the scanned text (as Offset).</summary>
+        int PositionOffset { get; }
     }
 }

@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>A reference to a type.</summary>
-    public interface ITypeReference : IExprement
+    public interface ITypeReference : IExpression
     {
     }
 }

@@ -3,9 +3,12 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public interface IVariable5 : IVariable
+    public interface IVariable5 : IVariable4
     {
         /// <summary>The object that messages about the variable name (Guid.Empty: the signature's).</summary>
         Guid MessageGuid { get; }
+
+        /// <summary>Where the variable is used in the code of the POU with that precompile id.</summary>
+        ICrossReference[] GetCrossReference(int nPrecompileId);
     }
 }

@@ -5,5 +5,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IVariableExpression2 : IVariableExpression
     {
+        /// <summary>The variable the expression names, seen from the precompiled scope (null if none).</summary>
+        IVariable GetVariable(IPrecompileScope5 scope);
+
+        /// <summary>The signature the expression names (e.g. a program or GVL), seen from the precompiled scope (null if none).</summary>
+        ISignature GetSignature(IPrecompileScope5 scope);
     }
 }

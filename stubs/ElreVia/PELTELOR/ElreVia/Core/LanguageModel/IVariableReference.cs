@@ -2,7 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>A reference to a variable.</summary>
-    public interface IVariableReference : IExprement
+    public interface IVariableReference : IExpression
     {
     }
 }

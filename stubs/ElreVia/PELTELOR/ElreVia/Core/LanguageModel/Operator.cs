@@ -698,6 +698,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         STRUCT_TYPE_DEFINITION = KTypeDecl,
         nop = 30069,
         // The name 272 uses (added for this build): a program (with its actions) as a testee.
-        PROGACTION = PT_PROGRAM
+        PROGACTION = PT_PROGRAM,
+        // Names 079 uses (added for this build; numbered apart): the POU types of a class, a method and the accessors of a
+        // property as the data-flow rules of extract function ask them (the stand-in precompiler gives METHOD for a method),
+        // and the POU type of a plain declaration.
+        OP_CLASS = 30070,
+        OP_METHOD = 30071,
+        OP_PROPERTY_GET = 30072,
+        OP_PROPERTY_SET = 30073,
+        Declaration = 30074,
+        // Names 013 uses (added for this build): the POU type of an application's signature (numbered apart) and of a
+        // global variable list (the stand-in's variable-list signatures give GVL).
+        Application = 30090,
+        GlobalVariableList = GVL
     }
 }

@@ -65,6 +65,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         REF,
         /// <summary>An instance of a function block (a name 035 uses, added for this build: a class of its own).</summary>
         CLASS_FBInstance,
+        // No type (024: a signal IO channel without a converted type).
+        VOID,
         // Other names of the types above. Keep them last: a member added after them would take an existing value.
         WORD = Word,
         DWORD = DWord,
@@ -211,6 +213,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         State = 4001,
         Action = 4002,
         // The name 219 uses (added for this build; numbered apart): a method.
-        Method = 4003
+        Method = 4003,
+        // Names 079 uses (added for this build; numbered apart): a reference pointer, an instance of a function block, a
+        // method of one (the stand-in precompiler types none so).
+        RPOINTER = 4004,
+        FunctionBlockInstance = 4005,
+        FunctionBlockMethod = 4006,
+        // The name 249 uses (added for this build; numbered apart): an interface type.
+        Interface = 4007
     }
 }

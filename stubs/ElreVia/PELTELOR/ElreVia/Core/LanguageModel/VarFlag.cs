@@ -92,6 +92,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Method = 0x1000000000,
         SystemDefined = 0x2000000000,
         FB_STEP = 0x4000000000,
-        CONSTANTEXPRREFERENCED = 0x8000000000
+        CONSTANTEXPRREFERENCED = 0x8000000000,
+        // The name 079 uses (added for this build; a bit apart): a read-only variable (the stand-in precompiler sets it for none).
+        VAR_FLAG_READONLY = 0x10000000000
     }
 }

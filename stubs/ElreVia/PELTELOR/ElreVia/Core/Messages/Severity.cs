@@ -19,6 +19,10 @@ namespace PELTELOR.ElreVia.Core.Messages
         Abort = 128,
         Failure = 256,
         /// <summary>A success message (the name 202 uses; added for this build).</summary>
-        Success = 512
+        Success = 512,
+        /// <summary>A message for the developers of a plug-in (the visual editor's browser log; added for this build, 138).</summary>
+        Development = 1024,
+        /// <summary>No severity given (added for this build, for 119).</summary>
+        Undefined = 0
     }
 }

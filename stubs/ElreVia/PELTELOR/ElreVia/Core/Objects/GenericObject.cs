@@ -5,9 +5,9 @@ namespace PELTELOR.ElreVia.Core.Objects
     /// Base of the host's older persistent objects (and of GenericObject2). The
     /// stand-in stores objects in memory; the archive reader calls the hooks below.
     /// </summary>
-    public abstract class GenericObject : IArchivable
+    public abstract class GenericObject : IArchivable, System.ICloneable
     {
-        /// <summary>A copy of the object: the stand-in copies its fields, then calls <see cref="AfterClone"/> on the copy.</summary>
+        /// <summary>A copy of the object (ICloneable, as 218 asks the settings for it): the stand-in copies its fields, then calls <see cref="AfterClone"/> on the copy.</summary>
         public virtual object Clone()
         {
             GenericObject clone = (GenericObject)MemberwiseClone();

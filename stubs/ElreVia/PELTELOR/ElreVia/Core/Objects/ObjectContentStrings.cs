@@ -26,7 +26,11 @@ namespace PELTELOR.ElreVia.Core.Objects
                 string stLine = document.GetLineText(nLine);
                 int nStart = System.Math.Max(0, System.Math.Min(nOffset, stLine.Length));
                 if (!bWord)
-                    return stLine.Substring(nStart, System.Math.Max(0, System.Math.Min(nLength, stLine.Length - nStart)));
+                {
+                    // the text of the range, over as many lines as it spans
+                    int nFrom = document.GetLineStartOffset(nLine) + nStart;
+                    return document.GetText(nFrom, System.Math.Max(0, System.Math.Min(nLength, document.Length - nFrom)));
+                }
                 int nEnd = nStart;
                 while (nStart > 0 && (char.IsLetterOrDigit(stLine[nStart - 1]) || stLine[nStart - 1] == '_'))
                     nStart--;
@@ -46,6 +50,8 @@ namespace PELTELOR.ElreVia.Core.Objects
                 return implementation.TextDocument;
             if (obj is POUObject.IPOUObject pou)
                 return DocumentOf(pou.Implementation);
+            if (obj is MethodObject.IPOUMethodObject method)
+                return DocumentOf(method.Implementation);
             return null;
         }
 

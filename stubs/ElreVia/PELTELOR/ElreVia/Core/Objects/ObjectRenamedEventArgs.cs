@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public string OldObjectName { get; }
 
+        /// <summary>The name the object had (the same as OldObjectName).</summary>
+        public string OldName
+        {
+            get { return OldObjectName; }
+        }
+
         /// <summary>Creates the arguments with the name the object has now.</summary>
         public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid, string oldObjectName, string newName)
             : this(projectHandle, objectGuid, oldObjectName)

@@ -27,6 +27,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         Updated = Modify,
         // Names 023 uses (added for this build): a node moved to another parent, a child node added.
         ParentNodeChange = Move,
-        ChildNodeAdd = Add
+        ChildNodeAdd = Add,
+        // The name 119 uses (added for this build): the object was restored (e.g. by undo).
+        Restore = 102
     }
 }

@@ -7,6 +7,11 @@ namespace PELTELOR.ElreVia.Core.Online
         InProgressDownload,
         InProgressFinish,
         // A block of the file was sent (053 counts the progress by it).
-        BufferSent
+        BufferSent,
+        // Names 119 uses (added for this build): no step yet, the file opened, a block downloaded, the file closed.
+        None = 100,
+        Open = InProgressInit,
+        Download = InProgressDownload,
+        Close = InProgressFinish
     }
 }

@@ -5,6 +5,6 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineApplication15 : IOnlineApplication
     {
         /// <summary>Raised after each monitoring cycle of the logged-in application (056's online monitor refreshes then).</summary>
-        event OnlineEventHandler AfterMonitoringCycleFinished;
+        event AfterMonitoringCycleFinishedEventHandler AfterMonitoringCycleFinished;
     }
 }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>The header of the reply (its service group and service).</summary>
         IServiceHeader Header { get; }
+
+        /// <summary>The content of the reply as received (its tags, encoded; 138 hands it on unread).</summary>
+        byte[] GetContent();
     }
 }

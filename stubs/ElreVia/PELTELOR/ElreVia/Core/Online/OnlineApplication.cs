@@ -230,7 +230,7 @@ namespace PELTELOR.ElreVia.Core.Online
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout { add { } remove { } }
 
         /// <summary>The stand-in monitors no values in cycles: never raised.</summary>
-        public event OnlineEventHandler AfterMonitoringCycleFinished { add { } remove { } }
+        public event AfterMonitoringCycleFinishedEventHandler AfterMonitoringCycleFinished { add { } remove { } }
 
         /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
         public event OnlineCancelEventHandler BeforeApplicationDownload { add { } remove { } }

@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>Resets the variables, the retain ones too.</summary>
         Cold,
         /// <summary>Removes the application from the controller.</summary>
-        Original
+        Original,
+        /// <summary>The name 119 uses for a reset to origin (added for this build).</summary>
+        Origin = Original
     }
 }

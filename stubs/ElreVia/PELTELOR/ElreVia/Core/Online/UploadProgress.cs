@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         InProgressInit,
         InProgressUpload,
-        InProgressFinish
+        InProgressFinish,
+        // Names 119 uses (added for this build): no step yet, the file opened, a block uploaded, the file closed.
+        None = 100,
+        Open = InProgressInit,
+        Upload = InProgressUpload,
+        Close = InProgressFinish
     }
 }

@@ -20,6 +20,10 @@ namespace PELTELOR.ElreVia.Core.Online
         Ok,
         /// <summary>The request does not fit the controller's buffer or the memory read (147's and 016's raw data loader).</summary>
         BUFFER_OVERFLOW,
+        /// <summary>The connection to the gateway was lost; monitoring is inhibited; the application was logged out (names 249 uses, added for this build).</summary>
+        GatewayConnectionLost,
+        Inhibit,
+        LogoutPerformed,
         // Other names of the members above. Keep them last: a member added after them would take an existing value.
         Good = Ok,
         Valid = Ok,
@@ -40,6 +44,10 @@ namespace PELTELOR.ElreVia.Core.Online
         WriteOnly = Error,
         // Names 035 uses (added for this build): a watch whose value is current.
         VALID = Ok,
-        VAR_STATE_OK = Ok
+        VAR_STATE_OK = Ok,
+        // The name 119 uses (added for this build): the first value is still pending.
+        Pending = Monitoring,
+        // The name 249 uses (added for this build): the value is current.
+        OK = Ok
     }
 }

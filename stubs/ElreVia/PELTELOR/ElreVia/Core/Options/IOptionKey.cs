@@ -24,5 +24,8 @@ namespace PELTELOR.ElreVia.Core.Options
 
         /// <summary>The name of the key (the root keys have an empty name).</summary>
         string Name { get; }
+
+
+        void DeleteValue(string stValueName);
     }
 }

@@ -14,5 +14,11 @@ namespace PELTELOR.ElreVia.Core.Options
 
         /// <summary>Raised after a value of an option key was set.</summary>
         event OptionEventHandler OptionChanged;
+
+        /// <summary>An option (a key or value) was created (218 follows the device editor options).</summary>
+        event OptionEventHandler OptionCreated;
+
+        /// <summary>An option (a key or value) was deleted.</summary>
+        event OptionEventHandler OptionDeleted;
     }
 }

@@ -66,6 +66,12 @@ namespace PELTELOR.ElreVia.Core.Options
         // The name 147 uses (added for this build): the user's options of plug-ins, each under its own sub key.
         CUSTOM = User,
         // The name 272 uses (added for this build): options kept with the project's application (per object).
-        ApplicationOptions = Project
+        ApplicationOptions = Project,
+        // The name 119 uses (added for this build): the options of this machine.
+        MACHINE = LocalMachine,
+        // The name 014 uses (added for this build): the current user's options of the current project.
+        CURRENTUSER_PROJECT = CurrentUserCurrentProject,
+        // The name 175's legacy cross-reference view uses (added for this build): the user's options.
+        UserKey = User
     }
 }

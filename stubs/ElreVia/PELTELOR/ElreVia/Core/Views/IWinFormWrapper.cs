@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.Core.Views
 
         /// <summary>Runs the method on the window's thread and returns its result.</summary>
         object Invoke(System.Delegate method, params object[] args);
+
+
+        System.Windows.Forms.Cursor Cursor { get; set; }
     }
 }

@@ -22,12 +22,12 @@ namespace PELTELOR.ElreVia.Core.Views
             }
 
             /// <summary>The panes of a view: the controls it is made of (the stand-in's views are controls).</summary>
-            public object[] Panes
+            public Control[] Panes
             {
                 get
                 {
                     Control control = view as Control;
-                    return control == null ? new object[0] : control.Controls.Cast<object>().ToArray();
+                    return control == null ? new Control[0] : control.Controls.Cast<Control>().ToArray();
                 }
             }
 

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>An assignment (also an input or output of a call).</summary>
-    internal class StAssignmentExpression : StExpression, _IAssignmentExpression
+    internal class StAssignmentExpression : StExpression, _IAssignmentExpression, IAssignmentExpression
     {
         public StAssignmentExpression(StSource source, int nOffset, int nLength, AssignmentKind pKindOf, _IExpression p_LValue, _IExpression p_RValue)
             : base(source, nOffset, nLength)
@@ -26,6 +26,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IAssignmentExpression)this);
+        }
+    
+
+        IExpression IAssignmentExpression.LValue
+        {
+            get { return _LValue; }
+        }
+
+        IExpression IAssignmentExpression.RValue
+        {
+            get { return _RValue; }
         }
     }
 }

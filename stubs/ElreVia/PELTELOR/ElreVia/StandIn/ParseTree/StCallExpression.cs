@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
     /// nulls; named inputs (name := value) are the input assignments, and the inputs their values; outputs (name =>
     /// variable) are the output assignments, and the outputs their variables.
     /// </summary>
-    internal class StCallExpression : StExpression, _ICallExpression
+    internal class StCallExpression : StExpression, _ICallExpression, ICallExpression
     {
         public StCallExpression(StSource source, int nOffset, int nLength, _IExpression callee, List<_IExpression> parameters, List<_IAssignmentExpression> inputs, List<_IAssignmentExpression> outputs)
             : base(source, nOffset, nLength)
@@ -67,6 +67,51 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_ICallExpression)this);
+        }
+    
+
+        IAssignmentExpression[] _publicInputs;
+
+        /// <summary>The inputs in order: the positional ones (an assignment without a left side, made once), then the named ones.</summary>
+        IAssignmentExpression[] ICallExpression.InputAssigns
+        {
+            get
+            {
+                if (_publicInputs == null)
+                {
+                    var inputs = new List<IAssignmentExpression>();
+                    foreach (_IExpression parameter in ParamExpressions)
+                    {
+                        var node = (StNode)parameter;
+                        inputs.Add(new StAssignmentExpression(Source, node.Offset, node.Length, AssignmentKind.Assign, null, parameter));
+                    }
+                    foreach (_IAssignmentExpression input in _InputAssigns)
+                        inputs.Add((IAssignmentExpression)input);
+                    _publicInputs = inputs.ToArray();
+                }
+                return _publicInputs;
+            }
+        }
+
+        IAssignmentExpression[] ICallExpression.OutputAssigns
+        {
+            get { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<IAssignmentExpression>(_OutputAssigns)); }
+        }
+
+        IExpression ICallExpression.Callee
+        {
+            get { return _Callee; }
+        }
+
+        IExpression ICallExpression.Condition
+        {
+            get { return _Condition; }
+        }
+
+        /// <summary>The stand-in lays out no scratch space.</summary>
+        int ICallExpression.ScratchOffset
+        {
+            get { return 0; }
         }
     }
 }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>The labels of a case (values and ranges before the colon).</summary>
-    internal class StCaseLabelStatement : StStatement, _ICaseLabelStatement
+    internal class StCaseLabelStatement : StStatement, _ICaseLabelStatement, ICaseLabelStatement
     {
         public StCaseLabelStatement(StSource source, int nOffset, int nLength, IList<_IExpression> p_cases)
             : base(source, nOffset, nLength)
@@ -20,6 +20,12 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_ICaseLabelStatement)this);
+        }
+    
+
+        IExpression[] ICaseLabelStatement.cases
+        {
+            get { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<IExpression>(_cases)); }
         }
     }
 }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>A range of case values (low..high).</summary>
-    internal class StCaseRangeExpression : StExpression, _ICaseRangeExpression
+    internal class StCaseRangeExpression : StExpression, _ICaseRangeExpression, ICaseRangeExpression
     {
         public StCaseRangeExpression(StSource source, int nOffset, int nLength, _IExpression p_Low, _IExpression p_High)
             : base(source, nOffset, nLength)
@@ -23,6 +23,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_ICaseRangeExpression)this);
+        }
+    
+
+        IExpression ICaseRangeExpression.Low
+        {
+            get { return _Low; }
+        }
+
+        IExpression ICaseRangeExpression.High
+        {
+            get { return _High; }
         }
     }
 }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>CASE selector OF cases [ELSE statements] END_CASE.</summary>
-    internal class StCaseStatement : StStatement, _ICaseStatement
+    internal class StCaseStatement : StStatement, _ICaseStatement, ICaseStatement
     {
         public StCaseStatement(StSource source, int nOffset, int nLength, _IExpression p_Switch, IList<_ICase> p_Cases, _IStatement p_Else)
             : base(source, nOffset, nLength)
@@ -31,6 +31,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_ICaseStatement)this);
+        }
+    
+
+        IExpression ICaseStatement.Switch
+        {
+            get { return _Switch; }
+        }
+
+        ICase[] ICaseStatement.Cases
+        {
+            get { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<ICase>(_Cases)); }
         }
     }
 }

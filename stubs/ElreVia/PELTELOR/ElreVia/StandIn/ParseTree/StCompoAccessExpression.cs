@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>A component access (left.right).</summary>
-    internal class StCompoAccessExpression : StExpression, _ICompoAccessExpression
+    internal class StCompoAccessExpression : StExpression, _ICompoAccessExpression, ICompoAccessExpression
     {
         public StCompoAccessExpression(StSource source, int nOffset, int nLength, _IExpression p_Left, _IExpression p_Right)
             : base(source, nOffset, nLength)
@@ -23,6 +23,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_ICompoAccessExpression)this);
+        }
+    
+
+        IExpression ICompoAccessExpression.Left
+        {
+            get { return _Left; }
+        }
+
+        IExpression ICompoAccessExpression.Right
+        {
+            get { return _Right; }
         }
     }
 }

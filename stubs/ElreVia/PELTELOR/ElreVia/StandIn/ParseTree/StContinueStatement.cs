@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>CONTINUE.</summary>
-    internal class StContinueStatement : StStatement, _IContinueStatement
+    internal class StContinueStatement : StStatement, _IContinueStatement, IContinueStatement
     {
         public StContinueStatement(StSource source, int nOffset, int nLength)
             : base(source, nOffset, nLength)

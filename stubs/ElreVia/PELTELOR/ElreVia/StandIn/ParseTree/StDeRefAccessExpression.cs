@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>A dereference (pointer^).</summary>
-    internal class StDeRefAccessExpression : StExpression, _IDeRefAccessExpression
+    internal class StDeRefAccessExpression : StExpression, _IDeRefAccessExpression, IDeRefAccessExpression
     {
         public StDeRefAccessExpression(StSource source, int nOffset, int nLength, _IExpression p_Base)
             : base(source, nOffset, nLength)
@@ -20,6 +20,12 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IDeRefAccessExpression)this);
+        }
+    
+
+        IExpression IDeRefAccessExpression.Base
+        {
+            get { return _Base; }
         }
     }
 }

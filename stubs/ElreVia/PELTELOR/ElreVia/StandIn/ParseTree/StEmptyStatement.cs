@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>An empty statement (a lone semicolon).</summary>
-    internal class StEmptyStatement : StStatement, _IEmptyStatement
+    internal class StEmptyStatement : StStatement, _IEmptyStatement, IEmptyStatement
     {
         public StEmptyStatement(StSource source, int nOffset, int nLength)
             : base(source, nOffset, nLength)

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>An expression the parser could not read.</summary>
-    internal class StErrorExpression : StExpression, _IErrorExpression
+    internal class StErrorExpression : StExpression, _IErrorExpression, IErrorExpression
     {
         public StErrorExpression(StSource source, int nOffset, int nLength)
             : base(source, nOffset, nLength)

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>EXIT.</summary>
-    internal class StExitStatement : StStatement, _IExitStatement
+    internal class StExitStatement : StStatement, _IExitStatement, IExitStatement
     {
         public StExitStatement(StSource source, int nOffset, int nLength)
             : base(source, nOffset, nLength)

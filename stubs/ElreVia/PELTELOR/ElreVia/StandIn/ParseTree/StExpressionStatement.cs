@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>An expression as a statement (an assignment, a call).</summary>
-    internal class StExpressionStatement : StStatement, _IExpressionStatement
+    internal class StExpressionStatement : StStatement, _IExpressionStatement, IExpressionStatement
     {
         public StExpressionStatement(StSource source, int nOffset, int nLength, _IExpression p_Expr)
             : base(source, nOffset, nLength)
@@ -20,6 +20,12 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IExpressionStatement)this);
+        }
+    
+
+        IExpression IExpressionStatement.Expr
+        {
+            get { return _Expr; }
         }
     }
 }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>FOR counter := start TO bound [BY step] DO statements END_FOR; the counter's start is the assignment.</summary>
-    internal class StForStatement : StStatement, _IForStatement
+    internal class StForStatement : StStatement, _IForStatement, IForStatement
     {
         public StForStatement(StSource source, int nOffset, int nLength, _IExpression p_Counter, _IExpression p_CounterStart, _IExpression p_UpperBound, _IExpression p_By, _IStatement p_Controlled)
             : base(source, nOffset, nLength)
@@ -43,6 +43,35 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IForStatement)this);
+        }
+    
+
+        /// <summary>The assignment of the start value to the counter.</summary>
+        IExpression IForStatement.CounterStart
+        {
+            get { return _CounterStart; }
+        }
+
+        IExpression IForStatement.UpperBound
+        {
+            get { return _UpperBound; }
+        }
+
+        /// <summary>The stand-in builds no end condition of its own: the bound the counter is compared with.</summary>
+        IExpression IForStatement.Condition
+        {
+            get { return _UpperBound; }
+        }
+
+        /// <summary>The stand-in builds no increment of its own: the counter it steps.</summary>
+        IExpression IForStatement.Counter
+        {
+            get { return _Counter; }
+        }
+
+        IStatement IForStatement.Controlled
+        {
+            get { return _Controlled; }
         }
     }
 }

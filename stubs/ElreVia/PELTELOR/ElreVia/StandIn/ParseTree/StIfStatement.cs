@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>IF condition THEN statements {ELSIF ...} [ELSE statements] END_IF.</summary>
-    internal class StIfStatement : StStatement, _IIfStatement
+    internal class StIfStatement : StStatement, _IIfStatement, IIfStatement
     {
         public StIfStatement(StSource source, int nOffset, int nLength, _IExpression p_Condition, _IStatement p_IfThen, IList<_IElseIf> p_ElseIf, _IStatement p_IfElse)
             : base(source, nOffset, nLength)
@@ -29,6 +29,22 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IIfStatement)this);
+        }
+    
+
+        IStatement IIfStatement.IfThen
+        {
+            get { return _IfThen; }
+        }
+
+        IElseIf[] IIfStatement.ElseIf
+        {
+            get { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<IElseIf>(_ElseIf)); }
+        }
+
+        IStatement IIfStatement.IfElse
+        {
+            get { return _IfElse; }
         }
     }
 }

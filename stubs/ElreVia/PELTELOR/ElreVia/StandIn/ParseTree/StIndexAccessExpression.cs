@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>An index access (var[i, j]).</summary>
-    internal class StIndexAccessExpression : StExpression, _IIndexAccessExpression
+    internal class StIndexAccessExpression : StExpression, _IIndexAccessExpression, IIndexAccessExpression
     {
         public StIndexAccessExpression(StSource source, int nOffset, int nLength, _IExpression p_Var, IList<_IExpression> p_Accesses)
             : base(source, nOffset, nLength)
@@ -33,6 +33,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IIndexAccessExpression)this);
+        }
+    
+
+        IExpression IIndexAccessExpression.Var
+        {
+            get { return _Var; }
+        }
+
+        IExpression[] IIndexAccessExpression.Accesses
+        {
+            get { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<IExpression>(_Accesses)); }
         }
     }
 }

@@ -5,7 +5,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>A literal: a number (with its base), a real, a string, a boolean or a time; its type class as written (e.g. INT#5: INT).</summary>
-    internal class StLiteralExpression : StExpression, _ILiteralExpression
+    internal class StLiteralExpression : StExpression, _ILiteralExpression, ILiteralExpression
     {
         public StLiteralExpression(StSource source, int nOffset, int nLength, TypeClass constantType, ILiteralValue value, int nBase, bool bNegative)
             : base(source, nOffset, nLength)

@@ -51,10 +51,40 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
 
         public ICodeGeneratorAttributes CGAttributes { get; set; }
 
-        /// <summary>The stand-in's parse tree is read through the language model manager's visitor (Accept), not the code generators'.</summary>
+        /// <summary>
+        /// Calls the visit of the node's kind of the public language model (the language model manager's own visitor
+        /// goes through <see cref="Accept"/>). An error node (text the reader could not read) has no public kind: nothing
+        /// is visited.
+        /// </summary>
         public void AcceptVisitor(IExprVisitor visitor)
         {
-            throw new NotSupportedException("The stand-in's parse tree has no code generator visit.");
+            switch (this)
+            {
+                case ISequenceStatement node: visitor.visit(node); break;
+                case IExpressionStatement node: visitor.visit(node); break;
+                case IIfStatement node: visitor.visit(node); break;
+                case ICaseStatement node: visitor.visit(node); break;
+                case ICaseLabelStatement node: visitor.visit(node); break;
+                case IForStatement node: visitor.visit(node); break;
+                case IWhileStatement node: visitor.visit(node); break;
+                case IRepeatStatement node: visitor.visit(node); break;
+                case IExitStatement node: visitor.visit(node); break;
+                case IContinueStatement node: visitor.visit(node); break;
+                case IReturnStatement node: visitor.visit(node); break;
+                case IEmptyStatement node: visitor.visit(node); break;
+                case IPragmaStatement node: visitor.visit(node); break;
+                case IJumpStatement node: visitor.visit(node); break;
+                case ILabelStatement node: visitor.visit(node); break;
+                case IAssignmentExpression node: visitor.visit(node); break;
+                case ICallExpression node: visitor.visit(node); break;
+                case IOperatorExpression node: visitor.visit(node); break;
+                case ILiteralExpression node: visitor.visit(node); break;
+                case IVariableExpression node: visitor.visit(node); break;
+                case ICompoAccessExpression node: visitor.visit(node); break;
+                case IIndexAccessExpression node: visitor.visit(node); break;
+                case IDeRefAccessExpression node: visitor.visit(node); break;
+                case ICaseRangeExpression node: visitor.visit(node); break;
+            }
         }
 
         public abstract void Accept(IExprementVisitor visitor);

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>An operator and its operands (a unary operator has one).</summary>
-    internal class StOperatorExpression : StExpression, _IOperatorExpression
+    internal class StOperatorExpression : StExpression, _IOperatorExpression, IOperatorExpression
     {
         public StOperatorExpression(StSource source, int nOffset, int nLength, Operator pCode, IList<_IExpression> p_OperandsList)
             : base(source, nOffset, nLength)
@@ -23,6 +23,12 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IOperatorExpression)this);
+        }
+    
+
+        IExpression[] IOperatorExpression.Operands
+        {
+            get { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<IExpression>(_OperandsList)); }
         }
     }
 }

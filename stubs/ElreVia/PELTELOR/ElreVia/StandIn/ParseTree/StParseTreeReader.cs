@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>
     /// A plain recursive-descent reader of structured text statements: assignments, calls, IF, CASE, FOR, WHILE,
-    /// REPEAT, EXIT, CONTINUE, RETURN and empty statements; expressions with the operators of the language, component
+    /// REPEAT, EXIT, CONTINUE, RETURN, JMP, jump labels and empty statements; expressions with the operators of the language, component
     /// and index accesses, dereferences, calls with positional, input and output arguments, and literals. The tree of
     /// a POU starts with the marker pragma ST_IMPLEMENTATION (as the host's does). A statement it cannot read becomes an
     /// error statement up to the next semicolon. Names are resolved to the precompiled variables they stand for by the
@@ -95,7 +95,12 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
             {
                 _IStatement statement = StatementOrThrow();
                 if (Is(";"))
+                {
+                    // the statement ends with its semicolon (its position covers it)
                     _i++;
+                    var node = (StNode)statement;
+                    node.Length = EndOfPrevious - node.Offset;
+                }
                 return statement;
             }
             catch (FormatException)
@@ -165,6 +170,20 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
             {
                 _i++;
                 return new StReturnStatement(_source, start.Offset, EndOfPrevious - start.Offset);
+            }
+            if (Is("JMP"))
+            {
+                _i++;
+                if (Current.Type != TokenType.Identifier)
+                    throw new FormatException(string.Format("Label expected at offset {0}.", Current.Offset));
+                string stLabel = _tokens[_i++].Text;
+                return new StJumpStatement(_source, start.Offset, EndOfPrevious - start.Offset, stLabel);
+            }
+            if (start.Type == TokenType.Identifier && Peek(1).Is(":"))
+            {
+                // a jump label: the statement it marks follows as a statement of its own
+                _i += 2;
+                return new StLabelStatement(_source, start.Offset, EndOfPrevious - start.Offset, start.Text);
             }
             _IExpression expression = Expression();
             if (Is(":="))

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>A pragma ({...}); the parse tree of a POU starts with the marker pragma ST_IMPLEMENTATION.</summary>
-    internal class StPragmaStatement : StStatement, _IPragmaStatement
+    internal class StPragmaStatement : StStatement, _IPragmaStatement, IPragmaStatement
     {
         public StPragmaStatement(StSource source, int nOffset, int nLength, string pText)
             : base(source, nOffset, nLength)

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>REPEAT statements UNTIL condition END_REPEAT.</summary>
-    internal class StRepeatStatement : StStatement, _IRepeatStatement
+    internal class StRepeatStatement : StStatement, _IRepeatStatement, IRepeatStatement
     {
         public StRepeatStatement(StSource source, int nOffset, int nLength, _IExpression p_Condition, _IStatement p_Controlled)
             : base(source, nOffset, nLength)
@@ -23,6 +23,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IRepeatStatement)this);
+        }
+    
+
+        IExpression IRepeatStatement.Condition
+        {
+            get { return _Condition; }
+        }
+
+        IStatement IRepeatStatement.Controlled
+        {
+            get { return _Controlled; }
         }
     }
 }

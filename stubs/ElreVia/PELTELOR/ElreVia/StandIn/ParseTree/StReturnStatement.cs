@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>RETURN (without a condition).</summary>
-    internal class StReturnStatement : StStatement, _IReturnStatement
+    internal class StReturnStatement : StStatement, _IReturnStatement, IReturnStatement
     {
         public StReturnStatement(StSource source, int nOffset, int nLength)
             : base(source, nOffset, nLength)
@@ -22,6 +22,12 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IReturnStatement)this);
+        }
+    
+
+        IExpression IReturnStatement.Condition
+        {
+            get { return _Condition; }
         }
     }
 }

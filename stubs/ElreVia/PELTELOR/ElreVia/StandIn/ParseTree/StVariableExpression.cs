@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>A name, with the precompiled signature and variable it stands for (-1 when none).</summary>
-    internal class StVariableExpression : StExpression, _IVariableExpression
+    internal class StVariableExpression : StExpression, _IVariableExpression, IVariableExpression
     {
         public StVariableExpression(StSource source, int nOffset, int nLength, string pName, int pPrecompileSignatureId, int pPrecompileVariableId)
             : base(source, nOffset, nLength)
@@ -26,6 +26,21 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IVariableExpression)this);
+        }
+    
+
+        int IVariableExpression.SignatureId
+        {
+            get { return PrecompileSignatureId; }
+        }
+
+        /// <summary>The precompiled variable the name was resolved to (the scope is not needed: the reader resolved it), or null.</summary>
+        IVariable IVariableExpression.GetVariable(IScope scope)
+        {
+            var languageModelMgr = Core.Components.ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>() as LanguageModelManager;
+            PreCompileContext context = languageModelMgr == null ? null : languageModelMgr.PrecompiledContext;
+            PrecompileSignature signature = context == null ? null : context.FindSignatureById(PrecompileSignatureId);
+            return signature == null ? null : System.Linq.Enumerable.FirstOrDefault(signature.Variables, v => v.PrecompileId == PrecompileVariableId);
         }
     }
 }

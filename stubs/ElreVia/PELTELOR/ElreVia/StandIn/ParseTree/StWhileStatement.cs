@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.LanguageModelManager.InternalInterfaces;
 namespace PELTELOR.ElreVia.StandIn.ParseTree
 {
     /// <summary>WHILE condition DO statements END_WHILE.</summary>
-    internal class StWhileStatement : StStatement, _IWhileStatement
+    internal class StWhileStatement : StStatement, _IWhileStatement, IWhileStatement
     {
         public StWhileStatement(StSource source, int nOffset, int nLength, _IExpression p_Condition, _IStatement p_Controlled)
             : base(source, nOffset, nLength)
@@ -23,6 +23,17 @@ namespace PELTELOR.ElreVia.StandIn.ParseTree
         public override void Accept(IExprementVisitor visitor)
         {
             visitor.visit((_IWhileStatement)this);
+        }
+    
+
+        IExpression IWhileStatement.Condition
+        {
+            get { return _Condition; }
+        }
+
+        IStatement IWhileStatement.Controlled
+        {
+            get { return _Controlled; }
         }
     }
 }

@@ -1,0 +1,8 @@
+// Host namespace named by 024's using lines, of which 024 uses no type: this internal marker (compiled into 024 only,
+// so that the namespace cannot hide a type of the same name in other parts) lets those lines stand.
+namespace PELTELOR.ElreVia.Core.UIService
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

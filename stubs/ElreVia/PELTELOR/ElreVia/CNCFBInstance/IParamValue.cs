@@ -1,0 +1,12 @@
+// Stand-in of the host (IDE core) type IParamValue: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.CNCFBInstance
+{
+    /// <summary>The value of a block parameter.</summary>
+    public interface IParamValue
+    {
+        IParamType GetParamType();
+    }
+}

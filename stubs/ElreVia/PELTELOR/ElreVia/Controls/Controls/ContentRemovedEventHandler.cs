@@ -1,0 +1,8 @@
+// Stand-in of the host (IDE core) type ContentRemovedEventHandler: a plain replacement so the parts compile and run; not the real host.
+using System;
+
+namespace PELTELOR.ElreVia.Controls.Controls
+{
+    /// <summary>Handler of the text editor's notice that text was removed.</summary>
+    public delegate void ContentRemovedEventHandler(object sender, ContentChangedEventArgs e);
+}

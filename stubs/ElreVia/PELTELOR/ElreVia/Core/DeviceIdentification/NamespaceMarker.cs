@@ -1,0 +1,7 @@
+// Stand-in of the host (the namespace PELTELOR.ElreVia.Core.DeviceIdentification): the using lines of 218 name it, so it must exist; this internal marker is all it holds until a part needs more.
+namespace PELTELOR.ElreVia.Core.DeviceIdentification
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

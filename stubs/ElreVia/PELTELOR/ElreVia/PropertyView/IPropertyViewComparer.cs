@@ -1,0 +1,10 @@
+// Stand-in of the host (IDE core) type IPropertyViewComparer: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.PropertyView
+{
+    public interface IPropertyViewComparer
+    {
+    }
+}

@@ -1,0 +1,85 @@
+using System.Windows.Forms;
+using CodeBase.DeviceBinding;
+using CodeBase.DeviceBinding.ParameterBinding;
+using CodeBase.Tests;
+using CodeBaseUI.Loader;
+using iptb;
+using PELTELOR.ElreVia.Core.Objects;
+using UtilityUI.Controls;
+using Xunit;
+
+namespace CodeBaseUI.Tests
+{
+    /// <summary>The settings of a device a form edits.</summary>
+    [DeviceBind("TEST_FORM", "")]
+    [ConnectorBind("TestBus")]
+    public class FormBinding : IDeviceBinding
+    {
+        [ParameterBind(1)]
+        public int Port { get; set; }
+
+        [ParameterBind(4)]
+        public string Address { get; set; }
+
+        [ParameterBind(9, IgnoreWhenNonExistent = true)]
+        public int Missing { get; set; }
+
+        public IMetaObject MetaObject { get; private set; }
+
+        public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
+    }
+
+    public class FormParameterLoaderTests
+    {
+        static IMetaObject Device()
+        {
+            return TestDevices.Add("TEST_FORM", "TestBus",
+                TestDevices.Param(1, "502", "UINT", "1", "65535"), TestDevices.Param(4, "[192, 168, 0, 10]", "ARRAY [0..3] OF BYTE"));
+        }
+
+        static FormParameterLoader Loader(IMetaObject device)
+        {
+            return new FormParameterLoader(new DeviceAdapter(typeof(FormBinding)), new DeviceEditorWrapper(device), new ErrorProvider());
+        }
+
+        [Fact]
+        public void ANumericBoxShowsTheParameterInItsRangeAndSavesAChangedValue()
+        {
+            IMetaObject device = Device();
+            var port = new NumericUpDownExtended();
+            Loader(device).LoadControl(nameof(FormBinding.Port), port);
+
+            var shown = new object[] { port.Value, port.Minimum, port.Maximum };
+            port.Value = 2404;
+
+            Assert.Equal(new object[] { 502m, 1m, 65535m }, shown);
+            Assert.Equal("2404", TestDevices.ParametersOf(device).GetParameter(1).Value);
+        }
+
+        [Fact]
+        public void AnIpBoxShowsTheAddressDottedAndStoresItInTheDeviceForm()
+        {
+            IMetaObject device = Device();
+            var address = new IPTextBox();
+            Loader(device).LoadControl(nameof(FormBinding.Address), address);
+
+            string shown = address.Text;
+            address.Text = "10.0.0.5";
+
+            Assert.Equal("192.168.0.10", shown);
+            Assert.Equal("[10, 0, 0, 5]", TestDevices.ParametersOf(device).GetParameter(4).Value);
+        }
+
+        [Fact]
+        public void AControlOfAParameterTheDeviceLacksIsHiddenWithItsLabel()
+        {
+            var control = new NumericUpDownExtended();
+            var label = new Label();
+
+            Loader(Device()).LoadControl(nameof(FormBinding.Missing), control, label);
+
+            Assert.False(control.Visible);
+            Assert.False(label.Visible);
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using ALDARIO.Combivis.Base.ParameterList;
+using ALDARIO.Combivis.Base.ParameterList.Conversion;
+using ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL;
+using ALDARIO.Combivis.Base.ParameterList.Utilities;
+using ALDARIO.Combivis.Utilities;
+using ALDARIO.Utilities.Diff.Engine;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using Xunit;
+
+namespace ALDARIO.Combivis.Base.Tests
+{
+    public class ParameterListTests
+    {
+        static readonly Guid GUID_AddParameterListCommand = new Guid("{AF6FDCFB-91CB-4EBE-AC97-0EC7CC305EB0}");
+        static readonly Guid GUID_CompareParameterListsCommand = new Guid("{0C1E8DFC-5CA6-406E-B795-9E578069A3CB}");
+
+        static ParameterListTests()
+        {
+            HostStart.Ensure();
+            ListBuilder.LoadDescription();
+        }
+
+        [Fact]
+        public void AddParameterListCommand_AddsAParameterListUnderTheProjectRoot()
+        {
+            IProject project = ListBuilder.NewProject("Add");
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(GUID_AddParameterListCommand);
+            Assert.Contains("add parameterlist", command.BatchCommand);
+
+            HostStart.WithFrame(() => HostStart.AcceptingDialog<IKEBObjectFactoryDialog>(() => command.ExecuteBatch(new string[0])));
+
+            IMetaObjectStub added = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetAllALDARIOParameterListStubs(project.Handle).Single();
+            Assert.Equal("ParameterList", added.Name);
+            Assert.Equal(Guid.Empty, added.ParentObjectGuid);
+            project.Close();
+        }
+
+        [Fact]
+        public void CompareCommand_OpensTheComparer_WhichReportsReplacedAndAddedEntries()
+        {
+            IProject project = ListBuilder.NewProject("Compare");
+            IPelteVia list1 = ListBuilder.AddList(project, "A", ListBuilder.Parameter(0x2000, 1, 10), ListBuilder.Parameter(0x2001, 1, 20));
+            IPelteVia list2 = ListBuilder.AddList(project, "B", ListBuilder.Parameter(0x2000, 1, 10), ListBuilder.Parameter(0x2001, 1, 21),
+                ParameterListUtilities.CreateDelayEntry(500, "wait"));
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(GUID_CompareParameterListsCommand);
+            Assert.Contains("compare aldario_parameterlists", command.BatchCommand);
+
+            ParameterListComparer comparer = null;
+            HostStart.WithFrame(() =>
+            {
+                command.ExecuteBatch(new string[0]);
+                comparer = Application.OpenForms.OfType<ParameterListComparer>().Single();
+            });
+            comparer.List1 = list1;
+            comparer.List2 = list2;
+            List<DiffResultSpan> report = comparer.Compare();
+            comparer.Close();
+
+            Assert.Equal(new[] { DiffResultSpanStatus.Unchanged, DiffResultSpanStatus.Replaced, DiffResultSpanStatus.Added }, report.Select(s => s.Status).ToArray());
+            Assert.Equal(1, report[1].SourceIndex);
+            Assert.Equal(2, report[2].DestIndex);
+            project.Close();
+        }
+
+        [Fact]
+        public void CVXPL_ExportedListIsImportedIntoAnotherList_WithDeviceReassignment()
+        {
+            IProject project = ListBuilder.NewProject("Cvxpl");
+            IPelteVia source = ListBuilder.AddList(project, "Source", ListBuilder.Parameter(0x2000, 4, 7), ParameterListUtilities.CreateEmptyLineEntry("sep"));
+            var file = new CVXPLFile(source.GetViewModel());
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cvxpl");
+            using (var stream = File.Create(path))
+                new XmlSerializer(typeof(CVXPLFile), new[] { typeof(ALDARIOListParameter), typeof(SpecialListParameter) }).Serialize(stream, file);
+
+            IParameterList target = ListBuilder.AddList(project, "Target").GetViewModel();
+            new CVXPLFile(target).ImportXML(path, new Dictionary<ushort, ushort> { { 3, 5 } });
+
+            Assert.Equal("Source comment", target.Comment);
+            Assert.Equal(2, target.Entries.Count);
+            var parameter = Assert.IsAssignableFrom<IDefaultParameterListEntry>(target.Entries[0]);
+            Assert.Equal(new[] { 0x2000, 4, 7, 5 }, new[] { parameter.Address, parameter.SetCode, parameter.OfflineValue, parameter.DeviceReference });
+            Assert.Equal("sep", Assert.IsAssignableFrom<IEmptyLineParameterListEntry>(target.Entries[1]).Comment);
+            project.Close();
+        }
+
+        [Fact]
+        public void DirectToCANopenConversion_SplitsASetCodeIntoOneEntryPerSet_AndKeepsIndirectSets()
+        {
+            IProject project = ListBuilder.NewProject("Convert");
+            IParameterList list = ListBuilder.AddList(project, "Direct", ListBuilder.Parameter(0x2000, 5, 1), ListBuilder.Parameter(0x2001, 512, 2)).GetViewModel();
+            var settings = new ParameterListConversionSettings(ParameterListConversionMode.Direct_to_CANopen, false, false, new SortedList<ushort, bool> { { 3, true } }, list);
+
+            var converter = ParameterListConversionHelper.CreateParameterListConverter(settings);
+            var converted = converter.GetNewParameterlistEntries().Cast<IDefaultParameterListEntry>().ToList();
+
+            Assert.Equal(new[] { "True 1", "True 3", "False 0" }, converted.Select(e => e.UseCANopenMode + " " + e.SubIndex).ToArray());
+            Assert.Equal(512, converted[2].SetCode);
+            Assert.Equal(3, converter.Log.Count);
+            project.Close();
+        }
+
+        [Fact]
+        public void ParameterList_GivesNewEntriesFreshPositionIds_AndRenumbersIndices()
+        {
+            IProject project = ListBuilder.NewProject("Positions");
+            IParameterList list = ListBuilder.AddList(project, "L", ListBuilder.Parameter(0x2000, 1, 1), ListBuilder.Parameter(0x2001, 1, 2)).GetViewModel();
+            long removedId = list.Entries[0].PositionID;
+
+            list.Entries.RemoveAt(0);
+            list.Entries.Add(ParameterListUtilities.CreateDelayEntry(100));
+
+            Assert.Equal(new[] { 0, 1 }, list.Entries.Select(e => e.Index).ToArray());
+            Assert.True(list.Entries[1].PositionID > removedId + 1);
+            Assert.Equal(2, list.ListObject.GetViewModel().Entries.Count);
+            project.Close();
+        }
+    }
+}

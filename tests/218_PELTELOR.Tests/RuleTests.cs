@@ -1,0 +1,108 @@
+using System;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Redundancy;
+using PELTELOR.ElreVia.StandIn;
+using Xunit;
+
+namespace Redundancy.Editor.Tests
+{
+    /// <summary>The rules and error paths the jobs rest on.</summary>
+    public class RuleTests
+    {
+        static ICommand Command(Guid guid) => SystemInstances.Engine.CommandManager.GetCommand(guid);
+
+        [Fact]
+        public void ServiceHandler_ControllerWithoutTheService_ReportsNotSupported()
+        {
+            using (var host = new Host())
+            {
+                host.Controller1.Answer = request =>
+                {
+                    var reply = new TaggedServiceWriter(0x0120, 0);
+                    reply.AddDataTag(PELTELOR.ElreVia.Core.Online.StdServiceTags.TagOnlineServiceError, PELTELOR.ElreVia.Core.Online.ContentAlignment.Align40).Write((ushort)1);
+                    return reply;
+                };
+                var handler = new RedundancyServiceHandler(host.Controller1);
+
+                var ex = Assert.ThrowsAny<Exception>(() => handler.EndSynchronize(handler.BeginSynchronize(null, null)));
+
+                Assert.Equal("Error redundancy service not supported", ex.Message);
+            }
+        }
+
+        [Fact]
+        public void ServiceHandler_ControllerReportsFailure_SwitchFails()
+        {
+            using (var host = new Host())
+            {
+                host.Controller1.Answer = request => Controller.Reply((43, w => w.Write((byte)1)));
+                var handler = new RedundancyServiceHandler(host.Controller1);
+
+                var ex = Assert.ThrowsAny<Exception>(() => handler.EndSwitchPassiveToSimulation(handler.BeginSwitchPassiveToSimulation(null, null)));
+
+                Assert.Equal("Error service failed", ex.Message);
+                Assert.Equal(7, host.Controller1.Requests[0].Service);
+            }
+        }
+
+        [Fact]
+        public void SwitchCommand_UnreachableController_ReportsTheErrorAndSendsNothing()
+        {
+            using (var host = new Host())
+            {
+                host.Controller1.Reachable = false;
+
+                Command(JobTests.SWITCH_ACTIVE_TO_PASSIVE).ExecuteBatch(new[] { host.Plc1.ToString() });
+
+                Assert.Equal(new[] { "Error: Error switch active to standby The controller does not answer." }, Host.Messages.All);
+                Assert.Empty(host.Controller1.Requests);
+            }
+        }
+
+        [Fact]
+        public void ReadSettings_SecondControllerUnreachable_TakesTheFirstAndReportsTheSecond()
+        {
+            using (var host = new Host())
+            {
+                host.Controller1.Answer = request => Controller.Reply(
+                    (17, w => { w.Write("192.0.2.1", System.Text.Encoding.ASCII); w.AlignWithFillByte(0); }), (42, w => w.Write((byte)1)));
+                host.Controller2.Reachable = false;
+
+                Command(JobTests.READ_SETTINGS).ExecuteBatch(new[] { host.RedundancyObject.ToString() });
+
+                Assert.Equal("192.0.2.1", host.Redundancy.Settings.IpAddressPlc1FirstLink);
+                Assert.Equal(new[] { "Error: Error read settings plc2: The controller does not answer." }, Host.Messages.All);
+            }
+        }
+
+        [Fact]
+        public void Checker_AreaPastTheMemorySize_IsReported_WordsCountTwoBytes()
+        {
+            using (var host = new Host())
+            {
+                Build.TargetSetting(host, "memory-layout\\memory-size", "100");
+                host.Redundancy.Settings.RedundancyTaskName = string.Empty;
+                host.Redundancy.RedundantAreas.Add(new RedundantArea(1, "%MB80", 20, false));
+                host.Redundancy.RedundantAreas.Add(new RedundantArea(2, "%MW41", 20, false));
+
+                var message = Assert.Single(Build.CheckMessages(host));
+
+                Assert.Equal("Error area outside limits: %MW41, 20, 100", message.Text);
+            }
+        }
+
+        [Fact]
+        public void CreateCertificatesBatch_ChecksItsArguments()
+        {
+            using (new Host())
+            {
+                ICommand command = Command(JobTests.CREATE_CERTIFICATES);
+
+                Assert.Throws<BatchTooFewArgumentsException>(() => command.ExecuteBatch(new[] { "365", "2048" }));
+                var wrongType = Assert.Throws<BatchWrongArgumentTypeException>(() => command.ExecuteBatch(new[] { "365", "long", "true" }));
+                Assert.Contains("1", wrongType.Message);
+            }
+        }
+    }
+}
