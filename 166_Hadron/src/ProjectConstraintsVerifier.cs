@@ -12,6 +12,8 @@ using CodeBase.Objects;
 using Hadron.Devices.DeviceData.Modules.PowerSupply;
 using Hadron.ProjectConstraintsVerifiers.EventsRountingCrossSetting;
 using Key;
+using Evsatro.Devices.Configurations.Helpers;
+using Evsatro.Utilities;
 using ShapeMakerManager;
 using Waa.Devices;
 using Waa.Devices.Configurations.Helpers;

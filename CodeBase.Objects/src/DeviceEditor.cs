@@ -28,7 +28,8 @@ namespace CodeBase.Objects
         /// <summary>The whole parameter of the connector (null when missing); <paramref name="isToModify"/> reads the object opened for modifying.</summary>
         public PELTELOR.ElreVia.DeviceObject.IDataElement GetParameter(int connectorId, long parameterId, bool isToModify)
         {
-            return wrapper.GetDataElement(new ParameterReference(connectorId, parameterId), isToModify);
+            var connector = wrapper.GetConnector(connectorId, isToModify);
+            return connector == null ? null : DeviceEditorWrapper.GetDataElement(connector, parameterId);
         }
 
         /// <summary>The value of the data element; a read with <paramref name="isToModify"/> reads the object opened for modifying.</summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.DeviceObject;
 using Evsatro.Utilities;
+using CodeBase.Enuns;
 
 namespace Evsatro.Devices.Configurations.Helpers
 {
@@ -26,6 +27,18 @@ namespace Evsatro.Devices.Configurations.Helpers
             }
 
             return cpus;
+        }
+
+        /// <summary>
+        /// How the project is redundant: not at all when no CPU is of a redundant kind (its device id ends in "R", e.g.
+        /// "074B HX3040R"); a pair when there is a second CPU; else a single redundant CPU.
+        /// </summary>
+        public static RedundancyInfoEnum GetRedundancyInfo(int projectHandle)
+        {
+            var cpus = GetCpuDeviceObjects(projectHandle);
+            if (!cpus.Any(c => (c.DeviceIdentification?.Id ?? string.Empty).EndsWith("R", System.StringComparison.Ordinal)))
+                return RedundancyInfoEnum.NotRedundantProject;
+            return cpus.Count >= 2 ? RedundancyInfoEnum.RedundantPair : RedundancyInfoEnum.RedundantSingle;
         }
 
         /// <summary>The primary CPU; null when the project has none.</summary>

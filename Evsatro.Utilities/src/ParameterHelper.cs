@@ -13,6 +13,12 @@ namespace Evsatro.Utilities
             return connector?.HostParameterSet?.GetParameter(parameterId);
         }
 
+        /// <summary>The parameter of that id of an interface device: in the first of its connectors that holds it; null when none does.</summary>
+        public static IParameter GetConnectorParameter(long parameterId, IDeviceObject interfaceDevice)
+        {
+            return interfaceDevice?.Connectors?.OfType<IConnector>().Select(c => GetConnectorParameter(parameterId, c)).FirstOrDefault(p => p != null);
+        }
+
         /// <summary>The parameter of that id in the device's connector of that id; null when the device, connector or parameter is missing.</summary>
         public static IParameter GetParameter(long parameterId, IDeviceObject deviceObject, int connectorId)
         {

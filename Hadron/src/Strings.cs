@@ -45,5 +45,33 @@ namespace Hadron
         internal static string RedundantMemoryUtils_EventsQueue => ResourceManager.GetString("RedundantMemoryUtils_EventsQueue", Culture);
 
         internal static string RedundantMemoryUtils_ExceededError => ResourceManager.GetString("RedundantMemoryUtils_ExceededError", Culture);
+
+        internal static string ProjectConstraintsVerifier_RedundancyObjectInNonRedundantProject => ResourceManager.GetString("ProjectConstraintsVerifier_RedundancyObjectInNonRedundantProject", Culture);
+
+        internal static string ProjectConstraintsVerifier_RedundancyProjectShouldBeRTUProfile => ResourceManager.GetString("ProjectConstraintsVerifier_RedundancyProjectShouldBeRTUProfile", Culture);
+
+        internal static string ProjectConstraintsVerifier_RedundancyProjectRequiresPowerSupplyRedundancy => ResourceManager.GetString("ProjectConstraintsVerifier_RedundancyProjectRequiresPowerSupplyRedundancy", Culture);
+
+        internal static string ProjectConstraintsVerifier_TaskNotFound => ResourceManager.GetString("ProjectConstraintsVerifier_TaskNotFound", Culture);
+
+        internal static string ProjectConstraintsVerifier_FastGoose => ResourceManager.GetString("ProjectConstraintsVerifier_FastGoose", Culture);
+
+        internal static string ProjectConstraintsVerifier_Dnp3ClientNotAllowed => ResourceManager.GetString("ProjectConstraintsVerifier_Dnp3ClientNotAllowed", Culture);
+
+        internal static string ProjectConstraintsVerifier_Dnp3ServerNotAllowed => ResourceManager.GetString("ProjectConstraintsVerifier_Dnp3ServerNotAllowed", Culture);
+
+        internal static string ProjectConstraintsVerifier_Iec61850ServerNotAllowed => ResourceManager.GetString("ProjectConstraintsVerifier_Iec61850ServerNotAllowed", Culture);
+
+        internal static string ProjectConstraintsVerifier_BusExpensionNotAllowed => ResourceManager.GetString("ProjectConstraintsVerifier_BusExpensionNotAllowed", Culture);
+
+        internal static string ProjectConstraintsVerifier_RedundancyEthernetInterfaceOverLiteVersion => ResourceManager.GetString("ProjectConstraintsVerifier_RedundancyEthernetInterfaceOverLiteVersion", Culture);
+
+        internal static string LimitNextoRack_Message => ResourceManager.GetString("LimitNextoRack_Message", Culture);
+
+        internal static string RedundancyConfiguration_UnregisteredGvl => ResourceManager.GetString("RedundancyConfiguration_UnregisteredGvl", Culture);
+
+        internal static string RedundancyConfiguration_UnregisteredPou => ResourceManager.GetString("RedundancyConfiguration_UnregisteredPou", Culture);
+
+        internal static string EventsRoutingCrossSetting_Crossed => ResourceManager.GetString("EventsRoutingCrossSetting_Crossed", Culture);
     }
 }

@@ -66,6 +66,7 @@ namespace Hadron.Tests
                 Header(31000, 1),
                 Row(31002, ("Input", "'GVL.raw'", "STRING"), ("Engineering", "'GVL.eng'", "STRING"), ("InputMin", "0", "REAL"),
                     ("InputMax", "27648", "REAL"), ("EngMin", "0", "REAL"), ("EngMax", "100", "REAL")),
+                Header(32000, 0), // events routing (no rows)
             });
             ((CodeBase.Tests.Connectors)cpu.Connectors).Add(connector);
             SystemInstances.ObjectMgr.AddObject(handle, plc, Guid.NewGuid(), cpu, "CPU", -1);
