@@ -40,6 +40,25 @@ namespace PELTELOR.ElreVia.StandIn
             {
                 _applications[application.ApplicationGuid] = application;
             }
+            // The login may be cancelled by a handler: then the application is not logged in and the reason is thrown.
+            var beforeLogin = new OnlineCancelEventArgs(application.ApplicationGuid);
+            try
+            {
+                BeforeApplicationLogin?.Invoke(this, beforeLogin);
+                if (beforeLogin.CancelReason != null)
+                    throw beforeLogin.CancelReason;
+            }
+            catch
+            {
+                lock (_applications)
+                {
+                    _applications.Remove(application.ApplicationGuid);
+                }
+                throw;
+            }
+            var standInApplication = application as PELTELOR.ElreVia.Core.Online.OnlineApplication;
+            if (standInApplication != null)
+                standInApplication.Owner = this;
             application.ApplicationStateChanged += OnApplicationStateChanged;
             AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(application.ApplicationGuid));
             _afterApplicationLoginOlder?.Invoke(this, new OnlineEventArgs(application.ApplicationGuid));
@@ -93,6 +112,9 @@ namespace PELTELOR.ElreVia.StandIn
             }
             if (application != null)
                 application.ApplicationStateChanged -= OnApplicationStateChanged;
+            var standInApplication = application as PELTELOR.ElreVia.Core.Online.OnlineApplication;
+            if (standInApplication != null && standInApplication.Owner == this)
+                standInApplication.Owner = null;
             if (removed)
             {
                 AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
@@ -376,19 +398,37 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        /// <summary>Raised when an attached application was downloaded (after the transfer; the args are OnlineDownloadEventArgs4).</summary>
         public event OnlineEventHandler AfterApplicationDownload;
 
-        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        /// <summary>Raised while an attached application is downloaded (before the code is transferred; the args are OnlineDownloadEventArgs).</summary>
         public event OnlineEventHandler DuringApplicationDownload;
 
-        /// <summary>The stand-in frame has no login command: never raised.</summary>
-        public event OnlineCancelEventHandler BeforeApplicationLogin { add { } remove { } }
+        /// <summary>Raised when an application is attached (<see cref="AttachApplication"/>), before its login; a handler may cancel it.</summary>
+        public event OnlineCancelEventHandler BeforeApplicationLogin;
 
-        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
+        /// <summary>Raised when the download of an attached application is over, successful or not (OnlineDownloadEventArgs4, its DownloadException).</summary>
         public event OnlineEventHandler AfterApplicationDownload2;
 
-        /// <summary>No controller is reachable, so nothing is downloaded: never raised (the handlers are kept).</summary>
+        /// <summary>Raised while an attached application is downloaded (the stand-in online application calls it).</summary>
+        internal void RaiseDuringApplicationDownload(OnlineDownloadEventArgs e)
+        {
+            DuringApplicationDownload?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// The download of an attached application is over (the stand-in online application calls it): after a successful one
+        /// AfterApplicationDownload, then in any case AfterApplicationDownload2 (both faces).
+        /// </summary>
+        internal void RaiseAfterApplicationDownload(OnlineDownloadEventArgs2 e)
+        {
+            if (e.DownloadException == null)
+                AfterApplicationDownload?.Invoke(this, e);
+            AfterApplicationDownload2?.Invoke(this, e);
+            _afterApplicationDownload2Handlers?.Invoke(this, e);
+        }
+
+        /// <summary>The older face of AfterApplicationDownload2 (raised with it).</summary>
         event AfterApplicationDownload2EventHandler IOnlineManager8.AfterApplicationDownload2
         {
             add { _afterApplicationDownload2Handlers += value; }

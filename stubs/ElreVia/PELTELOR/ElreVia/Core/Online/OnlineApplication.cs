@@ -86,10 +86,33 @@ namespace PELTELOR.ElreVia.Core.Online
             DownloadInternal(false, BootProjectTransferMode.LetController, dli);
         }
 
+        /// <summary>The online manager the application is attached to (logged in by it); null when not attached.</summary>
+        internal PELTELOR.ElreVia.StandIn.OnlineManager Owner { get; set; }
+
+        /// <summary>
+        /// The download: BeforeApplicationDownload (a handler may cancel: its reason is thrown, nothing is downloaded), then the
+        /// manager's DuringApplicationDownload, the transfer (the controller takes the code and data ids), and the manager's
+        /// AfterApplicationDownload(2); a failure after the start is reported to AfterApplicationDownload2 and thrown.
+        /// </summary>
         protected override void OnDownload(PELTELOR.ElreVia.Core.LanguageModel.IDownloadInfo dli, bool bOnlineChange, BootProjectTransferMode transferMode)
         {
-            CodeId = dli.CodeId;
-            DataId = dli.DataId;
+            var before = new OnlineCancelEventArgs(ApplicationGuid);
+            BeforeApplicationDownload?.Invoke(this, before);
+            if (before.CancelReason != null)
+                throw before.CancelReason;
+            PELTELOR.ElreVia.StandIn.OnlineManager owner = Owner;
+            try
+            {
+                owner?.RaiseDuringApplicationDownload(new OnlineDownloadEventArgs(ApplicationGuid, KindOfDownloadCommand.Download));
+                CodeId = dli.CodeId;
+                DataId = dli.DataId;
+            }
+            catch (Exception ex)
+            {
+                owner?.RaiseAfterApplicationDownload(new OnlineDownloadEventArgs4(ApplicationGuid, KindOfDownloadCommand.Download, ex, transferMode));
+                throw;
+            }
+            owner?.RaiseAfterApplicationDownload(new OnlineDownloadEventArgs4(ApplicationGuid, KindOfDownloadCommand.Download, null, transferMode));
         }
 
         /// <summary>The code and data id of the persistent variables' info file the controller holds for the application (empty: none).</summary>
@@ -232,7 +255,7 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>The stand-in monitors no values in cycles: never raised.</summary>
         public event AfterMonitoringCycleFinishedEventHandler AfterMonitoringCycleFinished { add { } remove { } }
 
-        /// <summary>No controller is reachable, so nothing is downloaded: never raised.</summary>
-        public event OnlineCancelEventHandler BeforeApplicationDownload { add { } remove { } }
+        /// <summary>Raised before the application is downloaded (<see cref="Download"/>); a handler may cancel.</summary>
+        public event OnlineCancelEventHandler BeforeApplicationDownload;
     }
 }
