@@ -50,12 +50,12 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
             var result = new ValidationResult();
             handler.Validate(device, ops[0], result);
             handler.Validate(device, ops[1], result);
-            Assert.Equal("Error msg invalid param value: CycleTime 8", Assert.Single(result.Messages).Text);
+            Assert.Equal("Invalid value of CycleTime. Valid value: 8.", Assert.Single(result.Messages).Text);
 
             // Every op of the group is broken: one message with the values that would do, at the first op's severity.
             result = new ValidationResult();
             handler.Validate(device, new[] { ops[0], ops[2] }, 0, result);
-            Assert.Equal("Error msg invalid param value range: CycleTime {8,16}", Assert.Single(result.Messages).Text);
+            Assert.Equal("Invalid value of CycleTime. Valid values: {8,16}.", Assert.Single(result.Messages).Text);
             Assert.Equal(PELTELOR.ElreVia.Core.Messages.Severity.Warning, result.Messages[0].Severity);
         }
     }

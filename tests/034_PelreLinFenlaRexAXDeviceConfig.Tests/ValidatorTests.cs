@@ -31,7 +31,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
             IMessage message = Assert.Single(messages);
             Assert.Equal(bad, message.ObjectGuid);
             Assert.Equal(Severity.Error, message.Severity);
-            Assert.Contains("CycleTime 8", message.Text);
+            Assert.Contains("Invalid value of CycleTime. Valid value: 8.", message.Text);
         }
     }
 }

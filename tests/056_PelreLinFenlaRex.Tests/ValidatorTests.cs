@@ -36,7 +36,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Tests
             IMessage message = Assert.Single(Compile(hsio));
             Assert.Equal(Severity.Error, message.Severity);
             Assert.Equal(hsio.BuiltInIO, message.ObjectGuid);
-            Assert.Contains("7002 0332 4096 CNT", message.Text);
+            Assert.Contains("CNT (ID 7002 0332, type 4096)", message.Text);
         }
 
         [Fact]

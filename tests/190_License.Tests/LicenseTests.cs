@@ -88,6 +88,41 @@ namespace License.Tests
             }
         }
 
+        [Fact]
+        public void LicenseDialogHoldsEveryControlAtItsSizeAndApplyRefusesAMadeUpKey()
+        {
+            StartHost();
+            using (var form = new LicenseForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                ((TextBox)form.Controls.Find("txtCompany", true).Single()).Text = "ACME";
+                ((TextBox)form.Controls.Find("txtSerialNumber", true).Single()).Text = "0042";
+                ((TextBox)form.Controls.Find("txtSoftwareKey", true).Single()).Text = "ABCD-EFGH-IJKL";
+
+                Assert.Equal(new System.Drawing.Size(460, 340), form.ClientSize);
+                var named = new List<Control>();
+                var pending = new Stack<Control>(form.Controls.Cast<Control>());
+                while (pending.Count > 0)
+                {
+                    Control control = pending.Pop();
+                    if (control.Name != "")
+                        named.Add(control);
+                    foreach (Control child in control.Controls)
+                        pending.Push(child);
+                }
+                Assert.Equal(16, named.Count);
+                foreach (Control control in named)
+                {
+                    var bounds = control.Bounds;
+                    for (Control parent = control.Parent; parent != form; parent = parent.Parent)
+                        bounds.Offset(parent.Location);
+                    Assert.True(form.ClientRectangle.Contains(bounds), control.Name + " lies outside the dialog: " + bounds);
+                }
+                Assert.False(form.Controls.Find("applyButton", true).Single().Enabled);
+            }
+        }
+
         static int NewProject()
         {
             return SystemInstances.Engine.Projects.CreateProject("registry" + Guid.NewGuid().ToString("N") + ".project", false).Handle;

@@ -102,7 +102,7 @@ namespace Redundancy.Editor.Tests
                 bool bCreated = certificates.CreateNewSelfSignedCert(2048, 365, null, out string stError, false);
 
                 Assert.False(bCreated);
-                Assert.Equal("Error plc not connected: 2" + Environment.NewLine + "The controller does not answer.", stError);
+                Assert.Equal("Could not connect to PLC 2." + Environment.NewLine + "The controller does not answer.", stError);
                 Assert.False(host.Controller1.IsConnected);
             }
         }
@@ -117,7 +117,7 @@ namespace Redundancy.Editor.Tests
 
                 var message = Assert.Single(Build.CheckMessages(host));
 
-                Assert.Equal("Error task does not exist: RedundancyTask", message.Text);
+                Assert.Equal("The redundancy task RedundancyTask does not exist.", message.Text);
                 Assert.Equal(PELTELOR.ElreVia.Core.Messages.Severity.Error, message.Severity);
                 Assert.Equal(host.RedundancyObject, message.ObjectGuid);
             }
@@ -152,7 +152,7 @@ namespace Redundancy.Editor.Tests
                 var scout = (OnlineScout)ComponentManager.Singleton.CreateInstance<ScoutUser>(ScoutUser.TYPE_GUID).Scout.Value;
 
                 Assert.Throws<CancelledByUserException>(() => scout.OnOperationDetected(host.Application, OnlineEventCause.BeforeLogin, false));
-                Assert.Equal(new[] { "Error: Error sld hmi" }, Host.Messages.All);
+                Assert.Equal(new[] { "Error: A seamless download is only possible on an HMI device." }, Host.Messages.All);
                 Assert.Empty(host.Controller1.Requests);
             }
         }

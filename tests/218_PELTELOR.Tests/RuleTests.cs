@@ -27,7 +27,7 @@ namespace Redundancy.Editor.Tests
 
                 var ex = Assert.ThrowsAny<Exception>(() => handler.EndSynchronize(handler.BeginSynchronize(null, null)));
 
-                Assert.Equal("Error redundancy service not supported", ex.Message);
+                Assert.Equal("The device does not support the redundancy service.", ex.Message);
             }
         }
 
@@ -41,7 +41,7 @@ namespace Redundancy.Editor.Tests
 
                 var ex = Assert.ThrowsAny<Exception>(() => handler.EndSwitchPassiveToSimulation(handler.BeginSwitchPassiveToSimulation(null, null)));
 
-                Assert.Equal("Error service failed", ex.Message);
+                Assert.Equal("The redundancy service failed on the device.", ex.Message);
                 Assert.Equal(7, host.Controller1.Requests[0].Service);
             }
         }
@@ -55,7 +55,7 @@ namespace Redundancy.Editor.Tests
 
                 Command(JobTests.SWITCH_ACTIVE_TO_PASSIVE).ExecuteBatch(new[] { host.Plc1.ToString() });
 
-                Assert.Equal(new[] { "Error: Error switch active to standby The controller does not answer." }, Host.Messages.All);
+                Assert.Equal(new[] { "Error: Switching from active to standby failed. The controller does not answer." }, Host.Messages.All);
                 Assert.Empty(host.Controller1.Requests);
             }
         }
@@ -72,7 +72,7 @@ namespace Redundancy.Editor.Tests
                 Command(JobTests.READ_SETTINGS).ExecuteBatch(new[] { host.RedundancyObject.ToString() });
 
                 Assert.Equal("192.0.2.1", host.Redundancy.Settings.IpAddressPlc1FirstLink);
-                Assert.Equal(new[] { "Error: Error read settings plc2: The controller does not answer." }, Host.Messages.All);
+                Assert.Equal(new[] { "Error: Reading the settings from PLC 2 failed: The controller does not answer." }, Host.Messages.All);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Redundancy.Editor.Tests
 
                 var message = Assert.Single(Build.CheckMessages(host));
 
-                Assert.Equal("Error area outside limits: %MW41, 20, 100", message.Text);
+                Assert.Equal("The area at %MW41 with size 20 lies outside the limit of 100.", message.Text);
             }
         }
 
