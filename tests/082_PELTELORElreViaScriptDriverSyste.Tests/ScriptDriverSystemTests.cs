@@ -38,6 +38,54 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem.Tests
         public void RemovedFromUI() { }
     }
 
+    /// <summary>A list command (the host's command manager holds it in a wrapper of its own).</summary>
+    [TypeGuid("{35ACB71C-CB39-40C4-980F-7320FEE0E750}")]
+    public class ViewsCommand : IListCommand
+    {
+        internal static readonly List<string[]> Runs = new List<string[]>();
+        public string[] Subcommands => new[] { "Messages", "Properties" };
+        public string[] CreateBatchArguments(int nIndex) => new[] { Subcommands[nIndex] };
+        public string Name => "Views";
+        public Guid Category => Guid.Empty;
+        public bool Enabled => true;
+        public bool IsVisible(bool bContextMenu) => true;
+        public void AddedToUI() { }
+        public void RemovedFromUI() { }
+        public void ExecuteBatch(params string[] arguments) => Runs.Add(arguments);
+        public string Description => "Opens a view";
+        public string ToolTipText => null;
+        public Icon SmallIcon => null;
+        public Icon LargeIcon => null;
+        public string[] BatchCommand => new[] { "test", "views" };
+    }
+
+    /// <summary>A standard command that <see cref="SaveCopyCustomization"/> changes (its other members are the greet command's).</summary>
+    [TypeGuid("{F14D92C7-F6DE-4B28-B918-906D40EDDCB5}")]
+    public class SaveCommand : GreetCommand, IStandardCommand
+    {
+        public bool Enabled => true;
+        public bool IsVisible(bool bContextMenu) => true;
+    }
+
+    [TypeGuid("{3F6F3F99-03B5-466D-83CF-85A441C13648}")]
+    public class SaveCopyCustomization : ICustomizedStandardCommand
+    {
+        public Guid OriginalCommandGuid => new Guid("{F14D92C7-F6DE-4B28-B918-906D40EDDCB5}");
+        public Guid GetCategory(ICommand originalCommand) => originalCommand.Category;
+        public string GetName(ICommand originalCommand) => "Save a copy";
+        public string GetDescription(ICommand originalCommand) => originalCommand.Description;
+        public string GetToolTipText(ICommand originalCommand) => null;
+        public Icon GetSmallIcon(ICommand originalCommand) => null;
+        public Icon GetLargeIcon(ICommand originalCommand) => null;
+        public string[] GetBatchCommand(ICommand originalCommand) => new[] { "test", "save" };
+        public string[] CreateBatchArguments(bool bInvokedByContextMenu, IStandardCommand originalCommand) => new string[0];
+        public void ExecuteBatch(string[] arguments, ICommand originalCommand) { }
+        public void AddedToUI(ICommand originalCommand) { }
+        public void RemovedFromUI(ICommand originalCommand) { }
+        public bool GetEnabled(ICommand originalCommand) => true;
+        public bool IsVisible(bool bContextMenu, ICommand originalCommand) => true;
+    }
+
     /// <summary>The "system" object as the script executor gets it from the driver the host creates by guid.</summary>
     public class ScriptDriverSystemTests
     {
@@ -182,6 +230,25 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem.Tests
             });
 
             Assert.Equal(new[] { "world" }, GreetCommand.Runs.Single());
+        }
+
+        [Fact]
+        public void ScriptListsTheCommandsUnderTheGuidsOfTheCommandsTheHostWraps()
+        {
+            ISystem5 system = LoadSystem(out Executor executor);
+
+            executor.Run(() =>
+            {
+                Assert.Equal(SystemInstances.Engine.CommandManager.Commands.Length, system.commands.Count());
+                IScriptCommand views = system.commands["test", "views"];
+                Assert.Equal(new Guid("{35ACB71C-CB39-40C4-980F-7320FEE0E750}"), views.guid);
+                IScriptCommand save = system.commands["test", "save"];
+                Assert.Equal("Save a copy", save.name);
+                Assert.Equal(new Guid("{F14D92C7-F6DE-4B28-B918-906D40EDDCB5}"), save.guid);
+                views.execute("Messages");
+            });
+
+            Assert.Equal(new[] { "Messages" }, ViewsCommand.Runs.Single());
         }
 
         [Fact]

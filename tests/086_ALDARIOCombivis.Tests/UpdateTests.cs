@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using ALDARIO.Combivis.Options;
 using ALDARIO.Combivis.Utilities;
 using ALDARIO.Combivis.Utilities.Update;
@@ -43,8 +45,13 @@ namespace ALDARIO.Combivis.Tests
     [TypeGuid("{7A3D9C21-4E6B-4F10-8B52-C9E07D1A6F34}")]
     public class TestComponentProvider : IUpdateComponentProvider
     {
+        /// <summary>When set, the components fail to load with it (as the WPF images of the real ones do under Mono).</summary>
+        internal static Exception LoadFailure;
+
         public IEnumerable<IUpdateComponent> GetUpdateComponents()
         {
+            if (LoadFailure != null)
+                throw LoadFailure;
             yield return new TestComponent("Library A");
         }
 
@@ -82,6 +89,26 @@ namespace ALDARIO.Combivis.Tests
             Assert.Equal("server B not reached", manager.UpdateDetectionExceptions.Single().Message);
             Assert.False(manager.CollectingUpdates);
             Assert.True(OptionAccess.UpdateOptions.LastAutoUpdateDateTime >= before);
+        }
+
+        [Fact]
+        public void AutomaticCheckAtUIReady_KeepsComponentsThatCannotLoadAsADetectionError()
+        {
+            IUpdateManager manager = UpdateUtilities.UpdateManager;
+            OptionAccess.UpdateOptions.LastAutoUpdateDateTime = DateTime.MinValue;
+            var failure = new TypeLoadException("no WPF");
+            TestComponentProvider.LoadFailure = failure;
+            try
+            {
+                // as the main window does once it is shown
+                SystemInstances.Engine.GetType().GetMethod("ReportUIReady", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(SystemInstances.Engine, null);
+                SpinWait.SpinUntil(() => manager.UpdateDetectionExceptions.Contains(failure), 10000);
+            }
+            finally
+            {
+                TestComponentProvider.LoadFailure = null;
+            }
+            Assert.Contains(failure, manager.UpdateDetectionExceptions);
         }
 
         [Fact]

@@ -42,7 +42,10 @@ namespace FdtIntegrationTests
             File.Delete(setup);
             using (var project = new DtmProject())
             {
-                Assert.Throws<FdtException>(() => project.Add(project.Master, "Test.Gone", "Meter"));
+                // the device is added; the integration's failure to give it its DTM is reported by the host
+                Guid meter = project.Add(project.Master, "Test.Gone", "Meter");
+                Assert.Equal("DESTROYED", project.State(meter));
+                Assert.Contains(SystemInstances.MessageStorage.GetMessages(new PELTELOR.ElreVia.StandIn.HostMessageCategory()), m => m.Text.EndsWith("FdtIntegration.OnObjectAdded): The DTM is not installed."));
             }
         }
 

@@ -13,7 +13,10 @@ namespace MasterToolSafety.Tests
     {
         static readonly string s_folder = Path.GetDirectoryName(new Uri(typeof(ProgramTests).Assembly.CodeBase).LocalPath);
 
-        static (int ExitCode, string Out) Run(params string[] args)
+        static (int ExitCode, string Out) Run(params string[] args) => RunWith(null, args);
+
+        /// <summary>Runs the program with the environment variable (when given) set.</summary>
+        static (int ExitCode, string Out) RunWith(string stVariable, params string[] args)
         {
             var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(s_folder, "196_MasterToolSafety.exe") + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
@@ -23,6 +26,8 @@ namespace MasterToolSafety.Tests
                 WorkingDirectory = s_folder
             };
             psi.EnvironmentVariables["MTS_TEST_PROBE"] = "1";
+            if (stVariable != null)
+                psi.EnvironmentVariables[stVariable] = "1";
             using (Process process = Process.Start(psi))
             {
                 var err = process.StandardError.ReadToEndAsync();
@@ -44,6 +49,16 @@ namespace MasterToolSafety.Tests
             Assert.Equal(3, result.ExitCode);
             Assert.Contains("windows: MainWindow, LicenseForm (modal)", result.Out);
             Assert.Contains("menu: Help: Configure License...", result.Out);
+        }
+
+        [Fact]
+        public void APlugInsFailingStartHandlerIsReportedAndTheLicenseDialogStillOpens()
+        {
+            var result = RunWith("MTS_TEST_FAILING_UIREADY", "--profile=MasterTool Safety");
+
+            Assert.Equal(3, result.ExitCode);
+            Assert.Contains("windows: MainWindow, LicenseForm (modal)", result.Out);
+            Assert.Contains("A handler of UIReady failed (MasterToolSafety.Tests.StartProbe.FailAtStart): the probe's start fails", result.Out);
         }
 
         [Fact]

@@ -54,6 +54,29 @@ namespace ScriptDriverSvn.Tests
         }
 
         [Fact]
+        public void AScriptChecksOutAProjectThoughAPlugInsObjectAddedHandlerFails()
+        {
+            IScriptExecutor2 executor = Executor();
+            Uri url = ImportedProject();
+            // as a plug-in's handler that needs the main window fails in a console start
+            PELTELOR.ElreVia.Core.Objects.ObjectEventHandler failing = (sender, e) => throw new ArgumentNullException("frame");
+            SystemInstances.ObjectMgr.ObjectAdded += failing;
+            string result;
+            try
+            {
+                result = Run<string>(executor,
+                    "p = svn.checkout('" + url.AbsoluteUri + "', r'" + SvnHost.NewFolder() + "', 'Failing')\n" +
+                    "result = '%s|%s' % (p.svn.is_versioned, len(p.find('B')))", "result");
+            }
+            finally
+            {
+                SystemInstances.ObjectMgr.ObjectAdded -= failing;
+            }
+            Assert.Equal("True|1", result);
+            Assert.Contains(SystemInstances.MessageStorage.GetMessages(new PELTELOR.ElreVia.StandIn.HostMessageCategory()), m => m.Text.StartsWith("A handler of ObjectAdded failed"));
+        }
+
+        [Fact]
         public void AScriptCommitsTheProjectAndAnotherWorkingCopyUpdatesToIt()
         {
             IScriptExecutor2 executor = Executor();

@@ -51,7 +51,9 @@ namespace ALDARIO.Combivis.Utilities.Update
         // A background thread keeps the check from blocking startup and does not keep the process
         // alive at exit.
         // The main window may close before the check reports (Invoke then throws): nothing is left to report to.
-        Thread updateSchedulerThread = new Thread(new ParameterizedThreadStart((x) => { try { startAutomaticCheck(); } catch (InvalidOperationException) { } }));
+        // Where the update components' WPF images can't be loaded (Mono), the check ends with that error, kept with the
+        // detection errors, instead of ending the program.
+        Thread updateSchedulerThread = new Thread(new ParameterizedThreadStart((x) => { try { startAutomaticCheck(); } catch (InvalidOperationException) { } catch (TypeLoadException ex) { CollectingUpdates = false; _updateDetectionExceptions.Add(ex); } }));
         updateSchedulerThread.IsBackground = true;
         updateSchedulerThread.Start();
       }

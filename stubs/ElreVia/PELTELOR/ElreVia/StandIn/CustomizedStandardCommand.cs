@@ -20,6 +20,9 @@ namespace PELTELOR.ElreVia.StandIn
             _original = original;
         }
 
+        /// <summary>The command that the customization changes (its type guid is this command's).</summary>
+        public IStandardCommand Original => _original;
+
         public Guid Category => _customization.GetCategory(_original);
         public string Name => _customization.GetName(_original);
         public string Description => _customization.GetDescription(_original);

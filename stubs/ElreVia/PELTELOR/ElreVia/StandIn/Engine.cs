@@ -189,12 +189,16 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
-        /// <summary>Called by the main window once it is shown; errors go to the message service.</summary>
+        /// <summary>
+        /// Called by the main window once it is shown: each UIReady handler is called (one that fails is reported in the
+        /// message store and the next one is called), then the command line's requests run; their errors go to the
+        /// message service.
+        /// </summary>
         internal void ReportUIReady()
         {
+            EventHandlerCalls.Raise(UIReady, "UIReady", handler => handler());
             try
             {
-                UIReady?.Invoke();
                 RunCommandLineRequests();
             }
             catch (Exception ex)

@@ -9,7 +9,9 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
     /// The object manager of the stand-in host (a system instance): the objects of the projects held
-    /// in memory as a tree per project handle.
+    /// in memory as a tree per project handle. The handlers of its events are called one by one: one that fails is
+    /// reported and the operation goes on (see <see cref="EventHandlerCalls"/>); a handler refuses a change only
+    /// through its event's cancel, but for ProjectLoading, where a failing handler stops the load.
     /// </summary>
     [TypeGuid("{5C1E7A93-2B4D-4F86-9E03-7D6A1B8C4F25}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Objects.IObjectManager")]
@@ -37,7 +39,7 @@ namespace PELTELOR.ElreVia.StandIn
             if (bCheck)
             {
                 var adding = new ObjectAddingEventArgs4(nProjectHandle, parentGuid, obj, stName, null);
-                ObjectAdding?.Invoke(this, adding);
+                EventHandlerCalls.Raise(ObjectAdding, "ObjectAdding", handler => handler(this, adding));
                 if (adding.CancelException != null)
                     throw adding.CancelException;
             }
@@ -63,7 +65,8 @@ namespace PELTELOR.ElreVia.StandIn
                 obj.MetaObject = metaObject;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
-            ObjectAdded?.Invoke(this, new ObjectAddedEventArgs2(nProjectHandle, objectGuid, nIndex, null, false));
+            var added = new ObjectAddedEventArgs2(nProjectHandle, objectGuid, nIndex, null, false);
+            EventHandlerCalls.Raise(ObjectAdded, "ObjectAdded", handler => handler(this, added));
             return objectGuid;
         }
 
@@ -134,10 +137,11 @@ namespace PELTELOR.ElreVia.StandIn
         {
             MetaObject metaObject = Get(nProjectHandle, objectGuid);
             var request = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
-            ObjectModificationRequested?.Invoke(this, request);
+            EventHandlerCalls.Raise(ObjectModificationRequested, "ObjectModificationRequested", handler => handler(this, request));
             if (request.CancelReason != null)
                 throw request.CancelReason;
-            ObjectModifying?.Invoke(this, new ObjectEventArgs(nProjectHandle, objectGuid));
+            var modifying = new ObjectEventArgs(nProjectHandle, objectGuid);
+            EventHandlerCalls.Raise(ObjectModifying, "ObjectModifying", handler => handler(this, modifying));
             metaObject.IsToModify = true;
             return metaObject;
         }
@@ -293,7 +297,7 @@ namespace PELTELOR.ElreVia.StandIn
             if (string.IsNullOrEmpty(stNewName))
                 throw new ArgumentNullException("stNewName");
             var renaming = new ObjectRenamingEventArgs(nProjectHandle, objectGuid, stNewName);
-            ObjectRenaming?.Invoke(this, renaming);
+            EventHandlerCalls.Raise(ObjectRenaming, "ObjectRenaming", handler => handler(this, renaming));
             if (renaming.CancelReason != null)
                 throw renaming.CancelReason;
             string stOldName;
@@ -304,7 +308,8 @@ namespace PELTELOR.ElreVia.StandIn
                 metaObject.Name = stNewName;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Rename, objectGuid);
-            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName));
+            var renamed = new ObjectRenamedEventArgs(nProjectHandle, objectGuid, stOldName, stNewName);
+            EventHandlerCalls.Raise(ObjectRenamed, "ObjectRenamed", handler => handler(this, renamed));
         }
 
         /// <summary>The undo manager of the project: an instance of the loaded plug-in type that implements IUndoManager.</summary>
@@ -368,7 +373,7 @@ namespace PELTELOR.ElreVia.StandIn
         public void SaveProject(int nProjectHandle, System.IO.Stream stream, string stFileName)
         {
             var e = new ProjectSavingEventArgs(nProjectHandle);
-            ProjectSaving?.Invoke(this, e);
+            EventHandlerCalls.Raise(ProjectSaving, "ProjectSaving", handler => handler(this, e));
             if (e.CancellationReason != null)
                 throw e.CancellationReason;
             Dictionary<string, byte[]> entries;
@@ -397,6 +402,7 @@ namespace PELTELOR.ElreVia.StandIn
             using (var file = new System.IO.FileStream(stPath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 var e = new ProjectLoadingEventArgs(file);
+                // A handler that throws stops the load, as a cancel does: the checks on opening a project stay in force.
                 ProjectLoading?.Invoke(this, e);
                 if (e.CancellationReason != null)
                     throw e.CancellationReason;
@@ -470,7 +476,7 @@ namespace PELTELOR.ElreVia.StandIn
         internal void RaisePropertyModifying(int nProjectHandle, Guid objectGuid, Guid propertyGuid)
         {
             var e = new ObjectPropertyCancelEventArgs(nProjectHandle, objectGuid, propertyGuid);
-            ObjectPropertyModifying?.Invoke(this, e);
+            EventHandlerCalls.Raise(ObjectPropertyModifying, "ObjectPropertyModifying", handler => handler(this, e));
             if (e.CancelReason != null)
                 throw e.CancelReason;
         }
@@ -494,7 +500,8 @@ namespace PELTELOR.ElreVia.StandIn
 
         internal void RaiseProjectCreating(string stPath)
         {
-            ProjectCreating?.Invoke(this, new ProjectCreatingEventArgs(stPath));
+            var creating = new ProjectCreatingEventArgs(stPath);
+            EventHandlerCalls.Raise(ProjectCreating, "ProjectCreating", handler => handler(this, creating));
         }
 
         /// <summary>Not raised by the stand-in.</summary>
@@ -512,12 +519,14 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>Raised by the project manager around the closing of a project.</summary>
         internal void RaiseProjectClosing(int nProjectHandle)
         {
-            ProjectClosing?.Invoke(this, new ProjectClosingEventArgs(nProjectHandle));
+            var closing = new ProjectClosingEventArgs(nProjectHandle);
+            EventHandlerCalls.Raise(ProjectClosing, "ProjectClosing", handler => handler(this, closing));
         }
 
         internal void RaiseProjectClosed(int nProjectHandle)
         {
-            ProjectClosed?.Invoke(this, new ProjectClosedEventArgs(nProjectHandle));
+            var closed = new ProjectClosedEventArgs(nProjectHandle);
+            EventHandlerCalls.Raise(ProjectClosed, "ProjectClosed", handler => handler(this, closed));
         }
 
         /// <summary>Removes the object and those below it (a handler of ObjectRemoving may cancel: then nothing is removed).</summary>
@@ -530,7 +539,7 @@ namespace PELTELOR.ElreVia.StandIn
         public void RemoveObject(int nProjectHandle, Guid objectGuid)
         {
             var cancel = new ObjectRemovingEventArgs(nProjectHandle, objectGuid);
-            ObjectRemoving?.Invoke(this, cancel);
+            EventHandlerCalls.Raise(ObjectRemoving, "ObjectRemoving", handler => handler(this, cancel));
             if (cancel.CancelReason != null)
                 throw cancel.CancelReason;
             MetaObject metaObject;
@@ -543,14 +552,15 @@ namespace PELTELOR.ElreVia.StandIn
                 _projects[nProjectHandle].Remove(objectGuid);
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Remove, objectGuid, metaObject);
-            ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(nProjectHandle, objectGuid, metaObject));
+            var removed = new ObjectRemovedEventArgs(nProjectHandle, objectGuid, metaObject);
+            EventHandlerCalls.Raise(ObjectRemoved, "ObjectRemoved", handler => handler(this, removed));
         }
 
         /// <summary>Moves the object below the new parent (Guid.Empty: to the top) at the index (-1: at the end); an ObjectMoving handler may cancel.</summary>
         public void MoveObject(int nProjectHandle, Guid objectGuid, Guid newParentGuid, int nIndex)
         {
             var moving = new ObjectMovingEventArgs(nProjectHandle, objectGuid, newParentGuid);
-            ObjectMoving?.Invoke(this, moving);
+            EventHandlerCalls.Raise(ObjectMoving, "ObjectMoving", handler => handler(this, moving));
             if (moving.CancelReason != null)
                 throw moving.CancelReason;
             lock (_projects)

@@ -16,9 +16,16 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public Guid Guid { get; }
 
-        /// <summary>The attribute of the object's class, or null when the class has none.</summary>
+        /// <summary>
+        /// The attribute of the object's class, or null when the class has none. A command that the stand-in command
+        /// manager hands out in a wrapper of its own has the attribute of the command it stands for.
+        /// </summary>
         public static TypeGuidAttribute FromObject(object obj)
         {
+            if (obj is StandIn.CustomizedStandardCommand customized)
+                return FromObject(customized.Original);
+            if (obj is StandIn.ListCommandAsCommand list)
+                return FromObject(list.ListCommand);
             return obj == null ? null : FromType(obj.GetType());
         }
 
