@@ -72,6 +72,24 @@ namespace ELREVIA.LicensedSoftwareMetrics.Tests
         public void CodeChanged(Guid gdApplication, bool bClean) { Calls.Add("code changed " + gdApplication + " " + bClean); }
     }
 
+    /// <summary>The errors shown (no message box); prompts answer with their default.</summary>
+    class Errors : List<string>, IMessageService3
+    {
+        public void Error(string stMessage) => Add(stMessage);
+        public void Warning(string stMessage) { }
+        public void Information(string stMessage) { }
+        public void Error(string stMessage, string stMessageKey, params object[] messageArguments) => Add(stMessage);
+        public void Warning(string stMessage, string stMessageKey, params object[] messageArguments) { }
+        public void Information(string stMessage, string stMessageKey, params object[] messageArguments) { }
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult) => defaultResult;
+        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection) { selection = new bool[items?.Length ?? 0]; return defaultResult; }
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey) => defaultResult;
+        public void ResetStoredResult(string stStoredResultKey) { }
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments) => defaultResult;
+        public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, params object[] messageArguments) => Prompt(stMessage, items, choice, defaultResult, out selection);
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, params object[] messageArguments) => defaultResult;
+    }
+
     public class LicensedSoftwareMetricsTests
     {
         static readonly Guid PAGE = new Guid("{998EA27A-1AE8-469F-9E01-9EC3B554D7B3}");
@@ -102,10 +120,14 @@ namespace ELREVIA.LicensedSoftwareMetrics.Tests
             int nProject = MakeProject(out gdDevice, out gdApplication);
             var page = (LicensedSoftwareMetricsPage)ComponentManager.Singleton.CreateInstance<IEditorPage>(PAGE);
 
+            var errors = new Errors();
+            ((IEngine2)SystemInstances.Engine).SetMessageService(errors);
+
             ((ILicensedSoftwareMetrics2)page).Initialize(nProject, gdDevice, null);
             ((ToolStripButton)page.Controls.OfType<ToolStrip>().Single().Items[0]).PerformClick();
 
             TreeTableViewNode row = page.Controls.OfType<TreeTableView>().Single().Nodes[0];
+            Assert.Equal(new[] { $"No controller is reachable for device {gdDevice:B}." }, errors.ToArray());
             Assert.Equal("Licensed Software Metrics", page.PageName);
             Assert.Equal("Axes", row.CellValues[0].ToString());
             Assert.Equal("Application", row.Nodes[0].CellValues[0].ToString());

@@ -37,9 +37,9 @@ namespace Hadron.Tests
             try
             {
                 manager.AttachApplication(online);
-                var refusal = Assert.Throws<InvalidOperationException>(() => online.Download(download));
+                var refusal = Assert.Throws<OnlineManagerException>(() => online.Download(download));
 
-                Assert.Contains("file services", refusal.Message);
+                Assert.Equal($"No controller is reachable for device {plc:B}.", refusal.Message);
                 Assert.Equal(name + ".cid", Path.GetFileName(TestExportCommand.Arguments[0]));
                 Assert.Equal(server.ToString(), TestExportCommand.Arguments[1]);
                 Assert.NotEqual(download.CodeId, online.CodeId);

@@ -20,7 +20,7 @@ namespace Redundancy.Editor.Tests
     /// <summary>
     /// The program as the tests run it: the stand-in host started once from the test bin/ (218 and 219 beside it); per test a
     /// primary project with PLC1 (device, PLC logic, application, the redundancy object) and PLC2 (the device the redundancy
-    /// object names), each with a controller the test sets up.
+    /// object names), each with a controller the test sets up (without <c>bControllers</c>: the program's own online devices).
     /// </summary>
     internal sealed class Host : IDisposable
     {
@@ -29,7 +29,7 @@ namespace Redundancy.Editor.Tests
         internal static readonly MessageRecorder Messages = new MessageRecorder();
         static bool s_bStarted;
 
-        public Host(int nDeviceCategory = 4096)
+        public Host(int nDeviceCategory = 4096, bool bControllers = true)
         {
             if (!s_bStarted)
             {
@@ -49,6 +49,8 @@ namespace Redundancy.Editor.Tests
             redundancy.Settings = ComponentManager.Singleton.CreateInstance<IRedundancySettings>(GUID_REDUNDANCY_SETTINGS);
             RedundancyObject = Add(Application, redundancy, "Redundancy Configuration");
             project.ActiveApplication = Application;
+            if (!bControllers)
+                return;
             OnlineManager.AttachOnlineDevice(Plc1, Controller1);
             OnlineManager.AttachOnlineDevice(Plc2, Controller2);
         }

@@ -13,6 +13,21 @@ namespace Redundancy.Editor.Tests
         static ICommand Command(Guid guid) => SystemInstances.Engine.CommandManager.GetCommand(guid);
 
         [Fact]
+        public void ReadSettingsCommand_DevicesWithoutController_ReportsTheirRefusal()
+        {
+            using (var host = new Host(bControllers: false))
+            {
+                SystemInstances.Engine.CommandManager.GetBatchCommand("redundancy", "readsettings").ExecuteBatch(new[] { host.RedundancyObject.ToString() });
+
+                Assert.Equal(new[]
+                {
+                    $"Error: Error read settings plc1: No controller is reachable for device {host.Plc1:B}.",
+                    $"Error: Error read settings plc2: No controller is reachable for device {host.Plc2:B}.",
+                }, Host.Messages.All);
+            }
+        }
+
+        [Fact]
         public void ServiceHandler_ControllerWithoutTheService_ReportsNotSupported()
         {
             using (var host = new Host())

@@ -135,7 +135,7 @@ namespace TestDriverDevices.Tests
             Assert.Empty(validator.ValidateConfiguration(Step("SetLoginFallbackOptions").Set("LoginFallbackOptions", "ProjectUserManagement, Interactive")));
 
             IMetaObject device = AddDevice();
-            Assert.Equal("The online device does not support a forced disconnect.",
+            Assert.Equal("The online device does not support resetting the logged-on user.",
                 Assert.Throws<TestFailedException>(() => Run(Step("LogoutFromDevice").Set("DevicePath", device.Name))).Message);
         }
 
@@ -166,7 +166,7 @@ namespace TestDriverDevices.Tests
             Assert.Equal("Execution of command 'silent' took longer than the timeout (50 ms).",
                 Assert.Throws<TestFailedException>(() => Run(Shell().Set("IgnoreResult", "true"))).Message);
             Assert.False(controller.IsConnected);
-            Assert.StartsWith("Device '", Assert.Throws<TestPreconditionsException>(() => Run(Step("ExecuteShellCommand").Set("DeviceName", AddDevice().Name)
+            Assert.StartsWith("Error connecting to device '", Assert.Throws<TestPreconditionsException>(() => Run(Step("ExecuteShellCommand").Set("DeviceName", AddDevice().Name)
                 .Set("ShellCommand", "x").Set("Timeout", "50").Set("IgnoreResult", "true"))).Message);
         }
 
@@ -190,12 +190,12 @@ namespace TestDriverDevices.Tests
             IMetaObject device = AddDevice();
             ((IDeviceObject)device.Object).DeviceParameterSet.AddParameter(3000, "Load", AccessRight.Read, AccessRight.Read, ChannelType.None, "std:INT");
 
-            Assert.Equal($"Device '{device.Name}' cannot be reset to origin.", Assert.Throws<TestFailedException>(() =>
-                Run(Step("ResetOrigin").Set("DevicePath", device.Name))).Message);
+            Assert.StartsWith($"Failed to reset device '{device.Name}' to origin: PELTELOR.ElreVia.Core.Online.OnlineManagerException: No controller is reachable",
+                Assert.Throws<TestFailedException>(() => Run(Step("ResetOrigin").Set("DevicePath", device.Name))).Message);
             Assert.Equal("Could not create a watch for the object at 'Load'.", Assert.Throws<TestFailedException>(() =>
                 Run(Step("ReadOnlineDeviceParameter").Set("DevicePath", device.Name).Set("IsDeviceParameter", "true").Set("ParamID", "3000")
                     .Set("Timeout", "100"))).Message);
-            Assert.Equal($"Could not get IOnlineDevice2 for object '{device.Name}'", Assert.Throws<TestPreconditionsException>(() =>
+            Assert.Equal($"The object at '{device.Name}' has no parameter of diagnosis type 'Acknowledge'.", Assert.Throws<TestPreconditionsException>(() =>
                 Run(Step("AcknowledgeDiagMessages").Set("DeviceName", device.Name))).Message);
         }
 
