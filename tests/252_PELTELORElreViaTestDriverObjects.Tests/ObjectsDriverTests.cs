@@ -216,6 +216,24 @@ namespace TestDriverObjects.Tests
             Assert.Empty(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step("CopySelectedObjects")));
         }
 
+        // Fix: the pages' layouts (.resx) were empty; the rename page shows its new name field right of its label, inside the page.
+        [Fact]
+        public void RenamePageShowsTheNewNameBesideItsLabel()
+        {
+            var page = Assert.Single(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step("RenameObject"))).Control;
+            using (var form = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(450, 300) })
+            {
+                page.Dock = System.Windows.Forms.DockStyle.Fill;
+                form.Controls.Add(page);
+                form.Show();
+                var label = page.Controls.Find("_nameLabel", true).Single();
+                var box = page.Controls.Find("_nameTextBox", true).Single();
+                Assert.Equal("New name:", label.Text);
+                Assert.True(page.ClientRectangle.Contains(box.Parent.Bounds) && box.Left > label.Right && box.Right <= box.Parent.ClientSize.Width
+                    && box.Top < label.Bottom && label.Top < box.Bottom, box.Parent.Bounds + " " + label.Bounds + " " + box.Bounds);
+            }
+        }
+
         [Fact]
         public void UnknownVerbIsRefused()
         {

@@ -138,5 +138,46 @@ namespace TestDriverOnline.Tests
 
             Assert.Equal(ApplicationState.Stop, app.ApplicationState);
         }
+
+        // Fix: the pages' layouts (.resx) were empty; the pages of a step (the runner is the driver's configurator) show
+        // every control with its text inside the page and over no other.
+        [Theory]
+        [InlineData("Login")]
+        [InlineData("Logout")]
+        [InlineData("CheckApplicationState")]
+        [InlineData("ResetApplication")]
+        [InlineData("RemoveAppsOnDevice")]
+        [InlineData("StartActiveApplication")]
+        public void ThePagesOfAStepShowEveryControlWithItsTextInsideThePageAndOverNoOther(string stVerb)
+        {
+            var problems = new List<string>();
+            foreach (var page in ((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step(stVerb)))
+            {
+                page.Reload();
+                using (var form = new System.Windows.Forms.Form { ClientSize = page.Control.Size })
+                {
+                    form.Controls.Add(page.Control);
+                    form.Show();
+                    CheckLayout(page.Control, problems);
+                }
+            }
+            Assert.Empty(problems);
+        }
+
+        internal static void CheckLayout(System.Windows.Forms.Control parent, List<string> problems)
+        {
+            // The error provider's icon windows are no controls of the page.
+            var controls = parent.Controls.Cast<System.Windows.Forms.Control>().Where(c => c.GetType().IsPublic).ToList();
+            foreach (var c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is System.Windows.Forms.ButtonBase || c is System.Windows.Forms.GroupBox || c is System.Windows.Forms.Label) && c.Text == "")
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is System.Windows.Forms.GroupBox || c is System.Windows.Forms.Panel || c is System.Windows.Forms.UserControl)
+                    CheckLayout(c, problems);
+            }
+        }
     }
 }

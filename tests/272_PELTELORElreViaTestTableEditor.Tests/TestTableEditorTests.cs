@@ -202,5 +202,20 @@ namespace TestTableEditorPart.Tests
 
             Assert.Equal("checks the start value", ((ITestCase)Table(editor).Single()).Comment);
         }
+
+        /// <summary>Fix: the editor's layout (.resx) was empty; its tabs are named and fill it, the table view fills its tab
+        /// below a tool bar whose buttons are named.</summary>
+        [Fact]
+        public void Editor_ShowsNamedTabsAndTheTableViewWithItsToolBar()
+        {
+            Editor editor = Open(Start(), out _, out _);
+
+            TabControl tabs = Descendants(editor).OfType<TabControl>().First();
+            Assert.Equal(editor.ClientRectangle, tabs.Bounds);
+            Assert.All(tabs.TabPages.Cast<TabPage>(), page => Assert.NotEqual("", page.Text));
+            Control view = Descendants(editor).OfType<PELTELOR.ElreVia.TestTableEditor.TableView.TestTableTableView>().Single();
+            Assert.Equal(view.Parent.DisplayRectangle, view.Bounds);
+            Assert.All(Descendants(view).OfType<ToolStrip>().Single().Items.OfType<ToolStripButton>(), button => Assert.NotEqual("", button.Text));
+        }
     }
 }

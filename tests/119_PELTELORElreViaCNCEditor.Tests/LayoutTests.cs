@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.CNCEditor;
+using Xunit;
+
+namespace CNCEditor.Tests
+{
+    /// <summary>The dialogs of the program commands lay their controls out from their resources.</summary>
+    public class LayoutTests
+    {
+        [Theory]
+        [InlineData(typeof(MoveProgramDialog))]
+        [InlineData(typeof(ScaleProgramDialog))]
+        [InlineData(typeof(AnalyzeDynamicsDialog))]
+        public void ProgramDialog_ShowsEveryControlWithItsTextInsideTheDialogAndOverNoOther(Type dialogType)
+        {
+            using (var dialog = (Form)Activator.CreateInstance(dialogType))
+            {
+                var problems = new List<string>();
+                Check(dialog, problems);
+                Assert.Empty(problems);
+            }
+        }
+
+        static void Check(Control parent, List<string> problems)
+        {
+            var controls = parent.Controls.Cast<Control>().ToList();
+            foreach (Control c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is Label || c is ButtonBase || c is GroupBox) && string.IsNullOrEmpty(c.Text))
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is GroupBox || c is Panel)
+                    Check(c, problems);
+            }
+        }
+    }
+}
