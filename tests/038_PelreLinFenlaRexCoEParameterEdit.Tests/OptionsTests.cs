@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.DeviceEditor;
@@ -42,6 +43,44 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.Tests
                 showByCategory.Checked = true;
                 editor.Save(page, ref message, ref failed);
             }
+        }
+
+        [Fact]
+        public void OptionsDialogOfTheWindow_ListsThePage_AndSavesItThroughTheEditor()
+        {
+            Host.Start();
+            ToolStripMenuItem file = SystemInstances.Engine.Frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "File");
+            string[] pages = null;
+            using (var timer = new Timer { Interval = 100 })
+            {
+                // As the user: in the dialog, choose the page, turn the category view off and press OK.
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Options" && f.Visible);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    ListBox list = dialog.Controls.OfType<ListBox>().Single();
+                    pages = list.Items.Cast<string>().ToArray();
+                    list.SelectedItem = "RALLAVIK - CoE Parameter Editor";
+                    ((CheckBox)dialog.Controls.Find("ShowCoEParamsByCateCheckBox", true).Single()).Checked = false;
+                    dialog.AcceptButton.PerformClick();
+                };
+                timer.Start();
+                file.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Options...").PerformClick();
+            }
+
+            var editor = ComponentManager.Singleton.CreateInstance<IOptionEditor2>(OPTION_EDITOR);
+            Control page = editor.CreateControl();
+            var showByCategory = (CheckBox)page.Controls.Find("ShowCoEParamsByCateCheckBox", true).Single();
+            bool bSaved = showByCategory.Checked;
+            showByCategory.Checked = true;
+            string message = null;
+            Control failed = null;
+            editor.Save(page, ref message, ref failed);
+
+            Assert.Contains("RALLAVIK - CoE Parameter Editor", pages);
+            Assert.False(bSaved);
         }
     }
 }

@@ -42,6 +42,28 @@ namespace PELTELOR.ElreVia.StaticAnalysisManager.Tests
         }
 
         [Fact]
+        public void ActivateMessageView_BringsTheMessageListOfTheWindowToTheFront()
+        {
+            IEngine engine = StartWithProject();
+            var frame = ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+            engine.Frame = frame;
+            try
+            {
+                // As the analysis does when it has run: the message view (under the host's message view factory) is activated.
+                typeof(RunStaticAnalysisCommand).Assembly.GetType("PELTELOR.ElreVia.StaticAnalysisManager.CommandHelper").GetMethod("ActivateMessageView").Invoke(null, null);
+
+                IView view = Assert.Single(frame.GetViews(new Guid("{0EABD42C-7E07-400b-A13F-644ED86551BC}")));
+                Assert.Same(view, frame.ActiveView);
+                Assert.Same(frame.Form, ((Control)view).FindForm());
+            }
+            finally
+            {
+                engine.Frame = null;
+                frame.Form.Dispose();
+            }
+        }
+
+        [Fact]
         public void RunStaticAnalysis_WithoutLicence_IsHiddenDisabledAndRefused()
         {
             IEngine engine = StartWithProject();

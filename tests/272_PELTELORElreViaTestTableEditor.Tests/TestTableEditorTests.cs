@@ -67,6 +67,38 @@ namespace TestTableEditorPart.Tests
             Assert.Same(editor, engine.Frame.ActiveView);
         }
 
+        [Fact]
+        public void Window_AddsATableMadeByTheFactory_AndOpensItInTheEditorOnDoubleClick()
+        {
+            IEngine engine = Start();
+            IProject project = engine.Projects.CreateProject("TestTableEditorTests" + Guid.NewGuid() + ".project", true);
+            TreeView tree = engine.Frame.Form.Controls.OfType<TreeView>().Single();
+            tree.ContextMenuStrip.Show(tree, System.Drawing.Point.Empty);
+            ToolStripItem add = ((ToolStripMenuItem)tree.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Test Table");
+            using (var timer = new Timer { Interval = 100 })
+            {
+                // As the user: OK in the dialog with the factory's page.
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Add Test Table" && f.Visible);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    dialog.AcceptButton.PerformClick();
+                };
+                timer.Start();
+                add.PerformClick();
+            }
+            tree.ContextMenuStrip.Close();
+            TreeNode node = tree.Nodes.Cast<TreeNode>().Single();
+            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+
+            var editor = Assert.IsType<Editor>(engine.Frame.ActiveView);
+            Assert.Equal(ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetAllObjects(project.Handle).Single(), editor.ObjectGuid);
+            Assert.Same(engine.Frame.Form, editor.FindForm());
+        }
+
         static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)

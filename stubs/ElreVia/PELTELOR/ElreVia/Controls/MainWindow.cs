@@ -14,7 +14,8 @@ namespace PELTELOR.ElreVia.Controls
 {
     /// <summary>
     /// The main window of the stand-in host: a menu for each command category listing the loaded
-    /// commands by name (choosing one runs it), and the list of messages of the message store.
+    /// commands by name (choosing one runs it), the tree of the primary project's objects, the views
+    /// (editors) beside it, and below them the message view (the list of messages of the message store).
     /// </summary>
     public class MainWindow : Form
     {
@@ -23,7 +24,8 @@ namespace PELTELOR.ElreVia.Controls
 
         readonly StandIn.Engine _engine;
         readonly MenuStrip _menu = new MenuStrip();
-        readonly ListBox _messages = new ListBox();
+        readonly Panel _messageArea = new Panel { Dock = DockStyle.Bottom, Height = 180 };
+        readonly ProjectTree _tree = new ProjectTree { Dock = DockStyle.Left, Width = 240 };
         readonly StatusStrip _status = new StatusStrip();
 
         internal MainWindow(StandIn.Engine engine)
@@ -32,10 +34,8 @@ namespace PELTELOR.ElreVia.Controls
             Text = Application.ProductName + " - " + ComponentManager.Singleton.ActiveProfileName;
             ClientSize = new Size(900, 600);
             StartPosition = FormStartPosition.CenterScreen;
-            _messages.Dock = DockStyle.Bottom;
-            _messages.Height = 180;
-            _messages.IntegralHeight = false;
-            Controls.Add(_messages);
+            Controls.Add(_tree);
+            Controls.Add(_messageArea);
             Controls.Add(_status);
             Controls.Add(_menu);
             MainMenuStrip = _menu;
@@ -117,17 +117,16 @@ namespace PELTELOR.ElreVia.Controls
 
         void OnMessageAdded(IMessageCategory category, IMessage message)
         {
-            string text = string.Format("{0}: {1}: {2}", SafeGet(() => category.Text, ""), message.Severity, message.Text);
-            Console.Error.WriteLine(text);
-            if (IsDisposed)
-                return;
-            if (InvokeRequired)
-                BeginInvoke(new Action(() => _messages.Items.Add(text)));
-            else
-                _messages.Items.Add(text);
+            Console.Error.WriteLine(MessageView.Text(category, message));
         }
 
-        static T SafeGet<T>(Func<T> get, T fallback)
+        /// <summary>Where a view opened in the window goes: the message view below, the others beside the project tree.</summary>
+        internal Control ViewParent(PELTELOR.ElreVia.Core.Views.IView view)
+        {
+            return view is MessageView ? _messageArea : (Control)this;
+        }
+
+        internal static T SafeGet<T>(Func<T> get, T fallback)
         {
             try
             {

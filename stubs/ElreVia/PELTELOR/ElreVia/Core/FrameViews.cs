@@ -17,6 +17,46 @@ namespace PELTELOR.ElreVia.Core
     /// </summary>
     public static class FrameViews
     {
+        /// <summary>Opens a new view made by the factory; <paramref name="prepare"/> (when given) is told the view before it is shown.</summary>
+        static IView Open(IFrame frame, Guid factoryGuid, string stInstanceName, Action<IView> prepare)
+        {
+            object factory = ComponentManager.Singleton.CreateInstance(factoryGuid);
+            // An editor view factory makes an editor view (a view too, when it is a control of the frame).
+            IView view = factory is IEditorViewFactory editorFactory ? editorFactory.Create() as IView : ((IViewFactory)factory).Create();
+            prepare?.Invoke(view);
+            OpenViews views = Of(frame);
+            lock (views)
+            {
+                views.Views.Add(new KeyValuePair<Guid, IView>(factoryGuid, view));
+                if (view != null)
+                    views.InstanceNames[view] = stInstanceName;
+            }
+            Control control = view as Control;
+            if (control != null && frame.Form != null)
+            {
+                control.Dock = DockStyle.Fill;
+                ((frame.Form as PELTELOR.ElreVia.Controls.MainWindow)?.ViewParent(view) ?? frame.Form).Controls.Add(control);
+                control.BringToFront();
+            }
+            (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewOpened(view);
+            return view;
+        }
+
+        /// <summary>
+        /// Opens the object in the editor made by the view factory, as the host's frame does: before the view is shown, its
+        /// editor is given the object (its SetObject, a member of the host's editor that the stand-in's IEditor leaves out)
+        /// and reads it (Reload). The main window's project tree opens objects so.
+        /// </summary>
+        internal static IEditorView OpenEditorViewOnObject(IFrame frame, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub objectStub, Guid editorFactoryGuid)
+        {
+            return Open(frame, editorFactoryGuid, null, view =>
+            {
+                object editor = (object)(view as IEditorView)?.Editor ?? view;
+                editor?.GetType().GetMethod("SetObject", new[] { typeof(int), typeof(Guid) })?.Invoke(editor, new object[] { objectStub.ProjectHandle, objectStub.ObjectGuid });
+                editor?.GetType().GetMethod("Reload", Type.EmptyTypes)?.Invoke(editor, null);
+            }) as IEditorView;
+        }
+
         static readonly ConditionalWeakTable<IFrame, OpenViews> s_views = new ConditionalWeakTable<IFrame, OpenViews>();
 
         class OpenViews
@@ -162,25 +202,7 @@ namespace PELTELOR.ElreVia.Core
 
             public IView OpenView(Guid factoryGuid, string stInstanceName)
             {
-                object factory = ComponentManager.Singleton.CreateInstance(factoryGuid);
-                // An editor view factory makes an editor view (a view too, when it is a control of the frame).
-                IView view = factory is IEditorViewFactory editorFactory ? editorFactory.Create() as IView : ((IViewFactory)factory).Create();
-                OpenViews views = Of(frame);
-                lock (views)
-                {
-                    views.Views.Add(new KeyValuePair<Guid, IView>(factoryGuid, view));
-                    if (view != null)
-                        views.InstanceNames[view] = stInstanceName;
-                }
-                Control control = view as Control;
-                if (control != null && frame.Form != null)
-                {
-                    control.Dock = DockStyle.Fill;
-                    frame.Form.Controls.Add(control);
-                    control.BringToFront();
-                }
-                (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewOpened(view);
-                return view;
+                return Open(frame, factoryGuid, stInstanceName, null);
             }
 
             /// <summary>

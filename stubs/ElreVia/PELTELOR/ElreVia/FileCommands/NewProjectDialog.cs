@@ -1,6 +1,7 @@
 // Stand-in of the host (IDE core) type NewProjectDialog: a plain replacement so the parts compile and run; not the real host.
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.FileCommands
@@ -23,10 +24,27 @@ namespace PELTELOR.ElreVia.FileCommands
         {
             TemplateFolder = stTemplateFolder;
             SelectedProjectTemplate = selectedTemplate;
+            Text = "New Project";
+            ClientSize = new System.Drawing.Size(460, 150);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MinimizeBox = MaximizeBox = false;
+            _nameTextBox.SetBounds(90, 12, 355, 23);
+            _locationComboBox.SetBounds(90, 45, 355, 23);
+            _locationComboBox.Items.AddRange(OptionsHelper.NewProjectLocations.ToArray());
             _locationComboBox.Text = stLocation;
+            _okButton.SetBounds(289, 112, 75, 27);
             _okButton.Click += OnOkButtonClick;
-            Controls.AddRange(new Control[] { _nameTextBox, _locationComboBox, _okButton });
+            var cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new System.Drawing.Rectangle(370, 112, 75, 27) };
+            Controls.AddRange(new Control[]
+            {
+                new Label { Text = "Name:", Location = new System.Drawing.Point(12, 15), AutoSize = true }, _nameTextBox,
+                new Label { Text = "Location:", Location = new System.Drawing.Point(12, 48), AutoSize = true }, _locationComboBox,
+                new Label { Text = "Template: " + Path.GetFileNameWithoutExtension(selectedTemplate.Path), Location = new System.Drawing.Point(12, 81), AutoSize = true },
+                _okButton, cancelButton
+            });
             AcceptButton = _okButton;
+            CancelButton = cancelButton;
             _nameTextBox.Text = DefaultFileName;
         }
 

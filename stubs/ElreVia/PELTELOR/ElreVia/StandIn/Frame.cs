@@ -16,6 +16,8 @@ namespace PELTELOR.ElreVia.StandIn
         public Frame()
         {
             _window = new MainWindow((Engine)SystemInstances.Engine);
+            // The main window's message list is the message view, open from the start.
+            this.OpenView(TypeGuidAttribute.FromType(typeof(MessageViewFactory)).Guid);
         }
 
         public Form Form

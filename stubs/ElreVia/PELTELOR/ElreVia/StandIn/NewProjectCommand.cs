@@ -1,0 +1,80 @@
+// Stand-in of the host (IDE core) command that makes a new project: a plain replacement so the parts compile and run; not
+// the real host.
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.FileCommands;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>
+    /// Makes a new, empty primary project; argument: its project file. The user chooses the name and location in the New
+    /// Project dialog, with a template of the program folder's "Templates" (the one last chosen, else the first); the
+    /// stand-in's template is an empty project, so the template is not read.
+    /// </summary>
+    [TypeGuid("{6B1E4C72-9A3D-4F58-B2E0-1D7C5A8F3E94}")]
+    public class NewProjectCommand : IStandardCommand
+    {
+        public Guid Category { get { return new Guid("{933FD0D8-81EA-4955-B480-24146F7DDD40}"); } }
+
+        public string Name { get { return "New Project..."; } }
+
+        public string Description { get { return "Makes a new project"; } }
+
+        public string ToolTipText { get { return Name; } }
+
+        public Icon SmallIcon { get { return null; } }
+
+        public Icon LargeIcon { get { return null; } }
+
+        public string[] BatchCommand { get { return new[] { "file", "new" }; } }
+
+        public bool Enabled { get { return true; } }
+
+        public bool IsVisible(bool bContextMenu)
+        {
+            return !bContextMenu;
+        }
+
+        /// <summary>Asks for the name, location and template in the New Project dialog; null when it is cancelled.</summary>
+        public string[] CreateBatchArguments()
+        {
+            string stTemplateFolder = Path.Combine(ComponentManager.Singleton.RootFolder, "Templates");
+            string[] templates = Directory.Exists(stTemplateFolder) ? Directory.GetFiles(stTemplateFolder, "*.project", SearchOption.AllDirectories) : new string[0];
+            if (templates.Length == 0)
+                throw new InvalidOperationException(string.Format("The folder '{0}' holds no project template.", stTemplateFolder));
+            string stLast = OptionsHelper.LastProjectTemplate == null ? null : Path.Combine(stTemplateFolder, OptionsHelper.LastProjectTemplate);
+            string stTemplate = templates.Contains(stLast) ? stLast : templates[0];
+            string stLocation = OptionsHelper.NewProjectLocations.FirstOrDefault() ?? Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            using (var dialog = new NewProjectDialog(stTemplateFolder, new ProjectTemplate(stTemplate), stLocation))
+            {
+                if (dialog.ShowDialog(SystemInstances.FrameForm) != System.Windows.Forms.DialogResult.OK)
+                    return null;
+                return new[] { Path.Combine(dialog.ProjectLocation, dialog.ProjectName + ".project") };
+            }
+        }
+
+        public void ExecuteBatch(params string[] arguments)
+        {
+            if (arguments == null || arguments.Length != 1 || string.IsNullOrEmpty(arguments[0]))
+                throw new ArgumentException("The command expects the path of the new project file.", nameof(arguments));
+            string stPath = Path.GetFullPath(arguments[0]);
+            if (File.Exists(stPath))
+                throw new IOException(string.Format("The project file '{0}' exists already.", stPath));
+            Directory.CreateDirectory(Path.GetDirectoryName(stPath));
+            SystemInstances.Engine.Projects.CreateProject(Path.GetDirectoryName(stPath), Path.GetFileName(stPath), ProjectAttributes.Primary);
+        }
+
+        public void AddedToUI()
+        {
+        }
+
+        public void RemovedFromUI()
+        {
+        }
+    }
+}
