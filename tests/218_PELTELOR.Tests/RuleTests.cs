@@ -21,8 +21,8 @@ namespace Redundancy.Editor.Tests
 
                 Assert.Equal(new[]
                 {
-                    $"Error: Error read settings plc1: No controller is reachable for device {host.Plc1:B}.",
-                    $"Error: Error read settings plc2: No controller is reachable for device {host.Plc2:B}.",
+                    $"Error: Reading the settings from PLC 1 failed: No controller is reachable for device {host.Plc1:B}.",
+                    $"Error: Reading the settings from PLC 2 failed: No controller is reachable for device {host.Plc2:B}.",
                 }, Host.Messages.All);
             }
         }
