@@ -87,5 +87,27 @@ namespace PELTELOR.ElreVia.DeviceObject.Tests
 
             Assert.Equal(string.Empty, device.GetLanguageModel());
         }
+
+        [Fact]
+        public void DeviceOfASavedProject_IsTheDeviceOfItsDescriptionWhenTheProjectIsOpenedAgain()
+        {
+            IObjectManager objectMgr = ObjectMgr();
+            string stPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DeviceObjectTests" + Guid.NewGuid().ToString("N") + ".project");
+            IProject project = SystemInstances.Engine.Projects.CreateProject(stPath, false);
+            IObject device = ComponentManager.Singleton.CreateInstance<IObjectFactory>(new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}")).Create(new[] { "4096", "PLC-1", "1.2.0.0" });
+            objectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
+            try
+            {
+                project.Save();
+                IProject reopened = SystemInstances.Engine.Projects.OpenProject(stPath);
+
+                var identification = ((IDeviceObject)objectMgr.GetObjectToRead(reopened.Handle, objectMgr.GetAllObjects(reopened.Handle).Single()).Object).DeviceIdentification;
+                Assert.Equal(new object[] { 4096, "PLC-1", "1.2.0.0" }, new object[] { identification.Type, identification.Id, identification.Version });
+            }
+            finally
+            {
+                System.IO.File.Delete(stPath);
+            }
+        }
     }
 }

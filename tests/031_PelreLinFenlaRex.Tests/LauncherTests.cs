@@ -205,6 +205,64 @@ namespace PelreLin.FenlaRex.Tests
             }
         }
 
+        /// <summary>The user at the message boxes: keeps what was shown.</summary>
+        class User : PELTELOR.ElreVia.Core.IMessageService
+        {
+            internal readonly System.Collections.Generic.List<string> Shown = new System.Collections.Generic.List<string>();
+            public void Error(string stMessage) { Shown.Add(stMessage); }
+            public void Warning(string stMessage) { Shown.Add(stMessage); }
+            public void Information(string stMessage) { Shown.Add(stMessage); }
+            public PELTELOR.ElreVia.Core.PromptResult Prompt(string stMessage, PELTELOR.ElreVia.Core.PromptChoice choice, PELTELOR.ElreVia.Core.PromptResult defaultResult) { Shown.Add(stMessage); return defaultResult; }
+            public PELTELOR.ElreVia.Core.PromptResult Prompt(string stMessage, object[] items, PELTELOR.ElreVia.Core.PromptChoice choice, PELTELOR.ElreVia.Core.PromptResult defaultResult, out bool[] selection)
+            {
+                Shown.Add(stMessage);
+                selection = new bool[items == null ? 0 : items.Length];
+                return defaultResult;
+            }
+        }
+
+        [Fact]
+        public void MainWindow_NewProjectCancelledInItsDialog_DoesNothingAndShowsNoError()
+        {
+            ComponentManager.Singleton.ActiveProfileName = ProfileList.DefaultProfileName;
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            var engine = PELTELOR.ElreVia.Core.SystemInstances.Engine;
+            engine.Initialize();
+            var user = new User();
+            ((PELTELOR.ElreVia.Core.IEngine2)engine).SetMessageService(user);
+            engine.Frame = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+            try
+            {
+                ToolStripMenuItem file = engine.Frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "File");
+                bool bCancelled = false;
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    // As the user: Cancel in the New Project dialog.
+                    timer.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "New Project" && f.Visible);
+                        if (dialog == null)
+                            return;
+                        timer.Stop();
+                        dialog.CancelButton.PerformClick();
+                        bCancelled = true;
+                    };
+                    timer.Start();
+                    file.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "New Project...").PerformClick();
+                }
+
+                Assert.True(bCancelled);
+                Assert.Empty(user.Shown);
+                Assert.Null(engine.Projects.PrimaryProject);
+            }
+            finally
+            {
+                engine.Frame.Form.Dispose();
+                engine.Frame = null;
+                ((PELTELOR.ElreVia.Core.IEngine2)engine).SetMessageService(null);
+            }
+        }
+
         [Fact]
         public void PendingDeferredInstallations_AreReported()
         {

@@ -142,5 +142,20 @@ namespace PelreLin.FenlaRex.Core.Tests
             Assert.Equal(Host48.CONTROLLER_ID, loadedController.Id.Id);
             Assert.Equal(new[] { module.InstanceId }, ((IController)loadedController).LocalDevices.Select(d => d.InstanceId));
         }
+
+        [Fact]
+        public void ArchiveObject_OfASavedProject_IsTheOnlyOneWhenTheProjectIsOpenedAgain()
+        {
+            Host48.Start();
+            string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(location);
+            IProject project = SystemInstances.Engine.Projects.CreateProject(location, "Reopened", ProjectAttributes.Primary);
+            project.Save();
+
+            IProject reopened = SystemInstances.Engine.Projects.OpenProject(project.Path, ProjectAttributes.Primary);
+
+            Assert.Single(ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetProjectStructure(reopened.Handle).GetNodes()
+                .Where(node => typeof(IDeltaArchiveObject).IsAssignableFrom(node.ObjectType)));
+        }
     }
 }

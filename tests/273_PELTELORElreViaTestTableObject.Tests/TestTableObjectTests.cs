@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TestTableObject;
@@ -165,6 +166,33 @@ namespace TestTableObjectPart.Tests
             Assert.True(lmPosition.IsPragmaPos(pragma) && !lmPosition.IsVarDeclPos(pragma));
             Assert.True(lmPosition.IsVarDeclPos(declaration) && !lmPosition.IsPragmaPos(declaration));
             Assert.True(lmPosition.IsTableAttribute(lmPosition.GetPragmaPos(42, LMPositionTable.Timeout), LMPositionTable.Timeout));
+        }
+
+        [Fact]
+        public void TableOfASavedProject_IsThereWhenTheProjectIsOpenedAgain()
+        {
+            TestTableHelper helper = Helper();
+            ITestTableObject table = SampleTable(helper);
+            string stPath = Path.Combine(Path.GetTempPath(), "TestTableObjectTests" + Guid.NewGuid().ToString("N") + ".project");
+            IEngine engine = SystemInstances.Engine;
+            IProject project = engine.Projects.CreateProject(stPath, true);
+            SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), table, "TT", -1);
+            try
+            {
+                // As the main window's File menu does: Save Project, then Open Project on the file.
+                engine.CommandManager.GetBatchCommand("file", "save").ExecuteBatch(new string[0]);
+                engine.CommandManager.GetBatchCommand("file", "open").ExecuteBatch(new[] { stPath });
+
+                int nReopened = engine.Projects.PrimaryProject.Handle;
+                Assert.NotEqual(project.Handle, nReopened);
+                var reopened = (ITestTableObject)SystemInstances.ObjectMgr.GetAllObjects(nReopened)
+                    .Select(g => SystemInstances.ObjectMgr.GetObjectToRead(nReopened, g).Object).Single(o => o is ITestTableObject);
+                Assert.Equal(ToXml(helper, table), ToXml(helper, reopened));
+            }
+            finally
+            {
+                File.Delete(stPath);
+            }
         }
 
         [Fact]

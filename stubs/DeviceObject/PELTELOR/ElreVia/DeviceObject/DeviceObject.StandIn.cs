@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using PELTELOR.ElreVia.ApplicationObject;
@@ -120,6 +121,30 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         /// <summary>Set again when the device is updated to another description (the host's update device command).</summary>
         public IDeviceIdentification DeviceIdentification { get; internal set; }
+
+        /// <summary>
+        /// The identification as a project file stores the device: type, id, version and module id (none for a device).
+        /// Set on a device read from a project file, it makes the device that of the description again; the values of
+        /// its parameters are not stored.
+        /// </summary>
+        [DefaultSerialization("DeviceIdentification")]
+        string[] StoredIdentification
+        {
+            get
+            {
+                IDeviceIdentification identification = DeviceIdentification;
+                if (identification == null)
+                    return null;
+                return new[] { identification.Type.ToString(CultureInfo.InvariantCulture), identification.Id, identification.Version, (identification as IModuleIdentification)?.ModuleId };
+            }
+            set
+            {
+                if (value == null)
+                    return;
+                DeviceIdentification = DeviceObjectFactory.Identify(value);
+                ReadDescription();
+            }
+        }
 
         /// <summary>A copy of the device as it is now (identification, switch, parameter values and driver settings), not placed in a project.</summary>
         public object Clone()

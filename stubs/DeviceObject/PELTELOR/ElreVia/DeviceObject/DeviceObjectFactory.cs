@@ -12,8 +12,9 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     /// <summary>
     /// The factory of the device objects: creates a device from its description's type, id and
-    /// version. The stand-in reads no device descriptions, so it has no page of its own in the "add
-    /// object" dialog and a device created without arguments has no identification.
+    /// version. Its page in the "add object" dialog lists the descriptions of the program's device
+    /// repository; a device created without arguments is the one chosen there (without the page made,
+    /// a device with no identification).
     /// </summary>
     [TypeGuid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}")]
     public class DeviceObjectFactory : IObjectFactory
@@ -36,27 +37,41 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public IObject Create(string[] arguments)
         {
+            return new DeviceObject(Identify(arguments));
+        }
+
+        /// <summary>The identification of the arguments type (a number), id, version and, for a module, its module id.</summary>
+        internal static IDeviceIdentification Identify(string[] arguments)
+        {
             if (arguments == null || arguments.Length < 3)
                 throw new ArgumentException("A device is created from its type, id and version.", "arguments");
             if (arguments.Length > 3 && !string.IsNullOrEmpty(arguments[3]))
-                return new DeviceObject(new ModuleIdentification
+                return new ModuleIdentification
                 {
                     Type = int.Parse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture),
                     Id = arguments[1],
                     Version = arguments[2],
                     ModuleId = arguments[3]
-                });
-            return new DeviceObject(new Identification
+                };
+            return new Identification
             {
                 Type = int.Parse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture),
                 Id = arguments[1],
                 Version = arguments[2]
-            });
+            };
         }
 
+        DeviceDescriptionPage _page;
+
+        /// <summary>The device of the description chosen on the factory's page (once the page is made).</summary>
         public IObject Create()
         {
-            return new DeviceObject();
+            if (_page == null)
+                return new DeviceObject();
+            IDeviceIdentification identification = _page.SelectedDevice;
+            if (identification == null)
+                throw new InvalidOperationException("No device description is chosen (the page lists those the device repository holds; install one when it lists none).");
+            return new DeviceObject(identification);
         }
 
         /// <summary>Nothing follows the adding of a device in the stand-in.</summary>
@@ -95,9 +110,15 @@ namespace PELTELOR.ElreVia.DeviceObject
             get { return new Guid("{1ee21fdd-5562-44a0-a3ce-665d74916d50}"); }
         }
 
+        /// <summary>The page on which the user chooses the device's description (made anew once the former one is disposed).</summary>
         public Control WizardPage
         {
-            get { return null; }
+            get
+            {
+                if (_page == null || _page.IsDisposed)
+                    _page = new DeviceDescriptionPage();
+                return _page;
+            }
         }
 
         public Control ObjectNameControl

@@ -102,12 +102,18 @@ namespace PELTELOR.ElreVia.Controls
             }
         }
 
-        /// <summary>Runs the command with the arguments it takes from the user interface; errors go to the message service.</summary>
+        /// <summary>
+        /// Runs the command with the arguments it takes from the user interface (none when it gives null); a command
+        /// cancelled there (SilentOperationCancelledException, e.g. its dialog) is not run; errors go to the message service.
+        /// </summary>
         void Run(ICommand command)
         {
             try
             {
                 command.ExecuteBatch(command.CreateBatchArguments() ?? new string[0]);
+            }
+            catch (SilentOperationCancelledException)
+            {
             }
             catch (Exception ex)
             {

@@ -65,9 +65,10 @@ namespace PELTELOR.ElreVia.StandIn
                     WriteValue(writer, entry.Value);
                 }
             }
-            else if (type.IsGenericType && value is System.Collections.IDictionary)
+            else if ((type.IsGenericType || TypeGuidAttribute.FromType(type) != null) && value is System.Collections.IDictionary)
             {
-                // Another dictionary class (e.g. the host's LDictionary): its own type, then its pairs.
+                // Another dictionary class (e.g. the host's LDictionary, or a plug-in's dictionary class with a type guid
+                // as 273's language model guid cache): its own type, then its pairs.
                 System.Collections.IDictionary dictionary = (System.Collections.IDictionary)value;
                 writer.Write(TYPED_DICTIONARY);
                 writer.Write(type.AssemblyQualifiedName);

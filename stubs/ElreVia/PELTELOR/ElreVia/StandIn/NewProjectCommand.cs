@@ -40,7 +40,10 @@ namespace PELTELOR.ElreVia.StandIn
             return !bContextMenu;
         }
 
-        /// <summary>Asks for the name, location and template in the New Project dialog; null when it is cancelled.</summary>
+        /// <summary>
+        /// Asks for the name, location and template in the New Project dialog; when it is cancelled, so is the command
+        /// (a SilentOperationCancelledException: the window runs nothing and shows no error).
+        /// </summary>
         public string[] CreateBatchArguments()
         {
             string stTemplateFolder = Path.Combine(ComponentManager.Singleton.RootFolder, "Templates");
@@ -53,7 +56,7 @@ namespace PELTELOR.ElreVia.StandIn
             using (var dialog = new NewProjectDialog(stTemplateFolder, new ProjectTemplate(stTemplate), stLocation))
             {
                 if (dialog.ShowDialog(SystemInstances.FrameForm) != System.Windows.Forms.DialogResult.OK)
-                    return null;
+                    throw new SilentOperationCancelledException();
                 return new[] { Path.Combine(dialog.ProjectLocation, dialog.ProjectName + ".project") };
             }
         }

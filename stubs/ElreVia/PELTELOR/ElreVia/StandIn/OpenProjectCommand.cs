@@ -33,11 +33,15 @@ namespace PELTELOR.ElreVia.StandIn
             return !bContextMenu;
         }
 
-        /// <summary>Asks for the file.</summary>
+        /// <summary>Asks for the file; when the dialog is cancelled, so is the command (a SilentOperationCancelledException).</summary>
         public string[] CreateBatchArguments()
         {
             using (var dialog = new System.Windows.Forms.OpenFileDialog { Filter = "Projects (*.project)|*.project|All files (*.*)|*.*" })
-                return dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? new[] { dialog.FileName } : null;
+            {
+                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    throw new SilentOperationCancelledException();
+                return new[] { dialog.FileName };
+            }
         }
 
         public void ExecuteBatch(params string[] arguments)

@@ -43,10 +43,24 @@ namespace PELTELOR.ElreVia.StandIn
             return System.IO.Path.Combine(stLocation, bFileName ? stName : stName + ".project");
         }
 
+        /// <summary>
+        /// Opens the project file. The objects it holds are read before the project becomes the primary one (the
+        /// switch is raised after the load), so the switch's handlers find them (044's handler finds the archive
+        /// object of 048 that the project holds and adds no second one).
+        /// </summary>
         public IProject OpenProject(string stPath, params Guid[] attributes)
         {
-            IProject project = null;
-            ((ObjectManager)SystemInstances.ObjectMgr).LoadProject(stPath, () => (project = CreateProject(stPath, attributes)).Handle);
+            IProject oldPrimary = PrimaryProject;
+            Project project = null;
+            try
+            {
+                ((ObjectManager)SystemInstances.ObjectMgr).LoadProject(stPath, () => (project = NewProject(stPath, attributes)).Handle);
+            }
+            finally
+            {
+                if (project != null && project.Primary)
+                    RaisePrimaryProjectSwitched(oldPrimary, project);
+            }
             return project;
         }
 
@@ -107,8 +121,18 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>A new project with the attributes (primary when they name Primary).</summary>
         IProject CreateProject(string stPath, Guid[] attributes)
         {
+            IProject oldPrimary = PrimaryProject;
+            Project project = NewProject(stPath, attributes);
+            if (project.Primary)
+                RaisePrimaryProjectSwitched(oldPrimary, project);
+            return project;
+        }
+
+        /// <summary>A new project with the attributes; the primary project's switch is not raised yet.</summary>
+        Project NewProject(string stPath, Guid[] attributes)
+        {
             attributes = attributes ?? new Guid[0];
-            var project = (Project)CreateProject(stPath, attributes.Contains(ProjectAttributes.Primary));
+            Project project = NewProject(stPath, attributes.Contains(ProjectAttributes.Primary));
             project.SetAttributes(attributes);
             return project;
         }
@@ -159,9 +183,17 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>A new empty project; as primary it replaces the primary flag of the former one.</summary>
         public IProject CreateProject(string stPath, bool bPrimary)
         {
+            IProject oldPrimary = PrimaryProject;
+            Project project = NewProject(stPath, bPrimary);
+            if (bPrimary)
+                RaisePrimaryProjectSwitched(oldPrimary, project);
+            return project;
+        }
+
+        Project NewProject(string stPath, bool bPrimary)
+        {
             if (string.IsNullOrEmpty(stPath))
                 throw new ArgumentNullException("stPath");
-            IProject oldPrimary = PrimaryProject;
             Project project;
             lock (_projects)
             {
@@ -170,13 +202,14 @@ namespace PELTELOR.ElreVia.StandIn
                 project = new Project(this, _nNextHandle++, stPath, bPrimary);
                 _projects.Add(project);
             }
-            if (bPrimary)
-            {
-                BeforePrimaryProjectSwitched?.Invoke(oldPrimary, project);
-                PrimaryProjectSwitched?.Invoke(oldPrimary, project);
-                AfterPrimaryProjectSwitched?.Invoke(oldPrimary, project);
-            }
             return project;
+        }
+
+        void RaisePrimaryProjectSwitched(IProject oldPrimary, IProject newPrimary)
+        {
+            BeforePrimaryProjectSwitched?.Invoke(oldPrimary, newPrimary);
+            PrimaryProjectSwitched?.Invoke(oldPrimary, newPrimary);
+            AfterPrimaryProjectSwitched?.Invoke(oldPrimary, newPrimary);
         }
 
         internal void CloseAll()
