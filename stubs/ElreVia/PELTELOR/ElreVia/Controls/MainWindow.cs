@@ -37,6 +37,8 @@ namespace PELTELOR.ElreVia.Controls
             Controls.Add(_tree);
             Controls.Add(_messageArea);
             Controls.Add(_status);
+            // One menu per category: more than fit in a row wrap to the next row, so every one can be reached.
+            _menu.LayoutStyle = ToolStripLayoutStyle.Flow;
             Controls.Add(_menu);
             MainMenuStrip = _menu;
             new PELTELOR.ElreVia.Frame.MenuHandler(_menu, menuBar => BuildMenus()).Rebuild();
