@@ -31,6 +31,8 @@ namespace ALDARIO.Combivis.Controls
                 base.UpdateEditText();
                 return;
             }
+            // The text is the control's own (no user edit), so that reading Value does not validate it again.
+            ChangingText = true;
             Text = GetDisplayText(Value);
         }
 
@@ -42,6 +44,7 @@ namespace ALDARIO.Combivis.Controls
             decimal value;
             if (decimal.TryParse(colon >= 0 ? text.Substring(0, colon) : text, NumberStyles.Number, CultureInfo.CurrentCulture, out value))
                 Value = value < Minimum ? Minimum : value > Maximum ? Maximum : value;
+            UserEdit = false;
             UpdateEditText();
         }
     }

@@ -2,12 +2,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 
 namespace BrightIdeasSoftware
 {
-    public class ObjectListView : ListView
+    public class ObjectListView : ListView, ISupportInitialize
     {
         private readonly List<OLVColumn> _allColumns = new List<OLVColumn>();
         private List<object> _objects = new List<object>();
@@ -126,6 +127,26 @@ namespace BrightIdeasSoftware
         public IList CheckedObjects
         {
             get { return CheckedItems.Cast<OLVListItem>().Select(i => i.RowObject).ToList(); }
+        }
+
+        private bool _initializing;
+
+        /// <summary>Designer code brackets its settings with these: the column widths it sets meanwhile raise no
+        /// ColumnWidthChanged (as a list whose window is not made yet raises none).</summary>
+        public void BeginInit()
+        {
+            _initializing = true;
+        }
+
+        public void EndInit()
+        {
+            _initializing = false;
+        }
+
+        protected override void OnColumnWidthChanged(ColumnWidthChangedEventArgs e)
+        {
+            if (!_initializing)
+                base.OnColumnWidthChanged(e);
         }
     }
 }

@@ -45,6 +45,48 @@ namespace ALDARIO.Combivis.Base.Tests
         }
 
         [Fact]
+        public void AddParameterListCommand_ShowsTheNameAndTheImportOfTheNewListInsideTheDialogAndOverNoOther()
+        {
+            IProject project = ListBuilder.NewProject("AddLayout");
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(GUID_AddParameterListCommand);
+            var problems = new List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is IKEBObjectFactoryDialog && f.Visible);
+                    Control page = form == null ? null : Descendants(form).OfType<ALDARIO.Combivis.Base.ParameterList.Model.PelteViaFactory>().FirstOrDefault();
+                    if (page == null)
+                        return;
+                    timer.Stop();
+                    Check(page, problems);
+                    form.AcceptButton.PerformClick();
+                };
+                timer.Start();
+                HostStart.WithFrame(() => command.ExecuteBatch(new string[0]));
+            }
+            Assert.Empty(problems);
+            project.Close();
+        }
+
+        static IEnumerable<Control> Descendants(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        static void Check(Control parent, List<string> problems)
+        {
+            var controls = parent.Controls.Cast<Control>().Where(c => c.Visible).ToList();
+            foreach (Control c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is ButtonBase || c is GroupBox || c is Label) && string.IsNullOrEmpty(c.Text))
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is GroupBox || c is Panel || c is TableLayoutPanel)
+                    Check(c, problems);
+            }
+        }
+
+        [Fact]
         public void CompareCommand_OpensTheComparer_WhichReportsReplacedAndAddedEntries()
         {
             IProject project = ListBuilder.NewProject("Compare");
@@ -68,6 +110,32 @@ namespace ALDARIO.Combivis.Base.Tests
             Assert.Equal(new[] { DiffResultSpanStatus.Unchanged, DiffResultSpanStatus.Replaced, DiffResultSpanStatus.Added }, report.Select(s => s.Status).ToArray());
             Assert.Equal(1, report[1].SourceIndex);
             Assert.Equal(2, report[2].DestIndex);
+            project.Close();
+        }
+
+        [Fact]
+        public void Comparer_ShowsTheDifferencesInTheDiffResultsDialog()
+        {
+            IProject project = ListBuilder.NewProject("CompareShow");
+            IPelteVia list1 = ListBuilder.AddList(project, "A", ListBuilder.Parameter(0x2000, 1, 10), ListBuilder.Parameter(0x2001, 1, 20));
+            IPelteVia list2 = ListBuilder.AddList(project, "B", ListBuilder.Parameter(0x2000, 1, 10), ListBuilder.Parameter(0x2001, 1, 21),
+                ParameterListUtilities.CreateDelayEntry(500, "wait"));
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(GUID_CompareParameterListsCommand);
+
+            ParameterListComparer comparer = null;
+            HostStart.WithFrame(() =>
+            {
+                command.ExecuteBatch(new string[0]);
+                comparer = Application.OpenForms.OfType<ParameterListComparer>().Single();
+            });
+            comparer.List1 = list1;
+            comparer.List2 = list2;
+            var dialog = comparer.ShowDifferences();
+            comparer.Close();
+
+            Assert.True(dialog.Visible);
+            Assert.Equal("Number of differences: 2", dialog.Controls.Find("labelDifferences", true).Single().Text);
+            dialog.Close();
             project.Close();
         }
 

@@ -135,6 +135,27 @@ namespace ELREVIA.LicensedSoftwareMetrics.Tests
         }
 
         [Fact]
+        public void Page_ShowsItsToolBarAboveTheTableThatFillsTheRest()
+        {
+            Guid gdDevice, gdApplication;
+            int nProject = MakeProject(out gdDevice, out gdApplication);
+            var page = (LicensedSoftwareMetricsPage)ComponentManager.Singleton.CreateInstance<IEditorPage>(PAGE);
+            ((ILicensedSoftwareMetrics2)page).Initialize(nProject, gdDevice, null);
+            using (var form = new Form { ClientSize = new Size(640, 480) })
+            {
+                page.Dock = DockStyle.Fill;
+                form.Controls.Add(page);
+                form.PerformLayout();
+
+                ToolStrip toolBar = page.Controls.OfType<ToolStrip>().Single();
+                TreeTableView table = page.Controls.OfType<TreeTableView>().Single();
+                Assert.Equal(new Rectangle(0, 0, 640, toolBar.Height), toolBar.Bounds);
+                Assert.Equal(new Rectangle(0, toolBar.Height, 640, 480 - toolBar.Height), table.Bounds);
+                Assert.Equal("Read licenses from device", toolBar.Items[0].Text);
+            }
+        }
+
+        [Fact]
         public void DownloadCheck_ReportsAnUnknownCodeSize_AndBuildCleanTellsTheProviders()
         {
             Guid gdDevice, gdApplication;

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.CNCEditor;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Views;
 using Xunit;
 
 namespace CNCEditor.Tests
 {
-    /// <summary>The dialogs of the program commands lay their controls out from their resources.</summary>
+    /// <summary>The dialogs of the program commands and the CNC settings editor lay their controls out from their resources.</summary>
     public class LayoutTests
     {
         [Theory]
@@ -20,6 +22,42 @@ namespace CNCEditor.Tests
             {
                 var problems = new List<string>();
                 Check(dialog, problems);
+                Assert.Empty(problems);
+            }
+        }
+
+        [Fact]
+        public void SettingsEditor_OpenedOnTheCNCSettings_ShowsEveryTabsControlsWithTheirTextsInsideTheTabAndOverNoOther()
+        {
+            using (var host = new Host())
+            {
+                Guid guid = host.AddWithFactory(Host.CNC_SETTINGS_FACTORY, Guid.Empty, "CNC_Settings");
+                var stub = host.ObjectMgr.GetMetaObjectStub(host.Project, guid);
+                IFrame frame = SystemInstances.Engine.Frame;
+                Guid factory = frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
+                var editor = (CNCSettingsEditor)frame.OpenView(factory, null);
+                editor.SetObject(host.Project, guid);
+                editor.Reload();
+
+                var tabs = (TabControl)editor.Controls.Find("CNCTabs", true).Single();
+                var problems = new List<string>();
+                // Shown in the main window, as the user sees it.
+                frame.Form.Show();
+                try
+                {
+                    foreach (TabPage page in tabs.TabPages)
+                    {
+                        tabs.SelectedTab = page;
+                        Application.DoEvents();
+                        if (string.IsNullOrEmpty(page.Text))
+                            problems.Add(page.Name + " has no text");
+                        Check(page, problems);
+                    }
+                }
+                finally
+                {
+                    frame.Form.Hide();
+                }
                 Assert.Empty(problems);
             }
         }

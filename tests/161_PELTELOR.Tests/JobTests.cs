@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -102,6 +103,46 @@ namespace FdtIntegrationTests
             }
         }
     
+        [Fact]
+        public void TheDtmEditorsPageShowsEveryControlWithItsTextInsideItsBoxAndOverNoOther()
+        {
+            Host.SetOption("OpenDefaultDtmFuncWithEditor", false);
+            using (var project = new DtmProject())
+            {
+                IDeviceObject sensor = project.Device(project.Sensor);
+                var connector = new TestConnector(sensor, ConnectorRole.Parent, 4055);
+                IConnectorEditor editor = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(new Guid("{5046B4F9-5D3C-48d8-B943-0C4FA918076A}")).Create(sensor, connector, null);
+                editor.ConnectorEditorFrame = new TestEditorFrame(project.Handle, project.Sensor, connector);
+                editor.Reload();
+                Control page = editor.Pages.First().Control;
+                using (var form = new Form { ClientSize = page.Size })
+                {
+                    form.Controls.Add(page);
+                    form.PerformLayout();
+                    form.Controls.Remove(page);
+                }
+
+                var problems = new List<string>();
+                Check(page, problems);
+                Assert.Empty(problems);
+            }
+        }
+
+        static void Check(Control parent, List<string> problems)
+        {
+            var controls = parent.Controls.Cast<Control>().Where(c => c.Visible).ToList();
+            foreach (Control c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is GroupBox || (c is Label && c.Name.StartsWith("label"))) && string.IsNullOrEmpty(c.Text))
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is GroupBox)
+                    Check(c, problems);
+            }
+        }
+
         [Fact]
         public void TheInstallDialogTakesTheSelectedInstalledDtmsIntoTheDeviceRepository()
         {

@@ -23,6 +23,11 @@ namespace TestDriverDevices.Tests
         [InlineData("ReadOnlineDeviceParameter")]
         [InlineData("ResetOrigin")]
         [InlineData("LogoutFromDevice")]
+        [InlineData("SetCommunicationPath")]
+        [InlineData("UpdateOnlineDeviceParameter")]
+        [InlineData("ProvideLoginPassword")]
+        [InlineData("ClearLoginPassword")]
+        [InlineData("SetLoginFallbackOptions")]
         public void ThePagesOfAStepShowEveryControlWithItsTextInsideThePageAndOverNoOther(string stVerb)
         {
             _ = Project;
@@ -38,6 +43,9 @@ namespace TestDriverDevices.Tests
                 {
                     form.Controls.Add(page.Control);
                     form.PerformLayout();
+                    // Laid out in the form, checked without it (the form is never shown): Visible then tells the
+                    // controls that the page hides (e.g. the device of the credentials page), which cover nothing.
+                    form.Controls.Remove(page.Control);
                     Check(page.Control, problems);
                 }
             }
@@ -47,7 +55,7 @@ namespace TestDriverDevices.Tests
         static void Check(Control parent, List<string> problems)
         {
             // The error provider's icon windows are no controls of the page.
-            var controls = parent.Controls.Cast<Control>().Where(c => c.GetType().IsPublic).ToList();
+            var controls = parent.Controls.Cast<Control>().Where(c => c.GetType().IsPublic && c.Visible).ToList();
             foreach (Control c in controls)
             {
                 if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))

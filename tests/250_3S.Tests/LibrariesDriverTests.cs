@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.ProjectInfoObject;
+using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 using Xunit;
@@ -84,6 +86,24 @@ namespace TestDriverLibraries.Tests
             Assert.NotNull(library);
             Assert.Equal("System", repository.Name);
             Assert.StartsWith(Path.Combine(s_host.Value, "Managed Libraries"), manager.GetFilePath(library));
+        }
+
+        /// <summary>The driver gives the test editor one page per step; on the add-library page each field sits right of its label.</summary>
+        [Fact]
+        public void EachStepGetsItsPage_TheFieldsRightOfTheirLabels()
+        {
+            var configurator = (ITestCaseConfigurator)Runner();
+            Control[] pages = new[] { "AddLibrary", "RemoveLibrary", "InstallLibrary", "UninstallLibrary" }
+                .Select(stVerb => configurator.CreateConfigPages(new TestAction(stVerb, DRIVER, stVerb)).Single().Control).ToArray();
+
+            Control Find(string stName) => pages[0].Controls.Find(stName, true).Single();
+            foreach (var (stLabel, stField, stText) in new[] { ("_namespaceLabel", "_namespaceTextBox", "Namespace"),
+                ("_defaultResolutionLabel", "_defaultResolutionTextBox", "Default resolution"), ("_repositoryLabel", "RepositoryControl", "Repository") })
+            {
+                Control label = Find(stLabel), field = Find(stField);
+                Assert.Equal(stText, label.Text);
+                Assert.True(label.Right <= field.Left && label.Top < field.Bottom && field.Top < label.Bottom, stLabel + " " + label.Bounds + ", " + stField + " " + field.Bounds);
+            }
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
@@ -80,6 +82,46 @@ namespace TestDriverMonitor.Tests
                 .Single(c => c.Name == "TestManager.Monitoring");
 
             Assert.Equal("CompareVariableListPage", configurator.CreateConfigPages(Step("CompareVariableList")).Single().GetType().Name);
+        }
+
+        [Theory]
+        [InlineData("CompareVariable")]
+        [InlineData("CheckIncrement")]
+        public void ThePageOfAStepShowsEveryControlWithItsTextInsideThePageAndOverNoOther(string stVerb)
+        {
+            _ = s_host.Value;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == "TestManager.Monitoring");
+            ITestCaseConfiguratorPage page = configurator.CreateConfigPages(Step(stVerb)).Single();
+            page.Reload();
+
+            var problems = new List<string>();
+            using (var form = new Form { ClientSize = page.Control.Size })
+            {
+                form.Controls.Add(page.Control);
+                form.PerformLayout();
+                // Checked without the form (which is never shown): Visible then tells the controls that the page hides.
+                form.Controls.Remove(page.Control);
+                Check(page.Control, problems);
+            }
+            Assert.Empty(problems);
+        }
+
+        static void Check(Control parent, List<string> problems)
+        {
+            // The error provider's icon windows are no controls of the page.
+            var controls = parent.Controls.Cast<Control>().Where(c => c.GetType().IsPublic && c.Visible).ToList();
+            foreach (Control c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is ButtonBase || c is GroupBox) && string.IsNullOrEmpty(c.Text))
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is GroupBox || c is Panel || c is UserControl)
+                    Check(c, problems);
+            }
         }
 
         [Fact]

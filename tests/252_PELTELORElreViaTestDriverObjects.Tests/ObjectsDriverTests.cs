@@ -234,6 +234,41 @@ namespace TestDriverObjects.Tests
             }
         }
 
+        // Fix: the layouts of the change-task, move and add-object pages (.resx) were empty; each control now stands inside
+        // its parent (groups, tables, panels), none over another, its label showing its text.
+        [Theory]
+        [InlineData("ChangeTask", "_watchdogSensivityLabel", "Sensitivity:")]
+        [InlineData("MoveObjects", "_newParentLabel", "New parent:")]
+        [InlineData("AddNewObject", "_parentObjectLabel", "Parent object:")]
+        public void PageShowsEachControlInsideItsParentNoneOverAnother(string stVerb, string stLabel, string stText)
+        {
+            var page = Assert.Single(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(Step(stVerb))).Control;
+            using (var form = new System.Windows.Forms.Form { ClientSize = page.Size })
+            {
+                page.Dock = System.Windows.Forms.DockStyle.Fill;
+                form.Controls.Add(page);
+                form.Show();
+                Assert.Equal(stText, page.Controls.Find(stLabel, true).Single().Text);
+                Assert.Empty(Misplaced(page));
+            }
+        }
+
+        /// <summary>The visible controls outside their parent or over a sibling, down through the page's groups, tables and panels.</summary>
+        static System.Collections.Generic.IEnumerable<string> Misplaced(System.Windows.Forms.Control parent)
+        {
+            var children = parent.Controls.Cast<System.Windows.Forms.Control>().Where(c => c.Visible).ToList();
+            foreach (var c in children)
+            {
+                if (!parent.ClientRectangle.Contains(c.Bounds))
+                    yield return c.Name + " " + c.Bounds + " outside " + parent.Name;
+                foreach (var other in children.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)))
+                    yield return c.Name + " over " + other.Name;
+                if (c is System.Windows.Forms.GroupBox || c is System.Windows.Forms.Panel || c is System.Windows.Forms.SplitContainer)
+                    foreach (string stProblem in Misplaced(c))
+                        yield return stProblem;
+            }
+        }
+
         [Fact]
         public void UnknownVerbIsRefused()
         {

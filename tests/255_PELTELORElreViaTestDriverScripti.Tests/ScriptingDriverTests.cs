@@ -46,6 +46,19 @@ namespace TestDriverScripting.Tests
             Assert.Contains("double it (2,", e.Message);
         }
 
+        /// <summary>The driver gives the test editor the script page of a step: it shows the step's script, comments coloured.</summary>
+        [Fact]
+        public void TheScriptPageShowsTheStepsScriptWithItsCommentsColoured()
+        {
+            var configurator = (PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner();
+            var page = configurator.CreateConfigPages(Script("# doubles a\nresult = a * 2"))[0];
+            page.Reload();
+
+            SynEdControl editor = page.Control.Controls.Find("_pythonScriptSynEdControl", true).OfType<SynEdControl>().Single();
+            Assert.Equal("# doubles a\nresult = a * 2", editor.Text.Replace("\r\n", "\n"));
+            Assert.Equal(Color.Teal, editor.Properties.SyntaxStyles[editor.GetToken(0, 0).Id].ForegroundColor);
+        }
+
         /// <summary>The script page's editor marks each tab with an arrow across the tab's width, at the places the editor gives for the text.</summary>
         [Fact]
         public void ATabOfTheScriptIsMarkedWithAnArrowAcrossItsWidth()

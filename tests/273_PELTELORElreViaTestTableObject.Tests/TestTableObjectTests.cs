@@ -175,5 +175,30 @@ namespace TestTableObjectPart.Tests
             // Without test cases there is nothing to generate; the builder is not asked.
             Assert.Null(table.GetStructuredLanguageModel(null));
         }
+
+        // Fix: the wizard page's layout (.resx) was empty; as the Add Object dialog shows it, name and testee stand right
+        // of their labels, the scan button below them and the variables' group fills the rest, each inside the page.
+        [Fact]
+        public void WizardPageShowsItsFieldsBesideTheirLabels()
+        {
+            var page = Factory().WizardPage;
+            using (var form = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(520, 364) })
+            {
+                page.Dock = System.Windows.Forms.DockStyle.Fill;
+                form.Controls.Add(page);
+                form.Show();
+                // All of them are cells of one table, which fills the page.
+                System.Drawing.Rectangle Bounds(string stName) => page.Controls.Find(stName, true).Single().Bounds;
+                var table = page.Controls.Find("_tlpMain", true).Single();
+                var name = Bounds("_tbName");
+                var testee = Bounds("_tbTestee");
+                var scan = Bounds("_bScanTestee");
+                var group = Bounds("_gbInputsChecks");
+                Assert.Equal("Testee:", page.Controls.Find("_lTestee", true).Single().Text);
+                Assert.True(page.ClientRectangle.Contains(table.Bounds) && table.ClientRectangle.Contains(group) && group.Height > table.Height / 2
+                    && name.Left > Bounds("_lName").Right && testee.Left > Bounds("_lTestee").Right && Bounds("_bInputAssistent").Left >= testee.Right
+                    && testee.Top >= name.Bottom && scan.Top >= testee.Bottom && group.Top >= scan.Bottom, name + " " + testee + " " + scan + " " + group);
+            }
+        }
     }
 }

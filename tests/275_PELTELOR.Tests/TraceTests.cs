@@ -195,6 +195,27 @@ namespace Trace.Tests
         }
 
         [Fact]
+        public void AppearanceDialog_ShowsEveryControlWithItsTextInsideTheDialogAndOverNoOther()
+        {
+            using (var dialog = new EditAppearanceDialog(new TraceRec("Trace", false)))
+            {
+                dialog.Show();
+                Application.DoEvents();
+                var controls = dialog.Controls.Cast<Control>().ToList();
+                foreach (Control c in controls)
+                {
+                    Assert.True(dialog.ClientRectangle.Contains(c.Bounds) && c.Width > 0 && c.Height > 0, c.Name + " " + c.Bounds);
+                    Assert.DoesNotContain(controls, o => o != c && o.Bounds.IntersectsWith(c.Bounds));
+                    // The colour pickers show their colour, the divider is a line.
+                    if ((c is Button && !(c is PELTELOR.ElreVia.Controls.Controls.ColorPicker)) || (c is Label && c.Name != "_divider"))
+                        Assert.False(c.Text == "", c.Name + " has no text");
+                }
+                Assert.Equal(new[] { "X axis", "Y axis" }, Find<TabControl>(dialog, "_axisTabControl").TabPages.Cast<TabPage>().Select(p => p.Text));
+                dialog.Close();
+            }
+        }
+
+        [Fact]
         public void AppearanceDialog_FixedSpacingOnlyOutsideUserDefinedScale()
         {
             Assert.False(EditAppearanceDialog.HasFixedSpacing(EAxisScaleMode.UserDefined, true));

@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -81,6 +83,30 @@ namespace PELTELOR.ElreVia.VisualStyles.Tests
             editor.ExecuteStandardCommand(GUID_EDIT_COPY);
             editor.ExecuteStandardCommand(GUID_EDIT_PASTE);
             Assert.Equal("Hallo", table.GetLocalizedText("de", "Hello_1"));
+        }
+
+        [Fact]
+        public void StringsPageShowsTheHintOfAnUnresolvedBaseStyleAboveTheTable()
+        {
+            var data = new StyleDataModel(TableOf("de", "Hello", "Hallo")) { BaseResolutionError = true };
+            var editor = new StyleControl();
+            editor.SetModel(new StyleModel(data, null, false));
+            using (var form = new Form { ClientSize = new Size(600, 400) })
+            {
+                editor.Dock = DockStyle.Fill;
+                form.Controls.Add(editor);
+                form.PerformLayout();
+                form.Controls.Remove(editor);
+
+                Control page = editor.LocalizationPage;
+                Button hint = page.Controls.OfType<Button>().Single();
+                TreeTableView view = page.Controls.OfType<TreeTableView>().Single();
+                Assert.True(hint.Visible);
+                Assert.NotEmpty(hint.Text);
+                Assert.Equal(new Rectangle(0, 0, 600, hint.Height), hint.Bounds);
+                Assert.Equal(new Rectangle(0, hint.Height, 600, 400 - hint.Height), view.Bounds);
+                Assert.True(hint.Height > 0);
+            }
         }
     }
 }

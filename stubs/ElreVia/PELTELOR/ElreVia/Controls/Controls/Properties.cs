@@ -8,7 +8,15 @@ namespace PELTELOR.ElreVia.Controls.Controls
     {
         readonly SyntaxStyle[] _syntaxStyles = new SyntaxStyle[256];
 
-        /// <summary>The style of each token id (null: the editor's default colours).</summary>
+        /// <summary>Every token id starts with the default style: window text on the window background, regular.</summary>
+        public Properties()
+        {
+            SyntaxStyle defaultStyle = new SyntaxStyle(this, SystemColors.WindowText, SystemColors.Window, FontStyle.Regular);
+            for (int i = 0; i < _syntaxStyles.Length; i++)
+                _syntaxStyles[i] = defaultStyle;
+        }
+
+        /// <summary>The style of each token id (a null one set by a caller: the editor's default colours).</summary>
         /// <summary>The styles by token kind; setting copies the styles given into them.</summary>
         public SyntaxStyle[] SyntaxStyles
         {
