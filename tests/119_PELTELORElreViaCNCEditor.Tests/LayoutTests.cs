@@ -62,6 +62,46 @@ namespace CNCEditor.Tests
             }
         }
 
+        [Fact]
+        public void ProgramEditor_ReopenedOnAProgram_GetsBackTheSplitItWasClosedWith()
+        {
+            using (var host = new Host())
+            {
+                Guid guid = host.AddWithFactory(Host.CNC_OBJECT_FACTORY, Guid.Empty, "CNC");
+                var stub = host.ObjectMgr.GetMetaObjectStub(host.Project, guid);
+                IFrame frame = SystemInstances.Engine.Frame;
+                Guid factory = frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
+                frame.Form.Show();
+                try
+                {
+                    IView view = Open(frame, factory, host, guid);
+                    var splitter = (SplitContainer)((Control)view).Controls.Find("m_splitter", true).Single();
+                    splitter.SplitterDistance = splitter.Height / 4;
+                    frame.CloseView(view);
+
+                    view = Open(frame, factory, host, guid);
+                    splitter = (SplitContainer)((Control)view).Controls.Find("m_splitter", true).Single();
+                    Assert.InRange(splitter.SplitterDistance, splitter.Height / 4 - 10, splitter.Height / 4 + 10);
+                    frame.CloseView(view);
+                }
+                finally
+                {
+                    frame.Form.Hide();
+                }
+            }
+        }
+
+        /// <summary>Opens the object in its editor as the user does: a double click on its node in the window's object tree.</summary>
+        static IView Open(IFrame frame, Guid factory, Host host, Guid guid)
+        {
+            TreeView tree = frame.Form.Controls.OfType<TreeView>().Single();
+            TreeNode node = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "CNC");
+            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+            Application.DoEvents();
+            return frame.ActiveView;
+        }
+
         static void Check(Control parent, List<string> problems)
         {
             var controls = parent.Controls.Cast<Control>().ToList();

@@ -6,8 +6,33 @@ namespace PELTELOR.ElreVia.Controls.Controls
     /// <summary>The host's split container, which keeps the ratio of its panels when it is resized.</summary>
     public class SplitContainerEx : SplitContainer
     {
-        /// <summary>The share of the first panel (0..1) the container returns to.</summary>
-        public double RestoredSplitterRatio { get; set; }
+        double _restoredSplitterRatio;
+
+        /// <summary>
+        /// The share of the first panel (0..1) the container returns to: while both panels are shown, the share they have
+        /// now; a ratio set is applied at once.
+        /// </summary>
+        public double RestoredSplitterRatio
+        {
+            get
+            {
+                if (!Panel1Collapsed && !Panel2Collapsed && Extent > 0)
+                    _restoredSplitterRatio = (double)SplitterDistance / Extent;
+                return _restoredSplitterRatio;
+            }
+            set
+            {
+                _restoredSplitterRatio = value;
+                int nDistance = (int)System.Math.Round(value * Extent);
+                if (!Panel1Collapsed && !Panel2Collapsed && nDistance >= Panel1MinSize && nDistance <= Extent - Panel2MinSize - SplitterWidth)
+                    SplitterDistance = nDistance;
+            }
+        }
+
+        int Extent
+        {
+            get { return Orientation == Orientation.Horizontal ? Height : Width; }
+        }
 
 
         /// <summary>The first panel is minimized (the second fills the container).</summary>
@@ -23,12 +48,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public void MinimizePanel1()
         {
+            _restoredSplitterRatio = RestoredSplitterRatio;
             Panel2Collapsed = false;
             Panel1Collapsed = true;
         }
 
         public void MinimizePanel2()
         {
+            _restoredSplitterRatio = RestoredSplitterRatio;
             Panel1Collapsed = false;
             Panel2Collapsed = true;
         }
@@ -38,6 +65,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
             Panel1Collapsed = false;
             Panel2Collapsed = false;
+            RestoredSplitterRatio = _restoredSplitterRatio;
         }
     }
 }
