@@ -5,8 +5,11 @@ using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.TestTableObject
 {
-    /// <summary>The inputs and outputs of a test table with their IEC types, in column order.</summary>
-    [TypeGuid("{6f0c2f0e-3b1d-4b7e-9a55-2d7a3c1e8b41}")]
+    /// <summary>
+    /// The inputs and outputs of a test table with their IEC types, in column order. Its type guid is the one by which
+    /// the table editor (272) creates a list for the variables it copies.
+    /// </summary>
+    [TypeGuid("{0973296C-AD7D-4559-B0CA-D04552F62623}")]
     [StorageVersion("0.0.9.1")]
     public class VariableTypeMapping : AbstractCheckedList<IVariableType, VariableType>, IVariableTypeMapping
     {

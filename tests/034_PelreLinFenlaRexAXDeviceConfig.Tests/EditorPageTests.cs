@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceEditor;
 using PELTELOR.ElreVia.DeviceObject;
@@ -49,5 +52,98 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
             Assert.NotNull(editor);
             Assert.Equal("PelreLin.FenlaRex.AXDeviceConfig", editor.GetType().Namespace.Substring(0, "PelreLin.FenlaRex.AXDeviceConfig".Length));
         }
+
+        /// <summary>
+        /// Fix: the connector editor of the 16F7 8320 device has the host's generic parameter editor make its page, which
+        /// was not loaded ("No plug-in type with guid {a3038281-...}"). The host's device editor opens the device: the page
+        /// lists the parameters the filter does not hide, and a value edited in it is saved into the connector.
+        /// </summary>
+        [Fact]
+        public void ParameterPage_OfThe16F78320Device_ShowsTheConnectorsParameters_AndSavesAnEditedValue()
+        {
+            int nProject = Host.NewProject().Handle;
+            var cycle = new ConnectorParameter(1, "CycleTime", "8");
+            var connector = new ParameterConnector(cycle, new ConnectorParameter(2, "Reserved", "0"));
+            Guid device = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new ParameterDevice(40000, "16F7 8320", connector), "Axis", -1);
+
+            using (var view = new PELTELOR.ElreVia.StandIn.DeviceEditorView())
+            {
+                view.SetObject(nProject, device);
+                view.SelectEditorTab("Parameters");
+                DataGridView table = view.GetActiveEditorPage().Control.Controls.OfType<DataGridView>().Single();
+                Assert.Equal(new[] { "CycleTime=8", "Reserved=0" }, table.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value));
+
+                table.Rows[0].Cells[1].Value = "16";
+                view.Save(true);
+            }
+            Assert.Equal("16", cycle.Value);
+        }
+    }
+
+    /// <summary>A device of the test's own type with one connector.</summary>
+    public class ParameterDevice : IDeviceObject
+    {
+        class Identification : PELTELOR.ElreVia.Core.Device.IDeviceIdentification
+        {
+            public int Type { get; set; }
+            public string Id { get; set; }
+            public string Version => "1.0.0.0";
+        }
+
+        class ConnectorList : ArrayList, IConnectorCollection
+        {
+            IConnector IConnectorCollection.this[int nIndex] => (IConnector)this[nIndex];
+        }
+
+        public ParameterDevice(int nType, string stId, IConnector connector)
+        {
+            DeviceIdentification = new Identification { Type = nType, Id = stId };
+            Connectors = new ConnectorList { connector };
+        }
+
+        public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+        public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+        public IDeviceInfo DeviceInfo => null;
+        public IConnectorCollection Connectors { get; }
+        public IParameterSet DeviceParameterSet => null;
+        public bool Disable { get; set; }
+        public PELTELOR.ElreVia.DeviceObject.ICommunicationSettings CommunicationSettings => null;
+    }
+
+    public class ParameterConnector : IConnector, IParameterSet
+    {
+        readonly List<IParameter> _parameters;
+        public ParameterConnector(params IParameter[] parameters) { _parameters = parameters.ToList(); }
+        public int ConnectorId => 1;
+        public int HostPath => -1;
+        public int ModuleType => 40000;
+        public string Interface => "Axis";
+        public string VisibleInterfaceName => Interface;
+        public ConnectorRole ConnectorRole => ConnectorRole.Child;
+        public bool IsExplicit => false;
+        public IParameterSet HostParameterSet => this;
+        public IDeviceObject GetDeviceObject() => null;
+        public int Count => _parameters.Count;
+        public IParameter this[int nIndex] => _parameters[nIndex];
+        public bool Contains(long lParameterId) => GetParameter(lParameterId) != null;
+        public IParameter GetParameter(long lParameterId) => _parameters.FirstOrDefault(p => p.Id == lParameterId);
+        public void RemoveParameter(long lParameterId) => _parameters.RemoveAll(p => p.Id == lParameterId);
+        public IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType) => throw new NotSupportedException();
+        public IEnumerator GetEnumerator() => _parameters.GetEnumerator();
+    }
+
+    public class ConnectorParameter : IParameter
+    {
+        public ConnectorParameter(long lId, string stName, string stValue) { Id = lId; VisibleName = stName; Value = stValue; DefaultValue = stValue; }
+        public long Id { get; }
+        public ChannelType ChannelType => default(ChannelType);
+        public string Value { get; set; }
+        public string DefaultValue { get; }
+        public string VisibleName { get; }
+        public bool HasSubElements => false;
+        public IDataElementCollection SubElements => null;
+        public IDataElement this[string stIdentifier] => throw new KeyNotFoundException(stIdentifier);
+        public AccessRight GetAccessRight(bool bOnline) => AccessRight.ReadWrite;
+        public bool Download => true;
     }
 }

@@ -175,6 +175,35 @@ namespace CNCEditor.Tests
             }
         }
 
+        /// <summary>
+        /// Fix: the CNC diff viewer is built on the host's embedded IEC diff viewer, which was not loaded ("No plug-in type
+        /// with guid {cfe9061f-...}"). The project compare's diff view takes the diff viewer factory accepting the type.
+        /// </summary>
+        [Fact]
+        public void DiffViewer_ShowsTheChangedLineOfTwoPrograms_AndWritesTheAcceptedLineIntoTheLeftOne()
+        {
+            using (var host = new Host())
+            {
+                Guid left = host.AddWithFactory(Host.CNC_OBJECT_FACTORY, Guid.Empty, "Left");
+                Guid right = host.AddWithFactory(Host.CNC_OBJECT_FACTORY, Guid.Empty, "Right");
+                ((CNCObject)host.Read(left).Object).ASCIIRepresentation = "N10 G01 X10 Y0 F100\nN20 G01 X10 Y20\nN30 G01 X0 Y20\n";
+                ((CNCObject)host.Read(right).Object).ASCIIRepresentation = "N10 G01 X10 Y0 F100\nN20 G01 X15 Y20\nN30 G01 X0 Y20\n";
+                var factory = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(PELTELOR.ElreVia.ProjectCompare.IEmbeddedDiffViewerFactory).FullName)
+                    .Select(g => ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.ProjectCompare.IEmbeddedDiffViewerFactory>(g))
+                    .Single(f => f.AcceptsObjectType(typeof(CNCObject), null));
+
+                var viewer = (PELTELOR.ElreVia.ProjectCompare.IEmbeddedDiffViewer2)factory.Create(host.Project, left, host.Project, right, false, false, false, "Left", "Right");
+                viewer.UpdateContents(false);
+                Assert.Equal((0, 0, 1), (viewer.AdditionsCount, viewer.DeletionsCount, viewer.ChangesCount));
+                Assert.Equal(PELTELOR.ElreVia.ProjectCompare.DiffState.Changed, ((CNCDiffViewer)viewer).CurrentDiffState);
+                viewer.AcceptBlock();
+                Assert.True(viewer.IsDirty());
+                viewer.Finish(true);
+
+                Assert.Equal("N10 G01 X10 Y0 F100\nN20 G01 X15 Y20\nN30 G01 X0 Y20\n", ((CNCObject)host.Read(left).Object).ASCIIRepresentation);
+            }
+        }
+
         [Fact]
         public void DxfImport_ReadsLinesAndArcsOfADrawingIntoOneConnectedPath()
         {

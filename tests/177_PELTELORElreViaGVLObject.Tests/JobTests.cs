@@ -75,6 +75,39 @@ namespace GVLObject.Tests
             }
         }
 
+        /// <summary>Fix: the places were read back with the host's newer archive reader, which was not loaded, so they were lost.</summary>
+        [Fact]
+        public void PersistentVariables_TheirPlacesAreSavedWithTheProject_AndReadBackWhenItIsOpened()
+        {
+            string stPath;
+            Guid pers;
+            using (var host = new Host())
+            {
+                Guid plc = host.Add(Guid.Empty, new StoredDevice(), "PLC");
+                Guid app = host.Add(plc, new StoredApplication(), "App");
+                ((PELTELOR.ElreVia.StandIn.TargetSettingsManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager>())
+                    .GetOrAddTargetSettings(host.Get<PELTELOR.ElreVia.DeviceObject.IDeviceObject>(plc).DeviceIdentification).SetValue("gvl_editor\\extended_persistent_variables", "true");
+                pers = host.Add(app, ComponentManager.Singleton.CreateInstance<IObjectFactory>(PERSISTENT_FACTORY).Create(), "PersistentVars");
+                host.SetDeclaration(pers, "VAR_GLOBAL PERSISTENT RETAIN\n\tnA : INT;\n\tfB : REAL;\nEND_VAR\n");
+                LanguageModel.Compile(app);
+                IProject project = SystemInstances.Engine.Projects.GetProjectByHandle(host.Project);
+                stPath = Path.GetFullPath(project.Path);
+                project.Save();
+            }
+            try
+            {
+                IProject reopened = SystemInstances.Engine.Projects.OpenProject(stPath, ProjectAttributes.Primary);
+
+                var list = (VarPersistentObject)SystemInstances.ObjectMgr.GetObjectToRead(reopened.Handle, pers).Object;
+                Assert.Equal(new[] { "nA:2", "fB:4" }, list.MyPersistents.Select(v => v.Name + ":" + v.TypeSize));
+                reopened.Close();
+            }
+            finally
+            {
+                File.Delete(stPath);
+            }
+        }
+
         [Fact]
         public void SenderList_EventVariable_IsACrossReferenceOfTheGlobalVariable()
         {
@@ -135,5 +168,28 @@ namespace GVLObject.Tests
         {
             return page.Control.Controls.Find(stName, true).Single();
         }
+    }
+}
+
+namespace GVLObject.Tests
+{
+    /// <summary>An application that a project file keeps (by its type guid; it has nothing else to store).</summary>
+    [TypeGuid("{5D0B7A0E-2C1F-4E8A-9B63-4A7E1C2D9F51}")]
+    public class StoredApplication : PELTELOR.ElreVia.ApplicationObject.IApplicationObject
+    {
+        public IMetaObject MetaObject { get; set; }
+    }
+
+    /// <summary>A controller that a project file keeps (by its type guid), its description's identification only.</summary>
+    [TypeGuid("{9E3C5F14-7B2A-4D6C-8E01-3F5A9B7C2D64}")]
+    public class StoredDevice : PELTELOR.ElreVia.DeviceObject.IDeviceObject
+    {
+        public IMetaObject MetaObject { get; set; }
+        public PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; } = new DeviceIdentificationDouble();
+        public PELTELOR.ElreVia.DeviceObject.IDeviceInfo DeviceInfo => null;
+        public PELTELOR.ElreVia.DeviceObject.IConnectorCollection Connectors => null;
+        public PELTELOR.ElreVia.DeviceObject.IParameterSet DeviceParameterSet => null;
+        public bool Disable { get; set; }
+        public PELTELOR.ElreVia.DeviceObject.ICommunicationSettings CommunicationSettings => null;
     }
 }

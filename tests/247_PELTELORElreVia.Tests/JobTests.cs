@@ -112,6 +112,37 @@ namespace TestDriverDevices.Tests
             Assert.Equal(new[] { "SetCommunicationPathPage", "ProvideCredentialsSubPage" }, pages.Select(p => p.GetType().Name));
         }
 
+        /// <summary>Fix: the page saved through the host's helper, which was not loaded ("No plug-in type with guid {2122751c-...}").</summary>
+        [Fact]
+        public void TheReadParameterPageSavesItsFieldsIntoTheStepAndRefusesATimeoutOfZero()
+        {
+            IMetaObject device = AddDevice();
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == DRIVER);
+            TestAction step = Step("ReadOnlineDeviceParameter");
+            ITestCaseConfiguratorPage page = configurator.CreateConfigPages(step).Single();
+            page.Reload();
+            System.Collections.Generic.List<System.Windows.Forms.Control> controls = Controls(page.Control).ToList();
+            controls.OfType<PELTELOR.ElreVia.TestManager.Controls.ISelectObjectControl>().Single().ObjectPath = device.Name;
+            controls.Single(c => c.Name == "_parameterIdTextBox").Text = "1234";
+            controls.Single(c => c.Name == "_expectedValueTextBox").Text = "16#FF";
+            var timeout = (System.Windows.Forms.NumericUpDown)controls.Single(c => c.Name == "_timeoutNumericUpDown");
+            timeout.Value = 500;
+
+            Assert.True(page.SaveAndValidate(out string stMessage, out System.Windows.Forms.Control failed), stMessage);
+            Assert.Equal(new[] { device.Name, "1234", "16#FF", "500" },
+                new[] { "DevicePath", "ParamID", "Value", "Timeout" }.Select(k => step.Configuration[k].Value));
+
+            timeout.Value = 0;
+            Assert.False(page.SaveAndValidate(out stMessage, out failed));
+            Assert.Same(timeout, failed);
+            Assert.Equal("500", step.Configuration["Timeout"].Value);
+        }
+
+        static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent)
+            => parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
         /// <summary>The online layer asks for a user and password for the device.</summary>
         internal class DeviceQuery : IProvideDeviceCredentialsArgs
         {

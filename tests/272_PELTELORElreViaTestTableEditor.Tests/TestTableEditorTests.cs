@@ -200,6 +200,24 @@ namespace TestTableEditorPart.Tests
             Assert.True(stColumns.IndexOf("inA") >= 0 && stColumns.IndexOf("outB") > stColumns.IndexOf("inA"), stColumns);
         }
 
+        /// <summary>Fix: copying made the list of the copied variables by a guid no class carried ("No plug-in type with guid {0973296c-...}").</summary>
+        [Fact]
+        public void CopyAndPaste_PutASecondCaseIntoTheTable()
+        {
+            Editor editor = Open(Start(), out _, out _);
+            ITestCase testCase = AddCaseWithStep(editor);
+            editor.Select(testCase.Position, 0);
+            Guid copy = new Guid("{E76B8E0B-9247-41e7-93D5-80FE36AF9449}"), paste = new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
+            Assert.True(editor.CanExecuteStandardCommand(copy));
+
+            editor.ExecuteStandardCommand(copy);
+            Assert.True(editor.CanExecuteStandardCommand(paste));
+            editor.ExecuteStandardCommand(paste);
+
+            Assert.Equal(2, Table(editor).Count);
+            Assert.All(Table(editor).Cast<ITestCase>(), c => Assert.Single(c.Teststeps));
+        }
+
         const string EDIT_COMMENT = "{CD5D9E95-FE6B-4E6F-BC33-CD7A9C554AD9}";
 
         /// <summary>Answers the next dialog that opens: types the text into its text box and presses OK.</summary>

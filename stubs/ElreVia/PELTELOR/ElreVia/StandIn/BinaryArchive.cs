@@ -35,6 +35,7 @@ namespace PELTELOR.ElreVia.StandIn
             if (type.IsEnum) value = Convert.ToInt64(value);
             if (value is bool) { writer.Write(BOOL); writer.Write((bool)value); }
             else if (value is int) { writer.Write(INT); writer.Write((int)value); }
+            else if (value is short) { writer.Write(INT); writer.Write((int)(short)value); }
             else if (value is long) { writer.Write(LONG); writer.Write((long)value); }
             else if (value is uint) { writer.Write(UINT); writer.Write((uint)value); }
             else if (value is double) { writer.Write(DOUBLE); writer.Write((double)value); }
@@ -222,6 +223,9 @@ namespace PELTELOR.ElreVia.StandIn
             // A float (e.g. 183's border thickness) is archived as a double.
             if (value is double && type == typeof(float))
                 return (float)(double)value;
+            // A short (e.g. 177's source position offset) is archived as an int.
+            if (value is int && type == typeof(short))
+                return (short)(int)value;
             return value;
         }
     }
