@@ -94,6 +94,9 @@ namespace SafetyToolOem.Tests
                 Assert.Equal(new[] { project.Handle.ToString(), gateway.ToString() }, command.CreateBatchArguments());
                 Assert.Throws<BatchTooFewArgumentsException>(() => command.ExecuteBatch(new[] { project.Handle.ToString() }));
                 Assert.Throws<BatchWrongArgumentTypeException>(() => command.ExecuteBatch(new[] { "one", gateway.ToString() }));
+                // The rename is written to the safety device online: without a controller the connection is refused.
+                var refused = Assert.Throws<PELTELOR.ElreVia.Core.Online.OnlineManagerException>(() => command.ExecuteBatch(command.CreateBatchArguments()));
+                Assert.Contains(gateway.ToString("B"), refused.Message);
             }
             finally
             {
