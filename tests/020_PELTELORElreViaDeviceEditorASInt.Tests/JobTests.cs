@@ -66,6 +66,39 @@ namespace DeviceEditorASInterface.Tests
         }
 
         [Fact]
+        public void TheSlavePageShowsTheAddressTheCodesAndTheParameterInsideThePageAndOverNoOther()
+        {
+            Guid plc;
+            int nProject = Host.NewProject(out plc);
+            Guid slave = Host.AddSlave(nProject, plc, "Slave7", "7", "16#3", "16#7A35");
+            var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(new Guid(typeof(PELTELOR.ElreVia.DeviceEditorASInterface.ASiSlaveEditorFactory)
+                .GetCustomAttributes(typeof(TypeGuidAttribute), false).Cast<TypeGuidAttribute>().Single().Guid.ToString()));
+            IDeviceObject device = (IDeviceObject)Host.ObjectMgr.GetObjectToRead(nProject, slave).Object;
+            IConnectorEditor editor = factory.Create(device, Host.Connector(device, 131), null);
+            editor.ConnectorEditorFrame = new Host.Frame(nProject, slave, 131);
+            editor.Reload();
+            Control page = editor.Pages.Single().Control;
+
+            using (var form = new Form { ClientSize = page.Size })
+            {
+                form.Controls.Add(page);
+                form.PerformLayout();
+                Assert.Single(page.Controls.Find("addressTextBox", false));
+                foreach (Control parent in new[] { page }.Concat(page.Controls.OfType<GroupBox>()))
+                {
+                    Control[] controls = parent.Controls.Cast<Control>().ToArray();
+                    Assert.NotEmpty(controls);
+                    foreach (Control c in controls)
+                    {
+                        Assert.True(c.Width > 0 && c.Height > 0 && parent.ClientRectangle.Contains(c.Bounds), c.Name + " " + c.Bounds + " in " + parent.Name);
+                        Assert.False(string.IsNullOrEmpty(c.Text) && (c is Label || c is ButtonBase), c.Name + " has no text");
+                        Assert.DoesNotContain(controls, o => o != c && o.Bounds.IntersectsWith(c.Bounds));
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void TwoSlavesAtOneAddressAreACompileErrorOfTheASiErrorsProgram()
         {
             Guid plc;

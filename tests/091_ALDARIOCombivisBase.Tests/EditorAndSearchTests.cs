@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using ALDARIO.Combivis.Base.DeviceEditor;
 using ALDARIO.Combivis.Base.DeviceEditor.ViewModel;
 using ALDARIO.Combivis.Base.ParameterList;
@@ -21,6 +23,7 @@ namespace ALDARIO.Combivis.Base.Tests
     {
         static readonly Guid GUID_EditorViewFactory = new Guid("{1B5DBF3F-957C-4219-8B11-CCA39502EFDF}");
         static readonly Guid GUID_ParameterSearchCommand = new Guid("{162B507C-8537-4D28-9142-783F22969A67}");
+        static readonly Guid GUID_SearchResultsViewFactory = new Guid("{BBD51775-58BD-4114-88DC-BF4BF0043344}");
 
         static EditorAndSearchTests()
         {
@@ -88,6 +91,25 @@ namespace ALDARIO.Combivis.Base.Tests
             searcher.SearchString = "ud.00";
             Assert.True(searcher.MoveNext());
             Assert.Equal(0x2000, ((TreeNodeIKEBParameter)searcher.Current).ALDARIOParameter.XML_Parameter.Address);
+        }
+
+        // The find view opens the results view through the host's frame, by its factory's guid.
+        [Fact]
+        public void ParameterSearch_TheResultsViewShowsItsNavigationBarAboveTheResultList()
+        {
+            var factory = ComponentManager.Singleton.CreateInstance<IViewFactory>(GUID_SearchResultsViewFactory);
+            Control view = factory.Create().Control;
+            using (var form = new Form { ClientSize = view.Size })
+            {
+                form.Controls.Add(view);
+                form.PerformLayout();
+                Panel bar = view.Controls.OfType<Panel>().Single();
+                ListBox list = view.Controls.OfType<ListBox>().Single();
+
+                Assert.True(bar.Top == 0 && bar.Height > 0 && bar.Bottom <= list.Top, bar.Bounds + " above " + list.Bounds);
+                Assert.True(list.Height > 0 && list.Bottom <= view.ClientSize.Height, list.Bounds + " in " + view.ClientSize);
+                Assert.All(bar.Controls.OfType<ToolStrip>().Single().Items.OfType<ToolStripButton>(), b => Assert.False(string.IsNullOrEmpty(b.ToolTipText)));
+            }
         }
     }
 }

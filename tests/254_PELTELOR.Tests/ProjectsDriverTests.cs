@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 using Xunit;
@@ -75,6 +78,51 @@ namespace TestDriverProjects.Tests
             runner.Execute(Step("CleanAll"), args, args, null);
             runner.Execute(Step("CleanActiveApplication"), args, args, null);
             Assert.Equal(new[] { "project cleanall --force", "project cleanactiveapp --force" }, RecordingCommand.Runs);
+        }
+
+        /// <summary>The driver's pages of a step (as the test editor gets them) lay out their controls from their resources.</summary>
+        [Theory]
+        [InlineData("LoadProject")]
+        [InlineData("SaveProject")]
+        [InlineData("CloseProject")]
+        [InlineData("SetActiveApplication")]
+        [InlineData("CreateOfflineBootProject")]
+        [InlineData("ExtractProjectArchive")]
+        public void ThePagesOfAStepShowEveryControlWithItsTextInsideThePageAndOverNoOther(string stVerb)
+        {
+            _ = s_host.Value;
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == "TestManager.Projects");
+            var problems = new List<string>();
+            foreach (ITestCaseConfiguratorPage page in configurator.CreateConfigPages(Step(stVerb)))
+            {
+                page.Reload();
+                using (var form = new Form { ClientSize = page.Control.Size })
+                {
+                    form.Controls.Add(page.Control);
+                    form.PerformLayout();
+                    form.Controls.Remove(page.Control);
+                    Check(page.Control, problems);
+                }
+            }
+            Assert.Empty(problems);
+        }
+
+        static void Check(Control parent, List<string> problems)
+        {
+            // The error provider's icon windows are no controls of the page.
+            var controls = parent.Controls.Cast<Control>().Where(c => c.GetType().IsPublic && c.Visible).ToList();
+            foreach (Control c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is ButtonBase || c is GroupBox || c is Label) && string.IsNullOrEmpty(c.Text))
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is GroupBox || c is Panel || c is UserControl)
+                    Check(c, problems);
+            }
         }
     }
 }

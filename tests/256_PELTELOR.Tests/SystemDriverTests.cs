@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TestDriverSystem;
 using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Factories;
 using PELTELOR.ElreVia.TestManager.MessageService;
@@ -94,6 +97,48 @@ namespace TestDriverSystem.Tests
             Assert.Equal("hello", ((string)args.Find("out").Value).Trim());
             Assert.Throws<TestFailedException>(() => runner.Execute(Step("ExecuteExternalCommand").Set("Command", "/bin/sh")
                 .Set("Arguments", "-c \"exit 1\"").Set("WaitForExit", "5000").Set("IgnoreExitTimeout", "false").Set("ExitCode", "0"), args, args, new Context()));
+        }
+
+        /// <summary>The driver's pages of a step (its page creation, as for the test editor) lay out their controls from their resources.</summary>
+        [Theory]
+        [InlineData("StartTimer")]
+        [InlineData("StopTimer")]
+        [InlineData("PromptUser")]
+        [InlineData("FindMessage")]
+        [InlineData("UninstallAndCheckMessageHandler")]
+        [InlineData("FilterRegularExpression")]
+        [InlineData("ExecuteExternalCommand")]
+        public void ThePagesOfAStepShowEveryControlWithItsTextInsideThePageAndOverNoOther(string stVerb)
+        {
+            var problems = new List<string>();
+            foreach (ITestCaseConfiguratorPage page in ((TestRunner)Runner()).CreateConfigPages(Step(stVerb)))
+            {
+                page.Reload();
+                using (var form = new Form { ClientSize = page.Control.Size })
+                {
+                    form.Controls.Add(page.Control);
+                    form.PerformLayout();
+                    form.Controls.Remove(page.Control);
+                    Check(page.Control, problems);
+                }
+            }
+            Assert.Empty(problems);
+        }
+
+        static void Check(Control parent, List<string> problems)
+        {
+            // The error provider's icon windows are no controls of the page.
+            var controls = parent.Controls.Cast<Control>().Where(c => c.GetType().IsPublic && c.Visible).ToList();
+            foreach (Control c in controls)
+            {
+                if (c.Width <= 0 || c.Height <= 0 || !parent.ClientRectangle.Contains(c.Bounds))
+                    problems.Add(c.Name + " " + c.Bounds + " is not inside " + parent.Name + " " + parent.ClientRectangle);
+                if ((c is ButtonBase || c is GroupBox || c is Label) && string.IsNullOrEmpty(c.Text))
+                    problems.Add(c.Name + " has no text");
+                problems.AddRange(controls.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " lies over " + o.Name));
+                if (c is GroupBox || c is Panel || c is UserControl)
+                    Check(c, problems);
+            }
         }
 
         class Context : IExecutionContext, IScopeObjects, IReportHelper
