@@ -99,7 +99,7 @@ namespace TestDriverSystem.Tests
                 .Set("Arguments", "-c \"exit 1\"").Set("WaitForExit", "5000").Set("IgnoreExitTimeout", "false").Set("ExitCode", "0"), args, args, new Context()));
         }
 
-        /// <summary>The driver's pages of a step (its page creation, as for the test editor) lay out their controls from their resources.</summary>
+        /// <summary>The driver is the configurator of its steps (as the test editor finds it); their pages lay out their controls from their resources.</summary>
         [Theory]
         [InlineData("StartTimer")]
         [InlineData("StopTimer")]
@@ -111,7 +111,7 @@ namespace TestDriverSystem.Tests
         public void ThePagesOfAStepShowEveryControlWithItsTextInsideThePageAndOverNoOther(string stVerb)
         {
             var problems = new List<string>();
-            foreach (ITestCaseConfiguratorPage page in ((TestRunner)Runner()).CreateConfigPages(Step(stVerb)))
+            foreach (ITestCaseConfiguratorPage page in ((ITestCaseConfigurator)Runner()).CreateConfigPages(Step(stVerb)))
             {
                 page.Reload();
                 using (var form = new Form { ClientSize = page.Control.Size })

@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem
     /// Test action runner implementation for the ELREVIA system test driver.
     /// </summary>
     [TypeGuid("{DD9A7C27-2BF5-462E-B4A7-BA2F705F204F}")]
-    public class TestRunner :ITestRunner2
+    public class TestRunner :ITestRunner2, ITestCaseConfigurator, ITestActionConfigurationValidator
     {
         /// <summary>
         /// Test action driver (test runner) name.
