@@ -25,7 +25,21 @@ namespace PELTELOR.ElreVia.TextList
         public IMetaObject MetaObject { get; set; }
 
         /// <summary>Whether an export names the list by its dotted path in the project instead of its name.</summary>
+        [DefaultSerialization("QualifiedPath")]
         public bool QualifiedPath { get; set; }
+
+        /// <summary>What an archive (the project file) keeps of the list: its languages and rows as <see cref="Dump(TextWriter)"/> writes them.</summary>
+        [DefaultSerialization("Content")]
+        string Content
+        {
+            get
+            {
+                var writer = new StringWriter();
+                Dump(writer);
+                return writer.ToString();
+            }
+            set { Load(new StringReader(value)); }
+        }
 
         public int Count
         {

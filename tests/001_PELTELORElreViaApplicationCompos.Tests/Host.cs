@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.ComposerEngine;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -77,7 +76,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator.Tests
             libMan.Add(new LibItem("AC_ModuleBase, 3.5.4.0 (Company)", "AC", new Version(3, 5, 4, 0)));
             libMan.Add(new LibItem("AC_Alarming, 3.5.13.0 (Company)", "AC_Alarming", new Version(3, 5, 13, 0)));
             Add(Guid.Empty, libMan, "Library Manager");
-            return Add(Guid.Empty, new ApplicationObjectDouble(), stName);
+            return Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), stName);
         }
 
         /// <summary>A function block (its declaration).</summary>
@@ -149,11 +148,6 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator.Tests
         {
             return run.Logger.Messages.Where(m => m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Error).Select(m => m.Text).ToArray();
         }
-    }
-
-    class ApplicationObjectDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     /// <summary>The project's library manager with the libraries the test names (the libraries are not installed).</summary>

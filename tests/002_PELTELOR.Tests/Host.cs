@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.ComposerEngine;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -87,7 +86,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator.Tests
         /// <summary>An application with a task configuration holding the tasks (148's task objects, made by the component model).</summary>
         public Guid Application(params string[] tasks)
         {
-            Guid app = Add(Guid.Empty, new ApplicationObjectDouble(), "App");
+            Guid app = Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
             Guid config = Add(app, new TaskConfigDouble(), "Task Configuration");
             foreach (string stTask in tasks)
                 Add(config, ComponentManager.Singleton.CreateInstance<ITaskObject>(ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITaskObject).FullName).Single()), stTask);
@@ -135,11 +134,6 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator.Tests
         {
             return run.Logger.Messages.Where(m => m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Error).Select(m => m.Text).ToArray();
         }
-    }
-
-    class ApplicationObjectDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     class TaskConfigDouble : ITaskConfigObject

@@ -2,14 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.ComposerEngine;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.StandIn;
 using Xunit;
 
@@ -94,8 +92,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis.Tests
         /// <summary>The PLC logic under the device and an application in it.</summary>
         public Guid Application(Guid plc, string stName = "App")
         {
-            Guid logic = Add(plc, new PlcLogicDouble(), "Plc Logic");
-            return Add(logic, new ApplicationObjectDouble(), stName);
+            Guid logic = Add(plc, new PELTELOR.ElreVia.StandIn.PlcLogicObject(), "Plc Logic");
+            return Add(logic, new PELTELOR.ElreVia.StandIn.ApplicationObject(), stName);
         }
 
         /// <summary>A POU (function block, interface) of the declaration.</summary>
@@ -195,16 +193,6 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis.Tests
         public int Type { get; set; }
         public string Id { get; set; }
         public string Version { get; set; }
-    }
-
-    class PlcLogicDouble : IPlcLogicObject
-    {
-        public IMetaObject MetaObject { get; set; }
-    }
-
-    class ApplicationObjectDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     /// <summary>A library that the driver of a device needs (as its device description names it).</summary>

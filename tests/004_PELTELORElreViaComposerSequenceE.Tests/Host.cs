@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.ComposerEngine;
 using PELTELOR.ElreVia.Controls.Controls;
@@ -57,7 +56,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor.Tests
             foreach (IView view in s_frame.GetViews())
                 s_frame.CloseView(view);
             Project = SystemInstances.Engine.Projects.CreateProject("004test_" + Guid.NewGuid().ToString("N") + ".project", true).Handle;
-            App = Add(Guid.Empty, new ApplicationDouble(), "App");
+            App = Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
             Pou("INTERFACE IStep\n");
             Pou("FUNCTION_BLOCK FB_Sequence\nVAR\n\taSteps : ARRAY [0..9] OF IStep;\nEND_VAR\n");
             Pou("FUNCTION_BLOCK FB_Step IMPLEMENTS IStep\nVAR_INPUT\n\ttTime : TIME;\nEND_VAR\nVAR\n\tiNext : IStep;\n\txBrk : BOOL;\n\txBrkAct : BOOL;\nEND_VAR\n");
@@ -191,10 +190,5 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor.Tests
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments) => Prompt(stMessage, choice, defaultResult);
         public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection, string stMessageKey, params object[] messageArguments) => Prompt(stMessage, items, choice, defaultResult, out selection);
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stStoreResultText, string stStoredResultKey, string stMessageKey, params object[] messageArguments) => Prompt(stMessage, choice, defaultResult);
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 }

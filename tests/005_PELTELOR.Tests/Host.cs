@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.ComposerEngine;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -83,7 +82,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator.Tests
 
         public Guid Application()
         {
-            return Add(Guid.Empty, new ApplicationObjectDouble(), "App");
+            return Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
         }
 
         public Guid Pou(string stDeclaration)
@@ -130,10 +129,5 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator.Tests
         {
             return run.Logger.Messages.Where(m => m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Error).Select(m => m.Text).ToArray();
         }
-    }
-
-    class ApplicationObjectDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -38,7 +37,7 @@ namespace CloneDetection.Tests
                 s_frame.CloseView(view);
             IProject project = SystemInstances.Engine.Projects.CreateProject("010test_" + Guid.NewGuid().ToString("N") + ".project", true);
             Project = project.Handle;
-            Application = SystemInstances.ObjectMgr.AddObject(Project, Guid.Empty, Guid.NewGuid(), new ApplicationDouble(), "App", -1);
+            Application = SystemInstances.ObjectMgr.AddObject(Project, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             project.ActiveApplication = Application;
         }
 
@@ -69,10 +68,5 @@ namespace CloneDetection.Tests
         {
             return control.Controls.Find(stName, true).Single();
         }
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 }

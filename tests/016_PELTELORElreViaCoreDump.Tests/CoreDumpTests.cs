@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -21,11 +20,6 @@ namespace PELTELOR.ElreVia.CoreDump.Tests
     /// </summary>
     public class CoreDumpTests
     {
-        class Application : IApplicationObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
-
         class Device : IObject
         {
             public IMetaObject MetaObject { get; set; }
@@ -110,7 +104,7 @@ namespace PELTELOR.ElreVia.CoreDump.Tests
             }
             IObjectManager objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             Guid gdDevice = objectMgr.AddObject(s_nProject, Guid.Empty, Guid.NewGuid(), new Device(), "Device", -1);
-            Guid gdApp = objectMgr.AddObject(s_nProject, gdDevice, Guid.NewGuid(), new Application(), "Application", -1);
+            Guid gdApp = objectMgr.AddObject(s_nProject, gdDevice, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
 
             var compiled = ((StandInLanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>()).AddCompiledApplication(gdApp, "Application");
             compiled.Codegenerator = new Codegenerator();

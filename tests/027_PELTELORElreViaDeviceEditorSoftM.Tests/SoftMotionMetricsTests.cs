@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -17,8 +16,6 @@ namespace PELTELOR.ElreVia.DeviceEditorSoftMotion.Tests
     public class SoftMotionMetricsTests
     {
         class Device : IObject { public IMetaObject MetaObject { get; set; } }
-        class Application : IApplicationObject { public IMetaObject MetaObject { get; set; } }
-
         const string Vendor = "ELREVIA";
 
         static readonly Guid AxesProvider = new Guid("{54C77D1A-7682-4E90-80A2-89CBFB8FC15D}");
@@ -39,7 +36,7 @@ namespace PELTELOR.ElreVia.DeviceEditorSoftMotion.Tests
         {
             IObjectManager objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             gdDevice = objectMgr.AddObject(s_nProject, Guid.Empty, Guid.NewGuid(), new Device(), "Device", -1);
-            Guid gdApp = objectMgr.AddObject(s_nProject, gdDevice, Guid.NewGuid(), new Application(), "Application", -1);
+            Guid gdApp = objectMgr.AddObject(s_nProject, gdDevice, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
             var languageModelMgr = (StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>();
             CompiledApplication compiled = languageModelMgr.AddCompiledApplication(gdApp, "Application");
             foreach (string[] instance in instances)

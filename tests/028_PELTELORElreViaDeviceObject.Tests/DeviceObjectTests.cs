@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.PlcLogicObject;
 using Xunit;
 
 namespace PELTELOR.ElreVia.DeviceObject.Tests
@@ -18,16 +16,6 @@ namespace PELTELOR.ElreVia.DeviceObject.Tests
     public class DeviceObjectTests
     {
         static readonly Guid DEVICEOBJECT = new Guid("{3F8A2D61-9C4B-4E17-B2A5-6D0E8F1C7A39}");
-
-        class PlcLogic : IPlcLogicObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
-
-        class Application : IApplicationObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
 
         static IObjectManager ObjectMgr()
         {
@@ -52,8 +40,8 @@ namespace PELTELOR.ElreVia.DeviceObject.Tests
             IObjectManager objectMgr = ObjectMgr();
             int nProject = NewProject();
             Guid deviceGuid = AddDevice(objectMgr, nProject, Guid.Empty, "Device");
-            Guid logicGuid = objectMgr.AddObject(nProject, deviceGuid, Guid.NewGuid(), new PlcLogic(), "Plc Logic", -1);
-            Guid appGuid = objectMgr.AddObject(nProject, logicGuid, Guid.NewGuid(), new Application(), "App", -1);
+            Guid logicGuid = objectMgr.AddObject(nProject, deviceGuid, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.PlcLogicObject(), "Plc Logic", -1);
+            Guid appGuid = objectMgr.AddObject(nProject, logicGuid, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             AddDevice(objectMgr, nProject, deviceGuid, "Module");
 
             var device = (ILanguageModelProvider)objectMgr.GetObjectToRead(nProject, deviceGuid).Object;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -61,18 +60,12 @@ namespace PelreLin.FenlaRex.AxisGroup.Tests
             var factory = ComponentManager.Singleton.CreateInstance<IObjectFactory>(DEVICE_OBJECT_FACTORY);
             var device = factory.Create(new[] { nType.ToString(), stId, VERSION });
             gdController = SystemInstances.ObjectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), device, "PLC", -1);
-            return SystemInstances.ObjectMgr.AddObject(nProject, gdController, Guid.NewGuid(), new TestApplication(), "App", -1);
+            return SystemInstances.ObjectMgr.AddObject(nProject, gdController, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
         }
 
         public static IObject Read(int nProject, Guid guid)
         {
             return SystemInstances.ObjectMgr.GetObjectToRead(nProject, guid).Object;
         }
-    }
-
-    /// <summary>An application object of the host (its plug-in is not in the repository).</summary>
-    public class TestApplication : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 }

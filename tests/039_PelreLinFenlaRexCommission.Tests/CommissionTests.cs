@@ -84,7 +84,7 @@ namespace PelreLin.FenlaRex.Commission.Tests
             Assert.Equal("_2nd_LC", Manager.GetCommissioningObject(second, gdApp).InstanceName);
 
             // A plain application is compiled as it is: no commissioning code is put for it.
-            Guid plainApp = SystemInstances.ObjectMgr.AddObject(project.Handle, plc, Guid.NewGuid(), new TestApplication(), "App", -1);
+            Guid plainApp = SystemInstances.ObjectMgr.AddObject(project.Handle, plc, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             LanguageModelMgr.Compile(plainApp);
             Assert.Null(ProviderOf(plainApp));
         }
@@ -199,7 +199,7 @@ namespace PelreLin.FenlaRex.Commission.Tests
             // The wizard shows while the controller's hidden application is logged in, not for a plain one.
             var objects = SystemInstances.ObjectMgr;
             Assert.True(CommissioningHelper.CanDisplayLCWizard(objects.GetMetaObjectStub(project.Handle, gdApp), device));
-            Guid plainApp = objects.AddObject(project.Handle, plc, Guid.NewGuid(), new TestApplication(), "App", -1);
+            Guid plainApp = objects.AddObject(project.Handle, plc, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             Assert.False(CommissioningHelper.CanDisplayLCWizard(objects.GetMetaObjectStub(project.Handle, plainApp), device));
         }
     }

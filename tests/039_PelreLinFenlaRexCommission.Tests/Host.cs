@@ -79,12 +79,6 @@ namespace PelreLin.FenlaRex.Commission.Tests
         }
     }
 
-    /// <summary>An application object of the host (its plug-in is not in the repository).</summary>
-    public class TestApplication : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
-    }
-
     /// <summary>The application the host adds under a controller in online configuration mode (the host's type of that name).</summary>
     public class HiddenApplicationObject : IApplicationObject
     {

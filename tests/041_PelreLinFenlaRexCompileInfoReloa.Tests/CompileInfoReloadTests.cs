@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
@@ -15,7 +14,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.StandIn;
 using Xunit;
 
@@ -35,10 +33,6 @@ namespace PelreLin.FenlaRex.CompileInfoReload.Tests
             public ICommunicationSettings CommunicationSettings => null;
             public bool SimulationMode => false;
         }
-
-        class PlcLogic : IPlcLogicObject { public IMetaObject MetaObject { get; set; } }
-
-        class Application : IApplicationObject { public IMetaObject MetaObject { get; set; } }
 
         /// <summary>A controller with a file system (files by name) reached over a shared connection.</summary>
         class Controller : IOnlineDevice3
@@ -116,8 +110,8 @@ namespace PelreLin.FenlaRex.CompileInfoReload.Tests
             Directory.CreateDirectory(location);
             _project = SystemInstances.Engine.Projects.CreateProject(location, "Machine", ProjectAttributes.Primary);
             Guid device = ObjectMgr.AddObject(_project.Handle, Guid.Empty, Guid.NewGuid(), new Device(), "Controller_1", -1);
-            Guid plcLogic = ObjectMgr.AddObject(_project.Handle, device, Guid.NewGuid(), new PlcLogic(), "Plc Logic", -1);
-            _application = ObjectMgr.AddObject(_project.Handle, plcLogic, Guid.NewGuid(), new Application(), "Application", -1);
+            Guid plcLogic = ObjectMgr.AddObject(_project.Handle, device, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.PlcLogicObject(), "Plc Logic", -1);
+            _application = ObjectMgr.AddObject(_project.Handle, plcLogic, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
             _project.ActiveApplication = _application;
             // There is no compiler: the application is declared compiled, so the language model knows its name.
             ((LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>()).AddCompiledApplication(_application, "Application");

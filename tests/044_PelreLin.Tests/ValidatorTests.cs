@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
@@ -12,7 +11,6 @@ using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.GVLObject;
-using PELTELOR.ElreVia.PlcLogicObject;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.Validator;
 using Xunit;
@@ -25,9 +23,6 @@ namespace PelreLin.FenlaRex.Core.Tests
         static readonly Guid VALIDATOR_FACTORY = new Guid("{ADD2F3F1-E90E-478D-98A3-ED5679186353}");
         static readonly Guid VALIDATION_TARGET_CREATOR = new Guid("{502DEFCF-584E-4D6D-B070-4B37D947E45D}");
         static readonly Guid PARAMETER_VALIDATOR_CREATOR = new Guid("{05E4DA31-A335-4471-87B3-3720CA699725}");
-
-        class PlcLogic : IPlcLogicObject { public IMetaObject MetaObject { get; set; } }
-        class Application : IApplicationObject { public IMetaObject MetaObject { get; set; } }
 
         class PersistentList : IPersistentGVLObject4
         {
@@ -110,11 +105,11 @@ namespace PelreLin.FenlaRex.Core.Tests
         public void PersistentList_InTheNewMode_CannotBeMoved_NorAnyNodeBelowAPlcLogicWhoseApplicationUsesIt()
         {
             IProject project = NewProject();
-            Guid plcLogic = ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PlcLogic(), "Plc Logic", -1);
-            Guid application = ObjectMgr.AddObject(project.Handle, plcLogic, Guid.NewGuid(), new Application(), "Application", -1);
+            Guid plcLogic = ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.PlcLogicObject(), "Plc Logic", -1);
+            Guid application = ObjectMgr.AddObject(project.Handle, plcLogic, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
             Guid newModeList = ObjectMgr.AddObject(project.Handle, application, Guid.NewGuid(), new PersistentList(true), "PersistentVars", -1);
-            Guid otherPlcLogic = ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PlcLogic(), "Plc Logic 2", -1);
-            Guid otherApplication = ObjectMgr.AddObject(project.Handle, otherPlcLogic, Guid.NewGuid(), new Application(), "Application 2", -1);
+            Guid otherPlcLogic = ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.PlcLogicObject(), "Plc Logic 2", -1);
+            Guid otherApplication = ObjectMgr.AddObject(project.Handle, otherPlcLogic, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application 2", -1);
             Guid oldModeList = ObjectMgr.AddObject(project.Handle, otherApplication, Guid.NewGuid(), new PersistentList(false), "PersistentVars 2", -1);
 
             var refused = new ValidationResult();

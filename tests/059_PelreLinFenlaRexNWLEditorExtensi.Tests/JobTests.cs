@@ -22,7 +22,7 @@ namespace NWLEditorExtensionTests
 
         const string LibraryLoadHelperGuid = "{D9510187-0B06-4202-AAE1-646D409F9A51}";
         const string ManagedLibraryManagerGuid = "{2846AD45-4AB1-4511-8FB7-FA0376C588D6}";
-        const string ProjectInfoObjectGuid = "{085AFE48-0C07-4C8F-9D3A-3E8A2C1B7D40}";
+        const string ProjectInfoObjectGuid = "{085AFE48-C5D8-4ea5-AB0D-B35701FA6009}";
         const string VersionGuid = "{78562ae7-5a2e-4542-9033-c5c093009235}";
         static readonly Guid ProjectInfoObject = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
         static readonly string s_root = Path.Combine(Path.GetTempPath(), "NWLExtTests." + Guid.NewGuid().ToString("N"));

@@ -25,7 +25,7 @@ namespace PelreLin.FenlaRex.Project.Tests
             return folder;
         });
 
-        /// <summary>Installs a description of the device (type 4096); one that is not allowed at the top has a child connector.</summary>
+        /// <summary>Installs a description of the device (type 4096, with its PLC logic); one that is not allowed at the top has a child connector.</summary>
         public static void Install(string id, string version, string name, bool allowTopLevel = true)
         {
             string folder = s_folder.Value;
@@ -35,6 +35,7 @@ namespace PelreLin.FenlaRex.Project.Tests
   <Device>
     <DeviceIdentification><Type>4096</Type><Id>{id}</Id><Version>{version}</Version></DeviceIdentification>
     <DeviceInfo><Name name=""s:name"">{name}</Name><Description name=""s:d"">-</Description><Vendor name=""s:v"">-</Vendor></DeviceInfo>
+    <Functional><ChildObject><ObjectGuid>{{8ceeba4e-ac7a-4fbd-9415-bfb2d98668ab}}</ObjectGuid><ObjectName>Plc Logic</ObjectName></ChildObject></Functional>
     {connector}
   </Device>
 </DeviceDescription>";

@@ -1,12 +1,13 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.FileCommands;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.TaskConfig;
 using PELTELOR.ElreVia.VarDeclObject;
@@ -17,6 +18,7 @@ namespace PelreLin.FenlaRex.Project.Tests
     public class ProjectWizardTests
     {
         static readonly Guid PROJECT_WIZARD = new Guid("{D6C8F707-E8D3-467C-9F69-ACB8C32CE55A}");
+        static readonly Guid NEW_PROJECT_COMMAND = new Guid("{142063FF-039A-46ff-AFD8-16C0C4AFAACD}");
 
         static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
@@ -24,6 +26,15 @@ namespace PelreLin.FenlaRex.Project.Tests
         {
             Guid[] children = parent == Guid.Empty ? ObjectMgr.GetAllObjects(handle).Where(g => ObjectMgr.GetMetaObjectStub(handle, g).ParentObjectGuid == Guid.Empty).ToArray() : ObjectMgr.GetMetaObjectStub(handle, parent).SubObjectGuids;
             return children.Select(g => ObjectMgr.GetMetaObjectStub(handle, g)).Single(s => s.Name == name);
+        }
+
+        /// <summary>Installs the controllers (versions of one, and a module).</summary>
+        static void InstallControllers()
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            foreach (string version in new[] { "1.9.0.0", "1.2.0.0", "1.10.0.0" })
+                InstalledControllers.Install("AX-308", version, "AX-308 " + version);
+            InstalledControllers.Install("Module", "1.0.0.0", "Module", false);
         }
 
         /// <summary>
@@ -35,14 +46,7 @@ namespace PelreLin.FenlaRex.Project.Tests
         [Fact]
         public void NewProjectGetsControllerApplicationPlcPrgAndMainTask()
         {
-            ComponentManager.Singleton.CreateSystemInstances(null);
-            foreach (string version in new[] { "1.9.0.0", "1.2.0.0", "1.10.0.0" })
-                InstalledControllers.Install("AX-308", version, "AX-308 " + version);
-            InstalledControllers.Install("Module", "1.0.0.0", "Module", false);
-            string images = Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "DeviceData", "Images", "Project");
-            Directory.CreateDirectory(images);
-            using (var picture = new Bitmap(1, 1))
-                picture.Save(Path.Combine(images, "Default.png"));
+            InstallControllers();
 
             string[] devices = null;
             string[] versions = null;
@@ -79,6 +83,42 @@ namespace PelreLin.FenlaRex.Project.Tests
             Assert.Equal("T#200ms", ((ITaskObject)ObjectMgr.GetObjectToRead(handle, mainTask.ObjectGuid).Object).IntervalParameters[0].Value);
             Assert.Equal(typeof(PELTELOR.ElreVia.TaskObject.TaskPOUCallObject), Child(handle, mainTask.ObjectGuid, "PLC_PRG").ObjectType);
             Assert.Equal(new[] { "Standard = Standard, * (System)" }, TestLibraryLoader.Loaded);
+            project.Close();
+        }
+
+        /// <summary>
+        /// New Project, run as the window runs it, with the template "Standard" chosen in its dialog, makes the project
+        /// with the standard project's wizard: the controller chosen on its page, with PLC logic, application, PLC_PRG and
+        /// the task configuration with the main task.
+        /// </summary>
+        [Fact]
+        public void NewProjectWithTheStandardTemplateRunsTheProjectWizard()
+        {
+            InstallControllers();
+            string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (NewProjectDialog dialog in Application.OpenForms.OfType<NewProjectDialog>().ToArray())
+                {
+                    foreach (ComboBox combo in dialog.Controls.OfType<ComboBox>())
+                        combo.Text = combo.DropDownStyle == ComboBoxStyle.DropDownList ? "Standard" : location;
+                    ((Button)dialog.AcceptButton).PerformClick();
+                }
+                foreach (ProjectWizardPage page in Application.OpenForms.OfType<ProjectWizardPage>().ToArray())
+                    page.Controls.OfType<Button>().Single(b => b.Name == "_okButton").PerformClick();
+            };
+            timer.Start();
+            ICommand command = SystemInstances.Engine.CommandManager.GetCommand(NEW_PROJECT_COMMAND);
+
+            command.ExecuteBatch(command.CreateBatchArguments());
+
+            timer.Dispose();
+            IProject project = SystemInstances.Engine.Projects.PrimaryProject;
+            int handle = project.Handle;
+            IMetaObjectStub application = Child(handle, Child(handle, Child(handle, Guid.Empty, "Controller_1").ObjectGuid, "Plc Logic").ObjectGuid, "Application");
+            Assert.True(typeof(IPOUObject).IsAssignableFrom(Child(handle, application.ObjectGuid, "PLC_PRG").ObjectType));
+            Assert.True(typeof(ITaskObject).IsAssignableFrom(Child(handle, Child(handle, application.ObjectGuid, "Task Configuration").ObjectGuid, "MainTask").ObjectType));
             project.Close();
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
@@ -9,7 +8,6 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ImplementationObject;
 using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.PouObject;
 using PELTELOR.ElreVia.TaskConfig;
@@ -94,45 +92,6 @@ namespace PelreLin.FenlaRex.Project.Tests
         public bool GetData(string name, out List<Dictionary<string, string>> data) => throw new NotSupportedException();
         public IEnumerable<IDeviceAssociation> DeviceAssociationList => new IDeviceAssociation[0];
     }
-
-    public class TestDevice : IDeviceObject
-    {
-        public IMetaObject MetaObject { get; set; }
-        public IDeviceIdentification DeviceIdentification { get; set; }
-        public IDeviceInfo DeviceInfo => null;
-        public IConnectorCollection Connectors => null;
-        public IParameterSet DeviceParameterSet => null;
-        public bool Disable { get; set; }
-        public ICommunicationSettings CommunicationSettings => null;
-    }
-
-    public class TestPlcLogic : IPlcLogicObject { public IMetaObject MetaObject { get; set; } }
-
-    /// <summary>Creates devices; a device of type 4096 (a controller) gets its PLC logic once in the project.</summary>
-    [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C64}")]
-    public class TestDeviceFactory : IObjectFactory
-    {
-        public IObject Create(params string[] arguments) => new TestDevice { DeviceIdentification = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>().CreateDeviceIdentification(int.Parse(arguments[0]), arguments[1], arguments[2]) };
-        public IObject Create() => throw new NotSupportedException();
-        public void ObjectCreated(int nProjectHandle, Guid objectGuid)
-        {
-            IObjectManager objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            var device = (TestDevice)objectMgr.GetObjectToRead(nProjectHandle, objectGuid).Object;
-            if (device.DeviceIdentification.Type == 4096)
-                objectMgr.AddObject(nProjectHandle, objectGuid, Guid.NewGuid(), new TestPlcLogic(), "Plc Logic", -1);
-        }
-        public Type ObjectType => typeof(TestDevice);
-        public string Name => "Device";
-        public string Description => null;
-        public System.Drawing.Icon LargeIcon => null;
-        public string ObjectBaseName => "Device";
-        public Guid Namespace => Guid.Empty;
-        public System.Windows.Forms.Control WizardPage => null;
-        public System.Windows.Forms.Control ObjectNameControl => null;
-    }
-
-    [TypeGuid("{5B0E7C1A-6F3D-4A2B-9C8E-1D7F3A5B2C65}")]
-    public class TestApplication : IApplicationObject { public IMetaObject MetaObject { get; set; } }
 
     public class TestDeclaration : PELTELOR.ElreVia.StandIn.TextVarDeclObject
     {

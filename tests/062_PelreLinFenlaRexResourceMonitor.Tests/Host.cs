@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -67,14 +66,9 @@ namespace PelreLin.FenlaRex.ResourceMonitor.Tests
         /// <summary>An application below the controller, known to the language model as compiled (there is no compiler).</summary>
         internal PELTELOR.ElreVia.StandIn.CompiledApplication Application(string name)
         {
-            Guid guid = SystemInstances.ObjectMgr.AddObject(Handle.Handle, Controller, Guid.NewGuid(), new ApplicationDouble(), name, -1);
+            Guid guid = SystemInstances.ObjectMgr.AddObject(Handle.Handle, Controller, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), name, -1);
             var languageModel = (PELTELOR.ElreVia.StandIn.LanguageModelManager)SystemInstances.LanguageModelMgr;
             return languageModel.AddCompiledApplication(guid, name);
         }
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -29,7 +28,7 @@ namespace PelreLin.FenlaRex.Trace.Tests
         internal static Project NewProject(bool loggedIn = false)
         {
             IProject project = SystemInstances.Engine.Projects.CreateProject(Path.Combine(Path.GetTempPath(), "trace" + Guid.NewGuid().ToString("N") + ".project"), true);
-            Guid application = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new ApplicationDouble(), "App", -1);
+            Guid application = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             var online = new OnlineApplication(application, Guid.Empty, null);
             if (!loggedIn)
                 online.Logout();
@@ -49,11 +48,6 @@ namespace PelreLin.FenlaRex.Trace.Tests
         internal Project(int handle, Guid application, Guid trace) { Handle = handle; Application = application; Trace = trace; }
 
         internal IMetaObject TraceObject => SystemInstances.ObjectMgr.GetObjectToRead(Handle, Trace);
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     /// <summary>The host trace editor as 068 reaches it (by member names): running state, start/stop, the packet name.</summary>

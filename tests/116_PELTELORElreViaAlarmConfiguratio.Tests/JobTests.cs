@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.TextList;
@@ -40,6 +41,24 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
             Host.UndoManager(nProject).Undo();
             Assert.Equal(1, alarmClass.Priority);
             Assert.Equal(1, priority.Value);
+        }
+
+        [Fact]
+        public void AddObject_AlarmClassBelowAnAlarmConfiguration_OpensInTheAlarmClassEditor()
+        {
+            IFrame frame = Host.Start();
+            int nProject = Host.CreateProject();
+            Guid configGuid = Host.Add(nProject, new AlarmConfigurationObject(), "Alarm Configuration");
+            IObjectFactory factory = Host.ObjectMgr.ObjectFactoryManager.Factories.Single(f => f.ObjectType == typeof(AlarmClassObject));
+
+            Guid classGuid = Host.ObjectMgr.AddObject(nProject, configGuid, Guid.NewGuid(), factory.Create(), factory.ObjectBaseName, -1);
+            factory.ObjectCreated(nProject, classGuid);
+            var stub = Host.ObjectMgr.GetMetaObjectStub(nProject, classGuid);
+            Guid viewFactory = frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
+
+            Assert.Equal(configGuid, stub.ParentObjectGuid);
+            Assert.Equal(Host.ALARMCLASS_VIEWFACTORY, viewFactory);
+            Assert.Equal(0, Host.Find<NumericUpDown>(Host.Open(viewFactory, nProject, classGuid), "_nudPriority").Value);
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -13,8 +12,6 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
 {
     public class BrowserOnlineModeTests
     {
-        class Application : IApplicationObject { public IMetaObject MetaObject { get; set; } }
-
         static BrowserOnlineModeTests()
         {
             ComponentManager.Singleton.CreateSystemInstances(null);
@@ -26,7 +23,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
         public void CreatingTheOnlineModeFailsPlainlyWithoutTheBrowserRuntime()
         {
             int nProject = SystemInstances.Engine.Projects.CreateProject(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".project"), false).Handle;
-            Guid app = SystemInstances.ObjectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new Application(), "App");
+            Guid app = SystemInstances.ObjectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
             using (var editor = new CompoundVisualEditor(nProject, Guid.NewGuid()))
             {
                 Exception ex = Record.Exception(() => new BrowserOnlineModeWebview2(editor, app));

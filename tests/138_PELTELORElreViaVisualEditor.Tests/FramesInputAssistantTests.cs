@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -14,8 +13,6 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
 {
     public class FramesInputAssistantTests
     {
-        class Application : IApplicationObject { public IMetaObject MetaObject { get; set; } }
-
         class Visualization : IVisualObject
         {
             public IMetaObject MetaObject { get; set; }
@@ -41,7 +38,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
         public FramesInputAssistantTests()
         {
             _nProject = SystemInstances.Engine.Projects.CreateProject(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".project"), false).Handle;
-            _app = SystemInstances.ObjectMgr.AddObject(_nProject, Guid.Empty, Guid.NewGuid(), new Application(), "App");
+            _app = SystemInstances.ObjectMgr.AddObject(_nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
         }
 
         // A visualization of the application with a frame (named after its visualizations) for each list of names given.

@@ -29,7 +29,7 @@ namespace LibManEditor.Tests
         internal static readonly Guid EDITOR_FACTORY = new Guid("{78fa3d43-ff87-4a55-afd9-01af9c71005d}");
         internal static readonly Guid MANAGED_LIBRARY_MANAGER = new Guid("{2846AD45-4AB1-4511-8FB7-FA0376C588D6}");
         internal static readonly Guid FOLDER = new Guid("{738BEA1E-99BB-4f04-90BB-A7A567E74E3A}");
-        static readonly Guid PROJECT_INFO_OBJECT = new Guid("{085AFE48-0C07-4C8F-9D3A-3E8A2C1B7D40}");
+        static readonly Guid PROJECT_INFO_OBJECT = new Guid("{085AFE48-C5D8-4ea5-AB0D-B35701FA6009}");
         static readonly Guid PROJECT_INFO_OBJECT_GUID = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
         static readonly Guid VERSION = new Guid("{78562ae7-5a2e-4542-9033-c5c093009235}");
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -23,11 +22,6 @@ namespace PELTELOR.ElreVia.MemoryView.Tests
     /// </summary>
     public class MemoryViewTests
     {
-        class Application : IApplicationObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
-
         class Device : IObject
         {
             public IMetaObject MetaObject { get; set; }
@@ -100,7 +94,7 @@ namespace PELTELOR.ElreVia.MemoryView.Tests
             }
             IObjectManager objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             Guid gdDevice = objectMgr.AddObject(s_nProject, Guid.Empty, Guid.NewGuid(), new Device(), "Device", -1);
-            Guid gdApp = objectMgr.AddObject(s_nProject, gdDevice, Guid.NewGuid(), new Application(), "Application", -1);
+            Guid gdApp = objectMgr.AddObject(s_nProject, gdDevice, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
 
             var compiled = ((StandInLanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>()).AddCompiledApplication(gdApp, "App" + gdApp.ToString("N"));
             compiled.AddArea(0, 64, DataSegmentFlags.None, 0);

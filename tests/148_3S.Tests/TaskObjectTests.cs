@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -19,8 +18,6 @@ namespace PELTELOR.ElreVia.TaskObject.Tests
     public class TaskObjectTests
     {
         class Device : IObject { public IMetaObject MetaObject { get; set; } }
-        class Application : IApplicationObject { public IMetaObject MetaObject { get; set; } }
-
         /// <summary>A task configuration whose checker refuses the names of tasks it already has.</summary>
         class TaskConfig : ITaskConfigObject, ITaskChecker6
         {
@@ -118,7 +115,7 @@ namespace PELTELOR.ElreVia.TaskObject.Tests
         public void MetricCountsTheExplicitTasksOfTheDevicesApplications()
         {
             Guid gdDevice = Add(Guid.Empty, new Device(), "Device");
-            Guid gdApp = Add(gdDevice, new Application(), "App");
+            Guid gdApp = Add(gdDevice, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
             Guid gdConfig = Add(gdApp, new TaskConfig(), "Task Configuration");
             Add(gdConfig, NewTask(), "MainTask");
             TaskObject implicitTask = NewTask();

@@ -232,5 +232,39 @@ namespace FdtIntegrationTests
                 Assert.Equal(nObjects, SystemInstances.ObjectMgr.GetAllObjects(project.Handle).Length);
             }
         }
+
+        [Fact]
+        public void ImportOfADtmInTheMainWindowAsksForTheFileInAZipFileDialog()
+        {
+            using (var project = new DtmProject())
+            using (var timer = new Timer { Interval = 100 })
+            {
+                project.Select(project.Master);
+                string shown = null;
+                timer.Tick += (sender, e) =>
+                {
+                    // Mono's file dialog: the file types it offers, then Cancel.
+                    Form files = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().FullName.EndsWith("DialogForm"));
+                    if (files == null)
+                        return;
+                    timer.Stop();
+                    shown = All(files).OfType<ComboBox>().Single(c => c.Text.Contains("(*")).Text;
+                    All(files).OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == "Cancel").PerformClick();
+                };
+                timer.Start();
+                SystemInstances.Engine.Frame = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+                try
+                {
+                    Host.Command("fdt", "importdtm").ExecuteBatch(new string[0]);
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
+                Assert.Equal("DTM export file (*.zip)", shown);
+            }
+        }
+
+        static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
     }
 }

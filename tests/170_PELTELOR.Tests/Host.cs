@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -85,7 +84,7 @@ namespace IEC61850Editor.Tests
             IProject project = SystemInstances.Engine.Projects.CreateProject(Path.Combine(folder, Guid.NewGuid().ToString("N") + ".project"), true);
             var server = new Server { Project = project.Handle };
             server.Plc = ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), CreateDevice("4096", "PLC"), "PLC", -1);
-            server.App = ObjectMgr.AddObject(project.Handle, server.Plc, Guid.NewGuid(), new Application(), "Application", -1);
+            server.App = ObjectMgr.AddObject(project.Handle, server.Plc, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
             project.ActiveApplication = server.App;
             server.Device = ObjectMgr.AddObject(project.Handle, server.Plc, Guid.NewGuid(), CreateDevice("100", "160E 0001"), "IEC61850_Server", -1);
             return server;
@@ -162,11 +161,6 @@ namespace IEC61850Editor.Tests
 
         /// <summary>The configuration the editor saved into the connector (its custom item); null when there is none.</summary>
         public string Configuration => ((IConnector2)Connector).CustomItems.Cast<ICustomItem>().FirstOrDefault(i => i.Name == "IEC61850ProjectDescription")?.Data;
-    }
-
-    class Application : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     public class Messages : IMessageService

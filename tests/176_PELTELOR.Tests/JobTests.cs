@@ -77,6 +77,48 @@ namespace DeviceRepositoryTests
         }
 
         [Fact]
+        public void TheRepositoryDialogShowsTheDeviceItInstalledAndTheResultInItsLists()
+        {
+            Repository();
+            string path = Path.Combine(Path.GetTempPath(), "shown176-" + Guid.NewGuid().ToString("N") + ".devdesc.xml");
+            File.WriteAllText(path, Descriptions.Controller("PLC-SHOWN", "1.0.0.0", "Shown PLC"));
+            using (var dialog = new DeviceRepositoryDialog())
+            using (var timer = new Timer { Interval = 100 })
+            {
+                dialog.Show();
+                Application.DoEvents();
+                timer.Tick += (sender, e) =>
+                {
+                    // Mono's file dialog: the file name typed into its name box, then Open.
+                    Form files = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().FullName.EndsWith("DialogForm"));
+                    if (files == null)
+                        return;
+                    timer.Stop();
+                    All(files).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && !c.Text.Contains("(*")).Text = path;
+                    All(files).OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == "Open").PerformClick();
+                };
+                timer.Start();
+                ((Button)dialog.Controls.Find("_installButton", true).Single()).PerformClick();
+                File.Delete(path);
+
+                Assert.Equal(path, Shown("_treetableFiles").First());
+                Assert.Contains(Shown("_treetableFiles"), line => line.Contains("Shown PLC"));
+                var locations = (ComboBox)dialog.Controls.Find("_locationComboBox", true).Single();
+                Assert.Contains("Shown PLC", Shown("_treeTableView"));
+                locations.SelectedIndex = locations.Items.Count - 1;
+                Assert.Equal("--all--", locations.Text);
+                Assert.Contains("Shown PLC", Shown("_treeTableView"));
+                dialog.Close();
+
+                // The lines the user sees: the items of the list in the view.
+                IEnumerable<string> Shown(string view) =>
+                    dialog.Controls.Find(view, true).Single().Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text);
+            }
+        }
+
+        static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        [Fact]
         public void WithTheRepositoryDialogSwitchedOffTheCommandOnlyInstalls()
         {
             TestFeatureSettings.RepositoryDialog = false;

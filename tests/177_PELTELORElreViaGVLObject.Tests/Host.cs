@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
@@ -101,11 +100,6 @@ namespace GVLObject.Tests
                 SystemInstances.ObjectMgr.SetObject(_toModify, bCommit, this);
             _toModify = null;
         }
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     class DeviceIdentificationDouble : IDeviceIdentification

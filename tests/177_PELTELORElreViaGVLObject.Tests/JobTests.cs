@@ -28,7 +28,7 @@ namespace GVLObject.Tests
         {
             using (var host = new Host())
             {
-                Guid app = host.Add(Guid.Empty, new ApplicationDouble(), "App");
+                Guid app = host.Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
                 Guid gvl = host.Gvl(app, "GVL_Main", "VAR_GLOBAL\n\tnCount : INT;\nEND_VAR\n");
                 var list = host.Get<PELTELOR.ElreVia.GVLObject.GVLObject>(gvl);
                 list.ParameterList = true;
@@ -56,7 +56,7 @@ namespace GVLObject.Tests
             {
                 var device = new DeviceDouble();
                 Guid plc = host.Add(Guid.Empty, device, "PLC");
-                Guid app = host.Add(plc, new ApplicationDouble(), "App");
+                Guid app = host.Add(plc, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
                 ((PELTELOR.ElreVia.StandIn.TargetSettingsManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager>()).GetOrAddTargetSettings(device.DeviceIdentification).SetValue("gvl_editor\\extended_persistent_variables", "true");
                 var factory = ComponentManager.Singleton.CreateInstance<IObjectFactory>(PERSISTENT_FACTORY);
                 Assert.True(factory.AcceptsParentObject(host.Get<IObject>(app)));
@@ -113,7 +113,7 @@ namespace GVLObject.Tests
         {
             using (var host = new Host())
             {
-                Guid app = host.Add(Guid.Empty, new ApplicationDouble(), "App");
+                Guid app = host.Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
                 host.Gvl(app, "GVL_Events", "VAR_GLOBAL\n\txSend : BOOL;\nEND_VAR\n");
                 Guid sender = host.Gvl(app, "GVL_Sender", "VAR_GLOBAL\n\tnValue : INT;\nEND_VAR\n");
                 IMetaObject metaObject = host.ObjectMgr.GetObjectToModify(host.Project, sender);
@@ -138,7 +138,7 @@ namespace GVLObject.Tests
         {
             using (var host = new Host())
             {
-                Guid app = host.Add(Guid.Empty, new ApplicationDouble(), "App");
+                Guid app = host.Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
                 Guid gvl = host.Gvl(app, "GVL_Linked", "VAR_GLOBAL\n\txLinked : BOOL;\nEND_VAR\n");
                 var factory = ComponentManager.Singleton.CreateInstance<IPropertiesEditorViewFactory>(FILE_LINK_PAGE);
                 Assert.True(factory.AcceptsObjectType(typeof(PELTELOR.ElreVia.GVLObject.GVLObject), new Type[0]));

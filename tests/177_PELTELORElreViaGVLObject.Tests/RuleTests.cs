@@ -62,7 +62,7 @@ namespace GVLObject.Tests
         {
             var device = new DeviceDouble();
             Guid plc = host.Add(Guid.Empty, device, "PLC");
-            app = host.Add(plc, new ApplicationDouble(), "App");
+            app = host.Add(plc, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
             ((PELTELOR.ElreVia.StandIn.TargetSettingsManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.TargetSettings.ITargetSettingsManager>())
                 .GetOrAddTargetSettings(device.DeviceIdentification).SetValue("gvl_editor\\extended_persistent_variables", "true");
             Guid pers = host.Add(app, ComponentManager.Singleton.CreateInstance<IObjectFactory>(new Guid("{509905c1-389c-4ab0-9409-f430cb10cffe}")).Create(), "PersistentVars");
@@ -117,7 +117,7 @@ namespace GVLObject.Tests
         {
             using (var host = new Host())
             {
-                Guid app = host.Add(Guid.Empty, new ApplicationDouble(), "App");
+                Guid app = host.Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
                 Guid gvl = host.Gvl(app, "GVL_Imported", "VAR_GLOBAL\nEND_VAR\n");
                 string stFile = Path.Combine(Path.GetTempPath(), "177_" + Guid.NewGuid().ToString("N") + ".gvl");
                 try

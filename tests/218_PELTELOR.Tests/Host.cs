@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.PlcLogicObject;
 using PELTELOR.ElreVia.Redundancy;
 using PELTELOR.ElreVia.RedundancyObject;
 using PELTELOR.ElreVia.StandIn;
@@ -41,8 +39,8 @@ namespace Redundancy.Editor.Tests
             IProject project = SystemInstances.Engine.Projects.CreateProject("218test_" + Guid.NewGuid().ToString("N") + ".project", true);
             Project = project.Handle;
             Plc1 = Add(Guid.Empty, new DeviceDouble(nDeviceCategory), "PLC1");
-            Guid logic = Add(Plc1, new PlcLogicDouble(), "Plc Logic");
-            Application = Add(logic, new ApplicationDouble(), "Application");
+            Guid logic = Add(Plc1, new PELTELOR.ElreVia.StandIn.PlcLogicObject(), "Plc Logic");
+            Application = Add(logic, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application");
             Plc2 = Add(Guid.Empty, new DeviceDouble(nDeviceCategory), "PLC2");
             var redundancy = ComponentManager.Singleton.CreateInstance<IRedundancyObject>(GUID_REDUNDANCY_OBJECT);
             redundancy.DeviceObjectGuid = Plc2;
@@ -85,16 +83,6 @@ namespace Redundancy.Editor.Tests
                 OnlineManager.DetachApplication(Application);
             SystemInstances.Engine.Projects.GetProjectByHandle(Project)?.Close();
         }
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
-    }
-
-    class PlcLogicDouble : IPlcLogicObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     /// <summary>A controller's device object (the controller itself is the test's <see cref="Controller"/>).</summary>

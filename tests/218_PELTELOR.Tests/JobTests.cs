@@ -3,7 +3,9 @@ using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.Redundancy;
 using PELTELOR.ElreVia.RedundancyObject;
 using PELTELOR.ElreVia.StandIn;
@@ -154,6 +156,27 @@ namespace Redundancy.Editor.Tests
                 Assert.Throws<CancelledByUserException>(() => scout.OnOperationDetected(host.Application, OnlineEventCause.BeforeLogin, false));
                 Assert.Equal(new[] { "Error: A seamless download is only possible on an HMI device." }, Host.Messages.All);
                 Assert.Empty(host.Controller1.Requests);
+            }
+        }
+
+        [Fact]
+        public void AddObject_RedundancyConfigurationBelowTheApplication_OpensInTheEditor_AndReadSettingsReportsTheRefusal()
+        {
+            using (var host = new Host(bControllers: false))
+            {
+                IObjectFactory factory = SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.Single(f => typeof(IRedundancyObject).IsAssignableFrom(f.ObjectType));
+                Assert.IsType<RedundancyObjectWizard>(factory.WizardPage);
+                Guid guid = SystemInstances.ObjectMgr.AddObject(host.Project, host.Application, Guid.NewGuid(), factory.Create(), "Redundancy", -1);
+                factory.ObjectCreated(host.Project, guid);
+                IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(host.Project, guid);
+                IFrame frame = SystemInstances.Engine.Frame ?? ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+
+                var editorFactory = (IEditorViewFactory)ComponentManager.Singleton.CreateInstance(frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes));
+                Host.Messages.Clear();
+                Command(READ_SETTINGS).ExecuteBatch(new[] { guid.ToString() });
+
+                Assert.IsType<RedundancyEditor>(editorFactory.Create());
+                Assert.Contains($"Error: Reading the settings from PLC 1 failed: No controller is reachable for device {host.Plc1:B}.", Host.Messages.All);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -28,7 +27,7 @@ namespace Redundancy.Tests
             }
             IProject project = SystemInstances.Engine.Projects.CreateProject("219test_" + Guid.NewGuid().ToString("N") + ".project", true);
             Project = project.Handle;
-            Application = SystemInstances.ObjectMgr.AddObject(Project, Guid.Empty, Guid.NewGuid(), new ApplicationDouble(), "App", -1);
+            Application = SystemInstances.ObjectMgr.AddObject(Project, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             project.ActiveApplication = Application;
         }
 
@@ -47,11 +46,6 @@ namespace Redundancy.Tests
             var pou = ComponentManager.Singleton.CreateInstance<IPOUObject>(GUID_POU);
             return SystemInstances.ObjectMgr.AddObject(Project, Application, Guid.NewGuid(), pou, stName, -1);
         }
-    }
-
-    class ApplicationDouble : IApplicationObject
-    {
-        public IMetaObject MetaObject { get; set; }
     }
 
     /// <summary>A signature of an object of the project, as the compiler hands it to the memory allocation callback.</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
@@ -26,11 +25,6 @@ namespace TestDriverIECUnit.Tests
         static readonly Guid ELEMENT_FACTORY = new Guid("BFDD2F39-0931-4959-A946-CB946384634C");
         static readonly Guid GUID_POU = new Guid("{6F9DAC99-8DE1-4efc-8465-68AC443B7D08}");
         static readonly Guid GUID_ST = new Guid("{3B83B776-FB25-43b8-99F2-3C507C9143FC}");
-
-        class Application : IApplicationObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
 
         class Runner : ITestScriptRunner
         {
@@ -66,7 +60,7 @@ namespace TestDriverIECUnit.Tests
             if (bWithApplication)
             {
                 IObjectManager objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-                Guid gdApp = objectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new Application(), "App", -1);
+                Guid gdApp = objectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
                 var pou = (IPOUObject)ComponentManager.Singleton.CreateInstance(GUID_POU);
                 ((ITextVarDeclObject)pou.Interface).TextDocument.Text = "{attribute 'test'}\nFUNCTION_BLOCK TC_Motor\nVAR\nEND_VAR";
                 var code = (ISTImplementationObject)ComponentManager.Singleton.CreateInstance(GUID_ST);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
@@ -21,11 +20,6 @@ namespace TestDriverOnline.Tests
 {
     public class OnlineDriverTests
     {
-        class Application : IApplicationObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
-
         class Device : IDeviceObject
         {
             public IMetaObject MetaObject { get; set; }
@@ -89,7 +83,7 @@ namespace TestDriverOnline.Tests
             int nProject = s_project.Value;
             IObjectManager objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             Guid gdDevice = objectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new Device(), "PLC", -1);
-            Guid gdApp = objectMgr.AddObject(nProject, gdDevice, Guid.NewGuid(), new Application(), "App", -1);
+            Guid gdApp = objectMgr.AddObject(nProject, gdDevice, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
             SystemInstances.Engine.Projects.PrimaryProject.ActiveApplication = gdApp;
             return new OnlineApplication(gdApp, gdDevice, null);
         }

@@ -66,6 +66,20 @@ namespace TestDriverProjects.Tests
             Assert.Equal(target, SystemInstances.Engine.Projects.PrimaryProject.Path);
         }
 
+        /// <summary>The step creates the host's project information object by the guid the driver injects it by.</summary>
+        [Fact]
+        public void SetProjectInformationCreatesTheProjectInformation()
+        {
+            ITestRunner2 runner = Runner();
+            var args = new TestCaseArguments();
+            int nProject = SystemInstances.Engine.Projects.CreateProject(Path.Combine(_dir, "info.project"), true).Handle;
+
+            runner.Execute(Step("SetProjectInformation").Set("Company", "Acme"), args, args, null);
+            var info = (PELTELOR.ElreVia.ProjectInfoObject.IProjectInfoObject)SystemInstances.ObjectMgr
+                .GetObjectToRead(nProject, new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}")).Object;
+            Assert.Equal("Acme", info.GetValue("Company"));
+        }
+
         [Fact]
         public void CleanActionsRunTheHostsBuildCommands()
         {

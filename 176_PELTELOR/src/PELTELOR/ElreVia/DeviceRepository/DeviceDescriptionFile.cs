@@ -108,7 +108,10 @@ namespace PELTELOR.ElreVia.DeviceRepository
         {
             XmlDocument xDoc = new XmlDocument();
             xDoc.XmlResolver = null;
-            xDoc.Load(stFile);
+            // Read through a file stream: loaded by its name, the path would be taken as a URI, whose backslashes (the
+            // separators of the repository's folder names) Mono turns into slashes.
+            using (FileStream stream = File.OpenRead(stFile))
+                xDoc.Load(stream);
             XmlNodeList cEncDeviceDescriptions = xDoc.GetElementsByTagName("EncryptedData");
             if (cEncDeviceDescriptions != null && cEncDeviceDescriptions.Count > 0)
             {

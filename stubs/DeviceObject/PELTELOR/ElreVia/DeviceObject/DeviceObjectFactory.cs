@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using System.Xml;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
@@ -74,9 +75,25 @@ namespace PELTELOR.ElreVia.DeviceObject
             return new DeviceObject(identification);
         }
 
-        /// <summary>Nothing follows the adding of a device in the stand-in.</summary>
+        /// <summary>
+        /// Adds below the device the functional child objects its description names (its Functional/ChildObject
+        /// elements: the object factory's guid and the object's name), e.g. a controller's PLC logic; a factory that is
+        /// not loaded adds none.
+        /// </summary>
         public void ObjectCreated(int nProjectHandle, Guid objectGuid)
         {
+            var device = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid).Object as IDeviceObject;
+            XmlNode node = device?.DeviceIdentification == null ? null : (APEnvironment.DeviceRepository as IDeviceRepository4)?.GetXmlDeviceNode(device.DeviceIdentification);
+            if (node == null)
+                return;
+            foreach (XmlElement childObject in node.SelectNodes("Functional/ChildObject"))
+            {
+                IObjectFactory factory = ComponentManager.Singleton.TryCreateInstance<IObjectFactory>(new Guid(childObject["ObjectGuid"].InnerText));
+                if (factory == null)
+                    continue;
+                Guid childGuid = APEnvironment.ObjectMgr.AddObject(nProjectHandle, objectGuid, Guid.NewGuid(), factory.Create(), childObject["ObjectName"].InnerText, -1);
+                factory.ObjectCreated(nProjectHandle, childGuid);
+            }
         }
 
         public Type ObjectType

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         /// <summary>Installs the description (of any format a converter reads) into the location; its identification.</summary>
         PELTELOR.ElreVia.Core.Device.IDeviceIdentification ImportDevice(System.IO.Stream stream, IRepositorySource src, string stSourcePath);
+
+        /// <summary>The Device element of the installed description of the device (in the repository's own format), or null.</summary>
+        System.Xml.XmlNode GetXmlDeviceNode(PELTELOR.ElreVia.Core.Device.IDeviceIdentification device);
     }
 }

@@ -7,7 +7,8 @@ using System.Windows.Forms;
 namespace PELTELOR.ElreVia.FileCommands
 {
     /// <summary>
-    /// The New Project dialog: a template, a name and a location. OK checks the name and keeps the dialog open
+    /// The New Project dialog: a template (one of the project files of the templates folder), a name and a location.
+    /// Choosing a template proposes its default name. OK checks the name and keeps the dialog open
     /// (DialogResult None) when it is not valid; the chosen values are then in <see cref="TemplatePath"/>,
     /// <see cref="ProjectName"/> and <see cref="ProjectLocation"/> (the project's folder: the location and the name).
     /// </summary>
@@ -15,6 +16,8 @@ namespace PELTELOR.ElreVia.FileCommands
     {
         readonly TextBox _nameTextBox = new TextBox();
         readonly ComboBox _locationComboBox = new ComboBox();
+        readonly ComboBox _templateComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+        readonly string[] _templatePaths;
         readonly Button _okButton = new Button { Text = "OK", DialogResult = DialogResult.OK };
         string _stTemplate;
         string _stName;
@@ -33,6 +36,11 @@ namespace PELTELOR.ElreVia.FileCommands
             _locationComboBox.SetBounds(90, 45, 355, 23);
             _locationComboBox.Items.AddRange(OptionsHelper.NewProjectLocations.ToArray());
             _locationComboBox.Text = stLocation;
+            _templatePaths = Directory.GetFiles(stTemplateFolder, "*.project", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal).ToArray();
+            _templateComboBox.SetBounds(90, 78, 355, 23);
+            _templateComboBox.Items.AddRange(_templatePaths.Select(Path.GetFileNameWithoutExtension).ToArray());
+            _templateComboBox.SelectedIndex = Array.IndexOf(_templatePaths, selectedTemplate.Path);
+            _templateComboBox.SelectedIndexChanged += OnTemplateChanged;
             _okButton.SetBounds(289, 112, 75, 27);
             _okButton.Click += OnOkButtonClick;
             var cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new System.Drawing.Rectangle(370, 112, 75, 27) };
@@ -40,7 +48,7 @@ namespace PELTELOR.ElreVia.FileCommands
             {
                 new Label { Text = "Name:", Location = new System.Drawing.Point(12, 15), AutoSize = true }, _nameTextBox,
                 new Label { Text = "Location:", Location = new System.Drawing.Point(12, 48), AutoSize = true }, _locationComboBox,
-                new Label { Text = "Template: " + Path.GetFileNameWithoutExtension(selectedTemplate.Path), Location = new System.Drawing.Point(12, 81), AutoSize = true },
+                new Label { Text = "Template:", Location = new System.Drawing.Point(12, 81), AutoSize = true }, _templateComboBox,
                 _okButton, cancelButton
             });
             AcceptButton = _okButton;
@@ -50,7 +58,7 @@ namespace PELTELOR.ElreVia.FileCommands
 
         public string TemplateFolder { get; }
 
-        public ProjectTemplate SelectedProjectTemplate { get; }
+        public ProjectTemplate SelectedProjectTemplate { get; private set; }
 
         /// <summary>The name a new project gets by default: the template's file name without its extension.</summary>
         public string DefaultFileName
@@ -71,6 +79,12 @@ namespace PELTELOR.ElreVia.FileCommands
         public string ProjectLocation
         {
             get { return _stLocation; }
+        }
+
+        void OnTemplateChanged(object sender, EventArgs e)
+        {
+            SelectedProjectTemplate = new ProjectTemplate(_templatePaths[_templateComboBox.SelectedIndex]);
+            _nameTextBox.Text = DefaultFileName;
         }
 
         void OnOkButtonClick(object sender, EventArgs e)

@@ -15,17 +15,19 @@ namespace PELTELOR.ElreVia.StandIn
 
         const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        /// <summary>The members of the type marked [DefaultSerialization], by their stored names.</summary>
+        /// <summary>The members of the type and of its base types (their private ones too) marked [DefaultSerialization], by their stored names, each name once.</summary>
         static IEnumerable<KeyValuePair<string, MemberInfo>> StoredMembers(Type type)
         {
-            foreach (MemberInfo member in type.GetMembers(MEMBERS))
-            {
-                if (!(member is PropertyInfo) && !(member is FieldInfo))
-                    continue;
-                DefaultSerializationAttribute attr = (DefaultSerializationAttribute)Attribute.GetCustomAttribute(member, typeof(DefaultSerializationAttribute));
-                if (attr != null)
-                    yield return new KeyValuePair<string, MemberInfo>(attr.Name, member);
-            }
+            HashSet<string> names = new HashSet<string>();
+            for (Type declaring = type; declaring != null; declaring = declaring.BaseType)
+                foreach (MemberInfo member in declaring.GetMembers(MEMBERS | BindingFlags.DeclaredOnly))
+                {
+                    if (!(member is PropertyInfo) && !(member is FieldInfo))
+                        continue;
+                    DefaultSerializationAttribute attr = (DefaultSerializationAttribute)Attribute.GetCustomAttribute(member, typeof(DefaultSerializationAttribute));
+                    if (attr != null && names.Add(attr.Name))
+                        yield return new KeyValuePair<string, MemberInfo>(attr.Name, member);
+                }
         }
 
         public static void WriteValue(BinaryWriter writer, object value)
@@ -36,6 +38,8 @@ namespace PELTELOR.ElreVia.StandIn
             if (value is bool) { writer.Write(BOOL); writer.Write((bool)value); }
             else if (value is int) { writer.Write(INT); writer.Write((int)value); }
             else if (value is short) { writer.Write(INT); writer.Write((int)(short)value); }
+            else if (value is byte) { writer.Write(INT); writer.Write((int)(byte)value); }
+            else if (value is ushort) { writer.Write(INT); writer.Write((int)(ushort)value); }
             else if (value is long) { writer.Write(LONG); writer.Write((long)value); }
             else if (value is uint) { writer.Write(UINT); writer.Write((uint)value); }
             else if (value is double) { writer.Write(DOUBLE); writer.Write((double)value); }
@@ -80,9 +84,10 @@ namespace PELTELOR.ElreVia.StandIn
                     WriteValue(writer, entry.Value);
                 }
             }
-            else if ((type.IsGenericType || type == typeof(System.Collections.ArrayList)) && value is System.Collections.IList)
+            else if ((type.IsGenericType || type == typeof(System.Collections.ArrayList) || TypeGuidAttribute.FromType(type) != null) && value is System.Collections.IList)
             {
-                // A list (e.g. List<T>, the host's LList<T>, or an ArrayList as 183's header/footer keeps): its own type, then its elements.
+                // A list (e.g. List<T>, the host's LList<T>, an ArrayList as 183's header/footer keeps, or a plug-in's list class
+                // with a type guid as 091's parameter list helper): its own type, then its elements.
                 System.Collections.IList list = (System.Collections.IList)value;
                 writer.Write(LIST);
                 writer.Write(type.AssemblyQualifiedName);
@@ -226,6 +231,11 @@ namespace PELTELOR.ElreVia.StandIn
             // A short (e.g. 177's source position offset) is archived as an int.
             if (value is int && type == typeof(short))
                 return (short)(int)value;
+            // A byte (e.g. 091's parameter sub-index) and a ushort (e.g. the redundancy object's ports) too.
+            if (value is int && type == typeof(byte))
+                return (byte)(int)value;
+            if (value is int && type == typeof(ushort))
+                return (ushort)(int)value;
             return value;
         }
     }

@@ -12,11 +12,13 @@ using PELTELOR.ElreVia.FileCommands;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
-    /// Makes a new, empty primary project; argument: its project file. The user chooses the name and location in the New
-    /// Project dialog, with a template of the program folder's "Templates" (the one last chosen, else the first); the
-    /// stand-in's template is an empty project, so the template is not read.
+    /// Makes a new primary project; arguments: its project file and, optionally, its template. The user chooses the
+    /// template, name and location in the New Project dialog, from the templates of the program folder's "Templates"
+    /// (the one last chosen, else the first). A template that names a project wizard (see
+    /// <see cref="ProjectTemplate.WizardGuid"/>) is made by that wizard; else the project is empty (the template's objects
+    /// are not read). Its type guid is the one by which 066's robotic wizard knows the command.
     /// </summary>
-    [TypeGuid("{6B1E4C72-9A3D-4F58-B2E0-1D7C5A8F3E94}")]
+    [TypeGuid("{142063FF-039A-46ff-AFD8-16C0C4AFAACD}")]
     public class NewProjectCommand : IStandardCommand
     {
         public Guid Category { get { return new Guid("{933FD0D8-81EA-4955-B480-24146F7DDD40}"); } }
@@ -47,7 +49,7 @@ namespace PELTELOR.ElreVia.StandIn
         public string[] CreateBatchArguments()
         {
             string stTemplateFolder = Path.Combine(ComponentManager.Singleton.RootFolder, "Templates");
-            string[] templates = Directory.Exists(stTemplateFolder) ? Directory.GetFiles(stTemplateFolder, "*.project", SearchOption.AllDirectories) : new string[0];
+            string[] templates = Directory.Exists(stTemplateFolder) ? Directory.GetFiles(stTemplateFolder, "*.project", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
             if (templates.Length == 0)
                 throw new InvalidOperationException(string.Format("The folder '{0}' holds no project template.", stTemplateFolder));
             string stLast = OptionsHelper.LastProjectTemplate == null ? null : Path.Combine(stTemplateFolder, OptionsHelper.LastProjectTemplate);
@@ -57,19 +59,23 @@ namespace PELTELOR.ElreVia.StandIn
             {
                 if (dialog.ShowDialog(SystemInstances.FrameForm) != System.Windows.Forms.DialogResult.OK)
                     throw new SilentOperationCancelledException();
-                return new[] { Path.Combine(dialog.ProjectLocation, dialog.ProjectName + ".project") };
+                return new[] { Path.Combine(dialog.ProjectLocation, dialog.ProjectName + ".project"), dialog.TemplatePath };
             }
         }
 
         public void ExecuteBatch(params string[] arguments)
         {
-            if (arguments == null || arguments.Length != 1 || string.IsNullOrEmpty(arguments[0]))
-                throw new ArgumentException("The command expects the path of the new project file.", nameof(arguments));
+            if (arguments == null || arguments.Length < 1 || arguments.Length > 2 || string.IsNullOrEmpty(arguments[0]))
+                throw new ArgumentException("The command expects the path of the new project file and, optionally, its template.", nameof(arguments));
             string stPath = Path.GetFullPath(arguments[0]);
             if (File.Exists(stPath))
                 throw new IOException(string.Format("The project file '{0}' exists already.", stPath));
             Directory.CreateDirectory(Path.GetDirectoryName(stPath));
-            SystemInstances.Engine.Projects.CreateProject(Path.GetDirectoryName(stPath), Path.GetFileName(stPath), ProjectAttributes.Primary);
+            Guid wizardGuid = arguments.Length == 2 ? new ProjectTemplate(arguments[1]).WizardGuid : Guid.Empty;
+            if (wizardGuid != Guid.Empty)
+                ComponentManager.Singleton.CreateInstance<IProjectWizard>(wizardGuid).Execute(Path.GetFileNameWithoutExtension(stPath), Path.GetDirectoryName(stPath));
+            else
+                SystemInstances.Engine.Projects.CreateProject(Path.GetDirectoryName(stPath), Path.GetFileName(stPath), ProjectAttributes.Primary);
         }
 
         public void AddedToUI()

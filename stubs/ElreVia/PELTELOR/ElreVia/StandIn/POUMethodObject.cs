@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     [TypeGuid("{F8A58466-D7F6-439f-BBB8-D4600E41D099}")]
     public class POUMethodObject : IPOUMethodObject
     {
+        [DefaultSerialization("Interface")]
         readonly TextVarDeclObject _interface = new TextVarDeclObject();
 
         public IMetaObject MetaObject { get; set; }
@@ -26,6 +27,7 @@ namespace PELTELOR.ElreVia.StandIn
         IObject _implementation;
 
         /// <summary>The implementation; an embedded one gets this method as its owner.</summary>
+        [DefaultSerialization("Implementation")]
         public IObject Implementation
         {
             get { return _implementation; }

@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     [TypeGuid("{6F9DAC99-8DE1-4efc-8465-68AC443B7D08}")]
     public class POUObject : IPOUObject
     {
+        [DefaultSerialization("Interface")]
         readonly TextVarDeclObject _interface = new TextVarDeclObject();
 
         public IMetaObject MetaObject { get; set; }
@@ -26,6 +27,7 @@ namespace PELTELOR.ElreVia.StandIn
         IObject _implementation;
 
         /// <summary>The implementation; an embedded one gets this POU as its owner.</summary>
+        [DefaultSerialization("Implementation")]
         public IObject Implementation
         {
             get { return _implementation; }
@@ -44,6 +46,7 @@ namespace PELTELOR.ElreVia.StandIn
             get { return new object[] { _interface, _implementation }.OfType<IEmbeddedObject>().ToArray(); }
         }
 
+        [DefaultSerialization("Level")]
         public POULevel Level { get; set; }
     }
 }

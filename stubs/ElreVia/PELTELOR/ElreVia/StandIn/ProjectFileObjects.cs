@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.StandIn
@@ -13,9 +14,9 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>
     /// The objects in a project file of the stand-in (a zip archive). An object whose type has a type guid is stored
     /// as the entries "&lt;object guid&gt;.object" (the object in the binary archive format) and "&lt;object guid&gt;.meta"
-    /// (its name, parent and place, a dictionary in that format) - the entry names of a compiled library; objects that
-    /// can't be archived stay in memory only. Entries "&lt;name&gt;.auxiliary" (as a compiled library has them) are read
-    /// as auxiliary file entries.
+    /// (its name, parent and place, a dictionary in that format) - the entry names of a compiled library; an object that
+    /// can't be archived stays in memory only, and the message store says so. Entries "&lt;name&gt;.auxiliary" (as a
+    /// compiled library has them) are read as auxiliary file entries.
     /// </summary>
     internal static class ProjectFileObjects
     {
@@ -26,7 +27,7 @@ namespace PELTELOR.ElreVia.StandIn
             foreach (Guid objectGuid in objectManager.GetAllObjects(nProjectHandle))
             {
                 IMetaObject metaObject = objectManager.GetObjectToRead(nProjectHandle, objectGuid);
-                if (metaObject?.Object == null || TypeGuidAttribute.FromType(metaObject.Object.GetType()) == null)
+                if (metaObject?.Object == null)
                     continue;
                 byte[] objectData, metaData;
                 try
@@ -39,9 +40,15 @@ namespace PELTELOR.ElreVia.StandIn
                         { "Index", metaObject.Index }
                     });
                 }
-                catch (ArgumentException)
+                catch (ArgumentException ex)
                 {
-                    // A value of the object can't be archived: it stays in memory only.
+                    // The object (its type has no type guid) or a value of it can't be archived: it stays in memory only.
+                    IMessageStorage storage = ComponentManager.Singleton.TryGetSystemInstance<IMessageStorage>();
+                    string stText = string.Format("The object '{0}' is not saved in the project file: {1}", metaObject.Name, ex.Message);
+                    if (storage != null)
+                        storage.AddMessage(new HostMessageCategory(), new HostMessage(Severity.Error, stText));
+                    else
+                        Console.Error.WriteLine(stText);
                     continue;
                 }
                 Put(archive, objectGuid + OBJECT, objectData);

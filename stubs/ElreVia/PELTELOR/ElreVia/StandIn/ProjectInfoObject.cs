@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// name), created by its type guid; a project holds it under the object guid <see cref="ObjectGuid"/>.
     /// Its properties are stored with it.
     /// </summary>
-    [TypeGuid("{085AFE48-0C07-4C8F-9D3A-3E8A2C1B7D40}")]
+    [TypeGuid("{085AFE48-C5D8-4ea5-AB0D-B35701FA6009}")]
     public class ProjectInfoObject : GenericObject2, IProjectInfoObject
     {
         /// <summary>The object guid of the project information object in every project.</summary>

@@ -11,6 +11,7 @@ namespace PELTELOR.ElreVia.StandIn
     [TypeGuid("{3B83B776-FB25-43b8-99F2-3C507C9143FC}")]
     public class STImplementationObject : IImplementationObject, ISTImplementationObject, IEmbeddedObject
     {
+        [DefaultSerialization("TextDocument")]
         readonly TextDocument _textDocument = new TextDocument();
 
         public IMetaObject MetaObject { get; set; }

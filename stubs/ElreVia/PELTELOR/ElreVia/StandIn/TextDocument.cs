@@ -8,10 +8,11 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
     /// The text document of the stand-in host (created for objects that hold a text, e.g. declarations): lines
-    /// separated by "\n", each with an id that stays with the line while other lines are edited.
+    /// separated by "\n", each with an id that stays with the line while other lines are edited. It is archived as its
+    /// text (the lines get new ids when it is read back).
     /// </summary>
     [TypeGuid("{f3878285-8e4f-490b-bb1b-9acbb7eb04db}")] // the guid the plug-ins create the host's text document by (e.g. 119)
-    public class TextDocument : ITextDocument3
+    public class TextDocument : ITextDocument3, PELTELOR.ElreVia.Core.Objects.IArchivable
     {
         readonly List<KeyValuePair<long, string>> _lines = new List<KeyValuePair<long, string>>();
         long _nNextId = 1;
@@ -39,6 +40,7 @@ namespace PELTELOR.ElreVia.StandIn
             _lines.Add(new KeyValuePair<long, string>(NextLineId(), string.Empty));
         }
 
+        [DefaultSerialization("Text")]
         public string Text
         {
             get { return string.Join("\n", _lines.Select(l => l.Value)); }

@@ -20,6 +20,7 @@ namespace PELTELOR.ElreVia.StandIn
     [TypeGuid("{a9ed5b7e-75c5-4651-af16-d2c27e98cb94}")]
     public class TextVarDeclObject : IObject, ITextVarDeclObject, IVarDeclObject, IVarDeclObject2, ILanguageModelSnippetProvider, IFindReplace2
     {
+        [DefaultSerialization("TextDocument")]
         readonly TextDocument _textDocument = new TextDocument();
 
         public IMetaObject MetaObject { get; set; }

@@ -126,6 +126,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             }
             node.ModelNode.SetValue(nColumnIndex, stText);
             node.ReadCellValues();
+            _listView.ShowRows(_rows);
             Invalidate();
             AfterEditAccepted?.Invoke(this, args);
             AfterEdit?.Invoke(this, args);
@@ -520,6 +521,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (_focusedNode == node)
                 _focusedNode = null;
             node.View = null;
+            _listView.ShowRows(_rows);
             Invalidate();
         }
 
@@ -570,6 +572,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 for (int i = 0; i < sentinel.ChildCount; i++)
                     _nodes.Add(AddRow(null, sentinel.GetChild(i)));
             }
+            _listView.ShowRows(_rows);
             Invalidate();
         }
 
@@ -589,6 +592,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (row != null)
             {
                 row.ReadCellValues();
+                _listView.ShowRows(_rows);
                 Invalidate();
             }
         }
@@ -615,6 +619,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 last = last.Nodes[last.Nodes.Count - 1];
             int nRow = _rows.IndexOf(last) + 1;
             parent.Nodes.Add(InsertRow(parent, e.Node, ref nRow));
+            _listView.ShowRows(_rows);
             Invalidate();
         }
 
@@ -654,6 +659,23 @@ namespace PELTELOR.ElreVia.Controls.Controls
                     foreach (TreeTableColumn column in columns)
                         if (column.ListView == null)
                             Columns.Add(column);
+                }
+                finally
+                {
+                    EndUpdate();
+                }
+            }
+
+            /// <summary>Shows every row, one below the other, with its cells' texts (each on one line).</summary>
+            internal void ShowRows(List<TreeTableViewNode> rows)
+            {
+                BeginUpdate();
+                try
+                {
+                    Items.Clear();
+                    foreach (TreeTableViewNode row in rows)
+                        Items.Add(new ListViewItem(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(row.CellValues,
+                            value => (System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty).Replace("\r\n", " ").Replace('\n', ' ')))));
                 }
                 finally
                 {
