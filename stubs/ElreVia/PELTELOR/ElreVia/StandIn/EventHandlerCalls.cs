@@ -31,7 +31,12 @@ namespace PELTELOR.ElreVia.StandIn
 
         static void Report(string stEvent, Delegate handler, Exception ex)
         {
-            string stText = string.Format("A handler of {0} failed ({1}.{2}): {3}", stEvent, handler.Method.DeclaringType?.FullName, handler.Method.Name, ex.Message);
+            ReportError(string.Format("A handler of {0} failed ({1}.{2}): {3}", stEvent, handler.Method.DeclaringType?.FullName, handler.Method.Name, ex.Message));
+        }
+
+        /// <summary>An error of the host: in the message store (category "Host"), else on the console.</summary>
+        internal static void ReportError(string stText)
+        {
             IMessageStorage storage = ComponentManager.Singleton.TryGetSystemInstance<IMessageStorage>();
             if (storage != null)
                 storage.AddMessage(new HostMessageCategory(), new HostMessage(Severity.Error, stText));

@@ -6,7 +6,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.StandIn
@@ -43,12 +42,7 @@ namespace PELTELOR.ElreVia.StandIn
                 catch (ArgumentException ex)
                 {
                     // The object (its type has no type guid) or a value of it can't be archived: it stays in memory only.
-                    IMessageStorage storage = ComponentManager.Singleton.TryGetSystemInstance<IMessageStorage>();
-                    string stText = string.Format("The object '{0}' is not saved in the project file: {1}", metaObject.Name, ex.Message);
-                    if (storage != null)
-                        storage.AddMessage(new HostMessageCategory(), new HostMessage(Severity.Error, stText));
-                    else
-                        Console.Error.WriteLine(stText);
+                    EventHandlerCalls.ReportError(string.Format("The object '{0}' is not saved in the project file: {1}", metaObject.Name, ex.Message));
                     continue;
                 }
                 Put(archive, objectGuid + OBJECT, objectData);
