@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.Redundancy
         [DefaultSerialization("DeviceObjectGuid")]
         [StorageVersion("3.4.0.0")]
         [DefaultDuplication(DuplicationMethod.Value)]
-        Guid _deviceObjectGuid;
+        Guid _deviceObjectGuid = Guid.NewGuid(); // its hidden device: the editor adds the device under this guid when it is missing
 
         [DefaultSerialization("LibraryName")]
         [StorageVersion("3.4.0.0")]

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
@@ -24,18 +25,42 @@ namespace Redundancy.Editor.Tests
         static ICommand Command(Guid guid) => SystemInstances.Engine.CommandManager.GetCommand(guid);
 
         [Fact]
-        public void Editor_ShowsTheStateSettingsAndRegisteredAreasPagesOfTheRedundancyObject()
+        public void Editor_OpenedOnANewRedundancyObject_ShowsItsPagesAsTabs_AndTheObjectsSettingsInTheSettingsTab()
         {
-            using (var host = new Host())
-            using (var editor = new RedundancyEditor())
+            using (var host = new Host(bControllers: false))
             {
-                editor.SetObject(host.Project, host.RedundancyObject);
+                IObjectFactory factory = SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.Single(f => typeof(IRedundancyObject).IsAssignableFrom(f.ObjectType));
+                var redundancy = (IRedundancyObject)factory.Create();
+                redundancy.Settings.RedundancyTaskName = "RedTask";
+                redundancy.Settings.StandbyWaitTime = 250;
+                Guid guid = SystemInstances.ObjectMgr.AddObject(host.Project, host.Application, Guid.NewGuid(), redundancy, "Redundancy", -1);
+                factory.ObjectCreated(host.Project, guid);
+                IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(host.Project, guid);
+                IFrame frame = SystemInstances.Engine.Frame = ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
 
+                // as the frame opens an object in an editor (SetObject, then Reload), shown in the main window
+                var editor = (RedundancyEditor)frame.OpenEditorView(stub, frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes), null);
+                editor.SetObject(host.Project, guid);
                 editor.Reload();
-
-                var tabs = editor.Controls.OfType<System.Windows.Forms.Control>().SelectMany(c => c is System.Windows.Forms.TabControl t ? new[] { t } : c.Controls.OfType<System.Windows.Forms.TabControl>()).Single();
-                string[] titles = tabs.TabPages.Cast<System.Windows.Forms.TabPage>().Select(p => p.Text).ToArray();
-                Assert.Equal(new[] { "Redundancy state", "Redundancy settings", "Register areas" }, titles);
+                frame.Form.Show();
+                try
+                {
+                    TabControl tabs = editor.Controls.Cast<Control>().SelectMany(c => c is TabControl ? new[] { c } : c.Controls.Cast<Control>()).OfType<TabControl>().Single();
+                    Assert.Equal(new[] { "Redundancy state", "Redundancy settings", "Register areas" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+                    tabs.SelectedIndex = 1;
+                    Application.DoEvents();
+                    Control[] fields = new[] { "_redTaskTextBox", "_standbyWaitTimeNumericUpDown", "_syncWaitTime" }.Select(n => tabs.SelectedTab.Controls.Find(n, true).Single()).ToArray();
+                    Assert.Equal(new[] { "RedTask", "250", "0" }, fields.Select(f => f.Text));
+                    // each field has a place of its own, inside the editor's settings tab
+                    System.Drawing.Rectangle[] places = fields.Select(f => tabs.SelectedTab.RectangleToClient(f.RectangleToScreen(f.ClientRectangle))).ToArray();
+                    Assert.All(places, p => Assert.True(tabs.SelectedTab.ClientRectangle.Contains(p), p + " lies outside the tab " + tabs.SelectedTab.ClientRectangle));
+                    Assert.False(places[0].IntersectsWith(places[1]) || places[1].IntersectsWith(places[2]) || places[0].IntersectsWith(places[2]));
+                }
+                finally
+                {
+                    frame.Form.Hide();
+                    SystemInstances.Engine.Frame = null;
+                }
             }
         }
 
