@@ -13,30 +13,11 @@ using Xunit;
 
 namespace ALDARIO.Combivis.AddOns.Studio.Tests
 {
-    /// <summary>The host command the empty library wizard runs on its new project: here it notes the primary project's path.</summary>
-    [TypeGuid("{4581a3ae-8888-4afa-8c65-4db81cb66597}")]
-    public class LibraryProjectCommand : IStandardCommand
-    {
-        public static string PathWhenRun;
-        public Guid Category => Guid.Empty;
-        public string Name => "library project";
-        public string Description => Name;
-        public string ToolTipText => Name;
-        public Icon SmallIcon => null;
-        public Icon LargeIcon => null;
-        public string[] BatchCommand => new string[0];
-        public string[] CreateBatchArguments() => new string[0];
-        public void ExecuteBatch(string[] arguments) { PathWhenRun = SystemInstances.Engine.Projects.PrimaryProject.Path; }
-        public void AddedToUI() { }
-        public void RemovedFromUI() { }
-        public bool Enabled => true;
-        public bool IsVisible(bool bContextMenu) => true;
-    }
-
     public class CommandTests
     {
         static readonly Guid GUID_SecureCreateBootApplicationCommand = new Guid("{2C588248-0670-4D81-AD7C-8CDC822E6BBA}");
-        static readonly Guid GUID_EmptyLibraryWizard = new Guid("{B1575B46-E1A9-457B-9158-88FA5634862F}");
+        static readonly Guid GUID_NewProjectCommand = new Guid("{142063FF-039A-46ff-AFD8-16C0C4AFAACD}");
+        static readonly Guid GUID_LibraryProjectCommand = new Guid("{4581a3ae-8888-4afa-8c65-4db81cb66597}");
 
         // Job: licence info command (batch "showlicenseinfo"); the stand-in licensing grants no licence.
         [Fact]
@@ -96,25 +77,25 @@ namespace ALDARIO.Combivis.AddOns.Studio.Tests
             public bool IsVisible(bool bContextMenu) => true;
         }
 
-        // Job: the "empty library" project wizard creates a primary project, names its path after the project and runs the host command on it.
+        // Job: New Project with the template "Library" makes the project with the "empty library" wizard: the primary
+        // project, its path the folder joined with the name, on which the host command then ran.
         [Fact]
-        public void EmptyLibraryWizard_CreatesThePrimaryProjectAndRunsTheLibraryCommandOnIt()
+        public void NewProjectWithTheLibraryTemplateMakesTheLibraryProject()
         {
             HostStart.Ensure();
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            var wizard = ComponentManager.Singleton.CreateInstance<IProjectWizard>(GUID_EmptyLibraryWizard);
+            var commands = (ICommandManager3)SystemInstances.Engine.CommandManager;
+            string ranOn = null;
+            commands.CommandExecuted += (s, e) => ranOn = e.CommandGuid == GUID_LibraryProjectCommand ? SystemInstances.Engine.Projects.PrimaryProject.Path : ranOn;
 
-            IProject project = wizard.Execute("MyLib", folder);
-            try
-            {
-                Assert.True(project.Primary);
-                Assert.Equal(Path.Combine(folder, "MyLib"), project.Path);
-                Assert.Equal(project.Path, LibraryProjectCommand.PathWhenRun);
-            }
-            finally
-            {
-                project.Close();
-            }
+            commands.GetCommand(GUID_NewProjectCommand).ExecuteBatch(Path.Combine(folder, "MyLib.project"),
+                Path.Combine(ComponentManager.Singleton.RootFolder, "Templates", "Library.project"));
+
+            IProject project = SystemInstances.Engine.Projects.PrimaryProject;
+            Assert.Equal(Path.Combine(folder, "MyLib"), project.Path);
+            Assert.Equal(project.Path, ranOn);
+            project.Close();
+            Directory.Delete(folder, true);
         }
 
         // Job: libraries filtered by the whitelist and blacklist files, for compilers from 3.5.9.70 on.

@@ -179,6 +179,54 @@ namespace SafetyToolOem.Tests
             Assert.True(filter(devicesView, Host.ObjectMgr.GetMetaObjectStub(handle, busSlot), null));
         }
 
+        /// <summary>
+        /// New Project with the template "Safety", the safety descriptions of stubs/SafetyDevices installed: the wizard's
+        /// page offers the safety target; confirmed, the project holds the target, its batch device, the CPU below that,
+        /// the units 00CE 5001 and 00CE 3810 below the CPU with their EtherCAT addresses (rack slots 4 and 6), and the
+        /// application below 00CE 3810, which is the active one.
+        /// </summary>
+        [Fact]
+        public void NewProjectWithTheSafetyTemplateMakesTheTargetWithItsCpuUnitsAndActiveApplication()
+        {
+            Host.Start();
+            var repository = (IDeviceRepository4)ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SafetyDevices")))
+                using (Stream stream = File.OpenRead(file))
+                    repository.ImportDevice(stream, repository.Sources[0], Path.GetDirectoryName(file));
+            string offered = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.OfType<SafetyToolOem.Wizard.SafetyProjectWizardForm>().ToArray())
+                {
+                    offered = form.Controls.Find("ChooseCpuModelCombo", true).Single().Text;
+                    ((Button)form.AcceptButton).PerformClick();
+                }
+            };
+            timer.Start();
+            string folder = Path.Combine(Path.GetTempPath(), "safety" + Guid.NewGuid().ToString("N"));
+            SystemInstances.Engine.CommandManager.GetCommand(new Guid("{142063FF-039A-46ff-AFD8-16C0C4AFAACD}")).ExecuteBatch(
+                Path.Combine(folder, "Machine.project"), Path.Combine(ComponentManager.Singleton.RootFolder, "Templates", "Safety.project"));
+            timer.Dispose();
+
+            IProject project = SystemInstances.Engine.Projects.PrimaryProject;
+            string Describe(Guid guid)
+            {
+                IMetaObjectStub stub = Host.ObjectMgr.GetMetaObjectStub(project.Handle, guid);
+                var device = Host.ObjectMgr.GetObjectToRead(project.Handle, guid).Object as IDeviceObject;
+                string address = device?.Connectors.Cast<IConnector>().Select(c => c.HostParameterSet.GetParameter(EthercatAddress)?.Value).FirstOrDefault(v => v != null);
+                string name = device == null ? stub.Name : device.DeviceIdentification.Id + (address == null ? "" : " @" + address);
+                return stub.ParentObjectGuid == Guid.Empty ? name : Describe(stub.ParentObjectGuid) + " > " + name;
+            }
+            Assert.Equal("SafetyController (Stand-in) - A safety controller (stand-in)", offered);
+            const string cpu = "1000 0101 > 1000 0102 > 1000 0103";
+            Assert.Equal(new[] { "1000 0101", "1000 0101 > 1000 0102", cpu, cpu + " > 00CE 5001 @4", cpu + " > 00CE 3810 @6", cpu + " > 00CE 3810 @6 > Application" },
+                Host.ObjectMgr.GetAllObjects(project.Handle).Select(Describe).Where(d => d.StartsWith("1000 0101")).OrderBy(d => d.Length));
+            Assert.Equal(cpu + " > 00CE 3810 @6 > Application", Describe(project.ActiveApplication));
+            project.Close();
+            Directory.Delete(folder, true);
+        }
+
         class Description : IDeviceDescription
         {
             public Description(IDeviceObject device) { DeviceIdentification = device.DeviceIdentification; }

@@ -108,11 +108,19 @@ namespace SafetyToolOem.Tests
     {
         static bool s_bStarted;
 
-        /// <summary>Starts the host once (as the program does) and gives it a fresh message service.</summary>
+        /// <summary>The folder of this run's device repository (the program's device repository reads it: set at the start).</summary>
+        public static readonly string Repository = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "devrepo230-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>Starts the host once (as the program does, its device repository in a folder of this run) and gives it a fresh message service.</summary>
         public static RecordingMessageService Start()
         {
             if (!s_bStarted)
+            {
                 ComponentManager.Singleton.CreateSystemInstances(null);
+                var entry = new ArrayList { "Test Repository", new Uri(Repository).ToString(), "True" };
+                SystemInstances.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.LocalMachine).CreateSubKey("{A7749CBB-5959-468e-90E4-DA809585CDE3}")["DeviceRepositories"] = new ArrayList { entry };
+                AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { System.IO.Directory.Delete(Repository, true); } catch (System.IO.IOException) { } };
+            }
             s_bStarted = true;
             var messages = new RecordingMessageService();
             ((IEngine2)SystemInstances.Engine).SetMessageService(messages);

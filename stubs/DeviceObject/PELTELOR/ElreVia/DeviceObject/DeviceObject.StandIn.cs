@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         /// <summary>
         /// The device's description in the device repository (when the program has one that describes the device):
-        /// the device takes its device info and its connectors (with their host parameters) from it.
+        /// the device takes its device info and its connectors (with their host parameters, read from its XML) from it.
         /// </summary>
         void ReadDescription()
         {
@@ -87,8 +87,19 @@ namespace PELTELOR.ElreVia.DeviceObject
                 IConnectorCollection connectors = _description == null ? null : _description.Connectors;
                 if (connectors == null)
                     return;
+                // The repository's connector takes its host parameters from such a device (above), which reads none: this
+                // device reads those of the description's XML, connector by connector in their order.
+                XmlNode node = (APEnvironment.DeviceRepository as IDeviceRepository4)?.GetXmlDeviceNode(DeviceIdentification);
+                XmlNodeList connectorNodes = node?.SelectNodes("Connector");
+                int nIndex = 0;
                 foreach (IConnector connector in connectors)
-                    _connectors.Add(new Connector(this, connector));
+                {
+                    var own = new Connector(this, connector);
+                    if (connectorNodes != null && nIndex < connectorNodes.Count)
+                        ((ParameterSet)own.HostParameterSet).ReadFrom(connectorNodes[nIndex]["HostParameterSet"]);
+                    _connectors.Add(own);
+                    nIndex++;
+                }
             }
             finally
             {

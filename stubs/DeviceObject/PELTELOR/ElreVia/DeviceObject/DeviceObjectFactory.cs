@@ -78,7 +78,9 @@ namespace PELTELOR.ElreVia.DeviceObject
         /// <summary>
         /// Adds below the device the functional child objects its description names (its Functional/ChildObject
         /// elements: the object factory's guid and the object's name), e.g. a controller's PLC logic; a factory that is
-        /// not loaded adds none.
+        /// not loaded adds none. Then the devices its parent connectors always plug (their Fixed/Module elements: the
+        /// module's DeviceIdentification, with attributes deviceType, deviceId and version), each named as its
+        /// description and made as this device is.
         /// </summary>
         public void ObjectCreated(int nProjectHandle, Guid objectGuid)
         {
@@ -93,6 +95,13 @@ namespace PELTELOR.ElreVia.DeviceObject
                     continue;
                 Guid childGuid = APEnvironment.ObjectMgr.AddObject(nProjectHandle, objectGuid, Guid.NewGuid(), factory.Create(), childObject["ObjectName"].InnerText, -1);
                 factory.ObjectCreated(nProjectHandle, childGuid);
+            }
+            foreach (XmlElement module in node.SelectNodes("Connector[not(@role='child')]/Fixed/Module/DeviceIdentification"))
+            {
+                var plugged = (IDeviceObject)Create(new[] { module.GetAttribute("deviceType"), module.GetAttribute("deviceId"), module.GetAttribute("version") });
+                string stName = plugged.DeviceInfo?.Name ?? module.GetAttribute("deviceId");
+                Guid childGuid = APEnvironment.ObjectMgr.AddObject(nProjectHandle, objectGuid, Guid.NewGuid(), plugged, stName, -1);
+                ObjectCreated(nProjectHandle, childGuid);
             }
         }
 

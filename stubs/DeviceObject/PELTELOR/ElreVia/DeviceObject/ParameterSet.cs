@@ -2,6 +2,8 @@
 // DeviceObject.cs, a plain replacement so the part compiles and runs; not the real host.
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
 
 namespace PELTELOR.ElreVia.DeviceObject
 {
@@ -111,6 +113,24 @@ namespace PELTELOR.ElreVia.DeviceObject
                 }
                 if (copy.HasSubElements && parameter.HasSubElements)
                     CopyMembers(parameter, copy);
+            }
+        }
+
+        /// <summary>
+        /// Adds the parameters of a parameter set element of a description (its Parameter elements: the attributes
+        /// ParameterId and type, the texts of Name and Default) that the set lacks.
+        /// </summary>
+        internal void ReadFrom(XmlNode parameterSet)
+        {
+            if (parameterSet == null)
+                return;
+            foreach (XmlElement element in parameterSet.SelectNodes("Parameter"))
+            {
+                long lId = long.Parse(element.GetAttribute("ParameterId"), CultureInfo.InvariantCulture);
+                if (Contains(lId))
+                    continue;
+                var parameter = (Parameter)AddParameter(lId, element["Name"]?.InnerText, AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, element.GetAttribute("type"));
+                parameter.DefaultValue = parameter.Value = element["Default"]?.InnerText;
             }
         }
 
