@@ -211,6 +211,25 @@ namespace ProfinetIO.Tests
             }
         }
 
+        /// <summary>The identification page shows a station name changed outside the editor (a parameter of the device it shows).</summary>
+        [Fact]
+        public void TheIdentificationPageShowsAStationNameChangedOutsideTheEditor()
+        {
+            using (var line = new Line())
+            using (var view = new DeviceEditorView())
+            {
+                view.SetObject(line.Project.Handle, line.DriveA);
+                view.SelectEditorTab(PELTELOR.ElreVia.ProfinetIO.Strings.PNIOIdentificationPage_Name);
+                TextBox stationName = Host.FindAll<TextBox>(view.GetActiveEditorPage().Control).Single(t => t.Name == "_tbStationName");
+
+                PELTELOR.ElreVia.Core.Objects.IMetaObject device = Host.ObjectMgr.GetObjectToModify(line.Project.Handle, line.DriveA);
+                line.Connector(line.DriveA).HostParameterSet.GetParameter(130).Value = "drive-y";
+                Host.ObjectMgr.SetObject(device, true, null);
+
+                Assert.Equal("drive-y", stationName.Text);
+            }
+        }
+
         /// <summary>A port whose peer does not name it back is flagged at the port's peer station on the device options page.</summary>
         [Fact]
         public void ALinkThePeerDoesNotReturnIsFlaggedAtThePort()

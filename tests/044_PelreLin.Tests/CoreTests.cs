@@ -45,6 +45,25 @@ namespace PelreLin.FenlaRex.Core.Tests
 
         static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
+        /// <summary>
+        /// Tag sharing takes up a project once it is opened and is the primary one (the host's ProjectLoadFinished): it
+        /// writes its file beside the project file.
+        /// </summary>
+        [Fact]
+        public void TagSharing_WritesItsFileBesideAProjectOnceTheProjectIsOpened()
+        {
+            HostD.Start();
+            string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(location);
+            IProject project = SystemInstances.Engine.Projects.CreateProject(location, "Shared", ProjectAttributes.Primary);
+            project.Save();
+            File.Delete(Path.Combine(location, "Shared.tgs")); // written on the save too when tag sharing follows a project already
+
+            SystemInstances.Engine.Projects.OpenProject(project.Path, ProjectAttributes.Primary);
+
+            Assert.True(File.Exists(Path.Combine(location, "Shared.tgs")));
+        }
+
         /// <summary>A new primary project with a controller "Controller_1", a coupler below it and a module below that.</summary>
         static (IProject project, Guid controller, Guid coupler, Guid module) CreateProject()
         {

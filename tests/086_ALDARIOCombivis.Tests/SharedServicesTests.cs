@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Combivis.Utilities;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using Xunit;
 
 // The tests share one host (its system instances are created once), so they run one after the other.
@@ -48,6 +50,35 @@ namespace ALDARIO.Combivis.Tests
             Assert.Equal("Drive X-5 V2", tree.GetAvailableDevices(project.Handle).Single(d => d.DeviceReference == second).TypeName);
             Assert.Equal(2, changes);
             project.Close();
+        }
+
+        /// <summary>
+        /// 086's system events (its handlers of the host's project and object events) follow a project: created, marked
+        /// as changed, an object changed in an editor, saved by Save Project, opened again by Open Project (its object
+        /// read, then the project loaded).
+        /// </summary>
+        [Fact]
+        public void SystemEvents_FollowAProjectFromItsCreationToItsOpening()
+        {
+            object events = ALDARIOUtilities.SystemEvents;
+            var log = new List<string>();
+            foreach (string name in new[] { "ProjectCreated", "ProjectDirtyChanged", "ObjectModified", "ProjectSaved", "ObjectLoaded", "ProjectLoaded" })
+            {
+                var info = events.GetType().GetEvent("ObjectMgr_Event_" + name);
+                Action<object, EventArgs> handler = (sender, e) => log.Add(name + (e is ObjectModifiedEventArgs m ? " " + m.Editor : ""));
+                info.AddEventHandler(events, Delegate.CreateDelegate(info.EventHandlerType, handler.Target, handler.Method));
+            }
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+
+            IProject project = SystemInstances.Engine.Projects.CreateProject(folder, "Life", ProjectAttributes.Primary);
+            project.SetDirty();
+            Guid folderObject = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.FolderObject(), "Folder", -1);
+            SystemInstances.ObjectMgr.SetObject(SystemInstances.ObjectMgr.GetObjectToModify(project.Handle, folderObject), true, "editor");
+            SystemInstances.Engine.CommandManager.GetCommand(new Guid("{C5F08A31-7E62-4B9D-8D14-2A6E9F0B7C58}")).ExecuteBatch();
+            SystemInstances.Engine.CommandManager.GetCommand(new Guid("{3E6B0F7A-2C41-4D8E-9A15-7B2C9D0E4F61}")).ExecuteBatch(project.Path);
+
+            Assert.Equal(new[] { "ProjectCreated", "ProjectDirtyChanged", "ObjectModified editor", "ProjectSaved", "ObjectLoaded", "ProjectLoaded" }, log);
         }
     }
 }

@@ -39,6 +39,24 @@ namespace Redundancy.Editor.Tests
             }
         }
 
+        /// <summary>The editor follows the device editor's tab option: set, it shows horizontal tabs; deleted, vertical ones again.</summary>
+        [Fact]
+        public void Editor_FollowsTheTabOptionWhenItIsSetAndWhenItIsDeleted()
+        {
+            using (var host = new Host())
+            using (var editor = new RedundancyEditor())
+            {
+                editor.SetObject(host.Project, host.RedundancyObject);
+                editor.CreateControl();
+                var key = SystemInstances.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.User).CreateSubKey("{5F370A46-A40D-41dd-9B9E-8094E2158F4C}");
+
+                key["UseHorizontalTabPages"] = true;
+                Assert.Single(editor.Controls.OfType<System.Windows.Forms.TabControl>());
+                key.DeleteValue("UseHorizontalTabPages");
+                Assert.Empty(editor.Controls.OfType<System.Windows.Forms.TabControl>());
+            }
+        }
+
         [Fact]
         public void ReadSettingsCommand_TakesTheSettingsBothControllersReport()
         {

@@ -36,9 +36,30 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
             }
         }
 
+        int _nPageWrites;
+
+        /// <summary>
+        /// Runs a write of a page's own edit (a port's neighbour chosen): the pages are not reloaded in its midst, since
+        /// the page is still in the edit it shows (choosing a station selects the station's first port, whose write
+        /// would reload the page while the station's change is still running, and the reload's lists reset the choice).
+        /// </summary>
+        internal void WriteFromPage(Action write)
+        {
+            _nPageWrites++;
+            try
+            {
+                write();
+            }
+            finally
+            {
+                _nPageWrites--;
+            }
+        }
+
         void OnObjectModified(object sender, ObjectModifiedEventArgs e)
         {
-            _pnConfigReloaded?.Invoke(this, EventArgs.Empty);
+            if (_nPageWrites == 0)
+                _pnConfigReloaded?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Loads and writes the configuration of controllers and devices.</summary>

@@ -68,8 +68,13 @@ namespace PELTELOR.ElreVia.ProfinetIO
             return handle < 0 ? null : APEnvironment.ConfigController.FindPNConfigByDevice(handle, objectGuid);
         }
 
-        /// <summary>Writes the edited port configuration of the control into the edited object and stores it.</summary>
+        /// <summary>Writes the edited port configuration of the control into the edited object and stores it (no page reloads in its midst).</summary>
         internal void SaveData(PortConfigControl control)
+        {
+            APEnvironment.ConfigController.WriteFromPage(() => Store(control));
+        }
+
+        void Store(PortConfigControl control)
         {
             IObjectManager objectMgr = APEnvironment.ObjectMgr;
             IMetaObject mo = objectMgr.GetObjectToModify(projectHandle, objectGuid);

@@ -302,6 +302,7 @@ namespace PELTELOR.ElreVia.DeviceObject
             APEnvironment.ObjectMgr.SetObject(slot, true, null);
             if (!string.IsNullOrEmpty(stName))
                 APEnvironment.ObjectMgr.RenameObject(nProjectHandle, slotObjectGuid, stName);
+            (ComponentManager.Singleton.TryGetSystemInstance<IDeviceManager>() as StandIn.DeviceManager)?.OnDevicePlugged(new DeviceEventArgs(nProjectHandle, slotObjectGuid, deviceId));
         }
 
         /// <summary>The application the device's I/O is mapped in: the first application object below the device; null without one.</summary>

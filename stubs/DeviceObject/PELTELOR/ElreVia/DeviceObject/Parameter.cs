@@ -70,7 +70,22 @@ namespace PELTELOR.ElreVia.DeviceObject
 
         public ChannelType ChannelType { get; }
 
-        public string Value { get; set; }
+        string _stValue;
+
+        /// <summary>The value; a change of it in a device of a project is told to the device editors open on the device.</summary>
+        public string Value
+        {
+            get { return _stValue; }
+            set
+            {
+                if (value == _stValue)
+                    return;
+                _stValue = value;
+                Core.Objects.IMetaObject metaObject = Set?.Device?.MetaObject;
+                if (metaObject != null)
+                    StandIn.DeviceEditorView.RaiseParameterChanged(metaObject.ProjectHandle, metaObject.ObjectGuid, this, Set.Connector?.ConnectorId ?? -1);
+            }
+        }
 
         public string DefaultValue { get; set; }
 

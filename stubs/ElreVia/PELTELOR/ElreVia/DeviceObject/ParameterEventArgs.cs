@@ -8,5 +8,10 @@ namespace PELTELOR.ElreVia.DeviceObject
             : base(parameter)
         {
         }
+
+        public ParameterEventArgs(IParameter parameter, int nConnectorId, string[] path)
+            : base(parameter, nConnectorId, path)
+        {
+        }
     }
 }

@@ -118,7 +118,7 @@ namespace PELTELOR.ElreVia.StandIn
             return SystemInstances.ObjectMgr.GetObjectToModify(ProjectHandle, ObjectGuid);
         }
 
-        /// <summary>The connector editors save into the device; then the device is stored.</summary>
+        /// <summary>The connector editors save into the device; then the device is stored (changed in this editor).</summary>
         public void Save(bool bCommit)
         {
             foreach (IConnectorEditor editor in _connectorEditors)
@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.StandIn
             IMetaObject metaObject = GetObjectToRead();
             var objectMgr = SystemInstances.ObjectMgr as IObjectManager6;
             if (objectMgr != null && objectMgr.IsObjectToModify(metaObject))
-                SystemInstances.ObjectMgr.SetObject(metaObject, bCommit, null);
+                SystemInstances.ObjectMgr.SetObject(metaObject, bCommit, this);
         }
 
         /// <summary>The connector editors show the device again as it is stored.</summary>
@@ -160,8 +160,22 @@ namespace PELTELOR.ElreVia.StandIn
             return _shownPage;
         }
 
-        /// <summary>Raised by no one: the stand-in's device editor has no generic parameter editor.</summary>
-        public event ParameterChangedEventHandler ParameterChanged { add { } remove { } }
+        /// <summary>Raised when a parameter of the device changes (see <see cref="RaiseParameterChanged"/>).</summary>
+        public event ParameterChangedEventHandler ParameterChanged;
+
+        /// <summary>
+        /// Tells the device editors open on the device that its parameter (of the connector; -1: of the device itself)
+        /// changed; the device object's parameters call it when their value changes.
+        /// </summary>
+        public static void RaiseParameterChanged(int nProjectHandle, Guid deviceGuid, IParameter parameter, int nConnectorId)
+        {
+            IEditor[] editors = SystemInstances.EngineOrNull?.EditorManager.GetEditors(nProjectHandle, deviceGuid) ?? new IEditor[0];
+            foreach (DeviceEditorView view in editors.OfType<DeviceEditorView>())
+            {
+                var e = new ParameterEventArgs(parameter, nConnectorId, new string[0]);
+                EventHandlerCalls.Raise(view.ParameterChanged, "ParameterChanged", handler => handler(view, e));
+            }
+        }
 
         /// <summary>Raised by no one: the stand-in's device editor does not go online.</summary>
         public event EventHandler OnlineStateChanged { add { } remove { } }

@@ -171,8 +171,13 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>Raised after a device was updated (by the host's update device command, in the device object stand-in).</summary>
         public event DeviceEventHandler DeviceUpdated;
 
-        /// <summary>The stand-in's devices have no slots (nothing is plugged): never raised.</summary>
-        public event DeviceEventHandler DevicePlugged { add { } remove { } }
+        /// <summary>Raised after a device was plugged into a slot (by the device object's PlugDevice, in the device object stand-in).</summary>
+        public event DeviceEventHandler DevicePlugged;
+
+        public void OnDevicePlugged(DeviceEventArgs e)
+        {
+            EventHandlerCalls.Raise(DevicePlugged, "DevicePlugged", handler => handler(this, e));
+        }
 
         /// <summary>Tells that the device is about to be updated; false when a handler cancels.</summary>
         public bool OnDeviceUpdating(int nProjectHandle, Guid objectGuid)

@@ -152,12 +152,19 @@ namespace PELTELOR.ElreVia.StandIn
             return standIn != null && standIn.IsToModify;
         }
 
-        /// <summary>The changes are already in the object held in memory; the object must still exist.</summary>
+        /// <summary>
+        /// The changes are already in the object held in memory; the object must still exist. A stored change raises
+        /// ObjectModified, its editor the hint (the editor or code that made the change; null: code).
+        /// </summary>
         public void SetObject(IMetaObject metaObject, bool bUnlock, object hint)
         {
             if (metaObject == null)
                 throw new ArgumentNullException("metaObject");
             Get(metaObject.ProjectHandle, metaObject.ObjectGuid).IsToModify = false;
+            if (!bUnlock)
+                return;
+            var modified = new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid, hint);
+            EventHandlerCalls.Raise(ObjectModified, "ObjectModified", handler => handler(this, modified));
         }
 
         internal Guid[] GetSubObjectGuids(int nProjectHandle, Guid objectGuid)
@@ -358,6 +365,8 @@ namespace PELTELOR.ElreVia.StandIn
             var content = new System.IO.MemoryStream();
             SaveProject(nProjectHandle, content, stPath);
             System.IO.File.WriteAllBytes(stPath, content.ToArray());
+            var saved = new ProjectSavedEventArgs(nProjectHandle);
+            EventHandlerCalls.Raise(ProjectSaved, "ProjectSaved", handler => handler(this, saved));
         }
 
         public string[] GetAuxiliaryFileEntries(int nProjectHandle)
@@ -394,8 +403,9 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>
-        /// Reads a project file into the project (its auxiliary file entries) after asking the
-        /// ProjectLoading handlers, which may cancel: then their reason is thrown.
+        /// Reads a project file into the project (its auxiliary file entries and objects) after asking the
+        /// ProjectLoading handlers, which may cancel: then their reason is thrown. Then ProjectLoaded is raised (the
+        /// caller raises ProjectLoadFinished, see <see cref="RaiseProjectLoadFinished"/>).
         /// </summary>
         internal void LoadProject(string stPath, Func<int> createProject)
         {
@@ -421,7 +431,24 @@ namespace PELTELOR.ElreVia.StandIn
                     }
                     ProjectFileObjects.Read(this, nProjectHandle, archive);
                 }
+                var loaded = new ProjectLoadedEventArgs(nProjectHandle);
+                EventHandlerCalls.Raise(ProjectLoaded, "ProjectLoaded", handler => handler(this, loaded));
             }
+        }
+
+        /// <summary>Raised by the project manager when it has opened a project (after the switch when it is opened as the primary one).</summary>
+        internal void RaiseProjectLoadFinished(int nProjectHandle)
+        {
+            var finished = new ProjectLoadFinishedEventArgs(nProjectHandle);
+            EventHandlerCalls.Raise(ProjectLoadFinished, "ProjectLoadFinished", handler => handler(this, finished));
+        }
+
+        /// <summary>Tells that the object was read from the project file (ObjectLoaded, and NodeLoaded of the project's structure).</summary>
+        internal void RaiseObjectLoaded(int nProjectHandle, Guid objectGuid)
+        {
+            var e = new ObjectEventArgs(nProjectHandle, objectGuid);
+            EventHandlerCalls.Raise(ObjectLoaded, "ObjectLoaded", handler => handler(this, e));
+            Structure(nProjectHandle).RaiseNodeLoaded(objectGuid);
         }
 
         /// <summary>Loads a project file's content from a stream into a new, non-primary project.</summary>
@@ -430,9 +457,7 @@ namespace PELTELOR.ElreVia.StandIn
             string stPath = System.IO.Path.Combine(stTempFolder, System.IO.Path.GetFileName(string.IsNullOrEmpty(stFileName) ? "Loaded.project" : stFileName));
             using (var file = System.IO.File.Create(stPath))
                 stream.CopyTo(file);
-            int nProjectHandle = -1;
-            LoadProject(stPath, () => nProjectHandle = Core.SystemInstances.Engine.Projects.CreateProject(stPath, false).Handle);
-            return nProjectHandle;
+            return Core.SystemInstances.Engine.Projects.OpenProject(stPath).Handle;
         }
 
         public bool ExistsProject(int nProjectHandle)
@@ -456,11 +481,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ObjectEventHandler ObjectAdded;
 
-        /// <summary>The stand-in holds every object from the start: never raised.</summary>
-        public event ObjectEventHandler ObjectLoaded { add { } remove { } }
+        /// <summary>Raised for each object read from the project file when a project is opened.</summary>
+        public event ObjectEventHandler ObjectLoaded;
 
-        /// <summary>The stand-in keeps no track of changes inside objects: never raised.</summary>
-        public event ObjectModifiedEventHandler ObjectModified { add { } remove { } }
+        /// <summary>Raised when a changed object is stored (<see cref="SetObject"/>).</summary>
+        public event ObjectModifiedEventHandler ObjectModified;
 
         public event ObjectCancelEventHandler ObjectRemoving;
 
@@ -492,8 +517,14 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ProjectClosedEventHandler ProjectClosed;
 
-        /// <summary>Not raised by the stand-in.</summary>
-        public event ProjectCreatedEventHandler ProjectCreated { add { } remove { } }
+        /// <summary>Raised by the project manager when it has created a new project (not when it opens one).</summary>
+        public event ProjectCreatedEventHandler ProjectCreated;
+
+        internal void RaiseProjectCreated(int nProjectHandle)
+        {
+            var created = new ProjectCreatedEventArgs(nProjectHandle);
+            EventHandlerCalls.Raise(ProjectCreated, "ProjectCreated", handler => handler(this, created));
+        }
 
         /// <summary>Raised by the project manager before it creates a new project (not when it opens one).</summary>
         public event ProjectCreatingEventHandler ProjectCreating;
@@ -504,17 +535,23 @@ namespace PELTELOR.ElreVia.StandIn
             EventHandlerCalls.Raise(ProjectCreating, "ProjectCreating", handler => handler(this, creating));
         }
 
-        /// <summary>Not raised by the stand-in.</summary>
-        public event ProjectLoadedEventHandler ProjectLoaded { add { } remove { } }
+        /// <summary>Raised when a project file was read (after ObjectLoaded for each of its objects).</summary>
+        public event ProjectLoadedEventHandler ProjectLoaded;
 
-        /// <summary>Not raised by the stand-in (see <see cref="FinishLoadProject"/>).</summary>
-        public event ProjectLoadFinishedEventHandler ProjectLoadFinished { add { } remove { } }
+        /// <summary>Raised after ProjectLoaded when the opened project is set up (as the primary one, after the switch).</summary>
+        public event ProjectLoadFinishedEventHandler ProjectLoadFinished;
 
-        /// <summary>Not raised by the stand-in.</summary>
-        public event ProjectDirtyChangedEventHandler ProjectDirtyChanged { add { } remove { } }
+        /// <summary>Raised when a project is marked as changed (ProjectDirtyState.SetDirty).</summary>
+        public event ProjectDirtyChangedEventHandler ProjectDirtyChanged;
 
-        /// <summary>Not raised by the stand-in.</summary>
-        public event ProjectSavedEventHandler ProjectSaved { add { } remove { } }
+        internal void RaiseProjectDirtyChanged(int nProjectHandle, bool bDirty)
+        {
+            var e = new ProjectDirtyChangedEventArgs(nProjectHandle, bDirty);
+            EventHandlerCalls.Raise(ProjectDirtyChanged, "ProjectDirtyChanged", handler => handler(this, e));
+        }
+
+        /// <summary>Raised when a project was saved to its file.</summary>
+        public event ProjectSavedEventHandler ProjectSaved;
 
         /// <summary>Raised by the project manager around the closing of a project.</summary>
         internal void RaiseProjectClosing(int nProjectHandle)

@@ -10,10 +10,14 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, OptionKey> _subKeys = new Dictionary<string, OptionKey>(StringComparer.OrdinalIgnoreCase);
-        readonly Action<OptionKey, string> _changed;
+        readonly Action<string, OptionKey, string> _changed;
 
-        /// <summary>A key that tells <paramref name="changed"/> (may be null) the key and value name of each value set in it or below it.</summary>
-        internal OptionKey(Action<OptionKey, string> changed = null)
+        /// <summary>
+        /// A key that tells <paramref name="changed"/> (may be null) each change in it or below it: the event
+        /// ("OptionChanged": a value set, "OptionCreated": a sub key created, "OptionDeleted": a sub key or a value
+        /// deleted), the key (the sub key created or deleted) and the value's name (null for a sub key).
+        /// </summary>
+        internal OptionKey(Action<string, OptionKey, string> changed = null)
         {
             _changed = changed;
         }
@@ -34,7 +38,7 @@ namespace PELTELOR.ElreVia.StandIn
                 {
                     _values[stValueName] = value;
                 }
-                _changed?.Invoke(this, stValueName);
+                _changed?.Invoke("OptionChanged", this, stValueName);
             }
         }
 
@@ -61,21 +65,29 @@ namespace PELTELOR.ElreVia.StandIn
             return OpenSubKey(stSubKeyName) != null;
         }
 
-        /// <summary>Removes the sub key with its values and sub keys (nothing if there is none).</summary>
+        /// <summary>Removes the value (nothing if there is none).</summary>
         public void DeleteValue(string stValueName)
         {
+            bool bRemoved;
             lock (_values)
             {
-                _values.Remove(stValueName);
+                bRemoved = _values.Remove(stValueName);
             }
+            if (bRemoved)
+                _changed?.Invoke("OptionDeleted", this, stValueName);
         }
 
+        /// <summary>Removes the sub key with its values and sub keys (nothing if there is none).</summary>
         public void DeleteSubKey(string stSubKeyName)
         {
+            OptionKey key;
             lock (_subKeys)
             {
+                if (!_subKeys.TryGetValue(stSubKeyName, out key))
+                    return;
                 _subKeys.Remove(stSubKeyName);
             }
+            _changed?.Invoke("OptionDeleted", key, null);
         }
 
         /// <summary>Writes the key's values and sub keys (values as the binary archive writes them).</summary>
@@ -133,16 +145,16 @@ namespace PELTELOR.ElreVia.StandIn
 
         public IOptionKey CreateSubKey(string stSubKeyName)
         {
+            OptionKey key;
             lock (_subKeys)
             {
-                OptionKey key;
-                if (!_subKeys.TryGetValue(stSubKeyName, out key))
-                {
-                    key = new OptionKey(_changed) { Name = stSubKeyName };
-                    _subKeys.Add(stSubKeyName, key);
-                }
-                return key;
+                if (_subKeys.TryGetValue(stSubKeyName, out key))
+                    return key;
+                key = new OptionKey(_changed) { Name = stSubKeyName };
+                _subKeys.Add(stSubKeyName, key);
             }
+            _changed?.Invoke("OptionCreated", key, null);
+            return key;
         }
     }
 }

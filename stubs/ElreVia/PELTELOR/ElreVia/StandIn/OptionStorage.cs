@@ -12,12 +12,14 @@ namespace PELTELOR.ElreVia.StandIn
     {
         readonly Dictionary<OptionRoot, OptionKey> _roots = new Dictionary<OptionRoot, OptionKey>();
 
+        /// <summary>Raised for every write of a value (the key and the value's name).</summary>
         public event OptionEventHandler OptionChanged;
 
-        /// <summary>The stand-in's keys report every write as a change (OptionChanged); creating and deleting raise nothing yet.</summary>
-        public event OptionEventHandler OptionCreated { add { } remove { } }
+        /// <summary>Raised when a sub key is created (the new key; no value name).</summary>
+        public event OptionEventHandler OptionCreated;
 
-        public event OptionEventHandler OptionDeleted { add { } remove { } }
+        /// <summary>Raised when a sub key (the key deleted; no value name) or a value (its key and name) is deleted.</summary>
+        public event OptionEventHandler OptionDeleted;
 
         public IOptionKey GetRootKey(OptionRoot root)
         {
@@ -26,7 +28,9 @@ namespace PELTELOR.ElreVia.StandIn
                 OptionKey key;
                 if (!_roots.TryGetValue(root, out key))
                 {
-                    key = new OptionKey((k, stValueName) => OptionChanged?.Invoke(this, new OptionEventArgs(k, stValueName)));
+                    key = new OptionKey((stEvent, k, stValueName) => EventHandlerCalls.Raise(
+                        stEvent == "OptionCreated" ? OptionCreated : stEvent == "OptionDeleted" ? OptionDeleted : OptionChanged,
+                        stEvent, handler => handler(this, new OptionEventArgs(k, stValueName))));
                     _roots.Add(root, key);
                 }
                 return key;

@@ -99,9 +99,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ProjectDirtyEventHandler DirtyChanged;
 
+        /// <summary>Tells that the project was marked as changed (its DirtyChanged, then the object manager's ProjectDirtyChanged).</summary>
         internal void RaiseDirtyChanged()
         {
             DirtyChanged?.Invoke(this);
+            (Core.SystemInstances.ObjectMgr as ObjectManager)?.RaiseProjectDirtyChanged(Handle, true);
         }
 
         /// <summary>The project's attributes: Primary as it is now; the others as the project was created or opened with.</summary>

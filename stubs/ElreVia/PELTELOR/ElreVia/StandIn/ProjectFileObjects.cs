@@ -80,6 +80,7 @@ namespace PELTELOR.ElreVia.StandIn
             }
             // Parents before their children, each in its place.
             var added = new HashSet<Guid>();
+            var loaded = new List<Guid>();
             bool bProgress = true;
             while (bProgress)
             {
@@ -91,9 +92,13 @@ namespace PELTELOR.ElreVia.StandIn
                         continue;
                     objectManager.AddObject(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2, -1);
                     added.Add(pair.Key);
+                    loaded.Add(pair.Key);
                     bProgress = true;
                 }
             }
+            // Once all are in place, each read object is told as loaded (parents before their children).
+            foreach (Guid objectGuid in loaded)
+                objectManager.RaiseObjectLoaded(nProjectHandle, objectGuid);
         }
 
         static byte[] Archive(object value)

@@ -46,21 +46,24 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>
         /// Opens the project file. The objects it holds are read before the project becomes the primary one (the
         /// switch is raised after the load), so the switch's handlers find them (044's handler finds the archive
-        /// object of 048 that the project holds and adds no second one).
+        /// object of 048 that the project holds and adds no second one). The object manager raises ObjectLoaded for
+        /// each object read and ProjectLoaded; ProjectLoadFinished follows the switch.
         /// </summary>
         public IProject OpenProject(string stPath, params Guid[] attributes)
         {
             IProject oldPrimary = PrimaryProject;
             Project project = null;
+            var objectManager = (ObjectManager)SystemInstances.ObjectMgr;
             try
             {
-                ((ObjectManager)SystemInstances.ObjectMgr).LoadProject(stPath, () => (project = NewProject(stPath, attributes)).Handle);
+                objectManager.LoadProject(stPath, () => (project = NewProject(stPath, attributes)).Handle);
             }
             finally
             {
                 if (project != null && project.Primary)
                     RaisePrimaryProjectSwitched(oldPrimary, project);
             }
+            objectManager.RaiseProjectLoadFinished(project.Handle);
             return project;
         }
 
@@ -123,9 +126,15 @@ namespace PELTELOR.ElreVia.StandIn
         {
             IProject oldPrimary = PrimaryProject;
             Project project = NewProject(stPath, attributes);
+            RaiseProjectCreated(project);
             if (project.Primary)
                 RaisePrimaryProjectSwitched(oldPrimary, project);
             return project;
+        }
+
+        static void RaiseProjectCreated(Project project)
+        {
+            (ComponentManager.Singleton.TryGetSystemInstance<Core.Objects.IObjectManager>() as ObjectManager)?.RaiseProjectCreated(project.Handle);
         }
 
         /// <summary>A new project with the attributes; the primary project's switch is not raised yet.</summary>
@@ -185,6 +194,7 @@ namespace PELTELOR.ElreVia.StandIn
         {
             IProject oldPrimary = PrimaryProject;
             Project project = NewProject(stPath, bPrimary);
+            RaiseProjectCreated(project);
             if (bPrimary)
                 RaisePrimaryProjectSwitched(oldPrimary, project);
             return project;

@@ -100,8 +100,14 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event SVNodeEventHandler NodeRemoved;
 
-        /// <summary>The stand-in keeps every object in memory: no object is loaded later.</summary>
-        public event SVNodeEventHandler NodeLoaded { add { } remove { } }
+        /// <summary>Raised for each object read from the project file when the project is opened.</summary>
+        public event SVNodeEventHandler NodeLoaded;
+
+        internal void RaiseNodeLoaded(Guid objectGuid)
+        {
+            var e = new SVNodeEventArgs(new PSNode(_manager, _nProjectHandle, objectGuid));
+            EventHandlerCalls.Raise(NodeLoaded, "NodeLoaded", handler => handler(this, e));
+        }
 
         public event SVNodeModifiedEventHandler NodeModified;
 

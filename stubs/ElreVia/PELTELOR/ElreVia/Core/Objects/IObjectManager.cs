@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         event ObjectEventHandler ObjectAdded;
 
-        /// <summary>Raised after an object was loaded (the stand-in holds every object from the start: never).</summary>
+        /// <summary>Raised after an object was loaded (read from the project file when the project is opened).</summary>
         event ObjectEventHandler ObjectLoaded;
 
         event ObjectModifiedEventHandler ObjectModified;
