@@ -1,10 +1,12 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.ProjectCompare;
 using PelreLin.FenlaRex.AxisGroup.AXKinematics;
@@ -63,6 +65,36 @@ namespace PelreLin.FenlaRex.AxisGroup.Tests
             Assert.False(Factory.AcceptsParentObject(Host.Read(project.Handle, gdPlainApp)));
             Assert.False(Factory.AcceptsParentObject(Host.Read(project.Handle, gdMotion)));
             Assert.False(Factory.AcceptsParentObject(null));
+        }
+
+        [Fact]
+        public void Window_AddObjectOffersTheAxisGroupOnlyBelowTheApplication_AndTheObjectManagerRefusesOneAtTheTop()
+        {
+            var project = Host.NewProject();
+            Host.ControllerWithApplication(project.Handle, Host.MOTION_TYPE, Host.MOTION_ID, out _);
+            var frame = ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                TreeView tree = frame.Form.Controls.OfType<TreeView>().Single();
+                Func<TreeNode, string[]> offered = node =>
+                {
+                    tree.SelectedNode = node;
+                    tree.ContextMenuStrip.Show(tree, Point.Empty);
+                    tree.ContextMenuStrip.Close();
+                    return ((ToolStripMenuItem)tree.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+                };
+                Assert.DoesNotContain(Factory.Name, offered(null));
+                Assert.Contains(Factory.Name, offered(tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "App")));
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Form.Dispose();
+            }
+
+            var refused = Assert.Throws<AddObjectConstraintException>(() => SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), Factory.Create(), "AxisGroup1", -1));
+            Assert.Equal("The object 'AxisGroup1' may not be added at the top of the project.", refused.Message);
         }
 
         [Fact]
@@ -229,14 +261,14 @@ namespace PelreLin.FenlaRex.AxisGroup.Tests
         }
 
         [Fact]
-        public void Compare_MatchesOnlyAxisGroupsOfSupportedControllers()
+        public void Compare_MatchesOnlyObjectsOfSupportedControllers()
         {
+            // An axis group can't be added below a plain controller (its rule refuses it): its application stands for it.
             var project = Host.NewProject();
             Guid gdApp = Host.ControllerWithApplication(project.Handle, Host.PLAIN_TYPE, Host.PLAIN_ID, out _);
-            Guid gdAg = AddAxisGroup(project.Handle, gdApp, "AxisGroup1");
             var comparer = ComponentManager.Singleton.CreateInstance<IDiaKinematicComparer>(KINEMATIC_COMPARER);
 
-            Assert.False(comparer.Match(project.Handle, gdAg));
+            Assert.False(comparer.Match(project.Handle, gdApp));
             Assert.Throws<ArgumentException>(() => comparer.Match(project.Handle, Guid.Empty));
         }
     }

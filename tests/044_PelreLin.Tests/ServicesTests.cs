@@ -293,6 +293,33 @@ namespace PelreLin.FenlaRex.Core.Tests
         }
 
         [Fact]
+        public void FileSaveProject_ChosenFromTheWindowsMenu_RunsThroughTheCommandManager()
+        {
+            HostC.Start();
+            IProject project = SystemInstances.Engine.Projects.CreateProject(Path.GetTempPath(), "Saved-" + Guid.NewGuid().ToString("N"), ProjectAttributes.Primary);
+            var commandMgr = (ICommandManager3)SystemInstances.Engine.CommandManager;
+            var executed = new System.Collections.Generic.List<Guid>();
+            EventHandler<CommandExecutedEventArgs> onExecuted = (s, e) => executed.Add(e.CommandGuid);
+            commandMgr.CommandExecuted += onExecuted;
+            try
+            {
+                HostC.WithMainWindow(() =>
+                {
+                    ToolStripMenuItem file = SystemInstances.Engine.Frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "File");
+                    file.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Save Project").PerformClick();
+                });
+
+                Assert.Equal(new[] { new Guid("{C5F08A31-7E62-4B9D-8D14-2A6E9F0B7C58}") }, executed);
+                Assert.True(File.Exists(project.Path));
+            }
+            finally
+            {
+                commandMgr.CommandExecuted -= onExecuted;
+                project.Close();
+            }
+        }
+
+        [Fact]
         public void TheOnlineMonitor_IsOnlineOnlyWhileAnApplicationIsLoggedIn()
         {
             HostC.Start();

@@ -136,11 +136,6 @@ namespace CNCEditor.Tests
         {
         }
 
-        class Application : IObject
-        {
-            public IMetaObject MetaObject { get; set; }
-        }
-
         class Download : IDownloadInfo
         {
             public Guid CodeId { get; set; }
@@ -153,7 +148,7 @@ namespace CNCEditor.Tests
             using (var host = new Host())
             {
                 Guid device = host.ObjectMgr.AddObject(host.Project, Guid.Empty, Guid.NewGuid(), new MotionDevice(new Identification()), "Motion", -1);
-                Guid application = host.ObjectMgr.AddObject(host.Project, device, Guid.NewGuid(), new Application(), "Application", -1);
+                Guid application = host.ObjectMgr.AddObject(host.Project, device, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "Application", -1);
                 host.AddWithFactory(Host.CNC_SETTINGS_FACTORY, application, "CNC_Settings");
                 Guid path = host.AddWithFactory(Host.CNC_OBJECT_FACTORY, application, "Path");
                 IMetaObject mo = host.ObjectMgr.GetObjectToModify(host.Project, path);

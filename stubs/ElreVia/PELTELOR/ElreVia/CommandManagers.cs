@@ -8,13 +8,13 @@ namespace PELTELOR.ElreVia
     /// <summary>ICommandManager2.ExecuteStandardCommand as 232 calls it (from a namespace below PELTELOR.ElreVia), an extension member (the interface has implementers without it).</summary>
     public static class CommandManagers
     {
-        /// <summary>Runs the loaded standard command of the guid with no arguments (as from its menu); an unknown guid throws.</summary>
+        /// <summary>Runs the loaded standard command of the guid through the command manager with no arguments (as from its menu); an unknown guid throws.</summary>
         public static void ExecuteStandardCommand(this ICommandManager2 commandMgr, Guid commandGuid, bool bAsync)
         {
             var command = commandMgr.GetCommand(commandGuid) as IStandardCommand;
             if (command == null)
                 throw new ArgumentException(string.Format("No standard command {0} is loaded.", commandGuid.ToString("B")), "commandGuid");
-            command.ExecuteBatch(new string[0]);
+            commandMgr.ExecuteCommand(commandGuid, new string[0]);
         }
     }
 }

@@ -105,14 +105,17 @@ namespace PELTELOR.ElreVia.Controls
         }
 
         /// <summary>
-        /// Runs the command with the arguments it takes from the user interface (none when it gives null); a command
-        /// cancelled there (SilentOperationCancelledException, e.g. its dialog) is not run; errors go to the message service.
+        /// Runs the command through the command manager (by its type guid, as a script's ExecuteCommand does: its
+        /// CommandExecuting and CommandExecuted are raised) with the arguments it takes from the user interface (none when
+        /// it gives null); a command cancelled there (SilentOperationCancelledException, e.g. its dialog) is not run;
+        /// errors go to the message service.
         /// </summary>
         void Run(ICommand command)
         {
             try
             {
-                command.ExecuteBatch(command.CreateBatchArguments() ?? new string[0]);
+                string[] arguments = command.CreateBatchArguments() ?? new string[0];
+                _engine.CommandManager.ExecuteCommand(TypeGuidAttribute.FromObject(command).Guid, arguments);
             }
             catch (SilentOperationCancelledException)
             {

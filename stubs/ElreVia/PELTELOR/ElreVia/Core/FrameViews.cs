@@ -102,7 +102,7 @@ namespace PELTELOR.ElreVia.Core
 
             /// <summary>
             /// Shows a context menu at the point of the control with the loaded commands of the category (all of them for
-            /// Guid.Empty) that the filter lets through; choosing one runs it.
+            /// Guid.Empty) that the filter lets through; choosing one runs it through the command manager.
             /// </summary>
             public void DisplayContextMenu(Guid commandCategory, object reserved, ContextMenuFilterCallback filter, Control control, System.Drawing.Point point)
             {
@@ -113,10 +113,10 @@ namespace PELTELOR.ElreVia.Core
                 {
                     if (filter != null && !filter(commandGuid))
                         continue;
-                    var command = ComponentManager.Singleton.CreateInstance(commandGuid) as PELTELOR.ElreVia.Core.Commands.ICommand;
+                    var command = SystemInstances.Engine.CommandManager.GetCommand(commandGuid);
                     if (command == null || (commandCategory != Guid.Empty && command.Category != commandCategory))
                         continue;
-                    menu.Items.Add(command.Name ?? commandGuid.ToString(), null, (s, e) => command.ExecuteBatch(command.CreateBatchArguments()));
+                    menu.Items.Add(command.Name ?? commandGuid.ToString(), null, (s, e) => SystemInstances.Engine.CommandManager.ExecuteCommand(commandGuid, command.CreateBatchArguments()));
                 }
                 if (menu.Items.Count > 0)
                     menu.Show(control, point);

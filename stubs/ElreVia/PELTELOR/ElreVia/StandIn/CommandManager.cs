@@ -94,8 +94,8 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         /// <summary>
-        /// Runs the command named by the leading words (the longest match); the remaining words are
-        /// its arguments. Throws when no command matches.
+        /// Runs the command named by the leading words (the longest match) as <see cref="ExecuteCommand"/> does; the
+        /// remaining words are its arguments. Throws when no command matches.
         /// </summary>
         public void ExecuteBatchWords(string[] words)
         {
@@ -104,7 +104,7 @@ namespace PELTELOR.ElreVia.StandIn
                 ICommand command = AllCommands.FirstOrDefault(c => Matches(c, words, n));
                 if (command != null)
                 {
-                    command.ExecuteBatch(words.Skip(n).ToArray());
+                    ExecuteCommand(TypeGuidAttribute.FromObject(command).Guid, words.Skip(n).ToArray());
                     return;
                 }
             }

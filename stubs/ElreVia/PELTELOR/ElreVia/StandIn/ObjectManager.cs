@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.StandIn
             return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, nIndex, true);
         }
 
-        /// <summary>Adds the object without asking the ObjectAdding handlers.</summary>
+        /// <summary>Adds the object without asking the ObjectAdding handlers or the place rules (see CheckParent).</summary>
         public Guid AddObjectUnchecked(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex)
         {
             return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, nIndex, false);
@@ -38,6 +38,7 @@ namespace PELTELOR.ElreVia.StandIn
                 objectGuid = Guid.NewGuid();
             if (bCheck)
             {
+                CheckParent(nProjectHandle, parentGuid, obj, stName);
                 var adding = new ObjectAddingEventArgs4(nProjectHandle, parentGuid, obj, stName, null);
                 EventHandlerCalls.Raise(ObjectAdding, "ObjectAdding", handler => handler(this, adding));
                 if (adding.CancelException != null)
@@ -68,6 +69,32 @@ namespace PELTELOR.ElreVia.StandIn
             var added = new ObjectAddedEventArgs2(nProjectHandle, objectGuid, nIndex, null, false);
             EventHandlerCalls.Raise(ObjectAdded, "ObjectAdded", handler => handler(this, added));
             return objectGuid;
+        }
+
+        /// <summary>
+        /// Refuses (AddObjectConstraintException) an object that may not be added below the existing parent (Guid.Empty: at
+        /// the top), as the object's AcceptsParentObject (at the top its AcceptsTopLevel), the parent's AcceptsChildObject or
+        /// a loaded relationship check provider that handles it tells.
+        /// </summary>
+        void CheckParent(int nProjectHandle, Guid parentGuid, IObject obj, string stName)
+        {
+            MetaObject parent = Find(nProjectHandle, parentGuid);
+            if (parentGuid != Guid.Empty && parent == null)
+                return;
+            IObject parentObject = parent?.Object;
+            bool bAcceptable = parentObject == null ? obj.AcceptsTopLevel(nProjectHandle) : obj.AcceptsParentObject(parentObject) && parentObject.AcceptsChildObject(obj.GetType());
+            foreach (Guid guid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IObjectRelationshipCheckProvider).FullName))
+            {
+                if (!bAcceptable)
+                    break;
+                var provider = ComponentManager.Singleton.TryCreateInstance<IObjectRelationshipCheckProvider>(guid);
+                if (provider == null)
+                    continue;
+                provider.CheckParentObjectAcceptance(nProjectHandle, obj, parentObject, out bool bHandled, out bool bProviderAcceptable);
+                bAcceptable = !bHandled || bProviderAcceptable;
+            }
+            if (!bAcceptable)
+                throw new AddObjectConstraintException(string.Format("The object '{0}' may not be added {1}.", stName, parent == null ? "at the top of the project" : "below '" + parent.Name + "'"));
         }
 
         public bool ExistsObject(int nProjectHandle, Guid objectGuid)

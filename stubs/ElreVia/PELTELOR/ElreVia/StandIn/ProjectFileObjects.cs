@@ -78,7 +78,8 @@ namespace PELTELOR.ElreVia.StandIn
                     // Not an object of the stand-in's layout, or its type is not loaded: left out.
                 }
             }
-            // Parents before their children, each in its place.
+            // Parents before their children, each in its place; a load is no add: neither the add's handlers nor the
+            // objects' place rules are asked.
             var added = new HashSet<Guid>();
             bool bProgress = true;
             while (bProgress)
@@ -89,7 +90,7 @@ namespace PELTELOR.ElreVia.StandIn
                     Guid parentGuid = pair.Value.Item3;
                     if (parentGuid != Guid.Empty && !added.Contains(parentGuid))
                         continue;
-                    objectManager.AddObject(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2, -1);
+                    objectManager.AddObjectUnchecked(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2, -1);
                     added.Add(pair.Key);
                     bProgress = true;
                 }

@@ -13,9 +13,10 @@ namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
     /// The tree of the primary project's objects. The selected node is the project's selected node (for the commands
-    /// that act on it). The context menu adds an object made by one of the loaded object factories below the selected
-    /// node (at the top when none is selected); a double click opens the object in the editor of the loaded editor view
-    /// factory that accepts its type. Errors go to the message service.
+    /// that act on it). The context menu adds an object made by one of the loaded object factories that accept the
+    /// selected node as parent below it (at the top when none is selected; the object manager may still refuse it); a
+    /// double click opens the object in the editor of the loaded editor view factory that accepts its type. Errors go to
+    /// the message service.
     /// </summary>
     internal class ProjectTree : TreeView
     {
@@ -113,12 +114,15 @@ namespace PELTELOR.ElreVia.StandIn
                 PrimaryProject.SelectedSVNodes = node == null ? new ISVNode[0] : new[] { node };
         }
 
-        /// <summary>A right click selects the node under the mouse; on no node, none (an object is then added at the top).</summary>
-        protected override void OnMouseUp(MouseEventArgs e)
+        /// <summary>
+        /// A right click selects the node under the mouse (on no node, none: an object is then added at the top), before
+        /// the context menu opens (under Mono it opens before the button is released) and after the focus it takes.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
         {
+            base.OnMouseDown(e);
             if (e.Button == MouseButtons.Right)
                 SelectedNode = GetNodeAt(e.Location);
-            base.OnMouseUp(e);
         }
 
         void OnContextMenuOpening(object sender, CancelEventArgs e)
@@ -130,7 +134,10 @@ namespace PELTELOR.ElreVia.StandIn
                 return;
             }
             var add = new ToolStripMenuItem("Add Object");
-            foreach (IObjectFactory factory in SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.OrderBy(f => Name(f), StringComparer.CurrentCultureIgnoreCase))
+            Guid parentGuid = (SelectedNode?.Tag as IPSNode)?.ObjectGuid ?? Guid.Empty;
+            IObject parent = parentGuid == Guid.Empty ? null : SystemInstances.ObjectMgr.GetObjectToRead(PrimaryProject.Handle, parentGuid).Object;
+            foreach (IObjectFactory factory in SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.Where(f => MainWindow.SafeGet(() => f.AcceptsParentObject(parent), false))
+                .OrderBy(f => Name(f), StringComparer.CurrentCultureIgnoreCase))
             {
                 IObjectFactory f = factory;
                 add.DropDownItems.Add(Name(f), null, (s, a) => Report(() => AddObject(f)));

@@ -75,14 +75,21 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             return null;
         }
 
-        /// <summary>The type with the guid, or else the first loaded type implementing the interface.</summary>
+        /// <summary>
+        /// The type with the guid, or else a loaded type implementing the interface: of several, the first plain one (it
+        /// implements no interface derived from it but its numbered versions: IGVLObject4, not IPersistentGVLObject), else
+        /// the first.
+        /// </summary>
         internal Type FindType(Type itf, Guid? typeGuid, bool bOptional)
         {
             ComponentManager.Singleton.EnsurePlugInCache();
             PlugInCache cache = ComponentManager.Singleton.PlugInCache;
+            char[] digits = "0123456789".ToCharArray();
+            Type[] types = typeGuid.HasValue ? null : cache.GetTypes(itf.FullName).Select(cache.GetPlugInType).Where(t => t != null).ToArray();
             Type type = typeGuid.HasValue
                 ? cache.GetPlugInType(typeGuid.Value)
-                : cache.GetTypes(itf.FullName).Select(cache.GetPlugInType).FirstOrDefault();
+                : types.FirstOrDefault(t => t.GetInterfaces().All(i => !itf.IsAssignableFrom(i)
+                    || (i.Namespace == itf.Namespace && i.Name.TrimEnd(digits) == itf.Name.TrimEnd(digits)))) ?? types.FirstOrDefault();
             if (type == null && !bOptional)
                 throw new InvalidOperationException(typeGuid.HasValue
                     ? string.Format("No plug-in type with guid {0} is loaded.", typeGuid.Value.ToString("B"))

@@ -44,6 +44,31 @@ namespace PELTELOR.ElreVia.Core.Objects
                 return !string.IsNullOrEmpty(stName);
             }
 
+            /// <summary>Whether the object may be added below the parent, null: at the top of the project (its
+            /// AcceptsParentObject method; without one: yes).</summary>
+            public bool AcceptsParentObject(IObject parentObject)
+            {
+                MethodInfo method = obj.GetType().GetMethod("AcceptsParentObject", BindingFlags.Public | BindingFlags.Instance, null, new[] { typeof(IObject) }, null);
+                return method == null || method.ReturnType != typeof(bool) || (bool)method.Invoke(obj, new object[] { parentObject });
+            }
+
+            /// <summary>Whether the object may be added at the top of the project (its AcceptsTopLevel method; without one: its
+            /// AcceptsParentObject(null)).</summary>
+            public bool AcceptsTopLevel(int nProjectHandle)
+            {
+                MethodInfo method = obj.GetType().GetMethod("AcceptsTopLevel", BindingFlags.Public | BindingFlags.Instance, null, new[] { typeof(int) }, null);
+                if (method != null && method.ReturnType == typeof(bool))
+                    return (bool)method.Invoke(obj, new object[] { nProjectHandle });
+                return obj.AcceptsParentObject(null);
+            }
+
+            /// <summary>Whether an object of the type may be added below the object (its AcceptsChildObject method; without one: yes).</summary>
+            public bool AcceptsChildObject(Type childObjectType)
+            {
+                MethodInfo method = obj.GetType().GetMethod("AcceptsChildObject", BindingFlags.Public | BindingFlags.Instance, null, new[] { typeof(Type) }, null);
+                return method == null || method.ReturnType != typeof(bool) || (bool)method.Invoke(obj, new object[] { childObjectType });
+            }
+
             /// <summary>Whether the object may stand under the parent with these children (its CheckRelationships method:
             /// 0 = allowed; without one: allowed).</summary>
             public int CheckRelationships(IObject parentObject, IObject[] childObjects)
