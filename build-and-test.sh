@@ -9,11 +9,14 @@ runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.co
 passed=0; failed=0; log=$(mktemp)
 for dll in tests/*/bin/*.Tests.dll; do
   [ -f "${dll%.dll}.runtimeconfig.json" ] && continue   # a net10.0 test assembly: run by dotnet test below
+  # The files a test writes into the temp folder or the user's home (the documents folder, Mono's file dialog history)
+  # stay in its own folder, made anew for each run: a test leaves nothing in a shared place that the program would see.
+  own="$PWD/$(dirname "$dll")/run"; rm -rf "$own"; mkdir -p "$own/tmp" "$own/home"
   # WinForms needs an X display: each test assembly gets a fresh virtual one; an assembly whose
   # display could not be opened (an X server hiccup, not a test result) is run once more, and so is one
   # whose run hung after its tests (Mono can hang unloading the test domain when it aborts the timer thread).
   for try in 1 2; do
-    timeout 300 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
+    HOME="$own/home" TMPDIR="$own/tmp" timeout 300 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -nologo -noshadow > "$log" 2>&1
     if ! grep -aq "Could not open display" "$log" && grep -aqE "^\s+\S+\s+Total: [0-9]+" "$log"; then break; fi
   done
   cat "$log"

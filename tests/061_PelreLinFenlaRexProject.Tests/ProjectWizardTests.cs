@@ -77,7 +77,7 @@ namespace PelreLin.FenlaRex.Project.Tests
             IMetaObjectStub application = Child(handle, Child(handle, device.ObjectGuid, "Plc Logic").ObjectGuid, "Application");
             Assert.Equal(application.ObjectGuid, project.ActiveApplication);
             var plcPrg = (IPOUObject)ObjectMgr.GetObjectToRead(handle, Child(handle, application.ObjectGuid, "PLC_PRG").ObjectGuid).Object;
-            Assert.IsType<TestStImplementation>(plcPrg.Implementation);
+            Assert.IsType<PELTELOR.ElreVia.StandIn.STImplementationObject>(plcPrg.Implementation);
             Assert.Equal("PROGRAM PLC_PRG\r\nVAR\r\nEND_VAR", ((ITextVarDeclObject)plcPrg.Interface).TextDocument.Text);
             IMetaObjectStub mainTask = Child(handle, Child(handle, application.ObjectGuid, "Task Configuration").ObjectGuid, "MainTask");
             Assert.Equal("T#200ms", ((ITaskObject)ObjectMgr.GetObjectToRead(handle, mainTask.ObjectGuid).Object).IntervalParameters[0].Value);

@@ -166,6 +166,27 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
         }
 
         [Fact]
+        public void NewProject_ClosesTheEditorsOfTheProjectItTakesThePlaceOf()
+        {
+            IFrame frame = Host.Start();
+            int nOld = Host.Engine.Projects.CreateProject("116old_" + Guid.NewGuid().ToString("N") + ".project", true).Handle;
+            Control view = Host.Open(Host.ALARMCLASS_VIEWFACTORY, nOld, Host.Add(nOld, new AlarmClassObject(), "Warning"));
+            string folder = Path.Combine(Path.GetTempPath(), "116new_" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Host.Engine.CommandManager.GetBatchCommand("file", "new").ExecuteBatch(Path.Combine(folder, "New.project"));
+
+                Assert.Null(Host.Engine.Projects.GetProjectByHandle(nOld));
+                Assert.DoesNotContain((IView)view, frame.GetViews());
+                Assert.True(view.IsDisposed);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void AlarmClassDiffViewer_TakesTheOtherClassesValuesOver_IntoTheLeftClass()
         {
             Host.Start();

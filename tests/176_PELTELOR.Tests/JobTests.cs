@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using PELTELOR.ElreVia.Controls.Controls;
@@ -114,6 +116,74 @@ namespace DeviceRepositoryTests
                 IEnumerable<string> Shown(string view) =>
                     dialog.Controls.Find(view, true).Single().Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text);
             }
+        }
+
+        [Fact]
+        public void AClickOnAnInstalledDeviceLetsItBeUninstalledAndItsDetailsShown()
+        {
+            IDeviceIdentification id = Host.Install(Descriptions.Controller("PLC-CLICK", "1.0.0.0", "Click PLC"));
+            using (var dialog = new DeviceRepositoryDialog())
+            using (var timer = new Timer { Interval = 100 })
+            {
+                dialog.Show();
+                Application.DoEvents();
+                var view = (TreeTableView)dialog.Controls.Find("_treeTableView", true).Single();
+                ListView list = view.Controls.OfType<ListView>().Single();
+                Button uninstall = Button("_uninstallButton"), details = Button("_detailsButton");
+                ListViewItem row = list.Items.Cast<ListViewItem>().Single(i => i.Text == "Click PLC");
+                Click(list, row);
+                Assert.True(uninstall.Enabled && details.Enabled);
+                Key(list, Keys.Up);
+                Assert.Equal(list.Items[row.Index - 1].Text, Selected());
+                Key(list, Keys.Down);
+                Assert.Equal("Click PLC", Selected());
+
+                string shown = null;
+                timer.Tick += (sender, e) =>
+                {
+                    // The details dialog: its text read, then closed; the prompt of Uninstall: answered Yes.
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        if (form is DeviceRepositoryDetailsDialog)
+                            shown = form.Controls.Find("_richTextBox", true).Single().Text;
+                        Button yes = All(form).OfType<Button>().FirstOrDefault(b => b.Text == "Yes");
+                        if (yes != null)
+                            yes.PerformClick();
+                        else
+                            form.Close();
+                    }
+                };
+                timer.Start();
+                details.PerformClick();
+                Assert.Contains("Click PLC of the tests", shown);
+
+                uninstall.PerformClick();
+                Assert.DoesNotContain(list.Items.Cast<ListViewItem>(), i => i.Text == "Click PLC");
+                Assert.Null(Repository().GetDevice(id));
+                dialog.Close();
+
+                Button Button(string name) => (Button)dialog.Controls.Find(name, true).Single();
+                string Selected() => Text(view.GetModelNode(view.SelectedNodes.Cast<TreeTableViewNode>().Single()));
+            }
+        }
+
+        /// <summary>A click of the left mouse button on the item (Mono's list view takes the mouse in its item control).</summary>
+        static void Click(ListView list, ListViewItem item)
+        {
+            var items = (Control)typeof(ListView).GetField("item_control", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+            Point point = items.PointToClient(list.PointToScreen(new Point(item.Bounds.X + 2, item.Bounds.Y + 2)));
+            foreach (int message in new[] { 0x201, 0x202 })
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(items,
+                    new object[] { Message.Create(items.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)((point.Y << 16) | point.X)) });
+            Application.DoEvents();
+        }
+
+        /// <summary>A key pressed in the list.</summary>
+        static void Key(ListView list, Keys key)
+        {
+            Message message = Message.Create(list.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+            list.PreProcessMessage(ref message);
+            Application.DoEvents();
         }
 
         static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));

@@ -31,6 +31,10 @@ namespace PELTELOR.ElreVia.DeviceRepository
 		/// Selects vendor families (true) or categories (false) for the groups line.
 		/// </summary>
 		private bool _bVendorSpecific;
+		/// <summary>
+		/// The font of the captions; the text box draws with it as long as it shows the text, so it is disposed with the dialog.
+		/// </summary>
+		private Font _boldFont;
 
 		private System.Windows.Forms.GroupBox _generalGroupBox;
 		private System.Windows.Forms.PictureBox _iconPictureBox;
@@ -83,6 +87,10 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && _boldFont != null)
+			{
+				_boldFont.Dispose();
 			}
 			base.Dispose (disposing);
 		}
@@ -166,18 +174,16 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 
 		/// <summary>
-		/// Appends one line: the caption in bold, then the value in the form's regular font. The
-		/// bold font can be disposed afterwards because the text box keeps its own formatting.
+		/// Appends one line: the caption in bold, then the value in the form's regular font.
 		/// </summary>
 		private void AddRichText(RichTextBox textBox, string stCaption, string stValue)
 		{
-			using (Font boldFont = new Font(this.Font, FontStyle.Bold))
-			{
-				textBox.SelectionFont = boldFont;
-				textBox.SelectedText = stCaption + " ";
-				textBox.SelectionFont = this.Font;
-				textBox.SelectedText = stValue + "\n";
-			}
+			if (_boldFont == null)
+				_boldFont = new Font(this.Font, FontStyle.Bold);
+			textBox.SelectionFont = _boldFont;
+			textBox.SelectedText = stCaption + " ";
+			textBox.SelectionFont = this.Font;
+			textBox.SelectedText = stValue + "\n";
 		}
 
 

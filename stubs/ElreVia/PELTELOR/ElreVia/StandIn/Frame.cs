@@ -18,6 +18,18 @@ namespace PELTELOR.ElreVia.StandIn
             _window = new MainWindow((Engine)SystemInstances.Engine);
             // The main window's message list is the message view, open from the start.
             this.OpenView(TypeGuidAttribute.FromType(typeof(MessageViewFactory)).Guid);
+            // The editors of a project close with it (before its objects go).
+            Core.Objects.ProjectClosingEventHandler closing = (sender, e) => CloseEditorViews(e.ProjectHandle);
+            SystemInstances.ObjectMgr.ProjectClosing += closing;
+            _window.Disposed += (sender, e) => SystemInstances.ObjectMgr.ProjectClosing -= closing;
+        }
+
+        /// <summary>Closes the open editor views whose editor shows an object of the project.</summary>
+        void CloseEditorViews(int nProjectHandle)
+        {
+            foreach (IEditorView view in this.GetEditorViews())
+                if (view.Editor != null && view.Editor.ProjectHandle == nProjectHandle)
+                    this.CloseView(view);
         }
 
         public Form Form

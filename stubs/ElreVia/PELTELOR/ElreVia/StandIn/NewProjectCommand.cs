@@ -12,9 +12,9 @@ using PELTELOR.ElreVia.FileCommands;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
-    /// Makes a new primary project; arguments: its project file and, optionally, its template. The user chooses the
-    /// template, name and location in the New Project dialog, from the templates of the program folder's "Templates"
-    /// (the one last chosen, else the first). A template that names a project wizard (see
+    /// Makes a new primary project in place of the open one (closed first); arguments: its project file and, optionally, its
+    /// template. The user chooses the template, name and location in the New Project dialog, from the templates of the
+    /// program folder's "Templates" (the one last chosen, else the first). A template that names a project wizard (see
     /// <see cref="ProjectTemplate.WizardGuid"/>) is made by that wizard; else the project is empty (the template's objects
     /// are not read). Its type guid is the one by which 066's robotic wizard knows the command.
     /// </summary>
@@ -71,6 +71,8 @@ namespace PELTELOR.ElreVia.StandIn
             if (File.Exists(stPath))
                 throw new IOException(string.Format("The project file '{0}' exists already.", stPath));
             Directory.CreateDirectory(Path.GetDirectoryName(stPath));
+            // The new project takes the place of the open one: that one is closed (and its editors with it).
+            SystemInstances.Engine.Projects.PrimaryProject?.Close();
             Guid wizardGuid = arguments.Length == 2 ? new ProjectTemplate(arguments[1]).WizardGuid : Guid.Empty;
             if (wizardGuid != Guid.Empty)
                 ComponentManager.Singleton.CreateInstance<IProjectWizard>(wizardGuid).Execute(Path.GetFileNameWithoutExtension(stPath), Path.GetDirectoryName(stPath));

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.StandIn
 {
-    /// <summary>Opens the project file given as the argument as the primary project.</summary>
+    /// <summary>Opens the project file given as the argument as the primary project, in place of the open one (which is closed).</summary>
     [TypeGuid("{3E6B0F7A-2C41-4D8E-9A15-7B2C9D0E4F61}")]
     public class OpenProjectCommand : IStandardCommand
     {
@@ -48,6 +48,7 @@ namespace PELTELOR.ElreVia.StandIn
         {
             if (arguments == null || arguments.Length != 1 || string.IsNullOrEmpty(arguments[0]))
                 throw new ArgumentException("The command expects the path of the project file.", nameof(arguments));
+            SystemInstances.Engine.Projects.PrimaryProject?.Close();
             SystemInstances.Engine.Projects.OpenProject(arguments[0], ProjectAttributes.Primary);
         }
 

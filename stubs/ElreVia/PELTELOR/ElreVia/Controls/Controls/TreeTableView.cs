@@ -36,7 +36,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public bool ForceFocusOnClick { get; set; }
         public bool GridLines { get; set; }
         public ColumnHeaderStyle HeaderStyle { get; set; }
-        public bool HideSelection { get; set; }
+
+        /// <summary>Whether the selected rows are shown only while the view has the focus (in the list too).</summary>
+        public bool HideSelection
+        {
+            get { return _listView.HideSelection; }
+            set { _listView.HideSelection = value; }
+        }
+
         public bool ImmediateEdit { get { return _bImmediateEdit; } set { _bImmediateEdit = value; } }
         public int Indent { get; set; }
         public bool KeepColumnWidthsAdjusted { get; set; }
@@ -50,8 +57,12 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public bool ShowRootLines { get; set; }
         public bool ToggleOnDblClk { get; set; }
 
-        /// <summary>Whether more than one row can be selected at a time.</summary>
-        public bool MultiSelect { get; set; }
+        /// <summary>Whether more than one row can be selected at a time (in the list too).</summary>
+        public bool MultiSelect
+        {
+            get { return _listView.MultiSelect; }
+            set { _listView.MultiSelect = value; }
+        }
 
         #endregion
 
@@ -305,8 +316,19 @@ namespace PELTELOR.ElreVia.Controls.Controls
             }
             else
                 _selectedNodes.Remove(node);
+            _listView.ShowSelection(_rows);
             Invalidate();
             SelectionChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>A row of the list selected or deselected by the user (a click or the arrow keys): so is the view's row, and a selected row gets the focus.</summary>
+        void OnListItemSelectionChanged(int nRow, bool bSelected)
+        {
+            if (nRow < 0 || nRow >= _rows.Count)
+                return;
+            SetSelected(_rows[nRow], bSelected);
+            if (bSelected)
+                FocusCell(_rows[nRow], _nFocusedModelColumnIndex);
         }
 
         public void DeselectAll()
@@ -314,6 +336,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             if (_selectedNodes.Count == 0)
                 return;
             _selectedNodes.Clear();
+            _listView.ShowSelection(_rows);
             Invalidate();
             SelectionChanged?.Invoke(this, System.EventArgs.Empty);
         }
@@ -639,11 +662,20 @@ namespace PELTELOR.ElreVia.Controls.Controls
             const int WM_CHAR = 0x102;
             readonly TreeTableView _view;
             Control _editControl;
+            bool _bShowing;
 
             internal InternalListView(TreeTableView view)
             {
                 _view = view;
                 View = System.Windows.Forms.View.Details;
+                MultiSelect = false;
+                HideSelection = false;
+                FullRowSelect = true;
+                ItemSelectionChanged += (sender, e) =>
+                {
+                    if (!_bShowing)
+                        _view.OnListItemSelectionChanged(e.ItemIndex, e.IsSelected);
+                };
                 ColumnWidthChanged += (sender, e) => _view.OnColumnWidthChanged(e);
                 ColumnClick += (sender, e) => _view.ColumnClick?.Invoke(_view, e);
                 ItemActivate += (sender, e) => _view.NodeActivate?.Invoke(_view, e);
@@ -680,6 +712,22 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 finally
                 {
                     EndUpdate();
+                }
+                ShowSelection(rows);
+            }
+
+            /// <summary>Marks the view's selected rows as the list's selected items (without handing that back to the view).</summary>
+            internal void ShowSelection(List<TreeTableViewNode> rows)
+            {
+                _bShowing = true;
+                try
+                {
+                    for (int i = 0; i < rows.Count && i < Items.Count; i++)
+                        Items[i].Selected = _view.IsSelected(rows[i]);
+                }
+                finally
+                {
+                    _bShowing = false;
                 }
             }
 
