@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Utilities;
 using Xunit;
 
@@ -47,7 +48,7 @@ namespace PelreLin.FenlaRex.Core.Tests
 
         /// <summary>
         /// Tag sharing takes up a project once it is opened and is the primary one (the host's ProjectLoadFinished): it
-        /// writes its file beside the project file.
+        /// writes its file beside the project file; the opened project is published with its profile (the host's ProjectLoaded).
         /// </summary>
         [Fact]
         public void TagSharing_WritesItsFileBesideAProjectOnceTheProjectIsOpened()
@@ -58,10 +59,17 @@ namespace PelreLin.FenlaRex.Core.Tests
             IProject project = SystemInstances.Engine.Projects.CreateProject(location, "Shared", ProjectAttributes.Primary);
             project.Save();
             File.Delete(Path.Combine(location, "Shared.tgs")); // written on the save too when tag sharing follows a project already
+            IEventManager events = ComponentManager.Singleton.CreateInstance<IEventMgrFactory>(new Guid("{44E674A1-9CC5-4B80-AC6B-5276882C25B0}")).Create();
+            string loadedProfile = null;
+            EventHandler<PrimaryProjectLoadedEventArgs> onLoaded = (sender, e) => loadedProfile = e.ProfileName;
+            events.AddEventHandler(EventNameConstants.PROJECT_LOADED_EVENT_NAME, onLoaded);
 
             SystemInstances.Engine.Projects.OpenProject(project.Path, ProjectAttributes.Primary);
 
+            events.RemoveEventHandler(EventNameConstants.PROJECT_LOADED_EVENT_NAME, onLoaded);
             Assert.True(File.Exists(Path.Combine(location, "Shared.tgs")));
+            // The family's own "project loaded" event, with the profile the project was made with (read from the host's project).
+            Assert.Equal(ComponentManager.Singleton.ActiveProfileName, loadedProfile);
         }
 
         /// <summary>A new primary project with a controller "Controller_1", a coupler below it and a module below that.</summary>

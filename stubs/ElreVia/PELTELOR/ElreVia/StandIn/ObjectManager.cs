@@ -30,7 +30,13 @@ namespace PELTELOR.ElreVia.StandIn
             return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, nIndex, false);
         }
 
-        Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex, bool bCheck)
+        /// <summary>Puts an object read from a project file in its place: no add (no place rules, no ObjectAdding or ObjectAdded).</summary>
+        internal void LoadObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName)
+        {
+            AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, -1, false, false);
+        }
+
+        Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex, bool bCheck, bool bAdded = true)
         {
             if (obj == null)
                 throw new ArgumentNullException("obj");
@@ -66,8 +72,11 @@ namespace PELTELOR.ElreVia.StandIn
                 obj.MetaObject = metaObject;
             }
             Structure(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
-            var added = new ObjectAddedEventArgs2(nProjectHandle, objectGuid, nIndex, null, false);
-            EventHandlerCalls.Raise(ObjectAdded, "ObjectAdded", handler => handler(this, added));
+            if (bAdded)
+            {
+                var added = new ObjectAddedEventArgs2(nProjectHandle, objectGuid, nIndex, null, false);
+                EventHandlerCalls.Raise(ObjectAdded, "ObjectAdded", handler => handler(this, added));
+            }
             return objectGuid;
         }
 
@@ -502,6 +511,15 @@ namespace PELTELOR.ElreVia.StandIn
         {
             profile = ComponentManager.Singleton.ActiveProfile;
             stProfileName = ComponentManager.Singleton.ActiveProfileName;
+        }
+
+        /// <summary>The open project of the handle (a private member of the host's object manager, which 044 reads by name).</summary>
+        Project GetProject(int nProjectHandle)
+        {
+            var project = Core.SystemInstances.Engine.Projects.GetProjectByHandle(nProjectHandle) as Project;
+            if (project == null)
+                throw new InvalidProjectHandleException(nProjectHandle);
+            return project;
         }
 
         public event ObjectAddingEventHandler ObjectAdding;

@@ -32,6 +32,13 @@ namespace PELTELOR.ElreVia.StandIn
 
         public bool ExplicitlySaved { get; set; }
 
+        /// <summary>The profile the project was made with (a private member of the host's project, which 044 reads by name).</summary>
+        bool GetProfile(out Core.Components.Profile profile, out string stProfileName)
+        {
+            ((ObjectManager)Core.SystemInstances.ObjectMgr).GetProfile(Handle, out profile, out stProfileName);
+            return true;
+        }
+
         /// <summary>Sets the read-only attribute of the project file (when the file exists).</summary>
         public void SetReadOnlyAttribute()
         {

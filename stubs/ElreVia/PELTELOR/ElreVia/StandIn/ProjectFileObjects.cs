@@ -78,8 +78,8 @@ namespace PELTELOR.ElreVia.StandIn
                     // Not an object of the stand-in's layout, or its type is not loaded: left out.
                 }
             }
-            // Parents before their children, each in its place; a load is no add: neither the add's handlers nor the
-            // objects' place rules are asked.
+            // Parents before their children, each in its place; a load is no add: neither the add's events nor the
+            // objects' place rules are raised or asked.
             var added = new HashSet<Guid>();
             var loaded = new List<Guid>();
             bool bProgress = true;
@@ -91,7 +91,7 @@ namespace PELTELOR.ElreVia.StandIn
                     Guid parentGuid = pair.Value.Item3;
                     if (parentGuid != Guid.Empty && !added.Contains(parentGuid))
                         continue;
-                    objectManager.AddObjectUnchecked(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2, -1);
+                    objectManager.LoadObject(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2);
                     added.Add(pair.Key);
                     loaded.Add(pair.Key);
                     bProgress = true;
