@@ -163,18 +163,10 @@ namespace ALDARIO.Combivis.Utilities
             return ObjectAndDeviceTreeHelper.GetDeviceName(deviceReference);
         }
 
-        /// <summary>Moves the object below another (at the end) in the project of this handle; opens its editor if asked.</summary>
+        /// <summary>Moves the object below another (at the end) in the project of this handle (086's helper); opens its editor if asked.</summary>
         public static void MoveObjectInProject(this int projectHandle, Guid objectGuid, Guid newParentGuid, bool openAfterwards)
         {
-            var objectManager = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr as IObjectManager8;
-            if (objectManager == null)
-                throw new InvalidOperationException("The object manager cannot move objects.");
-            objectManager.MoveObject(projectHandle, objectGuid, newParentGuid, -1);
-            if (openAfterwards)
-            {
-                IMetaObjectStub stub = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid);
-                PELTELOR.ElreVia.Core.FrameViews.OpenEditorView(PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame, stub, Guid.Empty, null);
-            }
+            ObjectAndDeviceTreeHelper.MoveObjectInProject(projectHandle, objectGuid, newParentGuid, openAfterwards);
         }
     
 

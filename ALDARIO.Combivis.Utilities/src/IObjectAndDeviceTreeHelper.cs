@@ -64,6 +64,12 @@ namespace ALDARIO.Combivis.Utilities
         /// <summary>Adds an ALDARIO device at the top of the primary project; returns its reference number.</summary>
         ushort AddNewParameterizableDevice(int projectHandle, int deviceCfgID, int operatorCfgID, string deviceName, bool online, ushort nodeAddress, ALDARIOCommProtocol protocol, string serialPortName, string ipAdress, int udpPort, bool openEditor = false);
 
+        /// <summary>
+        /// Moves the object below another (Guid.Empty: to the top), renamed when its name is taken there; it becomes the
+        /// selected node of the devices navigator of its project, and its editor opens if asked.
+        /// </summary>
+        void MoveObjectInProject(int projectHandle, Guid objectGuid, Guid newParent, bool openAfterwards);
+
         IDictionary<decimal, string> GetKnownDevicesForUpDownControl(int projectHandle);
 
         IEnumerable<IMetaObjectStub> GetAllALDARIOParameterListStubs(int projectHandle);

@@ -69,14 +69,14 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator.Tests
                 : ObjectMgr.GetMetaObjectStub(Project, parent).SubObjectGuids;
         }
 
-        /// <summary>An application with the libraries the alarm generator needs (AC_ModuleBase 3.5.4.0, AC_Alarming) at the project's root.</summary>
+        /// <summary>An application below a controller, with the libraries the alarm generator needs (AC_ModuleBase 3.5.4.0, AC_Alarming) at the project's root.</summary>
         public Guid Application(string stName = "App")
         {
             var libMan = new LibMan();
             libMan.Add(new LibItem("AC_ModuleBase, 3.5.4.0 (Company)", "AC", new Version(3, 5, 4, 0)));
             libMan.Add(new LibItem("AC_Alarming, 3.5.13.0 (Company)", "AC_Alarming", new Version(3, 5, 13, 0)));
             Add(Guid.Empty, libMan, "Library Manager");
-            return Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), stName);
+            return Add(Add(Guid.Empty, new PELTELOR.ElreVia.DeviceObject.DeviceObject(), "PLC"), new PELTELOR.ElreVia.StandIn.ApplicationObject(), stName);
         }
 
         /// <summary>A function block (its declaration).</summary>

@@ -83,10 +83,10 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator.Tests
             return parent;
         }
 
-        /// <summary>An application with a task configuration holding the tasks (148's task objects, made by the component model).</summary>
+        /// <summary>An application below a controller, with a task configuration holding the tasks (148's task objects, made by the component model).</summary>
         public Guid Application(params string[] tasks)
         {
-            Guid app = Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
+            Guid app = Add(Add(Guid.Empty, new PELTELOR.ElreVia.DeviceObject.DeviceObject(), "PLC"), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
             Guid config = Add(app, new TaskConfigDouble(), "Task Configuration");
             foreach (string stTask in tasks)
                 Add(config, ComponentManager.Singleton.CreateInstance<ITaskObject>(ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITaskObject).FullName).Single()), stTask);

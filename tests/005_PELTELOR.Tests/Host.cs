@@ -82,7 +82,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator.Tests
 
         public Guid Application()
         {
-            return Add(Guid.Empty, new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
+            return Add(Add(Guid.Empty, new PELTELOR.ElreVia.DeviceObject.DeviceObject(), "PLC"), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App");
         }
 
         public Guid Pou(string stDeclaration)

@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.NavigatorControl;
 using Xunit;
 
 namespace DeviceEditorASInterface.Tests
@@ -16,6 +19,7 @@ namespace DeviceEditorASInterface.Tests
     public class WindowTests
     {
         static readonly Guid MAIN_FRAME = new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}");
+        static readonly Guid DEVICES = new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}");
 
         /// <summary>The user at the message boxes: keeps what was shown.</summary>
         class User : IMessageService
@@ -43,8 +47,9 @@ namespace DeviceEditorASInterface.Tests
             engine.Frame = ComponentManager.Singleton.CreateInstance<IFrame>(MAIN_FRAME);
             try
             {
-                TreeView tree = engine.Frame.Form.Controls.OfType<TreeView>().Single();
-                tree.SelectedNode = null;
+                INavigatorControl navigator = engine.Frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == DEVICES);
+                var tree = (Control)navigator;
+                navigator.SelectedSVNodes = new ISVNode[0];
                 tree.ContextMenuStrip.Show(tree, System.Drawing.Point.Empty);
                 ToolStripItem add = ((ToolStripMenuItem)tree.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Device");
                 using (var timer = new Timer { Interval = 100 })
@@ -66,9 +71,10 @@ namespace DeviceEditorASInterface.Tests
                     add.PerformClick();
                 }
                 tree.ContextMenuStrip.Close();
-                TreeNode node = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Master");
-                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+                // The new device is selected; a double click on its row opens it.
+                Assert.Equal("Master", navigator.SelectedSVNodes.Single().Name);
+                ListView rows = tree.Controls.OfType<TreeTableView>().Single().Controls.OfType<ListView>().Single();
+                typeof(ListView).GetMethod("OnItemActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rows, new object[] { EventArgs.Empty });
 
                 Assert.Empty(user.Shown);
                 var editor = (IEditorView)engine.Frame.ActiveView;

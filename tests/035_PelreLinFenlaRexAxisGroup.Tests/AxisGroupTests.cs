@@ -76,16 +76,17 @@ namespace PelreLin.FenlaRex.AxisGroup.Tests
             SystemInstances.Engine.Frame = frame;
             try
             {
-                TreeView tree = frame.Form.Controls.OfType<TreeView>().Single();
-                Func<TreeNode, string[]> offered = node =>
+                INavigatorControl navigator = frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}"));
+                var tree = (Control)navigator;
+                Func<ISVNode, string[]> offered = node =>
                 {
-                    tree.SelectedNode = node;
+                    navigator.SelectedSVNodes = node == null ? new ISVNode[0] : new[] { node };
                     tree.ContextMenuStrip.Show(tree, Point.Empty);
                     tree.ContextMenuStrip.Close();
                     return ((ToolStripMenuItem)tree.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
                 };
                 Assert.DoesNotContain(Factory.Name, offered(null));
-                Assert.Contains(Factory.Name, offered(tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "App")));
+                Assert.Contains(Factory.Name, offered(SystemInstances.ObjectMgr.GetStructuredView(project.Handle, navigator.StructuredViewGuid).Children.SelectMany(n => n.Children).Single(n => n.Name == "App")));
             }
             finally
             {

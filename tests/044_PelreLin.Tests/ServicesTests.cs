@@ -12,6 +12,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.DeviceEditorEthercat;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.NavigatorControl;
 using PelreLin.FenlaRex.ControlLib;
 using PelreLin.FenlaRex.Core.Interface;
 using Xunit;
@@ -317,6 +318,43 @@ namespace PelreLin.FenlaRex.Core.Tests
                 commandMgr.CommandExecuted -= onExecuted;
                 project.Close();
             }
+        }
+
+        /// <summary>
+        /// The window's navigators (181's, as the frame opens them): the devices view shows the project's devices, but not
+        /// a hidden one (the device factory's hidden flag, as the redundancy editor makes it); the POUs view shows the
+        /// other objects at the top, but not the archive object that 044's navigator extension filters.
+        /// </summary>
+        [Fact]
+        public void MainWindow_NavigatorsShowThePrimaryProject_WithoutTheArchiveObjectAndHiddenDevices()
+        {
+            HostC.Start();
+            IProject project = SystemInstances.Engine.Projects.CreateProject(Path.GetTempPath(), "Navigators-" + Guid.NewGuid().ToString("N"), ProjectAttributes.Primary);
+            try
+            {
+                var devices = (IObjectFactory)ComponentManager.Singleton.CreateInstance(DEVICE_OBJECT_FACTORY);
+                HostC.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), devices.Create(new[] { "4096", "1000 0001", "1.0.0.0" }), "Controller", -1);
+                HostC.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), devices.Create(new[] { "4096", "1000 0001", "1.0.0.0", "", "2" }), "RedundancyDevice_1", -1);
+                HostC.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.POUObject(), "Plain", -1);
+                if (!HostC.ObjectMgr.GetProjectStructure(project.Handle).GetNodes().Any(n => n.GetName(false) == "ArchiveObject"))
+                    HostC.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PelreLin.FenlaRex.Core.ProjectArchive.DeltaDevicesArchiveObject(), "ArchiveObject", -1);
+                HostC.WithMainWindow(() =>
+                {
+                    var navigators = SystemInstances.Engine.Frame.GetViews().OfType<INavigatorControl>().ToArray();
+                    var devicesView = navigators.Single(n => n.StructuredViewGuid == TypeGuidConstants.GUID_DEV_STRUCT_VIEW_GUID);
+                    Assert.Equal(project.Handle, devicesView.ProjectHandle);
+                    Assert.Equal(new[] { Path.GetFileNameWithoutExtension(project.Path), "Controller" }, Rows(devicesView));
+                    Assert.Equal(new[] { Path.GetFileNameWithoutExtension(project.Path), "Plain" }, Rows(navigators.Single(n => n.StructuredViewGuid == new Guid(TypeGuidConstants.POU_STRUCT_VIEW_GUID))));
+                });
+            }
+            finally
+            {
+                project.Close();
+            }
+
+            // The lines the user sees: the items of the list in the navigator's tree table.
+            string[] Rows(INavigatorControl navigator) => ((Control)navigator).Controls.OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single()
+                .Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
         }
 
         [Fact]

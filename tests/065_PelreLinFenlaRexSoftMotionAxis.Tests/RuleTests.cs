@@ -94,16 +94,19 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Tests
                 Host.Device(DRIVE_TYPE, "7777_OTHER_DRIVE"), "Other", -1);
             var engine = SystemInstances.Engine;
             engine.Frame = ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
-            var devices = (INavigatorControl)engine.Frame.OpenView(DevicesViewFactory.GUID);
+            // The device tree of the main window: the program's navigator of the devices view.
+            var devices = engine.Frame.GetViews().OfType<INavigatorControl>().Single(n => n.PersistenceGuid == TypeGuidConstants.GUID_DEV_STRUCT_VIEW_GUID);
+            IStructuredView view = SystemInstances.ObjectMgr.GetStructuredView(devices.ProjectHandle, devices.StructuredViewGuid);
             var hide = ComponentManager.Singleton.CreateInstance<ICustomizedStandardCommand>(new Guid("{5F4E49EF-57AE-4ADE-B095-C389A39347EC}"));
             var original = new HostCommand();
 
-            devices.SelectedSVNodes = new ISVNode[] { new Node(drive) };
+            devices.SelectedSVNodes = new[] { view.GetNode(drive) };
             Assert.False(hide.IsVisible(true, original));
-            devices.SelectedSVNodes = new ISVNode[] { new Node(other) };
+            devices.SelectedSVNodes = new[] { view.GetNode(other) };
             Assert.True(hide.IsVisible(true, original));
             devices.SelectedSVNodes = new ISVNode[0];
             Assert.False(hide.IsVisible(true, original));
+            engine.Frame.Form.Dispose();
             engine.Frame = null;
         }
 
@@ -111,36 +114,6 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Tests
         {
             public IList<IMessage> Messages { get; } = new List<IMessage>();
             public void AddMessage(IMessage message) => Messages.Add(message);
-        }
-
-        /// <summary>The device tree of the main window (the host's devices view).</summary>
-        [TypeGuid("{6C1D0E55-3B7A-4F2C-9E14-8A2B5D7C9F31}")]
-        public class DevicesViewFactory : IViewFactory
-        {
-            internal static readonly Guid GUID = new Guid("{6C1D0E55-3B7A-4F2C-9E14-8A2B5D7C9F31}");
-            public IView Create() => new DevicesView();
-        }
-
-        class DevicesView : IView, INavigatorControl
-        {
-            public Guid StructuredViewGuid => TypeGuidConstants.GUID_DEV_STRUCT_VIEW_GUID;
-        }
-
-        /// <summary>A node of the device tree (only its object is read).</summary>
-        class Node : ISVNode
-        {
-            public Node(Guid guid) { ObjectGuid = guid; }
-            public Guid ObjectGuid { get; }
-            public int ProjectHandle => SystemInstances.Engine.Projects.PrimaryProject.Handle;
-            public IStructuredView StructuredView => null;
-            public Type ObjectType => null;
-            public IMetaObjectStub GetMetaObjectStub() => null;
-            public IMetaObject GetObjectToRead() => null;
-            public ISVNode Parent => null;
-            public ISVNode[] Children => new ISVNode[0];
-            public string Name => string.Empty;
-            public void Rename(string stNewName) { }
-            public bool OrderedSubObjects => false;
         }
 
         /// <summary>The host's add-axis command (visible where the host offers it).</summary>

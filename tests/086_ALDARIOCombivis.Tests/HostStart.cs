@@ -31,6 +31,7 @@ namespace ALDARIO.Combivis.Tests
             }
             finally
             {
+                SystemInstances.Engine.Frame.Form.Dispose();
                 SystemInstances.Engine.Frame = null;
             }
         }

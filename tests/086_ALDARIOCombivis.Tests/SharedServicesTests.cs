@@ -6,6 +6,7 @@ using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Combivis.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.NavigatorControl;
 using Xunit;
 
 // The tests share one host (its system instances are created once), so they run one after the other.
@@ -49,6 +50,28 @@ namespace ALDARIO.Combivis.Tests
             Assert.True(tree.ALDARIODeviceIsOnline(tree.GetDeviceObjectForDeviceReference(first, project.Handle)));
             Assert.Equal("Drive X-5 V2", tree.GetAvailableDevices(project.Handle).Single(d => d.DeviceReference == second).TypeName);
             Assert.Equal(2, changes);
+            project.Close();
+        }
+
+        /// <summary>
+        /// An object moved below a device (as 091's device assignment moves a parameter list) becomes the selected node of
+        /// the window's devices navigator: 086's tree helper finds it among the frame's views.
+        /// </summary>
+        [Fact]
+        public void ObjectAndDeviceTreeHelper_SelectsTheMovedObjectInTheDevicesNavigator()
+        {
+            IProject project = SystemInstances.Engine.Projects.CreateProject(Path.GetTempPath(), "Move-" + Guid.NewGuid().ToString("N"), ProjectAttributes.Primary);
+            var devices = (IObjectFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}"));
+            Guid device = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), devices.Create(new[] { "4096", "1000 0001", "1.0.0.0" }), "Drive", -1);
+            Guid folder = SystemInstances.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.FolderObject(), "Lists", -1);
+            HostStart.WithFrame(() =>
+            {
+                project.Handle.MoveObjectInProject(folder, device, false);
+
+                var navigator = SystemInstances.Engine.Frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == new Guid("{D9B2B2CC-EA99-4C3B-AA42-1E5C49E65B84}"));
+                Assert.Equal(new[] { folder }, navigator.SelectedSVNodes.Select(n => n.ObjectGuid));
+                Assert.Equal(new[] { folder }, project.SelectedSVNodes.Select(n => n.ObjectGuid));
+            });
             project.Close();
         }
 

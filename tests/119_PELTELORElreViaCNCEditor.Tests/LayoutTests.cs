@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.CNCEditor;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.NavigatorControl;
 using Xunit;
 
 namespace CNCEditor.Tests
@@ -91,13 +93,14 @@ namespace CNCEditor.Tests
             }
         }
 
-        /// <summary>Opens the object in its editor as the user does: a double click on its node in the window's object tree.</summary>
+        /// <summary>Opens the object in its editor as the user does: a double click on its node in the window's navigator of the POUs view.</summary>
         static IView Open(IFrame frame, Guid factory, Host host, Guid guid)
         {
-            TreeView tree = frame.Form.Controls.OfType<TreeView>().Single();
-            TreeNode node = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "CNC");
-            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+            Guid pous = new Guid("{21AF5390-2942-461a-BF89-951AAF6999F1}");
+            INavigatorControl navigator = frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == pous);
+            navigator.SelectedSVNodes = new[] { host.ObjectMgr.GetStructuredView(host.Project, pous).GetNode(guid) };
+            ListView rows = ((Control)navigator).Controls.OfType<TreeTableView>().Single().Controls.OfType<ListView>().Single();
+            typeof(ListView).GetMethod("OnItemActivate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rows, new object[] { EventArgs.Empty });
             Application.DoEvents();
             return frame.ActiveView;
         }

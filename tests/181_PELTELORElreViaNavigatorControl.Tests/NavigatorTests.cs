@@ -18,13 +18,11 @@ namespace Navigator.Tests
     {
         static T Create<T>(string typeGuid) => ComponentManager.Singleton.CreateInstance<T>(new Guid(typeGuid));
 
-        /// <summary>A navigator's tree model over the project's structured view, filled as the navigator does.</summary>
-        static TreeTableModel Fill(int handle)
+        /// <summary>The tree table view of the program's navigator of the primary project's POUs view (the objects the tests add at the top).</summary>
+        static TreeTableView Navigator()
         {
-            var model = new TreeTableModel(new TestNavigator());
-            model.SetContent(handle, Guid.NewGuid(), null, null);
-            model.Refill();
-            return model;
+            var navigator = (Control)Create<IViewFactory>("{21AF5390-2942-461a-BF89-951AAF6999F1}").Create();
+            return navigator.Controls.OfType<TreeTableView>().Single();
         }
 
         [Fact]
@@ -52,10 +50,11 @@ namespace Navigator.Tests
             int handle = Host.NewProject();
             Guid b = Host.Add(handle, Guid.Empty, "B");
             Host.Add(handle, Guid.Empty, "A");
-            TreeTableModel model = Fill(handle);
+            TreeTableView view = Navigator();
+            var model = (TreeTableModel)view.Model;
             var category = ComponentManager.Singleton.CreateInstance<IMessageCategory>(new Guid("{97F48D64-A2A3-4856-B640-75C046E37EA9}"));
             ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().AddMessage(category, new TestMessage(handle, b, Severity.Error, "C0032: Type mismatch"));
-            var view = new TreeTableView { Model = model };
+            model.ProcessQueuedNodesToUpdate(); // as the navigator does when the program is idle
             TreeTableViewNode row = view.Nodes[0].Nodes[1];
             var data = (INavigatorControlObjectNodeData2)row.CellValues[0];
             var renderer = (ITreeTableViewRenderer3)model.GetColumn(0).Renderer;
@@ -79,7 +78,7 @@ namespace Navigator.Tests
             int handle = Host.NewProject();
             Guid folder = Host.Add(handle, Guid.Empty, "Folder");
             Guid pou = Host.Add(handle, Guid.Empty, "Pou", "x := 1;");
-            TreeTableModel model = Fill(handle);
+            var model = (TreeTableModel)Navigator().Model;
             ObjectNode target = model.GetObjectNode(folder);
 
             IDataObject data = model.NodesDrag(new[] { model.GetObjectNode(pou) });

@@ -18,11 +18,6 @@ namespace Navigator.Tests
         public IMetaObject MetaObject { get; set; }
     }
 
-    public class TestNavigator : INavigatorControl
-    {
-        public Guid StructuredViewGuid => Guid.Empty;
-    }
-
     public class TestMessage : IMessage
     {
         public TestMessage(int projectHandle, Guid objectGuid, Severity severity, string text)

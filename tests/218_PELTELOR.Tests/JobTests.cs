@@ -55,6 +55,13 @@ namespace Redundancy.Editor.Tests
                     System.Drawing.Rectangle[] places = fields.Select(f => tabs.SelectedTab.RectangleToClient(f.RectangleToScreen(f.ClientRectangle))).ToArray();
                     Assert.All(places, p => Assert.True(tabs.SelectedTab.ClientRectangle.Contains(p), p + " lies outside the tab " + tabs.SelectedTab.ClientRectangle));
                     Assert.False(places[0].IntersectsWith(places[1]) || places[1].IntersectsWith(places[2]) || places[0].IntersectsWith(places[2]));
+
+                    // the device of the second controller that the redundancy object made is hidden: not in the window's devices navigator
+                    Assert.Contains(SystemInstances.ObjectMgr.GetAllObjects(host.Project), g => SystemInstances.ObjectMgr.GetMetaObjectStub(host.Project, g).Name == "RedundancyDevice_" + guid);
+                    var navigator = (Control)frame.GetViews().OfType<PELTELOR.ElreVia.NavigatorControl.INavigatorControl>().Single(n => n.StructuredViewGuid == new Guid("{D9B2B2CC-EA99-4c3b-AA42-1E5C49E65B84}"));
+                    string[] rows = navigator.Controls[0].Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                    Assert.Contains("Redundancy", rows);
+                    Assert.DoesNotContain(rows, r => r.StartsWith("RedundancyDevice_"));
                 }
                 finally
                 {

@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.NavigatorControl;
 using PELTELOR.ElreVia.TestTableObject;
 using Xunit;
 using Editor = PELTELOR.ElreVia.TestTableEditor.TestTableEditor;
@@ -72,7 +74,9 @@ namespace TestTableEditorPart.Tests
         {
             IEngine engine = Start();
             IProject project = engine.Projects.CreateProject("TestTableEditorTests" + Guid.NewGuid() + ".project", true);
-            TreeView tree = engine.Frame.Form.Controls.OfType<TreeView>().Single();
+            // The table goes at the top of the project: into the POUs view.
+            INavigatorControl navigator = engine.Frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == new Guid("{21AF5390-2942-461a-BF89-951AAF6999F1}"));
+            var tree = (Control)navigator;
             tree.ContextMenuStrip.Show(tree, System.Drawing.Point.Empty);
             ToolStripItem add = ((ToolStripMenuItem)tree.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Test Table");
             using (var timer = new Timer { Interval = 100 })
@@ -90,9 +94,10 @@ namespace TestTableEditorPart.Tests
                 add.PerformClick();
             }
             tree.ContextMenuStrip.Close();
-            TreeNode node = tree.Nodes.Cast<TreeNode>().Single();
-            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+            // The new table is selected; a double click on its row opens it.
+            Assert.Single(navigator.SelectedSVNodes);
+            ListView rows = tree.Controls.OfType<TreeTableView>().Single().Controls.OfType<ListView>().Single();
+            typeof(ListView).GetMethod("OnItemActivate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rows, new object[] { EventArgs.Empty });
 
             var editor = Assert.IsType<Editor>(engine.Frame.ActiveView);
             Assert.Equal(ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetAllObjects(project.Handle).Single(), editor.ObjectGuid);

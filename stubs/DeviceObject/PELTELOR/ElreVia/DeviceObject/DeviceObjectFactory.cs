@@ -29,15 +29,23 @@ namespace PELTELOR.ElreVia.DeviceObject
             public string Version { get; set; }
         }
 
-        /// <summary>The device of the description: arguments type (a number), id and version.</summary>
         /// <summary>The identification of a module of a device (the fourth argument of Create: its module id).</summary>
         class ModuleIdentification : Identification, IModuleIdentification
         {
             public string ModuleId { get; set; }
         }
 
+        /// <summary>The flag (a bit of the fifth argument of Create) that makes the device a hidden one.</summary>
+        const int CREATEDEVFLAG_HIDDEN = 2;
+
+        /// <summary>
+        /// The device of the description: arguments type (a number), id, version, module id (empty for a device) and
+        /// flags (a number; with <see cref="CREATEDEVFLAG_HIDDEN"/> a device the user does not see).
+        /// </summary>
         public IObject Create(string[] arguments)
         {
+            if (arguments != null && arguments.Length > 4 && int.TryParse(arguments[4], NumberStyles.Integer, CultureInfo.InvariantCulture, out int nFlags) && (nFlags & CREATEDEVFLAG_HIDDEN) != 0)
+                return new HiddenDeviceObject(Identify(arguments));
             return new DeviceObject(Identify(arguments));
         }
 

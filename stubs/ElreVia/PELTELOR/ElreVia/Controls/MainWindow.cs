@@ -14,8 +14,9 @@ namespace PELTELOR.ElreVia.Controls
 {
     /// <summary>
     /// The main window of the stand-in host: a menu for each command category listing the loaded
-    /// commands by name (choosing one runs it), the tree of the primary project's objects, the views
-    /// (editors) beside it, and below them the message view (the list of messages of the message store).
+    /// commands by name (choosing one runs it), left the navigators of the primary project (the devices
+    /// view above, the POUs view below), the views (editors) beside them, and below them the message view
+    /// (the list of messages of the message store).
     /// </summary>
     public class MainWindow : Form
     {
@@ -25,7 +26,7 @@ namespace PELTELOR.ElreVia.Controls
         readonly StandIn.Engine _engine;
         readonly MenuStrip _menu = new MenuStrip();
         readonly Panel _messageArea = new Panel { Dock = DockStyle.Bottom, Height = 180 };
-        readonly ProjectTree _tree = new ProjectTree { Dock = DockStyle.Left, Width = 240 };
+        readonly SplitContainer _navigatorArea = new SplitContainer { Dock = DockStyle.Left, Width = 240, Height = 400, Orientation = Orientation.Horizontal, SplitterDistance = 250 };
         readonly StatusStrip _status = new StatusStrip();
 
         internal MainWindow(StandIn.Engine engine)
@@ -34,7 +35,7 @@ namespace PELTELOR.ElreVia.Controls
             Text = Application.ProductName + " - " + ComponentManager.Singleton.ActiveProfileName;
             ClientSize = new Size(900, 600);
             StartPosition = FormStartPosition.CenterScreen;
-            Controls.Add(_tree);
+            Controls.Add(_navigatorArea);
             Controls.Add(_messageArea);
             Controls.Add(_status);
             // One menu per category: more than fit in a row wrap to the next row, so every one can be reached.
@@ -131,9 +132,11 @@ namespace PELTELOR.ElreVia.Controls
             Console.Error.WriteLine(MessageView.Text(category, message));
         }
 
-        /// <summary>Where a view opened in the window goes: the message view below, the others beside the project tree.</summary>
+        /// <summary>Where a view opened in the window goes: the message view below, a navigator left (that of the POUs view below that of the devices view), the others beside them.</summary>
         internal Control ViewParent(PELTELOR.ElreVia.Core.Views.IView view)
         {
+            if (view is PELTELOR.ElreVia.NavigatorControl.INavigatorControl navigator)
+                return navigator.StructuredViewGuid == StandIn.StructuredView.GUID_POUS ? _navigatorArea.Panel2 : _navigatorArea.Panel1;
             return view is MessageView ? _messageArea : (Control)this;
         }
 

@@ -9,7 +9,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
     /// The project and the selection of a navigator. They are members of INavigatorControl as the
     /// parts call them; INavigatorControl has an implementer in the repository without them (a
     /// test's view), so they are extension members, kept per navigator. A navigator that has the
-    /// members of its own is asked for them instead. A stand-in navigator shows the primary project.
+    /// members of its own (an INavigatorControl2, e.g. 181's) is asked for them instead. Another
+    /// navigator shows the primary project.
     /// </summary>
     public static class NavigatorControls
     {
@@ -26,7 +27,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
             /// <summary>The project the navigator shows (-1: none).</summary>
             public int ProjectHandle
             {
-                get { return SystemInstances.EngineOrNull?.Projects.PrimaryProject?.Handle ?? -1; }
+                get { return (navigator as INavigatorControl2)?.ProjectHandle ?? SystemInstances.EngineOrNull?.Projects.PrimaryProject?.Handle ?? -1; }
             }
 
             /// <summary>The selected nodes (none when nothing is selected).</summary>
@@ -34,11 +35,18 @@ namespace PELTELOR.ElreVia.NavigatorControl
             {
                 get
                 {
+                    if (navigator is INavigatorControl2 own)
+                        return own.SelectedSVNodes;
                     ISVNode[] nodes;
                     return s_selection.TryGetValue(navigator, out nodes) ? nodes : new ISVNode[0];
                 }
                 set
                 {
+                    if (navigator is INavigatorControl2 own)
+                    {
+                        own.SelectedSVNodes = value ?? new ISVNode[0];
+                        return;
+                    }
                     s_selection.Remove(navigator);
                     s_selection.Add(navigator, value ?? new ISVNode[0]);
                 }

@@ -16,8 +16,12 @@ namespace PELTELOR.ElreVia.StandIn
         public Frame()
         {
             _window = new MainWindow((Engine)SystemInstances.Engine);
-            // The main window's message list is the message view, open from the start.
+            // The main window's message list is the message view, open from the start; so are the navigators of the
+            // devices and the POUs view (when a loaded plug-in makes them), with the host's actions on them.
             this.OpenView(TypeGuidAttribute.FromType(typeof(MessageViewFactory)).Guid);
+            foreach (System.Guid navigatorGuid in new[] { StructuredView.GUID_DEVICES, StructuredView.GUID_POUS })
+                if (ComponentManager.Singleton.IsPlugInTypeExisting(navigatorGuid))
+                    NavigatorActions.Attach(this.OpenView(navigatorGuid));
             // The editors of a project close with it (before its objects go).
             Core.Objects.ProjectClosingEventHandler closing = (sender, e) => CloseEditorViews(e.ProjectHandle);
             SystemInstances.ObjectMgr.ProjectClosing += closing;

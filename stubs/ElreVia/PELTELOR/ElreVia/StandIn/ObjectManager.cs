@@ -668,9 +668,11 @@ namespace PELTELOR.ElreVia.StandIn
             get { return _objectFactoryManager; }
         }
 
-        /// <summary>The stand-in's structured views show the project's structure as it is.</summary>
+        /// <summary>The devices and the POUs view of the project (see StructuredView); any other view: the project's structure as it is.</summary>
         public IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid)
         {
+            if (structuredViewGuid == StructuredView.GUID_DEVICES || structuredViewGuid == StructuredView.GUID_POUS)
+                return Structure(nProjectHandle).View(structuredViewGuid);
             return Structure(nProjectHandle);
         }
 

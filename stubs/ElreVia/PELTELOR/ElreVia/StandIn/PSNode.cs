@@ -131,9 +131,10 @@ namespace PELTELOR.ElreVia.StandIn
             get { return (PSNode)ParentNode; }
         }
 
+        /// <summary>The nodes below, as a structured view shows them: without hidden objects (their type an IHiddenObject).</summary>
         public ISVNode[] Children
         {
-            get { return GetNodes().Cast<ISVNode>().ToArray(); }
+            get { return GetNodes().Cast<ISVNode>().Where(n => !typeof(IHiddenObject).IsAssignableFrom(n.ObjectType)).ToArray(); }
         }
 
         public string Name

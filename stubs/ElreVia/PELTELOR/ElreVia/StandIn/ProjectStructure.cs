@@ -21,6 +21,25 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event System.EventHandler<PSChangedEventArgs> Changed;
 
+        readonly Dictionary<Guid, StructuredView> _views = new Dictionary<Guid, StructuredView>();
+
+        /// <summary>The project's devices or POUs view (one each, telling the changes of what it shows).</summary>
+        internal StructuredView View(Guid structuredViewGuid)
+        {
+            lock (_views)
+            {
+                StructuredView view;
+                if (!_views.TryGetValue(structuredViewGuid, out view))
+                    _views.Add(structuredViewGuid, view = new StructuredView(_manager, this, structuredViewGuid));
+                return view;
+            }
+        }
+
+        StructuredView[] Views
+        {
+            get { lock (_views) return _views.Values.ToArray(); }
+        }
+
         public int ProjectHandle
         {
             get { return _nProjectHandle; }
@@ -86,6 +105,8 @@ namespace PELTELOR.ElreVia.StandIn
                 case PSChangeAction.Move: NodeMoved?.Invoke(this, new SVNodeMovedEventArgs(node)); break;
                 case PSChangeAction.Modify: NodeModified?.Invoke(this, new SVNodeModifiedEventArgs(node)); break;
             }
+            foreach (StructuredView view in Views)
+                view.Raise(action, node, removed);
         }
 
         /// <summary>When the project last changed (UTC).</summary>
@@ -105,8 +126,11 @@ namespace PELTELOR.ElreVia.StandIn
 
         internal void RaiseNodeLoaded(Guid objectGuid)
         {
-            var e = new SVNodeEventArgs(new PSNode(_manager, _nProjectHandle, objectGuid));
+            var node = new PSNode(_manager, _nProjectHandle, objectGuid);
+            var e = new SVNodeEventArgs(node);
             EventHandlerCalls.Raise(NodeLoaded, "NodeLoaded", handler => handler(this, e));
+            foreach (StructuredView view in Views)
+                view.RaiseNodeLoaded(node);
         }
 
         public event SVNodeModifiedEventHandler NodeModified;

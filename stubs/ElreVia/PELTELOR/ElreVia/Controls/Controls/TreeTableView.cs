@@ -30,6 +30,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         #region Settings (kept as set; the stand-in draws plainly)
 
         public bool AllowColumnReorder { get; set; }
+
+        /// <summary>Whether the rows made anew (the model's structure changed) are selected again when they show a model node that was selected.</summary>
         public bool AutoRestoreSelection { get; set; }
         public BorderStyle BorderStyle { get; set; }
         public bool DoNotShrinkColumnsAutomatically { get; set; }
@@ -579,12 +581,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
             foreach (TreeTableViewNode row in _rows)
                 row.View = null;
             _rows.Clear();
-            if (_selectedNodes.Count > 0)
-            {
-                // The rows are made anew: the old ones can no longer be selected.
-                _selectedNodes.Clear();
-                SelectionChanged?.Invoke(this, System.EventArgs.Empty);
-            }
+            var selected = new List<ITreeTableNode>();
+            foreach (TreeTableViewNode row in _selectedNodes)
+                selected.Add(row.ModelNode);
+            // The rows are made anew: the old ones can no longer be selected.
+            _selectedNodes.Clear();
             _viewNodes.Clear();
             _focusedNode = null;
             _nodes.Clear();
@@ -595,8 +596,40 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 for (int i = 0; i < sentinel.ChildCount; i++)
                     _nodes.Add(AddRow(null, sentinel.GetChild(i)));
             }
+            if (AutoRestoreSelection)
+                foreach (ITreeTableNode modelNode in selected)
+                    if (GetViewNode(modelNode) != null)
+                        _selectedNodes.Add(GetViewNode(modelNode));
             _listView.ShowRows(_rows);
             Invalidate();
+            if (_selectedNodes.Count != selected.Count)
+                SelectionChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>The text of the row's cell in the list: what the column's renderer shows (its GetStringRepresentation), else the value's.</summary>
+        string CellText(TreeTableViewNode row, int nColumnIndex)
+        {
+            object value = row.CellValues[nColumnIndex];
+            ITreeTableViewRenderer renderer = GetColumnRenderer(nColumnIndex);
+            System.Reflection.MethodInfo method = renderer?.GetType().GetMethod("GetStringRepresentation", new[] { typeof(TreeTableViewNode), typeof(int) });
+            try
+            {
+                if (method != null)
+                    value = method.Invoke(renderer, new object[] { row, nColumnIndex });
+            }
+            catch (System.Reflection.TargetInvocationException)
+            {
+            }
+            return (System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty).Replace("\r\n", " ").Replace('\n', ' ');
+        }
+
+        /// <summary>How deep the row lies (0 for a root row).</summary>
+        static int Depth(TreeTableViewNode row)
+        {
+            int nDepth = 0;
+            for (TreeTableViewNode parent = row.Parent; parent != null; parent = parent.Parent)
+                nDepth++;
+            return nDepth;
         }
 
         TreeTableViewNode AddRow(TreeTableViewNode parent, ITreeTableNode modelNode)
@@ -671,6 +704,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 MultiSelect = false;
                 HideSelection = false;
                 FullRowSelect = true;
+                // No pictures: the list of images makes room for the rows' indentation (the items' IndentCount).
+                SmallImageList = new ImageList { ImageSize = new System.Drawing.Size(12, 1) };
                 ItemSelectionChanged += (sender, e) =>
                 {
                     if (!_bShowing)
@@ -698,7 +733,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 }
             }
 
-            /// <summary>Shows every row, one below the other, with its cells' texts (each on one line).</summary>
+            /// <summary>Shows every row, one below the other and indented by its depth, with its cells' texts (each on one line).</summary>
             internal void ShowRows(List<TreeTableViewNode> rows)
             {
                 BeginUpdate();
@@ -706,8 +741,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 {
                     Items.Clear();
                     foreach (TreeTableViewNode row in rows)
-                        Items.Add(new ListViewItem(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(row.CellValues,
-                            value => (System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty).Replace("\r\n", " ").Replace('\n', ' ')))));
+                        Items.Add(new ListViewItem(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, row.CellValues.Count),
+                            i => _view.CellText(row, i)))) { IndentCount = Depth(row) });
                 }
                 finally
                 {

@@ -1,0 +1,152 @@
+// Stand-in of the host (IDE core) actions on the main window's navigators: a plain replacement so the parts compile and run; not the real host.
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.NavigatorControl;
+
+namespace PELTELOR.ElreVia.StandIn
+{
+    /// <summary>
+    /// What the host does with a navigator of the main window (a view that is an INavigatorControl2 control holding a
+    /// tree table view): its selected node is the primary project's selected node (for the commands that act on it). Its
+    /// context menu adds an object made by one of the loaded object factories that accept the selected node as parent
+    /// below it (at the top when none is selected; the object manager may still refuse it); a double click (or Enter)
+    /// opens the object in the editor of the loaded editor view factory that accepts its type. Errors go to the message
+    /// service.
+    /// </summary>
+    internal class NavigatorActions
+    {
+        readonly INavigatorControl2 _navigator;
+        readonly Control _control;
+
+        NavigatorActions(INavigatorControl2 navigator, Control control, TreeTableView view)
+        {
+            _navigator = navigator;
+            _control = control;
+            _control.ContextMenuStrip = new ContextMenuStrip();
+            _control.ContextMenuStrip.Opening += OnContextMenuOpening;
+            view.SelectionChanged += (sender, e) => OnSelectionChanged();
+            view.NodeActivate += (sender, e) => Report(Open);
+        }
+
+        /// <summary>Hooks the host's actions to the view when it is a navigator that shows its tree in a tree table view.</summary>
+        internal static void Attach(IView view)
+        {
+            var navigator = view as INavigatorControl2;
+            var control = view as Control;
+            TreeTableView treeTable = control?.Controls.OfType<TreeTableView>().FirstOrDefault();
+            if (navigator != null && treeTable != null)
+                new NavigatorActions(navigator, control, treeTable);
+        }
+
+        static IProject PrimaryProject
+        {
+            get { return SystemInstances.Engine.Projects.PrimaryProject; }
+        }
+
+        /// <summary>The object of the selected node; Guid.Empty when none (or the project's row) is selected.</summary>
+        Guid SelectedObjectGuid
+        {
+            get { return _navigator.SelectedSVNodes.FirstOrDefault()?.ObjectGuid ?? Guid.Empty; }
+        }
+
+        void OnSelectionChanged()
+        {
+            if (PrimaryProject != null && _navigator.ProjectHandle == PrimaryProject.Handle)
+                PrimaryProject.SelectedSVNodes = _navigator.SelectedSVNodes;
+        }
+
+        void OnContextMenuOpening(object sender, CancelEventArgs e)
+        {
+            ContextMenuStrip menu = _control.ContextMenuStrip;
+            menu.Items.Clear();
+            if (PrimaryProject == null)
+            {
+                e.Cancel = true;
+                return;
+            }
+            var add = new ToolStripMenuItem("Add Object");
+            Guid parentGuid = SelectedObjectGuid;
+            IObject parent = parentGuid == Guid.Empty ? null : SystemInstances.ObjectMgr.GetObjectToRead(PrimaryProject.Handle, parentGuid).Object;
+            foreach (IObjectFactory factory in SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.Where(f => MainWindow.SafeGet(() => f.AcceptsParentObject(parent), false))
+                .OrderBy(f => Name(f), StringComparer.CurrentCultureIgnoreCase))
+            {
+                IObjectFactory f = factory;
+                add.DropDownItems.Add(Name(f), null, (s, a) => Report(() => AddObject(f)));
+            }
+            menu.Items.Add(add);
+        }
+
+        static string Name(IObjectFactory factory)
+        {
+            return MainWindow.SafeGet(() => factory.Name, null) ?? factory.GetType().Name;
+        }
+
+        /// <summary>
+        /// Asks for the new object's settings (the factory's wizard page and its name), makes the object with the
+        /// factory, adds it below the selected node and tells the factory; the new object is selected (where the
+        /// navigator shows it).
+        /// </summary>
+        void AddObject(IObjectFactory factory)
+        {
+            int nProjectHandle = PrimaryProject.Handle;
+            Guid parentGuid = SelectedObjectGuid;
+            string stBaseName = MainWindow.SafeGet(() => factory.ObjectBaseName, null) ?? Name(factory);
+            string stName = SystemInstances.ObjectMgr.GetUniqueName(nProjectHandle, parentGuid, factory.Namespace, stBaseName, out Guid _);
+            Guid objectGuid;
+            using (var dialog = new AddObjectDialog(factory, stName))
+            {
+                // The factory reads its wizard page, which the dialog holds until it is disposed.
+                if (dialog.ShowDialog(_control.FindForm()) != DialogResult.OK)
+                    return;
+                IObject obj = factory.Create();
+                objectGuid = SystemInstances.ObjectMgr.AddObject(nProjectHandle, parentGuid, Guid.NewGuid(), obj, dialog.ObjectName, -1);
+                factory.ObjectCreated(nProjectHandle, objectGuid);
+            }
+            ISVNode node = SystemInstances.ObjectMgr.GetStructuredView(nProjectHandle, _navigator.StructuredViewGuid).GetNode(objectGuid);
+            if (node != null)
+                _navigator.SelectedSVNodes = new[] { node };
+        }
+
+        /// <summary>
+        /// Brings the selected object's open editor to the front, else opens the object in the editor of the editor view
+        /// factory that accepts its type (the frame gives the editor its object).
+        /// </summary>
+        void Open()
+        {
+            ISVNode node = _navigator.SelectedSVNodes.FirstOrDefault();
+            if (node == null)
+                return;
+            IFrame frame = SystemInstances.Engine.Frame;
+            IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(node.ProjectHandle, node.ObjectGuid);
+            IEditorView view = frame.GetEditorViews().FirstOrDefault(v => v.Editor != null && v.Editor.ProjectHandle == stub.ProjectHandle && v.Editor.ObjectGuid == stub.ObjectGuid);
+            if (view == null)
+            {
+                Guid factoryGuid = frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
+                if (factoryGuid == Guid.Empty)
+                    throw new InvalidOperationException(string.Format("No loaded editor opens the object '{0}' ({1}).", stub.Name, stub.ObjectType));
+                view = FrameViews.OpenEditorViewOnObject(frame, stub, factoryGuid);
+            }
+            frame.ActiveView = view;
+        }
+
+        static void Report(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                SystemInstances.Engine.MessageService.Error(((ex as TargetInvocationException)?.InnerException ?? ex).Message);
+            }
+        }
+    }
+}
