@@ -102,8 +102,8 @@ namespace ALDARIO.Combivis.AddOns.Studio
 
             var pouObject = CreateSTCodePOUObject(varDeclPart, functionPart);
             var metaStub = AddObjectToProject(pouObject, functionName);
-            // AddObjectToProject already opens the editor, so this opens the same view a second
-            // time.
+            // AddObjectToProject already opened the editor; the frame brings that view to the
+            // front again.
             SystemInstances.Engine.Frame.OpenEditorView(metaStub, Guid.Empty, string.Empty);
 
             return pouObject;

@@ -126,15 +126,10 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor.Tests
             return Helpers.AddSubModuleAtIndex(stName, Repository.Find("Step"), nIndex, Steps, ObjectMgr.GetMetaObjectStub(Project, Seq1));
         }
 
-        /// <summary>Opens Seq1 in the composer's module instance editor (as the frame opens an object) and makes it the active view.</summary>
+        /// <summary>Opens Seq1 in the composer's module instance editor through the frame (which makes it the active view).</summary>
         public ModuleInstanceEditor Open()
         {
-            IEditorView view = s_frame.OpenEditorView(ObjectMgr.GetMetaObjectStub(Project, Seq1), MODULE_INSTANCE_EDITOR, null);
-            var editor = (ModuleInstanceEditor)view;
-            editor.SetObject(Project, Seq1);
-            editor.Reload();
-            s_frame.ActiveView = (IView)view;
-            return editor;
+            return (ModuleInstanceEditor)s_frame.OpenEditorView(ObjectMgr.GetMetaObjectStub(Project, Seq1), MODULE_INSTANCE_EDITOR, null);
         }
 
         public static IModuleStepEditor Mse(ModuleInstanceEditor editor)

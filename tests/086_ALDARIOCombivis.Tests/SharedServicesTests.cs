@@ -6,6 +6,7 @@ using ALDARIO.Combivis.ParameterModel.Utilities;
 using ALDARIO.Combivis.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.NavigatorControl;
 using Xunit;
 
@@ -71,6 +72,26 @@ namespace ALDARIO.Combivis.Tests
                 var navigator = SystemInstances.Engine.Frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == new Guid("{D9B2B2CC-EA99-4C3B-AA42-1E5C49E65B84}"));
                 Assert.Equal(new[] { folder }, navigator.SelectedSVNodes.Select(n => n.ObjectGuid));
                 Assert.Equal(new[] { folder }, project.SelectedSVNodes.Select(n => n.ObjectGuid));
+            });
+            project.Close();
+        }
+
+        /// <summary>
+        /// A device added with "open its editor" (086's tree helper asks the frame for the object's default editor) opens in
+        /// the window, in the host's device editor given that device, as the active view.
+        /// </summary>
+        [Fact]
+        public void ObjectAndDeviceTreeHelper_OpensTheAddedDeviceInItsDefaultEditor()
+        {
+            IProject project = SystemInstances.Engine.Projects.CreateProject(Path.GetTempPath(), "Open-" + Guid.NewGuid().ToString("N"), ProjectAttributes.Primary);
+            HostStart.WithFrame(() =>
+            {
+                IObjectAndDeviceTreeHelper tree = ALDARIOUtilities.ObjectAndDeviceTreeHelper;
+                ushort reference = tree.AddNewParameterizableDevice(project.Handle, 12, 0, "Drive", false, 3, ALDARIOCommProtocol.UDP, string.Empty, "127.0.0.1", 8000, true);
+
+                IEditorView view = SystemInstances.Engine.Frame.GetEditorViews().Single();
+                Assert.Equal(tree.GetDeviceObjectForDeviceReference(reference, project.Handle).MetaObject.ObjectGuid, view.Editor.ObjectGuid);
+                Assert.Same(view, SystemInstances.Engine.Frame.ActiveView);
             });
             project.Close();
         }

@@ -14,6 +14,8 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.NavigatorControl;
 using Xunit;
 
 namespace ALDARIO.Combivis.Base.Tests
@@ -22,6 +24,7 @@ namespace ALDARIO.Combivis.Base.Tests
     {
         static readonly Guid GUID_AddParameterListCommand = new Guid("{AF6FDCFB-91CB-4EBE-AC97-0EC7CC305EB0}");
         static readonly Guid GUID_CompareParameterListsCommand = new Guid("{0C1E8DFC-5CA6-406E-B795-9E578069A3CB}");
+        static readonly Guid GUID_POUsView = new Guid("{21AF5390-2942-461a-BF89-951AAF6999F1}");
 
         static ParameterListTests()
         {
@@ -110,6 +113,33 @@ namespace ALDARIO.Combivis.Base.Tests
             Assert.Equal(new[] { DiffResultSpanStatus.Unchanged, DiffResultSpanStatus.Replaced, DiffResultSpanStatus.Added }, report.Select(s => s.Status).ToArray());
             Assert.Equal(1, report[1].SourceIndex);
             Assert.Equal(2, report[2].DestIndex);
+            project.Close();
+        }
+
+        /// <summary>
+        /// The compare command is offered in the context menu of the window's POUs navigator with a list selected there
+        /// once the navigator has the focus (it is then the frame's active view), and not while another view has it.
+        /// </summary>
+        [Fact]
+        public void CompareCommand_IsOfferedInTheNavigatorThatHasTheFocus()
+        {
+            IProject project = ListBuilder.NewProject("CompareOffer");
+            Guid list = ListBuilder.AddList(project, "A", ListBuilder.Parameter(0x2000, 1, 10)).MetaObject.ObjectGuid;
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(GUID_CompareParameterListsCommand);
+            HostStart.WithFrame(() =>
+            {
+                IFrame frame = SystemInstances.Engine.Frame;
+                frame.Form.Show();
+                var navigator = frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == GUID_POUsView);
+                navigator.SelectedSVNodes = new[] { SystemInstances.ObjectMgr.GetStructuredView(project.Handle, GUID_POUsView).GetNode(list) };
+                var messages = (Control)frame.GetViews().Single(v => v is PELTELOR.ElreVia.StandIn.MessageView);
+
+                messages.Focus();
+                Assert.False(command.IsVisible(true));
+                ((Control)navigator).Focus();
+                Assert.True(command.IsVisible(true));
+                frame.Form.Dispose();
+            });
             project.Close();
         }
 

@@ -77,15 +77,10 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
             return alarm;
         }
 
-        /// <summary>Opens the object in the view of the factory (as the frame opens an editor) and makes the view the active one.</summary>
+        /// <summary>Opens the object in the view of the factory through the frame (which makes the view the active one).</summary>
         internal static Control Open(Guid viewFactory, int nProject, Guid objectGuid)
         {
-            IEditorView view = s_frame.OpenEditorView(ObjectMgr.GetMetaObjectStub(nProject, objectGuid), viewFactory, null);
-            // as the frame opens an object in an editor: SetObject, then Reload (the stand-in frame calls neither)
-            view.Editor.GetType().GetMethod("SetObject").Invoke(view.Editor, new object[] { nProject, objectGuid });
-            view.Editor.GetType().GetMethod("Reload").Invoke(view.Editor, null);
-            s_frame.ActiveView = (IView)view;
-            return (Control)view;
+            return (Control)s_frame.OpenEditorView(ObjectMgr.GetMetaObjectStub(nProject, objectGuid), viewFactory, null);
         }
 
         /// <summary>The control of the view with that name.</summary>

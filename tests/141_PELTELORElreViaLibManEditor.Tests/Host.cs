@@ -177,8 +177,8 @@ namespace LibManEditor.Tests
         }
 
         /// <summary>
-        /// Opens the object in the host's editor of library managers (its factory found by the object's type), gives it the
-        /// object and has it read it (as the host's frame does), and brings it to the front.
+        /// Opens the object in the host's editor of library managers (its factory found by the object's type) through the
+        /// frame, which gives it the object, has it read it and brings it to the front.
         /// </summary>
         public LibManControl Open()
         {
@@ -186,9 +186,6 @@ namespace LibManEditor.Tests
             Guid factory = Host.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, new Type[0]);
             Assert.Equal(Host.EDITOR_FACTORY, factory);
             var editor = (LibManControl)Host.Frame.OpenEditorView(stub, factory, null);
-            editor.SetObject(Handle, LibMan);
-            editor.Reload();
-            Host.Frame.ActiveView = editor;
             Host.DoEvents();
             return editor;
         }

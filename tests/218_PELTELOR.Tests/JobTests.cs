@@ -38,10 +38,8 @@ namespace Redundancy.Editor.Tests
                 IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(host.Project, guid);
                 IFrame frame = SystemInstances.Engine.Frame = ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
 
-                // as the frame opens an object in an editor (SetObject, then Reload), shown in the main window
-                var editor = (RedundancyEditor)frame.OpenEditorView(stub, frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes), null);
-                editor.SetObject(host.Project, guid);
-                editor.Reload();
+                // the object's default editor, given the object by the frame, shown in the main window
+                var editor = (RedundancyEditor)frame.OpenEditorView(stub, Guid.Empty, null);
                 frame.Form.Show();
                 try
                 {

@@ -38,23 +38,12 @@ namespace PELTELOR.ElreVia.Core
                 ((frame.Form as PELTELOR.ElreVia.Controls.MainWindow)?.ViewParent(view) ?? frame.Form).Controls.Add(control);
                 control.BringToFront();
             }
+            // A view that gets the focus (a click in it) becomes the active view.
+            if (control != null)
+                control.Enter += (sender, e) => frame.ActiveView = view;
             (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewOpened(view);
+            frame.ActiveView = view;
             return view;
-        }
-
-        /// <summary>
-        /// Opens the object in the editor made by the view factory, as the host's frame does: before the view is shown, its
-        /// editor is given the object (its SetObject, a member of the host's editor that the stand-in's IEditor leaves out)
-        /// and reads it (Reload). The main window's project tree opens objects so.
-        /// </summary>
-        internal static IEditorView OpenEditorViewOnObject(IFrame frame, PELTELOR.ElreVia.Core.Objects.IMetaObjectStub objectStub, Guid editorFactoryGuid)
-        {
-            return Open(frame, editorFactoryGuid, null, view =>
-            {
-                object editor = (object)(view as IEditorView)?.Editor ?? view;
-                editor?.GetType().GetMethod("SetObject", new[] { typeof(int), typeof(Guid) })?.Invoke(editor, new object[] { objectStub.ProjectHandle, objectStub.ObjectGuid });
-                editor?.GetType().GetMethod("Reload", Type.EmptyTypes)?.Invoke(editor, null);
-            }) as IEditorView;
         }
 
         static readonly ConditionalWeakTable<IFrame, OpenViews> s_views = new ConditionalWeakTable<IFrame, OpenViews>();
@@ -122,20 +111,33 @@ namespace PELTELOR.ElreVia.Core
                     menu.Show(control, point);
             }
 
-            /// <summary>The view that has the focus; a view that is a control is brought to the front.</summary>
             /// <summary>The frame's view and editor view factories.</summary>
             public IViewFactoryManager ViewFactoryManager
             {
                 get { return new PELTELOR.ElreVia.StandIn.ViewFactoryManager(); }
             }
 
+            /// <summary>
+            /// The active view (the one opened last or that got the focus last); a view that is a control is brought to the
+            /// front and given the focus (when the window shows it). The stand-in frame raises ActiveViewChanged when it changes.
+            /// </summary>
             public IView ActiveView
             {
                 get { return Of(frame).Active; }
                 set
                 {
-                    Of(frame).Active = value;
-                    (value as Control)?.BringToFront();
+                    OpenViews views = Of(frame);
+                    bool bChanged = views.Active != value;
+                    views.Active = value;
+                    Control control = value as Control;
+                    if (control != null)
+                    {
+                        control.BringToFront();
+                        if (!control.ContainsFocus)
+                            control.Focus();
+                    }
+                    if (bChanged)
+                        (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnActiveViewChanged();
                 }
             }
 
@@ -173,12 +175,14 @@ namespace PELTELOR.ElreVia.Core
                 }
                 if ((frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewClosing(view) == true)
                     return;
+                bool bWasActive;
                 lock (views)
                 {
                     if (views.Views.RemoveAll(v => v.Value == view) == 0)
                         return;
                     views.InstanceNames.Remove(view);
-                    if (views.Active == view)
+                    bWasActive = views.Active == view;
+                    if (bWasActive)
                         views.Active = null;
                 }
                 Control control = view as Control;
@@ -188,6 +192,8 @@ namespace PELTELOR.ElreVia.Core
                     control.Dispose();
                 }
                 (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewClosed(view);
+                if (bWasActive)
+                    (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnActiveViewChanged();
             }
 
             /// <summary>
@@ -206,17 +212,40 @@ namespace PELTELOR.ElreVia.Core
             }
 
             /// <summary>
-            /// Opens the object in the editor made by the view factory of that type guid; the
-            /// stand-in knows no default editor of an object type, so with Guid.Empty none opens (null).
-            /// The host's device editor is opened on the object (the views of parts are given their object by their callers).
+            /// Opens the object in the editor made by the view factory of that type guid (Guid.Empty: the object's default
+            /// editor, as the view factory manager names it), as the host's frame does: an editor of that factory already open
+            /// on the object becomes the active view; a new one is given the object (its SetObject, a member of the host's
+            /// editor that the stand-in's IEditor leaves out) and reads it (Reload) before it is shown. Null when no loaded
+            /// editor opens the object's type, and when the editor's class can't load here (WPF does not run under Mono):
+            /// that is reported in the message store.
             /// </summary>
             public IEditorView OpenEditorView(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub objectStub, Guid editorFactoryGuid, string stInstanceName)
             {
                 if (objectStub == null)
                     throw new ArgumentNullException("objectStub");
-                var view = editorFactoryGuid == Guid.Empty ? null : frame.OpenView(editorFactoryGuid, stInstanceName) as IEditorView;
-                (view as PELTELOR.ElreVia.StandIn.DeviceEditorView)?.SetObject(objectStub.ProjectHandle, objectStub.ObjectGuid);
-                return view;
+                Guid factoryGuid = editorFactoryGuid != Guid.Empty ? editorFactoryGuid : frame.ViewFactoryManager.GetDefaultEditorViewFactory(objectStub.ObjectType, objectStub.EmbeddedObjectTypes);
+                if (factoryGuid == Guid.Empty)
+                    return null;
+                IEditorView open = frame.GetEditorViews(objectStub).FirstOrDefault(v => GetViewInfo(frame, v)?.FactoryGuid == factoryGuid);
+                if (open != null)
+                {
+                    frame.ActiveView = open;
+                    return open;
+                }
+                try
+                {
+                    return Open(frame, factoryGuid, stInstanceName, view =>
+                    {
+                        object editor = (object)(view as IEditorView)?.Editor ?? view;
+                        editor?.GetType().GetMethod("SetObject", new[] { typeof(int), typeof(Guid) })?.Invoke(editor, new object[] { objectStub.ProjectHandle, objectStub.ObjectGuid });
+                        editor?.GetType().GetMethod("Reload", Type.EmptyTypes)?.Invoke(editor, null);
+                    }) as IEditorView;
+                }
+                catch (TypeLoadException ex)
+                {
+                    PELTELOR.ElreVia.StandIn.EventHandlerCalls.ReportError(string.Format("The editor of '{0}' can't be opened: {1}", objectStub.Name, ex.Message));
+                    return null;
+                }
             }
         }
     }

@@ -43,13 +43,17 @@ namespace PELTELOR.ElreVia.StandIn
 
         public event ViewEventHandler ViewClosed;
 
-        /// <summary>Raised when a view was opened (it becomes the active one) or closed.</summary>
+        /// <summary>Raised when the active view changes: a view opened or given the focus becomes the active one; when the active one closes, none is.</summary>
         public event System.EventHandler ActiveViewChanged;
+
+        internal void OnActiveViewChanged()
+        {
+            ActiveViewChanged?.Invoke(this, System.EventArgs.Empty);
+        }
 
         internal void OnViewClosed(IView view)
         {
             ViewClosed?.Invoke(this, new ViewEventArgs(view));
-            ActiveViewChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
         public event ViewEventHandler ViewOpened;
@@ -74,7 +78,6 @@ namespace PELTELOR.ElreVia.StandIn
         internal void OnViewOpened(IView view)
         {
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
-            ActiveViewChanged?.Invoke(this, System.EventArgs.Empty);
         }
 
         /// <summary>The stand-in's views are docked in the main window: none floats.</summary>

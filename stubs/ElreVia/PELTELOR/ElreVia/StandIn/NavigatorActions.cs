@@ -115,10 +115,7 @@ namespace PELTELOR.ElreVia.StandIn
                 _navigator.SelectedSVNodes = new[] { node };
         }
 
-        /// <summary>
-        /// Brings the selected object's open editor to the front, else opens the object in the editor of the editor view
-        /// factory that accepts its type (the frame gives the editor its object).
-        /// </summary>
+        /// <summary>Opens the selected object in its default editor (or brings the one open on it to the front), as the frame does.</summary>
         void Open()
         {
             ISVNode node = _navigator.SelectedSVNodes.FirstOrDefault();
@@ -126,15 +123,9 @@ namespace PELTELOR.ElreVia.StandIn
                 return;
             IFrame frame = SystemInstances.Engine.Frame;
             IMetaObjectStub stub = SystemInstances.ObjectMgr.GetMetaObjectStub(node.ProjectHandle, node.ObjectGuid);
-            IEditorView view = frame.GetEditorViews().FirstOrDefault(v => v.Editor != null && v.Editor.ProjectHandle == stub.ProjectHandle && v.Editor.ObjectGuid == stub.ObjectGuid);
-            if (view == null)
-            {
-                Guid factoryGuid = frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
-                if (factoryGuid == Guid.Empty)
-                    throw new InvalidOperationException(string.Format("No loaded editor opens the object '{0}' ({1}).", stub.Name, stub.ObjectType));
-                view = FrameViews.OpenEditorViewOnObject(frame, stub, factoryGuid);
-            }
-            frame.ActiveView = view;
+            if (frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes) == Guid.Empty)
+                throw new InvalidOperationException(string.Format("No loaded editor opens the object '{0}' ({1}).", stub.Name, stub.ObjectType));
+            frame.OpenEditorView(stub, Guid.Empty, null);
         }
 
         static void Report(Action action)
