@@ -118,7 +118,8 @@ namespace ALDARIO.Combivis.Base.Tests
 
         /// <summary>
         /// The compare command is offered in the context menu of the window's POUs navigator with a list selected there
-        /// once the navigator has the focus (it is then the frame's active view), and not while another view has it.
+        /// once the navigator has the focus (it is then the frame's active view), and not while another view has it; its
+        /// context menu offers it then.
         /// </summary>
         [Fact]
         public void CompareCommand_IsOfferedInTheNavigatorThatHasTheFocus()
@@ -138,6 +139,11 @@ namespace ALDARIO.Combivis.Base.Tests
                 Assert.False(command.IsVisible(true));
                 ((Control)navigator).Focus();
                 Assert.True(command.IsVisible(true));
+                // The navigator's context menu offers it.
+                ContextMenuStrip menu = ((Control)navigator).ContextMenuStrip;
+                menu.Show((Control)navigator, System.Drawing.Point.Empty);
+                Assert.Contains(menu.Items.OfType<ToolStripMenuItem>(), item => item.Text == command.Name);
+                menu.Close();
                 frame.Form.Dispose();
             });
             project.Close();

@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.Controls
         }
 
         /// <summary>The command's name, else its batch words, else its class name.</summary>
-        static string CommandText(ICommand command)
+        internal static string CommandText(ICommand command)
         {
             string name = SafeGet(() => command.Name, null);
             if (string.IsNullOrEmpty(name))
@@ -111,7 +111,7 @@ namespace PELTELOR.ElreVia.Controls
         /// it gives null); a command cancelled there (SilentOperationCancelledException, e.g. its dialog) is not run;
         /// errors go to the message service.
         /// </summary>
-        void Run(ICommand command)
+        internal void Run(ICommand command)
         {
             try
             {

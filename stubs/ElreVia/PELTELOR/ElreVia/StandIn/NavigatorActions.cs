@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.NavigatorControl;
@@ -17,7 +18,8 @@ namespace PELTELOR.ElreVia.StandIn
     /// What the host does with a navigator of the main window (a view that is an INavigatorControl2 control holding a
     /// tree table view): its selected node is the primary project's selected node (for the commands that act on it). Its
     /// context menu adds an object made by one of the loaded object factories that accept the selected node as parent
-    /// below it (at the top when none is selected; the object manager may still refuse it); a double click (or Enter)
+    /// below it (at the top when none is selected; the object manager may still refuse it), and offers the loaded commands
+    /// that show in a context menu (IsVisible(true)); a double click (or Enter)
     /// opens the object in the editor of the loaded editor view factory that accepts its type. Errors go to the message
     /// service.
     /// </summary>
@@ -82,6 +84,17 @@ namespace PELTELOR.ElreVia.StandIn
                 add.DropDownItems.Add(Name(f), null, (s, a) => Report(() => AddObject(f)));
             }
             menu.Items.Add(add);
+            // The loaded commands that show in a context menu (for the selected node), run as the main window's menus run them.
+            var window = _control.FindForm() as MainWindow;
+            foreach (IStandardCommand command in ((Engine)SystemInstances.Engine).Commands.OfType<IStandardCommand>()
+                .Where(c => MainWindow.SafeGet(() => c.IsVisible(true), false)).OrderBy(MainWindow.CommandText, StringComparer.CurrentCultureIgnoreCase))
+            {
+                IStandardCommand cmd = command;
+                var item = new ToolStripMenuItem(MainWindow.CommandText(cmd), null, (s, a) => window?.Run(cmd)) { Enabled = MainWindow.SafeGet(() => cmd.Enabled, true) };
+                if (menu.Items.Count == 1)
+                    menu.Items.Add(new ToolStripSeparator());
+                menu.Items.Add(item);
+            }
         }
 
         static string Name(IObjectFactory factory)
