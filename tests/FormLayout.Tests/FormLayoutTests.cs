@@ -76,7 +76,9 @@ namespace FormLayout.Tests
                 for (int j = i + 1; j < visible.Length; j++)
                     if (c.Bounds.IntersectsWith(visible[j].Bounds))
                         faults.Add(name + " " + c.Bounds + " lies over " + visible[j].Name + " " + visible[j].Bounds);
-                Walk(c, name, faults);
+                // into the containers that the forms fill, not into a control's own parts (Mono's up-down box puts its arrows over its text)
+                if ((c is Panel || c is GroupBox || c is TabControl || c is ContainerControl) && !(c is UpDownBase))
+                    Walk(c, name, faults);
             }
         }
     }
