@@ -149,6 +149,55 @@ namespace ALDARIO.Combivis.Base.Tests
             project.Close();
         }
 
+        /// <summary>The user at the message boxes: keeps the errors shown.</summary>
+        class User : IMessageService
+        {
+            internal readonly List<string> Shown = new List<string>();
+            public void Error(string stMessage) { Shown.Add(stMessage); }
+            public void Warning(string stMessage) { Shown.Add(stMessage); }
+            public void Information(string stMessage) { Shown.Add(stMessage); }
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult) { Shown.Add(stMessage); return defaultResult; }
+            public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection)
+            {
+                Shown.Add(stMessage);
+                selection = new bool[items == null ? 0 : items.Length];
+                return defaultResult;
+            }
+        }
+
+        /// <summary>A command chosen in the navigator's context menu and cancelled while it asks for its arguments runs nothing and shows no error, as in the menus.</summary>
+        [Fact]
+        public void CommandCancelledFromTheNavigatorsContextMenu_RunsNothingAndShowsNoError()
+        {
+            IProject project = ListBuilder.NewProject("CancelInMenu");
+            var user = new User();
+            ((IEngine2)SystemInstances.Engine).SetMessageService(user);
+            CancelledCommand.Runs = 0;
+            try
+            {
+                HostStart.WithFrame(() =>
+                {
+                    IFrame frame = SystemInstances.Engine.Frame;
+                    frame.Form.Show();
+                    var navigator = (Control)frame.GetViews().OfType<INavigatorControl>().Single(n => n.StructuredViewGuid == GUID_POUsView);
+                    navigator.Focus();
+                    ContextMenuStrip menu = navigator.ContextMenuStrip;
+                    menu.Show(navigator, System.Drawing.Point.Empty);
+                    menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == "Cancelled command").PerformClick();
+                    menu.Close();
+                    frame.Form.Dispose();
+                });
+            }
+            finally
+            {
+                ((IEngine2)SystemInstances.Engine).SetMessageService(null);
+                project.Close();
+            }
+
+            Assert.Empty(user.Shown);
+            Assert.Equal(0, CancelledCommand.Runs);
+        }
+
         [Fact]
         public void Comparer_ShowsTheDifferencesInTheDiffResultsDialog()
         {
