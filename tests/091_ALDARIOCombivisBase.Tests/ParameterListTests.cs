@@ -165,9 +165,12 @@ namespace ALDARIO.Combivis.Base.Tests
             }
         }
 
-        /// <summary>A command chosen in the navigator's context menu and cancelled while it asks for its arguments runs nothing and shows no error, as in the menus.</summary>
+        /// <summary>
+        /// A command chosen in a context menu, the navigator's own or the one a view shows through the frame, and cancelled while
+        /// it asks for its arguments runs nothing and shows no error, as in the menus.
+        /// </summary>
         [Fact]
-        public void CommandCancelledFromTheNavigatorsContextMenu_RunsNothingAndShowsNoError()
+        public void CommandCancelledFromAContextMenu_RunsNothingAndShowsNoError()
         {
             IProject project = ListBuilder.NewProject("CancelInMenu");
             var user = new User();
@@ -185,6 +188,12 @@ namespace ALDARIO.Combivis.Base.Tests
                     menu.Show(navigator, System.Drawing.Point.Empty);
                     menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == "Cancelled command").PerformClick();
                     menu.Close();
+                    // a view's context menu, as an editor shows it on a right click (the frame's menu of that command only)
+                    Guid cancelled = TypeGuidAttribute.FromObject(new CancelledCommand()).Guid;
+                    frame.DisplayContextMenu(Guid.Empty, null, g => g == cancelled, navigator, System.Drawing.Point.Empty);
+                    ContextMenuStrip shown = OpenContextMenu();
+                    shown.Items[0].PerformClick();
+                    shown.Close();
                     frame.Form.Dispose();
                 });
             }
@@ -196,6 +205,13 @@ namespace ALDARIO.Combivis.Base.Tests
 
             Assert.Empty(user.Shown);
             Assert.Equal(0, CancelledCommand.Runs);
+        }
+
+        /// <summary>The context menu that is open (the WinForms of Mono, which the tests run on, keeps every tool strip made).</summary>
+        static ContextMenuStrip OpenContextMenu()
+        {
+            var made = (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            return made.Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
         }
 
         [Fact]

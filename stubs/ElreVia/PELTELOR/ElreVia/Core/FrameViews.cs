@@ -91,7 +91,8 @@ namespace PELTELOR.ElreVia.Core
 
             /// <summary>
             /// Shows a context menu at the point of the control with the loaded commands of the category (all of them for
-            /// Guid.Empty) that the filter lets through; choosing one runs it through the command manager.
+            /// Guid.Empty) that the filter lets through; choosing one runs it as the window's menus do (a command cancelled
+            /// while it asks for its arguments runs nothing).
             /// </summary>
             public void DisplayContextMenu(Guid commandCategory, object reserved, ContextMenuFilterCallback filter, Control control, System.Drawing.Point point)
             {
@@ -105,7 +106,7 @@ namespace PELTELOR.ElreVia.Core
                     var command = SystemInstances.Engine.CommandManager.GetCommand(commandGuid);
                     if (command == null || (commandCategory != Guid.Empty && command.Category != commandCategory))
                         continue;
-                    menu.Items.Add(command.Name ?? commandGuid.ToString(), null, (s, e) => SystemInstances.Engine.CommandManager.ExecuteCommand(commandGuid, command.CreateBatchArguments()));
+                    menu.Items.Add(command.Name ?? commandGuid.ToString(), null, (s, e) => (frame.Form as PELTELOR.ElreVia.Controls.MainWindow)?.Run(command));
                 }
                 if (menu.Items.Count > 0)
                     menu.Show(control, point);
