@@ -119,5 +119,13 @@ namespace Redundancy.Editor.Tests
                 Assert.Contains("1", wrongType.Message);
             }
         }
+
+        /// <summary>The certificate dialog opens on the key length it starts with (3072, the tab's default), one of its choices.</summary>
+        [Fact]
+        public void CreateCertificatesDialog_OpensOnItsStartingKeyLength()
+        {
+            using (var dialog = new PELTELOR.ElreVia.Redundancy.VisuRedundancy.CreateCertificatesDialog())
+                Assert.Equal("3072", dialog.Controls.Find("_cbKeyLength", false)[0].Text);
+        }
     }
 }
