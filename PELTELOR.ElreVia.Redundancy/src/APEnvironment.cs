@@ -20,6 +20,8 @@ namespace PELTELOR.ElreVia.Redundancy
         public static ICompilerVersionManager6 CompilerVersionMgr => s_bag.Value.CompilerVersionMgrProvider.Value;
         public static ILibraryLoader13 LibraryLoader => s_bag.Value.LibraryLoaderProvider.Value;
         public static ITargetSettingsManager TargetSettingsMgr => s_bag.Value.TargetSettingsMgrProvider.Value;
+        public static Core.Online.IOnlineManager OnlineMgr => s_bag.Value.OnlineMgrProvider.Value;
+        public static DeviceObject.IDeviceManager10 DeviceMgr => s_bag.Value.DeviceMgrProvider.Value;
 
         /// <summary>The adorners that hide objects from the user (none when no plug-in brings one).</summary>
         public static IEnumerable<IHiddenObjectAdorner> HiddenObjectAdorners => s_bag.Value.HiddenObjectAdornersProvider.Create();
@@ -61,6 +63,10 @@ namespace PELTELOR.ElreVia.Redundancy
             public ISharedSingleInstanceProvider<ILibraryLoader13> LibraryLoaderProvider { get; private set; }
             [InjectSingleInstance(Shared = true)]
             public ISharedSingleInstanceProvider<ITargetSettingsManager> TargetSettingsMgrProvider { get; private set; }
+            [InjectSingleInstance(Shared = true)]
+            public ISharedSingleInstanceProvider<Core.Online.IOnlineManager> OnlineMgrProvider { get; private set; }
+            [InjectSingleInstance(Shared = true)]
+            public ISharedSingleInstanceProvider<DeviceObject.IDeviceManager10> DeviceMgrProvider { get; private set; }
             [InjectMultipleInstances]
             public IMultipleInstancesProvider<IHiddenObjectAdorner> HiddenObjectAdornersProvider { get; private set; }
             [InjectMultipleInstances]

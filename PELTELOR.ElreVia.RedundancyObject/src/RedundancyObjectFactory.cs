@@ -15,6 +15,12 @@ namespace PELTELOR.ElreVia.Redundancy
 
         RedundancyObjectWizard Wizard => _wizard ?? (_wizard = new RedundancyObjectWizard());
 
+        /// <summary>The first factory made starts the helper that follows the host's events for the redundancy objects (once).</summary>
+        public RedundancyObjectFactory()
+        {
+            _ = RedundancyObjectHelper.Helper;
+        }
+
         public IObject Create(params string[] arguments)
         {
             return Create();

@@ -227,6 +227,36 @@ namespace Redundancy.Editor.Tests
                 Assert.Contains($"Error: Reading the settings from PLC 1 failed: No controller is reachable for device {host.Plc1:B}.", Host.Messages.All);
             }
         }
+
+        /// <summary>
+        /// A redundancy configuration added as Add Object adds it and opened (its editor adds its hidden device), then
+        /// deleted as the delete command deletes it: 219's helper (started with the factory) removes its hidden device.
+        /// </summary>
+        [Fact]
+        public void AddObject_RedundancyConfigurationDeleted_ItsHiddenDeviceGoesWithIt()
+        {
+            using (var host = new Host(bControllers: false))
+            {
+                IObjectFactory factory = SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.Single(f => typeof(IRedundancyObject).IsAssignableFrom(f.ObjectType));
+                Guid guid = SystemInstances.ObjectMgr.AddObject(host.Project, host.Application, Guid.NewGuid(), factory.Create(), "Redundancy", -1);
+                factory.ObjectCreated(host.Project, guid);
+                IFrame frame = SystemInstances.Engine.Frame = ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+                try
+                {
+                    frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(host.Project, guid), Guid.Empty, null);
+                    Guid device = ((IRedundancyObject)SystemInstances.ObjectMgr.GetObjectToRead(host.Project, guid).Object).DeviceObjectGuid;
+                    Assert.Equal("RedundancyDevice_" + guid, SystemInstances.ObjectMgr.GetMetaObjectStub(host.Project, device).Name);
+
+                    SystemInstances.ObjectMgr.RemoveObject(host.Project, guid);
+
+                    Assert.False(SystemInstances.ObjectMgr.ExistsObject(host.Project, device));
+                }
+                finally
+                {
+                    SystemInstances.Engine.Frame = null;
+                }
+            }
+        }
     }
 
     /// <summary>The build of the application, as the language model runs it (the checker follows its BeforeCompile).</summary>

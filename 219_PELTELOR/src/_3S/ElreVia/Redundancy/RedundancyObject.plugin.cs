@@ -85,6 +85,24 @@ namespace PELTELOR.ElreVia.Redundancy
             }
 		}
 
+		/// <summary>
+		/// Each handler below follows the host event that its arguments name (this build: the subscriptions were not
+		/// shipped; the factory of the redundancy object creates the helper).
+		/// </summary>
+		private RedundancyObjectHelper()
+		{
+			APEnvironment.ObjectMgr.ObjectAdded += OnObjectAdded;
+			APEnvironment.ObjectMgr.ObjectRemoved += OnObjectRemoved;
+			APEnvironment.ObjectMgr.ObjectModified += OnObjectModified;
+			((IObjectManager6)APEnvironment.ObjectMgr).ProjectLoadFinished += OnProjectLoadFinished;
+			APEnvironment.DeviceMgr.DeviceUpdated += OnDeviceUpdated;
+			APEnvironment.LanguageModelMgr.BeforeCompile += OnBeforeCompile;
+			APEnvironment.LanguageModelMgr.AfterCompile += OnAfterCompile;
+			APEnvironment.LanguageModelMgr.AddLateLanguageModel += OnAddLateLanguageModel;
+			APEnvironment.LanguageModelMgr.AfterLazyLibraryLoad += OnAfterLazyLibraryLoad;
+			APEnvironment.OnlineMgr.BeforeApplicationLogin += OnBeforeApplicationLogin;
+		}
+
 		#endregion
 
 		#region Event Handlers

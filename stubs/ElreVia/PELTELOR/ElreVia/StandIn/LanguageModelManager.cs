@@ -412,15 +412,14 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>
         /// The stand-in reads no compiled language models: the library gets no precompile context. The completion is
-        /// reported at once (with the caller's data), then the post-processing runs until its handlers are done.
+        /// reported at once (with the caller's data), then the post-processing runs until its handlers are done; then
+        /// AfterLazyLibraryLoad is raised.
         /// </summary>
         public void EnqueueSetLibraryPreCompileContextFromArchive(System.IO.Stream languageModelStream, Guid archiveReaderTypeGuid, string stLibraryId, Core.Objects.ISharedDataStorage sharedDataStorage, EventHandler<SetLibraryPreCompileContextCompletionEventArgs> completion, object callerData)
         {
             completion?.Invoke(this, new SetLibraryPreCompileContextCompletionEventArgs(stLibraryId, callerData));
             EventHandler<SetLibraryPreCompileContextCompletionPostProcessEventArgs> postProcess = SetLibraryPreCompileContextCompletionPostProcess;
-            if (postProcess == null)
-                return;
-            foreach (EventHandler<SetLibraryPreCompileContextCompletionPostProcessEventArgs> handler in postProcess.GetInvocationList())
+            foreach (EventHandler<SetLibraryPreCompileContextCompletionPostProcessEventArgs> handler in postProcess?.GetInvocationList() ?? new Delegate[0])
             {
                 SetLibraryPreCompileContextCompletionPostProcessEventArgs args;
                 int nCalls = 0;
@@ -431,6 +430,7 @@ namespace PELTELOR.ElreVia.StandIn
                 }
                 while (!args.IsDone && ++nCalls < 1000);
             }
+            AfterLazyLibraryLoad?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>The stand-in reads no compiled language models: the library gets no precompile context.</summary>
@@ -519,6 +519,8 @@ namespace PELTELOR.ElreVia.StandIn
                 if (!filter.Ignore)
                     Core.SystemInstances.MessageStorage.AddMessage(new CompileMessageCategory(), message);
             }
+            // the plug-ins add their language models late, to the application compiled
+            AddLateLanguageModel?.Invoke(this, new AddLanguageModelEventArgs { ApplicationGuid = applicationGuid });
             // There is no code generator: the AfterGenerateCode handlers are told at the end of the compile.
             AfterGenerateCode?.Invoke(this, new CompileEventArgs(applicationGuid));
             // There is no memory to locate either: the location handlers are told before the compile ends.
@@ -546,15 +548,15 @@ namespace PELTELOR.ElreVia.StandIn
         /// <summary>Told in <see cref="Compile"/>, before the compile ends.</summary>
         public event CompileEventHandler AfterLocation;
 
-        /// <summary>The stand-in adds no late language models: never raised.</summary>
-        public event AddLanguageModelEventHandler AddLateLanguageModel { add { } remove { } }
+        /// <summary>Told in <see cref="Compile"/>, after the BeforeCompile handlers.</summary>
+        public event AddLanguageModelEventHandler AddLateLanguageModel;
 
         public event CompileEventHandler AfterGenerateCode;
 
         /// <summary>Raised in <see cref="Compile"/> for each message of the compile handlers before it goes to the store.</summary>
         public event EventHandler<FilterMessageOutputEventArgs> FilterMessageOutput;
 
-        /// <summary>The stand-in loads no libraries lazily: it is never raised.</summary>
+        /// <summary>Raised when a library queued for loading (<see cref="EnqueueSetLibraryPreCompileContextFromArchive"/>) is loaded.</summary>
         public event EventHandler AfterLazyLibraryLoad;
 
         /// <summary>There is no compiled state to drop.</summary>
