@@ -15,8 +15,14 @@ namespace PELTELOR.ElreVia.StandIn
     /// </summary>
     [TypeGuid("{5C1E7A93-2B4D-4F86-9E03-7D6A1B8C4F25}")]
     [SystemInterface("PELTELOR.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager8, IObjectManager21, IObjectManager14
+    public class ObjectManager : IObjectManager8, IObjectManager21, IObjectManager14, ISystemInstanceRequiresInitialization
     {
+        /// <summary>While the program starts, once all system instances are there: the loaded object factories are made (those that start helpers of their own start them then).</summary>
+        public void OnAllSystemInstancesAvailable()
+        {
+            _ = _objectFactoryManager.Factories;
+        }
+
         readonly Dictionary<int, Dictionary<Guid, MetaObject>> _projects = new Dictionary<int, Dictionary<Guid, MetaObject>>();
 
         public Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex)
