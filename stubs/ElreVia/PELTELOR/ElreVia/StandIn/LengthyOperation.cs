@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// A lengthy operation started by IEngine.StartLengthyOperation: its tasks go to the console
     /// (the stand-in shows no progress window); the engine counts it active until Finish.
     /// </summary>
-    internal class LengthyOperation : IProgressCallback
+    internal class LengthyOperation : IProgressCallback2
     {
         readonly Action<LengthyOperation> _onFinish;
         bool _bFinished;
@@ -37,6 +37,11 @@ namespace PELTELOR.ElreVia.StandIn
         }
 
         public void TaskProgress(string stItem, int nItemsCompletedIncrement)
+        {
+            Console.WriteLine(stItem);
+        }
+
+        public void TaskProgressAbsolute(string stItem, int nItemsCompleted)
         {
             Console.WriteLine(stItem);
         }
