@@ -84,6 +84,25 @@ namespace LibManEditor.Tests
             }
         }
 
+        /// <summary>Fix: the editor's Add Library button ran "libman add" without asking it for its arguments (its dialog); it adds the libraries chosen there.</summary>
+        [Fact]
+        public void AddButton_AddsTheLibrariesChosenInTheCommandsDialog()
+        {
+            string util = Util;
+            using (var project = new LibManProject())
+            {
+                LibManControl editor = project.Open();
+                Host.Answer<AddManagedLibraryDialog2>(dialog =>
+                {
+                    dialog.SelectLibraries(util);
+                    dialog.DialogResult = DialogResult.OK;
+                });
+                ((ToolStrip)editor.Controls.Find("_toolStrip", true).Single()).Items["_addButton"].PerformClick();
+
+                Assert.Equal(new[] { util }, project.Read.GetAllLibraries(false).Select(item => item.Name).ToArray());
+            }
+        }
+
         /// <summary>Job "export library": "libman export" writes a copy of the chosen library's file where the user says.</summary>
         [Fact]
         public void ExportCommand_WritesTheChosenLibrarysFile()

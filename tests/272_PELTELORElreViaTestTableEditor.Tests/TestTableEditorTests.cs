@@ -258,6 +258,18 @@ namespace TestTableEditorPart.Tests
             Assert.Equal("checks the start value", ((ITestCase)Table(editor).Single()).Comment);
         }
 
+        /// <summary>Fix: the Name column showed the type names of its cell values; the Name cell of a new group reads as the group's name.</summary>
+        [Fact]
+        public void NameColumn_ShowsTheNameOfANewGroup()
+        {
+            Editor editor = Open(Start(), out _, out _);
+            Command<IStandardCommand>("{CE772B11-B666-4571-BED8-00BF36E24D8C}").ExecuteBatch(new[] { Table(editor).Position.ToString() });
+
+            Control view = Descendants(editor).OfType<PELTELOR.ElreVia.TestTableEditor.TableView.TestTableTableView>().Single();
+            ListView rows = Descendants(view).OfType<TreeTableView>().Single().Controls.OfType<ListView>().Single();
+            Assert.Equal(Table(editor).Single().Name, rows.Items[0].Text);
+        }
+
         /// <summary>Fix: the editor's layout (.resx) was empty; its tabs are named and fill it, the table view fills its tab
         /// below a tool bar whose buttons are named.</summary>
         [Fact]

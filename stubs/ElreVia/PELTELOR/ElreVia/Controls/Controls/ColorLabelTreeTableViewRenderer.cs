@@ -11,6 +11,13 @@ namespace PELTELOR.ElreVia.Controls.Controls
         {
         }
 
+        /// <summary>The text of the cell as <see cref="DrawCell"/> draws it: the color's name, nothing for another value.</summary>
+        public override string GetStringRepresentation(TreeTableViewNode node, int nColumnIndex)
+        {
+            object value = node == null || nColumnIndex < 0 || nColumnIndex >= node.CellValues.Count ? null : node.CellValues[nColumnIndex];
+            return value is Color ? ((Color)value).Name : null;
+        }
+
         public virtual int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g)
         {
             object value = node == null || nColumnIndex >= node.CellValues.Count ? null : node.CellValues[nColumnIndex];

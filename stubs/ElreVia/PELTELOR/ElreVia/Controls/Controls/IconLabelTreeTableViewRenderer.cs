@@ -31,7 +31,14 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return node != null ? node.GetBounds(nColumnIndex, CellBoundsPortion.Bounds) : Rectangle.Empty;
         }
 
-        /// <summary>Draws the cell's text (its value converted by ConvertToString) in its bounds.</summary>
+        /// <summary>The text of the cell: its value converted by <see cref="ConvertToString"/>.</summary>
+        public virtual string GetStringRepresentation(TreeTableViewNode node, int nColumnIndex)
+        {
+            object value = node == null || nColumnIndex < 0 || nColumnIndex >= node.CellValues.Count ? null : node.CellValues[nColumnIndex];
+            return ConvertToString(value);
+        }
+
+        /// <summary>Draws the cell's text (<see cref="GetStringRepresentation"/>) in its bounds.</summary>
         public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g)
         {
             if (node?.View == null || g == null || nColumnIndex < 0 || nColumnIndex >= node.CellValues.Count)
@@ -39,7 +46,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
             Rectangle bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Bounds);
             using (Font font = new Font(node.View.Font, GetFontStyle(node, nColumnIndex)))
             using (Brush brush = GetForeColorBrush(node, nColumnIndex))
-                g.DrawString(ConvertToString(node.CellValues[nColumnIndex]) ?? string.Empty, font, brush, bounds.Left, bounds.Top);
+                g.DrawString(GetStringRepresentation(node, nColumnIndex) ?? string.Empty, font, brush, bounds.Left, bounds.Top);
         }
 
         /// <summary>The text shown for a cell's value: its ToString, null for null.</summary>
