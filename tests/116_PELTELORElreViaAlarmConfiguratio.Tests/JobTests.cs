@@ -86,6 +86,18 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
             Assert.Equal("1", texts.GetTextListRowAt(0).ID);
         }
 
+        /// <summary>The editor's check adds its message (which 181's message indicators of the window's navigators key by the category's type guid).</summary>
+        [Fact]
+        public void AlarmGroupEditor_InAProjectWithoutAlarmClasses_OpensAndListsTheChecksMessage()
+        {
+            Host.Start();
+            int nProject = Host.CreateProject();
+            Guid groupGuid = Host.Add(nProject, new AlarmGroupObject(), "Group");
+
+            Assert.NotNull(Host.Find<ColumnWidthPreservingTreeTable>(Host.Open(Host.ALARMGROUP_VIEWFACTORY, nProject, groupGuid), "_tblAlarms"));
+            Assert.Contains("Error: There are no alarm classes", Host.MessagesOf("Alarm configuration"));
+        }
+
         [Fact]
         public void ColumnCommands_AddAndRemoveMessageAndLatchVariableColumns_OfTheAlarmGroupEditorInFront()
         {

@@ -2,10 +2,12 @@
 using System;
 using System.Drawing;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Common.Messages
 {
+    [TypeGuid("{3CAB29FA-5948-4C73-911A-51AF351F024E}")]
     internal sealed class AlarmManagementMessageCategory : IMessageCategory
     {
         internal static AlarmManagementMessageCategory Singleton { get; } = new AlarmManagementMessageCategory();

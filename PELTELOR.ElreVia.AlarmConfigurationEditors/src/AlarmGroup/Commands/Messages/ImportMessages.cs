@@ -1,10 +1,12 @@
 // Written for this build: part of 116's own code that was not shipped: the messages of the alarm import.
 using System;
 using System.Drawing;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands.Messages
 {
+    [TypeGuid("{8483CC18-3E58-49A0-816A-E6D326FB455F}")]
     internal sealed class ImportMessageCategory : IMessageCategory
     {
         internal static ImportMessageCategory Singleton { get; } = new ImportMessageCategory();

@@ -10,6 +10,7 @@ namespace PELTELOR.ElreVia.TestManager
     [TypeGuid("{821FF4B7-18A7-467E-B7CC-D8498ACE9A64}")]
     public class TestManagerMessageFactory : ITestManagerMessageFactory
     {
+        [TypeGuid("{82DB6AD3-7E45-415F-A317-12B0F839596E}")]
         private class Category : IMessageCategory
         {
             public string Text => "Test Manager";
