@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.DeviceEditor;
@@ -16,6 +17,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
     /// </summary>
     public class EditorPageTests
     {
+        static readonly Guid CONNECTOR_EDITOR_FACTORY = new Guid("{438AC053-8CDB-46F0-93D1-A914F6529B5D}");
         static readonly Guid RIGHT_SETTINGS_FACTORY = new Guid("{8FFC2B35-DCBA-4E64-BFD7-3A2DB72FB573}");
 
         static IDeviceEditorFactory BestFactory(IDeviceObject device, out int match)
@@ -77,6 +79,28 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
                 view.Save(true);
             }
             Assert.Equal("16", cycle.Value);
+        }
+
+        /// <summary>
+        /// 034's connector editor, made by its factory for a connector of the device open in the host's device editor and
+        /// framed there, listens to the frame's parameter changes (a changed condition shows or hides parameters).
+        /// </summary>
+        [Fact]
+        public void HiddenConnectorEditor_FramedInTheDeviceEditor_ListensToItsParameterChanges()
+        {
+            int nProject = Host.NewProject().Handle;
+            var connector = new ParameterConnector(new ConnectorParameter(1, "CycleTime", "8"));
+            Guid device = PELTELOR.ElreVia.Core.SystemInstances.ObjectMgr.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new ParameterDevice(40000, "16F7 8320", connector), "Axis", -1);
+            var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(CONNECTOR_EDITOR_FACTORY);
+
+            using (var view = new PELTELOR.ElreVia.StandIn.DeviceEditorView())
+            {
+                view.SetObject(nProject, device);
+                IConnectorEditor editor = factory.Create(view.GetAssociatedDeviceObject(false), connector, null);
+                editor.ConnectorEditorFrame = view;
+                var changed = (Delegate)view.GetType().GetField("ParameterChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+                Assert.Contains(editor, (changed?.GetInvocationList() ?? new Delegate[0]).Select(h => h.Target));
+            }
         }
     }
 

@@ -92,5 +92,22 @@ namespace PELTELOR.ElreVia.IECTextEditor.Tests
                 Assert.Equal(Color.Red, host.TextControl.Properties.SyntaxStyles[host.TextControl.GetToken(0, 0).Id].ForegroundColor);
             }
         }
+
+        /// <summary>The call tip of a function call typed in the editor names the function, as the precompiled project knows it.</summary>
+        [Fact]
+        public void CallTip_OfAFunctionCall_NamesTheFunction()
+        {
+            using (var host = new EditorHost("nResult := F_Scale(2);"))
+            {
+                var pou = (PELTELOR.ElreVia.POUObject.IPOUObject)ComponentManager.Singleton.CreateInstance(new Guid("{6F9DAC99-8DE1-4efc-8465-68AC443B7D08}"));
+                ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)pou.Interface).TextDocument.Text = "FUNCTION F_Scale : REAL\nVAR_INPUT\n\tx : INT;\nEND_VAR";
+                ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.Objects.IObjectManager>().AddObject(host.ProjectHandle, Guid.Empty, Guid.NewGuid(), pou, "F_Scale", -1);
+                ((PELTELOR.ElreVia.StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>()).Precompile(host.ProjectHandle, Guid.Empty);
+
+                host.TextControl.Buffer.TokenMarker.QueryStartQuickTip(host.TextControl, "nResult := F_Scale(".Length);
+
+                Assert.StartsWith("FUNCTION F_Scale", host.TextControl.QuickTip?.HeaderLines[0].Text);
+            }
+        }
     }
 }

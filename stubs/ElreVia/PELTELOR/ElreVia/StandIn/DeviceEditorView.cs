@@ -16,10 +16,11 @@ namespace PELTELOR.ElreVia.StandIn
     /// The host's device editor, opened on a device object: for each connector of the device it asks the loaded
     /// connector editor factories (plug-ins implementing IConnectorEditorFactory) for their match and lets the best
     /// one (a non-negative match, the highest wins) make the connector's editor; the editor's pages are the tabs.
-    /// It is the connector editors' frame, and the editor the editor manager lists for the device. The stand-in has
-    /// no generic parameter editor and takes no pages of base device editors.
+    /// It is the connector editors' frame, the device editor frame (its base device editors: those of the connector
+    /// editors), and the editor the editor manager lists for the device. The stand-in has no generic parameter editor and
+    /// takes no pages of other base device editors.
     /// </summary>
-    public class DeviceEditorView : UserControl, IEditorView, IEditor, IEditorTabManager, IEditorFrameBase, IConnectorEditorFrame
+    public class DeviceEditorView : UserControl, IEditorView, IEditor, IEditorTabManager, IEditorFrameBase, IConnectorEditorFrame, IDeviceEditorFrame2
     {
         readonly TabControl _tabs = new TabControl();
         readonly List<IConnectorEditor> _connectorEditors = new List<IConnectorEditor>();
@@ -185,6 +186,17 @@ namespace PELTELOR.ElreVia.StandIn
         {
             IDeviceObject device = GetAssociatedDeviceObject(bToModify);
             return device == null ? null : device.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ConnectorId == nConnectorId);
+        }
+
+        public IDeviceObject GetDeviceObject(bool bToModify)
+        {
+            return GetAssociatedDeviceObject(bToModify);
+        }
+
+        /// <summary>The connector editors whose pages it shows that are base device editors.</summary>
+        public IBaseDeviceEditor[] BaseDeviceEditors
+        {
+            get { return _connectorEditors.OfType<IBaseDeviceEditor>().ToArray(); }
         }
 
         public IDeviceObject GetAssociatedDeviceObject(bool bToModify)

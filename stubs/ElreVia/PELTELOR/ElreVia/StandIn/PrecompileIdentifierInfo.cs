@@ -4,7 +4,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>A name found in a scope: a variable of a signature, or a signature (POU) itself.</summary>
-    internal class PrecompileIdentifierInfo : IIdentifierInfo
+    internal class PrecompileIdentifierInfo : IIdentifierInfo2
     {
         public PrecompileIdentifierInfo(ISignature signature, IVariable variable)
         {
@@ -25,6 +25,12 @@ namespace PELTELOR.ElreVia.StandIn
         public IVariable Variable { get; }
 
         public ISignature Signature { get; }
+
+        /// <summary>The signature the name is found in (of the variable; the POU itself for a POU).</summary>
+        public ISignature ContainingSignature
+        {
+            get { return Signature; }
+        }
 
         public IType Type
         {

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// Its properties are stored with it.
     /// </summary>
     [TypeGuid("{085AFE48-C5D8-4ea5-AB0D-B35701FA6009}")]
-    public class ProjectInfoObject : GenericObject2, IProjectInfoObject
+    public class ProjectInfoObject : GenericObject2, IProjectInfoObject4
     {
         /// <summary>The object guid of the project information object in every project.</summary>
         public static readonly Guid ObjectGuid = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
