@@ -1,5 +1,5 @@
 // Written for this build: the model of the registered-variables tab: the programs and GVLs of the redundancy object's
-// application and of the POU pool, each checked when registered as a non-redundant area.
+// application and of the POU pool, each checked when not registered as a non-redundant area (its data synchronized).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +41,7 @@ namespace PELTELOR.ElreVia.Redundancy
         public void AddItem(int nProjectHandle, Guid objectGuid)
         {
             AddRootNode(new RegisteredVariablesTreeTableNode(nProjectHandle, objectGuid, ObjectName(nProjectHandle, objectGuid),
-                IsRegistered(objectGuid)));
+                !IsRegistered(objectGuid)));
         }
 
         /// <summary>Refreshes the name and the check of the row at this index.</summary>
@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.Redundancy
                 return;
             RegisteredVariablesTreeTableNode node = (RegisteredVariablesTreeTableNode)Sentinel.GetChild(nIndex);
             node.Name = ObjectName(node.ProjectHandle, node.ObjGuid);
-            node.Checked = IsRegistered(node.ObjGuid);
+            node.Checked = !IsRegistered(node.ObjGuid);
             RaiseChanged(new TreeTableModelEventArgs(Sentinel, nIndex, node));
         }
 

@@ -1,4 +1,4 @@
-// Written for this build: one row of the registered-variables tab: a program or GVL, checked when it is registered as a
+// Written for this build: one row of the registered-variables tab: a program or GVL, checked when it is not registered as a
 // non-redundant area of the redundancy object.
 using System;
 using PELTELOR.ElreVia.Controls.Controls;

@@ -445,10 +445,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
             AdjustColumnWidths();
         }
 
-        /// <summary>The row at the point (in the view's coordinates: every row is shown, one below the other); null below the last row.</summary>
+        /// <summary>The row at the point (in the view's coordinates: every row is shown, one below the other, below the list's column header); null above the first row or below the last.</summary>
         public TreeTableViewNode GetNodeAt(int x, int y)
         {
-            int nRow = y < 0 ? -1 : y / ItemHeight;
+            int nRow = y < GetRowTop(0) ? -1 : (y - GetRowTop(0)) / ItemHeight;
             return nRow >= 0 && nRow < _rows.Count ? _rows[nRow] : null;
         }
 
@@ -525,9 +525,16 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return node != null && _viewNodes.TryGetValue(node, out viewNode) ? viewNode : null;
         }
 
+        /// <summary>The height of a row as the list shows it.</summary>
         internal int ItemHeight
         {
-            get { return Font.Height + 2; }
+            get { return _listView.Items.Count > 0 ? _listView.Items[0].Bounds.Height : Font.Height + 2; }
+        }
+
+        /// <summary>The top of the row at the index as the list shows it (the list fills the view: the view's coordinates).</summary>
+        internal int GetRowTop(int nRow)
+        {
+            return (_listView.Items.Count > 0 ? _listView.Items[0].Bounds.Top : 0) + nRow * ItemHeight;
         }
 
         internal int GetRowIndex(TreeTableViewNode node)
@@ -714,6 +721,17 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 ColumnWidthChanged += (sender, e) => _view.OnColumnWidthChanged(e);
                 ColumnClick += (sender, e) => _view.ColumnClick?.Invoke(_view, e);
                 ItemActivate += (sender, e) => _view.NodeActivate?.Invoke(_view, e);
+                // The list fills the view and takes its mouse and keys: they are raised as the view's, at the same points.
+                MouseDown += (sender, e) => _view.OnMouseDown(e);
+                MouseUp += (sender, e) => _view.OnMouseUp(e);
+                MouseClick += (sender, e) => _view.OnMouseClick(e);
+                MouseDoubleClick += (sender, e) => _view.OnMouseDoubleClick(e);
+                Click += (sender, e) => _view.OnClick(e);
+                DoubleClick += (sender, e) => _view.OnDoubleClick(e);
+                MouseMove += (sender, e) => _view.OnMouseMove(e);
+                MouseLeave += (sender, e) => _view.OnMouseLeave(e);
+                KeyDown += (sender, e) => _view.OnKeyDown(e);
+                KeyUp += (sender, e) => _view.OnKeyUp(e);
             }
 
             /// <summary>Shows the model's columns as the list's column headers (a column already shown by another list stays there).</summary>

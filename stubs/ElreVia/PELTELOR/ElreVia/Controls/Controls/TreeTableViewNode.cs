@@ -185,11 +185,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 int nWidth = 0;
                 for (int i = 0; i < View.Model.ColumnCount; i++)
                     nWidth += View.Model.GetColumn(i).Width;
-                return new Rectangle(0, View.GetRowIndex(this) * View.ItemHeight, nWidth, View.ItemHeight);
+                return new Rectangle(0, View.GetRowTop(View.GetRowIndex(this)), nWidth, View.ItemHeight);
             }
         }
 
-        /// <summary>The area of the row's cell in the column, in the view's coordinates (every row is shown, one below the other).</summary>
+        /// <summary>The area of the row's cell in the column, in the view's coordinates (every row is shown, one below the other, as the list shows it).</summary>
         public Rectangle GetBounds(int nColumnIndex, CellBoundsPortion portion)
         {
             if (View == null || View.Model == null)
@@ -199,7 +199,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 x += View.Model.GetColumn(i).Width;
             int nHeight = View.ItemHeight;
             // The stand-in draws no separate icon or label: each portion is the whole cell.
-            return new Rectangle(x, View.GetRowIndex(this) * nHeight, View.Model.GetColumn(nColumnIndex).Width, nHeight);
+            return new Rectangle(x, View.GetRowTop(View.GetRowIndex(this)), View.Model.GetColumn(nColumnIndex).Width, nHeight);
         }
     }
 }
