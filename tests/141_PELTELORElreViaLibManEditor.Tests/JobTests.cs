@@ -103,6 +103,27 @@ namespace LibManEditor.Tests
             }
         }
 
+        /// <summary>Fix: the editor's Properties button ran a standard command that no class stood under; the chosen library's properties dialog sets its namespace.</summary>
+        [Fact]
+        public void PropertiesButton_SetsTheNamespaceGivenInTheChosenLibrarysDialog()
+        {
+            string util = Util;
+            using (var project = new LibManProject())
+            {
+                project.Add(lmo => ((ILibManObject2)lmo).CreateManagedLibManItem(util, -1));
+                LibManControl editor = project.Open();
+                Tree.Select(editor, "Util (Acme)");
+                Host.Answer<SimplePropertiesDialog>(dialog =>
+                {
+                    dialog.Namespace = "U2";
+                    dialog.DialogResult = DialogResult.OK;
+                });
+                ((ToolStrip)editor.Controls.Find("_toolStrip", true).Single()).Items["_propertiesButton"].PerformClick();
+
+                Assert.Equal("U2", project.Read.GetAllLibraries(false).Single().Namespace);
+            }
+        }
+
         /// <summary>Job "export library": "libman export" writes a copy of the chosen library's file where the user says.</summary>
         [Fact]
         public void ExportCommand_WritesTheChosenLibrarysFile()
