@@ -2,6 +2,7 @@
 namespace PELTELOR.ElreVia.NWLObject
 {
     /// <summary>How the trees of a parallel branch are executed.</summary>
+    [Core.Components.TypeGuid("{E005A05B-CC71-4601-A60E-2DB62AFA914C}")]
     public enum OperationMode
     {
         /// <summary>One after the other (also written "seq").</summary>

@@ -119,6 +119,55 @@ namespace ProjectCompare.Tests
             Assert.Equal(new[] { "=a|a", "~b|x", "=c|c", "+d|" }, Items(diff));
         }
 
+        static T Make<T>(Guid typeGuid = default(Guid)) => (T)ComponentManager.Singleton.CreateInstance(typeGuid != Guid.Empty ? typeGuid : ComponentManager.Singleton.PlugInCache.GetTypes(typeof(T).FullName)[0]);
+
+        static Guid Add(int nProject, Guid parent, IObject obj, string stName) => Host.ObjectMgr.AddObject(nProject, parent, Guid.NewGuid(), obj, stName, -1);
+
+        /// <summary>
+        /// File > Compare of the saved primary project with its file: a project of the Standard template's objects (controller,
+        /// PLC logic, application, PLC_PRG, task configuration with MainTask) and one object of each loaded factory (below the
+        /// first object that takes it, if one does) shows every object equal; after PLC_PRG is changed, it differs.
+        /// </summary>
+        [Fact]
+        public void CompareCommand_ShowsTheObjectsOfASavedProjectEqualToItsFile()
+        {
+            Host.Start();
+            int nProject = Host.CreateProject(true);
+            Guid device = Add(nProject, Guid.Empty, Make<IObjectFactory>(new Guid("{A7C3E1F4-2B6D-4E89-9F05-3D8B1C6E4A72}")).Create("4096", "1000 0001", "1.0.0.0"), "Controller_1");
+            Guid plcLogic = Add(nProject, device, Make<IObjectFactory>(new Guid("{8ceeba4e-ac7a-4fbd-9415-bfb2d98668ab}")).Create(), "Plc Logic");
+            Guid application = Add(nProject, plcLogic, Make<IObjectFactory>(new Guid("{6D3B0F52-9A1E-4C7B-8E24-1F5A9C3D7B40}")).Create(), "Application");
+            var plcPrg = Make<PELTELOR.ElreVia.POUObject.IPOUObject>();
+            plcPrg.Implementation = new PELTELOR.ElreVia.StandIn.STImplementationObject();
+            Guid plcPrgGuid = Add(nProject, application, plcPrg, "PLC_PRG");
+            Add(nProject, Add(nProject, application, Make<PELTELOR.ElreVia.TaskConfig.ITaskConfigObject>(), "Task Configuration"), Make<PELTELOR.ElreVia.TaskConfig.ITaskObject>(), "MainTask");
+            // Twice over the factories: an object may take one that the first round adds (an alarm configuration its groups).
+            foreach (IObjectFactory factory in Host.ObjectMgr.ObjectFactoryManager.Factories.Concat(Host.ObjectMgr.ObjectFactoryManager.Factories)
+                .Where(f => Host.ObjectMgr.GetAllObjects(nProject, f.GetType().Name).Length == 0))
+            {
+                IObject obj = factory.Create();
+                Host.ObjectMgr.GetAllObjects(nProject).Prepend(Guid.Empty).Any(parent =>
+                {
+                    try { return Add(nProject, parent, obj, factory.GetType().Name) != Guid.Empty; }
+                    catch (AddObjectConstraintException) { return false; }
+                });
+            }
+            string stFile = SystemInstances.Engine.Projects.GetProjectByHandle(nProject).Path;
+            using (var file = File.Create(stFile))
+                Host.ObjectMgr.SaveProject(nProject, file, Path.GetFileName(stFile));
+
+            CompareCommand.ExecuteBatch(new[] { "FILE", stFile, "False", "False", "False" });
+            string stEqual = Counts(ProjectViewer());
+            SystemInstances.Engine.Frame.CloseView(Host.DiffViews().Single());
+            IMetaObject pou = Host.ObjectMgr.GetObjectToModify(nProject, plcPrgGuid);
+            ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)((PELTELOR.ElreVia.POUObject.IPOUObject)pou.Object).Interface).TextDocument.Text = "PROGRAM PLC_PRG";
+            Host.ObjectMgr.SetObject(pou, true, null);
+            CompareCommand.ExecuteBatch(new[] { "FILE", stFile, "False", "False", "False" });
+
+            Assert.True(Host.ObjectMgr.GetAllObjects(nProject).Length > 15, "objects: " + Host.ObjectMgr.GetAllObjects(nProject).Length);
+            Assert.Equal("+0 -0 ~0", stEqual);
+            Assert.Equal("+0 -0 ~1", Counts(ProjectViewer()));
+        }
+
         [Fact]
         public void CompareCommand_RejectsWrongArgumentsAndMissingServices()
         {

@@ -97,6 +97,7 @@ namespace ALDARIO.Combivis.Base.ParameterList
     }
 
     /// <summary>The kind of an entry of a parameter list (stored as "SpecialType").</summary>
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{209881DB-93C1-42F4-9F63-8FC64B8CC5D1}")]
     public enum SpecialListParameterType
     {
         param = 0,

@@ -2,6 +2,7 @@
 namespace PELTELOR.ElreVia.AlarmConfigurationObjects
 {
     /// <summary>How an alarm of a class is acknowledged. None is an old stored value that editors show as NoMultiple.</summary>
+    [Core.Components.TypeGuid("{E7573B51-A609-433F-93A6-401F99B63375}")]
     public enum AcknowledgeMethod
     {
         None,

@@ -8,7 +8,7 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>The structure of one project of the stand-in object manager; tells the changes the manager makes.</summary>
-    internal class ProjectStructure : IProjectStructure9, IStructuredView2
+    internal class ProjectStructure : IProjectStructure9, IProjectStructure4, IStructuredView2
     {
         readonly ObjectManager _manager;
         readonly int _nProjectHandle;
@@ -116,6 +116,9 @@ namespace PELTELOR.ElreVia.StandIn
 
         /// <summary>Each change of the stand-in is a transaction of its own that always completes: never raised.</summary>
         public event PSQueryRollbackEventHandler QueryRollback { add { } remove { } }
+
+        /// <summary>Each change of the stand-in is a transaction of its own that always completes: never raised.</summary>
+        public event System.EventHandler<PSAbortEventArgs> TransactionAborted { add { } remove { } }
 
         public event SVNodeEventHandler NodeAdded;
 

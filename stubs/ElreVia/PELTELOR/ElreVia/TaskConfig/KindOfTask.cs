@@ -2,6 +2,7 @@
 namespace PELTELOR.ElreVia.TaskConfig
 {
     /// <summary>How a task is triggered.</summary>
+    [Core.Components.TypeGuid("{52AC339B-DC14-49DD-9A95-CF32B51CEBC5}")]
     public enum KindOfTask
     {
         /// <summary>Cyclic (interval).</summary>

@@ -2,6 +2,7 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
     /// <summary>How the graph of a trend (trace) variable is drawn.</summary>
+    [Core.Components.TypeGuid("{26944964-FA49-4E0B-90FD-AB3DA8782338}")]
     public enum EGraphType
     {
         /// <summary>Not set (drawn as a line chart).</summary>

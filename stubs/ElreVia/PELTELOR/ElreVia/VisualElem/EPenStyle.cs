@@ -2,6 +2,7 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
     /// <summary>The style of a line of a visual element (e.g. of a trend variable's graph).</summary>
+    [Core.Components.TypeGuid("{DE6B4C1C-DDAC-4D28-8B18-B44FAD4C7F59}")]
     public enum EPenStyle
     {
         /// <summary>Not set (drawn solid).</summary>

@@ -2,6 +2,7 @@
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     /// <summary>The operator (kind) of a language model node, e.g. of a toolbox item's element.</summary>
+    [Core.Components.TypeGuid("{988AABB8-49FE-493A-A85F-ECC371114290}")]
     public enum Operator
     {
         FunctionBlock,
