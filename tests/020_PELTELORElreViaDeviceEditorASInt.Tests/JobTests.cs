@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
@@ -95,6 +98,52 @@ namespace DeviceEditorASInterface.Tests
                         Assert.DoesNotContain(controls, o => o != c && o.Bounds.IntersectsWith(c.Bounds));
                     }
                 }
+            }
+        }
+
+        /// <summary>The slave page's address table (the button beside the address): a click on the B cell of row 9 picks 9B (stored as 41).</summary>
+        [Fact]
+        public void AClickOnTheBCellOfTheAddressTable_PicksTheBAddress()
+        {
+            Guid plc;
+            int nProject = Host.NewProject(out plc);
+            Guid slave = Host.AddSlave(nProject, plc, "Slave7", "7", "16#3", "16#7A35");
+            var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(new Guid(typeof(PELTELOR.ElreVia.DeviceEditorASInterface.ASiSlaveEditorFactory)
+                .GetCustomAttributes(typeof(TypeGuidAttribute), false).Cast<TypeGuidAttribute>().Single().Guid.ToString()));
+            IDeviceObject device = (IDeviceObject)Host.ObjectMgr.GetObjectToRead(nProject, slave).Object;
+            IConnectorEditor editor = factory.Create(device, Host.Connector(device, 131), null);
+            var frame = new Host.Frame(nProject, slave, 131);
+            editor.ConnectorEditorFrame = frame;
+            editor.Reload();
+            Control page = editor.Pages.Single().Control;
+            using (var form = new Form { ClientSize = page.Size })
+            {
+                form.Controls.Add(page);
+                form.Show();
+                ((Button)page.Controls.Find("selectAddressButton", true).Single()).PerformClick();
+                var made = (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                var popup = made.Select(w => w.Target).OfType<ToolStripDropDown>().Single(d => d.Visible && d.Items.Count == 1 && d.Items[0] is ToolStripControlHost);
+                form.Disposed += (s, e) => popup.Dispose();
+                ListView list = ((ToolStripControlHost)popup.Items[0]).Control.Controls.OfType<ListView>().Single();
+                Application.DoEvents();
+
+                // The mouse moved onto the cell "9B" and its left button pressed and let go there (Mono's list view takes the
+                // buttons in its item control and reads the point from the mouse's position).
+                ListViewItem.ListViewSubItem cell = list.Items[8].SubItems[1];
+                Assert.Equal("9B", cell.Text);
+                var items = (Control)typeof(ListView).GetField("item_control", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+                Point screen = list.PointToScreen(new Point(cell.Bounds.X + 5, cell.Bounds.Y + cell.Bounds.Height / 2));
+                Cursor.Position = screen;
+                Point point = items.PointToClient(screen);
+                foreach (int message in new[] { 0x201, 0x202 })
+                    typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(items,
+                        new object[] { Message.Create(items.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)((point.Y << 16) | point.X)) });
+                Application.DoEvents();
+
+                Assert.False(popup.Visible);
+                editor.Save(true);
+                frame.Commit();
+                Assert.Equal("41", Host.Connector(nProject, slave, 131, false).HostParameterSet.GetParameter(256).SubElements["Address"].Value);
             }
         }
 

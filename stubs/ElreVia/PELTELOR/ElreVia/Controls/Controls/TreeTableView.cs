@@ -175,7 +175,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
             TreeTableViewNode node = GetNodeAt(point.X, point.Y, out nColumnIndex);
             if (node == null)
                 return;
-            SetSelected(node, true);
+            // With Ctrl held the list toggles the row's selection itself.
+            if ((ModifierKeys & Keys.Control) == 0)
+                SetSelected(node, true);
             FocusCell(node, nColumnIndex);
         }
 
@@ -721,8 +723,9 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 ColumnWidthChanged += (sender, e) => _view.OnColumnWidthChanged(e);
                 ColumnClick += (sender, e) => _view.ColumnClick?.Invoke(_view, e);
                 ItemActivate += (sender, e) => _view.NodeActivate?.Invoke(_view, e);
-                // The list fills the view and takes its mouse and keys: they are raised as the view's, at the same points.
-                MouseDown += (sender, e) => _view.OnMouseDown(e);
+                // The list fills the view and takes its mouse and keys: they are raised as the view's, at the same points
+                // (a left button down goes to the view's hook first, as in the host).
+                MouseDown += (sender, e) => { if (e.Button == MouseButtons.Left) _view.HookLButtonDown(e.Location); _view.OnMouseDown(e); };
                 MouseUp += (sender, e) => _view.OnMouseUp(e);
                 MouseClick += (sender, e) => _view.OnMouseClick(e);
                 MouseDoubleClick += (sender, e) => _view.OnMouseDoubleClick(e);
