@@ -31,8 +31,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.LibraryRepositoryPatch
         public static Exception? Finalizer(Exception? __exception) {
             ComponentManager.Singleton.GetSystemInstance<IProjectTreeActionController>().SuppressUpgradeDialog = false;
 
-            // Returning null swallows any exception the original method threw.
-            return null;
+            // The exception the original method threw (its refusal of the library) is passed on: returning null
+            // would swallow it and leave the install with no title, version or company.
+            return __exception;
         }
     }
 }
