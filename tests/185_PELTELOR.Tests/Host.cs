@@ -8,6 +8,10 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.ProjectCompare;
+using Xunit;
+
+// The tests of all classes share the one host (Host.Start): one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ProjectCompare.Tests
 {

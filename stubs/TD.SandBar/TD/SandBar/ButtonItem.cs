@@ -7,12 +7,23 @@ namespace TD.SandBar
     /// <summary>A button of a toolbar; Activate is raised when it is pressed while enabled.</summary>
     public class ButtonItem : ToolbarItemBase
     {
-        public Icon Icon { get; set; }
+        Icon _icon;
+        bool _bChecked;
+
+        public Icon Icon
+        {
+            get { return _icon; }
+            set { ChangeShownState(ref _icon, value); }
+        }
 
         public event EventHandler Activate;
 
         /// <summary>The button shows as pressed.</summary>
-        public bool Checked { get; set; }
+        public bool Checked
+        {
+            get { return _bChecked; }
+            set { ChangeShownState(ref _bChecked, value); }
+        }
 
         /// <summary>With Toggle, pressing the button flips Checked before Activate is raised.</summary>
         public AutoToggleType AutoToggle { get; set; }

@@ -6,7 +6,13 @@ namespace TD.SandBar
     /// <summary>A text field of a status bar, in its colour, at least MinimumSize pixels wide.</summary>
     public class StatusBarItem : ToolbarItemBase
     {
-        public Color ForeColor { get; set; } = SystemColors.ControlText;
+        Color _foreColor = SystemColors.ControlText;
+
+        public Color ForeColor
+        {
+            get { return _foreColor; }
+            set { ChangeShownState(ref _foreColor, value); }
+        }
 
         public int MinimumSize { get; set; }
     }
