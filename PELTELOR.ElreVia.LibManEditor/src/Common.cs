@@ -239,7 +239,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             return Guid.Empty;
         }
 
-        /// <summary>Text color of a library's row: gray for a library that is not there (unavailable states), else black.</summary>
+        /// <summary>Text color of a library's row: gray for a library that is not there (unavailable states), else black (a new brush: the renderer disposes it).</summary>
         public static Brush GetForeColorBrush(TreeTableViewNode node)
         {
             LibraryTreeNodeData data = node == null || node.CellValues.Count == 0 ? null : node.CellValues[0] as LibraryTreeNodeData;
@@ -250,10 +250,10 @@ namespace PELTELOR.ElreVia.LibManEditor
                     case LibraryState.Unavailable:
                     case LibraryState.UnavailableOptional:
                     case LibraryState.UnavailableNotRequired:
-                        return SystemBrushes.GrayText;
+                        return new SolidBrush(SystemColors.GrayText);
                 }
             }
-            return SystemBrushes.WindowText;
+            return new SolidBrush(SystemColors.WindowText);
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace ProjectCompare.Tests
     /// started from this test's bin/ folder), its views and its services as the host creates them; then the rules
     /// they rest on.
     /// </summary>
-    public class ProjectCompareTests
+    public partial class ProjectCompareTests
     {
         static readonly Guid GUID_DIFFENGINE = new Guid("{7C7CB79F-1A93-490b-A445-0323F024BFD1}");
         static readonly Guid GUID_GENERICDIFFVIEWFACTORY = new Guid("{A09B03C2-B477-4f36-A580-B7A945440AB0}");

@@ -11,6 +11,7 @@ namespace PELTELOR.ElreVia.Controls.Controls
 
         public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g)
         {
+            base.DrawCell(node, nColumnIndex, g);
         }
 
         public virtual int GetPreferredWidth(TreeTableViewNode node, int nColumnIndex, Graphics g)

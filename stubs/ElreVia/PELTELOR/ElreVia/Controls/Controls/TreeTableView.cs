@@ -632,6 +632,35 @@ namespace PELTELOR.ElreVia.Controls.Controls
             return (System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty).Replace("\r\n", " ").Replace('\n', ' ');
         }
 
+        /// <summary>
+        /// Draws the list's cell with its column's renderer where the renderer has a DrawCell (in the cell as the list shows
+        /// it: the first column after the row's indentation; the renderer draws at the cell's bounds in the view), a
+        /// selected row then tinted with the selection colour; else the list draws the cell's text.
+        /// </summary>
+        void DrawListCell(DrawListViewSubItemEventArgs e)
+        {
+            ITreeTableViewRenderer renderer = GetColumnRenderer(e.ColumnIndex);
+            if (e.ItemIndex >= _rows.Count || renderer?.GetType().GetMethod("DrawCell", new[] { typeof(TreeTableViewNode), typeof(int), typeof(System.Drawing.Graphics) }) == null)
+            {
+                e.DrawDefault = true;
+                return;
+            }
+            TreeTableViewNode row = _rows[e.ItemIndex];
+            System.Drawing.Rectangle bounds = e.Bounds;
+            if (e.ColumnIndex == 0)
+                bounds = System.Drawing.Rectangle.FromLTRB(bounds.Left + e.Item.IndentCount * _listView.SmallImageList.ImageSize.Width, bounds.Top, bounds.Right, bounds.Bottom);
+            System.Drawing.Rectangle cell = row.GetBounds(e.ColumnIndex, CellBoundsPortion.Bounds);
+            e.DrawBackground();
+            System.Drawing.Drawing2D.GraphicsState state = e.Graphics.Save();
+            e.Graphics.SetClip(bounds);
+            e.Graphics.TranslateTransform(bounds.Left - cell.Left, bounds.Top - cell.Top);
+            renderer.DrawCell(row, e.ColumnIndex, e.Graphics);
+            e.Graphics.Restore(state);
+            if ((e.ItemState & ListViewItemStates.Selected) != 0)
+                using (var brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(80, System.Drawing.SystemColors.Highlight)))
+                    e.Graphics.FillRectangle(brush, e.Bounds);
+        }
+
         /// <summary>How deep the row lies (0 for a root row).</summary>
         static int Depth(TreeTableViewNode row)
         {
@@ -735,6 +764,10 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 MouseLeave += (sender, e) => _view.OnMouseLeave(e);
                 KeyDown += (sender, e) => _view.OnKeyDown(e);
                 KeyUp += (sender, e) => _view.OnKeyUp(e);
+                // The cells are drawn by their columns' renderers (the items keep the cells' texts).
+                OwnerDraw = true;
+                DrawColumnHeader += (sender, e) => e.DrawDefault = true;
+                DrawSubItem += (sender, e) => _view.DrawListCell(e);
             }
 
             /// <summary>Shows the model's columns as the list's column headers (a column already shown by another list stays there).</summary>
