@@ -9,6 +9,9 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.ProjectCompare;
 
+// The test classes share the one host (its frame and projects): they run one after the other.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ProjectCompare.Tests
 {
     /// <summary>The stand-in host as the program starts it (system instances, main window), with projects of text objects.</summary>

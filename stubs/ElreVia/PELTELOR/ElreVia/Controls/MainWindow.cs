@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.StandIn;
 
 namespace PELTELOR.ElreVia.Controls
@@ -15,7 +16,8 @@ namespace PELTELOR.ElreVia.Controls
     /// <summary>
     /// The main window of the stand-in host: a menu for each command category listing the loaded
     /// commands by name (choosing one runs it), left the navigators of the primary project (the devices
-    /// view above, the POUs view below), the views (editors) beside them, and below them the message view
+    /// view above, the POUs view below), the views (editors) beside them, one tab each with its caption (selecting a tab
+    /// makes its view the active one, Close on the tab's context menu closes it), and below them the message view
     /// (the list of messages of the message store).
     /// </summary>
     public class MainWindow : Form
@@ -28,13 +30,18 @@ namespace PELTELOR.ElreVia.Controls
         readonly Panel _messageArea = new Panel { Dock = DockStyle.Bottom, Height = 180 };
         readonly SplitContainer _navigatorArea = new SplitContainer { Dock = DockStyle.Left, Width = 240, Height = 400, Orientation = Orientation.Horizontal, SplitterDistance = 250 };
         readonly StatusStrip _status = new StatusStrip();
+        readonly TabControl _viewArea = new TabControl { Dock = DockStyle.Fill };
+        readonly ContextMenuStrip _tabMenu = new ContextMenuStrip();
+        /// <summary>The tab of the last right button down on the tabs; null when it was on none.</summary>
+        TabPage _tabClicked;
 
-        internal MainWindow(StandIn.Engine engine)
+        internal MainWindow(StandIn.Engine engine, IFrame frame)
         {
             _engine = engine;
             Text = Application.ProductName + " - " + ComponentManager.Singleton.ActiveProfileName;
             ClientSize = new Size(900, 600);
             StartPosition = FormStartPosition.CenterScreen;
+            Controls.Add(_viewArea);
             Controls.Add(_navigatorArea);
             Controls.Add(_messageArea);
             Controls.Add(_status);
@@ -47,6 +54,32 @@ namespace PELTELOR.ElreVia.Controls
             if (storage != null)
                 storage.MessageAdded += OnMessageAdded;
             Shown += (s, e) => _engine.ReportUIReady();
+            // A tab's context menu (opened by a right click on the tab) closes its view through the frame's CloseView, so
+            // the view's own closing code runs.
+            _viewArea.ContextMenuStrip = _tabMenu;
+            _viewArea.MouseDown += (s, e) =>
+            {
+                if (e.Button == MouseButtons.Right)
+                    _tabClicked = _viewArea.TabPages.Cast<TabPage>().Where((page, i) => _viewArea.GetTabRect(i).Contains(e.Location)).FirstOrDefault();
+            };
+            _tabMenu.Opening += (s, e) =>
+            {
+                _tabMenu.Tag = _tabClicked;
+                _tabClicked = null;
+                e.Cancel = _tabMenu.Tag == null;
+            };
+            _tabMenu.Items.Add("Close", null, (s, e) => frame.CloseView(ViewOf((TabPage)_tabMenu.Tag)));
+            _viewArea.SelectedIndexChanged += (s, e) =>
+            {
+                if (ViewOf(_viewArea.SelectedTab) != null)
+                    frame.ActiveView = ViewOf(_viewArea.SelectedTab);
+            };
+        }
+
+        /// <summary>The view shown on the tab, or null.</summary>
+        static IView ViewOf(TabPage page)
+        {
+            return page?.Controls.OfType<IView>().FirstOrDefault();
         }
 
         void BuildMenus()
@@ -132,12 +165,17 @@ namespace PELTELOR.ElreVia.Controls
             Console.Error.WriteLine(MessageView.Text(category, message));
         }
 
-        /// <summary>Where a view opened in the window goes: the message view below, a navigator left (that of the POUs view below that of the devices view), the others beside them.</summary>
+        /// <summary>Where a view opened in the window goes: the message view below, a navigator left (that of the POUs view below that of the devices view), the others each on a new tab of the editor area beside them.</summary>
         internal Control ViewParent(PELTELOR.ElreVia.Core.Views.IView view)
         {
             if (view is PELTELOR.ElreVia.NavigatorControl.INavigatorControl navigator)
                 return navigator.StructuredViewGuid == StandIn.StructuredView.GUID_POUS ? _navigatorArea.Panel2 : _navigatorArea.Panel1;
-            return view is MessageView ? _messageArea : (Control)this;
+            if (view is MessageView)
+                return _messageArea;
+            // A view's caption may need its object, which a view opened by OpenView gets after it is shown.
+            var page = new TabPage(SafeGet(() => view.Caption, null));
+            _viewArea.TabPages.Add(page);
+            return page;
         }
 
         internal static T SafeGet<T>(Func<T> get, T fallback)

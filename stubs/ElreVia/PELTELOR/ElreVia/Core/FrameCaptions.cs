@@ -8,9 +8,11 @@ namespace PELTELOR.ElreVia.Core
     {
         extension(IFrame frame)
         {
-            /// <summary>Shows the view's caption again: the stand-in frame shows the caption of its active view as the window's title.</summary>
+            /// <summary>Shows the view's caption again: on its tab, and as the window's title when it is the active view.</summary>
             public void UpdateCaption(IView view)
             {
+                if ((view as System.Windows.Forms.Control)?.Parent is System.Windows.Forms.TabPage page)
+                    page.Text = view.Caption;
                 if (view != null && frame.Form != null && frame.ActiveView == view)
                     frame.Form.Text = view.Caption;
             }

@@ -120,7 +120,7 @@ namespace PELTELOR.ElreVia.Core
 
             /// <summary>
             /// The active view (the one opened last or that got the focus last); a view that is a control is brought to the
-            /// front and given the focus (when the window shows it). The stand-in frame raises ActiveViewChanged when it changes.
+            /// front (its tab selected) and given the focus (when the window shows it). The stand-in frame raises ActiveViewChanged when it changes.
             /// </summary>
             public IView ActiveView
             {
@@ -134,6 +134,9 @@ namespace PELTELOR.ElreVia.Core
                     if (control != null)
                     {
                         control.BringToFront();
+                        // A view on a tab of the main window: its tab is selected.
+                        if (control.Parent is TabPage page && page.Parent is TabControl tabs)
+                            tabs.SelectedTab = page;
                         if (!control.ContainsFocus)
                             control.Focus();
                     }
@@ -163,7 +166,7 @@ namespace PELTELOR.ElreVia.Core
             }
 
             /// <summary>
-            /// Closes the open view (unless a ViewClosing handler cancels): it leaves the main window (a control is disposed) and the
+            /// Closes the open view (unless a ViewClosing handler cancels): it leaves the main window (a control is disposed, with its tab) and the
             /// stand-in frame raises ViewClosed.
             /// </summary>
             public void CloseView(IView view)
@@ -189,8 +192,12 @@ namespace PELTELOR.ElreVia.Core
                 Control control = view as Control;
                 if (control != null)
                 {
-                    control.Parent?.Controls.Remove(control);
+                    Control parent = control.Parent;
+                    parent?.Controls.Remove(control);
                     control.Dispose();
+                    // The view's tab in the main window goes with it.
+                    if (parent is TabPage)
+                        parent.Dispose();
                 }
                 (frame as PELTELOR.ElreVia.StandIn.Frame)?.OnViewClosed(view);
                 if (bWasActive)

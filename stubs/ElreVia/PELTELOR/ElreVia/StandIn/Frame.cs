@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.StandIn
 
         public Frame()
         {
-            _window = new MainWindow((Engine)SystemInstances.Engine);
+            _window = new MainWindow((Engine)SystemInstances.Engine, this);
             // The main window's message list is the message view, open from the start; so are the navigators of the
             // devices and the POUs view (when a loaded plug-in makes them), with the host's actions on them.
             this.OpenView(TypeGuidAttribute.FromType(typeof(MessageViewFactory)).Guid);

@@ -15,10 +15,10 @@ namespace PELTELOR.ElreVia.Core.Views
                 get { return view as Control; }
             }
 
-            /// <summary>The caption of the view: the text of its control.</summary>
+            /// <summary>The caption of the view: the view's own Caption where it has one (the host view's member), else the text of its control.</summary>
             public string Caption
             {
-                get { return (view as Control)?.Text; }
+                get { return view.GetType().GetProperty("Caption", typeof(string))?.GetValue(view) as string ?? (view as Control)?.Text; }
             }
 
             /// <summary>The panes of a view: the controls it is made of (the stand-in's views are controls).</summary>
