@@ -13,9 +13,6 @@ using Xunit;
 // The tests of all classes share the one host (Host.Start): one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The test classes share the one host (its frame and projects): they run one after the other.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace ProjectCompare.Tests
 {
     /// <summary>The stand-in host as the program starts it (system instances, main window), with projects of text objects.</summary>
