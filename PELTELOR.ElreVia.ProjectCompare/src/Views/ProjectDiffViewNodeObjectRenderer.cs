@@ -39,8 +39,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
             Rectangle rect = node.GetBounds(nColumnIndex, CellBoundsPortion.ColumnOriented);
             if (_bIndent)
             {
-                rect.X += GetLevel(node) * view.Indent;
-                rect.Width -= GetLevel(node) * view.Indent;
+                rect.X += GenericDiffViewNodeRenderer.GetLevel(node) * view.Indent;
+                rect.Width -= GenericDiffViewNodeRenderer.GetLevel(node) * view.Indent;
             }
 
             if (data != null)
@@ -62,9 +62,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
                 using (Brush brush = new SolidBrush(data.ForeColor))
                 using (Font cellFont = new Font(view.Font, data.FontStyle))
-                using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap) { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter })
                 {
-                    g.DrawString(data.Name ?? string.Empty, cellFont, brush, rect, format);
+                    g.DrawString(data.Name ?? string.Empty, cellFont, brush, rect, GenericDiffViewNodeRenderer.STRING_FORMAT);
                 }
             }
 
@@ -78,14 +77,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
             ProjectDiffViewNodeObjectData data = node.CellValues[nColumnIndex] as ProjectDiffViewNodeObjectData;
             return data != null ? data.Name ?? string.Empty : string.Empty;
-        }
-
-        /// <summary>Depth below the root: a node with no parent is level 0 and each parent adds one.</summary>
-        private static int GetLevel(TreeTableViewNode node)
-        {
-            int nLevel = -1;
-            for (; node != null; node = node.Parent) nLevel++;
-            return nLevel;
         }
     }
 }

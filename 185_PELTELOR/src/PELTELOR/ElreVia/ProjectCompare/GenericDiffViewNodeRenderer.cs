@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
         public static readonly GenericDiffViewNodeRenderer NoIndent = new GenericDiffViewNodeRenderer(false);
 
         // all renderers must use the same tab stops and string alignment to avoid layout problems (don't make GetPreferredWidth incorrect)
-        private static readonly StringFormat STRING_FORMAT;
+        internal static readonly StringFormat STRING_FORMAT;
 
         /// <summary>
         /// Built once, so that DrawCell and GetPreferredWidth always lay out text with the same
@@ -198,7 +198,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
         /// <summary>
         /// Depth below the root: a node with no parent is level 0 and each parent adds one.
         /// </summary>
-        private static int GetLevel(TreeTableViewNode node)
+        internal static int GetLevel(TreeTableViewNode node)
         {
             int nLevel = -1;
             for (; node != null; node = node.Parent) nLevel++;
