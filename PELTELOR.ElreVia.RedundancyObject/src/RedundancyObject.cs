@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Redundancy
     /// </summary>
     [TypeGuid("{C3E8D5B1-7A24-4F0E-9B6C-2D41A8F7E359}")]
     [StorageVersion("3.4.0.0")]
-    internal class RedundancyObject : GenericObject2, IRedundancyObject5
+    internal class RedundancyObject : GenericObject2, IRedundancyObject5, ILanguageModelProvider
     {
         [DefaultSerialization("Settings")]
         [StorageVersion("3.4.0.0")]
@@ -192,6 +192,20 @@ namespace PELTELOR.ElreVia.Redundancy
         /// <summary>Nothing to add to the language model late: the areas are read by the compile events.</summary>
         public void AddLateLanguageModel(AddLanguageModelEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The object's language model: in its application (the parent), naming the object so that it can be removed and
+        /// put again; it declares nothing, as the areas are read by the compile events.
+        /// </summary>
+        public string GetLanguageModel()
+        {
+            var model = new System.Xml.Linq.XElement("language-model");
+            if (ParentGuid != Guid.Empty)
+                model.SetAttributeValue("application-id", ParentGuid.ToString());
+            if (MetaObject != null)
+                model.SetAttributeValue("object-id", MetaObject.ObjectGuid.ToString());
+            return model.ToString();
         }
 
         Guid ParentGuid => MetaObject == null ? Guid.Empty : MetaObject.ParentObjectGuid;

@@ -17,7 +17,7 @@ namespace FdtIntegrationTests
 {
     /// <summary>
     /// The program as the tests run it: the host with its system instances, the device repository (176) reading a fresh
-    /// folder of this run, and the program's FDT folder (named by the customization value below) with its DTMs folder, where
+    /// folder of this run, and the program's own FDT folder (beside the program) with its DTMs folder, where
     /// the setup files of the stand-in DTMs are installed. The catalogue of the installed DTMs is taken into the repository
     /// once, by the program's own catalogue manager.
     /// </summary>
@@ -34,9 +34,11 @@ namespace FdtIntegrationTests
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
             string folder = Path.Combine(Path.GetTempPath(), "fdt161-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "Devices"));
-            Directory.CreateDirectory(Path.Combine(folder, "FDT", "DTMs"));
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(folder, true); } catch (IOException) { } };
-            FdtFolderCustomization.FdtDirectory = Path.Combine(folder, "FDT");
+            // The program's own FDT folder (no customization names one): the FDT folder beside the program.
+            if (Directory.Exists(DtmsFolder))
+                Directory.Delete(DtmsFolder, true);
+            Directory.CreateDirectory(DtmsFolder);
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(folder, true); Directory.Delete(DtmsFolder, true); } catch (IOException) { } };
             FdtFolderCustomization.BulkDataDirectory = Path.Combine(folder, "BulkData");
             ComponentManager.Singleton.CreateSystemInstances(null);
             ((IEngine2)SystemInstances.Engine).SetMessageService(Messages);
@@ -49,6 +51,8 @@ namespace FdtIntegrationTests
         }
 
         public static string Folder => s_folder.Value;
+
+        static string DtmsFolder => Path.Combine(ComponentManager.Singleton.RootFolder, "FDT", "DTMs");
 
         /// <summary>The messages the program showed; prompts are answered with their default.</summary>
         public static readonly RecordingMessageService Messages = new RecordingMessageService();
@@ -75,7 +79,7 @@ namespace FdtIntegrationTests
         /// <summary>Installs a DTM on the machine: writes its setup file into the FDT folder's DTMs folder.</summary>
         public static string InstallDtm(string name, string xml)
         {
-            string path = Path.Combine(FdtFolderCustomization.FdtDirectory, "DTMs", name + ".xml");
+            string path = Path.Combine(DtmsFolder, name + ".xml");
             File.WriteAllText(path, xml);
             return path;
         }
@@ -195,11 +199,10 @@ namespace FdtIntegrationTests
         public PromptResult Prompt(string stMessage, object[] items, PromptChoice choice, PromptResult defaultResult, out bool[] selection) { Shown.Add("prompt: " + stMessage); selection = null; return defaultResult; }
     }
 
-    /// <summary>The customization values of the test program: its FDT folder and the folder of the DTMs' bulk data.</summary>
+    /// <summary>The customization value of the test program: the folder of the DTMs' bulk data.</summary>
     [TypeGuid("{6C0F3E2A-7B41-4D2E-9A51-1F61A0C0D161}")]
     public class FdtFolderCustomization : IOEMCustomizationProvider
     {
-        internal static string FdtDirectory;
         internal static string BulkDataDirectory;
 
         public bool HasValue(string stSection, string stKey) => GetValue(stSection, stKey) != null;
@@ -208,8 +211,6 @@ namespace FdtIntegrationTests
         {
             if (stSection != "FDT")
                 return null;
-            if (stKey == "FdtDirectory")
-                return FdtDirectory;
             if (stKey == "BulkDataDirectory")
                 return BulkDataDirectory;
             return null;

@@ -229,6 +229,28 @@ namespace Redundancy.Editor.Tests
         }
 
         /// <summary>
+        /// A change of a device whose application holds a redundancy configuration (added as Add Object adds it): 219's
+        /// helper puts the configuration's language model anew, and no handler of the change fails.
+        /// </summary>
+        [Fact]
+        public void DeviceChanged_WithARedundancyConfigurationBelowItsApplication_PutsTheConfigurationsLanguageModel()
+        {
+            using (var host = new Host(bControllers: false))
+            {
+                IObjectFactory factory = SystemInstances.ObjectMgr.ObjectFactoryManager.Factories.Single(f => typeof(IRedundancyObject).IsAssignableFrom(f.ObjectType));
+                Guid guid = SystemInstances.ObjectMgr.AddObject(host.Project, host.Application, Guid.NewGuid(), factory.Create(), "Redundancy", -1);
+                factory.ObjectCreated(host.Project, guid);
+                SystemInstances.MessageStorage.ClearMessages(new HostMessageCategory());
+
+                SystemInstances.ObjectMgr.SetObject(SystemInstances.ObjectMgr.GetObjectToModify(host.Project, host.Plc1), true);
+
+                Assert.Empty(SystemInstances.MessageStorage.GetMessages(new HostMessageCategory()).Select(m => m.Text));
+                string model = ((LanguageModelManager)SystemInstances.LanguageModelMgr).LanguageModels.Single(m => m.Contains(guid.ToString()));
+                Assert.Equal(host.Application.ToString(), System.Xml.Linq.XElement.Parse(model).Attribute("application-id").Value);
+            }
+        }
+
+        /// <summary>
         /// A redundancy configuration added as Add Object adds it and opened (its editor adds its hidden device), then
         /// deleted as the delete command deletes it: 219's helper (started with the factory) removes its hidden device.
         /// </summary>

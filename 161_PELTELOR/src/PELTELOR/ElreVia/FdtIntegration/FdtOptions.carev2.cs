@@ -345,7 +345,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
                     // A configuration file next to the container takes precedence; if it cannot be
                     // read, the copy embedded in the resources is used.
-                    stConfigFile = PELTELOR.ElreVia.Utilities.AuthFile.ReadAllText(FdtSystemInstance.FdtDirectory + @"\RuntimeFrame.dll.config", System.Text.Encoding.UTF8);
+                    stConfigFile = PELTELOR.ElreVia.Utilities.AuthFile.ReadAllText(System.IO.Path.Combine(FdtSystemInstance.FdtDirectory, "RuntimeFrame.dll.config"), System.Text.Encoding.UTF8);
                 }
                 catch
                 {

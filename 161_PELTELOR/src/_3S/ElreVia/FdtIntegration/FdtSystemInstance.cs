@@ -132,7 +132,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 				fdtdir = ComponentManager.Singleton.RootFolder;
 				if (fdtdir != null)
 				{
-					return fdtdir + "\\FDT"; //!OemReplaceable
+					return Path.Combine(fdtdir, "FDT"); //!OemReplaceable
 				}
 				Debug.WriteLine("Error finding FdtDirectory!");
 				// Callers get an empty string, not null, when no folder can be determined.

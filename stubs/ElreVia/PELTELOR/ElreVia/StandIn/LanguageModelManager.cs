@@ -173,6 +173,16 @@ namespace PELTELOR.ElreVia.StandIn
         readonly List<string> _languageModels = new List<string>();
         readonly List<IStructuredLanguageModelProvider> _structuredProviders = new List<IStructuredLanguageModelProvider>();
 
+        /// <summary>The language models (their XML) put so far and not removed.</summary>
+        public string[] LanguageModels
+        {
+            get
+            {
+                lock (_languageModels)
+                    return _languageModels.ToArray();
+            }
+        }
+
         /// <summary>The structured language model providers put so far (the stand-in builds no model of them).</summary>
         public IStructuredLanguageModelProvider[] StructuredProviders
         {
