@@ -143,6 +143,7 @@ namespace FdtIntegrationTests
             }
         }
 
+        /// <summary>A setup file in the DTMs folder of the program's own FDT folder (no customization names one) is listed and installed.</summary>
         [Fact]
         public void TheInstallDialogTakesTheSelectedInstalledDtmsIntoTheDeviceRepository()
         {
