@@ -116,6 +116,23 @@ namespace FdtIntegrationTests
             timer.Start();
         }
 
+        /// <summary>Runs the action with the program's main window (the stand-in host's frame, not shown), then without a window again.</summary>
+        public static void WithMainWindow(Action<System.Windows.Forms.Form> action)
+        {
+            string folder = Folder;
+            var frame = ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+            SystemInstances.Engine.Frame = frame;
+            try
+            {
+                action(frame.Form);
+            }
+            finally
+            {
+                SystemInstances.Engine.Frame = null;
+                frame.Form.Dispose();
+            }
+        }
+
         /// <summary>The command that the batch words name.</summary>
         public static PELTELOR.ElreVia.Core.Commands.ICommand Command(params string[] words)
         {
@@ -143,6 +160,7 @@ namespace FdtIntegrationTests
         }
 
         public int Handle => _project.Handle;
+        public string FilePath => _project.Path;
         public Guid Master { get; }
         public Guid Sensor { get; }
 

@@ -7,7 +7,9 @@ using System.Windows.Forms;
 using System.IO;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.OnlineUI;
 using PELTELOR.ElreVia.ProjectArchive;
@@ -263,6 +265,102 @@ namespace FdtIntegrationTests
                     SystemInstances.Engine.Frame = null;
                 }
                 Assert.Equal("DTM export file (*.zip)", shown);
+            }
+        }
+
+        [Fact]
+        public void TheWindowsDtmFunctionsMenuListsTheFunctionsAndRunsTheChosenOne()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Select(project.Sensor);
+                var messages = new List<string>();
+                var storage = ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.Messages.IMessageStorage>();
+                PELTELOR.ElreVia.Core.Messages.MessageEventHandler added = (category, message) => messages.Add(message.Text);
+                storage.MessageAdded += added;
+                // The FDT messages of the function's end show in the verbose mode (the user's FDT option).
+                Host.SetOption("VerboseMode", true);
+                try
+                {
+                    Host.WithMainWindow(form =>
+                    {
+                        form.Show();
+                        ToolStripMenuItem fdt = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "FDT");
+                        fdt.ShowDropDown();
+                        ToolStripMenuItem functions = fdt.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "DTM Functions");
+                        Assert.Equal(new[] { "Parameters", "Reset Counter" }, functions.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                        functions.DropDownItems[1].PerformClick();
+                        fdt.HideDropDown();
+                    });
+                }
+                finally
+                {
+                    storage.MessageAdded -= added;
+                    Host.SetOption("VerboseMode", false);
+                }
+                Assert.Contains(messages, m => m.EndsWith("Function finished"));
+            }
+        }
+
+        [Fact]
+        public void ADtmDeviceSavedAndOpenedAgainKeepsItsDtm()
+        {
+            string stPath;
+            Guid sensor;
+            using (var project = new DtmProject())
+            {
+                stPath = project.FilePath;
+                sensor = project.Sensor;
+                SystemInstances.Engine.CommandManager.ExecuteCommand(TypeGuidAttribute.FromObject(Host.Command("file", "save")).Guid);
+            }
+            SystemInstances.Engine.CommandManager.ExecuteCommand(TypeGuidAttribute.FromObject(Host.Command("file", "open")).Guid, stPath);
+            IProject opened = SystemInstances.Engine.Projects.PrimaryProject;
+            try
+            {
+                Assert.True(Host.Fdt.IsObjectDtmEnabled(opened.Handle, sensor));
+                opened.SelectedSVNodes = new ISVNode[] { (ISVNode)SystemInstances.ObjectMgr.GetProjectStructure(opened.Handle).FindNode(sensor, true) };
+                Assert.True(((IStandardCommand)Host.Command("fdt", "goonline")).Enabled);
+            }
+            finally
+            {
+                opened.SelectedSVNodes = new ISVNode[0];
+                opened.Close();
+            }
+        }
+
+        [Fact]
+        public void TheSensorsDtmPageInTheWindowsDeviceEditorNamesItsCommunicationDtm()
+        {
+            Host.SetOption("OpenDefaultDtmFuncWithEditor", false);
+            using (var project = new DtmProject())
+            {
+                Host.WithMainWindow(form =>
+                {
+                    IFrame frame = SystemInstances.Engine.Frame;
+                    frame.OpenEditorView(SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, project.Sensor), Guid.Empty, null);
+                    var view = (Control)frame.GetEditorViews(project.Handle, project.Sensor).Single();
+                    Assert.Equal("Master", view.Controls.Find("_lbCommDtm", true).Single().Text);
+                    frame.CloseView(frame.GetEditorViews(project.Handle, project.Sensor).Single());
+                });
+            }
+        }
+
+        [Fact]
+        public void ScanForDevicesOnAnOnlineCommunicationDtmAddsTheDeviceThatAnswersOnItsBus()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Connect("7", "PS1");
+                Host.Fdt.SetDtmOnline(project.Handle, project.Master);
+                project.Select(project.Master);
+
+                Host.AnswerDialog("FdtScanOptionsForm", "_btOk");
+                SystemInstances.Engine.CommandManager.ExecuteCommand(TypeGuidAttribute.FromObject(Host.Command("device", "scan")).Guid);
+
+                Guid found = SystemInstances.ObjectMgr.GetObjectToRead(project.Handle, project.Master).SubObjectGuids.Single();
+                Assert.NotEqual(project.Sensor, found);
+                Assert.Equal(Host.Description("Test.Sensor").DeviceIdentification.Id, project.Device(found).DeviceIdentification.Id);
+                Host.Fdt.SetDtmOffline(project.Handle, project.Master);
             }
         }
 

@@ -15,7 +15,8 @@ namespace PELTELOR.ElreVia.Controls
 {
     /// <summary>
     /// The main window of the stand-in host: a menu for each command category listing the loaded
-    /// commands by name (choosing one runs it), left the navigators of the primary project (the devices
+    /// commands by name (choosing one runs it; a list command's item shows its entries, read when the menu opens, and
+    /// choosing one runs the command for it), left the navigators of the primary project (the devices
     /// view above, the POUs view below), the views (editors) beside them, one tab each with its caption (selecting a tab
     /// makes its view the active one, Close on the tab's context menu closes it), and below them the message view
     /// (the list of messages of the message store).
@@ -104,7 +105,8 @@ namespace PELTELOR.ElreVia.Controls
                 {
                     ICommand cmd = command;
                     var item = new ToolStripMenuItem(CommandText(cmd)) { ToolTipText = SafeGet(() => cmd.ToolTipText, null), Tag = cmd };
-                    item.Click += (s, e) => Run(cmd);
+                    if (ListCommandOf(cmd) == null)
+                        item.Click += (s, e) => Run(cmd);
                     menu.DropDownItems.Add(item);
                 }
                 menu.DropDownOpening += (s, e) => UpdateItems(menu);
@@ -125,10 +127,18 @@ namespace PELTELOR.ElreVia.Controls
             return name;
         }
 
-        static void UpdateItems(ToolStripMenuItem menu)
+        void UpdateItems(ToolStripMenuItem menu)
         {
             foreach (ToolStripMenuItem item in menu.DropDownItems.OfType<ToolStripMenuItem>())
             {
+                IListCommand list = ListCommandOf(item.Tag as ICommand);
+                if (list != null)
+                {
+                    item.Enabled = SafeGet(() => list.Enabled, true);
+                    item.Visible = SafeGet(() => list.IsVisible(false), true);
+                    ShowEntries(item, list, false);
+                    continue;
+                }
                 var standard = item.Tag as IStandardCommand;
                 if (standard != null)
                 {
@@ -146,9 +156,20 @@ namespace PELTELOR.ElreVia.Controls
         /// </summary>
         internal void Run(ICommand command)
         {
+            Run(command, command.CreateBatchArguments);
+        }
+
+        /// <summary>Runs the list command for its entry of the index as <see cref="Run(ICommand)"/> runs a command (with the arguments of a context menu's choice when it is one).</summary>
+        internal void Run(IListCommand command, int nIndex, bool bContextMenu)
+        {
+            Run(command, () => bContextMenu && command is IListCommand2 list2 ? list2.CreateBatchArguments(nIndex, true) : command.CreateBatchArguments(nIndex));
+        }
+
+        void Run(object command, Func<string[]> createArguments)
+        {
             try
             {
-                string[] arguments = command.CreateBatchArguments() ?? new string[0];
+                string[] arguments = createArguments() ?? new string[0];
                 _engine.CommandManager.ExecuteCommand(TypeGuidAttribute.FromObject(command).Guid, arguments);
             }
             catch (SilentOperationCancelledException)
@@ -157,6 +178,24 @@ namespace PELTELOR.ElreVia.Controls
             catch (Exception ex)
             {
                 _engine.MessageService.Error(ex.Message);
+            }
+        }
+
+        /// <summary>The list command that the command manager's command is (or holds, see ListCommandAsCommand); null for another command.</summary>
+        internal static IListCommand ListCommandOf(ICommand command)
+        {
+            return command is ListCommandAsCommand wrapper ? wrapper.ListCommand : command as IListCommand;
+        }
+
+        /// <summary>Shows the list command's entries (its subcommands as it gives them now) below the item; choosing one runs the command for it.</summary>
+        internal void ShowEntries(ToolStripMenuItem item, IListCommand command, bool bContextMenu)
+        {
+            item.DropDownItems.Clear();
+            string[] entries = SafeGet(() => command.Subcommands, null) ?? new string[0];
+            for (int i = 0; i < entries.Length; i++)
+            {
+                int nIndex = i;
+                item.DropDownItems.Add(entries[i], null, (s, e) => Run(command, nIndex, bContextMenu));
             }
         }
 

@@ -117,15 +117,19 @@ namespace PELTELOR.ElreVia.DeviceScan
                 throw new InvalidOperationException("The devices found could not all be added to the project.");
         }
 
-        /// <summary>The scan dialog for the device with the scanner of its first scannable connector; null without one.</summary>
+        /// <summary>
+        /// The scan dialog for the device with the scanner of its first scannable connector (one not to its children first, then
+        /// one to its children, as a bus master that has only that one); null without one.
+        /// </summary>
         static DeviceScanForm CreateForm(IDeviceObject device)
         {
+            foreach (bool bChild in new[] { false, true })
             foreach (Guid typeGuid in ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IDeviceScannerFactory).FullName))
             {
                 var factory = (IDeviceScannerFactory)ComponentManager.Singleton.CreateInstance(typeGuid);
                 foreach (IConnector connector in device.Connectors)
                 {
-                    if (connector.ConnectorRole == ConnectorRole.Child || !factory.GetMatch(connector.ModuleType))
+                    if ((connector.ConnectorRole == ConnectorRole.Child) != bChild || !factory.GetMatch(connector.ModuleType))
                         continue;
                     var form = new DeviceScanForm { RootDevice = device, Type = connector.ModuleType };
                     form.ScanFactory = factory;

@@ -35,7 +35,8 @@ namespace PELTELOR.ElreVia.DeviceScan
 
         /// <summary>
         /// Connects the root device's online device (if it is not yet) and has the scanner scan below it: the devices found, in the
-        /// order found. Throws when there is no scanner or the device can't be connected.
+        /// order found. Throws when there is no scanner. When the online layer refuses the connection the scanner scans without
+        /// it: one that reaches the network its own way (as through a communication DTM) finds the devices, another one fails.
         /// </summary>
         public LList<ScannedDevice> ScanDevices(IDeviceObject rootDevice, int iType)
         {
@@ -44,9 +45,16 @@ namespace PELTELOR.ElreVia.DeviceScan
             if (Factory == null)
                 throw new InvalidOperationException("There is no scanner for this device.");
             IOnlineDevice device = PELTELOR.ElreVia.Core.SystemInstances.OnlineMgr.GetOnlineDevice(rootDevice.MetaObject.ObjectGuid);
-            if (!device.IsConnected)
-                device.Connect();
-            _dev = device;
+            try
+            {
+                if (!device.IsConnected)
+                    device.Connect();
+                _dev = device;
+            }
+            catch (OnlineManagerException)
+            {
+                _dev = null;
+            }
             Devices.Clear();
             List<ScannerDeviceItem> items = Factory.ScanForDevices(rootDevice) ?? new List<ScannerDeviceItem>();
             for (int i = 0; i < items.Count; i++)
@@ -54,7 +62,7 @@ namespace PELTELOR.ElreVia.DeviceScan
             return new LList<ScannedDevice>(Devices);
         }
 
-        /// <summary>A scanned device for what the scanner found: its type's id (from the scanner), its values, its position.</summary>
+        /// <summary>A scanned device for what the scanner found: its type's id (from the scanner, else the item's), its values, its position.</summary>
         ScannedDevice CreateDevice(ScannerDeviceItem item, int nIndex)
         {
             var device = new ScannedDevice
@@ -68,7 +76,9 @@ namespace PELTELOR.ElreVia.DeviceScan
                 bShowDifferencesActive = true,
                 AdditionalParams = item.AdditionalParams == null ? new List<DeviceScanAdditionalParameters>() : new List<DeviceScanAdditionalParameters>(item.AdditionalParams),
             };
-            device.DeviceID = Factory.GetDeviceType(item.iDeviceType, item.iVendorId, item.iProductID, 0, device.AdditionalParams);
+            // The scanner's id for the type; where it names none, the id the item has (as a scanner that found the description gives).
+            string stDeviceId = Factory.GetDeviceType(item.iDeviceType, item.iVendorId, item.iProductID, 0, device.AdditionalParams);
+            device.DeviceID = string.IsNullOrEmpty(stDeviceId) ? item.DeviceType : stDeviceId;
             return device;
         }
 

@@ -17,10 +17,10 @@ namespace PELTELOR.ElreVia.StandIn
     /// connector editor factories (plug-ins implementing IConnectorEditorFactory) for their match and lets the best
     /// one (a non-negative match, the highest wins) make the connector's editor; the editor's pages are the tabs.
     /// It is the connector editors' frame, the device editor frame (its base device editors: those of the connector
-    /// editors), and the editor the editor manager lists for the device. The stand-in has no generic parameter editor and
-    /// takes no pages of other base device editors.
+    /// editors), the base device editor of its connector editors' frame (the pages it shows) and the editor the editor manager
+    /// lists for the device. The stand-in has no generic parameter editor and takes no pages of other base device editors.
     /// </summary>
-    public class DeviceEditorView : UserControl, IEditorView, IEditor, IEditorTabManager, IEditorFrameBase, IConnectorEditorFrame, IDeviceEditorFrame2
+    public class DeviceEditorView : UserControl, IEditorView, IEditor, IEditorTabManager, IEditorFrameBase, IConnectorEditorFrame, IDeviceEditorFrame2, IBaseDeviceEditor
     {
         readonly TabControl _tabs = new TabControl();
         readonly List<IConnectorEditor> _connectorEditors = new List<IConnectorEditor>();
@@ -206,10 +206,16 @@ namespace PELTELOR.ElreVia.StandIn
             return (bToModify ? GetObjectToModify() : GetObjectToRead()).Object as IDeviceObject;
         }
 
-        /// <summary>The stand-in's device editor is no base device editor.</summary>
+        /// <summary>The device editor the frame shows: this one, on its object and project.</summary>
         IBaseDeviceEditor IConnectorEditorFrame.Editor
         {
-            get { return null; }
+            get { return this; }
+        }
+
+        /// <summary>The pages shown, those of the connector editors in their order.</summary>
+        public IEditorPage[] Pages
+        {
+            get { return _pages.ToArray(); }
         }
 
         protected override void Dispose(bool disposing)

@@ -6,9 +6,9 @@ using PELTELOR.ElreVia.Core.Commands;
 namespace PELTELOR.ElreVia.StandIn
 {
     /// <summary>
-    /// A list command as a command of the command manager: every member is the list command's; run from a menu without a
-    /// chosen subcommand, it runs its first subcommand. The list command itself stays reachable (<see cref="ListCommand"/>,
-    /// and this wrapper is an IListCommand too).
+    /// A list command as a command of the command manager: every member is the list command's; asked for its arguments
+    /// without a chosen subcommand, it gives those of its first one (the main window's menus show its entries and choose
+    /// one). The list command itself stays reachable (<see cref="ListCommand"/>, and this wrapper is an IListCommand too).
     /// </summary>
     internal class ListCommandAsCommand : ICommand, IListCommand
     {

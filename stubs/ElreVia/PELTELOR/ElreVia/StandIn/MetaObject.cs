@@ -88,6 +88,13 @@ namespace PELTELOR.ElreVia.StandIn
             }
         }
 
+        /// <summary>Gives the object the properties it was saved with (no ObjectPropertyModifying: a load modifies nothing).</summary>
+        internal void LoadProperties(IEnumerable<IObjectProperty> properties)
+        {
+            lock (_properties)
+                _properties.AddRange(properties);
+        }
+
         /// <summary>Removes the property of the type guid, if the object has one (the ObjectPropertyModifying handlers may cancel).</summary>
         internal void RemoveProperty(Guid propertyGuid)
         {

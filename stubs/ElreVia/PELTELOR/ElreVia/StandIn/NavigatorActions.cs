@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.StandIn
     /// tree table view): its selected node is the primary project's selected node (for the commands that act on it). Its
     /// context menu adds an object made by one of the loaded object factories that accept the selected node as parent
     /// below it (at the top when none is selected; the object manager may still refuse it), and offers the loaded commands
-    /// that show in a context menu (IsVisible(true)); a double click (or Enter)
+    /// that show in a context menu (IsVisible(true)), a list command with its entries; a double click (or Enter)
     /// opens the object in the editor of the loaded editor view factory that accepts its type. Errors go to the message
     /// service.
     /// </summary>
@@ -86,11 +86,17 @@ namespace PELTELOR.ElreVia.StandIn
             menu.Items.Add(add);
             // The loaded commands that show in a context menu (for the selected node), run as the main window's menus run them.
             var window = _control.FindForm() as MainWindow;
-            foreach (IStandardCommand command in ((Engine)SystemInstances.Engine).Commands.OfType<IStandardCommand>()
-                .Where(c => MainWindow.SafeGet(() => c.IsVisible(true), false)).OrderBy(MainWindow.CommandText, StringComparer.CurrentCultureIgnoreCase))
+            foreach (ICommand command in ((Engine)SystemInstances.Engine).Commands.Where(c => c is IStandardCommand || MainWindow.ListCommandOf(c) != null)
+                .Where(c => MainWindow.SafeGet(() => MainWindow.ListCommandOf(c)?.IsVisible(true) ?? ((IStandardCommand)c).IsVisible(true), false))
+                .OrderBy(MainWindow.CommandText, StringComparer.CurrentCultureIgnoreCase))
             {
-                IStandardCommand cmd = command;
-                var item = new ToolStripMenuItem(MainWindow.CommandText(cmd), null, (s, a) => window?.Run(cmd)) { Enabled = MainWindow.SafeGet(() => cmd.Enabled, true) };
+                ICommand cmd = command;
+                IListCommand list = MainWindow.ListCommandOf(cmd);
+                var item = new ToolStripMenuItem(MainWindow.CommandText(cmd)) { Enabled = MainWindow.SafeGet(() => list?.Enabled ?? ((IStandardCommand)cmd).Enabled, true) };
+                if (list == null)
+                    item.Click += (s, a) => window?.Run(cmd);
+                else
+                    window?.ShowEntries(item, list, true);
                 if (menu.Items.Count == 1)
                     menu.Items.Add(new ToolStripSeparator());
                 menu.Items.Add(item);

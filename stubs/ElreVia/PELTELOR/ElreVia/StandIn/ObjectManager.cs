@@ -36,10 +36,14 @@ namespace PELTELOR.ElreVia.StandIn
             return AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, nIndex, false);
         }
 
-        /// <summary>Puts an object read from a project file in its place: no add (no place rules, no ObjectAdding or ObjectAdded).</summary>
-        internal void LoadObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName)
+        /// <summary>
+        /// Puts an object read from a project file in its place with its properties: no add (no place rules, no ObjectAdding
+        /// or ObjectAdded, no property modifying).
+        /// </summary>
+        internal void LoadObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, IObjectProperty[] properties)
         {
             AddObject(nProjectHandle, parentGuid, objectGuid, obj, stName, -1, false, false);
+            Get(nProjectHandle, objectGuid).LoadProperties(properties);
         }
 
         Guid AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName, int nIndex, bool bCheck, bool bAdded = true)

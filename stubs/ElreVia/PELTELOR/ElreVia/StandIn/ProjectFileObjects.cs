@@ -13,13 +13,14 @@ namespace PELTELOR.ElreVia.StandIn
     /// <summary>
     /// The objects in a project file of the stand-in (a zip archive). An object whose type has a type guid is stored
     /// as the entries "&lt;object guid&gt;.object" (the object in the binary archive format) and "&lt;object guid&gt;.meta"
-    /// (its name, parent and place, a dictionary in that format) - the entry names of a compiled library; an object that
-    /// can't be archived stays in memory only, and the message store says so. Entries "&lt;name&gt;.auxiliary" (as a
-    /// compiled library has them) are read as auxiliary file entries.
+    /// (its name, parent and place, a dictionary in that format) - the entry names of a compiled library - and, when parts
+    /// put properties on it, "&lt;object guid&gt;.properties" (an array of them); an object or property that can't be
+    /// archived stays in memory only, and the message store says so. Entries "&lt;name&gt;.auxiliary" (as a compiled library
+    /// has them) are read as auxiliary file entries.
     /// </summary>
     internal static class ProjectFileObjects
     {
-        const string OBJECT = ".object", META = ".meta", AUXILIARY = ".auxiliary";
+        const string OBJECT = ".object", META = ".meta", PROPERTIES = ".properties", AUXILIARY = ".auxiliary";
 
         internal static void Write(ObjectManager objectManager, int nProjectHandle, ZipArchive archive)
         {
@@ -47,12 +48,34 @@ namespace PELTELOR.ElreVia.StandIn
                 }
                 Put(archive, objectGuid + OBJECT, objectData);
                 Put(archive, objectGuid + META, metaData);
+                IObjectProperty[] properties = ArchivableProperties(metaObject);
+                if (properties.Length > 0)
+                    Put(archive, objectGuid + PROPERTIES, Archive(properties));
             }
+        }
+
+        /// <summary>The properties that parts put on the object (not the device property, which its device gives) that can be archived.</summary>
+        static IObjectProperty[] ArchivableProperties(IMetaObject metaObject)
+        {
+            var properties = new List<IObjectProperty>();
+            foreach (IObjectProperty property in metaObject.Properties.Where(p => !(p is DeviceProperty)))
+            {
+                try
+                {
+                    Archive(property);
+                    properties.Add(property);
+                }
+                catch (ArgumentException ex)
+                {
+                    EventHandlerCalls.ReportError(string.Format("A property of the object '{0}' is not saved in the project file: {1}", metaObject.Name, ex.Message));
+                }
+            }
+            return properties.ToArray();
         }
 
         internal static void Read(ObjectManager objectManager, int nProjectHandle, ZipArchive archive)
         {
-            var objects = new Dictionary<Guid, Tuple<IObject, string, Guid, int>>();
+            var objects = new Dictionary<Guid, Tuple<IObject, string, Guid, int, IObjectProperty[]>>();
             foreach (ZipArchiveEntry entry in archive.Entries)
             {
                 if (entry.FullName.EndsWith(AUXILIARY, StringComparison.OrdinalIgnoreCase) && entry.FullName.IndexOf('/') < 0)
@@ -71,9 +94,9 @@ namespace PELTELOR.ElreVia.StandIn
                 {
                     var obj = (IObject)Unarchive(Content(entry));
                     var meta = (Dictionary<string, object>)Unarchive(Content(metaEntry));
-                    objects[objectGuid] = Tuple.Create(obj, (string)meta["Name"], (Guid)meta["ParentObjectGuid"], (int)meta["Index"]);
+                    objects[objectGuid] = Tuple.Create(obj, (string)meta["Name"], (Guid)meta["ParentObjectGuid"], (int)meta["Index"], Properties(archive, objectGuid));
                 }
-                catch (Exception ex) when (ex is InvalidDataException || ex is InvalidCastException || ex is KeyNotFoundException || ex is InvalidOperationException || ex is ArgumentException)
+                catch (Exception ex) when (IsUnreadable(ex))
                 {
                     // Not an object of the stand-in's layout, or its type is not loaded: left out.
                 }
@@ -91,7 +114,7 @@ namespace PELTELOR.ElreVia.StandIn
                     Guid parentGuid = pair.Value.Item3;
                     if (parentGuid != Guid.Empty && !added.Contains(parentGuid))
                         continue;
-                    objectManager.LoadObject(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2);
+                    objectManager.LoadObject(nProjectHandle, parentGuid, pair.Key, pair.Value.Item1, pair.Value.Item2, pair.Value.Item5);
                     added.Add(pair.Key);
                     loaded.Add(pair.Key);
                     bProgress = true;
@@ -100,6 +123,25 @@ namespace PELTELOR.ElreVia.StandIn
             // Once all are in place, each read object is told as loaded (parents before their children).
             foreach (Guid objectGuid in loaded)
                 objectManager.RaiseObjectLoaded(nProjectHandle, objectGuid);
+        }
+
+        /// <summary>The properties of the object in the file; none when it has none or they can't be read (their type is not loaded).</summary>
+        static IObjectProperty[] Properties(ZipArchive archive, Guid objectGuid)
+        {
+            ZipArchiveEntry entry = archive.GetEntry(objectGuid + PROPERTIES);
+            try
+            {
+                return entry == null ? new IObjectProperty[0] : (IObjectProperty[])Unarchive(Content(entry));
+            }
+            catch (Exception ex) when (IsUnreadable(ex))
+            {
+                return new IObjectProperty[0];
+            }
+        }
+
+        static bool IsUnreadable(Exception ex)
+        {
+            return ex is InvalidDataException || ex is InvalidCastException || ex is KeyNotFoundException || ex is InvalidOperationException || ex is ArgumentException;
         }
 
         static byte[] Archive(object value)
