@@ -95,6 +95,28 @@ namespace FdtIntegrationTests
             }
         }
 
+        /// <summary>Closing the window's scan dialog without copying to the project cancels the command: no scan replaces the devices.</summary>
+        [Fact]
+        public void TheScanDialogClosedWithoutCopyingLeavesTheDevicesBelowTheBusMaster()
+        {
+            using (var project = new DtmProject())
+            {
+                Host.Fdt.SetDtmOnline(project.Handle, project.Master);
+                project.Select(project.Master);
+                Host.WithMainWindow(form =>
+                {
+                    form.Show();
+                    System.Windows.Forms.ToolStripMenuItem scan = form.MainMenuStrip.Items.OfType<System.Windows.Forms.ToolStripMenuItem>()
+                        .SelectMany(m => m.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>()).Single(i => i.Text == "Scan for Devices...");
+                    Host.AnswerDialog("DeviceScanForm", "_btClose");
+                    using (Host.AnswerDialog("FdtScanOptionsForm", "_btCancel"))
+                        scan.PerformClick();
+                });
+                Host.Fdt.SetDtmOffline(project.Handle, project.Master);
+                Assert.True(SystemInstances.ObjectMgr.ExistsObject(project.Handle, project.Sensor));
+            }
+        }
+
         [Fact]
         public void AnArchiveItemThatNamesAFolderOutsideTheBulkDataIsNotExtracted()
         {

@@ -100,8 +100,8 @@ namespace FdtIntegrationTests
 
         public const string FdtOptionKey = "{C1C52F1C-FD9D-40cd-8E62-D1512B6171C7}";
 
-        /// <summary>When the program shows its dialog of the name, clicks the buttons in turn (the user's answer).</summary>
-        public static void AnswerDialog(string stFormName, params string[] buttonNames)
+        /// <summary>When the program shows its dialog of the name, clicks the buttons in turn (the user's answer); disposing the timer given stops waiting.</summary>
+        public static IDisposable AnswerDialog(string stFormName, params string[] buttonNames)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -114,6 +114,7 @@ namespace FdtIntegrationTests
                     ((System.Windows.Forms.Button)dialog.Controls.Find(stButtonName, true).Single()).PerformClick();
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>Runs the action with the program's main window (the stand-in host's frame, not shown), then without a window again.</summary>

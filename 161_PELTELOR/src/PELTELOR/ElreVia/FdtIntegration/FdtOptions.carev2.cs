@@ -104,6 +104,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
         public FdtIntegration()
         {
             Singleton = this;
+            LoadFdtOptions();
             RegisterEvents();
         }
 

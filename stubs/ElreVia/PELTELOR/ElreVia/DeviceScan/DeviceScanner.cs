@@ -64,7 +64,11 @@ namespace PELTELOR.ElreVia.DeviceScan
             return SystemInstances.ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject;
         }
 
-        /// <summary>Shows the scan dialog for the selected device: the arguments of the batch run for its configuration when the user copies it to the project, else none.</summary>
+        /// <summary>
+        /// Shows the scan dialog for the selected device: the arguments of the batch run for its configuration when the user copies
+        /// it to the project; closed without that, the command is cancelled (SilentOperationCancelledException), so no batch scan
+        /// replaces the devices below it. None without a device or scanner.
+        /// </summary>
         public string[] CreateBatchArguments()
         {
             IDeviceObject device = SelectedDevice(out int nProjectHandle, out Guid objectGuid);
@@ -72,8 +76,10 @@ namespace PELTELOR.ElreVia.DeviceScan
                 return null;
             using (DeviceScanForm form = CreateForm(device))
             {
-                if (form == null || form.ShowDialog(SystemInstances.FrameForm) != DialogResult.OK)
+                if (form == null)
                     return null;
+                if (form.ShowDialog(SystemInstances.FrameForm) != DialogResult.OK)
+                    throw new SilentOperationCancelledException();
                 s_dialogResults[objectGuid] = form.ConfigDevices;
             }
             return new[] { nProjectHandle.ToString(CultureInfo.InvariantCulture), objectGuid.ToString() };
