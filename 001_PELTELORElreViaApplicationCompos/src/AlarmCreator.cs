@@ -711,6 +711,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
             {
                 Guid gdAlarmClass = m_ACGD.AlarmClasses[stClassName];
                 IAlarmClassObject actemp = GH.Resolve<IAlarmClassObject>(ProjectHandle, gdAlarmClass);
+                if (actemp == null)
+                    continue;
                 // Despite its name, bFound stays true only when no call to the global notifier
                 // instance is present yet, and that is the case that adds one.
                 bool bFound = true;
