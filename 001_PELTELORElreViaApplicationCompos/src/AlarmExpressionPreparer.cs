@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 using PELTELOR.ElreVia.Composer;
 using PELTELOR.ElreVia.Core.LanguageModel;
@@ -28,6 +29,11 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 			m_nProj			=	nProj;
 		}
 
+		private static string ReplaceName(string text, string name, string replacement)
+		{
+			return Regex.Replace(text, @"(?<![\w.])" + Regex.Escape(name) + @"(?!\w)", m => replacement);
+		}
+
 		public string PreparedExpression
 		{
 			get
@@ -53,8 +59,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 		}
 		
 		/// <summary>
-		/// Replace works on the whole text, so every occurrence of the same access string is
-		/// rewritten, including inside a longer name that contains it.
+		/// Replace works on the whole text, so every standalone occurrence of the same access string
+		/// is rewritten; occurrences inside a longer name or after a dot are left.
 		/// </summary>
 		public void ConvertExpression(IExpression expr)
 		{
@@ -68,7 +74,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 		    	if (m_Inst != null)
 		    	{
 		    	 	string instName = GeneratorHelpers.GetInstFBPath(ModuleHelpers.GetModuleRepository(), m_Inst, true);
-				    m_stExpr = m_stExpr.Replace(expr.ToString(), instName + "." + expr.ToString()); 
+				    m_stExpr = ReplaceName(m_stExpr, expr.ToString(), instName + "." + expr.ToString()); 
 			   	}      
 		    }
 		    else
@@ -83,7 +89,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 		    	}
 		    	else
 		    	{
-		    		m_stExpr = m_stExpr.Replace(expr.ToString(), constValue); 		    		
+		    		m_stExpr = ReplaceName(m_stExpr, expr.ToString(), constValue); 		    		
 		    	}
 		    }
 	    }
