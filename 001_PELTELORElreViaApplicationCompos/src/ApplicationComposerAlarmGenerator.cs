@@ -88,12 +88,13 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
             T oNew = default(T);
             Guid gdObj = Guid.Empty;
             // Every exception from creation, adding or tagging is swallowed. The caller only sees
-            // the returned guid.
+            // the returned guid, which stays Guid.Empty unless the object was added.
             try
             {
                 oNew = creatorFunc();
-                gdObj = Guid.NewGuid();
-                svNode.AddObject(gdObj, oNew as IObject, stName, -1);
+                Guid gdNew = Guid.NewGuid();
+                svNode.AddObject(gdNew, oNew as IObject, stName, -1);
+                gdObj = gdNew;
                 AddAutoGenProperty(nProj, gdObj);
             }
             catch
