@@ -104,6 +104,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
             string.Format(Strings.Chk_Err_TemplateExistsTwice, dtl.MetaObject.Name));
           return false;
         }
+        dictTemplates[dtl] = template;
       }
       return true;
     }
