@@ -339,8 +339,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 				throw new ArgumentException("AlarmGeneratorSettingsEditor: invalid settings");
 
 			FillControls(m_settings);
-			// The change handlers only update the error icon; this is the only place
-			// OnValidityChanged is raised.
+			// The change handlers update the error icon and raise OnValidityChanged; here it is
+			// raised for the initial state.
 			ValidityChanged(CheckIfValid());
 		}
 
@@ -480,6 +480,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 				// An empty message clears the icon.
 				m_errorProvider.SetError(m_tbToplevelTabName, String.Empty);
 			}
+
+			ValidityChanged(CheckIfValid());
 		}
 
 		/// <summary>
