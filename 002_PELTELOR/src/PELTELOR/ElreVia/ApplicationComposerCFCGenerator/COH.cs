@@ -660,7 +660,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 			if(valueToUse != null) {
 				// A value box is added only to a newly created call whose pin has no incoming
 				// connection, so values that are wired up or edited are never overwritten.
-				if((existingConnection == null) & bModCallNewlyCreated) {
+				if((existingConnection == null) & bModCallNewlyCreated & (pin != null)) {
 					// create input if none exists
 					genAct = CreateBoxAndConnectToPinAction(args, valueToUse, mio, cfcProg, modElem, pinIndex, pin, true);
 				}
@@ -838,8 +838,11 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 		{
 			// The pou is captured by Redo, so Undo removes exactly the object that was added.
 			IPouObject pou = null;
+			bool bAdded = false;
 			GenericAction genAct = new GenericAction(
 				delegate {
+					pou = null;
+					bAdded = false;
 					// An existing POU entry with the same name, ignoring case, is reused.
 					// Otherwise a new one is created through the task.
 					foreach(var itm in to.POUs) {
@@ -852,11 +855,12 @@ namespace PELTELOR.ElreVia.ApplicationComposerCFCGenerator
 					}
 					if(pou == null) {
 						pou = to.CreatePOU(stPOUName);
+						to.POUs.Add(pou);
+						bAdded = true;
 					}
-					to.POUs.Add(pou);
 				},
 				delegate {
-					if(to.POUs.Contains(pou)) {
+					if(bAdded && to.POUs.Contains(pou)) {
 						to.POUs.Remove(pou);
 					}
 				},
