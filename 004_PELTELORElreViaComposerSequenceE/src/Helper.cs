@@ -462,7 +462,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
             IDecl slotDecl = slotType != null ? DeclFromType(ci, slotType, out isPointerType) : null;
             List<IModule> mL = new List<IModule>();
 
-            if (mso.Declaration == null)
+            if (mso == null || mso.Declaration == null)
                 return mL;
 
             // Only child list slots get candidate modules; other slot types and slots without
