@@ -57,8 +57,8 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 			m_PTo[1].Y = Scaled(0);
 			m_PTo[2].Y = Scaled(0);
 			// These are converted to scaled units only after the points are built, because the
-			// point formulas expect unscaled values. From here on, the draw code uses them in
-			// scaled units.
+			// point formulas expect unscaled values. PrepareTileBitmap uses them in scaled units
+			// and keeps the diamond size in m_DiamondRect for the draw code.
 			m_iDiamondSize = Scaled(m_iDiamondSize);
 			m_iHalfDiamondSize = Scaled(m_iHalfDiamondSize);
 			PrepareTileBitmap();
@@ -118,7 +118,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 				// The rectangle stops one diamond height above the bottom, so the diamond below it
 				// is not covered.
 				DrawCommonTileRectangle(e.Graphics, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-					AbsoluteBounds.Width, AbsoluteBounds.Height-m_iDiamondSize));
+					AbsoluteBounds.Width, AbsoluteBounds.Height-m_DiamondRect.Height));
 				DrawBranchTileDiamond(e.Graphics, new Rectangle(AbsoluteBounds.X + m_DiamondRect.X, AbsoluteBounds.Y + m_DiamondRect.Y, m_DiamondRect.Width, m_DiamondRect.Height));
 			}
 			else
@@ -223,7 +223,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawHover(Graphics G)
 		{
 			DrawCommonTileHover(G, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));
 			using (Brush brush = new SolidBrush(MSECellConstants.ColorHover))
 			{
 				// The fill is inset 2 px from each edge, so the diamond's outline stays visible
@@ -239,7 +239,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawSelect(Graphics G)
 		{
 			DrawCommonTileSelect(G, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));
 			using (Brush brush = new SolidBrush(MSECellConstants.ColorSelect))
 			{
 				MSEDrawHelpers.FillDiamond(G, brush,
@@ -254,7 +254,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawSelect(Graphics G, Point Position)
 		{
 			DrawCommonTileSelect(G, new Rectangle(Position.X, Position.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));
 			using (Brush brush = new SolidBrush(MSECellConstants.ColorSelect))
 			{
 				MSEDrawHelpers.FillDiamond(G, brush,
@@ -269,7 +269,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawShadow(Graphics G)
 		{
 			DrawCommonTileShadow(G, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));//Only to a cell shaddow
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));//Only to a cell shaddow
 			DrawBranchDiamondShadow(G, new Rectangle(AbsoluteBounds.X + m_DiamondRect.X, AbsoluteBounds.Y + m_DiamondRect.Y, m_DiamondRect.Width, m_DiamondRect.Height));
 		}
 
@@ -299,7 +299,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawOnlineActive(Graphics G)
 		{
 			DrawCommonTileOnlineActive(G, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));
 			using (Brush brush = new SolidBrush(MSECellConstants.ColorOnlineActive))
 			{
 				MSEDrawHelpers.FillDiamond(G, brush,
@@ -313,7 +313,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawOnlineBreakpointActive(Graphics G)
 		{
 			DrawCommonTileOnlineBreakpointActive(G, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));
 			using (Brush brush = new SolidBrush(MSECellConstants.ColorOnlineBreakpointActive))
 			{
 				MSEDrawHelpers.FillDiamond(G, brush,
@@ -327,7 +327,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		public override void DrawOnlineBreakpoint(Graphics G)
 		{
 			DrawCommonTileOnlineBreakpoint(G, new Rectangle(AbsoluteBounds.X, AbsoluteBounds.Y,
-				AbsoluteBounds.Width, AbsoluteBounds.Height - m_iDiamondSize));
+				AbsoluteBounds.Width, AbsoluteBounds.Height - m_DiamondRect.Height));
 			using (Pen pen = new Pen(MSECellConstants.ColorOnlineBreakpoint, 3.0f))
 			{
 				MSEDrawHelpers.DrawDiamond(G, pen,
