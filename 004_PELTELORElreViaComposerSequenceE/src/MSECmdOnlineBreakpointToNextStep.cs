@@ -92,13 +92,21 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
         /// </summary>
         public void SearchNextBreakpointAbles(ISequenceStep mS, ref IList<ISequenceStep> sList)
         {
+            SearchNextBreakpointAbles(mS, ref sList, new HashSet<ISequenceStep>());
+        }
+
+        private void SearchNextBreakpointAbles(ISequenceStep mS, ref IList<ISequenceStep> sList, HashSet<ISequenceStep> visited)
+        {
+            if (!visited.Add(mS))
+                return;
+
             // ist die aktuelle Sequenz ein QuerRef
             // muss geprüft werden, ob der QuerRef einen breakpoint zulässt
             foreach (GfxCell c in mS.Cell.Cells)
             {
                 // Only jump reference cells with a linked step are followed; other child cells are
                 // skipped.
-                IMSEJumpRefCell jumpRef = (IMSETextCell)c as IMSEJumpRefCell;
+                IMSEJumpRefCell jumpRef = c as IMSEJumpRefCell;
                 if (jumpRef != null && jumpRef.ReferenceStep != null)
                 {
                     ISequenceStep refStep = jumpRef.ReferenceStep;
@@ -115,7 +123,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
                     else
                     {
                         // nein, dann den Baum dort ebenfalls durchsuchen
-                        SearchNextBreakpointAbles(refStep, ref sList);
+                        SearchNextBreakpointAbles(refStep, ref sList, visited);
                     }
                 }
             }
@@ -130,9 +138,9 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
                 }
                 else
                 {
-                    // Recursion has no visited set, so a cycle of references or children between
-                    // steps that cannot take a breakpoint would not terminate.
-                    SearchNextBreakpointAbles(step, ref sList);
+                    // Steps already visited are skipped, so cycles of references or children
+                    // terminate.
+                    SearchNextBreakpointAbles(step, ref sList, visited);
                 }
             }
         }
