@@ -2,6 +2,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 {
     using PELTELOR.ElreVia.Composer;
     using System.Drawing;
+    using System.Drawing.Drawing2D;
     using System.Windows.Forms;
 
     /// <summary>
@@ -86,15 +87,18 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
             using ( Graphics graph = Graphics.FromImage(m_RefIconBitmap))
             {
                 GraphicsUnit UnitPixel = GraphicsUnit.Pixel;
-                // While printing, the bitmap is drawn in tenths of a millimetre, and GetBounds is
-                // asked for the same unit so that the destination rectangle matches the page unit.
+                // While printing, the bitmap is drawn in tenths of a millimetre, and the pixel bounds
+                // from GetBounds are converted to that unit so that the destination rectangle matches the page unit.
                 if(m_Parent.Printing)
                 {
                     graph.PageUnit = GraphicsUnit.Millimeter;
                     UnitPixel = GraphicsUnit.Millimeter;
                     graph.PageScale = 0.1f;
                 }
-                graph.DrawImage(icon, m_RefIconBitmap.GetBounds(ref UnitPixel));
+                RectangleF iconBounds = m_RefIconBitmap.GetBounds(ref UnitPixel);
+                PointF[] iconCorners = { iconBounds.Location, new PointF(iconBounds.Right, iconBounds.Bottom) };
+                graph.TransformPoints(CoordinateSpace.Page, CoordinateSpace.Device, iconCorners);
+                graph.DrawImage(icon, RectangleF.FromLTRB(iconCorners[0].X, iconCorners[0].Y, iconCorners[1].X, iconCorners[1].Y));
             }
             // White becomes transparent after drawing, so white parts of the source icon disappear
             // too.
