@@ -91,9 +91,8 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
     }
 
     /// <summary>
-    /// Matches names case-insensitively level by level. If a component is not found, node becomes
-    /// null and the next level searches the previous children again; the result is null only when
-    /// the last component misses.
+    /// Matches names case-insensitively level by level. If a component is not found, the search
+    /// stops and the result is null.
     /// </summary>
     public static ISVNode GetNodeFromPath(Utilities.DPath path, IStructuredView sv)
     {                
@@ -103,8 +102,9 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
       for (int i = 0; i < path.NumComponents;i++)
       {
         node = Fun.Find(tnd => MSEH.StrCmpIC(tnd.Name, path.Components[i]), nodes);
-          if (node != null)
-              nodes = node.Children;
+          if (node == null)
+              break;
+          nodes = node.Children;
       }
       return node;
     }
