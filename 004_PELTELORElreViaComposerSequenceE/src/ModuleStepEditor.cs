@@ -41,6 +41,9 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 
 		private bool m_bDisposed = false;
 
+		private int m_nStructureProj;
+		private bool m_bStructureAttached = false;
+
 		private System.ComponentModel.IContainer components = null;
 
 		private MSEGfxControl m_MSEGfxControl;
@@ -51,7 +54,9 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 			this.m_SequenceLookUp = new Dictionary<Guid, ISequenceStep>();
 
 			APEnvironment.ObjectMgr.ProjectClosing += OnProjectClosing;
-			APEnvironment.ObjectMgr.GetProjectStructure(Common.PrimaryProject().Handle).Changed += OnProjectStructureChanged;
+			m_nStructureProj = Common.PrimaryProject().Handle;
+			APEnvironment.ObjectMgr.GetProjectStructure(m_nStructureProj).Changed += OnProjectStructureChanged;
+			m_bStructureAttached = true;
 			APEnvironment.OptionStorage.OptionChanged += OnOptionChanged;
 			this.m_UndoMng = APEnvironment.CreateUndoMgr();
 			APEnvironment.OnlineMgr.AfterApplicationLogin += OnApplicationStateChanged;
@@ -93,6 +98,12 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 				APEnvironment.OptionStorage.OptionChanged -= OnOptionChanged;
 
 				APEnvironment.ObjectMgr.ProjectClosing -= OnProjectClosing;
+
+				if (m_bStructureAttached)
+				{
+					APEnvironment.ObjectMgr.GetProjectStructure(m_nStructureProj).Changed -= OnProjectStructureChanged;
+					m_bStructureAttached = false;
+				}
 
 				if (m_SequenceLookUp != null)
 				{
@@ -208,8 +219,10 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 		private void OnProjectClosing(object sender, ProjectClosingEventArgs e)
 		{
 			// The structure handler is attached to the primary project at construction and
-			// detached only when that project closes.
+			// detached when that project closes or the editor is disposed.
 			APEnvironment.ObjectMgr.GetProjectStructure(e.ProjectHandle).Changed -= OnProjectStructureChanged;
+			if (e.ProjectHandle == m_nStructureProj)
+				m_bStructureAttached = false;
 		}
 
 		private void OnProjectStructureChanged(object sender, PSChangedEventArgs e)
@@ -369,6 +382,9 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 
 		private void BuildSeqLookUp(IModuleInstance mI)
 		{
+			if (mI == null)
+				return;
+
 			if (mI != null && ! m_SequenceLookUp.ContainsKey(mI.InstanceGuid))
 			{
 				ISequenceStep mS = new SequenceStep(mI, this);
