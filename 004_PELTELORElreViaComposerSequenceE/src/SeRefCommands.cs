@@ -839,7 +839,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 
                     // Modules are listed only when the grandparent is a parallel or branch step,
                     // so inserting after a closed branch is offered only inside one.
-                    if ((MSEH.IsParallel(Instance.Parent.Parent) || MSEH.IsBranch(Instance.Parent.Parent)))
+                    if (Instance.Parent != null && (MSEH.IsParallel(Instance.Parent.Parent) || MSEH.IsBranch(Instance.Parent.Parent)))
                     {
                         // get all compatible module for the given module instance
                         foreach (IModule module in MSEH.GetCompatibleModules(Instance as IModuleInstance, MIE, false))
