@@ -34,6 +34,8 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor {
     public string m_sTileName;
     public int m_iTileNameHeight;
     public static Font m_TextFont;
+    private static int s_iTileCount;
+    private bool m_bTileCounted;
     public IOnlineVarRef2 m_OnlineVarActive;
     public IOnlineVarRef2 m_OnlineVarBreakpoint;
     public IOnlineVarRef2 m_OnlineVarBreakpointActive;
@@ -63,6 +65,8 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor {
       m_bPrinting = Printing;
       m_fScale = Scale;
       m_MSE = MSE;
+      s_iTileCount++;
+      m_bTileCounted = true;
 
       m_OnlineVarActive = null;
       m_OnlineVarBreakpoint = null;
@@ -138,8 +142,13 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor {
         if (m_IconBitmap != null) {
           m_IconBitmap.Dispose();
         }
-        if (m_TextFont != null) {
+        if (m_bTileCounted) {
+          m_bTileCounted = false;
+          s_iTileCount--;
+        }
+        if (m_TextFont != null && s_iTileCount <= 0) {
           m_TextFont.Dispose();
+          m_TextFont = null;
         }
       }
     }
@@ -294,7 +303,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor {
 
     /// <summary>
     /// AutoScrollPosition reads back negative offsets, so subtracting it turns the control-relative
-    /// point into an absolute scroll target. Half of the scroll area's width is added horizontally.
+    /// point into an absolute scroll target. Half of the visible width is subtracted horizontally.
     /// No offset is added vertically.
     /// </summary>
     public void CenterViewToCell()
@@ -302,7 +311,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor {
       //scroll view to cell, center it
       Point c = m_MSE.MSEGfxControl.GfxControl.PointToControl(Location);
       m_MSE.MSEGfxControl.GfxControl.AutoScrollPosition =
-        new Point(c.X - m_MSE.MSEGfxControl.GfxControl.AutoScrollPosition.X + m_MSE.MSEGfxControl.GfxControl.AutoScrollMinSize.Width / 2,
+        new Point(c.X - m_MSE.MSEGfxControl.GfxControl.AutoScrollPosition.X - m_MSE.MSEGfxControl.GfxControl.ClientSize.Width / 2,
           c.Y - m_MSE.MSEGfxControl.GfxControl.AutoScrollPosition.Y);
     }
 
