@@ -939,6 +939,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
         {
             // Check for online Part
             CheckForOnlineVar();
+            str = m_sText;
 
             using (Brush brush = new SolidBrush(MSECellConstants.ColorComment))
             {
