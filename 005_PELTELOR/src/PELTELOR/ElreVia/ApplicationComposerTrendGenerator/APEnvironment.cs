@@ -149,7 +149,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
     /// </summary>
     public static ITraceMgrPacket3 TryCreateTraceMgrPacket()
     {
-      return s_bag.Value.TraceMgrPacketProvider.Create();
+      ISingleInstanceProvider<ITraceMgrPacket3> provider = s_bag.Value.TraceMgrPacketProvider;
+      return provider != null ? provider.Create() : null;
     }
 
     public static ITraceMgrVariable5 CreateTraceMgrVariable()
