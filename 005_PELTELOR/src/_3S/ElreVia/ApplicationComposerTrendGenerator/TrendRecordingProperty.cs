@@ -86,7 +86,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator
 		{
 			// GetStringHashCode instead of GetHashCode since we need every application compiled with
 			// the same version of .NET to see the same value.
-			return GetStringHashCode(ModuleInstanceGuid.ToString() + TrendRecordingTarget);
+			return GetStringHashCode((ModuleInstanceGuid.ToString() + TrendRecordingTarget).ToLowerInvariant());
 		}
 
         public override bool Equals(Object obj)
