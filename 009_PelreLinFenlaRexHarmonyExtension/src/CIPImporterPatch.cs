@@ -56,7 +56,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.CIPImporterPatch
             var __harmony = new Harmony("CIPImporterPatch");
 
             //Get target assembly
-            var __ediAssembly = AccessTools.AllAssemblies().First(control => (control.GetName().Name.Equals("EdsConverter.plugin", StringComparison.OrdinalIgnoreCase))
+            var __ediAssembly = AccessTools.AllAssemblies().FirstOrDefault(control => (control.GetName().Name.Equals("EdsConverter.plugin", StringComparison.OrdinalIgnoreCase))
                                                                                                     && (control.GetName().Version.Equals(new Version(4, 1, 0, 0))));
             if (__ediAssembly == null) return;
 
