@@ -71,28 +71,35 @@ namespace PELTELOR.ElreVia.CloneDetection
 
 		private bool IsShortListIncludedInClone(Clonelist longlist, Clonelist shortlist)
 		{
-			LHashSet<int> allclones = new LHashSet<int>();
-			foreach (Clone cl in shortlist.ClonedCodeSequences)
+			foreach (Clone sc in shortlist.ClonedCodeSequences)
 			{
-				allclones.AddRange(cl.AllContainedSubtrees);
-			}
-			
-			// All subtrees of the short list must fit into a single clone of the long list, so a
-			// smaller long-list clone cannot contain them.
-			if (longlist.ClonedCodeSequences[0].AllContainedSubtrees.Count() >= allclones.Count()) // lists are sorted by size, but size can be equal
-			{
-				foreach (Clone cl in longlist.ClonedCodeSequences)
+				LHashSet<int> allclones = new LHashSet<int>();
+				allclones.AddRange(sc.AllContainedSubtrees);
+				bool included = false;
+
+				// All subtrees of each short-list clone must fit into a single clone of the long list, so a
+				// smaller long-list clone cannot contain them.
+				if (longlist.ClonedCodeSequences[0].AllContainedSubtrees.Count() >= allclones.Count()) // lists are sorted by size, but size can be equal
 				{
-					// A proper subset is required so that two lists covering exactly the same
-					// subtrees do not remove each other.
-					if (allclones.IsProperSubsetOf(cl.AllContainedSubtrees)) // remove shortlist
+					foreach (Clone cl in longlist.ClonedCodeSequences)
 					{
-						Clonelists.Remove(shortlist.Hash);
-						return true;
+						// A proper subset is required so that two lists covering exactly the same
+						// subtrees do not remove each other.
+						if (allclones.IsProperSubsetOf(cl.AllContainedSubtrees))
+						{
+							included = true;
+							break;
+						}
 					}
 				}
+				if (!included)
+				{
+					return false;
+				}
 			}
-			return false;
+			// remove shortlist
+			Clonelists.Remove(shortlist.Hash);
+			return true;
 		}
 
 		// Comparer for Clone-List to see which of several clone lists is contained in which other one
