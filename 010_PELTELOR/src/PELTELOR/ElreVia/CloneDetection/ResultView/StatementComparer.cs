@@ -166,15 +166,15 @@ namespace PELTELOR.ElreVia.CloneDetection.ResultView
             // list are never compared and record nothing.
             while (i < sList1.Count && j < sList2.Count)
             {
-                // An entry is skipped only when its runtime type equals _ICommentStatement and the
-                // entry on the other side does not. When both sides match that test, they are
+                // An entry is skipped only when it is an _ICommentStatement and the
+                // entry on the other side is not. When both sides match that test, they are
                 // paired, and the empty comment visit records nothing.
-                if (sList1[i].GetType() == typeof(_ICommentStatement) && sList2[j].GetType() != typeof(_ICommentStatement))
+                if (sList1[i] is _ICommentStatement && !(sList2[j] is _ICommentStatement))
                 {
                     i++;
                     continue;
                 }
-                else if (sList2[j].GetType() == typeof(_ICommentStatement) && sList1[i].GetType() != typeof(_ICommentStatement))
+                else if (sList2[j] is _ICommentStatement && !(sList1[i] is _ICommentStatement))
                 {
                     j++;
                     continue;
