@@ -695,9 +695,9 @@ namespace PELTELOR.ElreVia.CodeARM64
 					string stRetry = Adapter.MakeUniqueLabel("__BitaccessRetryLabel__");
 					//Define label and load exclusive uncached memory
 					DefineLabel(stRetry);
-					// This loop is a load-exclusive/store-exclusive sequence. regUncached first
-					// holds the loaded value and then the store status; a nonzero status branches
-					// back to retry.
+					// This loop is a load-exclusive/store-exclusive sequence. regUncached holds
+					// the loaded value and regPatched then holds the store status; a nonzero status
+					// branches back to retry.
 					AppendInstruction(MakeLoadExclusiveRegister(tc, regDest, regUncached));
 					//Patch the bit to set or reset
 					if (access == Access.SET)
@@ -711,9 +711,9 @@ namespace PELTELOR.ElreVia.CodeARM64
 					//Store patch to bit number
 					AppendInstruction(MakeBitFieldInsert(regPatched, regUncached, (uint)nBitNr, 1, b64Bit));
 					//Store the value exclusively
-					AppendInstruction(MakeStoreExclusiveRegister(tc, regUncached, regDest, regUncached));
+					AppendInstruction(MakeStoreExclusiveRegister(tc, regPatched, regDest, regUncached));
 					//Retry in case of an error
-					CodeJump(regUncached, stRetry, false, false, false);
+					CodeJump(regPatched, stRetry, false, false, false);
 					// The end label is defined without invalidating global data information.
 					DefineLabel(stEnd, false);
 					FreeRegister(regPatched);
@@ -724,6 +724,7 @@ namespace PELTELOR.ElreVia.CodeARM64
 			case Access.WRITE:
 				{
 					IRegister regUncached = AllocateGPRegister();
+					IRegister regStatus = AllocateGPRegister();
 					//Pending read-modify-write cycles on regDest need to be removed
 					string stRetry = Adapter.MakeUniqueLabel("__bitaccessRetryLabel__");
 					DefineLabel(stRetry);
@@ -732,8 +733,9 @@ namespace PELTELOR.ElreVia.CodeARM64
 					//Patch register value at given bit position
 					AppendInstruction(MakeBitFieldInsert(regSrc, regUncached, (uint)nBitNr, 1, b64Bit));
 					//Make sure the value is written to memory since we assume uncached memory
-					AppendInstruction(MakeStoreExclusiveRegister(tc, regUncached, regDest, regUncached));
-					CodeJump(regUncached, stRetry, false, false, false);
+					AppendInstruction(MakeStoreExclusiveRegister(tc, regStatus, regDest, regUncached));
+					CodeJump(regStatus, stRetry, false, false, false);
+					FreeRegister(regStatus);
 					FreeRegister(regUncached);
 				}
 				break;
