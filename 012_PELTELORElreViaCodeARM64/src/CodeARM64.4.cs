@@ -14,9 +14,9 @@ namespace PELTELOR.ElreVia.CodeARM64
             {
                 case Operator.__MEMORY_BARRIER:
                     // Data memory barrier over the inner shareable domain; the CRm value set below
-                    // restricts it to store-store ordering.
+                    // makes it order both loads and stores.
                     instruction = 0xD503_30BF;   // dmb
-                    SetBits(ref instruction, 8, 4, 10);   // CRm = ISHST
+                    SetBits(ref instruction, 8, 4, 11);   // CRm = ISH
                     AppendInstruction(instruction);
                     return;
                 case Operator.__GetLTick:
