@@ -35,18 +35,21 @@ namespace PELTELOR.ElreVia.CodeARM64
                 // is there storage left enough?
                 bool foundChunk = true;
                 int j;
-                // The inner loop does not stop at the first used register. j always ends at i +
-                // count, so the skip below jumps past the whole window tested.
+                // The inner loop stops at the first used register, so j ends at that register and
+                // the skip below resumes the search there.
                 for (j = i + 1; j < i + count; j++)
                 {
                     IRegister next = registerList[j] as IRegister2;
                     if (next.Usage != UsageType.unused)
+                    {
                         foundChunk = false; // register in use
+                        break;
+                    }
                 }
                 if (!foundChunk)
                 {
-                    // The outer loop increments i, so the search continues right after the window
-                    // just tested.
+                    // The outer loop increments i, so the search continues at the used register
+                    // just found.
                     i = j - 1; // set loop to search behind used chunk
                     continue;
                 }
