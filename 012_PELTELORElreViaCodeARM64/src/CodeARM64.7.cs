@@ -681,7 +681,7 @@ namespace PELTELOR.ElreVia.CodeARM64 {
                   // pair.
                   _instruction1 = new Instruction(MakeConditionalBranch(cond, 0x0008));
                   _instruction1.Breakpoint = _breakpoint;
-                  _instruction2 = new Instruction(MakeUnconditionalBranch(_nDistance));
+                  _instruction2 = new Instruction(MakeUnconditionalBranch(_nDistance - 4));
                   return true;
                } else {
                   return false;
@@ -826,18 +826,19 @@ namespace PELTELOR.ElreVia.CodeARM64 {
 
       /// <summary>
       /// The stored offset is measured from the table start. The distance received is increased by
-      /// the table size, so every entry points relative to the first byte of the table. Only the
-      /// first entry holding this label is set; later duplicates are filled only on later calls.
+      /// the table size, so every entry points relative to the first byte of the table. Every
+      /// entry holding this label is set.
       /// </summary>
       public bool ResolveLabel(int nDistance, string stLabel, IRiscBackEnd BackEnd) {
          UInt32 uiOffset = CodeSize;
+         bool bFound = false;
          for (Int32 i = 0; i < m_arLabels.Length; i++) {
             if (m_arLabels[i] == stLabel) {
                m_arOffsets[i] = (Int32) (uiOffset + nDistance);
-               return true;
+               bFound = true;
             }
          }
-         return false;
+         return bFound;
       }
       #endregion
 

@@ -380,19 +380,19 @@ namespace PELTELOR.ElreVia.CodeARM
         public bool ResolveLabel(int nDistance, string stLabel, IRiscBackEnd BackEnd)
         {
             uint uiSize = CodeSize;
+            bool bFound = false;
             for (int i = 0; i < m_arLabels.Length; i++)
             {
                 if (m_arLabels[i] == stLabel)
                 {
                     // nDistance is measured from the end of the table, so the table size is added
-                    // to make the offset relative to its start.
+                    // to make the offset relative to its start. Every slot holding this label is
+                    // filled, as several case values may share it.
                     m_arOffsets[i] = (int)(uiSize+nDistance);
-                    // Only the first slot holding this label is filled, even if several case
-                    // values share it.
-                    return true;
+                    bFound = true;
                 }
             }
-            return false;
+            return bFound;
         }
 
         public void AddLabel(string stLabel, long lValue)
