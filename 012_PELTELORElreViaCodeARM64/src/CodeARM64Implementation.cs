@@ -143,6 +143,15 @@ namespace PELTELOR.ElreVia.CodeARM64
 					if (typeSize < 4)
 					{
 						CodeMaskRegister(reg1, regDest, typeSize);
+						// The narrow value is repeated across all 32 bits so that a 32-bit rotate
+						// yields the rotate of the narrow type in its low bits.
+						for (int width = typeSize * 8; width < 32; width *= 2)
+						{
+							IRegister regRep = AllocateGPRegister();
+							AppendInstruction(MakeShiftImmediate(regDest, regRep, width, true, true, false), 0);
+							CodeOperator(Operator.Or, TypeClass.UDInt, regDest, regRep, ref regDest);
+							FreeRegister(regRep);
+						}
 						reg1 = regDest;
 					}
 					bSigned = IsSigned(tc);
