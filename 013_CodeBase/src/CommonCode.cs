@@ -166,9 +166,9 @@ namespace CodeBase {
                                 if (variable.Type is IArrayType arrayType) {
                                     var borders = new List<int>();
                                     foreach (IArrayDimension dimension in arrayType.Dimensions) {
-                                        // Each lower border is parsed as an integer literal, so a
-                                        // border given as a named constant makes int.Parse throw.
-                                        int arrayValue = int.Parse(dimension.LowerBorder.ToString(), CultureInfo.InvariantCulture);
+                                        // Literal lower borders are parsed from their text, and named
+                                        // borders such as constants are evaluated in the signature's scope.
+                                        int arrayValue = ParseArrayBorder(dimension.LowerBorder, signature, activeApp);
                                         borders.Add(arrayValue);
                                     }
 
@@ -300,7 +300,7 @@ namespace CodeBase {
                 double value = System.Convert.ToDouble(Regex.Split(values[1], "[a-z]")[0], CultureInfo.InvariantCulture);
                 // Splitting on the numeric run leaves the unit as the last piece, so "1.5s" gives
                 // "s" and "100ms" gives "ms".
-                string[] units = Regex.Split(values[1], "[0-9]+.+[0-9]");
+                string[] units = Regex.Split(values[1], "[0-9.]+");
                 // Results are in microseconds: T#1.5s gives 1500000, T#100ms gives 100000 and
                 // T#1.5h gives 5400000000.
                 switch (units[units.Length - 1]) {
@@ -556,12 +556,17 @@ namespace CodeBase {
                 // The variable's declared type must be an IArrayType here, or the cast yields
                 // null.
                 var dimensions = (variable.Type as IArrayType).Dimensions;
+                int elementCount = 1;
                 for (int i = 0; i < dimensions.Length; i++) {
                     upperBorder = Convert.ToInt32(dimensions[i].UpperBorder.Literal(scope).SignedLong);
-                    // Same fallback as the overload that takes an application stub. Only the first
-                    // dimension is read, so 2 * 9 + 1 = 19 for an element size of 2 and an upper
-                    // border of 9.
-                    return (variable.CompiledType.BaseType.Size(scope) * upperBorder) + 1;
+                    int lowerBorder = Convert.ToInt32(dimensions[i].LowerBorder.Literal(scope).SignedLong);
+                    // Same fallback as the overload that takes an application stub: element size
+                    // times the element count of all dimensions.
+                    elementCount *= upperBorder - lowerBorder + 1;
+                }
+
+                if (dimensions.Length > 0) {
+                    return variable.CompiledType.BaseType.Size(scope) * elementCount;
                 }
 
                 // Reached only when the array type declares no dimensions.
@@ -590,13 +595,18 @@ namespace CodeBase {
                 // The variable's declared type must be an IArrayType here, or the cast yields
                 // null.
                 var dimensions = (variable.Type as IArrayType).Dimensions;
+                int elementCount = 1;
                 for (int i = 0; i < dimensions.Length; i++) {
                     upperBorder = Convert.ToInt32(dimensions[i].UpperBorder.Literal(scope).SignedLong);
-                    // If no resolved expression exists, the size comes from the first dimension
-                    // alone, because the loop returns on its first pass: element size times upper
-                    // border plus one. For example, a base size of 2 with an upper border of 9
-                    // gives 2 * 9 + 1 = 19.
-                    return (variable.CompiledType.BaseType.Size(scope) * upperBorder) + 1;
+                    int lowerBorder = Convert.ToInt32(dimensions[i].LowerBorder.Literal(scope).SignedLong);
+                    // If no resolved expression exists, the size is the element size times the
+                    // element count of all dimensions. For example, a base size of 2 over 0..9
+                    // gives 2 * 10 = 20.
+                    elementCount *= upperBorder - lowerBorder + 1;
+                }
+
+                if (dimensions.Length > 0) {
+                    return variable.CompiledType.BaseType.Size(scope) * elementCount;
                 }
 
                 // Reached only when the array type declares no dimensions.
