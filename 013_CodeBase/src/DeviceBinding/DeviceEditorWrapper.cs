@@ -462,11 +462,11 @@ namespace CodeBase.DeviceBinding
 			/// </summary>
 			public void SetObject(int projectHandle, Guid objectGuid)
 			{
-				// Only the identity changes here; the cached object is left as it is.
-				// GetObjectToRead can therefore still return the previous object until Reload is
-				// called.
+				// The identity changes here and the cached object is replaced by the new object,
+				// opened for write.
 				this.ProjectHandle = projectHandle;
 				this.ObjectGuid = objectGuid;
+				_metaObject = SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, objectGuid);
 			}
 		}
 	}
