@@ -38,7 +38,7 @@ namespace CodeBase
 		/// <summary>
 		/// Revision=16#0002, FileVersion=0.7.5 , ESI Number=Eltra Inc. - COD File
 		/// </summary>
-		private const string CanopenVersionPattern = @"Revision=16#(?<hexversion>[A-Za-z0-9_]+), FileVersion=(\d+\.)+\d+(,.+)?";
+		private const string CanopenVersionPattern = @"Revision=16#(?<hexversion>[A-Za-z0-9_]+), FileVersion=(\d+\.)+\d+(\s*,.+)?";
 
 		/// <summary>
 		/// Revision=16#10001
@@ -621,6 +621,11 @@ namespace CodeBase
 		public static Guid CreateAddDeviceToProject(int projectHandle, Guid parentObjectId, string deviceName, string deviceId, string moduleId = null)
 		{
 			var device = CreateDeviceObject(deviceId, moduleId);
+
+			if (device == null)
+			{
+				return Guid.Empty;
+			}
 
 			// A blank or whitespace-only name is replaced by one derived from the device info and
 			// made unique among the devices of the project.
