@@ -287,7 +287,7 @@ namespace CodeBase.Helper
         // Hours are widened to two digits, e.g. "5.30" gives "05:30" and "-3" gives "-03:00". The
         // text after the dot is taken as minute digits and padded on the right, so "5.3" gives
         // "05:30".
-        hours = hours.StartsWith("-", StringComparison.Ordinal) ? hours.Insert(1, "0") : hours.PadLeft(2, '0');
+        hours = hours.StartsWith("-", StringComparison.Ordinal) ? "-" + hours.Substring(1).PadLeft(2, '0') : hours.PadLeft(2, '0');
         minutes = minutes.PadRight(2, '0');
         timeZone = hours + ":" + minutes;
       }
