@@ -179,9 +179,9 @@ namespace CodeBase.Mappings.Evaluation
         public IIdentifierInfo GetIdentifierInfo(string accessPath)
         {
             // Strips a leading application name and its dots. For example, with application "App",
-            // "App.GVL.x" becomes "GVL.x". The match is a plain prefix, so "Application.x" would
-            // also have "App" removed.
-            string clearApplicationName = accessPath.StartsWith(ApplicationName, StringComparison.OrdinalIgnoreCase) ? accessPath.Substring(ApplicationName.Length).TrimStart(new[] { '.' }) : accessPath;
+            // "App.GVL.x" becomes "GVL.x". The name must be followed by a dot or end the path, so
+            // "Application.x" keeps its full name.
+            string clearApplicationName = (accessPath + ".").StartsWith(ApplicationName + ".", StringComparison.OrdinalIgnoreCase) ? accessPath.Substring(ApplicationName.Length).TrimStart(new[] { '.' }) : accessPath;
             // The cache is read with the full access path but written with the stripped path. The
             // two keys agree only when no application prefix was removed.
             var identifierInfo = _performanceBuffer.GetStoredIdentifierInfo(accessPath);
@@ -220,6 +220,11 @@ namespace CodeBase.Mappings.Evaluation
             /// The name of the application.
             /// </summary>
             private static string _applicationName;
+
+            /// <summary>
+            /// The application the static caches were loaded for.
+            /// </summary>
+            private static Guid _loadedApplication;
 
             /// <summary>
             /// The project handle.
@@ -298,9 +303,9 @@ namespace CodeBase.Mappings.Evaluation
             {
                 get
                 {
-                    // The name is loaded only while it is empty. A signature change alone does not
-                    // clear it; only a project switch does.
-                    if (string.IsNullOrEmpty(_applicationName))
+                    // The name is loaded only while it is empty or loaded for another application.
+                    // A signature change alone does not clear it; only a project switch does.
+                    if (string.IsNullOrEmpty(_applicationName) || _loadedApplication != ActiveApplication)
                     {
                         this.LoadApplicationNameAndSignatures();
                         // A full reload also refreshes the POU and variable caches, so the stale
@@ -329,8 +334,8 @@ namespace CodeBase.Mappings.Evaluation
                 get
                 {
                     // Reloads everything through this instance's precompile context. When several
-                    // contexts exist, the static caches reflect whichever one reloaded last.
-                    if (_needUpdateVariables || _globalVariables == null)
+                    // contexts exist, the static caches are reloaded when the application differs.
+                    if (_needUpdateVariables || _globalVariables == null || _loadedApplication != ActiveApplication)
                     {
                         this.LoadApplicationNameAndSignatures();
                         _needUpdateVariables = false;
@@ -346,7 +351,7 @@ namespace CodeBase.Mappings.Evaluation
             {
                 get
                 {
-                    if (_needUpdateVariables || _pous == null)
+                    if (_needUpdateVariables || _pous == null || _loadedApplication != ActiveApplication)
                     {
                         this.LoadApplicationNameAndSignatures();
                         _needUpdateVariables = false;
@@ -384,6 +389,8 @@ namespace CodeBase.Mappings.Evaluation
             /// <summary>Loads the name of the application.</summary>
             private void LoadApplicationNameAndSignatures()
             {
+                _loadedApplication = ActiveApplication;
+                _applicationName = null;
                 // Populate the pou. This will iterate over all objects and this may take some seconds.
                 var signatures = new Dictionary<Guid, ISignature>();
                 // New collections are created rather than cleared, so a caller still holding the
@@ -447,9 +454,12 @@ namespace CodeBase.Mappings.Evaluation
                     }
                     else if (applicationObjectType.IsAssignableFrom(stub.ObjectType))
                     {
-                        // If the project holds several applications, the last one enumerated sets
-                        // the name, whatever the active application is.
-                        _applicationName = stub.Name;
+                        // If the project holds several applications, only the active one sets
+                        // the name.
+                        if (stub.ObjectGuid == ActiveApplication)
+                        {
+                            _applicationName = stub.Name;
+                        }
                     }
                 }
 
@@ -472,7 +482,7 @@ namespace CodeBase.Mappings.Evaluation
             /// <summary>
             /// The variables
             /// </summary>
-            private Dictionary<string, PouInfo> _variables = new Dictionary<string, PouInfo>();
+            private Dictionary<string, PouInfo> _variables = new Dictionary<string, PouInfo>(StringComparer.OrdinalIgnoreCase);
 
             /// <summary>Adds the specified POU.</summary>
             /// <param name="pouSignature">The POU signature.</param>
@@ -483,8 +493,7 @@ namespace CodeBase.Mappings.Evaluation
                     string variableName = variable.Name;
                     if (!this.ContainsVariable(variableName))
                     {
-                        // Names are case-sensitive here because the dictionary uses the default
-                        // comparer, unlike the case-insensitive lookups elsewhere.
+                        // Names are case-insensitive here, like the lookups elsewhere.
                         _variables.Add(variableName, new PouInfo
                         {
                             Variable = variable,
