@@ -164,6 +164,7 @@ namespace CodeBase.Mappings
                 }
                 catch
                 {
+                    savingSucceeded = false;
                     this._helper.RollbackTransaction();
                 }
                 finally
@@ -233,6 +234,7 @@ namespace CodeBase.Mappings
                 }
                 catch
                 {
+                    savingSucceeded = false;
                     if (this._helper.InTransaction)
                     {
                         this._helper.RollbackTransaction();
