@@ -73,9 +73,9 @@ namespace CodeBase.Mappings.Verifiers
                 MappingVariable mappingVariable = MappingVariableNameVerifierAttribute.GetMappingVariable(deviceBinding, _propertyInfo);
                 IMappingVariable deviceIOProcessData = deviceBinding as IMappingVariable;
 
-                // An unmapped quality variable is accepted. A null mappingVariable falls through
-                // to the error checks, which then read its ErrorText.
-                if (mappingVariable != null && string.IsNullOrEmpty(mappingVariable.VariableName))
+                // An unmapped quality variable is accepted. A null mappingVariable counts as
+                // unmapped.
+                if (mappingVariable == null || string.IsNullOrEmpty(mappingVariable.VariableName))
                 {
                     return true;
                 }
