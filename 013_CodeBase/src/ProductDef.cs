@@ -128,9 +128,12 @@ namespace CodeBase
             ProductVersion = Version.Parse(fvi.FileVersion);
             // Spaces are removed, so "My Tool" becomes "MyTool".
             ProductPathInternal = ProductCode.Replace(" ", string.Empty);
+            SetProductPathComponentOnDebug(parallelInstall);
+            SetProductPathComponentOnRelease();
             WorkingFolder = Path.GetDirectoryName(ExecutablePath);
-            // Reads ProductPathComponent, so while the field is unset this path uses the folder
-            // name derived from the entry assembly.
+            // Reads ProductPathComponent, set just above in Debug and Release builds; where
+            // neither is defined, the field stays unset and the folder name derived from the
+            // entry assembly is used.
             RootFolder = Path.Combine(programm, CompanyName, ProductPathComponent, ProductPathInternal);
             // Must follow the ProductVersion assignment, because SetProfileName reads it.
             SetProfileName(productName);
