@@ -582,11 +582,11 @@ namespace CodeBaseUI.Grid
 
                                 // Reaching the table's row count means the paste has run past the
                                 // existing rows. New rows are appended only while the count stays
-                                // below the parameter list's maximum.
+                                // below the parameter list's maximum, or always when it is 0.
                                 if (rIndex == this._deviceDataTable.Rows.Count)
                                 {
                                     // Added Row
-                                    if (rIndex < maxCount)
+                                    if (maxCount == 0 || rIndex < maxCount)
                                     {
                                         DataRow newRow = this._deviceDataTable.NewRow();
                                         for (int curColumn = this.CurrentCell == null ? 0 : this.CurrentCell.OwningColumn.DisplayIndex, copyedColumn = 0; curColumn < this.Columns.Count && copyedColumn < copyColumns.Length; curColumn++, copyedColumn++)
@@ -1155,7 +1155,7 @@ namespace CodeBaseUI.Grid
                 if (!dataColumn.ReadOnly && gridViewColumn.GetType() != typeof(DataGridViewComboBoxColumn))
                 {
                     object value = null;
-                    if (!TryParse(dataColumn.PropertyType, newCellValue, out value))
+                    if (!TryParse(dataColumn.PropertyType, e.FormattedValue, out value))
                     {
                         PropertyDescription propertyDescription = this._deviceAdapter.GetPropertyDescription(this._deviceBinding, dataColumn.ColumnName);
                         object defaultValue = null;
