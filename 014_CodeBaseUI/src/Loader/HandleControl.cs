@@ -72,8 +72,8 @@ namespace CodeBaseUI.Loader
             {
                 if (this._tabPage == null)
                 {
-                    // Searched once and cached. The walk up the parents assumes a TabPage exists
-                    // above the control; with none it reaches a null parent and throws.
+                    // Searched once and cached. The walk up the parents gives null when no TabPage
+                    // exists above the control.
                     this._tabPage = HandleControl.FindParentTabControl(this.Control);
                 }
 
@@ -84,7 +84,7 @@ namespace CodeBaseUI.Loader
         /// <summary>
         /// Gets the TabControl the Tabpage of this Control is in.
         /// </summary>
-        public TabControl ParentTabControl => this.ParentTabPage.Parent as TabControl;
+        public TabControl ParentTabControl => this.ParentTabPage?.Parent as TabControl;
 
         /// <summary>
         /// Gets or sets a value indicating whether the current property must be validated.
@@ -279,6 +279,11 @@ namespace CodeBaseUI.Loader
 
             // A control on an unselected tab cannot take focus; selection is delayed until the tab
             // changes, and the handler detaches itself after firing once.
+            if (this.ParentTabControl == null)
+            {
+                return;
+            }
+
             this.ParentTabControl.SelectedIndexChanged += this.TabControl_SelectedIndexChanged;
             this._needSelectControl = true;
         }
@@ -326,6 +331,11 @@ namespace CodeBaseUI.Loader
         /// <returns>The search TabPage</returns>
         private static TabPage FindParentTabControl(Control control)
         {
+            if (control.Parent == null)
+            {
+                return null;
+            }
+
             if (control.Parent is TabPage)
             {
                 return control.Parent as TabPage;
