@@ -144,10 +144,10 @@ namespace PELTELOR.ElreVia.CoreDump
 
             IStackRelativeAddressInfo2 sai = aiw.AddressInfo as IStackRelativeAddressInfo2;
             StackFrame frame = _stackFrames[frameIdx];
-            // Non stack-relative addresses are shifted by the frame's relative offset into the
+            // Stack-relative addresses are shifted by the frame's relative offset into the
             // blob.
             Int64 varPosition = sai.Offset;
-            if (!sai.StackRelative)
+            if (sai.StackRelative)
             {
                 varPosition += frame.RelativeOffset;
             }
