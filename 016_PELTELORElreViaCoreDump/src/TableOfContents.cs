@@ -97,6 +97,7 @@ namespace PELTELOR.ElreVia.CoreDump
         {
             uint offset = 0;
             uint size = 0;
+            long positionAfterSizeRead = -1;
 
             try
             {
@@ -105,7 +106,7 @@ namespace PELTELOR.ElreVia.CoreDump
                 offset = binReader.MetaReadUInt32();
                 size = binReader.MetaReadUInt32();
 
-                long positionAfterSizeRead = binReader.Position;
+                positionAfterSizeRead = binReader.Position;
 
                 switch (_tag)
                 {
@@ -138,6 +139,8 @@ namespace PELTELOR.ElreVia.CoreDump
             {
                 _flags = TocEntryFlags.Invalid;
                 _section = null;
+                if (positionAfterSizeRead >= 0)
+                    binReader.Position = positionAfterSizeRead;
             }
         }
 
