@@ -466,6 +466,7 @@ namespace PELTELOR.ElreVia.CoreDump
 	{
 		private IArea2 _area;
 		private ICompileContext12 _comcon;
+		private ICompileContext12 _dataComcon;
 		bool _bCodeLocationsKnown;
 		private ICompression _compression;
 		
@@ -486,6 +487,7 @@ namespace PELTELOR.ElreVia.CoreDump
 		{
 			_area = area;
 			_comcon = APEnvironment.LanguageModelMgr.GetReferenceContextIfAvailable(appGuid) as ICompileContext12;
+			_dataComcon = _comcon ?? APEnvironment.LanguageModelMgr.GetCompileContext(appGuid) as ICompileContext12;
 			_compression = new RLECompression();
 		}
 
@@ -504,7 +506,7 @@ namespace PELTELOR.ElreVia.CoreDump
 
 			binWriter.Write(_area.Index);
 			binWriter.Write((UInt32)_area.Size);			
-			IOnlineApplication22 app = APEnvironment.OnlineMgr.GetApplication(_comcon.ApplicationGuid) as IOnlineApplication22;
+			IOnlineApplication22 app = APEnvironment.OnlineMgr.GetApplication(_dataComcon.ApplicationGuid) as IOnlineApplication22;
 			object startAddress = 0;
 			// A stored start address of 0 means it is not known offline, so it is queried from the
 			// online application instead.
@@ -514,11 +516,11 @@ namespace PELTELOR.ElreVia.CoreDump
 			}
 			else
 			{
-				startAddress = app.GetAreaStartAddress(_comcon.PointerSize, _area.Index);
+				startAddress = app.GetAreaStartAddress(_dataComcon.PointerSize, _area.Index);
 			}
 			// The address is written as 4 or 8 bytes to match the target pointer size. A reader
 			// must use the same width.
-			if (_comcon.PointerSize == 4)
+			if (_dataComcon.PointerSize == 4)
 			{
 				binWriter.Write(Convert.ToUInt32(startAddress));
 			}
@@ -548,7 +550,7 @@ namespace PELTELOR.ElreVia.CoreDump
 
 		internal bool ReadAndStoreAreaPart(BinaryWriter binWriter, int offset, int size)
 		{
-			IOnlineApplication22 app = APEnvironment.OnlineMgr.GetApplication(_comcon.ApplicationGuid) as IOnlineApplication22;
+			IOnlineApplication22 app = APEnvironment.OnlineMgr.GetApplication(_dataComcon.ApplicationGuid) as IOnlineApplication22;
 
 			// The device may return fewer bytes than requested, so reading continues from the new
 			// offset. A read of 0 bytes ends the part with failure. An abort stops the loop, and
@@ -556,7 +558,7 @@ namespace PELTELOR.ElreVia.CoreDump
 			while (size > 0 && AbortCreation == false)
 			{
 				int readSize = 0;
-				byte[] buffer = app.ReadFromArea(_comcon.PointerSize, _area.Index, offset, size, out readSize);
+				byte[] buffer = app.ReadFromArea(_dataComcon.PointerSize, _area.Index, offset, size, out readSize);
 				if (readSize == 0)
 				{
 					return false;
@@ -661,7 +663,8 @@ namespace PELTELOR.ElreVia.CoreDump
 			_appGuid = appGuid;
 
 			_comcon = APEnvironment.LanguageModelMgr.GetReferenceContextIfAvailable(_appGuid) as ICompileContext10;
-			_dataLoader = new StackDataLoader(_appGuid, _comcon.PointerSize);
+			if (_comcon != null)
+				_dataLoader = new StackDataLoader(_appGuid, _comcon.PointerSize);
 
 		}
 		protected override bool CreateSection(BinaryWriter binWriter)
@@ -672,6 +675,7 @@ namespace PELTELOR.ElreVia.CoreDump
 				return false;
 			}
 
+			if (_dataLoader == null) return false;
 			RawStackFrame[] frames;
 			bool bHasErrors = false;
 			if (!_dataLoader.ReadStackValues(app.CallStack, out frames, out bHasErrors)) return false;
