@@ -100,6 +100,8 @@ namespace PelreLin.FenlaRex.HarmonyHub
         void InitializeCache()
         {
             _patcherCache.Clear();
+            if (_lorleriaPatchers == null)
+                return;
             foreach(HarmonyPatcherConfiguration patcher in _lorleriaPatchers)
             {
                 Guid guid = new Guid(patcher.Id);
