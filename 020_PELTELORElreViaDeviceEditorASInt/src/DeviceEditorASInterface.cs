@@ -710,10 +710,10 @@ namespace PELTELOR.ElreVia.DeviceEditorASInterface
         /// <returns>Returns a flag whether the channel is supported or not.</returns>
         static public bool IsDataBit3Enabled(byte ioCode)
         {
-            // Codes outside 0..15 yield false. Within that range, a bit of O or B makes the second
-            // check false, so the result stays true whenever the first check holds.
+            // Codes outside 0..15 yield false. Within that range, the result is true only when
+            // bit 3 is neither O nor B.
             return ioCode >= 0 && ioCode <= 15 &&
-                   (ioConfig[ioCode][3] != IoConfig.O || !(ioConfig[ioCode][3] == IoConfig.B));
+                   (ioConfig[ioCode][3] != IoConfig.O && !(ioConfig[ioCode][3] == IoConfig.B));
         }
 
         #region Input configuration
