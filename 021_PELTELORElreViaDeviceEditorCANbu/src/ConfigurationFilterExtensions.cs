@@ -119,6 +119,8 @@ namespace PELTELOR.ElreVia.DeviceEditorCANbus
                 if (null == targetMos || !targetMos.Equals(mos))
                 {
                     targetMos = mos;
+                    bIsCANopenSlave = false;
+                    deviceID = null;
 
                     IDeviceManagerBuffer mm = CANNotification.MasterBuffer;
                     if (mm != null && 0 < mm.DeviceGuids.Count)
