@@ -287,6 +287,7 @@ namespace PELTELOR.ElreVia.Ethercat.EditorPages {
 					FillModel(io, null, ref lastLevel, bAutoConfig, 0);
 				_model.AdjustColumnWidths();
 			}
+			_node = _parametersTree.TopNode;
 		}
 
 		internal void FillModel(IIoProvider ioprovider, MasterOverviewNode parent, ref MasterOverviewNode lastLevel, bool bAutoConfig,  byte byPort) {
