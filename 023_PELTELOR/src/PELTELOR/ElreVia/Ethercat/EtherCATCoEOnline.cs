@@ -793,9 +793,8 @@ namespace PELTELOR.ElreVia.Ethercat
                             }
                             else
                             {
-                                if (_dictDescriptions.Count < (_AllObjects.IndexList.Count - 1))
+                                if (_dictDescriptions.Count < _AllObjects.IndexList.Count)
                                 {
-                                    _AllObjects.IndexList.RemoveAt(_dictDescriptions.Count);
                                     GetOnlineDescription(_AllObjects.IndexList[_dictDescriptions.Count]);
                                 }
                                 else
@@ -870,9 +869,8 @@ namespace PELTELOR.ElreVia.Ethercat
                                 }
                                 else
                                 {
-                                    if (_dictDescriptions.Count < (_AllObjects.IndexList.Count - 1))
+                                    if (_dictDescriptions.Count < _AllObjects.IndexList.Count)
                                     {
-                                        _AllObjects.IndexList.RemoveAt(_dictDescriptions.Count);
                                         GetOnlineDescription(_AllObjects.IndexList[_dictDescriptions.Count]);
                                     }
                                     else
@@ -1070,17 +1068,17 @@ namespace PELTELOR.ElreVia.Ethercat
                                                     }
                                                 }
                                                 // Other types fall back to an unsigned integer
-                                                // chosen by bit length: below 8 gives USINT, below
-                                                // 16 gives UINT, below 32 gives UDINT, anything else
+                                                // chosen by bit length: up to 8 gives USINT, up to
+                                                // 16 gives UINT, up to 32 gives UDINT, anything else
                                                 // gives ULINT. Example: 12 bits gives UINT.
-                                                if (entryDescription.BitLength < 8) {
+                                                if (entryDescription.BitLength <= 8) {
                                                     sDataType = "USINT";
                                                 }
-                                                else if (entryDescription.BitLength < 16)
+                                                else if (entryDescription.BitLength <= 16)
                                                 {
                                                     sDataType = "UINT";
                                                 }
-                                                else if (entryDescription.BitLength < 32)
+                                                else if (entryDescription.BitLength <= 32)
                                                 {
                                                     sDataType = "UDINT";
                                                 }
