@@ -1232,13 +1232,14 @@ namespace PELTELOR.ElreVia.Ethercat
 
 		private void _comboDataType_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			// BOOL and BIT fix the length at 1 bit. Other types take their byte size times 8.
+			// BOOL and BIT fix the length at 1 bit for PDOs and 8 bits for SDOs. Other types take
+			// their byte size times 8.
 			_stDatatype = _comboDataType.SelectedItem.ToString();
 
 			string stDatatype = _stDatatype.ToUpperInvariant();
 			if (stDatatype == "BOOL" || stDatatype == "BIT")
 			{
-				_numLength.Value = 1;
+				_numLength.Value = _bPDOMappable ? 1 : 8;
 				return;
 			}
 
