@@ -1363,7 +1363,8 @@ namespace PELTELOR.ElreVia.Ethercat
 		{
 			string sPrefix = string.Empty;
 
-			_ovr = new IOnlineVarRef[_varname.Length];
+			if (_ovr == null)
+				_ovr = new IOnlineVarRef[_varname.Length];
 
 			IDeviceObject dev = ConnectorEditorFrame?.GetAssociatedDeviceObject(false);
 			if (dev == null)
