@@ -1565,16 +1565,15 @@ namespace PELTELOR.ElreVia.Ethercat {
               foreach (Guid guid in adapter.Modules) {
                 if (guid != Guid.Empty) {
                   uiTmpSlot++;
-                  // uiModPdoGroup still holds the group of the previous module at this point,
-                  // because it is reassigned only a few lines below. The counter is bumped before
-                  // that happens.
-                  arUiSlotGroupCount[uiModPdoGroup]++;
+                  // The counter of the module's slot group is bumped after uiModPdoGroup has been
+                  // set for this module.
                   SlotData _slotData = null;
                   if (SlotData.Count > uiChildCount && SlotData[(int)uiChildCount].uiSlotGroup != UInt32.MaxValue) {
                     _slotData = SlotData[(int)uiChildCount];
                     uiModPdoGroup = _slotData.uiSlotGroup;
                     bHasSlot = true;
                   }
+                  arUiSlotGroupCount[uiModPdoGroup]++;
 
                   IMetaObject moChild = APEnvironment.ObjectMgr.GetObjectToRead(_device.MetaObject.ProjectHandle, guid);
                   if (moChild != null && moChild.Object is IDeviceObject) {
@@ -1584,7 +1583,7 @@ namespace PELTELOR.ElreVia.Ethercat {
                     var childArray = helper.CreateObjectDirectoryFromXML();
                     // A safety module in any child marks the whole device as safety.
                     _bIsSafetyMDP |= helper._bIsSafetyMDP;
-                    foreach (KeyValuePair<UInt32, LList<SDOITEM>> keyValue in childArray)
+                    foreach (KeyValuePair<UInt32, LList<SDOITEM>> keyValue in childArray ?? new LDictionary<UInt32, LList<SDOITEM>>())
                     {
                       bool bDependOnSlot = false;
                       bool bDependOnSlotGroup = false;
