@@ -244,11 +244,12 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 
         public ConfigParameterGroup DeepCopy()
         {
-            // The shallow clone shares the grid container and its event wiring with the source.
-            // Only TxSettings and the signals are copied deeply.
+            // The copy drops the source's grid so its own grid is built on the next PropertyList
+            // access. Only TxSettings and the signals are copied deeply.
             var deepCopy = MemberwiseClone() as ConfigParameterGroup;
             if (deepCopy != null)
             {
+                deepCopy._PropertyList = null;
                 deepCopy.TxSettings = TxSettings?.DeepCopy();
                 deepCopy.SignalList = SignalList.Select(signal => signal.DeepCopy()).ToList();
             }
@@ -384,7 +385,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
             switch (property.Key)
             {
                 case PGN_ID:
-                    _PGN.uiPgn = (uint)property.Value;
+                    uiPGN = (uint)property.Value;
                     break;
                 case NAME_ID:
                     sName = (string)property.Value;
@@ -432,7 +433,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
                 if (TxSettings != null && Type == PGType.Broadcast)
                 {
                     TxSettings.byDestination = 0xFF;
-                    if (_PropertyList != null) _PropertyList[DESTINATION_ID].Value = 0xFF;
+                    if (_PropertyList != null) _PropertyList[DESTINATION_ID].Value = (byte)0xFF;
                 }
             }
         }
