@@ -703,9 +703,10 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 
         public ConfigSignal DeepCopy()
         {
-            // MemberwiseClone shares the reference fields; only Mapping gets its own copy, and the
-            // grid container is shared as well.
+            // MemberwiseClone shares the reference fields; Mapping gets its own copy, and the
+            // grid container is cleared so the copy builds its own on first access.
             var copy = (ConfigSignal)this.MemberwiseClone();
+            copy._PropertyList = null;
             if (Mapping != null)
                 copy.Mapping = Mapping.DeepCopy();
             return copy;
