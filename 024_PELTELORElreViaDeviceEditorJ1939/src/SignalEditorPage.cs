@@ -553,15 +553,15 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 				// that selection.
 				_PGList.DeselectAll();
 				ConfigParameterGroup parameterGroup = pg.ItemData;
+				ConfigSignal lastAddedSignal = (parameterGroup.SignalList.Count > 0) ? parameterGroup.SignalList[parameterGroup.SignalList.Count - 1] : null;
 				foreach (var signal in signals) {
 					if (signal.Link == null) {
 						signal.Link = new Signal.PGLink();
 					}
-					// A new signal starts right after the group's last signal: last BitPos 8 with
+					// A new signal starts right after the previous signal: last BitPos 8 with
 					// size 16 gives BitPos 24. An empty group starts at bit 0.
-					if (parameterGroup.SignalList.Count > 0)
+					if (lastAddedSignal != null)
 					{
-						var lastAddedSignal = parameterGroup.SignalList[parameterGroup.SignalList.Count - 1];
 						signal.Link.BitPos = (ushort)(lastAddedSignal.Link.BitPos + lastAddedSignal.usBitSize);
 					}
 					else
@@ -569,6 +569,7 @@ namespace PELTELOR.ElreVia.DeviceEditorJ1939
 						signal.Link.BitPos = 0;
 					}
 					signal.EnableConversion = true;
+					lastAddedSignal = signal;
 				}
 				AddSignals(pg, signals);
 			}
