@@ -207,6 +207,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.ConfigControls
             if (MAUTypeComboBox.SelectedItem is MAUTypeAdapter mauType && !applyValues)
             {
                 portModel.MAUType = mauType.MAUType;
+                editor.SaveData(this);
             }
         }
 
