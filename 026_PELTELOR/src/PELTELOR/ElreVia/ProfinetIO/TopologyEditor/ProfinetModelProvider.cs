@@ -52,6 +52,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 			{
 				// With no root, the handle is -1, and GetPNConfig then falls back to the first
 				// registered configuration.
+				this.projectHandle = -1;
 				model = new TopologyModel(-1, Guid.Empty, origin);
 			}
 
@@ -104,8 +105,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 				if (ushort.TryParse(sourceStationType.Substring(5), out sourceId)
 					&& ushort.TryParse(destStationType.Substring(5), out destId))
 				{
-					// pnConfig is used without a null check, although GetPNConfig can return null.
-					var pnSourceDev = pnConfig.FindDevice(sourceStationName);
+					// pnConfig may be null, since GetPNConfig can return null.
+					var pnSourceDev = pnConfig?.FindDevice(sourceStationName);
 					if (pnSourceDev != null)
 					{
 						foreach (var pdev in pnSourceDev.pdevs)
@@ -168,7 +169,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 				// configuration only.
 				if (ushort.TryParse(sourceStationType.Substring(5), out sourceId))
 				{
-					var pnSourceDev = pnConfig.FindDevice(sourceStationName);
+					var pnSourceDev = pnConfig?.FindDevice(sourceStationName);
 					if (pnSourceDev != null)
 					{
 						foreach (var pdev in pnSourceDev.pdevs)
