@@ -61,8 +61,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 					System.Threading.EventWaitHandle vhEvent = new System.Threading.EventWaitHandle( false, System.Threading.EventResetMode.AutoReset );
 					// The scan result arrives through DisplayData, which sets _scanDone; pumping
 					// messages lets that callback and the UI run on this thread while waiting. If
-					// the scan throws before calling DisplayData, this loop never ends, so the
-					// scan must always report back.
+					// the scan fails before calling DisplayData, PerformScan marks it done so
+					// this loop still ends.
 					while( _scanDone == false )
 					{
 						System.Windows.Forms.Application.DoEvents();
@@ -87,9 +87,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 		{
 			// Locked for the whole scan and always released in finally, even when the scan fails.
 			ScanController.LockControl( true );
+			bool scanFailed = true;
 			try
 			{
 				ScanController.Scan();
+				scanFailed = false;
 			}
 			catch( ApplicationNotLoggedInException ex )
 			{
@@ -110,6 +112,8 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 			finally
 			{
 				ScanController.LockControl( false );
+				if( scanFailed )
+					_scanDone = true;
 			}
 		}
 		private void CreateConfigModel( PNIOConfig pnConfig )
@@ -358,7 +362,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 				}
 			}
 
-			TopologyNode root = new TopologyNode( connectors );
+			TopologyNode root = new TopologyNode( connectors, propertiesRoot );
 			// Scanned stations have no project object, so the empty guid marks them as not tied to
 			// the configuration.
 			root.ObjectGuid = Guid.Empty;
@@ -385,11 +389,11 @@ namespace PELTELOR.ElreVia.ProfinetIO.TopologyEditor
 				moduleNode.Uri = uri;
 
 				//find best matching module to use devicetype of module as topologynode 
-				if( scannedModule.matchingModules.Count > 0 )
+				if( scannedModule.matchingModules.Count > 0 && stationNode.DeviceId != null )
 				{
 					// Uses the first matching module only; needs stationNode.DeviceId set, which
-					// happens only when the scanned slave has a device description, otherwise this
-					// dereferences null.
+					// happens only when the scanned slave has a device description, otherwise no
+					// module id is assigned.
 					var moduleId = APEnvironment.DeviceRepository.CreateModuleIdentification( stationNode.DeviceId.Type, stationNode.DeviceId.Id, stationNode.DeviceId.Version, scannedModule.matchingModules[0].moduleID );
 					moduleNode.DeviceId = moduleId;
 				}
