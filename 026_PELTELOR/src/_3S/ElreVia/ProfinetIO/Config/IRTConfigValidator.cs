@@ -203,6 +203,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 				foreach (PortData pd in pdv.ports)
 				{
 					PortNode portnode = new PortNode(slaveConfig, pdv, pd);
+					portnode.StationNode = stationnode;
 					stationnode.ports.Add(portnode);
 					PeerPortConfig peerPort = pd.peerPort;
 					if (peerPort != null)
@@ -214,6 +215,7 @@ namespace PELTELOR.ElreVia.ProfinetIO.Config
 							PELTELOR.ElreVia.ProfinetIO.Data.PortData peerport = TopologyValidatorBase.FindPort(peerDev, 0, peerPort.portNr);
 							if (peerport != null)
 							{
+								portnode.PeerPortNode = peerStationNode.ports.Find((x) => { return x.portData == peerport; });
 								addedSlaves.Add(peerDev);
 							}
 						}
