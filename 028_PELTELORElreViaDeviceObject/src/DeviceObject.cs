@@ -380,12 +380,12 @@ namespace PELTELOR.ElreVia.DeviceObject
                     int cntForcedVariables = 0;
                     List<string> forceVariables = connectorMapList.GetForceVariableDeclarations(ref cntForcedVariables);
 
-                    // If this is reached with a null precompile context, the guid cannot be
-                    // derived. The derived guid is deterministic, so repeated compiles hit the
+                    // Without a precompile context, the guid is derived from the application
+                    // object guid. The derived guid is deterministic, so repeated compiles hit the
                     // same object.
                     if (guidLmIoConfigForceVariableManagement == Guid.Empty)
                     {
-                        guidLmIoConfigForceVariableManagement = LanguageModelHelper.CreateDeterministicGuid(applicationContext.ApplicationGuid, GVL_IOCONFIG_GLOBALS_FORCES);
+                        guidLmIoConfigForceVariableManagement = LanguageModelHelper.CreateDeterministicGuid(applicationContext != null ? applicationContext.ApplicationGuid : app.MetaObject.ObjectGuid, GVL_IOCONFIG_GLOBALS_FORCES);
                     }
 
                     StringBuilder sb = new StringBuilder();
