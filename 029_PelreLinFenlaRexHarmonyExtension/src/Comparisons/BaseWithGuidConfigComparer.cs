@@ -82,12 +82,12 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons
             // if hierarchy and index are same
             if (isHierarchySame && isIndexSame)
             {
-                // When hierarchy and index both agree, the position counts as the same only if the
-                // comparison type requires both.
+                // When hierarchy and index both agree, the position counts as the same whichever
+                // criteria the comparison type requires.
                 if ((ComparisonType & Comparisons.ComparisonType.Hierarchy) != Comparisons.ComparisonType.Hierarchy ||
                     (ComparisonType & Comparisons.ComparisonType.Index) != Comparisons.ComparisonType.Index)
                 {
-                    return false;
+                    return true;
                 }
             }
 
