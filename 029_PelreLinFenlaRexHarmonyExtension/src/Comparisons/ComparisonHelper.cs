@@ -369,9 +369,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons {
                     device.DeviceInfo = new ScannedDeviceInfo(device, devices);
                     UpdateResult(device);
                     // A device with the unknown-device name is listed only when
-                    // IgnoreUnknownDevices is set. Its children are walked either way.
+                    // IgnoreUnknownDevices is not set. Its children are walked either way.
                     if (device.DeviceName.Contains(Resources.DEVICE_SCANNER_UNKNOWN_DEVICE_NAME)) {
-                        if (Utilities.IgnoreUnknownDevices) {
+                        if (!Utilities.IgnoreUnknownDevices) {
                             deviceList.Add(device);
                         }
                     }
