@@ -561,6 +561,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
             }
 
             IDeviceObject deviceParent = parentMetaObject.Object as IDeviceObject;
+            if (deviceParent == null)
+            {
+                return false;
+            }
             foreach (IConnector connector in deviceParent.Connectors)
             {
                 // Only master-side connectors of the scanned module type can hold the module.
@@ -939,7 +943,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                 // each one lowers the index. Example: meta index 4 with one functional child in
                 // positions 0 to 3 gives slot index 3.
                 int nCalcIndex = nMetaIndex;
-                for (int i = 0; i < nMetaIndex; ++i)
+                for (int i = 0; i < nMetaIndex && i < configuredChildren.Count; ++i)
                 {
                     if (APEnvironment.ObjectMgr.ExistsObject(_projectHandle, configuredChildren[i].ObjectGuid))
                     {
