@@ -64,6 +64,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                     // Otherwise, if object is IDeviceObject, generate a new Station without subDevices
                     else if (objectToRead.Object is IDeviceObject13 deviceObject)
                     {
+                        explicitIndex = explicitConnectorCId = -1;
                         // Devices whose type is not in CompareDevTypes are skipped with their
                         // whole subtree.
                         if (!IsTarget(deviceObject.DeviceIdentificationNoSimulation))
