@@ -1029,6 +1029,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                 // The event is cleared before the worker starts, so a stop request left over from
                 // earlier does not abort the new run at its first check.
                 _manualStopEvent.Reset();
+                CurrentWriteDevice = null;
 
                 Task.Run(() =>
                     {
@@ -1161,11 +1162,15 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
 
             // A device without the new alias, station address or write-result parameter is
             // skipped, not failed; true keeps the loop going.
-            if (aliasAddress == null || address == null || writeResult == null) return true;
+            if (aliasAddress == null || address == null || writeResult == null)
+            {
+                device.UpdateWriteAliasResult(WriteAliasResult.Preparing);
+                return true;
+            }
             try
             {
                 // Both values must parse as 16-bit unsigned numbers. If either does not parse,
-                // nothing is sent, true is returned, and the status stays Preparing, so the device
+                // nothing is sent, true is returned, and the status is set back to Preparing, so the device
                 // is counted as not written.
                 if (ushort.TryParse(aliasAddress.stValue, out UInt16 newAlias) &&
                     ushort.TryParse(address.stValue, out UInt16 stationAddress))
@@ -1191,6 +1196,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                     _watchdogTimer.AutoReset = false;
                     _watchdogTimer.Elapsed += Watchdog_Tick;
                     _watchdogTimer.Start();
+                }
+                else
+                {
+                    device.UpdateWriteAliasResult(WriteAliasResult.Preparing);
                 }
             }
             catch
@@ -1225,11 +1234,11 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
             if ((result != null) &&
                 (result.AsyncState is IETCOnlineService))
             {
-                CurrentWriteDevice.UpdateWriteAliasResult(WriteAliasResult.Succeeded);
+                CurrentWriteDevice?.UpdateWriteAliasResult(WriteAliasResult.Succeeded);
             }
             else
             {
-                CurrentWriteDevice.UpdateWriteAliasResult(WriteAliasResult.Failed);
+                CurrentWriteDevice?.UpdateWriteAliasResult(WriteAliasResult.Failed);
             }
             ETCService?.CloseService();
         }
