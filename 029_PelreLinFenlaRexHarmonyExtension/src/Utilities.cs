@@ -410,7 +410,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch
                     var child = tree.GetViewNode(node);
                     if (child != null)
                     {
-                        ExpandNodes(tree.GetModelNode(child), child, tree);
+                        ExpandNodes(nodeToExpand, child, tree);
                     }
                 }
             }
