@@ -35,12 +35,12 @@ namespace DeviceService
 
         public ILibraryRelationship GetLibraryRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification)
         {
-            // Every constraint that matches the PLC contributes its library relationship,
-            // including a null one, so two matching constraints throw even if only one has a
-            // library rule.
+            // Constraints that match the PLC but carry no library rule are dropped, so only
+            // several matching library rules throw.
             var matchedRelationships = _lazyDeviceConstraints.Value.Where(
                     constraint => constraint.MatchPlc(plcIdentification)).
                     Select(constraint => new { constraint, relationship = constraint.LibraryRelationship }).
+                    Where(c => c.relationship != null).
                     Select(c => c.relationship);
             try
             {
@@ -152,7 +152,7 @@ namespace DeviceService
 
         public IConnectorRelationship GetConnectorRelationship(PELTELOR.ElreVia.Core.Device.IDeviceIdentification plcIdentification, IExplicitConnector explicitConnector)
         {
-            // Unlike the library lookup, constraints without a rule for this connector are
+            // As in the library lookup, constraints without a rule for this connector are
             // dropped, so several PLC constraints may coexist as long as only one covers the
             // connector.
             var matchedRelationships = _lazyDeviceConstraints.Value.Where(
@@ -191,7 +191,8 @@ namespace DeviceService
         {
             var matchedRelationships = _lazyDeviceConstraints.Value.Where(
                     constraint => constraint.MatchPlc(plcIdentification)).
-                    Select(constraint => constraint.ObjectRelationship);
+                    Select(constraint => constraint.ObjectRelationship).
+                    Where(relationship => relationship != null);
             try
             {
                 return matchedRelationships.SingleOrDefault();
