@@ -649,9 +649,9 @@ namespace PelreLin.FenlaRex
 
             // The item index field is as wide as the largest index needs: 10 items give Log10(10)
             // = 1 digit (indices 0 to 9), 11 items give ceil(1.04) = 2 digits, and 100 items give
-            // 2 digits (0 to 99). Max(..., 1) keeps an empty list away from Log10(0), so an empty
-            // list gets 0 digits and no digit is accepted.
-            double numDigits = Math.Ceiling(Math.Log10(Math.Max(selection.Length, 1)));
+            // 2 digits (0 to 99). Max(..., 2) keeps a single item at 1 digit and keeps an empty list
+            // away from Log10(0); Min(...) then gives an empty list 0 digits, so no digit is accepted.
+            double numDigits = Math.Min(selection.Length, Math.Ceiling(Math.Log10(Math.Max(selection.Length, 2))));
             // This per-keystroke filter lets digits into the buffer only up to numDigits. A letter
             // that matches the first character of a response key, ignoring case, replaces the
             // buffer with that result's enum name and ends input at once. Any other key is passed
