@@ -18,6 +18,11 @@ namespace PelreLin.FenlaRex
         static Thread _thread;
 
         /// <summary>
+        /// Signalled once the splash form's window handle exists.
+        /// </summary>
+        static readonly ManualResetEvent _ready = new ManualResetEvent(false);
+
+        /// <summary>
         /// Event fires when instance of <see cref="Splasher"/> is ready.
         /// </summary>
         public static event EventHandler<EventArgs> FormCreated;
@@ -33,6 +38,7 @@ namespace PelreLin.FenlaRex
 
             // Windows Forms needs a single-threaded apartment, and IsBackground keeps the splash
             // thread from holding the process open once the main thread ends.
+            _ready.Reset();
             _thread = new Thread(ThreadProc);
             _thread.IsBackground = true;
             _thread.SetApartmentState(ApartmentState.STA);
@@ -44,7 +50,8 @@ namespace PelreLin.FenlaRex
         /// </summary>
         public static void Close()
         {
-            if (_form == null || _thread == null) return;
+            if (_thread == null) return;
+            _ready.WaitOne();
 
             // The form belongs to the splash thread, so Close is marshalled onto it with Invoke;
             // any failure there is swallowed so shutdown continues.
@@ -69,6 +76,7 @@ namespace PelreLin.FenlaRex
         static void ThreadProc()
         {
             _form = new SplashForm();
+            _form.HandleCreated += delegate { _ready.Set(); };
             OnFormCreated();
             Application.Run(_form);
         }
