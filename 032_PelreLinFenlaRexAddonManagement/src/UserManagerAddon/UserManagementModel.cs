@@ -270,7 +270,7 @@ namespace PelreLin.FenlaRex.AddonManagement.UserManagerAddon
         {
             // Rating is offered on close only when the addon asks for a prompt. It runs
             // synchronously while the frame closes.
-            if (_logonAddon.PromptRateProduct())
+            if (_logonAddon != null && _logonAddon.PromptRateProduct())
             {
                 if (!_logonAddon.RateProduct())
                     MessageBox.Show(Resource.RATE_FAILED, Resource.DIADESIGNER_AX_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
