@@ -34,7 +34,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                             && Enum.TryParse(modeIndex.ToString(), out mode)
                             && IPSettingsHelper.TryGetIPAddress(portIndex, out ip) 
                             && IPSettingsHelper.TryGetSubnetMask(portIndex, out subnetMask))
-                    ipSettingsTbl.Add($"Ethernet {portIndex + 1}", new IpSettings(mode, ip, subnetMask));
+                    ipSettingsTbl.Add($"Ethernet {portIndex}", new IpSettings(mode, ip, subnetMask));
             }
 
             return ipSettingsTbl;
