@@ -100,10 +100,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
     {
       if (deviceObj == null)
         return false;
-      // devProperty is filled only by IsSimulation, so with checkSimulation false it stays null
-      // and this method always returns false.
+      // devProperty is filled by IsSimulation, which runs whether or not checkSimulation is set.
       IDiaDeviceProperty? devProperty = (IDiaDeviceProperty?) null;
-      if (checkSimulation && AxDeviceConfigHelper.IsSimulation(deviceObj, out devProperty))
+      if (AxDeviceConfigHelper.IsSimulation(deviceObj, out devProperty) && checkSimulation)
         return false;
       return devProperty != null && devProperty.Id.ProductType == ProductType.Plc;
     }
