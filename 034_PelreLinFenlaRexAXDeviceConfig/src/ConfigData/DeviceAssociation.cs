@@ -23,12 +23,12 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigData
         public IEnumerable<IConfigOperation> TargetOperations => _targetOperations.AsReadOnly();
 
         /// <summary>
-        /// "controllers" may be explicitly null in JSON, but Controllers then throws on access;
+        /// "controllers" may be explicitly null in JSON, and Controllers then yields an empty list;
         /// callers treat an empty list as "any controller".
         /// </summary>
         [JsonProperty(PropertyName = "controllers", Required = Required.AllowNull)]
         private List<DeviceObjectInfo> _controllers;
-        public IEnumerable<IDeviceObjectInfo> Controllers => _controllers.AsReadOnly();
+        public IEnumerable<IDeviceObjectInfo> Controllers => (_controllers ?? new List<DeviceObjectInfo>()).AsReadOnly();
 
         [JsonProperty(PropertyName = "controllerEvents", Required = Required.Default)]
         public List<TriggerEventType> ControllerEventTypes { get; set; } = new List<TriggerEventType>();
