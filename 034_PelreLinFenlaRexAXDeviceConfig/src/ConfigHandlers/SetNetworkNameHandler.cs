@@ -319,9 +319,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
                         }
                     }
 
-                    // Values may be stored as 'name' or "name". Only single quotes are stripped
-                    // here before the name is compared with the bare names in the list.
-                    dataValue = dataValue.Trim('\'');
+                    // Values may be stored as 'name' or "name". Single and double quotes are
+                    // stripped here before the name is compared with the bare names in the list.
+                    dataValue = dataValue.Trim('\'', '"');
                     // List.Remove drops only the first matching entry, and does nothing when the
                     // name is not in the list.
                     namesList.Remove(dataValue);
@@ -490,7 +490,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
                         APEnvironment.DataElementHelper.GetValue(slaveDeviceObject, CONN_ID, ECAT_INTERFACE_NAME_DQ_ID, null, out ni.Name);
                     }
 
-                    ni.Name = ni.Name.Trim('\'');
+                    ni.Name = ni.Name.Trim('\'', '"');
                     this.currentECATNames.Add(ni);
                 }
 
@@ -504,7 +504,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
                         APEnvironment.DataElementHelper.GetValue(slaveDeviceObject, CONN_ID, INTERFACE_NAME_EX_ID, null, out ni.Name);
                     }
 
-                    ni.Name = ni.Name.Trim('\'');
+                    ni.Name = ni.Name.Trim('\'', '"');
                     this.currentECATNames.Add(ni);
                 }
             }
@@ -537,7 +537,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
                     APEnvironment.DataElementHelper.GetValue(slaveDeviceObject, CONN_ID, NETIF_INTERFACE_NAME_DQ_ID, null, out ni.Name);
                 }
 
-                ni.Name = ni.Name.Trim('\'');
+                ni.Name = ni.Name.Trim('\'', '"');
                 // An adapter with a PROFINET device or controller below it and no interface name
                 // set is exempt from both checks.
                 if (haveProfinetSubNode && string.IsNullOrEmpty(ni.Name))
