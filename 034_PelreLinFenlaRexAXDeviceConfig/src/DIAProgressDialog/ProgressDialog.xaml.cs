@@ -69,7 +69,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.DIAProgressDialog
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            if (!this.isFinished)
+            if (!this.isFinished && ViewModel != null)
             {
                 // Closing before the work finishes goes through Cancel. A false result keeps the
                 // dialog open.
