@@ -157,7 +157,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EtherCATMasterOverviewEditor.Models
             else
             {
                 int index = node.Parent != null ? node.Parent.GetIndex(node) : this.UnderlyingModel.Sentinel.GetIndex(node);
-                base.RaiseChanged(new TreeTableModelEventArgs(node, index, node));
+                base.RaiseChanged(new TreeTableModelEventArgs(node.Parent, index, node));
             }
         }
 
