@@ -82,9 +82,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EventReplacer
 
                 if (null != GetControlByName<T>(tabPage, tabName))
                 {
-                    // Selection goes by the page's TabIndex, which selects the intended page only
-                    // when TabIndex equals the page's position in TabPages.
-                    tabControl.SelectTab(tabPage.TabIndex);
+                    // Selection goes by the page itself, so the found page is the one selected.
+                    tabControl.SelectTab(tabPage);
                     return tabPage;
                 }
             }
