@@ -99,7 +99,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         /// <typeparam name="T">Type of the Parameter Handler</typeparam>
         private T GetParameterHandler<T>() where T : class, IParameterHandler
         {
-            return _paramCustomizationHandlers.First(item => item != null && item is T) as T;
+            return _paramCustomizationHandlers?.First(item => item != null && item is T) as T;
         }
 
         /// <summary>
