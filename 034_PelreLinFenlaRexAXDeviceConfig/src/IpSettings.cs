@@ -77,8 +77,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
 
         public override int GetHashCode()
         {
-            // Combines the mask with a hash of a freshly built byte array.
-            return SubnetMask.GetHashCode() & GetHostAddress(IpAddress, SubnetMask).GetHashCode();
+            // Combines the mask with the value of the host part of the address.
+            return SubnetMask.GetHashCode() & BitConverter.ToInt32(GetHostAddress(IpAddress, SubnetMask), 0);
         }
     }
 }
