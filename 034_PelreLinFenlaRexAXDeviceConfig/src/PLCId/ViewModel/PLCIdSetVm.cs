@@ -277,8 +277,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
         }
 
         /// <summary>
-        /// Runs on the UI dispatcher. OnlineDevice is only replaced after the existence check
-        /// succeeds.
+        /// Runs on the UI dispatcher. OnlineDevice is cleared first and only set again after the
+        /// existence check succeeds.
         /// </summary>
         internal void OnOnlineDeviceChanged()
         {
@@ -288,6 +288,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
                 {
                     //if the device is null, then means the not listed device so the get id can't be supported
                     IsIdle = false;
+                    OnlineDevice = null;
                     var onlinneDevice = GetOnlineDevice();
                     if (onlinneDevice == null)
                     {
