@@ -128,7 +128,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
     /// </summary>
     private void ExtractToDirectory(string fileName, string extractPath)
     {
-      int totalSize = 0;
+      long totalSize = 0;
       int numOfEntries = 0;
       const int ARCHIVE_SIZE_LIMIT_IN_BYTES = 100 * 1000;
       const int ARCHIVE_NUMBER_OF_ENTRIES_LIMIT = 3;
@@ -150,7 +150,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
               // The entry is fully decompressed just to measure it, so the limit uses real bytes
               // instead of the size the archive declares.
               byte[] buffer = new byte[1024];
-              int currentSize = 0;
+              long currentSize = 0;
               int readBytes = 0;
               do
               {
