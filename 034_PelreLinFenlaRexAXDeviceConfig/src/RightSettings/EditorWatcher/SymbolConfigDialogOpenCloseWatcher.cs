@@ -23,6 +23,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
     {
         private readonly object _locker = new object();
 
+        private readonly object _timerLocker = new object();
+
+        /// <summary>
+        /// Timer whose tick currently holds _locker; only read by that tick's thread.
+        /// </summary>
+        private System.Timers.Timer _elapsedTimer;
+
         private const string TARGET_CONTROL_TYPE_NAME = "_symbolConfigEditorWidget";
 
         private const string TARGET_FORM_TYPE_NAME = "SymbolConfigTypeEditor";
@@ -79,8 +86,11 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
             // Each modal session starts a fresh search, even if an earlier dialog was already
             // handled.
             _found = false;
-            InitTimer();
-            DialogMonitorTimer.Start();
+            lock (_timerLocker)
+            {
+                InitTimer();
+                DialogMonitorTimer.Start();
+            }
         }
 
         private void OnLeaveThreadModal(object sender, EventArgs e)
@@ -95,15 +105,18 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
         {
             // A nested modal loop can enter again before the previous timer was released, so the
             // old timer is released before a new one is created.
-            if (DialogMonitorTimer != null)
+            lock (_timerLocker)
             {
-                DisposeTimer();
-            }
+                if (DialogMonitorTimer != null)
+                {
+                    DisposeTimer();
+                }
 
-            DialogMonitorTimer = new System.Timers.Timer();
-            DialogMonitorTimer.Elapsed += DialogMonitorTimerElapsed;
-            DialogMonitorTimer.AutoReset = true;
-            DialogMonitorTimer.Interval = DIALOG_MONITOR_TIMER_INTERVAL_TIME;
+                DialogMonitorTimer = new System.Timers.Timer();
+                DialogMonitorTimer.Elapsed += DialogMonitorTimerElapsed;
+                DialogMonitorTimer.AutoReset = true;
+                DialogMonitorTimer.Interval = DIALOG_MONITOR_TIMER_INTERVAL_TIME;
+            }
         }
 
         /// <summary>
@@ -117,6 +130,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
             {
                 try
                 {
+                    _elapsedTimer = sender as System.Timers.Timer;
                     if (!_found && IsTargetDialogOpening(out FormCollection forms))
                     {
                         ReplaceEventInForm(forms, ref _found);
@@ -124,6 +138,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
                 }
                 finally
                 {
+                    _elapsedTimer = null;
                     Monitor.Exit(_locker);
                 }
             }
@@ -196,11 +211,20 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
         {
             // Safe to call repeatedly; after the first call the property is null and the later
             // calls do nothing.
-            if (null != DialogMonitorTimer)
+            lock (_timerLocker)
             {
-                DialogMonitorTimer.Stop();
-                DialogMonitorTimer.Dispose();
-                DialogMonitorTimer = null;
+                // A tick of an earlier timer must not release the timer of a newer modal session.
+                if (Monitor.IsEntered(_locker) && _elapsedTimer != DialogMonitorTimer)
+                {
+                    return;
+                }
+
+                if (null != DialogMonitorTimer)
+                {
+                    DialogMonitorTimer.Stop();
+                    DialogMonitorTimer.Dispose();
+                    DialogMonitorTimer = null;
+                }
             }
         }
 
