@@ -127,6 +127,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
         {
             if(_onlineDevice != null)
                 _onlineDevice.AfterDeviceLogout -= OnlineDevice_AfterDeviceLogout;
+
+            base.OnHandleDestroyed(e);
         }
 
         private void OnlineDevice_AfterDeviceLogout(object sender, OnlineEventArgs e)
@@ -195,6 +197,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
                 Control.Cursor = Cursors.WaitCursor;
                 var exporter = new CompondRightsConfigWriter(this);
                 exporter.Write(fileDialog.FileName);
+            }
+            catch (Exception exc)
+            {
+                APEnvironment.Engine.MessageService.Error(exc.Message);
             }
             finally
             {
