@@ -116,8 +116,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
                 Reflection.InvokeMethod(instance, "Redo");
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                APEnvironment.LogWrapper.ErrorFormat(this.ToTypeFullName(), "Failed to run UploadAction Redo: " + ex.Message);
                 return false;
             }
         }
