@@ -155,10 +155,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings
                 (string)PelreLin.FenlaRex.CommonUtilities.Reflection.GetPrivateProperty(enterBackupPasswordDialog, "Password"),
                 out text, out stylesheetFile);
             // The export writes to a path of its own choosing; if no file appears there, nothing
-            // is copied and no error is raised.
+            // is copied and an error is raised.
             if (!AuthFile.Exists(text))
             {
-                return;
+                throw new FileNotFoundException(null, text);
             }
             // Overwrites any existing target, then removes the export's file so only the user's
             // copy remains.
