@@ -56,7 +56,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                     return;
                 }
 
-                var oldDeviceObject = DeviceObjectHelper.GetDeviceObject(pastedObject.ObjectGuid);
+                var oldDeviceObject = DeviceObjectHelper.GetDeviceObject(pastedObject.OldObjectGuid);
                 if (oldDeviceObject == null)
                 {
                     return;
