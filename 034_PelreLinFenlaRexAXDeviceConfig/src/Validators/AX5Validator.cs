@@ -160,8 +160,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
         }
 
         /// <summary>
-        /// For each CAN bus directly under the root controller, counts its direct children and
-        /// compares the count with the manager limit. Each message points at the CAN bus.
+        /// For each CAN bus directly under the root controller, counts the CANopen managers among
+        /// its direct children and compares the count with the manager limit. Each message points at the CAN bus.
         /// </summary>
         protected virtual bool ValidateCANopenManagerNumber(IDeviceObject deviceObj, IValidationResult result)
         {
@@ -182,7 +182,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                     var manager = 0;
                     foreach (var subchild in subChildren)
                     {
-                        if (!DeviceTypeHelper.IsSameDevice(childObj, CANOPEN_MANAGER_DEVICE_TYPE, AXDeviceConstants.CANOPEN_MANAGER_ID))
+                        var subchildObj = APEnvironment.DeviceObjectHelper.GetDeviceObject(subchild);
+                        if (DeviceTypeHelper.IsSameDevice(subchildObj, CANOPEN_MANAGER_DEVICE_TYPE, AXDeviceConstants.CANOPEN_MANAGER_ID))
                             manager++;
                     }
 
