@@ -561,7 +561,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
 
             if (associations.Count != 0)
             {
-                return associations.SelectMany(asc => asc.TargetOperations, (asc, op) => new { asc, op })
+                var fromAssociations = associations.SelectMany(asc => asc.TargetOperations, (asc, op) => new { asc, op })
                                    .SelectMany(b => b.op.ParamSetList, (b, paramSet) => new { b, paramSet })
                                    .Where(b => b.paramSet.GetValue(DeviceConfigDataBase.PARAM_PATH).Equals(AXDeviceConstants.ADAPTER_CONFIG_PARAM_VENDOR_ID, StringComparison.OrdinalIgnoreCase)
                                             || b.paramSet.GetValue(DeviceConfigDataBase.PARAM_PATH).Equals(AXDeviceConstants.ADAPTER_CONFIG_PARAM_PRODUCT_CODE, StringComparison.OrdinalIgnoreCase))
@@ -570,7 +570,11 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Validators
                                         VendorId = GetAdapterParameter(deviceObj, b.paramSet, AXDeviceConstants.ADAPTER_CONFIG_PARAM_VENDOR_ID).Value,
                                         ProductCode = GetAdapterParameter(deviceObj, b.paramSet, AXDeviceConstants.ADAPTER_CONFIG_PARAM_PRODUCT_CODE).Value
                                     })
-                                  .First();
+                                  .FirstOrDefault();
+                if (fromAssociations != null)
+                {
+                    return fromAssociations;
+                }
             }
 
             var info = new AdapterValidationParameter();
