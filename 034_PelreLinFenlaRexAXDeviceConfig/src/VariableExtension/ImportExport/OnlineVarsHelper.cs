@@ -256,11 +256,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport
 
 				private static void SetVarRefDisplayExpression(IVarRef4 varRef, string refPath, string rootPath)
 				{
-						// This assumes an editor view is active. With no IEditorView here this
-						// throws.
+						// With no active IEditorView the full reference path is displayed.
 						IEditorView currentEditor = APEnvironment.Engine.Frame.ActiveView as IEditorView;
-						IMetaObjectStub openWindow = APEnvironment.ObjectMgr.GetMetaObjectStub(currentEditor.Editor.ProjectHandle, currentEditor.Editor.ObjectGuid);
-						if (string.Compare(rootPath, openWindow.Name, StringComparison.OrdinalIgnoreCase) == 0)
+						IMetaObjectStub openWindow = currentEditor == null ? null : APEnvironment.ObjectMgr.GetMetaObjectStub(currentEditor.Editor.ProjectHandle, currentEditor.Editor.ObjectGuid);
+						if (openWindow != null && string.Compare(rootPath, openWindow.Name, StringComparison.OrdinalIgnoreCase) == 0)
 						{
 								// Strips "<window>." from the front. For example, window "GVL"
 								// with "GVL.a" displays "a". This relies on refPath starting with
@@ -396,8 +395,9 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport
 						}
 
 						var referenceContext = (SystemInstances.LanguageModelMgr as ILanguageModelManager21).GetReferenceContextIfAvailable(Utilities.AppGuid);
-						// Assumes the active view is an editor and that a reference context is
-						// available.
+						if (referenceContext == null)
+								return referencedVars;
+						// Assumes the active view is an editor.
 						var signatureGvl = referenceContext.GetSignature(((APEnvironment.Engine.Frame.ActiveView as IEditorView).Editor).ObjectGuid);
 						if (signatureGvl == null)
 								return referencedVars;
