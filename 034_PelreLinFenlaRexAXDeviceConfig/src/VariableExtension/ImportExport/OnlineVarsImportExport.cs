@@ -893,6 +893,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension.ImportExport
             this._refNum = 0;
             this._doneNum = 0;
             this._refDic.Clear();
+            this._watchesTimeout.Clear();
             _watchListSize = 50;
             ClearWatches(OnlinevarrefChanged);
         }
