@@ -217,6 +217,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 			}
 
 			IEditorView currentView = APEnvironment.Engine.Frame.ActiveView as IEditorView;
+			if (currentView is null)
+			{
+				return null;
+			}
 			var metaObj = APEnvironment.ObjectMgr.GetMetaObjectStub(currentView.Editor.ProjectHandle, currentView.Editor.ObjectGuid);
 			Guid appGuid = GetAncestorApplicationGuid(metaObj);
 			ByteOrder bo = DeriveAppByteOrder(appGuid);
