@@ -230,6 +230,10 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 				// update number of errors
 				errorCount = importer.GetErrorCount();
 			}
+			catch (Exception ex)
+			{
+				APEnvironment.Engine.MessageService.Error(ex.Message);
+			}
 			finally
 			{
 				// Placed in finally so a status is shown even after an early return or an
