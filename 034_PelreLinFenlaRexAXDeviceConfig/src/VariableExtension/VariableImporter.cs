@@ -47,8 +47,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 		}
 
 		/// <summary>
-		/// Declaration names may be comma lists such as "a,b". Each part is compared as split,
-		/// without trimming, ignoring case.
+		/// Declaration names may be comma lists such as "a,b". Each part is compared after
+		/// trimming, ignoring case.
 		/// </summary>
 		private VarDeclaration FindVariable(List<VarDeclaration> varList, string varName)
 		{
@@ -56,7 +56,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.VariableExtension
 			{
 				foreach (string name in varDecl.Name.Split(','))
 				{
-					if (string.Equals(name, varName, StringComparison.InvariantCultureIgnoreCase))
+					if (string.Equals(name.Trim(), varName, StringComparison.InvariantCultureIgnoreCase))
 					{
 						return varDecl;
 					}
