@@ -259,10 +259,10 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
             }
 
             var subStr = AxisValue.Substring((int)pos, nLength);
-            // string.Replace swaps every occurrence, e.g. "AB_AB" with pos 3, nLength 2 and
-            // replacement "C" gives "C_C". Assigning through the setter writes the result to the
+            // Only the text at pos is swapped, e.g. "AB_AB" with pos 3, nLength 2 and
+            // replacement "C" gives "AB_C". Assigning through the setter writes the result to the
             // object.
-            AxisValue = AxisValue.Replace(subStr, stReplacement);
+            AxisValue = AxisValue.Remove((int)pos, subStr.Length).Insert((int)pos, stReplacement);
             return true;
         }
 
