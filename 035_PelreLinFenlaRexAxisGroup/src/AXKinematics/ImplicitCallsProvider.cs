@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
@@ -86,8 +87,8 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
                 appGuid = AppGuid;
             }
 
-            // libGuid holds the after-read-inputs POU and the library. The before-write-outputs
-            // POU gets the GUID produced by Increase.
+            // libGuid holds the first task's after-read-inputs POU and the library. That task's
+            // before-write-outputs POU gets the GUID produced by Increase.
             var libGuid = GuidsHelper.Xor(GUID_BASE, appGuid);
             var afterReadInputsLibGuid = GuidsHelper.Increase(libGuid);
 
@@ -96,6 +97,8 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
 
             ILMPOU lmAfterReadInputs = null;
             ILMPOU lmBeforeWriteOutputs = null;
+            var afterReadInputsPous = new Dictionary<Guid, ILMPOU>();
+            var beforeWriteOutputsPous = new Dictionary<Guid, ILMPOU>();
 
             var axisGroupObjects = APEnvironment.ObjectHelper.SubObjects<Itf.IDiaAxisGroupObject>(ProjectHandle, AppGuid);
             foreach (var axisGroupObject in axisGroupObjects)
@@ -107,13 +110,19 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
                     continue;
                 }
 
+                afterReadInputsPous.TryGetValue(busTaskGuid, out lmAfterReadInputs);
+                beforeWriteOutputsPous.TryGetValue(busTaskGuid, out lmBeforeWriteOutputs);
+                var isFirstTask = afterReadInputsPous.Count == 0;
+                var taskPouGuid = isFirstTask ? libGuid : GuidsHelper.Xor(libGuid, busTaskGuid);
+
                 // Create LM for AfterReadInputs
                 if (lmAfterReadInputs == null)
                 {
-                    // The FB name and task binding come from the first group with a bus task.
-                    // Later groups only append their call line to the same FB.
+                    // The FB name and task binding come from the first group in each bus task.
+                    // Later groups of that task only append their call line to the same FB.
                     var tmpFBName = TASK_FB_AFTER_READ_INPUTS_PREFIX_NAME + axisGroupObject.Task.BusTaskName;
-                    lmAfterReadInputs = lmbuilder.CreatePou(tmpFBName, libGuid); // create FB
+                    lmAfterReadInputs = lmbuilder.CreatePou(tmpFBName, taskPouGuid); // create FB
+                    afterReadInputsPous[busTaskGuid] = lmAfterReadInputs;
                     // "{{" and "}}" become literal braces. {0} fills both the function name and
                     // its BOOL output, e.g. "FUNCTION _DeltaAxisGroupImpl_mAfterReadInputs_tX"
                     // with output "_DeltaAxisGroupImpl_mAfterReadInputs_tX : BOOL".
@@ -138,7 +147,8 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
                 if (lmBeforeWriteOutputs == null)
                 {
                     var tmpFBName = TASK_FB_BEFORE_WRITE_OUTPUTS_PREFIX_NAME + axisGroupObject.Task.BusTaskName;
-                    lmBeforeWriteOutputs = lmbuilder.CreatePou(tmpFBName, afterReadInputsLibGuid); // create FB
+                    lmBeforeWriteOutputs = lmbuilder.CreatePou(tmpFBName, isFirstTask ? afterReadInputsLibGuid : GuidsHelper.Increase(taskPouGuid)); // create FB
+                    beforeWriteOutputsPous[busTaskGuid] = lmBeforeWriteOutputs;
                     var fbIntferfaceTemplate = string.Format(CultureInfo.InvariantCulture, TASK_INTERFACE_TEMPLATE_FB, tmpFBName);
                     lmBeforeWriteOutputs.Interface = (lmbuilder as ILanguageModelBuilder3).ParseInterfaceSnippet(fbIntferfaceTemplate); // declaration
                     var fbBody = string.Format(CultureInfo.InvariantCulture, TASK_FB_BEFORE_WRITE_OUTPUTS_BODY, axisGroupObject.FBInstanceName);
@@ -154,19 +164,25 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
             }
 
             // Create library and pou
-            if (lmAfterReadInputs != null)
+            if (afterReadInputsPous.Count > 0)
             {
                 // A model is created only when at least one group produced calls. Otherwise null
                 // is returned.
                 lm = LMService.CreateLanguageModel(lmbuilder as ILanguageModelBuilder3, ProjectHandle, appGuid, libGuid);
-                lm.AddPou(lmAfterReadInputs);
+                foreach (var pou in afterReadInputsPous.Values)
+                {
+                    lm.AddPou(pou);
+                }
             }
 
-            if (lmBeforeWriteOutputs != null)
+            if (beforeWriteOutputsPous.Count > 0)
             {
                 // lm is never null here, because both POUs are always created in the same loop
                 // pass.
-                lm.AddPou(lmBeforeWriteOutputs);
+                foreach (var pou in beforeWriteOutputsPous.Values)
+                {
+                    lm.AddPou(pou);
+                }
             }
 
             return lm;
