@@ -35,7 +35,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
 
         public string GetAxisParaValue(string stName)
         {
-            var parameter = GetKinematics()
+            var parameter = GetKinematics()?
                 .Params
                 .FirstOrDefault(item => item.Name.Equals(stName, StringComparison.Ordinal));
 
@@ -51,7 +51,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
 
         public string GetKineParaValue(string stName)
         {
-            var parameter = GetKinematics().Params.FirstOrDefault(item => item.Name.Equals(stName, StringComparison.Ordinal));
+            var parameter = GetKinematics()?.Params.FirstOrDefault(item => item.Name.Equals(stName, StringComparison.Ordinal));
             if (parameter != null)
             {
                 return parameter.Value;
@@ -64,7 +64,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
 
         public string GetRampTypeValue()
         {
-            var rampTypeParameter = GetKinematics().Params.FirstOrDefault(item => item.Name.Equals(Constants.RAMP_TYPE_LIMIT, StringComparison.Ordinal));
+            var rampTypeParameter = GetKinematics()?.Params.FirstOrDefault(item => item.Name.Equals(Constants.RAMP_TYPE_LIMIT, StringComparison.Ordinal));
 
             if (rampTypeParameter != null)
             {
