@@ -87,11 +87,13 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics.ViewModel
         /// <param name="objectParamService">轴组对象参数服务</param>
         public AxisGroupVM(AxisGroupView axisGroupView, Guid objGuid, IDiaAxisGroupObjectParamService objectParamService)
         {
-            // InitValue must run before InputAssistant is built, since it fills _nProjHandle and
-            // _guidApp.
+            // _nProjHandle and _guidApp are read before InputAssistant is built, and InitValue runs
+            // after it so the axis items receive it.
             _objectParamService = objectParamService;
-            InitValue();
+            _nProjHandle = _objectParamService.ProjectHandle;
+            _guidApp = _objectParamService.GetAxisGroupObject().MetaObject.ParentObjectGuid;
             _inputAssistant = new InputAssistant(_nProjHandle, _guidApp);
+            InitValue();
             // The online view model reports state changes through OnOnlineStateChanged. Its
             // control gets an explicit DataContext so it does not inherit this view model.
             _axisGroupOnlineVM = new AxisGroupOnlineVM(OnOnlineStateChanged, axisGroupView.AxisGroupOnlineUserControl, _objectParamService.GetAxisGroupObject());
