@@ -280,7 +280,7 @@ public class AxisGroupEditor : UserControl, IEditor, IEditorView, IView, IEditor
       IDiaAxisGroupPosition position = APEnvironment.AxisGroupPositionHelper.FromPosition(nPosition);
       if (position == null || position.Part != AxisGroupPositionPart.Type)
         return false;
-      return (this._axisGroupView as IDiaAxisGroupView).UndoableReplace(position, nLength, stReplacement);
+      return (this._axisGroupView as IDiaAxisGroupView)?.UndoableReplace(position, nLength, stReplacement) ?? false;
     }
 
     public IDiaAxisGroupObject GetAxisGroupObject(bool bToModify)
