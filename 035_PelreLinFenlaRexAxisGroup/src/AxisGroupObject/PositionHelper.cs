@@ -27,7 +27,7 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
                 case AxisGroupPositionPart.Parameter:
                     // Mapping and parameter positions both resolve to a parameter value looked up
                     // by Id.
-                    return GetTextContentString(ag, axisGroupPosition);
+                    return GetTextContentString(GetTextContentString(ag, axisGroupPosition), axisGroupPosition, ref nPosition, ref nLength);
             }
             return null;
         }
