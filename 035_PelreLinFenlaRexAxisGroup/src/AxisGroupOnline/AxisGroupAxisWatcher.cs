@@ -212,9 +212,8 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupOnline
             }
            
             var axisNameArray = axisGroupObject.Kinematic.Params;
-            // Zero or one parameter counts as no mapping, so a list with a single entry returns an
-            // empty name.
-            if (axisNameArray.Count <= 1)
+            // An empty parameter list counts as no mapping and returns an empty name.
+            if (axisNameArray.Count == 0)
             {
                 return string.Empty;
             }
