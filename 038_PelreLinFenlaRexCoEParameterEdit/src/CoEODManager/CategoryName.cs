@@ -21,11 +21,11 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
             int.TryParse(lcIdAttr, out var lcId);
             LcId = lcId;
 
-            // Name is taken only when the first child is a CDATA section; plain text content
-            // leaves Name unset.
-            if (nameElement.ChildNodes.Count > 0 && nameElement.ChildNodes[0].NodeType == XmlNodeType.CDATA)
+            // Name is taken when the first child is a CDATA section or plain text content.
+            if (nameElement.ChildNodes.Count > 0 &&
+                (nameElement.ChildNodes[0].NodeType == XmlNodeType.CDATA || nameElement.ChildNodes[0].NodeType == XmlNodeType.Text))
             {
-                Name = (nameElement.ChildNodes[0] as XmlCDataSection).Value;
+                Name = nameElement.ChildNodes[0].Value;
             }
         }
     }
