@@ -100,7 +100,14 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
 
                 var objElement = XDocument.Parse(item.Data);
 
-                SetObjectProperties(_odManager, objElement.Root, null, guid);
+                var itemGuid = guid;
+                var devGuidAttr = objElement.Root.Attribute(Constants.XML_ATTRIBUTE_DEVICE_GUID);
+                if (itemGuid == null && devGuidAttr != null && Guid.TryParse(devGuidAttr.Value, out var devGuid))
+                {
+                    itemGuid = devGuid;
+                }
+
+                SetObjectProperties(_odManager, objElement.Root, null, itemGuid);
             }
         }
 
