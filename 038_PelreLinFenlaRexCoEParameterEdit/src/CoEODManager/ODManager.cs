@@ -207,6 +207,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEODManager
                 return false;
             }
             _allItemObjects.Clear();
+            _rootCategory.SubCategories.Clear();
 
             IEsiParser parser = new ESIFileParser();
             IDeviceObject deviceObjForPath = deviceObject;
