@@ -185,8 +185,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService
             var converter = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true,
                 DisplayMode.Hexadecimal);
             var count = 1;
-            foreach (var odObject in odObjects)
+            for (var i = 0; i < odObjects.Count; i++)
             {
+                var odObject = odObjects[i];
                 var item = odObject.Item1;
                 if (progressCallback != null)
                 {
@@ -207,7 +208,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService
                 {
                     // A failed item does not stop the batch. Its abort code is prepended to the
                     // item's string, and the method still returns true.
-                    odObject.Item2.Insert(0, abortCode);
+                    odObjects[i] = Tuple.Create(odObject.Item1, odObject.Item2.Insert(0, abortCode));
                 }
             }
 
@@ -312,8 +313,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService
             var converter = APEnvironment.LanguageModelMgr.GetConverterToIEC(true, true,
                 DisplayMode.Hexadecimal);
             var count = 1;
-            foreach (var odObject in odObjects)
+            for (var i = 0; i < odObjects.Count; i++)
             {
+                var odObject = odObjects[i];
                 var item = odObject.Item1;
                 if (progressCallback != null)
                 {
@@ -335,7 +337,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService
                     if (!WriteOnlineValue((ushort) _odObject.Item.Index, (byte) _odObject.Item.SubIndex, byData,
                         progressCallback, out var abortCode))
                     {
-                        odObject.Item2.Insert(0, abortCode);
+                        odObjects[i] = Tuple.Create(odObject.Item1, odObject.Item2.Insert(0, abortCode));
                     }
                     else
                     {
