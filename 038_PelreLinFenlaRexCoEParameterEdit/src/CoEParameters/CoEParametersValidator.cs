@@ -124,7 +124,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             {
                 // A hex literal is turned into a number first, because the comparisons below parse
                 // plain decimal text.
-                strValue = Utility.ConvertIEC(dataType, strValue)?.ToString();
+                strValue = Convert.ToString(Utility.ConvertIEC(dataType, strValue), CultureInfo.InvariantCulture);
             }
 
             object minValue = Utility.ConvertIEC(dataType, strMinValue);
@@ -145,7 +145,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
         {
             float currentValue = 0;
             // The parse result is ignored, so text that does not parse is compared as 0.
-            float.TryParse(strValue, out currentValue);
+            float.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out currentValue);
             // A null bound means that side of the range is open.
             if (objMinValue != null)
             {
