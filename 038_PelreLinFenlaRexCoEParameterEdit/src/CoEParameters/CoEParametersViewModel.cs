@@ -348,7 +348,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
         /// </summary>
         private void UpdateParameters()
         {
-            if ((AllParamsVM == null) || (FavParamsVM == null) || (FavParamsVM == null))
+            if ((AllParamsVM == null) || (FavParamsVM == null) || (FavParamsVM == null) || (SelectedItem == null))
             {
                 return;
             }
