@@ -397,7 +397,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 {
                     // The array flag is always derived from the data type text whenever SDOItem
                     // exists, so the stored field only matters when SDOItem is null.
-                    _isArray = SDOItem.DataType.ToUpperInvariant().Contains("ARRAY");
+                    _isArray = SDOItem.DataType?.ToUpperInvariant().Contains("ARRAY") == true;
                 }
 
                 return _isArray;
@@ -425,12 +425,12 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                     SDOItem.DataType = ODItem?.DataType;
                 }
 
-                if (!string.IsNullOrEmpty(ODItem.DefaultValue))
+                if (!string.IsNullOrEmpty(ODItem?.DefaultValue))
                 {
                     // SDOData和ODData 的默认值都在此设置
                     Value = ODItem?.DefaultValue;
                 }
-                else if (SDOItem.DataType.StartsWith("STRING(", StringComparison.OrdinalIgnoreCase))
+                else if (SDOItem.DataType?.StartsWith("STRING(", StringComparison.OrdinalIgnoreCase) == true)
                 {
                     Value = string.Empty;
                 }
