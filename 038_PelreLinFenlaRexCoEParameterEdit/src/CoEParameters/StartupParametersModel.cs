@@ -606,7 +606,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 if (item.CompleteAccess || arrayFlag)
                 {
                     // For example, Size 24 gives "std:ARRAY[0..3] OF BYTE".
-                    typeStr = String.Format(CultureInfo.InvariantCulture, "std:ARRAY[0..{0}] OF BYTE", item.Size / 7);
+                    typeStr = String.Format(CultureInfo.InvariantCulture, "std:ARRAY[0..{0}] OF BYTE", item.Size / BYTE_LEN);
                 }
                 else
                 {
