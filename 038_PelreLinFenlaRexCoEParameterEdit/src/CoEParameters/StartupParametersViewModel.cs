@@ -316,8 +316,8 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
             #region multi-selection
             int index = 0;
             // StartupParameters is rebuilt only after this loop, so every position read here is
-            // the position before any move. The grid position is used directly as the position in
-            // the model list, which requires the two lists to line up one to one. For example,
+            // the position before any move. Each item is moved past its shown neighbour in the
+            // model list, so entries hidden by the filter keep the moves in line. For example,
             // selected rows 1 and 2 move to 0 and 1.
             while (index < SelectedNodesDic.Count)
             {
@@ -332,8 +332,8 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                     // reselected and processing resumes with the first selection after the block.
                     if (topSelectedCount > 1)
                     {
-                        _startupParametersConfig._sdoItemList.RemoveAt(gridIndexInCollection);
-                        _startupParametersConfig._sdoItemList.Insert(topSelectedCount - 1, gridItem.SDOItem);
+                        _startupParametersConfig._sdoItemList.Remove(gridItem.SDOItem);
+                        _startupParametersConfig._sdoItemList.Insert(_startupParametersConfig._sdoItemList.IndexOf(this.StartupParameters[topSelectedCount - 1].SDOItem) + 1, gridItem.SDOItem);
 
                         for (int i = 0; i < topSelectedCount; i++)
                         {
@@ -351,8 +351,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 }
                 else
                 {
-                    _startupParametersConfig._sdoItemList.RemoveAt(gridIndexInCollection);
-                    _startupParametersConfig._sdoItemList.Insert(gridIndexInCollection - 1, gridItem.SDOItem);
+                    SDOItem aboveItem = FindShownNeighbour(gridItem.SDOItem, -1);
+                    _startupParametersConfig._sdoItemList.Remove(gridItem.SDOItem);
+                    _startupParametersConfig._sdoItemList.Insert(_startupParametersConfig._sdoItemList.IndexOf(aboveItem), gridItem.SDOItem);
                     _startupNodeIndexList.Add(gridIndexInCollection - 1);
                     index++;
                 }
@@ -385,8 +386,8 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                     int bottomSelectedCount = IsContinuousDownSelectedNodesCount();
                     if (bottomSelectedCount > 1)
                     {
-                        _startupParametersConfig._sdoItemList.RemoveAt(gridIndexInCollection);
-                        _startupParametersConfig._sdoItemList.Insert(StartupParameters.Count - bottomSelectedCount, gridItem.SDOItem);
+                        _startupParametersConfig._sdoItemList.Remove(gridItem.SDOItem);
+                        _startupParametersConfig._sdoItemList.Insert(_startupParametersConfig._sdoItemList.IndexOf(StartupParameters[StartupParameters.Count - bottomSelectedCount].SDOItem), gridItem.SDOItem);
                         for (int i = StartupParameters.Count - bottomSelectedCount; i < StartupParameters.Count; i++)
                         {
                             _startupNodeIndexList.Add(i);
@@ -402,8 +403,9 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 }
                 else
                 {
-                    _startupParametersConfig._sdoItemList.RemoveAt(gridIndexInCollection);
-                    _startupParametersConfig._sdoItemList.Insert(gridIndexInCollection + 1, gridItem.SDOItem);
+                    SDOItem belowItem = FindShownNeighbour(gridItem.SDOItem, 1);
+                    _startupParametersConfig._sdoItemList.Remove(gridItem.SDOItem);
+                    _startupParametersConfig._sdoItemList.Insert(_startupParametersConfig._sdoItemList.IndexOf(belowItem) + 1, gridItem.SDOItem);
                     _startupNodeIndexList.Add(gridIndexInCollection + 1);
                     index--;
                 }
@@ -451,6 +453,20 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.CoEParameters
                 index++;
             }
             return index;
+        }
+
+        /// <summary>
+        /// Finds the nearest model entry in the given direction that is shown in the grid.
+        /// </summary>
+        private SDOItem FindShownNeighbour(SDOItem sdoItem, int step)
+        {
+            var list = _startupParametersConfig._sdoItemList;
+            for (int i = list.IndexOf(sdoItem) + step; i >= 0 && i < list.Count; i += step)
+            {
+                if (this.StartupParameters.Any(p => p.SDOItem == list[i]))
+                    return list[i];
+            }
+            return null;
         }
 
         /// <summary>
