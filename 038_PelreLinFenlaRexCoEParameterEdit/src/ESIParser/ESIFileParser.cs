@@ -370,6 +370,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.ESIParser
         {
             // Only entries marked slot-dependent are moved and tagged. Other module entries keep
             // their dictionary index and get no module category.
+            curSlotData = curSlotData ?? new SlotData { SlotIndexIncrement = _slotIndexIncrement, SlotPdoIncrement = _slotPdoIncrement };
             foreach (var odItem in moduleItemList)
             {
                 if (odItem.DependsOnSlot)
