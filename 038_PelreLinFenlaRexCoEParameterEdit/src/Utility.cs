@@ -362,7 +362,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor
                 // Each comma-separated element becomes one byte, in element order.
                 var strDataSplit = value.Split(',');
 
-                for (int i = 0; i < strDataSplit.Length; i++)
+                for (int i = 0; i < Math.Min(strDataSplit.Length, rawData.Length); i++)
                 {
                     ConvertHelper.TryConvertToByte(converter, strDataSplit[i], out rawData[i]);
                 }
