@@ -49,8 +49,8 @@ namespace PelreLin.FenlaRex.Commission
             }
             set
             {
-                var total = value;
-                if (value != _calibrationPoints.Count)
+                var total = Math.Max(2, Math.Min(20, value));
+                if (total != _calibrationPoints.Count)
                 {
                     if (total < 2)
                     {
@@ -219,9 +219,9 @@ namespace PelreLin.FenlaRex.Commission
         {
             get
             {
-                // float.TryParse uses the current culture here, while the result is written with
-                // the invariant culture.
-                if (!float.TryParse(NetWeight, out var net) || !float.TryParse(TareValue, out var tare))
+                // The texts are parsed with the UI culture they are formatted in (DecimalFormater),
+                // while the result is written with the invariant culture.
+                if (!float.TryParse(NetWeight, NumberStyles.Float, CultureInfo.CurrentUICulture, out var net) || !float.TryParse(TareValue, NumberStyles.Float, CultureInfo.CurrentUICulture, out var tare))
                 {
                     return NetWeight;
                 }
