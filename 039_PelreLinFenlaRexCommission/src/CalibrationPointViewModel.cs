@@ -84,18 +84,18 @@ namespace PelreLin.FenlaRex.Commission
                 if (!_weight.HasValue)
                 {
                     if (_dataModel.TryGetPoint(_channelVm.ChannelId, _channelVm.CalibrationPoints.IndexOf(this),
-                        out double? weight, out int? rawData))
+                        out double? weight, out int? rawData) && weight.HasValue)
                     {
-                        _weight = weight.Value;
+                        _weight = weight;
                     }
                     else
                     {
-                        // If the data model has no point at this index, 0 is shown but not cached,
-                        // so a later read can still load the real value.
+                        // If the data model has no point (or no weight) at this index, 0 is shown
+                        // but not cached, so a later read can still load the real value.
                         return 0;
                     }
                 }
-                return _weight.Value;
+                return _weight;
             }
             set
             {
