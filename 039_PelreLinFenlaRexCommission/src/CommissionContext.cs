@@ -135,7 +135,7 @@ namespace PelreLin.FenlaRex.Commission
                     var now = DateTime.Now;
 
                     var timeoutItems = copyRequests
-                        .Where((req) => (now - req.Value.TimeStamp) > new TimeSpan(3000L))
+                        .Where((req) => (now - req.Value.TimeStamp) > new TimeSpan(0, 0, 1))
                         .OrderBy((kv) => kv.Value.TimeStamp);
                     
 
