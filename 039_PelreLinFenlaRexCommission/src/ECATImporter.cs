@@ -62,6 +62,10 @@ namespace PelreLin.FenlaRex.Commission
                     }                    
                     var channelValue = reader.ReadLine();
                     channelViewModel.DataModel.UpdateChannel(channelViewModel.ChannelId, channelValue, out exception);
+                    if (exception != null)
+                    {
+                        return false;
+                    }
                     channelViewModel.Sort();                                     
                 }
             }
