@@ -290,7 +290,12 @@ namespace PelreLin.FenlaRex.Commission.LCWizard.Service
             // weights. Shrinking keeps the first expectedPointNum points in their current order.
             if (expectedPointNum > originalNum)
             {
+                var otherChannels = this.DataDict.Where(kv => kv.Key != ChannelID).ToList();
                 this.LoadFromDevice(expectedPointNum);
+                foreach (var kv in otherChannels)
+                {
+                    this.DataDict[kv.Key] = kv.Value;
+                }
             }
 
             if (expectedPointNum < originalNum)
