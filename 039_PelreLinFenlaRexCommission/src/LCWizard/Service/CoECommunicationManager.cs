@@ -139,6 +139,7 @@ namespace PelreLin.FenlaRex.Commission.LCWizard.Service
             catch (Exception ex) when (ex is CommunicationFailedException || ex is NoGateWayException)
             {
                 APEnvironment.LogWrapper.Error((this.ToTypeFullName()), ex.Message);
+                _isBusy = false;
                 return;
             }
 
@@ -262,13 +263,13 @@ namespace PelreLin.FenlaRex.Commission.LCWizard.Service
         public void DownloadCommand(IList<CalibrationPointViewModelLite> calPoints, Action downloadCallback)
         {
             UInt32 groupCount = (UInt32)calPoints.Count();
-            // The point count is written before the weight and raw-data values.
-            SetParameterValue("Calibration Points", groupCount);
             IList<Tuple<IODItemObject, String>> items = CreateGroup("Weight", groupCount, calPoints);
             IList<Tuple<IODItemObject, String>> rawDataItems = CreateGroup("RawData", groupCount, calPoints);
 
             try
             {
+                // The point count is written before the weight and raw-data values.
+                SetParameterValue("Calibration Points", groupCount);
                 bool? results = _discreteSDOService?.WriteOnlineValues(items, null);
                 bool? results2 = _discreteSDOService?.WriteOnlineValues(rawDataItems, null);
                 if (results == null || results2 == null || results.Value == false || results2.Value == false)
@@ -293,18 +294,18 @@ namespace PelreLin.FenlaRex.Commission.LCWizard.Service
         public void StartCommand(IList<CalibrationPointViewModelLite> calPoints)
         {
             UInt32 groupCount = (UInt32)calPoints.Count();
-            SetParameterValue("Calibration Points", groupCount);
 
             IList<Tuple<IODItemObject, String>> items = CreateGroup("Weight", groupCount, calPoints);
             try
             {
+                SetParameterValue("Calibration Points", groupCount);
                 bool? results = _discreteSDOService?.WriteOnlineValues(items, null);
                 if (results == null || results.Value == false)
                 {
                     APEnvironment.LogWrapper.Error((this.ToTypeFullName()), DOWNLOAD_ERROR);
                 }
             }
-            catch (CommunicationFailedException e)
+            catch (Exception e) when (e is CommunicationFailedException || e is NoGateWayException)
             {
                 APEnvironment.LogWrapper.Error((this.ToTypeFullName()), e.Message);
             }
