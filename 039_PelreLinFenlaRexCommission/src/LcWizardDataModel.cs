@@ -133,6 +133,8 @@ namespace PelreLin.FenlaRex.Commission {
 
         public void ClearRawData(int channelId)
         {
+            if (_commissionModel == null) { return; }
+
             var table = GetCalibrationTable(channelId);
             if (table == null) { return; }
 
@@ -323,14 +325,14 @@ namespace PelreLin.FenlaRex.Commission {
                     throw new InvalidOperationException("length of weigths or rawData is larger than expected");
                 }
 
-                // Only the first min(weights, rawData) points are written, but Count is then set
+                // Only the first min(weights, rawData) points are written, but Count is first set
                 // to the weights length.
+                Count = weights.Length;
+
                 for (var index = 0; index < weights.Length && index < rawData.Length; ++index)
                 {
                     TrySetPoint(index, weights[index], rawData[index]);
                 }
-
-                Count = weights.Length;
             }
 
             public int Count
@@ -347,7 +349,7 @@ namespace PelreLin.FenlaRex.Commission {
                 if (index >= Count || index < 0) { return false; }
 
                 bool ret = false;
-                if (double.TryParse(_weights[index].Value, out var parsedWeight))
+                if (double.TryParse(_weights[index].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var parsedWeight))
                 {
                     weight = parsedWeight;
                     ret = true;
