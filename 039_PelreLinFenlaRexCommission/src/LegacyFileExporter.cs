@@ -22,11 +22,11 @@ namespace PelreLin.FenlaRex.Commission
         {
             using (System.IO.FileStream fileStream = new System.IO.FileStream(_fileName, FileMode.Create, System.IO.FileAccess.ReadWrite))
             {
-                // ASCII encoding replaces non-ASCII JSON characters with '?' before the Base64
-                // step.
+                // Non-ASCII characters are escaped in the JSON (\uXXXX), so the ASCII encoding
+                // before the Base64 step keeps them and the importer reads them back unchanged.
                 var asciiEncoding = new System.Text.ASCIIEncoding();
 
-                string parameterJSON = JsonConvert.SerializeObject(dataModel.ParameterList);
+                string parameterJSON = JsonConvert.SerializeObject(dataModel.ParameterList, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeNonAscii });
                 string text64 = Convert.ToBase64String(asciiEncoding.GetBytes(parameterJSON));
                 byte[] raw_data = asciiEncoding.GetBytes(text64);
                 IDeviceObject deviceObject = APEnvironment.ObjectMgr.GetObjectToRead(dataModel.MetaObjectStub.ProjectHandle, dataModel.MetaObjectStub.ObjectGuid).Object as IDeviceObject;
