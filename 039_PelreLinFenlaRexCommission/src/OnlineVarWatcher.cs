@@ -94,11 +94,12 @@ namespace PelreLin.FenlaRex.Commission
         /// </summary>
         public bool WriteValue(IOnlineVarParameter var)
         {
+            IOnlineVarRef ovr = null;
             try
             {
                 // Sending prepared values in a driveset update motion
                 IVarRef varReference = SystemInstances.LanguageModelMgr.GetVarReference(var.AppGuid, $"{var.InstancePath}.{var.VarName}");
-                IOnlineVarRef ovr = SystemInstances.OnlineMgr.CreateWatch(varReference);
+                ovr = SystemInstances.OnlineMgr.CreateWatch(varReference);
                 ovr.PreparedValue = var.Value;
 
                 // Get the app
@@ -114,16 +115,21 @@ namespace PelreLin.FenlaRex.Commission
 
                 Logger.Error(this.ToTypeFullName(), e.Message);
             }
+            finally
+            {
+                ovr?.Release();
+            }
             return false;
         }
 
         public bool WriteValue(string var,Guid appGuid, string stDriveInstPath,object o)
         {
+            IOnlineVarRef ovr = null;
             try
             {
                 // Sending prepared values in a driveset update motion
                 IVarRef varReference = SystemInstances.LanguageModelMgr.GetVarReference(appGuid, $"{stDriveInstPath}.{var}");
-                IOnlineVarRef ovr = SystemInstances.OnlineMgr.CreateWatch(varReference);
+                ovr = SystemInstances.OnlineMgr.CreateWatch(varReference);
                 ovr.PreparedValue = o;
 
                 // Get the app
@@ -143,6 +149,10 @@ namespace PelreLin.FenlaRex.Commission
             {
                 
                 Logger.Error(this.ToTypeFullName(), e.Message);
+            }
+            finally
+            {
+                ovr?.Release();
             }
             return false;
         }
@@ -196,14 +206,21 @@ namespace PelreLin.FenlaRex.Commission
             {
                 Logger.Error(this.ToTypeFullName(), e.Message);
             }
+            finally
+            {
+                foreach (var item in ovrs)
+                {
+                    ReleaseWatches(item.Value);
+                }
+            }
             return false;
         }
 
         public bool WriteValues(Guid appGuid, string stDriveInstPath, IDictionary<string, object> vars)
         {
+            List<IOnlineVarRef> ovrs = new List<IOnlineVarRef>();
             try
             {
-                List<IOnlineVarRef> ovrs = new List<IOnlineVarRef>();
                 // Get the app
                 IOnlineApplication app = SystemInstances.OnlineMgr.GetApplication(appGuid);
                 
@@ -229,6 +246,10 @@ namespace PelreLin.FenlaRex.Commission
             catch (Exception e)
             {
                 Logger.Error(this.ToTypeFullName(), e.Message);
+            }
+            finally
+            {
+                ReleaseWatches(ovrs);
             }
             return false;
         }
