@@ -167,6 +167,8 @@ namespace PelreLin.FenlaRex.Sdk.Online
             _currentAppGuid = Guid.Empty;
             this._isOnlineConfigMode = false;
             RaiseBeforeLogout(e);
+            // Without a device no device logout follows, so the application logout closes the session.
+            if (_deviceObject == null) { RaiseAfterLogout(e); }
         }
 
         private void OnAfterDeviceLogout(object sender, OnlineEventArgs e)

@@ -79,9 +79,10 @@ namespace PelreLin.FenlaRex.Sdk.Online
             this.OnlineMgr.OperatingStateChanged += OnOperatingStateChanged;
             this.OnlineMgr.AfterDeviceLogout += OnAfterDeviceLogout;
             this.ObjectMgr.ObjectAdded += OnObjectAdded;
-            // Seeded from the live application so a watcher created while already logged in does
-            // not raise AfterLogin until the state changes.
-            this._bLoggedIn = IsAppLoggedIn();
+            // Seeded from the live application so a watcher created while already logged in and
+            // running does not raise AfterLogin until the state changes.
+            this._bLoggedIn = IsAppLoggedIn()
+                && (((int)this.OnlineMgr.GetApplication(this.ApplicationGuid).OperatingState & 1) != 0);
         }
 
         #region IAppLifeCycletWatcher
@@ -186,6 +187,10 @@ namespace PelreLin.FenlaRex.Sdk.Online
             _isOnlineConfigMode = false;
 
             RaiseBeforeLogout(e);
+
+            // Without a device no device logout follows, so the application logout closes the session.
+            if (_deviceObject == null)
+                RaiseAfterLogout(e);
         }
 
         /// <summary>
