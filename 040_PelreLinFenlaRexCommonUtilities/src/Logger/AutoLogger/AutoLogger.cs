@@ -63,7 +63,7 @@ namespace PelreLin.FenlaRex.CommonUtilities.Logger.AutoLogger
                 {
                     configInfo.logger.Debug(e.ToString());
                 }
-                throw e;
+                throw;
             }
             finally
             {
