@@ -91,7 +91,10 @@ namespace PelreLin.FenlaRex.CommonUtilities.StateMachine
         }
       }
 
-      _currentStep?.Entry?.Execute();
+      if (_currentStep != null && _currentStep.IsFinal)
+      {
+        _currentStep.Entry?.Execute();
+      }
     }
   }
 }
