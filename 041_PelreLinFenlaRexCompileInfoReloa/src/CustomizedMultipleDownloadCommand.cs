@@ -127,22 +127,26 @@ namespace PelreLin.FenlaRex.CompileInfoReload
 				}
 			}
 
-			// execute the command of Original plugin with linking event handler.
-			if (originalCommand != null)
+			try
 			{
-				// The original command still receives the full argument list, including the
-				// online-change and stock arguments parsed above.
-				originalCommand.ExecuteBatch(arguments);
+				// execute the command of Original plugin with linking event handler.
+				if (originalCommand != null)
+				{
+					// The original command still receives the full argument list, including the
+					// online-change and stock arguments parsed above.
+					originalCommand.ExecuteBatch(arguments);
+				}
 			}
-
-
-			// release all event handlers for next downloading or any other commands.
-			APEnvironment.OnlineMgr.AfterApplicationDownload -= this.eventHandler.OnAfterApplicationDownload;
-			APEnvironment.OnlineMgr.AfterApplicationDownload2 -= this.eventHandler.OnAfterApplicationDownload2;
-
-			foreach (var deviceId in deviceIdList)
+			finally
 			{
-				APEnvironment.OnlineMgr.GetApplication(deviceId).AfterApplicationLogin -= eventHandler.OnAfterApplicationLogin;
+				// release all event handlers for next downloading or any other commands.
+				APEnvironment.OnlineMgr.AfterApplicationDownload -= this.eventHandler.OnAfterApplicationDownload;
+				APEnvironment.OnlineMgr.AfterApplicationDownload2 -= this.eventHandler.OnAfterApplicationDownload2;
+
+				foreach (var deviceId in deviceIdList)
+				{
+					APEnvironment.OnlineMgr.GetApplication(deviceId).AfterApplicationLogin -= eventHandler.OnAfterApplicationLogin;
+				}
 			}
 
 		}
