@@ -131,7 +131,7 @@ namespace PelreLin.FenlaRex.CompileInfoReload
                     break;
                 }
             }
-            return dirFuncService.EndGetDirectoryInfo(result);
+            return result.IsCompleted ? dirFuncService.EndGetDirectoryInfo(result) : null;
         }
 
         /// <summary>
