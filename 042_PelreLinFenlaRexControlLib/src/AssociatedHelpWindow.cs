@@ -12,6 +12,7 @@ namespace PelreLin.FenlaRex.ControlLib
     public abstract class AssociatedHelpWindow : ModalWpfWindow
     {
         protected int _hookId;
+        private HookProc _hookProc;
         private static readonly int WH_KEYBOARD = 2;
         public AssociatedHelpWindow()
         {
@@ -20,7 +21,8 @@ namespace PelreLin.FenlaRex.ControlLib
             Focusable = true;
             // The keyboard hook is installed for the current thread only. Its handle is kept in
             // _hookId and released in OnUnloaded.
-            _hookId = SetWindowsHookEx(WH_KEYBOARD, (int code, IntPtr wparam, IntPtr lparam) => 0, IntPtr.Zero, AppDomain.GetCurrentThreadId());
+            _hookProc = (int code, IntPtr wparam, IntPtr lparam) => 0;
+            _hookId = SetWindowsHookEx(WH_KEYBOARD, _hookProc, IntPtr.Zero, AppDomain.GetCurrentThreadId());
 
             MouseEnter += OnMouseEnter;
             PreviewKeyDown += OnPreviewKeyDown;
