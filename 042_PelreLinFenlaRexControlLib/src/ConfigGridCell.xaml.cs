@@ -34,6 +34,9 @@ namespace PelreLin.FenlaRex.ControlLib
             }
         }
 
+        // True while the text box shows the label of a key from the list left behind.
+        private bool showsListLabel;
+
         public ConfigGridCellMode Mode
         {
             get;
@@ -63,7 +66,7 @@ namespace PelreLin.FenlaRex.ControlLib
 
         private void Editbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (this.comboBox.ItemsSource != null)
+            if (this.showsListLabel && this.comboBox.ItemsSource != null)
             {
                 var dictionary = this.comboBox.ItemsSource as Dictionary<int, string>;
                 // With no matching label, FirstOrDefault gives key 0, so Data becomes "0". A list
@@ -111,6 +114,9 @@ namespace PelreLin.FenlaRex.ControlLib
         {
             this.editBox.Visibility = Visibility.Visible;
             this.comboBox.Visibility = Visibility.Collapsed;
+            var wasSelection = this.Mode == ConfigGridCellMode.Selection;
+            this.Mode = ConfigGridCellMode.Text;
+            this.showsListLabel = false;
             if (data == null)
             {
                 this.editBox.Focus();
@@ -133,12 +139,13 @@ namespace PelreLin.FenlaRex.ControlLib
                 return;
             }
 
-            // Mode still reads Selection when leaving the drop-down. A numeric value is then
-            // looked up as a key in the old list and its label is shown. Non-numeric values show
+            // When leaving the drop-down, a numeric value is looked up as a key in the old list
+            // and its label is shown. Non-numeric values, or keys not in the list, show
             // empty text.
-            if (this.Mode == ConfigGridCellMode.Selection)
+            if (wasSelection)
             {
-                this.editBox.Text = int.TryParse(data.ToString(), out int index) ? (this.comboBox.ItemsSource as Dictionary<int, string>)[index] : "";
+                this.editBox.Text = int.TryParse(data.ToString(), out int index) && this.comboBox.ItemsSource is Dictionary<int, string> labels && labels.TryGetValue(index, out string label) ? label : "";
+                this.showsListLabel = true;
             }
             else
             {
