@@ -23,7 +23,12 @@ namespace PelreLin.FenlaRex.ControlLib
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return ((value as PelreLin.FenlaRex.ControlLib.FilterSourceItem).IsChecked);
+            var data = value as PelreLin.FenlaRex.ControlLib.FilterSourceItem;
+            if (data == null)
+            {
+                return Binding.DoNothing;
+            }
+            return data.IsChecked;
         }
     }
 }
