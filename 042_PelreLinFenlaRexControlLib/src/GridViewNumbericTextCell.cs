@@ -78,7 +78,7 @@ namespace PelreLin.FenlaRex.ControlLib
         }
 
         /// <summary>
-        /// Accepts a lone negative sign only when CanNegative, a lone decimal separator, or digits
+        /// Accepts a lone negative sign only when CanNegative, a lone decimal separator only when IsDecimalAllowed, or digits
         /// only. A plus sign fails here, and an empty string passes.
         /// </summary>
         protected bool IsValidNumbericString(string str)
@@ -86,7 +86,7 @@ namespace PelreLin.FenlaRex.ControlLib
             bool isValid = true;
             if (CanNegative && str == NumberFormatInfo.CurrentInfo.NegativeSign)
                 return isValid;
-            if (str == NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)
+            if (IsDecimalAllowed && str == NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)
                 return isValid;
 
             int l = str.Length;
