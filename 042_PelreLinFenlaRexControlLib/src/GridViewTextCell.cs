@@ -102,7 +102,8 @@ namespace PelreLin.FenlaRex.ControlLib
 		{
 			if (e.DataObject.GetDataPresent(typeof(string)))
 			{
-				string result = (string)e.DataObject.GetData(typeof(string));
+				string pasted = (string)e.DataObject.GetData(typeof(string)) ?? string.Empty;
+				string result = textbox.Text.Remove(textbox.SelectionStart, textbox.SelectionLength).Insert(textbox.SelectionStart, pasted);
 				if (!ValidateText(result))
 				{
 					e.CancelCommand();
