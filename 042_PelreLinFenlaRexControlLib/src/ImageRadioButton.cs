@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.ControlLib
         public static readonly DependencyProperty IsCheckRadioButtonProperty = DependencyProperty.Register("IsCheckRadioButton",
                        typeof(bool),
                        typeof(ImageRadioButton),
-                       new FrameworkPropertyMetadata(null));
+                       new FrameworkPropertyMetadata(false));
 
         public bool IsCheckRadioButton
         {
