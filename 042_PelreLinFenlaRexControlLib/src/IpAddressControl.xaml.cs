@@ -209,7 +209,9 @@ namespace PelreLin.FenlaRex.ControlLib
 
         private void NavigateNextPart(TextBox tb)
         {
-            if (!tb.IsSelectionActive)
+            // Only while the user types in this control; text set from the view model leaves
+            // focus where it is.
+            if (tb.IsSelectionActive || !this.IsKeyboardFocusWithin)
             {
                 return;
             }
