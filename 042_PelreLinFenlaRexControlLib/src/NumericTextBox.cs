@@ -174,7 +174,7 @@ namespace PelreLin.FenlaRex.ControlLib
             }
             else
             {
-                if (trimedText.IndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) != -1)
+                if (trimedText.IndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) != -1 || !trimedText.All(Char.IsDigit))
                     return false;
                 intLen = trimedText.Length;
                 // Without decimals, all of Precision goes to integer digits, e.g. Precision 3
