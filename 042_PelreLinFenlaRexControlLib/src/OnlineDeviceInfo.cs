@@ -146,7 +146,7 @@ namespace PelreLin.FenlaRex.ControlLib
         {
             if ((object)lObj == null || (object)rObj == null)
             {
-                return false;
+                return (object)lObj == (object)rObj;
             }
             return lObj.Equals(rObj);
         }
