@@ -28,7 +28,10 @@ namespace PelreLin.FenlaRex.ControlLib
             BindingExpression thisBindingExpression = BindingOperations.GetBindingExpression(control, NumericUpDown1.ValueProperty);
 
             // Clears the earlier mark first, so a value that is now valid leaves no stale error.
-            Validation.ClearInvalid(thisBindingExpression);
+            if (thisBindingExpression != null)
+            {
+                Validation.ClearInvalid(thisBindingExpression);
+            }
 
             ValidationResult ret;
             if (control == null || control.Validator == null)
@@ -40,7 +43,7 @@ namespace PelreLin.FenlaRex.ControlLib
                 ret = control.Validator.Validate(value, cultureInfo, owner);
             }
 
-            if (ret != null && !ret.IsValid)
+            if (ret != null && !ret.IsValid && thisBindingExpression != null)
             {
                 Validation.MarkInvalid(thisBindingExpression, new ValidationError(control?.Validator == null ?
                     this :
