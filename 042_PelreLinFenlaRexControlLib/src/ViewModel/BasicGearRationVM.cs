@@ -32,6 +32,9 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
 
         private bool _isValueValid;
 
+        private uint _originalNumeratorValue;
+        private uint _originalDenominatorValue;
+
         public abstract void UpdateScalingIncs(uint numeratorValue, uint denominatorValue);
 
         /// <summary>
@@ -52,6 +55,8 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
             // already sees a nonzero partner and computes ScalingIncs instead of blanking it.
             _numeratorValue = _servoGearRatioConfig.UnitNumeratorValue;
             _denominatorValue = _servoGearRatioConfig.UnitDenominatorValue;
+            _originalNumeratorValue = _numeratorValue;
+            _originalDenominatorValue = _denominatorValue;
 
             UnitNumeratorValue = _numeratorValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             UnitDenominatorValue = _denominatorValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -235,8 +240,10 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
         /// </summary>
         private void OnBtnCancelClick()
         {
-            // Cancel only closes the dialog. Ratio values that UpdateScalingIncs already wrote to
-            // the config stay as they are.
+            // Cancel restores the ratio values the config held when the dialog opened, then
+            // closes the dialog.
+            _servoGearRatioConfig.UnitNumeratorValue = _originalNumeratorValue;
+            _servoGearRatioConfig.UnitDenominatorValue = _originalDenominatorValue;
             _window.DialogResult = false;
         }
     }
