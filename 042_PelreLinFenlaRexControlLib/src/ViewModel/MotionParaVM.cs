@@ -38,7 +38,7 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
                 // 1.797e+308, just below double.MaxValue, before the text is built from it.
                 MotionParaConfig.ErrorDeceleration = 1.797e+308;
             }
-            ErrorDeceleration = MotionParaConfig.ErrorDeceleration.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            ErrorDeceleration = MotionParaConfig.ErrorDeceleration.ToString(System.Globalization.CultureInfo.CurrentCulture);
         }
 
         public IMotionParaConfig MotionParaConfig
@@ -72,7 +72,7 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
                 {
                     // Switching quick stop off shows the deceleration currently stored in the
                     // config.
-                    ErrorDeceleration = MotionParaConfig.ErrorDeceleration.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    ErrorDeceleration = MotionParaConfig.ErrorDeceleration.ToString(System.Globalization.CultureInfo.CurrentCulture);
                 }
             }
             get { return _isQuickStop; }
