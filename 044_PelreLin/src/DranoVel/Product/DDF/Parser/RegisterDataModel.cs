@@ -83,9 +83,9 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
                     return new DataModel(AccessCode.COILS, DataLength.BIT, AccessType.READWRITE, hexB, hexE, decB, decE);
                 case AccessCode.INPUTREGISTERS:
                     return new DataModel(AccessCode.INPUTREGISTERS, DataLength.WORD, AccessType.READONLY, hexB, hexE, decB, decE);
-                // Holding registers are built here as READONLY, the same as input registers.
+                // Holding registers are built here as READWRITE, unlike input registers.
                 case AccessCode.HOLDINGREGISTERS:
-                    return new DataModel(AccessCode.HOLDINGREGISTERS, DataLength.WORD, AccessType.READONLY, hexB, hexE, decB, decE);
+                    return new DataModel(AccessCode.HOLDINGREGISTERS, DataLength.WORD, AccessType.READWRITE, hexB, hexE, decB, decE);
                 default:
                     return new DataModel(AccessCode.INVALID, DataLength.INVALID, AccessType.INVALID, "-1", "-1", -1, -1);
             }
