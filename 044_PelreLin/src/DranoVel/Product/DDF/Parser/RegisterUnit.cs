@@ -292,8 +292,8 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
                 userRange = Convert.ToUInt64(address, baseInt);
             }
             // The segments cover consecutive user ranges. Each segment's range begins where the
-            // one before it ends, and the first begins at DeviceStart.
-            var devRangeBegin = registerUnit.DeviceStart;
+            // one before it ends, and the first begins at DeviceStart (counted in dots for dot devices).
+            var devRangeBegin = isDotAvailable ? registerUnit.DeviceStart * Convert.ToUInt64(registerUnit.DotRange.Length) : registerUnit.DeviceStart;
             var devRangeEnd = registerUnit.DeviceStart;
             foreach (var addressInfo in registerUnit.AddressInfoList)
             {
@@ -356,7 +356,7 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
                     else
                     {
                         // The user number is the sum of all earlier segments' lengths plus the
-                        // offset, written in decimal.
+                        // offset, written in the device's number base (decimal when that base is not octal or hexadecimal).
                         ulong userRange = r.AddressInfoList[0].DeviceStart;
                         for (var j = 0; j <= addrSec; j++)
                         {
@@ -365,7 +365,7 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
                                 var hexMemOffset = hexMemAddress - r.AddressInfoList[j].HexMemoryStart;
                                 userRange += hexMemOffset;
                                 success = true;
-                                address = $"{deviceName}{userRange.ToString()}";
+                                address = $"{deviceName}{(r.InputBase == InputBase.OCTAL || r.InputBase == InputBase.HEXADECIMAL ? Convert.ToString((long)userRange, (int)r.InputBase).ToUpperInvariant() : userRange.ToString())}";
                                 return success;
                             }
 
