@@ -177,7 +177,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
                 bool gettable =
                     deviceMapping.TryGetMappingParameters(targetParam, sourceParams,
                         out var mappingParametersSearched);
-                if (gettable)
+                if (gettable && mappingParametersSearched != null && mappingParametersSearched.Count > 0)
                 {
                     // Only the first mapping entry is used.
                     var mappingParam = mappingParametersSearched.First();
