@@ -52,8 +52,12 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
                 foreach (IRequiredLib requiredLib in connector.DriverInfo.RequiredLibs)
                 {
                     // For example, interface "A" with library "L" gives the key "A.L". If the same
-                    // key occurs twice, Add throws and the whole conversion stops.
-                    requiredLibs.Add(connector.Interface + "." + requiredLib.LibName, requiredLib);
+                    // key occurs twice, the first library found is kept.
+                    string key = connector.Interface + "." + requiredLib.LibName;
+                    if (!requiredLibs.ContainsKey(key))
+                    {
+                        requiredLibs.Add(key, requiredLib);
+                    }
                 }
             }
             return requiredLibs;
