@@ -4,6 +4,7 @@ using SystemInstances = PELTELOR.ElreVia.Core.SystemInstances;
 using PELTELOR.ElreVia.DeviceObject;
 using PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters.Interfaces;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
@@ -181,8 +182,10 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
             }
             // Compared as doubles, so the bounds are inclusive. For example, 10 within MinValue 0
             // and MaxValue 10 passes.
-            var convertedValue = Convert.ToDouble(IECValueConverter.ConvertFromIECValue(newParameterValue, typeDeclaration.Class));
-            return convertedValue >= Convert.ToDouble(param.MinValue) && convertedValue <= Convert.ToDouble(param.MaxValue);
+            var convertedValue = Convert.ToDouble(IECValueConverter.ConvertFromIECValue(newParameterValue, typeDeclaration.Class), CultureInfo.InvariantCulture);
+            var minValue = Convert.ToDouble(IECValueConverter.ConvertFromIECValue(param.MinValue, typeDeclaration.Class), CultureInfo.InvariantCulture);
+            var maxValue = Convert.ToDouble(IECValueConverter.ConvertFromIECValue(param.MaxValue, typeDeclaration.Class), CultureInfo.InvariantCulture);
+            return convertedValue >= minValue && convertedValue <= maxValue;
         }
     }
 }
