@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using PELTELOR.ElreVia.DeviceObject;
 using CodingSeb.ExpressionEvaluator;
@@ -293,9 +294,8 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
             List<string> targetMappingList, string targetTypeElements, IParameter targetParam)
         {
             // Pairs identifiers by position, so the i-th source identifier feeds the i-th target
-            // identifier. sourceMappingList must hold at least as many entries as
-            // targetMappingList.
-            for (int i = 0; i < targetMappingList.Count; i++)
+            // identifier. Target identifiers past the end of sourceMappingList keep their values.
+            for (int i = 0; i < targetMappingList.Count && i < sourceMappingList.Count; i++)
             {
                 // There might be the case where the source parameter has only a few of the subElements
                 var sourceSubElement = sourceParam.SubElements[sourceMappingList[i]];
@@ -329,7 +329,7 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ParamConverters
                 if (param.SubElements.Contains(keyValuePair.Key) && !keyValuePair.Value.Equals(value))
                 {
                     // Written back as text, because sub-element values are stored as strings.
-                    param.SubElements[keyValuePair.Key].Value = value.ToString();
+                    param.SubElements[keyValuePair.Key].Value = System.Convert.ToString(value, CultureInfo.InvariantCulture);
                 }
             }
             return true;
