@@ -55,8 +55,8 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
             }
 
             IDeviceIdentification controllerId = rootDeviceUpdate.NewDeviceId;
-            // Entries are visited in JSON order; the first entry decides the result whenever its
-            // controller list does not match.
+            // Entries are visited in JSON order; an entry whose controller list does not match is
+            // skipped.
             foreach (var paraInfo in ConfigData.ParameterList)
             {
                 // 是目標控制器則找出期望值並直接回傳
@@ -66,8 +66,8 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers
                         devId.Type, devId.Id, string.Empty) ) )
 
                 {
-                    // 不是目標控制器，回傳原本的值
-                    return deviceId;
+                    // 不是目標控制器，檢查下一筆
+                    continue;
                 }
 
                 // Matching uses the compatible Id of the device, not the raw Id, so other versions
