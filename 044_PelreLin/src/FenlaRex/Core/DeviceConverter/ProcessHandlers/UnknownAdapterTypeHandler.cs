@@ -24,15 +24,16 @@ namespace PelreLin.FenlaRex.Core.DeviceConverter.ProcessHandlers {
       // With no new parent id, no default list can be looked up and the update targets the
       // expected id directly.
       if (param.ParentDeviceUpdate.NewDeviceId != null) {
-        // The default device list is fetched once per request and then cached on param.
-        if (param.DeviceIdentificationList == null) {
-          bool directAddAdapterModule;
+        // The default device list is fetched once per request and then cached on param; an empty
+        // list is fetched again, so the direct-add setting applies to every adapter.
+        bool directAddAdapterModule = false;
+        if (param.DeviceIdentificationList == null || param.DeviceIdentificationList.Count == 0) {
           param.DeviceIdentificationList = param.CommonServiceProvider.DeviceTypeHelperInstance.GetDefaultDevices(param.ParentDeviceUpdate.NewDeviceId, out directAddAdapterModule);
-          // When adapter modules are added directly, the adapter keeps its own id as the default
-          // id.
-          if (directAddAdapterModule)
-            return CreateUnknownSubDeviceUpdate(param, id, id, expectedId);
         }
+        // When adapter modules are added directly, the adapter keeps its own id as the default
+        // id.
+        if (directAddAdapterModule)
+          return CreateUnknownSubDeviceUpdate(param, id, id, expectedId);
 
 
         // Matches by position: the node's index selects the default device at the same index;
