@@ -74,6 +74,8 @@ namespace PelreLin.FenlaRex.Core.Services
 
             IDiaDeviceProperty deviceProp;
             APEnvironment.DiaDeviceRepo.GetDeviceProperty(targetDeviceObject.DeviceIdentificationNoSimulation, out deviceProp);
+            if (deviceProp == null)
+                return false;
 
             // Under a controller the device needs an adapter pairing with it; under other nodes
             // the check applies only when that node is an EtherCAT, PROFINET or EtherNet/IP
@@ -91,6 +93,8 @@ namespace PelreLin.FenlaRex.Core.Services
                 IDeviceObject5 dr = APEnvironment.PSHelper.GetRootController(mos.ObjectGuid, mos.ProjectHandle) as IDeviceObject5;
                 IDiaFieldbusAdapterProperty FatherProperty;
                 APEnvironment.DiaDeviceRepo.GetAdapterProperty(dr.DeviceIdentificationNoSimulation, targetDeviceObject.DeviceIdentificationNoSimulation, true, true, out FatherProperty);
+                if (FatherProperty == null)
+                    return false;
 
                 if (FatherProperty.NodeRole == FieldbusNodeRole.EtherCATMaster ||
                     FatherProperty.NodeRole == FieldbusNodeRole.ProfinetMaster ||
