@@ -157,10 +157,11 @@ namespace PelreLin.FenlaRex.Core.Services
 
         public DiaDeviceProperty CloneWithVersion(string version)
         {
-            // MemberwiseClone is shallow: the clone shares _sharedProperty, DefaultDeviceMap and
-            // any cached description, so the cached description may belong to the old version.
+            // MemberwiseClone is shallow: the clone shares _sharedProperty and DefaultDeviceMap;
+            // the cached description is dropped so it is looked up again for the new version.
             DiaDeviceProperty diaDeviceProperty = this.MemberwiseClone() as DiaDeviceProperty;
             diaDeviceProperty.DeviceId = this.DeviceId.Clone(version);
+            diaDeviceProperty._deviceDescription = null;
 
             return diaDeviceProperty;
         }
@@ -173,6 +174,7 @@ namespace PelreLin.FenlaRex.Core.Services
             diaDeviceProperty.DeviceId = this.DiaIdFactory.Create(
                 srcDeviceId.Type, srcDeviceId.Id, srcDeviceId.Version, this.DeviceId.ProductType,
                 this.DeviceId.ProductClass, this.DeviceId.ProductCode, this.DeviceId.DDFVersion);
+            diaDeviceProperty._deviceDescription = null;
 
             return diaDeviceProperty;
         }
