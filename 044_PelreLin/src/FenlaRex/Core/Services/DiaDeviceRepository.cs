@@ -317,6 +317,10 @@ namespace PelreLin.FenlaRex.Core.Services
                     {
                         adapterProperties.RemoveAt(i);
                     }
+                    else
+                    {
+                        adapterProperties[i] = adapterProperty;
+                    }
                 }
             }
 
