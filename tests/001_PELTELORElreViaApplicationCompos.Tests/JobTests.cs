@@ -92,6 +92,27 @@ END_SEC
         }
 
         [Fact]
+        public void Generate_PrefixesEachVariableOfTheCondition_Once()
+        {
+            using (var host = new Host())
+            {
+                Guid app = host.Application();
+                host.FunctionBlock(TANK_FB.Replace("\txAck : BOOL;", "\txAck : BOOL;\n\trLevelMax : REAL;"));
+                host.Module(TANK.Replace("Expression := 'rLevel';", "Expression := 'rLevel / rLevelMax';"));
+                host.TextList("TankTexts", "HighLevel", "Level too high");
+                host.ClassTemplate("Warning", 5, AcknowledgeMethod.ToInactive);
+                host.Toplevel("Tank1", "Tank", app);
+
+                var run = host.Run();
+                Assert.True(run.Run(), string.Join("\n", Host.Errors(run)));
+
+                Guid config = host.Children<IAlarmConfigurationObject>(app).Single().MetaObject.ObjectGuid;
+                IAlarm alarm = host.Get<IAlarmGroupObject>(host.Child(config, "AC_AlarmGroup")).Alarms.Single();
+                Assert.Equal("(Tank1.rLevel / Tank1.rLevelMax)", ((IUpperLimitObservation)alarm.ObservationType).Expression);
+            }
+        }
+
+        [Fact]
         public void Generate_WithoutTheAlarmingLibrary_Fails()
         {
             using (var host = new Host())

@@ -118,5 +118,21 @@ namespace PELTELOR.ElreVia.ApplicationComposerTrendGenerator.Tests
                 Assert.Equal(property.GetHashCode(), stored.GetHashCode());
             }
         }
+
+        [Fact]
+        public void TrendRecordingProperty_OfTheSameRecordingInOtherCase_IsOneKey()
+        {
+            using (var host = new Host())
+            {
+                Guid app = host.Application();
+                ModuleInstanceObject tank1 = host.Tank(app);
+                Assert.True(host.Run().Run());
+
+                Guid recording = Recording(host, app, "Tank1_Level").MetaObject.ObjectGuid;
+                var property = (TrendRecordingProperty)host.ObjectMgr.GetMetaObjectStub(host.Project, recording).GetProperty(TrendRecordingProperty.GUID_TREND_RECORDING_PROPERTY);
+                var keys = new HashSet<TrendRecordingProperty> { property, new TrendRecordingProperty(tank1.InstanceGuid, "LEVEL") };
+                Assert.Single(keys);
+            }
+        }
     }
 }

@@ -84,5 +84,12 @@ namespace CodeBase.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void AnIecTimeIntervalIsParsedToMicroseconds()
+        {
+            Assert.Equal(new[] { 10000000.0, 300000000.0, 1500000.0, 100000.0 },
+                new[] { "T#10s", "T#5m", "T#1.5s", "T#100ms" }.Select(CommonCode.ParseInterval));
+        }
     }
 }

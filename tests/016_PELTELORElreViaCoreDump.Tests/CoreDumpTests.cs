@@ -219,5 +219,26 @@ namespace PELTELOR.ElreVia.CoreDump.Tests
             Assert.Empty(reader.GetValueForAddressInfo(new Address { Area = 0, Offset = 4, Size = 4 }));
             reader.Close();
         }
+
+        [Fact]
+        public void LoadAllSections_ReadsTheSectionsAfterOneThatFailsToLoad()
+        {
+            string stPath;
+            OnlineApplication app = LoggedInApplication(out stPath);
+            new CoreDumpCreator(app.ApplicationGuid).CreateAndStore(stPath);
+            // The table of contents lists call stack, raw stack, device log and area (flags byte, tag, offset, size);
+            // the device log's offset is pointed past the end of the file, so loading that section fails.
+            byte[] bytes = File.ReadAllBytes(stPath);
+            int nEntry = Enumerable.Range(0, bytes.Length - 52).Single(i =>
+                new uint[] { 2, 3, 4, 1 }.Select((tag, n) => BitConverter.ToUInt32(bytes, i + 1 + 13 * n) == tag).All(b => b));
+            BitConverter.GetBytes(0x7FFFFFF0u).CopyTo(bytes, nEntry + 2 * 13 + 5);
+            File.WriteAllBytes(stPath, bytes);
+
+            var reader = new CoreDumpReader(stPath, app.ApplicationGuid);
+            reader.LoadAllSections();
+            Assert.True(reader.ContainsInvalidSections);
+            Assert.Equal(new byte[] { 0x44, 0x33, 0x22, 0x11 }, reader.GetValueForAddressInfo(new Address { Area = 0, Offset = 4, Size = 4 }));
+            reader.Close();
+        }
     }
 }

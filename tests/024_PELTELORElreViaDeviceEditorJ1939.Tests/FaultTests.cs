@@ -108,6 +108,21 @@ namespace DeviceEditorJ1939.Tests
         }
 
         [Fact]
+        public void AnEditInTheGridOfACopiedGroupLeavesTheSourceAsItWas()
+        {
+            var source = Group(true, 65262, 8, Signal(8, 0));
+            Assert.Equal("PG65262", source.PropertyList[ConfigParameterGroup.NAME_ID].Value);
+            Assert.Equal("S0", source.SignalList[0].PropertyList[ConfigSignal.NAME_ID].Value);
+
+            ConfigParameterGroup copy = source.DeepCopy();
+            copy.PropertyList[ConfigParameterGroup.NAME_ID].Value = "Copy";
+            copy.SignalList[0].PropertyList[ConfigSignal.NAME_ID].Value = "CopiedSignal";
+
+            Assert.Equal(new[] { "PG65262", "Copy" }, new[] { source.sName, copy.sName });
+            Assert.Equal(new[] { "S0", "CopiedSignal" }, new[] { source.SignalList[0].sName, copy.SignalList[0].sName });
+        }
+
+        [Fact]
         public void APastedGroupIsACopyOfItsOwn_AndASecondDefinitionOfTheSameGroupIsShown()
         {
             int nProject = Host.NewProject(out Guid plc);

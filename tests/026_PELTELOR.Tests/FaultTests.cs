@@ -86,5 +86,30 @@ namespace ProfinetIO.Tests
                 project.Close();
             }
         }
+
+        static PELTELOR.ElreVia.ProfinetIO.Data.PortData Port(ushort portNr, string peerStation, ushort peerPort)
+        {
+            return new PELTELOR.ElreVia.ProfinetIO.Data.PortData { PortNr = portNr, portSubmoduleNr = portNr, peerPort = new PELTELOR.ElreVia.ProfinetIO.Data.PeerPortConfig { StationName = peerStation, portNr = peerPort, CableDelay = 60 } };
+        }
+
+        /// <summary>The IRT check walks the line from the controller: a device two links away is checked too.</summary>
+        [Fact]
+        public void TheIrtCheckReachesTheDevicesBehindThePeerOfTheController()
+        {
+            var config = new PNIOConfig { guid = Guid.NewGuid(), IsIRT = true };
+            config.masterConfig.StationName = "plc";
+            config.pdevs.Add(new PELTELOR.ElreVia.ProfinetIO.Data.PDevConfig { ports = { Port(1, "a", 1) } });
+            var a = new SlaveConfig { guid = Guid.NewGuid(), IsIRT = true, slaveCom = { StationName = "a" }, slaveParams = { ReductionRatio = 1 } };
+            a.pdevs.Add(new PELTELOR.ElreVia.ProfinetIO.Data.PDevConfig { ports = { Port(1, "plc", 1), Port(2, "b", 1) } });
+            var b = new SlaveConfig { guid = Guid.NewGuid(), IsIRT = true, slaveCom = { StationName = "b" }, slaveParams = { ReductionRatio = 32 } };
+            b.pdevs.Add(new PELTELOR.ElreVia.ProfinetIO.Data.PDevConfig { ports = { Port(1, "a", 2) } });
+            config.slaveDevices.Add(a);
+            config.slaveDevices.Add(b);
+
+            var results = new List<ValidationResult>();
+            new IRTConfigValidator().Validate(config, results);
+
+            Assert.Contains(results, r => r.objectGuid == b.guid && r.position == ValidationPos.ReductionRatio);
+        }
     }
 }

@@ -43,6 +43,19 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
         static string ActiveCaption => (SystemInstances.Engine.Frame.ActiveView as Control)?.Text;
 
         [Fact]
+        public void SelectTabPage_SelectsThePageHoldingTheNamedControl_WhateverItsTabIndex()
+        {
+            var tabs = new TabControl();
+            var general = new TabPage("General") { Name = "General", TabIndex = 1 };
+            var rights = new TabPage("Rights") { Name = "Rights", TabIndex = 0 };
+            tabs.TabPages.Add(general);
+            tabs.TabPages.Add(rights);
+
+            Assert.Same(rights, EventReplacer.NavigateService.SelectTabPage<TabPage>(tabs, "Rights"));
+            Assert.Same(rights, tabs.SelectedTab);
+        }
+
+        [Fact]
         public void Backward_ReturnsToTheViewVisitedBefore_AndForwardGoesBackAgain()
         {
             Host.Start();

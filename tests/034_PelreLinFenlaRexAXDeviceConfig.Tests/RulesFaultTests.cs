@@ -36,6 +36,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
         }
 
         [Fact]
+        public void RuleWithNullControllers_AppliesToAnyController()
+        {
+            Host.Start();
+            IDeviceAssociation rule = Rules(@"{ ""associations"": [ { ""events"": [ ""ObjectAdded"" ], ""devices"": [], ""controllers"": null, ""targets"": [] } ] }")
+                .DeviceAssociationList.Single();
+            Assert.Empty(rule.Controllers);
+        }
+
+        [Fact]
         public void SetValueCheck_ReportsOnlyWhileItsScriptHolds_AndAGroupOfChecksAsOneRange()
         {
             int nProject = Host.NewProject().Handle;

@@ -122,6 +122,24 @@ namespace PelreLin.FenlaRex.AxisGroup.Tests
         }
 
         [Fact]
+        public void Editor_ReplaceInAnAxisMappingChangesOnlyTheTextAtItsColumn()
+        {
+            var project = Host.NewProject();
+            Guid gdApp = Host.ControllerWithApplication(project.Handle, Host.MOTION_TYPE, Host.MOTION_ID, out _);
+            Guid gdAg = AddAxisGroup(project.Handle, gdApp, "AxisGroup1");
+            var service = new ObjectParamService(gdAg, project.Handle);
+            service.UpdateParameter(Constants.AXIS_Y, Constants.AXIS_Y_PARA_ID, "AB_AB");
+            var item = new AxisMappingItem(gdApp, null, service, Constants.AXIS_Y, "Axis Y: ", Constants.AXIS_Y_PARA_ID);
+
+            Assert.True(item.Replace(3, 2, "C"));
+            service.Release(true, null);
+
+            Assert.Equal("AB_C", item.AxisValue);
+            var stored = (IDiaAxisGroupObject)Host.Read(project.Handle, gdAg);
+            Assert.Equal("AB_C", stored.Kinematic.Params.Single(p => p.Name == Constants.AXIS_Y).Value);
+        }
+
+        [Fact]
         public void Editor_PositionsNameTheAxisMappingOrParameterTheyPointAt()
         {
             var project = Host.NewProject();

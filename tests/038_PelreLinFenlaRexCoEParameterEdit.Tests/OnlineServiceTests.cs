@@ -60,6 +60,7 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.Tests
 
 namespace PelreLin.FenlaRex.CoEParameterEditor.Tests
 {
+    using System.Collections.Generic;
     using System.Linq;
     using PelreLin.FenlaRex.CoEParameterEditor.CoEOnlineService;
 
@@ -76,6 +77,23 @@ namespace PelreLin.FenlaRex.CoEParameterEditor.Tests
             Assert.False(OnlineServiceTests.Service(slave).TryReadOnlineValue(ref position, null, out string abortCode));
             Assert.Equal(SimulatedDrive.ABORT_NO_OBJECT.ToString("X"), abortCode);
             Assert.Equal(Constants.INVALID_VALUE, position.CurrentValue);
+        }
+
+        [Fact]
+        public void BatchRead_GivesTheAbortCodeOfTheObjectTheDriveLacks_InItsEntry()
+        {
+            var slave = new Slave();
+            OnlineServiceTests.Attach(slave).Set(0x2000, 0, 0xD0, 0x07);
+            IBaseODManager manager = OnlineServiceTests.Load(slave);
+            IList<Tuple<IODItemObject, string>> batch = new List<Tuple<IODItemObject, string>>
+            {
+                Tuple.Create<IODItemObject, string>(manager.FindItemObject(0x2000, 0), string.Empty),
+                Tuple.Create<IODItemObject, string>(manager.FindItemObject(0x607A, 0), string.Empty),
+            };
+
+            Assert.True(OnlineServiceTests.Service(slave).ReadOnlineValues(ref batch, null));
+            Assert.Equal(string.Empty, batch[0].Item2);
+            Assert.Equal(SimulatedDrive.ABORT_NO_OBJECT.ToString("X"), batch[1].Item2);
         }
 
         [Fact]

@@ -149,6 +149,18 @@ namespace PelreLin.FenlaRex.Commission.Tests
         }
 
         [Fact]
+        public void LegacyFile_NonAsciiParameterValueImportsBackUnchanged()
+        {
+            var project = Host.NewProject();
+            Guid lc = Host.AddDevice(project.Handle, Guid.Empty, Host.LC_TYPE, Host.LC_ID, "LC1");
+            string file = Path.GetTempFileName();
+            Assert.True(new LegacyFileExporter(file).Export(DataModel(project.Handle, lc, ("CH1Unit", "Wägezelle µV"))));
+
+            Assert.True(new LegacyImporter(file).Import(DataModel(project.Handle, lc, ("CH1Unit", "")), out IList<ICommissionParameter> imported));
+            Assert.Equal(new[] { "CH1Unit=Wägezelle µV" }, imported.Select(p => p.Name + "=" + p.Value));
+        }
+
+        [Fact]
         public void LegacyFile_OfAnotherDeviceOrChangedIsRefused()
         {
             var project = Host.NewProject();

@@ -124,6 +124,21 @@ namespace PelreLin.FenlaRex.CommonUtilities.Tests
         }
 
         [Fact]
+        public void StateMachineRunsTheEntryOfAStateWithoutTransitionsOnce()
+        {
+            var log = new List<string>();
+            var start = new State { DisplayName = "Start" };
+            var end = new State { DisplayName = "End" };
+            start.Entry = new Record(start, log);
+            end.Entry = new Record(end, log);
+            start.Transitions = new List<Transition> { new Transition { To = end } };
+
+            new StateMachine.StateMachine(start).Execute();
+
+            Assert.Equal(new[] { "Start", "End" }, log);
+        }
+
+        [Fact]
         public void CustomSettingsFindSectionsAndSettingsByName()
         {
             var settings = new CustomSettings("<section name=\"Network\"><setting name=\"Port\">502</setting><setting name=\"Host\">localhost</setting></section>");

@@ -79,5 +79,24 @@ namespace PelreLin.FenlaRex.ControlLib.Tests
                             Assert.True(rules.HomingConditions.ContainsKey(new HomingModeCondition(pair.Key, z, edge, direction)));
             Assert.Equal(8, rules.HomingSubConditons.Count);
         }
+
+        [Fact]
+        public void MotionParametersKeepTheStoredDecelerationWhereTheCommaIsTheDecimalSeparator()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                var config = new MotionParaConfig { ErrorDeceleration = 12.5 };
+                var vm = new MotionParaVM(config);
+                vm.Reload(config);
+                Assert.Equal(12.5, config.ErrorDeceleration);
+                Assert.Equal("12,5", vm.ErrorDeceleration);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
     }
 }

@@ -493,5 +493,25 @@ namespace PelreLin.FenlaRex.Core.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void ADescriptionFileRegister_MapsToItsMemoryAddressAndBack()
+        {
+            // Bit device M: user numbers from word 10 on, 160 bits at 0x100; word register D in hexadecimal at 0x200.
+            var bits = new PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit(System.Xml.Linq.XElement.Parse(
+                "<Device Name=\"M\" NumSys=\"DECIMAL\" ObjType=\"BIT\" IsDotAvbl=\"1\"><Address-1 UserRange=\"10\" AHAddr=\"0x100\" AddrLen=\"160\"/></Device>"));
+            var words = new PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit(System.Xml.Linq.XElement.Parse(
+                "<Device Name=\"D\" NumSys=\"HEXADECIMAL\" IsDotAvbl=\"0\"><Address-1 UserRange=\"0\" AHAddr=\"0x200\" AddrLen=\"64\"/></Device>"));
+
+            Assert.True(PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit.ConvertToHexMemAddress(bits, "10.3", out ulong bitAddress));
+            Assert.Equal(0x103UL, bitAddress);
+            Assert.True(PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit.ConvertToUserAddress(new System.Collections.Generic.List<PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit> { bits }, bitAddress, out string bitRegister));
+            Assert.Equal("M10.3", bitRegister);
+
+            Assert.True(PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit.ConvertToUserAddress(new System.Collections.Generic.List<PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit> { words }, 0x21AUL, out string wordRegister));
+            Assert.Equal("D1A", wordRegister);
+            Assert.True(PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit.ConvertToHexMemAddress(words, wordRegister.Substring(1), out ulong wordAddress));
+            Assert.Equal(0x21AUL, wordAddress);
+        }
     }
 }
