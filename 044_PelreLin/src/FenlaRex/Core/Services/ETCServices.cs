@@ -32,6 +32,7 @@ namespace PelreLin.FenlaRex.Core.Services
         /// it with the same token.
         /// </summary>
         private Object _connectObject;
+        private bool _plainConnected;
 
         /// <summary>
         /// ETCOnlineService 서비스에 지정된 마스터의 GUID를 가져옵니다.
@@ -72,9 +73,10 @@ namespace PelreLin.FenlaRex.Core.Services
                     onlineDevice?.SharedDisconnect(_connectObject);
                     _connectObject = null;
                 }
-                else
+                else if (_plainConnected)
                 {
-                    // Without a token the device is disconnected outright.
+                    // Without a token, a plain connection opened here is disconnected outright.
+                    _plainConnected = false;
                     _onlineDevice?.Disconnect();
                 }
             }
@@ -193,6 +195,7 @@ namespace PelreLin.FenlaRex.Core.Services
                     // Falls back to a plain connect when the shared one is unavailable or did not
                     // connect.
                     OnlineDevice?.Connect();
+                    _plainConnected = IsConnected();
                 }
             }
             catch (Exception ex)
