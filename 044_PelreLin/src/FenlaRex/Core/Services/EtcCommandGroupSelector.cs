@@ -57,8 +57,11 @@ namespace PelreLin.FenlaRex.Core.Services
                 return false;
             }
 
-            // Throws if the parsed version text is empty or not a dotted number.
-            var libVersion = new System.Version(version);
+            // A version text that is empty or not a dotted number cannot select group 17.
+            if (!System.Version.TryParse(version, out var libVersion))
+            {
+                return false;
+            }
             return (libVersion.Major > 0 && libVersion < verIn342) || libVersion < verIn270;
         }
 
