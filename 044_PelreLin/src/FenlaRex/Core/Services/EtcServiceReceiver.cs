@@ -124,14 +124,15 @@ namespace PelreLin.FenlaRex.Core.Services
         {
             if (this._timer == null)
             {
-                // One-shot timer: 10 ms delay and no period. Its state is fixed here, so later
-                // restarts through Change resend this first request, not the one passed in.
+                // One-shot timer: 10 ms delay and no period. Later restarts replace the timer so
+                // that the request passed in is the one resent.
                 this._timer = new Timer(ResentService, etcOnlineService, 10, -1);
                 _resentCnt = 0;
             }
             else
             {
-                _timer.Change(10, -1);
+                _timer.Dispose();
+                this._timer = new Timer(ResentService, etcOnlineService, 10, -1);
             }
         }
 
