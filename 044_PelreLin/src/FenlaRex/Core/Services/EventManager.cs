@@ -128,17 +128,22 @@ namespace PelreLin.FenlaRex.Core.Services
             // The pushed source is the publisher's own Sender, not the sender argument, which is
             // never used here.
             eventStack.Push(new KeyValuePair<string, IEventSource>(eventName, pub.Sender));
-            pub.RaiseEvent(e);
-
-            // Wait for a while to make sure the event has been popped from container
-            int waitCounter = 5;
-            // Pops once the handlers have returned, so nested raises unwind in order; after five
-            // failed tries it gives up without popping.
-            while (!eventStack.TryPop(out var curEvent) && waitCounter > 0)
+            try
             {
-                // Still during pushing process
-                waitCounter--;
-                Thread.Sleep(10);
+                pub.RaiseEvent(e);
+            }
+            finally
+            {
+                // Wait for a while to make sure the event has been popped from container
+                int waitCounter = 5;
+                // Pops once the handlers have returned or thrown, so nested raises unwind in order;
+                // after five failed tries it gives up without popping.
+                while (!eventStack.TryPop(out var curEvent) && waitCounter > 0)
+                {
+                    // Still during pushing process
+                    waitCounter--;
+                    Thread.Sleep(10);
+                }
             }
         }
 
