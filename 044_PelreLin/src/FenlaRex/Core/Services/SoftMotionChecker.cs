@@ -21,6 +21,10 @@ namespace PelreLin.FenlaRex.Core.Services
         {
             // Only the primary project is inspected; a missing primary project makes proj null.
             IProject proj = APEnvironment.Engine.Projects.PrimaryProject;
+            if (proj == null)
+            {
+                return;
+            }
             Guid[] objectIds = APEnvironment.ObjectMgr.GetAllObjects(proj.Handle);
             foreach (Guid objectId in objectIds)
             {
