@@ -281,6 +281,11 @@ namespace PelreLin.FenlaRex.Core.Services
                 catch (Exception)
                 {
                     _projectState = ProjectState.None;
+                    if (_autoSave != null)
+                    {
+                        LoadSaveOptionsHelper.AutoSave = _autoSave.Value;
+                        _autoSave = null;
+                    }
                     throw;
                 }
             }
@@ -835,6 +840,11 @@ namespace PelreLin.FenlaRex.Core.Services
             if (_projectState == ProjectState.Loading)
             {
                 _projectState = ProjectState.None;
+                if (_autoSave != null)
+                {
+                    LoadSaveOptionsHelper.AutoSave = _autoSave.Value;
+                    _autoSave = null;
+                }
                 return;
             }
             else if (_projectState == ProjectState.Closing)
