@@ -167,8 +167,8 @@ namespace PelreLin.FenlaRex.Core.Services.Undo
                 bool success = false;
                 try
                 {
-                    // If an exception escapes before this point is passed, _isInExecute stays true
-                    // and CanUndo and CanRedo keep returning false.
+                    // CanUndo and CanRedo return false while _isInExecute is set; the catch below
+                    // resets it if an exception escapes.
                     _isInExecute = true;
                     // begin compound action (nested actions are appended to this action)
                     NativeUndoManager.BeginCompoundAction(configAction.ActionId.ToString());
@@ -185,6 +185,7 @@ namespace PelreLin.FenlaRex.Core.Services.Undo
                 }
                 catch (Exception ex)
                 {
+                    _isInExecute = false;
                     APEnvironment.Engine.MessageService.Error(ex.Message);
                 }
 
