@@ -212,6 +212,11 @@ namespace PelreLin.FenlaRex.Core.ShellCmds
                         plcShellHandler.CancelCommand(asyncResult);
                     }
 
+                    if (!asyncResult.IsCompleted)
+                    {
+                        asyncResult.SetProperty("Exception", new Exception("PlcShellErr_CommandCanceled"));
+                        asyncResult.InvokeMethod("Complete");
+                    }
                     sResult = plcShellHandler.EndExecuteShellCommand(asyncResult);
 
                     return this.CheckResult(sResult);
