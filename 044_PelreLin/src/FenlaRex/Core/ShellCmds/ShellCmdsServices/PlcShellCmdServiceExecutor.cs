@@ -113,9 +113,9 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
                     string[] sSendBuf = parameters.Skip(1).ToArray();
                     
                     OnBeginExecuteShellCommand(sCmd);
-                    // The device passed here is the caller's argument, which may be null even
-                    // though the connection check used the stored device.
-                    sResult = svrs.SyncExecuteShellCommand(onlineDevice, sSendBuf);
+                    // The device passed here is the one the connection check used: the caller's
+                    // argument or, when that is null, the stored device.
+                    sResult = svrs.SyncExecuteShellCommand(targetDevice, sSendBuf);
                     OnEndExecuteShellCommand(sCmd, null);
 
                     if (trimResult)
@@ -205,12 +205,16 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
                     IAsyncResult cmdResult = svrs.BeginExecuteShellCommand(OnlineDevice, null , sSendBuf);
 
                     int waitCount = 0;
-                    // Waits at most MAX_WAIT_RESPONSE_COUNT polls of 100 ms;
-                    // EndExecuteShellCommand is then called whether or not the command completed.
+                    // Waits at most MAX_WAIT_RESPONSE_COUNT polls of 100 ms; a command still
+                    // unanswered then fails, as EndExecuteShellCommand would block under the lock.
                     while (!cmdResult.IsCompleted && (waitCount < MAX_WAIT_RESPONSE_COUNT))
                     {
                         waitCount++;
                         Thread.Sleep(100);
+                    }
+                    if (!cmdResult.IsCompleted)
+                    {
+                        return ErrorCode.Unknown2;
                     }
 
                     sResult = svrs.EndExecuteShellCommand(cmdResult);
