@@ -77,16 +77,16 @@ namespace PelreLin.FenlaRex.Core.TagSharing
 
 		public bool Equals(ProjectInfo x, ProjectInfo y)
 		{
-			// Fields are compared with string Equals, so a null field on x throws and the
+			// Fields are compared with the static string.Equals, so a null field equals only null and the
 			// comparison is case-sensitive.
 			return x                    != null && 
 			       y                    != null && 
-			       x.Company.Equals(y.Company)                  && 
-			       x.Author.Equals(y.Author)                    && 
-			       x.Title.Equals(y.Title)                      &&
-			       x.Description.Equals(y.Description)          && 
-			       x.DefaultNamespace.Equals(y.DefaultNamespace)&&
-			       x.Version.Equals(y.Version);
+			       string.Equals(x.Company, y.Company)                  && 
+			       string.Equals(x.Author, y.Author)                    && 
+			       string.Equals(x.Title, y.Title)                      &&
+			       string.Equals(x.Description, y.Description)          && 
+			       string.Equals(x.DefaultNamespace, y.DefaultNamespace)&&
+			       string.Equals(x.Version, y.Version);
 		}
 
 		public int GetHashCode(ProjectInfo obj)
