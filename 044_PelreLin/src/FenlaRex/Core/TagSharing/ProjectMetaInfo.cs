@@ -790,7 +790,7 @@ namespace PelreLin.FenlaRex.Core.TagSharing
             // order count as different.
             bool result     = x != null && y != null &&
                               x.Name.Equals(y.Name) &&
-                              x.Information.Equals(Information, y.Information) &&
+                              x.Information.Equals(x.Information, y.Information) &&
                               x.Controllers.Count.Equals(y.Controllers.Count);
             if (result == false)
             {
