@@ -357,7 +357,7 @@ namespace PelreLin.FenlaRex.Core.TagSharing
 						{
 							// The stored configuration wins unless the live one is a different
 							// real configuration; a missing or empty live one is replaced.
-							if(application.SymbolConfiguration == null || application.SymbolConfiguration.ObjectGuid.Equals(Guid.Empty) || application.SymbolConfiguration.ObjectGuid.Equals(ea.SymbolConfiguration.ObjectGuid))
+							if(application.SymbolConfiguration == null || application.SymbolConfiguration.ObjectGuid.Equals(Guid.Empty) || (ea.SymbolConfiguration != null && application.SymbolConfiguration.ObjectGuid.Equals(ea.SymbolConfiguration.ObjectGuid)))
 							{
 								application.SymbolConfiguration = ea.SymbolConfiguration;
 							}
