@@ -94,9 +94,8 @@ namespace PelreLin.FenlaRex.Core.Utilities
             }
             string tempSrc = src;
             int startIndex = tempSrc.IndexOf(StartSymbol, startPosition, System.StringComparison.InvariantCulture);
-            // The end symbol is searched from the same position as the start symbol, not from
-            // after it.
-            int endIndex = tempSrc.IndexOf(EndSymbol, startPosition, System.StringComparison.InvariantCulture);
+            // The end symbol is searched from just after the start symbol.
+            int endIndex = startIndex < 0 ? -1 : tempSrc.IndexOf(EndSymbol, startIndex + StartSymbol.Length, System.StringComparison.InvariantCulture);
             // "{}" has a gap of 1, below SymbolSize of 2, so it is not matched; "{a}" has a gap of
             // 2 and is.
             if ((startIndex >= 0) && ((endIndex - startIndex) >= SymbolSize))
