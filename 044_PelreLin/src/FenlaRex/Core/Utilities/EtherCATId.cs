@@ -70,7 +70,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
             }
         }
 
-        public static bool operator >(EtherCATId compareId, EtherCATId comparedId) => !(compareId < comparedId);
+        public static bool operator >(EtherCATId compareId, EtherCATId comparedId) => comparedId < compareId;
 
         public static bool operator ==(EtherCATId compareId, EtherCATId comparedId)
         {
@@ -108,7 +108,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
 
         public override int GetHashCode()
         {
-            return (this.PreId + this.Revision).GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(this.PreId + this.SufferId);
         }
     }
 }
