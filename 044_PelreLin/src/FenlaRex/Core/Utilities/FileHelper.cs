@@ -59,8 +59,8 @@ namespace PelreLin.FenlaRex.Core.Utilities
         /// <returns></returns>
         public bool DownloadFileToRT(IOnlineDevice3 onlineDevice, string dtFilePath, string rtFilePath, IProgressCallback2 progressCallback, bool disableAbort = false, bool fromUIThread = true)
         {
-            // Stays true when the wait loop times out and the transfer is cancelled, so true does
-            // not prove the file arrived; false only when the device returns no IFileDownload2.
+            // Stays true unless the device returns no IFileDownload2; a transfer that times out
+            // is cancelled and raised as an error.
             bool isResult = true;
             bool isSetReadOnly = false;
             try
@@ -139,11 +139,12 @@ namespace PelreLin.FenlaRex.Core.Utilities
                             throw new CancelledByUserException();
                         }
                     }
-                    // Timed out after MAX_WAIT_RESPONSE_COUNT polls; the transfer is cancelled but
-                    // no error is raised.
+                    // Timed out after MAX_WAIT_RESPONSE_COUNT polls; the transfer is cancelled and
+                    // an error is raised.
                     if (!asyncResult.IsCompleted)
                     {
                         fileDownload.CancelDownload(asyncResult);
+                        throw new TimeoutException("Download did not complete in time.");
                     }
                 }
                 catch (Exception ex)
@@ -286,11 +287,18 @@ namespace PelreLin.FenlaRex.Core.Utilities
                             throw new CancelledByUserException();
                         }
                     }
-                    // Timed out without completing; cancelled without an error, so the method
-                    // still returns true.
+                    // Timed out without completing; the upload is cancelled, the partial host file
+                    // removed and an error raised.
                     if (!asyncResult.IsCompleted)
                     {
                         fileUpload.CancelUpload(asyncResult);
+                        if (AuthFile.Exists(dtFilePath))
+                        {
+                            authFileStream.Close();
+                            authFileStream = null;
+                            AuthFile.Delete(dtFilePath);
+                        }
+                        throw new TimeoutException("Upload did not complete in time.");
                     }
                 }
                 catch (Exception ex)
