@@ -564,14 +564,18 @@ namespace PelreLin.FenlaRex.Core.Utilities
             try
             {
                 // The node is serialized before it is removed, because after RemoveNode the guid
-                // no longer resolves and nothing could be copied. RemoveNode's result is not
-                // checked, so a failed removal still leads to a paste.
+                // no longer resolves and nothing could be copied. A failed removal ends the move
+                // without a paste; a failed paste (false) puts the node back under its old parent.
+                Guid oldParentGuid = FindNode(objectGuid)?.ParentNode?.ObjectGuid ?? Guid.Empty;
                 var stream = MemStreamHelper.Instance.CopyToStream(new List<Guid>() { objectGuid });
-                RemoveNode(objectGuid);
+                if (!RemoveNode(objectGuid))
+                    return false;
                 // The paste creates a new object under parentGuid; callers should not assume the
                 // moved node keeps objectGuid.
-                MemStreamHelper.Instance.PasteFromStream(stream, parentGuid, null, null);
-                return true;
+                if (MemStreamHelper.Instance.PasteFromStream(stream, parentGuid, null, null))
+                    return true;
+                MemStreamHelper.Instance.PasteFromStream(stream, oldParentGuid, null, null);
+                return false;
             }
             catch (Exception)
             {
@@ -603,9 +607,8 @@ namespace PelreLin.FenlaRex.Core.Utilities
                         return true;
                 }
             }
-            // projectHandle is used here as given, while FindNode above maps -1 to the current
-            // project; the two lookups agree only for an explicit handle.
-            IMetaObjectStub metaStub = ObjectManager.GetMetaObjectStub(projectHandle, node.ObjectGuid);
+            // The node's own project handle is used, so the stub lookup agrees with FindNode above.
+            IMetaObjectStub metaStub = ObjectManager.GetMetaObjectStub(node.ProjectHandle, node.ObjectGuid);
             if (metaStub == null)
                 return false;
 
