@@ -39,7 +39,7 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 List<IPort> inUsePorts = ((IDiaDeviceManager)APEnvironment.DeviceMgr).FindDevice(((IObject)deviceObj).MetaObject.ObjectGuid).GetInUsePorts(FBusType.EtherCAT);
                 int maxNumFieldbus = Utility.GetMaxNumFieldbus(deviceObj, FBusType.EtherCAT);
-                if (inUsePorts.Count + num > maxNumFieldbus)
+                if (maxNumFieldbus >= 0 && inUsePorts.Count + num > maxNumFieldbus)
                 {
                     APEnvironment.ValidationHelper.AddMessage(result, Severity.Error, Resource.ETHERCAT_REDUNDANCY_EXCEED_MAXIUM);
                     return false;
