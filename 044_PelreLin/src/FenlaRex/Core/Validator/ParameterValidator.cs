@@ -262,7 +262,7 @@ namespace PelreLin.FenlaRex.Core.Validator
         }
 
         public LRealParameterValidator(IDeviceObject devObj, int? connId, long paramId, string componentPath)
-            : base(connId, paramId, componentPath, Double.MaxValue.ToString(), Double.MinValue.ToString())
+            : base(connId, paramId, componentPath, Double.MaxValue.ToString("R"), Double.MinValue.ToString("R"))
         {
         }
 
