@@ -320,6 +320,10 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.View
         /// <param name="disposing">true to release managed resources as well.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.DetachToOnlineManager();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
