@@ -247,7 +247,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
         [PropertyValidate(nameof(SelectTransMode))]
         public virtual string ValidateSelectTransMode(TransMode newValue)
         {
-            string Err = TransMode.RTU != newValue
+            string Err = TransMode.None != newValue
                 ? string.Empty
                 : ControlLib.Resources.VALUE_SHOULD_NOT_BE_EMPTY;
             return Err;
