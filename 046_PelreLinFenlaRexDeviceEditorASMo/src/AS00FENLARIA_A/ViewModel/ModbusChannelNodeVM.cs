@@ -142,7 +142,7 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.AS00FENLARIA_A.ViewModel
                 ModbusChannelModel.ReadRegisterType = regType;
                 ModbusChannelModel.ReadOffsetForUI = offset;
 
-                RemoteDevRepository.ConvertOffsetToRegister(SelectedDeviceType, SelectedAccessTypeRead.AccessType, ModbusChannelModel.WriteRemoteOffset, out regType, out offset);
+                RemoteDevRepository.ConvertOffsetToRegister(SelectedDeviceType, SelectedAccessTypeWrite.AccessType, ModbusChannelModel.WriteRemoteOffset, out regType, out offset);
                 ModbusChannelModel.WriteRegisterType = regType;
                 ModbusChannelModel.WriteOffsetForUI = offset;
             }
