@@ -688,11 +688,17 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Models
             // string.
             string formatted = SelectDataBits + COMMA + SelectParity.Parity.ToString() + COMMA + SelectStopBits;
 
-            // A combination that the device does not list makes FirstOrDefault return null and
-            // reading DDFValue then throws, so only combinations taken from the parser's own
-            // entries are valid.
-            ConfigParser.DataBitsParityStopBits.Value = ConfigParser.DataBitsParityStopBitsItems.
-                FirstOrDefault(item => item.VisibleName.Equals(formatted, StringComparison.InvariantCultureIgnoreCase)).DDFValue;
+            // A combination that the device does not list makes FirstOrDefault return null; the
+            // parser then keeps its last listed value until the selections form a listed
+            // combination, so only combinations taken from the parser's own entries are stored.
+            EnumerationClass match = ConfigParser.DataBitsParityStopBitsItems.
+                FirstOrDefault(item => item.VisibleName.Equals(formatted, StringComparison.InvariantCultureIgnoreCase));
+            if (match == null)
+            {
+                return;
+            }
+
+            ConfigParser.DataBitsParityStopBits.Value = match.DDFValue;
         }
 
         /// <summary>
