@@ -277,8 +277,8 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         }
 
         /// <summary>
-        /// Unlike SetAccessRight, this path never calls ReleaseAll, so the device stays held for
-        /// modification after the value is written or the lookup fails.
+        /// Like SetAccessRight, every exit after a successful open calls ReleaseAll: false discards
+        /// changes, true commits the new value.
         /// </summary>
         public virtual ConfigurableComponentStatus SetValue(string value)
         {
@@ -312,14 +312,17 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
             }
             catch
             {
+                this.DeviceObjectProvider.ReleaseAll(false);
                 throw;
             }
             if (dataElement == null)
             {
+                this.DeviceObjectProvider.ReleaseAll(false);
                 return ConfigurableComponentStatus.ConfigurableComponentStatusOperationFailed;
             }
             dataElement.Value = value;
 
+            this.DeviceObjectProvider.ReleaseAll(true);
             return ConfigurableComponentStatus.ConfigurableComponentStatusSuccess;
         }
 
