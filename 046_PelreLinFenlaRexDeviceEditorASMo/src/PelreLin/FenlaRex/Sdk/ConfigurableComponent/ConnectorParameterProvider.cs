@@ -235,7 +235,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 
                 //add parameter
                 param = set.AddParameter(lId, pName, pDesc, onlineAccess, offlineAccess,
-                    default(ChannelType), strType, section);
+                    channelType, strType, section);
             }
             catch
             {
@@ -331,9 +331,9 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         }
         public override IEnumerationDataElement GetParamEnumDataElement()
         {
-            // Fails with a NullReferenceException when the provider is not a connector editor
-            // provider, unlike GetConnector, which falls back to the device.
-            IConnector connector = this.ConnectorEditorObjectProvider.GetConnector(this.ConnectorId, false);
+            // Uses GetConnector, which falls back to the device when the provider is not a
+            // connector editor provider.
+            IConnector connector = this.GetConnector(this.ConnectorId, false);
             if (connector != null)
             {
                 IParameter param = connector.HostParameterSet.GetParameter(this.ParameterId);
