@@ -22,9 +22,13 @@ public class IntToBoolConverter : IValueConverter
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
+        if (value is bool isChecked && !isChecked)
+        {
+            return Binding.DoNothing;
+        }
         if (parameter != null)
         {
-            // Returns the parameter whether the control was checked or unchecked.
+            // Returns the parameter when the control was checked.
             return int.Parse(parameter.ToString(), CultureInfo.CurrentCulture);
         }
         return null;
