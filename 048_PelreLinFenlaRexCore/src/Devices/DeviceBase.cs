@@ -162,7 +162,7 @@ namespace PelreLin.FenlaRex.Core.Devices
             // are the displayed ports, not the source's raw ports.
             foreach (var port in src.GetPorts())
             {
-                _ports.Add(port.PortId, port);
+                _ports.Add(port.PortId, port.Clone());
             }
 
             foreach (var connection in src.Connections)
