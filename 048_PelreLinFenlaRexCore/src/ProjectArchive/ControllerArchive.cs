@@ -142,6 +142,11 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                         device = MakeUnknownDevice(deviceInstanceGuid);
                     }
 
+                    if (device == null)
+                    {
+                        device = MakeUnknownDevice(deviceInstanceGuid);
+                    }
+
                     //If it's ever saved in an unknown project, this device had be assigned the wrong parent ID
                     device.ParentId = InstanceGuid;
                     // A placeholder is always produced, so every right-side GUID yields a device
