@@ -127,6 +127,10 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                         if (port.Connection != null && device.GetPort(port.PortId, port.Connection.FieldbusType) == null)
                         {
                             port.Connection = null;
+                            if (port.OverlapPort != null)
+                            {
+                                port.OverlapPort.Connection = null;
+                            }
                         }
                     }
                 }
