@@ -450,7 +450,7 @@ namespace PelreLin.FenlaRex.Diagnosis
             {
                 diagnosisListbyCategory.Clear();
                 var categoryList = from diag in diagnosisList
-                                   where diag.Diagnosis.Category.Contains(category.Name)
+                                   where diag.Diagnosis.Category.Contains(category.Name) && !sorted.Contains(diag)
                                    select diag;
                 categoryList.ToList().ForEach(diag => diagnosisListbyCategory.Add(diag));
                 sorted.AddRange(SortByIndex(diagnosisListbyCategory));
