@@ -150,7 +150,7 @@ namespace PelreLin.FenlaRex.Diagnosis
 
                 var count = 20;
 
-                while (count > 0 && _diagnosisList.Any(keyValue => string.IsNullOrEmpty(keyValue.Key.StatusMessage)))
+                while (count > 0 && HasEmptyStatusMessage())
                 {
                     UpdateModuleStatus();
                     Thread.Sleep(200);
@@ -336,9 +336,24 @@ namespace PelreLin.FenlaRex.Diagnosis
 
         private void UpdateModuleStatus()
         {
-            foreach (var item in _diagnosisList)
+            List<IDiagnosis> keys;
+
+            lock (syncObj)
             {
-                UpdateModuleStatus(item.Key);
+                keys = _diagnosisList.Keys.ToList();
+            }
+
+            foreach (var item in keys)
+            {
+                UpdateModuleStatus(item);
+            }
+        }
+
+        private bool HasEmptyStatusMessage()
+        {
+            lock (syncObj)
+            {
+                return _diagnosisList.Any(keyValue => string.IsNullOrEmpty(keyValue.Key.StatusMessage));
             }
         }
 
