@@ -16,7 +16,7 @@ namespace PelreLin.FenlaRex.Diagnosis
         /// <summary>
         /// Example: "ErrorCode: 0x2024 ..." gives group 3 = "2024", which is 8228.
         /// </summary>
-        public const string MSG_PATTERN = @"^\s*(Error in IO Driver:\s*([0-9]+)\s*)?ErrorCode:\s*0[x|X]([0-9a-fA-F]+)(.*)$";
+        public const string MSG_PATTERN = @"^\s*(Error in IO Driver:\s*\[?\s*(?:Slave ID\s*:\s*)?([0-9]+)\s*\]?\s*)?ErrorCode:\s*0[x|X]([0-9a-fA-F]+)(.*)$";
 
         protected override string Pattern
         {
