@@ -316,7 +316,8 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
                     writer.Close();
                 }
             }
-            catch (Exception exception) when (exception is InvalidOperationException || exception is ArgumentNullException)
+            catch (Exception exception) when (exception is InvalidOperationException || exception is ArgumentNullException
+                || exception is IOException || exception is UnauthorizedAccessException)
             {
                 MessageBox.Show(Resources.Resources.EXPORT_FAILED_TEXT + ' ' + exception.Message);
             }
