@@ -9,7 +9,7 @@ namespace PelreLin.FenlaRex.EvvoLia.Addon
     public partial class EvvoLia : UserControl
     {
         public static readonly DependencyProperty IsToolboxPreviewVisibleProperty = DependencyProperty.Register(
-       "IsProjectTreePreviewVisible", typeof(bool), typeof(EvvoLia),
+       "IsToolboxPreviewVisible", typeof(bool), typeof(EvvoLia),
        new FrameworkPropertyMetadata(false, OnIsToolboxPreviewVisibleChanged));
 
         public bool IsToolboxPreviewVisible
