@@ -525,8 +525,8 @@ namespace PelreLin.FwPkg.Update
         }
 
         /// <summary>
-        /// Checks each path segment against the root listing only, so nested segments are matched
-        /// at the top level rather than under their parent.
+        /// Checks each path segment against the listing of its parent directory, starting at the
+        /// root listing.
         /// </summary>
         private static bool DirectoryExistsRt(IOnlineDevice3 onlineDevice, string stPathRt)
         {
@@ -539,12 +539,20 @@ namespace PelreLin.FwPkg.Update
 
             char[] separators = { '/', '\\'};
             string[] parts = stPathRt.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+            string currentPath = string.Empty;
             foreach (string part in parts)
             {
+                if (currentPath != string.Empty)
+                {
+                    dirInfosRts = GetDirectoryInfosRT(onlineDevice, currentPath, null);
+                }
+
                 if (!DirectoryExistsRt(part, dirInfosRts))
                 {
                     return false;
                 }
+
+                currentPath = GetFileNameRt(currentPath, part);
             }
 
             return true;
