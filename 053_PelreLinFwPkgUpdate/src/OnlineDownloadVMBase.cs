@@ -340,7 +340,7 @@ namespace PelreLin.FwPkg.Update
         /// <param name="e"></param>
         private void OnServerSelectionChanged(SelectionChangedEventArgs e)
         {
-            var item = e.AddedItems?[0] as ServerItem;
+            var item = e.AddedItems?.Count > 0 ? e.AddedItems[0] as ServerItem : null;
             if (item == null)
             {
                 // Assigning the current value skips the refresh but still raises PropertyChanged,
