@@ -78,9 +78,11 @@ namespace PelreLin.FwPkg.Update
 			{
 				return null;
 			}
-			// Substring match, not exact: the first entry whose name contains the criterion wins,
-			// so a short criterion can hit the wrong file.
-			return _zipFile.Where(entry => entry.FileName.Contains(selectCriteria)).FirstOrDefault();
+			// The entry at the criterion under the package root wins; otherwise the first entry
+			// whose name contains the criterion is returned.
+			string path = GlobalConstants.PACKAGE_ROOT_NAME + "/" + selectCriteria.TrimStart('/');
+			return _zipFile.Where(entry => string.Equals(entry.FileName, path, StringComparison.Ordinal)).FirstOrDefault()
+				?? _zipFile.Where(entry => entry.FileName.Contains(selectCriteria)).FirstOrDefault();
 		}
 
 		/// <summary>
