@@ -28,7 +28,10 @@ namespace PelreLin.FenlaRex.ControlLib
                     // The device value is compared before CanChange, so an unchanged value raises
                     // no error dialog.
                     if (FilterConfig.Value == value)
+                    {
+                        Set(ref _value, value);
                         return;
+                    }
                     if (!CanChange(value))
                         return;
                     FilterConfig.Value = (uint)value;
