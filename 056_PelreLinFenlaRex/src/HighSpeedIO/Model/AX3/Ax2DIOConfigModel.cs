@@ -188,8 +188,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             foreach (IFilterConfig item in this._digitalIO.FilterSettings)
             {
                 // Only FilterConfig2 entries with a blank name get their config's VisibleName
-                // overwritten, here with "Pulse Encoder", so the sort below places them by that
-                // name.
+                // overwritten, here with "Pulse Encoder", which the sort below places last.
                 if (string.IsNullOrWhiteSpace(item.VisibleName) && item is FilterConfig2)
                 {
                     item.VisibleName = this.ConvertFilterName(item.VisibleName);
@@ -205,8 +204,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             foreach (var item in list != null ? list.OrderBy((filter) =>
             {
                 // Same sort key as the AX2 model but parsed with the current culture; "Pulse
-                // Encoder" has letters at positions 2 and 4, so int.Parse throws for it.
-                return string.IsNullOrWhiteSpace(filter.VisibleName) ? int.MaxValue : (int.Parse(filter.VisibleName.Substring(2, 1)) * 10) + int.Parse(filter.VisibleName.Substring(4, 1));
+                // Encoder" sorts last like a blank name.
+                return string.IsNullOrWhiteSpace(filter.VisibleName) || filter.VisibleName == PULSE_ENCODER ? int.MaxValue : (int.Parse(filter.VisibleName.Substring(2, 1)) * 10) + int.Parse(filter.VisibleName.Substring(4, 1));
             }) : null)
             {
                 this.FilterCollec.Add(item);
