@@ -296,7 +296,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 				{
 					continue;
 				}
-				if (!OriginalDeviceUpdateItems.TryGetValue(subdeviceUpdate.ObjectGuid, out var sourceUpdateItem))
+				if (!OriginalDeviceUpdateItems.TryGetValue(subdeviceUpdate.ObjectGuid, out var sourceUpdateItem) || sourceUpdateItem.ConfigItem == null)
 				{
 					continue;
 				}
@@ -306,6 +306,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 				{
 					// If the device no longer in the DIO byte, remove the device.
 					ProjectTreeService.Instance.RemoveDevice(subdeviceUpdate.ObjectGuid);
+					continue;
 				}
 
 				if (logicFun != null)
@@ -719,6 +720,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
 		private ILogicalFunction GetTargetConfigItem(DeviceUpdateItem deviceUpdateItem, IHighSpeedIOConfig hsioCfg, IDictionary<string, Guid> pastedNodes)
 		{
+			if (deviceUpdateItem.ConfigItem == null)
+			{
+				return null;
+			}
 			var updateStrategy = GetUpdateStrategy(hsioCfg, deviceUpdateItem.ConfigItem.FunctionType);
 			foreach (var configItem in hsioCfg.LogicalFunctionList)
 			{
