@@ -227,7 +227,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
         /// <summary>
         /// SSI clock and trigger both use channel id 8 (one as output, one as input), and data uses
-        /// 9. GetPhysicalChannelId returns 8 for every SSI type.
+        /// 9. GetPhysicalChannelId returns the same ids for each SSI type.
         /// </summary>
         private static int InitSsiGroup(IHighSpeedIOConfig hsioCfg, ICollection<IPhysicalChannel> physicalChannels, int startIndex)
         {
@@ -296,7 +296,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             }
             if (LogicalChannelHelper.IsSsi(type))
             {
-                return 8;
+                return type == LogicalChannelType.SSI_Data ? 9 : 8;
             }
             if (LogicalChannelHelper.IsCounter(type))
             {
@@ -554,6 +554,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 case LogicalChannelType.CC_DOWN2:
                     format = "Cnt CH{0} Down";
                     break;
+                case LogicalChannelType.Counter_Up:
                 case LogicalChannelType.CC_UP2:
                     format = "Cnt CH{0} Up";
                     break;
