@@ -403,9 +403,9 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 
                     else if (mode == CounterModeType2.MODE_UDRE3)
                     {
-                        // id = 1  -> 2
-                        // id = 2  -> 3
-                        return counterId - 1 + 2;
+                        // id = 1  -> 1
+                        // id = 2  -> 2
+                        return counterId;
                     }
 
                     // Reset in UD mode falls through to -1.
@@ -415,7 +415,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 case LogicalChannelType.Counter_Enable:
                     if (mode == CounterModeType2.MODE_UDRE3)
                     {
-                        return counterId - 1 + 3;
+                        return counterId + 1;
                     }
 
                     // Enable in any mode other than UDRE3 falls through to -1.
