@@ -1351,7 +1351,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
       foreach (var logicalChannel in logicalChannels)
       {
         var tempPhysicalChannels = this.FindPhysicalChannels(logicalChannel, physicalChannels);
-        if (tempPhysicalChannels == null || !physicalChannels.Any())
+        if (tempPhysicalChannels == null || !tempPhysicalChannels.Any())
         {
           return false;
         }
