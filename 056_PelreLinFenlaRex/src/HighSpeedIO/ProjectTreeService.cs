@@ -266,6 +266,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO
                 throw new DeviceObjectNotExistException(deviceId, null, null, ex.Message, ex);
             }
 
+            if (slotNode == null)
+            {
+                throw CreateHSIOHiddenNodeMissingException(deviceId);
+            }
 
             //Get IO_Node_Slot Object
             IDeviceObject8 slotNodeObject = slotNode.GetObject(false) as IDeviceObject8;
