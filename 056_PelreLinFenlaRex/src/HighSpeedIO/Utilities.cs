@@ -231,7 +231,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO
 			
 			var moduleNode = hsioCfg.GetNode(hsioCfgObject.ObjectGuid).GetNodes()
 									.Select(node => new {node = node, devObj = node.GetObject().MetaObject.Object as IDeviceObject})
-									.Select(a => new {node = a, id = a.devObj.DeviceIdentification as IModuleIdentification})
+									.Select(a => new {node = a, id = a.devObj?.DeviceIdentification as IModuleIdentification})
 									.Where(a => (a.id != null && a.id.ModuleId.Equals(moduleId, StringComparison.OrdinalIgnoreCase)))
 									.Select(a => a.node.node)
 									.FirstOrDefault()
