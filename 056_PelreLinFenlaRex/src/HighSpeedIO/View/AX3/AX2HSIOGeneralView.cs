@@ -132,6 +132,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
             if (checkBox.IsChecked.Value)
             {
                 checkBox.IsChecked = false;
+                e.Handled = true;
                 return;
             }
 

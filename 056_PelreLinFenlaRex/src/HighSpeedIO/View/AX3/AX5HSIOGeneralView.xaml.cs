@@ -180,6 +180,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
             {
                 // Allow to check off a check box if the associated PO function is checked on.
                 c.IsChecked = false;
+                e.Handled = true;
                 return;
             }
 
