@@ -224,6 +224,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
             if (checkbox.IsChecked.Value)
             {
                 checkbox.IsChecked = false;
+                e.Handled = true;
                 return;
             }
 
@@ -241,6 +242,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View.AX3
                 return;
             }
 
+            e.Handled = true;
             if (!ShowPinSelectionDialog(sender as FrameworkElement))
             {
                 return;
