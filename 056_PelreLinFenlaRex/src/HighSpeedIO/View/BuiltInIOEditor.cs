@@ -262,6 +262,13 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
                 _iecObjectsPage = new IECObjectsEditorPage(this.HighSpeedIoCfg);
             else
                 _iecObjectsPage.Reload();
+            if (_onlineDevice != null && _onlineDevice.IsConnected)
+            {
+                this._ssiEncoderEditor?.SetOnlineStatus(true);
+                this._counterModePage?.SetOnlineStatus(true);
+                this._poAxisParametersEditor?.SetOnlineStatus(true);
+                this._iecObjectsPage?.SetOnlineStatus(true);
+            }
         }
 
         /// <summary>
@@ -304,6 +311,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
         /// </summary>
         private void OnDeviceLogin(object sender, OnlineEventArgs e)
         {
+            if (this.ConnectorEditorFrame == null)
+                return;
             var rootGuid = APEnvironment.PSHelper.GetRootControllerGuid(this.ConnectorEditorFrame.Editor.ObjectGuid, this.ConnectorEditorFrame.Editor.ProjectHandle);
             if (Equals(rootGuid,e.GuidObject))
             {
@@ -317,6 +326,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
 
         private void OnDeviceLogout(object sender, OnlineEventArgs e)
         {
+            if (this.ConnectorEditorFrame == null)
+                return;
             var rootGuid = APEnvironment.PSHelper.GetRootControllerGuid(this.ConnectorEditorFrame.Editor.ObjectGuid, this.ConnectorEditorFrame.Editor.ProjectHandle);
             if (Equals(rootGuid, e.GuidObject))
             {
