@@ -498,11 +498,11 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
             {
                 // Unregister before disposing the configuration, since the messenger belongs to
                 // it.
-                HighSpeedIoCfg.EventMessenger.Unregister<ReloadEventArgs>(this, HighSpeedIoCfg.EventMessenger.ReloadEventToken);
+                HighSpeedIoCfg?.EventMessenger.Unregister<ReloadEventArgs>(this, HighSpeedIoCfg.EventMessenger.ReloadEventToken);
                 _dioParamSetMonitor?.Dispose();
                 _dioParamSetMonitor = null;
 
-                _dioConfigPage.Dispose();
+                _dioConfigPage?.Dispose();
                 _dioConfigPage = null;
 
                 ConnectorEditorFrame = null;
