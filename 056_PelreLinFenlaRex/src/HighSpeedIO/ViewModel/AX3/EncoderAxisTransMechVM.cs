@@ -211,6 +211,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                 Set(ref _selectedMechanismType, value, "SelectedMechanismType");
                 
                 EncoderTransMechEX.MechanismType = value;
+                // Re-assigns ScalingIncs so its ratio check is redone with the newly adjusted units.
+                this.ScalingIncs = this._scalingIncs;
             }
         }
 
