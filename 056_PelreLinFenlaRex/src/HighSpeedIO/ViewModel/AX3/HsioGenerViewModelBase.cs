@@ -268,6 +268,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
             this.DisposeCollection(this.CmpCollec);
             this.DisposeCollection(this.PoCollec);
             (this.SSIEncoderFunc as IDisposable)?.Dispose();
+            this.SSIEncoderFunc = null;
 
             this.CounterCollec.Clear();
             this.CapCollec.Clear();
