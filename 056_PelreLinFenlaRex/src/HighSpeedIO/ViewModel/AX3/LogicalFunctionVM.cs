@@ -403,6 +403,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
           // enabling.
           return false;
         }
+        catch (DeviceObjectNotExistException)
+        {
+          return false;
+        }
       }
 
       // The Changing event is sent for both directions, and on enable only after the device has
@@ -424,7 +428,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
       }
 
       // 每個功能模組都須先具有裝置ID
-      var deviceId = logicalFunc.DeviceObjectInfo.TargetDevice;
+      var deviceId = logicalFunc.DeviceObjectInfo?.TargetDevice;
       if (deviceId == null)
       {
         return;
