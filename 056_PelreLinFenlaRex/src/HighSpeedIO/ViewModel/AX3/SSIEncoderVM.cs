@@ -261,11 +261,18 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
         public SSIEncoderGeneralVM(ISSIEncoderConfig ssiEncoder)
           : base(ssiEncoder)
         {
-            // Clock values are loaded here rather than in Initialize, so the base Reload does not
-            // refresh them for this class.
+            // Clock values are loaded here rather than in Initialize, so Reload is overridden below
+            // to refresh them for this class.
             ClockFrequency = SSIEncoderModel.ClockFrequency;
             ClockPauseTime = SSIEncoderModel.ClockPauseTime;
 
+        }
+
+        internal override void Reload()
+        {
+            base.Reload();
+            ClockFrequency = SSIEncoderModel.ClockFrequency;
+            ClockPauseTime = SSIEncoderModel.ClockPauseTime;
         }
 
 
