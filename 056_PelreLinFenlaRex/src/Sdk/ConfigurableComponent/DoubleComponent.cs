@@ -22,14 +22,14 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
             _parameterProvider.GetValue(out strValue);
             double tempValue = Double.NaN;
 
-            if (!String.IsNullOrEmpty(strValue) && double.TryParse(strValue, out tempValue) && tempValue.Equals(newValue))
+            if (!String.IsNullOrEmpty(strValue) && TryParseValue(strValue, out tempValue) && tempValue.Equals(newValue))
                 return;
             ForceSetValue(newValue, isToCommit);
         }
 
         protected override double ParseValue(string value)
         {
-            if (Double.TryParse(value, out var _value))
+            if (TryParseValue(value, out var _value))
             {
                 return _value;
             }
