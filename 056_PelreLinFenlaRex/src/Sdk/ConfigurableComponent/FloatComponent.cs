@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 
         protected override float ParseValue(string value)
         {
-            if (float.TryParse(value, out float _value))
+            if (TryParseValue(value, out float _value))
             {
                 return _value;
             }
@@ -49,14 +49,14 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
             float diff = Math.Abs(a - b);
 
             //a或b为0或很小时diff取绝对差值                           使用绝对差值算法
-            if (diff < (epsilon * Single.MinValue))
+            if (a == b || diff < (epsilon * Single.Epsilon))
             {
                 return true;
             }
             //a和b至少一个是无穷大时总是进入这个判断语句 or a或b为0或很小时                      确保diff比无穷小要小succeed
-            if (absA < epsilon * Single.MinValue || absB < epsilon * Single.MinValue || (absA + absB) < Single.MinValue)
+            if (absA < epsilon * Single.Epsilon || absB < epsilon * Single.Epsilon || (absA + absB) < Single.Epsilon)
             {
-                return diff < (epsilon * Single.MinValue);
+                return diff < (epsilon * Single.Epsilon);
             }
             else   
             {    
