@@ -74,8 +74,7 @@ namespace PelreLin.FenlaRex.Sdk.Online
 
         protected void Init()
         {
-            // Reset to zero so that an app already running when watching begins is reported as a
-            // fresh login on the next check.
+            // Start from zero; the state is taken from the app below when it is already logged in.
             _operatingState = default(OperatingState);
             OnlineMgr.AfterApplicationLogin += OnAfterApplicationLogin;
             OnlineMgr.BeforeApplicationLogout += OnBeforeApplicationLogout;
@@ -85,6 +84,10 @@ namespace PelreLin.FenlaRex.Sdk.Online
             // Takes the current state so IsLoggedIn is right before any event arrives. Login is
             // raised from CheckOperatingState, not from the login event itself.
             _bLoggedIn = IsAppLoggedIn();
+            if (_bLoggedIn)
+            {
+                _operatingState = OnlineMgr.GetApplication(this.ApplicationGuid).OperatingState;
+            }
         }
 
         public void Dispose()
