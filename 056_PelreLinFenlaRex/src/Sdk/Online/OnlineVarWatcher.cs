@@ -49,10 +49,11 @@ namespace PelreLin.FenlaRex.Sdk.Online
         /// </summary>
         public static bool WriteValue(string var, Guid gdApp, string stDriveInstPath, object o)
         {
+            IOnlineVarRef watch = null;
             try
             {
                 var varRef = SystemInstances.LanguageModelMgr.GetVarReference(gdApp, stDriveInstPath + "." + var);
-                IOnlineVarRef watch = SystemInstances.OnlineMgr.CreateWatch(varRef);
+                watch = SystemInstances.OnlineMgr.CreateWatch(varRef);
                 // The value is staged on the watch first and sent to the controller only by
                 // WriteVariables below.
                 watch.PreparedValue = o;
@@ -62,6 +63,14 @@ namespace PelreLin.FenlaRex.Sdk.Online
                 return true;
             }
             catch { }
+            finally
+            {
+                if (watch != null)
+                {
+                    try { watch.Release(); }
+                    catch { }
+                }
+            }
             return false;
         }
 
