@@ -462,6 +462,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
             }
 
             dataElement.IoMapping.AutomaticIecAddress = mapping.AutomaticIecAddress;
+            if (mapping.AutomaticIecAddress == false)
+            {
+                dataElement.IoMapping.IecAddress = mapping.IecAddress;
+            }
 
             // Only the first variable mapping is restored, and only when the address is automatic.
             if (mapping.AutomaticIecAddress == true && mapping.VariableMappings.Count > 0)
