@@ -491,7 +491,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 for (var i = 0; i < objs.Count; i++)
                 {
                     ModbusChannelModel objway = objs[i];
-                    if (objway.LineId > 0)
+                    if (objway.LineId > i)
                     {
                         uint selectedItemParamId = objway.ParamID;
                         uint currentAboveChannelParamId = objway.ParamID - 1;
@@ -516,12 +516,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     }
                     else //first one couldn't be moved
                     {
-                        // A channel already at the top stays selected only when it is the sole
-                        // selection.
-                        if (objs.Count == 1)
-                        {
-                            selectedItemsParamId.Add(objway.ParamID);
-                        }
+                        // A channel of the selected block at the top stays in place and selected.
+                        selectedItemsParamId.Add(objway.ParamID);
                     }
                 }
                 // The reload creates new model instances. Selection is rebuilt by adding the new
@@ -569,7 +565,7 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 for (var i = 0; i < objs.Count; i++)
                 {
                     ModbusChannelModel objway = objs[i];
-                    if (objway.LineId < ModbusChannelItems.Count - 1)
+                    if (objway.LineId < ModbusChannelItems.Count - 1 - i)
                     {
                         uint selectedItemParamId = objway.ParamID;
                         uint currentBelowChannelParamId = objway.ParamID + 1;
@@ -589,12 +585,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     }
                     else //last one couldn't be moved
                     {
-                        // A channel already at the bottom stays selected only when it is the sole
-                        // selection.
-                        if (objs.Count == 1)
-                        {
-                            selectedItemsParamId.Add(objway.ParamID);
-                        }
+                        // A channel of the selected block at the bottom stays in place and selected.
+                        selectedItemsParamId.Add(objway.ParamID);
                     }
                 }
                 ModbusChannelItems = new ObservableCollection<IModbusChannelModel>(LoadChannels());
