@@ -303,11 +303,12 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                 // Ascending Line order means the topmost selected row is moved first. Move down
                 // uses the reverse order, so there the bottom row goes first.
                 List<ModbusChannelInitModel> orders = selectedModels.OrderBy(item => item.Line).ToList();
+                int blockedLine = -1;
                 for (int i = 0; i < orders.Count; i++)
                 {
                     ModbusChannelInitModel item = orders[i];
 
-                    if (item.Line > 0)
+                    if (item.Line > blockedLine + 1)
                     {
                         uint lastId = item.InitParamID;
 
@@ -332,11 +333,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     }
                     else
                     {
-                        if (orders.Count == 1)
-                        {
-                            //add here to prevent deselect when common channel cannot be moved up
-                            ids.Add(item.InitParamID);
-                        }
+                        blockedLine = item.Line;
+                        //add here to prevent deselect when common channel cannot be moved up
+                        ids.Add(item.InitParamID);
                     }
                 }
 
@@ -393,12 +392,13 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     }
                 }
                 List<ModbusChannelInitModel> orders = selectedModels.OrderByDescending(item => item.Line).ToList();
+                int blockedLine = ModbusChannelInitItems.Count;
                 for (int i = 0; i < orders.Count; i++)
                 {
                     ModbusChannelInitModel item = orders[i];
 
                     // A row on the last line has nothing below it and is not moved.
-                    if (item.Line < ModbusChannelInitItems.Count - 1)
+                    if (item.Line < blockedLine - 1)
                     {
                         uint lastId = item.InitParamID;
 
@@ -419,11 +419,9 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     }
                     else
                     {
-                        if (orders.Count == 1)
-                        {
-                            //add here to prevent deselect when common channel cannot be moved down
-                            ids.Add(item.InitParamID);
-                        }
+                        blockedLine = item.Line;
+                        //add here to prevent deselect when common channel cannot be moved down
+                        ids.Add(item.InitParamID);
                     }
                 }
 
