@@ -405,10 +405,11 @@ namespace PelreLin.FenlaRex.ModbusEditor.Channel
                     uint calcOffset = devAddress - devSeries.DevSecAddrArray[offsetIdx] +
                                       devSeries.DevBegIndexArray[offsetIdx];
 
-                    // Only the upper bound is checked, so the section is taken to start at its
-                    // begin index. The first matching section of the last matching series wins,
+                    // The address must not lie below the section address, and the offset must be
+                    // below the section end. The first matching section of the last matching series wins,
                     // because the break leaves only the inner loop.
-                    if (calcOffset < (devSeries.DevMaxAmtArray[offsetIdx] + devSeries.DevBegIndexArray[offsetIdx]))
+                    if (devAddress >= devSeries.DevSecAddrArray[offsetIdx] &&
+                        calcOffset < (devSeries.DevMaxAmtArray[offsetIdx] + devSeries.DevBegIndexArray[offsetIdx]))
                     {
                         convertResult = true;
                         registerType = GetRegisterTypeFromString(devEnumerator.Key);
