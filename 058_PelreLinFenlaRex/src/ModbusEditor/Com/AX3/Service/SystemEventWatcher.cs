@@ -57,7 +57,13 @@ namespace PelreLin.FenlaRex.ModbusEditor.Com.AX3.Service
                 UpdatePortInfo(deviceObj, e.ProjectHandle, anotherCom);
                 return;
             }
-            UpdatePortId(deviceObj);
+            var metaObject = APEnvironment.ObjectMgr.GetObjectToModify(e.ProjectHandle, deviceObj.MetaObject.ObjectGuid);
+            IDeviceObject devObj = metaObject.Object as IDeviceObject;
+            UpdatePortId(devObj);
+            if (metaObject.IsToModify)
+            {
+                APEnvironment.ObjectMgr.SetObject(devObj.MetaObject, true, null);
+            }
         }
 
         //Only modify the other device
