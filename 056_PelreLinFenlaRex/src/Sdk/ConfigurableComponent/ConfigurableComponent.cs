@@ -30,9 +30,9 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         }
         public virtual void SetValue(T newValue, bool isToCommit)
         {
-            // For reference types a null current value throws here. A value equal to the current
-            // one raises no events and commits nothing.
-            if (_value.Equals(newValue))
+            // A null current value is compared without calling an instance method on it. A value
+            // equal to the current one raises no events and commits nothing.
+            if (object.Equals(_value, newValue))
                 return;
             ForceSetValue(newValue, isToCommit);
         }

@@ -53,9 +53,9 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         /// <param name="isToCommit">配置项目数值在修改后是否要提交至外部。</param>
         public virtual void SetValue(T newValue, bool isToCommit)
         {
-            // For a reference type such as string, a null current value makes this throw a
-            // NullReferenceException.
-            if (this._value.Equals(newValue))
+            // For a reference type such as string, a null current value is compared without
+            // calling an instance method on it.
+            if (object.Equals(this._value, newValue))
             {
                 return;
             }
