@@ -76,9 +76,9 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         /// <returns></returns>
         public virtual IConfigurableComponent GetSubComponent(string componentName)
         {
-            // Throws when no sub-components were ever assigned, because the dictionary is still
-            // null then.
-            if (!_subComponents.ContainsKey(componentName))
+            // Returns null when no sub-components were ever assigned, because the dictionary is
+            // still null then.
+            if (_subComponents == null || !_subComponents.ContainsKey(componentName))
                 return null;
 
             return _subComponents[componentName];
@@ -360,8 +360,8 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
 
             if (disposing)
             {
-                // Children are disposed and the dictionary is dropped, so GetSubComponent cannot
-                // be used after Dispose.
+                // Children are disposed and the dictionary is dropped, so GetSubComponent finds
+                // nothing after Dispose.
                 this._parameterProvider = null;
                 if (this._subComponents != null)
                 {
