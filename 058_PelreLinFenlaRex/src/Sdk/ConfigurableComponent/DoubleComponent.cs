@@ -35,9 +35,9 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
             this._parameterProvider.GetValue(out accessedValueStr);
 
             double paramValue;
-            // This check uses the current culture and exact equality, not NearlyEqual; an
-            // unreadable stored value always leads to a forced set.
-            if (!String.IsNullOrEmpty(accessedValueStr) && double.TryParse(accessedValueStr, out paramValue) && paramValue.Equals(newValue))
+            // Like TryParseValue, this check tries the invariant culture first, and uses exact
+            // equality, not NearlyEqual; an unreadable stored value always leads to a forced set.
+            if (!String.IsNullOrEmpty(accessedValueStr) && TryParseValue(accessedValueStr, out paramValue) && paramValue.Equals(newValue))
                 return;
 
             base.ForceSetValue(newValue, isToCommit);
@@ -52,9 +52,10 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         protected override double ParseValue(string value)
         {
             double result;
-            // Current-culture parsing, unlike TryParseValue, which tries the invariant culture
-            // first.
-            if (Double.TryParse(value, out result))
+            // Like TryParseValue, the invariant culture is tried first, then the current
+            // culture.
+            if (Double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)
+                || Double.TryParse(value, out result))
             {
                 return result;
             }
