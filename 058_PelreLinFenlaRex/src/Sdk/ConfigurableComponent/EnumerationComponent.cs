@@ -33,14 +33,11 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
             foreach (var item in enumValueArray)
             {
                 int ddfVal = int.Parse(enumData.GetValueForEnumeration(item));
-                EnumerationClass enumItem = new EnumerationClass
-                {
-                    VisibleName = item.VisibleName,
-                    DDFValue = ddfVal
-                };
+                EnumerationClass enumItem = (EnumerationClass)Activator.CreateInstance(typeof(T));
+                enumItem.VisibleName = item.VisibleName;
+                enumItem.DDFValue = ddfVal;
 
-                // The item is created as the base class, so a T derived from it yields null
-                // entries here.
+                // The item is created as T itself, so the cast keeps the entry.
                 enumerationList.Add(enumItem as T);
             }
 
