@@ -26,8 +26,9 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         protected override float ParseValue(string value)
         {
             float result;
-            // Current culture only; TryParseValue tries the invariant culture first.
-            if (Single.TryParse(value, out result))
+            // The invariant culture is tried first, then the current culture.
+            if (Single.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)
+                || Single.TryParse(value, out result))
             {
                 return result;
             }
