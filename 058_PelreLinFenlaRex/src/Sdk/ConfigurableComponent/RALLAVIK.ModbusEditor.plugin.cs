@@ -245,6 +245,8 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
                 // With bCommit false the changes made through the handle are discarded instead of
                 // stored in the project.
                 SystemInstances.ObjectMgr.SetObject(_devObjModify.MetaObject, bCommit, null); //Release the IDeviceObject
+                if (ReferenceEquals(_devObjRead, _devObjModify))
+                    _devObjRead = null;
                 _devObjModify = null;
             }
         }
