@@ -302,7 +302,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
 
       // 主變數陣列比較特殊，如果傳入的expression和截取的長度相同的話，表示主變數陣列，
       // 使用GetCurrentLayerArrayExpression方法，會截取出"[ ]"中的值，不符合預期，而改用原來的長度截取，所以特例處理。
-      if (expression.Length == expression.IndexOf(name) + name.Length)
+      if (string.Equals(realExpression, name, StringComparison.OrdinalIgnoreCase))
       {
         // Each child comment is cut down to its text before the first '[', dropping any nested
         // element comments from the listing of a whole array.
@@ -687,11 +687,12 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
       incrementExpression = incrementExpression + "." + currentString;
 
       //若簽名為Program，需要一路從程式名稱往下append
+      string lookupExpression = incrementExpression;
       if (signature.POUType == Operator.OO_Program)
       {
         // Program variables are addressed by the program name, so it is prefixed before the
-        // identifier lookup. The prefix is added again at each structure level.
-        incrementExpression = signature.OrgName + "." + incrementExpression;
+        // identifier lookup. The prefix is kept out of incrementExpression passed to deeper levels.
+        lookupExpression = signature.OrgName + "." + incrementExpression;
       }
 
       // commentParent is null unless commentItem is a structured comment.
@@ -722,7 +723,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
         {
           return;
         }
-        IIdentifierInfo[] identifierInfos = preCompileContext.GetIdentifierInfo(editorGuid, incrementExpression);
+        IIdentifierInfo[] identifierInfos = preCompileContext.GetIdentifierInfo(editorGuid, lookupExpression);
         if (identifierInfos.Length != 0 && !String.IsNullOrEmpty(identifierInfos[0].Comment))
         {
           string identifierCmt = identifierInfos[0].Comment.Trim();
