@@ -477,7 +477,7 @@ namespace PelreLin.FenlaRex.NWLEditorExtension.ArrayComments
                     .InvokeMember("Interface", flagsGetProperty, null, obj, null, CultureInfo.CurrentCulture) as ITextVarDeclObject;
                 return textVarDeclObject?.TextDocument;
             }
-            catch (MissingFieldException)
+            catch (MissingMemberException)
             {
                 return null;
             }
