@@ -112,9 +112,9 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
             }
             if (overwriteFlag)
             {
-                // Asks about overwriting only when no message in the list has Severity at or below
-                // Warning. The overwrite warnings added above are themselves such messages.
-                if (!variables.Any(variable => (variable as IMessage) != null && (variable as IMessage).Severity <= Severity.Warning))
+                // Asks about overwriting only when no message in the list has Severity below
+                // Warning. The overwrite warnings added above are not such messages.
+                if (!variables.Any(variable => (variable as IMessage) != null && (variable as IMessage).Severity < Severity.Warning))
                 {
                     // The default answer is No, so dismissing the prompt keeps the existing files.
                     var result = APEnvironment.Engine.MessageService.Prompt(Resources.BACKUP_EXIST_SAME_NAME_FILE_PROMPT, PromptChoice.YesNo, PromptResult.No);
