@@ -112,13 +112,13 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
     protected virtual string GetPath(string workingPath, ITargetDevice targetDevice, XmlNode deviceNode, IParamMessageService messageService)
     {
       var pathNode = deviceNode.SelectSingleNode(PATH_ELEM_NAME);
-      if (pathNode == null || string.IsNullOrEmpty(pathNode.InnerXml))
+      if (pathNode == null || string.IsNullOrEmpty(pathNode.InnerText))
       {
         // With no stored path the device gets the working folder itself as its path.
         return workingPath;
       }
 
-      var path = Path.Combine(workingPath, pathNode.InnerXml);
+      var path = Path.Combine(workingPath, Path.GetFileName(pathNode.InnerText));
       var hashNode = deviceNode.SelectSingleNode(HASH_ELEM_NAME);
       if (hashNode == null)
       {
@@ -130,7 +130,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
       // to the device's message list instead.
       if (!hashNode.InnerXml.Equals(hash))
       {
-        var errorMsg = string.Format(Resources.PAR_FILE_CORRUPTED, pathNode.InnerXml);
+        var errorMsg = string.Format(Resources.PAR_FILE_CORRUPTED, pathNode.InnerText);
         var deviceName = Utility.GetDeviceName(targetDevice);
         messageService.AddMessage(new Message(targetDevice.InstanceId, Severity.Error, errorMsg, deviceName));
         File.Delete(path);
