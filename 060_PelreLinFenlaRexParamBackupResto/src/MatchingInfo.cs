@@ -15,7 +15,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
     /// </summary>
     class MatchingInfo
     {
-        [JsonProperty(PropertyName = "controllers" , Required = Required.AllowNull)]
+        [JsonProperty(PropertyName = "controllers" , Required = Required.Default)]
         private List<DeviceObjectInfo> _controllers;
 
         /// <summary>
@@ -123,10 +123,10 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
         [JsonProperty("slavedevices")]
         private List<SlaveDevice> _slaveDevices;
         /// <summary>
-        /// Unlike MasterDevices there is no null guard, so a JSON file without "slavedevices" makes
-        /// this property and FindSlaveDevice throw.
+        /// Like MasterDevices, a JSON file without "slavedevices" yields an empty sequence, so
+        /// FindSlaveDevice finds nothing instead of throwing.
         /// </summary>
-        public IEnumerable<SlaveDevice> SlaveDevices => _slaveDevices.AsReadOnly();
+        public IEnumerable<SlaveDevice> SlaveDevices => _slaveDevices?.AsReadOnly() ?? Enumerable.Empty<SlaveDevice>();
 
         /// <summary>
         /// Vendor id and product code are compared case-insensitively; the first entry matching
