@@ -170,10 +170,20 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
             }
 
             // The regex captures the response's literal backslash-r-backslash-n text inside the
-            // path group, but this cuts at the first real newline character; if the result holds
-            // no real newline, IndexOf returns -1 and Substring throws. Leading slashes are
+            // path group, so this cuts at the first real newline character, else at the first
+            // literal backslash-r-backslash-n text, else keeps the whole value. Leading slashes are
             // trimmed, so "/var/rt/" becomes "var/rt/".
-            filePath = match.Groups[FILE_PATH_GROUP].Value.Substring(0, match.Groups[FILE_PATH_GROUP].Value.IndexOf("\n")).TrimStart("/".ToCharArray());
+            var pathValue = match.Groups[FILE_PATH_GROUP].Value;
+            int pathEnd = pathValue.IndexOf("\n");
+            if (pathEnd < 0)
+            {
+                pathEnd = pathValue.IndexOf("\\r\\n");
+            }
+            if (pathEnd < 0)
+            {
+                pathEnd = pathValue.Length;
+            }
+            filePath = pathValue.Substring(0, pathEnd).TrimStart("/".ToCharArray());
             return variables;
         }
 
