@@ -151,7 +151,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                     {
                         // In the parallel restore a copy failure stops all devices that have not
                         // started yet. The sequential restore only skips the one device.
-                        variables.AddRange(CopyFileToShellFolder(onlineDevice, device, sCmdExecutor, accessCode, filePath, progressCallback, out bSetShellCmdSucceed));
+                        variables1.AddRange(CopyFileToShellFolder(onlineDevice, device, sCmdExecutor, accessCode, filePath, progressCallback, out bSetShellCmdSucceed));
                         if (!bSetShellCmdSucceed)
                         {
                             shellCmdError = true;
@@ -215,10 +215,10 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                 {
                     // The generic communication error is added only if no Warning or worse is
                     // present yet. The exception text goes to the log only.
-                    if (!variables.Any(variable => variable is IMessage
+                    if (!variables1.Any(variable => variable is IMessage
                         && (variable as IMessage).Severity <= Severity.Warning))
                     {
-                        AppendMessage(Resources.ERROR_CODE_COMMERROR, Severity.Error, ref variables);
+                        AppendMessage(Resources.ERROR_CODE_COMMERROR, Severity.Error, ref variables1);
                     }
 
                     LogWrapper.Error(this.ToTypeFullName(), ex.Message, null);
