@@ -108,6 +108,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                 // device as done even when it returns early or throws.
                 ++doneDeviceCount;
                 var deviceName = Utility.GetDeviceName(device);
+                int deviceFirstVarIndex = variables.Count;
                 if (progressCallback != null)
                 {
                     progressCallback.TaskProgress(string.Format(Resources.PROCESSING_PROGRESS_DETAILS, deviceName));
@@ -168,10 +169,9 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                     }
 
                     //write message backup succeeded, while there are no error message 
-                    if (!variables.Any(var => var is IMessage && (var as IMessage).Severity <= Severity.Warning))
+                    if (!variables.Skip(deviceFirstVarIndex).Any(var => var is IMessage && (var as IMessage).Severity <= Severity.Warning))
                     {
-                        // The check scans the whole accumulated list. Once any earlier device
-                        // produced a Warning or worse, no later device gets a success message.
+                        // The problem check covers only the messages from this device.
                         AppendMessage(device.InstanceId, string.Format(Resources.INFO_SUCCESS_BACKUP, deviceName), Severity.Information, deviceName, ref variables);
                     }
 

@@ -108,6 +108,7 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                     // every exit path.
                     ++doneDeviceCount;
                     var deviceName = Utility.GetDeviceName(device);
+                    int deviceFirstVarIndex = variables.Count;
                     if (progressCallback != null)
                     {
                         progressCallback.TaskProgress(string.Format(Resources.PROCESSING_PROGRESS_DETAILS, deviceName));
@@ -164,11 +165,9 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                         }
 
                         // Check whether there is warning message or error message
-                        if (!variables.Any(var => var is IMessage && (var as IMessage).Severity <= Severity.Warning))
+                        if (!variables.Skip(deviceFirstVarIndex).Any(var => var is IMessage && (var as IMessage).Severity <= Severity.Warning))
                         {
-                            // The problem check covers messages from all earlier devices too.
-                            // After one device warns, later devices get no success message and
-                            // cannot set the reboot flag.
+                            // The problem check covers only the messages from this device.
                             AppendMessage(device.InstanceId, string.Format(Resources.INFO_SUCCESS_RESTORE, deviceName), Severity.Information, deviceName, ref variables);
                             bRebootAfterRestore = true;
                         }
