@@ -55,11 +55,12 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                 Thread.Sleep(5);
                 for (int index = 0; index < _tasks.Count(); index++)
                 {
-                    // Only tasks that ran to completion are collected; a finished slot gets the
+                    // Results of tasks that ran to completion are collected; a finished or faulted slot gets the
                     // next device unless cancellation was requested, otherwise it is cleared.
-                    if (_tasks[index] != null && _tasks[index].Status == TaskStatus.RanToCompletion)
+                    if (_tasks[index] != null && (_tasks[index].Status == TaskStatus.RanToCompletion || _tasks[index].Status == TaskStatus.Faulted))
                     {
-                        msgList.AddRange(_tasks[index].Result);
+                        if (_tasks[index].Status == TaskStatus.RanToCompletion)
+                            msgList.AddRange(_tasks[index].Result);
                         if (deviceIndex < deviceCount)
                         {
                             if (!tokenSource.Token.IsCancellationRequested)
