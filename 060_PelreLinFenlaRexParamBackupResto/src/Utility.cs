@@ -18,8 +18,12 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                 var ecatTargetDevice = targetDevice as IECATTargetDevice;
                 SlaveDevice slaveDevice;
                 ConfigDataMatcher.Instance.FindSlaveDevice(ecatTargetDevice.VendorId, ecatTargetDevice.ProductCode, out slaveDevice);
-                // The lookup result is not checked, so an unmatched vendor and product pair leaves
-                // slaveDevice unset before it is dereferenced.
+                // An unmatched vendor and product pair leaves slaveDevice unset, so no name is
+                // built for it.
+                if (slaveDevice == null)
+                {
+                    return String.Empty;
+                }
                 return ecatTargetDevice.Address + " (" + slaveDevice.BaseType + ")";
             }
             return String.Empty;
@@ -32,6 +36,10 @@ namespace PelreLin.FenlaRex.ParamBackupRestore
                 var ecatTargetDevice = targetDevice as IECATTargetDevice;
                 SlaveDevice slaveDevice;
                 ConfigDataMatcher.Instance.FindSlaveDevice(ecatTargetDevice.VendorId, ecatTargetDevice.ProductCode, out slaveDevice);
+                if (slaveDevice == null)
+                {
+                    return String.Empty;
+                }
                 // The stored decimal address is written into the runtime file name as four
                 // uppercase hex digits, e.g. "1001" becomes "03E9".
                 return String.Format(slaveDevice.RuntimeFileFormat, String.Format("{0:X4}", Int32.Parse(targetDevice.Address)));
