@@ -239,7 +239,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor
             var rectangle2 = new Rectangle()
             {
                 Width = data.BarWidth,
-                Height = Height - BottomGrid.Height - LegendGrid.Height - HeaderHeight - rectangle.Height,
+                Height = Math.Max(0, Height - BottomGrid.Height - LegendGrid.Height - HeaderHeight - rectangle.Height),
                 Stroke = new SolidColorBrush(Color.FromRgb(0, 0, 0)),
                 Fill = new LinearGradientBrush()
                 {
