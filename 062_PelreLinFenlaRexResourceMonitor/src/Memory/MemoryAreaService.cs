@@ -305,9 +305,8 @@ namespace PelreLin.FenlaRex.ResourceMonitor.Memory
                 var tmp = address.Substring(index + 1);
                 if (double.TryParse(address.Substring(0, index), out double addrWord) && double.TryParse(tmp, out double addrBit))
                 {
-                    // With a dot, e.g. "3.5" and multiplier 1: 3 + 5/8 + 5%8/10 = 4.125, later
-                    // truncated to 4 by the int cast.
-                    num = (addrWord * multiplyNum) + (addrBit / BYTE_TO_BIT_MULTIPLE_NUM) + (addrBit % BYTE_TO_BIT_MULTIPLE_NUM / TEN_MULTIPLE_NUM);
+                    // With a dot, e.g. "3.5" and multiplier 1: 3 + floor(5/8) = 3.
+                    num = (addrWord * multiplyNum) + Math.Floor(addrBit / BYTE_TO_BIT_MULTIPLE_NUM);
                 }
             }
             else
@@ -375,7 +374,7 @@ namespace PelreLin.FenlaRex.ResourceMonitor.Memory
             if ((index != -1) || variable.Address.Size == DirectVariableSize.DIRVARSIZE_BIT)
             {
                 var bitTmp = address.Substring(index + 1);
-                address = address.Substring(0, index);
+                address = index != -1 ? address.Substring(0, index) : "0";
                 newRange.MinAddress = double.TryParse(address, out double word) && int.TryParse(bitTmp, out int bit) ? (word * typeLen) + bit : 0;
                 newRange.MaxAddress = newRange.MinAddress;
             }
