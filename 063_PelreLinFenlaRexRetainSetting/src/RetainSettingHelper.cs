@@ -99,7 +99,8 @@ namespace PelreLin.FenlaRex.RetainSetting
             foreach (var memobj in assginedMemories.OrderBy(m => m.StartPos))
             {
                 // The candidate fits entirely before this block, so the gap is usable.
-                if (dwCurStartAddress + requiredLength <= memobj.StartPos)
+                if (dwCurStartAddress + requiredLength <= memobj.StartPos &&
+                    allowEndAddress >= dwCurStartAddress + requiredLength - 1)
                 {
                     return dwCurStartAddress;
                 }
