@@ -294,7 +294,8 @@ namespace PelreLin.FenlaRex.RetainSetting.ViewModel
             uint uValue;
             if (!uint.TryParse(value, out uValue))
             {
-                return string.Empty;
+                return string.Format(Resources.Resource.PARAM_VAIDATION_ERR_OUT_RANGE, 
+                    Resources.Resource.RETAIN_SETTING_START_MEMORY_ADDRESS_LABEL, StartAddressDefaultValue, EndAddress);
             }
 
             // In RetainVar mode the start address is not range-checked.
