@@ -45,7 +45,7 @@ namespace PelreLin.FenlaRex.ScriptEngineStub
 				// RabbitMQ 模式需要初始化連線設定
 				_rabbitMQStub.Initialize();
 			}
-			if (oEngine.CommandLineManager.HasSwitch("enableScriptEngineRpc"))
+			if (oEngine.CommandLineManager.HasSwitch("enableScriptEngineRpc") && string.IsNullOrEmpty(oEngine.CommandLineManager.GetOption("enableScriptEngineRpc")))
 			{
 				// XML-RPC Service Stub
 				_xmlRpcStub = new XmlRpcStub();
