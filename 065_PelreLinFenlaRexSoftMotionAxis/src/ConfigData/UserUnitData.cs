@@ -50,10 +50,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ConfigData
                 {
                     foreach (UserUnit item in info.UserUnitList)
                     {
-                        // Find returns null when no entry has this connector, so the chained Find
-                        // would then throw.
+                        // Find returns null when no entry has this connector, and the search then
+                        // moves on to the next group.
                         Param param = item.ParamList.Find(p => p.ConnectorId.Equals(connectorId))
-                            .Param.Find(p => p.ParamId.Equals(parameterId));
+                            ?.Param.Find(p => p.ParamId.Equals(parameterId));
                         if (param != null)
                         {
                             return param.Unit;
