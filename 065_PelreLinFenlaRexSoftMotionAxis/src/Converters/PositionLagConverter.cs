@@ -18,7 +18,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Converters
                 return false;
 
             // null or empty -> normal
-            if (string.IsNullOrEmpty(System.Convert.ToString(values[1])))
+            if (values[1] == DependencyProperty.UnsetValue || string.IsNullOrEmpty(System.Convert.ToString(values[1])))
                 return false;
 
             // Both casts throw if the bound values are not a bool and a PositionLagType.
