@@ -135,9 +135,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
                 var extHomingInter = HomingSettingModel as IExHomingSettingConfig;
 
                 uint newValue;
-                // Text that is not a uint, such as "-1", "abc" or "4294967296", leaves the model
-                // unchanged, but the sync is still completed below.
-                if (uint.TryParse(value, out newValue))
+                // Text that is not a uint, such as "-1", "abc" or "4294967296", or a number outside
+                // the limits leaves the model unchanged, but the sync is still completed below.
+                if (uint.TryParse(value, out newValue) &&
+                    newValue >= MinTorqueDetectionLevel && newValue <= MaxTorqueDetectionLevel)
                 {
                     // Writing the same number again only closes the sync, so the model is not
                     // written again.
@@ -243,8 +244,8 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             set
             {
                 Set(ref _levelReachedTimer, value);
-                // Same rules as TorqueDetectionLevel: empty text sends nothing, and unparsable
-                // text completes the sync without writing the model.
+                // Same rules as TorqueDetectionLevel: empty text sends nothing, and unparsable or
+                // out-of-range text completes the sync without writing the model.
                 if (string.IsNullOrEmpty(value))
                     return;
 
@@ -252,7 +253,8 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
                     Constants.MESSENGER_SYNCING_WITH_SDOS + _connectorContext.GetDevice(false).MetaObject.ObjectGuid);
                 var extHomingInter = HomingSettingModel as IExHomingSettingConfig;
                 uint newValue;
-                if (uint.TryParse(value, out newValue))
+                if (uint.TryParse(value, out newValue) &&
+                    newValue >= MinLevelReachedTimer && newValue <= MaxLevelReachedTimer)
                 {
                     // An equal value only closes the sync and is not written again.
                     if (extHomingInter.LevelReachedTimer.Equals(newValue))
