@@ -53,11 +53,14 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
 
                 // The token carries the device GUID, so only config changes for this device reach
                 // UpdateHomingUnit.
-                Messenger.Default.Register<SMMotorType>(this, Constants.MESSENGER_CONFIG_MODIFIED + _connectorContext.GetDevice().MetaObject.ObjectGuid.ToString(),
-               UpdateHomingUnit);
+                if (deviceObject != null)
+                {
+                    Messenger.Default.Register<SMMotorType>(this, Constants.MESSENGER_CONFIG_MODIFIED + deviceObject.MetaObject.ObjectGuid.ToString(),
+                   UpdateHomingUnit);
+                }
 
-                // HomingModeType stays null when no connector context is given.
-                HomingModeType = HomingModeTypeData.Instance.GetHomingModeType(_connectorContext.GetDevice().DeviceIdentification);
+                // HomingModeType stays null when no connector context or no device is given.
+                HomingModeType = deviceObject == null ? null : HomingModeTypeData.Instance.GetHomingModeType(deviceObject.DeviceIdentification);
             }
         }
 
@@ -70,6 +73,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             RaisePropertyChanged("SwitchHomingSpeedUnit");
             RaisePropertyChanged("ZPhasePulseHomingSpeedUnit");
             RaisePropertyChanged("TooltipHomingAccelation");
+            RaisePropertyChanged("HomingAccelerationUnit");
         }
 
         /// <summary>
