@@ -60,7 +60,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.ParametersConfig
         public void Process(int projectHandle, IDeviceObject16 deviceObject, IConfigOperation op)
         {
             if (deviceObject == null) return;
-            var paramSet = op.ParamSetList.First();
+            var paramSet = op.ParamSetList.FirstOrDefault();
             if (paramSet != null)
             {
                 int connectorId = 0;
