@@ -262,24 +262,24 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
             {
                 if (IsNegativeValueInRange)
                 {
-                    maxPositionLimitValue = (uint)(-1 * Negative);
+                    maxPositionLimitValue = unchecked((uint)(int)(-1 * Negative));
                 }
 
                 if (IsPositiveValueInRange)
                 {
-                    minPositionLimitValue = (uint)(-1 * Positive);
+                    minPositionLimitValue = unchecked((uint)(int)(-1 * Positive));
                 }
             }
             else
             {
                 if (IsNegativeValueInRange)
                 {
-                    minPositionLimitValue = (uint)Negative;
+                    minPositionLimitValue = unchecked((uint)(int)Negative);
                 }
 
                 if (IsPositiveValueInRange)
                 {
-                    maxPositionLimitValue = (uint)Positive;
+                    maxPositionLimitValue = unchecked((uint)(int)Positive);
                 }
             }
         }

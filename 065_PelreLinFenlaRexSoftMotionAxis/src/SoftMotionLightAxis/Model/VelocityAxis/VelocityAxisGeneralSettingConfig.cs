@@ -60,13 +60,13 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                         if ((Negative - int.MaxValue <= 0) &&
                             (Negative - int.MinValue >= 0))
                         {
-                            maxPositionLimitValue = (uint)(-1 * Negative);
+                            maxPositionLimitValue = unchecked((uint)(int)(-1 * Negative));
                         }
 
                         if ((Positive - int.MaxValue <= 0) &&
                             (Positive - int.MinValue >= 0))
                         {
-                            minPositionLimitValue = (uint)(-1 * Positive);
+                            minPositionLimitValue = unchecked((uint)(int)(-1 * Positive));
                         }
                     }
                     else
@@ -74,13 +74,13 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                         if ((Negative - int.MaxValue <= 0) &&
                             (Negative - int.MinValue >= 0))
                         {
-                            minPositionLimitValue = (uint)Negative;
+                            minPositionLimitValue = unchecked((uint)(int)Negative);
                         }
 
                         if ((Positive - int.MaxValue <= 0) &&
                             (Positive - int.MinValue >= 0))
                         {
-                            maxPositionLimitValue = (uint)Positive;
+                            maxPositionLimitValue = unchecked((uint)(int)Positive);
                         }
                     }
                 }
