@@ -75,9 +75,9 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model
         private uint? FormatDoubleValue(string value, SDOParamConfig sdoParamConfig)
         {
             uint? tmpValue;
-            // Parsing uses the current culture, unlike the invariant culture used when showing the
+            // Parsing uses the invariant culture, the same as when showing the
             // value.
-            if (double.TryParse(value, out var num))
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var num))
             {
                 if (num < 0 || num > 25)
                 {
