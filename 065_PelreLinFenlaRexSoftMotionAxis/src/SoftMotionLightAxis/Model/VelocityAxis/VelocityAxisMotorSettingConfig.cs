@@ -259,10 +259,10 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     // For a partial-close external encoder the text holds four times the drive
                     // value, so it is divided by 4 with integer division: "4000" becomes 1000, and
                     // "4002" also becomes 1000. The divided branch is also taken when the text is
-                    // null. Convert.ToInt32 turns null into 0, which
+                    // null. Null or text that is no whole number gives 0, which
                     // FormatEncoderPulsesPerRevolution rejects, so the config value is used.
                     _sdoValueArray[(int)SDOEnum.ENCODER_PULSES_PER_REVOLUTION] = EncoderTypeSelectionYes != (uint)EncoderTypeSelection.PARTIAL_CLOSE_EXTERNAL_ENCODER && EncoderPulsesPerRevolutionYes != null ? FormatEncoderPulsesPerRevolution(EncoderPulsesPerRevolutionYes, _sdoParamConfigArray[(int)SDOEnum.ENCODER_PULSES_PER_REVOLUTION])
-                         : FormatEncoderPulsesPerRevolution((Convert.ToInt32(EncoderPulsesPerRevolutionYes, CultureInfo.InvariantCulture) / 4).ToString(CultureInfo.InvariantCulture), _sdoParamConfigArray[(int)SDOEnum.ENCODER_PULSES_PER_REVOLUTION]);
+                         : FormatEncoderPulsesPerRevolution((int.TryParse(EncoderPulsesPerRevolutionYes, NumberStyles.Integer, CultureInfo.InvariantCulture, out var pulsesPerRevolution) ? pulsesPerRevolution / 4 : 0).ToString(CultureInfo.InvariantCulture), _sdoParamConfigArray[(int)SDOEnum.ENCODER_PULSES_PER_REVOLUTION]);
                 }
                 else
                 {
@@ -827,6 +827,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     return;
                 }
 
+                var isChanged = !Equals(VelocityMode, value);
                 // The slot is written even when the value equals the cached one.
                 _sdoValueArray[(int)SDOEnum.VELOCITY_MODE] = value;
 
@@ -835,7 +836,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     return;
                 }
 
-                if (!Equals(VelocityMode, value))
+                if (isChanged)
                 {
                     ForceProjectDirty();
                 }
@@ -853,6 +854,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     return;
                 }
 
+                var isChanged = !Equals(TorqueMode, value);
                 _sdoValueArray[(int)SDOEnum.TORQUE_MODE] = value;
 
                 if (Equals(_torqueMode, value))
@@ -860,7 +862,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Model.VelocityAxi
                     return;
                 }
 
-                if (!Equals(TorqueMode, value))
+                if (isChanged)
                 {
                     ForceProjectDirty();
                 }
