@@ -53,9 +53,8 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.SoftMotionLightAxis.Validator
                     continue;
                 }
                 _axisObject = axis;
-                // This assignment drops any failure from earlier axes, so the result of the
-                // position-limit check on the last axis decides the reported outcome.
-                isSuccess = ValidatePositionLimit(axis.MetaObject.ObjectGuid, result, generalTabPagePos, 2147483652L, 2147483651L);
+                // The position-limit check is combined with failures from earlier axes.
+                isSuccess = ValidatePositionLimit(axis.MetaObject.ObjectGuid, result, generalTabPagePos, 2147483652L, 2147483651L) && isSuccess;
                 // Each check runs before the && so its messages are always added, even after an
                 // earlier failure.
                 isSuccess = ValidateScalingIncs(axis, result) && isSuccess;
