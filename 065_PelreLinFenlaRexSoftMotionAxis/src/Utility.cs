@@ -260,13 +260,14 @@ namespace PelreLin.FenlaRex.SoftMotionAxis {
 
 				if (addedNewCount > 0) {
 					// The SDO count parameter is only raised by the number added now, e.g. 3
-					// existing plus 2 new stores "5"; a missing or non-numeric count ends up in
-					// the catch below.
+					// existing plus 2 new stores "5"; a missing or non-numeric count throws to
+					// the caller.
 					var updateSDONumber = addedNewCount + int.Parse(connector.HostParameterSet.GetParameter(Constants.NUMBER_OF_SDO_ID).Value, CultureInfo.InvariantCulture);
 					handler.AddSectionParameter(connector, Constants.NUMBER_OF_SDO_ID, Constants.PARAMETER_NAME_NUMBER_OF_SDO, Constants.PARAMETER_NAME_NUMBER_OF_SDO, AccessRight.None, AccessRight.ReadWrite,
 									  ChannelType.None, "std:UINT", Constants.PARAMETER_SECTION_NAME).Value = updateSDONumber.ToString(CultureInfo.InvariantCulture);
 				}
 			} catch (Exception) {
+				throw;
 			}
 		}
 
