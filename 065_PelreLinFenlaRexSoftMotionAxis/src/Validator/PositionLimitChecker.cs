@@ -167,7 +167,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
 
             // A negative limit casts to its two's-complement uint, e.g. -1 becomes 0xFFFFFFFF,
             // which matches how the drive value is parsed.
-            uint ppSDO = isSoftwareLimitActivated ? (uint)sourceValue : invalidValue;
+            uint ppSDO = isSoftwareLimitActivated ? unchecked((uint)(int)sourceValue) : invalidValue;
             // If the drive value is not an unsigned integer, the comparison is skipped and the
             // check passes.
             if (!uint.TryParse(sdoItem.ValueList[0], out uint curPPSDO))
