@@ -38,7 +38,7 @@ namespace PelreLin.FenlaRex.SolutionPack.Robotic
             catch (Exception e)
             {
                 APEnvironment.LogWrapper.Error($"{nameof(IsPrerequisiteFilesInvalid)}", e.Message, e);
-                return false;
+                return true;
             }
         }
 
