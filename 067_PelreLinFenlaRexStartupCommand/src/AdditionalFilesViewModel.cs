@@ -165,7 +165,7 @@ namespace PelreLin.FenlaRex.StartupCommand
                     }
                     else
                     {
-                        ((IWorkspaceObject)metaObjectToModify.Object).OptionData = newOptionData;
+                        ((IWorkspaceObject)metaObjectToModify.Object).OptionData = memorystream.ToArray();
                         APEnvironment.ObjectMgr.SetObject(metaObjectToModify, true, this);
                     }
                 }
