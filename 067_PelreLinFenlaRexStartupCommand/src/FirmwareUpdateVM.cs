@@ -155,7 +155,7 @@ namespace PelreLin.FenlaRex.StartupCommand
                 return false;
             }
             var package = APEnvironment.PackageServiceProvider.PackageService.Load(this.Source);
-            if (!package.VerifySignature())
+            if (package == null || !package.VerifySignature())
             {
                 messageService.AddMessage(new CmdMessage(Severity.Error, Resources.INTEGRITY_ERROR_SIGNATURE_FAIL, String.Empty, lineId, this.DisplayName));
                 return false;
