@@ -22,6 +22,7 @@ namespace PelreLin.FenlaRex.StartupCommand
         private Dictionary<string, Guid> _appObjectsDic;
         private MessageService _messageService;
         private string _lineId;
+        private bool _saveFailed;
 
         public RestoreApplicationVM(IStartupCmd cmd) : base(cmd)
         {
@@ -152,9 +153,14 @@ namespace PelreLin.FenlaRex.StartupCommand
 
         private bool CreateApplicationFile(string appPath, Guid appGuid)
         {
-            // A failed save only adds a message. The boot files are still generated and the method
-            // still returns true.
+            // A failed save adds a message and the method returns false without generating the
+            // boot files.
+            _saveFailed = false;
             SaveApplicationFile(appPath, appGuid);
+            if (_saveFailed)
+            {
+                return false;
+            }
             
             if (PrimaryProject != null)
             {
@@ -191,6 +197,7 @@ namespace PelreLin.FenlaRex.StartupCommand
             }
             catch (Exception)
             {
+                _saveFailed = true;
                 _messageService.AddMessage(new CmdMessage(
                     Severity.Error,
                     Resources.MSG_GENERTAE_APPLICATION_FILE_FAILED,
