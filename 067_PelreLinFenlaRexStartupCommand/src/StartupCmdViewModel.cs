@@ -415,6 +415,7 @@ namespace PelreLin.FenlaRex.StartupCommand
                         Keep = item.Keep
                     };
                     var commandVM = factory.Create(cmd);
+                    commandVM.AnyPropertyChanged += OnCommandPopertyChanged;
                     commandVM.Dispatcher = win.Dispatcher;
                     StartupCmdList.Add(commandVM);
                 }
@@ -471,6 +472,7 @@ namespace PelreLin.FenlaRex.StartupCommand
                     // Earlier messages are cleared only when a non-empty list actually replaces
                     // the current one.
                     MessageService.Clear();
+                    DirtyFlag = true;
                     StartupCmdList.Clear();
                     StartupCmdList.InsertRange(0, cmdList);
                     MessageService.AddMessage(new CmdMessage(Service.Severity.Information, Resources.MSG_OPEN_CONFIG_FILE_SUCCESSFULLY, string.Empty, string.Empty));
@@ -575,7 +577,7 @@ namespace PelreLin.FenlaRex.StartupCommand
                     {
                         Expand = (_view.MessageWindow.DataContext as MessageViewModel).MessageService.GetMessages().Any();
                     });
-                    DirtyFlag = false;
+                    _dirtyFlag = false;
                     // A true result from CalculateStorage means the card lacks space. Copying goes
                     // ahead only when generation succeeded, the estimate fits, and any existing
                     // target folders were cleared or none existed.
