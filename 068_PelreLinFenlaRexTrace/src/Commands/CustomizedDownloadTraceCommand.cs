@@ -69,6 +69,10 @@ namespace PelreLin.FenlaRex.Trace.Commands
                     {
                         //Trace with Data Acquisition Channel
                         this.MaxTimestamp = activeTraceInfo.MaxTimestamp;
+                        lock (this._locker)
+                        {
+                            this._enteredThreadModal = false;
+                        }
 
                         // Both handlers are attached before the call so the modal loop it opens is
                         // seen.
@@ -107,8 +111,7 @@ namespace PelreLin.FenlaRex.Trace.Commands
             }
         }
         /// <summary>
-        /// Set once and never reset here, so later downloads on the same instance see it already
-        /// true.
+        /// Cleared when each packet-online download starts and set on its first modal entry.
         /// </summary>
         private bool _enteredThreadModal;
 
