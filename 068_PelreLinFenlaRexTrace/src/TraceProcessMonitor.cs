@@ -187,7 +187,7 @@ namespace PelreLin.FenlaRex.Trace
             this.SubscribeProjectEvents();
 
             // If not yet logged in, the timer is started later by AfterApplicationLogin.
-            if (this.AutoSaveTraceConfigObject.IsAutoSave && this.OnlineApplication.IsLoggedIn)
+            if (this.AutoSaveTraceConfigObject.IsAutoSave && this.OnlineApplication != null && this.OnlineApplication.IsLoggedIn)
             {
                 this.InitTimer();
             }
@@ -251,7 +251,7 @@ namespace PelreLin.FenlaRex.Trace
                     // only while logged in; otherwise the login handler starts it.
                     this.TraceSaver.Reset(0);
 
-                    if (this.OnlineApplication.IsLoggedIn)
+                    if (this.OnlineApplication != null && this.OnlineApplication.IsLoggedIn)
                     {
                         this.InitTimer();
                     }
@@ -267,6 +267,7 @@ namespace PelreLin.FenlaRex.Trace
             // The new config is stored and passed on even when the flag is unchanged, so other
             // setting changes reach the saver.
             this.AutoSaveTraceConfigObject = matchedAutoSaveTraceConfigObject;
+            this.IsAutoSave = matchedAutoSaveTraceConfigObject.IsAutoSave;
             this.TraceSaver.ConfigChanged(this.AutoSaveTraceConfigObject);
         }
 
@@ -438,9 +439,12 @@ namespace PelreLin.FenlaRex.Trace
             }
 
             // The timer is stopped before the remaining buffer is written to a new file.
-            this.TraceTimer?.Stop();
+            lock (this._lock)
+            {
+                this.TraceTimer?.Stop();
 
-            this.SaveCurrentData();
+                this.SaveCurrentData();
+            }
         }
 
         /// <summary>
