@@ -98,9 +98,9 @@ namespace PelreLin.FenlaRex.Trace
 
             if (this.AutoSaveTraceConfigObject != null)
             {
-                // The writer is told of the new path when the current path is blank or differs,
-                // ignoring case, from the writer's path.
-                if (string.IsNullOrWhiteSpace(this.AutoSaveTraceConfigObject.OutputPath) || !this.AutoSaveTraceConfigObject.OutputPath.Equals(this.CSVWriter.OutputPath, StringComparison.OrdinalIgnoreCase))
+                // The writer is told of the new path when the current path is blank or the new path
+                // differs, ignoring case, from the writer's path.
+                if (string.IsNullOrWhiteSpace(this.AutoSaveTraceConfigObject.OutputPath) || !string.Equals(autoSaveTraceConfigObject.OutputPath, this.CSVWriter.OutputPath, StringComparison.OrdinalIgnoreCase))
                 {
                     this.CSVWriter.OnOutputPathChanged(autoSaveTraceConfigObject.OutputPath);
                 }
@@ -151,7 +151,8 @@ namespace PelreLin.FenlaRex.Trace
 
                     // Advancing the window start here makes the next call skip timestamps already
                     // stored, except for backfilling empty slots.
-                    LastNewestTimeStamp = curNewestTimeStamp;
+                    if (curNewestTimeStamp != ulong.MaxValue)
+                        LastNewestTimeStamp = curNewestTimeStamp;
                 }
                 catch (Exception)
                 {
