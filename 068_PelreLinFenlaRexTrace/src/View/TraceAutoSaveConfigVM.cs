@@ -556,6 +556,8 @@ namespace PelreLin.FenlaRex.Trace.View
                 {
                     DIATraceConfigObject.IsOverWrite = value;
                     Set(ref _isOverwrite, value);
+                    RaisePropertyChanged(nameof(StopSaving));
+                    OnValueChanged();
                 }
             }
         }
@@ -697,6 +699,7 @@ namespace PelreLin.FenlaRex.Trace.View
             return new AutoSaveTraceConfigObject()
             {
                 TraceObjectGuid = retVal.TraceObjectGuid,
+                InstanceId = retVal.InstanceId,
                 IsAutoSave = retVal.IsAutoSave,
                 OutputPath = retVal.OutputPath,
                 SamplePerFile = retVal.SamplePerFile,
@@ -704,7 +707,7 @@ namespace PelreLin.FenlaRex.Trace.View
                 IsSamperPerFile = retVal.IsSamperPerFile,
                 SizePerFile = retVal.SizePerFile,
                 IsOverWrite = retVal.IsOverWrite,
-                CDSAdvancedTraceSettings = retVal.CDSAdvancedTraceSettings
+                CDSAdvancedTraceSettings = retVal.CDSAdvancedTraceSettings == null ? null : new List<string[]>(retVal.CDSAdvancedTraceSettings)
             };
         }
         /// <summary>
