@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 
@@ -64,7 +65,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatDeviceDescriptionConverterP
 
             // The block must end before the insert point, otherwise the insert-then-remove index
             // arithmetic below would be invalid.
-            if (startIfIndex != -1 && endIfIndex != -1 && newInsertPosition != -1 && endIfIndex < newInsertPosition)
+            if (startIfIndex != -1 && endIfIndex != -1 && newInsertPosition != -1 && endIfIndex < newInsertPosition
+                && Enumerable.Range(0, codes.Count).Any(index => IsInitCmdLengthContentStart(codes, index)))
             {
                 // 将条件代码块复制并插入到指定位置，执行之后逻辑
                 var codeBlocksInIfCondition = codes.GetRange(startIfIndex, endIfIndex - startIfIndex + 1);
@@ -164,7 +166,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.EthercatDeviceDescriptionConverterP
         /// 以包含get_Mailbox开始
         /// </summary>
         private static bool IsIfConditionStart(IList<CodeInstruction> codes, int index) =>
-            codes[index + 1].opcode == OpCodes.Ldfld
+            index + 3 < codes.Count
+                && codes[index + 1].opcode == OpCodes.Ldfld
                 && codes[index + 2].opcode == OpCodes.Callvirt
                 && codes[index + 2].operand.ToString().Contains("get_Mailbox")
                 && codes[index + 3].opcode != OpCodes.Callvirt;
