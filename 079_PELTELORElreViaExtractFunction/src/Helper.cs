@@ -235,10 +235,9 @@ namespace PELTELOR.ElreVia.ExtractFunction
             OffsetSourceRange offsetsB = GetOffsets(txt, rangeB).Value;
             int start = offsetsA.Start < offsetsB.Start ? offsetsA.Start : offsetsB.Start;
             int end = offsetsA.End > offsetsB.End ? offsetsA.End : offsetsB.End;
-            // The result starts at the earlier range's Position. Its Position is forward only if
-            // that range's length is non-negative, because the start offset of a backward range
-            // differs from its Position.
-            return new Core.Views.SourceRange(offsetsA.Start < offsetsB.Start ? rangeA.Position : rangeB.Position, end - start);
+            // The result starts at the earlier range's start offset. A backward range is first
+            // turned into its forward form, because its start offset differs from its Position.
+            return new Core.Views.SourceRange(GetAbsoluteSourceRange(txt, offsetsA.Start < offsetsB.Start ? rangeA : rangeB).Position, end - start);
         }
     }
 
