@@ -305,6 +305,10 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem
 		public IList<IScriptMessage> get_message_objects(Guid categoryGuid, Severity severities = (Severity)uint.MaxValue)
 		{
 			IMessageCategory category = GetCategory(categoryGuid);
+			if (category == null)
+			{
+				return new List<IScriptMessage>();
+			}
 			return APEnvironment.MessageStorage.GetMessages(category, severities).Select(ScriptMessage.Create).ToList();
 		}
 
