@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.OnlineManager
 				if (bTagFnNoAccess)
 					throw new OnlineManagerException(Strings.InvalidUserAuthentication);
 			}
-			if (bHasData && _userList.Count == 1 && _groupList.Count == 0)
+			if (!bHasData && _userList.Count == 1 && _groupList.Count == 0)
 				throw new OnlineManagerException(string.Format(Strings.Err_AccessLevel_UserName, _userList[0].Name));
 			if (!result)
 			{
