@@ -627,6 +627,10 @@ namespace ALDARIO.Combivis.Base.Communication
 
             foreach (KeyValuePair<ushort, IKEBChannelSettingsSERIAL> item in new Dictionary<ushort, IKEBChannelSettingsSERIAL>(_serialBaudrateChangedReOpenInfo))
             {
+                lock (COMM_THREAD_LOCK)
+                {
+                    _serialBaudrateChangedReOpenInfo.Remove(item.Key);
+                }
                 OpenNewChannel(item.Key, item.Value);
             }
         }
@@ -1090,6 +1094,7 @@ namespace ALDARIO.Combivis.Base.Communication
                 {
                     CloseChannel(channel.DeviceReference);
                 }
+                _usbHotPlugCheckReOpenChannels.Clear();
             }
         }
         /// <summary>
