@@ -247,7 +247,8 @@ namespace ALDARIO.Combivis.Base.Communication.SACB
                 int result;
 
                 // The data is read before the acknowledge is checked. If the ack later fails, the
-                // value already read is discarded by the throw.
+                // value already read is discarded by the throw; once the ack turns zero after a
+                // retry, the data is read again so that the value reflects the finished request.
                 errorCode = readSACBData(out result);
                 if (errorCode != 0)
                     throw new SACBCommException(errorCode, 0, CommErrorCodeHelper.GetErrorString(errorCode));
@@ -261,6 +262,7 @@ namespace ALDARIO.Combivis.Base.Communication.SACB
                 ICommErrorAutoRetryHandler autoRetryHandler = CommErrorAutoRetryUtilities.CreateAutoRetryHandler(this.SACBAutoRetrySettings);
                 
                 int acknowledge = 0;
+                bool retried = false;
                 do
                 {
                     errorCode = readSACBAcknowledge(out acknowledge);
@@ -270,7 +272,12 @@ namespace ALDARIO.Combivis.Base.Communication.SACB
                     }
 
                     if (acknowledge == 0)
+                    {
+                        if (retried && (errorCode = readSACBData(out result)) != 0)
+                            throw new SACBCommException(errorCode, 0, CommErrorCodeHelper.GetErrorString(errorCode));
                         return result;
+                    }
+                    retried = true;
                 }
                 while (acknowledge == 0 || autoRetryHandler.IsRetryRequired(acknowledge));
 
