@@ -112,21 +112,25 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
 
       if (((IKEBCommScheduler2)ALDARIOCommScheduler.SINGLETON).IsCommunicationSuspended)
       {
-        // While communication is suspended the method returns before restarting the timer, so
-        // polling stops until a desired state change or an added device calls it again.
+        // While communication is suspended no requests are queued; the timer keeps running so
+        // polling continues once communication resumes.
+        _updateTimer.Start();
         return;
       }
 
-      // Devices with an FTP connection are skipped; their status is kept at Access through
-      // FtpStatus instead.
-      foreach (DeviceStatusInfo deviceStatus in _deviceStates.Where(d => d.DesiredOnlineStatus == DeviceOnlineStatus.Online && !d.FtpStatus))
+      lock (_syncRoot)
       {
-        enqueueRequestsForDevice(deviceStatus.DeviceReference);
-      }
+        // Devices with an FTP connection are skipped; their status is kept at Access through
+        // FtpStatus instead.
+        foreach (DeviceStatusInfo deviceStatus in _deviceStates.Where(d => d.DesiredOnlineStatus == DeviceOnlineStatus.Online && !d.FtpStatus))
+        {
+          enqueueRequestsForDevice(deviceStatus.DeviceReference);
+        }
 
-      // Two requests are queued per device, so with three online devices six responses are
-      // expected before unregistering.
-      _pendingResponses = _pendingRequests.Count;
+        // Two requests are queued per device, so with three online devices six responses are
+        // expected before unregistering.
+        _pendingResponses = _pendingRequests.Count;
+      }
       if (_commClientIndex < 0 && _pendingRequests.Count > 0)
       {
         // The client registers with the scheduler only when there is something to send, and
@@ -173,7 +177,11 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
     {
       // The references are copied first because removing devices changes _deviceStates during the
       // loop.
-      var deviceReferences = _deviceStates.Select(d => d.DeviceReference).ToList();
+      List<ushort> deviceReferences;
+      lock (_syncRoot)
+      {
+        deviceReferences = _deviceStates.Select(d => d.DeviceReference).ToList();
+      }
       foreach (ushort devRef in deviceReferences)
       {
         removeDeviceFromMonitorInternally(devRef);
@@ -190,7 +198,10 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
           {
             // Queued requests are dropped before the new round so requests for the same devices
             // are not queued twice.
-            _pendingRequests.Clear();
+            lock (_syncRoot)
+            {
+              _pendingRequests.Clear();
+            }
             checkDevicesOnlineState();
           }
           break;
@@ -224,16 +235,22 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
     #region IOnlineStatusMonitor Implementation
     public void AddDeviceToMonitor(ushort deviceReference, Guid deviceObjectGuid)
     {
-      if (!_deviceStates.Any(d => d.DeviceReference == deviceReference))
+      if (findDeviceStatus(deviceReference) == null)
       {
         DeviceStatusInfo deviceStatusInfo = new DeviceStatusInfo(deviceReference, deviceObjectGuid);
         deviceStatusInfo.ActiveDeviceConfigID = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetCfgIdForDeviceReference(deviceReference, -1);
         deviceStatusInfo.ActiveOperatorConfigID = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetOperatorCfgIdForDeviceReference(deviceReference, -1);
         deviceStatusInfo.PropertyChanged += DeviceStatusInfo_PropertyChanged;
-        _deviceStates.Add(deviceStatusInfo);
+        lock (_syncRoot)
+        {
+          _deviceStates.Add(deviceStatusInfo);
+        }
         if (deviceStatusInfo.DesiredOnlineStatus == DeviceOnlineStatus.Online)
         {
-          _pendingRequests.Clear();
+          lock (_syncRoot)
+          {
+            _pendingRequests.Clear();
+          }
           checkDevicesOnlineState();
         }
         OnDeviceAdded(new DeviceReferenceEventArgs(deviceReference));
@@ -254,26 +271,38 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
       {
         deviceStatusToRemove.DesiredOnlineStatus = DeviceOnlineStatus.Offline;
         deviceStatusToRemove.PropertyChanged -= DeviceStatusInfo_PropertyChanged;
-        _deviceStates.Remove(deviceStatusToRemove);
       }
 
-      //Clear list of device requests to post. These should not occur anymore after the device was removed (this is used in the "Active Configuration Editor")
-      _pendingRequests.Clear();
+      lock (_syncRoot)
+      {
+        _deviceStates.Remove(deviceStatusToRemove);
+
+        //Clear list of device requests to post. These should not occur anymore after the device was removed (this is used in the "Active Configuration Editor")
+        _pendingRequests.Clear();
+      }
     }
 
     public IDeviceStatusInfo GetDeviceStatusInfo(ushort deviceReference)
     {
-      IDeviceStatusInfo deviceStatusInfo = (IDeviceStatusInfo)_deviceStates.FirstOrDefault(d => d.DeviceReference == deviceReference);
+      IDeviceStatusInfo deviceStatusInfo = findDeviceStatus(deviceReference);
       if (deviceStatusInfo == null)
       {
         IDeviceObject devObj = ALDARIOUtilities.ObjectAndDeviceTreeHelper.GetDeviceObjectForDeviceReference(deviceReference, -1);
         if (devObj != null)
         {
           AddDeviceToMonitor(deviceReference, devObj.MetaObject.ObjectGuid);
-          deviceStatusInfo = _deviceStates.FirstOrDefault(d => d.DeviceReference == deviceReference);
+          deviceStatusInfo = findDeviceStatus(deviceReference);
         }
       }
       return deviceStatusInfo;
+    }
+
+    private DeviceStatusInfo findDeviceStatus(ushort deviceReference)
+    {
+      lock (_syncRoot)
+      {
+        return _deviceStates.FirstOrDefault(d => d.DeviceReference == deviceReference);
+      }
     }
 
     public IDeviceStatusInfo GetDeviceStatusInfo(IDeviceObject deviceObject)
@@ -302,7 +331,10 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
     #region IKEBCommClient implementation
     public IKEBCommRequest GetNextRequest()
     {
-      return _pendingRequests.Count > 0 ? _pendingRequests.Dequeue() : null;
+      lock (_syncRoot)
+      {
+        return _pendingRequests.Count > 0 ? _pendingRequests.Dequeue() : null;
+      }
     }
 
     public void HandleResponse(IKEBCommResponse response)
@@ -316,7 +348,10 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
 
       if (((IKEBCommScheduler2)ALDARIOCommScheduler.SINGLETON).IsCommunicationSuspended)
       {
-        _pendingRequests.Clear();
+        lock (_syncRoot)
+        {
+          _pendingRequests.Clear();
+        }
         _pendingResponses = 0;
         unregisterIfNoRequestsPending();
         return;
@@ -373,7 +408,7 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
 
     public void SetFtpConnectionState(ushort deviceReference, bool online)
     {
-      DeviceStatusInfo deviceStatus = _deviceStates.FirstOrDefault(ds => ds.DeviceReference == deviceReference);
+      DeviceStatusInfo deviceStatus = findDeviceStatus(deviceReference);
       if (deviceStatus != null)
       {
         deviceStatus.FtpStatus = online;
@@ -388,6 +423,7 @@ namespace ALDARIO.Combivis.Base.OnlineStatus
     private Timer _updateTimer;
     private int _pendingResponses = 0;
     private int _commClientIndex = -1;
+    private readonly object _syncRoot = new object();
     private Queue<IKEBCommRequest> _pendingRequests = new Queue<IKEBCommRequest>();
     private List<DeviceStatusInfo> _deviceStates = new List<DeviceStatusInfo>();
     #endregion
