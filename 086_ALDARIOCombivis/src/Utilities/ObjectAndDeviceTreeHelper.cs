@@ -194,9 +194,19 @@ namespace ALDARIO.Combivis.Utilities
     {
       // This is a linear scan over every device, and it reads the reference number of each.
       // GetDeviceReferenceForDeviceObject throws on a device with a missing or unparsable
-      // reference, and that exception propagates out of this lookup. If no device matches, the
+      // reference, and such a device is skipped by this lookup. If no device matches, the
       // result is null.
-      return ((IEnumerable<IDeviceObject>) this.GetAllALDARIODeviceObjects(projectHandle)).FirstOrDefault<IDeviceObject>((Func<IDeviceObject, bool>) (device => (int) this.GetDeviceReferenceForDeviceObject(device) == (int) deviceReference));
+      return ((IEnumerable<IDeviceObject>) this.GetAllALDARIODeviceObjects(projectHandle)).FirstOrDefault<IDeviceObject>((Func<IDeviceObject, bool>) (device =>
+      {
+        try
+        {
+          return (int) this.GetDeviceReferenceForDeviceObject(device) == (int) deviceReference;
+        }
+        catch (InvalidOperationException)
+        {
+          return false;
+        }
+      }));
     }
 
     /// <summary>
@@ -738,8 +748,8 @@ namespace ALDARIO.Combivis.Utilities
     }
 
     /// <summary>
-    /// Recurses upward with no null check on the parent stub. A chain with no PLC device above it
-    /// fails once it passes the root.
+    /// Recurses upward through the parent stubs. A chain with no PLC device above it gives null
+    /// once it reaches the root.
     /// </summary>
     public IDeviceObject FindParentPLCDeviceObject(IMetaObjectStub mos)
     {
@@ -749,6 +759,8 @@ namespace ALDARIO.Combivis.Utilities
         if (this.IsPLCDevice(deviceObject))
           return deviceObject;
       }
+      if (mos.ParentObjectGuid == Guid.Empty)
+        return (IDeviceObject) null;
       return this.FindParentPLCDeviceObject(APEnvironment.ObjectMgr.GetMetaObjectStub(mos.ProjectHandle, mos.ParentObjectGuid));
     }
 
