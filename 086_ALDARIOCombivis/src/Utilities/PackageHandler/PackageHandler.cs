@@ -521,10 +521,13 @@ namespace ALDARIO.Combivis.Utilities.PackageHandler
         /// </summary>
         private async void ShowNotification()
         {
+            var ui = _ui;
             while (APEnvironment.Engine.LengthyOperationIsActive)
             {
                 await Task.Delay(1000);
             }
+
+            if (ui == null || _ui != ui) { return; }
 
             _lengthyOperationCallback = APEnvironment.Engine.StartLengthyOperation();
             _lengthyOperationCallback.NextTask(Resources.PackageInstallationWindowTitle, 100, string.Empty);
@@ -550,8 +553,8 @@ namespace ALDARIO.Combivis.Utilities.PackageHandler
             
         }
         /// <summary>
-        /// Does nothing when no window was opened. The callback is used without a null check, so it
-        /// must have been set by ShowNotification.
+        /// Does nothing when no window was opened. The callback may still be unset if
+        /// ShowNotification has not yet started the lengthy operation.
         /// </summary>
         private void CloseWindow()
         {
@@ -560,7 +563,7 @@ namespace ALDARIO.Combivis.Utilities.PackageHandler
                 APEnvironment.Engine.InvokeInPrimaryThread(new Action(() =>
                 {
                     _ui.ForceClose();
-                    _lengthyOperationCallback.Finish();
+                    _lengthyOperationCallback?.Finish();
                     _lengthyOperationCallback = null;
                     _ui = null;
                 }), null, false);
