@@ -265,6 +265,10 @@ namespace ALDARIO.Combivis.Utilities
             FileInfo fi = new FileInfo(projectFilePath);
             var directory = fi.Directory;
             var fnameWoExt = Path.GetFileNameWithoutExtension(fi.Name);
+            if (!directory.Exists)
+            {
+                return;
+            }
 
             // Matches both "Name.*" and "Name-*.*", covering side files named after the project;
             // the Exists filter drops entries deleted in between.
