@@ -58,6 +58,7 @@ namespace ALDARIO.Combivis.Utilities.Update
       _updateFollowUpActions.Clear();
       _failedComponents.Clear();
       _progressMessages.Clear();
+      CancellationPending = false;
       CompletedCount = 0;
       ScheduledCount = _updateComponents.Count(uc => uc.UpdateComponentSelected);
 
