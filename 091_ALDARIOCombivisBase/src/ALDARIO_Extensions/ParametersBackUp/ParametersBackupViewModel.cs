@@ -330,9 +330,8 @@ namespace ALDARIO.Combivis.Base.ALDARIO_Extensions.ParametersBackUp
             {
                 APEnvironment.Engine.InvokeInPrimaryThread(new Action(() =>
                 {
-                    // Every attached list gets the config ids of the whole upload, even when only
-                    // one device is attached, while the name uses only the given ids.
-                    ParameterListUtilities.AddNewParameterListToProject(APEnvironment.Engine.Projects.PrimaryProject.Handle, Guid.Empty, getProposalFileName(configIds), parameters, getAllConfigIds(), String.Empty, true);
+                    // Each attached list gets the given config ids, which the name uses as well.
+                    ParameterListUtilities.AddNewParameterListToProject(APEnvironment.Engine.Projects.PrimaryProject.Handle, Guid.Empty, getProposalFileName(configIds), parameters, configIds, String.Empty, true);
                     Close = true;
                 }), null, false);
 
