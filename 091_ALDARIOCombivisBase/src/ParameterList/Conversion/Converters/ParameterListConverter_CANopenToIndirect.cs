@@ -49,7 +49,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.Conversion.Converters
                         AddLogEntry(ParameterListEntryConversionAction.Copied, ParameterListConversionResources.rsNoConversionRequired, sourceEntry, null, Severity.Information);
                         yield return ParameterListUtilities.CopyEntry(entry);
                     }
-                    else if (entry.ListParameter.XML_Parameter.CANopenType != CANopenType.VAR && entry.SubIndex == 0)
+                    else if ((entry.ListParameter.XML_Parameter.CANopenType != CANopenType.VAR || entry.ListParameter.XML_Parameter.IsSetProgrammable) && entry.SubIndex == 0)
                     {
                         AddLogEntry(ParameterListEntryConversionAction.Copied, string.Format(ParameterListConversionResources.rsSubIndex_x_OfPara_y_CannotBeConvertedToSet, 0, getTypeString(entry.ListParameter)), sourceEntry, null, Severity.Error);
                         yield return ParameterListUtilities.CopyEntry(entry);
