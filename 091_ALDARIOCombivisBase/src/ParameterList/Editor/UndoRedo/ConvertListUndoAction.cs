@@ -28,19 +28,23 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor.UndoRedo
     public void Undo(ALDARIOParameterListEditor editor)
     {
       // Remove the new entries
-      new InsertParametersAction(new List<int>(getIndexRange(0, _newList.Count)), _newList).Undo(editor);
+      if (_newList.Count > 0)
+        new InsertParametersAction(new List<int>(getIndexRange(0, _newList.Count)), _newList).Undo(editor);
 
       // Restore the old entries
-      new RemoveParametersAction(new List<int>(getIndexRange(0, _oldList.Count)), _oldList).Undo(editor);
+      if (_oldList.Count > 0)
+        new RemoveParametersAction(new List<int>(getIndexRange(0, _oldList.Count)), _oldList).Undo(editor);
     }
 
     public void Redo(ALDARIOParameterListEditor editor)
     {
       // Remove the old entries
-      new RemoveParametersAction(new List<int>(getIndexRange(0, _oldList.Count)), _oldList).Redo(editor);
+      if (_oldList.Count > 0)
+        new RemoveParametersAction(new List<int>(getIndexRange(0, _oldList.Count)), _oldList).Redo(editor);
 
       // Restore the new entries
-      new InsertParametersAction(new List<int>(getIndexRange(0, _newList.Count)), _newList).Redo(editor);
+      if (_newList.Count > 0)
+        new InsertParametersAction(new List<int>(getIndexRange(0, _newList.Count)), _newList).Redo(editor);
     }
 
     /// <summary>
