@@ -18,6 +18,8 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel
     {
         private ALDARIOParameterListEditor _editor;
 
+        private readonly EventHandler _deviceTreeChangedHandler;
+
         public ALDARIOParameterListModel(ALDARIOParameterListEditor editor)
         {
             _editor = editor;
@@ -51,18 +53,31 @@ namespace ALDARIO.Combivis.Base.ParameterList.Editor.ViewModel
             TryAddColumn(ParameterListColumnIndex.ParamValue);
             TryAddColumn(ParameterListColumnIndex.ParamComment);
 
-            // The finalizer unsubscribes a new delegate instance. Delegates on the same target and
-            // method compare equal, so the removal matches. While subscribed, though, the static
-            // event keeps this model reachable.
+            // The static event holds only a handler with a weak reference to this model, so the
+            // model stays collectable and the finalizer unsubscribes the stored handler.
+            _deviceTreeChangedHandler = CreateWeakDeviceTreeHandler(this);
             ALDARIO.Combivis.Utilities.ALDARIOUtilities.ObjectAndDeviceTreeHelper.DeviceAddedRemovedRenamed +=
-                new EventHandler(ObjectAndDeviceTreeHelper_DeviceAddedRemovedRenamed);
+                _deviceTreeChangedHandler;
         }
 
 
         ~ALDARIOParameterListModel()
         {
             ALDARIO.Combivis.Utilities.ALDARIOUtilities.ObjectAndDeviceTreeHelper.DeviceAddedRemovedRenamed -=
-                new EventHandler(ObjectAndDeviceTreeHelper_DeviceAddedRemovedRenamed);
+                _deviceTreeChangedHandler;
+        }
+
+        private static EventHandler CreateWeakDeviceTreeHandler(ALDARIOParameterListModel model)
+        {
+            var weakModel = new WeakReference(model);
+            return (sender, e) =>
+            {
+                var target = weakModel.Target as ALDARIOParameterListModel;
+                if (target != null)
+                {
+                    target.ObjectAndDeviceTreeHelper_DeviceAddedRemovedRenamed(sender, e);
+                }
+            };
         }
 
 
