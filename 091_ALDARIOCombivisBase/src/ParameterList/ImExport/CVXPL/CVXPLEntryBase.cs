@@ -170,8 +170,8 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
                 // device's explicit service settings.
                 param.SubIndex = SubIndex ?? (byte)SetCode;
                 IExplicitServiceSettings explicitService = DeviceCommSettingsHelper.ServiceHelper.GetDefaultExplicitServiceSettings(param.ListParameter);
-                // This assigns to this import object's own property and not to param.
-                UseCANopenMode = explicitService.UseCANopenMode;
+                // This assigns the device default to the generated entry.
+                param.UseCANopenMode = explicitService.UseCANopenMode;
             }
 
             param.AccessMode = (ParameterAccessModes)ReadWriteFlags;
