@@ -71,7 +71,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.ImExport.CVXPL
             // cannot deserialize the abstract base otherwise. The same list has to match the one
             // used in ExportXML.
             var importSerializer = new XmlSerializer(typeof(CVXPLFile), new Type[] { typeof(ALDARIOListParameter), typeof(SpecialListParameter) });
-            using (var fs = new FileStream(filePath, FileMode.Open))
+            using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 // The 'as' cast turns an unexpected root object into null. Deserialization errors
                 // propagate to the caller.
