@@ -85,6 +85,7 @@ namespace ALDARIO.Combivis.Base.ParameterList.UpDownload
         #region Methods
         private void reset()
         {
+            _delayTimer.Change(Timeout.Infinite, Timeout.Infinite);
             _currentEntry = null;
             _startTime = DateTime.MinValue;
             this.DelayTime = 0;
