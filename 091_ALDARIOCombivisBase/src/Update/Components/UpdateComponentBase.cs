@@ -209,9 +209,8 @@ namespace ALDARIO.Combivis.Base.Update.Components
             // flooded by large archives.
             FastZipEvents zipEvents = new FastZipEvents { Progress = progressHandler, ProgressInterval = TimeSpan.FromMilliseconds(250) };
             FastZip fastZip = new FastZip(zipEvents);
-            // Prompt without a confirm delegate leaves whether existing files are overwritten to
-            // SharpZipLib.
-            FastZip.Overwrite overwrite = autoOverwrite ? FastZip.Overwrite.Always : FastZip.Overwrite.Prompt;
+            // Without auto overwrite, existing files are kept as they are.
+            FastZip.Overwrite overwrite = autoOverwrite ? FastZip.Overwrite.Always : FastZip.Overwrite.Never;
             // The null arguments pass no confirm delegate and no file or directory filters, so
             // every entry is extracted.
             fastZip.ExtractZip(srcFile, destDir, overwrite, null, null, null, restoreDateTime);
