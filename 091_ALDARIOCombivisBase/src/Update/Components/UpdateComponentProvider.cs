@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Messages;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -90,7 +91,7 @@ namespace ALDARIO.Combivis.Base.Update.Components
                 });
                 // DateTime.Parse throws on a date string that cannot be parsed, which ends the
                 // enumeration with an exception the caller sees.
-                yield return new Components.UpdateComponent_DownloadAndExecute(categoryName, null, exe.Name, exe.GetLocalFileDate(), DateTime.Parse(exe.DateString).Date, exe.Location, exe.GetAbsoluteCopyPath(), exe.ExecOrInstallFilePattern, exe.Action == UpdateAction.UNZIP_AND_COPY || exe.Action == UpdateAction.UNZIP_AND_EXECUTE, null, getFollowUpActions(exe.AfterUpdateAction).ToArray());
+                yield return new Components.UpdateComponent_DownloadAndExecute(categoryName, null, exe.Name, exe.GetLocalFileDate(), DateTime.Parse(exe.DateString, CultureInfo.InvariantCulture).Date, exe.Location, exe.GetAbsoluteCopyPath(), exe.ExecOrInstallFilePattern, exe.Action == UpdateAction.UNZIP_AND_COPY || exe.Action == UpdateAction.UNZIP_AND_EXECUTE, null, getFollowUpActions(exe.AfterUpdateAction).ToArray());
             }
 
             var libs = componentsForThisProfile.Where(c => c.Action == UpdateAction.INSTALL_LIB || c.Action == UpdateAction.UNZIP_AND_INSTALL_LIB);
