@@ -410,6 +410,8 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus
                     }
                     catch 
                     {
+                        gsdFile = null;
+                        _usrPrmFactory = null;
                         id = deviceType.DeviceIdentifications[identificationNr].DeviceTypeId.Value + "." + stCleanFileName + "_" + nIndex.ToString();
                         version = info.Version;
                         devid = builder.CreateDeviceIdentification(33, id, version);
@@ -541,9 +543,11 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus
                             int nSlotModuleNumber = (int)lSlotModuleNumber;
                             for (int i = 0; i < gsdFile.Modules.Count; ++i)
                             {
-                                module = gsdFile.Modules[i];
-                                if (module.Reference == nSlotModuleNumber)
+                                if (gsdFile.Modules[i].Reference == nSlotModuleNumber)
+                                {
+                                    module = gsdFile.Modules[i];
                                     break;
+                                }
                             }
                             // Slot modules get ids and an interface offset by idA * 10000, so each
                             // slot has its own module set that cannot clash with the plain module
