@@ -41,8 +41,8 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus
         private bool _bPending = false;
       
         /// <summary>
-        /// Invoke ID of the last connect or disconnect. TransactionRequest does not change it, so
-        /// ShowFdtError reports transaction errors under that ID, and ServiceFinished falls back to
+        /// Invoke ID of the last connect or disconnect. TransactionRequest puts its own ID here only
+        /// while ShowFdtError reports its error, and ServiceFinished falls back to
         /// it.
         /// </summary>
         private string _stInvokeID =  string.Empty;
@@ -336,9 +336,12 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus
         	{
         		string[] str = _RequestFifo[0] as string[];
 	        	_RequestFifo.RemoveAt(0);
-	        	// Every entry is replayed through TransactionRequest, whatever kind of request it
-	        	// held. It is removed first, so a refused replay is not retried.
-	        	TransactionRequest(str[0], str[1]);
+	        	// A queued connect is replayed through ConnectRequest, every other entry through
+	        	// TransactionRequest. It is removed first, so a refused replay is not retried.
+	        	if(str[1].Contains("<ConnectRequest"))
+	        		ConnectRequest(_callback, str[0], str[1]);
+	        	else
+	        		TransactionRequest(str[0], str[1]);
         	}
         }
         /// <summary>
@@ -505,7 +508,12 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus
 	        	if(bRetOK == false)
 	        	{
 	        		if(strErr != string.Empty)
+	        		{
+	        			string stSavedInvokeID = _stInvokeID;
+	        			_stInvokeID = invokeId;
 	        			ShowFdtError(strErr);
+	        			_stInvokeID = stSavedInvokeID;
+	        		}
 	        	}
 	        	
 	            return true;
@@ -522,7 +530,7 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus
 		#endregion
 
         /// <summary>
-        /// Answers the last connect or disconnect invoke ID with fdt:CommunicationError, using
+        /// Answers the invoke ID held in _stInvokeID with fdt:CommunicationError, using
         /// communicationError "notSupportedFeature" and the message in tag. Any failure while
         /// building or sending it, including a null callback, is ignored.
         /// </summary>
