@@ -371,6 +371,7 @@ namespace ELREVIA.InstallerIntegration
                         if (ai.Id != Guid.Empty)
                         {
                             gavPlugins.RemoveAt(i);
+                            pluginsMovedToAddons.RemoveAt(i);
                             if (!APEnvironment.PackageEngine.IsPackageInstalled(ai.Id, ai.Version))
                             {
                                 InstallerAPI.SetAddOnAction(ai);
