@@ -164,7 +164,10 @@ namespace ELREVIA.InstallerIntegration
             // to the UI thread.
             Task.Run(() =>
              {
-                 SetEnabledSafe(_rbDownloadNewInstallation, InstallerAPI.InstallerService.CanCreateInstallation(context.ProfileName));
+                 if (!InstallerAPI.InstallerService.CanCreateInstallation(context.ProfileName))
+                 {
+                     SetEnabledSafe(_rbDownloadNewInstallation, false);
+                 }
              });
 
             // CalculateAddOns fills all five fields at once. Code that reads them must first wait
@@ -633,7 +636,7 @@ namespace ELREVIA.InstallerIntegration
                 var addon = e.Item.Tag as IAddOnInformation;
                 // A checked optional add-on that shadows or downgrades blocks Finish, unless a
                 // required add-on already does.
-                if (e.Item.Checked && addon.ShadowsOrDowngrades())
+                if (SelectedOptionalAddOns.Any(p => p.ShadowsOrDowngrades()))
                 {
                     // an optional add-on which shadows or downgrades an installed package cannot be installed
                     if (!_requiredAddOns.Any(p => p.ShadowsOrDowngrades()))
