@@ -18,6 +18,7 @@ namespace ALDARIO.XMLParameterModel.Model
       BaseAddressHexString = "0";
       ShortCutString = string.Empty;
       AssignedParameters = new List<int>();
+      ConfigIDs = new List<int>();
     }
 
     [XmlElement("Index")]
@@ -213,8 +214,8 @@ namespace ALDARIO.XMLParameterModel.Model
 
     /// <summary>
     /// Written as a sorted comma list. Example: {12, 3, 7} gives "3,7,12". Reading skips empty
-    /// entries, but int.Parse throws FormatException on a non-numeric entry. The constructor does
-    /// not create ConfigIDs, so it must be assigned before this element is written.
+    /// entries, but int.Parse throws FormatException on a non-numeric entry. The constructor
+    /// creates an empty ConfigIDs list.
     /// </summary>
     [XmlElement("Founds")]
     public string ConfigIdListString
