@@ -188,7 +188,8 @@ namespace ALDARIO.Combivis.AddOns.Studio
             var functionPartBuilder = new StringBuilder(string.Empty);
 
             var languageIdx = OptionAccess.BaseOptions.LanguageIndex;
-            var longestPossiblePt = getLongestPossiblePlainText(para.PlainText, languageIdx);
+            // The fallback text "Unknown value: " plus the longest DWORD must fit as well.
+            var longestPossiblePt = Math.Max(getLongestPossiblePlainText(para.PlainText, languageIdx), "Unknown value: 4294967295".Length);
             // IEC STRING is limited to 255 characters here, so longer possible texts are truncated
             // and only a warning is logged.
             warnMaxStringLength = longestPossiblePt > 255;
