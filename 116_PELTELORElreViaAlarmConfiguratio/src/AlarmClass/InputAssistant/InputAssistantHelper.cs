@@ -231,7 +231,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass.InputAssistant
 			{
 				// Each pass moves one level up the extends chain. The loop stops when a base type
 				// has no cached signature or has no further base.
-				while (_signatures.TryGetValue(interfaceNameExpression.ToString(), out signFBBase))
+				while (_signatures.TryGetValue(interfaceNameExpression.ToString().Substring(interfaceNameExpression.ToString().LastIndexOf('.') + 1), out signFBBase))
 				{
 					if (ImplementsIAlarmNotifiable(interfaceNameExpression.ToString(), out interfaceNameExpression))
 					{
