@@ -266,13 +266,13 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
         }
 
         /// <summary>
-        /// Each side gets its own new instance, so the group object alarm and the node alarm never
-        /// share an observation object.
+        /// The given instances are assigned as they are, so callers pass a separate object for the
+        /// group object alarm and for the node alarm.
         /// </summary>
         private void SwitchObservationType(IAlarm alarm, IObservationType observationTypeAlarm, IObservationType observationTypeNode)
         {
-            alarm.ObservationType = observationTypeAlarm.NewInstance;
-            _node.Alarm.ObservationType = observationTypeNode.NewInstance;
+            alarm.ObservationType = observationTypeAlarm;
+            _node.Alarm.ObservationType = observationTypeNode;
             _alarmGroupObjectModel.AlarmTreeTableModel.RaiseChanged(_node);
             ChangeAlarmObservationTypeTreeTableNodeAction.HandleObservationTypeChanged(_node.Alarm.ObservationType, _alarmGroupObjectEditorModelListener);
         }
