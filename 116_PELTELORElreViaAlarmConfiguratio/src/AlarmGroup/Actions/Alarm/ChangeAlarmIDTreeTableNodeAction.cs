@@ -94,8 +94,13 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
                         complete = true;
                         for (int i = 0; i < iUpperLimit; i++)
                         {
-                            // A null slot can reach ContainsId when the model counts more messages
-                            // than the alarm has.
+                            // A null slot occurs when the model counts more messages than the
+                            // alarm has; it has no text entry, so nothing is changed for it.
+                            if (stNewIDs[i] == null)
+                            {
+                                textListActions[i] = TextListAction.UseExistingID;
+                                continue;
+                            }
                             if ( alarmGroupObjectModel.TextListAdapter.ContainsId(stOldIDs[i]) )
                             {
                                 if ( alarmGroupObjectModel.TextListAdapter.ContainsId(stNewIDs[i]) )
