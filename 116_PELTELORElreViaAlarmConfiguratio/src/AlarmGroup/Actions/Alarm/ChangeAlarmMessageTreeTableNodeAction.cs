@@ -151,8 +151,14 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
                 // does not treat this edit as an outside change; without it the change could be
                 // handled twice.
                 _alarmGroupObjectModel.DetachFromTextlistChangedEvent();
-                _alarmGroupObjectModel.TextListAdapter.SetText(_stID, _stNewMessage);
-                _alarmGroupObjectModel.AttachToTextlistChangedEvent();
+                try
+                {
+                    _alarmGroupObjectModel.TextListAdapter.SetText(_stID, _stNewMessage);
+                }
+                finally
+                {
+                    _alarmGroupObjectModel.AttachToTextlistChangedEvent();
+                }
                 _alarmGroupObjectModel.AlarmTreeTableModel.RaiseChanged(_node);
             }
             catch (NonEditableTextListException)
