@@ -172,5 +172,21 @@ namespace PelreLin.FenlaRex.Core.Tests
             Assert.Equal(new[] { "AccessCodeGet 1" }, controller.Commands);
             executor.Disconnect();
         }
+
+        [Fact]
+        public void TimeZone_IsSet_OnTheControllerTheServiceExecutorIsConnectedTo()
+        {
+            HostD.Start();
+            var controller = new Controller(cmd => "1");
+            var wrapper = ComponentManager.Singleton.CreateInstance<IPlcShellCmdExecutorWrapper3>(SERVICE_EXECUTOR_WRAPPER);
+            IPlcShellCmdExecutor2 executor = wrapper.CreateServiceExecutor(false);
+            Assert.Equal(ErrorCode.Unknown, executor.Connect(controller));
+
+            // No device is passed: the service runs on the one the executor connected to.
+            Assert.Equal(ErrorCode.Unknown, executor.Execute("Delta-rtc-settimezone 5", out string reply));
+            Assert.Equal("0", reply);
+            Assert.Equal(5, controller.TimeZoneIndex);
+            executor.Disconnect();
+        }
     }
 }

@@ -186,5 +186,19 @@ namespace PelreLin.FenlaRex.DeviceEditor.ASModules.Tests
             Assert.Equal("std:ARRAY[0..1] OF WORD", ((IDataElement2)parameters.GetParameter(31002)).BaseType);
             Assert.Equal("std:ARRAY[0..3] OF WORD", ((IDataElement2)parameters.GetParameter(31005)).BaseType);
         }
+
+        [Fact]
+        public void SerialFormat_ChangedThroughACombinationTheCardDoesNotList_StoresTheCombinationFinallyChosen()
+        {
+            var cards = new Cards();
+            Guid card = cards.Card(Cards.F485);
+            FModbusConfigVM page = EditorTests.Page(cards, card);
+
+            // 8,N,1 to 7,E,1 passes through 7,N,1, which the card does not list.
+            page.SelectDataBits = "7";
+            page.SelectParity = page.ParityItems.Single(p => p.Parity == Parity.E);
+
+            Assert.Equal("0", Cards.Value(cards.Connector(card), 7));
+        }
     }
 }

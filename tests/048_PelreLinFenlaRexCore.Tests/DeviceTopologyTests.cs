@@ -144,6 +144,31 @@ namespace PelreLin.FenlaRex.Core.Tests
         }
 
         [Fact]
+        public void Controller_WhoseLocalDeviceIsNoLongerDescribed_IsLoadedBack_WithThatDeviceAsUnknown()
+        {
+            Host48.Start();
+            string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(location);
+            SystemInstances.Engine.Projects.CreateProject(location, "Undescribed", ProjectAttributes.Primary);
+            var configuration = (IConfigurationManager2)ComponentManager.Singleton.CreateInstance<IConfigurationMgrFactory>(CONFIGURATION_MGR_FACTORY).Create();
+            configuration.ClearConfigData();
+            IDevice controller = NewDevice(Host48.CONTROLLER_TYPE, Host48.CONTROLLER_ID, DeviceCategory.Controller, ProductType.Master_Module);
+            // A device with card slots that the device list does not describe (its description is no longer installed).
+            IDevice undescribed = NewDevice(4098, "7001 2000", DeviceCategory.NIODevice, ProductType.NIO);
+            ((IController)controller).AddLocalDevice(undescribed);
+            undescribed.ParentId = controller.InstanceId;
+            configuration.ConfigData.DeviceList.Add(controller);
+
+            configuration.SaveConfiguration();
+            configuration.ClearConfigData();
+            IDevice loadedController = Assert.Single(configuration.LoadConfiguration().DeviceList);
+
+            Assert.Equal(controller.InstanceId, loadedController.InstanceId);
+            Assert.Equal(new[] { undescribed.InstanceId }, ((IController)loadedController).LocalDevices.Select(d => d.InstanceId));
+            configuration.ClearConfigData();
+        }
+
+        [Fact]
         public void ArchiveObject_OfASavedProject_IsTheOnlyOneWhenTheProjectIsOpenedAgain()
         {
             Host48.Start();

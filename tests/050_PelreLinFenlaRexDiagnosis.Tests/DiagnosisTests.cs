@@ -134,6 +134,19 @@ namespace PelreLin.FenlaRex.Diagnosis.Tests
         }
 
         [Fact]
+        public void Parser_ReadsTheErrorIdOfALocalBusMessage_ThatNamesTheSlaveId()
+        {
+            var localBus = new TestDevice { DeviceIdentification = new DeviceId { Type = 8192, Id = "0000 0001" } };
+            int handle = SystemInstances.Engine.Projects.CreateProject("diagnosis" + Guid.NewGuid().ToString("N") + ".project", false).Handle;
+            SystemInstances.ObjectMgr.AddObject(handle, Guid.Empty, Guid.NewGuid(), localBus, "LocalBus", -1);
+            var diagnosis = new DiagnosisBase(localBus, null);
+            diagnosis.SetRawMessage("Error in IO Driver: [Slave ID : 0] ErrorCode: 0x2024 Short circuit setting value is restored to factory setting", DateTime.Now);
+
+            Assert.True(Parser.TryParse(diagnosis, out long errorId));
+            Assert.Equal(0x2024, errorId);
+        }
+
+        [Fact]
         public void Parser_MessageOfAnotherFormat_GivesNoErrorId()
         {
             var diagnosis = BuiltInIO(out _);

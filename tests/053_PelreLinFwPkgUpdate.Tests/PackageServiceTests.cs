@@ -76,6 +76,16 @@ namespace PelreLin.FwPkg.Update.Tests
         }
 
         [Fact]
+        public void FilesOfOneNameInDifferentFoldersPassTheFileCheck()
+        {
+            var service = Service();
+            var files = new System.Collections.Generic.Dictionary<string, byte[]> { { "backup/app.bin", new byte[] { 1, 2, 3 } }, { "app.bin", new byte[] { 4, 5, 6 } } };
+            var package = ((IPackageService)service).Load(Packages.Signed(files));
+
+            Assert.Empty(service.VerifyFileContentsSync(package, null));
+        }
+
+        [Fact]
         public void ProtectedPackageTakesOnlyItsPasscode()
         {
             var service = Service();

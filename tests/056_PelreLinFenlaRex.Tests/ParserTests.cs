@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.HighSpeedIO.DeviceUpdate;
 using Xunit;
 
@@ -45,6 +46,22 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Tests
             Assert.Equal((0, 8, IOType.Output), (clock.GroupId, clock.ChannelId, clock.ChannelType));
         }
     
+        [Fact]
+        public void OnTheAX332Variant_TheSSIEncoderCanBeEnabled_ItsDataOnTheDataPin()
+        {
+            var hsio = new Hsio();
+            // the config factory of the AX3-32 variant, by the guid an editor configuration names it with
+            var factory = ComponentManager.Singleton.CreateInstance<IConfigFactory>(new Guid("{C64FAB80-FFE2-47E0-B958-A60D4737A010}"));
+            IHighSpeedIOConfig config = factory.CreateHighSpeedIOConfig(hsio.Read(hsio.BuiltInIO), null);
+            IConfigurationParser parser = config.ConfigParser;
+            var pins = parser.GetPhysicalChannels(config);
+            var ssi = new Model.AX3.SsiEncoder("SSI_FunctionEnable", config);
+
+            Assert.True(parser.CanEnable(ssi, pins));
+            IPhysicalChannel data = Assert.Single(parser.FindPhysicalChannels(ssi.LogicalChannels.Single(c => c.Type == LogicalChannelType.SSI_Data), pins));
+            Assert.Equal((0, 9, IOType.Input), (data.GroupId, data.ChannelId, data.ChannelType));
+        }
+
         [Theory]
         [InlineData("Cnt10_FunctionEnable", true, LogicalFunctionType.Cnt, 10, false)]
         [InlineData("Tmr3_FunctionEnable/Axis", true, LogicalFunctionType.Tmr, 3, true)]

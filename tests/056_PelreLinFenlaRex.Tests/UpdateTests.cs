@@ -59,6 +59,26 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Tests
 
             Assert.Equal(task, DriverInfo(hsio.Read(dio)).BusCycleTaskGuid);
         }
+
+        [Fact]
+        public void BuiltInIOUpdatedInPlace_LeavesAFunctionDeviceThatNoFunctionUses()
+        {
+            var hsio = new Hsio();
+            // a counter outside the pulse encoder: no counter function of the configuration is bound to it
+            Guid counter = hsio.AddModule(hsio.BuiltInIO, "CNT", "Counter 0");
+            var update = new PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdate(null, Node(hsio, hsio.BuiltInIO),
+                new ModuleIdentification { Type = Hsio.TYPE, Id = Hsio.ID, Version = "1.1.0.0", ModuleId = "HSIO" });
+            var counterUpdate = new PelreLin.FenlaRex.Core.DeviceConverter.DeviceUpdate(update, Node(hsio, counter),
+                new ModuleIdentification { Type = Hsio.TYPE, Id = Hsio.ID, Version = "1.1.0.0", ModuleId = "CNT" });
+            update.SubdeviceUpdateList.Add(counterUpdate);
+            update.SetUpdateFlags(DeviceUpdateFlags.Existing);
+
+            var updater = (IDeviceUpdater2)Assert.Single(Updaters(), u => u.Category == DeviceCategory.HighSpeedIO);
+            updater.HandleBeforeUpdate(new IDeviceUpdate[] { update, counterUpdate });
+            updater.HandleAfterUpdate(update);
+
+            Assert.True(SystemInstances.ObjectMgr.ExistsObject(hsio.Project.Handle, counter));
+        }
     }
 
     /// <summary>Rules of the update and compare side: the device comparer and the parameter wrappers of the digital IO.</summary>

@@ -62,6 +62,22 @@ namespace PelreLin.FenlaRex.ModbusEditor.Tests
         }
 
         [Fact]
+        public void LengtheningAReadChannel_KeepsTheManualAddressOfItsInput()
+        {
+            var slave = new Slave();
+            IChannelService channels = slave.Service.ChannelService;
+            channels.CreateSlaveChannel(slave.Connector, ChannelTests.Channel("A", FCAccessType.ReadHoldingRegisters, 0, 2), slave.DeviceType);
+            IIoMapping mapping = ((IDataElement)slave.Connector.HostParameterSet.GetParameter(30001)).IoMapping;
+            mapping.AutomaticIecAddress = false;
+            mapping.IecAddress = "%IW100";
+
+            channels.UpdateSlaveChannel(slave.Connector, ChannelTests.Channel("A", FCAccessType.ReadHoldingRegisters, 0, 4), slave.DeviceType);
+            var input = (IDataElement2)slave.Connector.HostParameterSet.GetParameter(30001);
+            Assert.Equal("std:ARRAY[0..3] OF WORD", input.BaseType);
+            Assert.Equal((false, "%IW100"), (input.IoMapping.AutomaticIecAddress, input.IoMapping.IecAddress));
+        }
+
+        [Fact]
         public void ChannelsBeyondTheDevicesLimits_AreIllegal_AndReportedByTheCompileCheck()
         {
             var slave = new Slave();

@@ -92,6 +92,31 @@ namespace PelreLin.FenlaRex.ParamBackupRestore.Tests
         }
 
         [Fact]
+        public void BackupToFile_OntoAnExistingFile_AsksFirst_AndANoKeepsTheFile()
+        {
+            // Backup files are Windows paths: in a folder of its own, the file of that name stands for the existing backup.
+            string file = @"C:\Backup\drive.par";
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Host.NewFolder();
+            try
+            {
+                File.WriteAllText(file, "kept");
+                Host.User.Answer = PromptResult.No;
+
+                var messages = new ParamBackupRestoreDirectorFactory(null, new List<ITargetDevice> { Drive("1001", file) }, null).GetDirector(ActionType.BACKUP_TO_FILE).Execute().ToList();
+
+                Assert.Contains(Resources.BACKUP_EXIST_SAME_NAME_FILE_PROMPT, Host.User.Shown);
+                Assert.Equal(Resources.USER_CANCEL_BACKUP_MESSAGE, Assert.Single(messages, m => m.Severity == Severity.Error).Text);
+                Assert.Equal("kept", File.ReadAllText(file));
+            }
+            finally
+            {
+                Host.User.Answer = PromptResult.Yes;
+                Environment.CurrentDirectory = cwd;
+            }
+        }
+
+        [Fact]
         public void BackupToFile_DriveOfTheSameAddressTwice_IsRefused()
         {
             var devices = new List<ITargetDevice> { Drive("1001", @"C:\Backup\a.par"), Drive("1001", @"C:\Backup\b.par") };
@@ -126,6 +151,23 @@ namespace PelreLin.FenlaRex.ParamBackupRestore.Tests
             // The parameter files in the zip are protected by the code derived from the signed configuration.
             using (var zip = ZipFile.Read(archive))
                 Assert.True(zip.Entries.Single(e => e.FileName.EndsWith(".par")).UsesEncryption);
+        }
+
+        [Fact]
+        public void Archive_ParameterFileWithAnAmpersandInItsName_IsReadBackIntact()
+        {
+            SetDefaultFolder();
+            string work = Host.NewFolder();
+            string par = Path.Combine(work, "R&D.par");
+            File.WriteAllText(par, "[Parameters]\nP1-01=5\n");
+            string archive = Path.Combine(work, "drives.zip");
+
+            new ArchiveManager().Save(archive, new List<ITargetDevice> { Drive("1001", par) });
+            var messages = new ParamMessageService();
+            Assert.True(new ArchiveGenerator().Generate(archive, (vendor, product) => true, messages, out IEnumerable<ITargetDevice> read));
+
+            Assert.Empty(messages.GetMessages());
+            Assert.Equal("[Parameters]\nP1-01=5\n", File.ReadAllText(Assert.Single(read).Path));
         }
 
         [Fact]

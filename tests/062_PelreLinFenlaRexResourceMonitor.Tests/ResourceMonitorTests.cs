@@ -57,6 +57,20 @@ namespace PelreLin.FenlaRex.ResourceMonitor.Tests
         }
 
         [Fact]
+        public void InputArea_CountsABitInTheByteItsAddressNames()
+        {
+            Project project = Host.NewProject();
+            project.SetTargetSetting(@"memory-layout\input-size", "8");
+            var application = project.Application("App");
+            application.AddSignature(new PouSignature("PLC_PRG", new LocatedVariable("bStop", "%IX0.5", DirectVariableSize.Bit, TypeClass.BOOL, 1)));
+
+            var area = new InputMemoryArea(new List<Guid> { application.ApplicationGuid });
+            area.UpdateSpecificMemoryAreaInfo();
+
+            Assert.Equal(new[] { "%IB1-%IB7" }, area.VariableModelList.Where(v => v.Status == VariableStatus.Available).Select(v => v.AddressRange));
+        }
+
+        [Fact]
         public void RetainArea_CountsOnlyTheSegmentsFlaggedRetainAndPersistent()
         {
             Project project = Host.NewProject();

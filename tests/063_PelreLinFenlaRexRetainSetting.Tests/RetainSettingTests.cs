@@ -105,6 +105,15 @@ namespace PelreLin.FenlaRex.RetainSetting.Tests
             Assert.Null(helper.ComputeAvailableMemAddr(assigned, 106, 4, 100, 2));
         }
 
+        /// <summary>A gap before a later block is taken only where the variable ends by the end address.</summary>
+        [Fact]
+        public void AddressAssignment_KeepsTheVariableWithinTheEndAddress()
+        {
+            var helper = new RetainSettingHelper();
+
+            Assert.Null(helper.ComputeAvailableMemAddr(Assigned((100, 4), (300, 4)), 111, 4, 100, 12));
+        }
+
         /// <summary>Job "compile validator": with no active application there are no retain settings to check, so it reports nothing.</summary>
         [Fact]
         public void CompileValidator_ChecksNothingWithoutRetainSettings()

@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Trace.Itf;
+using PelreLin.FenlaRex.Trace.View;
 using Xunit;
 
 namespace PelreLin.FenlaRex.Trace.Tests
@@ -74,6 +75,33 @@ namespace PelreLin.FenlaRex.Trace.Tests
                 try { text = File.ReadAllText(file); } catch (IOException) { }
             }
             Assert.Contains("1,1.5,-1", text);
+        }
+
+        /// <summary>A folder changed in the settings dialog while the trace is saved: the next rows go to a file in the new folder.</summary>
+        [Fact]
+        public void Monitor_WritesIntoTheNewFolder_AfterTheDialogChangesTheOutputPath()
+        {
+            Project project = Host.NewProject();
+            IAutoSaveTraceConfigObject config = Utility.GetAutoSaveTraceConfigObject(project.Trace, true);
+            string first = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trace" + Guid.NewGuid().ToString("N"))).FullName;
+            string second = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trace" + Guid.NewGuid().ToString("N"))).FullName;
+            config.OutputPath = first;
+            config.IsAutoSave = true;
+            var editor = new TraceEditorDouble(project.TraceObject);
+            using (var monitor = new TraceProcessMonitor(editor, project.TraceObject))
+            {
+                var saver = (ITraceSaver)typeof(TraceProcessMonitor).GetProperty("TraceSaver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(monitor);
+                saver.StoreTraceVariableData(new[] { new SignalDouble("a", (10, 1.5)) });
+                saver.ExportCurrentData(saver.DataCount, true);
+
+                var vm = new TraceAutoSaveConfigVM(project.Trace);
+                vm.OutputPath = second;
+                vm.SaveConfig();
+                saver.StoreTraceVariableData(new[] { new SignalDouble("a", (10, 1.5), (20, 2.5)) });
+                saver.ExportCurrentData(saver.DataCount, true);
+            }
+            Assert.Single(Directory.GetFiles(first, "Trace_*.csv"));
+            Assert.Single(Directory.GetFiles(second, "Trace_*.csv"));
         }
 
         [Fact]

@@ -121,6 +121,25 @@ namespace PELTELOR.ElreVia.OnlineManager.Tests
         }
 
         [Fact]
+        public void Upload_ReadsAFullConfigurationWithASingleUser_AndReportsARestrictedReply()
+        {
+            Func<bool, Controller> controller = bObjectData => new Controller(request =>
+            {
+                var reply = new TaggedServiceWriter(request.ServiceGroup, request.Service);
+                AddUser(reply, "Admin", 1);
+                if (bObjectData)
+                    reply.AddComplexTag(131).AddDataTag(3, ContentAlignment.Align40).Write(0u);
+                return reply;
+            });
+            IDeviceUserManagement4 management = Create(controller(true));
+
+            management.Upload();
+            Assert.Equal("Admin", management.UserList[0].Name);
+            var ex = Assert.Throws<OnlineManagerException>(() => Create(controller(false)).Upload());
+            Assert.Equal("The user 'Admin' may not read the user management of the controller.", ex.Message);
+        }
+
+        [Fact]
         public void RefusalsOfTheController_AreReported()
         {
             var denying = new Controller(request => Result(request, ERROR.OperationDenied));

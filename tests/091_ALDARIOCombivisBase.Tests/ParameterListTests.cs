@@ -262,6 +262,23 @@ namespace ALDARIO.Combivis.Base.Tests
         }
 
         [Fact]
+        public void CVXPL_ImportReadsAFileThatAnotherProgramHoldsOpenForReading()
+        {
+            IProject project = ListBuilder.NewProject("CvxplHeld");
+            IPelteVia source = ListBuilder.AddList(project, "Source", ListBuilder.Parameter(0x2000, 4, 7));
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cvxpl");
+            using (var stream = File.Create(path))
+                new XmlSerializer(typeof(CVXPLFile), new[] { typeof(ALDARIOListParameter), typeof(SpecialListParameter) }).Serialize(stream, new CVXPLFile(source.GetViewModel()));
+
+            IParameterList target = ListBuilder.AddList(project, "Target").GetViewModel();
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                HostStart.AcceptingDialog<Form>(() => new CVXPLFile(target).ImportXML(path, null));
+
+            Assert.Equal(0x2000, Assert.IsAssignableFrom<IDefaultParameterListEntry>(target.Entries.Single()).Address);
+            project.Close();
+        }
+
+        [Fact]
         public void DirectToCANopenConversion_SplitsASetCodeIntoOneEntryPerSet_AndKeepsIndirectSets()
         {
             IProject project = ListBuilder.NewProject("Convert");

@@ -34,5 +34,17 @@ namespace ALDARIOXMLParameterModel.Tests
             Assert.Contains("<Name6>Ïðèâîä</Name6>", written.ToString());
             Assert.DoesNotContain("OnlineDefinition", written.ToString());
         }
+
+        [Fact]
+        public void ParameterGroupWithoutDeviceTypesIsWrittenBack()
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(LibraryRoot));
+            LibraryRoot root = (LibraryRoot)serializer.Deserialize(new StringReader("<LibraryRoot><Grps><Grp><Index>3</Index><Name1>Drive</Name1></Grp></Grps></LibraryRoot>"));
+
+            StringWriter written = new StringWriter();
+            serializer.Serialize(written, root);
+            Assert.Contains("<Name1>Drive</Name1>", written.ToString());
+            Assert.Empty(((LibraryRoot)serializer.Deserialize(new StringReader(written.ToString()))).ParameterGroups[0].ConfigIDs);
+        }
     }
 }

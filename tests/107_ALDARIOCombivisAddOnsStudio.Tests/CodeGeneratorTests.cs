@@ -147,8 +147,9 @@ namespace ALDARIO.Combivis.AddOns.Studio.Tests
                 generator.AddPlaintextFunctionToProject(new Parameter { PlainText = plainText }, "GetPlainText_State");
 
                 var function = (IPOUObject)HostStart.Find(project, "GetPlainText_State");
-                // The longest text is "reverse+jog": the longest name of each field plus its '+', less the first '+'.
-                Assert.Contains("FUNCTION GetPlainText_State : STRING(11)", ((ITextVarDeclObject)function.Interface).TextDocument.Text);
+                // "reverse+jog" (11: the longest name of each field plus its '+', less the first '+') is shorter than the
+                // fallback "Unknown value: 4294967295" (25), so the fallback sets the length.
+                Assert.Contains("FUNCTION GetPlainText_State : STRING(25)", ((ITextVarDeclObject)function.Interface).TextDocument.Text);
                 string body = ((ISTImplementationObject)function.Implementation).TextDocument.Text;
                 Assert.Contains("CASE (value AND 16#00000001) OF //Bit-Mask for definition 'Direction'", body);
                 Assert.Contains("\t16#00000001:\n\t\tGetPlainText_State := CONCAT(GetPlainText_State, '+reverse');", body);

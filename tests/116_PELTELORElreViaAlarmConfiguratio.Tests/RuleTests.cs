@@ -71,6 +71,19 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
         }
 
         [Fact]
+        public void AlarmGroupEditor_RefusesDetailsThatNoObservationDerives_AndKeepsTheAlarmsObservation()
+        {
+            var g = OpenGroup();
+            ITreeTableNode row = Host.Find<ColumnWidthPreservingTreeTable>(g.view, "_tblAlarms").Model.Sentinel.GetChild(0);
+
+            // an AND without bounds: the area observations take the operator but derive nothing from it
+            row.SetValue(2, "bHot AND bCold");
+
+            Assert.Equal("bHot = TRUE", g.group.GetAlarm("1").ObservationType.Details);
+            Assert.Contains(Host.Messages.All, m => m.StartsWith("Error: "));
+        }
+
+        [Fact]
         public void ColumnCommands_LeaveTheFirstMessageAndTheTwoFixedLatchVariables_AndAskBeforeAddingALatchVariable()
         {
             var g = OpenGroup();
