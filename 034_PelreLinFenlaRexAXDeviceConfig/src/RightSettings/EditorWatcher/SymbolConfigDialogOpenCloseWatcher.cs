@@ -105,18 +105,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.RightSettings.EditorWatcher
         {
             // A nested modal loop can enter again before the previous timer was released, so the
             // old timer is released before a new one is created.
-            lock (_timerLocker)
+            if (DialogMonitorTimer != null)
             {
-                if (DialogMonitorTimer != null)
-                {
-                    DisposeTimer();
-                }
-
-                DialogMonitorTimer = new System.Timers.Timer();
-                DialogMonitorTimer.Elapsed += DialogMonitorTimerElapsed;
-                DialogMonitorTimer.AutoReset = true;
-                DialogMonitorTimer.Interval = DIALOG_MONITOR_TIMER_INTERVAL_TIME;
+                DisposeTimer();
             }
+
+            DialogMonitorTimer = new System.Timers.Timer();
+            DialogMonitorTimer.Elapsed += DialogMonitorTimerElapsed;
+            DialogMonitorTimer.AutoReset = true;
+            DialogMonitorTimer.Interval = DIALOG_MONITOR_TIMER_INTERVAL_TIME;
         }
 
         /// <summary>
