@@ -294,6 +294,14 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
                             _iCountMessageColumnsToAddInPastedAlarms);
                     }
                 }
+                else if (0 < _iCountMessageColumnsToDeleteInPastedAlarms)
+                {
+                    for (int i = 0; i < _alarmsToInsert.Length; ++i)
+                    {
+                        AddMessages(_alarmsToInsert[i].NodeToInsert.Alarm,
+                            _iCountMessageColumnsToDeleteInPastedAlarms);
+                    }
+                }
 
                 // second we have to change the number of latch variables in the alarms
                 // either in the existing ones...
