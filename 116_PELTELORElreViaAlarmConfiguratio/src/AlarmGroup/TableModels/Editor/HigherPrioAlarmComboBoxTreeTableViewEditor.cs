@@ -90,7 +90,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.TableModels.Edit
 				// reachable.
 				string stSelfID = node.CellValues[0] as string;
 
-				int iCounter = -1;
+				int iCounter = 0;
 				int iIndexToSelect = -1;
 
 
@@ -131,9 +131,8 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.TableModels.Edit
 								{
 									Icon icon = AlarmTreeTableModel.DetermineIcon(foundItem.ObservationType);
 									IconComboBoxItem item = new IconComboBoxItem(foundItem.ID, icon, foundItem);
-									// iCounter starts at -1 and ignores the empty item at index 0,
-									// so the saved index is one lower than the alarm's actual
-									// position.
+									// iCounter starts at 0 to account for the empty item at index 0,
+									// so the saved index matches the alarm's actual position.
 									++iCounter;
 									cb.Items.Add(item);
 									if ((false == string.IsNullOrEmpty(stOldValue))
