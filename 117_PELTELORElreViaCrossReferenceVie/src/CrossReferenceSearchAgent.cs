@@ -330,12 +330,11 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
 						if (node is IPrecompileCrossReferenceNode2 pcNode) {
 							signVar = new Tuple<ISignature, IVariable>(pcNode.ReferencedSignature, pcNode.Variable);
-						} else if (node.IdentifierInfo.Variable is object) {
-							// Relies on the earlier check: a node with a variable but no signature
-							// reaches this branch only as IIdentifierInfo2.
+						} else if (node.IdentifierInfo?.Variable is object && node.IdentifierInfo is IIdentifierInfo2) {
+							// Only IIdentifierInfo2 provides the containing signature used here.
 							var identInfo = node.IdentifierInfo as IIdentifierInfo2;
 							signVar = new Tuple<ISignature, IVariable>(identInfo.ContainingSignature, identInfo.Variable);
-						} else if (node.IdentifierInfo.Signature is object) {
+						} else if (node.IdentifierInfo?.Signature is object) {
 							// this is where we merge internal variables together
 							signVar = new Tuple<ISignature, IVariable>(node.IdentifierInfo.Signature, null);
 						} else if (node.Signature is object) {
@@ -709,9 +708,9 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 				return true;
 			}
 			var entryAsString = BuildInstancePathString(entry.InstancePath);
-			// Matches by substring of the joined pairs; for example an entry path "3, 7" matches
+			// Matches whole numbers within the joined pairs; for example an entry path "3, 7" matches
 			// node instances "3, 7, 12, 4".
-			return BuildInstancePathString(nodeInstances).Contains(entryAsString);
+			return (", " + BuildInstancePathString(nodeInstances) + ", ").Contains(", " + entryAsString + ", ");
 		
 		}
 
@@ -872,6 +871,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
 			// Get first pou name found in path and create every search variable and object possible.
 			var pou_name = remainingParts.FirstOrDefault();
+			remainingParts = remainingParts.Skip(1);
 
 			var pou_variable = probablyPreCompileContext.GetSignature(pou_name) as ISignature6;
 			if (pou_variable is null) {
