@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 		/// <summary>
 		/// The list of used variables and signals
 		/// </summary>
-		[DefaultDuplication( DuplicationMethod.Shallow )]
+		[DefaultDuplication( DuplicationMethod.Deep )]
 		private IList<GVarRef> m_usedIECVariables;
 
 		/// <summary>
@@ -540,9 +540,9 @@ namespace PELTELOR.ElreVia.CNCEditor
 			for ( int i = iIdxOfFirstLine; i <= iIdxOfLastLine; ++i )
 			{
 				int j = i - iIdxOfFirstLine;
-				// The position id of each line is the plain line index, and its offset is measured
+				// The position id of each line is the encoded start of that line, and its offset is measured
 				// from the start of the first line, matching the NUL padding above.
-				b.PositionIds[j] = i;
+				b.PositionIds[j] = new Din66025Pos( i, 0 ).ToPosID();
 				b.PositionOffsets[j] = TextDocument.GetLineStartOffset( i ) - iLineStart;
 			}
 			return new SearchableTextBlock[] { b };
