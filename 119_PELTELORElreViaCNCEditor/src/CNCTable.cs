@@ -427,10 +427,10 @@ namespace PELTELOR.ElreVia.CNCEditor
 		private void RefreshElem(int iNr)
 		{
 			// Also refreshes the rows just before and after, since a row's displayed values may
-			// depend on its neighbours. Example: iNr 5 refreshes rows 4 and 5 (end is exclusive);
-			// iNr 0 refreshes only row 0.
+			// depend on its neighbours. Example: iNr 5 refreshes rows 4 to 6 (end is exclusive);
+			// iNr 0 refreshes rows 0 and 1.
 			int iBegin = System.Math.Max (iNr - 1, 0);
-			int iEnd = System.Math.Min (iNr + 1, this.NumElems + 1);
+			int iEnd = System.Math.Min (iNr + 2, this.NumElems + 1);
 			this.RefreshElems (iBegin, iEnd);
 		}
 
