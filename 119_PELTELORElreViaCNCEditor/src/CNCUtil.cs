@@ -723,7 +723,7 @@ namespace PELTELOR.ElreVia.CNCEditor
             double fx = fx0;
             // This start value only ensures the step test cannot end the loop before the first
             // iteration.
-            double d = 2.0 * dEpsX;
+            double d = double.PositiveInfinity;
             for (int i = 0; i != iMaxIterations && Math.Abs(fx) > dEpsF && Math.Abs(d) > dEpsX; ++i)
             {
                 double f1x = f1.Invoke(x);
@@ -809,6 +809,8 @@ namespace PELTELOR.ElreVia.CNCEditor
         public void Mult(Matrix3 m)
         {
             Matrix3 buf = new Matrix3(this);
+            if (object.ReferenceEquals(m, this))
+                m = buf;
             for (int r = 0; r < 3; ++r)
                 for (int c = 0; c < 3; ++c)
                     this._p[3 * r + c] = buf._p[3 * r] * m._p[c] + buf._p[3 * r + 1] * m._p[3 + c] + buf._p[3 * r + 2] * m._p[6 + c];
