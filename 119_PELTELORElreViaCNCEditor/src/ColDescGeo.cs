@@ -280,9 +280,9 @@ namespace PELTELOR.ElreVia.CNCEditor
                     dir = sgn * MathU.Orth(e - s);
                 }
                 Vector2 c2 = (s + e) / 2 + dist * dir.Normalized();
-                // The new center is placed in the plane at height 0 and mapped back to 3D with the
-                // frame m.
-                ge2.Center = m * MathU.V3(c2.x, c2.y, 0);
+                // The new center is placed in the plane at the start point's height and mapped back
+                // to 3D with the frame m.
+                ge2.Center = m * MathU.V3(c2.x, c2.y, (im * GeoHelpers.PI2Vec(gi.START_POS)).z);
 
                 return ge2;
             }
@@ -388,7 +388,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                                                r, isBigAngle, sgn,
                                                out upt, out lot, out c1x, out c1y, out r2);
 
-                ge2.Center = m * MathU.V3(c1x, c1y, 0);
+                ge2.Center = m * MathU.V3(c1x, c1y, s.z);
                 return ge2;
             }
             else
