@@ -385,7 +385,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			dPhi2 -= 360.0;
 			// An end angle equal to the start angle means a full circle, not a zero-length arc.
 			if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS) 
-				dPhi2 = 360.0;
+				dPhi2 = dSign * 360.0;
 		}
 
 		gi.T2 = dPhi2;	 
@@ -398,6 +398,10 @@ namespace PELTELOR.ElreVia.CNCEditor
 			}
 			
 			AddToQueue(gi);
+		}
+		else
+		{
+			dCompleteLength -= gi.LENGTH;
 		}
 		if (dCircleAngle > 0.0)
 		{
@@ -680,6 +684,10 @@ namespace PELTELOR.ElreVia.CNCEditor
 								v2.x = v3DN.y;
 								v2.y = v3DN.x;
 								v2.z = 0.0;
+								// A normal with z 0 and |x| = |y| is parallel to that helper; its
+								// perpendicular is taken instead.
+								if (v3DN.z == 0.0 && Math.Abs(v3DN.x) == Math.Abs(v3DN.y))
+									v2.x = -v3DN.y;
 								v2.Norm();
 								v3DY = v3DN.CrossProd(v2);
 								v3DY.Norm();
@@ -728,13 +736,12 @@ namespace PELTELOR.ElreVia.CNCEditor
 							break;
 						case 20:				// bedingter Sprung
 							// The jump is taken only when the first switch slot holds an L word
-							// and K (or the implicit variable) is nonzero. Setting iLn to 0
-							// restarts the word scan, and blocks are skipped until the matching
-							// sentence number is found.
+							// and K (or the implicit variable) is nonzero. Setting iLn to 0 at
+							// the end of the cycle restarts the word scan, and blocks are skipped
+							// until the matching sentence number is found.
 							if ((iHM == 0) && ((dwOorL & 1) == 1) && (dK != 0.0))
 							{
 								iJumptoLine = (int) dL[iHM];
-								iLn = 0;
 							}
 							bKeepGCode = false;
 							break;
@@ -1852,6 +1859,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 										}
 										gi2.HELPID[MAX_IPOSWITCHES - 1] = 0;
 										gi2.HELPPOS[MAX_IPOSWITCHES - 1] = 0.0;
+										i--;
 									}
 								}
 							}
@@ -1932,6 +1940,8 @@ namespace PELTELOR.ElreVia.CNCEditor
 				}
 			}
 
+		if (iJumptoLine >= 0)
+			iLn = 0;
 		return false;
 	}
 
