@@ -346,7 +346,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				dPhi2 = MathU.fmod (Math.Atan2 (vandU.y - dJ, vandU.x - dI) / Math.PI * 180 - dPhi1, 360);
 				if (dir == ArcDir.CLW) dPhi2 -= 360;
 				// Equal start and end angles make a full circle.
-				if (Math.Abs (dPhi2) < g_fSMC_CNC_EPS) dPhi2 = 360.0;
+				if (Math.Abs (dPhi2) < g_fSMC_CNC_EPS) dPhi2 = sign * 360.0;
 			}
 			gi.T2 = dPhi2;
 			// No object is added for a zero remainder. Example: exactly 360 degrees gives only the
@@ -360,6 +360,11 @@ namespace PELTELOR.ElreVia.CNCEditor
 				}
 				AddToQueue(gi);								// Add the last element of the circle
 			
+			}
+			else
+			{
+				// The last full turn is then the last queued object, whose length the caller adds.
+				dCompleteLength -= gi.LENGTH;
 			}
 			// With an explicit angle the end point follows from the geometry, so the decoded
 			// position is set to the arc's end.
@@ -618,6 +623,9 @@ namespace PELTELOR.ElreVia.CNCEditor
 						else
 						{
 							v2.x = v3DN.y; v2.y = v3DN.x; v2.z = 0.0;
+							// A normal with z 0 and |x| = |y| is parallel to that helper; its
+							// perpendicular is taken instead.
+							if (v3DN.z == 0.0 && Math.Abs(v3DN.x) == Math.Abs(v3DN.y)) v2.x = -v3DN.y;
 							v2.Norm();
 							v3DY = v3DN.CrossProd(v2);
 							v3DY.Norm ();
@@ -648,8 +656,8 @@ namespace PELTELOR.ElreVia.CNCEditor
 						break;
 					case 20:	// *** AC
 						// The jump is taken only when exactly one H-function was counted, its L
-						// flag is set and K is not zero. Setting iLn to 0 restarts the scan at the
-						// beginning of the word list.
+						// flag is set and K is not zero. After the line is decoded, iLn is set to 0
+						// to restart the scan at the beginning of the word list.
 						if(iHM == 0)						// Only one H-Function
 						{
 							if((dwOorL & 0x00000001) == 0x00000001)			// Only without dwO and with K-Wert
@@ -658,7 +666,6 @@ namespace PELTELOR.ElreVia.CNCEditor
 								{
 									// iHM equals 0 here, so the target is the first L value.
 									iJumptoLine = (int)dL[iHM];
-									iLn = 0;
 								}
 							}
 						}
@@ -1204,8 +1211,8 @@ namespace PELTELOR.ElreVia.CNCEditor
 				{
 #region rapid
 
-				// MOVTYP 100 is a rapid move. The first additional-axis feed, if positive,
-				// overrides velocity, acceleration and deceleration.
+				// MOVTYP 100 is a rapid move. The first additional-axis feed, acceleration and
+				// deceleration, if positive, override velocity, acceleration and deceleration.
 				case 0:		// v = MaxEilgang, a = 1, 100: über den Vollstop fahren
 													// Dafuer muss die Queue leer sein!
 					gi.MOVTYP = 100;		// Eil und Rapid
@@ -1215,11 +1222,11 @@ namespace PELTELOR.ElreVia.CNCEditor
 					// If no FF-value for rapid-traverse, it won't be limited here
 					gi.VEL_END = gi.VEL;
 
-					if(gi.VELADDAX[0] > 0)
-						gi.ACCEL = gi.VELADDAX[0];
+					if(gi.ACCADDAX[0] > 0)
+						gi.ACCEL = gi.ACCADDAX[0];
 
-					if(gi.VELADDAX[0] > 0)
-						gi.DECEL = gi.VELADDAX[0];
+					if(gi.DECADDAX[0] > 0)
+						gi.DECEL = gi.DECADDAX[0];
 					gi.CalcLength();
 					gi.CalcDestPoint();
 					AddToQueue(gi);				// Ausgabe bis SMC_CV_Z_LEN_PRELOAD-2 getrennt, Rest als Farbbalken
@@ -1741,6 +1748,10 @@ namespace PELTELOR.ElreVia.CNCEditor
 						i++;
 					}
 				}
+			}
+			if(iJumptoLine >= 0)
+			{
+				iLn = 0;
 			}
 			return false;
 		}
