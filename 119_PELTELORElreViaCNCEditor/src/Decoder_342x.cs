@@ -363,7 +363,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				if (dir == ArcDir.CLW)
 					dPhi2 -= 360;
 				if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
-					dPhi2 = 360;
+					dPhi2 = a * 360;
 			}
 			gi.T2 = dPhi2;
 
@@ -374,6 +374,9 @@ namespace PELTELOR.ElreVia.CNCEditor
 					gi.CalcDestPoint();
 				AddToQueue(gi);
 			}
+			else
+				// The last full turn is then the last queued object, whose length the caller adds.
+				dCompleteLength -= gi.LENGTH;
 
 			// With a sweep angle, the end point comes from the geometry, not from the programmed
 			// X/Y/Z, so the current position is taken from it.
@@ -886,6 +889,9 @@ namespace PELTELOR.ElreVia.CNCEditor
 								else
 								{
 									v2.x = v3DN.y; v2.y = v3DN.x; v2.z = 0.0;
+									// A normal with z 0 and |x| = |y| is parallel to that helper; its
+									// perpendicular is taken instead.
+									if (v3DN.z == 0.0 && Math.Abs(v3DN.x) == Math.Abs(v3DN.y)) v2.x = -v3DN.y;
 
 									v2.Norm();
 
@@ -1252,12 +1258,12 @@ namespace PELTELOR.ElreVia.CNCEditor
 							case 70:
 								// L 4 to 12 map to bits 0 to 8 of the second marker word. Other L
 								// values are ignored.
-								if (dL[iHM] >= 4 && dL[iHM] <= 3 + 9)
+								if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 3 + 9)
 									wMark2 &= (ushort)(~(1 << (int)dL[iHM] - 4));
 								break;
 
 							case 71:
-								if (dL[iHM] >= 4 && dL[iHM] <= 3 + 9)
+								if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 3 + 9)
 									wMark2 |= (ushort)(1 << (int)dL[iHM] - 4);
 								break;
 
@@ -1530,17 +1536,17 @@ namespace PELTELOR.ElreVia.CNCEditor
 					case 0:
 						#region Case 0
 						gi.MOVTYP = (short)100;
-						// For rapid moves, a positive first additional velocity takes the place of
+						// For rapid moves, positive first additional-axis values take the place of
 						// the path velocity, acceleration and deceleration.
 						if (gi.VELADDAX[0] > 0)
 						{
 							gi.VEL = gi.VELADDAX[0];
 							gi.VEL_END = gi.VEL;
 						}
-						if (gi.VELADDAX[0] > 0)
-							gi.ACCEL = gi.VELADDAX[0];
-						if (gi.VELADDAX[0] > 0)
-							gi.DECEL = gi.VELADDAX[0];
+						if (gi.ACCADDAX[0] > 0)
+							gi.ACCEL = gi.ACCADDAX[0];
+						if (gi.DECADDAX[0] > 0)
+							gi.DECEL = gi.DECADDAX[0];
 						gi.CalcLength();
 						gi.CalcDestPoint();
 						AddToQueue(gi);
