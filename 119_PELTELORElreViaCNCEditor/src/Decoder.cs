@@ -452,7 +452,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 dXYZStep.Y = 0.0;
             }
             /// for (closed) splines: preserve start_ and dest_pos
-            PosInfo   saved_startpos = gi.START_POS, saved_destpos = gi.DEST_POS;
+            PosInfo   saved_startpos = new PosInfo(gi.START_POS), saved_destpos = gi.DEST_POS;
             // The arc length over the whole sweep. The orientation-axis profiles below are scaled
             // by it and then divided back out.
             double fArcLength = dR * dCircleAngle / 180.0 * Math.PI;
@@ -526,7 +526,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 if (dir == ArcDir.CLW)
                     dPhi2 -= 360.0;
                 if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
-                    dPhi2 = 360.0;
+                    dPhi2 = a * 360.0;
             }
             gi.T2 = dPhi2;
 
@@ -912,10 +912,10 @@ namespace PELTELOR.ElreVia.CNCEditor
                                     // check iConditionFlag.
                                     if ((bK && dK != 0.0) || (!bK && iImplVar != 0))
                                     {
+                                        // At the end of the cycle iLn is set to 0, which makes
+                                        // the next call search from the first word, so backward
+                                        // jumps work too.
                                         iJumptoLine = (int)dL[iHM];
-                                        // Setting iLn to 0 makes the next call search from the
-                                        // first word, so backward jumps work too.
-                                        iLn = 0;
                                     }
                                 }
                                 bKeepGCode = false;
@@ -943,7 +943,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                             case 38:		// set feature flag
                                 // Only flag numbers 0 to 31 fit in the 32-bit mask. Values outside
                                 // that range are ignored.
-                                if (bO && (0 <= dOo[iHM] && dOo[iHM] <= 31))
+                                if (bO && iHM < MAX_IPOSWITCHES && (0 <= dOo[iHM] && dOo[iHM] <= 31))
                                 {
                                     byte byFeatureFlagNo = (byte)dOo[iHM];
                                     dwFeatureFlags |= ((uint)(1 << byFeatureFlagNo));
@@ -962,7 +962,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 }
                                 break;
                             case 39:		// reset feature flag
-                                if (bO && (0 <= dOo[iHM] && dOo[iHM] <= 31))
+                                if (bO && iHM < MAX_IPOSWITCHES && (0 <= dOo[iHM] && dOo[iHM] <= 31))
                                 {
                                     byte byFeatureFlagNo = (byte)dOo[iHM];
                                     dwFeatureFlags &= ~((uint)(1 << byFeatureFlagNo));
@@ -1076,13 +1076,13 @@ namespace PELTELOR.ElreVia.CNCEditor
                             case 70:
                                 // L values from 4 to 12 map to wMark2 bits 0 to 8. Example: G71 L6
                                 // sets 0x0004. Values outside the range are ignored.
-                                if ((4 <= dL[iHM] && dL[iHM] <= 12))
+                                if (iHM < MAX_IPOSWITCHES && (4 <= dL[iHM] && dL[iHM] <= 12))
                                 {
                                     wMark2 = (ushort)(wMark2 & ~(1 << (int)dL[iHM] - 4));
                                 }
                                 break;
                             case 71:
-                                if ((4 <= dL[iHM] && dL[iHM] <= 12))
+                                if (iHM < MAX_IPOSWITCHES && (4 <= dL[iHM] && dL[iHM] <= 12))
                                 {
                                     wMark2 = (ushort)(wMark2 | (1 << (int)dL[iHM] - 4));
                                 }
@@ -2199,6 +2199,8 @@ namespace PELTELOR.ElreVia.CNCEditor
                     } // while (b==true) && ...
                 }
             }
+            if (iJumptoLine >= 0)
+                iLn = 0;
             return false;
         }
         /// <summary>

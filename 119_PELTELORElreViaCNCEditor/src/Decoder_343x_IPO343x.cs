@@ -196,7 +196,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 dPhi2 = MathU.fmod(Math.Atan2(vEnd.y - dJ, vEnd.x - dI) / Math.PI * 180 - dPhi1, 360);
                 if (dir == ArcDir.CLW) dPhi2 -= 360;
                 // A sweep within tolerance of zero is taken as a full circle.
-                if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS) dPhi2 = 360;
+                if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS) dPhi2 = fac * 360;
             }
             gi.T2 = dPhi2;
             // An angle that is an exact multiple of 360 leaves no remainder, so no further object
@@ -209,6 +209,11 @@ namespace PELTELOR.ElreVia.CNCEditor
                 if (dCircleAngle > 0)
                     gi.CalcDestPoint();
                 AddToQueue(gi);
+            }
+            else
+            {
+                // The last full turn is then the last queued object, whose length the caller adds.
+                dCompleteLength -= gi.LENGTH;
             }
 
             // Uhr-Position auf Winkel des Endpunktes stellen

@@ -413,7 +413,7 @@ namespace PELTELOR.ElreVia.CNCEditor {
             }
 
             // build circle
-            PosInfo SP = gi.START_POS;
+            PosInfo SP = new PosInfo(gi.START_POS);
             PosInfo EP = gi.DEST_POS;
             // Arc length of the whole programmed angle, used to scale the orientation axis values.
             // Example: R = 10 and 450° gives 10·450/180·π ≈ 78.5.
@@ -486,7 +486,7 @@ namespace PELTELOR.ElreVia.CNCEditor {
 
                 // Start equal to end is read as a full circle, not a zero-length arc.
                 if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
-                    dPhi2 = 360;
+                    dPhi2 = dDir * 360;
             }
             ((IGeoData)gi).T2 = dPhi2;
             // A zero remainder, after an exact number of full turns, is not queued.
@@ -832,11 +832,10 @@ namespace PELTELOR.ElreVia.CNCEditor {
                                         // non-zero.
                                         if ((iHM == 0) && ((dwOorL & 1) == 1)) {
                                             if ((bK && dK != 0) || (!bK && iImplVar != 0)) {
+                                                // Resetting iLn at the end of the cycle makes the
+                                                // next CyclicAction scan from the first word,
+                                                // looking for block number iJumptoLine.
                                                 iJumptoLine = (int)dL[iHM];
-                                                // Resetting iLn makes the next CyclicAction scan
-                                                // from the first word, looking for block number
-                                                // iJumptoLine.
-                                                iLn = 0; // jump to next iL
                                             }
                                         }
                                         bKeepGCode = false;
@@ -1086,13 +1085,13 @@ namespace PELTELOR.ElreVia.CNCEditor {
                                         // Only L values 4 to 12 map to a bit, bit = L − 4.
                                         // Example: L6 changes bit 2 of wMark2. iHM indexes the
                                         // switch slot filled so far in this block.
-                                        if (dL[iHM] >= 4 && dL[iHM] <= 12) {
+                                        if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12) {
                                             wMark2 &= (ushort)~(1 << ((int)dL[iHM] - 4));
                                         }
                                         break;
                                     }
                                 case 71: { // Bit auf 1 -> zu Sensor 10 hinzufügen
-                                        if (dL[iHM] >= 4 && dL[iHM] <= 12) {
+                                        if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12) {
                                             wMark2 |= (ushort)(1 << ((int)dL[iHM] - 4));
                                         }
                                         break;
@@ -2166,6 +2165,7 @@ namespace PELTELOR.ElreVia.CNCEditor {
                 }
             }
 
+            if (iJumptoLine >= 0) iLn = 0;
             return false;
         }
 

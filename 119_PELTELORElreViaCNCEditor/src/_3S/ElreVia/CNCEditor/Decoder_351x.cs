@@ -303,7 +303,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 }
                 if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
                 {
-                    dPhi2 = 360;
+                    dPhi2 = direction * 360;
                 }
             }
             (gi as IGeoData).T2 = dPhi2;
@@ -317,6 +317,11 @@ namespace PELTELOR.ElreVia.CNCEditor
                     gi.CalcDestPoint();
                 }
                 AddToQueue(gi);
+            }
+            else
+            {
+                // The last full turn is then the last queued object, whose length the caller adds.
+                dCompleteLength -= (gi as IGeoData).LENGTH;
             }
             // With an angle count the end point comes from the computed arc, not from the
             // programmed X/Y/Z. The current position is updated to match, so the next sentence
@@ -655,10 +660,10 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 {
                                     if ((this.bK && this.dK != 0) || (!this.bK && this.iImplVar != 0))
                                     {
+                                        // iLn is set to 0 at the end of the cycle, which makes the
+                                        // next call scan again from the first word, so jumps can go
+                                        // backwards.
                                         this.iJumptoLine = (int)this.dL[this.iHM];
-                                        // Setting iLn to 0 makes the next call scan again from the
-                                        // first word, so jumps can go backwards.
-                                        this.iLn = 0;
                                     }
                                 }
                                 bKeepGCode = false;
@@ -796,11 +801,11 @@ namespace PELTELOR.ElreVia.CNCEditor
                             case 70:
                                 // Only L values 4 to 12 map to bits 0 to 8 of wMark2. Other values
                                 // are ignored.
-                                if (dL[iHM] >= 4 && dL[iHM] <= 12)
+                                if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12)
                                     wMark2 &= (ushort)~(1 << ((int)dL[iHM] - 4));
                                 break;
                             case 71:
-                                if (dL[iHM] >= 4 && dL[iHM] <= 12)
+                                if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12)
                                     wMark2 |= (ushort)(1 << ((int)dL[iHM] - 4));
                                 break;
                             //----- Absolute / incremental coordinates -----
@@ -1181,10 +1186,12 @@ namespace PELTELOR.ElreVia.CNCEditor
                 (gi as IGeoData).T2 = dL[0];
                 AddToQueue(gi);
                 bLastObjectWasAdministrative = true;
+                if (iJumptoLine >= 0) iLn = 0;
                 return false;
             }
             if (!bKeepGCode)
             {
+                if (iJumptoLine >= 0) iLn = 0;
                 return false;
             }
 
@@ -1805,6 +1812,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                     i++;
                 }
             }
+            if (iJumptoLine >= 0) iLn = 0;
             return false;
         }
 
