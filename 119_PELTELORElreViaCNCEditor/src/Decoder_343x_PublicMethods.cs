@@ -339,13 +339,12 @@ namespace PELTELOR.ElreVia.CNCEditor
                             // Jumps only if slot 0 holds an L value, no H word to the right has
                             // been read, and dK is nonzero. Without K the implicit variable
                             // decides, so G36/G37 can bound a loop. The target is the block number
-                            // L, truncated; iLn = 0 restarts the next search at the start of the
-                            // word list.
+                            // L, truncated; iLn = 0 at the end of the cycle restarts the next
+                            // search at the start of the word list.
                             case 20: // Labelsprung
                                 if (iHM == 0 && (dwOorL & 1) == 1 && dK != 0)
                                 {
                                     iJumptoLine = (int)dL[iHM];
-                                    iLn = 0;
                                 }
                                 bKeepGCode = false;
                                 break;
@@ -621,11 +620,11 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 // L selects bit L − 4 of wMark2, so only L4..L12 (bits 0..8) have
                                 // an effect; L6 acts on bit 2. The L word must be to the right of
                                 // G70/G71.
-                                if (dL[iHM] >= 4 && dL[iHM] <= 12)
+                                if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12)
                                     wMark2 &= (ushort)(~(1 << (int)dL[iHM] - 4));
                                 break;
                             case 71: // Mark2 auf 1 für selektierte Hilfsschalter
-                                if (dL[iHM] >= 4 && dL[iHM] <= 12)
+                                if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12)
                                     wMark2 |= (ushort)(1 << (int)dL[iHM] - 4);
                                 break;
                             case 90: // absolute Wegangabe
@@ -1090,10 +1089,10 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 gi.VEL_END = gi.VEL;        // Endgeschwindigkeit=Geschw.bez.auf0-Achse
                             }
                             // Max.Beschleunigungswerte := 0-Achsbeschl.
-                            if (gi.VELADDAX[0] > 0)
-                                gi.ACCEL = gi.VELADDAX[0];
-                            if (gi.VELADDAX[0] > 0)
-                                gi.DECEL = gi.VELADDAX[0];
+                            if (gi.ACCADDAX[0] > 0)
+                                gi.ACCEL = gi.ACCADDAX[0];
+                            if (gi.DECADDAX[0] > 0)
+                                gi.DECEL = gi.DECADDAX[0];
                             // GeometrielängenParameter:= Punktdiff.im Kartkoord.sys.
                             gi.CalcLength();
                             // Berechnung des Zielpunktes	  (geklaut im Einschleifungsteil)
@@ -1622,6 +1621,8 @@ namespace PELTELOR.ElreVia.CNCEditor
                     }
                 }
             }
+            if (iJumptoLine >= 0)
+                iLn = 0;
             return false; //Dekodierung fortsetzen
         }
         /// <summary>
