@@ -355,10 +355,14 @@ namespace PELTELOR.ElreVia.CNCEditor
                 dPhi2 -= 360.0;
               // Start equals end without a given angle, so the arc is a full circle.
               if(Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
-                dPhi2 = 360.0;
+                dPhi2 = dFactor * 360.0;
             }
             gi.T2 = dPhi2;
             
+            // With no part-turn the last full turn is the last queued element, which the caller
+            // adds to the line length itself.
+            if(dPhi2 == 0.0)
+              dCompleteLength -= gi.LENGTH;
             if(dPhi2 != 0.0) {
               gi.CalcLength();
               if(dCircleAngle > 0.0)
@@ -645,10 +649,10 @@ namespace PELTELOR.ElreVia.CNCEditor
                       if((bK && dK != 0.0) || (!bK && iImplVar != 0)) {
                         // The jump happens only with an L and no H word in the line. The condition
                         // is a non-zero K when K is given, otherwise a non-zero implicit variable.
-                        // Setting iLn to 0 makes the next cycle scan from the first word; lines
-                        // are then skipped until the target sentence number is found.
+                        // Setting iLn to 0 at the end of the cycle makes the next cycle scan from
+                        // the first word; lines are then skipped until the target sentence number
+                        // is found.
                         iJumptoLine = (int) dL[iHM];
-                        iLn = 0;
                       }
                     }
                   }
@@ -875,14 +879,14 @@ namespace PELTELOR.ElreVia.CNCEditor
                   iMark |= CNCGO_AVL_ON;
                   break;
                 case 70 :
-                  if(dL[iHM] >= 4.0 && dL[iHM] <= 12.0) {
+                  if(iHM < MAX_IPOSWITCHES && dL[iHM] >= 4.0 && dL[iHM] <= 12.0) {
                     // L 4..12 maps to bits 0..8 of wMark2; G70 clears the bit and G71 sets it. L7
                     // touches 0x0008.
                     wMark2 &= (ushort) (~(1 << (int)dL[iHM] - 4));
                   }
                   break;
                 case 71 :
-                  if(dL[iHM] >= 4.0 && dL[iHM] <= 12.0) {
+                  if(iHM < MAX_IPOSWITCHES && dL[iHM] >= 4.0 && dL[iHM] <= 12.0) {
                     wMark2 |= (ushort) (1 << (int)dL[iHM] - 4);
                   }
                   break;
@@ -1710,6 +1714,8 @@ namespace PELTELOR.ElreVia.CNCEditor
                 }
               }
             }
+            if(iJumptoLine >= 0)
+              iLn = 0;
             return false;
         }
 
