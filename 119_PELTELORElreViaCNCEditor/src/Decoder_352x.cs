@@ -341,7 +341,7 @@ namespace PELTELOR.ElreVia.CNCEditor {
 				// A start point equal to the end point makes a full circle instead of an arc of
 				// zero length.
 				if (System.Math.Abs(dPhi2) < g_fSMC_CNC_EPS) {
-					dPhi2=360;
+					dPhi2=k*360;
 				}
 			}
 			gi.T2=dPhi2;//end angle on plane
@@ -680,13 +680,12 @@ namespace PELTELOR.ElreVia.CNCEditor {
 							case 20://conditional jump to line L
 								// G20 only looks at the first switch slot: L must be given with no
 								// H before it, and the jump happens when K (or the implicit
-								// variable when no K is given) is not zero. Setting iLn to 0
-								// restarts the sentence search from the first word.
+								// variable when no K is given) is not zero. The sentence search
+								// then restarts from the first word.
 								if (iHM == 0) {
 									if ( ((uint)dwOorL & 1) == 1 ) {
 										if (bK && dK != 0 || !bK && iImplVar != 0) {//jump if K (or the implicit variable) is not zero
 											iJumptoLine=(int)dL[iHM];
-											iLn=0;
 										}
 									}
 								}
@@ -918,12 +917,12 @@ namespace PELTELOR.ElreVia.CNCEditor {
 							case 70://switch position switch to off
 								// L values 4 to 12 map to bits 0 to 8 of the second mark word, so
 								// L4 is bit 0. Other values are ignored.
-								if (dL[iHM] >= 4 && dL[iHM] <= 12) {
+								if (iHM<MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12) {
 									wMark2 &= unchecked((ushort)~(1 << (int)dL[iHM] - 4));
 								}
 								break;
 							case 71://switch position switch to on
-								if (dL[iHM] >= 4 && dL[iHM] <= 12) {
+								if (iHM<MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12) {
 									wMark2 |= (ushort)(1 << (int)dL[iHM] - 4);
 								}
 								break;
@@ -1693,6 +1692,9 @@ namespace PELTELOR.ElreVia.CNCEditor {
 							}
 						}
 						//position switches
+						if (dCompleteLength == 0) {
+							for (j=0; j<iAddedObjects; j++) dCompleteLength+=_queue[_queue.Count-1-j].LENGTH;
+						}
 						dPhi1=1;
 						for (j=0; j<iAddedObjects; j++) {
 							gi2=_queue[_queue.Count-1-j];
@@ -1816,6 +1818,7 @@ namespace PELTELOR.ElreVia.CNCEditor {
 				}
 			} //bKeepGCode
 
+			if (iJumptoLine >= 0) iLn=0;
 			return false;
 		}
 
