@@ -303,7 +303,7 @@ namespace PELTELOR.ElreVia.CNCEditor
         cpOffset = (gi.DEST_POS - gi.START_POS)*(360.0/dCircleAngle);
         cpOffset.X = cpOffset.Y = 0;
       }
-      PosInfo pStart = gi.START_POS;
+      PosInfo pStart = new PosInfo(gi.START_POS);
       PosInfo pDest = gi.DEST_POS;
       double circlelength = dR * dCircleAngle / 180 * Math.PI;
       d = gi.P5;
@@ -354,7 +354,7 @@ namespace PELTELOR.ElreVia.CNCEditor
           dPhi2 -= 360;
         // A start equal to the end gives a full circle, not a zero arc.
         if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
-          dPhi2 = 360.0;
+          dPhi2 = a * 360.0;
       }
       gi.T2 = dPhi2;
       if (dPhi2 != 0)
@@ -740,10 +740,9 @@ namespace PELTELOR.ElreVia.CNCEditor
                           {
                             if((bK && dK != 0) ||  (!bK && iImplVar != 0))
                             {
+                              // Resetting iLn at the end of the cycle makes the next call search
+                              // again from the first word for the target sentence.
                               iJumptoLine =  (int)dL[iHM];
-                              // Resetting iLn makes the next call search again from the first word
-                              // for the target sentence.
-                              iLn         = 0;
                             }
                           }
                           bKeepGCode = false;
@@ -879,12 +878,12 @@ namespace PELTELOR.ElreVia.CNCEditor
 
               // L values from 4 to 12 select bits 0 to 8 of wMark2. G70 clears the selected bit
               // and G71 sets it. Values outside that range are ignored.
-              case 70 :   if ((dL[iHM]>=0x04) && (dL[iHM]<=0x0C))
+              case 70 :   if ((iHM < MAX_IPOSWITCHES) && (dL[iHM]>=0x04) && (dL[iHM]<=0x0C))
                           {
                             wMark2 &= (ushort)~(1 << ((int)dL[iHM] - 4));
                           }
                           break;
-              case 71 :   if ((dL[iHM]>=0x04) && (dL[iHM]<=0x0C))
+              case 71 :   if ((iHM < MAX_IPOSWITCHES) && (dL[iHM]>=0x04) && (dL[iHM]<=0x0C))
                           {
                             wMark2 |= (ushort)(1 << ((int)dL[iHM] - 4));
                           }
@@ -1918,6 +1917,7 @@ namespace PELTELOR.ElreVia.CNCEditor
         }
       }
       } // if (bKeepGCode)
+      if (iJumptoLine >= 0) iLn = 0;
       return false;
     }
     
