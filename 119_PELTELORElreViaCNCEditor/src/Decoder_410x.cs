@@ -264,7 +264,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 pi = (gi.DEST_POS - gi.START_POS) * (360.0 / dCircleAngle);
                 pi.X = pi.Y = 0;
             }
-            PosInfo vStart = gi.START_POS;
+            PosInfo vStart = new PosInfo(gi.START_POS);
             PosInfo vDest = gi.DEST_POS;
             double dAng = dR * dCircleAngle / 180.0 * Math.PI;
 
@@ -328,7 +328,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS)
                 {
                     // Start equal to end means a full circle rather than a zero-length arc.
-                    dPhi2 = 360;
+                    dPhi2 = dDirection * 360;
                 }
             }
             gi.T2 = dPhi2;
@@ -717,11 +717,10 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 {
                                     if ((bK && dK != 0) || (!bK && iImplVar != 0))
                                     {
+                                        // The next cycle starts scanning from the first word
+                                        // (iLn is set to 0 at the end of this one). Sentences are
+                                        // skipped until the sentence number matches iJumptoLine.
                                         iJumptoLine = (int)dL[iHM];
-                                        // The next cycle starts scanning from the first word.
-                                        // Sentences are skipped until the sentence number matches
-                                        // iJumptoLine.
-                                        iLn = 0; // force end!
                                     }
                                 }
 
@@ -752,7 +751,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                             case 38:
                                 // O0..O31 select a feature flag bit. Other values leave the flags
                                 // unchanged.
-                                if (bO && (0 <= dOo[iHM]) && (dOo[iHM] <= 31))
+                                if (bO && iHM < MAX_IPOSWITCHES && (0 <= dOo[iHM]) && (dOo[iHM] <= 31))
                                 {
                                     byBit = (byte)dOo[iHM];
                                     dwFeatureFlags |= (0x01U << byBit);
@@ -762,7 +761,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 if (bK) { aAdditionalParams[2] = dK; }
                                 break;
                             case 39:
-                                if (bO && (0 <= dOo[iHM]) && (dOo[iHM] <= 31))
+                                if (bO && iHM < MAX_IPOSWITCHES && (0 <= dOo[iHM]) && (dOo[iHM] <= 31))
                                 {
                                     byBit = (byte)dOo[iHM];
                                     dwFeatureFlags &= ~(0x01U << byBit);
@@ -1010,13 +1009,13 @@ namespace PELTELOR.ElreVia.CNCEditor
                             case 70:
                                 // Only L4..L12 are accepted, mapped to wMark2 bits 0..8. Example:
                                 // L6 is bit 2.
-                                if ((dL[iHM] >= 4) && (dL[iHM] <= 12))
+                                if ((iHM < MAX_IPOSWITCHES) && (dL[iHM] >= 4) && (dL[iHM] <= 12))
                                 {
                                     wMark2 &= (ushort)~(ushort)(0x0001 << (int)dL[iHM] - 4);
                                 }
                                 break;
                             case 71:
-                                if ((dL[iHM] >= 4) && (dL[iHM] <= 12))
+                                if ((iHM < MAX_IPOSWITCHES) && (dL[iHM] >= 4) && (dL[iHM] <= 12))
                                 {
                                     wMark2 |= (ushort)(0x0001 << (int)dL[iHM] - 4);
                                 }
@@ -2068,6 +2067,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                     }
                 }
             }
+            if (iJumptoLine >= 0) iLn = 0;
             return false;
         }
 
