@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.CNCEditor
             LMM = 1
         }
         /// <summary>
-        /// Bits 45 to 47 of the low part select the layout. REGULAR keeps the line in the low 13
+        /// Bits 45 to 47 of the low part select the layout. REGULAR keeps the line in the low 45
         /// bits and the column in the high short. LMM packs a 28-bit line, a 10-bit column at bit
         /// 29 and a 6-bit length at bit 39.
         /// </summary>
@@ -82,8 +82,8 @@ namespace PELTELOR.ElreVia.CNCEditor
             long nEnc = (lLow >> 45) & 0x7;
             if (nEnc == 0)
             {
-                // The mask 0x1FFF keeps 13 bits, so regular lines above 8191 wrap on decoding.
-                lLine = (lLow & 0x1FFF);
+                // The mask keeps all 45 bits below the mode field.
+                lLine = (lLow & 0x1FFFFFFFFFFFL);
                 sCol = sHigh;
                 iLen = 0;
                 enc = Enc.REGULAR;
