@@ -827,14 +827,13 @@ namespace PELTELOR.ElreVia.CNCEditor
                             break;
 
                         case -1: // error
-                            // In state -1 the error is reported on the word after the one that
-                            // caused it, and the offending word itself is not re-examined. The
-                            // stored gwErrPos is used only when the sentence ends in this state.
-                            msgs.Add(CreateErr(stErrMsg , gw));
+                            // In state -1 the pending error is reported on the word that caused
+                            // it, and the current word is then examined as in state 0.
+                            msgs.Add(CreateErr(stErrMsg , gwErrPos));
                             counter = 0;
                             stErrMsg = "";
                             gwErrPos = null;
-                            break;
+                            goto case 0;
                     }
                 }
 
