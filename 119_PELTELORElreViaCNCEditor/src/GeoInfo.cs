@@ -1239,6 +1239,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                     vMax.z = Math.Max(START_POS.Z, DEST_POS.Z);
                     break;
                 case 200:
+                case 120:
                     vMin.x = DEST_POS.X;
                     vMin.y = DEST_POS.Y;
                     vMin.z = DEST_POS.Z;
@@ -1695,21 +1696,21 @@ namespace PELTELOR.ElreVia.CNCEditor
                     // original is left corrupted.
                     TransfSplPH();
                     // In point/tangent form, start and end values swap and the two tangent slots
-                    // swap, which makes the copy run the same curve backwards.
+                    // swap with negated sign, which makes the copy run the same curve backwards.
                     gi.P1 = P2;
                     gi.P2 = P1;
-                    gi.P3 = P4;
-                    gi.P4 = P3;
+                    gi.P3 = -P4;
+                    gi.P4 = -P3;
                     gi.P5 = P6;
                     gi.P6 = P5;
-                    gi.P7 = P8;
-                    gi.P8 = P7;
+                    gi.P7 = -P8;
+                    gi.P8 = -P7;
                     if (MOVTYP == 10)
                     {
                         gi.P9 = P10;
                         gi.P10 = P9;
-                        gi.P11 = P12;
-                        gi.P12 = P11;
+                        gi.P11 = -P12;
+                        gi.P12 = -P11;
                     }
                     TransfSplHP();
                     // The copy was filled in point/tangent form and needs its own conversion back
