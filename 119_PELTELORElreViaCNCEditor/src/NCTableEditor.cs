@@ -186,9 +186,9 @@ namespace PELTELOR.ElreVia.CNCEditor
 			short nColumn;
 			PositionHelper.SplitPosition(nPosition1, out nLine1, out nColumn);
 			PositionHelper.SplitPosition(nPosition2, out nLine2, out nColumn);
-			// Only the row part is compared; the result is 1 when the first position lies before
+			// Only the row part is compared; the result is -1 when the first position lies before
 			// the second.
-			return (nLine1 < nLine2) ? 1 : (nLine1 == nLine2 ? 0 : -1);
+			return (nLine1 < nLine2) ? -1 : (nLine1 == nLine2 ? 0 : 1);
 		}
 		#endregion
 
@@ -774,12 +774,12 @@ namespace PELTELOR.ElreVia.CNCEditor
 				ge.Params.Dest = new CNCPosition(dest);
 				foreach (HFun hf in ge.Params.HFuns)
 				{
-					// Absolute helper positions are mirrored as 1 - pos; relative ones change
-					// sign.
+					// Absolute helper positions change sign; relative ones are mirrored as
+					// 1 - pos.
 					if (hf.Mode == HFun.HMode.Absolute)
-						hf.Pos = 1.0 - hf.Pos;
-					else
 						hf.Pos = -hf.Pos;
+					else
+						hf.Pos = 1.0 - hf.Pos;
 				}
 				if (ge is GeoElemArc)
 				{
