@@ -275,10 +275,11 @@ namespace PELTELOR.ElreVia.CNCEditor
 
                 PaintCoordinateSystem(gr, vUL, vLR);
 
-                ICNCProgramSource cnc = Editor.GetCNCProgram(false).SourceObject;
+                ICNCObjectI cncO = Editor.GetCNCProgram(false);
+                ICNCProgramSource cnc = cncO != null ? cncO.SourceObject : null;
 
                 // Without the IEC variables only a centered hint is drawn instead of the path.
-                if (!Common.AreIECVarsSet(cnc.MasterObject))
+                if (cnc != null && !Common.AreIECVarsSet(cnc.MasterObject))
                 {
                     using (Font fontArial = new Font("Arial", 10))
                     {
@@ -288,7 +289,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                         gr.DrawString(Strings.PathView_Variables, fontArial, Brushes.Black, ClientRectangle, format);
                     }
                 }
-                else
+                else if (cnc != null)
                 {
                     double dMaxVel;
                     PaintPath(gr, vUL, vLR, out dMaxVel);
