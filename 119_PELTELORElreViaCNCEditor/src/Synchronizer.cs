@@ -122,6 +122,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			if (!ReferenceEquals(m_trans, null)) throw new InvalidOperationException("StartTransaction");
 
 			// Start transaction
+			Sync();
 			m_trans = new Transaction(this);
 			return m_trans;
 		}
