@@ -136,10 +136,11 @@ namespace PELTELOR.ElreVia.CNCEditor
                             value, cncMetaObject, cncSettings,
                             ref geoInfoList, attrList, messageList, out varRefList,
                             out commentRange, out state, out gcodeOffset);
-                        // When parsing or rebuilding throws, the exception is swallowed. The
+                        // When parsing or rebuilding throws, the exception is passed to the caller. The
                         // document keeps the new text while the table keeps its previous content.
                         m_cnc.SourceObject.BuildFromQueue(geoInfoList);
                     } catch (Exception) {
+                        throw;
                     }
                 }
             }
