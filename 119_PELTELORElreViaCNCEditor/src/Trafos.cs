@@ -375,7 +375,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                                 uint uiLCoords = axes & uiCI;
                                 if (uiLCoords != 0 && uiLCoords != uiCI)
                                 {
-                                    log(Strings.ScaleCircleWarning, 
+                                    log?.Invoke(Strings.ScaleCircleWarning, 
                                         gw._iSourceLine, 
                                         gw._iColumnNumber,
                                         gw._iLength);
@@ -408,7 +408,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                         bScale = !bUsesArcs && (uiAxOnly != 0);
                         if (bScale && uiAxOnly != 0x7)
                         {
-                            log(Strings.ScaleLWarning, 
+                            log?.Invoke(Strings.ScaleLWarning, 
                                 gw._iSourceLine, 
                                 gw._iColumnNumber,
                                 gw._iLength);
