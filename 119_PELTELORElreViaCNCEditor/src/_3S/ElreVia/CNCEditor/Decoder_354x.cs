@@ -269,7 +269,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				l = (gi.DEST_POS - gi.START_POS) * (360 / dCircleAngle);
 				l.X = l.Y = 0;
 			}
-			PosInfo m = gi.START_POS;
+			PosInfo m = new PosInfo(gi.START_POS);
 			PosInfo n = gi.DEST_POS;
 
 			double o = dR * dCircleAngle / 180 * Math.PI;
@@ -329,7 +329,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 				if (dir == ArcDir.CLW) dPhi2 -= 360;
 				// In the start/end form, equal start and end angles mean a full circle, not a
 				// zero-length arc.
-				if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS) dPhi2 = 360;
+				if (Math.Abs(dPhi2) < g_fSMC_CNC_EPS) dPhi2 = a * 360;
 			}
 			gi.T2 = dPhi2;
 			// A rest angle of 0, as with an exact multiple of 360 degrees, adds no further
@@ -614,7 +614,6 @@ namespace PELTELOR.ElreVia.CNCEditor
 									if (bK == true && dK != 0 || bK == false && iImplVar != 0)
 									{
 										iJumptoLine = (int)dL[iHM];
-										iLn = 0;
 									}
 								}
 								bKeepGCode = false;
@@ -735,11 +734,11 @@ namespace PELTELOR.ElreVia.CNCEditor
 							case 70: //'G70' XY COUNTOUR CONTROL, make LIMIT-BIT-0 true and do not evalute rest of XX/YY
 								// Only L values from 4 to 12 select a bit, bits 0 to 8 of wMark2.
 								// Other values are ignored.
-								if (dL[iHM] >= 4 && dL[iHM] <= 12)
+								if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12)
 									wMark2 &= (ushort)~(1U << ((int)dL[iHM] - 4));
 								break;
 							case 71: //'G71' ZX COUNTOUR CONTROL,  make LIMIT-BIT-0 true and do not evalute rest of XX/YY 
-								if (dL[iHM] >= 4 && dL[iHM] <= 12)
+								if (iHM < MAX_IPOSWITCHES && dL[iHM] >= 4 && dL[iHM] <= 12)
 									wMark2 |= (ushort)(1U << ((int)dL[iHM] - 4));
 								break;
 							case 90: //'G90' ABSOLUTE DIMENSIONS
@@ -1515,6 +1514,9 @@ namespace PELTELOR.ElreVia.CNCEditor
 						}
 						// dPhi1 ends up as the share of the block length before the current
 						// segment. Segments are walked from the last one back to the first.
+						if (dCompleteLength == 0)
+							for (j = 0; j < iAddedObjects; j++)
+								dCompleteLength += _queue[_queue.Count - 1 - j].LENGTH;
 						dPhi1 = 1;
 						for (j = 0; j < iAddedObjects; j++)
 						{
@@ -1622,6 +1624,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 					}
 				}
 			}
+			if (iJumptoLine >= 0) iLn = 0;
 			return false;
 		}
 
