@@ -382,11 +382,11 @@ namespace PELTELOR.ElreVia.CNCEditor
         }
         private GToken ScanVarExp(string stLine, ref int i)
         {
-            // The scan stops at the first closing '$' or at the end of the text; a variable may
+            // The scan stops at the first closing '$' or at the end of the line; a variable may
             // not contain '$'.
             int iOld = i + 1; // we know for sure that this is a '$'
             bool bEndFound = false;
-            while (iOld != stLine.Length && !bEndFound)
+            while (iOld != stLine.Length && !bEndFound && !IsEOLStart(stLine[iOld]))
             {
                 char c = stLine[iOld];
                 iOld++;
@@ -429,7 +429,7 @@ namespace PELTELOR.ElreVia.CNCEditor
         {
             int iOld = i + 1; // we know for sure that this is a '\''
             bool bEndFound = false;
-            while (iOld != stLine.Length && !bEndFound)
+            while (iOld != stLine.Length && !bEndFound && !IsEOLStart(stLine[iOld]))
             {
                 char c = stLine[iOld];
                 iOld++;
