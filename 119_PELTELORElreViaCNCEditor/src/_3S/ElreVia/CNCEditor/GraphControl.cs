@@ -192,11 +192,11 @@ namespace PELTELOR.ElreVia.CNCEditor
                 return;
             }
 
-			// Flat data would give a zero-width range, so the range is replaced by -0.1..0.1.
+			// Flat data would give a zero-width range, so the range is widened by 0.1 on each side.
 			if( dMin == dMax )
 			{
-				dMin = -0.1;
-				dMax = 0.1;
+				dMin -= 0.1;
+				dMax += 0.1;
 			}
 
             object[] frontiers = new object[]{dMin, dMax}; 
