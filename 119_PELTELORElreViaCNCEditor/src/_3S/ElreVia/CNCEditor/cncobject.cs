@@ -627,10 +627,10 @@ namespace PELTELOR.ElreVia.CNCEditor
                     bInvalidVarType = true;
                 }
 
-                // The default of 1 is only written when the type is invalid and checking is turned
-                // off.
+                // The default of 1 is written when the type is invalid and checking is turned
+                // off, or for an accepted M-parameter structure variable.
                 short byVarType = 1; // bytes
-                if (!bInvalidVarType) {
+                if (!bInvalidVarType && type.Class != TypeClass.USERDEF) {
                     byVarType = GetSMCVarType(type);
                     if (byVarType == -1) {
                         msg = String.Format(Strings.InvalidExpressionTypeException_Format, gcw.VarExp, type);
@@ -689,8 +689,7 @@ namespace PELTELOR.ElreVia.CNCEditor
                 case TypeClass.INT: return 5;  // SMC_TYPE_INT
                 case TypeClass.UINT: return 6;  // SMC_TYPE_UINT
                 case TypeClass.WORD: return 8;  // SMC_TYPE_WORD
-                // This code is only reached when USERDEF was not rejected before.
-                case TypeClass.USERDEF: return 11;  // SMC_TYPE_STRING
+                case TypeClass.STRING: return 11;  // SMC_TYPE_STRING
                 case TypeClass.TIME: return 14;  // SMC_TYPE_TIME
                 case TypeClass.DINT: return 15;  // SMC_TYPE_DINT
                 case TypeClass.UDINT: return 16;  // SMC_TYPE_UDINT
