@@ -182,7 +182,7 @@ namespace PELTELOR.ElreVia.CNCEditor.dxf
         {
             Vector3 vCenter = tBCS2WCS.Apply(TransH.ReadVec(r, 10, 20, 30));
             Vector3 vMajorAxis = tBCS2WCS.Apply(TransH.ReadVec(r, 11, 21, 31)) - tBCS2WCS.Apply(0, 0, 0);
-            if (Math.Abs(vCenter.z - vMajorAxis.z) > 1e-7)
+            if (Math.Abs(vMajorAxis.z) > 1e-7)
             {
                 log.Invoke(LogEntry.WARNING, r.Pos, "ELLIPSE: only ellipses in x/y plane are supported");
                 return null;
@@ -349,7 +349,7 @@ namespace PELTELOR.ElreVia.CNCEditor.dxf
                 }
             }
 
-            CSTransform tOCS2WCS = (b3Dp ? TransH.OCS2WCS(dElevation, vNormal, tBCS2WCS) : tBCS2WCS);
+            CSTransform tOCS2WCS = (b3Dp ? tBCS2WCS : TransH.OCS2WCS(dElevation, vNormal, tBCS2WCS));
 
             List<PolyVertex> vs = new List<PolyVertex>();
             for (int i = 1; i != rs.Count; ++i)
