@@ -1804,7 +1804,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                             boxToBeInserted.SetInputTree(0, takenOutOfParent);
                         }
                     }
-                    else if (element.Parent is IBoxTreeAssign || element.WorkObject is IBoxTreeAssign)
+                    else if (element.Parent is IBoxTreeAssign)
                     {
                         IBoxTreeAssign current = element.WorkObject as IBoxTreeAssign;                        
                         IBoxTreeAssign highLevel = element.Parent as IBoxTreeAssign;
@@ -3041,7 +3041,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder
                                             }
                                             else
                                             {
-                                                ele.Network.SetTree(ele.NetworkItemIndex, assignmentsMatchingAssignment);
+                                                ele.Network.SetTree(ele.NetworkItemIndex, right);
                                             }
                                         }
                                         else if (idxInParent == bt.InputItemList.Length - 1)
