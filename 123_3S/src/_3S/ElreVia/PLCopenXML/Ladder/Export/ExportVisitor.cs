@@ -1263,7 +1263,7 @@ namespace PELTELOR.ElreVia.PLCopenXML.Ladder.Export
 				XmlDocument stcodeXmlDocument = new XmlDocument();
 				XmlNode stcodeXmlBase = stcodeXmlDocument.CreateElement("STCode");
 				stcodeXmlDocument.AppendChild(stcodeXmlBase);
-				stcodeXmlDocument.DocumentElement.InnerXml = (stCode == null) ? string.Empty : stCode;
+				stcodeXmlDocument.DocumentElement.InnerText = (stCode == null) ? string.Empty : stCode;
 				additionalData["http://www.3s-software.com/plcopenxml/stcode"] = stcodeXmlDocument;
 			}
 			return new Block(null, addData, null, (UInt64)localId, 0, 0, null, 0, inputVariableList, null, outputVariableList, stTypeName, stInstanceName);
