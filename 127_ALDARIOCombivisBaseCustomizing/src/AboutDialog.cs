@@ -138,8 +138,8 @@ namespace ALDARIO.Combivis.Base.Customizing
         {
             _plugInGuid = plugInGuid;
             _versionLazy = new Lazy<Version>(() => APEnvironment.Profile.GetVersionConstraint(_plugInGuid).FindVersionFast(ComponentManager.Singleton.PlugInCache.GetPlugInVersionsFast(_plugInGuid)));
-            // Reads this.Version, so resolving the information always resolves the version first.
-            _plugInInformationLazy = new Lazy<PlugInInformation>(() => ComponentManager.Singleton.PlugInCache.GetPlugInInformation(new PlugInName(_plugInGuid, this.Version)));
+            // Reads the version lazily, so resolving the information always resolves the version first.
+            _plugInInformationLazy = new Lazy<PlugInInformation>(() => ComponentManager.Singleton.PlugInCache.GetPlugInInformation(new PlugInName(_plugInGuid, _versionLazy.Value)));
         }
 
         /// <summary>
@@ -170,8 +170,15 @@ namespace ALDARIO.Combivis.Base.Customizing
         {
             get
             {
-                // Not guarded, so a failed version lookup reaches whoever reads this property.
-                return _versionLazy.Value;
+                // A failed version lookup gives no version (null).
+                try
+                {
+                    return _versionLazy.Value;
+                }
+                catch
+                {
+                    return null;
+                }
             }
         }
 
