@@ -95,9 +95,11 @@ namespace ALDARIO.Combivis.Base.Customizing
                 XmlSerializer x = new XmlSerializer(typeof(XmlDictionary<Guid, XmlDictionary<Guid, PermissionState>>));
                 if (File.Exists(PermissionsFilePath))
                 {
-                    FileStream fs = new FileStream(PermissionsFilePath, FileMode.Open);
-                    permissionMemory = x.Deserialize(fs) as XmlDictionary<Guid, XmlDictionary<Guid, PermissionState>>;
-                    fs.Close();
+                    using (FileStream fs = new FileStream(PermissionsFilePath, FileMode.Open))
+                    {
+                        permissionMemory = x.Deserialize(fs) as XmlDictionary<Guid, XmlDictionary<Guid, PermissionState>>;
+                        fs.Close();
+                    }
                 }
                 else
                 {
