@@ -407,7 +407,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                 // Without a PLC, only the communication page is shown. An unknown mode shows no
                 // pages.
-                if (comMode == AvailableComPageModez.Classic)
+                if (comMode == AvailableComPageModez.Classic || (comMode == AvailableComPageModez.Simple && this._simpleComPage == null))
                     return new IEditorPage[] { this._classicComPage };
 
                 if (comMode == AvailableComPageModez.Simple)
@@ -427,7 +427,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             var pages = new List<IEditorPage>();
             // The tab order follows the order of the adds: communication, applications, backup,
             // sync, then the fixed block, then the optional extras.
-            if (currentMode == AvailableComPageModez.Classic)
+            if (currentMode == AvailableComPageModez.Classic || (currentMode == AvailableComPageModez.Simple && this._simpleComPage == null))
             {
                 pages.Add(_classicComPage);
             }
