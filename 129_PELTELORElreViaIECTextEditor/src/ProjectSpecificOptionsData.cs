@@ -314,9 +314,9 @@ namespace PELTELOR.ElreVia.IECTextEditor
                                 if ((23 /* Token_Symbol */ == tokenGvlAccessOperator.Id) &&
                                     (scanner.GetOperatorText(LanguageModel.Operator.Access) == tokenGvlAccessOperator.TokenText))
                                 {
-                                    // Names are compared here with ordinal, case-sensitive
-                                    // equality, unlike the case-insensitive maps.
-                                    bValid = (22 /* Token_Ident */ == tokenGvlName.Id) && (stGvlName == tokenGvlName.TokenText);
+                                    // Names are compared here without regard to case,
+                                    // like the case-insensitive maps.
+                                    bValid = (22 /* Token_Ident */ == tokenGvlName.Id) && string.Equals(stGvlName, tokenGvlName.TokenText, StringComparison.InvariantCultureIgnoreCase);
                                 }
                             }
 
