@@ -69,6 +69,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
                 // clears this flag.
                 _breakScanning = true;
 
+                Token tokenBeforeRead = _tokenCurrent;
                 if (!ReadToken(isDeclPart, nLineCurrent, stTokenText))
                 {
                     return string.Empty;
@@ -79,6 +80,12 @@ namespace PELTELOR.ElreVia.IECTextEditor
                 if (_breakScanning && _nArrayCloseCount <= 0 && _nGenericArrayCloseCount != 1)
                 {
                     break;
+                }
+
+                // A reader that already moved to another token has handled this one itself.
+                if (_tokenCurrent != tokenBeforeRead)
+                {
+                    continue;
                 }
 
                 // Text is inserted at the front because tokens are visited from the cursor toward
@@ -102,7 +109,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
         /// <summary>
         /// Returns false only when a parenthesised part cannot be closed. Comments and a
         /// declaration-part ":=" are handled before the id switch. Those two readers advance the
-        /// current token and leave the stop flag set.
+        /// current token; only the ":=" reader clears the stop flag.
         /// </summary>
         private bool ReadToken(bool isDeclPart, int nLineCurrent, string stTokenText)
         {
@@ -250,6 +257,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
             {
                 // skip initialisation of variable expression
                 _tokenCurrent = _tokenMarker.GetNextToken(_synEdControl, _tokenCurrent, ref nLineCurrent, false);
+                _breakScanning = false;
                 return true;
             }
 
