@@ -92,8 +92,9 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
             {
                 return;
             }
-            // The document is disposed before the tab is removed and before the next tab is
-            // selected.
+            // Searches still running on the document are ended, then the document is disposed
+            // before the tab is removed and before the next tab is selected.
+            SearchViewModel.EndSearches(pdfDocumentViewModel.PdfDocumentModel);
             CurrentDocument?.PdfDocumentModel.PdfDocument.Dispose();
             // The neighbour is chosen before removal so the indices still match: closing index 0
             // of 3 selects the old index 1, closing index 2 selects index 1.

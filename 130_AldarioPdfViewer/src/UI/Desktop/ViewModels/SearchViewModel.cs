@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Aldario.Common.NotifyPropertyChanged;
@@ -20,6 +21,9 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
         private bool _wholeWord;
         private bool _caseSensitive;
         private string _searchTerm;
+        private readonly List<PdfSearch> _activeSearches = new List<PdfSearch>();
+        private Models.PdfDocumentModel _searchedDocument;
+        private Action<FoundTextAddedEventArgs> _addFoundText;
         public SearchViewModel(IMainViewModel mainViewModel)
         {
             MainViewModel = mainViewModel;
@@ -73,19 +77,40 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
             {
                 return;
             }
+            EndSearches(_searchedDocument);
             SearchResults.Clear();
             var findFlags = getFindFlags(CaseSensitive, WholeWord);
+            var documentModel = MainViewModel.CurrentDocument.PdfDocumentModel;
+            _searchedDocument = documentModel;
+            _addFoundText = args => SearchResults.Add(new SearchResultItemViewModel(new Models.SearchResultItemModel(args.FoundText, documentModel)));
             // Splits on the exact separator " OR " with surrounding spaces, so "a OR b" gives two
             // terms while "aORb" or lowercase "or" stays one term; empty pieces are dropped.
-            var searchTerms = SearchTerm.Split(new[] { " OR " }, StringSplitOptions.RemoveEmptyEntries);
+            var searchTerms = (SearchTerm ?? string.Empty).Split(new[] { " OR " }, StringSplitOptions.RemoveEmptyEntries);
             // Each term gets its own PdfSearch, so the hits for all terms are added to the one
             // result list and may interleave.
             foreach (string searchTerm in searchTerms)
             {
                 var pdfSearch = new PdfSearch(MainViewModel.CurrentDocument.PdfDocumentModel.PdfDocument);
                 pdfSearch.FoundTextAdded += PdfSearch_FoundTextAdded;
+                _activeSearches.Add(pdfSearch);
                 pdfSearch.Start(searchTerm, findFlags);
             }
+        }
+
+        /// <summary>
+        /// Ends the searches still running on the given document; hits they report later are
+        /// dropped.
+        /// </summary>
+        public void EndSearches(Models.PdfDocumentModel documentModel)
+        {
+            if (documentModel != _searchedDocument)
+                return;
+            foreach (var activeSearch in _activeSearches)
+            {
+                activeSearch.FoundTextAdded -= PdfSearch_FoundTextAdded;
+                activeSearch.End();
+            }
+            _activeSearches.Clear();
         }
 
         private bool canStartSearch()
@@ -102,9 +127,13 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
         /// </summary>
         private void PdfSearch_FoundTextAdded(object sender, FoundTextAddedEventArgs e)
         {
-            // The document is read when the queued action runs, not when the hit was found, so
-            // switching documents during a search tags later hits with the newly current document.
-            App.Current.Dispatcher.BeginInvoke(new Action(() => SearchResults.Add(new SearchResultItemViewModel(new Models.SearchResultItemModel(e.FoundText, MainViewModel.CurrentDocument.PdfDocumentModel)))));
+            // The document is the one captured when the search started, and hits from searches
+            // that have since been ended are dropped.
+            App.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (_activeSearches.Contains(sender as PdfSearch))
+                    _addFoundText(e);
+            }));
 
         }
 

@@ -38,6 +38,14 @@ namespace Patagames.Pdf.Net
             }
         }
 
+        /// <summary>
+        /// Stops the search. The stand-in has finished by the time Start returns, so there is
+        /// nothing left to stop.
+        /// </summary>
+        public void End()
+        {
+        }
+
         private static bool isWholeWord(string chars, int index, int length)
         {
             int end = index + length;

@@ -17,5 +17,9 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels.Interfaces
         ICommand StartSearchCommand { get; }
         ICommand ClearSearchResultsCommand { get; }
         void StartSearch();
+        /// <summary>
+        /// Ends the searches still running on the document, e.g. before it is closed.
+        /// </summary>
+        void EndSearches(Models.PdfDocumentModel documentModel);
     }
 }
