@@ -2282,7 +2282,9 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 		{
 		 	PushAttributes();
 		 			Adapter.Generate(expInstead);
+		 			IRegister reg=TopOfStack.Register;
 		 	PopAttributes();
+		 	TopOfStack.Register=reg;
 		 	return true;
 		}
 		

@@ -460,7 +460,9 @@ namespace PELTELOR.ElreVia.Codex86_64
       // use expInstead instead of This
       PushAttributes();
       Adapter.Generate(expInstead);
+      Register resreg = TopOfStack.Register;
       PopAttributes();
+      TopOfStack.Register = resreg;
       return true;
     }
 
