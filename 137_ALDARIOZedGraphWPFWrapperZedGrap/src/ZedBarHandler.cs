@@ -105,10 +105,11 @@ namespace ALDARIO.ZedGraphWPFWrapper.ZedGraphHandling
             if (Channels != null)
             {
                 // Channels bound before the template existed were subscribed to but had no graph
-                // to draw on. Subscribing again here means a channel already subscribed in
-                // channelsPropertyChanged gets a second handler.
+                // to draw on. Any earlier subscription is dropped before subscribing, so each
+                // channel keeps a single handler.
                 foreach (IZedGraphChannel channel in Channels.OfType<IZedGraphChannel>())
                 {
+                    unRegisterChannelEvents(channel);
                     registerChannelEvents(channel);
                     if (channel.IsVisible)
                         addChannel(channel);
@@ -158,7 +159,7 @@ namespace ALDARIO.ZedGraphWPFWrapper.ZedGraphHandling
 
         /// <summary>
         /// Points added to channels are queued here and drawn by updateUi. ConcurrentQueue lets
-        /// producers enqueue while the timer thread dequeues.
+        /// producers enqueue while updateUi dequeues.
         /// </summary>
         private readonly ConcurrentQueue<ChannelPointInfo> _addedPointInfos;
 
@@ -560,13 +561,14 @@ namespace ALDARIO.ZedGraphWPFWrapper.ZedGraphHandling
 
         /// <summary>
         /// A channel is found through the identity of its ScaledDataPoints collection, so the
-        /// sender must belong to a channel in _channels. If the collection is not found, this
-        /// throws.
+        /// sender must belong to a channel in _channels. A collection of a channel that is not
+        /// there (hidden, or registered before the template was applied) has no curve and is
+        /// ignored.
         /// </summary>
         private void channelDataPoints_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             var channel = _channels.FirstOrDefault(c => Equals(c.ScaledDataPoints, sender));
-            if (channel == null) throw new Exception("Channel not found!");
+            if (channel == null) return;
 
             // Hidden channels have no curve, so their point changes are ignored. The curve is
             // rebuilt from ScaledDataPoints when the channel is added again.
@@ -786,12 +788,18 @@ namespace ALDARIO.ZedGraphWPFWrapper.ZedGraphHandling
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread because System.Timers.Timer raises Elapsed there, not on
+        /// System.Timers.Timer raises Elapsed on a thread-pool thread, so the work is posted to
         /// the dispatcher. It drains every queued point into its curve, redraws once, then stops
         /// the timer, so points that arrive within 250 ms share one repaint.
         /// </summary>
         private void updateUi(object sender, EventArgs e)
         {
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.BeginInvoke(new Action(() => updateUi(sender, e)));
+                return;
+            }
+
             // add remaining points
             while (!(_addedPointInfos.IsEmpty))
             {
