@@ -75,6 +75,7 @@ public class ZedGraphHandler : Control {
 
         if ( Channels != null ) {
             foreach ( var channel in Channels.OfType<IZedGraphChannel>() ) {
+                unRegisterChannelEvents( channel );
                 registerChannelEvents( channel );
 
                 if ( channel.IsVisible ) {
@@ -136,6 +137,8 @@ public class ZedGraphHandler : Control {
 
         MinimumVisibleValue = _graphControl.GraphPane.YAxis.Scale.Min;
         MaximumVisibleValue = _graphControl.GraphPane.YAxis.Scale.Max;
+
+        updateGraphTicks();
     }
 
     /// <summary>
@@ -556,13 +559,13 @@ public class ZedGraphHandler : Control {
     /// Appends are queued and drawn in batches by the timer; any other change (remove, replace,
     /// move, reset) rebuilds the whole curve from the channel's current points right away. The
     /// sender is matched to a channel by its ScaledDataPoints reference, and only _channels is
-    /// searched, so a collection belonging to a registered but hidden channel throws.
+    /// searched, so a collection belonging to a registered but hidden channel is ignored.
     /// </summary>
     private void channelDataPoints_CollectionChanged( object sender, NotifyCollectionChangedEventArgs e )
     {
         var channel = _channels.FirstOrDefault( c => Equals( c.ScaledDataPoints, sender ) );
         if ( channel == null ) {
-            throw new Exception( "Channel not found!" );
+            return;
         }
 
         // Hidden channels have no curve, so there is nothing to update; their points are drawn in
@@ -842,12 +845,17 @@ public class ZedGraphHandler : Control {
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread from System.Timers.Timer, not the WPF dispatcher. It drains
-    /// every queued point, appends each to the curve tagged with its channel, then redraws once and
-    /// stops the timer until the next batch arrives.
+    /// Raised on a thread-pool thread from System.Timers.Timer and passed on to the WPF dispatcher.
+    /// There it drains every queued point, appends each to the curve tagged with its channel, then
+    /// redraws once and stops the timer until the next batch arrives.
     /// </summary>
     private void updateUi( object sender, EventArgs e )
     {
+        if ( !Dispatcher.CheckAccess() ) {
+            Dispatcher.BeginInvoke( () => updateUi( sender, e ) );
+            return;
+        }
+
         while ( !_addedPointInfos.IsEmpty ) {
             _addedPointInfos.TryDequeue( out var pointInfo );
 
