@@ -415,7 +415,6 @@ namespace PELTELOR.ElreVia.LibManEditor
             if (signature.GetFlag(SignatureFlag.RETURN) && signature.All.Length > 0)
             {
                 stInnerHtml.AppendFormat(" : {0}", signature.All[0].Type);
-                bActionOrProgram = true;
             }
             stInnerHtml.AppendLine("</p>");
 
