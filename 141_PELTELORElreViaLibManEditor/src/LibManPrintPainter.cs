@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             int nLineHeight = g.MeasureString(line, printFont).ToSize().Height + 1;
             int nYTop = pageRect.Top;
             string s;
-            while ((s = _reader.ReadLine()) != null)
+            while (_reader.Peek() != -1)
             {
                // A line that would cross the page bottom is not drawn; returning true asks for
                // another page, and the reader continues from that line.
@@ -87,6 +87,7 @@ namespace PELTELOR.ElreVia.LibManEditor
                   return true;
                }
 
+               s = _reader.ReadLine();
                g.DrawString(s, printFont, Brushes.Black, pageRect.Left, nYTop);
 
                nYTop += nLineHeight;
