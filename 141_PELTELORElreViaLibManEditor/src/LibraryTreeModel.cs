@@ -178,8 +178,8 @@ namespace PELTELOR.ElreVia.LibManEditor
          {
             LibraryTreeNode ltn = parentNode.GetChild(i) as LibraryTreeNode;
             
-            // The shared visited set stops the search once an item id repeats; returning null then
-            // ends the whole search, not just this branch.
+            // The shared visited set skips an item id that repeats; the search then goes on with
+            // the next sibling.
             if (!visitedItemIds.Contains(ltn.ItemId))
             {
                 visitedItemIds.Add(ltn.ItemId);
@@ -187,7 +187,7 @@ namespace PELTELOR.ElreVia.LibManEditor
             else
             {
                 //Probably a circular reference loop
-                return null;
+                continue;
             }
             
             if (ltn != null && ltn.ItemId == nItemId)
