@@ -73,7 +73,8 @@ namespace PELTELOR.ElreVia.UndoManager
 			_undoActionStack.Clear();
 			_redoActionStack.Clear();
 			_savePoint = null;
-			_compoundAction = null;
+			if (null != _compoundAction)
+				_compoundAction = new CompoundUndoableAction(_compoundAction.Description);
 		}
 
 		// undo
