@@ -388,11 +388,10 @@ namespace PELTELOR.ElreVia.LibManObject
             {
               files.AddRange(dirLib.GetFiles("*." + ext));
             }
-            // This break leaves the whole foreach over the index, not just this entry. The
-            // libraries read so far are returned as Consistent, and any later entries are left
-            // out.
+            // An entry whose folder holds no library file is skipped. The remaining entries are
+            // still read.
             if (!files.Any())
-              break;
+              continue;
 
             // The path is replaced by whatever library file is actually present in that folder.
             // The stored path only chooses the directory, so a changed extension (for example
@@ -466,10 +465,9 @@ namespace PELTELOR.ElreVia.LibManObject
 
       string cacheFile = Path.Combine(stRootFolder, CACHE_FILE);
       string stBaseDir = Path.GetDirectoryName(cacheFile);
-      // The writer opens the existing file with OpenWrite and does not truncate it. A shorter new
-      // document could leave trailing bytes from the old one. The file is UTF-16, and a failed
-      // write leaves the writer unclosed.
-      var xmlWriter = new XmlTextWriter(AuthFile.OpenWrite(cacheFile), Encoding.Unicode);
+      // The writer creates or truncates the file, so no bytes of an older document remain. The
+      // file is UTF-16, and a failed write leaves the writer unclosed.
+      var xmlWriter = new XmlTextWriter(AuthFile.Create(cacheFile), Encoding.Unicode);
       xmlWriter.Formatting = Formatting.Indented;
 
       xmlWriter.WriteStartElement("LibraryRepository");
@@ -1052,9 +1050,10 @@ namespace PELTELOR.ElreVia.LibManObject
             foreach (ILibManItem libItem in libraries)
             {
               // Every reference must be managed or a placeholder. Anything else aborts the install
-              // after the file has already been copied.
+              // and removes the files already copied.
               if (!(libItem is IManagedLibManItem) && !(libItem is IPlaceholderLibManItem))
               {
+                DeleteDirectory(stDestFolder);
                 throw new ManagedLibraryReferencesUnmanagedLibraryException();
               }
 
