@@ -160,8 +160,9 @@ namespace PELTELOR.ElreVia.LibManObject
 
             if (uri == null || bForceCreate)
             {
-                // version comes from LibraryRootPath and is null when the library is not found, so
-                // this line then throws.
+                // version comes from LibraryRootPath and is null when the library is not found.
+                if (version == null)
+                    return uri;
                 stLibraryRootPath = System.IO.Path.Combine(stLibraryRootPath, version.ToString());
                 
                 if (bForceCreate)
