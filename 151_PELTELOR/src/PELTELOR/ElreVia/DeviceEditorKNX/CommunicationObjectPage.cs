@@ -37,8 +37,9 @@ namespace PELTELOR.ElreVia.DeviceEditorKNX {
         public IConnectorEditorFrame ConnectorEditorFrame {
             get { return _parentFrame; }
             set {
-                if(value == null && _parentFrame != null) {
-                    _parentFrame.ParameterChanged -= _ehParameterChanged;
+                if(value == null) {
+                    if(_parentFrame != null)
+                        _parentFrame.ParameterChanged -= _ehParameterChanged;
                 } else {
                     _parentFrame = value;
                     _parentFrame.ParameterChanged += _ehParameterChanged;
