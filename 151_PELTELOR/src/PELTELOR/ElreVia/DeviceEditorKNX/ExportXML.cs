@@ -280,14 +280,15 @@ namespace PELTELOR.ElreVia.DeviceEditorKNX {
                         #endregion
 
                         serializer.Serialize(ETSxml, xmlExport);
+                        return true;
 
                     } finally {
                         outStream.Close();
                     }
                 }//if OutStream != null
                 #endregion
-            } catch {
-                
+            } catch (Exception ex) {
+                APEnvironment.MessageService.Error(ex.Message);
             }
             return false;
         }   //Export XML
