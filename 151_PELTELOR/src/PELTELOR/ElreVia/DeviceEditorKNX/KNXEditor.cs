@@ -65,8 +65,9 @@ namespace PELTELOR.ElreVia.DeviceEditorKNX
         public void Reload()
         {
             IConnector con = ConnectorEditorFrame.GetConnector(ConnectorId, false);
-            // Objects are added to the same configuration each time, so calling Reload twice adds
-            // the same channel numbers again.
+            // Objects are added to a fresh configuration each time, so calling Reload twice does not
+            // add the same channel numbers again.
+            _config = new KnxConfiguration();
             _config.LoadConfiguration(con);
              
             _commpage = new CommunicationObjectPage();
