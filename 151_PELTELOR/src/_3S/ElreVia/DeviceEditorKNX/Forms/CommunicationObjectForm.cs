@@ -62,8 +62,10 @@ namespace PELTELOR.ElreVia.DeviceEditorKNX.Forms
                 }
 
                 // Raises SelectedIndexChanged when the selection changes, and that handler
-                // overwrites both text boxes.
+                // overwrites both text boxes, so the object's own texts are set again after it.
                 _cbDataType.SelectedItem = DataPointDictionary.GetDataPointType(commObject.KnxDataType.Type, commObject.KnxDataType.SubType);
+                _tbName.Text = commObject.Name;
+                _tbObjectFunction.Text = commObject.ObjectFunction;
 
                 _rbInput.Checked = commObject.Direction == KNXType.Input;
                 _rbOutput.Checked = commObject.Direction == KNXType.Output;
