@@ -245,6 +245,10 @@ namespace ALDARIO.Combivis.Controls.BreadCrumbBar
             if (e.OldItems != null)
                 foreach (BreadCrumb oldBC in e.OldItems)
                     oldBC.ContentChanged -= breadCrumb_ContentChanged;
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+                foreach (BreadCrumb oldBC in _breadCrumbItems.Keys)
+                    if (!_breadCrumbs.Contains(oldBC))
+                        oldBC.ContentChanged -= breadCrumb_ContentChanged;
 
             // Every add, remove, replace or reset rebuilds all items from scratch, so item order
             // always follows the collection order.
