@@ -31,7 +31,7 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
             string comRef = ExtractCommunicationReference(stFieldbusFrame);
             foreach(ComServiceStorageElement element in _comServices)
             {
-                if(element.InitialInvokeID.ToLowerInvariant() == stInvokeID.ToLowerInvariant())
+                if(element.ListOfInvokeIDs.Count > 0 && element.InitialInvokeID.ToLowerInvariant() == stInvokeID.ToLowerInvariant())
                 {
                     element.UpdateComRef(comRef);
                     return element.Callback;
