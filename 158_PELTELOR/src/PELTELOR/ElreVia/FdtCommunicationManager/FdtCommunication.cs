@@ -94,7 +94,7 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
                     catch
                     {
                         fdtservice.ServiceEndCallback(null);
-                        _bConnectionEstablished = true;
+                        _bConnectionEstablished = false;
                     }
                     if (_onlineDevice.IsConnected == true)
                     {
@@ -181,6 +181,9 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
             IServiceReader fdtService = null;
             // The async state is always the FdtService passed to the Begin call.
             FdtService fdtservice = result.AsyncState as FdtService;
+			// The end callback is raised only when this becomes true; a plain reply without a
+			// reader callback leaves the service result at OK without ending it.
+			bool bKillService = false;
             try
             {
                 fdtService = _onlineDevice.EndExecuteService(result);               // Catch ElreVia Exceptions that are thrown from EndExecuteService() 
@@ -188,10 +191,8 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
             catch
             {
                 fdtservice.ServiceResult = FdtServiceResults.ConnectionFailed;
+                bKillService = true;
             }
-			// The end callback is raised only when this becomes true; a plain reply without a
-			// reader callback leaves the service result at OK without ending it.
-			bool bKillService = false;
 
             if (fdtService != null)
             {
