@@ -270,7 +270,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
                     deviceObject.MetaObject.AddProperty(CreateObjectProperty(dtmID, engineeringData, deviceObject.Attributes["dtmProgID"], commDtmGuid, stProjectID));
                 }
             }
-            else
+            else if (deviceObject != null && deviceObject.MetaObject != null)
             {
                 // Null engineering data removes the property rather than storing an empty one.
                 deviceObject.MetaObject.RemoveProperty(ObjectPropertyTypeGuid);
@@ -388,10 +388,11 @@ namespace PELTELOR.ElreVia.FdtIntegration
                             return connectorEditorFrame.GetAssociatedDeviceObject(true);
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         //if it is not possible to go into edit mode
                         //return a empty meta object
+                        FdtHelper.LogFdtMessage(LogEventTypeEnum.Error, this.ToString(), ex.Message);
                         tmpMetaObject = null;
                     }
                 }
