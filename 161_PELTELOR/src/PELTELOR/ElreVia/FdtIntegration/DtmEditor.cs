@@ -158,15 +158,22 @@ namespace PELTELOR.ElreVia.FdtIntegration
                             if (editorPage != null)
                             {
                                 _editorPages.Add(editorPage);
+                                _defaultDtmFunctionPage = editorPage;
+                                _nDefaultDtmFunctionId = nFunctionDefaultId;
                             }
                             break;
                         }
                     }
                 }
             }
+            else if (_defaultDtmFunctionPage != null && !_defaultDtmFunctionPage.DtmHostControl.CloseRequested)
+            {
+                _editorPages.Add(_defaultDtmFunctionPage);
+                nFunctionDefaultId = _nDefaultDtmFunctionId;
+            }
             
 		    // Pages for stored functions are added after the default page; the default id is
-		    // skipped so it is not added twice. When the default was not looked up, the id stays
+		    // skipped so it is not added twice. When no default page is shown, the id stays
 		    // at -1 and nothing is skipped.
 		    if (lFunctionList != null)
 			    for (int i = 0; i < lFunctionList.Count; i++)
@@ -290,6 +297,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
         private static int instanceCounter;
         private int _aInstanceNr;
         private bool _bOpenedDefaultDtmFuncWithEditor;
+        private DtmEditorPage _defaultDtmFunctionPage;
+        private int _nDefaultDtmFunctionId = -1;
 
 
         #endregion
