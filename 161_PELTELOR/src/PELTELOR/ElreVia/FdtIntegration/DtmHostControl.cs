@@ -189,7 +189,14 @@ namespace PELTELOR.ElreVia.FdtIntegration
                         FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.ERROR, ToString(), strMessage, null);
                         if (APEnvironment.MessageService.Prompt(strMessage, PromptChoice.YesNo, PromptResult.Yes, "Prompt_ErrorClosingDtmGui") == PromptResult.Yes)
                         {
-                            _callback.CloseRequest(true);
+                            try
+                            {
+                                _callback.CloseRequest(true);
+                            }
+                            catch
+                            {
+                                ;
+                            }
 
                             if (APEnvironment.Engine.Frame is IFrame4)
                                 ((IFrame4)(APEnvironment.Engine.Frame)).ViewClosing -= new ViewCancelEventHandler(OnViewClosing);
@@ -249,6 +256,14 @@ namespace PELTELOR.ElreVia.FdtIntegration
 	            }
 
             }
+	    }
+
+	    /// <summary>
+	    /// True once the DTM was asked to close this window, e.g. after the DTM closed it itself.
+	    /// </summary>
+	    internal bool CloseRequested
+	    {
+	        get { return _bCloseRequested; }
 	    }
 
 	    internal int FunctionId
@@ -484,6 +499,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
 			{
 				if( components != null )
 					components.Dispose();
+				if (APEnvironment.Engine.Frame is IFrame4)
+					((IFrame4)APEnvironment.Engine.Frame).ViewClosing -= new ViewCancelEventHandler(OnViewClosing);
 			}
 			
 			// Runs for both the disposing and the finalizer path. _bCloseRequested keeps it to one
