@@ -310,7 +310,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 					else
 					{
 						// look for a DTMs that isn't locked permanently
-						foreach (DtmInstance lockedInstance in _dtmInstanceList)
+						foreach (DtmInstance lockedInstance in new List<DtmInstance>(_dtmInstanceList))
 						{
 							if (!lockedInstance.IsEditorOpenedByUser && 
 								!lockedInstance.IsLockedImplicitly &&
