@@ -227,7 +227,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 				_frameProject = FdtHelper.GetFrameProject(_stDtmID);
 			// Before the project is loaded the frame project or its DTM list can be null.
 			// Subscription is then deferred to OnProjectLoadFinished.
-			if (_frameProject != null && _frameProject.DTMs != null)
+			if (_dtmListEvents == null && _frameProject != null && _frameProject.DTMs != null)
 			{
 				_dtmListEvents = _frameProject.DTMs.Events;
 				_dtmListEvents.DTMProgress += new DTMProgressEventHandler(OnDtmProgress);
@@ -235,6 +235,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 				_dtmListEvents.DTMUploadFinished += new DTMUploadFinishedEventHandler(OnDtmParameterTransferFinished);
 				_dtmListEvents.DTMStateChanged += new DTMStateChangedEventHandler(OnDtmStateChanged);
 			}
+			APEnvironment.ObjectMgr.ObjectModified -= new ObjectModifiedEventHandler(OnObjectModified);
 			APEnvironment.ObjectMgr.ObjectModified += new ObjectModifiedEventHandler(OnObjectModified);
 
 			// Because the OnHandleCreated methode can also be called before the project is loaded, the DTM State Change Events must be registered, after the project has been opened.
@@ -275,6 +276,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 				_dtmListEvents.DTMProgress -= new DTMProgressEventHandler(OnDtmProgress);
 				_dtmListEvents.DTMUploadFinished -= new DTMUploadFinishedEventHandler(OnDtmParameterTransferFinished);
 				_dtmListEvents.DTMStateChanged -= new DTMStateChangedEventHandler(OnDtmStateChanged);
+				_dtmListEvents = null;
 			}
 			APEnvironment.ObjectMgr.ObjectModified -= new ObjectModifiedEventHandler(OnObjectModified);
 			if (_bProjectLoadRegistered)
@@ -464,7 +466,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 				case (int)FdtBusTypes.FdtBus_CanOpen:
 				case (int)FdtBusTypes.FdtBus_DeviceNet:
 				{
-						_lbSlaveId.Text = _factory.BusSpecificAddressName;
+						_lbSlaveId.Text = _factory != null ? _factory.BusSpecificAddressName : Strings.BusAddressString_Generic;
 						_pictureBoxBusIcon.Image = Properties.Resources.canopen_logo;
 						_pictureBoxBusIcon.SizeMode = PictureBoxSizeMode.Normal;
                         
@@ -473,7 +475,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 				}
 				case (int)FdtBusTypes.FdtBus_Profibus:
 				{	
-						_lbSlaveId.Text = _factory.BusSpecificAddressName;
+						_lbSlaveId.Text = _factory != null ? _factory.BusSpecificAddressName : Strings.BusAddressString_Generic;
 						_pictureBoxBusIcon.Image = Properties.Resources.profibus_logo;
 						_pictureBoxBusIcon.SizeMode = PictureBoxSizeMode.CenterImage;
 						break;
