@@ -242,7 +242,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
         {
             if (this._bSizable == true)
             {
-                this.Resize(length, width);
+                this.Size = new Size(width, length);
             }
         }
 
