@@ -149,9 +149,13 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
     public void ExecuteBatch(String[] arguments)
     {
-      // The index must come from the last Subcommands read; an out-of-range value throws.
-      ExecutableFunction myFunction = _functions[Convert.ToInt16(arguments[0])];
-      FdtIntegration.Singleton.ExecuteDtmFunction(myFunction, myFunction is UiFunction, _nProjectHandle, _objectGuid);
+      // The index comes from the last Subcommands read; an out-of-range value runs nothing.
+      int nIndex = Convert.ToInt16(arguments[0]);
+      if ((nIndex >= 0) && (nIndex < _functions.Count))
+      {
+        ExecutableFunction myFunction = _functions[nIndex];
+        FdtIntegration.Singleton.ExecuteDtmFunction(myFunction, myFunction is UiFunction, _nProjectHandle, _objectGuid);
+      }
     }
 
     public bool IsVisible(bool bContextMenu) { return true; }

@@ -147,7 +147,9 @@ namespace PELTELOR.ElreVia.FdtIntegration
     public void ExecuteBatch(String[] arguments)
     {
        // Standard functions are always run with the UI flag set to true, whatever their type.
-       FdtIntegration.Singleton.ExecuteDtmFunction(_functions[Convert.ToInt16(arguments[0])], true, _nProjectHandle, _objectGuid);
+       int nIndex = Convert.ToInt16(arguments[0]);
+       if ((nIndex >= 0) && (nIndex < _functions.Count))
+          FdtIntegration.Singleton.ExecuteDtmFunction(_functions[nIndex], true, _nProjectHandle, _objectGuid);
     }
 
     public bool IsVisible(bool bContextMenu) { return true; }
