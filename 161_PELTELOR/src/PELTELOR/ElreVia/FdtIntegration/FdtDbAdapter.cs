@@ -680,8 +680,14 @@ namespace PELTELOR.ElreVia.FdtIntegration
                     stream.Position = 0L;
                     APEnvironment.ObjectMgr.GetAuxiliaryFileEntry(this._nProjectHandle, entryName, stream);
                     buffer = stream.ToArray();
-                    FdtHelper.RemoveAuxiliaryTopologyRecord(nodeID, this._nProjectHandle, projectIDFromMetaObject);
                     this.SaveEngineeringData(nodeID, buffer, projectIDFromMetaObject);
+                    IMetaObjectStub savedStub = APEnvironment.ObjectMgr.GetMetaObjectStub(this._nProjectHandle, new System.Guid(projectIDFromMetaObject));
+                    ProjectTopologyProperty savedProperty = (savedStub != null) ? (savedStub.GetProperty(FdtConstants.GUID_PROJECT_TOPOLOGY_PROPERTY) as ProjectTopologyProperty) : null;
+                    byte[] savedData;
+                    if ((savedProperty != null) && savedProperty.ProjectTopologyDictionary.TryGetValue(projectIDFromMetaObject + "." + this._objectGuid.ToString() + "." + nodeID, out savedData) && FdtHelper.ArrayEquals(savedData, buffer))
+                    {
+                        FdtHelper.RemoveAuxiliaryTopologyRecord(nodeID, this._nProjectHandle, projectIDFromMetaObject);
+                    }
                     return buffer;
                 }
             }
