@@ -26,14 +26,12 @@ namespace PELTELOR.ElreVia.FdtIntegration
         #region attributes
         /// <summary>
         /// Set by OnScanFinished and polled by DoScanOnExternalCommDtm; once true, later finish
-        /// callbacks are ignored. It is never reset here, so a second scan on the same instance
-        /// returns at once from the wait loop.
+        /// callbacks are ignored. It is reset when a scan starts.
         /// </summary>
         private bool _bFinished = false;
         /// <summary>
-        /// Taken when the factory is constructed, not when a scan starts, so the timeout in
-        /// DoScanOnExternalCommDtm counts from construction and a later scan may stop waiting
-        /// immediately.
+        /// Taken again when a scan starts, so the timeout in DoScanOnExternalCommDtm counts from
+        /// the start of that scan.
         /// </summary>
         private DateTime _startTime = System.DateTime.Now;
         private int _nTimeoutSecs = 30;
@@ -48,8 +46,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
         private List<Control> _controlList = new List<Control>();
         /// <summary>
-        /// Results accumulate across scans on the same instance; nothing here clears the list
-        /// before a new scan.
+        /// A new list is started before each scan, so results of earlier scans are not returned
+        /// again.
         /// </summary>
         private List<ScannerDeviceItem> _deviceItemList = new List<ScannerDeviceItem>();
 
@@ -464,6 +462,9 @@ namespace PELTELOR.ElreVia.FdtIntegration
                 request = new Fdt.Communication.ScanRequest(new Guid(stProtocolID), Fdt.Communication.ScanMode.Down);
             }
 
+            _deviceItemList = new List<ScannerDeviceItem>();
+            _bFinished = false;
+            _startTime = System.DateTime.Now;
             proxy.Scan(request, _progressCallback, _finishedCallback);
 
             while (false == _bFinished)
