@@ -601,9 +601,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
                                                     commDtmInfoList.Add(new CommDtmInfo(GetDtmDeviceTreeName(guid, false), guid, channelInfo, dtmProxy.DTMDeviceTypeInfo));
                                                 }
 
-                                                // Disposed with objectGuid rather than the proxy's
-                                                // own guid.
-                                                DtmInstanceController.DisposeDtmProxyAndInstance(dtmProxy, objectGuid);
+                                                // Disposed with the proxy's own guid.
+                                                DtmInstanceController.DisposeDtmProxyAndInstance(dtmProxy, guid);
                                             }
                                         }
                                     }
