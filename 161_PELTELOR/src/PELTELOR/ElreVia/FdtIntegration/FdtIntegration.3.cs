@@ -493,6 +493,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
                                         ((IFDT12xDTMProxy)Proxy).SetBusAddress(false, oNewBusAddress);                                     
                                         // Returns at the first address that carries a busAddress
                                         // attribute. Later addresses are not changed.
+                                        DtmInstanceController.DisposeDtmProxyAndInstance(Proxy, objectGuid);
                                         return true;
                                     }
                                 }
