@@ -929,6 +929,15 @@ namespace PELTELOR.ElreVia.FdtIntegration
 							{
 								stCommID = commGuid.ToString();
 							}
+
+							foreach (OEMFDTContainer.Runtime.ITopologyNode rootNode in frameProject.Topology.RootNodes)
+							{
+								if ((rootNode is OEMFDTContainer.Runtime.ICommChannelNode) &&
+									(((OEMFDTContainer.Runtime.ICommChannelNode)rootNode).ChannelID.ToLowerInvariant() == stCommID.ToLowerInvariant()))
+								{
+									topologyParentNode = (OEMFDTContainer.Runtime.ICommChannelNode)rootNode;
+								}
+							}
 						}
 						else if (frameProject.DTMs.Count() > 1)
 						{
@@ -941,7 +950,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 						throw new FdtException(Strings.WarningCommDtmCannotBeRemoved);
 					}
 
-					if (dtmListItem.DTMState != OEMFDTContainer.Runtime.DTMStateEnum.NotCreated)
+					if ((dtmListItem != null) && (dtmListItem.DTMState != OEMFDTContainer.Runtime.DTMStateEnum.NotCreated))
 					{
 						OEMFDTContainer.Runtime.IDTMProxy dtmProxy = GetDtmProxy(nProjectHandle, objectGuid);
 						if (dtmProxy != null)
