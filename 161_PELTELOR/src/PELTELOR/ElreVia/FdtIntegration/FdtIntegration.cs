@@ -241,6 +241,9 @@ namespace PELTELOR.ElreVia.FdtIntegration
 					// The re-added devices therefore keep the order they have in the list.
 					for (int i=0; i<_messedUpDtms.Count; i++)
 					{
+						if (_messedUpDtms[i].DtmDeviceTypeInfo == null)
+							continue;
+
 						FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.Debug, 
 							ToString(), "[" + _messedUpDtms[i].DtmDeviceTypeInfo.Name + "] Adding DTM...");
 
