@@ -506,9 +506,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
                             DtmParameterTransferMgr.Finish();
                             FdtHelper.LogFdtMessage(LogEventTypeEnum.Warning, ToString(), GetDtmDeviceTreeName(objectGuid,true) + Strings.ErrorParameterUpload); 
                         }
-                        
-                        DtmInstanceController.DisposeDtmProxyAndInstance(proxy, objectGuid);
                     }
+                    DtmInstanceController.DisposeDtmProxyAndInstance(proxy, objectGuid);
                 }
             }
          
@@ -876,7 +875,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
                         }
                     }
                 }
-                DtmInstanceController.UnlockDtmInstance(objectGuid, false, false, false, false,true);
+                DtmInstanceController.UnlockDtmInstance(objectGuid, false, false, false, true, true);
                 return;
             }
 
