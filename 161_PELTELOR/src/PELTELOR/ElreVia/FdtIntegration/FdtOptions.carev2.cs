@@ -205,7 +205,9 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
         private void ChangeUser(UserInformation newUser)
         {
-            _runtimeFrame.UserInfo = newUser;
+            // The frame is null while the container has not started (or failed to start).
+            if (_runtimeFrame != null)
+                _runtimeFrame.UserInfo = newUser;
         }
 
         private void InitializeAccessControl(int projectHandle)
@@ -222,6 +224,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
             {
                 _accessControl = new AccessControl(this);
                 _accessControl.Init(projectHandle);
+                _accessControl.UserChanged += ChangeUser;
             }
         }
 
@@ -411,6 +414,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
                 {
                     FdtHelper.LogFdtMessage(LogEventTypeEnum.FDT_LOGGING_LEVEL_ERROR, this.ToString(), 
                         Strings.ErrorInitializingFdtIntegration + " " + ex.Message);
+                    _runtimeFrame = null;
                 }
             }
 
@@ -553,6 +557,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
                             IProgressCallback progressCallback = APEnvironment.Engine.StartLengthyOperation();
                             progressCallback.NextTask(Strings.DownloadingParameters, dtmsToDownload.Count, Strings.UnitDevices);
                             progressCallback.Abortable = true;
+                            try
+                            {
                             // The loop runs backwards so that RemoveAt on a successful download
                             // does not shift the entries still to be visited; what remains are the
                             // failed or skipped tools.
@@ -575,8 +581,12 @@ namespace PELTELOR.ElreVia.FdtIntegration
                             // The number reported at the end is the count of device tools that
                             // were not downloaded.
                             progressCallback.TaskProgress(Strings.OpModeFinished, dtmsToDownload.Count);
+                            }
+                            finally
+                            {
                             progressCallback.Finish();
                             _bSuppressDialogs = false;
+                            }
                         }
                     }
                 }
