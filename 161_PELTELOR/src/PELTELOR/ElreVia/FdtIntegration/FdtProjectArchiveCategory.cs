@@ -208,10 +208,10 @@ namespace PELTELOR.ElreVia.FdtIntegration
                         promptResult = notifyHandler.PromptOverwrite(string.Format(Strings.ConfirmOverwriteBulkData, stDeviceName), null);
                     }
 
-                    // YesToAll is the only case that actually replaces existing data; Yes keeps
-                    // the existing folder and reports success without extracting.
+                    // Yes and YesToAll replace the existing data.
                     switch (promptResult)
                     {
+                        case PromptOverwriteResult.Yes:
                         case PromptOverwriteResult.YesToAll:
                             string stBk = stTarget.EndsWith("\\") ? stTarget.Substring(0, stTarget.LastIndexOf("\\")) : stTarget;
                             stBk = stBk + "_Backup_" + System.DateTime.Now.Ticks;
@@ -241,11 +241,10 @@ namespace PELTELOR.ElreVia.FdtIntegration
                             catch (Exception ex)
                             {
                                 FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.Error, "source", string.Format(Strings.ErrorRestoreBulkData, stDeviceName) + " " + ex.Message);
-                                // An exception during the replace is logged but still reported as
-                                // success.
-                                return true;
+                                // An exception during the replace is logged and reported as
+                                // failure.
+                                return false;
                             }
-                        case PromptOverwriteResult.Yes:
                         default:
                             return true;
                         case PromptOverwriteResult.No:
