@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
                         int dtm1 = key.IndexOf(".") + 1;
                         int dtm2 = key.LastIndexOf(".") + 1;
                         string thisId = key.Substring(key.LastIndexOf(".") + 1);
-                        string parentId = key.Substring(dtm1, dtm2 - dtm1 - 1);
+                        string parentId = dtm2 > dtm1 ? key.Substring(dtm1, dtm2 - dtm1 - 1) : thisId;
 
                         // A key whose node equals its parent adds only a topology record, not a
                         // DTM record.
