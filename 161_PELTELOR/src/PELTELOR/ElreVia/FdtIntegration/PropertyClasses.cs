@@ -496,12 +496,12 @@ namespace PELTELOR.ElreVia.FdtIntegration
             }
             set
             {
-                // The setter only adds new keys. Assigning to an existing key is silently ignored,
-                // so the stored data is not replaced.
+                // An existing key is overwritten with the new value.
                 if (key is string)
                 {
                     if (_dictProjectTopology.ContainsKey((string)key))
                     {
+                        _dictProjectTopology[(string)key] = (byte[])value;
                         return;
                     }
                     // A value that is not null and not byte[] makes this cast throw.
@@ -597,8 +597,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
         internal FdtProjectTopologyEnumerator2(IDictionary<string, byte[]> dict)
         {
             // The enumeration reflects the live dictionary, so modifying it during enumeration
-            // makes MoveNext throw.
-            _enumerator = dict.GetEnumerator();
+            // makes MoveNext throw. The non-generic enumerator gives DictionaryEntry items.
+            _enumerator = ((IDictionary)dict).GetEnumerator();
         }
 
 
@@ -608,8 +608,6 @@ namespace PELTELOR.ElreVia.FdtIntegration
         {
             get
             {
-                // Current holds the generic enumerator's value. These casts assume that value
-                // unboxes to DictionaryEntry.
                 return (DictionaryEntry)Current;
             }
         }
