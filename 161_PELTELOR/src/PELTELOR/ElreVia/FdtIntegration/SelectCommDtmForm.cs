@@ -54,12 +54,14 @@ namespace PELTELOR.ElreVia.FdtIntegration
         /// </summary>
         protected override void OnHandleCreated(EventArgs e)
         {
+            base.OnHandleCreated(e);
             _treeTableView.SelectionChanged += new EventHandler(OnSelectionChanged);
         }
 
         protected override void OnHandleDestroyed(EventArgs e)
         {
             _treeTableView.SelectionChanged -= new EventHandler(OnSelectionChanged);
+            base.OnHandleDestroyed(e);
         }
 
         #endregion
