@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 using System.IO;
 
@@ -112,13 +113,12 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
                     if (xmlListDeviceDescription != null && xmlListDeviceDescription.Count == 1)
                     {
-                        // Non-element child nodes such as comments fail the XmlElement cast, which
-                        // the catch turns into a false return.
-                        foreach (XmlElement xmlDevice in xmlListDeviceDescription[0].ChildNodes)
+                        // Non-element child nodes such as comments are skipped.
+                        foreach (XmlElement xmlDevice in xmlListDeviceDescription[0].ChildNodes.OfType<XmlElement>())
                         {
                             if (xmlDevice.Name == "Device")
                             {
-                                foreach (XmlElement xmlDeviceIdentification in xmlDevice.ChildNodes)
+                                foreach (XmlElement xmlDeviceIdentification in xmlDevice.ChildNodes.OfType<XmlElement>())
                                 {
                                     if (xmlDeviceIdentification.Name == "DeviceIdentification")
                                     {
