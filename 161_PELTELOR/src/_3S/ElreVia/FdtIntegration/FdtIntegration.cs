@@ -250,6 +250,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
                                     finally
                                     {
                                         _pendingDeviceObjectGuid = Guid.Empty;
+                                        _bDtmImportIsInProgress = false;
                                     }
                                     return;
                                 }
