@@ -360,7 +360,7 @@ namespace PELTELOR.ElreVia.FdtIntegration
 		{
 			if (_fdtIntegration != null)
 			{
-				_fdtIntegration.ValidateSlotUnplugging(nProjectHandle, objectGuid);
+				return _fdtIntegration.ValidateSlotUnplugging(nProjectHandle, objectGuid);
 			}
 			return true;
 		}
@@ -407,12 +407,18 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
 		public void AddLazyDtm(int nProjectHandle, System.Guid objectGuid)
 		{
-			_fdtIntegration.AddLazyDtm(nProjectHandle, objectGuid);
+			if (_fdtIntegration != null)
+			{
+				_fdtIntegration.AddLazyDtm(nProjectHandle, objectGuid);
+			}
 		}
 
 		public void RemoveLazyDtm(int nProjectHandle, System.Guid objectGuid, bool bValidate)
 		{
-			_fdtIntegration.RemoveLazyDtm(nProjectHandle, objectGuid, bValidate);
+			if (_fdtIntegration != null)
+			{
+				_fdtIntegration.RemoveLazyDtm(nProjectHandle, objectGuid, bValidate);
+			}
 		}
 
 		#endregion
