@@ -137,15 +137,15 @@ namespace PELTELOR.ElreVia.FdtIntegration
         {
             get
             {
-                // The getter returns the whole DictionaryEntry, not the byte array, and compares
-                // keys by reference, so an equal but separate string instance returns null.
+                // The getter returns the stored byte array for a string key equal to a stored key,
+                // otherwise null.
                 if (key is string)
                 {
                     foreach (DictionaryEntry d in (IDictionary)this._dictProjectTopology)
                     {
-                        if (d.Key == key)
+                        if (key.Equals(d.Key))
                         {
-                            return d;
+                            return d.Value;
                         }
                     }
                 }
@@ -153,12 +153,13 @@ namespace PELTELOR.ElreVia.FdtIntegration
             }
             set
             {
-                // An existing key is left unchanged instead of overwritten, and a value that is
+                // An existing key is overwritten with the new value, and a value that is
                 // not a byte array throws an InvalidCastException on the cast.
                 if (key is string)
                 {
                     if (this._dictProjectTopology.ContainsKey((string)key))
                     {
+                        this._dictProjectTopology[(string)key] = (byte[])value;
                         return;
                     }
                     this._dictProjectTopology.Add((string)key, (byte[])value);
