@@ -85,10 +85,16 @@ namespace Hadron
 					{
 						var (declare, content) = getContent(cpuStub);
 						// Modification protection is lifted only for this one write. If UpdateST
-						// throws, Resume is not reached and the program stays unprotected.
+						// throws, Resume still runs and the program stays protected.
 						AP.PreventObjectModification.Suspend(pou.ObjectGuid);
-						AP.ObjectHelper.Pou.UpdateST(pou, declare, content);
-						AP.PreventObjectModification.Resume(pou.ObjectGuid);
+						try
+						{
+							AP.ObjectHelper.Pou.UpdateST(pou, declare, content);
+						}
+						finally
+						{
+							AP.PreventObjectModification.Resume(pou.ObjectGuid);
+						}
 					}
 					catch (PermissionNotGrantedException)
 					{
