@@ -666,10 +666,14 @@ namespace IEC61850Editor
                     // GoosePublisher".
                     int nNumberOfGooseBlocks = CGlobal.glGooseBlock.Where(x => x.xSubscriber == false).Count();
                     // The old GB_ParameterdId parameter has already been removed at this point.
-                    // With no publishers the method returns here, so SaveIniFile is not called and
-                    // ProjectChanged stays set.
+                    // With no publishers the ini file is saved and ProjectChanged is cleared
+                    // before the method returns here.
                     if (nNumberOfGooseBlocks <= 0)
+                    {
+                        CGlobal.gclsXMLManager.SaveIniFile();
+                        CGlobal.ProjectChanged = false;
                         return; //Stop updating if no GOOSE publishers exists
+                    }
 
                     if (CGlobal.glGooseBlock.Count > 0)
                     {
