@@ -391,9 +391,17 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
 			}
 			foreach (stcLogicalNodeDesciption stcLNDesc in _lLNInstanzen)
 			{
-				// Logical node branches are always ELSIF, so they rely on at least one data set
+				// The first logical node branch opens the IF only when there is no data set
 				// branch above.
-				sCode+= "ELSIF (tyMMS_DataExchange.sCallLogicalNodeName = " + stcLNDesc.sInstanzName + ".sNodeName) THEN" + C_CR;
+				if (xIfElse)
+				{
+					xIfElse = false;
+					sCode+= "IF (tyMMS_DataExchange.sCallLogicalNodeName = " + stcLNDesc.sInstanzName + ".sNodeName) THEN" + C_CR;
+				}
+				else
+				{
+					sCode+= "ELSIF (tyMMS_DataExchange.sCallLogicalNodeName = " + stcLNDesc.sInstanzName + ".sNodeName) THEN" + C_CR;
+				}
 				sCode+= C_TAB + stcLNDesc.sInstanzName + ".GetDirectory(tyMMS_DataExchange := tyMMS_DataExchange);" + C_CR;
 			}
 			sCode+= "ELSE" + C_CR;
