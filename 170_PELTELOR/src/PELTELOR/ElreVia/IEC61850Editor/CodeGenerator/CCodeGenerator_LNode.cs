@@ -751,6 +751,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
 
             foreach (CdataAttribute clsDataAttribute in DataObject.Nodes)
             {
+                // CDC-typed attributes get their string references from InitString_SubAttribute.
+                if (clsDataAttribute.sType.IndexOf("Type_") == -1 && CXML61850Description.GetCDC(clsDataAttribute.sType) != null) continue;
                 s_DA = s_DA + GetStringInit(clsDataAttribute);
             }
             s += s_DA;
@@ -816,6 +818,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
                     if ((CXML61850Description.GetCDC(clsDataAttribute.sType) != null))
                     {
                         xFC = new ArrayList();
+                        int nStart = s.Length;
                         s = s + clsDataAttribute.sName + " := (";
                         nCount = 0;
                         foreach (CdataAttribute clsSubDataAttribute in DataObject.Nodes[n].Nodes)
@@ -850,9 +853,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
                         }
                         if (s.Substring(s.Length - 2, 2) == ", ") s = s.Remove(s.Length - 2, 2);
                         s += "), ";
-                        // If the nested struct has no flags, everything in s is discarded,
-                        // including text from earlier attributes, not just this one.
-                        if (nCount == 0) s = "";
+                        // If the nested struct has no flags, only this attribute's text is
+                        // discarded; text from earlier attributes stays.
+                        if (nCount == 0) s = s.Remove(nStart);
                     }
                     n++;
                 }
