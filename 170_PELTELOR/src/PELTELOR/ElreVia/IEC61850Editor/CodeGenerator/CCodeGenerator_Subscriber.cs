@@ -36,8 +36,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
             sDecl += "VAR CONSTANT\n";
             sDecl += "    C_MAX_DATAPOINTS                   \t\t: DWORD := " + nObjCnt.ToString() + ";\n";
             // The subscriber count must match the number of initialisers from Get_SubscriberInit;
-            // a subscriber whose MAC is shorter than 12 characters yields no initialiser, so the
-            // two can differ.
+            // every subscriber yields one initialiser, so the two agree.
             sDecl += "    C_MAX_SUBSCRIBER\t\t\t\t\t\t: WORD := " + (lGooseBlock.Count(x => x.xSubscriber == true))  + "; \n";
             sDecl += "END_VAR\n";
             sDecl += "VAR\n";
@@ -96,8 +95,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
             {
                 // The MAC is taken as 12 hex characters without separators; each pair becomes one
                 // byte literal, e.g. "0123456789AB" gives 16#01,16#23,16#45,16#67,16#89,16#AB.
-                // Shorter values are skipped.
-                if (o.sSrcMAC.Length >= 12)
+                // Shorter or missing values leave the MAC uninitialised but still produce an entry.
+                string sMacInit = string.Empty;
+                if (o.sSrcMAC != null && o.sSrcMAC.Length >= 12)
                 {
                     string sMacAdr = "16#UU,16#VV,16#WW,16#XX,16#YY,16#ZZ";
                     sMacAdr = sMacAdr.Replace("UU", o.sSrcMAC.Substring(0, 2));
@@ -106,10 +106,11 @@ namespace PELTELOR.ElreVia.IEC61850Editor.CodeGenerator
                     sMacAdr = sMacAdr.Replace("XX", o.sSrcMAC.Substring(6, 2));
                     sMacAdr = sMacAdr.Replace("YY", o.sSrcMAC.Substring(8, 2));
                     sMacAdr = sMacAdr.Replace("ZZ", o.sSrcMAC.Substring(10, 2));
-                    // A comma goes before every entry except the first, giving a comma separated
-                    // list of structure initialisers.
-                    sInit += (string.IsNullOrEmpty(sInit) ? "" : ",") + "(wAPPID := 16#" + o.sAppl_ID + ", sGoID := '" + o.sGooseID + "', aSrcMac := [" + sMacAdr + "])";
+                    sMacInit = ", aSrcMac := [" + sMacAdr + "]";
                 }
+                // A comma goes before every entry except the first, giving a comma separated
+                // list of structure initialisers.
+                sInit += (string.IsNullOrEmpty(sInit) ? "" : ",") + "(wAPPID := 16#" + o.sAppl_ID + ", sGoID := '" + o.sGooseID + "'" + sMacInit + ")";
             }
 
             return sInit;
