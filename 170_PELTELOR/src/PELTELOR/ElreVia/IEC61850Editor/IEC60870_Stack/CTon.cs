@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack
 			{
 				xFlanke = true;
 				// Ticks*0.0001 converts 100 ns ticks to milliseconds since midnight.
-				dblStartTime = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks*0.0001)+dblPT*1;			
+				dblStartTime = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks*0.0001)+dblPT*1000;
 			}
 
 			double actTime = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks*0.0001);
