@@ -163,10 +163,12 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
         }
         catch (Exception)
         {
+          this.SelectedDataset = null;
+          this.SelectedGooseBlock = null;
         }
 
         //wurde etwas ausgewählt
-        if (this.SelectedGooseBlock != null)
+        if (this.SelectedGooseBlock != null && this.SelectedGooseBlock.Count > 0)
         {
           this.DialogResult = DialogResult.OK;
           this.Close();
