@@ -181,11 +181,11 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
                 }
 				
 				// Disable controls when online
-				foreach (Control c in this.Controls)
+				foreach (Control c in plTop.Controls)
 				{
 					if (c.GetType() == typeof(ComboBox))
 					{
-						c.Enabled = !CGlobal.gxElreviaOnline;
+						c.Enabled = c.Enabled && !CGlobal.gxElreviaOnline;
 					}
 				}                
             }
@@ -827,7 +827,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
             switch (sPropType)
             {
                 case "IP":
-                    xValiNew = Regex.IsMatch(tbxSender.Text, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                    xValiNew = Regex.IsMatch(tbxSender.Text, @"^\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                     if (!xValiNew)
                     {
                         MessageBox.Show(CXMLPrgDescription.GetElementText("sMsg_IPStringError"), CXMLPrgDescription.GetElementText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
