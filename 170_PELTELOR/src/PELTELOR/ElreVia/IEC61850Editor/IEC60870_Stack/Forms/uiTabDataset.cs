@@ -516,16 +516,15 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
 
 
         /// <summary>
-        /// Key values 46 and 8 are Delete and Backspace. The glGooseRxNameList item is removed
-        /// before RemoveNode, while the selected node's Index still gives the entry position, so
-        /// both lists stay aligned by position.
+        /// Key values 46 and 8 are Delete and Backspace. After RemoveNode the glGooseRxNameList
+        /// is rebuilt from the remaining entries, so the mapping follows the entry list.
         /// </summary>
         private void tvDSDataset_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 46 | e.KeyValue == 8)
+            if ((e.KeyValue == 46 | e.KeyValue == 8) && (tvDSDataset.SelectedNode != null))
             {
-                CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].glGooseRxNameList.RemoveAt(tvDSDataset.SelectedNode.Index);
                 CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RemoveNode(tvDSDataset);
+                CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RebuildGooseNameList();
                 if (DataSetChanged != null)
                 {
                     DataSetChanged(CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].sFullName);
@@ -549,15 +548,17 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
 
 
         /// <summary>
-        /// Same removal as the Delete key. With no data set or entry selected, the indexing throws
-        /// before anything is removed, and the catch turns the click into a no-op.
+        /// Same removal as the Delete key. With no entry selected nothing is removed; with no data
+        /// set selected, the indexing throws and the catch turns the click into a no-op.
         /// </summary>
         private void btnDataset_ToLeft_Click(object sender, EventArgs e)
         {
+            if (tvDSDataset.SelectedNode == null)
+                return;
             try
             {
-                CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].glGooseRxNameList.RemoveAt(tvDSDataset.SelectedNode.Index);
                 CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RemoveNode(tvDSDataset);
+                CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RebuildGooseNameList();
                 if (DataSetChanged != null)
                 {
                     DataSetChanged(CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].sFullName);
@@ -1094,6 +1095,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
                     CdataSetEntry copyref = CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].gaDataSetEntries[tvDSDataset.SelectedNode.Index - 1];
                     CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].gaDataSetEntries.RemoveAt(tvDSDataset.SelectedNode.Index - 1);
                     CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].gaDataSetEntries.Insert(tvDSDataset.SelectedNode.Index, copyref);
+                    CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RebuildGooseNameList();
                     CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].ShowAllNodes(tvDSDataset);
                     tvDSDataset.SelectedNode = tnSelected;
                 }
@@ -1117,6 +1119,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
                     CdataSetEntry copyref = CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].gaDataSetEntries[tvDSDataset.SelectedNode.Index + 1];
                     CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].gaDataSetEntries.RemoveAt(tvDSDataset.SelectedNode.Index + 1);
                     CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].gaDataSetEntries.Insert(tvDSDataset.SelectedNode.Index, copyref);
+                    CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RebuildGooseNameList();
                     CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].ShowAllNodes(tvDSDataset);
                     tvDSDataset.SelectedNode = tnSelected;
                 }

@@ -79,6 +79,22 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
         }
 
         /// <summary>
+        /// Rebuilds the subscriber mapping from the entries in their current order, as after an
+        /// add; entries whose source node was not resolved are left out.
+        /// </summary>
+        public void RebuildGooseNameList()
+        {
+            this.glGooseRxNameList.Clear();
+            foreach (CdataSetEntry clsDataSetEntry in this.gaDataSetEntries)
+            {
+                if (clsDataSetEntry.tnSourceNodeRef != null)
+                {
+                    CreateGooseNameList(clsDataSetEntry, 0, clsDataSetEntry.tnSourceNodeRef, clsDataSetEntry.sMMSText.Replace("$$", "_"), clsDataSetEntry.sReferenceName, ref this.glGooseRxNameList);
+                }
+            }
+        }
+
+        /// <summary>
         /// Returns false when an entry with the same display text already exists; an empty list
         /// always accepts.
         /// </summary>
