@@ -145,17 +145,19 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
     /// <param name="sNewName"></param>
     public void UpdateGooseBlock(string sNewName)
     {
-      // Blocks are matched by their data set name. CreateSubscriberNameList always rebuilds the
-      // currently selected block's mapping, and the grid is redrawn only when cGB is that selected
-      // block.
+      // Blocks are matched by their data set name. Each matching block is made current while
+      // CreateSubscriberNameList rebuilds its mapping, and the grid is then redrawn for the
+      // selected block.
       foreach (CgooseBlock cGB in CGlobal.glGooseBlock)
       {
         if (cGB.sDataset == sNewName && !cGB.xImported && cGB.xSubscriber)
         {
+          CgooseBlock cSelectedGCB = this._cCurrentGCB;
+          this._cCurrentGCB = cGB;
           this.CreateSubscriberNameList();
+          this._cCurrentGCB = cSelectedGCB;
 
-          if ((this.lbxGoose_List.SelectedIndex != -1) && (this.lbxGoose_List.SelectedItem.ToString() == cGB.sName))
-            this.DataGridView_Update();
+          this.DataGridView_Update();
         }
       }
     }
@@ -305,6 +307,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
 
     private void lbxGoose_List_SelectedIndexChanged(object sender, EventArgs e)
     {
+      if (this.lbxGoose_List.SelectedIndex < 0)
+        return;
       if (this._cCurrentGCB != this._lGoRefList[this.lbxGoose_List.SelectedIndex])
       {
         this._cCurrentGCB = this._lGoRefList[this.lbxGoose_List.SelectedIndex];
@@ -495,13 +499,14 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
         if (CGlobal.CheckNewHexValue((TextBox)sender, 0, 16383u, blame))
         {
           // The first three characters are dropped as the "16#" prefix that GetGooseParameter
-          // writes. The rest is read as hex and stored as decimal text, so "16#1A" is stored as
-          // "26". The bounds 0 and 16383 (16#3FFF) go to CheckNewHexValue, and the value is stored
-          // only when that check accepts it.
+          // writes. The rest is read as hex and stored as four hex digits, as the SCL import
+          // stores it and the subscriber code reads it, so "16#1A" is stored as "001A". The
+          // bounds 0 and 16383 (16#3FFF) go to CheckNewHexValue, and the value is stored only
+          // when that check accepts it.
           if (!this._cCurrentGCB.sAppl_ID.Equals(int.Parse(tbxGoose_ApplID.Text.Remove(0, 3),
-                                                           System.Globalization.NumberStyles.HexNumber).ToString()))
+                                                           System.Globalization.NumberStyles.HexNumber).ToString("X4")))
           {
-            _cCurrentGCB.sAppl_ID = int.Parse(tbxGoose_ApplID.Text.Remove(0, 3), System.Globalization.NumberStyles.HexNumber).ToString();
+            _cCurrentGCB.sAppl_ID = int.Parse(tbxGoose_ApplID.Text.Remove(0, 3), System.Globalization.NumberStyles.HexNumber).ToString("X4");
 
             if (!this._bLoading)
               CGlobal.ProjectChanged = true;
