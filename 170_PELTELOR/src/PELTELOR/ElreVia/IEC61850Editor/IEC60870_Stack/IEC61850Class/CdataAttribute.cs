@@ -693,7 +693,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
         {
             CdataAttribute cAttribute = new CdataAttribute();
             // Clone() already copies the TreeNode; the fields are then copied explicitly.
-            // aTypeAttributes and the property objects are shared with the original, not copied.
+            // aTypeAttributes is shared with the original; the property objects are cloned.
             cAttribute = (CdataAttribute)this.Clone();
 
             cAttribute.sName = this.sName;
@@ -714,7 +714,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
                 cAttribute.lProperties.Clear();
                 foreach (CiecClassProperty myCProperty in this.lProperties)
                 {
-                    cAttribute.lProperties.Add(myCProperty);
+                    cAttribute.lProperties.Add((CiecClassProperty)myCProperty.Clone());
                 }
             }
 
