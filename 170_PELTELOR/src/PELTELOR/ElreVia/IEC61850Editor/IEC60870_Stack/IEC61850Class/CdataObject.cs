@@ -503,8 +503,12 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
 
             foreach (XmlNode tempNode in MainNode)
             {
-                // Throws on child nodes that have no attribute collection, such as text or comment
-                // nodes.
+                // Child nodes that have no attribute collection, such as text or comment nodes,
+                // are skipped.
+                if (tempNode.Attributes == null)
+                {
+                    continue;
+                }
                 cTempName = tempNode.Attributes.GetNamedItem("name");
 
                 if (cTempName != null)
@@ -520,11 +524,11 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
 
         private CdataAttribute GetDataAttribute(string sName)
         {
-            // Assumes that every child is a CdataAttribute; a sub data object child makes the cast
-            // throw.
-            foreach (CdataAttribute cLDeviceNode in this.Nodes)
+            // Only CdataAttribute children are matched; sub data object children are skipped.
+            foreach (TreeNode tnChildNode in this.Nodes)
             {
-                if (cLDeviceNode.sName == sName)
+                CdataAttribute cLDeviceNode = tnChildNode as CdataAttribute;
+                if ((cLDeviceNode != null) && (cLDeviceNode.sName == sName))
                 {
                     return cLDeviceNode;
                 }
