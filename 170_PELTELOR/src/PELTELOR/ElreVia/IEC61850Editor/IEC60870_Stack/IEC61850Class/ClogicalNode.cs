@@ -75,8 +75,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
         }
 
         /// <summary>
-        /// Uses the already set sName. An unknown name makes cNewLogicalNode null and the loop
-        /// below throws.
+        /// Uses the already set sName. An unknown name makes cNewLogicalNode null and no data
+        /// objects are created.
         /// </summary>
         public void SetNewLogicalNode()
         {
@@ -92,6 +92,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
 
             //nächste Untereinheit setzen
             CdataObject cDataObject;
+            if (cNewLogicalNode != null)
             foreach (SpeichernLaden.CXML61850Description.CdesDataObject tempchild in cNewLogicalNode.DataObjects)
             {
                 // Unlike the other overload, dotted (nested) data object names are skipped here.
