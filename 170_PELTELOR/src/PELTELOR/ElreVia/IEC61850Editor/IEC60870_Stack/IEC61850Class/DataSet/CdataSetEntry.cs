@@ -303,13 +303,13 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
                             // after the first dot is treated as attribute path.
                             if (this.sDataObjectName.IndexOf(".") != -1)
                             {
-                                this.sDataAttrName = this.sDataObjectName.Substring(this.sDataObjectName.IndexOf(".") + 1);
+                                this.sDataAttrName = this.sDataObjectName.Substring(this.sDataObjectName.IndexOf(".") + 1) + (this.sDataAttrName != "" ? "." + this.sDataAttrName : "");
                                 this.sDataObjectName = this.sDataObjectName.Remove(this.sDataObjectName.IndexOf("."));
                             }
                             break;
                         case "daName":
                             sFloat = "";
-                            this.sDataAttrName = attrib.InnerText;
+                            this.sDataAttrName = (this.sDataAttrName != "" ? this.sDataAttrName + "." : "") + attrib.InnerText;
                             // A trailing ".f" is split off and kept as "$$f", so it ends up at the
                             // end of the MMS text but not in the attribute name that is searched.
                             if (sDataAttrName.Length >= 2 && sDataAttrName.Substring(sDataAttrName.Length - 2, 2) == ".f")
