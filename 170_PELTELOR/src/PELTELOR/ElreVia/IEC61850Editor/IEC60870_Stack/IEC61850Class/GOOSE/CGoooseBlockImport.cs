@@ -537,10 +537,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                                             CiecClassProperty cProps = cLDev.lProperties.Find(x => (x.gtyXMLSave.sName == "sDeviceName"));
                                             if (cProps != null)
                                             {
-                                                // This uses the first attribute of the LDevice
-                                                // element, whatever its name, not necessarily
-                                                // "inst".
-                                                cProps.gtyValue.sValue = ANode.Attributes[0].Value;
+                                                // This uses the inst attribute of the LDevice
+                                                // element.
+                                                cProps.gtyValue.sValue = cLDev.sName;
                                             }
                                             cNewServer.Nodes.Add(cLDev);
 
@@ -810,9 +809,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                         cDataAtrib.sType = obj.type;
                     }
 
-                    // If bType and type are both absent, sType is null here and ToLower throws.
-                    // The exception ends the whole import in ReadSCLFile's catch.
-                    if (cDataAtrib.sType.ToLower() != "enum")
+                    // If bType and type are both absent, sType is null here and the DOType lookup
+                    // is skipped.
+                    if (cDataAtrib.sType != null && cDataAtrib.sType.ToLower() != "enum")
                     {
                         // An attribute whose type names a DOType gets its children from that
                         // DOType, which is how an SDO nests a sub data object. Image index 5 marks
@@ -1126,9 +1125,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                 // and that section may come after the IED section.
                 foreach (XmlNode LNNode in cNode.XMLNode.ChildNodes)
                 {
-                    // Lookups go by the displayed node text, such as "Q0XCBR1" or "LLN0". Two
-                    // logical devices with the same LN text therefore resolve to the first match
-                    // found by GetProperty.
+                    // Lookups go to the logical node of this reference, so logical devices with
+                    // the same LN text keep their own values.
                     sLogicalNodeName = cNode.LogicalNode.Text;
                     #region SetAttribute
                     if (LNNode.Name == "DOI")
@@ -1170,7 +1168,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                                     {
                                         // Every Val under the attribute is written to the same
                                         // property in turn, so the last one wins.
-                                        cProperty = this.GetProperty(sLogicalNodeName,
+                                        cProperty = this.GetLNProperty(cNode.LogicalNode,
                                                                         sDataObjectName,
                                                                         sDataAttributeName,
                                                                         "sMonitoringInitValue");
@@ -1260,6 +1258,33 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                 }
             }
 
+            return null;
+        }
+
+        /// <summary>
+        /// search the serviving property of a data attribute within one logical node
+        /// </summary>
+        private CiecClassProperty GetLNProperty(ClogicalNode cLNode, String sDataObjectName, String sDataAttributeName, String sXMLSaveName)
+        {
+            foreach (CdataObject cDataObject in cLNode.Nodes)
+            {
+                if (cDataObject.Text == sDataObjectName)
+                {
+                    foreach (CdataAttribute cDataAttribute in cDataObject.Nodes)
+                    {
+                        if (cDataAttribute.sName == sDataAttributeName && cDataAttribute.lProperties != null)
+                        {
+                            foreach (CiecClassProperty cProperty in cDataAttribute.lProperties)
+                            {
+                                if (cProperty.gtyXMLSave.sName == sXMLSaveName)
+                                {
+                                    return cProperty;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
             return null;
         }
 
