@@ -118,7 +118,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                     }
                 }
                 // Without the customization this can be null, since the field starts as null and
-                // is not given a default. Create_CodeForElreViaV3 then throws on Substring.
+                // is not given a default. Create_CodeForElreViaV3 then uses twelve zeros.
                 return _sSrcMac;
             }
             set { _sSrcMac = value; }
@@ -173,13 +173,14 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
             // Each placeholder is replaced by two characters of sSrcMAC, so sSrcMAC must hold at
             // least 12 characters with no separators, or Substring throws. For example
             // "00A0C5123456" gives "16#00,16#A0,16#C5,16#12,16#34,16#56".
+            string sSrcMACVal = sSrcMAC ?? "000000000000";
             string sSrcMACStr = "16#LL,16#MM,16#NN,16#OO,16#PP,16#QQ";
-            sSrcMACStr = sSrcMACStr.Replace("LL", sSrcMAC.Substring(0, 2));
-            sSrcMACStr = sSrcMACStr.Replace("MM", sSrcMAC.Substring(2, 2));
-            sSrcMACStr = sSrcMACStr.Replace("NN", sSrcMAC.Substring(4, 2));
-            sSrcMACStr = sSrcMACStr.Replace("OO", sSrcMAC.Substring(6, 2));
-            sSrcMACStr = sSrcMACStr.Replace("PP", sSrcMAC.Substring(8, 2));
-            sSrcMACStr = sSrcMACStr.Replace("QQ", sSrcMAC.Substring(10, 2));
+            sSrcMACStr = sSrcMACStr.Replace("LL", sSrcMACVal.Substring(0, 2));
+            sSrcMACStr = sSrcMACStr.Replace("MM", sSrcMACVal.Substring(2, 2));
+            sSrcMACStr = sSrcMACStr.Replace("NN", sSrcMACVal.Substring(4, 2));
+            sSrcMACStr = sSrcMACStr.Replace("OO", sSrcMACVal.Substring(6, 2));
+            sSrcMACStr = sSrcMACStr.Replace("PP", sSrcMACVal.Substring(8, 2));
+            sSrcMACStr = sSrcMACStr.Replace("QQ", sSrcMACVal.Substring(10, 2));
 
             strInitString = ": IEC61850_CDC_GoCB := (";
             strInitString += "GoEna := " + (this.xEnabled ? "TRUE" : "FALSE") + ",";
