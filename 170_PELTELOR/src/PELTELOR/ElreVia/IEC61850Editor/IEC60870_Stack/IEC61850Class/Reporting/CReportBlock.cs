@@ -546,6 +546,11 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.Reporting
                         FileWriter.WriteStartAttribute("dataRef");
                         FileWriter.WriteValue(true);
                     }
+                    if (GetBit(nOptFields, 6)) //bufOvfl
+                    {
+                        FileWriter.WriteStartAttribute("bufOvfl");
+                        FileWriter.WriteValue(true);
+                    }
                     if (GetBit(nOptFields, 7)) //entryID
                     {
                         FileWriter.WriteStartAttribute("entryID");
@@ -554,6 +559,11 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.Reporting
                     if (GetBit(nOptFields, 8)) //configRef
                     {
                         FileWriter.WriteStartAttribute("configRef");
+                        FileWriter.WriteValue(true);
+                    }
+                    if (GetBit(nOptFields, 9)) //segmentation
+                    {
+                        FileWriter.WriteStartAttribute("segmentation");
                         FileWriter.WriteValue(true);
                     }
                 }
