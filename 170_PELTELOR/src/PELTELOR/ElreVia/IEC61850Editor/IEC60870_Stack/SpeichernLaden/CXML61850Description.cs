@@ -136,7 +136,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
                         foreach (CdesDataAttribute clsAttribut in clsCDC.Attributes)
                         {
                             // Attributes that also exist in the "StandartAttributes" CDC of the
-                            // same edition and norm are left out here. The reader adds them back
+                            // same edition and norm, and are listed in this CDC's
+                            // StandartAttributes, are left out here. The reader adds them back
                             // only for the names listed under StandartAttributes.
                             if (CheckTemplateToWrite(clsCDC, clsAttribut))
                             {
@@ -330,7 +331,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
             {
                 foreach (CdesDataObject cDO in clsDecLogicalNode.DataObjects)
                 {
-                    cDO.CDC = CommonDataClassList.Find(x => x.Name == cDO.CDCName);
+                    cDO.CDC = CommonDataClassList.Find(x => x.Name == cDO.CDCName && x.Edition == clsDecLogicalNode.Edition);
                 }
             }
             return true;
@@ -849,7 +850,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
             if (cCDCTemplate != null)
             {
                 CdesDataAttribute cDA2 = cCDCTemplate.Attributes.Find(x => x.Name == cDA.Name);
-                if (cDA2 != null) bRetVal = false; 
+                if (cDA2 != null && cCDC.StandartAttributes != null && cCDC.StandartAttributes.Exists(x => x.Attribute == cDA.Name)) bRetVal = false; 
             }
             return bRetVal;
         }
