@@ -203,10 +203,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
                                     cServer = new IEC61850Class.CServer();
                                     cServer.LoadDataFromXML(xnNode1);
                                     TreeView.Nodes.Add(cServer);
-                                    // The server is always taken as Nodes[0]. With several Server
-                                    // elements, every later server's devices are attached to the
-                                    // first server.
-                                    tnNodeOne = TreeView.Nodes[0];
+                                    // The server just added is taken as the last root node, so
+                                    // each server's devices are attached to that server.
+                                    tnNodeOne = TreeView.Nodes[TreeView.Nodes.Count - 1];
 
                                     foreach (XmlNode xnNode2 in xnNode1.ChildNodes)
                                     {
