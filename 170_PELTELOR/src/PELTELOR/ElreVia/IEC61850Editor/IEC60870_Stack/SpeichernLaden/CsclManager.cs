@@ -963,7 +963,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
                     {
                         foreach (CdataObject DataObject in LogicalNode.Nodes)
                         {
-                            if (DataObject.sName == sDataObject)
+                            if (DataObject.sFullName == sDataObject || (string.IsNullOrEmpty(DataObject.sFullName) && DataObject.sName == sDataObject))
                             {
                                 return DataObject;
                             }
@@ -1913,9 +1913,11 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
                     foreach (CdataAttribute DA in tNode.Nodes)
                     {
                         CXML61850Description.CdesDataAttribute dataAttribute = CXML61850Description.GetCDC(slDataObjectCounter.GetKey(i).ToString()).Attributes.Find(delegate(CXML61850Description.CdesDataAttribute x) { return x.Name == DA.sName; });
-                        // A DA with no description entry stops the remaining attributes of this
-                        // type. A missing entry returns null from Find, so dataAttribute.FC throws
-                        // first.
+                        // A DA that the description does not know (Find returns null) is left
+                        // out. A description entry without FC stops the remaining attributes of
+                        // this type.
+                        if (dataAttribute == null)
+                            continue;
                         if (dataAttribute.FC == null)
                             break;
                         // An empty FC marks a sub data object, which is written as SDO and refers
