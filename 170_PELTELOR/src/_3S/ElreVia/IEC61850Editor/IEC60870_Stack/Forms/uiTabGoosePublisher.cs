@@ -302,6 +302,10 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
 
         private void lbxGoose_List_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if (lbxGoose_List.SelectedIndex < 0)
+			{
+				return;
+			}
 			// The list-box index maps through _lGoRefList to the block.
 			_cCurrentGCB = _lGoRefList[lbxGoose_List.SelectedIndex];
 			ShowDataSet();
