@@ -503,7 +503,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem
      
             // Accepts exactly four dot-separated decimal parts of 0 to 255, each at most three
             // digits; the trailing anchor rejects text after the last part.
-            string pattern = @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b";
+            string pattern = @"^\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b";
             return System.Text.RegularExpressions.Regex.IsMatch(stIP, pattern);
         }
 

@@ -915,7 +915,7 @@ namespace PELTELOR.ElreVia.TMBase
         /// <returns>True if it is an IP address, false otherwise.</returns>
         private static bool IsIP(string stIP)
         {
-            return Regex.IsMatch(stIP, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+            return Regex.IsMatch(stIP, @"^\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
         }
 
         /// <summary>

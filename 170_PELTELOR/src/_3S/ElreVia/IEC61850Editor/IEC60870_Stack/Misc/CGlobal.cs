@@ -375,7 +375,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
                     break;
 
                 case ENUM_VALUE_CHECK.ENUM_VC_IP:
-                    xDataCheckOK = Regex.IsMatch(sInputString, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                    xDataCheckOK = Regex.IsMatch(sInputString, @"^\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                     break;
 
                 case ENUM_VALUE_CHECK.ENUM_VC_SPECIAL:
@@ -497,7 +497,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
                     break;
 
                 case ENUM_VALUE_CHECK.ENUM_VC_IP:
-                    xDataCheckOK = Regex.IsMatch(sInputString, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                    xDataCheckOK = Regex.IsMatch(sInputString, @"^\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                     break;
             }
             
@@ -513,14 +513,12 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Misc
                         MessageBox.Show(CXMLPrgDescription.GetElementText("sMsg_IPStringError"), CXMLPrgDescription.GetElementText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
-                if (xStringLenOK == false)
+                if (xStringCheckOK && xStringLenOK == false)
                 {
                     MessageBox.Show(CXMLPrgDescription.GetElementText("sMsg_StringError").Replace("###", nMaxStringLen.ToString()), CXMLPrgDescription.GetElementText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
-                // Length only counts for the string and object-name checks; for the other kinds
-                // xStringLenOK stays false, so the length message is shown with blame whenever a
-                // non-string value is checked.
+                // Length only counts for the string and object-name checks.
                 xDataCheckOK = xStringCheckOK ? xDataCheckOK & xStringLenOK : xDataCheckOK;
 
                 // An invalid plain string is rewritten to letters, underscores and non-leading
