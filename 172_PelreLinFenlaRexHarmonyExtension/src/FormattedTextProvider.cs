@@ -147,8 +147,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
             // Format strings for the subsequent lines - indentation is needed
             for (int i = 1; i < formatStrings.Length; i++)
             {
-                // AppendLine writes Environment.NewLine, which is two characters on Windows, but
-                // the selection offset counts only one per line, so the two can differ.
+                // AppendLine writes Environment.NewLine, which is two characters on Windows, and
+                // the selection offset below allows for its full length on each counted line.
                 result.AppendLine();
                 result.Append(indentChars);
                 result.Append(formatStrings[i]);
@@ -165,7 +165,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
             }
 
             // New start index
-            selectionStart = formationInfo.SelectionStart + countIndents * indentChars.Length;
+            selectionStart = formationInfo.SelectionStart + countIndents * (indentChars.Length + Environment.NewLine.Length - 1);
             selectionLength = formationInfo.SelectionLength;
 
             return result.ToString();
