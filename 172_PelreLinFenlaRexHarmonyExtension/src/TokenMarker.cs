@@ -114,7 +114,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
                 }
                 else
                 {
-                    loopWhileBreak = false;
+                    loopWhileBreak = true;
                 }
                 if (loopWhileBreak)
                 {
@@ -217,9 +217,19 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
                 // Remove current selection.
                 if (_synEdControl.SelectedText != null && _synEdControl.SelectedText.Length > 0)
                 {
-                    // The selection is removed before the key; an offset shift from this is not
-                    // corrected when the key is removed.
-                    _synEdControl.Buffer.Remove(_synEdControl.Selection[0].Start, (_synEdControl.Selection[0].End - _synEdControl.Selection[0].Start));
+                    // The selection is removed before the key. A selection ending at or before
+                    // startPos shifts startPos left by its length; where it overlaps the key,
+                    // only the part of the key left in front of it is removed below.
+                    int selStart = _synEdControl.Selection[0].Start;
+                    int selLength = _synEdControl.Selection[0].End - selStart;
+                    _synEdControl.Buffer.Remove(selStart, selLength);
+                    if (selStart + selLength <= startPos)
+                    {
+                        int keyStart = startPos - removedTextLength;
+                        startPos -= selLength;
+                        if (selStart + selLength > keyStart)
+                            removedTextLength = startPos - Math.Min(selStart, keyStart);
+                    }
                 }
 
                 int offset;
