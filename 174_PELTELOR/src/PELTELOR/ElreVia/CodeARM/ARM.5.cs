@@ -240,6 +240,9 @@ namespace PELTELOR.ElreVia.CodeARM
             opcode = InsertBits( opcode, 9, 4, 4 );
             AppendInstruction( opcode );
 
+            // movge RegDest, Reg1
+            CodeMove( SA_COP_GE, Reg1, RegDest );
+
             FreeRegister( regConst );
           }
           break;
@@ -346,6 +349,8 @@ namespace PELTELOR.ElreVia.CodeARM
               {
                 if ( isSigned )
                   CodeSignExtend( RegDest, tc );
+                else
+                  CodeZeroExtend( RegDest, tc );
               }
               if ( op == Operator.Ror || op == Operator.Rol )
               {
