@@ -41,7 +41,7 @@ namespace PELTELOR.ElreVia.CodeARM
                 // The two registers of the pair are ordered by register number, and the order
                 // flips with Motorola byte order. When the new register has to take the source's
                 // slot, the value moves into it and the old register becomes the zeroed partner.
-                if (PartnerReg.Num < RegSrc.Num || MotorolaByteOrder && PartnerReg.Num > RegSrc.Num)
+                if (!MotorolaByteOrder && PartnerReg.Num < RegSrc.Num || MotorolaByteOrder && PartnerReg.Num > RegSrc.Num)
                 {
                     PartnerReg.PartnerReg = RegSrc;
                     CodeMove(RegSrc, PartnerReg);
@@ -61,9 +61,14 @@ namespace PELTELOR.ElreVia.CodeARM
                 {
                     case TypeClass.BIT:
                     case TypeClass.BOOL:
-                        // The low and high words are combined with neq before the result is
+                        // The low and high words are combined with a bitwise OR before the result is
                         // narrowed.
-                        CodeOperator(Operator.neq, TypeClass.DWORD, RegSrc, RegSrc.PartnerReg, ref RegSrc);
+                        uint uiOrInstruction = MakeEmptyInstruction(SA_COP_AL);
+                        uiOrInstruction = InsertBits(uiOrInstruction, 0xC, 21, 4);
+                        uiOrInstruction = InsertBits(uiOrInstruction, RegSrc.Num, 16, 4);
+                        uiOrInstruction = InsertBits(uiOrInstruction, RegSrc.Num, 12, 4);
+                        uiOrInstruction = InsertBits(uiOrInstruction, RegSrc.PartnerReg.Num, 0, 4);
+                        AppendInstruction(uiOrInstruction);
                         break;
                 }
 
@@ -267,6 +272,9 @@ namespace PELTELOR.ElreVia.CodeARM
             }
             else if (m_adapter.IsLType(tc))
             {
+                CodeLoadConstant(0L, TypeClass.DWORD, PartnerReg);
+                CodeJump(Operator.jne, TypeClass.DWORD, RegSwitch.PartnerReg, PartnerReg, szEndJumpTable);
+
                 RegIndex = AllocateRegister(TypeClass.DWORD);
                 uint uiInstruction = MakeEmptyInstruction(SA_COP_AL);
                 uiInstruction = InsertBits(uiInstruction, 0xD, 21, 4);
