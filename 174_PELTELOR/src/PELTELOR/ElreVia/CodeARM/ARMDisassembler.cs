@@ -1034,7 +1034,7 @@ namespace PELTELOR.ElreVia.CodeARM
 			}
 
 			string stS = string.Empty;
-			if (bBase)
+			if (BitHelper.GetBits(uiInstruction, 22, 1) == 1)
 			{
 				stS = "^";
 			}
@@ -1387,9 +1387,9 @@ namespace PELTELOR.ElreVia.CodeARM
 							if (bSinglePrecision)
 							{
 								// The integer result register is always printed as a single
-								// register, and the number is doubled from the precision-dependent
-								// index.
-								stOperand1 = FormatFPURegister(nFd * 2, true, false);
+								// register. In double precision the number is doubled from the
+								// D index.
+								stOperand1 = FormatFPURegister(nFd, true, false);
 								stOperand2 = FormatFPURegister(nFm, true, false);
 								stMnemonic = "FTOUIS";
 							}
@@ -1404,7 +1404,7 @@ namespace PELTELOR.ElreVia.CodeARM
 						{
 							if (bSinglePrecision)
 							{
-								stOperand1 = FormatFPURegister(nFd * 2, true, false);
+								stOperand1 = FormatFPURegister(nFd, true, false);
 								stOperand2 = FormatFPURegister(nFm, true, false);
 								stMnemonic = "FTOUIZS";
 							}
@@ -1422,7 +1422,7 @@ namespace PELTELOR.ElreVia.CodeARM
 						{
 							if (bSinglePrecision)
 							{
-								stOperand1 = FormatFPURegister(nFd * 2, true, false);
+								stOperand1 = FormatFPURegister(nFd, true, false);
 								stOperand2 = FormatFPURegister(nFm, true, false);
 								stMnemonic = "FTOSIS";
 							}
@@ -1437,7 +1437,7 @@ namespace PELTELOR.ElreVia.CodeARM
 						{
 							if (bSinglePrecision)
 							{
-								stOperand1 = FormatFPURegister(nFd * 2, true, false);
+								stOperand1 = FormatFPURegister(nFd, true, false);
 								stOperand2 = FormatFPURegister(nFm, true, false);
 								stMnemonic = "FTOSIZS";
 							}
