@@ -274,23 +274,23 @@ namespace PELTELOR.ElreVia.CodeARM
                             break;
                         case Operator.Greater:
                         case Operator.CmpGreater:
-                            byCOP = SA_COP_GT;
-                            byCOPInverse = SA_COP_LE;
+                            byCOP = bOp1IsConst ? SA_COP_LT : SA_COP_GT;
+                            byCOPInverse = bOp1IsConst ? SA_COP_GE : SA_COP_LE;
                             break;
                         case Operator.GreaterOrEqual:
                         case Operator.CmpGreaterOrEqual:
-                            byCOP = SA_COP_GE;
-                            byCOPInverse = SA_COP_LT;
+                            byCOP = bOp1IsConst ? SA_COP_LE : SA_COP_GE;
+                            byCOPInverse = bOp1IsConst ? SA_COP_GT : SA_COP_LT;
                             break;
                         case Operator.Less:
                         case Operator.CmpLess:
-                            byCOP = SA_COP_LT;
-                            byCOPInverse = SA_COP_GE;
+                            byCOP = bOp1IsConst ? SA_COP_GT : SA_COP_LT;
+                            byCOPInverse = bOp1IsConst ? SA_COP_LE : SA_COP_GE;
                             break;
                         case Operator.LessOrEqual:
                         case Operator.CmpLessOrEqual:
-                            byCOP = SA_COP_LE;
-                            byCOPInverse = SA_COP_GT;
+                            byCOP = bOp1IsConst ? SA_COP_GE : SA_COP_LE;
+                            byCOPInverse = bOp1IsConst ? SA_COP_LT : SA_COP_GT;
                             break;
                     }
 
