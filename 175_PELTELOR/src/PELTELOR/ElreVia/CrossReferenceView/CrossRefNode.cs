@@ -72,7 +72,7 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 						pous.Add(o.Name);
 					}
 					// If the object does not exist, o stays null here.
-					guid = o.ParentObjectGuid;
+					guid = o == null ? Guid.Empty : o.ParentObjectGuid;
 				}
 				// Names were gathered from the innermost object outward, so they are reversed to
 				// read from the top, e.g. "Folder.Prog".
@@ -104,7 +104,9 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
 		private string GetObjectName()
 		{
-			if (Node.MetaObject != null) // if it's a Project object all objects have a guid assigned
+			// An object that no longer exists in the project has no name to show.
+			if (Node.MetaObject != null // if it's a Project object all objects have a guid assigned
+				&& APEnvironment.ObjectMgr.ExistsObject(((Core.Messages.IMessage)Node).ProjectHandle, ((Core.Messages.IMessage)Node).ObjectGuid))
 			{
 				return APEnvironment.ObjectMgr.GetFullName(((Core.Messages.IMessage)Node).ProjectHandle, ((Core.Messages.IMessage)Node).ObjectGuid);
 			}
