@@ -423,6 +423,10 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 					_progress.Abortable = true;
 					_progress.NextTask(Strings.ProgressCollectingCrossReferences, -1, string.Empty);
 				}
+				else
+				{
+					_progress = null;
+				}
 
 				var nodes =
 					(APEnvironment.CrossReferenceService as ICrossReferenceService).GetCrossReferenceNodesWithinApplication(address, string.Empty,
@@ -484,6 +488,10 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 				if (performLengthyOperation)
 				{
 					_progress = APEnvironment.Engine.StartLengthyOperation();
+				}
+				else
+				{
+					_progress = null;
 				}
 
 				var lmm = APEnvironment.LanguageModelMgr;
@@ -561,6 +569,10 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 					_progress = APEnvironment.Engine.StartLengthyOperation();
 					_progress.Abortable = true;
 					_progress.NextTask(Strings.ProgressCollectingSymbols, -1, string.Empty);
+				}
+				else
+				{
+					_progress = null;
 				}
 
 				var tmpSignatures = new LList<Tuple<ISignature6, IVariable4>>();
@@ -783,9 +795,8 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 				yield break;
 			}
 
-			for (int i = 0; i < _treeTableView.GetNodeCount(false); ++i)
+			foreach (var node in _treeTableView.Nodes.Where(n => n.Parent == null))
 			{
-				var node = _treeTableView.GetNodeAtRow(i);
 				if (node.Selected)
 				{
 					var crn = _treeTableView.GetModelNode(node) as CrossRefNode;
