@@ -389,6 +389,16 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                APEnvironment.OptionStorage.OptionChanged -= new OptionEventHandler(OnOptionsChanged);
+                if (_autoUpdateTimer != null)
+                {
+                    _autoUpdateTimer.Stop();
+                    _autoUpdateTimer.Tick -= new EventHandler(OnAutoUpdate);
+                    _autoUpdateTimer.Dispose();
+                }
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
