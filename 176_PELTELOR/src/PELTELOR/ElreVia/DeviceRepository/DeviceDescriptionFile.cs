@@ -243,7 +243,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 										xReader.Skip();
 								}
 							}
-							if(reader.NodeType == XmlNodeType.EndElement)
+							if(reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
 								reader.Skip();
 							break;
 						case "ExternalConverterPluginVersion":
