@@ -31,6 +31,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
     /// <summary>Shows the current download state of the dialog.</summary>
     DialogState _state = DialogState.CANCEL;
 
+    /// <summary>Shows if a download call is still running.</summary>
+    private bool _bDownloading;
+
     /// <summary>Shows if the dialog was cancelled.</summary>
     public bool Canceled
     {
@@ -251,9 +254,12 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                                       select deviceToDownload).ToArray();
             bEnable = devicesToDownload.Length > 0;
 
-            this._downloadButton.Enabled = bEnable;
-            this._progressBar.Visible = false;
-            this._cancelButton.Visible = false;
+            if (!this._bDownloading)
+            {
+              this._downloadButton.Enabled = bEnable;
+              this._progressBar.Visible = false;
+              this._cancelButton.Visible = false;
+            }
           }
           finally
           {
@@ -275,6 +281,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
       // The state must be DOWNLOAD before Download is called, or the callback's Aborting would
       // report true at once.
       this._state = DialogState.DOWNLOAD;
+      this._bDownloading = true;
 
       // find out the devices which the user want to download
       LList<DevicesDownloadNode> lList = this._model.GetCheckedItems();
@@ -317,6 +324,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                                       select deviceToDownload).ToArray();
         this._downloadButton.Enabled = devicesToDownload.Length > 0;
         this._state = DialogState.CANCEL;
+        this._bDownloading = false;
 
         // Fill or update the navigator with the device repository.
         DeviceRepositoryDialog.RefillNavigator();
@@ -330,7 +338,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
     {
       // This only changes the state that Aborting reports. The download stops only when the
       // download code polls Aborting.
-      this._downloadButton.Enabled = true;
+      this._downloadButton.Enabled = false;
       this._closeButton.Enabled = true;
       this._progressBar.Visible = false;
       this._cancelButton.Visible = false;
