@@ -126,7 +126,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
     /// </summary>
     public override int GetHashCode()
     {
-      return this.ToString().GetHashCode();
+      return StringComparer.OrdinalIgnoreCase.GetHashCode(this.ToString());
     }
 
     /// <summary>
