@@ -337,15 +337,21 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			info.Name.Value = _name.Default;
 			liStrings.Add(_name);
 			
-			info.Description = new ElreVia.DeviceRepository.DeviceCacheClass.StringRefType();
-			info.Description.name = _description.Namespace+":"+_description.Identifier;
-			info.Description.Value = _description.Default;
-			liStrings.Add(_description);
+			if (_description != null)
+			{
+				info.Description = new ElreVia.DeviceRepository.DeviceCacheClass.StringRefType();
+				info.Description.name = _description.Namespace+":"+_description.Identifier;
+				info.Description.Value = _description.Default;
+				liStrings.Add(_description);
+			}
 			
-			info.Vendor = new ElreVia.DeviceRepository.DeviceCacheClass.StringRefType();
-			info.Vendor.name = _vendor.Namespace+":"+_vendor.Identifier;
-			info.Vendor.Value = _vendor.Default;
-			liStrings.Add(_vendor);
+			if (_vendor != null)
+			{
+				info.Vendor = new ElreVia.DeviceRepository.DeviceCacheClass.StringRefType();
+				info.Vendor.name = _vendor.Namespace+":"+_vendor.Identifier;
+				info.Vendor.Value = _vendor.Default;
+				liStrings.Add(_vendor);
+			}
 
 			//optional elements
 
