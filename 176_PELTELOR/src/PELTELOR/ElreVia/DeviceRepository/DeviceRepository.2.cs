@@ -273,11 +273,11 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                 devdesc = FileSystemRepository.ImportDevice(stream, src, devDescTemp, testdir, bReImport, converterFactoryGuid);
                                 if (devdesc != null)
                                 {
-                                    // A null result still raises the event, but nothing is added
+                                    // A null result raises no event, and nothing is added
                                     // to the in-memory cache.
                                     _deviceCache.AddDevice(devdesc, src);
+                                    this.OnDescriptionUpdated(src, devDescTemp.DeviceIdentification);
                                 }
-                                this.OnDescriptionUpdated(src, devDescTemp.DeviceIdentification);
                             }
                             else
                             {
@@ -285,8 +285,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                 if (devdesc != null)
                                 {
                                     _deviceCache.AddDevice(devdesc, src);
+                                    this.OnDescriptionInstalled(src, devDescTemp.DeviceIdentification);
                                 }
-                                this.OnDescriptionInstalled(src, devDescTemp.DeviceIdentification);
 
                             }
                             break;
@@ -309,9 +309,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
                 SaveDeviceCache();
             }
 
-            // When FileSystemRepository.ImportDevice returns null, devdesc stays null and this
-            // line throws NullReferenceException after the cache has been saved.
-            return devdesc.DeviceIdentification;
+            // When FileSystemRepository.ImportDevice returns null, devdesc stays null and the
+            // caller gets null.
+            return devdesc != null ? devdesc.DeviceIdentification : null;
         }
 
         public void RemoveDevice(IDeviceIdentification device, IRepositorySource src)
