@@ -804,9 +804,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
       splitContainer1.Panel2Collapsed = false;
       DeviceInstallModel.Instance.Clear();
 
+      LList<IDeviceIdentification> createdDevIdsNamed = new LList<IDeviceIdentification>();
       if (converter != null)
       {
-        LList<IDeviceIdentification> createdDevIdsNamed = new LList<IDeviceIdentification>();
         try
         {
           this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
@@ -893,23 +893,24 @@ namespace PELTELOR.ElreVia.DeviceRepository
               _progressBar2.Minimum = 0;
               _progressBar2.Maximum = converter.DeviceDescriptionCount;
 
-              for (int i = 0; i < converter.DeviceDescriptionCount; i++)
+              IDeviceDescriptionConverter fileConverter = converter;
+              for (int i = 0; i < fileConverter.DeviceDescriptionCount; i++)
               {
                 ChunkedMemoryStream strm = new ChunkedMemoryStream();
-                converter.GetDeviceDescription(i, strm);
+                fileConverter.GetDeviceDescription(i, strm);
                 // An empty output means no description for this index, but the converter may still
                 // have logged messages; they are moved to the install tree and cleared so they are
                 // not repeated.
                 if (strm.Length == 0)
                 {
                   /// Converter may have logged some messages
-                  if (converter is IDeviceDescriptionConverterMessages)
+                  if (fileConverter is IDeviceDescriptionConverterMessages)
                   {
-                    foreach (ConverterMessage message in (converter as IDeviceDescriptionConverterMessages).Messages)
+                    foreach (ConverterMessage message in (fileConverter as IDeviceDescriptionConverterMessages).Messages)
                     {
                       DeviceInstallModel.Instance.AddNode( DeviceInstallModel.Instance.LastRootNode, message.Message, message.Tooltip, message.Severity);
                     }
-                    (converter as IDeviceDescriptionConverterMessages).Messages.Clear();
+                    (fileConverter as IDeviceDescriptionConverterMessages).Messages.Clear();
                   }
                   continue;
                 }
@@ -940,8 +941,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
                   {
                     Guid guiCcTypeGuid = ((TypeGuidAttribute)dev_ConverterFactory.GetType().GetCustomAttributes(typeof(TypeGuidAttribute), false)[0]).Guid;
                     // The converter is switched only when the requested factory differs from the
-                    // one just used; the new converter then applies to the rest of this file's
-                    // descriptions and to later files.
+                    // one just used; the new converter then applies to later files.
                     if (guiCcTypeGuid != APEnvironment.DeviceRepository.ConverterFactoryGuid && additionalConverterFactoryGuid == guiCcTypeGuid)
                     {
                       factory = dev_ConverterFactory;
@@ -959,13 +959,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
                 }
                 _progressBar2.Value += 1;
 
-                if (converter is IDeviceDescriptionConverterMessages)
+                if (fileConverter is IDeviceDescriptionConverterMessages)
                 {
-                  foreach (ConverterMessage message in (converter as IDeviceDescriptionConverterMessages).Messages)
+                  foreach (ConverterMessage message in (fileConverter as IDeviceDescriptionConverterMessages).Messages)
                   {
                     DeviceInstallModel.Instance.AddNode( DeviceInstallModel.Instance.LastRootNode, message.Message, message.Tooltip, message.Severity);
                   }
-                  (converter as IDeviceDescriptionConverterMessages).Messages.Clear();
+                  (fileConverter as IDeviceDescriptionConverterMessages).Messages.Clear();
                 }
 
                 IDeviceDescription neededDeviceDescription = APEnvironment.DeviceRepository.GetDevice(id);
@@ -1028,9 +1028,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
         _treetableFiles.FitToControl(false, false);
         _treetableFiles.Update();
 
-        // Only the last converter's count is checked here, so whether new tree nodes are added
-        // depends on the converter used last.
-        if (converter.DeviceDescriptionCount > 0)
+        // New tree nodes are added only when devices were imported.
+        if (createdDevIdsNamed.Count > 0)
         {
           try
           {
@@ -1074,8 +1073,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
         converter2.CleanUp();
 
       // The cache is saved and the missing list and navigator refreshed only when something was
-      // converted.
-      if (converter.DeviceDescriptionCount > 0)
+      // imported.
+      if (createdDevIdsNamed.Count > 0)
       {
         APEnvironment.DeviceRepository.SaveDeviceCache();
         CheckMissingDescriptions();
