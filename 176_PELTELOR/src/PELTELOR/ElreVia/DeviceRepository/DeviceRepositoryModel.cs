@@ -289,14 +289,17 @@ namespace PELTELOR.ElreVia.DeviceRepository
                         if (_versionMatch is IModuleIdentification)
                         {
                             // A module pattern requires a module device with the same Id, Type and
-                            // ModuleId. A plain pattern needs only Id and Type to be equal.
+                            // ModuleId, or a non-module device with the same Id and Type. A plain
+                            // pattern needs only Id and Type to be equal.
                             if (!(dev.Device.DeviceIdentification is IModuleIdentification))
                             {
-                                continue;
+                                if ((dev.Device.DeviceIdentification.Id != _versionMatch.Id) || (dev.Device.DeviceIdentification.Type != _versionMatch.Type))
+                                {
+                                    continue;
+                                }
                             }
                             IModuleIdentification di = dev.Device.DeviceIdentification as IModuleIdentification;
-                            if (di != null
-                                && di.Id == _versionMatch.Id 
+                            if (di == null || di.Id == _versionMatch.Id 
                                 && di.Type == _versionMatch.Type
                                 && di.ModuleId == (_versionMatch as IModuleIdentification).ModuleId)
                             {
@@ -631,7 +634,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 		/// <summary>
 		/// Removes every node of the device and then prunes group nodes that become empty. A "*"
-		/// version resolves the same way as in GetDeviceNodes, but only the exact key is removed
+		/// version resolves the same way as in GetDeviceNodes, and the resolved key is removed
 		/// from the cache.
 		/// </summary>
 		public void RemoveDeviceNodes(IDeviceIdentification device)
@@ -660,7 +663,16 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				}
 			}
 
-			_deviceNodez.Remove(device);
+			IDeviceIdentification key = device;
+			foreach (KeyValuePair<IDeviceIdentification, LList<DeviceDescriptionNode>> kv in _deviceNodez)
+			{
+				if (aDdn.Length > 0 && kv.Value.Contains(aDdn[0]))
+				{
+					key = kv.Key;
+					break;
+				}
+			}
+			_deviceNodez.Remove(key);
 		}
 
 		/// <summary>
