@@ -86,6 +86,11 @@ namespace PELTELOR.ElreVia.DeviceRepository
                     {
                         // die ist die Sprache
                         string p_strLanguage = reader.GetAttribute("lang");
+                        if (reader.IsEmptyElement)
+                        {
+                            reader.Read();
+                            continue;
+                        }
                         reader.Read();//weiterr auf File:
 
                         while (reader.NodeType != System.Xml.XmlNodeType.EndElement && reader.NodeType != System.Xml.XmlNodeType.None)
@@ -155,6 +160,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
             RepositoryFileHandler p_rfFile = null;
             p_htFiles.TryGetValue(p_stSystemLanguageISO, out p_rfFile);
+            foreach (System.Collections.Generic.KeyValuePair<string, RepositoryFileHandler> p_pair in p_htFiles)
+            {
+                if (p_rfFile == null && string.Equals(p_pair.Key, p_stSystemLanguageISO, System.StringComparison.OrdinalIgnoreCase))
+                {
+                    p_rfFile = p_pair.Value;
+                }
+            }
             if (p_rfFile ==  null)
             {
                 // Falls Datei-Sprache(en-US, de-DE, fr-FR, etc.) nicht mit der Systemsprache übereinstimmt wird die Englische Datei-Sprache verwendet
