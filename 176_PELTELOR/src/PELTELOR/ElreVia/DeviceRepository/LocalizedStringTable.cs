@@ -440,8 +440,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
                             
                             localStringTables.Add(localSubTable);
 
+                            bool bEmptyLanguage = reader.IsEmptyElement;
                             reader.Read();
-                            while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
+                            while (!bEmptyLanguage && reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
                             {
                                 if (reader.NodeType == XmlNodeType.Element
                                     && reader.Name == "String")
@@ -474,7 +475,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
                                     reader.Skip();
                             }
                             // Steps past the closing Language element.
-                            reader.Read();
+                            if (!bEmptyLanguage)
+                                reader.Read();
                         }
                     }
                     else
