@@ -232,9 +232,15 @@ namespace PELTELOR.ElreVia.LibManObject
           // Some three second to try to delete the temporary file
           for (int i = 0; i < 10; i++)
           {
-            if (AuthFile.Exists(stToBeInstalled))
+            try
             {
-              AuthFile.Delete(stToBeInstalled);
+              if (AuthFile.Exists(stToBeInstalled))
+              {
+                AuthFile.Delete(stToBeInstalled);
+              }
+            }
+            catch (IOException)
+            {
             }
             if (!AuthFile.Exists(stToBeInstalled))
             {

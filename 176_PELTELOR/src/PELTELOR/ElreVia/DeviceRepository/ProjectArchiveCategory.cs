@@ -292,13 +292,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
                     tempFile = System.IO.Path.GetTempFileName();
                     try
                     {
-                        // A failed pack is swallowed. The temp file then holds whatever was
-                        // written, possibly nothing, and that is what gets copied into the
-                        // archive.
+                        // A failed pack is passed on to the caller, so the temp file is never
+                        // copied into the archive.
                         ZipHelper.Pack(tempFile, fullPaths, fileNames);
                     }
                     catch
                     {
+                        throw;
                     }
 
                     Stream input = null;
