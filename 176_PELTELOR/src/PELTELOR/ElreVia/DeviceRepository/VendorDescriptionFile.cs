@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			string stName = reader.Name;
 
 			reader.Read();
-			while (reader.NodeType != XmlNodeType.EndElement)
+			while (reader.NodeType != XmlNodeType.EndElement && !reader.EOF)
 			{
 				if(reader.NodeType == XmlNodeType.Element)
 				{
@@ -103,7 +103,7 @@ namespace PELTELOR.ElreVia.DeviceRepository
 					reader.Skip();
 			}
 			
-			Debug.Assert(reader.Name.Equals(stName));
+			Debug.Assert(reader.EOF || reader.Name.Equals(stName));
 			reader.Read();
 			// A file without a Vendor element is rejected after the whole root has been read.
 			if (item == null)
