@@ -167,6 +167,12 @@ namespace PELTELOR.ElreVia.DeviceRepository
 															// extraction folder are skipped.
 															if (!IsPathInsideDirectory(dir, path))
 																continue;
+															if (ze.Name.EndsWith("/") || ze.Name.EndsWith("\\"))
+															{
+																System.IO.Directory.CreateDirectory(path);
+																continue;
+															}
+															System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
 															System.IO.Stream stream = zip.GetInputStream(ze);
 															System.IO.FileStream targetStream = null;
 															targetStream = System.IO.File.Create(path);
