@@ -55,9 +55,11 @@ namespace PELTELOR.ElreVia.DeviceRepository
 
 		public override bool Equals(object obj)
 		{
-			// The cast throws when obj is not a ChildConnectorFilter, so this filter must only be
-			// compared with its own kind.
-			ChildConnectorFilter other = (ChildConnectorFilter)obj;
+			// An object that is not a ChildConnectorFilter, or null, is never equal to this
+			// filter.
+			ChildConnectorFilter other = obj as ChildConnectorFilter;
+			if (other == null)
+				return false;
 			return ArrayHelper.Equals(_filter, other._filter);
 
 		}//public override bool Equals(object obj)
