@@ -171,10 +171,12 @@ namespace PELTELOR.ElreVia.DeviceRepository
 				{				
 					try
 					{
-						// The opened stream is never closed here; it is used only to test that the
+						// The opened stream is closed at once; it is used only to test that the
 						// file can be opened.
-						if (fileRef.OpenFileStream() != null)
+						Stream stream = fileRef.OpenFileStream();
+						if (stream != null)
 						{
+							stream.Close();
 							return fileRef;
 						}
 					}
