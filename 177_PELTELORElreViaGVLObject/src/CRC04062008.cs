@@ -332,7 +332,8 @@ namespace PELTELOR.ElreVia.GVLObject
                         if (CheckStack(sign, stackWaiting) == true)
                         {
                             uint crc32;
-                            BuildCRC(sign, stackWaiting, comcon, out crc32, ref PointerFound, calccrc);
+                            if (BuildCRC(sign, stackWaiting, comcon, out crc32, ref PointerFound, calccrc) == false)
+                                return false;
                             calccrc.Add(userType.NameExpression.ToString(), crc32);
                             binwriter.Write(crc32);
                         }
