@@ -344,14 +344,13 @@ namespace PELTELOR.ElreVia.GVLObject
                                     break;
                                 case XML_PROTOCOLSETTINGS:
                                     Hashtable htProtocolParameters = new Hashtable();
-                                    // Hashtable.Add throws ArgumentException if the current
-                                    // protocol already has a parameter table, so a second
-                                    // ProtocolSettings element, or a table left by an earlier
-                                    // Parameter or SetParameterValue call, makes Import fail. The
+                                    // A parameter table the current protocol already has, from a
+                                    // second ProtocolSettings element or an earlier Parameter or
+                                    // SetParameterValue call, is replaced by the imported one. The
                                     // table is keyed by whatever ProtocolName holds at this point,
                                     // so the Protocol attribute must be read before the child
                                     // elements.
-                                    _htProtocolParamValues.Add(_stProtocol, htProtocolParameters);
+                                    _htProtocolParamValues[_stProtocol] = htProtocolParameters;
                                     foreach (XmlNode xmlProtocolSettingsNode in xmlChildNode.ChildNodes)
                                     {
                                         if (xmlProtocolSettingsNode.Name == XML_PROTOCOLSETTING)
