@@ -501,15 +501,16 @@ namespace PELTELOR.ElreVia.GVLObject
                     bool boolerror = false;
 
                     // ScanDuration returning 0 is treated as unparseable input, matching
-                    // CheckDuration's rejection of zero.
-                    uint nuMilliSeconds = _nwTS.ScanDuration(_textBoxInterval.Text.Trim());
-                    if (nuMilliSeconds == 0)
+                    // CheckDuration's rejection of zero. Without target settings only the format
+                    // is checked, as for the minimum gap below.
+                    uint nuMilliSeconds = _nwTS != null ? _nwTS.ScanDuration(_textBoxInterval.Text.Trim()) : 0;
+                    if (_nwTS != null && nuMilliSeconds == 0)
                     {
                         _errorProvider.SetError(_textBoxInterval, I18N(MSGID.TimeConstantExpected));
                         _errorProvider.SetIconAlignment(_textBoxInterval, ErrorIconAlignment.MiddleLeft);
 
                     }
-                    else
+                    else if (_nwTS != null)
                     {
                         // Limits are looked up by the protocol text currently shown; with no
                         // protocol chosen they come back empty and no limit check takes place.
@@ -568,8 +569,8 @@ namespace PELTELOR.ElreVia.GVLObject
                     {
 
                         bool boolerror = false;
-                        // Unlike the interval check above, this branch tolerates a missing target
-                        // setting and then only checks the format.
+                        // As in the interval check above, a missing target setting is tolerated
+                        // and then only the format is checked.
                         if (_nwTS != null)
                         {
                             INetVarTargetSetting2 nwTS = _nwTS;
