@@ -89,7 +89,7 @@ namespace PELTELOR.ElreVia.GVLObject
             APEnvironment.LanguageModelMgr.AfterLazyLibraryLoad += delegate(object o, EventArgs e)
                 {
                     // a lazy lib has been loaded and we may need to adjust the language model
-                    if (APEnvironment.ObjectMgr.ExistsObject(_metaObject.ProjectHandle, _metaObject.ObjectGuid))
+                    if (_metaObject != null && APEnvironment.ObjectMgr.ExistsObject(_metaObject.ProjectHandle, _metaObject.ObjectGuid))
                     {
                         APEnvironment.LanguageModelMgr.PutLanguageModel(this, false);
                     }
@@ -716,12 +716,11 @@ namespace PELTELOR.ElreVia.GVLObject
                                 int attrInt = 0;
                                 foreach (string att in attr)
                                 {
-                                    // attrInt advances only when an attribute is actually emitted.
-                                    // A comment or docu-comment attribute that is skipped with
-                                    // continue, or filtered out, leaves the index unchanged, so
-                                    // AttributesValue is read at the same index again for the next
-                                    // attribute.
+                                    // attrInt advances for every attribute, including a comment or
+                                    // docu-comment attribute that is skipped with continue or
+                                    // filtered out, so AttributesValue stays aligned with Attributes.
                                     string attval = ivar.AttributesValue[attrInt];
+                                    attrInt += 1;
                                     if ( !bCompilerVersionGreater35073 || !(att == CompileAttributes.ATTRIBUTE_COMMENT))
                                     {
 
@@ -748,7 +747,6 @@ namespace PELTELOR.ElreVia.GVLObject
                                             stAttr = string.Format(stStringAttributeValue, att, attval);
                                         }
                                         sbImplicitBack.AppendLine("{" + stAttr + "}");
-                                        attrInt += 1;
                                     }
                                 }
                                 if (ivar.Name.Contains(".") && !ivar.Name.Contains("Dummy__"))
