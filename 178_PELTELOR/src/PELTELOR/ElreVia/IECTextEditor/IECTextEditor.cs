@@ -334,6 +334,17 @@ namespace PELTELOR.ElreVia.IECTextEditor
 			{
 				if( components != null )
 					components.Dispose();
+				if( _timer != null )
+				{
+					_timer.Stop();
+					_timer.Dispose();
+					_timer = null;
+				}
+				if( _toolTip != null )
+				{
+					_toolTip.Dispose();
+					_toolTip = null;
+				}
 				if( _synEdControl != null && _synEdControl.TextArea != null )
 				{
 					// Only the key handlers are removed here. The mouse, drag and drop and
@@ -545,17 +556,13 @@ namespace PELTELOR.ElreVia.IECTextEditor
 			if( MessageIndicationController != null )
 				MessageIndicationController.Uninitialize();
 
+			// The timer and tooltip are only stopped and cleared here, because the handle can be
+			// recreated and OnHandleCreated starts the timer again. They are disposed in Dispose.
 			if( _timer != null )
-			{
 				_timer.Stop();
-				_timer.Dispose();
-				_timer = null;
-			}
 			if( _toolTip != null )
-			{
-				_toolTip.Dispose();
-				_toolTip = null;
-			}
+				_toolTip.RemoveAll();
+			_toolTipRectangle = Rectangle.Empty;
 		}
 
 		#endregion
