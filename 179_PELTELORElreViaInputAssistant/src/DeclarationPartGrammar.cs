@@ -61,12 +61,12 @@ namespace PELTELOR.ElreVia.InputAssistant
             // followed by a period, including none.
             INonTerminal TOP_LEVEL_NAMESPACE = ZeroOrN("zero-or-n-ns-dot", Sequence("ns-dot", new ExpectedNamespace(), PERIOD));
 
-            // These four sequences all use the name "type", so they add four productions to one
-            // non-terminal instead of defining four distinct ones.
-            INonTerminal QUALIFIED_VARIABLE = Sequence("type", TOP_LEVEL_NAMESPACE, new ExpectedIdentifierType(new VariablesInputAssistantCategory()));
-            INonTerminal QUALIFIED_PARAM = Sequence("type", TOP_LEVEL_NAMESPACE, new ExpectedIdentifierType(new VariablesInputAssistantCategory()));
-            INonTerminal QUALIFIED_ST_CALL = Sequence("type", TOP_LEVEL_NAMESPACE, new ExpectedIdentifierType(new StructuredTypesInputAssistantCategory()));
-            INonTerminal QUALIFIED_TYPE_NAME = Sequence("type", TOP_LEVEL_NAMESPACE, new ExpectedType());
+            // These four sequences each use their own name, so they define four distinct
+            // non-terminals.
+            INonTerminal QUALIFIED_VARIABLE = Sequence("qualified-variable", TOP_LEVEL_NAMESPACE, new ExpectedIdentifierType(new VariablesInputAssistantCategory()));
+            INonTerminal QUALIFIED_PARAM = Sequence("qualified-param", TOP_LEVEL_NAMESPACE, new ExpectedIdentifierType(new VariablesInputAssistantCategory()));
+            INonTerminal QUALIFIED_ST_CALL = Sequence("qualified-st-call", TOP_LEVEL_NAMESPACE, new ExpectedIdentifierType(new StructuredTypesInputAssistantCategory()));
+            INonTerminal QUALIFIED_TYPE_NAME = Sequence("qualified-type-name", TOP_LEVEL_NAMESPACE, new ExpectedType());
 
             ExpectedIdentifierType MEMBERNAME = new ExpectedIdentifierType(new StructuredTypesInputAssistantCategory());
             ExpectedIdentifierType VARIABLENAME = new ExpectedIdentifierType(new VariablesInputAssistantCategory());
@@ -88,8 +88,8 @@ namespace PELTELOR.ElreVia.InputAssistant
             INonTerminal VISIBILITY_QUALIFIER_OPT = Optional("opt-visibility-qualifier", VISIBILITY_QUALIFIER);
 
             //decls                 = opt-final-visibility decl-type
-            Sequence("decl", Alternative("opt-final-visibilty", NonTerminal("declarations"), Sequence("final-vis-seq", FINAL_OPT, VISIBILITY_QUALIFIER_OPT), 
-                Sequence("vis-final-seq", VISIBILITY_QUALIFIER_OPT, FINAL_OPT)));
+            Sequence("decl", Alternative("opt-final-visibilty", Sequence("final-vis-seq", FINAL_OPT, VISIBILITY_QUALIFIER_OPT), 
+                Sequence("vis-final-seq", VISIBILITY_QUALIFIER_OPT, FINAL_OPT)), NonTerminal("declarations"));
 
             // var-init-decl = { identifier opt-location ":" var-decl ";" }
             INonTerminal VAR_INIT_DECL = ZeroOrN("var-init-decl", Sequence("init-decl-semicolon", IDENTIFIER, NonTerminal("opt-location"), COLON, NonTerminal("var-decl"), SEMICOLON));
@@ -191,9 +191,10 @@ namespace PELTELOR.ElreVia.InputAssistant
 
             // The argument list is optional, so an operator with empty parentheses is accepted.
             Sequence("op-expr", OPEXPR, FPAREN, Optional("opt-op-expr-list", Sequence("expr-list", EXPR, ZeroOrN("more-op-expr", Sequence("comma-op-expr", COMMA, EXPR)))), RPAREN);
-            // Each argument may start with a name followed by ":=", and arguments are not
+            // Each argument may start with a name followed by ":=", and arguments are
             // separated by commas in this rule.
-            Sequence("call-expr", QUALIFIED_TYPE_NAME, FPAREN, ZeroOrN("zero-or-n-params", Sequence("in-assign", Optional("opt-in-assign", Sequence("param-assign", QUALIFIED_PARAM, Terminal(Operator.EOp_Set))), EXPR)), RPAREN);
+            INonTerminal IN_ASSIGN = Sequence("in-assign", Optional("opt-in-assign", Sequence("param-assign", QUALIFIED_PARAM, Terminal(Operator.EOp_Set))), EXPR);
+            Sequence("call-expr", QUALIFIED_TYPE_NAME, FPAREN, Optional("opt-params", Sequence("params", IN_ASSIGN, ZeroOrN("zero-or-n-params", Sequence("comma-in-assign", COMMA, IN_ASSIGN)))), RPAREN);
 
             // This must run last, after every rule referenced by name has been added, or it
             // reports false gaps.
