@@ -262,14 +262,14 @@ namespace PELTELOR.ElreVia.InputAssistant
                             }
                         }
 
-                        // This break, unlike the continue elsewhere, stops the loop at the first
-                        // Temp variable, so any variables after it in the array are not listed.
+                        // A Temp variable only has its components added, and the loop then goes on
+                        // with the next variable in the array.
                         if ( var.GetFlag ( VarFlag.Temp ) )
                         {
                             // top level variables are added as signatures, so we need only the components of struct variables
                             AddComponents ( pcc, var.Type, stQualifier, signature, null, htRecursionCheck ) ;
 
-                            break ;
+                            continue ;
                         }
 
                         bool bIsStructured = Common.IsStructured ( type ) ;
@@ -337,12 +337,6 @@ namespace PELTELOR.ElreVia.InputAssistant
                     IPreCompileContext pccDeclaration = null ;
                     ISignature declSignature = _iasScope.FindSignature ( pcc, typeUsrDef, out pccDeclaration ) ;
                     if ( declSignature == null )
-                    {
-                        return ;
-                    }
-
-                    // Types declared by a FunctionBlock-flagged signature are not expanded here.
-                    if ( declSignature.GetFlag ( SignatureFlag.FunctionBlock ) )
                     {
                         return ;
                     }
