@@ -795,7 +795,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 					{
 						// Hashtable.Add throws on a name already present. The catch below swallows
 						// that, so the first definition found for a name is kept.
-						hashDutDefinitions.Add(((SignatureInputAssistantItem)item).Signature.Name, (ISignatureInputAssistantItem)item);
+						hashDutDefinitions.Add(((SignatureInputAssistantItem)item).Signature.Name.ToUpperInvariant(), (ISignatureInputAssistantItem)item);
 						continue;
 					}
 					// Every other node is searched recursively for definitions in its children.
@@ -947,8 +947,8 @@ namespace PELTELOR.ElreVia.InputAssistant
 			if(!Common.Check(signature))
 				return false;
 
-			// Only function blocks and datatypes are walked for variables.
-			if(signature.POUType != Operator.FUNCTION_BLOCK && signature.POUType != Operator.DATATYPE)
+			// Only function blocks, datatypes and, where accepted, functions are walked for variables.
+			if(signature.POUType != Operator.FUNCTION_BLOCK && signature.POUType != Operator.DATATYPE && signature.POUType != Operator.FUNCTION)
 				return false;
 
 			if(signature.POUType == Operator.FUNCTION && !AcceptsFunctions)
