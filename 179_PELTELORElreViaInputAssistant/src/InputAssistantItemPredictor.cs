@@ -83,10 +83,11 @@ namespace PELTELOR.ElreVia.InputAssistant
             
             // Init the table with kernel items ([StartSymbol -> * ...])
             IEnumerable<IGrammarRule> initalRules = _grammar.GetRulesForSymbol(_grammar.StartSymbol);
+            _table[0] = new HashSet<ParseState>();
             foreach (IGrammarRule rule in initalRules)
             {
                 ParseState state = new ParseState(rule, 0);
-                _table[0] = new HashSet<ParseState>() { state };
+                _table[0].Add(state);
             }
             // Only entry 0 is seeded; every later entry is filled by scans from the entry before
             // it.
