@@ -85,12 +85,12 @@ namespace PELTELOR.ElreVia.InputAssistant
         }
 
         /// <summary>
-        /// Always returns false, even for the same instance, so lookups that rely on Equals never
-        /// find a node, although the hash code depends on the GUID.
+        /// Two nodes are equal when they carry the same GUID, matching the hash code.
         /// </summary>
         public override bool Equals ( object obj )
         {
-            return false;
+            SVNode other = obj as SVNode;
+            return other != null && other._objectGuid == _objectGuid;
         }
 
         public override int GetHashCode ()
