@@ -358,7 +358,6 @@ namespace PELTELOR.ElreVia.InputAssistant
             }
 
             bool bTransition = signature.HasAttribute(CompileAttributes.ATTRIBUTE_TRANSITION);
-            IntPlusGuid svNodeKey = new IntPlusGuid(svNode.ProjectHandle, svNode.ObjectGuid);
 
             ISVNode svparent = null;
             // For a transition the item is named after its own node; otherwise after the parent
@@ -399,9 +398,8 @@ namespace PELTELOR.ElreVia.InputAssistant
             {
                 item_parent = InsertStructuringItem(iapcc, svparent.Parent);
                 
-                // The item is registered under its own node key, while the duplicate check above
-                // uses the parent node's key.
-                _items[svNodeKey] = item;
+                // The item is registered under the same key the duplicate check above uses.
+                _items[itemKey] = item;
                 item_parent.AddItem(item);
             }
             else
