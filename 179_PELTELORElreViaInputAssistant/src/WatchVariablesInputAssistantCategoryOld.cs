@@ -146,8 +146,8 @@ namespace PELTELOR.ElreVia.InputAssistant
 
             // a list to store all device objects to be displayed
             SortedList deviceItemList = new SortedList();
-            // Keyed by item name, so a second item with the same name makes SortedList.Add throw;
-            // the surrounding catch blocks then drop that item quietly.
+            // Keyed by item name, so only the first item of a name is kept in this flat list; a
+            // later item of the same name is still attached to the tree.
             SortedList itemsToFill = new SortedList();
             
             // Each compile context stands for one application; the cast assumes the language model
@@ -371,10 +371,10 @@ namespace PELTELOR.ElreVia.InputAssistant
                         if (childAdded && !bAdded)
                         {
                             parentItem.AddItem(item);
+                            bAdded = true;
 
                             // The flat list gets the signature item as well as its variables.
                             itemsToFill.Add(item.Name, item);
-                            bAdded = true;
 
                         }
                     }
@@ -413,9 +413,10 @@ namespace PELTELOR.ElreVia.InputAssistant
                                                         this,
                                                         false);
 
-            // Registered before it is attached to the tree. If the name already exists, Add throws
-            // and the item is not attached to its parent.
-            itemsToFill.Add(item.Name, item);
+            // Registered before it is attached to the tree. If the name already exists, the first
+            // item keeps the entry and this one is still attached to its parent.
+            if (!itemsToFill.ContainsKey(item.Name))
+                itemsToFill.Add(item.Name, item);
 
             if (parentItem is SignatureInputAssistantItem)
             {
