@@ -966,7 +966,7 @@ namespace PELTELOR.ElreVia.InputAssistant
 
 			// Otherwise the parents are walked upward until a device is found.
 			IMetaObject metaUp = APEnvironment.ObjectMgr.GetObjectToRead(metaThis.ProjectHandle, metaThis.ParentObjectGuid);
-			while (metaUp.Object != null)
+			while (metaUp != null && metaUp.Object != null)
 			{
 				if (metaUp.Object is IDeviceObject)
 					return metaUp.ObjectGuid;
