@@ -358,7 +358,7 @@ namespace PELTELOR.ElreVia.LibManObject
 		{
 			if ( st == null ) throw new ArgumentNullException("st");
 			// "=" means the version matches its container.
-			if ( st == "=" ) return new SameAsContainerVersion();
+			if ( st.Trim() == "=" ) return new SameAsContainerVersion();
 			string[] arComponents = st.Trim().Split('.');
 			Debug.Assert(arComponents != null && arComponents.Length > 0);
 			try {
