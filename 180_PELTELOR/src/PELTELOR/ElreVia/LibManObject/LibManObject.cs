@@ -925,6 +925,12 @@ namespace PELTELOR.ElreVia.LibManObject
 
 			foreach (ILibManItem item in libs)
 			{
+				// Each item is written to its own writer and copied into the model only when it is
+				// complete, so an item that throws leaves no open element in the model.
+				System.Xml.XmlTextWriter xwList = xwModel;
+				System.IO.StringWriter swItem = new System.IO.StringWriter();
+				xwModel = new System.Xml.XmlTextWriter(swItem);
+				bool bItemComplete = false;
 				try {
 					if (item is IPlaceholderLibManItem) {
 						IPlaceholderLibManItem placeholder = item as IPlaceholderLibManItem;
@@ -1165,7 +1171,15 @@ namespace PELTELOR.ElreVia.LibManObject
 
 						xwModel.WriteEndElement(); // library
 					}
+					bItemComplete = true;
 				} catch {
+				} finally {
+					System.Xml.XmlTextWriter xwItem = xwModel;
+					xwModel = xwList;
+					if (bItemComplete) {
+						xwItem.Flush();
+						xwModel.WriteRaw(swItem.ToString());
+					}
 				}
 			}
 			xwModel.WriteEndElement(); // library-list
