@@ -129,7 +129,7 @@ namespace PELTELOR.ElreVia.LibManObject
 				return false;
 
 			// Parameter expressions are compared by their string form; a null left expression
-			// matches any right value.
+			// matches only a null right expression.
 			if (dictParamValuesLeft != null)
 			{
 				if (dictParamValuesRight == null)
@@ -147,6 +147,10 @@ namespace PELTELOR.ElreVia.LibManObject
 					{
 						if (exprRight == null || exprLeft.ToString() != exprRight.ToString())
 							return false;
+					}
+					else if (exprRight != null)
+					{
+						return false;
 					}
 				}
 
