@@ -2200,7 +2200,7 @@ namespace PELTELOR.ElreVia.LibManObject
                 {
                     strLibName = ((IManagedLibManItem2)item).GetManagedLibrary(ctx).DisplayName;
                 }
-                if (item is IManagedLibManItem && ((IManagedLibManItem)item).ManagedLibrary != null)
+                else if (item is IManagedLibManItem && ((IManagedLibManItem)item).ManagedLibrary != null)
 				{
                     strLibName = ((IManagedLibManItem)item).ManagedLibrary.DisplayName;
 				}
