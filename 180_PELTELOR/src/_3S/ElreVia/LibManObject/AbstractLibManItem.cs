@@ -537,14 +537,14 @@ namespace PELTELOR.ElreVia.LibManObject
             _bQualifiedOnly = source._bQualifiedOnly;
             Optional = source.Optional;
             ParameterInfo[] srcParams = source.ParametersToSerialize;
-            // Each parameter is cloned so the copy's expressions are independent of the source
-            // dictionary; a null source stays null.
+            // Each parameter is copied into a new entry so the copy's dictionary is independent of
+            // the source dictionary; a null source stays null.
             ParameterInfo[] params2Set = srcParams != null ? new ParameterInfo[srcParams.Length] : null;
             if (srcParams != null && params2Set != null)
             {
                 for (int i = 0; i < srcParams.Length; i++)
                 {
-                    params2Set[i] = srcParams[i].Clone() as ParameterInfo;
+                    params2Set[i] = new ParameterInfo(srcParams[i]._stName, srcParams[i]._exp);
                 }
             }
             // The setter rebuilds the dictionary, replacing any parameters the target already had.
