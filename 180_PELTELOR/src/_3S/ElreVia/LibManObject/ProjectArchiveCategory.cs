@@ -376,8 +376,14 @@ namespace PELTELOR.ElreVia.LibManObject
 					// the file is still locked after that, it stays in the temp folder.
 					for (int i = 0; i < 10; i++)
 					{
-						if (File.Exists(stTempFile))
-							File.Delete(stTempFile);
+						try
+						{
+							if (File.Exists(stTempFile))
+								File.Delete(stTempFile);
+						}
+						catch (IOException)
+						{
+						}
 
 						if (!File.Exists(stTempFile))
 							break;
