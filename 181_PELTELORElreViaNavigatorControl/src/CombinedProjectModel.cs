@@ -268,10 +268,13 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			if (NodeLoaded != null && _projectStructure != null)
 			{
 				// The guid may belong to another project or to no node; FindNode can then return
-				// null, and CreateProjectModelNodeEventArgs throws ArgumentNullException for null.
+				// null, and such loads are not reported by this model.
 				var psNode = _projectStructure.FindNode(e.ObjectGuid, true);
-				var eventArgs = CreateProjectModelNodeEventArgs(psNode);
-				NodeLoaded(this, eventArgs);
+				if (psNode != null)
+				{
+					var eventArgs = CreateProjectModelNodeEventArgs(psNode);
+					NodeLoaded(this, eventArgs);
+				}
 			}
 		}
 
