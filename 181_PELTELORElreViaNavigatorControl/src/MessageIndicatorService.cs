@@ -186,19 +186,19 @@ namespace PELTELOR.ElreVia.NavigatorControl
                     {
                         // Priorisieren:
                         // 1. Precompile-Error
-                        msg = msgs.FirstOrDefault(p => IsPrecompileError(p));
-                        if (msg != null)
+                        IAssociatedMessage error = msgs.FirstOrDefault(p => IsPrecompileError(p));
+                        if (error != null)
                         {
-                            return msg;
+                            return error;
                         }
                         // 2. Compile-Error
-                        msg = msgs.FirstOrDefault(p => IsCompileError(p));
-                        if (msg != null)
+                        error = msgs.FirstOrDefault(p => IsCompileError(p));
+                        if (error != null)
                         {
-                            return msg;
+                            return error;
                         }
-                        // 3. Compile-Warning
-                        msg = msgs.FirstOrDefault(p => IsCompileOrPrecompileWarning(p));
+                        // 3. Compile-Warning; a warning of an earlier child stays when this child has none
+                        msg = msgs.FirstOrDefault(p => IsCompileOrPrecompileWarning(p)) ?? msg;
                     }
                 }
                 return msg;
