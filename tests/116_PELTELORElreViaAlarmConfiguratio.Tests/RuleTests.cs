@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup;
 using PELTELOR.ElreVia.AlarmConfigurationEditors.Common;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ProjectCompare;
 using PELTELOR.ElreVia.TextList;
@@ -108,6 +110,37 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
             Assert.Contains(Host.Messages.All, m => m.StartsWith("Prompt: "));
             Assert.False(Host.UndoManager(g.project).CanUndo);
         }
+
+        [Fact]
+        public void PasteOfAnAlarmWithMoreMessagesThanTheGroup_IsUndoneAndRedoneAgain()
+        {
+            var g = OpenGroup();
+            TextListObject sourceTexts = Host.TextList(g.project, "SourceTexts", "5", "Door open", "5_2", "Close the door");
+            var source = new AlarmGroupObject();
+            source.SetTextList(sourceTexts);
+            Alarm alarm = Host.DigitalAlarm("5", "bDoor", g.warning);
+            alarm.AddMessage();
+            alarm.SetMessageID(2, "5_2");
+            source.AddAlarm(alarm);
+            Control sourceView = Host.Open(Host.ALARMGROUP_VIEWFACTORY, g.project, Host.Add(g.project, source, "Source"));
+            Host.Find<ColumnWidthPreservingTreeTable>(sourceView, "_tblAlarms").Nodes[0].Selected = true;
+            ((AlarmGroupObjectEditorView)sourceView).ExecuteStandardCommand(EDIT_COPY);
+
+            Host.Find<ColumnWidthPreservingTreeTable>(g.view, "_tblAlarms").Nodes[0].Selected = true;
+            ((AlarmGroupObjectEditorView)g.view).ExecuteStandardCommand(EDIT_PASTE);
+            IUndoManager undo = Host.UndoManager(g.project);
+            undo.Undo();
+            undo.Redo();
+
+            // the group's alarms have one message, so the pasted one keeps only its first
+            IAlarm3 pasted = (IAlarm3)g.group.Alarms.Single(a => a.ID != "1" && a.ID != "2");
+            Assert.Equal(3, g.group.Alarms.Length);
+            Assert.Equal(1, pasted.CountMessages);
+            Assert.Equal("Door open", TextOf(g.texts, ((IAlarm)pasted).ID));
+        }
+
+        static readonly Guid EDIT_COPY = new Guid("{E76B8E0B-9247-41e7-93D5-80FE36AF9449}");
+        static readonly Guid EDIT_PASTE = new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
 
         [Fact]
         public void ImportAlarms_WithFaultyLines_WritesOnlyWhenTheUserAgrees_AndIsUndoneAsOneStep()

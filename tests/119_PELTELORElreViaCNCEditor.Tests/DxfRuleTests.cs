@@ -43,6 +43,17 @@ namespace CNCEditor.Tests
         }
 
         [Fact]
+        public void EllipseInAPlaneAboveTheOrigin_IsImported()
+        {
+            List<IGeoInfo> path = Import(new[] {
+                "0", "ELLIPSE", "8", "0", "10", "0.0", "20", "0.0", "30", "5.0", "11", "10.0", "21", "0.0", "31", "0.0",
+                "40", "0.5", "41", "0.0", "42", "6.283185307179586" }, out var elems);
+
+            Assert.Single(elems);
+            Assert.Contains(path, gi => gi.MOVTYP == 8 || gi.MOVTYP == 9);
+        }
+
+        [Fact]
         public void Sorter_TurnsALineDrawnBackwardsToContinueThePath()
         {
             List<IGeoInfo> path = Import(new[] {

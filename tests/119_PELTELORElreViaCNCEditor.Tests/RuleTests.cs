@@ -53,6 +53,20 @@ namespace CNCEditor.Tests
         }
 
         [Fact]
+        public void G02_AFullTurnByAngle_PlacesASwitchAtItsFractionOfTheTurn()
+        {
+            using (var host = new Host())
+            {
+                CNCObject cnc = Program(host, "N10 G01 X10 Y0 F100\nN20 G02 X10 Y0 I5 J0 K360 H1 O0.5\n", out var messages);
+
+                IGeoInfo turn = cnc.SourceObject.Queue.Single(gi => gi.MOVTYP == 2);
+                Assert.DoesNotContain(messages, m => m.Severity == CNCMessageSeverity.ERROR);
+                Assert.Equal(1, turn.HELPID[0]);
+                Assert.Equal(0.5, turn.HELPPOS[0], 6);
+            }
+        }
+
+        [Fact]
         public void UnknownGCode_IsAnErrorOfItsLine()
         {
             using (var host = new Host())

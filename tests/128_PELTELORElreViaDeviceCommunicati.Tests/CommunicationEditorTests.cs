@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.DeviceCommunicationEditor;
 using PELTELOR.ElreVia.DeviceEditor;
@@ -64,6 +65,26 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor.Tests
             Assert.IsType<CommunicationPage>(editor.Pages[0]);
             // The licensed software metrics page of 104, found by its type guid, comes last.
             Assert.Equal(10, pages.Length);
+        }
+
+        [Fact]
+        public void InTheSimplePageModeAControllerWithoutScannedSettingsShowsTheClassicPage()
+        {
+            IDeviceObject plc = Plc();
+            // The user's choice of the simple communication page (the editor's own option).
+            IOptionKey key = SystemInstances.OptionStorage.GetRootKey(OptionRoot.User).CreateSubKey("{5E6A2B14-7F0D-4C3B-9B54-3D1E2C6B8A01}");
+            key["ComPageMode"] = (int)AvailableComPageModez.Simple;
+            try
+            {
+                var editor = new DeviceCommunicationEditor(plc, false, null, new Frame(plc));
+
+                Assert.IsType<CommunicationPage>(editor.Pages[0]);
+                Assert.Equal("Communication Settings", editor.Pages[0].PageName);
+            }
+            finally
+            {
+                key.DeleteValue("ComPageMode");
+            }
         }
 
         [Fact]

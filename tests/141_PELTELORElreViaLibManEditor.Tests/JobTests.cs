@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,6 +9,7 @@ using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.Core.Printing;
 using PELTELOR.ElreVia.LibManEditor;
 using PELTELOR.ElreVia.LibManEditor.AddManagedLibrary;
 using PELTELOR.ElreVia.LibManObject;
@@ -145,6 +147,44 @@ namespace LibManEditor.Tests
                 IManagedLibraryRepository repository;
                 string source = Host.Libraries.GetFilePath(Host.Libraries.FindLibrary(util, out repository));
                 Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(target));
+            }
+        }
+
+        /// <summary>
+        /// Job "printing": the editor prints the list of its libraries; a list longer than a page goes on over the next
+        /// page with every line.
+        /// </summary>
+        [Fact]
+        public void Print_OfAListLongerThanAPage_GoesOnOverTheNextPageWithEveryLine()
+        {
+            string util = Util, other = Other;
+            using (var project = new LibManProject())
+            {
+                project.Add(lmo => ((ILibManObject2)lmo).CreateManagedLibManItem(util, -1));
+                project.Add(lmo => ((ILibManObject2)lmo).CreateManagedLibManItem(other, -1));
+                project.Add(lmo => ((ILibManObject2)lmo).CreateManagedLibManItem("Gone, 1.0.0.0 (Acme)", -1));
+                LibManControl editor = project.Open();
+
+                using (var bitmap = new Bitmap(10, 10))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    int nWhole;
+                    Assert.False(editor.CreatePrintPainter(0, 0).PrintPage(g, new Rectangle(0, 0, 500, 10000), out nWhole));
+
+                    // Pages one pixel shorter than the whole list: the last line goes onto a second page.
+                    IPrintPainter painter = editor.CreatePrintPainter(0, 0);
+                    var consumed = new List<int>();
+                    bool bMore = true;
+                    for (int nPage = 0; bMore && nPage < 10; nPage++)
+                    {
+                        int nHeight;
+                        bMore = painter.PrintPage(g, new Rectangle(0, 0, 500, nWhole - 1), out nHeight);
+                        consumed.Add(nHeight);
+                    }
+
+                    Assert.Equal(2, consumed.Count);
+                    Assert.Equal(nWhole, consumed.Sum());
+                }
             }
         }
 

@@ -96,5 +96,21 @@ namespace PELTELOR.ElreVia.UndoManager.Tests
             undo.BeginCompoundAction("open");
             Assert.Throws<InvalidOperationException>(() => undo.Undo());
         }
+
+        [Fact]
+        public void ClearInsideACompoundActionLeavesTheGroupOpenAndUndoable()
+        {
+            var undo = ComponentManager.Singleton.CreateInstance<IUndoManager5>(UNDOMANAGER);
+            var log = new List<string>();
+            undo.BeginCompoundAction("paste");
+            undo.AddAction(new Typing(log, "x"));
+            undo.Clear();
+            undo.AddAction(new Typing(log, "y"));
+            undo.EndCompoundAction();
+
+            Assert.Equal(new[] { "paste" }, undo.UndoActions);
+            Assert.Equal("y", undo.Undo());
+            Assert.Equal(new[] { "x" }, log);
+        }
     }
 }

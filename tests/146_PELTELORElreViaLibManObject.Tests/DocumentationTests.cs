@@ -39,5 +39,13 @@ namespace LibManObject.Tests
             Assert.Null(provider.TryGetLibraryDocumentation("Bare, 1.0.0.0 (Acme)", Guid.Empty, out bool bManifestFound, out _));
             Assert.False(bManifestFound);
         }
+
+        [Fact]
+        public void LibraryThatIsNotInstalled_HasNoPage()
+        {
+            var provider = (DocumentationProvider)Host.Libraries.DocumentationProvider;
+
+            Assert.Null(provider.GetLibraryDocumentation("Missing, 1.0.0.0 (Acme)", Guid.Empty, false, null));
+        }
     }
 }

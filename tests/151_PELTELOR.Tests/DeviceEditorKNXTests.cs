@@ -59,6 +59,55 @@ namespace DeviceEditorKNX.Tests
         }
 
         [Fact]
+        public void EditorReloadedShowsEachObjectOnce()
+        {
+            Host.Start();
+            TestDevice coupler = TestDevice.Coupler(4);
+            coupler.KnxParameters.AddObject(0, ChannelType.Input, 1, 1, 2, "Switch", "BOOL");
+            var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(EDITOR_FACTORY);
+            IConnectorEditor editor = factory.Create(coupler, coupler.KnxConnector, null);
+            editor.ConnectorEditorFrame = new TestEditorFrame(coupler.KnxConnector);
+            editor.Reload();
+
+            editor.Reload();
+
+            TreeTableView table = editor.Pages.Single().Control.Controls.OfType<TreeTableView>().Single();
+            Assert.Equal(new object[] { 1u, "Switch", "BOOL", "Input", "DPT 1.*" }, table.Nodes.Single().CellValues);
+        }
+
+        [Fact]
+        public void EditingAnObjectInTheDialogKeepsItsNameAndFunction()
+        {
+            Host.Start();
+            TestDevice coupler = TestDevice.Coupler(4);
+            coupler.KnxParameters.AddObject(0, ChannelType.Output, 3, 9, 1, "Temperature", "Heating");
+            var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(EDITOR_FACTORY);
+            IConnectorEditor editor = factory.Create(coupler, coupler.KnxConnector, null);
+            editor.ConnectorEditorFrame = new TestEditorFrame(coupler.KnxConnector);
+            editor.Reload();
+            Control page = editor.Pages.Single().Control;
+            TreeTableView table = page.Controls.OfType<TreeTableView>().Single();
+            table.Nodes[0].Selected = true;
+
+            // The user opens the object (data point type 9.001) in the dialog and confirms it unchanged.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Name == "CommunicationObjectForm");
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                ((Button)dialog.Controls["_btOk"]).PerformClick();
+            };
+            timer.Start();
+            page.Controls.OfType<ToolStrip>().Single().Items["_btEdit"].PerformClick();
+            editor.Save(true);
+
+            Assert.Equal(new object[] { 3u, "Temperature", "Heating", "Output", "DPT 9.*" }, table.Nodes.Single().CellValues);
+            Assert.Equal(new[] { "'Temperature'", "'Heating'" }, new[] { "ObjectName", "ObjectFunction" }.Select(n => coupler.KnxParameters.GetParameter(10002)[n].Value));
+        }
+
+        [Fact]
         public void ExportXmlCommandWritesTheCouplersObjects()
         {
             RecordingMessageService messages = Host.Start();

@@ -35,6 +35,22 @@ namespace ALDARIO.Combivis.Tests
         }
 
         [Fact]
+        public void ACrumbTakenAwayByClearingNoLongerReachesTheBar()
+        {
+            using (var bar = new BreadCrumbBar())
+            {
+                var device = new BreadCrumb { Name = "Device", EnableLink = true };
+                bar.BreadCrumbs.Add(device);
+                bar.BreadCrumbs.Clear();
+                bar.BreadCrumbs.Add(new BreadCrumb { Name = "Project", EnableLink = true });
+
+                device.Name = "Drive";
+
+                Assert.Equal(new[] { "Project" }, bar.Items.Cast<ToolStripItem>().Select(i => i.Text));
+            }
+        }
+
+        [Fact]
         public void AnAdditionalFontStyleKeepsTheStylesTheFontHas()
         {
             using (var italic = new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Italic))

@@ -181,5 +181,31 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
             transport.CloseService();
             Assert.False(controller.IsConnected);
         }
+
+        /// <summary>A controller that loses the connection while the reply is fetched.</summary>
+        class FailingController : Controller, IOnlineDevice3
+        {
+            public new IServiceReader EndExecuteService(IAsyncResult asyncResult)
+            {
+                throw new InvalidOperationException("connection lost");
+            }
+        }
+
+        [Fact]
+        public void ServiceWhoseReplyCannotBeFetchedEndsAsConnectionFailed()
+        {
+            var transport = ComponentManager.Singleton.CreateInstance<IFdtAsyncService>(new Guid("{3D8C8972-DE43-4457-9EBD-4BA59F2AC6B0}"));
+            var controller = new FailingController();
+            bool bEnded = false;
+            IFdtService service = transport.CreateService(7, 1, (FdtServiceTypes)2,
+                (writer, s) => writer.Write(new byte[] { 1, 2, 3 }),
+                (reader, s) => true,
+                result => bEnded = true);
+
+            Assert.True(transport.SendAsyncService(controller, service));
+            Assert.True(bEnded, "the service did not end");
+            Assert.Equal(FdtServiceResults.ConnectionFailed, service.ServiceResult);
+            transport.CloseService();
+        }
     }
 }

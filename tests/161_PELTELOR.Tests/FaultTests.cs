@@ -95,6 +95,23 @@ namespace FdtIntegrationTests
             }
         }
 
+        [Fact]
+        public void AScanRunAgainWithTheSameScannerListsTheDevicesNowOnTheBus()
+        {
+            using (var project = new DtmProject())
+            {
+                project.Connect("7", "PS1");
+                project.Select(project.Master);
+                var scanner = ComponentManager.Singleton.CreateInstance<IDeviceScannerFactory>(new Guid("{F65D43DB-CFE2-4384-9DCB-508440B272BF}"));
+                Host.AnswerDialog("FdtScanOptionsForm", "_btOk");
+                Assert.Equal(new[] { "7" }, scanner.ScanForDevices(project.Device(project.Master)).Select(i => i.AdditionalParams.Single().stValue));
+
+                project.Connect("8", "PS1");
+                Host.AnswerDialog("FdtScanOptionsForm", "_btOk");
+                Assert.Equal(new[] { "7", "8" }, scanner.ScanForDevices(project.Device(project.Master)).Select(i => i.AdditionalParams.Single().stValue).OrderBy(a => a));
+            }
+        }
+
         /// <summary>Closing the window's scan dialog without copying to the project cancels the command: no scan replaces the devices.</summary>
         [Fact]
         public void TheScanDialogClosedWithoutCopyingLeavesTheDevicesBelowTheBusMaster()
@@ -124,6 +141,34 @@ namespace FdtIntegrationTests
             string outside = Path.Combine(Host.Folder, "outside");
             Assert.False(category.ExtractArchiveItem(Path.Combine(Host.Folder, "a.project"), "Master." + outside + ".zip", new MemoryStream(), null));
             Assert.False(Directory.Exists(outside));
+        }
+
+        /// <summary>The user answers the overwrite prompt of the archive extraction.</summary>
+        class OverwriteAnswer : IExtractProjectArchiveNotifyHandler
+        {
+            readonly PromptOverwriteResult _answer;
+            public OverwriteAnswer(PromptOverwriteResult answer) { _answer = answer; }
+            public PromptOverwriteResult PromptOverwrite(string stItemOrFile, string stAdditionalText) => _answer;
+            public PromptErrorResult PromptError(string stItemOrFile, string stReason) => PromptErrorResult.Abort;
+        }
+
+        [Fact]
+        public void AnArchiveItemExtractedOverTheBulkDataReplacesItWhenTheUserSaysYes()
+        {
+            using (var project = new DtmProject())
+            {
+                var category = ComponentManager.Singleton.CreateInstance<IProjectArchiveCategory>(new Guid("{1B515979-B1F3-4fd2-AECB-4A48C67DEA6F}"));
+                string id = category.GetArchiveItemIds(project.Handle).Single();
+                string bulk = Path.Combine(FdtFolderCustomization.BulkDataDirectory, id.Split('.')[1]);
+                Directory.CreateDirectory(bulk);
+                File.WriteAllText(Path.Combine(bulk, "trend.csv"), "1;2");
+                var archived = new MemoryStream();
+                category.SaveArchiveItem(project.Handle, id, archived);
+                File.WriteAllText(Path.Combine(bulk, "trend.csv"), "3;4");
+                archived.Position = 0;
+                Assert.True(category.ExtractArchiveItem(Path.Combine(Host.Folder, "restored.project"), id, archived, new OverwriteAnswer(PromptOverwriteResult.Yes)));
+                Assert.Equal("1;2", File.ReadAllText(Path.Combine(bulk, "trend.csv")));
+            }
         }
 
         [Fact]

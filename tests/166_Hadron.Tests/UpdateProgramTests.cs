@@ -91,5 +91,31 @@ namespace Hadron.Tests
             }
             finally { projects.PrimaryProject.Close(); }
         }
+
+        [Fact]
+        public void AProtectedProgramThatIsNotInStIsProtectedAgainAfterTheFailedUpdate()
+        {
+            HadronTests.Start();
+            IProjects projects = SystemInstances.Engine.Projects;
+            int handle = projects.CreateProject("hadron" + Guid.NewGuid().ToString("N") + ".project", true).Handle;
+            var hxt = ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.DeviceObject.IDeviceRepository>().CreateDeviceIdentification(4096, "HX-T", "1.0.0.0");
+            Guid plc = SystemInstances.ObjectMgr.AddObject(handle, Guid.Empty, Guid.NewGuid(), new TestDevice(hxt), "HX-T", -1);
+            SystemInstances.ObjectMgr.AddObject(handle, plc, Guid.NewGuid(), new Device("074B HX3040"), "CPU", -1);
+            Guid application = SystemInstances.ObjectMgr.AddObject(handle, plc, Guid.NewGuid(), new Application(), "App", -1);
+            projects.PrimaryProject.ActiveApplication = application;
+            // An alarm program the user wrote in another language than ST: it has no ST implementation.
+            var pou = ComponentManager.Singleton.CreateInstance<IPOUObject>(new Guid("{6F9DAC99-8DE1-4efc-8465-68AC443B7D08}"));
+            ((ITextVarDeclObject)pou.Interface).TextDocument.Text = "PROGRAM AlarmPrg";
+            Guid alarmPrg = SystemInstances.ObjectMgr.AddObject(handle, application, Guid.NewGuid(), pou, "AlarmPrg", -1);
+            var guard = ComponentManager.Singleton.GetSystemInstance<IPreventObjectModification>();
+            guard.Add(handle, alarmPrg, ModificationOption.None);
+
+            try
+            {
+                Record.Exception(() => SystemInstances.LanguageModelMgr.Compile(application));
+                Assert.Equal(ModificationOption.None, guard.GetModificationOption(handle, alarmPrg));
+            }
+            finally { projects.PrimaryProject.Close(); }
+        }
     }
 }

@@ -60,6 +60,21 @@ namespace IEC61850Editor.Tests
         }
     
 
+        [Fact]
+        public void SavingAServerWithoutGoosePublishersFinishesTheSave()
+        {
+            Host.Messages();
+            Server server = Host.NewServer();
+            DeviceEditorView view = Host.OpenEditor(server);
+            Root(view).lProperties.Single(p => p.gtyXMLSave.sName == "sServerName").gtyValue.sValue = "Substation2";
+            CGlobal.ProjectChanged = true;
+
+            view.Save(true);
+
+            Assert.False(CGlobal.ProjectChanged);
+            Host.Close(view);
+        }
+
         /// <summary>Imports the SCL file through the editor, as the user does with the import command's dialog.</summary>
         static DeviceEditorView OpenWithImport(Server server, string stScl)
         {
@@ -139,6 +154,51 @@ namespace IEC61850Editor.Tests
             Assert.Equal("IED2", scl.Root.Element(ns + "IED").Attribute("name").Value);
             var lnClasses = scl.Descendants(ns + "LDevice").Single(e => e.Attribute("inst").Value == "LD0").Elements().Select(e => (string)e.Attribute("lnClass"));
             Assert.Contains("GGIO", lnClasses);
+        }
+
+        [Fact]
+        public void TheExportKeepsTheBufferOverflowAndSegmentationFieldsOfAnImportedReportBlock()
+        {
+            Host.Messages();
+            Server server = Host.NewServer();
+            string stScl = Host.Scl("IED5", "GGIO:1").Replace(@"<LN0 lnClass=""LLN0"" inst="""" lnType=""LLN0_T"" />",
+                @"<LN0 lnClass=""LLN0"" inst="""" lnType=""LLN0_T""><ReportControl name=""rcb1"" datSet="""" intgPd=""0"" rptID=""rcb1"" confRev=""1"" buffered=""true"" bufTime=""100""><TrgOps dchg=""true"" /><OptFields seqNum=""true"" bufOvfl=""true"" segmentation=""true"" /></ReportControl></LN0>");
+            DeviceEditorView view = OpenWithImport(server, stScl);
+            view.Save(true);
+            Host.Close(view);
+            string stFile = Path.Combine(Host.Folder, Guid.NewGuid().ToString("N") + ".cid");
+
+            Host.Command(Host.EXPORT_FROM_EXTERN).ExecuteBatch(new[] { stFile, server.Device.ToString() });
+
+            System.Xml.Linq.XNamespace ns = "http://www.iec.ch/61850/2003/SCL";
+            var optFields = System.Xml.Linq.XDocument.Load(stFile).Descendants(ns + "ReportControl").Single(e => e.Attribute("name").Value == "rcb1").Element(ns + "OptFields");
+            Assert.Equal("true", (string)optFields.Attribute("seqNum"));
+            Assert.Equal("true", (string)optFields.Attribute("bufOvfl"));
+            Assert.Equal("true", (string)optFields.Attribute("segmentation"));
+        }
+
+        [Fact]
+        public void TheApplicationIdTypedForAGooseSubscriberIsExportedAsHex()
+        {
+            Host.Messages();
+            Server server = Host.NewServer();
+            DeviceEditorView view = OpenWithImport(server, Host.Scl("IED6", "GGIO:1"));
+            view.SelectEditorTab("GOOSE Subscriber");
+            var subscriber = ((PELTELOR.ElreVia.IEC61850Editor.uiTabGooseSubscriber)view.GetActiveEditorPage()).uiGooseSubscriber;
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            subscriber.GetType().GetMethod("btnGoose_Neu_Click", flags).Invoke(subscriber, new object[] { null, EventArgs.Empty });
+            var applId = (TextBox)subscriber.GetType().GetField("tbxGoose_ApplID", flags).GetValue(subscriber);
+            applId.Text = "16#1A";
+            subscriber.GetType().GetMethod("tbxGoose_ApplID_Leave", flags).Invoke(subscriber, new object[] { applId, EventArgs.Empty });
+            view.Save(true);
+            Host.Close(view);
+            string stFile = Path.Combine(Host.Folder, Guid.NewGuid().ToString("N") + ".cid");
+
+            Host.Command(Host.EXPORT_FROM_EXTERN).ExecuteBatch(new[] { stFile, server.Device.ToString() });
+
+            var subscription = System.Xml.Linq.XDocument.Load(stFile).Descendants().Single(e => e.Name.LocalName == "GooseSubscriptionInfo");
+            Assert.Equal("Subs_0", (string)subscription.Attribute("cbName"));
+            Assert.Equal("001A", (string)subscription.Attribute("APPID"));
         }
     }
 }

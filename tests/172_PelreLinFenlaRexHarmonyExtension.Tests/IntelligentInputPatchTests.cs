@@ -42,6 +42,35 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch.Tests
         }
 
         [Fact]
+        public void TabAfterAKeywordBehindOtherWordsReplacesOnlyTheKeyword()
+        {
+            using (var host = new EditorHost("a IF"))
+            {
+                host.TextControl.MoveCaretPosition(4);
+
+                Type(host.TextControl, '\t');
+
+                Assert.Equal("a IF TRUE THEN\n  \t;\n  ELSE\n  \t;\n  END_IF", host.Document.Text);
+                Assert.Equal("TRUE", host.TextControl.SelectedText);
+            }
+        }
+
+        [Fact]
+        public void TabWithTheKeywordSelectedKeepsTheTextBeforeIt()
+        {
+            using (var host = new EditorHost("a IF"))
+            {
+                host.TextControl.MoveCaretPosition(4);
+                host.TextControl.SetSelection(new RangeSelection(2, 4));
+
+                Type(host.TextControl, '\t');
+
+                Assert.Equal("a IF TRUE THEN\n  \t;\n  ELSE\n  \t;\n  END_IF", host.Document.Text);
+                Assert.Equal("TRUE", host.TextControl.SelectedText);
+            }
+        }
+
+        [Fact]
         public void TypingALetterOffersTheStatementTemplates()
         {
             using (var host = new EditorHost(""))

@@ -117,10 +117,10 @@ namespace PELTELOR.ElreVia.CodeARM.Tests
             Assert.True(code.GenerateDisassembly(writer));
 
             string[] lines = writer.ToString().Split(new[] { Environment.NewLine, "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Contains("00000000    E92D4400:\tSTMDB\tR13!, 0x4400^ {R10,R14}", lines);
+            Assert.Contains("00000000    E92D4400:\tSTMDB\tR13!, 0x4400 {R10,R14}", lines);
             Assert.Contains("0000000C BP E59F401C:\tLDR\tR4, [R15, #+0x001C]  (@0x00000030)", lines);
             Assert.Contains("0000001C    E0040594:\tMUL\tR4, R4, R5", lines);
-            Assert.Contains("00000024    E8BD8400:\tLDMIA\tR13!, 0x8400^ {R10,R15}", lines);
+            Assert.Contains("00000024    E8BD8400:\tLDMIA\tR13!, 0x8400 {R10,R15}", lines);
             Assert.Contains("0000002C    00030D40:   200000", lines);
         }
     }

@@ -163,6 +163,52 @@ namespace CrossReferenceView.Tests
         }
 
         [Fact]
+        public void PrintSelection_PrintsASelectedRootThatFollowsAnExpandedRoot()
+        {
+            IFrame frame = StartWithProject();
+            var view = (View)frame.OpenView(GUID_VIEWFACTORY, null);
+            Search(view, "nCounter");
+            TreeTableView tree = Find<TreeTableView>(view, "_treeTableView");
+            var printable = (IPrintableObject)tree.Model;
+            tree.DeselectAll();
+            int nHeaderOnly = PrintedHeight(printable.CreatePrintPainter(true));
+
+            // Rows 1 to 3 are the children of the expanded first root; row 4 is the second root.
+            TreeTableViewNode secondRoot = tree.GetNodeAtRow(4);
+            Assert.Equal("FB_Motor", tree.GetModelNode(secondRoot).GetValue(1));
+            Assert.Null(secondRoot.Parent);
+            secondRoot.Selected = true;
+
+            Assert.True(PrintedHeight(printable.CreatePrintPainter(true)) > nHeaderOnly);
+        }
+
+        static int PrintedHeight(IPrintPainter painter)
+        {
+            int nConsumed;
+            using (var page = new Bitmap(800, 1100))
+            using (Graphics g = Graphics.FromImage(page))
+                painter.PrintPage(g, new Rectangle(40, 40, 720, 1020), out nConsumed);
+            return nConsumed;
+        }
+
+        [Fact]
+        public void Print_AfterAPouOfTheListWasRemoved_PrintsItsRowsWithoutPouAndObjectName()
+        {
+            IFrame frame = StartWithProject();
+            var view = (View)frame.OpenView(GUID_VIEWFACTORY, null);
+            Search(view, "nCounter");
+            int nProject = SystemInstances.Engine.Projects.PrimaryProject.Handle;
+            TreeTableView tree = Find<TreeTableView>(view, "_treeTableView");
+            ITreeTableNode row = tree.GetModelNode(tree.GetNodeAtRow(3));
+            Assert.Equal("Other_PRG", row.GetValue(1));
+
+            ObjectMgr.RemoveObject(nProject, ObjectMgr.GetAllObjects(nProject, "Other_PRG").Single());
+
+            Assert.True(PrintedHeight(((IPrintableObject)tree.Model).CreatePrintPainter(false)) > 0);
+            Assert.Equal(new object[] { string.Empty, "Line 1, Column 14 (Impl)", string.Empty }, new[] { row.GetValue(1), row.GetValue(6), row.GetValue(7) });
+        }
+
+        [Fact]
         public void BrowseCommand_WithNothingSelectedInAnEditor_ShowsNoView_AndRefusesArguments()
         {
             IFrame frame = StartWithProject();

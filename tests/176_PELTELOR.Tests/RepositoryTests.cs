@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.DeviceObject;
@@ -53,6 +54,33 @@ namespace DeviceRepositoryTests
             Assert.Equal(ConnectorRole.Parent, connector.ConnectorRole);
             Assert.True(connector.NeedsBusCycle);
             Assert.NotNull(((IDeviceInfo2)device.DeviceInfo).Icon);
+        }
+
+        [Fact]
+        public void ADescriptionWithoutADescriptionTextIsWrittenToTheCacheOfTheFolder()
+        {
+            Host.Install(Descriptions.IoDevice("IO-NODESC").Replace(@"<Description name=""localStrings:desc"">-</Description>", string.Empty));
+
+            Assert.Contains("IO-NODESC", File.ReadAllText(Path.Combine(Host.RepositoryFolder, "devicecache.xml")));
+        }
+
+        [Fact]
+        public void AnEmptyLanguageOfTheStringTableLeavesTheOtherLanguagesReadable()
+        {
+            IDeviceIdentification id = Host.Install(Descriptions.Controller("PLC-EMPTYLANG")
+                .Replace(@"<Strings namespace=""localStrings"">", @"<Strings namespace=""localStrings""><Language lang=""de"" />"));
+
+            Assert.Equal("Test Vendor", Host.Repository.GetDevice(id).DeviceInfo.Vendor);
+        }
+
+        [Fact]
+        public void ADescriptionWithAnEmptyImportPluginVersionIsInstalled()
+        {
+            Task<IDeviceIdentification> install = Task.Run(() => Host.Install(
+                Descriptions.Device(100, "IO-EMPTYVERSION", "1.0.0.0", "Test IO", 9999, "", @"<ImportPluginVersion DevDescInvalid=""false"" />")));
+
+            Assert.True(install.Wait(TimeSpan.FromSeconds(60)), "The description is still being read.");
+            Assert.Equal("IO-EMPTYVERSION", Host.Repository.GetDevice(install.Result).DeviceIdentification.Id);
         }
 
         [Fact]
@@ -121,6 +149,19 @@ namespace DeviceRepositoryTests
             Assert.Equal("Small Controllers", sub.Name);
             Assert.Equal("42:7", sub.ParentFamily);
             Assert.Throws<ArgumentException>(() => repository.GetDeviceFamily("42"));
+        }
+
+        [Fact]
+        public void AnEmptyVendorDescriptionIsRefused()
+        {
+            Repository repository = Host.Repository;
+            string path = Host.WriteSource("<VendorDescription />", "sdd.xml");
+
+            Task import = Task.Run(() => repository.ImportVendorDescription(path, repository.Sources[0]));
+
+            // Wait gives false, throwing nothing, while the file is still being read.
+            AggregateException refused = Assert.Throws<AggregateException>(() => import.Wait(TimeSpan.FromSeconds(60)));
+            Assert.IsType<System.Xml.XmlException>(refused.InnerException);
         }
     }
 }

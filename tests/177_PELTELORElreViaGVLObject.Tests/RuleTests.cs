@@ -57,6 +57,25 @@ namespace GVLObject.Tests
             Assert.False(imported.GetParameterValue("Port", out stValue));
         }
 
+        /// <summary>Importing a list again over one that already holds parameters of the protocol replaces them.</summary>
+        [Fact]
+        public void NetVarProperties_ImportOverParametersOfTheProtocol_ReplacesThem()
+        {
+            var properties = new NetVarProperties();
+            properties.ProtocolName = "UDP";
+            properties.Parameter = new INetVarParameter[] { new Parameter { Name = "Port", Value = "1202" } };
+            var doc = new XmlDocument();
+            XmlElement root = doc.CreateElement("GVL");
+            doc.AppendChild(root);
+            Assert.True(properties.Export(doc, root));
+
+            properties.SetParameterValue("Port", "1300");
+            Assert.True(properties.Import(root));
+            string stValue;
+            Assert.True(properties.GetParameterValue("Port", out stValue));
+            Assert.Equal("1202", stValue);
+        }
+
         /// <summary>A controller whose target settings keep the persistent variables in the extended mode, an application and its list.</summary>
         static Guid PersistentList(Host host, string stDeclaration, out Guid app)
         {
@@ -93,6 +112,19 @@ namespace GVLObject.Tests
                 Host.Messages.PromptAnswer = PromptResult.Yes;
                 LanguageModel.Compile(app);
                 Assert.Equal(new[] { "Dummy__nA:2", "nB:2", "nA:4" }, host.Get<VarPersistentObject>(pers).MyPersistents.Select(v => v.Name + ":" + v.TypeSize));
+            }
+        }
+
+        /// <summary>An attribute after a comment attribute of a persistent variable keeps its own value in the language model of the compile.</summary>
+        [Fact]
+        public void PersistentVariables_AnAttributeAfterAComment_KeepsItsValue()
+        {
+            using (var host = new Host())
+            {
+                Guid app;
+                Guid pers = PersistentList(host, "VAR_GLOBAL PERSISTENT RETAIN\n\t{attribute 'comment' := 'counter'}\n\t{attribute 'monitoring' := 'call'}\n\tnA : INT;\nEND_VAR\n", out app);
+                string stModel = ((PELTELOR.ElreVia.StandIn.LanguageModelManager)LanguageModel).LanguageModels.Last(m => m.Contains(pers.ToString()));
+                Assert.Contains("{attribute 'monitoring' := 'call'}", stModel);
             }
         }
 

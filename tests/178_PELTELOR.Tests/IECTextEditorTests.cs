@@ -38,6 +38,21 @@ namespace PELTELOR.ElreVia.IECTextEditor.Tests
             }
         }
 
+        /// <summary>The editor's window handle can be created anew (as when it moves to another window); the editor goes on working.</summary>
+        [Fact]
+        public void TheHandleCreatedAnew_TheEditorGoesOn()
+        {
+            using (var host = new EditorHost(TEXT))
+            {
+                typeof(Control).GetMethod("RecreateHandle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(host.Editor, null);
+
+                Assert.True(host.Editor.IsHandleCreated);
+                long nPosition = PositionHelper.CombinePosition(host.Document.GetLineId(1), 1);
+                Assert.True(host.Editor.UndoableReplace(nPosition, 6, "nTotal"));
+                Assert.Equal("\tnTotal := nCount + 1;", host.Document.GetLineText(1));
+            }
+        }
+
         /// <summary>Online the text cannot be changed, offline again it can; a watch box tells when it cuts a long string.</summary>
         [Fact]
         public void OnlineTheTextIsReadOnly_AndWatchBoxesCutLongStrings()

@@ -30,6 +30,19 @@ namespace PELTELOR.ElreVia.InputAssistant.Tests
             Assert.Equal(new[] { "nCounter", "fbMotor.bOn", "fbMotor.bRunning", "fbMotor.nSpeed", "fbMotor.nTicks" }, rows);
         }
 
+        /// <summary>The flat list of the variables goes on past a temporary variable of a program to the variables after it.</summary>
+        [Fact]
+        public void Variables_FlatList_GoesOnPastATemporaryVariable()
+        {
+            var host = new Host();
+            host.AddPou("PROGRAM P_Temp\nVAR_TEMP\n\tnT : INT;\nEND_VAR\nVAR\n\tnAfter : INT;\nEND_VAR", " := 0;");
+            ((StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>()).Precompile(host.ProjectHandle, Guid.Empty);
+
+            string[] names = Host.Names(Host.Category<IInputAssistantCategory>(Host.GUID_VARIABLES).GetItems(false, host.ProjectHandle, host.PlcPrg));
+
+            Assert.Contains("P_Temp.nAfter", names);
+        }
+
         /// <summary>
         /// OK on a node that only structures the tree (a program of the watch variables) chooses nothing and leaves the
         /// dialog open; closing it then gives null, which the callers take as "keep the text", and no object.
@@ -118,6 +131,21 @@ namespace PELTELOR.ElreVia.InputAssistant.Tests
             bool bParseError;
             Assert.Empty(factory.Predictor.GetExpectedItemProviders("FUNCTION_BLOCK FB_X\nEND_VAR :", out bParseError));
             Assert.True(bParseError);
+        }
+
+        /// <summary>Where a declaration expects a type, the predictor offers types and no variables.</summary>
+        [Fact]
+        public void DeclarationPredictor_OffersNoVariablesWhereATypeIsExpected()
+        {
+            var host = new Host();
+            var factory = ComponentManager.Singleton.CreateInstance<IInputAssistantItemPredictorFactory>(new Guid("{316ECFC3-A710-47EC-9DDE-8AE4F9716BEF}"));
+            bool bError;
+            string[] afterColon = factory.Predictor.GetExpectedItemProviders("FUNCTION_BLOCK FB_X\nVAR_INPUT\n\tx : ", out bError)
+                .SelectMany(p => p.GetItems(host.ProjectHandle, host.PlcPrg)).Select(i => i.Name).ToArray();
+
+            Assert.Contains("FB_Motor", afterColon);
+            Assert.DoesNotContain("nCounter", afterColon);
+            Assert.DoesNotContain("gStart", afterColon);
         }
 
         /// <summary>The pages of the monitoring test driver (251) that edit a variable open with the watch variables category.</summary>

@@ -55,5 +55,18 @@ namespace LibManObjectHalf.Tests
             Assert.Equal(0, libMan.Add(libMan.CreateManagedLibManItem("util, 1.0.0.0 (acme)", -1)));
             Assert.Equal(1, libMan.Count);
         }
+
+        /// <summary>A display name whose version is "=" (the same as its container), written with the usual spaces, is read.</summary>
+        [Fact]
+        public void DisplayName_WithTheSameAsContainerVersion_IsRead()
+        {
+            _ = Host.Root;
+            var loader = (ILibraryLoader3)ComponentManager.Singleton.GetSystemInstance<ILibraryLoader>();
+
+            Assert.True(loader.ParseDisplayName("Util, = (Acme)", out string stTitle, out string stVersion, out string stCompany));
+            Assert.Equal("Util", stTitle);
+            Assert.Equal("=", stVersion);
+            Assert.Equal("Acme", stCompany);
+        }
     }
 }

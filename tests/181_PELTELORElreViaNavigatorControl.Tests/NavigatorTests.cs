@@ -72,6 +72,28 @@ namespace Navigator.Tests
             Assert.Equal("Main", Host.ObjectMgr.GetMetaObjectStub(handle, b).Name);
         }
 
+        /// <summary>A folder keeps the warning of one child when a later child's messages have been emptied (by a change of it).</summary>
+        [Fact]
+        public void MessageIndicator_KeepsAChildsWarning_WhenALaterChildHasNone()
+        {
+            int handle = Host.NewProject();
+            Guid folder = Host.Add(handle, Guid.Empty, "Folder");
+            Guid a = Host.Add(handle, folder, "A");
+            Guid b = Host.Add(handle, folder, "B");
+            using (var service = new MessageIndicatorService())
+            {
+                var category = ComponentManager.Singleton.CreateInstance<IMessageCategory>(new Guid("{97F48D64-A2A3-4856-B640-75C046E37EA9}"));
+                var storage = ComponentManager.Singleton.GetSystemInstance<IMessageStorage>();
+                storage.AddMessage(category, new TestMessage(handle, a, Severity.Warning, "C0371: Unused variable"));
+                storage.AddMessage(category, new TestMessage(handle, b, Severity.Error, "C0032: Type mismatch"));
+                Host.ObjectMgr.SetObject(Host.ObjectMgr.GetObjectToModify(handle, b), true, null);
+
+                IAssociatedMessage message = service.GetReferenceSubMessage(handle, folder);
+
+                Assert.Equal("C0371: Unused variable", message?.Message.Text);
+            }
+        }
+
         [Fact]
         public void DragAndDrop_CopiesTheDraggedObjectIntoTheTarget()
         {
