@@ -53,7 +53,6 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
         /// </summary>
         void SetNewDataSetEntry(TreeNode tnSourceNode)
         {
-            int nMemberCounter = 0;
             CdataSetEntry clsNewDataSetEntry = new CdataSetEntry();
 
             clsNewDataSetEntry.NewEntry(tnSourceNode);
@@ -64,6 +63,17 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
             {
                 this.gaDataSetEntries.Add(clsNewDataSetEntry);
             }
+            RebuildGooseNameList();
+        }
+
+        /// <summary>
+        /// Rebuilds the subscriber mapping from the entries in their current order, as after an
+        /// add; entries whose source node was not resolved are left out.
+        /// </summary>
+        public void RebuildGooseNameList()
+        {
+            int nMemberCounter = 0;
+
             // Cleared before rebuilding, otherwise each drop would append the earlier entries a
             // second time.
             this.glGooseRxNameList.Clear();
@@ -74,22 +84,6 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
                     // The MMS path uses "$$" as separator; it is turned into "_" here so the path
                     // can form a variable name, e.g. "GGIO1$$ST$$Ind1" becomes "GGIO1_ST_Ind1".
                     CreateGooseNameList(clsDataSetEntry, nMemberCounter, clsDataSetEntry.tnSourceNodeRef, clsDataSetEntry.sMMSText.Replace("$$", "_"), clsDataSetEntry.sReferenceName, ref this.glGooseRxNameList);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Rebuilds the subscriber mapping from the entries in their current order, as after an
-        /// add; entries whose source node was not resolved are left out.
-        /// </summary>
-        public void RebuildGooseNameList()
-        {
-            this.glGooseRxNameList.Clear();
-            foreach (CdataSetEntry clsDataSetEntry in this.gaDataSetEntries)
-            {
-                if (clsDataSetEntry.tnSourceNodeRef != null)
-                {
-                    CreateGooseNameList(clsDataSetEntry, 0, clsDataSetEntry.tnSourceNodeRef, clsDataSetEntry.sMMSText.Replace("$$", "_"), clsDataSetEntry.sReferenceName, ref this.glGooseRxNameList);
                 }
             }
         }
