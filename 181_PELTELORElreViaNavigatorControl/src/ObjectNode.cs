@@ -716,7 +716,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 					Guid orgTypeGuid = emo.OriginalObjectTypeGuid;
 					try
 					{
-						type = APEnvironment.TryGetType(orgTypeGuid);
+						type = APEnvironment.TryGetType(orgTypeGuid) ?? type;
 					}
 					catch
 					{

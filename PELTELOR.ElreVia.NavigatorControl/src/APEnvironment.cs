@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
             return s_bag.Value.BinaryArchiveReaderProvider.Create();
         }
 
-        /// <summary>The type of a type guid; throws where no loaded plug-in has the type.</summary>
+        /// <summary>The type of a type guid; null where no loaded plug-in has the type.</summary>
         public static Type TryGetType(Guid typeGuid)
         {
             return s_bag.Value.AnyTypeInformation.TryGetType(typeGuid);
