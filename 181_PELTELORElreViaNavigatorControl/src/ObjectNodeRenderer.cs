@@ -100,10 +100,14 @@ namespace PELTELOR.ElreVia.NavigatorControl
 
             // Calculate individual width
             INavigatorControlObjectNodeData nodeData = node.CellValues[nColumnIndex] as INavigatorControlObjectNodeData;
+            if (nodeData == null)
+            {
+                return 0;
+            }
             // Example: a 16 px icon gives 20. Add 60 px of text, two 16 px decorating icons, a 13
             // px checkbox and two 16 px action buttons with 4 px on each side, and the total is
-            // 165. Icon is read without a null check, so node data is expected here.
-            int nWidth = nodeData.Icon.Width + 4; // Plus 4 for spacing
+            // 165. A missing icon adds no width.
+            int nWidth = (nodeData.Icon != null) ? nodeData.Icon.Width + 4 : 0; // Plus 4 for spacing
             using (Font nodeFont = new Font(view.Font, nodeData.FontStyle))
             {
                 nWidth += TextRenderer.MeasureText(nodeData.Text, nodeFont).Width;
@@ -112,7 +116,10 @@ namespace PELTELOR.ElreVia.NavigatorControl
             {
                 foreach (Icon icon in nodeData.DecoratingIcons)
                 {
-                    nWidth += icon.Width;
+                    if (icon != null)
+                    {
+                        nWidth += icon.Width;
+                    }
                 }
             }
             if (nodeData.Checkable)
@@ -127,8 +134,11 @@ namespace PELTELOR.ElreVia.NavigatorControl
                 bool bHaveIcons = false;
                 foreach (Icon icon in nodeData.ActionButtonIcons)
                 {
-                    nWidth += icon.Width;
-                    bHaveIcons = true;
+                    if (icon != null)
+                    {
+                        nWidth += icon.Width;
+                        bHaveIcons = true;
+                    }
                 }
                 if (bHaveIcons)
                 {
@@ -163,6 +173,16 @@ namespace PELTELOR.ElreVia.NavigatorControl
         {
             // Layout is always taken from column 0, whatever column the caller is working on.
             INavigatorControlObjectNodeData nodeData = node.CellValues[0] as INavigatorControlObjectNodeData;
+            if (nodeData == null)
+            {
+                rectCheck = Rectangle.Empty;
+                rectsDecoratingIcons = new Rectangle[0];
+                rectIcon = Rectangle.Empty;
+                rectText = Rectangle.Empty;
+                rectEditableArea = Rectangle.Empty;
+                rectsActionButtons = new Rectangle[0];
+                return;
+            }
             // Items are taken from the left edge in a fixed order: checkbox, decorating icons,
             // node icon. Action buttons are then taken from the right edge, and the text gets what
             // remains. Changing this order moves hit-test areas as well as drawing.
