@@ -146,7 +146,7 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter {
                     cachedValue = _prevValues[key];
                     spoke = (IOnlineVarRef)_onlineVarRefs[key];
                     objValue = spoke.Value;
-                    if (cachedValue != null && objValue != null && cachedValue.Equals(objValue) == false)
+                    if (objValue != null && (cachedValue == null || cachedValue.Equals(objValue) == false))
                     {
                         changed = true;
                         _prevValues.Remove(key);
@@ -400,9 +400,9 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter {
             {
 				if( _resultingType != TypeClass.UNKNOWN )
 					return _resultingType;
-				// This needs a typed expression. The constructor allows an untyped one when there
+				// Without a typed expression the type is UNKNOWN. The constructor allows an untyped one when there
 				// is a provider.
-				return _expression.Type.Class;
+				return _expression.Type != null ? _expression.Type.Class : TypeClass.UNKNOWN;
             }
         }
 
@@ -467,8 +467,8 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter {
 
         /// <summary>
         /// Keys are compared with upper-cased text, so this only matches keys that are strings
-        /// built the default way. Only an existing key is replaced. The new reference gets no
-        /// Changed handler, and the old one is neither released nor unsubscribed.
+        /// built the default way. Only an existing key is replaced. The new reference gets the
+        /// Changed handler, and the old one is unsubscribed and released.
         /// </summary>
         public void SetOnlineVarRef(string stVariable, IOnlineVarRef onlineVar)
         {
@@ -479,6 +479,13 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter {
                     // Assigning to an existing key while looping over Keys changes the dictionary
                     // version in .NET Framework 4.0, so the break is needed to avoid an
                     // InvalidOperationException on the next loop step.
+                    IOnlineVarRef oldVar = _onlineVarRefs[key];
+                    if (oldVar != onlineVar)
+                    {
+                        oldVar.Changed -= this._ehOnline;
+                        oldVar.Release();
+                        onlineVar.Changed += this._ehOnline;
+                    }
                     _onlineVarRefs[key] = onlineVar;
                     break;
                 }
