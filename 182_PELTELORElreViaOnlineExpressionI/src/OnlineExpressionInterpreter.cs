@@ -394,9 +394,14 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
                             return null;
                         }
 
-                        // After a successful qualification the result type is left as requested,
-                        // and the conversion qualification below is skipped because the expression
+                        // After a successful qualification a UserDefined request is replaced by the
+                        // actual type, and the conversion qualification below is skipped because the expression
                         // is already qualified.
+                        if (TypeClass.UserDefined == resultType)
+                        {
+                            resultType = expr.Type.Class;
+                        }
+
                         bQualifiedAfterTypifyFailure = true;
                     }
                 }
