@@ -239,10 +239,11 @@ namespace PELTELOR.ElreVia.PrintEngine
                     {
                         Font headingFont = _documentSettings.GetHeadingFont(index);
                         bHeadingPrinted = currentPage.PrintHeading(sHeading, headingFont);
-                        // The heading is recorded on this page even if it did not fit. The table
-                        // of contents skips the same heading when it repeats at the start of the
-                        // next page.
-                        _metafilePathToChapters[currentPage.MetafilePath].Add(sHeading);
+                        // The heading is recorded only on the page where it was actually printed.
+                        if (bHeadingPrinted)
+                        {
+                            _metafilePathToChapters[currentPage.MetafilePath].Add(sHeading);
+                        }
                     }
 
                     if (!bContentPrinted)
