@@ -55,7 +55,10 @@ namespace PELTELOR.ElreVia.PrintEngine
                 throw new ArgumentNullException("stream");
             }
             // Copies the stored bytes into the given stream at its current position.
-            stream.Write(_imageData, 0, _imageData.Length);
+            if (_imageData != null)
+            {
+                stream.Write(_imageData, 0, _imageData.Length);
+            }
         }
 
         public void WriteImageData(Stream stream)
