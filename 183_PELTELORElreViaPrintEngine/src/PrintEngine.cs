@@ -49,13 +49,16 @@ namespace PELTELOR.ElreVia.PrintEngine
 
                 PrintEnginePrintDocument doc = new PrintEnginePrintDocument(
                     printableObject, dialog.PrinterSettings.PrintRange == PrintRange.Selection, false);
-                // Printing errors are swallowed, so a failed print shows no message here.
+                // Printing errors are reported to the user as an error message.
                 try
                 {
                     doc.Print();
                     doc.Dispose();
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    APEnvironment.MessageService.Error(ex.Message, "PrintError", ex);
+                }
             }
 
         }
