@@ -59,7 +59,7 @@ namespace PELTELOR.ElreVia.PrintEngine
                     {
                         APEnvironment.OptionStorage.Save((PELTELOR.ElreVia.Core.Options.OptionRoot)0, ms);
                         ms.Close();
-                        ((IWorkspaceObject)_workspaceMetaObject.Object).OptionData = ms.GetBuffer();
+                        ((IWorkspaceObject)_workspaceMetaObject.Object).OptionData = ms.ToArray();
                     }
                     APEnvironment.ObjectMgr.SetObject(_workspaceMetaObject, true, null);
                 }
