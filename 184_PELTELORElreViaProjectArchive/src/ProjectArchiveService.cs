@@ -51,14 +51,15 @@ namespace PELTELOR.ElreVia.ProjectArchive
         private static readonly char[] s_escapeChars;
         /// <summary>
         /// The 64 KiB buffer is shared by every file copy in this class. The escape table always
-        /// ends with '%', so a literal percent sign in an id is escaped too.
+        /// starts with '%', so a literal percent sign in an id is escaped too.
         /// </summary>
         static ProjectArchiveService()
         {
             s_buffer = new byte[65536];
             char[] invalidFileChars = Path.GetInvalidFileNameChars();
             s_escapeChars = new char[invalidFileChars.Length + 1];
-            s_escapeChars[s_escapeChars.Length - 1] = '%';
+            s_escapeChars[0] = '%';
+            invalidFileChars.CopyTo(s_escapeChars, 1);
         }
 
         /// <summary>
