@@ -716,9 +716,15 @@ namespace PELTELOR.ElreVia.ProjectCompare
 			// SetEmbeddedDiffViewer calls UpdateContents with this button's state.
 			_opposeChangesButton.Checked = bOpposeChanges; // must be set BEFORE calling SetEmbeddedDiffViewer(..)
 			
-			// The result is not checked: if the user cancels the commit prompt, the object guids
-			// and read-only state below are still updated.
-			SetEmbeddedDiffViewer(embeddedDiffViewer);
+			// If the user cancels the commit prompt, the old viewer stays and the new one is dropped.
+			if (!SetEmbeddedDiffViewer(embeddedDiffViewer))
+			{
+				if (embeddedDiffViewer.EmbeddedControl != null)
+				{
+					embeddedDiffViewer.EmbeddedControl.Dispose();
+				}
+				return;
+			}
 			// The object-level change guard reads these guids.
 			_leftObjectGuid = leftObjectGuid;
 			_rightObjectGuid = rightObjectGuid;
