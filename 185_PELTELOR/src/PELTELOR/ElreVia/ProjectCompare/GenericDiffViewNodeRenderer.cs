@@ -161,6 +161,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
             int nWidth = 0;
 
+            if (data == null)
+                return nWidth;
+
             if (data.Node != null && data.Node.Icon != null)
             {
                 nWidth += data.Node.Icon.Width;
