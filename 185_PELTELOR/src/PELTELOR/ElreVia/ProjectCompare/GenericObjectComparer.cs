@@ -388,11 +388,10 @@ namespace PELTELOR.ElreVia.ProjectCompare
                     return false;
             }
 
-            // A right key that is absent on the left, or whose left value is null, makes the
-            // dictionaries unequal.
+            // A right key that is absent on the left makes the dictionaries unequal.
             foreach(object key in rightObject.Keys)
             {
-                if(leftObject[key] == null)
+                if(!leftObject.Contains(key))
                     return false;
             }
 
