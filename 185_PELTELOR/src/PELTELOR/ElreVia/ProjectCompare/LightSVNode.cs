@@ -434,7 +434,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         public bool TryGetValue(Guid guid, out LightSVNode candidate)
         {
-            return _childrenByGuid.TryGetValue(guid, out candidate);
+            candidate = null;
+            return _childrenByGuid != null && _childrenByGuid.TryGetValue(guid, out candidate);
         }
 
         public LightSVNode this[int index]
@@ -446,7 +447,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         public bool TryGetValue(int index, out LightSVNode candidate)
         {
-            return _orderedChildren.TryGetValue(index, out candidate);
+            candidate = null;
+            return _orderedChildren != null && _orderedChildren.TryGetValue(index, out candidate);
         }
 
         public IEnumerable<LightSVNode> CandidatesWithIndices
@@ -456,7 +458,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         public int Count
         {
-            get { return _childrenByGuid.Count; }
+            get { return _childrenByGuid == null ? 0 : _childrenByGuid.Count; }
         }
 
         public int IndexedCount
