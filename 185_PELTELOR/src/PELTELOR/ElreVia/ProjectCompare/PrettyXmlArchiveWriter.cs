@@ -148,7 +148,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
                 // bytes, instead of one element per item.
                 if (typeElement.IsPrimitive)
                 {
-                    byte[] arOut = new byte[nSize * Marshal.SizeOf(typeElement)];
+                    byte[] arOut = new byte[Buffer.ByteLength(arrayInput)];
                     Buffer.BlockCopy(arrayInput, 0, arOut, 0, arOut.Length);
                     writer.WriteBase64(arOut, 0, arOut.Length);
                 }
