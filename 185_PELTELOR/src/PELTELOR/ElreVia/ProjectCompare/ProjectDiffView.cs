@@ -577,9 +577,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
                 ProjectDiffViewNode node = this._diffView.GetModelNode(viewNode) as ProjectDiffViewNode;
                 if (node != null && Common.IsAnyPropertyDifferent(node.DiffState))
                 {
-                    // Every selected node with property diffs gets the same combined state, which
-                    // also overwrites its own content accepted flag with the union value.
-                    node.AcceptState = acceptState;
+                    // Every selected node with property diffs gets the same property accept flags,
+                    // while keeping its own content accepted flag.
+                    node.AcceptState = Common.SetContentAccepted(acceptState, Common.IsContentAccepted(node.AcceptState));
                 }
             }
 		}
