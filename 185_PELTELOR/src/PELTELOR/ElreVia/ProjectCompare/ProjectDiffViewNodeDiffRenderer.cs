@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
             ProjectDiffViewNodeDiffData data = node.CellValues[nColumnIndex] as ProjectDiffViewNodeDiffData;
             // 16 pixels per image, matching the width assumed in the centring arithmetic above.
-            return 16 * data.Images.Length;
+            return data != null ? 16 * data.Images.Length : 0;
         }
 
         /// <summary>Gets the string representation of the cell’s content.</summary>
