@@ -465,6 +465,22 @@ namespace PELTELOR.ElreVia.ProjectCompare
 			if (rightProject == null) throw new ArgumentNullException("rightProject");
 			if (options == null) throw new ArgumentNullException("options");
 
+			var projectDiffViewer = new ProjectDiffView();
+			projectDiffViewer.ExplicitNodeExpand = true;
+			projectDiffViewer.Initialize(leftProject, rightProject, options);
+
+			// If the user cancels the commit prompt for the previous comparison, the new
+			// comparison is dropped and its projects are unloaded. The old projects stay in the
+			// fields, loaded and subscribed.
+			if (!SetProjectDiffViewer(projectDiffViewer))
+			{
+				if (_leftProject.ProjectHandle != leftProject.ProjectHandle)
+					Unload(leftProject);
+				if (_rightProject.ProjectHandle != rightProject.ProjectHandle)
+					Unload(rightProject);
+				return;
+			}
+
             // Handlers are detached from the old projects before the fields are replaced;
             // otherwise unsubscribing later would use the new handles and the old handlers would
             // stay attached.
@@ -482,16 +498,6 @@ namespace PELTELOR.ElreVia.ProjectCompare
 			_leftObjectGuid = Guid.Empty;
 			_rightObjectGuid = Guid.Empty;
 			_options = options;
-
-			var projectDiffViewer = new ProjectDiffView();
-			projectDiffViewer.ExplicitNodeExpand = true;
-			projectDiffViewer.Initialize(_leftProject, _rightProject, _options);
-
-			// If the user cancels the commit prompt for the previous comparison, the new
-			// comparison is dropped. The old projects stay in the fields, and the new ones are
-			// already stored in them and subscribed to.
-			if (!SetProjectDiffViewer(projectDiffViewer))
-				return;
 
 			if (_options.ShowProjectsAreEqualMessage)
 			{
@@ -822,6 +828,17 @@ namespace PELTELOR.ElreVia.ProjectCompare
 				{
 					if (!MaybeCommitChanges(true))
 						return false;
+					// Finishing removed the view-closing handler; it is needed again for the new comparison.
+					if (IsHandleCreated && APEnvironment.Engine.Frame is IFrame4)
+						((IFrame4)APEnvironment.Engine.Frame).ViewClosing += new ViewCancelEventHandler(OnViewClosing);
+					// The object viewers belong to the finished comparison and are removed with it.
+					if (_currentObjectDiffViewer != null)
+						DetachKeyboardEvents(_currentObjectDiffViewer.EmbeddedControl, OnKeyDownObjectView, MouseClickObjectHandler);
+					_currentObjectDiffViewer = null;
+					_splitContainer.Panel2.Controls.Clear();
+					foreach (var cachedViewer in _cachedDiffViewers.Values)
+						((Control)cachedViewer.EmbeddedControl).Dispose();
+					_cachedDiffViewers.Clear();
 					_selectedObjectGuid = _currentProjectDiffViewer.SelectedObjectGuid;
 					_currentProjectDiffViewer.TreeClick -= OnProjectDiffViewTreeClick;
 					DetachKeyboardEvents(_currentProjectDiffViewer.EmbeddedControl, OnKeyDownProjectView, MouseClickProjectHandler);
@@ -870,7 +887,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 					return;
 				if (_currentObjectDiffViewer != null)
 				{
-					if (_currentObjectDiffViewer.IsDirty())
+					if (_currentObjectDiffViewer.EmbeddedControl != null)
 						DetachKeyboardEvents(_currentObjectDiffViewer.EmbeddedControl, OnKeyDownObjectView, MouseClickObjectHandler);
 					_currentObjectDiffViewer = null;
 				}
