@@ -4175,7 +4175,7 @@ namespace PELTELOR.ElreVia.RISCFrontEnd
 			if (sign.POUType == Operator.Function ||
 				sign.POUType == Operator.FunctionBlock)
 			{
-				if (sign.HasAttribute (CompileAttributes.ATTRIBUTE_CPPCOMPATIBLE) && APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3,5,3,40))
+				if (sign.HasAttribute (CompileAttributes.ATTRIBUTE_CPPEXTERNAL) && APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3,5,3,40))
 				{
 					return true;
 				}
