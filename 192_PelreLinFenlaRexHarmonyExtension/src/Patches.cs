@@ -27,26 +27,30 @@ static class BuildCommandHelperPatch
 {
     static bool _isInBuildProgress;
 
-    static bool Prefix()
+    static bool Prefix(out bool __state)
     {
         // Returning false skips the original GenerateCode, so a request made during a running
         // build is dropped, not queued.
+        __state = false;
         if (_isInBuildProgress) return false;
         _isInBuildProgress = true;
+        __state = true;
         return true;
     }
 
-    public static void Postfix()
+    public static void Postfix(bool __state)
     {
-        _isInBuildProgress = false;
+        if (__state)
+            _isInBuildProgress = false;
     }
 
     [HarmonyFinalizer()]
-    public static Exception Finalizer(Exception __exception)
+    public static Exception Finalizer(Exception __exception, bool __state)
     {
         // The flag is cleared here as well as in Postfix so that a build that throws does not
         // block every later build.
-        _isInBuildProgress = false;
+        if (__state)
+            _isInBuildProgress = false;
         // Returning null from a Harmony finalizer swallows any exception thrown by GenerateCode,
         // so a failed build does not propagate to the caller.
         return null;
