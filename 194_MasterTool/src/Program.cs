@@ -92,7 +92,10 @@ namespace MasterTool
       }
       catch (Exception exception)
       {
-        Debugger.Break();
+        if (Debugger.IsAttached)
+        {
+          Debugger.Break();
+        }
         Crash.CrashReport.AutoSaveExceptionFile(exception);
       }
     }
@@ -401,10 +404,7 @@ namespace MasterTool
 
       try
       {
-        if (SetActiveProfile() == false)
-        {
-          return;
-        }
+        _componentManager.ActiveProfileName = ProductDef.ProfileName;
       }
       catch
       {
@@ -479,19 +479,30 @@ namespace MasterTool
 
       // The first line must be an integer LCID, for example 1033 for en-US. It becomes the startup
       // culture and is saved to DefaultStartupCulture.txt. The file is deleted whether it parsed
-      // or not, so it is read once. An LCID with no culture makes GetCultureInfo throw.
+      // or not, so it is read once. An LCID with no culture is ignored.
       if (File.Exists(installerCachedCultureFilePath))
       {
-        string[] lines = File.ReadAllLines(installerCachedCultureFilePath);
-        int cultureInfoLcid;
-        if (lines.Length > 0 && int.TryParse(lines[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out cultureInfoLcid))
+        try
         {
-          _componentManager.SameStartupCultureAsOS = false;
-          _componentManager.SpecificStartupCulture = CultureInfo.GetCultureInfo(cultureInfoLcid);
-          using (StreamWriter writer = File.CreateText(cachedDefaultCultureFilePath))
-            writer.WriteLine(cultureInfoLcid.ToString(CultureInfo.InvariantCulture));
+          string[] lines = File.ReadAllLines(installerCachedCultureFilePath);
+          int cultureInfoLcid;
+          if (lines.Length > 0 && int.TryParse(lines[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out cultureInfoLcid))
+          {
+            CultureInfo startupCulture = CultureInfo.GetCultureInfo(cultureInfoLcid);
+            _componentManager.SameStartupCultureAsOS = false;
+            _componentManager.SpecificStartupCulture = startupCulture;
+            using (StreamWriter writer = File.CreateText(cachedDefaultCultureFilePath))
+              writer.WriteLine(cultureInfoLcid.ToString(CultureInfo.InvariantCulture));
+          }
         }
-        TryDeleteFile(installerCachedCultureFilePath);
+        catch (ArgumentException)
+        {
+          // An LCID with no culture leaves the startup culture unchanged.
+        }
+        finally
+        {
+          TryDeleteFile(installerCachedCultureFilePath);
+        }
       }
 
       // Must follow the installer block so its culture takes effect this start.
