@@ -91,8 +91,12 @@ namespace MasterToolSafety {
                 string[] lines = File.ReadAllLines(cultureFile);
                 int cultureId;
                 if (lines.Length != 0 && int.TryParse(lines[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out cultureId)) {
-                    ComponentManager.Singleton.SameStartupCultureAsOS = false;
-                    ComponentManager.Singleton.SpecificStartupCulture = CultureInfo.GetCultureInfo(cultureId);
+                    try {
+                        CultureInfo startupCulture = CultureInfo.GetCultureInfo(cultureId);
+                        ComponentManager.Singleton.SameStartupCultureAsOS = false;
+                        ComponentManager.Singleton.SpecificStartupCulture = startupCulture;
+                    } catch (ArgumentException) {
+                    }
                 }
                 File.Delete(cultureFile);
             }
