@@ -58,8 +58,13 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTestWin.TestScript {
 
 			try {
 				// An empty or non-numeric text throws FormatException. A value outside the Int32
-				// range throws OverflowException, which is not caught here.
+				// range throws OverflowException.
 				this._iecUnitTest.DeviceReadTimeout = Convert.ToInt32(this._tbDeviceReadTimeout.Text);
+			}
+			catch (OverflowException) {
+				stMessage = Strings.Error_TheValueOfTheDeviceReadTimeoutIsNoValidNumber;
+				failedControl = this;
+				return false;
 			}
 			catch (FormatException) {
 				stMessage = Strings.Error_TheValueOfTheDeviceReadTimeoutIsNoValidNumber;
@@ -70,6 +75,11 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTestWin.TestScript {
 
 			try {
 				this._iecUnitTest.LoginRetries = Convert.ToInt32(this._tbLoginRetries.Text);
+			}
+			catch (OverflowException) {
+				stMessage = Strings.Error_TheValueOfTheLoginRetriesIsNoValidNumber;
+				failedControl = this;
+				return false;
 			}
 			catch (FormatException) {
 				stMessage = Strings.Error_TheValueOfTheLoginRetriesIsNoValidNumber;
