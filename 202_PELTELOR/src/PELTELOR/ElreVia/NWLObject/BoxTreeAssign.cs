@@ -1061,8 +1061,9 @@ namespace PELTELOR.ElreVia.NWLObject
                 }
             }
 
-            // The right side is visited without a null check, so an assign without a value throws.
-            ibta.RValue.Visit(this);
+            // The right side is visited only when it is set.
+            if (ibta.RValue != null)
+                ibta.RValue.Visit(this);
         }
 
         /// <summary>
