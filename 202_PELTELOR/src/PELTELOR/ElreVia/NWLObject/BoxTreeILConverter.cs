@@ -148,10 +148,9 @@ namespace PELTELOR.ElreVia.NWLObject
 						Negation();
 
 					// For multi-argument operators other than AND/OR, every input except the last
-					// gets a trailing comma; the index check relies on both networks having
-					// comparable line counts.
-					if (i > 0 && i < ibtTrees.Length - 1 && stOperation == "" && _inwil.ILLineCount > 0 && _inwilLocal.ILLineCount >= _inwil.ILLineCount - 1)
-						_inwilLocal.GetILLine(_inwil.ILLineCount - 1).PostFix = ",";
+					// gets a trailing comma on the last line written to the local network.
+					if (i > 0 && i < ibtTrees.Length - 1 && stOperation == "" && _inwilLocal.ILLineCount > 0)
+						_inwilLocal.GetILLine(_inwilLocal.ILLineCount - 1).PostFix = ",";
 				}
 
 				//оператор без входов или с одним входом записывается отдельной командой
