@@ -195,13 +195,15 @@ namespace PELTELOR.ElreVia.NWLObject
         {
             Initialize();
 
-            // Stays true for later calls on this instance, because Initialize does not reset it.
+            // Reset after the search, because Initialize does not reset it.
             _bFindByReference = true;
             _itemToFind = itemToFind;
 
             // The ID is passed only to get past the -1 guard in Find; Check then compares by
             // reference.
-            return Find(_itemToFind.Id, inw);
+            bool bFound = Find(_itemToFind.Id, inw);
+            _bFindByReference = false;
+            return bFound;
         }
 
         /// <summary>
@@ -215,7 +217,9 @@ namespace PELTELOR.ElreVia.NWLObject
             _bFindByReference = true;
             _itemToFind = itemToFind;
 
-            return Find(_itemToFind.Id, implObj);
+            bool bFound = Find(_itemToFind.Id, implObj);
+            _bFindByReference = false;
+            return bFound;
         }
 		#endregion
 
