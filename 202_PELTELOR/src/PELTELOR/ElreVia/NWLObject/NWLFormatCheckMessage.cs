@@ -144,9 +144,10 @@ namespace PELTELOR.ElreVia.NWLObject
 				return;
 			}
 
+			IMetaObject objToModify = null;
 			try
 			{
-				IMetaObject objToModify = APEnvironment.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
+				objToModify = APEnvironment.ObjectMgr.GetObjectToModify(_nProjectHandle, _objectGuid);
 				if (objToModify.Object.EmbeddedObjects.Length == 0)
 				{
 					return;
@@ -213,9 +214,22 @@ namespace PELTELOR.ElreVia.NWLObject
 				}
 
 				APEnvironment.ObjectMgr.SetObject(objToModify, true, null);
+				objToModify = null;
 			}
 			catch
 			{ }
+			finally
+			{
+				if (objToModify != null)
+				{
+					try
+					{
+						APEnvironment.ObjectMgr.SetObject(objToModify, false, null);
+					}
+					catch
+					{ }
+				}
+			}
 		}
 	}
 }

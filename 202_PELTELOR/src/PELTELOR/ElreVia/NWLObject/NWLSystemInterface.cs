@@ -238,9 +238,10 @@ namespace PELTELOR.ElreVia.NWLObject
         /// </summary>
         internal static bool RepairFormat(int nProjectHandle, Guid objectGuid, bool bImport)
         {
+            IMetaObject mo = null;
             try
             {
-                IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, objectGuid);
+                mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, objectGuid);
                 if( mo != null &&
                     APEnvironment.ObjectMgr.IsObjectToModify(mo) &&
                     mo.Object.EmbeddedObjects.Length > 0
@@ -277,6 +278,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
                         // The object is stored only after the repairer has visited the whole tree.
                         APEnvironment.ObjectMgr.SetObject(mo,true,null);
+                        mo = null;
                         return true;
                     }
                 }
@@ -284,6 +286,18 @@ namespace PELTELOR.ElreVia.NWLObject
             catch
             {
                 // Something went wrong during repairing.
+            }
+            finally
+            {
+                // An object taken for modification but not stored is released without storing it.
+                try
+                {
+                    if( mo != null && APEnvironment.ObjectMgr.IsObjectToModify(mo) )
+                        APEnvironment.ObjectMgr.SetObject(mo,false,null);
+                }
+                catch
+                {
+                }
             }
             return false;
         }
