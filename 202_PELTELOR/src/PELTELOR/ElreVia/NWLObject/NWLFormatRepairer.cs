@@ -111,9 +111,9 @@ namespace PELTELOR.ElreVia.NWLObject
 					if (_bLastNetwork)
 					{
 						IBoxTreeBox box = ibt as IBoxTreeBox;
-						// The box is wrapped in an assignment to the object name; the original
-						// tree is still visited, so the box inside the new assignment is the one
-						// repaired.
+						// The box is wrapped in an assignment to the object name; the new
+						// assignment is visited in place of the original tree, so the box inside
+						// it is the one repaired.
 						if (Common.GetBoxMainOutputIndex(box) != null)
 						{
 							BoxTreeAssign decoratedRValue = new BoxTreeAssign();
@@ -122,6 +122,7 @@ namespace PELTELOR.ElreVia.NWLObject
 							decoratedRValue.Outputs.AppendOutputItem(op);
 							decoratedRValue.RValue = box;
 							inw.SetTree(0, decoratedRValue);
+							ibt = inw.GetTree(0);
 						}
 					}
 					ibt.Visit(this);
@@ -304,7 +305,7 @@ namespace PELTELOR.ElreVia.NWLObject
 			{
 				// Operand RValues keep their modifier; other RValues hand theirs to the assignment
 				// and are reset.
-				if (!(ibta.RValue is IBoxTreeOperand) && (!(ibta.RValue.Flags as Flags).Fixed))
+				if (ibta.RValue != null && !(ibta.RValue is IBoxTreeOperand) && (!(ibta.RValue.Flags as Flags).Fixed))
 				{
 					(ibta.Flags as IFlags2).CopyFrom(ibta.RValue.Flags as IFlags2);
 					(ibta.RValue.Flags as IFlags2).CopyFrom(new Flags());
