@@ -846,7 +846,7 @@ namespace PELTELOR.ElreVia.NWLObject
                         IScanner pScannerLab = APEnvironment.LanguageModelMgr.CreateScanner(pItem.Label, false, false, false, false);
                         stSnippet.Append(pItem.Label);
                         if (pScannerLab.GetNext(out pTok) == TokenType.TokIdentifier &&
-                            pScannerLab.GetNext(out pTok) == TokenType.Operator_OP_COLON)
+                            pScannerLab.GetNext(out pTok) != TokenType.Operator_OP_COLON)
                         {
                             stSnippet.Append(':');
                         }
