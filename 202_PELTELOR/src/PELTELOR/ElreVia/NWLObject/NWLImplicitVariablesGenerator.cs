@@ -136,7 +136,7 @@ namespace PELTELOR.ElreVia.NWLObject
 				_bTopLevelElement = false;
 				if (bBoxWithoutEnAndEno && (ibtb.Outputs.List.Length > 1))
 				{
-					if (((ibtb.CallType == Operator.Call) || (ibtb.CallType == Operator.Function)) && (ibtb.Outputs.List[1].OperandExpr.Trim().StartsWith("?")))
+					if (((ibtb.CallType == Operator.Call) || (ibtb.CallType == Operator.Function)) && (ibtb.Outputs.List[1] != null) && (ibtb.Outputs.List[1].OperandExpr.Trim().StartsWith("?")))
 					{
 						_implVars.Add(_stActionName, ibtb.Outputs.List[1].Id, 0);
 					}
@@ -322,10 +322,10 @@ namespace PELTELOR.ElreVia.NWLObject
 					}
 				}
 
-				// The TrimEnd call with an empty char array trims whitespace. Operand.OperandExpr
-				// is read without a null check on Operand.
+				// The TrimEnd call with an empty char array trims whitespace. A missing Operand
+				// counts as empty.
 				bool bIsEmptyLine = (stOperator == "" && 
-					(statement.Operand.OperandExpr == null || (statement.Operand.OperandExpr.TrimEnd(new char[] { }) == "")) &&
+					(statement.Operand == null || statement.Operand.OperandExpr == null || (statement.Operand.OperandExpr.TrimEnd(new char[] { }) == "")) &&
 					(statement.PreFix == null || (statement.PreFix.TrimEnd(new char[] { }) == "")));
 
 				if (!bIsEmptyLine)
