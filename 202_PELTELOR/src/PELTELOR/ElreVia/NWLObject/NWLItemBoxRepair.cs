@@ -16,7 +16,8 @@ namespace PELTELOR.ElreVia.NWLObject
 				if (op != Operator.None)
 				{
 					ibtBox.CallType = op;
-					ibtBox.Instance.OperandExpr = null;
+					if (ibtBox.Instance != null)
+						ibtBox.Instance.OperandExpr = null;
 				}
 			}
 		}
