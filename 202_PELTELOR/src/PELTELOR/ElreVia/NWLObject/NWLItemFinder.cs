@@ -50,6 +50,8 @@ namespace PELTELOR.ElreVia.NWLObject
 
             // Snippets also match by the id of any of their text lines.
             ISTImplementationObject snippetImplObject = snippet.Snippet;
+			if (snippetImplObject == null)
+				return;
 			// The line loop runs even after the snippet id itself has matched.
 			for (int l = 0; l < snippetImplObject.TextDocument.LineCount; l++)
 			{
