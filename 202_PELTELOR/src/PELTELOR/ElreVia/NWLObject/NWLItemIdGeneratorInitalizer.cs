@@ -27,6 +27,11 @@ namespace PELTELOR.ElreVia.NWLObject
 
         public override void ProcessSnippet(ISTSnippet snippet)
         {
+            if (snippet != null
+                && snippet.Id != -1)
+            {
+                _idGenerator.Use(snippet.Id);
+            }
             if (snippet == null || snippet.Snippet == null)
             {
                 return;
