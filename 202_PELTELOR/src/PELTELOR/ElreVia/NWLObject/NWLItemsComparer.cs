@@ -241,8 +241,10 @@ namespace PELTELOR.ElreVia.NWLObject
 						return false;
 					// The instance is a dependency, so its difference is ignored under
 					// IgnoreDependencies.
-					if(!Equals(ibbLeft.Instance, ibbRight.Instance, bIgnoreWhitespace, 
-						bIgnoreComments, bIgnoreProperties) && !_bIgnoreDependencies)
+					if((ibbLeft.Instance != null || ibbRight.Instance != null) && !_bIgnoreDependencies
+						&& (ibbLeft.Instance == null || ibbRight.Instance == null
+						|| !Equals(ibbLeft.Instance, ibbRight.Instance, bIgnoreWhitespace, 
+						bIgnoreComments, bIgnoreProperties)))
 						return false;
 					if(!ibbLeft.Flags.Equals(ibbRight.Flags))
 						return false;
