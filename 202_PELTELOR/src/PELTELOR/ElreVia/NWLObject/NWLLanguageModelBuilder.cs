@@ -78,7 +78,8 @@ namespace PELTELOR.ElreVia.NWLObject
 				/*
 				 * New in V3.5.6.0: Position as {p xx}
 				 */
-				text = String.Format("{{p {0}}}{1}", CurrentPosition.Position, text);
+				if (CurrentPosition != null)
+					text = String.Format("{{p {0}}}{1}", CurrentPosition.Position, text);
 				string warning = null;
 
 				var result = _builder.ParseExpression(null, // No position, because the expression in this case it is not directly associated with and item.
@@ -436,7 +437,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
 			// Position must be added before the callee expression
 			// It would not be beautiful to remove the position after the expression is created..
-			string str = "{p " + CurrentPosition.Position.ToString() + "}" + callee;
+			string str = (CurrentPosition != null ? "{p " + CurrentPosition.Position.ToString() + "}" : "") + callee;
 
 			var calleeExp = _builder.ParseExpression(str, true);
 
