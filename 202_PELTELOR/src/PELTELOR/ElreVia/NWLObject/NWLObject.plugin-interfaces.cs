@@ -463,8 +463,8 @@ public class ParamList : GenericObject2, IParamList
         {
             // Names match case-insensitively, so "Foo" and "FOO" hit the same entry, and only the
             // first match is typed. A null entry in _names, which InsertParam can leave behind,
-            // throws here.
-            if (_names[i].ToLowerInvariant() == st.ToLowerInvariant())
+            // never matches.
+            if (_names[i]?.ToLowerInvariant() == st.ToLowerInvariant())
             {
                 // _types can be shorter than _names when the lists were filled unevenly. It is
                 // padded with nulls up to index i so the assignment below stays in range. With 2
