@@ -218,13 +218,14 @@ namespace PELTELOR.ElreVia.NWLObject
                 }
                 else
                 {
-                    // This line has an empty operator and no prefix or postfix, and its operand
-                    // gets no id. It is queued to follow iILStatement.
+                    // This line has an empty operator and no prefix or postfix. It is queued to
+                    // follow iILStatement.
                     IILStatement newlItem = new ILStatement();
                     newlItem.Operator = string.Empty;
                     this.AssignId(newlItem);
                     newlItem.Operand = new Operand();
                     newlItem.Operand.OperandExpr = stValue;
+                    this.AssignId(newlItem.Operand);
                     if (!_networdIdToItemId.Any(p => p.NetworkId == iILStatement.Id))
                     {
                         _networdIdToItemId.Add(new NWLItemData(newlItem, iILStatement.Id));
