@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.NWLObject
                     {
                         var operand = _ilHeadStatement.Operand;
                         if (_dict.TryGetValue(operand.Id, out crossRefs))
-                            HandleIlStatement(_ilHeadStatement, crossRefs,ilNetwork);
+                            HandleIlStatement(iILStatement, crossRefs,ilNetwork);
                         else if (_dict.TryGetValue(iILStatement.Id, out crossRefs))
                             HandleIlStatement(iILStatement, crossRefs, ilNetwork);
                     }
