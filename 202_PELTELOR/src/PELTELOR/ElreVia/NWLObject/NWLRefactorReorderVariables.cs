@@ -228,6 +228,10 @@ namespace PELTELOR.ElreVia.NWLObject
                             i--;
                         }
                     }
+                    else
+                    {
+                        i--;
+                    }
                     i++;
                 }
 
