@@ -808,8 +808,8 @@ namespace PELTELOR.ElreVia.NWLObject
                         exprs.Add(exprTrees[i]);
                     }
 
-                    // The trees are combined with OR despite the variable name.
-                    IExpression exprAnd = Builder.CreateOperatorExpression(Operator.Or, exprs);
+                    // The trees are combined with AND.
+                    IExpression exprAnd = Builder.CreateOperatorExpression(Operator.And, exprs);
                     IStatement assignments = Builder.CreateAssignmentStatement(exprLast, exprAnd, new Flags(), false);
                     sequenceOuter.AddStatement(assignments);
                 }
