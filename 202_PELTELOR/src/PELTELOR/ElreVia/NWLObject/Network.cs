@@ -748,6 +748,7 @@ namespace PELTELOR.ElreVia.NWLObject
                                                 ibpInputBox.Outputs.InsertOutputItem(indexOutput, null);
                                                 ibpInputBox.Outputs.RemoveOutputItem(indexOutput + 1);
                                                 RemoveNetworkItem(indexBack);
+                                                indexTree = arrTrees.Length;
                                                 break;
                                             }
                                         }
@@ -1038,7 +1039,7 @@ namespace PELTELOR.ElreVia.NWLObject
 						string[] arrOutputs = ibpInputBox.OutputParams.Names;
 						string stOutputPrefix =
 							ibpInputBox.CallType != Operator.STANDARD_FUNCTION ?
-							ibpInputBox.Instance.OperandExpr.ToUpperInvariant() + "." :
+							(ibpInputBox.Instance.OperandExpr + ".").ToUpperInvariant() :
 							ibpInputBox.BoxType.ToUpperInvariant() + ".";
 						for (int indexOutput = 0; indexOutput < arrOutputs.Length; ++indexOutput)
 						{
