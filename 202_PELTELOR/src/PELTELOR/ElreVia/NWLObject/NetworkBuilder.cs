@@ -543,7 +543,7 @@ namespace PELTELOR.ElreVia.NWLObject
                 case Operator.MUL:
                     return "MUL";
                 case Operator.MOD:
-                    return "DIV";
+                    return "MOD";
                 case Operator.EXPT:
                     return "EXPT";
                 case Operator.LT:
