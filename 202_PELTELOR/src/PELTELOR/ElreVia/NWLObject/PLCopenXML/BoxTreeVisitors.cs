@@ -102,7 +102,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             }
 
             // Have no info and no guess type, take the guess type if exists
-            if (info != null && info.Length != 0 && info[0].Type == null && _stGuessType != null)
+            if (_stGuessType != null && (info == null || info.Length == 0 || info[0] == null || info[0].Type == null))
             {
                 iop.Type = _stGuessType;
             }
@@ -290,7 +290,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                 SetOperandInfo(outputs[i]);
             }
 
-            if (outputs.Length != 0)
+            if (outputs.Length != 0 && outputs[0] != null)
             {
                 // The first output's final type is passed down to the right-hand side, since that
                 // side may be a box.
