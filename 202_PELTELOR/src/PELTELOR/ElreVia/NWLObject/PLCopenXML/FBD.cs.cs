@@ -368,7 +368,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                 // is null, OutputParams has names, or the call is a method-like call. A single
                 // named operand output with none of these is skipped.
                 if (ibtb.Outputs != null && ibtb.Outputs.List != null && ibtb.Outputs.List.Length > 0
-                    && (ibtb.Outputs.List.Length > 1 || ibtb.Outputs.List[0] != null || ibtb.OutputParams.Names.Length > 0 || bIsMethod)) {
+                    && (ibtb.Outputs.List.Length > 1 || ibtb.Outputs.List[0] == null || ibtb.OutputParams.Names.Length > 0 || bIsMethod)) {
                     //box has at least one named or more outputs -> create all outputs
                     for (int i = 0; i < ibtb.Outputs.List.Length; i++) {
                         string sOutputName = null;
@@ -987,9 +987,9 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                     continue;
                 } else if (gobTerminal is OutVariable || gobTerminal is Return || gobTerminal is Jump) {
                     bool bWait = true;
-                    // Assumes every output, return or jump has at least one input connection.
-                    // First() throws on an empty sequence.
-                    Connection c = gobTerminal.GetInputConnections().First();
+                    // An output, return or jump without an input connection gives a null
+                    // connection here.
+                    Connection c = gobTerminal.GetInputConnections().FirstOrDefault();
                     if (c != null) {
                         ulong ulRef = c.RefLocalId;
                         LList<ulong> iL = null;
@@ -1286,12 +1286,15 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                 if (_branchInformations != null) {
                     iWalker = 0;
                     // Sorting starts from the first subnetwork that is no branch destination. If
-                    // that subnetwork is no branch source, no indices are filled, and every slot
-                    // stays 0, which repeats tree 0.
+                    // that subnetwork is no branch source, the original order is kept.
                     BranchInformation bi = this.GetBranchBySource(expl.InitialSubnetwork);
                     if (bi != null) {
                         _sortIndices[iWalker++] = expl.InitialSubnetwork;
                         ProcessBranch(bi);
+                    } else {
+                        for (int n = 0; n < nLength; n++) {
+                            _sortIndices[n] = n;
+                        }
                     }
                     for (int n = 0; n < nLength; n++) {
                         int iStoreIndex = _sortIndices[n];
