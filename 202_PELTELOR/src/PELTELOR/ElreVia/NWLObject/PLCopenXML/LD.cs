@@ -546,6 +546,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             }
 
             // Every out variable still unprocessed becomes its own network, with no start check.
+            unprocessedElements = builder.GetUnProcessedElements(_objects);
             foreach (GraphicalObjectBase g in unprocessedElements.Where(x => x is OutVariable).ToList())
             {
                 ulong rungsLocalId = this.UniqueIdGenerator.GetNextLocalId();
