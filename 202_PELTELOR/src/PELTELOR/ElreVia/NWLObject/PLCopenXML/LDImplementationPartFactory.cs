@@ -717,10 +717,11 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                             {
                                 bConnectedToExistingBoxTree = true;
                                 // The source's network is looked up by id. _networks receives
-                                // entries only in Finish, so the source must come from a network
-                                // whose Finish has already run; otherwise the indexer throws
-                                // KeyNotFoundException.
-                                return new LDImplementationPart(connectedTree, _networks[connection.RefLocalId]);
+                                // entries only in Finish, so a source of the network still being
+                                // built yields no existing network.
+                                INetwork sourceNetwork;
+                                _networks.TryGetValue(connection.RefLocalId, out sourceNetwork);
+                                return new LDImplementationPart(connectedTree, sourceNetwork);
                             }
                         }
 
@@ -869,7 +870,11 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
 
             if (ret.HasValue)
             {
-                INetwork network = _networks[source.Key];
+                INetwork network;
+                if (!_networks.TryGetValue(source.Key, out network))
+                {
+                    network = _currentNetwork;
+                }
                 IBoxTreeDemux fork = null;
 
                 // A fork whose input is this same source tree means the output is already shared,
