@@ -223,7 +223,7 @@ namespace PELTELOR.ElreVia.NWLObject
 				}
 				if(ibtb6 != null) 
 				{
-					if(ibtb.BoxType == "OR" || ibtb.BoxType == "AND") 
+					if(stBoxtype == "OR" || stBoxtype == "AND") 
 					{
 						// Set modifiers and rising or falling edge flags on any input of an AND or
 						// OR box also make it non-ladder.
