@@ -304,9 +304,11 @@ namespace PELTELOR.ElreVia.NWLObject
 							ibt.Visit(this);
 						else
 						{
-							// The split point is fetched and discarded, so refactorings never
-							// reach operands without a box tree.
+							// Items without a box tree may provide a split point operand,
+							// which is visited as well.
 							IOperand op = inw.GetSplitPoint(i);
+							if (op != null)
+								this.Visit(op);
 						}
 					}
 				}
