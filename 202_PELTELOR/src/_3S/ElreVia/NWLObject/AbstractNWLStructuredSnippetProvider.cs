@@ -431,7 +431,7 @@ namespace PELTELOR.ElreVia.NWLObject
 			IsPureWiredBranch = bIsPureWiredBranch;
 			CurrentBoxTreeParallel = lastBoxTreeParallel;
 			IsParentParentParallelInputNotEmpty = isParentParentParallelInputNotEmpty;
-			SwitchStatements = null;
+			SwitchStatements = seqInput;
 			Process(ibtp, seqInput, expressionInput, lList, lList2, boxed, wired, bIsTopLevel, list, list2);
 			if (!reentry)
 			{
