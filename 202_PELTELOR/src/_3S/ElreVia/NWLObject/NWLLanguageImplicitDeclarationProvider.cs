@@ -180,6 +180,11 @@ namespace PELTELOR.ElreVia.NWLObject
 				if (_bFirst)
 					_stringbuilder.Append("VAR_STAT\r\n\t{implicit on}\r\n");
 			}
+			else if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 8, 0) && !_bParentObjectIsFunctionBlock && _bPouMethod)
+			{
+				if (_bFirst)
+					_stringbuilder.Append("VAR_STAT\r\n\t{implicit on}\r\n");
+			}
 			else
 			{
 				if (_bFirst)
@@ -189,12 +194,15 @@ namespace PELTELOR.ElreVia.NWLObject
 			if (_ownerObject != null)
 				if (_bPouMethod)
 				{
-					stAttribute += "{attribute 'instancevar'} ";
-					_bInstanceVarAttributeDeclared = true;
+					if (!APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 8, 0) || _bParentObjectIsFunctionBlock)
+					{
+						stAttribute += "{attribute 'instancevar'} ";
+						_bInstanceVarAttributeDeclared = true;
+					}
 				}
 				else
 					if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 3, 30) && !_bFunction)
-						if (_bPouMethod || _bPropertyAccessor || _bTransition)
+						if ((_bPouMethod || _bPropertyAccessor || _bTransition) && (!APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 8, 0) || _bParentObjectIsFunctionBlock || (!_bPropertyAccessor && !_bTransition)))
 						{
 							stAttribute += "{attribute 'instancevar'} ";
 							_bInstanceVarAttributeDeclared = true;
