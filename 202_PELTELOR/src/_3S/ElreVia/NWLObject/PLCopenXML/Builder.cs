@@ -223,8 +223,14 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             {
                 // we need the stub
                 ParallelBranchStub parallelBranchStub = null;
-                // The stub must exist, because it is dereferenced on the next lines.
-                ParallelBranchStubs.TryGetValue(gob, out parallelBranchStub);
+                // Without a stub the branch cannot be built, so an error contact is returned.
+                if (!ParallelBranchStubs.TryGetValue(gob, out parallelBranchStub))
+                {
+                    IBoxTreeOperand missingStubError = CreateContact();
+                    missingStubError.Operand.OperandExpr = "__import_error";
+                    _reporter.ReportError(Resources.ImportError_LD_Unexpected_or_unsupported);
+                    return missingStubError;
+                }
 
                 IBoxTreeParallel boxTreeParallel = new BoxTreeParallel();
 
@@ -286,11 +292,11 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                 IEnumerable<Connection> inputConnections = GetInputConnections(gob);
                 Connection inputConnecion = inputConnections.FirstOrDefault();
                 // Only the first input of the contact is followed; more inputs are not ANDed here.
-                GraphicalObjectBase nextGob = _objects.Where(x => x.LocalId == inputConnecion.RefLocalId).FirstOrDefault(); ;
+                GraphicalObjectBase nextGob = inputConnecion == null ? null : _objects.Where(x => x.LocalId == inputConnecion.RefLocalId).FirstOrDefault(); ;
                 MarkProcessed(contact.LocalId, ibtoContact);
                 // A null terminator matches a contact with no found predecessor, and the bare
                 // contact is returned.
-                if (nextGob == gobTerminator)
+                if (nextGob == gobTerminator || inputConnecion == null)
                 {
                     return ibtoContact;
                 }
@@ -856,6 +862,8 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                     gobSecond = missingRetrievedObjects.Where(x => x.LocalId > gobFirst.LocalId).FirstOrDefault();
                     gobComment = gobFirst as Comment;
                     gobTitle = gobSecond as VendorElement;
+                    if (gobTitle == null)
+                        gobSecond = null;
                 }
                 else if(gobFirst is VendorElement)
                 {
