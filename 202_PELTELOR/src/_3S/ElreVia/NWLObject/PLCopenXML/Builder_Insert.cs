@@ -558,7 +558,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                             for (n = 1; n < ibtChildParallel.Trees.Length; n++)
                             {
                                 IBoxTree ibtComplete = ibtChildParallel.Trees[n];
-                                if (ibtp.Trees.Length < (i + n))
+                                if ((i + n) < ibtp.Trees.Length)
                                 {
                                     ibtp.Insert((i + n), ibtComplete);
                                 }
@@ -846,9 +846,13 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                     selectedGobIds.First().ToString(), //4
                     selectedGobIds.First().ToString() //5
                 };
+                if (4 + selectedElementLenth > arguments.Length)
+                {
+                    Array.Resize(ref arguments, 4 + selectedElementLenth);
+                }
 
-                // argIndex 4 goes with a fixed 6-slot array. Two or more selected ids overwrite
-                // slots 4 and 5, and more than two overflow it.
+                // argIndex 4 goes with a 6-slot array. Two or more selected ids overwrite
+                // slots 4 and 5, and more than two extend it.
                 argIndex = 4;
             }
 
@@ -1729,7 +1733,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                     if (ibtbToInsert.InputItemList.Length > 0)
                         ibtbToInsert.SetInputTree(0, ibtin);
                 }
-                else if (currentElements.Parent is IBoxTreeAssign || currentElements.WorkObject is IBoxTreeAssign)
+                else if (currentElements.Parent is IBoxTreeAssign)
                 {
                     object o = currentElements.WorkObject;
                     IBoxTreeAssign ibtaByWorkObject = o as IBoxTreeAssign;
@@ -2699,7 +2703,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                                 }
                                 else
                                 {
-                                    explorer.Network.SetTree(explorer.NetworkItemIndex, ibtaAssignment);
+                                    explorer.Network.SetTree(explorer.NetworkItemIndex, btRight);
                                 }
                             }
                             else if (selectedIndex == ibtbParent.InputItemList.Length - 1)
