@@ -76,6 +76,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
                 {
                     if (gobInBlock != gobToCheck)
                     {
+                        gobObjBuffer.Clear();
                         GetPredecessors(gobInBlock, gobObjBuffer, true, true, null);
                         if (gobObjBuffer.Contains(gobToCheck))
                         {
