@@ -31,9 +31,11 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             IBoxTreeDemux ibtd = i as IBoxTreeDemux;
             if (ibtd != null)
             {
-                // Add with an existing key is left to LDictionary; with standard dictionary
-                // semantics a second demux on the same variable would throw.
-                _dictionary.Add(ibtd.VarId, new LList<long>() { ibtd.Id });
+                // Demuxes on the same variable are collected in one list.
+                if (_dictionary.ContainsKey(ibtd.VarId))
+                    _dictionary[ibtd.VarId].Add(ibtd.Id);
+                else
+                    _dictionary.Add(ibtd.VarId, new LList<long>() { ibtd.Id });
             }
             return false;
         }
