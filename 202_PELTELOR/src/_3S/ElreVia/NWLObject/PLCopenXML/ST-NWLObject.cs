@@ -403,7 +403,7 @@ namespace PELTELOR.ElreVia.NWLObject.PLCopenXML
             _iIndexCurrentNetwork = -1;
             _ibtParent = null; _iIndexInParent = -1;
             _ibtParentParent = null; _iIndexInParentParent = -1;
-            _objFocused = null; _lTypeFocused = -1;
+            _objFocused = null; _idFocused = -1; _lTypeFocused = -1;
             _position = OperandPosition.None;
 
             // The argument layout is the network id at iStartArgs, the focused id at iStartArgs+1,
