@@ -217,11 +217,10 @@ namespace PelreLin.FenlaRex.HarmonyExtension.PDOExcludeIndexPatch
                             // module's own index; for example 0x1A10 minus 0x1A00 gives 0x10, so
                             // an exclude value of 0x1A01 in the description becomes 0x1A11.
                             var offset = uiIndex - uiIndexOri;
-                            // Only as many entries as the description yields are overwritten, so
-                            // the list keeps its length; if the description has more entries than
-                            // the list, indexing past its end throws and the outer catch ends the
-                            // whole pass.
-                            for (var j = 0; j < retExcludeList.Count; j++)
+                            // Only as many entries as both the description and the list hold are
+                            // overwritten, so the list keeps its length; extra description entries
+                            // are ignored.
+                            for (var j = 0; j < retExcludeList.Count && j < exclude.Count; j++)
                             {
                                 // Entries are matched by position, assuming the description lists
                                 // exclusions in the same order the stored list holds them.
