@@ -32,6 +32,9 @@ namespace Protocols.Diagnostic
     private static readonly IList<DiagnosticKind> DiagnosticKinds = new[]
     {
       DiagnosticKind.System,
+      DiagnosticKind.Module,
+      DiagnosticKind.Client,
+      DiagnosticKind.Server,
     };
 
     // This regex is used to trim the starting "GVLName." prefix from variables
