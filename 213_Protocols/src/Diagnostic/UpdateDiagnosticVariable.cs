@@ -187,9 +187,10 @@ namespace Protocols.Diagnostic
 		private static DiagnosticVariableFromPlugin CreateDiagnosticVariableFromPlugin(IDiagnosticVariableFormPluginProvider provider)
 		{
 			var providerAssembly = provider.GetType().Assembly;
-			// When the assembly has no title attribute, its full name is used, so the title is
-			// never empty.
-			var title = providerAssembly.GetCustomAttribute<AssemblyTitleAttribute>()?.Title ?? providerAssembly.FullName;
+			// When the assembly has no title attribute or an empty one, its full name is used, so
+			// the title is never empty.
+			var attributeTitle = providerAssembly.GetCustomAttribute<AssemblyTitleAttribute>()?.Title;
+			var title = string.IsNullOrEmpty(attributeTitle) ? providerAssembly.FullName : attributeTitle;
 			// Only binding types that implement the device diagnostic interface are kept from the
 			// plugin assembly.
 			var deviceBindingTypes = DeviceBindingScan.GetTypesFromAssembly(providerAssembly).Where(deviceBindingType => typeof(IDeviceDiagnostic).IsAssignableFrom(deviceBindingType));
