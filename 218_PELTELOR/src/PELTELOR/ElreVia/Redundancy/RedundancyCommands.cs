@@ -441,7 +441,7 @@ namespace PELTELOR.ElreVia.Redundancy
 										}
 
 										VisuRedundancy.IVisuRedundancySettingsTCP tcpSettingsRead = redundancySettings6.VisuSettings.TCPSettings;
-										VisuRedundancy.IVisuRedundancySettingsTCP tcpSettingsCurrent = (redObject.Settings as RedundancyObject.IRedundancySettings6).VisuSettings.TCPSettings;
+										VisuRedundancy.IVisuRedundancySettingsTCP tcpSettingsCurrent = (redObject.Settings as RedundancyObject.IRedundancySettings6).VisuSettings?.TCPSettings;
 
 										if (tcpSettingsCurrent != null && tcpSettingsRead != null)
 										{
