@@ -377,6 +377,7 @@ namespace PELTELOR.ElreVia.Redundancy
                          _tabControl.Dispose();
                          this.Padding = new Padding(0); 
                          _tabControl = new TabControl();
+                         _tabControl.SelectedIndexChanged += OnTabControlSelectedIndexChanged;
                          _tabControl.Dock = DockStyle.Fill;
                          _tabControl.ImageList = new ImageList();
 
@@ -400,6 +401,7 @@ namespace PELTELOR.ElreVia.Redundancy
                          _tabControl.Dispose();
                          this.Padding = new Padding(5); 
                          _tabControl = new VerticalTabControl();
+                         _tabControl.SelectedIndexChanged += OnTabControlSelectedIndexChanged;
                          _tabControl.Dock = DockStyle.Fill;
                          _tabControl.ImageList = new ImageList();
                          _pnlVerticalTabControl.Controls.Add(_tabControl);
@@ -515,7 +517,7 @@ namespace PELTELOR.ElreVia.Redundancy
                     }
 
                     // refresh the selected tab to have the corresponding signals from the frame
-                    if (_tabControl.TabCount > iSelectedIndex && APEnvironment.Engine.Frame.ActiveView != null)
+                    if (iSelectedIndex >= 0 && _tabControl.TabCount > iSelectedIndex && APEnvironment.Engine.Frame.ActiveView != null)
                     {
                         // Selecting a tab can change the frame's active view, so the previous view
                         // is put back afterwards.
