@@ -1276,7 +1276,7 @@ namespace PELTELOR.ElreVia.Redundancy
 			private ManualResetEvent _waitHandle;
 			private Exception _ex;
 			private readonly Object _lockobject = new Object();
-			private bool _bCompletedSynchronously;
+			private bool _bCompletedSynchronously = true;
 
 			internal AbstractRedundancyServiceAsyncHandler(AsyncCallback callback, Object state)
 			{
@@ -1338,7 +1338,7 @@ namespace PELTELOR.ElreVia.Redundancy
 						// The callback is skipped while the operation counts as completed
 						// synchronously. The Begin methods clear that flag only after the request
 						// was sent, so a callback raised through Complete from inside a Begin call
-						// still reaches the caller.
+						// is not invoked; the caller sees CompletedSynchronously instead.
 						if (_callback != null && !_bCompletedSynchronously)
 						{
 							_callback(this);
