@@ -151,7 +151,7 @@ namespace PELTELOR.ElreVia.Redundancy
                     allObjectStub = APEnvironment.ObjectMgr.GetMetaObjectStub(e.MetaObject.ProjectHandle, guid);
                     if (typeof(IRedundancyObject).IsAssignableFrom(allObjectStub.ObjectType))
                     {
-                        redundancyObject = APEnvironment.ObjectMgr.GetObjectToRead(allObjectStub.ProjectHandle, guid);
+                        redundancyObject = APEnvironment.ObjectMgr.GetObjectToModify(allObjectStub.ProjectHandle, guid);
                         break;
                     }
                 }
