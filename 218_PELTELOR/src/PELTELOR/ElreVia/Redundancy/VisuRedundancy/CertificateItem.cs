@@ -39,10 +39,11 @@ namespace PELTELOR.ElreVia.Redundancy.VisuRedundancy
 
             // Ceiling rounds any remaining part of a day up to a whole day: 30 hours left gives 2
             // days, 1 hour left gives 1 day, and a certificate that expired 1 hour ago gives 0,
-            // which is not negative and so is not flagged as expired.
-            int duration = (int)Math.Ceiling((cert.NotAfter - DateTime.Now).TotalDays);
+            // so expiry is judged from the unrounded remaining time.
+            double remainingDays = (cert.NotAfter - DateTime.Now).TotalDays;
+            int duration = (int)Math.Ceiling(remainingDays);
             string durationInfo = string.Empty;
-            if (duration < 0)
+            if (remainingDays < 0)
             {
                 // A negative count is clamped to 0 so the text below shows zero days and never a
                 // negative number; only this branch sets status 1.
