@@ -108,13 +108,21 @@ namespace PELTELOR.ElreVia.Redundancy.VisuRedundancy
                         visuRedundElement = GetVisuPacket(true, true);
                         visuRedundElement.Enabled = this._chkEnaVisuRedund.Checked;
                     }
-                    catch { }
+                    catch
+                    {
+                        // The box shows what is stored: the flag is kept when only the task
+                        // handling after it fails, and stays unchanged when the packet could not
+                        // be opened.
+                        _inReload = true;
+                        this._chkEnaVisuRedund.Checked = visuRedundElement?.Enabled == true;
+                        _inReload = false;
+                    }
                     Cursor.Current = Cursors.Default;
                     Application.DoEvents();
 
                     // Controls are refilled only on enabling, so they show the values of the
                     // packet that may just have been created.
-                    if (visuRedundElement.Enabled)
+                    if (visuRedundElement?.Enabled == true)
                     {
                         RefreshAll();
                     }
