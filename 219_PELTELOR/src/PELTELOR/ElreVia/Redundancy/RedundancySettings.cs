@@ -174,14 +174,14 @@ namespace PELTELOR.ElreVia.Redundancy
         /// <returns>true if equal</returns>
 		public bool IsEqual(IRedundancySettings settings)
 		{
-			// The second link port is not part of the comparison, so two settings that differ only
-			// in that port are reported as equal.
+			// Both link ports are part of the comparison.
 			if (_stIpAddressPlc1FirstLink != settings.IpAddressPlc1FirstLink
 				|| _stIpAddressPlc2FirstLink != settings.IpAddressPlc2FirstLink
 				|| _stIpAddressPlc1SecondLink != settings.IpAddressPlc1SecondLink
 				|| _stIpAddressPlc2SecondLink != settings.IpAddressPlc2SecondLink
                 || _bUseSecondLink != settings.UseSecondLink
                 || _usPortFirstLink != settings.PortFirstLink
+                || _usPortSecondLink != settings.PortSecondLink
 				|| _uiStandbyWaitTime != settings.StandbyWaitTime
 				|| _stRedundancyTaskName != settings.RedundancyTaskName
                 || _lSynchServices.Count != settings.SynchServices.Count
