@@ -2358,7 +2358,7 @@ namespace PELTELOR.ElreVia.RepToolVisu
 								{
 									TextListLibrariesItem tokenItem = textListItems[tokenRow.ID];
 									tokenItem._libraries.Add(stFileName);
-									for (int j = 0; j < tokenRow.LanguageTexts.Count; j++)
+									for (int j = 0; j < tokenRow.LanguageTexts.Count && j < tokenItem._languageTexts.Count; j++)
 									{
 										if (!tokenItem._languageTexts[j].Equals((string)tokenRow.LanguageTexts[j]))
 										{
