@@ -104,9 +104,9 @@ namespace PELTELOR.ElreVia.SafetyChecker
 				IReport reportYellowChecks = 
 					CodeCheck.YellowChecks(abyAppCode, uAppCrc, ap, crcCalculator);
 				long lDebug2 = DateTime.Now.Ticks;
-				// Read before any verdict: the report itself yields null unless it is Ok, so a
-				// failed check never hands out a key.
-				execkey = reportYellowChecks.GetExecutionKey();
+				// Read before any verdict: the report itself yields null unless it is Ok; the key is
+				// handed out only when the green checks pass as well.
+				byte[] yellowKey = reportYellowChecks.GetExecutionKey();
 				BuildMessages.ShowAll(reportYellowChecks.CollectedMessages);
 				if (s_bDebugTime) {
 					BuildMessages.Show("Zeit zum Checken: {0} ms", (lDebug2 - lDebug1) / 1000);
@@ -134,6 +134,7 @@ namespace PELTELOR.ElreVia.SafetyChecker
                 }
                 else if (reportYellowChecks.Ok && bOkGreen) {
                     BuildMessages.Show(ServiceMessages.CheckCompleteOkXY, nTotalErrors, nTotalWarnings);
+                    execkey = yellowKey;
                     return true;
                 }
                 else {
