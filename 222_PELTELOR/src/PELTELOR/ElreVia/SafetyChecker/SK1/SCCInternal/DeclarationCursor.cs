@@ -270,7 +270,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal
       } else {
         // The copy keeps the current position but has its own cursor state, so
         // MoveToNextSignificant on it leaves this cursor unchanged.
-        return new DeclarationCursor (this, this._nEnd) { _nEnum = this._nEnum };
+        return new DeclarationCursor (this, this._nEnd) { _nEnum = this._nEnum, _bValid = this._bValid };
       }
     }
 
@@ -308,7 +308,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal
     {
       this._decltabInObject = dcur._decltabInObject;
       this._attributesOfObject = dcur._attributesOfObject;
-      this._bValid = dcur._bValid;
+      this._bValid = (this._decltabInObject.Count > 0);
       this._nEnum = -1;
       this._nEnd = nEnd;
       if (this._decltabInObject.Count != this._attributesOfObject.AttribsOnDeclarationTable.Count) {
