@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 
 namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal
@@ -75,7 +76,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal
                 _bValid = _bValid,
                 _nEnum = _nEnum,
                 _nEnd = _nEnd,
-                _stackOfInstrNrOfSourroundingCalls = new Stack<int>(_stackOfInstrNrOfSourroundingCalls),
+                _stackOfInstrNrOfSourroundingCalls = new Stack<int>(_stackOfInstrNrOfSourroundingCalls.Reverse()),
                 _instrNrSurroundingNetwork = _instrNrSurroundingNetwork
             };
             return icurrav;
