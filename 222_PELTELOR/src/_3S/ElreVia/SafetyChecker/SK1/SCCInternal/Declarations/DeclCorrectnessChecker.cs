@@ -2,6 +2,7 @@
  * Category: Checker class.
  */
 
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics;
 using System;
@@ -724,6 +725,20 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
         /// <returns>true if a recursion was found.</returns>
         private bool MyCheckDataRecursion(ObjectAttributes attSearchRoot, ObjectAttributes attSearchHead, out string stHeadToRoot)
         {
+            return MyCheckDataRecursion(attSearchRoot, attSearchHead, new HashSet<ObjectAttributes>(), out stHeadToRoot);
+        }
+
+
+        /// <summary>
+        /// Checks for a data recursion, skipping heads that were already searched.
+        /// </summary>
+        /// <param name="attSearchRoot">The root of the search tree.</param>
+        /// <param name="attSearchHead">The head of the search tree.</param>
+        /// <param name="visited">The heads already searched.</param>
+        /// <param name="stHeadToRoot">The found path from head to check recursion upwards.</param>
+        /// <returns>true if a recursion was found.</returns>
+        private bool MyCheckDataRecursion(ObjectAttributes attSearchRoot, ObjectAttributes attSearchHead, HashSet<ObjectAttributes> visited, out string stHeadToRoot)
+        {
             // A cycle is found when walking the type references from the head leads back to the
             // root object. Identity of the attribute objects is what counts here, not name
             // equality.
@@ -733,11 +748,17 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Declarations
                 return true;
             }
 
-            // This is a depth-first walk over FbTyperefs with no visited set. Each path is
-            // followed until it meets the root or runs out of references.
+            if (!visited.Add(attSearchHead))
+            {
+                stHeadToRoot = null;
+                return false;
+            }
+
+            // This is a depth-first walk over FbTyperefs with a visited set. Each path is
+            // followed until it meets the root, runs out of references or reaches a searched head.
             foreach (var it in attSearchHead.FbTyperefs)
             {
-                if (MyCheckDataRecursion(attSearchRoot, it, out stHeadToRoot))
+                if (MyCheckDataRecursion(attSearchRoot, it, visited, out stHeadToRoot))
                 {
                     // The path is built while the recursion unwinds, so it reads head first and
                     // root last. For a head B that refers to C, which refers to the root A, the
