@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.SafetyChecker.SK1.SCCInternal.Parser
 		/// </summary>
 		internal bool CheckAlternativeSectionVariant(int nSectionTag)
 		{
-			if(!VersionHandling.SectionIsIncompatibleVariant(nSectionTag))
+			if(VersionHandling.SectionIsIncompatibleVariant(nSectionTag))
 				return true;
 			else
 				return false;
