@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1
     internal static class FParType
     {
         public const byte Bit = 0;
-        public const byte BitArea = 0;
+        public const byte BitArea = 1;
         public const byte Unsigned16 = 2;
         public const byte Unsigned32 = 3;
     }  // internal static class FParType
