@@ -508,6 +508,8 @@ namespace PELTELOR.ElreVia.SafetyGSDMLConverter.SK1
           channelType channel = new channelType();
           channel.type = channelTypeType.@uint;
           channel.bit_length = 8;
+          if (dt == IoDataType.IOInputDt_UNSIGNED16_Array)
+          { channel.bit_length = 16; }
           type.channel = new[] { channel };
           break;
         case IoDataType.IOInputDt_TIME:
