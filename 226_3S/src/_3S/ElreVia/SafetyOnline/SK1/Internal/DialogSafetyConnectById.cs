@@ -153,8 +153,8 @@ namespace PELTELOR.ElreVia.SafetyOnline.SK1.Internal
                 this._lbInstName.Text = stPLCIdent;
             }
 
-            _tbNewNodeName.Text = stCurrNodeName;
-            _stNewNodeName = stCurrNodeName;
+            _tbNewNodeName.Text = stNewNodeName;
+            _stNewNodeName = stNewNodeName;
 
             _lbMessage.Text = stCustomPlcInfo;
             
