@@ -16,16 +16,27 @@ namespace PELTELOR.ElreVia.Safety.ParameterView
 		/// The delegate signatures must match the native exports parameter for parameter, because
 		/// GetDelegateForFunctionPointer does not check them.
 		/// </summary>
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult CreateParameterViewNativeDelegate(IntPtr hwndParent, String stDescriptionFileName, String stDataFileName, string stFacetName, bool bEditMode, ref IntPtr ulHandle);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult DestroyParameterViewNativeDelegate(IntPtr ulHandle);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult SetCurrentLanguageNativeDelegate(IntPtr ulHandle, string stLanguageKey);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult ParameterViewSetKeyboardFocusNativeDelegate(IntPtr ulHandle);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult ParameterViewSizeChangedNativeDelegate(IntPtr ulHandle, int nHeight, int nWidth);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult OpenBlobNativeDelegate(String stDescriptionFileName, String stDataFileName, string stFacetName, ref IntPtr ulHandle);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult CloseBlobNativeDelegate(IntPtr ulHandle);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult GetNumberOfParametersNativeDelegate(IntPtr ulHandle, out UInt32 uNumber);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult GetParameterNativeDelegate(IntPtr ulHandle, int nParameterIndex, ref System.Text.StringBuilder sbParamName, ref System.Text.StringBuilder sbParamValue, out UInt32 uLengthName, out UInt32 uLengthValue);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult GetAllParametersAsStringNativeDelegate(IntPtr ulHandle, ref System.Text.StringBuilder sbParamString, out UInt32 uLength);
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate SPTResult CheckFileConsistencyNativeDelegate(string stBlobFilePath, string stValidationFilePath);
 
 		/// <summary>
