@@ -69,14 +69,14 @@ namespace SafetyToolOem.DeviceEditors
 
         private void OnParameterChanged( object sender, ParameterChangedEventArgs e )
         {
-            // Only the address parameter is mirrored; an unparsable value leaves the box
-            // unchanged.
+            // Only the address parameter is mirrored; an unparsable value or one outside the box's
+            // range leaves the box unchanged.
             if( e.Parameter.Id == Constants.EthercatAddressParamId ) {
                 var rsc = GetRackSettingsControl();
                 var nud = rsc.RackSlotNud;
                 var p = GetEthercatAddressParameter( false );
                 decimal d;
-                if( decimal.TryParse( p.Value, out d ) ) {
+                if( decimal.TryParse( p.Value, out d ) && d >= nud.Minimum && d <= nud.Maximum ) {
                     nud.Value = d;
                 }
             }
