@@ -19,6 +19,8 @@ namespace SafetyToolOem
 
 	    private const string MtsDeviceSuffix = "_MTS";
 
+	    private IProjectStructure6 _projectStructure;
+
 	    /// <summary>
 	    /// This matches a trailing "_MTS" with optional "_&lt;digits&gt;" groups, in any case, e.g.
 	    /// "Enc_MTS" or "Enc_mts_2". Devices already carrying the suffix are skipped.
@@ -36,11 +38,17 @@ namespace SafetyToolOem
 
         private void OnAfterPrimaryProjectSwitched(IProject oldProject, IProject newProject)
         {
-            // Changed is subscribed only when a project becomes primary while none was before.
-            if (oldProject == null && newProject != null)
+            // Changed is subscribed on the structure of whichever project is currently primary.
+            if (this._projectStructure != null)
+            {
+                this._projectStructure.Changed -= this.OnChanged;
+                this._projectStructure = null;
+            }
+            if (newProject != null)
             {
                 var projectStructure = (IProjectStructure6)AP.ObjectMgr.GetProjectStructure(newProject.Handle);
                 projectStructure.Changed += this.OnChanged;
+                this._projectStructure = projectStructure;
             } 
         }
 
