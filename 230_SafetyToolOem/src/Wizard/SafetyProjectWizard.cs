@@ -134,7 +134,7 @@ namespace SafetyToolOem.Wizard {
 
                 int typeResult = Type.CompareTo(other.Type);
                 int idResult = StringComparer.Ordinal.Compare(Id, other.Id);
-                int versionResult = _deviceVersion.CompareTo(other._deviceVersion);
+                int versionResult = Comparer<Version>.Default.Compare(_deviceVersion, other._deviceVersion);
 
                 if (typeResult == 0) {
                     if (idResult == 0)
