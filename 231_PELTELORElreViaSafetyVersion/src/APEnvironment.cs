@@ -102,7 +102,8 @@ namespace PELTELOR.ElreVia.SafetyVersion
         {
             get
             {
-                return s_bag.Value.CustomizedCommandsProvider.TypeGuids;
+                var provider = s_bag.Value.CustomizedCommandsProvider;
+                return provider != null ? provider.TypeGuids : null;
             }
         }
         #endregion
