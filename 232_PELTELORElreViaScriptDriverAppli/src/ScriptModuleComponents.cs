@@ -705,7 +705,10 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
             IModuleInstanceObject mio = ModuleInstanceObject;
             if (mio != null)
             {
-                mio.ToplevelInfo.GetTaskName(task);
+                string stTaskName = mio.ToplevelInfo.GetTaskName(task);
+                IModuleStandardTaskInfo mti = m_Toplevel.GetStandardTaskinfo(task);
+                if (mti != null && !string.IsNullOrEmpty(stTaskName))
+                    return new ScriptModuleStdTaskInfo(mti, stTaskName);
             }
 
             return null;
@@ -1058,7 +1061,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         #region property interval
         public int interval
         {
-            get { return m_CustomTask.Interval.Milliseconds; }
+            get { return (int)m_CustomTask.Interval.TotalMilliseconds; }
         }
         #endregion
 
