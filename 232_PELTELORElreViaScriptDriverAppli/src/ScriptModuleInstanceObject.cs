@@ -128,9 +128,9 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
                 notHidden = new List<T>();
                 foreach (T elem in origCollection)
                 {
-                    var modifiers = modifierProperty.GetValue(elem, null) as IEnumerable<string>;
-                    // The modifiers are read before the type check, so an element not of the given
-                    // type may make GetValue throw before it can be kept.
+                    var modifiers = typeThatHasModifiersProperty.IsInstanceOfType(elem) ? modifierProperty.GetValue(elem, null) as IEnumerable<string> : null;
+                    // The modifiers are read only for elements of the given type; other elements
+                    // are kept.
                     if (typeThatHasModifiersProperty.IsInstanceOfType(elem) && SDH.HasModifierHide(modifiers))
                     {
                         continue;
@@ -152,9 +152,9 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                // Filtering reads MetaData before the module check, so a null MetaData throws here
-                // instead of returning the empty list.
-                var notHidden = this.GetNotHiddenOfType(m_mio.MetaData.Ios, typeof(IModuleIoDecl2));
+                // Filtering reads MetaData only when there is a module, so a null MetaData returns
+                // the empty list.
+                var notHidden = this.module != null ? this.GetNotHiddenOfType(m_mio.MetaData.Ios, typeof(IModuleIoDecl2)) : null;
                 if (this.module != null)
                 {
                     return SDH.CreatePythonListOfTpye<IScriptModuleIoInstance>(
@@ -176,7 +176,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                var notHidden = this.GetNotHiddenOfType(m_mio.MetaData.Slots, typeof(IModuleSlotDecl2));
+                var notHidden = this.module != null ? this.GetNotHiddenOfType(m_mio.MetaData.Slots, typeof(IModuleSlotDecl2)) : null;
                 if (this.module != null)
                 {
                     return SDH.CreatePythonListOfTpye<IScriptModuleSlotInstance>(
@@ -198,7 +198,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                var notHidden = this.GetNotHiddenOfType(m_mio.MetaData.InstanceRefs, typeof(IModuleInstRefDecl2));
+                var notHidden = this.module != null ? this.GetNotHiddenOfType(m_mio.MetaData.InstanceRefs, typeof(IModuleInstRefDecl2)) : null;
                 if (this.module != null)
                 {
                     return SDH.CreatePythonListOfTpye<IScriptModuleInstRefInstance>(
