@@ -316,7 +316,7 @@ namespace PELTELOR.ElreVia.Git.Services
         {
             // Drops the base folder and the one separator after it. Example: base "C:\a" and entry
             // "C:\a\b\c.txt" give "b\c.txt". Every entry must start with the base path as given.
-            return entryPath.Remove(0, directoryPath.Length + 1);
+            return entryPath.Remove(0, directoryPath.Length + (PathEndsWithDirectorySeparator(directoryPath) ? 0 : 1));
         }
         public static void CreateZipArchive(string sPath, string sZipPath)
         {
@@ -615,7 +615,7 @@ namespace PELTELOR.ElreVia.Git.Services
         public static bool GetNormalizedLocalPath(string path, out string normalizedPath)
         {
             var isValidPath = Uri.TryCreate(path, UriKind.RelativeOrAbsolute, out var testPath);
-            if (!isValidPath)
+            if (!isValidPath || !testPath.IsAbsoluteUri)
             {
                 normalizedPath = string.Empty;
                 return false;
