@@ -219,9 +219,9 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
         public void merge(Uri url, SvnMergeFlags flags, object revison_ranges)
         {
             IEnumerable<ISvnRevisionRange> ranges = null;
-            // A string is also IEnumerable, so a string argument takes this branch and is parsed
-            // as a sequence of ranges. Any other non-enumerable value is parsed as one range.
-            if (revison_ranges is IEnumerable)
+            // A sequence other than a string is parsed as a sequence of ranges. A string or any
+            // other non-enumerable value is parsed as one range.
+            if (revison_ranges is IEnumerable && !(revison_ranges is string))
             {
                 ranges = Common.ParseRevisionRanges((IEnumerable)revison_ranges);
             }

@@ -302,7 +302,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSvn
         return revisionRange;
       }
 
-      if (revisions is IEnumerable)
+      if (revisions is IEnumerable && !(revisions is string))
       {
         // Only a sequence of exactly two convertible items becomes a range. Any other length, or
         // any item that fails to convert, drops through to the single-revision parse below.
