@@ -48,6 +48,7 @@ namespace PELTELOR.ElreVia.ScriptEngine.DocuDumper
             return result;
         }
 
+        [JsonProperty]
         public string EffectiveType { get; private set; }
 
         internal override void ProcessElement()
