@@ -267,7 +267,7 @@ namespace PELTELOR.ElreVia.SFCObject
 #pragma warning disable S1121 // Assignments should not be made from within sub-expressions
             // Every step's block redeclares the same _MetaSteps name; the 'ignore-duplicate'
             // attribute written just above applies to it.
-            sb.Append("\t _MetaSteps : ARRAY[0.." + result.MaxCountSteps + "] of STEPMETADATA_FOR_" + declTypeName.ToUpper() + ";\r\n");
+            sb.Append("\t _MetaSteps : ARRAY[0.." + (result.DictResultData.Count - 1) + "] of STEPMETADATA_FOR_" + declTypeName.ToUpper() + ";\r\n");
 #pragma warning restore S1121 // Assignments should not be made from within sub-expressions
             return sb.ToString();
         }
