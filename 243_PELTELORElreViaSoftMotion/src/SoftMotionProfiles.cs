@@ -102,8 +102,8 @@ namespace PELTELOR.ElreVia.SoftMotion
         private SoftMotionProfiles()
         {
             // The directory must be known before creating it, moving files into it or scanning it.
-            // If GetProfileDir fails, m_profileDir stays null and Directory.Exists below returns
-            // false.
+            // If reading the ini fails, GetProfileDir falls back to the stored option or the
+            // default folder.
             GetProfileDir();
 
             if (!Directory.Exists(m_profileDir))
@@ -137,8 +137,8 @@ namespace PELTELOR.ElreVia.SoftMotion
                     IniFile ini = new IniFile();
                     ini.Load(location);
                     // A section named for the current profile overrides the "Default" section. If
-                    // neither exists, section is null and the exception is caught below, leaving
-                    // m_profileDir unset.
+                    // neither exists, section is null and the exception is caught below, where a
+                    // fallback directory is chosen.
                     IniSection section = ini.ReadSection(APEnvironment.ProfileName);
                     if (section == null)
                     {
@@ -174,9 +174,13 @@ namespace PELTELOR.ElreVia.SoftMotion
             }
             catch (Exception ex)
             {
-                // Failures are only traced, so construction continues with whatever m_profileDir
-                // holds.
+                // Failures are traced; if no directory was found, the stored option or the
+                // default folder is used so construction can continue.
                 Trace.WriteLine(string.Format("Error during determination of profile directory: {0}", ex.Message), "SoftMotion");
+                if (m_profileDir == null)
+                {
+                    m_profileDir = OptionHelper.GetProfileDirectory() ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ((PELTELOR.ElreVia.Core.IEngine3)APEnvironment.Engine).OEMCustomization.ProductPathComponent, "SoftMotion");
+                }
             }
         }
 
