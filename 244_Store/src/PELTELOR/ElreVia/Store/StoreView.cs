@@ -342,7 +342,7 @@ namespace PELTELOR.ElreVia.Store
 
                     // The null check keeps repeated loads of the login page from starting a second
                     // fill while one is still pending.
-                    if (uri.AbsoluteUri.Contains("customer/account/login/referer") && _autoFillTimer == null)
+                    if (uri.AbsoluteUri.Contains("customer/account/login/referer") && IsStoreUri(uri) && _autoFillTimer == null)
                     {
                         _autoFillTimer = new System.Timers.Timer(1000);
                         _autoFillTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnFillStoreLoginForm);
