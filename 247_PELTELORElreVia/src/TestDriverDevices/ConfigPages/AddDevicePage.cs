@@ -388,8 +388,10 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages {
       }
       else
         collection = TestActionAddDevice.ValidateConfiguration(this._action);
-      if (collection == null || collection.Count == 0)
+      if (collection == null || collection.Count == 0) {
+        this.UpdateDeviceInfo();
         return true;
+      }
       foreach (IMessage message in (IEnumerable<IMessage>) collection) {
         // Messages that are not configuration messages, and names not listed below, set no icon
         // and no failed control.
