@@ -35,6 +35,8 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 				Icon icon = deviceDescription.DeviceInfo.Icon;
 				if (icon != null)
 					_iconPictureBox.Image = icon.ToBitmap();
+				else
+					_iconPictureBox.Image = null;
 
 				_imagePictureBox.Visible = true;
 				Image image = deviceDescription.DeviceInfo.Image;

@@ -38,10 +38,13 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
             {
                 _iconPictureBox.Visible = true;
                 Icon icon = deviceDescription.DeviceInfo.Icon;
-                // With no icon, the icon box keeps whatever image it already held.
                 if (icon != null)
                 {
                     _iconPictureBox.Image = icon.ToBitmap();
+                }
+                else
+                {
+                    _iconPictureBox.Image = null;
                 }
                 _imagePictureBox.Visible = true;
                 Image img = deviceDescription.DeviceInfo.Image;
