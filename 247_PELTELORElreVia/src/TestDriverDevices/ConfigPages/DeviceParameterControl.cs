@@ -445,12 +445,13 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 
 			if (parameterSet != null)
 			{
-				_subelements = new Dictionary<string, ElementAdapter>();
 				long paramId;
 				if (long.TryParse(_parameterIdTextBox.Text, out paramId))
 				{
 					// get param
 					IParameter param = GetParam(parameterSet, paramId);
+					if (param != null)
+						_subelements = new Dictionary<string, ElementAdapter>();
 					if (param != null && param.HasSubElements)
 					{
 						List<string> autoCompleteList = new List<string>(param.SubElements.Count);
@@ -475,7 +476,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 				}
 			}
 
-			// _subelements stays null when no set is known or the id does not parse. In that case
+			// _subelements stays null when no set is known, the id does not parse or names no parameter. In that case
 			// free text is still allowed, but there is nothing to pick from.
 			if (_subelements == null)
 			{
