@@ -49,9 +49,9 @@ namespace PELTELOR.ElreVia.TestDriverDevices {
 			if (deviceOrConnectorIDeviceObj.MetaObject == null) {
 				throw new TestPreconditionsException(string.Format(Strings.Error_CouldNotGetMetaObjectForDeviceHostOf0, devname));
 			}
-			// The online device is looked up by the configured object's own guid, not by the host
-			// device found above.
-			IOnlineDevice2 online = APEnvironment.OnlineMgr.GetOnlineDevice(devOrConnectorIObj.MetaObject.ObjectGuid) as IOnlineDevice2;
+			// The online device is looked up by the guid of the device found above (the host
+			// device for a connector).
+			IOnlineDevice2 online = APEnvironment.OnlineMgr.GetOnlineDevice(deviceOrConnectorIDeviceObj.MetaObject.ObjectGuid) as IOnlineDevice2;
 			if (online == null) {
 				throw new TestPreconditionsException(string.Format("Could not get IOnlineDevice2 for object '{0}'", devname));
 			}
