@@ -143,10 +143,10 @@ namespace PELTELOR.ElreVia.TestDriverDevices
               bActualStatusConfiguredModule = true;
             if ((iInfo.Status & DeviceStates.ModuleRunning) == 0)
               bActualStatusModuleRunning = true;
-            // Unlike the other flags, this one is only ever assigned false, so it stays false
-            // whatever the bus bit is.
+            // Like the module error flag below, this one is true when its status bit is set, so it
+            // reads as the bus error its target entry names.
             if ((iInfo.Status & DeviceStates.BusNoError) == DeviceStates.BusNoError)
-              bActualStatusModuleBusOk = false;
+              bActualStatusModuleBusOk = true;
             if ((iInfo.Status & DeviceStates.ModuleNoError) == DeviceStates.ModuleNoError)
               bActualStatusModulseOk = true;
             if ((iInfo.Status & DeviceStates.ModuleDiagnosisAvail) == DeviceStates.ModuleDiagnosisAvail)
