@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices
     public static void Execute(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs, IExecutionContext context)
     {
       TestActionBase.CheckProjectLoaded();
-      string scope = APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, "LoginCredentialsScope", true);
+      string scope = APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, "LoginCredentialsScope", true, inputArgs);
       bool specific, all;
       if (scope.Equals("Default", StringComparison.InvariantCultureIgnoreCase))
       {
