@@ -202,9 +202,8 @@ namespace PELTELOR.ElreVia.TestDriverDevices
 				shellServiceHandler.BeginExecuteShellCommand(
 					result => 
 						{
-							// Closing the dialog first ends ShowDialog even if
+							// Closing the dialog in finally ends ShowDialog even if
 							// EndExecuteShellCommand throws.
-							dlg.DialogResult = System.Windows.Forms.DialogResult.OK;
 							try
 							{
 								stResult = shellServiceHandler.EndExecuteShellCommand(result);
@@ -214,6 +213,10 @@ namespace PELTELOR.ElreVia.TestDriverDevices
 								// The error is kept so it can be rethrown after the dialog returns
 								// on the calling thread.
 								innerException = e;
+							}
+							finally
+							{
+								dlg.DialogResult = System.Windows.Forms.DialogResult.OK;
 							}
 						},
 					shellServiceHandler,
