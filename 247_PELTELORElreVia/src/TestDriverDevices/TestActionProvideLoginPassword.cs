@@ -27,9 +27,10 @@ namespace PELTELOR.ElreVia.TestDriverDevices
     public static void Execute(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs, IExecutionContext context)
     {
       TestActionBase.CheckProjectLoaded();
-      // The scope is read without input-argument substitution, so it must be literally "Default"
-      // or "Device" (any case) here.
+      // Placeholders in the scope are substituted from the input arguments, after which it must be
+      // "Default" or "Device" (any case) here.
       String scope = APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, "LoginCredentialsScope", true);
+      scope = APEnvironment.ArgumentsHelper.SubstitutePlaceHolders(scope, inputArgs, "LoginCredentialsScope");
       bool specific;
       if (scope.Equals("Default", StringComparison.InvariantCultureIgnoreCase))
         specific = false;
