@@ -84,7 +84,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices
 				useCredentials=APEnvironment.TestConfigurationHelper.GetBoolParameterValue(action,"UseCredentials",inputArgs);
 				// The scope and user name are required only when credentials are used; the
 				// password is never required and may be empty.
-				loginCredentialsScope=APEnvironment.TestConfigurationHelper.GetStringParameterValue(action,"LoginCredentialsScope",useCredentials);
+				loginCredentialsScope=APEnvironment.TestConfigurationHelper.GetStringParameterValue(action,"LoginCredentialsScope",useCredentials,inputArgs);
 				loginUsername=APEnvironment.TestConfigurationHelper.GetStringParameterValue(action,"LoginUsername",useCredentials,inputArgs);
 				loginPassword=APEnvironment.TestConfigurationHelper.GetStringParameterValue(action,"LoginPassword",false,inputArgs);
 			}
