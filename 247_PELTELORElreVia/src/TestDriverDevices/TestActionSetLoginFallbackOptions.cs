@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices
       TestActionBase.CheckProjectLoaded();
       // Enum.Parse is case-sensitive and throws on an unknown name; a comma-separated list of
       // names parses only if CredentialSourceKind is a flags enum.
-      CredentialSourceKind options = (CredentialSourceKind)Enum.Parse(typeof(CredentialSourceKind), APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, "LoginFallbackOptions", true));
+      CredentialSourceKind options = (CredentialSourceKind)Enum.Parse(typeof(CredentialSourceKind), APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, "LoginFallbackOptions", true, inputArgs));
       OnlineManagerHelper.SetPermittedSourceKindsForFallback(context, options);
     }
     
