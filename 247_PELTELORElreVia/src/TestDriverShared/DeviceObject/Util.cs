@@ -219,9 +219,9 @@ namespace PELTELOR.ElreVia.TestDriverShared.DeviceObject
         /// <exception cref="TestFailedException">Thrown, if no gateway can be found.</exception>
         internal static IGateway FindGatewayByName(string gatewayName)
         {
-            // DefaultIfEmpty(null) has no effect on the result, since FirstOrDefault already
-            // returns null for an empty sequence. A missing name raises TestFailedException.
-            var gatewayOrNull = SharedAPEnvironment.OnlineMgr.GetGateways().DefaultIfEmpty(null).FirstOrDefault(gw => gw.Name == gatewayName);
+            // FirstOrDefault returns null for an empty sequence. A missing name raises
+            // TestFailedException.
+            var gatewayOrNull = SharedAPEnvironment.OnlineMgr.GetGateways().FirstOrDefault(gw => gw.Name == gatewayName);
             if (gatewayOrNull == null)
             {
                 throw new TestFailedException(string.Format(
