@@ -519,6 +519,10 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
                         case "DeviceID":
                             SetErrorOnControl(_deviceIdTextBox, ref failedControl, ref stMessage, configMsg);
                             break;
+
+                        case "DeviceType":
+                            SetErrorOnControl(_deviceTypeTextBox, ref failedControl, ref stMessage, configMsg);
+                            break;
                     }
             }
 
