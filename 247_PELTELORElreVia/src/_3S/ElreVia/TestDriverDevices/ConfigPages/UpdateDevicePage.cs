@@ -331,6 +331,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 
 			if (messages == null || messages.Count == 0)
 			{
+				UpdateDeviceInfo();
 				return true;
 			}
 
@@ -394,8 +395,8 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 				}
 			}
 
-			// Reached only when there is at least one message. With none, the method returns above
-			// without refreshing the info panel.
+			// Reached only when there is at least one message. With none, the method refreshes the
+			// info panel and returns above.
 			UpdateDeviceInfo();
 			// True if none of the messages named a known field.
 			return failedControl == null;
