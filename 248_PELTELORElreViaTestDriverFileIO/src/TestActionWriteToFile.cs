@@ -62,7 +62,7 @@ namespace PELTELOR.ElreVia.TestDriverFileIO
 			string lineBreak = APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, TestActionBase.CFG_LINEBREAK, false, inputArgs);
 
 			// Write to file
-			string text = APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, TestActionBase.CFG_TEXT, true, inputArgs);
+			string text = APEnvironment.TestConfigurationHelper.GetStringParameterValue(action, TestActionBase.CFG_TEXT, false, inputArgs) ?? string.Empty;
             try
             {
                 // The text is assumed to use "\n" as its line break. For Linux it is left as it
