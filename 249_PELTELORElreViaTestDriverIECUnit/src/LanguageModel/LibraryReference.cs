@@ -25,17 +25,15 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.LanguageModel
             // The leading space after the comma is kept in Version, because only empty entries are
             // removed.
             var libStringSplitted = libraryString.Split(new string[] { ",", "(", ")" }, System.StringSplitOptions.RemoveEmptyEntries);
-            if (libStringSplitted.Length == 1)
+            if (libStringSplitted.Length <= 1)
             {
                 // No version specified
-                return new LibraryReference(libStringSplitted[0].Replace("#", ""), "", "");
+                return new LibraryReference(libStringSplitted.Length == 1 ? libStringSplitted[0].Replace("#", "") : "", "", "");
             }
             else
             {
-                // Needs at least three parts; an input with exactly two, such as "Lib, 1.0",
-                // throws IndexOutOfRangeException, and an empty string leaves zero parts and
-                // throws too.
-                return new LibraryReference(libStringSplitted[0], libStringSplitted[1], libStringSplitted[2]);
+                // An input with exactly two parts, such as "Lib, 1.0", gets an empty Company.
+                return new LibraryReference(libStringSplitted[0], libStringSplitted[1], libStringSplitted.Length > 2 ? libStringSplitted[2] : "");
             }
 
 
