@@ -215,9 +215,9 @@ END_VAR
                         bFirst = false;
                     }
                 }
-                // If every entry was malformed, no IF was opened yet the ELSE and END_IF are still
-                // emitted.
-                sb.AppendLine("ELSE\r\n\tGetFailureMode := eDefaultFailureMode;\r\nEND_IF\r\n");
+                // If every entry was malformed, no IF was opened, so only the default assignment
+                // is emitted.
+                sb.AppendLine(bFirst ? "GetFailureMode := eDefaultFailureMode;" : "ELSE\r\n\tGetFailureMode := eDefaultFailureMode;\r\nEND_IF\r\n");
             }
             else
             {
