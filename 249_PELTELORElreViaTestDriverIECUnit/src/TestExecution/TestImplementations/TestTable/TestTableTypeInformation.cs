@@ -619,7 +619,7 @@ END_IF
                 else
                 {
                     sbBody.AppendFormat(
-                        @"sTestCaseName := pTable[diBeginIndex].{0};
+                        @"wsTestCaseName := pTable[diBeginIndex].{0};
 ", _variableTestCaseName);
                 }
             }
