@@ -610,14 +610,14 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
                 if (DateTime.Now <= endTime && ovr.State != VarRefState.Ok)
                 {
                     /// Use a timer as a watch dog to trigger the event processing every x milliseconds even if
-                    /// no WM_TIMER messages are received.<br/>
+                    /// no other messages are received.<br/>
                     /// Otherwise the OnlineVarRefEventHandler might not be executed while waiting because events
                     /// are not processed while we are waiting for the next event.                        
-                    using (var timer = new System.Timers.Timer { Interval = 50 })
+                    using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
                     {
-                        // The handler is empty; the timer exists only so that WaitMessage does not
-                        // block indefinitely when no other message arrives.
-                        timer.Elapsed += (object s, ElapsedEventArgs e) =>
+                        // The handler is empty; the timer's WM_TIMER on this thread wakes WaitMessage,
+                        // so it does not block indefinitely when no other message arrives.
+                        timer.Tick += (object s, EventArgs e) =>
                         {
                         };
 
