@@ -87,11 +87,10 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
                     }
                     catch (TestFailedException)
                     {
-                        // Retrying depends on the value timestamp, not the wall clock: a failed
-                        // comparison is repeated while the last sample is older than dtEnd. If no
-                        // newer sample arrives, ReadVariable still returns at once for an Ok
-                        // watch, so the loop keeps spinning until a fresher value comes in.
-                        if (ovr.Timestamp < dtEnd)
+                        // Retrying depends on the wall clock: a failed comparison is repeated
+                        // until dtEnd is reached. ReadVariable returns at once for an Ok watch,
+                        // so the loop re-reads until a matching value comes in or time runs out.
+                        if (DateTime.Now < dtEnd)
                         {
                             // Die Erwartung ist nicht erfüllt aber es gibt noch Zeit --> Die Abfrage wird wiederholt, 
                             // ggf. bis zum Erreichen des Timeouts
