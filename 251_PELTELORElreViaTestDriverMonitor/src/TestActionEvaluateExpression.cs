@@ -169,6 +169,8 @@ namespace PELTELOR.ElreVia.TestDriverMonitoring
                 if (expressionType != TypeClass.Unknown
                     && expectedValueExpression.ResultingCompiledType.Class != expressionType)
                 {
+                    expectedValueExpression.SuspendMonitoring();
+                    effectiveValueExpression.SuspendMonitoring();
                     throw new TestFailedException(Strings.Error_TheExpressionHasTheType0ButTheExpectedTypeIs1, expectedValueExpression.ResultingCompiledType.Class, expressionType);
                 }
                 // When the runtime types are equal, Equals is used. When they differ, the values
