@@ -202,7 +202,7 @@ namespace PELTELOR.ElreVia.TestDriverObjects.ConfigPages
 						_selectObjectsControl.SetError(configurationMessage.Text);
 						break;
 					default:
-						if (configurationMessage.Name.StartsWith("ObjectPath_{0}"))
+						if (configurationMessage.Name.StartsWith("ObjectPath_"))
 						{
 							if (failedControl == null)
 							{
