@@ -156,7 +156,7 @@ namespace PELTELOR.ElreVia.TestDriverObjects.ConfigPages
 					_selectObjectsControl.SetError(configurationMessage.Text);
 				}
 				else
-					if (configurationMessage.Name.StartsWith("ObjectPath_{0}"))
+					if (configurationMessage.Name.StartsWith("ObjectPath_"))
 					{
 						if (failedControl == null)
 						{
