@@ -111,13 +111,27 @@ namespace PELTELOR.ElreVia.TestDriverObjects
                     bNameControlOnly = true;
                     return true;
                 }
-                else if (factory is IObjectFactory2)
+                else if ((factory is IObjectFactory2) && CanReadWizardControls(factory))
                 {
                     return true;
                 }
             }
 
             return false;
+        }
+
+        private bool CanReadWizardControls(IObjectFactory factory)
+        {
+            try
+            {
+                Control wizard = factory.WizardPage;
+                Control nameControl = factory.ObjectNameControl;
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private bool IsFixedNameObjectFactory(Control wizard, Control nameControl)
