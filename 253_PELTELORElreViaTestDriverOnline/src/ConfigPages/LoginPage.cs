@@ -214,9 +214,11 @@ namespace PELTELOR.ElreVia.TestDriverOnline.ConfigPages
 			else if (_applicationStateKeepCurrentRadioButton.Checked)
 			{
 				// Keep is written only while online change is forced, which matches Reload. In any
-				// other case no ApplicationState value is written here.
+				// other case Start is written, which is what Reload would display.
 				if (_onlineChangeAlwaysOnlineChangeRadioButton.Checked)
 					_dataAccess.UpdateString("ApplicationState", "Keep");
+				else
+					_dataAccess.UpdateString("ApplicationState", "Start");
 			}
 			else if (_applicationStateStopRadioButton.Checked)
 				_dataAccess.UpdateString("ApplicationState", "Stop");
