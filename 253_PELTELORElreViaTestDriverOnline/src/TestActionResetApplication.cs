@@ -92,10 +92,10 @@ namespace PELTELOR.ElreVia.TestDriverOnline
 
                 if (onlineApp.ApplicationState == ApplicationState.HaltOnBreakpoint)
                 {
-                    // Single-cycles out of the breakpoint halt unless an immediate kill is
-                    // requested and the device supports single cycles. In that case the reset runs
+                    // Single-cycles out of the breakpoint halt when no immediate kill is
+                    // requested and the device supports single cycles. Otherwise the reset runs
                     // directly from the halted state.
-                    if(!forceImmediateKill || !onlineDevice5.HasProperty(TargetProperties.CanSingleCycle))
+                    if(!forceImmediateKill && onlineDevice5.HasProperty(TargetProperties.CanSingleCycle))
                         onlineApp.SingleCycle();
                 }
                 onlineApp.Reset(choice);
