@@ -462,7 +462,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem
                                 break;
                             }
 
-                            if ( DateTime.Now >= dtStartTime + tsTimeout)
+                            if (!bIsAsync && DateTime.Now >= dtStartTime + tsTimeout)
                             {
                                 if (networkStream != null) 
                                       networkStream.Close();
