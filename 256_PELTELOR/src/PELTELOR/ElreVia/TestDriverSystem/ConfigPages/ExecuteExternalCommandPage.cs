@@ -279,7 +279,7 @@ namespace PELTELOR.ElreVia.TestDriverSystem.ConfigPages
             // When an earlier process is reused, the command, arguments and working folder are
             // removed, so stale values never remain in the configuration. Reload likewise skips
             // reading them in that case.
-            if (!_checkPreviousCheckBox.Checked)
+            if (!_checkPreviousCheckBox.Checked || _cmdOnlyStartCheckBox.Checked)
             {
                 // Command is always written, even when empty, unlike the optional keys below. That
                 // keeps the key present so validation can report an empty command against it.
