@@ -288,7 +288,16 @@ namespace PELTELOR.ElreVia.TestDriverSystem
 				context.ReportHelper.AddResultInformation(externalCommand + " " + commandArgs + " [" + workingDir + "]", Scope.Execution);
 
 				// start process
-				cmd.Start();
+				try
+				{
+					cmd.Start();
+				}
+				catch
+				{
+					// reset CWD
+					System.IO.Directory.SetCurrentDirectory(oldPath);
+					throw;
+				}
 				if (receiver != null)
 				{
 					// Asynchronous reading must begin after Start, and it keeps the output pipe
@@ -333,7 +342,14 @@ namespace PELTELOR.ElreVia.TestDriverSystem
 				}
 				if (!success)
 				{
-					// close process
+					// kill and close process
+					try
+					{
+						cmd.Kill();
+						cmd.WaitForExit();
+					}
+					catch
+					{ }
 					cmd.Close();
 					// reset CWD
 					if (!string.IsNullOrEmpty(oldPath))

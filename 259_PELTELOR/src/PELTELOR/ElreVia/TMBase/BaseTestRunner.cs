@@ -1629,7 +1629,15 @@ namespace PELTELOR.ElreVia.TMBase
 				// configured working directory. It is restored on both the timeout path and the
 				// normal path.
 				curDir = System.IO.Directory.GetCurrentDirectory();
-				process = CreateProcessFromArgs(action, inputArgs, out outputReceiver, context);
+				try
+				{
+					process = CreateProcessFromArgs(action, inputArgs, out outputReceiver, context);
+				}
+				catch
+				{
+					TMBaseHelper.SetCurrentWorkDir(curDir);
+					throw;
+				}
 
 				ExecuteExternalCommandScopeObject scopeObject = 
 					new ExecuteExternalCommandScopeObject(process, outputReceiver);
@@ -1668,9 +1676,16 @@ namespace PELTELOR.ElreVia.TMBase
 				}
 			}
 
-			// If process has not exited yet, close it
+			// If process has not exited yet, kill and close it
 			if (!exited && !ignoreExitTimeout)
             {
+				try
+				{
+					process.Kill();
+					process.WaitForExit();
+				}
+				catch
+				{ }
 				process.Close();
                 TMBaseHelper.SetCurrentWorkDir(curDir);
 				throw new TestFailedException("Timeout executing external command");
