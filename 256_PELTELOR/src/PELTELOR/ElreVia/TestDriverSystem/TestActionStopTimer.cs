@@ -214,21 +214,20 @@ namespace PELTELOR.ElreVia.TestDriverSystem
             if (!helper.ValidateOptionalNonEmptyStringParameterValue(action, CFG_DURATION_VARIABLE, out isSet, out message))
                 result.Add(message);
 
-            // The duration format is parsed as DateTimeFormat here, while Execute parses it as
-            // TimeSpanFormat.
+            // The duration format is parsed as TimeSpanFormat here, as in Execute.
             if (isSet)
             {
                 if (helper.ValidateStringParameterValue(action, CFG_DURATION_TIME_SPAN, true, out sValue, out message))
                 {
-                    DateTimeFormat enumValue;
-                    if (Enum.TryParse<DateTimeFormat>(sValue, out enumValue))
+                    TimeSpanFormat enumValue;
+                    if (Enum.TryParse<TimeSpanFormat>(sValue, out enumValue))
                     {
-                        if (enumValue == DateTimeFormat.OwnFormat && !helper.ValidateStringParameterValue(action, CFG_DURATION_OWN_TIME_SPAN, true, out message))
+                        if (enumValue == TimeSpanFormat.OwnFormat && !helper.ValidateStringParameterValue(action, CFG_DURATION_OWN_TIME_SPAN, true, out message))
                             result.Add(message);
                     }
                     else
                     {
-                        result.Add(Factories.MessageFactory.CreateConfigurationMessage(Severity.Error, Strings.Error_InvalidModeForTimeFormat, CFG_DURATION_TIME_SPAN, sValue));
+                        result.Add(Factories.MessageFactory.CreateConfigurationMessage(Severity.Error, Strings.Error_InvalidModeForTimeSpan, CFG_DURATION_TIME_SPAN, sValue));
                     }
                 }
                 else result.Add(message);
