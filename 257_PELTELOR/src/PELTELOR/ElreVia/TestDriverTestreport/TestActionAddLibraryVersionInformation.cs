@@ -279,7 +279,7 @@ namespace PELTELOR.ElreVia.TestDriverTestreport
 				destination.AppendLine("<u><strong>" + Quote(libManItem.Name) + "</strong></u>");
 			}
 
-			if(bAlternatives)
+			if(bAlternatives && (libManItem is IManagedLibManItem || libManItem is IPlaceholderLibManItem))
 			{
 				PrintAlternatives(libManItem, currentDepth, destination);
 			}
