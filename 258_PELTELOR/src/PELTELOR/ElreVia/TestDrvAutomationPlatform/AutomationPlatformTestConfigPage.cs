@@ -117,7 +117,12 @@ namespace PELTELOR.ElreVia.TestDrvAutomationPlatform
                 var notInParentDir = new List<string>();
                 foreach (var fileName in fileNames)
                 {
-                    if (fileName.StartsWith(parentName, StringComparison.OrdinalIgnoreCase))
+                    if (fileName.StartsWith(parentName, StringComparison.OrdinalIgnoreCase)
+                        && (parentName.EndsWith(Path.DirectorySeparatorChar.ToString())
+                            || parentName.EndsWith(Path.AltDirectorySeparatorChar.ToString())
+                            || (fileName.Length > parentName.Length
+                                && (fileName[parentName.Length] == Path.DirectorySeparatorChar
+                                    || fileName[parentName.Length] == Path.AltDirectorySeparatorChar))))
                     {
                         // A file under the repository's parent folder is stored with the
                         // placeholder in place of that folder. The prefix test ignores case
