@@ -137,6 +137,10 @@ namespace PELTELOR.ElreVia.TestDrvAutomationPlatform
                 // that factory.
                 foreach (Type type in asm.GetTypes())
                 {
+                    if (type.IsAbstract || type.IsInterface)
+                    {
+                        continue;
+                    }
                     if (typeof(IStandaloneAutomationPlatformTestCase).IsAssignableFrom(type))
                     {
                         IAutomationPlatformTestCase test = (IAutomationPlatformTestCase)Activator.CreateInstance(type);
