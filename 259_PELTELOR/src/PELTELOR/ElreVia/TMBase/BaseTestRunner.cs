@@ -1039,11 +1039,9 @@ namespace PELTELOR.ElreVia.TMBase
             DateTime CurTime = DateTime.Now;
             // The timeout is in milliseconds and a TimeSpan tick is 100 ns, so one millisecond is
             // 10000 ticks. For example, 5000 ms becomes 50,000,000 ticks, which is 5 seconds. The
-            // range check in ValidateTimeoutValue keeps the product within int: 86,400,000 × 10000
-            // is evaluated as a long only after the multiplication, but 200..86400000 times 10000
-            // is done in int arithmetic here, so the accepted range bounds the value that reaches
-            // this line.
-            TimeSpan DifTime = new TimeSpan(iConfigTimeout * 10000);
+            // product is computed as a long, so the whole range accepted by ValidateTimeoutValue
+            // (200 to 86,400,000 ms) converts without overflow.
+            TimeSpan DifTime = new TimeSpan((long)iConfigTimeout * 10000);
 
             //Wait case
             if (stConfigType == "Wait")
@@ -3035,7 +3033,7 @@ namespace PELTELOR.ElreVia.TMBase
                 // Remove Pou from taskobjects list of called pous
                 if (edittask.RemovePouEnabled)
                 {
-                    foreach (IPouObject pou in taskObject.POUs)
+                    foreach (IPouObject pou in taskObject.POUs.Cast<IPouObject>().ToList())
                     {
                         if (pou.Name == edittask.RemovePouName)
                         {
