@@ -245,6 +245,11 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
                         stMessage = "'Wait for exit' must be either empty or a positive integer value";
                         failedControl = _tbWaitForExit;
                     }
+                    catch (OverflowException)
+                    {
+                        stMessage = "'Wait for exit' must be either empty or a positive integer value";
+                        failedControl = _tbWaitForExit;
+                    }
                 }
             }
 
@@ -263,6 +268,11 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
                         int val = int.Parse(entry.Value);
                     }
                     catch (FormatException)
+                    {
+                        stMessage = "'Exit code' must be either empty or an integer value";
+                        failedControl = _tbExitCode;
+                    }
+                    catch (OverflowException)
                     {
                         stMessage = "'Exit code' must be either empty or an integer value";
                         failedControl = _tbExitCode;
