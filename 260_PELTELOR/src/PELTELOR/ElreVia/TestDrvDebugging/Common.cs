@@ -697,7 +697,7 @@ namespace PELTELOR.ElreVia.TestDrvDebugging
 
                     if (!string.IsNullOrEmpty(desc))
                     {
-                        sb.Append("<li>" + desc + "</li>");
+                        sb.Append("<li>" + System.Security.SecurityElement.Escape(desc) + "</li>");
                     }
                 }
 
