@@ -33,8 +33,8 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject
                     "Device or connector '{0}' not found!", stModel));
             }
 
-            // A connector is replaced by its host device here, but the online device and parameter
-            // set below are still taken from the original object.
+            // A connector is replaced by its host device here; the online device below is taken from
+            // the host, while the parameter set is still taken from the original object.
             IDeviceObject device;
             if (deviceOrConn is DeviceObject.IDeviceObject)
             {
@@ -68,9 +68,9 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject
                     stModel));
             }
 
-            // Looked up by the GUID of the object found at the path, not of the host, so a
-            // connector path uses the connector's own online device.
-            IOnlineDevice2 online = APEnvironment.OnlineMgr.GetOnlineDevice(deviceOrConn.MetaObject.ObjectGuid) 
+            // Looked up by the GUID of the host device, so a connector path uses the online
+            // device of its host.
+            IOnlineDevice2 online = APEnvironment.OnlineMgr.GetOnlineDevice(device.MetaObject.ObjectGuid) 
                 as IOnlineDevice2;
             if (online == null)
             {
