@@ -293,7 +293,7 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
 					deviceInfoControl.UpdateControlStates(null, frmDevice.DeviceCatalogue.VendorSpecificStructure);
 				}
 			}
-			catch (Exception) { }
+			catch (Exception ex) { APEnvironment.Engine.MessageService.Error(ex.Message); }
 		}
 
 
