@@ -40,6 +40,14 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject
             // finished callback closes it by setting DialogResult.
             if (!asyncResult.IsCompleted)
             {
+                // Closes the dialog at once if enumeration finished before it was shown.
+                _dlg.Shown += delegate(object sender, EventArgs e)
+                {
+                    if (asyncResult.IsCompleted)
+                    {
+                        _dlg.DialogResult = DialogResult.OK;
+                    }
+                };
                 _dlg.ShowDialog();
             }
 
