@@ -32,9 +32,12 @@ namespace PELTELOR.ElreVia.TestDriverShared.DeviceObject
             }
             string stRetVal = string.Empty;
 
-            // The scan runs for every mode, so a request with no matching target fails here even
-            // in IP or DNS mode, where the list is never used afterwards.
-            List<ITargetDescription> matchingTargetsToRequestedTarget = FindMatchingTargets(request);
+            // In IP or DNS mode the list is never used afterwards, so the scan runs there only to
+            // check a given device id or type.
+            bool isIpOrDnsMode = request.RequestedTrackingMode == DeviceTrackingMode.IPAdressTCP ||
+                request.RequestedTrackingMode == DeviceTrackingMode.DNSNameTCP;
+            bool skipScan = isIpOrDnsMode && string.IsNullOrEmpty(request.TargetID) && string.IsNullOrEmpty(request.TargetType);
+            List<ITargetDescription> matchingTargetsToRequestedTarget = skipScan ? null : FindMatchingTargets(request);
 
             switch (request.RequestedTrackingMode)
             {
