@@ -36,6 +36,7 @@ namespace PELTELOR.ElreVia.TestDrvFileTransfer
                 // the form was shown, so showing it would never close.
                 if (!async.CompletedSynchronously)
                 {
+                    dlg.Shown += (s, e) => { if (async.IsCompleted) dlg.DialogResult = DialogResult.OK; };
                     dlg.ShowDialog();
                 }
                 // Check relies on _dirinfo filled here; calling Check before ReadDirectory fails
