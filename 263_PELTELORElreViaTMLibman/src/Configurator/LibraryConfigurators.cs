@@ -766,7 +766,7 @@ namespace PELTELOR.ElreVia.TMLibman.Configurator
 			bool bValidate = !_cbResetToDefault.Checked;
 			if (retVal && bValidate)
 			{
-				_libraryControl.SaveAndValidate(this, out stMessage, out failedControl);
+				retVal = _libraryControl.SaveAndValidate(this, out stMessage, out failedControl);
 				return retVal;
 			}
 			else
