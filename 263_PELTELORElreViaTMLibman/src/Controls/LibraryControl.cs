@@ -104,6 +104,7 @@ namespace PELTELOR.ElreVia.TMLibman.Controls
                 if (_libraryManagerControl != null)
                 {
                     APEnvironment.Engine.Projects.PrimaryProjectSwitched += Projects_PrimaryProjectSwitched;
+                    Disposed += (s, a) => APEnvironment.Engine.Projects.PrimaryProjectSwitched -= Projects_PrimaryProjectSwitched;
                     _libraryManagerControl.LibManObjectChanged += libraryManagerControl_LibManObjectChanged;
                     // The initial call sets the button state without waiting for the first change
                     // event.
