@@ -162,6 +162,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices
             #endregion
 
             IOnlineDevice6   dev = null;
+            bool bShared = false;
             try
             {
                 // With DateTime 0 as the default cutoff, no entry is older than it, so the time
@@ -169,6 +170,7 @@ namespace PELTELOR.ElreVia.TestDriverDevices
                 DateTime dateTimeSinceValue = new DateTime(0);
                 dev = CheckDeviceExistant(deviceName);
                 dev.SharedConnect(action);
+                bShared = true;
                 ILoggerServiceHandler loggerMgr;
                 loggerMgr = dev.CreateLoggerServiceHandler();
 
@@ -328,8 +330,9 @@ namespace PELTELOR.ElreVia.TestDriverDevices
                     messageSeen = false;
                 }
                 // Releases the shared connection before the report is built. The finally block
-                // still disconnects if the device remains connected after an error.
+                // releases it only if an error left it held.
                 dev.SharedDisconnect(action);
+                bShared = false;
 
                 StringBuilder strResult = new StringBuilder();
                 strResult.AppendFormat("<h3>{0}</h3>\n", Strings.Title_Filters);
@@ -465,9 +468,9 @@ namespace PELTELOR.ElreVia.TestDriverDevices
             }
             finally
             {
-                if (dev != null && dev.IsConnected)
+                if (dev != null && bShared)
                 {
-                    dev.Disconnect();
+                    dev.SharedDisconnect(action);
                 }
             }
         }

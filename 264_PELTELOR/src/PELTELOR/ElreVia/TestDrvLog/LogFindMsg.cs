@@ -585,11 +585,13 @@ namespace PELTELOR.ElreVia.TestDrvLog
         private void _selectCmpNameButton_Click(object sender, EventArgs e)
         {
             IOnlineDevice6 onlineDevice = null;
+            bool bShared = false;
             try
             {
                 string devicename = TestrunnerHelper.GetSelectedDevice();
                 onlineDevice = TestrunnerHelper.CheckDeviceExistant(devicename);
                 onlineDevice.SharedConnect(sender);
+                bShared = true;
                 ILoggerServiceHandler loggerHandler = onlineDevice.CreateLoggerServiceHandler();
                 string[] loggerNames = APEnvironment.LoggerHelper.GetLoggerNames(loggerHandler);
 
@@ -603,8 +605,9 @@ namespace PELTELOR.ElreVia.TestDrvLog
                 APEnvironment.LoggerHelper.ResolveComponentIDs(loggerHandler, loggerMessages);
 
                 // The device is released before the modal dialog waits on the user. The finally
-                // block disconnects only if an exception left the device connected.
+                // block releases the shared connection only if an exception left it held.
                 onlineDevice.SharedDisconnect(sender);
+                bShared = false;
 
                 List<string> names = new List<string>();
                 // "All" is always the first entry. Repeated names are skipped, so the list has one
@@ -634,9 +637,9 @@ namespace PELTELOR.ElreVia.TestDrvLog
             }
             finally
             {
-                if (onlineDevice != null && onlineDevice.IsConnected == true)
+                if (onlineDevice != null && bShared == true)
                 {
-                    onlineDevice.Disconnect();
+                    onlineDevice.SharedDisconnect(sender);
                 }
             }
         }
@@ -644,11 +647,13 @@ namespace PELTELOR.ElreVia.TestDrvLog
         private void _selectLoggerButton_Click(object sender, EventArgs e)
         {
             IOnlineDevice6 onlineDevice = null;
+            bool bShared = false;
             try
             {
                 string devicename = TestrunnerHelper.GetSelectedDevice();
                 onlineDevice = TestrunnerHelper.CheckDeviceExistant(devicename);
                 onlineDevice.SharedConnect(sender);
+                bShared = true;
                 ILoggerServiceHandler loggerHandler = onlineDevice.CreateLoggerServiceHandler();
 
                 List<string> names = new List<string>();
@@ -657,6 +662,7 @@ namespace PELTELOR.ElreVia.TestDrvLog
                 names.AddRange(APEnvironment.LoggerHelper.GetLoggerNames(loggerHandler));
 
                 onlineDevice.SharedDisconnect(sender);
+                bShared = false;
 
                 DialogSelectComponent dialog = new DialogSelectComponent();
                 dialog.FillList(names);
@@ -671,9 +677,9 @@ namespace PELTELOR.ElreVia.TestDrvLog
             }
             finally
             {
-                if (onlineDevice!= null && onlineDevice.IsConnected == true)
+                if (onlineDevice != null && bShared == true)
                 {
-                    onlineDevice.Disconnect();
+                    onlineDevice.SharedDisconnect(sender);
                 }
             }
         }
@@ -681,11 +687,13 @@ namespace PELTELOR.ElreVia.TestDrvLog
         private void _selectCmpIdButton_Click(object sender, EventArgs e)
         {
             IOnlineDevice6 onlineDevice = null;
+            bool bShared = false;
             try
             {
                 string devicename = TestrunnerHelper.GetSelectedDevice();
                 onlineDevice = TestrunnerHelper.CheckDeviceExistant(devicename);
                 onlineDevice.SharedConnect(sender);
+                bShared = true;
                 ILoggerServiceHandler loggerHandler = onlineDevice.CreateLoggerServiceHandler();
                 string[] loggerNames = APEnvironment.LoggerHelper.GetLoggerNames(loggerHandler);
 
@@ -697,6 +705,7 @@ namespace PELTELOR.ElreVia.TestDrvLog
                 APEnvironment.LoggerHelper.ResolveComponentIDs(loggerHandler, loggerMessages);
 
                 onlineDevice.SharedDisconnect(sender);
+                bShared = false;
 
                 List<string> names = new List<string>();
                 names.Add("All");
@@ -737,9 +746,9 @@ namespace PELTELOR.ElreVia.TestDrvLog
             }
             finally
             {
-                if (onlineDevice != null && onlineDevice.IsConnected == true)
+                if (onlineDevice != null && bShared == true)
                 {
-                    onlineDevice.Disconnect();
+                    onlineDevice.SharedDisconnect(sender);
                 }
             }
         }
