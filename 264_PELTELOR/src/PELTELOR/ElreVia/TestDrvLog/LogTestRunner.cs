@@ -110,8 +110,7 @@ namespace PELTELOR.ElreVia.TestDrvLog
 
         public void Execute(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs)
 		{
-            // Without a context, LogFindMsg cannot report results and fails on its first use of
-            // the context.
+            // Without a context, LogFindMsg runs the search but does not report results.
             Execute(action, inputArgs, outputArgs, null);
 		}
 
@@ -171,6 +170,7 @@ namespace PELTELOR.ElreVia.TestDrvLog
 		private void LogFindMsg(ITestAction action, ITestCaseInputArguments inputArgs, ITestCaseOutputArguments outputArgs, IExecutionContext context)
 		{
 			IOnlineDevice6 dev = null;
+			bool bShared = false;
             try
             {
                 // Stays at DateTime(0) unless range "3" is set, so the time test below never drops
@@ -197,6 +197,7 @@ namespace PELTELOR.ElreVia.TestDrvLog
                 // A shared connection tied to this runner; it is released with SharedDisconnect
                 // after the messages have been read.
                 dev.SharedConnect(this);
+                bShared = true;
                     string stLoggerName = APEnvironment.ArgumentsHelper.SubstitutePlaceHolders(action.Configuration[CFG_LOGGER].Value, inputArgs, CFG_LOGGER);
 					Dictionary<string, ILoggerServiceHandler> loggerInstancesByLoggerNames = GetLoggerInstancesByLoggerNames(context, dev, stLoggerName);
                     entrySearchBy = action.Configuration[CFG_SEARCHBY];
@@ -244,13 +245,13 @@ namespace PELTELOR.ElreVia.TestDrvLog
                         Boolean Returner;
                         // test the messages starting with the youngest
                         // range "3": within the given seconds before the youngest message
-                        if ((entryRange.Value.Equals("3")) && (!stTimeSince.Equals("")))
+                        if ((entryRange.Value.Equals("3")) && (!stTimeSince.Equals("")) && (loggerMessages.Count > 0))
                         {
                             int sinceTicks = Convert.ToInt32(stTimeSince);
                             // Range "3" counts back from the youngest message of this logger, not
                             // from the current time, because the list was reversed above. Example:
                             // youngest at 10:00:30 and SinceTime "20" gives a bound of 10:00:10,
-                            // and older messages are dropped. An empty logger throws here, and a
+                            // and older messages are dropped. An empty logger is skipped here, and a
                             // non-numeric value throws from Convert.ToInt32.
                             var lower_bound = loggerMessages[0].TimeStamp;
                             timeRange = lower_bound.AddSeconds(-sinceTicks);
@@ -387,6 +388,7 @@ namespace PELTELOR.ElreVia.TestDrvLog
                     // Disconnected before translation because translation works on the device
                     // object, not the online connection.
                     dev.SharedDisconnect(this);
+                    bShared = false;
 
                     // translate the messages
 					TranslateLoggerMessages(stDeviceName, matchingMessages);
@@ -492,11 +494,12 @@ namespace PELTELOR.ElreVia.TestDrvLog
                     }
                     // close the list
                     analysis.AppendLine("</ul>");
-                    context.ReportHelper.AddResultInformation(analysis.ToString());
+                    if (context != null)
+                        context.ReportHelper.AddResultInformation(analysis.ToString());
 
                     // Message tables need the extended report helper; with the basic one only the
                     // filter list is reported. Each table shows at most 20 messages.
-                    IReportHelper2 helper2 = context.ReportHelper as IReportHelper2;
+                    IReportHelper2 helper2 = (context != null) ? context.ReportHelper as IReportHelper2 : null;
                     if (helper2 != null)
                     {
                         if (stCheckFor.Equals("true"))
@@ -592,11 +595,11 @@ namespace PELTELOR.ElreVia.TestDrvLog
             }
             finally
             {
-                // This runs even after a failure, so the device is not left connected; it runs
-                // only if the device is still connected.
-                if ((dev != null) && dev.IsConnected)
+                // This runs even after a failure, so the shared connection is not left held; it
+                // runs only if it was not released above.
+                if ((dev != null) && bShared)
                 {
-                    dev.Disconnect();
+                    dev.SharedDisconnect(this);
                 }
             }
         }
@@ -616,7 +619,8 @@ namespace PELTELOR.ElreVia.TestDrvLog
 				// the configuration can be corrected.
 				if (! loggerNames.Contains(stLoggerName))
 				{
-					context.ReportHelper.AddResultInformation(String.Format("<p>{0}: {1}</p>", "Available logger name(s)", String.Join(", ", loggerNames)));
+					if (context != null)
+						context.ReportHelper.AddResultInformation(String.Format("<p>{0}: {1}</p>", "Available logger name(s)", String.Join(", ", loggerNames)));
 					throw new TestFailedException("Logger Name not found: " + stLoggerName);
 				}
 				loggerNames.Clear();
