@@ -68,7 +68,8 @@ namespace PELTELOR.ElreVia.TMMonitoring
 				// provider.
 				if (s_monitoringUtilities == null)
 				{
-					var provider = s_bag.Value.APMonitoringUtilitiesProvider.Value;
+					var apProvider = s_bag.Value.APMonitoringUtilitiesProvider;
+					var provider = apProvider != null ? apProvider.Value : null;
 					if (provider != null && provider.GetType().Assembly.GetName().Version > s_versionV35SP6)
 					{
 						s_monitoringUtilities = provider;
