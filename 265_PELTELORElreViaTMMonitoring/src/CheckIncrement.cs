@@ -390,7 +390,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
             {
                 // Near the top of the range, the upper bound is pinned at the unsigned 64-bit
                 // maximum and the lower bound is pulled down to keep the gap at |increment| + 1.
-                if (_lowerBoundNumeric.Value + incrementBy > ulong.MaxValue)
+                if (_lowerBoundNumeric.Value + incrementBy >= ulong.MaxValue)
                 {
                     _upperBoundNumeric.Value = ulong.MaxValue;
                     _lowerBoundNumeric.Value = ulong.MaxValue - incrementBy - 1;
@@ -408,7 +408,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 
             if (incrementBy >= _upperBoundNumeric.Value - _lowerBoundNumeric.Value)
             {
-                if (_lowerBoundNumeric.Value + incrementBy > ulong.MaxValue)
+                if (_lowerBoundNumeric.Value + incrementBy >= ulong.MaxValue)
                 {
                     _upperBoundNumeric.Value = ulong.MaxValue;
                     _lowerBoundNumeric.Value = ulong.MaxValue - incrementBy - 1;
@@ -428,7 +428,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
             // upper 100 and increment 10 give lower 89, pinned at the signed 64-bit minimum.
             if (incrementBy >= _upperBoundNumeric.Value - _lowerBoundNumeric.Value)
             {
-                if (_upperBoundNumeric.Value - incrementBy < long.MinValue)
+                if (_upperBoundNumeric.Value - incrementBy <= long.MinValue)
                 {
                     _lowerBoundNumeric.Value = long.MinValue;
                     _upperBoundNumeric.Value = long.MinValue + incrementBy + 1;
