@@ -91,6 +91,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 							expected += diff;
 						}
 
+						expected += model.Lower;
 						decimal exp1 = expected - absInc;
 						decimal exp2 = expected + absInc;
 
@@ -103,7 +104,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 						// window ends counts as a failure instead of everything outside them.
 						if (exp1 < model.Lower)
 						{
-							if (val.nValue > exp2 && val.nValue < (exp1 + absInc))
+							if (val.nValue > exp2 && val.nValue < (exp1 + diff))
 							{
 								val.bFailed = true;
 								++nOutOfTolerance;
@@ -111,7 +112,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 						}
 						else if (exp2 > model.Upper)
 						{
-							if (val.nValue < exp1 && val.nValue > (exp2 - absInc))
+							if (val.nValue < exp1 && val.nValue > (exp2 - diff))
 							{
 								val.bFailed = true;
 								++nOutOfTolerance;
