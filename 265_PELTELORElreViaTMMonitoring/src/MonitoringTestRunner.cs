@@ -765,6 +765,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 					if (info.ConnectorId.ToString().Equals(action.Configuration[CFG_DEVICECONNECTOR].Value))
 					{
 						bConnectorIdWasFound = true;
+						bTestFailedByMismatch = false;
 						bool bHasNoDriverError = false;
 						bool bHasNoModuleError = false;
 						bool bHasNoConfigError = false;
@@ -809,7 +810,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 						}
 						if ((info.Status & RuntimeStatus.HasBusError) == RuntimeStatus.HasBusError)
 						{
-							bHasBusError = false; // means no error
+							bHasBusError = true;
 						}
 						if ((info.Status & RuntimeStatus.HasModuleError) == RuntimeStatus.HasModuleError)
 						{
@@ -941,13 +942,10 @@ namespace PELTELOR.ElreVia.TMMonitoring
 				throw new TestManager.Execution.TestFailedException("The application was not found.");
 			}
 			IOnlineApplication app = APEnvironment.OnlineMgr.GetApplication(applGuid);
-			// A null app passes this check but then fails on the ApplicationState access below.
-			if (app != null)
+			// A null app has no online state and is reported as not online.
+			if (app == null || !app.IsLoggedIn)
 			{
-				if (!app.IsLoggedIn)
-				{
-					throw new TestManager.Execution.TestFailedException("Application is not online.");
-				}
+				throw new TestManager.Execution.TestFailedException("Application is not online.");
 			}
 			string stApplicationStateConfig = action.Configuration["ApplicationState"].Value;
 
