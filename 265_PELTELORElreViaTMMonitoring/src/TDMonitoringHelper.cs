@@ -73,8 +73,8 @@ namespace PELTELOR.ElreVia.TMMonitoring
 
         /// <summary>
         /// Expects at least two dots, as in "Dev.App.PLC_PRG.x": "Dev" is the device, "App" the
-        /// application. With fewer dots, IndexOf returns -1 and Substring throws
-        /// ArgumentOutOfRangeException before any TestFailedException is raised.
+        /// application. With fewer dots, the device or application part is empty and a
+        /// configuration error is raised.
         /// </summary>
         internal static IVarRef CheckVariable(string stExpression)
         {
@@ -83,10 +83,12 @@ namespace PELTELOR.ElreVia.TMMonitoring
 			// As the specified path have to contain something like device.application we have to cut out this
 			// part, to get the application name for a general check if the application exists.
 			// Example: "TestDevice.TestApplication < PLC_PRG.start"
-			string stDevice = stExpression.Substring(0, stExpression.IndexOf("."));
+			int nDeviceDot = stExpression.IndexOf(".");
+			string stDevice = nDeviceDot < 0 ? string.Empty : stExpression.Substring(0, nDeviceDot);
 			// Skips the device name and its dot; "Dev.App.x" leaves "App.x".
-			string stCutOfExpression = stExpression.Substring(stDevice.Length + 1);
-            string stApplication = stCutOfExpression.Substring(0, stCutOfExpression.IndexOf("."));
+			string stCutOfExpression = nDeviceDot < 0 ? string.Empty : stExpression.Substring(stDevice.Length + 1);
+            int nApplicationDot = stCutOfExpression.IndexOf(".");
+            string stApplication = nApplicationDot < 0 ? string.Empty : stCutOfExpression.Substring(0, nApplicationDot);
 
 			// A leading dot or two adjacent dots yields an empty part, as with ".App.x" or
 			// "Dev..x".
