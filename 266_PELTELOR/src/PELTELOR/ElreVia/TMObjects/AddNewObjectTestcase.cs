@@ -54,8 +54,8 @@ namespace PELTELOR.ElreVia.TMObjects
 					// insertion.
 					Guid gdNewObjectGuid = Guid.NewGuid();
 					DoAdd(nProjectHandle, objToAdd, gdNewObjectGuid, stObjName, nIndex);
-					// A successful add while InvalidPosition is expected fails the step.
-					if (error == ErrorReason.InvalidPosition)
+					// A successful add while InvalidPosition or AmbigousName is expected fails the step.
+					if (error == ErrorReason.InvalidPosition || error == ErrorReason.AmbigousName)
 						throw new TestFailedException(String.
 							Format(Strings.TestStepSucceededEvenIfItShouldFailError_Pattern, Strings.AddObject));
 					return gdNewObjectGuid;
