@@ -158,6 +158,7 @@ namespace PELTELOR.ElreVia.TMObjects
                 // Factories with no wizard only use ObjectNameControl
                 if (wizard == null)
                 {
+                    bFixedNameFactory = true;
                     return true;
                 }
                 var nameControl = factory.ObjectNameControl;
