@@ -250,7 +250,7 @@ namespace PELTELOR.ElreVia.TMObjects
       {
         // The timer's Tick does nothing; its message wakes WaitMessage so the deadline is checked
         // again even if nothing else arrives.
-        timer.Interval = nTimeout;
+        timer.Interval = Math.Max(1, nTimeout);
         timer.Tick += delegate(object s, EventArgs e)
         {
         };
@@ -283,8 +283,8 @@ namespace PELTELOR.ElreVia.TMObjects
           ((IFrame2)APEnvironment.Engine.Frame).ViewClosed -= viewHandler;
         }
       }
-      // If the loop never ran, the view is counted as closed even without an event.
-      return isViewClosed || noSpuriousWakeUp;
+      // If the loop never ran, the view is counted as closed when it is no longer among the open editor views.
+      return isViewClosed || (noSpuriousWakeUp && Array.IndexOf(APEnvironment.Engine.Frame.GetEditorViews(), view) < 0);
     }
 
     #endregion
