@@ -71,6 +71,8 @@ namespace PELTELOR.ElreVia.TMObjects
         String stObjectPath = TestDriver.Helper.SubstitutePlaceHolders(stPath, inputArgs, null);
         ISVNode svnToSelect = Utilities.FindSVNodeByPath(primProj.Handle, stObjectPath);
         System.Diagnostics.Debug.Assert(svnToSelect != null);
+        if (svnToSelect == null)
+          throw new TestPreconditionsException("Object not found: " + stObjectPath);
 
         // Only devices view against any other view is compared; two different non-devices views
         // count as the same.
