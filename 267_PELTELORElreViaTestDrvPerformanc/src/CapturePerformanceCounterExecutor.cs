@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.TestManager.Storage;
 namespace PELTELOR.ElreVia.TestDrvPerformance
 {
 	/// <summary>
-	/// Reads a counter of the current process once, optionally logs it, and fails if the value
+	/// Reads a counter of the current process, optionally logs it, and fails if the value
 	/// exceeds the limit.
 	/// </summary>
 	internal class CapturePerformanceCounterExecutor : ITestExecutor
@@ -37,8 +37,10 @@ namespace PELTELOR.ElreVia.TestDrvPerformance
 				// name can make this pick another instance.
 				System.Diagnostics.PerformanceCounter performanceCounter = new System.Diagnostics.PerformanceCounter(stCategory, stCounter, System.Diagnostics.Process.GetCurrentProcess().ProcessName);
 				// For rate counters the first NextValue often returns 0, because a rate needs two
-				// samples. So a single read may pass any limit.
+				// samples. So a second sample is taken after the documented one second wait.
 				float value = performanceCounter.NextValue();
+				System.Threading.Thread.Sleep(1000);
+				value = performanceCounter.NextValue();
 
 				if (stLogFile != null)
 				{
