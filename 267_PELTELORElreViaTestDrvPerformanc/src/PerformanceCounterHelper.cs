@@ -79,10 +79,11 @@ namespace PELTELOR.ElreVia.TestDrvPerformance
 				s_performanceCounters.Add(pci, pcd);
 
 				// One background thread is started with the first registration and never ends. It
-				// is not a background thread, so it can keep the process alive.
+				// is a background thread, so it does not keep the process alive.
 				if (_workerThread == null)
 				{
 					_workerThread = new Thread(WorkerThread);
+					_workerThread.IsBackground = true;
 					_workerThread.Start();
 				}
 			}
