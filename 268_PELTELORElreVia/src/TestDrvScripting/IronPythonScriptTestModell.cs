@@ -187,7 +187,7 @@ namespace PELTELOR.ElreVia.TestDrvScripting
 			_stCommand = data.ReadString(COMMAND, "");
 	        // The import path is substituted against the input arguments when loaded, so it may
 	        // hold placeholders.
-	        _stImportPath = ReadStringSubstituted(data, IMPORT_PATH, "", inputArgs);
+	        _stImportPath = ReadStringSubstituted(data, data.Exists(IMPORT_PATH) ? IMPORT_PATH : PYTHON_PATH, "", inputArgs);
 	        _bShowTabs = data.ReadBool (SHOW_TABS, false);
 
 	        _bAllowClrModule = data.ReadBool(ALLOW_CLR_MODULE, true);
