@@ -53,9 +53,8 @@ namespace PELTELOR.ElreVia.TestDrvScripting
 	        object returnValue = null;
 
 			try {
-				// Type lookup with GetType(string) returns null for an unknown name rather than
-				// throwing, so GetMethodWithSignature is then called with a null type.
-				MethodInfo methodInfo = GetMethodWithSignature(assembly.GetType(stType), stMethod, args);
+				// Type lookup with throwOnError set throws TypeLoadException for an unknown name.
+				MethodInfo methodInfo = GetMethodWithSignature(assembly.GetType(stType, true), stMethod, args);
 
 				if (methodInfo == null)
 				{
@@ -104,24 +103,34 @@ namespace PELTELOR.ElreVia.TestDrvScripting
 					}
 					else
 					{
-						// A method is accepted as soon as any one parameter matches, so later
-						// parameters are not checked.
+						// A method is accepted only if every parameter matches.
+						bool matches = true;
 						for (int j = 0; j < parameters.Length; j++)
 						{
 							Type targetType = parameters[j].ParameterType;
-							// A null argument throws here, because its runtime type cannot be
-							// read.
+							// A null argument matches any parameter that can hold null.
+							if (args[j] == null)
+							{
+								if (targetType.IsValueType && Nullable.GetUnderlyingType(targetType) == null)
+								{
+									matches = false;
+									break;
+								}
+								continue;
+							}
 							Type expectedType = args[j].GetType();
 
 							// Matching by simple type name ignores namespaces; for example an
 							// interface parameter IList accepts a List<T> argument.
-							if (targetType.Name.Equals(expectedType.Name)
-							|| targetType.IsInterface && targetType.IsAssignableFrom(expectedType))  // try acceptable types where supported (e.g. polymorphism from IList<T> to IList, List<T>, IEnummerable<T> ...)
+							if (!(targetType.Name.Equals(expectedType.Name)
+							|| targetType.IsInterface && targetType.IsAssignableFrom(expectedType)))  // try acceptable types where supported (e.g. polymorphism from IList<T> to IList, List<T>, IEnummerable<T> ...)
 							{
-								methodInfo = info;
+								matches = false;
 								break;
 							}
 						}
+						if (matches)
+							methodInfo = info;
 					}
 				}
 
