@@ -112,7 +112,7 @@ namespace PELTELOR.ElreVia.TestDriverShared.TestReport
             {
                 var serializer = new DataContractJsonSerializer(typeof(ApaddonActive));
                 ApaddonActive s;
-                using (var fs = new FileStream(path, FileMode.Open))
+                using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
                     // Malformed JSON throws here, and the catch reports it as a corrupt file with
                     // its path.
