@@ -72,6 +72,18 @@ namespace Navigator.Tests
             Assert.Equal("Main", Host.ObjectMgr.GetMetaObjectStub(handle, b).Name);
         }
 
+        /// <summary>A placeholder of an object whose type no plug-in has is sorted under its own type.</summary>
+        [Fact]
+        public void TreeModel_SortsAPlaceholderOfAnUnknownTypeUnderItsOwnType()
+        {
+            int handle = Host.NewProject();
+            Host.Add(handle, Guid.Empty, "A");
+            Host.ObjectMgr.AddObject(handle, Guid.Empty, Guid.NewGuid(), new Placeholder(), "B", -1);
+            var model = (TreeTableModel)Navigator().Model;
+
+            Assert.Equal(new[] { "B", "A" }, Enumerable.Range(0, 2).Select(i => ((ObjectNode)model.TopLevelNode.GetChild(i)).OrgName));
+        }
+
         /// <summary>A folder keeps the warning of one child when a later child's messages have been emptied (by a change of it).</summary>
         [Fact]
         public void MessageIndicator_KeepsAChildsWarning_WhenALaterChildHasNone()

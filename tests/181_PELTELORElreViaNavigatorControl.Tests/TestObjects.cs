@@ -18,6 +18,15 @@ namespace Navigator.Tests
         public IMetaObject MetaObject { get; set; }
     }
 
+    /// <summary>A placeholder of an object whose type no loaded plug-in has.</summary>
+    [TypeGuid("{5E0B7C1A-93D4-4F2E-8A61-C4B2D7E90F35}")]
+    public class Placeholder : IEmptyObject
+    {
+        public Guid OriginalObjectTypeGuid => new Guid("{0F1E2D3C-4B5A-4978-8695-A4B3C2D1E0F9}");
+
+        public IMetaObject MetaObject { get; set; }
+    }
+
     public class TestMessage : IMessage
     {
         public TestMessage(int projectHandle, Guid objectGuid, Severity severity, string text)

@@ -46,6 +46,19 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter.Tests
             Assert.Equal(-3L, expression.Value);
         }
 
+        /// <summary>A watch that has no value yet on the first read is evaluated once its value arrives.</summary>
+        [Fact]
+        public void WatchExpression_FollowsAValueThatArrivesAfterTheFirstRead()
+        {
+            _app.SetVariable("PLC_PRG.c", TypeClass.INT, null);
+            IOnlineExpression expression = _interpreter.Parse(_app.ApplicationGuid, "", "PLC_PRG.c + 1");
+            try { _ = expression.Value; } catch (OnlineExpressionException) { }
+
+            _app.SetVariable("PLC_PRG.c", TypeClass.INT, (short)4);
+
+            Assert.Equal(5L, expression.Value);
+        }
+
         /// <summary>Names the application does not know get the instance path (without the application name) in front.</summary>
         [Fact]
         public void ExpressionInAnInstance_IsQualifiedWithTheInstancePath()

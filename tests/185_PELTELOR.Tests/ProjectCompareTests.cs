@@ -206,6 +206,18 @@ namespace ProjectCompare.Tests
         }
 
         [Fact]
+        public void ProjectCompare_DictionariesWithTheSameNullEntryAreEqual()
+        {
+            Host.Start();
+            int nLeft = Host.CreateProject(true, ("A", "same"));
+            int nRight = Host.CreateProject(false, ("A", "same"));
+            Host.Find(nLeft, "A").Settings = new Hashtable { ["unset"] = null };
+            Host.Find(nRight, "A").Settings = new Hashtable { ["unset"] = null };
+
+            Assert.Equal("+0 -0 ~0", Counts(ProjectViewer(OpenDiffView(nLeft, nRight))));
+        }
+
+        [Fact]
         public void TreeDiffView_CommitsTheAcceptedDifferencesOfTheProjects()
         {
             Host.Start();
@@ -223,6 +235,36 @@ namespace ProjectCompare.Tests
                 ((TreeDiffView)view).Finish(true);
             }
 
+            Assert.Equal(new[] { "A=same", "B=new" }, Host.Content(nLeft));
+        }
+
+        /// <summary>
+        /// A new comparison in the tree diff view of the main window: cancelled at the commit prompt, it leaves the shown one (and
+        /// its projects) as it was; once made, closing the view with accepted differences still asks to commit them.
+        /// </summary>
+        [Fact]
+        public void TreeDiffView_NewComparison_KeepsTheShownOneOnCancelAndPromptsOnClose()
+        {
+            IFrame frame = Host.Start();
+            int nLeft = Host.CreateProject(true, ("A", "same"), ("B", "old"));
+            int nRight = Host.CreateProject(false, ("A", "same"), ("B", "new"));
+            int nOther = Host.CreateProject(false, ("A", "other"));
+            var view = (TreeDiffView)frame.OpenView(new Guid("{C1F9F023-ACF4-4C3F-9CD1-4F4BEC5D5763}"), null);
+            view.DisplayTwoProjects(view.CreateCompareProject(nLeft, "left", false, false), view.CreateCompareProject(nRight, "right", true, false), view.CreateProjectDiffOptions());
+            view.SetAllAccepted();
+
+            Host.Messages.PromptAnswer = PromptResult.Cancel;
+            view.DisplayTwoProjects(view.CreateCompareProject(nLeft, "left", false, false), view.CreateCompareProject(nOther, "other", true, false), view.CreateProjectDiffOptions());
+            Assert.NotNull(SystemInstances.Engine.Projects.GetProjectByHandle(nRight));
+            Assert.Null(SystemInstances.Engine.Projects.GetProjectByHandle(nOther));
+
+            Host.Messages.PromptAnswer = PromptResult.No;
+            view.DisplayTwoProjects(view.CreateCompareProject(nLeft, "left", false, false), view.CreateCompareProject(nRight, "right", true, false), view.CreateProjectDiffOptions());
+            view.SetAllAccepted();
+            Host.Messages.PromptAnswer = PromptResult.Yes;
+            frame.CloseView(view);
+
+            Assert.Empty(frame.GetViews());
             Assert.Equal(new[] { "A=same", "B=new" }, Host.Content(nLeft));
         }
 

@@ -24,6 +24,10 @@ namespace ProjectCompare.Tests
         [DefaultComparison("Comment", ComparisonRelevance.CommentRelevant)]
         public string Comment = string.Empty;
 
+        /// <summary>Settings by name (compared, not stored).</summary>
+        [DefaultComparison("Settings", ComparisonRelevance.TextRelevant)]
+        public System.Collections.Hashtable Settings;
+
         public IMetaObject MetaObject { get; set; }
 
         public object Clone()
@@ -65,6 +69,13 @@ namespace ProjectCompare.Tests
 
 namespace ProjectCompare.Tests
 {
+    /// <summary>Opens the tree diff view in the main window, as a caller of the frame does.</summary>
+    [TypeGuid("{C1F9F023-ACF4-4C3F-9CD1-4F4BEC5D5763}")]
+    public class TreeDiffViewFactory : PELTELOR.ElreVia.Core.Views.IViewFactory
+    {
+        public PELTELOR.ElreVia.Core.Views.IView Create() => new TreeDiffView();
+    }
+
     /// <summary>A part (embedded object) of a test object.</summary>
     public class TextPart : IEmbeddedObject
     {

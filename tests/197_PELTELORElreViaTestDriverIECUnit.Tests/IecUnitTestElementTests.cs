@@ -8,6 +8,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.TestManager;
+using PELTELOR.ElreVia.TestManager.Editor;
 using PELTELOR.ElreVia.TestManager.Factories;
 using PELTELOR.ElreVia.TestManager.Storage;
 using PELTELOR.ElreVia.VarDeclObject;
@@ -52,6 +53,17 @@ namespace TestDriverIECUnitWin.Tests
             Assert.Equal(new[] { "SlowTest" }, copy.ExcludedFunctions);
             Assert.Equal("AxisLib, 1.2.0.0 (Acme)", copy.Libraries.Single().ToString());
             Assert.Throws<ArgumentException>(() => factory.CreateElement(root));
+        }
+
+        [Fact]
+        public void ConfigPageRefusesATimeoutTooLargeForANumber()
+        {
+            ITestScriptSequenceElementFactory factory = PlugIn<ITestScriptSequenceElementFactory>();
+            ITestCaseConfiguratorPage page = factory.CreateConfigPages(factory.CreateElement()).Single();
+            page.Control.Controls.Find("_tbDeviceReadTimeout", true).Single().Text = "99999999999";
+
+            Assert.False(page.SaveAndValidate(out string stMessage, out System.Windows.Forms.Control failedControl));
+            Assert.NotEmpty(stMessage);
         }
 
         [Fact]

@@ -161,6 +161,38 @@ namespace PELTELOR.ElreVia.NWLObject.Tests
             Assert.Contains("x:=(aANDb);", Nwl.Snippet(impl));
         }
 
+        [Fact]
+        public void ALabelledNetworkIsWrittenWithAColonAfterItsLabel()
+        {
+            var impl = Nwl.CreateImplementation(Nwl.FbdFactory);
+            impl.RemoveNetwork(0);
+            INetwork network = Nwl.Network(Nwl.Assign(Nwl.Leaf("a"), "x"));
+            network.Label = "start";
+            impl.AppendNetwork(network);
+            Nwl.Embed(impl);
+
+            Assert.Contains("start:", Nwl.Snippet(impl));
+        }
+
+        [Fact]
+        public void ABoxOfThreeInputsIsTurnedIntoIlWithItsArgumentsSeparatedByCommas()
+        {
+            var impl = Nwl.CreateImplementation(Nwl.FbdFactory);
+            impl.RemoveNetwork(0);
+            IBoxTreeBox add = Nwl.Box("ADD", Nwl.Leaf("a"), Nwl.Leaf("b"), Nwl.Leaf("c"));
+            add.CallType = Common.GetOperator("ADD");       // an operator box, as the editor makes it
+            add.Instance.OperandExpr = null;
+            var network = (INetworkWithIL)Nwl.Network(Nwl.Assign(add, "x"));
+            impl.AppendNetwork(network);
+            Nwl.Embed(impl);
+
+            network.ActivateIL(Guid.Empty);
+
+            Assert.True(network.ILActive);
+            var lines = Enumerable.Range(0, network.ILLineCount).Select(i => network.GetILLine(i)).Select(l => l.Operator + " " + l.Operand.OperandExpr + l.PostFix);
+            Assert.Equal(new[] { "LD a", "ADD b,", " c", "ST x" }, lines);
+        }
+
         class Reporter : IPLCopenXMLExportReporter, IPLCopenXMLImportReporter
         {
             public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();

@@ -38,6 +38,26 @@ namespace PELTELOR.ElreVia.NWLObject.Tests
             Assert.Contains("x:=(aANDb);", Nwl.Snippet(impl));
         }
     
+        [Fact]
+        public void AnIlNetworkWithACallOfAMethodWithoutReturnTypeIsTurnedIntoABoxNetwork()
+        {
+            var impl = Nwl.CreateImplementation(Nwl.IlFactory);
+            var network = (INetworkWithIL)impl.NetworkList.Single();
+            while (network.ILLineCount > 0)
+                network.RemoveILLine(0);
+            IILStatement call = Nwl.IlLine("CAL", "M1");
+            call.Operand.Type = "";
+            network.AppendILLine(call);
+            network.AppendILLine(Nwl.IlLine("LD", "a"));
+            network.AppendILLine(Nwl.IlLine("ST", "x"));
+            Nwl.Embed(impl);
+
+            ((Network)network).ActivateFBD(Guid.Empty);
+
+            Assert.False(network.ILActive);
+            Assert.Contains("M1();x:=a;", Nwl.Snippet(impl));
+        }
+    
         static XmlElement Export(INWLImplementationObject impl, Reporter reporter, out bool bWritten)
         {
             var exporter = Nwl.Create<IPLCopenXMLBodyExporter>("{99BCF1B2-0574-4221-ACD8-48CCE3E34107}");
@@ -113,6 +133,24 @@ namespace PELTELOR.ElreVia.NWLObject.Tests
                 "</LD>", reporter);
 
             Assert.Equal(new[] { string.Format(Resources.ImportError_LocalIdNotUnique, 1), string.Format(Resources.LD_LD_Unknown__LD__element____0, "lamp") }, reporter.Errors);
+            Assert.Contains("x:=a;", Nwl.Snippet(imported));
+        }
+
+        [Fact]
+        public void TwoCommentsOutsideTheRungsOfAnLdBodyAreEachImportedIntoANetwork()
+        {
+            var reporter = new Reporter();
+            var imported = Import(
+                "<LD>" +
+                "<leftPowerRail localId=\"0\"><position x=\"0\" y=\"0\" /><connectionPointOut formalParameter=\"none\" /></leftPowerRail>" +
+                "<contact localId=\"1\"><position x=\"0\" y=\"0\" /><connectionPointIn><connection refLocalId=\"0\" /></connectionPointIn><variable>a</variable></contact>" +
+                "<coil localId=\"2\"><position x=\"0\" y=\"0\" /><connectionPointIn><connection refLocalId=\"1\" /></connectionPointIn><variable>x</variable></coil>" +
+                "<rightPowerRail localId=\"3\"><position x=\"0\" y=\"0\" /><connectionPointIn><connection refLocalId=\"2\" /></connectionPointIn></rightPowerRail>" +
+                "<comment localId=\"5\"><position x=\"0\" y=\"0\" /><content><xhtml xmlns=\"http://www.w3.org/1999/xhtml\">first</xhtml></content></comment>" +
+                "<comment localId=\"6\"><position x=\"0\" y=\"0\" /><content><xhtml xmlns=\"http://www.w3.org/1999/xhtml\">second</xhtml></content></comment>" +
+                "</LD>", reporter);
+
+            Assert.Equal(new[] { "first", "second" }, imported.NetworkList.Select(nw => nw.Comment).Where(c => !string.IsNullOrEmpty(c)));
             Assert.Contains("x:=a;", Nwl.Snippet(imported));
         }
 

@@ -45,6 +45,24 @@ namespace PELTELOR.ElreVia.SafetyOnline.Tests
         }
 
         [Fact]
+        public void ConnectById_OffersTheSuppliedNewNodeName_NotTheCurrentOne()
+        {
+            using (var dialog = new DialogSafetyConnectByID())
+            {
+                Type connectionType = typeof(DialogSafetyConnectByID).Assembly.GetType("PELTELOR.ElreVia.SafetyOnline.SK1.SosConnectionType", true);
+                typeof(DialogSafetyConnectByID).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog,
+                    new[] { Guid.NewGuid(), Enum.Parse(connectionType, "CONFIRM_BY_ID"), "Safety_PLC", "SafetyApp", "node_1", "node_2", "Check the blinking LED", false });
+                dialog.Show();
+
+                Assert.Equal("node_2", Find<TextBox>(dialog, "_tbNewNodeName").Text);
+                Find<TextBox>(dialog, "_tbId").Text = "AB-12";
+                Find<Button>(dialog, "_okButton").PerformClick();
+
+                Assert.Equal("node_2", dialog.NewNodeName);
+            }
+        }
+
+        [Fact]
         public void CreatePassword_AcceptsOnlyAConfirmedPassword_AndGivesItsHash()
         {
             using (var dialog = new DialogCreatePassword("node_1"))

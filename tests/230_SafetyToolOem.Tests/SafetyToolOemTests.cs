@@ -74,6 +74,27 @@ namespace SafetyToolOem.Tests
         }
 
         [Fact]
+        public void DevicesAddedAfterThePrimaryProjectSwitchedToAnotherOpenOneGetTheMtsName()
+        {
+            Host.Start();
+            IProject first = SystemInstances.Engine.Projects.CreateProject(NewPath(), true);
+            IProject second = SystemInstances.Engine.Projects.CreateProject(NewPath(), true);
+            try
+            {
+                Guid plugIn = Host.Add(second.Handle, Guid.Empty, new TestDevice(40065, "00CE 5001"), "Encoders");
+
+                Guid encoder = Host.Add(second.Handle, plugIn, new TestDevice(33, "ENC"), "Enc");
+
+                Assert.Equal("Enc_MTS", Host.ObjectMgr.GetMetaObjectStub(second.Handle, encoder).Name);
+            }
+            finally
+            {
+                second.Close();
+                first.Close();
+            }
+        }
+
+        [Fact]
         public void RenameDeviceNameIsEnabledForOneSelectedGatewayDevice()
         {
             Host.Start();

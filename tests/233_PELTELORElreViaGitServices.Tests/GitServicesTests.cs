@@ -51,5 +51,20 @@ namespace GitServices.Tests
             Assert.Equal(FileSystemService.ValidationResult.GitRepositoryFolder, FileSystemService.IsValidExistingGitProjectStoragePath(Path.Combine(workingTree, ".git", "x")));
             Assert.Equal(FileSystemService.ValidationResult.PathNotRooted, FileSystemService.IsValidGitProjectStoragePath("tree"));
         }
+
+        [Fact]
+        public void AnArchiveOfAFolderGivenWithATrailingSeparatorKeepsTheEntryNames()
+        {
+            string source = Path.Combine(_dir, "source");
+            Directory.CreateDirectory(Path.Combine(source, "sub"));
+            File.WriteAllText(Path.Combine(source, "sub", "c.txt"), "c");
+            string zip = Path.Combine(_dir, "source.zip");
+            string target = Directory.CreateDirectory(Path.Combine(_dir, "target")).FullName;
+
+            FileSystemService.CreateZipArchive(source + Path.DirectorySeparatorChar, zip);
+            FileSystemService.ExtractZipArchive(zip, target);
+
+            Assert.Equal("c", File.ReadAllText(Path.Combine(target, "sub", "c.txt")));
+        }
     }
 }

@@ -62,6 +62,16 @@ namespace PELTELOR.ElreVia.SFCObject.Tests
         }
 
         [Fact]
+        public void MetaSteps_TheArrayOfTheStepsHoldsEveryStep()
+        {
+            var s2 = new Step("S2");
+            object collector = Collect(new Segment(new Step("Init"), new Transition("T1"), s2, new Transition("T2"), new Step("S3"), new Transition("T3")), s2);
+
+            Assert.Contains("\t _MetaSteps : ARRAY[0..2] of STEPMETADATA_FOR_MAIN;", Call(collector, "GetDeclarationSnippetExtension"));
+            Assert.Contains("\t _MetaSteps[2].OwnStep := __S3_OwnStep;", Call(collector, "GetImplementationSnippetExtension"));
+        }
+
+        [Fact]
         public void MetaSteps_AParallelBranchGivesNoMetadata()
         {
             var init = new Step("Init");

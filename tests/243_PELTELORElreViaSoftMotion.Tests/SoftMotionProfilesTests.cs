@@ -41,6 +41,34 @@ namespace PELTELOR.ElreVia.SoftMotion.Tests
             Assert.Null(none);
             Assert.True(File.Exists(Path.Combine(stProfiles, "delivered.smprofile")));
         }
+
+        [Fact]
+        public void Singleton_WithoutAProfileSectionInTheIni_LoadsTheProfilesOfTheStoredFolder()
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            string stRoot = ComponentManager.Singleton.RootFolder;
+            string stProfiles = Path.Combine(Path.GetTempPath(), "smprofiles-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(stProfiles);
+            WriteProfile(Path.Combine(stProfiles, "a.smprofile"), "4.0.0.0");
+            Directory.CreateDirectory(Path.Combine(stRoot, "Settings"));
+            File.WriteAllText(Path.Combine(stRoot, "Settings", "RepositoryLocations.ini"), "[Other]\nSoftMotion Profiles=elsewhere\n");
+            Assembly part = Assembly.Load("243_PELTELORElreViaSoftMotion");
+            part.GetType("PELTELOR.ElreVia.SoftMotion.OptionHelper").GetMethod("SetProfileDirectory").Invoke(null, new object[] { stProfiles });
+            Type pool = part.GetType("PELTELOR.ElreVia.SoftMotion.SoftMotionProfiles");
+            FieldInfo singleton = pool.GetField("s_singleton", BindingFlags.Static | BindingFlags.NonPublic);
+            singleton.SetValue(null, null);
+            try
+            {
+                object profiles = pool.GetProperty("Singleton").GetValue(null);
+
+                Assert.Equal(stProfiles, pool.GetProperty("ProfileBasePath").GetValue(profiles));
+                Assert.Equal(new[] { new Version(4, 0, 0, 0) }, ((IEnumerable)pool.GetProperty("AvailableVersions").GetValue(profiles)).Cast<Version>());
+            }
+            finally
+            {
+                singleton.SetValue(null, null);
+            }
+        }
     
         [Fact]
         public void VersionChangeEventArgs_RefusesAChangeToTheSameVersion()

@@ -128,6 +128,18 @@ namespace TestDriverDevices.Tests
         }
 
         [Fact]
+        public void CredentialStepsTakeTheScopeAndTheFallbackOptionsFromAnArgument()
+        {
+            var scope = new TestCaseArgument("scope", "Device");
+            Assert.Equal("Device 'NoSuchDevice' does not exist.", Assert.Throws<TestFailedException>(() =>
+                Run(Step("ProvideLoginPassword").Set("LoginCredentialsScope", "{scope}").Set("DevicePath", "NoSuchDevice")
+                    .Set("LoginUsername", "u").Set("LoginPassword", "p"), null, scope)).Message);
+            Assert.Equal("No device configured!", Assert.Throws<TestFailedException>(() =>
+                Run(Step("ClearLoginPassword").Set("LoginCredentialsScope", "{scope}").Set("DevicePath", ""), null, scope)).Message);
+            Run(Step("SetLoginFallbackOptions").Set("LoginFallbackOptions", "{options}"), null, new TestCaseArgument("options", "Interactive"));
+        }
+
+        [Fact]
         public void TheFallbackOptionsMustNameCredentialSourcesAndLogoutNeedsADeviceThatCanBeForcedOff()
         {
             var validator = (PELTELOR.ElreVia.TestManager.Validation.ITestActionConfigurationValidator)Runner();
@@ -215,6 +227,22 @@ namespace TestDriverDevices.Tests
                 Assert.Throws<TestFailedException>(() => Run(Check("0", "0"))).Message);
             Assert.Equal("The connector ID was not found in the device.", Assert.Throws<TestFailedException>(() => Run(Check("1", "1"))).Message);
             Assert.Equal("Invalid target state 'yes'.", Assert.Throws<TestFailedException>(() => Run(Check("0", "yes"))).Message);
+        }
+
+        [Fact]
+        public void CheckDeviceStateSeesTheBusErrorTheConnectorReports()
+        {
+            IMetaObject device = AddDevice();
+            var controller = (PELTELOR.ElreVia.StandIn.DeviceController)new DeviceControllerOfTheDriver().Provider.Value;
+            controller.ReportDeviceInfo(Project, device.ObjectGuid, new ModuleInfo(0, RuntimeStatus.HasBusError));
+            TestAction Check(string stBusError) => Step("CheckDeviceState").Set("DeviceName", device.Name)
+                .Set("DeviceConnector", "0").Set("DeviceRunning", "1").Set("DeviceNoDriver", "1").Set("DeviceNoModule", "1")
+                .Set("DeviceNoConfig", "1").Set("DeviceModuleNotRunning", "1").Set("DeviceBusError", stBusError).Set("DeviceModuleError", "1")
+                .Set("DeviceDiagnosisAvailable", "1").Set("SReadTimeout", "0");
+
+            Run(Check("2"));
+            Assert.Equal("The following states are not as desired: the bus has an error.",
+                Assert.Throws<TestFailedException>(() => Run(Check("0"))).Message);
         }
 
         [Fact]

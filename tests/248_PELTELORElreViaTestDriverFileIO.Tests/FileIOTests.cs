@@ -74,6 +74,19 @@ namespace TestDriverFileIO.Tests
         }
 
         [Fact]
+        public void WriteToFileWithAnEmptyTextWritesAnEmptyFile()
+        {
+            Directory.CreateDirectory(_dir);
+            string path = Path.Combine(_dir, "empty.txt");
+            var args = new TestCaseArguments();
+
+            Runner().Execute(Step("WriteToFile").Set("FilePath", path).Set("WriteMode", "Create").Set("Encoding", "UTF-8")
+                .Set("LineBreak", "\\n").Set("Text", ""), args, args, null);
+
+            Assert.Equal("", File.ReadAllText(path));
+        }
+
+        [Fact]
         public void AMissingFileIsReportedWithItsPath()
         {
             string path = Path.Combine(_dir, "none.txt");

@@ -133,6 +133,20 @@ namespace TestDriverOnline.Tests
             Assert.Equal(ApplicationState.Stop, app.ApplicationState);
         }
 
+        [Fact]
+        public void LoginPageStoresTheStartItShowsWhenOnlineChangeIsNoLongerForced()
+        {
+            TestAction step = Step("Login").Set("OnlineChange", "Force").Set("ApplicationState", "Keep");
+            var page = Assert.Single(((PELTELOR.ElreVia.TestManager.Editor.ITestCaseConfigurator)Runner()).CreateConfigPages(step));
+            page.Reload();
+            ((System.Windows.Forms.RadioButton)page.Control.Controls.Find("_onlineChangeTryOnlineChangeRadioButton", true).Single()).Checked = true;
+
+            page.SaveAndValidate(out _, out _);
+
+            Assert.Equal("Try", step.Configuration["OnlineChange"].Value);
+            Assert.Equal("Start", step.Configuration["ApplicationState"].Value);
+        }
+
         // Fix: the pages' layouts (.resx) were empty; the pages of a step (the runner is the driver's configurator) show
         // every control with its text inside the page and over no other.
         [Theory]

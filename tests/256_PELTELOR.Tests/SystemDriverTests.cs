@@ -99,6 +99,39 @@ namespace TestDriverSystem.Tests
                 .Set("Arguments", "-c \"exit 1\"").Set("WaitForExit", "5000").Set("IgnoreExitTimeout", "false").Set("ExitCode", "0"), args, args, new Context()));
         }
 
+        [Fact]
+        public void AnExternalCommandThatCannotStartLeavesTheCurrentDirectoryAsItWas()
+        {
+            var args = new TestCaseArguments();
+            string before = Directory.GetCurrentDirectory();
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cwd-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => Runner().Execute(Step("ExecuteExternalCommand").Set("Command", "no-such-command-" + Guid.NewGuid().ToString("N"))
+                    .Set("WorkingDirectory", dir).Set("WaitForExit", "5000").Set("IgnoreExitTimeout", "false"), args, args, new Context()));
+                Assert.Equal(before, Directory.GetCurrentDirectory());
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(before);
+                Directory.Delete(dir);
+            }
+        }
+
+        [Fact]
+        public void ACommandEnteredAfterSwitchingFromReuseToOnlyStartIsSaved()
+        {
+            TestAction step = Step("ExecuteExternalCommand").Set("CheckPrevious", "true").Set("ProcessInVariable", "p").Set("IgnoreExitTimeout", "false");
+            ITestCaseConfiguratorPage page = Assert.Single(((ITestCaseConfigurator)Runner()).CreateConfigPages(step));
+            page.Reload();
+            ((CheckBox)page.Control.Controls.Find("_cmdOnlyStartCheckBox", true).Single()).Checked = true;
+            page.Control.Controls.Find("_cmdExecutableTextBox", true).Single().Text = "/bin/true";
+
+            page.SaveAndValidate(out _, out _);
+
+            Assert.Equal("/bin/true", step.Configuration["Command"]?.Value);
+        }
+
         /// <summary>The driver is the configurator of its steps (as the test editor finds it); their pages lay out their controls from their resources.</summary>
         [Theory]
         [InlineData("StartTimer")]

@@ -4,6 +4,8 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.TestManager.Execution;
 using PELTELOR.ElreVia.TestManager.Storage;
 using PELTELOR.ElreVia.TestManager.Editor;
+using PELTELOR.ElreVia.TMMonitoring;
+using System.Windows.Forms;
 using Xunit;
 
 namespace TMMonitoring.Tests
@@ -39,6 +41,20 @@ namespace TMMonitoring.Tests
                 .Single(c => c.Name == RUNNER);
 
             Assert.Empty(configurator.CreateConfigPages(new TestAction("WriteVariable", RUNNER, "WriteVariable")));
+        }
+
+        // The check-increment page keeps the wrap bounds |increment| + 1 apart; at the top of the unsigned range the upper
+        // bound is pinned at the maximum and the lower one moves down.
+        [Fact]
+        public void ALowerBoundAtTheTopOfTheRangePinsTheUpperBound()
+        {
+            _ = s_host.Value;
+            var page = new CheckIncrement(new TestAction("CheckIncrement", RUNNER, "CheckIncrement"));
+            var lower = (NumericUpDown)page.Controls.Find("_lowerBoundNumeric", true)[0];
+            var upper = (NumericUpDown)page.Controls.Find("_upperBoundNumeric", true)[0];
+            lower.Value = ulong.MaxValue - 1;
+            Assert.Equal(ulong.MaxValue, upper.Value);
+            Assert.Equal(ulong.MaxValue - 2, lower.Value);
         }
 
         [Fact]

@@ -22,6 +22,23 @@ namespace TMObjects.Tests
         public string Text { get; set; }
     }
 
+    /// <summary>A factory of folders, as a plug-in offers one to the "add object" dialog.</summary>
+    [TypeGuid("{C9DD341F-1C90-4FC9-A0D2-4E6D19A13F5D}")]
+    public class FolderFactory : IObjectFactory
+    {
+        public IObject Create(params string[] arguments) => (IObject)ComponentManager.Singleton.CreateInstance(new Guid("{738BEA1E-99BB-4f04-90BB-A7A567E74E3A}"));
+        public void ObjectCreated(int nProjectHandle, Guid objectGuid) { }
+        public IObject Create() => Create(new string[0]);
+        public Type ObjectType => typeof(IFolderObject);
+        public string Name => "Folder";
+        public string Description => "Folder";
+        public System.Drawing.Icon LargeIcon => null;
+        public string ObjectBaseName => "Folder";
+        public Guid Namespace => Guid.Empty;
+        public System.Windows.Forms.Control WizardPage => null;
+        public System.Windows.Forms.Control ObjectNameControl => null;
+    }
+
     /// <summary>
     /// The older object driver 'ElreVia.Objects' works only when the host's test driver activator signs it. This build's
     /// host has no activator (licensing always refuses): the test manager finds the driver and its configurator, but they
@@ -89,6 +106,14 @@ namespace TMObjects.Tests
             new RenameObjectTestcase().Execute(Step("RenameObject").Set("ObjectPath", "Old").Set("NewObjectName", "{n}"),
                 new TestCaseArguments(new TestCaseArgument("n", "New")), NoArgs);
             Assert.Equal("New", SystemInstances.ObjectMgr.GetMetaObjectStub(_project, folder).Name);
+        }
+
+        // A step that expects the name to be taken fails when the object is added all the same.
+        [Fact]
+        public void AddNewObjectFailsWhenTheExpectedNameConflictDoesNotHappen()
+        {
+            Assert.Throws<TestFailedException>(() => new AddNewObjectTestcase().Execute(Step("AddNewObject").Set("ObjectName", "F")
+                .Set("FactoryName", typeof(FolderFactory).FullName).Set("ErrorReason", "AmbigousName"), NoArgs, NoArgs));
         }
 
         [Fact]
