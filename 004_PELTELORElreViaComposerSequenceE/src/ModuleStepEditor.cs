@@ -385,7 +385,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
 			if (mI == null)
 				return;
 
-			if (mI != null && ! m_SequenceLookUp.ContainsKey(mI.InstanceGuid))
+			if (! m_SequenceLookUp.ContainsKey(mI.InstanceGuid))
 			{
 				ISequenceStep mS = new SequenceStep(mI, this);
 				m_SequenceLookUp.Add(mI.InstanceGuid, mS);

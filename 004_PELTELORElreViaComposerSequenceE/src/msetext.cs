@@ -934,7 +934,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
         /// Draws this Cell with the given String
         /// </summary>
         /// <param name="G">Graphics Surface</param>
-        /// <param name="str">String to display</param>
+        /// <param name="str">Ignored; the current m_sText, refreshed by CheckForOnlineVar, is drawn.</param>
         protected override void DrawText(Graphics G, string str)
         {
             // Check for online Part

@@ -52,14 +52,6 @@ namespace PelreLin.FenlaRex.Commission
                 var total = Math.Max(2, Math.Min(20, value));
                 if (total != _calibrationPoints.Count)
                 {
-                    if (total < 2)
-                    {
-                        total = 2;
-                    }
-                    if (total > 20)
-                    {
-                        total = 20;
-                    }
                     var current = _calibrationPoints.Count;
                     UpdateCalibrationPoints(current, total);
                     RaisePropertyChanged("CalibrationPointNumber");

@@ -152,7 +152,6 @@ namespace PelreLin.FenlaRex.ControlLib
                 this.editBox.Text = data.ToString();
             }
             this.editBox.CaretIndex = this.editBox.Text.Length;
-            this.Mode = ConfigGridCellMode.Text;
         }
 
         private void ChangeToSeletionMode(object data)

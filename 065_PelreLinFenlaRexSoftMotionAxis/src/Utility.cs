@@ -236,38 +236,34 @@ namespace PelreLin.FenlaRex.SoftMotionAxis {
 			var currentParamId = handler.GetAvailableSDOId(connector);
 
 			var addedNewCount = 0;
-			try {
-				for (var i = 0; i < sdoIdentifierArray.Length; i++) {
-					// update parameters
-					if (sdoValueArray[i] == null) {
-						continue;
-					}
-
-					if (sdoParamConfigArray[i] == null) {
-						// add parameters
-						var parameter = handler.AddParameter(connector, sdoIdentifierArray[i].SdoName, string.Empty, AccessRight.Read, AccessRight.ReadWrite,
-							ChannelType.None, Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME);
-						// New entries always get the fixed defaults: no abort on error, no jump,
-						// line 0, PS transition, no complete access.
-						sdoParamConfigArray[i] = CreateSDO(driveDevObjProvider, parameter.Id, sdoIdentifierArray[i].Index, sdoIdentifierArray[i].SubIndex, sdoValueArray[i].Value,
-							sdoIdentifierArray[i].Size, false, false, 0, TransEnum.PS, false);
-						addedNewCount++;
-						currentParamId++;
-					} else {
-						sdoParamConfigArray[i].SDOValue = sdoValueArray[i].Value;
-					}
+			for (var i = 0; i < sdoIdentifierArray.Length; i++) {
+				// update parameters
+				if (sdoValueArray[i] == null) {
+					continue;
 				}
 
-				if (addedNewCount > 0) {
-					// The SDO count parameter is only raised by the number added now, e.g. 3
-					// existing plus 2 new stores "5"; a missing or non-numeric count throws to
-					// the caller.
-					var updateSDONumber = addedNewCount + int.Parse(connector.HostParameterSet.GetParameter(Constants.NUMBER_OF_SDO_ID).Value, CultureInfo.InvariantCulture);
-					handler.AddSectionParameter(connector, Constants.NUMBER_OF_SDO_ID, Constants.PARAMETER_NAME_NUMBER_OF_SDO, Constants.PARAMETER_NAME_NUMBER_OF_SDO, AccessRight.None, AccessRight.ReadWrite,
-									  ChannelType.None, "std:UINT", Constants.PARAMETER_SECTION_NAME).Value = updateSDONumber.ToString(CultureInfo.InvariantCulture);
+				if (sdoParamConfigArray[i] == null) {
+					// add parameters
+					var parameter = handler.AddParameter(connector, sdoIdentifierArray[i].SdoName, string.Empty, AccessRight.Read, AccessRight.ReadWrite,
+						ChannelType.None, Constants.SDO_STRUCT_TYPE, Constants.PARAMETER_SECTION_NAME);
+					// New entries always get the fixed defaults: no abort on error, no jump,
+					// line 0, PS transition, no complete access.
+					sdoParamConfigArray[i] = CreateSDO(driveDevObjProvider, parameter.Id, sdoIdentifierArray[i].Index, sdoIdentifierArray[i].SubIndex, sdoValueArray[i].Value,
+						sdoIdentifierArray[i].Size, false, false, 0, TransEnum.PS, false);
+					addedNewCount++;
+					currentParamId++;
+				} else {
+					sdoParamConfigArray[i].SDOValue = sdoValueArray[i].Value;
 				}
-			} catch (Exception) {
-				throw;
+			}
+
+			if (addedNewCount > 0) {
+				// The SDO count parameter is only raised by the number added now, e.g. 3
+				// existing plus 2 new stores "5"; a missing or non-numeric count throws to
+				// the caller.
+				var updateSDONumber = addedNewCount + int.Parse(connector.HostParameterSet.GetParameter(Constants.NUMBER_OF_SDO_ID).Value, CultureInfo.InvariantCulture);
+				handler.AddSectionParameter(connector, Constants.NUMBER_OF_SDO_ID, Constants.PARAMETER_NAME_NUMBER_OF_SDO, Constants.PARAMETER_NAME_NUMBER_OF_SDO, AccessRight.None, AccessRight.ReadWrite,
+								  ChannelType.None, "std:UINT", Constants.PARAMETER_SECTION_NAME).Value = updateSDONumber.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 

@@ -22,7 +22,6 @@ namespace PelreLin.FenlaRex.StartupCommand
         private Dictionary<string, Guid> _appObjectsDic;
         private MessageService _messageService;
         private string _lineId;
-        private bool _saveFailed;
 
         public RestoreApplicationVM(IStartupCmd cmd) : base(cmd)
         {
@@ -155,9 +154,7 @@ namespace PelreLin.FenlaRex.StartupCommand
         {
             // A failed save adds a message and the method returns false without generating the
             // boot files.
-            _saveFailed = false;
-            SaveApplicationFile(appPath, appGuid);
-            if (_saveFailed)
+            if (!SaveApplicationFile(appPath, appGuid))
             {
                 return false;
             }
@@ -173,7 +170,7 @@ namespace PelreLin.FenlaRex.StartupCommand
             return true;
         }
 
-        private void SaveApplicationFile(string appPath, Guid appGuid)
+        private bool SaveApplicationFile(string appPath, Guid appGuid)
         {
             try
             {
@@ -194,15 +191,16 @@ namespace PelreLin.FenlaRex.StartupCommand
                 bw.Flush();
                 bw.BaseStream.Flush();
                 fileStream.Close();
+                return true;
             }
             catch (Exception)
             {
-                _saveFailed = true;
                 _messageService.AddMessage(new CmdMessage(
                     Severity.Error,
                     Resources.MSG_GENERTAE_APPLICATION_FILE_FAILED,
                     Resources.MSG_COMMON_SUGGESTION,
                     _lineId, DisplayName));
+                return false;
             }
         }
 

@@ -364,23 +364,19 @@ namespace ELREVIA.InstallerIntegration
                     while (i-- > 0)
                     {
                         var ai = pluginsMovedToAddons[i] as AddOnInformation;
+                        pluginsMovedToAddons.RemoveAt(i);
                         // An empty Id means no add-on provides this plugin, so the plugin stays in
-                        // gavPlugins and its entry is dropped here. A non-empty Id means the
-                        // plugin now ships as an add-on. In that case it is reported as missing
-                        // only if that exact add-on version is not installed.
+                        // gavPlugins. A non-empty Id means the plugin now ships as an add-on. In
+                        // that case it is reported as missing only if that exact add-on version is
+                        // not installed.
                         if (ai.Id != Guid.Empty)
                         {
                             gavPlugins.RemoveAt(i);
-                            pluginsMovedToAddons.RemoveAt(i);
                             if (!APEnvironment.PackageEngine.IsPackageInstalled(ai.Id, ai.Version))
                             {
                                 InstallerAPI.SetAddOnAction(ai);
                                 missingAddOnInformations.Add(ai);
                             }
-                        }
-                        else
-                        {
-                            pluginsMovedToAddons.RemoveAt(i);
                         }
                     }
                 }

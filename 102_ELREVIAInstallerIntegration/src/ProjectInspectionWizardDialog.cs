@@ -633,7 +633,6 @@ namespace ELREVIA.InstallerIntegration
         {
             if (_rbInstallOrUpdateAddon.Checked)
             {
-                var addon = e.Item.Tag as IAddOnInformation;
                 // A checked optional add-on that shadows or downgrades blocks Finish, unless a
                 // required add-on already does.
                 if (SelectedOptionalAddOns.Any(p => p.ShadowsOrDowngrades()))

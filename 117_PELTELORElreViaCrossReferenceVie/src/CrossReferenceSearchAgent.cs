@@ -330,9 +330,8 @@ namespace PELTELOR.ElreVia.CrossReferenceView
 
 						if (node is IPrecompileCrossReferenceNode2 pcNode) {
 							signVar = new Tuple<ISignature, IVariable>(pcNode.ReferencedSignature, pcNode.Variable);
-						} else if (node.IdentifierInfo?.Variable is object && node.IdentifierInfo is IIdentifierInfo2) {
+						} else if (node.IdentifierInfo is IIdentifierInfo2 identInfo && identInfo.Variable is object) {
 							// Only IIdentifierInfo2 provides the containing signature used here.
-							var identInfo = node.IdentifierInfo as IIdentifierInfo2;
 							signVar = new Tuple<ISignature, IVariable>(identInfo.ContainingSignature, identInfo.Variable);
 						} else if (node.IdentifierInfo?.Signature is object) {
 							// this is where we merge internal variables together

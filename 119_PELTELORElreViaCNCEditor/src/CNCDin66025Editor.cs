@@ -171,7 +171,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 			Din66025Pos pos1 = new Din66025Pos(nPosition1);
 			Din66025Pos pos2 = new Din66025Pos(nPosition2);
 			// The result is -1 when pos1 lies before pos2.
-			return pos1 < pos2? -1:(pos1 == pos2? 0:1);
+			return pos1.CompareTo(pos2);
 		}
 		#endregion
 

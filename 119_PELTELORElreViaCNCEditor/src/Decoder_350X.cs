@@ -359,15 +359,15 @@ namespace PELTELOR.ElreVia.CNCEditor
             }
             gi.T2 = dPhi2;
             
-            // With no part-turn the last full turn is the last queued element, which the caller
-            // adds to the line length itself.
-            if(dPhi2 == 0.0)
-              dCompleteLength -= gi.LENGTH;
             if(dPhi2 != 0.0) {
               gi.CalcLength();
               if(dCircleAngle > 0.0)
                 gi.CalcDestPoint();
               AddToQueue(gi);
+            } else {
+              // With no part-turn the last full turn is the last queued element, which the caller
+              // adds to the line length itself.
+              dCompleteLength -= gi.LENGTH;
             }
             // With a given angle the end point comes from the geometry, not from the words. The
             // current position is moved to it.

@@ -128,20 +128,16 @@ namespace PELTELOR.ElreVia.CNCEditor
                     IList<GVarRef> varRefList = new List<GVarRef>();
                     Set<int> commentRange = new Set<int>();
                     DecoderState state = new DecoderState();
-                    try {
-                        int gcodeOffset;
-                        // The text is parsed into a geometry queue, and only geoInfoList is used
-                        // to rebuild the table. The other outputs are discarded.
-                        CNCDin66025Object.QueueFromGCode(
-                            value, cncMetaObject, cncSettings,
-                            ref geoInfoList, attrList, messageList, out varRefList,
-                            out commentRange, out state, out gcodeOffset);
-                        // When parsing or rebuilding throws, the exception is passed to the caller. The
-                        // document keeps the new text while the table keeps its previous content.
-                        m_cnc.SourceObject.BuildFromQueue(geoInfoList);
-                    } catch (Exception) {
-                        throw;
-                    }
+                    int gcodeOffset;
+                    // The text is parsed into a geometry queue, and only geoInfoList is used
+                    // to rebuild the table. The other outputs are discarded.
+                    CNCDin66025Object.QueueFromGCode(
+                        value, cncMetaObject, cncSettings,
+                        ref geoInfoList, attrList, messageList, out varRefList,
+                        out commentRange, out state, out gcodeOffset);
+                    // When parsing or rebuilding throws, the exception is passed to the caller. The
+                    // document keeps the new text while the table keeps its previous content.
+                    m_cnc.SourceObject.BuildFromQueue(geoInfoList);
                 }
             }
         }

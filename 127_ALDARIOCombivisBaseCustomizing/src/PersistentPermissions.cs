@@ -98,7 +98,6 @@ namespace ALDARIO.Combivis.Base.Customizing
                     using (FileStream fs = new FileStream(PermissionsFilePath, FileMode.Open))
                     {
                         permissionMemory = x.Deserialize(fs) as XmlDictionary<Guid, XmlDictionary<Guid, PermissionState>>;
-                        fs.Close();
                     }
                 }
                 else

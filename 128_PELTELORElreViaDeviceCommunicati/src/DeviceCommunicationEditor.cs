@@ -398,6 +398,10 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
                     return new IEditorPage[] { _loggerEntries };
 
                 var comMode = OptionsHelper.ComPageMode;
+                // Settings without a simple page (not ICommunicationSettings5) fall back to the
+                // classic page.
+                if (comMode == AvailableComPageModez.Simple && this._simpleComPage == null)
+                    comMode = AvailableComPageModez.Classic;
 
                 // HasPlc reads _editorFrame without a null check, so this path needs a frame.
                 if (HasPlc)
@@ -407,7 +411,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
 
                 // Without a PLC, only the communication page is shown. An unknown mode shows no
                 // pages.
-                if (comMode == AvailableComPageModez.Classic || (comMode == AvailableComPageModez.Simple && this._simpleComPage == null))
+                if (comMode == AvailableComPageModez.Classic)
                     return new IEditorPage[] { this._classicComPage };
 
                 if (comMode == AvailableComPageModez.Simple)
@@ -427,7 +431,7 @@ namespace PELTELOR.ElreVia.DeviceCommunicationEditor
             var pages = new List<IEditorPage>();
             // The tab order follows the order of the adds: communication, applications, backup,
             // sync, then the fixed block, then the optional extras.
-            if (currentMode == AvailableComPageModez.Classic || (currentMode == AvailableComPageModez.Simple && this._simpleComPage == null))
+            if (currentMode == AvailableComPageModez.Classic)
             {
                 pages.Add(_classicComPage);
             }

@@ -411,7 +411,6 @@ namespace PELTELOR.ElreVia.LibManEditor
                 }
             }
 
-            bool bActionOrProgram = false;
             if (signature.GetFlag(SignatureFlag.RETURN) && signature.All.Length > 0)
             {
                 stInnerHtml.AppendFormat(" : {0}", signature.All[0].Type);
@@ -433,7 +432,6 @@ namespace PELTELOR.ElreVia.LibManEditor
                 stInnerHtml.AppendLine("</p>");
             }
 
-            if (!bActionOrProgram)
             {
                 // variables table
                 stInnerHtml.AppendLine("<p>");

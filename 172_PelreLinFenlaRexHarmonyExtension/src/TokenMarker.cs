@@ -112,10 +112,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.IntelligentInputPatch
                 {
                     loopWhileBreak = false;
                 }
-                else
-                {
-                    loopWhileBreak = true;
-                }
                 if (loopWhileBreak)
                 {
                     break;

@@ -394,14 +394,8 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
                             return null;
                         }
 
-                        // After a successful qualification a UserDefined request is replaced by the
-                        // actual type, and the conversion qualification below is skipped because the expression
-                        // is already qualified.
-                        if (TypeClass.UserDefined == resultType)
-                        {
-                            resultType = expr.Type.Class;
-                        }
-
+                        // After a successful qualification the conversion qualification below is
+                        // skipped because the expression is already qualified.
                         bQualifiedAfterTypifyFailure = true;
                     }
                 }
@@ -414,13 +408,13 @@ namespace PELTELOR.ElreVia.OnlineExpressionInterpreter
                     {
                         this.QualifyExpression(gdOnlineApplication, stInstancePath, ref expr, typifier2);
                     }
+                }
 
-                    // Only a UserDefined request is replaced by the actual type; an explicit
-                    // result type is passed through unchanged.
-                    if (TypeClass.UserDefined == resultType && expr.Type != null)
-                    {
-                        resultType = expr.Type.Class;
-                    }
+                // Only a UserDefined request is replaced by the actual type; an explicit
+                // result type is passed through unchanged.
+                if (TypeClass.UserDefined == resultType && expr.Type != null)
+                {
+                    resultType = expr.Type.Class;
                 }
 
                 // create an online expression object

@@ -128,10 +128,10 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
                 notHidden = new List<T>();
                 foreach (T elem in origCollection)
                 {
-                    var modifiers = typeThatHasModifiersProperty.IsInstanceOfType(elem) ? modifierProperty.GetValue(elem, null) as IEnumerable<string> : null;
                     // The modifiers are read only for elements of the given type; other elements
                     // are kept.
-                    if (typeThatHasModifiersProperty.IsInstanceOfType(elem) && SDH.HasModifierHide(modifiers))
+                    if (typeThatHasModifiersProperty.IsInstanceOfType(elem)
+                        && SDH.HasModifierHide(modifierProperty.GetValue(elem, null) as IEnumerable<string>))
                     {
                         continue;
                     }
@@ -154,9 +154,9 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
             {
                 // Filtering reads MetaData only when there is a module, so a null MetaData returns
                 // the empty list.
-                var notHidden = this.module != null ? this.GetNotHiddenOfType(m_mio.MetaData.Ios, typeof(IModuleIoDecl2)) : null;
                 if (this.module != null)
                 {
+                    var notHidden = this.GetNotHiddenOfType(m_mio.MetaData.Ios, typeof(IModuleIoDecl2));
                     return SDH.CreatePythonListOfTpye<IScriptModuleIoInstance>(
                         Fun.Map(
                             dcl => new ScriptModuleIoInstance(dcl, this.ModuleInstanceObject),
@@ -176,9 +176,9 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                var notHidden = this.module != null ? this.GetNotHiddenOfType(m_mio.MetaData.Slots, typeof(IModuleSlotDecl2)) : null;
                 if (this.module != null)
                 {
+                    var notHidden = this.GetNotHiddenOfType(m_mio.MetaData.Slots, typeof(IModuleSlotDecl2));
                     return SDH.CreatePythonListOfTpye<IScriptModuleSlotInstance>(
                         Fun.Map(
                             dcl => new ScriptModuleSlotInstance(dcl, this.ModuleInstanceObject),
@@ -198,9 +198,9 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                var notHidden = this.module != null ? this.GetNotHiddenOfType(m_mio.MetaData.InstanceRefs, typeof(IModuleInstRefDecl2)) : null;
                 if (this.module != null)
                 {
+                    var notHidden = this.GetNotHiddenOfType(m_mio.MetaData.InstanceRefs, typeof(IModuleInstRefDecl2));
                     return SDH.CreatePythonListOfTpye<IScriptModuleInstRefInstance>(
                         Fun.Map(
                             dcl => new ScriptModuleInstRefInstance(dcl, this.ModuleInstanceObject),

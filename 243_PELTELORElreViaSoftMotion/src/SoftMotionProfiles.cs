@@ -162,8 +162,7 @@ namespace PELTELOR.ElreVia.SoftMotion
                         }
                         else
                         {
-                            Environment.SpecialFolder ust = Environment.SpecialFolder.CommonApplicationData;
-                            m_profileDir = Path.Combine(Environment.GetFolderPath(ust), ((PELTELOR.ElreVia.Core.IEngine3)APEnvironment.Engine).OEMCustomization.ProductPathComponent, "SoftMotion");
+                            m_profileDir = GetDefaultProfileDir();
                         }
                     }
                 }
@@ -179,9 +178,15 @@ namespace PELTELOR.ElreVia.SoftMotion
                 Trace.WriteLine(string.Format("Error during determination of profile directory: {0}", ex.Message), "SoftMotion");
                 if (m_profileDir == null)
                 {
-                    m_profileDir = OptionHelper.GetProfileDirectory() ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ((PELTELOR.ElreVia.Core.IEngine3)APEnvironment.Engine).OEMCustomization.ProductPathComponent, "SoftMotion");
+                    m_profileDir = OptionHelper.GetProfileDirectory() ?? GetDefaultProfileDir();
                 }
             }
+        }
+
+        /// <summary>The SoftMotion folder under common application data: the last fallback for the profile directory.</summary>
+        private static string GetDefaultProfileDir()
+        {
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ((PELTELOR.ElreVia.Core.IEngine3)APEnvironment.Engine).OEMCustomization.ProductPathComponent, "SoftMotion");
         }
 
         /// <summary>

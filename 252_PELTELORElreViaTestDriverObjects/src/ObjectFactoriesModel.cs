@@ -97,7 +97,7 @@ namespace PELTELOR.ElreVia.TestDriverObjects
 
         /// <summary>
         /// Usable means not excluded and either wizard-less or name-only, or otherwise an
-        /// IObjectFactory2.
+        /// IObjectFactory2 whose wizard page and name control can be read without throwing.
         /// </summary>
         private bool IsUsableFactory(IObjectFactory factory, out bool bNameControlOnly, out bool bFixedName)
         {

@@ -741,7 +741,6 @@ namespace PELTELOR.ElreVia.TMMonitoring
 				CFG_DEVICEMODULEERROR, CFG_DEVICEMODULENOTRUNNING, CFG_DEVICENAME, CFG_DEVICENOCONFIG,
 				CFG_DEVICENODRIVER, CFG_DEVICENOMODULE, CFG_DEVICERUNNING);
 			CheckPreConditions();
-			bool bTestFailedByMismatch = false;
 			bool bConnectorIdWasFound = false;
 			int iPrimaryProjectHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
 			DeviceStateModel dataModel = new DeviceStateModel();
@@ -765,7 +764,7 @@ namespace PELTELOR.ElreVia.TMMonitoring
 					if (info.ConnectorId.ToString().Equals(action.Configuration[CFG_DEVICECONNECTOR].Value))
 					{
 						bConnectorIdWasFound = true;
-						bTestFailedByMismatch = false;
+						bool bTestFailedByMismatch = false;
 						bool bHasNoDriverError = false;
 						bool bHasNoModuleError = false;
 						bool bHasNoConfigError = false;

@@ -79,18 +79,6 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Comparisons
 
             bool isIndexSame = IsIndexSame(sourceDevice, targetDevice);
 
-            // if hierarchy and index are same
-            if (isHierarchySame && isIndexSame)
-            {
-                // When hierarchy and index both agree, the position counts as the same whichever
-                // criteria the comparison type requires.
-                if ((ComparisonType & Comparisons.ComparisonType.Hierarchy) != Comparisons.ComparisonType.Hierarchy ||
-                    (ComparisonType & Comparisons.ComparisonType.Index) != Comparisons.ComparisonType.Index)
-                {
-                    return true;
-                }
-            }
-
             // A differing hierarchy or index fails only when the comparison type includes that
             // criterion.
             if (!isHierarchySame && (ComparisonType & Comparisons.ComparisonType.Hierarchy) == Comparisons.ComparisonType.Hierarchy)

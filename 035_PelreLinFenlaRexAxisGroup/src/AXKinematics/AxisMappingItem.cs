@@ -258,11 +258,10 @@ namespace PelreLin.FenlaRex.AxisGroup.AXKinematics
                 return false;
             }
 
-            var subStr = AxisValue.Substring((int)pos, nLength);
             // Only the text at pos is swapped, e.g. "AB_AB" with pos 3, nLength 2 and
             // replacement "C" gives "AB_C". Assigning through the setter writes the result to the
             // object.
-            AxisValue = AxisValue.Remove((int)pos, subStr.Length).Insert((int)pos, stReplacement);
+            AxisValue = AxisValue.Remove((int)pos, nLength).Insert((int)pos, stReplacement);
             return true;
         }
 

@@ -8,7 +8,9 @@ namespace PelreLin.FenlaRex.AxisGroup.AxisGroupObject
     {
         /// <summary>
         /// Returns null for a position that cannot be decoded or has an unhandled part, and "" for
-        /// the group as a whole. Otherwise it returns the value of the addressed parameter.
+        /// the group as a whole. Otherwise it returns the part of the addressed parameter's value that
+        /// the position's column and nLength select (the whole value, with nPosition/nLength updated,
+        /// when nLength is 0).
         /// </summary>
         public static string GetContentString(IDiaAxisGroupObject ag, ref long nPosition, ref int nLength, bool bWord)
         {

@@ -136,12 +136,8 @@ namespace PelreLin.FenlaRex.Core.ProjectArchive
                     {
                         device = (deviceArchive as INIODeviceArchive).ConvertTo(deviceArchives);
                     }
-                    else
-                    {
-                        //if deviceArchive is null or not exsited in project archive, we also need to make it a unknown device
-                        device = MakeUnknownDevice(deviceInstanceGuid);
-                    }
 
+                    //if deviceArchive is null or not exsited in project archive, or its conversion gave nothing, we also need to make it a unknown device
                     if (device == null)
                     {
                         device = MakeUnknownDevice(deviceInstanceGuid);

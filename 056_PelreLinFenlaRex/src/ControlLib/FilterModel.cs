@@ -23,15 +23,10 @@ namespace PelreLin.FenlaRex.ControlLib
             }
             set
             {
-                if (value != null)
+                // The device value is compared before CanChange, so an unchanged value raises no
+                // error dialog.
+                if (value != null && FilterConfig.Value != value)
                 {
-                    // The device value is compared before CanChange, so an unchanged value raises
-                    // no error dialog.
-                    if (FilterConfig.Value == value)
-                    {
-                        Set(ref _value, value);
-                        return;
-                    }
                     if (!CanChange(value))
                         return;
                     FilterConfig.Value = (uint)value;

@@ -666,16 +666,8 @@ namespace IEC61850Editor
                     // GoosePublisher".
                     int nNumberOfGooseBlocks = CGlobal.glGooseBlock.Where(x => x.xSubscriber == false).Count();
                     // The old GB_ParameterdId parameter has already been removed at this point.
-                    // With no publishers the ini file is saved and ProjectChanged is cleared
-                    // before the method returns here.
-                    if (nNumberOfGooseBlocks <= 0)
-                    {
-                        CGlobal.gclsXMLManager.SaveIniFile();
-                        CGlobal.ProjectChanged = false;
-                        return; //Stop updating if no GOOSE publishers exists
-                    }
-
-                    if (CGlobal.glGooseBlock.Count > 0)
+                    // With no publishers no new one is added; the ini file is still saved below.
+                    if (nNumberOfGooseBlocks > 0)
                     {
                         string arrayDecl = string.Format("local:ARRAY[0..{0}] OF GoosePublisher", (nNumberOfGooseBlocks - 1));
                         gooseBlockParameter = _con.HostParameterSet.AddParameter(CustomizationHelper.GB_ParameterdId, "FastGoose", AccessRight.Read, AccessRight.ReadWrite, ChannelType.None, arrayDecl);

@@ -61,12 +61,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTestWin.TestScript {
 				// range throws OverflowException.
 				this._iecUnitTest.DeviceReadTimeout = Convert.ToInt32(this._tbDeviceReadTimeout.Text);
 			}
-			catch (OverflowException) {
-				stMessage = Strings.Error_TheValueOfTheDeviceReadTimeoutIsNoValidNumber;
-				failedControl = this;
-				return false;
-			}
-			catch (FormatException) {
+			catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
 				stMessage = Strings.Error_TheValueOfTheDeviceReadTimeoutIsNoValidNumber;
 				// Reports the whole page rather than the text box.
 				failedControl = this;
@@ -76,12 +71,7 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTestWin.TestScript {
 			try {
 				this._iecUnitTest.LoginRetries = Convert.ToInt32(this._tbLoginRetries.Text);
 			}
-			catch (OverflowException) {
-				stMessage = Strings.Error_TheValueOfTheLoginRetriesIsNoValidNumber;
-				failedControl = this;
-				return false;
-			}
-			catch (FormatException) {
+			catch (Exception ex) when (ex is FormatException || ex is OverflowException) {
 				stMessage = Strings.Error_TheValueOfTheLoginRetriesIsNoValidNumber;
 				failedControl = this;
 				return false;

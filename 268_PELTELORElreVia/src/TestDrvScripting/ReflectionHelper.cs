@@ -96,42 +96,35 @@ namespace PELTELOR.ElreVia.TestDrvScripting
 					&& !info.IsGenericMethod
 					&& parameters.Length == args.Length)
 				{                    
-					if (parameters.Length == 0)
+					// A method is accepted only if every parameter matches; one without parameters
+					// always matches.
+					bool matches = true;
+					for (int j = 0; j < parameters.Length; j++)
 					{
-						methodInfo = info;
-						break;
-					}
-					else
-					{
-						// A method is accepted only if every parameter matches.
-						bool matches = true;
-						for (int j = 0; j < parameters.Length; j++)
+						Type targetType = parameters[j].ParameterType;
+						// A null argument matches any parameter that can hold null.
+						if (args[j] == null)
 						{
-							Type targetType = parameters[j].ParameterType;
-							// A null argument matches any parameter that can hold null.
-							if (args[j] == null)
-							{
-								if (targetType.IsValueType && Nullable.GetUnderlyingType(targetType) == null)
-								{
-									matches = false;
-									break;
-								}
-								continue;
-							}
-							Type expectedType = args[j].GetType();
-
-							// Matching by simple type name ignores namespaces; for example an
-							// interface parameter IList accepts a List<T> argument.
-							if (!(targetType.Name.Equals(expectedType.Name)
-							|| targetType.IsInterface && targetType.IsAssignableFrom(expectedType)))  // try acceptable types where supported (e.g. polymorphism from IList<T> to IList, List<T>, IEnummerable<T> ...)
+							if (targetType.IsValueType && Nullable.GetUnderlyingType(targetType) == null)
 							{
 								matches = false;
 								break;
 							}
+							continue;
 						}
-						if (matches)
-							methodInfo = info;
+						Type expectedType = args[j].GetType();
+
+						// Matching by simple type name ignores namespaces; for example an
+						// interface parameter IList accepts a List<T> argument.
+						if (!(targetType.Name.Equals(expectedType.Name)
+						|| targetType.IsInterface && targetType.IsAssignableFrom(expectedType)))  // try acceptable types where supported (e.g. polymorphism from IList<T> to IList, List<T>, IEnummerable<T> ...)
+						{
+							matches = false;
+							break;
+						}
 					}
+					if (matches)
+						methodInfo = info;
 				}
 
 				if ( methodInfo != null )

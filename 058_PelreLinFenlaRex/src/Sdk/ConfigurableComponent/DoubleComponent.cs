@@ -52,10 +52,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         protected override double ParseValue(string value)
         {
             double result;
-            // Like TryParseValue, the invariant culture is tried first, then the current
-            // culture.
-            if (Double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)
-                || Double.TryParse(value, out result))
+            if (TryParseValue(value, out result))
             {
                 return result;
             }

@@ -26,9 +26,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
         protected override float ParseValue(string value)
         {
             float result;
-            // The invariant culture is tried first, then the current culture.
-            if (Single.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result)
-                || Single.TryParse(value, out result))
+            if (TryParseValue(value, out result))
             {
                 return result;
             }

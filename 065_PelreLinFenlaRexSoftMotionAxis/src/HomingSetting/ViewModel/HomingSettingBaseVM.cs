@@ -42,6 +42,7 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
             if (connectorContext != null)
             {
                 IDeviceObject deviceObject = connectorContext.GetDevice();
+                // HomingModeType stays null when no connector context or no device is given.
                 if (deviceObject != null)
                 {
                     // The motor type comes from the transmission config of this device, so units
@@ -49,18 +50,14 @@ namespace PelreLin.FenlaRex.SoftMotionAxis.HomingSetting.ViewModel
                     ConnectorEditorObjectProvider devObjProvider = new ConnectorEditorObjectProvider(deviceObject.MetaObject.ProjectHandle, deviceObject.MetaObject.ObjectGuid, connectorContext.GetConnectorEditorFrame());
                     _transMechConfig = new Model.TransMechConfig(devObjProvider, null);
                     _transMechConfig?.LoadConfiguration();
-                }
 
-                // The token carries the device GUID, so only config changes for this device reach
-                // UpdateHomingUnit.
-                if (deviceObject != null)
-                {
+                    // The token carries the device GUID, so only config changes for this device reach
+                    // UpdateHomingUnit.
                     Messenger.Default.Register<SMMotorType>(this, Constants.MESSENGER_CONFIG_MODIFIED + deviceObject.MetaObject.ObjectGuid.ToString(),
                    UpdateHomingUnit);
-                }
 
-                // HomingModeType stays null when no connector context or no device is given.
-                HomingModeType = deviceObject == null ? null : HomingModeTypeData.Instance.GetHomingModeType(deviceObject.DeviceIdentification);
+                    HomingModeType = HomingModeTypeData.Instance.GetHomingModeType(deviceObject.DeviceIdentification);
+                }
             }
         }
 

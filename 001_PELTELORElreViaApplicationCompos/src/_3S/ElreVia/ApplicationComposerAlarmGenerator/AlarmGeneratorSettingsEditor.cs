@@ -468,7 +468,8 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 		/// </summary>
 		private void SetErrors()
 		{
-			if (!CheckIfValid())
+			bool bValid = CheckIfValid();
+			if (!bValid)
 			{
 				// Negative padding equal to the icon width draws the icon over the right edge of
 				// the text box instead of beside it.
@@ -481,7 +482,7 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 				m_errorProvider.SetError(m_tbToplevelTabName, String.Empty);
 			}
 
-			ValidityChanged(CheckIfValid());
+			ValidityChanged(bValid);
 		}
 
 		/// <summary>

@@ -50,6 +50,17 @@ namespace PelreLin.FenlaRex.Core.Services
         /// nothing is pending.
         /// </summary>
         private bool? _autoSave;
+
+        /// <summary>Puts back the auto-save setting saved in OnProjectLoaded, if one is pending.</summary>
+        private void RestoreAutoSave()
+        {
+            if (_autoSave != null)
+            {
+                LoadSaveOptionsHelper.AutoSave = _autoSave.Value;
+                _autoSave = null;
+            }
+        }
+
         /// <summary>
         /// Set by the first save after loading, consumed by the next load-finished event and
         /// cleared on close.
@@ -281,11 +292,7 @@ namespace PelreLin.FenlaRex.Core.Services
                 catch (Exception)
                 {
                     _projectState = ProjectState.None;
-                    if (_autoSave != null)
-                    {
-                        LoadSaveOptionsHelper.AutoSave = _autoSave.Value;
-                        _autoSave = null;
-                    }
+                    RestoreAutoSave();
                     throw;
                 }
             }
@@ -840,11 +847,7 @@ namespace PelreLin.FenlaRex.Core.Services
             if (_projectState == ProjectState.Loading)
             {
                 _projectState = ProjectState.None;
-                if (_autoSave != null)
-                {
-                    LoadSaveOptionsHelper.AutoSave = _autoSave.Value;
-                    _autoSave = null;
-                }
+                RestoreAutoSave();
                 return;
             }
             else if (_projectState == ProjectState.Closing)
@@ -935,11 +938,7 @@ namespace PelreLin.FenlaRex.Core.Services
             {
                 // _autoSave is non-null only between OnProjectLoaded and here; null means there is
                 // nothing to restore.
-                if (_autoSave != null)
-                {
-                    LoadSaveOptionsHelper.AutoSave = _autoSave.Value;
-                    _autoSave = null;
-                }
+                RestoreAutoSave();
             }
         }
 

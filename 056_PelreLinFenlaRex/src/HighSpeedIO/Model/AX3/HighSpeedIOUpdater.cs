@@ -309,12 +309,9 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
 					continue;
 				}
 
-				if (logicFun != null)
+				if (!IsPositionExpected(logicFun, subdeviceUpdate, out var targetPos))
 				{
-					if (!IsPositionExpected(logicFun, subdeviceUpdate, out var targetPos))
-					{
-						MoveNode(sourceUpdateItem, logicFun, subdeviceUpdate, targetPos);
-					}
+					MoveNode(sourceUpdateItem, logicFun, subdeviceUpdate, targetPos);
 				}
 
 				// The positions of devices are default by configparser.

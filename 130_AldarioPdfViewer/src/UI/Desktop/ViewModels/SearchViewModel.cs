@@ -23,7 +23,6 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
         private string _searchTerm;
         private readonly List<PdfSearch> _activeSearches = new List<PdfSearch>();
         private Models.PdfDocumentModel _searchedDocument;
-        private Action<FoundTextAddedEventArgs> _addFoundText;
         public SearchViewModel(IMainViewModel mainViewModel)
         {
             MainViewModel = mainViewModel;
@@ -80,9 +79,7 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
             EndSearches(_searchedDocument);
             SearchResults.Clear();
             var findFlags = getFindFlags(CaseSensitive, WholeWord);
-            var documentModel = MainViewModel.CurrentDocument.PdfDocumentModel;
-            _searchedDocument = documentModel;
-            _addFoundText = args => SearchResults.Add(new SearchResultItemViewModel(new Models.SearchResultItemModel(args.FoundText, documentModel)));
+            _searchedDocument = MainViewModel.CurrentDocument.PdfDocumentModel;
             // Splits on the exact separator " OR " with surrounding spaces, so "a OR b" gives two
             // terms while "aORb" or lowercase "or" stays one term; empty pieces are dropped.
             var searchTerms = (SearchTerm ?? string.Empty).Split(new[] { " OR " }, StringSplitOptions.RemoveEmptyEntries);
@@ -132,7 +129,7 @@ namespace Aldario.PdfViewer.UI.Desktop.ViewModels
             App.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (_activeSearches.Contains(sender as PdfSearch))
-                    _addFoundText(e);
+                    SearchResults.Add(new SearchResultItemViewModel(new Models.SearchResultItemModel(e.FoundText, _searchedDocument)));
             }));
 
         }

@@ -173,8 +173,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
             }
             
 		    // Pages for stored functions are added after the default page; the default id is
-		    // skipped so it is not added twice. When no default page is shown, the id stays
-		    // at -1 and nothing is skipped.
+		    // skipped so it is not added twice. When the default was neither looked up nor
+		    // shown again, the id stays at -1 and nothing is skipped.
 		    if (lFunctionList != null)
 			    for (int i = 0; i < lFunctionList.Count; i++)
 				    if (((ExecutableFunction)lFunctionList[i]).FunctionId != nFunctionDefaultId)

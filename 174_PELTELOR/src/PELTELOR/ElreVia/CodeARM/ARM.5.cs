@@ -345,14 +345,7 @@ namespace PELTELOR.ElreVia.CodeARM
             if ( bVersionGreaterEqualV35000 )
             {
               var isSigned = Adapter.IsSigned( tc );
-              if (  op == Operator.Shl )
-              {
-                if ( isSigned )
-                  CodeSignExtend( RegDest, tc );
-                else
-                  CodeZeroExtend( RegDest, tc );
-              }
-              if ( op == Operator.Ror || op == Operator.Rol )
+              if ( op == Operator.Shl || op == Operator.Ror || op == Operator.Rol )
               {
                 if ( isSigned )
                   CodeSignExtend( RegDest, tc );

@@ -63,12 +63,7 @@ namespace PELTELOR.ElreVia.CodeARM
                     case TypeClass.BOOL:
                         // The low and high words are combined with a bitwise OR before the result is
                         // narrowed.
-                        uint uiOrInstruction = MakeEmptyInstruction(SA_COP_AL);
-                        uiOrInstruction = InsertBits(uiOrInstruction, 0xC, 21, 4);
-                        uiOrInstruction = InsertBits(uiOrInstruction, RegSrc.Num, 16, 4);
-                        uiOrInstruction = InsertBits(uiOrInstruction, RegSrc.Num, 12, 4);
-                        uiOrInstruction = InsertBits(uiOrInstruction, RegSrc.PartnerReg.Num, 0, 4);
-                        AppendInstruction(uiOrInstruction);
+                        CodeOperator(Operator.Or, TypeClass.DWORD, RegSrc, RegSrc.PartnerReg, ref RegSrc);
                         break;
                 }
 

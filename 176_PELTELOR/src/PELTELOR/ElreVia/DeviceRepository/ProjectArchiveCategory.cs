@@ -290,16 +290,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
                     }
 
                     tempFile = System.IO.Path.GetTempFileName();
-                    try
-                    {
-                        // A failed pack is passed on to the caller, so the temp file is never
-                        // copied into the archive.
-                        ZipHelper.Pack(tempFile, fullPaths, fileNames);
-                    }
-                    catch
-                    {
-                        throw;
-                    }
+                    // A failed pack is passed on to the caller, so the temp file is never
+                    // copied into the archive.
+                    ZipHelper.Pack(tempFile, fullPaths, fileNames);
 
                     Stream input = null;
                     try

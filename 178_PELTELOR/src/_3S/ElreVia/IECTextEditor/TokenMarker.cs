@@ -779,9 +779,8 @@ namespace PELTELOR.ElreVia.IECTextEditor
             if (tokenCurrent != null)
                 if (tokenCurrent.Id == Token.WHITESPACE && tokenCurrent.Prev != null && tokenCurrent.Prev.Id == AbstractTokenMarker.COMMENT)
                 {
-                    // The previous token's line-relative Offset is added to the line start offset.
                     // A comment that lacks its closing "*)" suppresses completion.
-                    string stText = syned.Buffer.GetText(syned.Buffer.GetLineStartOffset(nLineCurrent) + tokenCurrent.Prev.Offset, tokenCurrent.Prev.Length);
+                    string stText = GetTokenText(syned, nLineCurrent, tokenCurrent.Prev);
                     if (!stText.EndsWith("*)"))
                     {
                         instancePath = null;

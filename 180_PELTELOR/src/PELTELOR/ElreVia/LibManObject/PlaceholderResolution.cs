@@ -202,7 +202,7 @@ namespace PELTELOR.ElreVia.LibManObject
          if (string.IsNullOrEmpty(stResolved))
          {
             string stTarsetKey = string.Format(@"library-management\placeholder-libraries\{0}", stPlaceholderName);
-            if (string.IsNullOrEmpty(stResolved) && tarset != null)
+            if (tarset != null)
             {
                stResolved = tarset.GetStringValue(stTarsetKey, null);
                // The info is set even when the setting is missing. Later steps replace it, or

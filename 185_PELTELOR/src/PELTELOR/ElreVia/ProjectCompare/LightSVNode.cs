@@ -440,8 +440,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
 
         public LightSVNode this[int index]
         {
-            // _orderedChildren stays null until a child with a non-negative index is added. These
-            // index-based members then throw instead of returning empty.
+            // _orderedChildren stays null until a child with a non-negative index is added. The
+            // indexer, CandidatesWithIndices and IndexedCount then throw; TryGetValue returns false.
             get { return _orderedChildren[index]; }
         }
 

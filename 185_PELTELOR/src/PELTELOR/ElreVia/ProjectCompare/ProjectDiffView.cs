@@ -565,10 +565,8 @@ namespace PELTELOR.ElreVia.ProjectCompare
             // Now accept the property diffs for the respective nodes.
             //
 
-            // Remember state of content accepted flag and update the accept state with the property accept states chosen in the dialog.
-            bool bIsContentAccepted = Common.IsContentAccepted(acceptState);
+            // Take the property accept states chosen in the dialog; each node keeps its own content accepted flag below.
             acceptState = dialog.AcceptState;
-            acceptState = Common.SetContentAccepted(acceptState, bIsContentAccepted);
     
 
             // Apply the updated set of accept flags to all selected nodes that have property diffs.

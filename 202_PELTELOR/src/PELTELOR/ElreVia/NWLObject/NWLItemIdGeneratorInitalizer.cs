@@ -27,11 +27,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
         public override void ProcessSnippet(ISTSnippet snippet)
         {
-            if (snippet != null
-                && snippet.Id != -1)
-            {
-                _idGenerator.Use(snippet.Id);
-            }
+            Process(snippet);
             if (snippet == null || snippet.Snippet == null)
             {
                 return;

@@ -76,9 +76,7 @@ namespace PELTELOR.ElreVia.NWLObject
                     if (Common.IsValidIECIdentifier(iILStatement.Operator))
                     {
                         var operand = _ilHeadStatement.Operand;
-                        if (_dict.TryGetValue(operand.Id, out crossRefs))
-                            HandleIlStatement(iILStatement, crossRefs,ilNetwork);
-                        else if (_dict.TryGetValue(iILStatement.Id, out crossRefs))
+                        if (_dict.TryGetValue(operand.Id, out crossRefs) || _dict.TryGetValue(iILStatement.Id, out crossRefs))
                             HandleIlStatement(iILStatement, crossRefs, ilNetwork);
                     }
                     else

@@ -191,8 +191,7 @@ namespace PELTELOR.ElreVia.NWLObject
                 LList<Tuple<int, int>> indexMapping = new LList<Tuple<int, int>>();
 
                 // i counts only parameters actually found in the call, so it is the new position
-                // among the call's lines; the decrement cancels the increment below for unmatched
-                // variables.
+                // among the call's lines.
                 int i = 0;
                 for (int j = 0; j < reorderVarOp.NewOrder.Count; j++)
                 {
@@ -208,11 +207,7 @@ namespace PELTELOR.ElreVia.NWLObject
                         var nIlCallIndex = ilStatement != null ? ilCallList.IndexOf(ilStatement) : -1;
                         if (nIlCallIndex >= 0)
                         {
-                            indexMapping.Add(new Tuple<int, int>(nIlCallIndex, i));
-                        }
-                        else
-                        {
-                            i--;
+                            indexMapping.Add(new Tuple<int, int>(nIlCallIndex, i++));
                         }
                     }
                     else if (currentVariable.HasFlag(VARFLAG_OUTPUTS))
@@ -221,18 +216,9 @@ namespace PELTELOR.ElreVia.NWLObject
                         var nIlCallIndex = ilStatement != null ? ilCallList.IndexOf(ilStatement) : -1;
                         if(nIlCallIndex >= 0)
                         {
-                            indexMapping.Add(new Tuple<int, int>(nIlCallIndex, i));
-                        }
-                        else
-                        {
-                            i--;
+                            indexMapping.Add(new Tuple<int, int>(nIlCallIndex, i++));
                         }
                     }
-                    else
-                    {
-                        i--;
-                    }
-                    i++;
                 }
 
                 // Delete IL call parameters

@@ -240,12 +240,7 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 // ReSharper disable once UnusedVariable
                         ulong val = ulong.Parse(entry.Value);
                     }
-                    catch (FormatException)
-                    {
-                        stMessage = "'Wait for exit' must be either empty or a positive integer value";
-                        failedControl = _tbWaitForExit;
-                    }
-                    catch (OverflowException)
+                    catch (Exception e) when (e is FormatException || e is OverflowException)
                     {
                         stMessage = "'Wait for exit' must be either empty or a positive integer value";
                         failedControl = _tbWaitForExit;
@@ -267,12 +262,7 @@ namespace PELTELOR.ElreVia.TMBase.ConfigPages
 // ReSharper disable once UnusedVariable
                         int val = int.Parse(entry.Value);
                     }
-                    catch (FormatException)
-                    {
-                        stMessage = "'Exit code' must be either empty or an integer value";
-                        failedControl = _tbExitCode;
-                    }
-                    catch (OverflowException)
+                    catch (Exception e) when (e is FormatException || e is OverflowException)
                     {
                         stMessage = "'Exit code' must be either empty or an integer value";
                         failedControl = _tbExitCode;

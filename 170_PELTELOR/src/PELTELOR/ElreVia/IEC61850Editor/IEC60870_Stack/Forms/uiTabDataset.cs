@@ -524,7 +524,6 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
             if ((e.KeyValue == 46 | e.KeyValue == 8) && (tvDSDataset.SelectedNode != null))
             {
                 CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RemoveNode(tvDSDataset);
-                CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RebuildGooseNameList();
                 if (DataSetChanged != null)
                 {
                     DataSetChanged(CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].sFullName);
@@ -558,7 +557,6 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.Forms
             try
             {
                 CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RemoveNode(tvDSDataset);
-                CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].RebuildGooseNameList();
                 if (DataSetChanged != null)
                 {
                     DataSetChanged(CGlobal.glDataSet[lbxDSDatasets.SelectedIndex].sFullName);

@@ -114,7 +114,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
 
         /// <summary>
         /// Removes only the first list entry whose text matches the selected node, then removes the
-        /// selected node from the view even if no list entry matched.
+        /// selected node from the view even if no list entry matched, then rebuilds the subscriber
+        /// mapping.
         /// </summary>
         public void RemoveNode(TreeView tvDSTreeView)
         {
@@ -132,6 +133,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
                 }
                 // remove the entry from the tree view
                 tvDSTreeView.SelectedNode.Remove();
+                RebuildGooseNameList();
             }
         }
 
@@ -194,31 +196,12 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.DataSet
         /// </summary>
         public void CheckDataSetEntriesForRefNodes(TreeView tvTreeView)
         {
-            int nMemberCounter = 0;
-
             foreach (CdataSetEntry clsDataSetEntry in this.gaDataSetEntries)
             {
                 clsDataSetEntry.ActuateRefNodes(tvTreeView);
             }
-            this.glGooseRxNameList.Clear();
-            // Removal is collected first because the entry list cannot be changed while it is
-            // being enumerated.
-            List<CdataSetEntry> glGooseRemoveList = new List<CdataSetEntry>();
-            foreach (CdataSetEntry clsDataSetEntry in this.gaDataSetEntries)
-            {
-                if (clsDataSetEntry.tnSourceNodeRef != null)
-                {
-                    CreateGooseNameList(clsDataSetEntry, nMemberCounter, clsDataSetEntry.tnSourceNodeRef, clsDataSetEntry.sMMSText.Replace("$$", "_"), clsDataSetEntry.sReferenceName, ref this.glGooseRxNameList);
-                }
-                else
-                {
-                    glGooseRemoveList.Add(clsDataSetEntry);
-                }
-            }
-            foreach (CdataSetEntry clsDataSetEntry in glGooseRemoveList)
-            {
-                gaDataSetEntries.Remove(clsDataSetEntry);
-            }
+            RebuildGooseNameList();
+            this.gaDataSetEntries.RemoveAll(e => e.tnSourceNodeRef == null);
         }
 
         /// <summary>

@@ -1114,7 +1114,6 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
         /// </summary>
         private void SetAttributesInitValues()
         {
-            String sLogicalNodeName = "";
             String sDataObjectName = "";
             String sDataAttributeName = "";
             CiecClassProperty cProperty;
@@ -1125,9 +1124,6 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                 // and that section may come after the IED section.
                 foreach (XmlNode LNNode in cNode.XMLNode.ChildNodes)
                 {
-                    // Lookups go to the logical node of this reference, so logical devices with
-                    // the same LN text keep their own values.
-                    sLogicalNodeName = cNode.LogicalNode.Text;
                     #region SetAttribute
                     if (LNNode.Name == "DOI")
                     {
@@ -1167,7 +1163,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class.GOOSE
                                     if (ValNode.Name == "Val")
                                     {
                                         // Every Val under the attribute is written to the same
-                                        // property in turn, so the last one wins.
+                                        // property in turn, so the last one wins. Lookups go
+                                        // to the logical node of this reference, so logical
+                                        // devices with the same LN text keep their own values.
                                         cProperty = this.GetLNProperty(cNode.LogicalNode,
                                                                         sDataObjectName,
                                                                         sDataAttributeName,
