@@ -168,7 +168,7 @@ namespace PELTELOR.ElreVia.TestDrvTestReport
         internal static string DefinitionList(string term, string pattern, params object[] args)
         {
             // Formatting runs before escaping, so markup inside args is escaped too.
-            return DefinitionList(term, string.Format(pattern, args));
+            return DefinitionList(term, (object)string.Format(pattern, args));
         }
 
         internal static string Quote(string stOriginal)
