@@ -110,8 +110,9 @@ namespace PELTELOR.ElreVia.TestDrvFileTransfer
 				DirectoryEntryTreeTableModel model = _ttvDirEntries.Model as DirectoryEntryTreeTableModel;
 				if (model == null)
 					return;
-				foreach (Controls.Controls.TreeTableViewNode node in _ttvDirEntries.SelectedNodes)
-					model.RemoveAt(node.Index);
+				// Highest index first, so each removal leaves the lower indices valid.
+				foreach (int nIndex in _ttvDirEntries.SelectedNodes.Select(node => node.Index).OrderByDescending(n => n).ToList())
+					model.RemoveAt(nIndex);
 			}
 		}
 

@@ -110,9 +110,16 @@ namespace PELTELOR.ElreVia.TestTableEditor
             }
             else
             {
+                List<int> idx = new List<int>();
                 foreach (TreeTableViewNode node in _ttvInputs.SelectedNodes)
                 {
-                    Model.RemoveNode(node.Index);
+                    idx.Add(node.Index);
+                }
+                idx.Sort();
+                idx.Reverse();
+                foreach (int id in idx)
+                {
+                    Model.RemoveNode(id);
                 }
             }
         }

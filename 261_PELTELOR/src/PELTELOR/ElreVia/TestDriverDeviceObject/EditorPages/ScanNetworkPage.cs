@@ -127,9 +127,17 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
                 _ttvDevices.BeginUpdate();
                 try
                 {
+                    // Highest index first, so each removal leaves the lower indices valid.
+                    System.Collections.Generic.List<int> indices = new System.Collections.Generic.List<int>();
                     foreach (TreeTableViewNode node in _ttvDevices.SelectedNodes)
                     {
-                        model.RemoveAt(node.Index);
+                        indices.Add(node.Index);
+                    }
+                    indices.Sort();
+                    indices.Reverse();
+                    foreach (int index in indices)
+                    {
+                        model.RemoveAt(index);
                     }
                 }
                 catch { }
