@@ -157,9 +157,16 @@ namespace PELTELOR.ElreVia.TestTableEditor
             }
             else //Alte Vorgehensweise für andere Aufrufer
             {
+                List<int> indices = new List<int>();
                 foreach (TreeTableViewNode node in _ttvChecks.SelectedNodes)
                 {
-                    Model.RemoveNode(node.Index);
+                    indices.Add(node.Index);
+                }
+                indices.Sort();
+                indices.Reverse();
+                foreach (int index in indices)
+                {
+                    Model.RemoveNode(index);
                 }
             }
         }
