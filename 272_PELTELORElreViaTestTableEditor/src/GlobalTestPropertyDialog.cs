@@ -165,8 +165,8 @@ namespace PELTELOR.ElreVia.TestTableEditor
 
       if (_tcog is ITestCase)
       {
-        _lTestCaseType.Visible = false;
-        _cbTestCaseType.Visible = false;
+        _lTestCaseType.Visible = true;
+        _cbTestCaseType.Visible = true;
 
         switch (((ITestCase)_tcog).TestCaseType)
         {
