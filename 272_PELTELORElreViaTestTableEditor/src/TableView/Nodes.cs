@@ -460,7 +460,7 @@ namespace PELTELOR.ElreVia.TestTableEditor.TableView
                 // Reading Value here forces the lazy child list to load from the readable table,
                 // which already contains the new element, so the list is built complete and the
                 // new node is not inserted a second time.
-                node = _children.Value[0] as AbstractNode;
+                node = _children.Value[nIndex] as AbstractNode;
             }
             _model.RaiseInserted(new TreeTableModelEventArgs(this, nIndex, node));
         }
