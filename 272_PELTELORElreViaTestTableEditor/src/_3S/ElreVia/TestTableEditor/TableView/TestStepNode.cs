@@ -374,6 +374,7 @@ namespace PELTELOR.ElreVia.TestTableEditor.TableView
 				case ColumnType.Input:
 				case ColumnType.Condition:
 				case ColumnType.Expression:
+				case ColumnType.Call:
 					return null;
 
 				case ColumnType.Name:
