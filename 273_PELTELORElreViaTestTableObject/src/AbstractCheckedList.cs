@@ -61,6 +61,8 @@ namespace PELTELOR.ElreVia.TestTableObject
         public void Insert(int index, TPublic item)
         {
             CheckAddable();
+            if (item.Parent != null)
+                throw new InvalidOperationException(Strings.ItemAlreadyHasAParent);
             TInternal i = (TInternal)item;
             _elements.Insert(index, i);
             i.SetParent(this);
@@ -102,6 +104,8 @@ namespace PELTELOR.ElreVia.TestTableObject
         public void Add(TPublic item)
         {
             CheckAddable();
+            if (item.Parent != null)
+                throw new InvalidOperationException(Strings.ItemAlreadyHasAParent);
             TInternal i = (TInternal)item;
             _elements.Add(i);
             i.SetParent(this);
