@@ -35,9 +35,10 @@ namespace PELTELOR.ElreVia.TestTableObject
         {
             #region custom code
             get { return _precision; }
-            // Unlike the other setters, this one skips the writeability check.
+            // Like the other setters, this one runs the writeability check.
             set
             {
+                CheckWriteable();
                 _precision = value;
             }
             #endregion
