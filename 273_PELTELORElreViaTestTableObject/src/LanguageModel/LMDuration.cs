@@ -128,9 +128,12 @@ namespace PELTELOR.ElreVia.TestTableObject.LanguageModel
 				throw new ArgumentOutOfRangeException("nExprIndex");
 
 			_positions[nTCIndex] = nPosition;
+			_types[nTCIndex] = DurationTyp.Condition;
 			_expressions[nTCIndex] = nExprIndex;
 
 			_requiresExpression = true;
+
+			CheckType(nTCIndex);
 
 			if (minCount > 0)
 			{
