@@ -825,7 +825,7 @@ namespace PELTELOR.ElreVia.TextList
                     return;
 
                 //check file header  
-                string stTemp = importFile.ReadLine();
+                string stTemp = importFile.ReadLine() ?? string.Empty;
                 String[] aTextComponents = stTemp.Split(cSep);
                 // With no tab found, the character after the ten-letter "defaultold" or
                 // "defaultalt" header becomes the separator.
