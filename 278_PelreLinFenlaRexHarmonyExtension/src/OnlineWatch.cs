@@ -35,6 +35,7 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
         public void Clear()
         {
             _dictVarRefMonitoringExpression.Clear();
+            _isChanged = false;
         }
 
         public void AddMonitoringExpression(IMonitoringExpression monexp)
@@ -58,12 +59,12 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch
         }
 
         /// <summary>
-        /// Returns true only when the watch list was rebuilt; false when the helper is null,
-        /// nothing is tracked, or nothing changed.
+        /// Returns true only when the watch list was rebuilt; false when the helper is null
+        /// or nothing changed.
         /// </summary>
         public bool UpdateWatchList(object monitoringHelper)
         {
-            if (monitoringHelper == null || _dictVarRefMonitoringExpression.Count == 0)
+            if (monitoringHelper == null || (_dictVarRefMonitoringExpression.Count == 0 && !_isChanged))
             {
                 return false;
             }
