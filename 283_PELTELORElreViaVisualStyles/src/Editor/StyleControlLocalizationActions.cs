@@ -121,7 +121,7 @@ namespace PELTELOR.ElreVia.VisualStyles.Editor {
         }
 
         private void RenameInDataModel(string newValue, string oldValue) {
-            if (DoesAnyLanguageContainText(newValue)) {
+            if (DoesAnyLanguageContainText(newValue) || DoesViewModelContainText(newValue)) {
                 throw new InvalidOperationException(string.Format(Res.DuplicateTexts, newValue));
             }
             foreach (LocalizationLanguage language in Localization.GetAllLanguages()) {
