@@ -36,6 +36,9 @@ namespace PELTELOR.ElreVia.VisualStyles.Editor {
             this._readonly = model.ReadOnly;
 
             // prepare Model
+            for (int i = Sentinel.ChildCount - 1; i >= 0; i--) {
+                UnderlyingModel.RemoveRootNode(Sentinel.GetChild(i) as StyleControlLocalizationNode);
+            }
             for (int i = UnderlyingModel.ColumnCount - 1; i >= 1; i--) {
                 // Removes from the right down to column 1, so the indices still to be removed stay
                 // valid; column 0 (the key) is kept.
