@@ -121,5 +121,12 @@ namespace TestDrvTestReport.Tests
             Assert.Equal("<dt>a&lt;b</dt><dd></dd>", Common.DefinitionList("a<b", (object)null));
             Assert.Equal("<li><i>V3 x64 SP (Setup) </i></li>", Helper.FormatELREVIAVersion("V3", "x64", "", "SP", "Setup"));
         }
+
+        [Fact]
+        public void APatternWithArgumentsIsFormattedThenEscaped()
+        {
+            Assert.Equal("<dt>Node</dt><dd>7 [a&lt;b]</dd>", Common.DefinitionList("Node", "{0} [{1}]", 7, "a<b"));
+            Assert.Equal("<dt>Project</dt><dd>Demo</dd>", Common.DefinitionList("Project", "Demo"));
+        }
     }
 }

@@ -258,6 +258,54 @@ namespace TestTableEditorPart.Tests
             Assert.Equal("checks the start value", ((ITestCase)Table(editor).Single()).Comment);
         }
 
+        /// <summary>Fix: Remove in the properties dialog took the selected rows by index from the lowest up, so a row
+        /// shifted by the first removal was missed or the wrong one went; rows a and c of a, b, c leave b.</summary>
+        [Fact]
+        public void PropertiesDialog_RemoveDeletesTheSelectedRowsOfForcesAndInvariants()
+        {
+            Editor editor = Open(Start(), out _, out _);
+            Command<IStandardCommand>("{CE772B11-B666-4571-BED8-00BF36E24D8C}").ExecuteBatch(new[] { Table(editor).Position.ToString() });
+            var group = (ITestCaseGroup)Table(editor).Single();
+            foreach (string stVariable in new[] { "a", "b", "c" })
+            {
+                group.Forces.Add(new Assignment { Variable = stVariable, Value = "1" });
+                group.Invariants.Add(new CheckValue { Variable = stVariable, Value = "1" });
+            }
+            var dialog = new PELTELOR.ElreVia.TestTableEditor.GlobalTestPropertyDialog(group);
+            dialog.Initialize(editor);
+            dialog.Show();
+            TabControl tabs = Descendants(dialog).OfType<TabControl>().Single();
+            foreach (TabPage page in tabs.TabPages)
+            {
+                tabs.SelectedTab = page;
+                TreeTableView list = Descendants(page).OfType<TreeTableView>().Single();
+                list.Nodes[0].Selected = list.Nodes[2].Selected = true;
+                Descendants(page).OfType<Button>().Single(b => b.Name.StartsWith("_bRemove")).PerformClick();
+            }
+            dialog.Save(group);
+            dialog.Close();
+
+            Assert.Equal("b", ((IAssignment)group.Forces.Single()).Variable);
+            Assert.Equal("b", ((ICheckVariable)group.Invariants.Single()).Variable);
+        }
+
+        /// <summary>Fix: the properties dialog of a test case hid its type, so it could not be seen or changed.</summary>
+        [Fact]
+        public void PropertiesDialog_ShowsTheTypeOfATestCase()
+        {
+            Editor editor = Open(Start(), out _, out _);
+            ITestCase testCase = AddCaseWithStep(editor);
+            testCase.TestCaseType = TestCaseType.Consecutive;
+            var dialog = new PELTELOR.ElreVia.TestTableEditor.GlobalTestPropertyDialog(testCase);
+            dialog.Initialize(editor);
+            dialog.Show();
+
+            ComboBox type = Descendants(dialog).OfType<ComboBox>().Single();
+            Assert.True(type.Visible);
+            Assert.Equal(1, type.SelectedIndex);
+            dialog.Close();
+        }
+
         /// <summary>Fix: the Name column showed the type names of its cell values; the Name cell of a new group reads as the group's name.</summary>
         [Fact]
         public void NameColumn_ShowsTheNameOfANewGroup()

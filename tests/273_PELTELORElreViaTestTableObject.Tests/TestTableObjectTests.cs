@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.TestTableObject;
 using TableObject = PELTELOR.ElreVia.TestTableObject.TestTableObject;
@@ -112,6 +114,21 @@ namespace TestTableObjectPart.Tests
             Assert.False(table.ContainsElement(assignment.Position));
         }
 
+        // Fix: a step added to a second test case while still in the first one was held by both.
+        [Fact]
+        public void StepOfOneTestCaseIsNotAddedToAnother()
+        {
+            TestTableHelper helper = Helper();
+            ITestCase first = helper.CreateTestCase("A", TestCaseType.Normal, "", "");
+            ITestCase second = helper.CreateTestCase("B", TestCaseType.Normal, "", "");
+            ITestStep step = helper.CreateTestStep();
+            first.Teststeps.Add(step);
+
+            Assert.Throws<InvalidOperationException>(() => second.Teststeps.Add(step));
+            Assert.Same(first.Teststeps, step.Parent);
+            Assert.Empty(second.Teststeps);
+        }
+
         [Fact]
         public void XmlWrittenIsReadBackIntoANewTable()
         {
@@ -193,6 +210,46 @@ namespace TestTableObjectPart.Tests
             {
                 File.Delete(stPath);
             }
+        }
+
+        /// <summary>A language model builder (the stand-in host has none): it logs the text arguments of every call and makes
+        /// every node a proxy of the same kind, castable to any interface.</summary>
+        class Builder : System.Runtime.Remoting.Proxies.RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
+        {
+            readonly List<string> _log;
+            Builder(Type type, List<string> log) : base(type) { _log = log; }
+            public static ILanguageModelBuilder3 New(List<string> log) => (ILanguageModelBuilder3)new Builder(typeof(ILanguageModelBuilder3), log).GetTransparentProxy();
+            public string TypeName { get; set; }
+            public bool CanCastTo(Type type, object o) => type.IsInterface;
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                Type t = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+                _log.AddRange(call.Args.OfType<string>());
+                object result = t.IsInterface ? new Builder(t, _log).GetTransparentProxy() : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+                    : t.IsValueType && t != typeof(void) ? Activator.CreateInstance(t) : null;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // Fix: a step that waits for a condition was generated as a single-cycle step after a timed one.
+        [Fact]
+        public void LanguageModelGivesAConditionStepItsDurationType()
+        {
+            TestTableHelper helper = Helper();
+            var table = (ITestTableObject)Factory().Create(new[] { "TT", "PLC_PRG", "output:y:BOOL" });
+            ITestCase testCase = helper.CreateTestCase("TC", TestCaseType.Single, "", "");
+            var duration = new ConditionTestStepDuration();
+            duration.Conditions.Add(helper.CreateCheckVariable("y", CheckValueOperation.Equal, "TRUE"));
+            testCase.Teststeps.Add(helper.CreateTestStep("T#1s"));
+            testCase.Teststeps.Add(helper.CreateTestStep(duration, "wait for y"));
+            table.Add(testCase);
+            var log = new List<string>();
+            SystemInstances.ObjectMgr.AddObject(SystemInstances.Engine.Projects.CreateProject("lm.project", true).Handle, Guid.Empty, Guid.NewGuid(), table, "TT", -1);
+
+            table.GetStructuredLanguageModel(Builder.New(log));
+
+            Assert.Contains(log, s => s.Contains("TM.DURATION.Condition"));
         }
 
         [Fact]

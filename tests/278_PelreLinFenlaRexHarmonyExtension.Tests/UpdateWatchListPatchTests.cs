@@ -48,5 +48,24 @@ namespace PelreLin.FenlaRex.HarmonyExtension.UpdateWatchListPatch.Tests
             Assert.Equal(new IMonitoringExpression[] { speed }, application.WatchList.Expressions);
             Assert.Equal(2, application.WatchList.Rebuilds);
         }
+
+        [Fact]
+        public void RemovingTheLastExpressionEmptiesTheWatchListOnce()
+        {
+            if (SystemInstances.EngineOrNull == null)
+                ComponentManager.Singleton.CreateSystemInstances(null);
+            ((HarmonyHub.HarmonyHub)ComponentManager.Singleton.GetSystemInstance<IHarmonyHub>()).Raise(EventId.UIReady, null);
+            var application = new OnlineApplication(Guid.NewGuid(), Guid.NewGuid(), null);
+            var speed = new MonitoringExpression();
+            application.AddMonitoringExpression(speed);
+            Assert.True(application.UpdateWatchList());
+
+            application.RemoveMonitoringExpression(speed);
+            Assert.True(application.UpdateWatchList());
+            Assert.False(application.UpdateWatchList());
+
+            Assert.Empty(application.WatchList.Expressions);
+            Assert.Equal(2, application.WatchList.Rebuilds);
+        }
     }
 }
