@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -128,7 +129,7 @@ namespace PELTELOR.ElreVia.TestDriverDeviceObject.EditorPages
                 try
                 {
                     // Highest index first, so each removal leaves the lower indices valid.
-                    System.Collections.Generic.List<int> indices = new System.Collections.Generic.List<int>();
+                    List<int> indices = new List<int>();
                     foreach (TreeTableViewNode node in _ttvDevices.SelectedNodes)
                     {
                         indices.Add(node.Index);
