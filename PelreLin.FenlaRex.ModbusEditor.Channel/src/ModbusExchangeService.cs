@@ -1,6 +1,7 @@
 // Written for this build (the Modbus editor's missing code, namespace PelreLin.FenlaRex.ModbusEditor.Channel): the data
 // exchange service of a function card (IModbusExchangeService of 057, created by guid {C41255AA}); not shipped, written
-// from its callers in 046, on 058's ChannelServiceBase, with 058's exchange item constants (ChannelConstants.3.cs).
+// from its callers in 046, on 058's ChannelServiceBase, with 058's exchange item constants
+// (ChannelConstants.ExchangeItems.cs).
 //
 // How it keeps the exchanges in the card's connector (host parameters):
 // - exchange n is the parameter PARAM_EXCHAGE_ITEM_START_ID + n (10003, ...) of type "local:ModbusItem": its visible name
