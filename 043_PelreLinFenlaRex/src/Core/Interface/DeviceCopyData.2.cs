@@ -1,3 +1,0 @@
-namespace PelreLin.FenlaRex.Core.Interface
-{
-}
