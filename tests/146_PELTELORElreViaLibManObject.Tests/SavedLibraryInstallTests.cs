@@ -8,7 +8,7 @@ namespace LibManObject.Tests
 {
     public class SavedLibraryInstallTests
     {
-        // Issue 46.4: Install Library (into the user's repository, as Library Manager's command does) of a project saved
+        // Install Library (into the user's repository, as Library Manager's command does) of a project saved
         // by the program and copied to MyLib.library, with 189's patch of the repository loaded as in the program.
         [Fact]
         public void InstallLibrary_OfASavedProjectWithoutProjectInformation_IsRefusedByTheRepository()

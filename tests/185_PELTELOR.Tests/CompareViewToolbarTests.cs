@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ProjectCompare.Tests
 {
-    /// <summary>The compare view's toolbar and status bars (issue 46, point 2), used as the user sees them in the window.</summary>
+    /// <summary>The compare view's toolbar and status bars, used as the user sees them in the window.</summary>
     public class CompareViewToolbarTests
     {
         /// <summary>The texts the bar shows (its buttons and fields), left to right.</summary>

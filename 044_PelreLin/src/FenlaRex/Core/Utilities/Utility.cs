@@ -126,7 +126,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
 
         /// <summary>
         /// The product line's device (topology entry) of the device object with the guid, from the DIA device manager;
-        /// null when there is none (added by helper B for the device converter).
+        /// null when there is none (used by the device converter).
         /// </summary>
         public static IDevice GetDevice(Guid objectGuid)
         {
@@ -136,8 +136,8 @@ namespace PelreLin.FenlaRex.Core.Utilities
         }
 
         /// <summary>
-        /// Whether the text is an IPv4 address in dotted form ("192.168.1.5"): four numbers 0..255 (added by helper C
-        /// for the station-id synchronizer).
+        /// Whether the text is an IPv4 address in dotted form ("192.168.1.5"): four numbers 0..255 (used by
+        /// the station-id synchronizer).
         /// </summary>
         public static bool IsValidIp(string ipAddress)
         {
@@ -155,7 +155,7 @@ namespace PelreLin.FenlaRex.Core.Utilities
 
         /// <summary>
         /// Whether the device repository's "display all versions" box is checked, so that older device versions are
-        /// offered too (added by helper C for the device catalogues). The box's state is kept as a user option; unset
+        /// offered too (used by the device catalogues). The box's state is kept as a user option; unset
         /// means unchecked.
         /// </summary>
         public static bool IsDevRepoControlDisplayAllCheckBoxChecked()

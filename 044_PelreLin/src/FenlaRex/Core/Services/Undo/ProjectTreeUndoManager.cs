@@ -1,4 +1,4 @@
-// Written for this build: the family's project tree undo manager (not shipped), with only what its callers use (by helper B).
+// Written for this build: the family's project tree undo manager (not shipped), with only what its callers use.
 using System.Collections.Generic;
 using PelreLin.FenlaRex.Core.Interface;
 

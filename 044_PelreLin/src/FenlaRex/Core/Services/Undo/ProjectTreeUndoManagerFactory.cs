@@ -1,4 +1,4 @@
-// Written for this build: the family's undo manager factory (not shipped), with only what its callers use (by helper B).
+// Written for this build: the family's undo manager factory (not shipped), with only what its callers use.
 using System;
 using PELTELOR.ElreVia.Core.Components;
 using PelreLin.FenlaRex.Core.Interface;
