@@ -1,146 +1,207 @@
-using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.DeviceObject;
+using PelreLin.FenlaRex.ControlLib.Utility;
+using PelreLin.FenlaRex.CoEParameterEditor.Itf;
 
 namespace PelreLin.FenlaRex.SoftMotionAxis.Validator
 {
     /// <summary>
-    /// For deserialize config json file.
+    /// Process-wide lookup that lazily loads the embedded validation config, discovers checker
+    /// components, and caches one object-dictionary manager per device id.
     /// </summary>
-    class ValidatorConfigData
+    internal class ValidatorConfigMatcher
     {
-        [JsonProperty("ValidatorConfig")]
-        public List<ValidatorConfig> ConfigList { get; set; }
+        private static ValidatorConfigMatcher _instance;
+        private const string RESOURCE_NAME = "PelreLin.FenlaRex.SoftMotionAxis.Common.Validator.ConfigData.ValidatorConfig.json";
+        private ValidatorConfigData _configData;
+        private readonly IList<ICommonChecker> _commonCheckerList = new List<ICommonChecker>();
+        private readonly IDictionary<string, ISDOChecker> _sdoCheckerMap = new Dictionary<string, ISDOChecker>();
+        private readonly IDictionary<string, IList<IDeviceChecker>> _deviceCheckerMap = new Dictionary<string, IList<IDeviceChecker>>();
+        private readonly IDictionary<string, IBaseODManager> _ODManagerMap = new Dictionary<string, IBaseODManager>();
 
-        public static ValidatorConfigData FromJson(string json)
-            => JsonConvert.DeserializeObject<ValidatorConfigData>(json);
-    }
-
-    /// <summary>
-    /// One config block, applied to every device whose id is in "ids".
-    /// </summary>
-    class ValidatorConfig
-    {
-        [JsonProperty("annotation")]
-        public string Annotation { get; set; }
-
-        [JsonProperty("ids")]
-        public List<string> DeviceIds { get; set; }
-
-        [JsonProperty("specialcases", Required = Required.Default)]
-        public List<string> SpecialCases { get; set; }
-
-        [JsonProperty("checklist")]
-        public List<CheckPointConfig> Paramters { get; set; }
-
-        [JsonProperty("incrementlist")]
-        public List<IncrementInfo> Increments { get; set; }
-    }
-
-    /// <summary>
-    /// Index and subindex are hex strings parsed with base 16. sdoname is optional and falls back
-    /// to keyname.
-    /// </summary>
-    public class CheckPointConfig : ICheckPointConfig
-    {
-        [JsonProperty("keyname")]
-        public string KeyName { get; set; }
-
-        [JsonProperty("index")]
-        public string Index { get; set; }
-
-        [JsonProperty("subindex")]
-        public string SubIndex { get; set; }
-
-        [JsonProperty("sdoname", Required = Required.Default)]
-        public string SDOName { get; set; }
-
-        /// <summary>
-        /// Private fields let Json.NET fill the lists, which are exposed only read-only. The
-        /// getters still allow for null if the JSON sets null explicitly.
-        /// </summary>
-        [JsonProperty("commoncases", Required = Required.Default)]
-        private List<CheckCase> _commoncases = new List<CheckCase>();
-
-        [JsonProperty("sdocases", Required = Required.Default)]
-        private List<CheckCase> _cases = new List<CheckCase>();
-
-        public IEnumerable<ICheckPoint> CommonCases => _commoncases?.AsReadOnly();
-
-        public IEnumerable<ICheckPoint> SDOCases => _cases?.AsReadOnly();
-    }
-
-    public class CheckCase : ICheckPoint
-    {
-        [JsonProperty("checkpoint")]
-        public string CheckPoint { get; set; }
-
-        [JsonProperty("precondition", Required = Required.Default)]
-        private PreCondition _preCondition;
-        public IPreCondition PreCondition => _preCondition;
-
-        [JsonProperty("expression", Required = Required.Default)]
-        public string Expression { get; set; }
-
-        [JsonProperty("targetvalue", Required = Required.Default)]
-        public string TargetValue { get; set; }
-
-        [JsonProperty("message", Required = Required.Default)]
-        public string CaseMessage { get; set; }
-
-        /// <summary>
-        /// Defaults to Warning when the JSON omits severity.
-        /// </summary>
-        [JsonProperty("severity", Required = Required.Default)]
-        public PELTELOR.ElreVia.Core.Messages.Severity CaseSeverity { get; set; } = PELTELOR.ElreVia.Core.Messages.Severity.Warning;
-
-        public void SetPreCondition(PreCondition preCondition)
+        public static ValidatorConfigMatcher Instance
         {
-            _preCondition = preCondition;
+            get { return _instance ?? (_instance = new ValidatorConfigMatcher()); }
         }
-    }
 
-    public class PreCondition : IPreCondition
-    {
-        [JsonProperty("preindex", Required = Required.Default)]
-        public string PreIndex { get; set; }
+        protected ValidatorConfigData ConfigData
+        {
+            get
+            {
+                if (_configData == null)
+                {
+                    // The config is read once; if the resource is missing the stream is null and
+                    // the reader constructor throws.
+                    using (Stream s = typeof(ValidatorConfigMatcher).Assembly.GetManifestResourceStream(RESOURCE_NAME))
+                    {
+                        using (StreamReader sr = new StreamReader(s))
+                        {
+                            _configData = ValidatorConfigData.FromJson(sr.ReadToEnd());
+                        }
+                    }
+                }
 
-        [JsonProperty("presubindex", Required = Required.Default)]
-        public string PreSubIndex { get; set; }
+                return _configData;
+            }
+        }
 
-        [JsonProperty("preparameterid", Required = Required.Default)]
-        public string PreParameterId { get; set; }
+        public IList<ICommonChecker> CommonCheckerList
+        {
+            get
+            {
+                // Discovery only runs while the collection is empty, so with no registered
+                // components the plug-in scan repeats on every access.
+                if (_commonCheckerList.Count == 0)
+                {
+                    foreach (System.Guid id in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ICommonChecker).FullName, null))
+                    {
+                        ICommonChecker instance = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ICommonChecker>(id);
+                        if (instance != null)
+                        {
+                            _commonCheckerList.Add(instance);
+                        }
+                    }
+                }
 
-        [JsonProperty("preparametername", Required = Required.Default)]
-        public string PreParameterName { get; set; }
+                return _commonCheckerList;
+            }
+        }
 
-        /// <summary>
-        /// Expression is the only precondition property without Required.Default.
-        /// </summary>
-        [JsonProperty("expression")]
-        public string Expression { get; set; }
+        protected IDictionary<string, ISDOChecker> SDOCheckerMap
+        {
+            get
+            {
+                if (_sdoCheckerMap.Count == 0)
+                {
+                    foreach (System.Guid id in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ISDOChecker).FullName, null))
+                    {
+                        ISDOChecker instance = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<ISDOChecker>(id);
+                        // Only the first checker found for a CheckPoint is kept; later ones with
+                        // the same CheckPoint are ignored.
+                        if(instance != null && !_sdoCheckerMap.ContainsKey(instance.CheckPoint))
+                        {
+                            _sdoCheckerMap.Add(instance.CheckPoint, instance);
+                        }
+                    }
+                }
 
-        /// <summary>
-        /// Defaults to true when the key is absent from the JSON.
-        /// </summary>
-        [JsonProperty("isdriveobject", Required = Required.Default)]
-        public bool IsDriveObject { get; set; } = true;
-    }
+                return _sdoCheckerMap;
+            }
+        }
 
-    /// <summary>
-    /// Index range and offset come as strings, for CalculateSDOIndex to interpret.
-    /// </summary>
-    public class IncrementInfo : IIncrementInfo
-    {
-        [JsonProperty("min_index")]
-        public string Min { get; set; }
+        protected IDictionary<string, IList<IDeviceChecker>> DeviceCheckerMap
+        {
+            get
+            {
+                if (_deviceCheckerMap.Count == 0)
+                {
+                    foreach (System.Guid id in PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypes(typeof(IDeviceChecker).FullName, null))
+                    {
+                        IDeviceChecker instance = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IDeviceChecker>(id);
+                        if(instance != null)
+                        {
+                            // Several device checkers can share one CheckPoint, so they are
+                            // grouped in discovery order.
+                            if(!_deviceCheckerMap.ContainsKey(instance.CheckPoint))
+                            {
+                                _deviceCheckerMap.Add(instance.CheckPoint, new List<IDeviceChecker>());
+                            }
+                            _deviceCheckerMap[instance.CheckPoint].Add(instance);
+                        }
+                    }
+                }
 
-        [JsonProperty("max_index")]
-        public string Max { get; set; }
+                return _deviceCheckerMap;
+            }
+        }
 
-        [JsonProperty("offset")]
-        public string Offset { get; set; }
+        public IBaseODManager GetODManagerMap(IDeviceObject deviceObject, int connectorId)
+        {
+            if (deviceObject == null) return null;
+            string id = deviceObject.DeviceIdentification.Id;
+            // The cache key is the device identification id only, so a later call with a different
+            // connectorId returns the manager loaded for the first connector.
+            if (!_ODManagerMap.ContainsKey(id))
+            {
+                IBaseODManager odManager = APEnvironment.ODManagerFactory.Create();
+                // A failed load is not cached, so the next call for the same device tries again.
+                if (!odManager.Load(deviceObject, connectorId))
+                {
+                    return null;
+                }
+                _ODManagerMap.Add(deviceObject.DeviceIdentification.Id, odManager);
+                return odManager;
+            }
 
-        [JsonProperty("is_positioned_by_drive")]
-        public bool IsPositionedByDrive { get; set; }
+            return _ODManagerMap[id];
+        }
+
+        public ISDOChecker GetSDOCheker(string name)
+        {
+            // Dictionary lookups throw on a null key, so name must not be null.
+            SDOCheckerMap.TryGetValue(name, out var checker);
+            return checker;
+        }
+
+        public IDeviceChecker GetDeviceCheker(string name, IDeviceIdentification id)
+        {
+            DeviceCheckerMap.TryGetValue(name, out var list);
+            if (list == null)
+            {
+                return null;
+            }
+
+            // The first checker in discovery order whose match result is above zero wins.
+            return list.FirstOrDefault(p => (int)p.GetMatch(id) > 0);
+        }
+
+        public bool GetParameters(string deviceId, out IList<CheckPointConfig> paramConfigs, out IList<string> specialCases)
+        {
+            bool result = false;
+            paramConfigs = null;
+            specialCases = null;
+            foreach (ValidatorConfig config in ConfigData.ConfigList)
+            {
+                // Only the first config with a compatible id is used, so the order of entries in
+                // the config decides between overlapping ids.
+                if (config.DeviceIds.Find(p => ControlLib.Utility.Utility.IsCompatibleId(deviceId, p)) != null)
+                {
+                    // This hands out the config's own list, so changes by the caller affect later
+                    // lookups.
+                    paramConfigs = config.Paramters;
+                    if (config.SpecialCases != null)
+                    {
+                        // Copied so callers can change it freely; it stays null when the config
+                        // lists no special cases.
+                        specialCases = new List<string>(config.SpecialCases.ToArray());
+                    }
+                    result = true;
+                    break;
+                }
+            }
+
+            return result;
+        }
+
+        public bool GetIncrements(string deviceId, out IList<IncrementInfo> incrementList)
+        {
+            bool result = false;
+            incrementList = null;
+            foreach (ValidatorConfig config in ConfigData.ConfigList)
+            {
+                if (config.DeviceIds.Find(p => ControlLib.Utility.Utility.IsCompatibleId(deviceId, p)) != null)
+                {
+                    incrementList = config.Increments;
+                    result = true;
+                    break;
+                }
+            }
+
+            return result;
+        }
     }
 }

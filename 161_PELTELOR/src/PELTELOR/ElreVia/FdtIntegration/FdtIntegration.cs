@@ -1,706 +1,769 @@
+#region usings
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Options;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceEditor;
+using PELTELOR.ElreVia.FdtCommunicationManager;
+using PELTELOR.ElreVia.OnlineUI;
+using PELTELOR.ElreVia.ProjectArchive;
+using PELTELOR.ElreVia.Utilities;
+using OEMFDTContainer.Runtime;
+using OEMFDTContainer.Runtime.Callbacks;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
+#endregion
+
 namespace PELTELOR.ElreVia.FdtIntegration
 {
-	#region Using Directives
-	using System;
-	using System.Drawing;
-	using System.Collections.Generic;
-	using System.Diagnostics;
-	
-	using Core = PELTELOR.ElreVia.Core;
-	using DeviceObject = PELTELOR.ElreVia.DeviceObject;
-	#endregion
-
-	internal class DtmParameterTransferMgr
-	{
-		private static Core.IProgressCallback _progress;
-		private static Guid _objectGuid;
-
-		private static bool _bDownload;
-
-		/// <summary>
-		/// All state here is static, so only one transfer is tracked at a time. A second Start
-		/// overwrites the guid and the direction of the first.
-		/// </summary>
-		private static bool _bIsBusy = false;
-
-		#region Internals
-		internal static void Start( Guid objectGuid, bool bDownload)
-		{
-			_bDownload = bDownload;
-			_objectGuid = objectGuid;
-			_bIsBusy = true;
-			// Without a frame no progress display is opened, yet IsBusy still reports true until
-			// Finish is called.
-			if (APEnvironment.Engine.Frame != null)
-			{
-				_progress = APEnvironment.Engine.Frame.StartLengthyOperation();
-				_progress.Abortable = true;
-				if (_bDownload)
-					_progress.NextTask(Strings.DownloadingParameters, 100, "%");
-				else
-					_progress.NextTask(Strings.UploadingParameters, 100, "%");
-			}
-		}
-		
-		internal static void Progress(string stDtmID, int nProgress, string stMessage)
-		{
-			if (_progress != null)
-			{
-				if (_progress.Aborting)
-				{
-					//> "ParameterCancelTransferChecked" checks if the dtm is locked 
-					//> simply displays the aborting GUI
-					_progress.Finish();
-					_progress = null;
-					// A false result means the transfer was not really aborted. The progress
-					// display is then reopened so that later Progress calls still have a target.
-					if (!FdtIntegration.Singleton.ParameterCancelTransferChecked(FdtIntegration.Singleton.FdtProjectHandle, _objectGuid))
-					{
-						//> restart if it was not a real abort - should not occur
-						_progress = APEnvironment.Engine.Frame.StartLengthyOperation();
-						_progress.Abortable = true;
-						_progress.NextTask(Strings.ParameterTransferContinuingAfterAbort, 100, "%");
-					}
-					else
-					{
-						return;
-					}
-				}
-
-				// This is checked again because the abort branch above may have set _progress to
-				// null.
-				if (_progress != null)
-				{
-					string stMessageString = string.Empty;
-
-					// stMessage must not be null, or Trim throws. For example, "Reading" with 40
-					// gives "Reading: 40%", while a blank message gives just "40%".
-					if (stMessage.Trim() != string.Empty)
-						stMessageString = stMessage + ": " + nProgress.ToString() + "%";
-					else
-						stMessageString = nProgress.ToString() + "%";
-
-					// The absolute value is read against the task total of 100 set in Start, so
-					// nProgress is expected to run from 0 to 100.
-					if (_progress is Core.IProgressCallback2)
-						((Core.IProgressCallback2)_progress).TaskProgressAbsolute(stMessageString, nProgress);
-					else
-						_progress.TaskProgress(stMessageString);
-
-				}
-			}
-		}
-
-		internal static void Finish()
-		{
-			// The busy flag is cleared even when an abort has already closed and released the
-			// progress display.
-			_bIsBusy = false;
-			if (_progress != null)
-			{
-				_progress.Finish();
-				_progress = null;
-			}
-		}
-
-		internal static bool IsBusy { get { return _bIsBusy; } }
-		#endregion
-	}
-
-	public class CommDtmInfo
-	{
-		private string _stDeviceName = string.Empty;
-		private Guid _objectGuid = Guid.Empty;
-
-		private OEMFDTContainer.Runtime.TypeInfoProvider _info;
-
-		private Dictionary<string, Fdt.BusCategory[]> _channels = new Dictionary<string, Fdt.BusCategory[]>();
-		private List<string> _stProtocols = new List<string>();
-
-		public CommDtmInfo(string stDeviceName, Guid objectGuid, Dictionary<string, Fdt.BusCategory[]> channels, OEMFDTContainer.Runtime.TypeInfoProvider info)
-		{
-			_stDeviceName= stDeviceName;
-			_objectGuid = objectGuid;
-			_channels = channels;
-			_info = info;
-		}
-
-		public string DeviceName { get { return _stDeviceName; } }
-		public Guid ObjectGuid { get { return _objectGuid; } }
-		public Dictionary<string, Fdt.BusCategory[]> Channels { get { return _channels; } }
-
-
-		public OEMFDTContainer.Runtime.TypeInfoProvider DtmTypeInfo { get { return _info; } }
-
-		public string DtmName { get { return _info.Name; } }
-		public string Vendor { get { return _info.Vendor; } }
-		public string Version { get { return _info.Version; } }
-	}
-
-	internal class MessedUpTopologyResolver
-	{
-		private List<MessedUpDtm> _messedUpDtms = new List<MessedUpDtm>();
-
-		private bool _bIsCleaningUp = false;
-
-		private Guid _guidParentObject = Guid.Empty;
-		private DeviceObject.IDeviceCollection _allDevices;
-
-		private int _nProjectHandle = -1;
-		private OEMFDTContainer.Runtime.IFrameProject _frameProject;
-
-		private bool _bCreateNewDtms = false;
-
-		internal void AddDtm(MessedUpDtm dtm)
-		{
-			// Null entries and entries already present in the list are ignored.
-			if (dtm != null && !_messedUpDtms.Contains(dtm))
-				_messedUpDtms.Add(dtm);
-		}
-
-		internal List<MessedUpDtm> MessedUpDtms { get { return _messedUpDtms; } }
-
-		/// <summary>
-		/// Only the first entry with the given object guid is renamed. An unknown guid changes
-		/// nothing.
-		/// </summary>
-		internal void SetMessedUpDtmDeviceName(string stDeviceName, Guid objectGuid)
-		{
-			for (int i=0; i<_messedUpDtms.Count; i++)
-			{
-				if (_messedUpDtms[i].ObjectGuid == objectGuid)
-				{
-					_messedUpDtms[i].DeviceName = stDeviceName;
-					break;
-				}
-			}
-		}
-		
-		internal void ConfigureCleaningAction(bool bCreateNewDtms, int nProjectHandle, OEMFDTContainer.Runtime.IFrameProject frameProject, Guid guidParentObject, string stDeviceName, Guid objectGuid)
-		{
-			_nProjectHandle = nProjectHandle;
-			_frameProject = frameProject;
-			_guidParentObject = guidParentObject;
-			_bCreateNewDtms = bCreateNewDtms;
-			for (int i=0; i<_messedUpDtms.Count; i++)
-			{
-				if (_messedUpDtms[i].ObjectGuid == objectGuid)
-				{
-					_messedUpDtms[i].DeviceName = stDeviceName;
-					break;
-				}
-			}
-		}
-		
-		internal void CleanUp()
-		{
-			_bIsCleaningUp = true;
-
-			// The assertion only fires in debug builds. ConfigureCleaningAction has to run before
-			// this method, otherwise the project handle is still -1.
-			Debug.Assert(_nProjectHandle > -1, "CleanUp() has been called with out a valid configuration");
-
-			// Any exception stops the remaining removals and re-adds. It is only reported to the
-			// user, and the list is left unchanged.
-			try
-			{
-				Guid guidAddDevCmd = new Guid("B3FFC7BE-394A-4e9c-8E85-2FE445849EF6"); 
-			
-				// Entries are processed last-to-first, but the list itself is never shortened
-				// here, so every entry is still present for the re-add pass below.
-				for (int i=_messedUpDtms.Count-1; i>=0; i--)
-				{
-					if (_messedUpDtms[i].DtmDeviceTypeInfo != null && _frameProject != null)
-					{
-						FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.Debug, ToString(),
-							"[" + _messedUpDtms[i].DtmDeviceTypeInfo.Name + "] Cleaning up DTM...");
-
-						_frameProject.Topology.RemoveDTM(_messedUpDtms[i].DtmID, _messedUpDtms[i].ParentDtmID, false);
-						_frameProject.DTMs.RemoveDTM(_messedUpDtms[i].DtmID, true);
-					}
-					
-					if (_messedUpDtms[i].ObjectGuid != Guid.Empty)
-					{
-						// A topology record exists only for entries that were given a DTM id.
-						if (_messedUpDtms[i].DtmID != string.Empty)
-							FdtHelper.RemoveProjectTopologyRecord(_messedUpDtms[i].DtmID, _messedUpDtms[i].ObjectGuid.ToString(), _frameProject.ProjectID, _nProjectHandle);
-
-						APEnvironment.ObjectMgr.RemoveObject(_nProjectHandle, _messedUpDtms[i].ObjectGuid);
-
-					}
-
-					if (_messedUpDtms[i].DtmDeviceTypeInfo != null)
-						FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.Debug, ToString(),
-							"[" + _messedUpDtms[i].DtmDeviceTypeInfo.Name + "] Cleaned up DTM successfully.");
-				}
-
-				//Create new DTMs if needed
-				if (_bCreateNewDtms)
-				{
-					// This pass runs first-to-last, and i is passed on as the position argument.
-					// The re-added devices therefore keep the order they have in the list.
-					for (int i=0; i<_messedUpDtms.Count; i++)
-					{
-						if (_messedUpDtms[i].DtmDeviceTypeInfo == null)
-							continue;
-
-						FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.Debug, 
-							ToString(), "[" + _messedUpDtms[i].DtmDeviceTypeInfo.Name + "] Adding DTM...");
-
-						Core.Commands.IStandardCommand cmd = APEnvironment.Engine.CommandManager.GetCommand(guidAddDevCmd) as Core.Commands.IStandardCommand;
-						if (cmd != null)
-						{
-							string[] info = CreateAddDeviceArguments(_messedUpDtms[i], _nProjectHandle, i, _guidParentObject);
-							if (info != null)
-							{
-								cmd.ExecuteBatch(info);
-								FdtHelper.LogFdtMessage(OEMFDTContainer.Runtime.LogEventTypeEnum.Debug, 
-									ToString(), "[" + _messedUpDtms[i].DtmDeviceTypeInfo.Name + "] Added DTM successfully...");
-							}
-							else
-							{
-								string stMessage = String.Format(Strings.ErrorAddingDtmtoProject, _messedUpDtms[i].DtmDeviceTypeInfo.Name) + " " + Strings.ErrorDtmNotInstalled;
-								APEnvironment.MessageService.Error(stMessage, "ErrorAddingDtmtoProject");
-							}
-						}
-					}
-				}
-			}
-			catch (Exception exc)
-			{
-				APEnvironment.MessageService.Error(exc.Message, "ErrorCleanUpFailed");
-			}
-		}
-
-		private string[] CreateAddDeviceArguments(MessedUpDtm messedUpDtm, int nProjectHandle, int nIndex, Guid guidParentObject)
-		{
-			string[] stArguments = null;
-			
-			// The device repository is read once per resolver and then reused for every entry.
-			if (_allDevices == null)
-				_allDevices = APEnvironment.DeviceRepository.GetAllDevices();
-			
-			// Only Fdt12x type info carries a ProgId. Any other kind yields null, which the caller
-			// reports as a DTM that is not installed.
-			if (_allDevices != null && messedUpDtm.DtmDeviceTypeInfo is OEMFDTContainer.Runtime.Fdt12xTypeInfoProvider)
-			{
-				string stProgID = ((OEMFDTContainer.Runtime.Fdt12xTypeInfoProvider)messedUpDtm.DtmDeviceTypeInfo).DtmProgId;
-
-				foreach (DeviceObject.IDeviceDescription devDesc in _allDevices.GetDevicesOfVendor(messedUpDtm.DtmDeviceTypeInfo.Vendor))
-				{
-					// A device matches when both the vendor's dtmProgID attribute and the device
-					// name agree. If several devices match, the last one wins.
-					if (devDesc.Attributes["dtmProgID"] != null && devDesc.Attributes["dtmProgID"] == stProgID &&
-						devDesc.DeviceInfo.Name == messedUpDtm.DtmDeviceTypeInfo.Name)
-					{
-						// The argument order is handle, parent guid, position, type, id, version,
-						// name. The type is written in base 10.
-						stArguments = new string[]
-						{	
-							nProjectHandle.ToString(),
-							guidParentObject.ToString(),
-							nIndex.ToString(),
-							Convert.ToString(devDesc.DeviceIdentification.Type, 10),
-							devDesc.DeviceIdentification.Id,
-							devDesc.DeviceIdentification.Version,
-							messedUpDtm.DeviceName
-						};
-					}
-				}
-			}
-
-			return stArguments;
-		}
-
-		internal bool IsCleaningUp 
-		{
-			get {return _bIsCleaningUp; }
-			set { _bIsCleaningUp = value; }
-		}
-	}
-
-	internal class MessedUpDtm
-	{
-		private string _stDeviceName = string.Empty;
-		private Guid _objectGuid = Guid.Empty;
-		private string _stDtmID = string.Empty;
-		private string _stParentDtmID = string.Empty;
-		private OEMFDTContainer.Runtime.TypeInfoProvider _dtmDeviceTypeInfo;
-
-		internal MessedUpDtm (string stDeviceName, Guid objectGuid, string stDtmID, string stParentDtmID, OEMFDTContainer.Runtime.TypeInfoProvider info)
-		{
-			_objectGuid = objectGuid;
-			_stDtmID = stDtmID;
-			_stParentDtmID = stParentDtmID;
-			_dtmDeviceTypeInfo = info;
-			_stDeviceName = stDeviceName;
-		}
-
-		internal Guid ObjectGuid { get { return _objectGuid; } }
-		internal string DtmID { get { return _stDtmID; } }
-		internal string ParentDtmID { get { return _stParentDtmID; } }
-		internal OEMFDTContainer.Runtime.TypeInfoProvider DtmDeviceTypeInfo { get { return _dtmDeviceTypeInfo; } }
-
-		internal string DeviceName { get { return _stDeviceName; } set { _stDeviceName = value; } }
-	}
-
-	internal class DtmFunctionStorage
-	{
-		#region Variables
-		private List<DtmFunctionStorageElement> _storage = new List<DtmFunctionStorageElement>();
-		#endregion
-
-		#region Constructor
-		internal DtmFunctionStorage() { }
-		#endregion
-
-		#region Internals
-		/// <summary>
-		/// The result is false when a function with the same FunctionId is already stored for this
-		/// object guid. The first function for a guid creates its element.
-		/// </summary>
-		internal bool AddFunctionToStorage (Fdt.Dtm.Functions.UiFunction function, string stDtmObjectGuid)
-		{
-			bool bAdded = false;
-			DtmFunctionStorageElement existingElement = FindStorageElement(stDtmObjectGuid);
-			if (existingElement != null)
-			{
-				// search if the function is already part of our storage
-				bool bFound = false;
-				foreach (Fdt.Dtm.Functions.UiFunction uif in existingElement.UiFunctions)
-				{
-					if (uif.FunctionId == function.FunctionId)
-					{
-						bFound = true;
-						break;
-					}
-				}
-
-				if (bFound == false)
-				{
-					existingElement.UiFunctions.Add(function);
-					bAdded = true;
-				}
-			}
-			else
-			{
-				DtmFunctionStorageElement newElement = new DtmFunctionStorageElement(stDtmObjectGuid, function);
-				_storage.Add(newElement);
-				bAdded = true;
-			}
-
-			return bAdded;
-		}
-
-		internal void RemoveFunctionFromStorage(int nFunctionId, string stDtmObjectGuid)
-		{
-			DtmFunctionStorageElement existingElement = FindStorageElement(stDtmObjectGuid);
-			if (existingElement != null)
-			{
-				foreach (Fdt.Dtm.Functions.UiFunction uif in existingElement.UiFunctions)
-				{
-					if (uif.FunctionId == nFunctionId)
-					{
-						// The loop has to stop right after Remove, because continuing the foreach
-						// over the changed list would throw.
-						existingElement.UiFunctions.Remove(uif);
-						break;
-					}
-				}
-			}
-		}
-
-		internal void RemoveFunctionFromStorage(Fdt.Dtm.Functions.UiFunction function, string stDtmObjectGuid)
-		{
-			DtmFunctionStorageElement existingElement = FindStorageElement(stDtmObjectGuid);
-			if (existingElement != null)
-				existingElement.UiFunctions.Remove(function);
-		}
-
-		internal void RemoveDtmFromStorage(string stDtmId)
-		{
-			DtmFunctionStorageElement existingElement = FindStorageElement(stDtmId);
-			if (existingElement != null)
-				_storage.Remove(existingElement);
-		}
-		
-		/// <summary>
-		/// The result is null, not an empty list, when nothing is stored for the id. The list
-		/// returned is the stored one, so changes made to it affect the storage.
-		/// </summary>
-		internal List<Fdt.Dtm.Functions.UiFunction> GetFunctionList(string stDtmId)
-		{
-			DtmFunctionStorageElement function = FindStorageElement(stDtmId);
-			
-			if (function != null)
-				return function.UiFunctions;
-
-			return null;
-		}
-		#endregion
-
-		#region Privates
-		private DtmFunctionStorageElement FindStorageElement(string stDtmId)
-		{
-			foreach (DtmFunctionStorageElement element in _storage)
-			{
-				// The match is an exact, case-sensitive string comparison.
-				if (element.DtmId.Equals(stDtmId))
-					return element;
-			}
-
-			return null;
-		}
-		#endregion
-
-		#region Cleanup
-		internal void ClearStorage()
-		{
-			_storage.Clear();
-		}
-		#endregion
-	}
-
-	internal class DtmFunctionStorageElement
-	{
-		#region Variables
-		private string _stDtmId = string.Empty;
-		private List<Fdt.Dtm.Functions.UiFunction> _functions = new List<Fdt.Dtm.Functions.UiFunction>();
-		#endregion
-
-		#region Constructor
-		internal DtmFunctionStorageElement(string stDtmId, Fdt.Dtm.Functions.UiFunction uiFunction)
-		{
-			_stDtmId = stDtmId;
-			_functions.Add(uiFunction);
-		}
-		#endregion
-
-		#region Properties
-		internal string DtmId 
-		{ 
-			get { return _stDtmId; } 
-			set { _stDtmId = value; }
-		}
-
-		internal List<Fdt.Dtm.Functions.UiFunction> UiFunctions 
-		{ 
-			get { return _functions; } 
-			set { _functions = value; }
-		}
-		#endregion
-	}
-
-	internal class MovableDtmsStorage
-	{
-		/// <summary>
-		/// Exported nodes are keyed by DTM id, and the second map links each object guid to its
-		/// current DTM id. The two maps are kept in step.
-		/// </summary>
-		private Dictionary<string, Fdt.Frame.ImportExport.DtmNode> _movableDtms = new Dictionary<string, Fdt.Frame.ImportExport.DtmNode>();
-		private Dictionary<Guid, string> _objectGuidToDtmId = new Dictionary<Guid,string>();
-
-		internal MovableDtmsStorage() { }
-
-		internal bool ContainsExportData (Guid objectGuid)
-		{
-			try
-			{
-				return _objectGuidToDtmId.ContainsKey(objectGuid);
-			}
-			catch
-			{
-				return false;
-			}
-		}
-
-		internal bool RemoveDtmFromStorage (Guid objectGuid)
-		{
-			string stDtmId = null;
-			_objectGuidToDtmId.TryGetValue(objectGuid, out stDtmId);
-			if (stDtmId != null)
-			{
-				try
-				{
-					_movableDtms.Remove(stDtmId);
-					_objectGuidToDtmId.Remove(objectGuid);
-					return true;
-				}
-				catch
-				{
-					return false;
-				}
-			}
-
-			return false;
-		}
-
-		internal bool AddOrUpdateDtmInStorage (Guid objectGuid)
-		{
-			//> find corresponding stDtmID
-			string stDtmId = FdtIntegration.Singleton.GetDtmIDFromMetaObject(FdtIntegration.Singleton.FdtProjectHandle, objectGuid);
-			// If the meta object has no DTM id, the id stored during an earlier export is used
-			// instead.
-			if (stDtmId == string.Empty)
-				if (!_objectGuidToDtmId.TryGetValue(objectGuid, out stDtmId))
-					return false;
-
-			//> get frame project
-			OEMFDTContainer.Runtime.IFrameProject frameProject = FdtHelper.GetFrameProject(stDtmId);
-			if (frameProject != null)
-			{
-				//> get exported data
-				Fdt.Frame.ImportExport.DtmNode dtmNode = null;
-				dtmNode = frameProject.DTMs.ExportDTM(stDtmId);
-
-				//> add or update storage
-				if (dtmNode != null)
-				{
-					//> update if dtm id exist in storage
-					if (_movableDtms.ContainsKey(stDtmId))
-						_movableDtms[stDtmId] = dtmNode;
-					else
-					{
-						//> or add if objectguid is not part of storage
-						if (_objectGuidToDtmId.ContainsKey(objectGuid))
-						{
-							// When the guid already pointed to a different DTM id, the old node is
-							// dropped. This leaves one exported node per guid.
-							_movableDtms.Remove(_objectGuidToDtmId[objectGuid]);
-							_objectGuidToDtmId[objectGuid] = stDtmId;
-						}
-						else
-							_objectGuidToDtmId.Add(objectGuid, stDtmId);
-
-						_movableDtms.Add(stDtmId, dtmNode);
-					}
-
-					return true;
-				}
-			}
-			
-			return false;
-		}
-
-		internal Fdt.Frame.ImportExport.DtmNode TakeExportedDataFromStorage (Guid objectGuid, bool bRemoveData)
-		{
-			//> get corresponding dtm id
-			string stDtmId = FdtIntegration.Singleton.GetDtmIDFromMetaObject(FdtIntegration.Singleton.FdtProjectHandle, objectGuid);
-			if (stDtmId == string.Empty)
-				if (!_objectGuidToDtmId.TryGetValue(objectGuid, out stDtmId))
-					return null;
-
-			//> find and remove exported data
-			Fdt.Frame.ImportExport.DtmNode dtmNode = null;
-			// The node is returned even when bRemoveData is false, and in that case the storage
-			// keeps it.
-			if (_movableDtms.TryGetValue(stDtmId, out dtmNode) && bRemoveData)
-			{
-				_objectGuidToDtmId.Remove(objectGuid);
-				_movableDtms.Remove(stDtmId);
-			}
-
-			return dtmNode;
-		}
-		#region Cleanup
-		internal void ClearStorage()
-		{
-			_movableDtms.Clear();
-			_objectGuidToDtmId.Clear();
-		}
-		#endregion
-	}
-
-	public class DtmInformationExchange : IDtmInformationExchange
-	{
-		private OEMFDTContainer.Runtime.DTMCatalogData.DtmInfoEntry _info;
-		private int _nIndex;	//> index of "DeviceType" in "DtmInfoEntry"
-
-		private Icon _icon;
-		private Bitmap _bitmap;
-
-		private IList<string> _supportedProtocols = new List<string>();
-
-		private string _stDtmType = string.Empty;
-
-		private string _stSoftwareRevision  = string.Empty;
-		private string _stHardwareRevision = string.Empty;
-		private string _stDeviceTypeId = string.Empty;
-		private string _stFdtXml = string.Empty;
-
-		public DtmInformationExchange(OEMFDTContainer.Runtime.DTMCatalogData.DtmInfoEntry info, int nIndex)
-		{
-			//> repack parameters
-			OEMFDTContainer.Runtime.DTMCatalogData.DeviceTypeInfoEntry deviceTypeInfo = info.DeviceTypes[nIndex];
-			_info = info;
-			_icon = deviceTypeInfo.DeviceIcon;
-			// Anything other than a communication or gateway category is reported as "device".
-			_stDtmType = "device";
-			_nIndex = nIndex;
-
-			if (deviceTypeInfo.DTMType == Fdt.Dtm.DtmCategory.Communication)
-				_stDtmType = "communication";
-			else if (deviceTypeInfo.DTMType == Fdt.Dtm.DtmCategory.Gateway)
-				_stDtmType = "gateway";
-
-			foreach (OEMFDTContainer.Runtime.DTMCatalogData.ProtocolEntry protocolInfo in deviceTypeInfo.SupportedProtocols)
-				_supportedProtocols.Add (protocolInfo.ProtocolId.ToString().ToUpperInvariant());
-
-			// When a device type has exactly one identification and the entry holds several device
-			// types, that single identification is used, and a missing icon falls back to the
-			// first device type's icon.
-			if (deviceTypeInfo.DeviceIdentifications.Length == 1 && info.DeviceTypes.Length > 1)
-			{
-				if (_icon == null)
-					_icon = info.DeviceTypes[0].DeviceIcon;
-
-				_stFdtXml = deviceTypeInfo.DeviceIdentifications[0].FDTXmlType;
-				_stDeviceTypeId = deviceTypeInfo.DeviceIdentifications[0].DeviceTypeId.Value;
-				_stSoftwareRevision  = deviceTypeInfo.DeviceIdentifications[0].SoftwareRevision.Value;
-				_stHardwareRevision = deviceTypeInfo.DeviceIdentifications[0].HardwareRevision.Value;
-			}
-			else
-			{
-				// Otherwise nIndex, the device type index, is also used to pick the
-				// identification, so that list must have more than nIndex elements.
-				_stFdtXml = deviceTypeInfo.DeviceIdentifications[nIndex].FDTXmlType;
-				_stDeviceTypeId = deviceTypeInfo.DeviceIdentifications[nIndex].DeviceTypeId.Value;
-				_stSoftwareRevision = deviceTypeInfo.DeviceIdentifications[nIndex].SoftwareRevision.Value;
-				_stHardwareRevision = deviceTypeInfo.DeviceIdentifications[nIndex].HardwareRevision.Value;
-			}
-
-			// Any failure while reading the bitmaps is ignored, and Bitmap then stays null.
-			try
-			{
-				OEMFDTContainer.Runtime.BitmapCollection deviceBitmaps = new OEMFDTContainer.Runtime.BitmapCollection(deviceTypeInfo.FDTXml);
-				if (deviceBitmaps != null)
-					_bitmap = deviceBitmaps.GetBitmap(OEMFDTContainer.Runtime.DTMDeviceState.Online);
-			}
-			catch
-			{
-			}
-		}
-
-		#region IDtmInformationExchange Members
-		public string DtmName { get { return _info.Name; } }
-		public string DeviceName { get { return _info.DeviceTypes[_nIndex].Name; } }
-		public string Vendor { get { return _info.Vendor.Name; } }
-		public string DtmType { get { return _stDtmType; } }
-		public string ProgId { get { return _info.ProgId; } }
-		public string Version { get { return _info.Version.ToString(); } }
-		public string FdtVersion { get { return _info.FdtVersion.ToString(); } }
-		public Icon Icon { get { return _icon; } }
-		public Bitmap Bitmap { get { return _bitmap; } }
-		public IList<string> SupportedProtocols { get { return _supportedProtocols; } }
-
-		public string FdtXml { get { return _info.FdtXml; } }
-		public string FdtDeviceTypeXml { get { return _info.DeviceTypes[_nIndex].FDTXml; } }
-
-		public string FdtXmlType { get { return _stFdtXml; } }
-
-		public string SoftwareRevision { get { return _stSoftwareRevision; } }
-		public string HardwareRevision { get { return _stHardwareRevision; } }
-		public string DeviceTypeId { get { return _stDeviceTypeId; } }
-		#endregion
-	}
+    public partial class FdtIntegration : IFdtIntegration7, IFdtIntegration6, IFdtIntegration5, IFdtIntegration4,
+        IFdtIntegration3, IFdtIntegration2, IFdtIntegration,
+        OEMFDTContainer.Runtime.Callbacks.IEnvironment,
+        OEMFDTContainer.Runtime.Callbacks.IEnvironmentGui,
+        OEMFDTContainer.Runtime.Callbacks.ILogEventListener,
+        OEMFDTContainer.Runtime.DbAdapterConverter.BackwardCompatibility.IDBAdapter,
+        OEMFDTContainer.Runtime.Callbacks.IDBAdapter2,
+        IDtmImportExport,
+        Fdt.Frame.Ui.IProgressUi,
+        IDisposable
+    {
+        #region Fields
+
+        private Dictionary<Guid, IProjectRecord2> _projectRecords = new Dictionary<Guid,IProjectRecord2>();
+        private Dictionary<Guid, IFrameProject> _frameProjects = new Dictionary<Guid,IFrameProject>();
+        private Dictionary<string,Guid> _dtmIdToObjectGuid = new Dictionary<string,Guid>();
+        private IProgressCallback _progress;
+        private IRuntimeFrame _runtimeFrame;
+        private IFdtCommunicationManager _commMgr;
+        private AccessControl _accessControl;
+        private FdtCatalogRecord2 _dtmCatalogRecord = new FdtCatalogRecord2();
+        private MessedUpTopologyResolver _topologyResolver;
+        private Guid _executingCommand = Guid.Empty;
+        private IUndoManager4 _undoManager;
+
+        private Guid _pendingDeviceObjectGuid = Guid.Empty;
+        private Guid _pendingCommDtmObjectGuid = Guid.Empty;
+        private Guid _pendingFrameProjectConversionGuid = Guid.Empty;
+        private string _pendingDtmID = string.Empty;
+
+        private LList<Guid> _dtmGuidsToCopy = new LList<Guid>();
+        private LList<Guid> _dtmGuidsToPaste = new LList<Guid>();
+
+        private List<string> _installedDtms = new List<string>();
+        private LList<string> _editedDtms = new LList<string>();
+        private LList<Guid> _pendingFrameProjectGuids = new LList<Guid>();
+        private LList<Guid> _pendingOldFrameProjectGuids = new LList<Guid>();
+
+        private bool _bSuppressDialogs;
+        private bool _bCloseDtmFunctionsWithEditor;
+        private bool _bCreateTempDevdescFiles;
+        private bool _bUseFdtUserManagement;
+        private bool _bDownloadDtmsBeforeLogin;
+        private bool _bSetDtmsOfflineAfterLogout;
+        private bool _bEnableDtmErrorPopups;
+        private bool _bDtmImportIsInProgress;
+        private bool _bDownloadSuccess;
+
+        private MovableDtmsStorage _movableDtmsStorage = new MovableDtmsStorage();
+        private DtmFunctionStorage _dtmFunctionStorage = new DtmFunctionStorage();
+
+        private int _nFdtProjectHandle = -1;
+        private bool _bInProjectClosing;
+        private bool _bIsDirtyProject;
+
+        private LList<Guid> _removingDtmObjectGuids = new LList<Guid>();
+        private LList<Guid> _pastingDtmObjectGuids = new LList<Guid>();
+
+        private bool _bIsVerboseMode = true;
+        private bool _bOpenDefaultDtmFuncWithEditor = true;
+
+        private string _stDtmIsInParameterChanging = string.Empty;
+        private Guid _guidDtmIsInRenaming = Guid.Empty;
+
+        #endregion
+        #region singleton
+
+        internal static FdtIntegration Singleton;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// This constructor does not call Initialize; the container is started lazily, for example
+        /// through the RuntimeFrame property.
+        /// </summary>
+        public FdtIntegration()
+        {
+            Singleton = this;
+            LoadFdtOptions();
+            RegisterEvents();
+        }
+
+        /// <summary>
+        /// Silent mode turns off dialogs and verbose output before Initialize runs, so start-up
+        /// problems are only logged.
+        /// </summary>
+        public FdtIntegration(bool bSilent)
+        {
+            if (bSilent)
+            {
+                _bSuppressDialogs = true;
+                _bIsVerboseMode = false;
+            }
+
+            Initialize();
+            Singleton = this;
+            RegisterEvents();
+        }
+
+        #endregion
+
+        #region event handling
+
+        private void OnCommandExecuting(object sender, CommandExecutingEventArgs e)
+        {
+            _executingCommand = e.CommandGuid;
+        }
+
+        private void OnCommandExecuted(object sender, CommandExecutedEventArgs e)
+        {
+            // A completed delete command clears the undo history, so deleted device tools cannot
+            // be brought back through undo.
+            if (_executingCommand == FdtConstants.GUID_CMD_EDIT_DELETE && _undoManager != null)
+            {
+                _undoManager.Clear();
+            }
+            _executingCommand = Guid.Empty;
+        }
+
+        private void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+        {
+            if (oldProject != null)
+            {
+                oldProject.DirtyChanged -= OnPrimaryProjectDirtyChanged;
+                APEnvironment.ObjectMgr.ProjectClosing -= OnProjectClosing;
+            }
+
+            if (newProject != null)
+            {
+                // Access control is tied to a project handle, so switching projects replaces it
+                // with one bound to the new handle.
+                InitializeAccessControl(newProject.Handle);
+
+                // The new project starts out as not dirty until its own DirtyChanged event says
+                // otherwise.
+                _bIsDirtyProject = false;
+                newProject.DirtyChanged += OnPrimaryProjectDirtyChanged;
+                APEnvironment.ObjectMgr.ProjectClosing += OnProjectClosing;
+            }
+
+            FdtHelper.WarnUserOfIncompatibleTopology = true;
+        }
+
+        private void OnPrimaryProjectDirtyChanged(IProject project)
+        {
+            _bIsDirtyProject = project.Dirty;
+        }
+
+        private void OnOptionChanged(object sender, OptionEventArgs e)
+        {
+            if (e.OptionKey.Name != null && e.OptionKey.Name == FdtOptionHelper.FDT_KEY)
+            {
+                _bCloseDtmFunctionsWithEditor = FdtOptionHelper.CloseDtmFunctionsWithEditor;
+                _bCreateTempDevdescFiles = FdtOptionHelper.CreateTempDevdescFiles;
+                _bIsVerboseMode = FdtOptionHelper.VerboseMode;
+                _bUseFdtUserManagement = FdtOptionHelper.UseFdtUserManagement;
+                _bDownloadDtmsBeforeLogin = FdtOptionHelper.DownloadDtmsBeforeLogin;
+                _bSetDtmsOfflineAfterLogout = FdtOptionHelper.SetDtmsOfflineAfterLogout;
+                _bEnableDtmErrorPopups = FdtOptionHelper.EnableDtmErrorPopups;
+                _bOpenDefaultDtmFuncWithEditor = FdtOptionHelper.OpenDefaultDtmFuncWithEditor;
+
+                // The instance count limits are only applied while no project is open, so changing
+                // these options has no effect on a project that is already loaded.
+                if (APEnvironment.Engine != null && APEnvironment.Engine.Projects.PrimaryProject == null)
+                {
+                    DtmInstanceController.RestrictDtmInstanceCount = FdtOptionHelper.RestrictDtmInstanceCount;
+                    DtmInstanceController.NumberOfDtmInstancesAllowed = FdtOptionHelper.MaxNumberOfDtms;
+                    DtmInstanceController.MinimumFreeMemory = FdtOptionHelper.MinMemory;
+                }
+
+                if (_accessControl != null && _bUseFdtUserManagement)
+                {
+                    _accessControl.UpdateGroups();
+                }
+            }
+        }
+
+        private void ChangeUser(UserInformation newUser)
+        {
+            // The frame is null while the container has not started (or failed to start).
+            if (_runtimeFrame != null)
+                _runtimeFrame.UserInfo = newUser;
+        }
+
+        private void InitializeAccessControl(int projectHandle)
+        {
+            // An AccessControl bound to another project is disposed before a new one is made; a
+            // negative handle leaves none at all.
+            if (_accessControl != null && _accessControl.ProjectHandle != projectHandle)
+            {
+                _accessControl.Dispose();
+                _accessControl = null;
+            }
+
+            if (_accessControl == null && projectHandle >= 0)
+            {
+                _accessControl = new AccessControl(this);
+                _accessControl.Init(projectHandle);
+                _accessControl.UserChanged += ChangeUser;
+            }
+        }
+
+        #endregion
+
+        #region internals
+
+        /// <summary>
+        /// Takes the container configuration as XML text and returns it with the schema path, the
+        /// bulk data path and the running device tool limit adapted to this installation.
+        /// </summary>
+        internal static string ConfigureRuntimeFrame(string stExistingConfig)
+        {
+            string stConfigFile = string.Empty;
+            string stFdtDir = FdtSystemInstance.FdtDirectory;
+            string stFdtBulkDataFolder = FdtHelper.GetBulkDataDirectory();
+
+            XmlDocument xmlDocRuntimeFrameConfig = new XmlDocument();
+            // No resolver is set, so external entities and DTDs in the configuration text are not
+            // fetched while it is parsed.
+            xmlDocRuntimeFrameConfig.XmlResolver = null;
+            // LoadXml is called outside the try block, so malformed configuration text throws to
+            // the caller instead of falling back to the input.
+            xmlDocRuntimeFrameConfig.LoadXml(stExistingConfig);
+            // If any edit below throws, the unchanged input configuration is returned, so a
+            // partial rewrite is never handed on.
+            try
+            {
+                // adapt the FDT schema directory to be installation relative instead of an absolute path
+                XmlNodeList dirPaths = xmlDocRuntimeFrameConfig.GetElementsByTagName("directorypaths");
+                if (dirPaths != null && dirPaths.Count > 0)
+                {
+                    // Replaces every child of the first directorypaths element, so only the schema
+                    // directory entry survives in that section.
+                    dirPaths[0].InnerXml = @"<add key=""FDTXMLSchemas"" value=""" + stFdtDir + @"\FDT XML Schemas"" />";
+                }
+
+
+                dirPaths = xmlDocRuntimeFrameConfig.GetElementsByTagName("settings");
+                if (dirPaths != null && dirPaths.Count > 0)
+                {
+                    string stServerName = "RunningDTMLimit\" value=\"";
+                    // IndexOf returns -1 when the key is missing, so the sum equals the key
+                    // length; the check below only passes when the key was actually found past the
+                    // start of the settings text.
+                    int idxServerName = dirPaths[0].InnerXml.IndexOf(stServerName) + stServerName.Length;
+                    if (idxServerName > stServerName.Length)
+                    {
+                        stServerName = dirPaths[0].InnerXml.Substring(idxServerName);
+                        // Cuts the value at its closing quote, so for RunningDTMLimit" value="10"
+                        // the text parsed is "10". A value that is not a whole number leaves the
+                        // configurable maximum unchanged.
+                        stServerName = stServerName.Substring(0, stServerName.IndexOf("\""));
+                        int iValue;
+                        if (int.TryParse(stServerName, out iValue))
+                        {
+                            // The configured limit is reduced by one before it is stored, so a
+                            // RunningDTMLimit of 10 allows at most 9 configurable instances.
+                            DtmInstanceController.MaxNumberOfDtmInstancesConfigurable = iValue - 1;
+                        }
+
+                    }
+                }
+
+                // replace bulkdata-path
+                dirPaths = xmlDocRuntimeFrameConfig.GetElementsByTagName("dtmBulkData");
+                if (dirPaths != null && dirPaths.Count > 0)
+                {
+                    // Pins the bulk data root to the directory from FdtHelper and drops any other
+                    // entries in the first dtmBulkData element.
+                    dirPaths[0].InnerXml = @"<add key=""UseFixRootPath"" value=""1""/>" + @"<add key=""RootPath"" value=""" + stFdtBulkDataFolder + @""" />";
+                }
+
+                stConfigFile = xmlDocRuntimeFrameConfig.InnerXml;
+            }
+            catch
+            {
+                return stExistingConfig;
+            }
+
+            return stConfigFile;
+
+        }
+
+        /// <summary>
+        /// Each part is set up only while its field is still null or unset, so repeated calls are
+        /// cheap and a part that failed is tried again on the next call, for example through the
+        /// RuntimeFrame property.
+        /// </summary>
+        internal void Initialize()
+        {
+
+            if (_accessControl == null)
+            {
+                try
+                {
+                    if (APEnvironment.Engine.Projects.PrimaryProject != null)
+                    {
+                        InitializeAccessControl(APEnvironment.Engine.Projects.PrimaryProject.Handle);
+
+                        // Removing before adding keeps a single ChangeUser subscription even if
+                        // this block runs more than once for the same AccessControl.
+                        _accessControl.UserChanged -= ChangeUser;
+                        _accessControl.UserChanged += ChangeUser;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    FdtHelper.LogFdtMessage(LogEventTypeEnum.FDT_LOGGING_LEVEL_ERROR, this.ToString(), 
+                        Strings.ErrorInitializingUserAccess+" " + ex.Message);
+                }
+            }
+
+            if (_runtimeFrame == null)
+            {
+                LoadDevDescFactories();
+
+                string stConfigFile = string.Empty;
+
+                try
+                {
+
+                    // A configuration file next to the container takes precedence; if it cannot be
+                    // read, the copy embedded in the resources is used.
+                    stConfigFile = PELTELOR.ElreVia.Utilities.AuthFile.ReadAllText(System.IO.Path.Combine(FdtSystemInstance.FdtDirectory, "RuntimeFrame.dll.config"), System.Text.Encoding.UTF8);
+                }
+                catch
+                {
+                    stConfigFile = Properties.Resources.RuntimeFrame_dll;
+                }
+
+                try
+                {
+                    stConfigFile = ConfigureRuntimeFrame(stConfigFile);
+
+                    // Any failure from here on is only logged, so _runtimeFrame can stay null and
+                    // the next call to Initialize attempts creation again.
+                    _runtimeFrame = RuntimeFactory.CreateRuntimeFrame(stConfigFile);
+
+                    UserInformation ui = null;
+                    // The container starts with the current project user when access control is
+                    // available, otherwise with a default user.
+                    if (_accessControl != null && _accessControl.CurrentUserInfo != null)
+                    {
+                        ui = _accessControl.CurrentUserInfo;
+                    }
+                    else
+                    {
+                        ui = FdtHelper.CreateDefaultUserInfo(null);
+                    }
+
+                    _runtimeFrame.Start(this, ui, this);
+
+                    using (IDTMCatalog cat = _runtimeFrame.GetDTMCatalog(DataAccessModeEnum.FDT_READ_ONLY, ui, this))
+                    {
+                        if (cat != null)
+                        {
+                            // An out of date catalog is only reported as a warning; the installed
+                            // list below is still read from it.
+                            if (cat.DTMInstallationChanged)
+                            {
+                                FdtHelper.LogFdtMessage(LogEventTypeEnum.FDT_LOGGING_LEVEL_WARNING, this.ToString(), 
+                                    Strings.CatalogOutdated);
+                            }
+
+                            // read the DTM catalog only for the beginning and not every time NewOrOpenProject is called
+                             DTMCatalogData.DtmInfoEntry[] entries = cat.DTMInfoQuery(string.Empty, string.Empty);
+                             if (entries != null && entries.Length > 0)
+                             {
+                                 foreach (DTMCatalogData.DtmInfoEntry ent in entries)
+                                 {
+                                     // The installed list is only added to, never cleared, so it
+                                     // is filled once together with the first successful container
+                                     // start.
+                                     _installedDtms.Add(ent.ProgId);
+                                 }
+                             }
+                        }
+                    }
+
+                    // Raised even when the catalog returned nothing, so listeners also learn about
+                    // an empty list.
+                    RaiseInstalledDtmsChanged();
+
+                }
+                catch (Exception ex)
+                {
+                    FdtHelper.LogFdtMessage(LogEventTypeEnum.FDT_LOGGING_LEVEL_ERROR, this.ToString(), 
+                        Strings.ErrorInitializingFdtIntegration + " " + ex.Message);
+                    _runtimeFrame = null;
+                }
+            }
+
+            if (_commMgr == null)
+            {
+                _commMgr = APEnvironment.TryCreateFdtCommunicationMgr();
+            }
+
+            if (_undoManager == null)
+            {
+                if (APEnvironment.Engine.Projects.PrimaryProject != null)
+                    _undoManager = APEnvironment.ObjectMgr.GetUndoManager(APEnvironment.Engine.Projects.PrimaryProject.Handle) as IUndoManager4;
+
+                if (_undoManager != null)
+                {
+                    _undoManager.AfterEndCompoundAction2 += AfterEndCompoundAction;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reading this property runs Initialize first, so the value may still be null if container
+        /// start failed.
+        /// </summary>
+        internal IRuntimeFrame RuntimeFrame
+        {
+            get 
+            { 
+                Initialize();
+                
+                return _runtimeFrame; 
+            }
+        }
+
+        private void LoadDevDescFactories()
+        {
+            // The bus category becomes the key; two factories with the same category make
+            // ToDictionary throw.
+            FdtHelper.DevDescFactories =
+                new Dictionary<Guid, IFdtCreateDevDescFactory3>(APEnvironment.CreateFdtCreateDevDescFactories().ToDictionary(f => f.GetBusCategory));
+        }
+
+        #endregion
+        #region online behavior
+
+        private void OnAfterDeviceLogout(object sender, OnlineEventArgs e)
+        {
+            // When a device logs out, every running device tool in its frame project that is not
+            // already offline or stopped is set offline.
+            if (_nFdtProjectHandle >= 0 && _frameProjects.ContainsKey(e.GuidObject))
+            {
+                foreach (IDTMListItem item in _frameProjects[e.GuidObject].DTMs.GetRunningItems())
+                {
+                    try
+                    {
+                        // A device tool ID missing from the map throws here; the empty catch skips
+                        // that item and continues with the rest.
+                        DTMStateEnum state = GetDtmState(_nFdtProjectHandle, _dtmIdToObjectGuid[item.DTMID]);
+                        if (state != DTMStateEnum.FDT_DTM_OFFLINE &&
+                            state != DTMStateEnum.FDT_DTM_STOPPED)
+                        {
+                            GoOffline(_nFdtProjectHandle, _dtmIdToObjectGuid[item.DTMID], true);
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+        }
+
+        private void OnAfterApplicationLogout(object sender, OnlineEventArgs e)
+        {
+            // Only runs when the option to set device tools offline after logout is on, and only
+            // for the device whose IO application is the one that logged out.
+            if (_nFdtProjectHandle >= 0 && _bSetDtmsOfflineAfterLogout)
+            {
+                Guid projectDeviceGuid = FdtHelper.GetTopLevelDeviceObjectGuid(_nFdtProjectHandle, e.GuidObject);
+                if (projectDeviceGuid != Guid.Empty)
+                {
+                    IDeviceObject2 deviceObj2 =
+                        APEnvironment.ObjectMgr.GetObjectToRead(_nFdtProjectHandle, projectDeviceGuid).Object as IDeviceObject2;
+
+                    if (deviceObj2 != null && deviceObj2.DriverInfo is IDriverInfo2 &&
+                        ((IDriverInfo2)deviceObj2.DriverInfo).IoApplication == e.GuidObject &&
+                        _frameProjects.ContainsKey(projectDeviceGuid))
+                    {
+                        foreach (IDTMListItem item in _frameProjects[projectDeviceGuid].DTMs.GetRunningItems())
+                        {
+                            try
+                            {
+                                DTMStateEnum state = GetDtmState(_nFdtProjectHandle, _dtmIdToObjectGuid[item.DTMID]);
+                                if (state != DTMStateEnum.FDT_DTM_OFFLINE &&
+                                    state != DTMStateEnum.FDT_DTM_STOPPED)
+                                {
+                                    GoOffline(_nFdtProjectHandle, _dtmIdToObjectGuid[item.DTMID], true);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void OnBeforeApplicationLogin(object sender, OnlineCancelEventArgs e)
+        {
+            if (_nFdtProjectHandle >= 0 && _bDownloadDtmsBeforeLogin)
+            {
+                // Nothing is downloaded when the controller cannot be reached; the login itself
+                // continues.
+                if (!CheckPlcAvailability(e.ObjectGuid)) return;
+
+                Guid projectDeviceGuid = FdtHelper.GetTopLevelDeviceObjectGuid(_nFdtProjectHandle, e.ObjectGuid);
+                if (projectDeviceGuid != Guid.Empty)
+                {
+                    IDeviceObject2 deviceObj2 =
+                        APEnvironment.ObjectMgr.GetObjectToRead(_nFdtProjectHandle, projectDeviceGuid).Object as IDeviceObject2;
+
+                    if (deviceObj2 != null && deviceObj2.DriverInfo is IDriverInfo2 &&
+                        ((IDriverInfo2)deviceObj2.DriverInfo).IoApplication == e.ObjectGuid &&
+                        _frameProjects.ContainsKey(projectDeviceGuid))
+                    {
+                        int nCount = 0;
+                        List<string> dtmsToDownload = new List<string>();
+                        // Only device tools recorded as edited are offered for download.
+                        foreach (IDTMListItem item in _frameProjects[projectDeviceGuid].DTMs)
+                        {
+                            if (_editedDtms.Contains(item.DTMID))
+                            {
+                                dtmsToDownload.Add(item.DTMID);
+                            }
+                        }
+                        if (APEnvironment.Engine.Frame != null && dtmsToDownload.Count > 0 &&
+                            APEnvironment.MessageService.Prompt(Strings.PromptDownloadChangedDtms,
+                            PromptChoice.YesNo, PromptResult.No, "PromptDownloadChangedDtms") == PromptResult.Yes)
+                        {
+                            IProgressCallback progressCallback = APEnvironment.Engine.StartLengthyOperation();
+                            progressCallback.NextTask(Strings.DownloadingParameters, dtmsToDownload.Count, Strings.UnitDevices);
+                            progressCallback.Abortable = true;
+                            try
+                            {
+                            // The loop runs backwards so that RemoveAt on a successful download
+                            // does not shift the entries still to be visited; what remains are the
+                            // failed or skipped tools.
+                            for (int i = dtmsToDownload.Count - 1; i >= 0; i--)
+                            {
+                                // Dialogs stay suppressed for the whole download and are turned
+                                // back on once it is finished.
+                                _bSuppressDialogs = true;
+                                progressCallback.TaskProgress(GetDtmDeviceTreeName(dtmsToDownload[i], false));
+                                if (ParameterDownloadSyncronously(_nFdtProjectHandle, _dtmIdToObjectGuid[dtmsToDownload[i]]))
+                                {
+                                    dtmsToDownload.RemoveAt(i);
+                                }
+                                nCount++;
+                                if (progressCallback.Aborting)
+                                {
+                                    break;
+                                }
+                            }
+                            // The number reported at the end is the count of device tools that
+                            // were not downloaded.
+                            progressCallback.TaskProgress(Strings.OpModeFinished, dtmsToDownload.Count);
+                            }
+                            finally
+                            {
+                            progressCallback.Finish();
+                            _bSuppressDialogs = false;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void OnApplicationStateChanged(object sender, OnlineEventArgs e)
+        {
+            if (_nFdtProjectHandle >= 0)
+            {
+                IOnlineApplication app = APEnvironment.OnlineMgr.GetApplication(e.GuidObject);
+                if (app != null)
+                {
+                    // Dialogs are suppressed while the application is starting, loading or
+                    // unloading, and turned back on in every other state.
+                    if (app.ApplicationState == ApplicationState.Starting ||
+                        app.ApplicationState == ApplicationState.Loading ||
+                        app.ApplicationState == ApplicationState.Unloading)
+                    {
+                        _bSuppressDialogs = true;
+                    }
+                    else
+                    {
+                        _bSuppressDialogs = false;
+                    }
+
+                    // A logged-in application that reports Logout with an unknown state is handled
+                    // like a logout, and its running device tools are set offline.
+                    if (app.IsLoggedIn && app.OperatingState == OperatingState.Logout && app.ApplicationState == ApplicationState.Unknown)
+                    {
+                        Guid projectDeviceGuid = FdtHelper.GetTopLevelDeviceObjectGuid(_nFdtProjectHandle, e.GuidObject);
+                        if (projectDeviceGuid != Guid.Empty)
+                        {
+                            if (_frameProjects.ContainsKey(projectDeviceGuid))
+                            {
+                                foreach (IDTMListItem item in _frameProjects[projectDeviceGuid].DTMs.GetRunningItems())
+                                {
+                                    try
+                                    {
+                                        DTMStateEnum state = GetDtmState(_nFdtProjectHandle, _dtmIdToObjectGuid[item.DTMID]);
+                                        if (state != DTMStateEnum.FDT_DTM_OFFLINE &&
+                                            state != DTMStateEnum.FDT_DTM_STOPPED)
+                                        {
+                                            GoOffline(_nFdtProjectHandle, _dtmIdToObjectGuid[item.DTMID], true);
+                                        }
+                                    }
+                                    catch
+                                    {
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        #endregion
+
+        private void RenameDtm(Guid objectGuidForDtmEnabledDevice)
+        {
+            bool bLocked = false;
+            IDTMProxy proxy = null;
+
+            try
+            {
+                // Marks this device as being renamed for the length of the operation; it is always
+                // reset in the finally block.
+                _guidDtmIsInRenaming = objectGuidForDtmEnabledDevice;
+
+                IDeviceObject dev = APEnvironment.ObjectMgr.GetObjectToRead(FdtProjectHandle, objectGuidForDtmEnabledDevice).Object as IDeviceObject;
+                bool bAllowRename = true;
+                // A missing or unreadable dtmAllowRename attribute counts as allowed; only a value
+                // that parses as false blocks the rename.
+                if (dev != null && dev.Attributes["dtmAllowRename"] != null && !bool.TryParse(dev.Attributes["dtmAllowRename"], out bAllowRename))
+                {
+                    bAllowRename = true;
+                }
+
+                if (bAllowRename && DtmInstanceController.LockDtmInstance(objectGuidForDtmEnabledDevice, false, false, true, true, false))
+                {
+                    bLocked = true;
+
+                    // When the device has a dtmAllowRename attribute, the tag is written into the
+                    // parameter XML; otherwise it is set through the device tool proxy.
+                    if (dev != null && dev.Attributes["dtmAllowRename"] != null)
+                    {
+
+                        XmlDocument xmlDoc = GetDtmParameterXml(objectGuidForDtmEnabledDevice);
+                        if (xmlDoc != null)
+                        {
+                            XmlNodeList xmlNodes = xmlDoc.GetElementsByTagName("DtmDevice");
+                            // The tag is only changed when exactly one DtmDevice element is
+                            // present.
+                            if (xmlNodes != null && xmlNodes.Count == 1)
+                            {
+                                foreach (XmlNode xmlNode in xmlNodes)
+                                {
+                                    xmlNode.Attributes["fdt:tag"].Value = dev.MetaObject.Name;
+                                    SetDtmParameterXml(objectGuidForDtmEnabledDevice, xmlDoc);
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        proxy = GetDtmProxy(_nFdtProjectHandle, objectGuidForDtmEnabledDevice);
+                        if (proxy != null)
+                        {
+                            proxy.TAG = APEnvironment.ObjectMgr.GetMetaObjectStub(_nFdtProjectHandle, objectGuidForDtmEnabledDevice).Name;
+                            proxy.Save();
+                        }
+                    }
+
+                }
+
+            }
+            catch (Exception ex)
+            {
+                FdtHelper.LogFdtMessage(LogEventTypeEnum.FDT_LOGGING_LEVEL_ERROR, "ObjectRenamed", ex.Message);
+            }
+            finally
+            {
+                // The unlock and the proxy disposal only run when the lock was actually taken, so
+                // a failed lock is never released here.
+                if (bLocked)
+                {
+                    DtmInstanceController.UnlockDtmInstance(objectGuidForDtmEnabledDevice, false, false, true, false, false);
+                    if (proxy != null)
+                    {
+                        DtmInstanceController.DisposeDtmProxyAndInstance(proxy, objectGuidForDtmEnabledDevice);
+                    }
+
+                }
+                _guidDtmIsInRenaming = Guid.Empty;
+            }
+
+        }
+
+        private void OnObjectRenamed(object sender, ObjectRenamedEventArgs e)
+        {
+            try
+            {
+                if (e.ProjectHandle == _nFdtProjectHandle)
+                {
+                    IMetaObjectStub stub = APEnvironment.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
+                    // Only device objects with a device tool follow a rename, and only in the
+                    // project this integration holds.
+                    if (typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType) && IsObjectDtmEnabled(e.ProjectHandle, e.ObjectGuid))
+                    {
+                        RenameDtm(e.ObjectGuid);                       
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                FdtHelper.LogFdtMessage(LogEventTypeEnum.FDT_LOGGING_LEVEL_ERROR, "ObjectRenamed", ex.Message);
+            }
+        }
+        private void OnObjectAdding(object sender, ObjectAddingEventArgs e)
+        {
+            // Adding is limited only while instance restriction is on and the device has a dtmName
+            // without lazy adding set to TRUE. The check is case sensitive, so "true" does not
+            // count.
+            if (e.Object is IDeviceObject && DtmInstanceController.RestrictDtmInstanceCount
+                && ((IDeviceObject)e.Object).Attributes["dtmName"] != null
+                && ((IDeviceObject)e.Object).Attributes["dtmAllowLazyAddingRemoving"] != "TRUE")
+            {
+                string stRes = DtmInstanceController.AllInstancesLockedPermanently();
+                // A non-empty result means no free instance can be had; it is logged and the add
+                // is cancelled with that text.
+                if (stRes != string.Empty)
+                {
+                    // The warning level is raised by one step before the message is logged.
+                    LogEvent(LogEventTypeEnum.FDT_LOGGING_LEVEL_WARNING + 1, this.ToString(), stRes);
+                    e.Cancel(new FdtException(stRes));
+                }
+            }
+        }
+    }
 }
