@@ -43,9 +43,7 @@ namespace PELTELOR.ElreVia.ComposerSequenceEditor
         {
             get
             {
-                // A new Guid is built on each access, but it is always the same value, so
-                // comparisons by equality hold.
-                return new Guid("{5762785A-E63E-4CEF-BECA-B0007CFBC99E}");
+                return MSEH.GUID_MSESUBEDITOR;
             }
         }
 
