@@ -168,7 +168,7 @@ namespace PelreLin.FenlaRex.Sdk.ConfigurableComponent
                 return true;
             }
 
-            return false; ;
+            return false;
         }
 
         /// <summary>

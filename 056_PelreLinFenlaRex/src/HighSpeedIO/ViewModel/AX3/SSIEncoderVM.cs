@@ -43,7 +43,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
         internal void Reload()
         {
             ILogicalFunction logicalFunction = Model as ILogicalFunction;
-            if (logicalFunction != null && ((ILogicalFunctionBase)logicalFunction).Enabled)
+            if (logicalFunction != null && logicalFunction.Enabled)
             {
                 logicalFunction.LoadConfiguration();
             }
