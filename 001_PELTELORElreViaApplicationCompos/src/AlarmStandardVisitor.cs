@@ -153,11 +153,10 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 		}
 		
 		/// <summary>
-		/// Passes the visitor back to expstat itself; this recurses only if that node does not
-		/// dispatch to this overload again.
+		/// Checks the expression the statement holds.
 		/// </summary>
 		public void visit(IExpressionStatement expstat) {
-			expstat.AcceptVisitor(this);
+			expstat.Expr.AcceptVisitor(this);
 		}
 		
 		/// <summary>

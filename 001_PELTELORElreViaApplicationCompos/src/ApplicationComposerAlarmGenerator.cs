@@ -118,9 +118,9 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
             {
                 byte[] intAsBytes = new byte[4];
                 intAsBytes[0] = (byte)(integer & 0x000000FF);
-                intAsBytes[1] = (byte)(integer & 0x0000FF00);
-                intAsBytes[2] = (byte)(integer & 0x00FF0000);
-                intAsBytes[3] = (byte)(integer & 0xFF000000);
+                intAsBytes[1] = (byte)((integer & 0x0000FF00) >> 8);
+                intAsBytes[2] = (byte)((integer & 0x00FF0000) >> 16);
+                intAsBytes[3] = (byte)((integer & 0xFF000000) >> 24);
                 result = GH.CombinedHash(result, intAsBytes);           
             }
             

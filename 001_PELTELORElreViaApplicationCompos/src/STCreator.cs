@@ -262,16 +262,16 @@ namespace PELTELOR.ElreVia.ApplicationComposerAlarmGenerator
 				// Init2 exists only on the second extender interface, which InitFunction declares
 				// whenever event alarms are enabled.
 				stb.AppendFormat("\t{0}.Init2(ADR({1}), {2}, ADR({3}), {4});\n", STR_ALARMEXTENDER, STR_GLOBAL_ARRAY, m_AC.Alarms.Count, STR_GLOBAL_EVENT_ARRAY, iSetCounter);
-				if(m_AC.CreateSortedModuleAlarms)
-				{
-					// InitSortedModuleAlarms needs the third interface; InitFunction picks that
-					// type whenever sorted module alarms are on.
-					stb.AppendFormat("\t{0}.InitSortedModuleAlarms(ADR({1}), {2});\n", STR_ALARMEXTENDER, STR_GLOBAL_SORTED_MODULEALARM_ARRAY, m_AC.SortedModuleAlarms.Keys.Count);
-				}
 			}
 			else
 			{
 				stb.AppendFormat("\t\t{0}.Init(ADR({1}), {2});\n", STR_ALARMEXTENDER, STR_GLOBAL_ARRAY, m_AC.Alarms.Count);
+			}
+			if(m_AC.CreateSortedModuleAlarms)
+			{
+				// InitSortedModuleAlarms needs the third interface; InitFunction picks that
+				// type whenever sorted module alarms are on, with or without event alarms.
+				stb.AppendFormat("\t{0}.InitSortedModuleAlarms(ADR({1}), {2});\n", STR_ALARMEXTENDER, STR_GLOBAL_SORTED_MODULEALARM_ARRAY, m_AC.SortedModuleAlarms.Keys.Count);
 			}
 			stb.AppendFormat("END_IF\n");
 

@@ -69,15 +69,14 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis
             byte[] ret = new byte[1];
             foreach (int i in integers)
             {
-                // Masks without shifting, so the cast keeps only the low byte of each mask: every
-                // byte but the first is always 0. For 0x1234 the array is {0x34, 0, 0, 0}; only
-                // the low 8 bits of each integer affect the result.
+                // The four bytes of the integer, low byte first: for 0x1234 the array is
+                // {0x34, 0x12, 0, 0}.
                 byte[] barr = new byte[]
                 {
                     (byte)(i & 0x000000FF),
-                    (byte)(i & 0x0000FF00),
-                    (byte)(i & 0x00FF0000),
-                    (byte)(i & 0xFF000000)
+                    (byte)((i & 0x0000FF00) >> 8),
+                    (byte)((i & 0x00FF0000) >> 16),
+                    (byte)((i & 0xFF000000) >> 24)
                 };
                 // Chains the hashes: each step hashes the previous 16-byte result followed by the
                 // next four bytes.

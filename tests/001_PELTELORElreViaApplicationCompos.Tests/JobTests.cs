@@ -113,6 +113,19 @@ END_SEC
         }
 
         [Fact]
+        public void PrepareCondition_ChecksTheExpressionOfAnExpressionStatement()
+        {
+            using (new Host())
+            {
+                IExpression expr = EH.ParseExpression("1 + 2");
+                var preparer = new AlarmExpressionPreparer(0, null, null, expr.ToString());
+                new PELTELOR.ElreVia.StandIn.ExpressionStatement(expr).AcceptVisitor(preparer);
+                Assert.True(preparer.IsPreparationOK, preparer.ErrorText);
+                Assert.Equal(expr.ToString(), preparer.PreparedExpression);
+            }
+        }
+
+        [Fact]
         public void Generate_WithoutTheAlarmingLibrary_Fails()
         {
             using (var host = new Host())
@@ -167,6 +180,20 @@ SEC alg.Alarm
                 Assert.Equal(2, table.GetVisualElemMember("AlarmConfiguration.PriorityFrom", false, null).Value);
                 Assert.Equal(10, table.GetVisualElemMember("AlarmConfiguration.PriorityTo", false, null).Value);
             }
+        }
+
+        [Fact]
+        public void SettingsHash_SeesATabNameChangeAboveTheLowByte()
+        {
+            // two of a thousand names share the low byte of their string hash
+            string[] names = Enumerable.Range(0, 1000).Select(i => "Alarms" + i)
+                .GroupBy(n => AlarmGeneratorSettings.GetStringHashCode(n) & 0xFF).First(g => g.Count() > 1).ToArray();
+            IGeneratorFactory factory = new GeneratorFactory();
+            var first = (AlarmGeneratorSettings)factory.CreateDefaultSettings();
+            var second = (AlarmGeneratorSettings)factory.CreateDefaultSettings();
+            first.ToplevelTabName = names[0];
+            second.ToplevelTabName = names[1];
+            Assert.NotEqual(first.GetGeneratorSettingsHashCode(), second.GetGeneratorSettingsHashCode());
         }
 
         [Fact]

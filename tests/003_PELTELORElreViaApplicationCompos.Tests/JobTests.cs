@@ -173,6 +173,16 @@ namespace PELTELOR.ElreVia.ApplicationComposerDeviceDiagnosis.Tests
         }
 
         [Fact]
+        public void SettingsHash_SeesAWidthChangeAboveTheLowByte()
+        {
+            IGeneratorFactory factory = new GeneratorFactory();
+            var settings = (IGenSettings)factory.CreateDefaultSettings();
+            var wider = (IGenSettings)factory.CreateDefaultSettings();
+            wider.WidthVisu = settings.WidthVisu + 256;
+            Assert.NotEqual(settings.GetGeneratorSettingsHashCode(), wider.GetGeneratorSettingsHashCode());
+        }
+
+        [Fact]
         public void StoredSettings_KeepTheStackAndTheDetailsTemplate()
         {
             IGeneratorFactory factory = new GeneratorFactory();
