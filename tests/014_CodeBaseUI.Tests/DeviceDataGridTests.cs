@@ -81,5 +81,59 @@ namespace CodeBaseUI.Tests
 
             Assert.Equal(37, next.Columns[0].Width);
         }
+
+        /// <summary>The grid asks for the error text of the first cell (the stand-in's grid does not ask by itself).</summary>
+        static void AskErrorText(DataGridView grid)
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var create = typeof(DataGridViewCellErrorTextNeededEventArgs).GetConstructors(flags).Single();
+            object args = create.Invoke(create.GetParameters().Select(p => p.ParameterType == typeof(string) ? (object)"" : 0).ToArray());
+            typeof(DataGridView).GetMethod("OnCellErrorTextNeeded", flags).Invoke(grid, new[] { args });
+        }
+
+        /// <summary>
+        /// The check of a row runs beside the grid, but its marks go into the table the grid shows: they are set on the
+        /// grid's thread, never while that thread is busy.
+        /// </summary>
+        [Fact]
+        public void ARowsErrorIsMarkedOnTheGridsThread()
+        {
+            IMetaObject device = ListDevice("70000");
+            DeviceDataGrid grid = Grid(device);
+            var table = (System.Data.DataTable)((BindingSource)grid.DataSource).DataSource;
+            var editor = new DeviceEditorWrapper(device);
+            PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.AddEditor(editor);
+            var form = new Form();
+            form.Controls.Add(grid);
+            bool markedWhileBusy = false;
+            EventHandler busy = null;
+            busy = (s, e) =>
+            {
+                Application.Idle -= busy;
+                markedWhileBusy = System.Threading.SpinWait.SpinUntil(() => table.Rows[0].GetColumnError(0) != "", 2000);
+            };
+            var timer = new Timer { Interval = 50 };
+            var started = DateTime.Now;
+            timer.Tick += (s, e) =>
+            {
+                if (table.Rows[0].GetColumnError(0) != "" || DateTime.Now - started > TimeSpan.FromSeconds(10))
+                    form.Close();
+            };
+            try
+            {
+                AskErrorText(grid); // as the grid does when it paints the row: the row's check is queued
+                Application.Idle += busy;
+                timer.Start();
+                Application.Run(form);
+            }
+            finally
+            {
+                timer.Dispose();
+                PELTELOR.ElreVia.Core.SystemInstances.Engine.EditorManager.CloseEditor(editor);
+            }
+
+            Assert.False(markedWhileBusy);
+            Assert.NotEqual("", table.Rows[0].GetColumnError(0));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using CodeBase.DeviceBinding;
 using CodeBase.DeviceBinding.ParameterBinding;
+using CodeBase.DeviceBinding.Verifiers;
 using CodeBase.Tests;
 using CodeBaseUI.Loader;
 using iptb;
@@ -27,6 +28,29 @@ namespace CodeBaseUI.Tests
         public IMetaObject MetaObject { get; private set; }
 
         public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
+    }
+
+    /// <summary>The same device's settings, with a check of the whole device that reserves port 7.</summary>
+    [DeviceBind("TEST_FORM", "")]
+    [ConnectorBind("TestBus")]
+    [DevicePropertiesVerifier(typeof(ReservedPortCheck))]
+    public class CheckedFormBinding : IDeviceBinding
+    {
+        [ParameterBind(1)]
+        public int Port { get; set; }
+
+        public IMetaObject MetaObject { get; private set; }
+
+        public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
+    }
+
+    public class ReservedPortCheck : IDevicePropertiesVerifier
+    {
+        public System.Collections.Generic.IEnumerable<IDevicePropertyMessage> Verify(DeviceAdapter deviceAdapter, IDeviceBinding deviceBinding)
+        {
+            if (((CheckedFormBinding)deviceBinding).Port == 7)
+                yield return new DevicePropertyMessage(nameof(CheckedFormBinding.Port), "port 7 is reserved", "reserved");
+        }
     }
 
     public class FormParameterLoaderTests
@@ -80,6 +104,24 @@ namespace CodeBaseUI.Tests
 
             Assert.False(control.Visible);
             Assert.False(label.Visible);
+        }
+
+        [Fact]
+        public void AReloadShowsTheErrorOfTheValueNowStoredInTheDevice()
+        {
+            IMetaObject device = Device();
+            var errors = new ErrorProvider();
+            var loader = new FormParameterLoader(new DeviceAdapter(typeof(CheckedFormBinding)), new DeviceEditorWrapper(device), errors);
+            var port = new NumericUpDownExtended();
+            loader.LoadControl(nameof(CheckedFormBinding.Port), port);
+            // As a form does: a reloaded field is checked again.
+            loader.ControlReloaded += (s, e) => loader.ValidateControl(e.PropertyName);
+
+            TestDevices.ParametersOf(device).GetParameter(1).Value = "7";
+            loader.Reload();
+
+            Assert.Equal(7m, port.Value);
+            Assert.Equal("port 7 is reserved", errors.GetError(port));
         }
     }
 }

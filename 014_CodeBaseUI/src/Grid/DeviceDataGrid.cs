@@ -1601,7 +1601,8 @@ namespace CodeBaseUI.Grid
                         this._deviceAdapter,
                         this._deviceDataTable,
                         this._projectHandle,
-                        this._objectId);
+                        this._objectId,
+                        this);
                 }
             }
         }

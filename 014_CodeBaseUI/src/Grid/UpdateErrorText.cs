@@ -51,6 +51,11 @@ namespace CodeBaseUI.Grid
 
             public DeviceDataTable DeviceDataTable { get; set; }
 
+            /// <summary>
+            /// The grid that shows the table; the table may only be changed on its thread.
+            /// </summary>
+            public DeviceDataGrid DeviceDataGrid { get; set; }
+
             public int ProjectHandle { get; set; }
 
             public Guid ObjectGuid { get; set; }
@@ -93,7 +98,8 @@ namespace CodeBaseUI.Grid
         /// <param name="deviceDataTable">DeviceDataTable</param>
         /// <param name="projectHandle">ProjectHandle</param>
         /// <param name="objectGuid">ObjectGuid</param>
-        public void AddDeviceBinding(int rowIndex, IDeviceBinding deviceBinding, DeviceAdapter deviceAdapter, DeviceDataTable deviceDataTable, int projectHandle, Guid objectGuid)
+        /// <param name="deviceDataGrid">The grid that shows the table</param>
+        public void AddDeviceBinding(int rowIndex, IDeviceBinding deviceBinding, DeviceAdapter deviceAdapter, DeviceDataTable deviceDataTable, int projectHandle, Guid objectGuid, DeviceDataGrid deviceDataGrid)
         {
             lock (_lock)
             {
@@ -104,7 +110,8 @@ namespace CodeBaseUI.Grid
                     DeviceAdapter = deviceAdapter,
                     DeviceDataTable = deviceDataTable,
                     ProjectHandle = projectHandle,
-                    ObjectGuid = objectGuid
+                    ObjectGuid = objectGuid,
+                    DeviceDataGrid = deviceDataGrid
                 });
             }
 
@@ -165,6 +172,7 @@ namespace CodeBaseUI.Grid
                     IDeviceBinding deviceBinding = task.DeviceBinding;
                     DeviceAdapter deviceAdapter = task.DeviceAdapter;
                     DeviceDataTable table = task.DeviceDataTable;
+                    DeviceDataGrid grid = task.DeviceDataGrid;
 
                     int columnCount = table.Columns.Count;
 
@@ -191,7 +199,7 @@ namespace CodeBaseUI.Grid
 
                             /* Extra check: TypeConverters for .NET types may not validate the value,
                                so we do it ourselves. */
-                            row.SetColumnError(column, string.Empty);
+                            grid.Invoke((MethodInvoker)(() => row.SetColumnError(column, string.Empty)));
 
                             // Read-only columns skip the type check but still go through the
                             // verifier.
@@ -222,8 +230,9 @@ namespace CodeBaseUI.Grid
                             }
 
                             string currentErrorText = string.IsNullOrEmpty(errorText) ? string.Empty : errorText;
-                            // An empty string clears the cell's error mark.
-                            row.SetColumnError(column, currentErrorText);
+                            // An empty string clears the cell's error mark. The mark is set on the
+                            // grid's thread, which the table belongs to.
+                            grid.Invoke((MethodInvoker)(() => row.SetColumnError(column, currentErrorText)));
                         }
                     }
                 }

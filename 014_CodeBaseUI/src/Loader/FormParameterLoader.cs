@@ -192,13 +192,14 @@ namespace CodeBaseUI.Loader
         {
             try
             {
-                // Messages are computed once before the per-parameter reloads; the finally block
-                // clears them, so later single validations compute fresh results.
-                this.currentPropertiesMessages = this.VerifyDeviceProperties();
                 this.IsReloading = true;
                 // The binding is replaced by a freshly loaded one, so any unsaved edits in the old
                 // binding object are dropped.
                 this.LoadDeviceBinding();
+                // Messages are computed once, from the reloaded binding, before the per-parameter
+                // reloads; the finally block clears them, so later single validations compute
+                // fresh results.
+                this.currentPropertiesMessages = this.VerifyDeviceProperties();
 
                 foreach (var par in this._parameters.Values)
                 {
