@@ -312,10 +312,12 @@ namespace PELTELOR.ElreVia.ProfinetIO.ConfigControls
             PNIOConfig cfg = this._editor.GetPNConfig();
             if (cfg != null)
             {
+                // The index runs on across the pdevs, as register made one control per port of
+                // all pdevs in turn.
+                int portIndex = 0;
+
                 foreach (PDevConfig pdev in cfg.pdevsR)
                 {
-                    int portIndex = 0;
-
                     foreach (PortData port in pdev.ports)
                     {
                         // A port with no control at its position is skipped.

@@ -342,10 +342,12 @@ namespace PELTELOR.ElreVia.ProfinetIO.ConfigControls
                 {
                     if (slaveConfig.guid == this._editor.objectGuid)
                     {
+                        // The index runs on across the pdevs, as CreatePortLayout made the
+                        // controls for the ports of all pdevs in turn.
+                        int portIndex = 0;
+
                         foreach (PDevConfig pdev in slaveConfig.pdevs)
                         {
-                            int portIndex = 0;
-
                             foreach (PortData port in pdev.ports)
                             {
                                 // portIndex counts only ports without a submodule, matching the
