@@ -96,8 +96,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
         }
 
         /// <summary>
-        /// The counter moves only for typed items, so the blank string entry is skipped. If no item
-        /// matches, the selection is left unset.
+        /// The counter moves for every entry, the blank string entry too, so it is the entry's
+        /// position in the list. If no item matches, the selection is left unset.
         /// </summary>
         protected static void SetSelectedItem(ComboBox comboBox, int selectedIndex)
         {
@@ -113,8 +113,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                         comboBox.SelectedIndex = num;
                         return;
                     }
-                    num++;
                 }
+                num++;
             }
         }
 

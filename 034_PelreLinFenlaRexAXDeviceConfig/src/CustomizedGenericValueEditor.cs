@@ -119,8 +119,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                 int nDefind = 0;
                 int.TryParse(elementValue.DefaultValue, out nDefind);
 
-                // The backing field is passed rather than the lazy getter, so it may be null here;
-                // the enum editor then creates its own proxy.
+                // The backing field is passed rather than the lazy getter; the getter above has
+                // already set it, so the enum editors of this column share one proxy.
                 return new CustomizedEnumValueEditor(editor, elementValue.EnumerationValue.Items, nDefind, _treeTableViewEditorProxy, null);
 
             }

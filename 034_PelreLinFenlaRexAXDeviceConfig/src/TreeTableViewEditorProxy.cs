@@ -10,14 +10,15 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
     internal class TreeTableViewEditorProxy : ITreeTableViewEditorProxy, IReflectionProxy
     {
         /// <summary>
-        /// Cached after the first successful read and then reused for every editor passed in, not
-        /// just the first.
+        /// Cached after a successful read for the editor it was read from; another editor passed
+        /// in is read anew.
         /// </summary>
         private bool? _bAllowEmptyValue;
+        private ITreeTableViewEditor _allowEmptyValueEditor;
 
         public bool IsAllowEmptyValue(ITreeTableViewEditor rawEditor)
         {
-            if (!_bAllowEmptyValue.HasValue)
+            if (!_bAllowEmptyValue.HasValue || _allowEmptyValueEditor != rawEditor)
             {
                 var val = ReflectionUtility.GetField(
                 "_bAllowEmptyValue", 
@@ -26,6 +27,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig
                 if (val != null)
                 {
                     _bAllowEmptyValue = (bool)val;
+                    _allowEmptyValueEditor = rawEditor;
                 }
                 else 
                 {

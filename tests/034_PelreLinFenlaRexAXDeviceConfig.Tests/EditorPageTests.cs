@@ -104,6 +104,80 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
         }
     }
 
+    /// <summary>
+    /// The cell editors the part puts on the host's parameter tables: an enumeration cell offers its items in a drop-down
+    /// list (after a blank entry when the column allows an empty value) and stores the item's position.
+    /// </summary>
+    public class EnumCellEditorTests
+    {
+        static readonly System.Reflection.Assembly PART = typeof(PLCId.PLCIdService).Assembly;
+        const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>The host's enumeration editor of a column, as the part reads it.</summary>
+        public class RawEnumEditor : PELTELOR.ElreVia.Controls.Controls.ITreeTableViewEditor
+        {
+            private readonly bool _bAllowEmptyValue;
+            private readonly ArrayList _items;
+            public RawEnumEditor(bool bAllowEmptyValue, params string[] items) { _bAllowEmptyValue = bAllowEmptyValue; _items = new ArrayList(items); }
+        }
+
+        static object Create(string name, params object[] args) =>
+            Activator.CreateInstance(PART.GetType("PelreLin.FenlaRex.AXDeviceConfig." + name), ANY, null, args, null);
+
+        [Fact]
+        public void EnumCell_WithABlankEntry_PreselectsTheStoredItem_AndKeepsItWhenAccepted()
+        {
+            var raw = new RawEnumEditor(true, "Low", "Mid", "High");
+            var values = new Dictionary<int, string> { { 1, "0" }, { 2, "1" }, { 3, "2" } };
+            object editor = Create("CustomizedEnumValueEditor", raw, values, 0, null, null);
+            var comboBox = new ComboBox();
+            editor.GetType().GetMethod("BuildItemList", ANY).Invoke(editor, new object[] { comboBox });
+
+            // The cell holds 1 ("Mid"): with the blank entry first, that is position 2.
+            editor.GetType().GetMethod("SetSelectedItem", ANY).Invoke(null, new object[] { comboBox, 2 });
+
+            Assert.Equal("Mid", comboBox.SelectedItem.ToString());
+            Assert.Equal(1, editor.GetType().GetMethod("AcceptEdit").Invoke(editor, new object[] { null, comboBox }));
+        }
+
+        [Fact]
+        public void EditorProxy_SharedByAColumnsEnumCells_ReadsEachCellsEditor()
+        {
+            // One proxy serves every enumeration cell of a column; the cells' editors differ.
+            object proxy = Create("TreeTableViewEditorProxy");
+            MethodInfo isAllowEmptyValue = proxy.GetType().GetMethod("IsAllowEmptyValue");
+
+            Assert.True((bool)isAllowEmptyValue.Invoke(proxy, new object[] { new RawEnumEditor(true, "A") }));
+            Assert.False((bool)isAllowEmptyValue.Invoke(proxy, new object[] { new RawEnumEditor(false, "A") }));
+        }
+
+        /// <summary>A control with an event keyed in its handler list, as the host's controls keep theirs.</summary>
+        public class Knob : System.ComponentModel.Component
+        {
+            private static readonly object EventTurn = new object();
+            public event EventHandler Turn { add { Events.AddHandler(EventTurn, value); } remove { Events.RemoveHandler(EventTurn, value); } }
+            public void OnTurn() => (Events[EventTurn] as EventHandler)?.Invoke(this, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void EventReplacer_OnAnEventWithTwoHandlers_PutsItsHandlerInTheirPlaceOnce()
+        {
+            var knob = new Knob();
+            int old = 0, replaced = 0;
+            knob.Turn += (s, e) => old++;
+            knob.Turn += (s, e) => old++;
+            object replacer = Create("EditorWatcher.SymbolConfigEditor.SymbolConfigEditorBuildBtnEventReplacer");
+            EventHandler dNew = (s, e) => replaced++;
+
+            MethodInfo replace = replacer.GetType().GetMethods(ANY).Single(m => m.Name == "ReplaceEvent" && m.IsGenericMethod).MakeGenericMethod(typeof(Knob));
+            replace.Invoke(replacer, new object[] { knob, "Turn", dNew });
+            knob.OnTurn();
+
+            Assert.Equal(0, old);
+            Assert.Equal(1, replaced);
+        }
+    }
+
     /// <summary>A device of the test's own type with one connector.</summary>
     public class ParameterDevice : IDeviceObject
     {

@@ -70,5 +70,17 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
             Assert.Equal(PelreLin.FenlaRex.Core.Interface.ShellCmds.ErrorCode.ReturnStatusInvalid, error.Error);
             Assert.Equal(new[] { "AccessCodeGet 1" }, locked.Commands);
         }
+
+        [Fact]
+        public void SetPlcId_WhenTheControllerGivesNoAccessCode_IsAnError_NotACrash()
+        {
+            Host.Start();
+            // Status 0 but no code after it: nothing can be sent to the PLC ID functions.
+            var controller = new Controller(cmd => "0");
+            var error = Assert.Throws<PelreLin.FenlaRex.AXDeviceConfig.PLCId.Service.PLCIdException>(
+                () => new PLCIdService().Create().SetPLCId(controller, "MyPlc", string.Empty));
+            Assert.Equal(PelreLin.FenlaRex.Core.Interface.ShellCmds.ErrorCode.ReturnResultInvalid, error.Error);
+            Assert.Equal(new[] { "AccessCodeGet 1" }, controller.Commands);
+        }
     }
 }

@@ -101,8 +101,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.EditorWatcher
                 foreach (Delegate dDel in d.GetInvocationList())
                 {
                     eInfo.RemoveEventHandler(control, dDel);
-                    eInfo.AddEventHandler(control, dNew);
                 }
+                eInfo.AddEventHandler(control, dNew);
             }
             catch (Exception ex)
             {

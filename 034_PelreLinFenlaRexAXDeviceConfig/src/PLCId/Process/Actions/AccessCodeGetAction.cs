@@ -30,6 +30,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.Process.Actions
                 return State.Active;
             }
 
+            // A success reply that carries no access code is an invalid reply.
+            if (!result.Any())
+            {
+                Parameters.Errors.Add(ErrorCode.ReturnResultInvalid);
+                return State.Terminated;
+            }
+
             if (!result.Last().Error.Equals(ErrorCode.Unknown))
             {
                 Parameters.Errors.Add(result.Last().Error);
