@@ -17,6 +17,33 @@ namespace PelreLin.FenlaRex.ControlLib.Tests
             public QuickStopType IsQuickStop { get; set; } = QuickStopType.OFF;
         }
 
+        private class DynamicLimitsConfig : MotionParaConfig, IMotionParaDynamicLimitsConfig
+        {
+            public double DynamicLimitsVelocity { get; set; }
+            public string DynamicLimitsVelocityTooltip => "";
+            public double DynamicLimitsAcceleration { get; set; }
+            public string DynamicLimitsAccelerationTooltip => "";
+            public double DynamicLimitsDeceleration { get; set; }
+            public string DynamicLimitsDecelerationTooltip => "";
+            public double DynamicLimitsJerk { get; set; }
+            public string DynamicLimitsJerkTooltip => "";
+        }
+
+        [Fact]
+        public void DynamicLimitsReloadedWithAnotherConfigWriteTheBaseParametersToIt()
+        {
+            var first = new DynamicLimitsConfig();
+            var second = new DynamicLimitsConfig();
+            var vm = new MotionParaDynamicLimitsVM(first);
+            vm.Reload(second);
+
+            vm.ErrorDeceleration = "12.5";
+            vm.SelectRampType = VelocityRampType.Trapezoid;
+            Assert.Equal(12.5, second.ErrorDeceleration);
+            Assert.Equal(VelocityRampType.Trapezoid, second.VelocityRampType);
+            Assert.Equal(500, first.ErrorDeceleration);
+        }
+
         [Fact]
         public void MotionParametersWriteValidValuesAndReportBadOnes()
         {

@@ -23,8 +23,9 @@ namespace PelreLin.FenlaRex.ControlLib.ViewModel
         public override void Reload(IMotionParaConfig iMotionParaConfig)
         {
             // The argument must implement IMotionParaDynamicLimitsConfig. Otherwise the cast gives
-            // null and InitValue fails on its first access. Only this class's reference is
-            // replaced here.
+            // null and InitValue fails on its first access. Both this class's and the base class's
+            // references are replaced, so the base setters write to the new config too.
+            MotionParaConfig = iMotionParaConfig;
             MotionParaDynamicLimitsConfig = iMotionParaConfig as IMotionParaDynamicLimitsConfig;
             InitValue();
         }
