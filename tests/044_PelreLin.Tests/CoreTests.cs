@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
 using PELTELOR.ElreVia.Core.Components;
@@ -192,6 +194,72 @@ namespace PelreLin.FenlaRex.Core.Tests
             // devices are unknown to the device repository, so no check applies and no message is left.
             ((PELTELOR.ElreVia.StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(module);
             Assert.Empty(compiler.Messages);
+        }
+
+        /// <summary>An EtherCAT slave (type 65) of the device repository; reading its name can be held up.</summary>
+        class SlaveDescription : IDeviceDescription, IDeviceInfo5
+        {
+            internal ManualResetEventSlim Reading, Release;
+            public IDeviceIdentification DeviceIdentification => new Ident();
+            public IDeviceInfo DeviceInfo => this;
+            public bool AllowTopLevel => false;
+            public bool HideInCatalogue => false;
+            public string Name { get { Reading?.Set(); Release?.Wait(); return "Drive"; } }
+            public string Description => "";
+            public string Vendor => "";
+            public string OrderNumber => "";
+            public int[] Categories => new int[0];
+            public string[] Families => new string[0];
+            public string Custom => "";
+            public string DefaultInstanceName => "";
+            public System.Drawing.Icon Icon => null;
+            public System.Drawing.Image Image => null;
+            public IRepositoryFileReferenceCollection AdditionalFiles => null;
+            public ISubTypeCategory[] SubTypeCagegories => new ISubTypeCategory[0];
+
+            class Ident : IDeviceIdentification
+            {
+                public int Type => 65;
+                public string Id => "1";
+                public string Version => "1.0";
+            }
+        }
+
+        [Fact]
+        public void DevicePropertyWriter_ASaveWhileADeviceIsBeingUpdated_WritesTheWholeDevice()
+        {
+            HostD.Start();
+            string file = Path.Combine(Path.GetTempPath(), "devprops-" + Guid.NewGuid().ToString("N"), "devices.xml");
+            // The product line's adapters (Device.xml) support EtherCAT, so the writer keeps the slave.
+            object provider = typeof(PelreLin.FenlaRex.Core.Services.DiaDeviceRepository).GetProperty("DeltaDeviceInfoProvider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(APEnvironment.DiaDeviceRepo);
+            var supported = provider.GetType().GetField("_supportedFieldbusType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            object before = supported.GetValue(provider);
+            supported.SetValue(provider, (PelreLin.FenlaRex.Devices.Interface.FBusType)before | PelreLin.FenlaRex.Devices.Interface.FBusType.EtherCAT);
+            try
+            {
+            using (var writer = new DeltaDevicePropertyWriter(new XDocument(new XElement("DeviceDescription")), file, false))
+            {
+                Assert.True(writer.AddDeviceInfo(new SlaveDescription()));
+                var slave = new SlaveDescription { Reading = new ManualResetEventSlim(), Release = new ManualResetEventSlim() };
+                var update = new Thread(() => writer.AddDeviceInfo(slave));
+                update.Start();
+                slave.Reading.Wait();
+
+                // The auto-save timer saves on its own thread while the device entry is being rewritten.
+                var save = new Thread(writer.Save);
+                save.Start();
+                save.Join(1000);
+                slave.Release.Set();
+                update.Join();
+                save.Join();
+                Assert.Equal("Drive", (string)XDocument.Load(file).Root.Element("Device").Element("Name"));
+            }
+            }
+            finally
+            {
+                supported.SetValue(provider, before);
+            }
+            Directory.Delete(Path.GetDirectoryName(file), true);
         }
 
         class TestMessage : PELTELOR.ElreVia.Core.Messages.IMessage

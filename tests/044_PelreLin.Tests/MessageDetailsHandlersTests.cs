@@ -62,6 +62,7 @@ namespace PelreLin.FenlaRex.Core.Tests
             Assert.IsType<CompilerMessage>(messages[0]);
             Assert.IsNotType<CompilerMessage>(messages[1]);
             Assert.NotNull(((IMessage3)messages[1]).DetailsHandler);
+            Assert.Equal(521u, Assert.IsAssignableFrom<IMessage4>(messages[1]).Number);
         }
 
         [Fact]

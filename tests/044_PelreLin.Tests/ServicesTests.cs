@@ -513,5 +513,76 @@ namespace PelreLin.FenlaRex.Core.Tests
             Assert.True(PelreLin.DranoVel.Product.DDF.Parser.RegisterUnit.ConvertToHexMemAddress(words, wordRegister.Substring(1), out ulong wordAddress));
             Assert.Equal(0x21AUL, wordAddress);
         }
+
+        [Fact]
+        public void ADescriptionFile_ListsEveryParameterOutsideAGroup_AsAnOrphan()
+        {
+            foreach (var orphans in new[] { new[] { 3, 7, 9 }, new[] { 3, 9 }, new[] { 3, 4, 6, 8 }, new[] { 5 } })
+            {
+                var ddf = new System.Xml.XmlDocument();
+                ddf.LoadXml("<DDF><Parameter><OrigVersion FWVer=\"1.00\"><Group><Main Name=\"Main\" GroupAttr=\"\" ParamNo=\"1-2\"/></Group><Param><Param-1/><Param-2/>"
+                    + string.Concat(orphans.Select(n => "<Param-" + n + "/>")) + "</Param></OrigVersion></Parameter></DDF>");
+
+                Assert.Equal(1, new PelreLin.DranoVel.Product.DDF.Parser.Parser(ddf).GetParameterGroupList("1.00", out var groups));
+                Assert.Equal("Orphans", groups.Last().GroupName);
+                Assert.Equal(orphans, groups.Last().paramnumber);
+            }
+        }
+
+        /// <summary>A controller that finishes an EtherCAT service at once and, as the async pattern asks, still calls back.</summary>
+        class EtcController : IOnlineDevice
+        {
+            byte[] _reply;
+            public bool IsConnected => true;
+            public void Connect() { }
+            public void Disconnect() { }
+            public ITaggedServiceWriter CreateService(ushort usServiceGroup, ushort usService) => new PELTELOR.ElreVia.StandIn.TaggedServiceWriter(usServiceGroup, usService);
+
+            public IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object asyncState)
+            {
+                var reply = new PELTELOR.ElreVia.StandIn.TaggedServiceWriter(23, 1);
+                reply.AddComplexTag(0x81).AddDataTag(0x04, PELTELOR.ElreVia.Core.Online.ContentAlignment.Align40).Write((byte)1);
+                _reply = reply.GetContent();
+                var done = new Done(asyncState);
+                callback?.Invoke(done);
+                return done;
+            }
+
+            public IServiceReader EndExecuteService(IAsyncResult asyncResult) => new PELTELOR.ElreVia.StandIn.ServiceReader(_reply);
+        }
+
+        class Done : IAsyncResult
+        {
+            internal Done(object state) { AsyncState = state; }
+            public object AsyncState { get; }
+            public System.Threading.WaitHandle AsyncWaitHandle { get; } = new System.Threading.ManualResetEvent(true);
+            public bool CompletedSynchronously => true;
+            public bool IsCompleted => true;
+        }
+
+        /// <summary>The EtherCAT services of a master whose controller is given (no project host to look it up).</summary>
+        class EtcServices : PelreLin.FenlaRex.Core.Services.ETCServices
+        {
+            internal EtcServices(IOnlineDevice device) : base(device, new Group23()) { }
+            protected override IMetaObjectStub HostMetaObjectStub => null;
+        }
+
+        class Group23 : PelreLin.FenlaRex.Core.Services.IEtcCommandGroupSelector
+        {
+            public long GetCommandGroup(IMetaObjectStub mos) => 23;
+        }
+
+        [Fact]
+        public void AnEtherCATServiceTheControllerFinishesAtOnce_EndsOnce_WhenTheControllerAlsoCallsBack()
+        {
+            HostC.Start();
+            var services = new EtcServices(new EtcController());
+            int ended = 0;
+            var service = new PelreLin.FenlaRex.Core.Services.ETCOnlineService(services) { ReferenceNumber = Guid.Empty, ReaderCallback = (reader, etc) => true, ServiceEndCallback = ar => ended++ };
+
+            Assert.True(services.SendAsyncService(service));
+            Assert.Equal(1, ended);
+            services.CloseService();
+        }
     }
 }

@@ -28,6 +28,8 @@ namespace PelreLin.FenlaRex.Core.Tests
             internal readonly List<string> Commands = new List<string>();
             internal int TimeZoneIndex = 3;
             internal bool Connected = true;
+            internal bool CallsBack;
+            internal int Ended;
 
             internal Controller(Func<string, string> shell) { _shell = shell; }
 
@@ -53,10 +55,12 @@ namespace PelreLin.FenlaRex.Core.Tests
                     reply.AddDataTag(0x10, ContentAlignment.Align40).Write(TimeZoneIndex);
                 else
                     reply.AddDataTag(0xFF7F, ContentAlignment.Align40).Write((uint)0x0301);
-                return new Done(reply.GetContent());
+                var done = new Done(reply.GetContent());
+                if (CallsBack) callback?.Invoke(done);
+                return done;
             }
 
-            public IServiceReader EndExecuteService(IAsyncResult asyncResult) => new ServiceReader((byte[])asyncResult.AsyncState);
+            public IServiceReader EndExecuteService(IAsyncResult asyncResult) { Ended++; return new ServiceReader((byte[])asyncResult.AsyncState); }
             public IAsyncResult BeginExecuteThreadedService(ITaggedServiceWriter service, AsyncCallback callback, object asyncState, int nManagedThreadId) => BeginExecuteService(service, callback, asyncState);
             public IFileUpload CreateFileUpload(Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
             public IFileDownload CreateFileDownload(Stream localStream, string stRemoteFileName) { throw new NotSupportedException(); }
@@ -186,6 +190,21 @@ namespace PelreLin.FenlaRex.Core.Tests
             Assert.Equal(ErrorCode.Unknown, executor.Execute("Delta-rtc-settimezone 5", out string reply));
             Assert.Equal("0", reply);
             Assert.Equal(5, controller.TimeZoneIndex);
+            executor.Disconnect();
+        }
+
+        [Fact]
+        public void AServiceTheControllerFinishesAtOnce_IsEndedOnce_WhenTheControllerAlsoCallsBack()
+        {
+            HostD.Start();
+            var controller = new Controller(cmd => "1") { CallsBack = true };
+            var wrapper = ComponentManager.Singleton.CreateInstance<IPlcShellCmdExecutorWrapper3>(SERVICE_EXECUTOR_WRAPPER);
+            IPlcShellCmdExecutor2 executor = wrapper.CreateServiceExecutor(false);
+            Assert.Equal(ErrorCode.Unknown, executor.Connect(controller));
+
+            Assert.Equal(ErrorCode.Unknown, executor.Execute(controller, "Delta-rtc-gettimezone", false, false, out string timeZone));
+            Assert.Equal("3", timeZone);
+            Assert.Equal(1, controller.Ended);
             executor.Disconnect();
         }
     }

@@ -20,6 +20,8 @@ namespace PelreLin.FenlaRex.Core
         string _fileName;
         XDocument _xDocument;
         bool _isDirty = false;
+        // Guards the document and the dirty flag: the auto-save timer saves on a pool thread.
+        readonly object _lock = new object();
 
         bool _isDisposed = false;
         private readonly Timer _autoSaveTimer;
@@ -68,25 +70,28 @@ namespace PelreLin.FenlaRex.Core
         /// </summary>
         public void Save()
         {
-            // Nothing is written when there are no changes. This also makes a timer tick after a
-            // manual save a no-op.
-            if (!IsDirty)
+            lock (_lock)
             {
-                return;
+                // Nothing is written when there are no changes. This also makes a timer tick after a
+                // manual save a no-op.
+                if (!IsDirty)
+                {
+                    return;
+                }
+
+                // create the directory if not found
+                string folderName = System.IO.Path.GetDirectoryName(_fileName);
+                if (!System.IO.Directory.Exists(folderName))
+                {
+                    System.IO.Directory.CreateDirectory(folderName);
+                }
+
+                _xDocument.Save(_fileName);
+
+                // Cleared only after the write returns; no edit can come in between, as edits take
+                // the same lock. If Save throws, the writer stays dirty and the timer keeps firing.
+                IsDirty = false;
             }
-
-            // create the directory if not found
-            string folderName = System.IO.Path.GetDirectoryName(_fileName);
-            if (!System.IO.Directory.Exists(folderName))
-            {
-                System.IO.Directory.CreateDirectory(folderName);
-            }
-
-            _xDocument.Save(_fileName);
-
-            // Cleared only after the write returns. If Save throws, the writer stays dirty and the
-            // timer keeps firing.
-            IsDirty = false;
         }
 
         /// <summary>
@@ -101,22 +106,25 @@ namespace PelreLin.FenlaRex.Core
 
             IDeviceIdentification deviceId = deviceDesc.DeviceIdentification;
 
-            // Check if the device is already in the file
-            XElement device = FindDeviceInfo(deviceId);
-            // A matching entry is rewritten in place, so re-adding a device keeps its DeviceSeries
-            // and never duplicates the element.
-            if (device != null)
+            lock (_lock)
             {
-                UpdateDeviceInfo(device, deviceDesc);
-            }
-            else
-            {
-                InsertDeviceInfo(deviceDesc);
-            }
+                // Check if the device is already in the file
+                XElement device = FindDeviceInfo(deviceId);
+                // A matching entry is rewritten in place, so re-adding a device keeps its DeviceSeries
+                // and never duplicates the element.
+                if (device != null)
+                {
+                    UpdateDeviceInfo(device, deviceDesc);
+                }
+                else
+                {
+                    InsertDeviceInfo(deviceDesc);
+                }
 
-            // Set for any slave device, even when InsertDeviceInfo or UpdateDeviceInfo returns
-            // early without writing.
-            IsDirty = true;
+                // Set for any slave device, even when InsertDeviceInfo or UpdateDeviceInfo returns
+                // early without writing.
+                IsDirty = true;
+            }
 
             return true;
         }
@@ -128,14 +136,17 @@ namespace PelreLin.FenlaRex.Core
         {
             bool ret = false;
 
-            XElement device = FindDeviceInfo(deviceId);
-            if (device != null)
+            lock (_lock)
             {
-                device.Remove();
+                XElement device = FindDeviceInfo(deviceId);
+                if (device != null)
+                {
+                    device.Remove();
 
-                IsDirty = true;
+                    IsDirty = true;
 
-                ret = true;
+                    ret = true;
+                }
             }
 
             return ret;

@@ -10,13 +10,14 @@ namespace PelreLin.FenlaRex.Core.MessageDetailsHandlers
     internal static class DiaCustomizedMessageFactory
     {
         /// <summary>
-        /// IMessage3 is tested first, so an object that implements both interfaces is wrapped as
-        /// IMessage3. Anything else returns null, which callers must handle.
+        /// An IMessage4 (which is also an IMessage3) is wrapped as IMessage4, so its number, prefix
+        /// and icon stay; any other IMessage3 as IMessage3. Anything else returns null, which
+        /// callers must handle.
         /// </summary>
         internal static DiaCustomizedMessage3 Create(IMessage msg)
         {
             IMessage3 msg3 = msg as IMessage3;
-            if (msg3 != null)
+            if (msg3 != null && !(msg is IMessage4))
             {
                 return new DiaCustomizedMessage3(msg3);
             }

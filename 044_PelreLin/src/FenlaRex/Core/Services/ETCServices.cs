@@ -146,9 +146,9 @@ namespace PelreLin.FenlaRex.Core.Services
             }
 
             var cmdGroup = EtcCmdGroupSelector.GetCommandGroup(HostMetaObjectStub);
-            IAsyncResult result = EtcServiceHandler.Send(etcservice, cmdGroup, EtcCallback);
-            // A synchronous completion is processed here, on the caller's thread. True means the
-            // request was sent, not that it was answered.
+            // A synchronous completion is processed here, on the caller's thread, and not again in
+            // the device's callback. True means the request was sent, not that it was answered.
+            IAsyncResult result = EtcServiceHandler.Send(etcservice, cmdGroup, r => { if (!r.CompletedSynchronously) EtcCallback(r); });
             if (result.CompletedSynchronously)
             {
                 EtcCallback(result);

@@ -1116,7 +1116,12 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
 
                     // The trailing '|' leaves an empty last entry, hence Length - 2 as the start
                     // of the last pair. Runs of consecutive numbers are joined into ranges:
-                    // "3|4|5|9|" becomes "3-5|9".
+                    // "3|4|5|9|" becomes "3-5|9". A lone number forms no pair and is taken as is.
+                    if (sources.Length == 2)
+                    {
+                        parameter_group.ParamNo = sources[0];
+                    }
+
                     for (int _s = 0; _s < sources.Length - 2; _s++)
                     {
                         var tmp_s0 = Convert.ToInt32(sources[_s]);
@@ -1147,6 +1152,11 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
                             if (_s == 0)
                             {
                                 parameter_group.ParamNo = parameter_group.ParamNo + tmp_s0.ToString() + "|";
+
+                                if (_s + 1 == sources.Length - 2)
+                                {
+                                    parameter_group.ParamNo += tmp_s1.ToString();
+                                }
                             }
                             else
                             {
@@ -1170,7 +1180,7 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
                                     }
                                     else
                                     {
-                                        parameter_group.ParamNo += tmp_s1.ToString();
+                                        parameter_group.ParamNo += tmp_s0.ToString() + "|" + tmp_s1.ToString();
                                     }
                                 }
                             }

@@ -63,9 +63,10 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             if (parameters.Length > 0)
                 AddTagsField(serviceWriter, parameters);
 
-            IAsyncResult ar = onlineDevice.BeginExecuteService(serviceWriter, CBExecuteShellCommand, null);
-            // A service that finishes at once may not call back, so the reply is parsed here to
-            // have the results ready before returning.
+            // The device's callback handles only a service that finishes later; one that finishes at
+            // once is parsed here (whether or not the device also calls back), so it is ended once
+            // and the results are ready before returning.
+            IAsyncResult ar = onlineDevice.BeginExecuteService(serviceWriter, r => { if (!r.CompletedSynchronously) CBExecuteShellCommand(r); }, null);
             if (ar.CompletedSynchronously) CBExecuteShellCommand(ar);
             return ar;
         }
