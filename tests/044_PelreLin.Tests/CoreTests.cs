@@ -237,23 +237,23 @@ namespace PelreLin.FenlaRex.Core.Tests
             supported.SetValue(provider, (PelreLin.FenlaRex.Devices.Interface.FBusType)before | PelreLin.FenlaRex.Devices.Interface.FBusType.EtherCAT);
             try
             {
-            using (var writer = new DeltaDevicePropertyWriter(new XDocument(new XElement("DeviceDescription")), file, false))
-            {
-                Assert.True(writer.AddDeviceInfo(new SlaveDescription()));
-                var slave = new SlaveDescription { Reading = new ManualResetEventSlim(), Release = new ManualResetEventSlim() };
-                var update = new Thread(() => writer.AddDeviceInfo(slave));
-                update.Start();
-                slave.Reading.Wait();
+                using (var writer = new DeltaDevicePropertyWriter(new XDocument(new XElement("DeviceDescription")), file, false))
+                {
+                    Assert.True(writer.AddDeviceInfo(new SlaveDescription()));
+                    var slave = new SlaveDescription { Reading = new ManualResetEventSlim(), Release = new ManualResetEventSlim() };
+                    var update = new Thread(() => writer.AddDeviceInfo(slave));
+                    update.Start();
+                    slave.Reading.Wait();
 
-                // The auto-save timer saves on its own thread while the device entry is being rewritten.
-                var save = new Thread(writer.Save);
-                save.Start();
-                save.Join(1000);
-                slave.Release.Set();
-                update.Join();
-                save.Join();
-                Assert.Equal("Drive", (string)XDocument.Load(file).Root.Element("Device").Element("Name"));
-            }
+                    // The auto-save timer saves on its own thread while the device entry is being rewritten.
+                    var save = new Thread(writer.Save);
+                    save.Start();
+                    save.Join(1000);
+                    slave.Release.Set();
+                    update.Join();
+                    save.Join();
+                    Assert.Equal("Drive", (string)XDocument.Load(file).Root.Element("Device").Element("Name"));
+                }
             }
             finally
             {
