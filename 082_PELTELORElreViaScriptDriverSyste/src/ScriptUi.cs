@@ -21,13 +21,13 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem
 		{
 			get
 			{
-				// With real_ui set, prompts go to the engine's current service, which may be the
-				// script-aware replacement; otherwise the service saved when the script started is
-				// used directly.
+				// With real_ui set, prompts go straight to the service saved when the script
+				// started (the real UI); otherwise they go to the engine's current service, which
+				// may be the script-aware replacement.
 				if (_system.prompt_handling.HasFlag(PromptHandling.real_ui))
-					return APEnvironment.Engine.MessageService;
+					return _system.MessageServiceHandler.OriginalService;
 
-				return _system.MessageServiceHandler.OriginalService;
+				return APEnvironment.Engine.MessageService;
 			}
 		}
 

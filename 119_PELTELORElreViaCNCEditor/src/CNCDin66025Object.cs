@@ -969,8 +969,8 @@ namespace PELTELOR.ElreVia.CNCEditor
 				if ( uiSPROFILE != iSpindleMaskInternal )
 				{
 					// Only these spindle bits are written, as S words with the index plus one.
-					// Index 2 is the first entry and is skipped in 3D mode in the diff branch but
-					// included in the list branch.
+					// Index 2 (Z) is the first entry and is skipped in 3D mode in both branches,
+					// where Z is a path axis and S3 has no effect.
 					int[] spindleIndices = { 2, 6, 7, 8, 9, 10 };
 
 					// compute sym-diff
@@ -985,7 +985,7 @@ namespace PELTELOR.ElreVia.CNCEditor
 					if ( iAddGWords > iNumSpindles )
 					{
 						// listing all active spindles needs fewer words
-						for ( int i = bIn3DMode ? 0 : 1; i != spindleIndices.Length; ++i )
+						for ( int i = bIn3DMode ? 1 : 0; i != spindleIndices.Length; ++i )
 						{
 							int spindleIndex = spindleIndices[i];
 							if ( IsBitSet( uiSPROFILE, spindleIndex ) )

@@ -112,9 +112,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 							{
 								_TopLevelItems.Add(child);
 							}
-							// Dictionary.Add throws on a duplicate key, so each qualified name may
-							// be registered only once per call of GetItems.
-							_dictTopLevelItems.Add(grandChild.QualifiedName, grandChild);
+							// Keyed by TopLevelName, as the lookup above: the child is still attached
+							// here for the first grandchild, so its QualifiedName is the full path.
+							_dictTopLevelItems.Add(grandChild.TopLevelName, grandChild);
 							FrameInputAssistantItem inst = new FrameInputAssistantItem(item.QualifiedName, grandChild, false, true);
 							child.AddChildItem(inst);
 						}

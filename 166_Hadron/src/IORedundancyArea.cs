@@ -61,9 +61,9 @@ namespace Hadron
                                             IDirectVariable iecAddress = addr.DirectAddress;
                                             if (areas.ContainsKey(param.ChannelType))
                                             {
-                                                // Addresses are compared by their largest component,
-                                                // so %IB20 replaces %IB8.
-                                                if (areas[param.ChannelType].Components.Max() < iecAddress.Components.Max())
+                                                // Addresses are compared by the end of the area
+                                                // they need, so %IB20 replaces %IB8.
+                                                if (GetSize(areas[param.ChannelType]) < GetSize(iecAddress))
                                                 {
                                                     areas[param.ChannelType] = iecAddress;
                                                 }
@@ -135,11 +135,12 @@ namespace Hadron
         /// <returns>The size of the directly derived variable.</returns>
         private static long GetSize(IDirectVariable directVariable)
         {
-            // BIT adds no extra bytes: a bit address counts only up to its largest component.
+            // A bit address takes its whole byte: %IX10.3 needs bytes 0 to 10.
             var size = 0;
             switch (directVariable.Size)
             {
                 case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.Bit:
+                    size = 1;
                     break;
                 case PELTELOR.ElreVia.Core.LanguageModel.DirectVariableSize.Byte:
                     size = 1;
@@ -156,7 +157,7 @@ namespace Hadron
             }
 
             // Example: the highest address %QW10 gives 10 + 2 = 12 bytes, starting from %QB0.
-            return directVariable.Components.Max() + size;
+            return directVariable.Components[0] + size;
         }
     }
 }

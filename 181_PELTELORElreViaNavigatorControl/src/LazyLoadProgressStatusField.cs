@@ -97,8 +97,8 @@ namespace PELTELOR.ElreVia.NavigatorControl
         /// </summary>
         public bool Visible
         {
-            // Always false, so the status bar does not show this field.
-            get { return false; }
+            // Shown while there is load progress or a pending library count to display.
+            get { return !string.IsNullOrEmpty(Text); }
         }
 
         void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)

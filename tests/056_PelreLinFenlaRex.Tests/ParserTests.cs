@@ -62,6 +62,35 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Tests
             Assert.Equal((0, 9, IOType.Input), (data.GroupId, data.ChannelId, data.ChannelType));
         }
 
+        [Fact]
+        public void OnTheOneInputVariant_EachPinHasAnIdOfItsOwn_TheInputFirst()
+        {
+            var hsio = new Hsio();
+            var factory = ComponentManager.Singleton.CreateInstance<IConfigFactory>(new Guid("{174D7851-F6B5-4F0A-95DF-C0F4ED12E661}"));
+            IHighSpeedIOConfig config = factory.CreateHighSpeedIOConfig(hsio.Read(hsio.BuiltInIO), null);
+
+            Assert.Equal(0, config.PhysicalChannels.Single(p => p.ChannelType == IOType.Input).Id);
+            Assert.Equal(new[] { 0, 1, 2 }, config.PhysicalChannels.Select(p => p.Id).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void ThePinSelectionOfAnAxis_OffersForEachRoleOnlyThePinsThatCanServeIt()
+        {
+            var hsio = new Hsio();
+            // the config factory of a variant with pin selection for its pulse-output axes
+            var factory = ComponentManager.Singleton.CreateInstance<IConfigFactory>(new Guid("{5E807925-5F6D-4485-8262-DBC9C8A96171}"));
+            IHighSpeedIOConfig config = factory.CreateHighSpeedIOConfig(hsio.Read(hsio.BuiltInIO), null);
+
+            var vm = new ViewModel.AX3.PoAxisPinSelectionVM((IHighSpeedIOConfig2)config, 0);
+            var inputs = config.PhysicalChannels.Where(p => p.ChannelType == IOType.Input).ToList();
+            // the first option is "not connected"
+            Assert.NotEmpty(vm.HomeSwitchOptionalPins.Skip(1));
+            Assert.All(vm.HomeSwitchOptionalPins.Skip(1),
+                pin => Assert.Contains(inputs, p => p.ChannelId == pin.ChannelId && p.IsValidType(LogicalChannelType.PO_Axis_DOG)));
+            Assert.All(vm.LspOptionalPins.Skip(1),
+                pin => Assert.Contains(inputs, p => p.ChannelId == pin.ChannelId && p.IsValidType(LogicalChannelType.PO_Axis_LSP)));
+        }
+
         [Theory]
         [InlineData("Cnt10_FunctionEnable", true, LogicalFunctionType.Cnt, 10, false)]
         [InlineData("Tmr3_FunctionEnable/Axis", true, LogicalFunctionType.Tmr, 3, true)]

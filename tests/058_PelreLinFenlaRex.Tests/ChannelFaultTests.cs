@@ -121,6 +121,22 @@ namespace PelreLin.FenlaRex.ModbusEditor.Tests
             Assert.Equal(shown + 1, Host.User.Shown.Count);
         }
 
+        /// <summary>Fault: the channel dialog raised the change before recording the validation error, so the view showed the old state.</summary>
+        [Fact]
+        public void AnUnparsableReadLength_IsAlreadyAnErrorWhenTheChangeIsRaised()
+        {
+            var slave = new Slave();
+            var page = new ModbusChannelConfigVM(slave.Service.ChannelService, slave.Project.Frame(slave.Device), 1, (DeviceType)slave.DeviceType);
+            var vm = new ModbusChannelNodeVM(ChannelTests.Channel("A", FCAccessType.ReadHoldingRegisters, 0, 2), EditStyle.New, page);
+            string shown = null;
+            vm.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(vm.ReadLengthText)) shown = vm[nameof(vm.ReadLengthText)]; };
+
+            vm.ReadLengthText = "x";
+            Assert.False(string.IsNullOrEmpty(shown));
+            vm.ReadLengthText = "3";
+            Assert.Equal(string.Empty, shown);
+        }
+
         [Fact]
         public void APagesParameterService_ClaimsItsChannelWindowAndTheDeviceType_Only()
         {

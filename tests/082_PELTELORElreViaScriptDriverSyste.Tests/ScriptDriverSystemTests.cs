@@ -252,12 +252,16 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem.Tests
         }
 
         [Fact]
-        public void ScriptUiChoosesThroughTheProgramsMessageService()
+        public void ScriptUiChoosesThroughTheProgramsMessageServiceWithRealUiAndElseTakesTheScriptsAnswer()
         {
             ISystem5 system = LoadSystem(out Executor executor);
+            system.prompt_handling = PromptHandling.process_simple_prompts;
+            system.prompt_answers["Which one?"] = 0;
 
             executor.Run(() =>
             {
+                Assert.Equal(new object[] { 0, "a" }, system.ui.choose("Which one?", new object[] { "a", "b" }, 1, true, null));
+                system.prompt_handling |= PromptHandling.real_ui;
                 IList<object> chosen = system.ui.choose("Which one?", new object[] { "a", "b" }, 0, true, null);
                 Assert.Equal(new object[] { 1, "b" }, chosen);
             });

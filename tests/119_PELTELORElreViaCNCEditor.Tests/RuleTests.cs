@@ -67,6 +67,24 @@ namespace CNCEditor.Tests
         }
 
         [Fact]
+        public void GCodeFromQueue_In2DMode_KeepsTheZProfileWhenTheActiveProfilesAreListed()
+        {
+            using (var host = new Host())
+            {
+                CNCObject cnc = Program(host, "N10 G01 X10 Y0 F100 S7\nN20 G01 X20 S-7 S3\n", out var messages);
+                Assert.Equal(4, cnc.SourceObject.Queue.Last(gi => gi.MOVTYP == 1).START_POS.SPROFILE);
+
+                var sb = new System.Text.StringBuilder();
+                ((CNCDin66025Object)cnc.SourceObject).GCodeFromQueue(sb, cnc.SourceObject.Queue);
+                cnc.ASCIIRepresentation = sb.ToString();
+                messages = cnc.SourceObject.RebuildQueue().ToList();
+
+                Assert.DoesNotContain(messages, m => m.Severity == CNCMessageSeverity.ERROR);
+                Assert.Equal(4, cnc.SourceObject.Queue.Last(gi => gi.MOVTYP == 1).START_POS.SPROFILE);
+            }
+        }
+
+        [Fact]
         public void UnknownGCode_IsAnErrorOfItsLine()
         {
             using (var host = new Host())

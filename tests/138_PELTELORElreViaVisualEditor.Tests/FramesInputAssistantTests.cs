@@ -44,10 +44,15 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
         // A visualization of the application with a frame (named after its visualizations) for each list of names given.
         void AddVisualization(string stName, params string[][] frames)
         {
+            AddVisualizationBelow(_app, stName, frames);
+        }
+
+        void AddVisualizationBelow(Guid parent, string stName, params string[][] frames)
+        {
             var visu = new Visualization();
             foreach (string[] contained in frames)
                 visu.VisualElemList.Add(new GenericVisualElem("Frame", null) { InstanceName = "Frame" + string.Concat(contained), FrameInformation = new Frame { ContainedVisualizations = contained } });
-            SystemInstances.ObjectMgr.AddObject(_nProject, _app, Guid.NewGuid(), visu, stName);
+            SystemInstances.ObjectMgr.AddObject(_nProject, parent, Guid.NewGuid(), visu, stName);
         }
 
         static string[] Paths(IInputAssistantItem[] items)
@@ -82,6 +87,21 @@ namespace PELTELOR.ElreVia.VisualEditor.Tests
             var category = ComponentManager.Singleton.CreateInstance<IInputAssistantCategory>(CategoryGuid);
 
             Assert.Equal(new[] { "Main", "Main.FrameAB", "* Main.FrameAB", "A", "A.FrameCD", "* A.FrameCD", "* Main.FrameAB.A.FrameCD" },
+                Paths(category.GetItems(true, _nProject, Guid.Empty)));
+        }
+
+        [Fact]
+        public void Category_AFrameReachedThroughTwoFramesIsListedOnceWithAnInstanceForEach()
+        {
+            AddVisualization("Main", new[] { "A", "B" }, new[] { "A", "E" });
+            AddVisualizationBelow(Guid.Empty, "A", new[] { "C", "D" }); // outside the application: no start visualization
+            AddVisualization("B");
+            AddVisualization("C");
+            AddVisualization("D");
+            AddVisualization("E");
+            var category = ComponentManager.Singleton.CreateInstance<IInputAssistantCategory>(CategoryGuid);
+
+            Assert.Equal(new[] { "Main", "Main.FrameAB", "* Main.FrameAB", "Main.FrameAE", "* Main.FrameAE", "A", "A.FrameCD", "* Main.FrameAE.A.FrameCD", "* Main.FrameAB.A.FrameCD" },
                 Paths(category.GetItems(true, _nProject, Guid.Empty)));
         }
     }

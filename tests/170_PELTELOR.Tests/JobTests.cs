@@ -61,6 +61,20 @@ namespace IEC61850Editor.Tests
     
 
         [Fact]
+        public void AnArrayAttributeOfThreeElementsGetsThreeElementNodes()
+        {
+            Host.Messages();
+            Server server = Host.NewServer();
+            DeviceEditorView view = Host.OpenEditor(server);
+            var attribute = new CdataAttribute();
+
+            attribute.SetNewAttribute("arr", "ST", "INT32|ARRAY|3", "", "", 1, "", "", false, "");
+
+            Assert.Equal(new[] { "arr[0]", "arr[1]", "arr[2]" }, attribute.Nodes.Cast<CdataAttribute>().Select(a => a.sName));
+            Host.Close(view);
+        }
+
+        [Fact]
         public void SavingAServerWithoutGoosePublishersFinishesTheSave()
         {
             Host.Messages();

@@ -123,5 +123,61 @@ namespace PELTELOR.ElreVia.CodeARM.Tests
             Assert.Contains("00000024    E8BD8400:\tLDMIA\tR13!, 0x8400 {R10,R15}", lines);
             Assert.Contains("0000002C    00030D40:   200000", lines);
         }
+
+        /// <summary>
+        /// The stand-in adapter, except that the front end's statement <c>BitStatement</c> becomes the back end's access
+        /// to bit 3 of a register: the source (the coil's input) in one register and the bit's container in the next.
+        /// </summary>
+        class BitAccessAdapter : CodeAdapter, ICodeAdapter6
+        {
+            public readonly IStatement BitStatement = new ExpressionStatement(null);
+            readonly Access m_access;
+            readonly IRiscFrontEnd m_frontEnd;
+
+            public BitAccessAdapter(IRiscFrontEnd frontEnd, IScope scope, Access access) : base(frontEnd, scope)
+            {
+                m_frontEnd = frontEnd;
+                m_access = access;
+            }
+
+            public new void Generate(IExprement node)
+            {
+                if (node != BitStatement)
+                {
+                    base.Generate(node);
+                    return;
+                }
+                var backEnd = (ARM)m_frontEnd.GetType().GetField("m_backend", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m_frontEnd);
+                IRegister regSrc = backEnd.AllocateRegister(TypeClass.DWORD);
+                IRegister regDest = backEnd.AllocateRegister(TypeClass.DWORD);
+                backEnd.CodeRegisterBitAccess(regSrc, regDest, m_access, 3);
+                backEnd.FreeRegister(regDest);
+                backEnd.FreeRegister(regSrc);
+            }
+        }
+
+        /// <summary>The words of a POU whose body is one register bit access of the kind (the source in r4, the container in r5).</summary>
+        static uint[] GenerateBitAccess(Access access)
+        {
+            ComponentManager.Singleton.CreateSystemInstances(null);
+            var manager = (PELTELOR.ElreVia.StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>();
+            CompiledApplication application = manager.AddCompiledApplication(Guid.NewGuid(), "Application");
+            var frontEnd = (IRiscFrontEnd)ComponentManager.Singleton.CreateInstance(new Guid(RiscFrontEnd));
+            var targetSettings = new PELTELOR.ElreVia.StandIn.TargetSettings();
+            targetSettings.SetValue("codegenerator\\backend-guid", ARM);
+            targetSettings.SetValue(CGConstants.TRG_FPU, "false");
+            frontEnd.Setup(targetSettings);
+            var adapter = new BitAccessAdapter(frontEnd, application.CreateGlobalIScope(), access);
+            ICompiledCode code = adapter.GenerateCode(new CompiledPOU("PLC_PRG", new SequenceStatement(adapter.BitStatement)));
+            Assert.Empty(adapter.Errors);
+            return Words(code);
+        }
+
+        [Fact]
+        public void Generate_SetAndResetOfARegisterBit_OrTheBitInAndClearIt()
+        {
+            Assert.Contains(0xE3855008u, GenerateBitAccess(Access.Set));   // orr r5, r5, #8
+            Assert.Contains(0xE3C55008u, GenerateBitAccess(Access.Reset)); // bic r5, r5, #8
+        }
     }
 }

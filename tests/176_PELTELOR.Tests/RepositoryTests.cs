@@ -73,6 +73,29 @@ namespace DeviceRepositoryTests
             Assert.Equal("Test Vendor", Host.Repository.GetDevice(id).DeviceInfo.Vendor);
         }
 
+        [Theory]
+        [InlineData("de-AT", 43)]
+        [InlineData("fr", 44)]
+        public void AnEnglishOnlyStringTableIsReadInAUserLanguageThatItLacks(string culture, int nVendorId)
+        {
+            Repository repository = Host.Repository;
+            var english = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(culture);
+            try
+            {
+                repository.ImportVendorDescription(Host.WriteSource(@"<VendorDescription>
+  <Strings namespace=""vendor""><Language lang=""en""><String identifier=""name"">Test Vendor Ltd</String></Language></Strings>
+  <Vendor><VendorId>" + nVendorId + @"</VendorId><Version>1.0</Version><VendorInfo><Name name=""vendor:name"">-</Name></VendorInfo></Vendor>
+</VendorDescription>", "sdd.xml"), repository.Sources[0]);
+
+                Assert.Equal("Test Vendor Ltd", repository.GetVendorDescription(nVendorId).VendorInfo.Name);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = english;
+            }
+        }
+
         [Fact]
         public void ADescriptionWithAnEmptyImportPluginVersionIsInstalled()
         {

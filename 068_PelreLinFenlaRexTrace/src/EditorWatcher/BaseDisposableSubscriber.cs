@@ -23,6 +23,11 @@ namespace PelreLin.FenlaRex.Trace.EditorWatcher
         /// </summary>
         protected IEventReplacer _eventReplacer;
 
+        /// <summary>
+        /// Watched views not yet closed; they all share the one replacer.
+        /// </summary>
+        private int _openViewCount;
+
         #endregion
 
         #region Properties
@@ -63,6 +68,11 @@ namespace PelreLin.FenlaRex.Trace.EditorWatcher
         /// <param name="view">View containing control to be replaced</param>
         public virtual void ReplaceEvent(IView view)
         {
+            // A replacer made anew after the last view closed is initialized as the first one was.
+            if (_eventReplacer == null)
+            {
+                this.EventReplacer?.Initialize();
+            }
             // A blank target name never matches, so only the nested page search below is used
             // then.
             if (!string.IsNullOrWhiteSpace(TargetEditorPageName) && view.Control.Name.Equals(this.TargetEditorPageName, StringComparison.OrdinalIgnoreCase))
@@ -81,10 +91,24 @@ namespace PelreLin.FenlaRex.Trace.EditorWatcher
         }
 
         /// <summary>
-        /// Release all resources.
+        /// Counts the view, once for each destroy subscription the base makes.
+        /// </summary>
+        /// <param name="view">The opened view</param>
+        public override void OnViewOpened(IView view)
+        {
+            base.OnViewOpened(view);
+            _openViewCount++;
+        }
+
+        /// <summary>
+        /// Release all resources once the last watched view has closed.
         /// </summary>
         protected override void OnControlDestroyed()
         {
+            if (--_openViewCount > 0)
+            {
+                return;
+            }
             // Reads the field rather than the property so that closing a view never creates a
             // replacer just to dispose it.
             if (_eventReplacer != null)

@@ -178,8 +178,8 @@ namespace PELTELOR.ElreVia.ExtractFunction.Dialog
 		{
 			_treeTable = view;
 			ImageList list = new ImageList();
-			list.Images.Add(APEnvironment.Engine.ResourceManager.GetIcon(typeof(ParameterListModel), "PELTELOR.ElreVia.ExtractFunction.Dialog.Icons.WriteSmall.ico"));
 			list.Images.Add(APEnvironment.Engine.ResourceManager.GetIcon(typeof(ParameterListModel), "PELTELOR.ElreVia.ExtractFunction.Dialog.Icons.ReadSmall.ico"));
+			list.Images.Add(APEnvironment.Engine.ResourceManager.GetIcon(typeof(ParameterListModel), "PELTELOR.ElreVia.ExtractFunction.Dialog.Icons.WriteSmall.ico"));
 			_treeTable.SmallImageList = list;
 			_treeTable.Columns[0].ImageIndex = 0;
 			_treeTable.Columns[1].ImageIndex = 1;

@@ -396,7 +396,7 @@ namespace Hadron
 			/// <summary>
 			/// Ranges Id Range
 			/// </summary>
-			public const Int64 MappingIdRange = 16777271;
+			public const Int64 MappingIdRange = 53; // FirstMappingId + 53 = 16777271 (0x01000037), the last mapping id
 			#endregion Ranges
 		}
 

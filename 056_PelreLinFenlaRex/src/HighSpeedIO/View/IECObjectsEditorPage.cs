@@ -57,8 +57,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
 
             this._treeView.Model = _treeTableModel;
             this._panel.Controls.Add(_treeView);
-            // The page listens for project structure changes until one of them is handled by the
-            // configuration.
+            // The page listens for project structure changes until it is disposed.
             this.ProjectTreeService.ProjectStructureTransactionCompleted += OnProjectStructureTransactionCompleted;
            
         }
@@ -70,12 +69,10 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
                 return;
             }
 
-            // After the first transaction the configuration reports as handled, the tree is
-            // refreshed and the page stops listening.
+            // Each transaction the configuration reports as handled refreshes the tree.
             if (_highSpeedIOConfig.OnPSTransactionCompleted(sender, e))
             {
                 RefreshControl();
-                this.ProjectTreeService.ProjectStructureTransactionCompleted -= OnProjectStructureTransactionCompleted;
             }
         }
 
@@ -219,7 +216,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.View
             }
             if (disposing)
             {
-                // Unsubscribing here covers the case where no transaction was ever handled.
+                // The page stops listening for project structure changes here.
                 this.ProjectTreeService.ProjectStructureTransactionCompleted -= OnProjectStructureTransactionCompleted;
                 _highSpeedIOConfig = null;
                 _treeTableModel = null;

@@ -130,10 +130,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.MVVM
         /// <returns></returns>
         protected bool Set<T>(ref T field, T newValue, [CallerMemberName] string propertyName = null)
         {
-            var result = base.Set(ref field, newValue, propertyName);
-            // Validation runs even when the base Set reports no change, so an unchanged value is
-            // still re-checked.
+            // Validation runs before the change notification, and even when the base Set reports
+            // no change, so an unchanged value is still re-checked.
             ValidateProperty(propertyName, newValue);
+            var result = base.Set(ref field, newValue, propertyName);
 
             return result;
         }
@@ -148,8 +148,8 @@ namespace PelreLin.FenlaRex.ModbusEditor.MVVM
         /// <returns></returns>
         protected bool Set<T>(string propertyName, ref T field, T newValue)
         {
-            var result = base.Set(propertyName, ref field, newValue);
             ValidateProperty(propertyName, newValue);
+            var result = base.Set(propertyName, ref field, newValue);
 
             return result;
         }
@@ -164,10 +164,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.MVVM
         /// <returns></returns>
         protected bool Set<T>(Expression<Func<T>> propertyExpression, ref T field, T newValue)
         {
-            var result = base.Set(propertyExpression, ref field, newValue);
             // The name comes from the expression, not from the caller, so it must point at the
             // property being set.
             ValidateProperty(GetPropertyName<T>(propertyExpression), newValue);
+            var result = base.Set(propertyExpression, ref field, newValue);
 
             return result;
         }

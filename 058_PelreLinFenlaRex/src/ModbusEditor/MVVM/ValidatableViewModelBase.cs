@@ -112,10 +112,10 @@ namespace PelreLin.FenlaRex.ModbusEditor.MVVM
 
         protected bool Set<T>(Expression<Func<T>> propertyExpression, ref T field, T newValue, bool broadcast)
         {
-            // Broadcast goes through the base Set; validation follows regardless of whether the
-            // value changed.
-            var result = base.Set(propertyExpression, ref field, newValue, broadcast);
+            // Broadcast goes through the base Set; validation comes first, so the change
+            // notification reads the new error state, whether or not the value changed.
             ValidateProperty(GetPropertyName(propertyExpression), newValue);
+            var result = base.Set(propertyExpression, ref field, newValue, broadcast);
 
             return result;
         }
@@ -126,16 +126,16 @@ namespace PelreLin.FenlaRex.ModbusEditor.MVVM
         /// </summary>
         protected bool Set<T>(ref T field, T newValue = default, bool broadcast = false, [CallerMemberName] string propertyName = null)
         {
-            var result = base.Set(ref field, newValue, broadcast, propertyName);
             ValidateProperty(propertyName, newValue);
+            var result = base.Set(ref field, newValue, broadcast, propertyName);
 
             return result;
         }
 
         protected bool Set<T>(string propertyName, ref T field, T newValue = default, bool broadcast = false)
         {
-            var result = base.Set(propertyName, ref field, newValue, broadcast);
             ValidateProperty(propertyName, newValue);
+            var result = base.Set(propertyName, ref field, newValue, broadcast);
 
             return result;
         }

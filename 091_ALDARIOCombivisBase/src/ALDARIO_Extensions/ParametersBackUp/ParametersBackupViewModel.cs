@@ -257,9 +257,9 @@ namespace ALDARIO.Combivis.Base.ALDARIO_Extensions.ParametersBackUp
                 if(_uploadHelper.Entries.OfType<IDefaultParameterListEntry>().Any(p=> p.AccessMode == AccessMode.WriteAtAllTimes)) 
                 {
                     ALDARIODialogResult mark = ALDARIODialogs.Show(ALDARIODialogType.OkCancel, Properties.Resources.rsParameterListUploadListConfirmationCaption, Properties.Resources.rsParameterlistContainsWAParametersUploadWarning + "\n\r\n\r" + Properties.Resources.rsParameterListUploadListConfirmationCaption, ALDARIODialogImage.Question);
-                    // The upload goes on only on Yes; any other answer returns before
+                    // The upload goes on only on Ok; any other answer returns before
                     // IsUploadRunning is set.
-                    if (mark != ALDARIODialogResult.Yes) return;
+                    if (mark != ALDARIODialogResult.Ok) return;
                 }
                                                 
                 IsUploadRunning = true;

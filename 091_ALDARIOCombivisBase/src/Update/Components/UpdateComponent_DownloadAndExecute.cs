@@ -27,6 +27,8 @@ namespace ALDARIO.Combivis.Base.Update.Components
         public override IEnumerable<IUpdateFollowUpAction> Execute()
         {
             var followUps = base.Execute().ToList();
+            if (Status == UpdateStatus.FAILED)
+                return followUps;
             
             var filesToExecute = new DirectoryInfo(_targetDirectory).EnumerateFiles(_fileNamePattern, SearchOption.AllDirectories).ToList();
 

@@ -26,7 +26,7 @@ namespace Hadron.Bindings.IOModules
 	/// </summary>
 	[DeviceBind( "074B HX6065", "" )]
 	[ConnectorBind( "Nexto.CYTATRO" )]
-	[IOMappingBind( 0x01000002, 0x01000037 )]
+	[IOMappingBind( 0x01000002, 0x00000035 )]
 	public class HX6065MappingBinding : IOMappingAbstract
 	{
 	}

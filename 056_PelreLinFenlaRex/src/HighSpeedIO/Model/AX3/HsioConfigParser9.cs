@@ -51,9 +51,8 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
             {
                 var flags = LogicalChannelType.DigitalInput;
 
-                // Every input is created with first argument 1, while outputs use their index i
-                // there.
-                var ch1 = new AXPhysicalChannel(1, 1, i, IOType.Input, hsioCfg);
+                // Ids run over all pins: the inputs first, then the outputs after them.
+                var ch1 = new AXPhysicalChannel(i, 1, i, IOType.Input, hsioCfg);
                 ch1.SetAcceptableType(flags);
                 ret.Add(ch1);
             }
@@ -64,7 +63,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.Model.AX3
                 // NoFlag means no logical function can be assigned to these outputs.
                 var flags = LogicalChannelType.None;
 
-                var ch1 = new AXPhysicalChannel(i, 1, i, IOType.Output, hsioCfg);
+                var ch1 = new AXPhysicalChannel(INPUT_PIN_CNT + i, 1, i, IOType.Output, hsioCfg);
                 ch1.SetAcceptableType(flags);
                 ret.Add(ch1);
             }

@@ -125,7 +125,7 @@ namespace PelreLin.FenlaRex.HighSpeedIO.ViewModel.AX3
                         continue;
                     }
                 }
-                if ((poAxisChannel.AcceptableType & (LogicalChannelType.PO_Axis_LSN | LogicalChannelType.PO_Axis_LSP | LogicalChannelType.PO_Axis_Z | LogicalChannelType.PO_Axis_DOG)) != 0)
+                if ((poAxisChannel.AcceptableType & channelType) != 0)
                 {
 
                     options.Add(new PoAxisPin(poAxisChannel.ChannelId, poAxisChannel.GetDisplayName()));

@@ -130,8 +130,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
         /// <summary>
         /// Calling Init again, such as for another project, first unhooks the old session so
-        /// handlers are not attached twice. UserChanged fires before _bUsersDefined is recomputed,
-        /// so CurrentUserInfo at that moment still sees the previous value.
+        /// handlers are not attached twice. _bUsersDefined is recomputed before UserChanged fires,
+        /// so CurrentUserInfo at that moment already sees the project's users.
         /// </summary>
         internal void Init(int projectHandle)
 		{
@@ -147,9 +147,8 @@ namespace PELTELOR.ElreVia.FdtIntegration
 
 			int userId = _session.LoggedOnUserId;
 			_currentUser = APEnvironment.UserManagement.GetUsers(this.ProjectHandle)[userId]; //in the case if no user is configured
-			FireUserChanged();
-
             _bUsersDefined = CheckUsersDefined();
+			FireUserChanged();
             
             if(_fdt.UseFdtUserManagement)
 				UpdateGroups();

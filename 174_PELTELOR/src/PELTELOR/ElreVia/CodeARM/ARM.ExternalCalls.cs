@@ -87,10 +87,9 @@ namespace PELTELOR.ElreVia.CodeARM
                         if (bTransferControll)
                         {
                             Assert(regParam.Usage == 1, "Invalid register usage");
-                            // The partner (high word) is kept before regExpr is freed, because it
-                            // is still stored to the stack right afterwards.
+                            // The partner (high word) is kept in regDest and stored to the stack;
+                            // regExpr is freed only after the move and the store.
                             IRegister regDest = regExpr.PartnerReg;
-                            this.FreeRegister(regExpr);
                             if (bFPU)
                             {
                                 this.CodeMoveFPUToGPR(regExpr, regParam);
@@ -101,6 +100,7 @@ namespace PELTELOR.ElreVia.CodeARM
                                 this.CodeMove(regExpr, regParam);
                                 this.CodeStore(TypeClass.c_dword, R_SP, null, stackOffset, regDest, AccessMode.Undefined);
                             }
+                            this.FreeRegister(regExpr);
                             // Only the high word used the stack, so only 4 bytes are consumed
                             // here.
                             stackOffset += 4;

@@ -317,7 +317,7 @@ namespace PELTELOR.ElreVia.CodeARM
 					case Access.ResetLValueFalse:
 						{
 							uint hw = MakeEmptyInstruction(SA_COP_AL);
-							hw = InsertBits(hw, 0x38, 0x14, 8);
+							hw = InsertBits(hw, 0x3C, 0x14, 8);
 							hw = InsertBits(hw, RegDest.Num, 0x10, 4);
 							hw = InsertBits(hw, RegDest.Num, 0xc, 4);
 							hw = InsertBits(hw, ushIO, 0, 12);
@@ -329,7 +329,7 @@ namespace PELTELOR.ElreVia.CodeARM
 					case Access.SetLValueTrue:
 						{
 							uint hw = MakeEmptyInstruction(SA_COP_AL);
-							hw = InsertBits(hw, 0x3C, 0x14, 8);
+							hw = InsertBits(hw, 0x38, 0x14, 8);
 							hw = InsertBits(hw, RegDest.Num, 0x10, 4);
 							hw = InsertBits(hw, RegDest.Num, 0xc, 4);
 							hw = InsertBits(hw, ushIO, 0, 12);

@@ -396,8 +396,8 @@ namespace PELTELOR.ElreVia.DeviceRepository
             int intNameSpaceHash = stNameSpace.GetHashCode();
             
             CultureInfo parentCultureInfo = null;
-            // A specific culture such as "de-DE" has a parent such as "de" used later as the
-            // fallback default language; neutral cultures keep none.
+            // A specific culture such as "de-DE" has a parent such as "de"; neutral cultures keep
+            // none. The default language below follows the chosen language, not this parent.
             if (!currentCultureInfo.IsNeutralCulture)
             {
                 parentCultureInfo = currentCultureInfo.Parent;
@@ -514,12 +514,13 @@ namespace PELTELOR.ElreVia.DeviceRepository
                     langs.Add(stBestLanguage);
 
                     // When the chosen language is not the exact UI culture, the default language
-                    // switches to the parent culture key, so current-culture lookups hit the
-                    // stored fallback (for UI "de-AT" and chosen "de", default becomes "de-de").
-                    if (!stBestLanguage.Equals(currentCultureInfo.Name, StringComparison.InvariantCultureIgnoreCase) && parentCultureInfo != null)
+                    // switches to the chosen language's key, so current-culture lookups hit the
+                    // stored fallback (for UI "de-AT" and chosen "de", default becomes "de-de";
+                    // with English as the last fallback, "en-en").
+                    if (!stBestLanguage.Equals(currentCultureInfo.Name, StringComparison.InvariantCultureIgnoreCase))
                     {    
                         // Change Default-Language of string table
-                        defaultLang = GetLanguageKey(parentCultureInfo.Name);
+                        defaultLang = GetLanguageKey(stBestLanguage);
                         defaultLangHashCode = defaultLang.GetHashCode();
                     }
                 }

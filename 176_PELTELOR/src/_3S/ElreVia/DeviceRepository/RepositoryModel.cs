@@ -123,9 +123,9 @@ namespace PELTELOR.ElreVia.DeviceRepository
 			}
 
 			IRepositorySource repository = APEnvironment.DeviceRepository.Sources.AddRepositorySource(stName);
-			repository.LocationUrl = stLocation;
 			if (repository != null)
 			{
+				repository.LocationUrl = stLocation;
 				RepositoryNode node = new RepositoryNode(repository);
 				UnderlyingModel.InsertRootNode(nIndex, node);				
 				return node;

@@ -33,9 +33,6 @@ namespace PELTELOR.ElreVia.IECTextEditor
 		/// <param name="y">The y start pixel (top) for drawing.</param>
 		public override void PaintValidLine(System.Drawing.Graphics g, int nScreenLine, int nPhysicalLine, int nStart, int nEnd, int y)
 		{
-			// The base painting runs first, so the background fill is drawn after it.
-			base.PaintValidLine(g, nScreenLine, nPhysicalLine, nStart, nEnd, y);
-
 			ProjectCompare.DiffState diffState;
 			ProjectCompare.AcceptState acceptState;
 			// The callback is given the physical line index, which is expected to be the same
@@ -52,6 +49,9 @@ namespace PELTELOR.ElreVia.IECTextEditor
 			{
 				g.FillRectangle(System.Drawing.Brushes.LightGray, 0, y, this._synEdControl.Width, this._synEdControl.TextArea.LineHeight);
 			}
+
+			// The base painting runs after the background fill, so the fill does not cover it.
+			base.PaintValidLine(g, nScreenLine, nPhysicalLine, nStart, nEnd, y);
 		}
 
 		#region Member variables

@@ -67,11 +67,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
                 RemoveRootNode(nIndex);
         }
 
-        /// <summary>Sorts the nodes below the node (and, when recursive, those below each of them) with the comparer, by swapping them.</summary>
+        /// <summary>Sorts the nodes below the node (the root rows when null; when recursive, those below each of them too) with the comparer, by swapping them.</summary>
         public void Sort(ITreeTableNode node, bool bRecursive, System.Collections.IComparer comparer)
         {
             if (node == null)
-                throw new ArgumentNullException("node");
+                node = Sentinel;
             if (comparer == null)
                 throw new ArgumentNullException("comparer");
             int nCount = node.ChildCount;

@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.ScriptEngine.BasicFunctionality
         print_simple_prompts = 4,
         /// <summary>Without a user interface, the script's ui asks nothing on screen (the console variant).</summary>
         PROMPT_NONE = 8,
-        /// <summary>The script's ui prompts through the current message service, not the saved one.</summary>
+        /// <summary>The script's ui prompts through the program's own message service (the real UI), not the script's replacement.</summary>
         real_ui = 16
     }
 }

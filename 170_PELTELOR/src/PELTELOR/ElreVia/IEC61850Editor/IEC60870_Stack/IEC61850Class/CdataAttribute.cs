@@ -184,11 +184,9 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.IEC61850Class
 
                         if ((_cdcstruct == null) & (iArrayCount > 0))
                         {
-                            // The loop runs from 0 up to and including iArrayCount, so a count of
-                            // 3 creates four elements, name[0] to name[3]. Each element is given
-                            // the full type string again, so it inherits the "|ARRAY|n"
-                            // attributes.
-                            for (int i = 0; i <= iArrayCount; i++)
+                            // A count of 3 creates three elements, name[0] to name[2]. Each
+                            // element is given the bare type, without the "|ARRAY|n" attributes.
+                            for (int i = 0; i < iArrayCount; i++)
                             {
                                 CdataAttribute cAttribute = new CdataAttribute();
                                 cAttribute.SetNewAttribute(this.sName + "[" + i.ToString() + "]", this.sFC, sType, this.sAltType, this.sOption, this.nValueAccess, this.sTrgOpt, this.sAccess, this.xAltTypeEnable, this.sIntValue);
