@@ -245,10 +245,10 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent
                 {
                     var libManItem = libMan.CreatePlaceholderLibManItem(sPlaceholder, stResolution);
                     libMan.Add(libManItem);
-                    // The object is committed before the redirection and resolution run, so those
-                    // steps work on the saved library manager.
-                    APEnvironment.ObjectMgr.SetObject(metaAppObject, true);
                     libMan.PlaceholderRedirection.SetRedirectedPlaceholderResolution(sPlaceholder, stResolution);
+                    // The object is committed with its redirection before the resolution runs, so
+                    // that step works on the saved library manager.
+                    APEnvironment.ObjectMgr.SetObject(metaAppObject, true);
                     APEnvironment.LibraryLoader.ResolveUnboundPlaceholdersRecursively(nProjectHandle, metaAppObject.ObjectGuid, libManItem, null);
                 }
                 else

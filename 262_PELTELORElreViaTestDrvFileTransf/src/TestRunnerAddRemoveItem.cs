@@ -43,11 +43,15 @@ namespace PELTELOR.ElreVia.TestDrvFileTransfer
 				{
 					try
 					{
-						// The expect-failure throw sits inside the try, so the inner catch sees
-						// it; it survives only because ExpectedResult is then not ExpectSuccess.
+						// The expect-failure throw sits inside the try; the inner catch passes
+						// it on, so only errors of the operation itself are checked there.
 						targetServices.DeleteFile(model.ItemName, true);
 						if (model.ExpectedResult == ErrorCheck.ExpectFailure)
 							throw new TestFailedException("The operation didn't report an error");
+					}
+					catch (TestFailedException)
+					{
+						throw;
 					}
 					catch (Exception ex)
 					{
@@ -99,6 +103,10 @@ namespace PELTELOR.ElreVia.TestDrvFileTransfer
                                 throw new TestFailedException("The operation did report one or more errors.<br/>" + errors.ToString());
                         }
 					}
+					catch (TestFailedException)
+					{
+						throw;
+					}
 					catch (Exception ex)
 					{
                         if (model.ExpectedResult == ErrorCheck.ExpectSuccess)
@@ -136,6 +144,10 @@ namespace PELTELOR.ElreVia.TestDrvFileTransfer
 						targetServices.CreateDirectory(model.ItemName);
 						if (model.ExpectedResult == ErrorCheck.ExpectFailure)
 							throw new TestFailedException("The operation didn't report an error");
+					}
+					catch (TestFailedException)
+					{
+						throw;
 					}
 					catch (Exception ex)
 					{

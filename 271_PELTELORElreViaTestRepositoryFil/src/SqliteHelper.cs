@@ -99,10 +99,9 @@ namespace PELTELOR.ElreVia.TestRepositoryFileSystem
 			try
 			{
 				conn.ExecuteNonQuery(stQuery);
-				// Cleared before END so that a failing commit is rethrown without issuing a
-				// rollback.
-				bRollBack = false;
 				conn.ExecuteNonQuery("END TRANSACTION;");
+				// Cleared after END so that a failing commit is rolled back too.
+				bRollBack = false;
 			}
 			catch
 			{

@@ -79,11 +79,11 @@ namespace PELTELOR.ElreVia.TestTableEditor
                 {
                     if (ti.IsSigned(lowerTypeClass))
                     {
-                        return (ulong)lowerValue <= (ulong)upperValue;
+                        return (long)lowerValue <= (long)upperValue;
                     }
                     else
                     {
-                        return (long)lowerValue <= (long)upperValue;
+                        return (ulong)lowerValue <= (ulong)upperValue;
                     }
                 }
                 else if (ti.IsReal(lowerTypeClass))

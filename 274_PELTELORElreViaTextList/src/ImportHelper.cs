@@ -531,9 +531,8 @@ namespace PELTELOR.ElreVia.TextList
                         }
                         tr.ID = values[1];
 
-                        // Only global lists get a generated ID for an empty ID; other lists keep
-                        // the empty ID.
-                        if (string.IsNullOrEmpty(tr.ID) && textListRow is IGlobalTextListObject)
+                        // An empty ID is replaced by the generated one.
+                        if (string.IsNullOrEmpty(tr.ID))
                             tr.ID = value;
 
                         tr.Default = values[2];

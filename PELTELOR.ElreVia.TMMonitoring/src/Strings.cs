@@ -15,6 +15,11 @@ namespace PELTELOR.ElreVia.TMMonitoring
             get { return "Connector role"; }
         }
 
+        internal static string ColumnConnectorInterface
+        {
+            get { return "Interface"; }
+        }
+
         internal static string Err_DeviceNotFound
         {
             get { return "The device was not found in the project."; }

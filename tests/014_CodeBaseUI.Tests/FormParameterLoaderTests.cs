@@ -81,6 +81,22 @@ namespace CodeBaseUI.Tests
         }
 
         [Fact]
+        public void ADialogKeepsAChangedValueUntilSaveStoresItInTheDevice()
+        {
+            IMetaObject device = Device();
+            var loader = new FormParameterLoader(new DeviceAdapter(typeof(FormBinding)), new DeviceEditorWrapper(device), new ErrorProvider(), isDialog: true);
+            var port = new NumericUpDownExtended();
+            loader.LoadControl(nameof(FormBinding.Port), port);
+
+            port.Value = 2404;
+            string before = TestDevices.ParametersOf(device).GetParameter(1).Value;
+            loader.Save();
+
+            Assert.Equal("502", before);
+            Assert.Equal("2404", TestDevices.ParametersOf(device).GetParameter(1).Value);
+        }
+
+        [Fact]
         public void AnIpBoxShowsTheAddressDottedAndStoresItInTheDeviceForm()
         {
             IMetaObject device = Device();

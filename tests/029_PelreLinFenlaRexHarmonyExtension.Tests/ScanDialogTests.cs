@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
@@ -8,6 +9,8 @@ using PELTELOR.ElreVia.DeviceScan;
 using PELTELOR.ElreVia.Ethercat;
 using PELTELOR.ElreVia.StandIn;
 using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common;
+using PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceBuilder;
+using PELTELOR.ElreVia.Utilities;
 using Xunit;
 
 namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Tests
@@ -103,6 +106,28 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Tests
                     Assert.False(controller.Connected);
                 }
             }
+        }
+
+        /// <summary>A builder whose connector lookup fails for the device of the name (as a description that can't be read).</summary>
+        class FailingBuilder : ScannedDeviceBuilder
+        {
+            readonly string _stName;
+            public FailingBuilder(string stName) : base(null) { _stName = stName; }
+            protected override IList<IConnector> GetConnectors(IScannedDevice itemData)
+            {
+                if (((ScannedDevice)itemData).DeviceName == _stName)
+                    throw new InvalidOperationException("The description of " + _stName + " can't be read.");
+                return base.GetConnectors(itemData);
+            }
+        }
+
+        [Fact]
+        public void ADeviceThatFailsWhileTheScannedLevelIsRebuiltFailsTheRebuildAndDropsNoDevicesSilently()
+        {
+            Host.Start();
+            var devices = new List<ScannedDevice> { new ScannedDeviceEx { DeviceName = "A", iIndex = 0 }, new ScannedDeviceEx { DeviceName = "B", iIndex = 1 }, new ScannedDeviceEx { DeviceName = "C", iIndex = 2 } };
+
+            Assert.Throws<InvalidOperationException>(() => new FailingBuilder("B").Rebuild(devices, new LList<string>(), null));
         }
 
         [Fact]

@@ -262,6 +262,31 @@ namespace PelreLin.FenlaRex.Core.Tests
             Directory.Delete(Path.GetDirectoryName(file), true);
         }
 
+        [Fact]
+        public void DevicePropertyWriter_AnAutoSaveTickThatCannotWrite_LeavesTheChangeForTheNextTick()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "devprops-" + Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(folder, "devices.xml");
+            // A file stands where the folder should be, so the first tick cannot write.
+            File.WriteAllText(folder, "");
+            var doc = new XDocument(new XElement("DeviceDescription", new XElement("Device", new XAttribute("Type", "65"), new XAttribute("Id", "1"), new XAttribute("Version", "1.0"))));
+            using (var writer = new DeltaDevicePropertyWriter(doc, file, true))
+            {
+                Assert.True(writer.RemoveDeviceInfo(new SlaveDescription().DeviceIdentification));
+                // The timer's own callback, run as a tick runs it (Mono's Timer keeps it in "callback").
+                var timer = typeof(DeltaDevicePropertyWriter).GetField("_autoSaveTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(writer);
+                var tick = (TimerCallback)typeof(Timer).GetField("callback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(timer);
+                tick(writer);
+                Assert.True(writer.IsDirty);
+
+                File.Delete(folder);
+                tick(writer);
+                Assert.False(writer.IsDirty);
+                Assert.Empty(XDocument.Load(file).Root.Elements("Device"));
+            }
+            Directory.Delete(folder, true);
+        }
+
         class TestMessage : PELTELOR.ElreVia.Core.Messages.IMessage
         {
             public int ProjectHandle => -1;

@@ -171,6 +171,34 @@ namespace FdtIntegrationTests
             }
         }
 
+        /// <summary>The install dialog, closed, takes no part in a later update of the catalogue it showed.</summary>
+        [Fact]
+        public void AClosedInstallDialogRaisesNoDtmFoundEventsOnALaterUpdateOfItsCatalogue()
+        {
+            IFdtIntegration7 fdt = Host.Fdt;
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object integration = typeof(FdtIntegration).GetField("Singleton", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            var frame = (OEMFDTContainer.Runtime.IRuntimeFrame)typeof(FdtIntegration).GetProperty("RuntimeFrame", flags).GetValue(integration);
+            int nFound = 0;
+            DtmFoundDuringCatalogUpdateEventHandler found = (sender, e) => nFound++;
+            using (var catalog = frame.GetDTMCatalog(OEMFDTContainer.Runtime.DataAccessModeEnum.ReadWriteNoDependencies, null, null))
+            {
+                using (var dialog = new InstallDtmDialog())
+                    typeof(InstallDtmDialog).GetMethod("Initialize", flags).Invoke(dialog, new object[] { catalog, false });
+
+                fdt.DtmFoundDuringCatalogUpdate += found;
+                try
+                {
+                    catalog.Update();
+                }
+                finally
+                {
+                    fdt.DtmFoundDuringCatalogUpdate -= found;
+                }
+            }
+            Assert.Equal(0, nFound);
+        }
+
         [Fact]
         public void TheCatalogueGivesEachKindOfDtmItsDeviceTypeAndConnectors()
         {

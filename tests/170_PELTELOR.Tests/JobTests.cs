@@ -119,6 +119,19 @@ namespace IEC61850Editor.Tests
         }
 
         [Fact]
+        public void AProjectFileThatCantBeReadIsReportedWhenTheUserOpensIt()
+        {
+            Messages messages = Host.Messages();
+            Server server = Host.NewServer();
+            DeviceEditorView view = Host.OpenEditor(server);
+
+            ChooseInOpenDialog(Host.WriteFile("project.xml", "<IEC61850ProjectDescription><Server>"));
+
+            Assert.Contains(messages.All, m => m.StartsWith("error: "));
+            Host.Close(view);
+        }
+
+        [Fact]
         public void TheGenerateCommandWritesTheServersCodeIntoTheApplicationAndTellsThatItFinished()
         {
             Host.Messages();

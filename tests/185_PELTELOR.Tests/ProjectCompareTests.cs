@@ -310,6 +310,46 @@ namespace ProjectCompare.Tests
         }
 
         [Fact]
+        public void CreateDiff3Item_KeepsTheBaseAndTheRightItemInTheirPlaces()
+        {
+            var engine = (DiffEngine)ComponentManager.Singleton.CreateInstance<IDiffEngine>(GUID_DIFFENGINE);
+
+            IDiff3Item item = engine.CreateDiff3Item("l", "r", "b", DiffState.Changed, DiffState.Changed, DiffState.Changed, Diff3ItemState.Changed, Diff3SequenceState.Conflicting);
+
+            Assert.Equal(new object[] { "l", "b", "r" }, new[] { item.LeftItem, item.BaseItem, item.RightItem });
+        }
+
+        [Fact]
+        public void DiffView_WithAcceptedDifferences_LetsAnotherViewCloseWithoutAsking()
+        {
+            IFrame frame = Host.Start();
+            int nLeft = Host.CreateProject(true, ("A", "same"), ("B", "old"));
+            int nRight = Host.CreateProject(false, ("A", "same"), ("B", "new"));
+            IDiffView other = OpenDiffView(Host.CreateProject(false, ("A", "one")), Host.CreateProject(false, ("A", "two")));
+            IDiffView accepted = OpenDiffView(nLeft, nRight);
+            ProjectViewer(accepted).SetAllAcceptStates(AcceptState.Yes);
+
+            Host.Messages.PromptAnswer = PromptResult.Cancel;
+            frame.CloseView(other);
+            string[] views = frame.GetViews().Select(v => v == other ? "other" : "accepted").ToArray();
+            string[] prompts = Host.Messages.All.Where(m => m.StartsWith("Prompt: ")).ToArray();
+            Host.Messages.PromptAnswer = PromptResult.No;
+            frame.CloseView(accepted);
+
+            Assert.Equal(new[] { "accepted" }, views);
+            Assert.Empty(prompts);
+        }
+
+        [Fact]
+        public void CommandLineCompare_AHiddenPromptOfferingYesToAllIsAnsweredYes()
+        {
+            Type type = typeof(DiffEngine).Assembly.GetType("PELTELOR.ElreVia.ProjectCompare.FilteringMessageService");
+            var service = (IMessageService3)Activator.CreateInstance(type, new MessageRecorder(), new[] { "LossOfDataWarning" });
+
+            Assert.Equal(PromptResult.Yes, service.Prompt("Data may be lost.", PromptChoice.YesYesAllNoNoAll, PromptResult.No, "LossOfDataWarning"));
+        }
+
+        [Fact]
         public void SnapShotService_KeepsTheObjectsAsTheyWereWhenTheSourceChanges()
         {
             Host.Start();

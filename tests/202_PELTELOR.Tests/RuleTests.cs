@@ -226,6 +226,22 @@ namespace PELTELOR.ElreVia.NWLObject.Tests
             Assert.Equal(ids.Count, ids.Distinct().Count());
         }
 
+        [Fact]
+        public void TheCheckerFindsADuplicateIdInTheInputsOfAMux()
+        {
+            Nwl.StartHost();
+            IBoxTreeOperand a = Nwl.Leaf("a");
+            IBoxTreeOperand b = Nwl.Leaf("b");
+            a.Id = 2;
+            b.Id = 2;
+            IBoxTreeMux mux = Nwl.Create<IBoxTreeMux>("{B8388F1E-AD41-4a8e-B259-44C35321E2E5}");
+            mux.SetInputTree(0, Nwl.Box("ADD", a, b));
+            var checker = new GeneralNWLChecker();
+            checker.Initialize(CheckingOptions.IgnoreFreeIDs);
+
+            Assert.False(checker.Check(mux));
+        }
+
         class IdCollector : AbstractItemProcessor
         {
             readonly System.Collections.Generic.List<long> _ids;

@@ -50,6 +50,28 @@ namespace PELTELOR.ElreVia.Safety.GSDConverter.Tests
             Assert.Equal(ErrorID.FParameterDescCRCError, ex.ErrorID);
         }
 
+        [Fact]
+        public void FailSafeSlave_ParameterWithAValueList_ChecksItsLowestAndHighestValue()
+        {
+            var ranged = new ParamInfo();
+            var listed = new ParamInfo();
+            foreach (ParamInfo info in new[] { ranged, listed })
+            {
+                info.Refs.Add(new RefParam("F_Source_Add", 2, 1));
+                info.Refs.Add(new RefParam("F_Dest_Add", 4, 100) { Values = info == listed ? new long[] { 1, 65534 } : null });
+                info.Refs.Add(new RefParam("F_Par_CRC", 8, 0));
+            }
+
+            Assert.Equal(ParamDescCRC(ranged), ParamDescCRC(listed));
+        }
+
+        static ushort ParamDescCRC(ParamInfo info)
+        {
+            Type type = typeof(GSD2SDDConverter).Assembly.GetType("PELTELOR.ElreVia.Safety.GSDConverter.CRCCalculator");
+            object calculator = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { Converter() }, null);
+            return (ushort)type.GetMethod("CreateCRC", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IParameterInfo) }, null).Invoke(calculator, new object[] { info });
+        }
+
         /// <summary>
         /// A program that hands an object to the test hook and then writes "returned". Run from a folder whose path
         /// names a listed test driver, and from one that names none (the hook then ends the program).

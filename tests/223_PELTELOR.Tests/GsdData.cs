@@ -55,6 +55,7 @@ namespace PELTELOR.ElreVia.Safety.GSDConverter.Tests
         readonly string _name;
         readonly uint _offset;
         readonly long _default;
+        public long[] Values;
         public RefParam(string name, uint offset, long defaultValue) { _name = name; _offset = offset; _default = defaultValue; }
         public string GetName() => _name;
         public uint GetOffset() => _offset;
@@ -65,8 +66,8 @@ namespace PELTELOR.ElreVia.Safety.GSDConverter.Tests
         public IInteger GetInteger() => this;
         public IBitField GetBitField() => null;
         public IEnumValue[] GetEnumValues() => null;
-        public IRange GetRange() => this;
-        public long[] GetValues() => null;
+        public IRange GetRange() => Values == null ? this : null;
+        public long[] GetValues() => Values;
         public uint GetSize() => 2;
         public bool IsSigned() => false;
         public long GetMin() => 1;

@@ -57,6 +57,20 @@ namespace TMMonitoring.Tests
             Assert.Equal(ulong.MaxValue - 2, lower.Value);
         }
 
+        class NoConnectors : System.Collections.ArrayList, PELTELOR.ElreVia.DeviceObject.IConnectorCollection
+        {
+            public new PELTELOR.ElreVia.DeviceObject.IConnector this[int nIndex] => (PELTELOR.ElreVia.DeviceObject.IConnector)base[nIndex];
+        }
+
+        /// <summary>Fix: the third column of the connector table shows the interface names but carried the role header.</summary>
+        [Fact]
+        public void TheConnectorTableHeadsItsThirdColumnWithTheInterface()
+        {
+            var model = (PELTELOR.ElreVia.Controls.Controls.AbstractTreeTableModel)Activator.CreateInstance(
+                typeof(PELTELOR.ElreVia.TMMonitoring.Dialogs.SelectConnectorDlg).Assembly.GetType("PELTELOR.ElreVia.TMMonitoring.Dialogs.TreeModel"), new NoConnectors());
+            Assert.Equal(new[] { "Connector ID", "Connector role", "Interface" }, Enumerable.Range(0, model.ColumnCount).Select(model.GetColumnName));
+        }
+
         [Fact]
         public void WriteVariableIsRefusedWithoutTheActivator()
         {

@@ -96,5 +96,28 @@ namespace TestRepositoryFileSystem.Tests
                 Environment.CurrentDirectory = stOld;
             }
         }
+
+        /// <summary>Fix: a batch whose commit failed (the index read by another connection) kept its transaction open,
+        /// so every later batch failed at its begin.</summary>
+        [Fact]
+        public void ABatchWhoseCommitFailsIsRolledBack()
+        {
+            Directory.CreateDirectory(_dir);
+            string stDb = "Data Source=" + Path.Combine(_dir, "index.db") + ";Version=3;Default Timeout=1";
+            MethodInfo batch = Factory().GetType().Assembly.GetType("PELTELOR.ElreVia.TestRepositoryFileSystem.SqliteHelper").GetMethod("ExecuteBatch", BindingFlags.Static | BindingFlags.NonPublic);
+            using (var conn = new System.Data.SQLite.SQLiteConnection(stDb))
+            using (var other = new System.Data.SQLite.SQLiteConnection(stDb))
+            {
+                conn.Open();
+                other.Open();
+                batch.Invoke(null, new object[] { conn, "CREATE TABLE t (n INTEGER);" });
+                new System.Data.SQLite.SQLiteCommand("BEGIN; SELECT * FROM t;", other).ExecuteNonQuery();
+                Assert.ThrowsAny<Exception>(() => batch.Invoke(null, new object[] { conn, "INSERT INTO t VALUES (1);" }));
+                new System.Data.SQLite.SQLiteCommand("COMMIT;", other).ExecuteNonQuery();
+
+                batch.Invoke(null, new object[] { conn, "INSERT INTO t VALUES (2);" });
+                Assert.Equal(2L, new System.Data.SQLite.SQLiteCommand("SELECT SUM(n) FROM t;", other).ExecuteScalar());
+            }
+        }
     }
 }

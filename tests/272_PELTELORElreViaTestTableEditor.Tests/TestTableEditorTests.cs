@@ -318,6 +318,17 @@ namespace TestTableEditorPart.Tests
             Assert.Equal(Table(editor).Single().Name, rows.Items[0].Text);
         }
 
+        /// <summary>Fix: the range check unboxed signed bounds as unsigned and unsigned ones as signed, so it threw.</summary>
+        [Fact]
+        public void RangeCheck_ComparesSignedAndUnsignedIntegerBounds()
+        {
+            Start();
+            var isInnerRange = typeof(Editor).Assembly.GetType("PELTELOR.ElreVia.TestTableEditor.Common").GetMethod("IsInnerRange", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+
+            Assert.Equal(true, isInnerRange.Invoke(null, new object[] { "1", "5" }));
+            Assert.Equal(false, isInnerRange.Invoke(null, new object[] { "ULINT#18446744073709551615", "ULINT#18446744073709551614" }));
+        }
+
         /// <summary>Fix: the editor's layout (.resx) was empty; its tabs are named and fill it, the table view fills its tab
         /// below a tool bar whose buttons are named.</summary>
         [Fact]

@@ -112,6 +112,18 @@ namespace PELTELOR.ElreVia.TextList.Tests
             Assert.Equal(2, textList.Count);
         }
 
+        /// <summary>Fix: a row imported with an empty ID into an ordinary list kept the empty ID instead of a free one.</summary>
+        [Fact]
+        public void Import_GivesARowWithoutIdAFreeId()
+        {
+            TextListObject textList = CreateColors(out int nProjectHandle, out Guid guid);
+            string stImport = TempFile("TextList\tId\tDefault\tde\r\nColors\t\tBlue\tBlau\r\n");
+
+            ImportExport(stImport, null, ImportExportTypes.Import, nProjectHandle, guid);
+
+            Assert.Equal("2", Enumerable.Range(0, textList.Count).Select(textList.GetTextListRowAt).Single(r => r.Default == "Blue").ID);
+        }
+
         [Fact]
         public void Export_IntoTheComparisonFileIsRefused()
         {

@@ -223,11 +223,9 @@ namespace CodeBaseUI.Loader
         /// <param name="forceSave">True: force save.</param>
         public void Save(bool saveEditor = false, bool forceSave = false)
         {
-            // Saves only when the caller asks for it (saveEditor or forceSave), when there is
-            // something to save (IsChanged, or forceSave overrides it), and when the object can be
-            // modified. The saveEditor flag itself only opens the gate; no separate editor save
-            // happens here.
-            if ((saveEditor || forceSave) && (this.IsChanged || forceSave) && this.Editor.GetObjectToModify() != null)
+            // Saves only when there is something to save (IsChanged, or forceSave overrides it),
+            // and when the object can be modified. No separate editor save happens here.
+            if ((this.IsChanged || forceSave) && this.Editor.GetObjectToModify() != null)
             {
                 this.Adapter.SaveDevice(this.DeviceBinding, SaveMode.SaveOnlyOnDemand, this.GroupId);
             }

@@ -65,7 +65,8 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.DeviceBuilder
             }
             catch (Exception)
             {
-                /* Can't get DevicesID */
+                /* Can't get DevicesID: passed on, so that no shortened list stands for the level */
+                throw;
             }
 
             return newDevices;

@@ -20,7 +20,8 @@ namespace PELTELOR.ElreVia.TestDriverIECUnitTest.TestAgent.TestGeneration
     /// <summary>
     /// Template for building one test POU. Call Reset first to create an empty POU and method list,
     /// then call the Build steps. BuildPouAttributes reads the interface text already written and
-    /// prepends the attributes to it, so it must run after the comment and declaration steps.
+    /// appends the attributes to it, so it must run after the comment step and before the
+    /// declaration step, as the factory calls them.
     /// </summary>
     internal abstract class TestPouBuilder
     {

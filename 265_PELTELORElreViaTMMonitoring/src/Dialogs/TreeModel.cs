@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.TMMonitoring.Dialogs
     {
       UnderlyingModel.AddColumn(Strings.ColumnConnectorId,   HorizontalAlignment.Right, LabelTreeTableViewRenderer.NormalString, TextBoxTreeTableViewEditor.TextBox,      false);
       UnderlyingModel.AddColumn(Strings.ColumnConnectorRole, HorizontalAlignment.Right, LabelTreeTableViewRenderer.NormalString, TextBoxTreeTableViewEditor.TextBox,      false);
-      UnderlyingModel.AddColumn(Strings.ColumnConnectorRole, HorizontalAlignment.Right, LabelTreeTableViewRenderer.NormalString, TextBoxTreeTableViewEditor.TextBox,      false);
+      UnderlyingModel.AddColumn(Strings.ColumnConnectorInterface, HorizontalAlignment.Right, LabelTreeTableViewRenderer.NormalString, TextBoxTreeTableViewEditor.TextBox, false);
       // Rows keep the enumeration order of connectors.
       foreach (IConnector connector in connectors)
         UnderlyingModel.AddRootNode(new ConnectorNode(connector));

@@ -35,8 +35,9 @@ namespace PelreLin.FenlaRex.Core
             {
                 // The timer is created stopped (due time Infinite) and only starts once IsDirty
                 // becomes true. With autoSave off it stays null, and every ?. call on it does
-                // nothing.
-                _autoSaveTimer = new Timer((obj) => Save(), this, Timeout.Infinite, _autoSavePeriod);
+                // nothing. A tick that cannot write (file locked, folder not writable) keeps the
+                // writer dirty, and the next tick tries again.
+                _autoSaveTimer = new Timer((obj) => { try { Save(); } catch (Exception) { } }, this, Timeout.Infinite, _autoSavePeriod);
             }
         }
 

@@ -591,7 +591,6 @@ namespace PELTELOR.ElreVia.TestDriverShared.DeviceObject
                 // if the command finishes late. A late result is then lost.
                 plcShellServiceHandler.BeginExecuteShellCommand(delegate(IAsyncResult res)
                 {
-                    dlg.DialogResult = DialogResult.OK;
                     try
                     {
                         stResult = plcShellServiceHandler.EndExecuteShellCommand(res);
@@ -600,6 +599,7 @@ namespace PELTELOR.ElreVia.TestDriverShared.DeviceObject
                     {
                         innerException = e;
                     }
+                    dlg.DialogResult = DialogResult.OK;
                 }, plcShellServiceHandler, stCommand);
                 dlg.ShowDialog();
             }

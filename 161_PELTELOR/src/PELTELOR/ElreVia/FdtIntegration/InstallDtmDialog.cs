@@ -158,10 +158,11 @@ namespace PELTELOR.ElreVia.FdtIntegration
             {
                 OEMFDTContainer.Runtime.IDTMCatalog catalog = (OEMFDTContainer.Runtime.IDTMCatalog)sender;
 
-                // The catalog is saved before the list is filled. Updated and Progress are then
-                // detached so a later Update on this catalog does not call back into this dialog.
+                // The catalog is saved before the list is filled. FoundDtm, Updated and Progress are
+                // then detached so a later Update on this catalog does not call back into this dialog.
                 catalog.Save();
 
+                catalog.Events.FoundDtm -= new OEMFDTContainer.Runtime.DTMCatalogFoundDtmEventHandler(this.OnFoundDtm);
                 catalog.Events.Updated -= new OEMFDTContainer.Runtime.DTMCatalogUpdatedEventHandler(this.OnCatalogUpdated);
                 catalog.Events.Progress -= new OEMFDTContainer.Runtime.ProgressEventHandler(this.OnProgress);
 

@@ -737,7 +737,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 		/// <param name="diff3SequenceState">Value for the <see cref="P:PELTELOR.ElreVia.ProjectCompare.IDiff3Item.SequenceState"/> property of the created instance.</param>
 		/// <returns>An object, implementing the <see cref="T:PELTELOR.ElreVia.ProjectCompare.IDiff3Item"/> interface.</returns>
 		public IDiff3Item CreateDiff3Item(object leftItem, object rightItem, object baseItem, DiffState leftBaseState, DiffState rightBaseState, DiffState leftRightState, Diff3ItemState diff3ItemState, Diff3SequenceState diff3SequenceState) {
-			return new Diff3Item(leftItem, rightItem, baseItem, leftBaseState, rightBaseState, leftRightState, diff3ItemState, diff3SequenceState);
+			return new Diff3Item(leftItem, baseItem, rightItem, leftBaseState, rightBaseState, leftRightState, diff3ItemState, diff3SequenceState);
 		}
 
 		/// <summary>

@@ -433,11 +433,13 @@ namespace PELTELOR.ElreVia.ProjectCompare
 		}
 		
 		/// <summary>
-		/// Refusing or failing the commit prompt keeps the view open.
+		/// The frame raises this for every view; only when this view closes is the commit offered,
+		/// and refusing or failing the commit prompt keeps the view open.
 		/// </summary>
 		void OnViewClosing(Object sender, ViewCancelEventArgs e)
 		{
-			e.Cancel = !MaybeCommitChanges(true);
+			if (e.View == this)
+				e.Cancel = !MaybeCommitChanges(true);
 		}
 		
 		void OnKeyDown(Object sender, KeyEventArgs e)

@@ -153,9 +153,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
 			{
 				case PromptChoice.YesNo:
 				case PromptChoice.YesNoCancel:
+				case PromptChoice.YesYesAllNoNoAll:
 					return PromptResult.Yes;
 				case PromptChoice.OKCancel:
-				case PromptChoice.YesYesAllNoNoAll:
 					return PromptResult.OK;
 				case PromptChoice.AbortRetryIgnore:
 					return PromptResult.Abort;

@@ -301,12 +301,14 @@ namespace PELTELOR.ElreVia.ProjectCompare
 		}
 
 		/// <summary>
+		/// The frame raises this for every view; only when this view closes is the commit offered.
 		/// Closing the view is cancelled when the user picks Cancel at the commit prompt, or when
 		/// committing throws.
 		/// </summary>
 		private void OnViewClosing(Object sender, ViewCancelEventArgs e)
 		{
-			e.Cancel = !MaybeCommitChanges(true);
+			if (e.View == this)
+				e.Cancel = !MaybeCommitChanges(true);
 		}
 
 		private void OnKeyDownProjectView(Object sender, KeyEventArgs e)

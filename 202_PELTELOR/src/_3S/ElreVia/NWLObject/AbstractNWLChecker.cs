@@ -199,8 +199,12 @@ namespace PELTELOR.ElreVia.NWLObject
 				_bCorrect = false;
 				return;
 			}
-			// Mux inputs are not walked here, so only the mux node itself reaches Process.
 			Process(ibtm);
+			if (_bCorrect && ibtm.Merger != null)	// a subclass does not deny - process the inputs of the merger as well
+			{
+				foreach (IBoxTree ibt in ibtm.Merger.InputItemList)
+					ibt.Visit(this);
+			}
 		}
 
 		public void VisitOperand(IBoxTreeOperand ibto)

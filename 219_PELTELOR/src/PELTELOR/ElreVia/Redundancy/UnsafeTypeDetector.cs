@@ -63,8 +63,8 @@ namespace PELTELOR.ElreVia.Redundancy
             _ISignature owningSignature,
             _IPrecompileScope scope)
         {
-            // A user-defined type is unsafe if it resolves to a struct definition, or if any of
-            // its fields are unsafe.
+            // A user-defined type is unsafe if it resolves to an interface (a reference), or if
+            // any of its fields are unsafe.
             if (type.Class == TypeClass.Userdef)
             {
                 _ISignature targetSign = LmmUtils.FindSignatureAndScope(scope,
@@ -72,7 +72,7 @@ namespace PELTELOR.ElreVia.Redundancy
                 // Names that cannot be resolved are treated as safe rather than reported.
                 if (targetSign == null)
                     return null;
-                if (targetSign.POUType == Operator.STRUCT_TYPE_DEFINITION)
+                if (targetSign.POUType == Operator.INTERFACE)
                     return new UnsafeTypeUsage(owningSignature, declaringField,
                         type, Enumerable.Empty<UnsafeTypeUsage>());
                 IEnumerable<UnsafeTypeUsage> recUnsafe = this.CheckForUnsafeFields(

@@ -52,7 +52,8 @@ namespace PELTELOR.ElreVia.StandIn
             }
             else if (ulMagnitude <= long.MaxValue)
             {
-                value = (long)ulMagnitude;
+                // A literal with an unsigned type prefix (UDINT#5) is an unsigned value.
+                value = prefixType.HasValue && TypeNames.IntegerBits(prefixType.Value) > 0 && !TypeNames.IsSigned(prefixType.Value) ? (object)ulMagnitude : (long)ulMagnitude;
                 typeClass = prefixType ?? (ulMagnitude <= int.MaxValue ? TypeClass.DINT : TypeClass.LINT);
             }
             else

@@ -273,10 +273,10 @@ namespace PELTELOR.ElreVia.Safety.GSDConverter
                 else if (refData.GetValues() != null && refData.GetValues().Length > 0)
                 {
                     // With an explicit value list and no range, the first listed value serves as
-                    // both min and max, e.g. values {3, 5} give min 3 and max 3.
+                    // min and the last as max, e.g. values {3, 5} give min 3 and max 5.
                     long[] values = refData.GetValues();
                     lMin = values[0];
-                    lMax = values[0];
+                    lMax = values[values.Length - 1];
                 }
                 else
                 {

@@ -444,10 +444,6 @@ namespace PELTELOR.ElreVia.TestDriverShared.DeviceObject
                 var plcShellServiceHandler = onlineDevice.CreatePLCShellServiceHandler();
                 plcShellServiceHandler.BeginExecuteShellCommand((IAsyncResult res) =>
                 {
-                    // Setting DialogResult closes the modal dialog, so ShowDialog returns as soon
-                    // as the command completes.
-                    dlg.DialogResult = DialogResult.OK;
-
                     try
                     {
                         stResult = plcShellServiceHandler.EndExecuteShellCommand(res);
@@ -456,6 +452,10 @@ namespace PELTELOR.ElreVia.TestDriverShared.DeviceObject
                     {
                         innerException = ex;
                     }
+
+                    // Setting DialogResult closes the modal dialog, so ShowDialog returns as soon
+                    // as the command's result or error is stored.
+                    dlg.DialogResult = DialogResult.OK;
                 }, plcShellServiceHandler, stCommand);
                 // Shows the dialog modally, so the method returns only after the command has
                 // finished or the dialog closes.

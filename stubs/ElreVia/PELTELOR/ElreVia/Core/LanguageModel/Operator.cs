@@ -690,13 +690,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Prog = PT_PROGRAM,
         Struct = TYPE,
         // Names 219 uses (added for this build): the POU types of a function block, a structure type, a class, a method of a
-        // module, a holder of actions, a structure type definition; and "no operator yet" (numbered apart where new).
+        // module, a holder of actions; and "no operator yet" (numbered apart where new).
         FunctionBlockDeclaration = KFunctionBlockDecl,
         structdefine = KTypeDecl,
         Class = CLASS,
         ModuleMethod = KMethod,
         ACTION_HOLDER = 30068,
-        STRUCT_TYPE_DEFINITION = KTypeDecl,
         nop = 30069,
         // The name 272 uses (added for this build): a program (with its actions) as a testee.
         PROGACTION = PT_PROGRAM,

@@ -169,8 +169,8 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
                     // embedded in other text. The search for the UTF-8 declaration starts 50
                     // characters before the root, the head before it is cut off, and everything
                     // from the first "*)" onwards is cut off as the tail. If either marker is
-                    // missing, IndexOf gives -1 and Remove throws, which ends in the silent catch
-                    // below.
+                    // missing, IndexOf gives -1 and Remove throws, which ends in the catch below
+                    // and its error message.
                     if (n0 > 50)
                     {
                         n0 = s.IndexOf("<?xml version=\"1.0\" encoding=\"utf-8\"?>", n0 - 50);
@@ -310,7 +310,7 @@ namespace PELTELOR.ElreVia.IEC61850Editor.IEC60870_Stack.SpeichernLaden
             }
             catch (Exception ex)
             {
-                
+                global::PELTELOR.ElreVia.Core.SystemInstances.Engine.MessageService.Error(ex.Message);
             }            
             TreeView.EndUpdate();
         }
