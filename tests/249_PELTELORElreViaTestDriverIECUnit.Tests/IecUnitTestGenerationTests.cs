@@ -78,43 +78,6 @@ namespace TestDriverIECUnit.Tests
             Assert.Equal(new[] { "Execute", "Setup", "Teardown", "Abort" }, methods);
         }
 
-        /// <summary>A library manager holding its items and placeholder redirections in memory.</summary>
-        class LibMan : IObject, ILibManObject5, IPlaceholderRedirection
-        {
-            readonly System.Collections.Generic.List<ILibManItem> _items = new System.Collections.Generic.List<ILibManItem>();
-            readonly System.Collections.Generic.Dictionary<string, string> _redirections = new System.Collections.Generic.Dictionary<string, string>();
-            public IMetaObject MetaObject { get; set; }
-            public ILibManItem[] GetAllLibraries(bool bRecurse) => _items.ToArray();
-            public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultResolution, long nItemId) => new Item { Name = "#" + stPlaceholderName };
-            public int Count => _items.Count;
-            public int Add(ILibManItem item) { _items.Add(item); return _items.Count - 1; }
-            public void Remove(ILibManItem item) => _items.Remove(item);
-            public ILibManItem Find(long nItemId) => _items.FirstOrDefault(item => item.Id == nItemId);
-            public IPlaceholderRedirection PlaceholderRedirection => this;
-            public string GetRedirectedPlaceholderResolution(string stPlaceholderName) => _redirections.TryGetValue(stPlaceholderName, out string stResolution) ? stResolution : null;
-            public void SetRedirectedPlaceholderResolution(string stPlaceholderName, string stPlaceholderResolution) => _redirections[stPlaceholderName] = stPlaceholderResolution;
-            public ILibManItem this[int nIndex] => _items[nIndex];
-            public ILibManItem CreateManagedLibManItem(IManagedLibrary managedLibrary) => throw new NotSupportedException();
-            public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
-            public event LibManItemEventHandler ItemContentChanged { add { } remove { } }
-        }
-
-        class Item : ILibManItem
-        {
-            public long Id => 1;
-            public string Name { get; set; }
-            public string Path => Name;
-            public string Namespace { get; set; }
-            public ILibManItem[] GetDependencies() => new ILibManItem[0];
-            public void Load() { }
-            public PELTELOR.ElreVia.Core.External.IFileReference FileReference => null;
-            public void Release() { }
-            public bool SystemLibrary { get; set; }
-            public event EventHandler Changed { add { } remove { } }
-            public event EventHandler ContentChanged { add { } remove { } }
-            public object Clone() => MemberwiseClone();
-        }
-
         /// <summary>
         /// The test manager library is added to the application of a test POU: the library manager is stored with the
         /// placeholder redirected to the library.
@@ -126,7 +89,7 @@ namespace TestDriverIECUnit.Tests
             int nProject = SystemInstances.Engine.Projects.CreateProject("iecunit" + Guid.NewGuid().ToString("N") + ".project", false).Handle;
             IObjectManager objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             Guid appGuid = objectManager.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.ApplicationObject(), "App", -1);
-            var libMan = new LibMan();
+            var libMan = new LibManObject();
             Guid libManGuid = objectManager.AddObject(nProject, appGuid, Guid.NewGuid(), libMan, "Library Manager", -1);
             Guid pouGuid = objectManager.AddObject(nProject, appGuid, Guid.NewGuid(), factory.CreateTestPou(new PouArguments { ImplementationType = TestPouType.TmTestCase, TestPouName = "TC_Lib" }), "TC_Lib", -1);
             string stStored = null;
