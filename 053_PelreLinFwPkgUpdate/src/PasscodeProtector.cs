@@ -24,6 +24,13 @@ namespace PelreLin.FwPkg.Update
         private static readonly log4net.ILog log = LogManagerWrapper.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
+        /// Initializes a new instance of <see cref="PasscodeProtector"/> class without a passcode (MEF creates the export through it).
+        /// </summary>
+        public PasscodeProtector()
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of <see cref="PasscodeProtector"/> class, by generating random salt.
         /// </summary>
         /// <param name="passcode">The passcode.</param>

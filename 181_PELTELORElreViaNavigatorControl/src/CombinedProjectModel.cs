@@ -111,7 +111,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 		/// <summary>
 		/// Pastes the content of a stream.
 		/// </summary>
-		/// <param name="destinationNode">The IProjectModelNode before which the given nodes are to be pasted to.</param>
+		/// <param name="destinationNode">The IProjectModelNode into which the given nodes are to be pasted.</param>
 		/// <param name="stream">The stream where the nodes are copied from.</param>
 		/// <param name="drop">If this call is a drag action, i.e. whether objects of a stream are pasted into a
 		/// Navigator and therefore source and target objects are the same instances.</param>
@@ -126,11 +126,11 @@ namespace PELTELOR.ElreVia.NavigatorControl
 				return;
 			}
 
+			// A null destination is passed on as null (paste at the top).
+			IPSNode destinationPSNode = null;
 			if (destinationNode != null)
 			{
-				// The destination is looked up but the result is not used; the paste call itself
-				// receives no destination.
-				_projectStructure.FindNode(destinationNode.ObjectGuid, true);
+				destinationPSNode = _projectStructure.FindNode(destinationNode.ObjectGuid, true);
 			}
 
 			bool objectsWereSkippedLocal = false;
@@ -140,7 +140,7 @@ namespace PELTELOR.ElreVia.NavigatorControl
 			_projectStructure.PasteFromStream(
 				stream,
 				GUID_BINARYARCHIVEREADER,
-				null,
+				destinationPSNode,
 				null,
 				(sender, e) => { objectsWereSkippedLocal = true; });
 

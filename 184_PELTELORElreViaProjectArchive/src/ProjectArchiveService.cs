@@ -101,6 +101,8 @@ namespace PELTELOR.ElreVia.ProjectArchive
                     if (progress.Aborting)
                         return false;
 
+                    string stTempFilePath = null;
+                    int nHandleTemp = -1;
                     try
                     {
                         // The project file is written only when the handle is the primary project.
@@ -112,7 +114,7 @@ namespace PELTELOR.ElreVia.ProjectArchive
                             IProject project = APEnvironment.Engine.Projects.GetProjectByHandle(nProjectHandle);
                             metaObjectStubPlcToArchive = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, guidPlcToArchive);
                             // Create a temp dir
-                            string stTempFilePath = GetTempDirectory();
+                            stTempFilePath = GetTempDirectory();
 
                             // If the project, the controller object or the temp directory is
                             // missing, the project entry is skipped without an error.
@@ -128,7 +130,7 @@ namespace PELTELOR.ElreVia.ProjectArchive
                                 msSaveProj.Flush();
                                 msSaveProj.Position = 0;
                                 // load project again
-                                int nHandleTemp = APEnvironment.ObjectMgr.LoadProject(msSaveProj, "temp", stTempFilePath);
+                                nHandleTemp = APEnvironment.ObjectMgr.LoadProject(msSaveProj, "temp", stTempFilePath);
                                 msSaveProj.Close();
                                 // Remove the given objects from project
                                 Guid[] retObjects = APEnvironment.ObjectMgr.GetAllObjects(nHandleTemp);
@@ -175,23 +177,28 @@ namespace PELTELOR.ElreVia.ProjectArchive
                                 zout.PutNextEntry(zipEntryProj);
                                 byte[] retContent = msSaveEditedProj.ToArray();
                                 zout.Write(retContent, 0, retContent.Length);
-
-                                // remove temp directory
-                                try
-                                {
-                                    // Failing to delete the temp directory does not fail the
-                                    // archive; the directory may stay behind.
-                                    Directory.Delete(stTempFilePath, true);
-                                }
-                                catch { }
                             }
                         }
                     }
                     catch (Exception)
                     {
                         // Any failure while building the reduced project ends the call with false.
-                        // The finally block still finishes the zip.
+                        // The finally blocks still close the temporary project and finish the zip.
                         return false;
+                    }
+                    finally
+                    {
+                        // close the temporary project and remove temp directory, also after a failure
+                        try
+                        {
+                            // Failing to close the project or delete the temp directory does not
+                            // fail the archive; the directory may stay behind.
+                            if (nHandleTemp != -1)
+                                APEnvironment.ObjectMgr.CloseProject(nHandleTemp);
+                            if (stTempFilePath != null)
+                                Directory.Delete(stTempFilePath, true);
+                        }
+                        catch { }
                     }
                 }
 

@@ -66,7 +66,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get 
             {
-                return ((int)m_Decl.DeclType & 0x03) != 0;
+                return ((int)m_Decl.DeclType & 0x10) != 0;
             }
         }
 
@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                return ((int)m_Decl.DeclType & 0x05) != 0;
+                return ((int)m_Decl.DeclType & 0x08) != 0;
             }
         }
 

@@ -275,9 +275,7 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer
         {
             get
             {
-                // Masking with the enum's default value gives zero, so as written this is always
-                // false.
-                return (this.ModuleInstanceObject.Ownership & default(ModuleOwnership)) != 0;
+                return (this.ModuleInstanceObject.Ownership & ModuleOwnership.Submodule) != 0;
             }
         }
 

@@ -68,6 +68,27 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Tests
             }
         }
 
+        /// <summary>An added slave that is disabled (its result Added and Disabled) is added by auto resolve all the same.</summary>
+        [Fact]
+        public void AutoResolveAddsAnAddedSlaveThatIsDisabled()
+        {
+            using (var project = new MasterProject(Host.SLAVE_A))
+            {
+                AttachController(project, (2, 0x0A0A0001, 1001), (2, 0x0B0B0002, 1002));
+                using (DeviceScanForm form = Host.ShowScanDialog(project.MasterDevice))
+                {
+                    Host.Field<Button>(form, "_btScan").PerformClick();
+                    var scanControl = Host.Field<ScanControlEx>(form, "scanControl1");
+                    var added = (ScannedDeviceEx)scanControl.FilteredDevices[1];
+                    added.UpdateResult(added.ComparisonResult | Result.Disabled);
+                    ((Button)typeof(ScanControlEx).GetProperty("AutoResolveBtn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scanControl)).PerformClick();
+
+                    Assert.Equal(2, scanControl.ConfigDevices.Count);
+                    Assert.Equal(Guid.Empty, ((ScannedDeviceEx)scanControl.ConfigDevices[1]).guidConfig);
+                }
+            }
+        }
+
         [Fact]
         public void TheScannersAddressButtonWritesAliasesAndItsOwnClickIsLeftOut()
         {

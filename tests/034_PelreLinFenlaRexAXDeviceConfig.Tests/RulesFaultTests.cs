@@ -67,5 +67,18 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.Tests
             Assert.Equal("Invalid value of CycleTime. Valid values: {8,16}.", Assert.Single(result.Messages).Text);
             Assert.Equal(PELTELOR.ElreVia.Core.Messages.Severity.Warning, result.Messages[0].Severity);
         }
+
+        [Fact]
+        public void AddSdoRuleThatCanNotBeApplied_FailsToItsCaller()
+        {
+            int nProject = Host.NewProject().Handle;
+            IDeviceObject16 device = Devices.Read(nProject, Devices.Add(nProject, Guid.Empty, Devices.New(4101, "7001 5000"), "Drive"));
+            var handler = ComponentManager.Singleton.CreateInstance<IConfigHandlerFactory>(CONFIG_HANDLER_FACTORY).GetDeviceConfigHandler("AddSDO");
+            IConfigOperation op = Rules(@"{ ""associations"": [ { ""events"": [], ""devices"": [], ""controllers"": [], ""targets"": [
+                { ""op"": ""AddSDO"", ""params"": [ { ""conn_id"": ""one"", ""sdos"": [ { ""index"": ""16#1600"", ""subindex"": ""0"" } ] } ] } ] } ] }")
+                .DeviceAssociationList.Single().TargetOperations.Single();
+
+            Assert.Throws<FormatException>(() => handler.Process(nProject, device, op));
+        }
     }
 }

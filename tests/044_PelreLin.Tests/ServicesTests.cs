@@ -125,11 +125,13 @@ namespace PelreLin.FenlaRex.Core.Tests
         static readonly Guid DEVICE_ADD_INSERT_CATALOGUE = new Guid("{4957C024-8E07-4A58-8925-EDF8CAACAFA9}");
         static readonly Guid PACKAGE_MANAGER = new Guid("{7d20f8e2-a557-47ff-abab-70d417887ac3}");
 
-        /// <summary>The product line's device list beside the program (Common/Device/Device.xml): a controller and a module users may not add.</summary>
+        /// <summary>The product line's device list beside the program (Common/Device/Device.xml): a controller, a module users may not add, and a controller of the EtherCAT redundancy series with one EtherCAT port.</summary>
         const string DEVICE_LIST =
             "<DeviceList>" +
             "<Device Type='4096' Id='1013 0001' Version='1.2.0.0' Series='AX-3' CompatibleVer='1.*'><ProdType>Master_Module</ProdType><Name>AX-308E</Name></Device>" +
             "<Device Type='4097' Id='1013 1016' Version='1.0.0.0' Series='AX-3'><ProdType>DIO</ProdType><Name>AS16AP</Name><DeviceNodeInfo CanAddByUser='false'/></Device>" +
+            "<Device Type='4096' Id='1013 0864' Version='1.0.0.0' Series='AX-864'><ProdType>Master_Module</ProdType><Name>AX-864E</Name>" +
+            "<PortList><Port Id='1' BusType='EtherCAT'/></PortList></Device>" +
             "</DeviceList>";
 
         /// <summary>
@@ -526,6 +528,54 @@ namespace PelreLin.FenlaRex.Core.Tests
                 Assert.Equal(1, new PelreLin.DranoVel.Product.DDF.Parser.Parser(ddf).GetParameterGroupList("1.00", out var groups));
                 Assert.Equal("Orphans", groups.Last().GroupName);
                 Assert.Equal(orphans, groups.Last().paramnumber);
+            }
+        }
+
+        [Fact]
+        public void ADescriptionFile_InChinese_TranslatesEveryName_AlsoBesideShortAttributes()
+        {
+            var ddf = new System.Xml.XmlDocument();
+            ddf.LoadXml("<DDF><Parameter><OrigVersion FWVer=\"1.00\"><Param-1 Name=\"Speed\" Name_CHT=\"Speed-TW\" Max=\"10\"/><Param-2 Name=\"Torque\" Name_CHT=\"Torque-TW\"/>"
+                + "</OrigVersion></Parameter></DDF>");
+
+            Assert.Equal(1, new PelreLin.DranoVel.Product.DDF.Parser.Parser(ddf).GetVersionNodeContent("Parameter", "1.00", out var parameters, PelreLin.DranoVel.Product.DDF.Parser.LanguageType.zh_tw));
+            Assert.Equal(new[] { "Speed-TW", "Torque-TW" }, System.Xml.Linq.Extensions.Attributes(parameters.Descendants(), "Name").Select(a => a.Value));
+        }
+
+        [Fact]
+        public void AnEtherCATMaster_AddedBelowANodeUnderTheController_IsCheckedAgainstTheControllersRedundancy()
+        {
+            HostC.Start();
+            string list = Path.Combine(ComponentManager.Singleton.RootFolder, "Common", "Device", "Device.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(list));
+            File.WriteAllText(list, DEVICE_LIST);
+            SystemInstances.Engine.CommandManager.ExecuteCommand(PACKAGE_MANAGER, "4096|1013 0864|1.0.0.0|AX-864E");
+            var ids = ComponentManager.Singleton.CreateInstance<PelreLin.FenlaRex.Devices.Interface.IDiaDeviceIdentificationFactory>(new Guid("{F5282349-ABBD-4A9C-AB99-6112B7D0B0BB}"));
+            PelreLin.FenlaRex.Devices.Interface.IDevice controller = ComponentManager.Singleton.CreateInstance<PelreLin.FenlaRex.Devices.Interface.IDeviceFactory>(new Guid("{7FBF0198-F451-47CC-A9D0-E107E979CC61}"))
+                .Create(ids.Create(4096, "1013 0864", "1.0.0.0", PelreLin.FenlaRex.Devices.Interface.DeviceCategory.Controller, PelreLin.FenlaRex.Devices.Interface.ProductType.Master_Module, "", "", ""));
+            IProject project = SystemInstances.Engine.Projects.CreateProject(Path.GetTempPath(), "Redundancy-" + Guid.NewGuid().ToString("N"), ProjectAttributes.Primary);
+            APEnvironment.DeviceMgr.AddDevice(controller);
+            try
+            {
+                var devices = ComponentManager.Singleton.CreateInstance<IObjectFactory>(DEVICE_OBJECT_FACTORY);
+                var plc = (IDeviceObject)devices.Create(new[] { "4096", "1013 0864", "1.0.0.0" });
+                // The redundancy line takes the controller's only EtherCAT port: no master can be added.
+                plc.DeviceParameterSet.AddParameter(1, "EtherCATRedundancy", default(AccessRight), default(AccessRight), ChannelType.None, "DINT").Value = "1";
+                HostC.ObjectMgr.AddObject(project.Handle, Guid.Empty, controller.InstanceId, plc, "PLC", -1);
+                Guid folder = HostC.ObjectMgr.AddObject(project.Handle, controller.InstanceId, Guid.NewGuid(), new PELTELOR.ElreVia.StandIn.FolderObject(), "Masters", -1);
+                var masterObject = (IDeviceObject5)devices.Create(new[] { "64", "16F7 0290", "1.0.0.0" });
+                IPSNode folderNode = HostC.ObjectMgr.GetProjectStructure(project.Handle).FindNode(folder, true);
+                var validator = ComponentManager.Singleton.CreateInstance<IValidatorFactory>(new Guid("{ADD2F3F1-E90E-478D-98A3-ED5679186353}"))
+                    .GetValidators(masterObject.DeviceIdentificationNoSimulation).OfType<PelreLin.FenlaRex.Core.Validator.EcatRedundancyAddValidator>().Single();
+                var result = new ValidationResult();
+
+                Assert.False(validator.ValidateBeforeAdd(masterObject, folderNode, result));
+                Assert.Single(result.Messages);
+            }
+            finally
+            {
+                project.Close();
+                APEnvironment.DeviceMgr.RemoveDevice(controller);
             }
         }
 

@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Online;
 using PELTELOR.ElreVia.StandIn;
 using PelreLin.FenlaRex.Core.Interface;
 using PelreLin.FenlaRex.Core.Interface.ShellCmds;
+using PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices;
 using Xunit;
 
 namespace PelreLin.FenlaRex.Core.Tests
@@ -20,6 +21,7 @@ namespace PelreLin.FenlaRex.Core.Tests
         static readonly Guid EXECUTOR_WRAPPER = new Guid("{FEC2E986-97AB-4644-8C4B-84D6D12D7CF6}");
         static readonly Guid SERVICE_EXECUTOR_WRAPPER = new Guid("{4A74EFB5-2390-4078-A3BD-41C1FEE8200B}");
         static readonly Guid ACCESS_CODE_SHELL_CMD = new Guid("{E9C1A463-7DC4-45AB-9FCB-CBDB958ECFFD}");
+        static readonly Guid TIME_ZONE_GET_SERVICE = new Guid("{09011474-F89A-4685-9A50-69267A99D58C}");
 
         /// <summary>A connected controller: shell replies by command text, and a time zone that its services read and set.</summary>
         class Controller : IOnlineDevice16
@@ -29,6 +31,7 @@ namespace PelreLin.FenlaRex.Core.Tests
             internal int TimeZoneIndex = 3;
             internal bool Connected = true;
             internal bool CallsBack;
+            internal bool AnswersLater;
             internal int Ended;
 
             internal Controller(Func<string, string> shell) { _shell = shell; }
@@ -55,8 +58,9 @@ namespace PelreLin.FenlaRex.Core.Tests
                     reply.AddDataTag(0x10, ContentAlignment.Align40).Write(TimeZoneIndex);
                 else
                     reply.AddDataTag(0xFF7F, ContentAlignment.Align40).Write((uint)0x0301);
-                var done = new Done(reply.GetContent());
-                if (CallsBack) callback?.Invoke(done);
+                var done = new Done(reply.GetContent(), !AnswersLater);
+                if (AnswersLater) ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(200); callback?.Invoke(done); });
+                else if (CallsBack) callback?.Invoke(done);
                 return done;
             }
 
@@ -87,13 +91,13 @@ namespace PelreLin.FenlaRex.Core.Tests
             }
         }
 
-        /// <summary>A request the controller has answered at once; its state is the reply.</summary>
+        /// <summary>A request the controller has answered (at once, or later: then the reply is in before it calls back); its state is the reply.</summary>
         class Done : IAsyncResult
         {
-            internal Done(object reply) { AsyncState = reply; }
+            internal Done(object reply, bool bSynchronously = true) { AsyncState = reply; CompletedSynchronously = bSynchronously; }
             public object AsyncState { get; }
             public WaitHandle AsyncWaitHandle { get; } = new ManualResetEvent(true);
-            public bool CompletedSynchronously => true;
+            public bool CompletedSynchronously { get; }
             public bool IsCompleted => true;
         }
 
@@ -206,6 +210,27 @@ namespace PelreLin.FenlaRex.Core.Tests
             Assert.Equal("3", timeZone);
             Assert.Equal(1, controller.Ended);
             executor.Disconnect();
+        }
+
+        [Fact]
+        public void AServiceTheControllerAnswersLater_GivesItsReply_AndCallsTheCallerBack()
+        {
+            HostD.Start();
+            var controller = new Controller(cmd => "1") { AnswersLater = true, TimeZoneIndex = 11 };
+            var wrapper = ComponentManager.Singleton.CreateInstance<IPlcShellCmdExecutorWrapper3>(SERVICE_EXECUTOR_WRAPPER);
+            IPlcShellCmdExecutor2 executor = wrapper.CreateServiceExecutor(false);
+            Assert.Equal(ErrorCode.Unknown, executor.Connect(controller));
+
+            Assert.Equal(ErrorCode.Unknown, executor.Execute(controller, "Delta-rtc-gettimezone", false, false, out string timeZone));
+            Assert.Equal("11", timeZone);
+            executor.Disconnect();
+
+            // A caller that waits for its callback before it ends the command.
+            var service = ComponentManager.Singleton.CreateInstance<IShellCmdService>(TIME_ZONE_GET_SERVICE);
+            var called = new ManualResetEvent(false);
+            IAsyncResult pending = service.BeginExecuteShellCommand(controller, r => called.Set(), new string[0]);
+            Assert.True(called.WaitOne(2000));
+            Assert.Equal("11", service.EndExecuteShellCommand(pending));
         }
     }
 }

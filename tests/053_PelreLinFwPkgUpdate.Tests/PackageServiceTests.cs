@@ -97,5 +97,16 @@ namespace PelreLin.FwPkg.Update.Tests
             Assert.False(service.VerifyPasscode(package, "fw-2024!"));
             Assert.True(service.VerifyPasscode(package, "Fw-2024!"));
         }
+
+        [Fact]
+        public void CompositionCreatesTheExportedPasscodeProtector()
+        {
+            var container = new System.ComponentModel.Composition.Hosting.CompositionContainer(
+                new System.ComponentModel.Composition.Hosting.TypeCatalog(typeof(PasscodeProtector)));
+            var code = (IPasscodeProtector)container.GetExportedValue<IContentProtector>();
+
+            Assert.True(code.SetPasscode("Fw-2024!"));
+            Assert.True(code.Validate("Fw-2024!"));
+        }
     }
 }

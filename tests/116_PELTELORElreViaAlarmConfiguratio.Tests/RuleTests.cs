@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup;
 using PELTELOR.ElreVia.AlarmConfigurationEditors.Common;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
+using PELTELOR.ElreVia.AlarmConfigurationObjects.RemoteAlarms;
 using PELTELOR.ElreVia.Controls.Controls;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
@@ -139,6 +140,31 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
             Assert.Equal("Door open", TextOf(g.texts, ((IAlarm)pasted).ID));
         }
 
+        [Fact]
+        public void AlarmGroupEditor_UndoOfAnIdChangeWhileTheTextListIsLocked_StillRevertsTheReferences_AndSaysSo()
+        {
+            var g = OpenGroup();
+            g.group.GetAlarm("2").HigherPrioAlarm = "1";
+            Host.Find<ColumnWidthPreservingTreeTable>(g.view, "_tblAlarms").Model.Sentinel.GetChild(0).SetValue(0, "10");
+            Assert.Equal("10", g.group.GetAlarm("2").HigherPrioAlarm);
+
+            var objectMgr = (IObjectManager21)Host.ObjectMgr;
+            ObjectCancelEventHandler locked = (sender, e) => { if (e.ObjectGuid == g.texts.MetaObject.ObjectGuid) e.Cancel(null); };
+            objectMgr.ObjectModificationRequested += locked;
+            try
+            {
+                Host.UndoManager(g.project).Undo();
+            }
+            finally
+            {
+                objectMgr.ObjectModificationRequested -= locked;
+            }
+
+            Assert.NotNull(g.group.GetAlarm("1"));
+            Assert.Equal("1", g.group.GetAlarm("2").HigherPrioAlarm);
+            Assert.Contains(Host.Messages.All, m => m.StartsWith("Error: "));
+        }
+
         static readonly Guid EDIT_COPY = new Guid("{E76B8E0B-9247-41e7-93D5-80FE36AF9449}");
         static readonly Guid EDIT_PASTE = new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
 
@@ -234,6 +260,29 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.Tests
 
             Assert.Equal(new[] { "1", "2" }, left.Alarms.Select(a => a.ID));
             Assert.Equal("bCold", ((IDigitalObservation)left.GetAlarm("2").ObservationType).Expression);
+        }
+
+        [Fact]
+        public void RemoteAlarmsDiffViewer_TakesADeviceInsertedBeforeAndOneDeletedAfterAKeptOneOver()
+        {
+            Host.Start();
+            int nLeft = Host.CreateProject(), nRight = Host.CreateProject();
+            var left = new RemoteAlarmsObject();
+            left.InsertRemoteDevice(0, "B", null);
+            left.InsertRemoteDevice(1, "A", null);
+            var right = new RemoteAlarmsObject();
+            right.InsertRemoteDevice(0, "X", null);
+            right.InsertRemoteDevice(1, "B", null);
+            Guid leftGuid = Host.Add(nLeft, left, "Remote");
+            Guid rightGuid = Host.Add(nRight, right, "Remote");
+            var factory = (IEmbeddedDiffViewerFactory)ComponentManager.Singleton.CreateInstance(new Guid("{601ED0A6-4494-4633-8800-8A70F47362DE}"));
+
+            IEmbeddedDiffViewer viewer = factory.Create(nLeft, leftGuid, nRight, rightGuid, false, false, false, "left", "right");
+            viewer.UpdateContents(false);
+            ((GenericDiffView)viewer).SetAllAcceptStates(AcceptState.Yes);
+            viewer.Finish(true);
+
+            Assert.Equal(new[] { "X", "B" }, left.RemoteDevices.Select(d => d.Name));
         }
     }
 }

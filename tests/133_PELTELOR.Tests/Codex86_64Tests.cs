@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Codex86_64.Tests
         /// Parses and typifies the expression with the host's language model, creates the code generator
         /// by its type guid and generates the expression's code through the host's code adapter.
         /// </summary>
-        static byte[] Generate(string stExpression)
+        static byte[] Generate(string stExpression, Func<IExpression, IExpression> wrap = null)
         {
             ComponentManager.Singleton.CreateSystemInstances(null);
             var manager = (PELTELOR.ElreVia.StandIn.LanguageModelManager)ComponentManager.Singleton.GetSystemInstance<ILanguageModelManager>();
@@ -21,7 +21,22 @@ namespace PELTELOR.ElreVia.Codex86_64.Tests
             ((IExpressionTypifier2)manager.CreateTypifier(application.ApplicationGuid, 0, false, false)).TypifyExpression(expr);
 
             var generator = (ICodegenerator)ComponentManager.Singleton.CreateInstance(new Guid("{8CF55C3A-1400-439F-AF9C-2D2B20F195B5}"));
-            return new CodeAdapter(generator, application.CreateGlobalIScope()).GenerateCode(expr);
+            return new CodeAdapter(generator, application.CreateGlobalIScope()).GenerateCode(wrap == null ? expr : wrap(expr));
+        }
+
+        /// <summary>An ADD_ASSIGN (address += value) of the typified operands of a sum (the parser has no syntax for it).</summary>
+        class AddAssign : IOperatorExpression
+        {
+            public AddAssign(IExpression sum) { Operands = ((IOperatorExpression)sum).Operands; }
+            public Operator Code => Operator.ADD_ASSIGN;
+            public IExpression[] Operands { get; }
+            public ICompiledType Type => Operands[0].Type;
+            public ILiteralValue Literal(IScope scope) => null;
+            public bool IsLiteral => false;
+            public IDataLocation DataLocation(IScope scope) => null;
+            public ICodeGeneratorAttributes CGAttributes { get; set; }
+            public void AcceptVisitor(IExprVisitor visitor) => visitor.visit(this);
+            public ISourcePosition Position => null;
         }
 
         [Fact]
@@ -74,6 +89,21 @@ namespace PELTELOR.ElreVia.Codex86_64.Tests
                 0xF7, 0xFE,                   // idiv esi
                 0x89, 0xD0,                   // mov eax, edx
                 0x89, 0xC3,                   // mov ebx, eax
+            }, code);
+        }
+
+        [Fact]
+        public void Generate_AddAssign_AddsToTheValueAtTheAddressItself()
+        {
+            byte[] code = Generate("100000 + 200000", sum => new AddAssign(sum));
+
+            Assert.Equal(new byte[]
+            {
+                0xBB, 0xA0, 0x86, 0x01, 0x00, // mov ebx, 100000 (the address)
+                0xBE, 0x40, 0x0D, 0x03, 0x00, // mov esi, 200000
+                0x48, 0x8B, 0x3B,             // mov rdi, [rbx]
+                0x48, 0x01, 0xF7,             // add rdi, rsi
+                0x48, 0x89, 0x3B,             // mov [rbx], rdi
             }, code);
         }
     }

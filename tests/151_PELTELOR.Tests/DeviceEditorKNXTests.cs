@@ -108,6 +108,37 @@ namespace DeviceEditorKNX.Tests
         }
 
         [Fact]
+        public void SavingAnEditThatCannotBeWrittenToTheConnectorTellsTheUser()
+        {
+            RecordingMessageService messages = Host.Start();
+            TestDevice coupler = TestDevice.Coupler(4);
+            coupler.KnxParameters.AddObject(0, ChannelType.Output, 3, 9, 1, "Temperature", "Heating");
+            var factory = ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(EDITOR_FACTORY);
+            IConnectorEditor editor = factory.Create(coupler, coupler.KnxConnector, null);
+            var frame = new TestEditorFrame(coupler.KnxConnector);
+            editor.ConnectorEditorFrame = frame;
+            editor.Reload();
+            Control page = editor.Pages.Single().Control;
+            page.Controls.OfType<TreeTableView>().Single().Nodes[0].Selected = true;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Name == "CommunicationObjectForm");
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                ((Button)dialog.Controls["_btOk"]).PerformClick();
+            };
+            timer.Start();
+            page.Controls.OfType<ToolStrip>().Single().Items["_btEdit"].PerformClick();
+
+            frame.Failure = new InvalidOperationException("The connector is locked by another user.");
+            editor.Save(true);
+
+            Assert.Equal(new[] { "error: The connector is locked by another user." }, messages.Messages);
+        }
+
+        [Fact]
         public void ExportXmlCommandWritesTheCouplersObjects()
         {
             RecordingMessageService messages = Host.Start();

@@ -149,8 +149,10 @@ namespace DeviceEditorKNX.Tests
     {
         readonly TestConnector _connector;
         public TestEditorFrame(TestConnector connector) { _connector = connector; }
+        /// <summary>When set, the connector cannot be got (e.g. another user holds it) and this is thrown.</summary>
+        public Exception Failure { get; set; }
         public event ParameterChangedEventHandler ParameterChanged;
-        public IConnector GetConnector(int nConnectorId, bool bToModify) => _connector;
+        public IConnector GetConnector(int nConnectorId, bool bToModify) => Failure != null ? throw Failure : _connector;
         public IDeviceObject GetAssociatedDeviceObject(bool bToModify) => _connector.Device;
         public IBaseDeviceEditor Editor => null;
         public event EventHandler OnlineStateChanged { add { } remove { } }

@@ -28,6 +28,10 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
             SystemInstances.Engine.Frame.Form.Handle.ToString();
         }
 
+        /// <summary>The communication manager: the program makes one only (a second one throws).</summary>
+        static readonly Lazy<IEnvironmentCommChannels> s_channels = new Lazy<IEnvironmentCommChannels>(
+            () => ComponentManager.Singleton.CreateInstance<IEnvironmentCommChannels>(new Guid("{6A6E8514-C71F-4891-B1DE-3CD17CAEA591}")));
+
         /// <summary>A DTM: records the answers of the channel.</summary>
         class Dtm : IFdtCommunicationEvents
         {
@@ -47,7 +51,7 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
         {
             ComponentManager.Singleton.GetSystemInstance<IOptionStorage>().GetRootKey(OptionRoot.User)
                 .CreateSubKey("{C1C52F1C-FD9D-40cd-8E62-D1512B6171C7}")["VerboseMode"] = true;
-            var channels = ComponentManager.Singleton.CreateInstance<IEnvironmentCommChannels>(new Guid("{6A6E8514-C71F-4891-B1DE-3CD17CAEA591}"));
+            IEnvironmentCommChannels channels = s_channels.Value;
             string channelId = Guid.NewGuid().ToString();
             object channel = channels.GetChannelReference(channelId);
             Assert.Same(channel, channels.GetChannelReference(channelId));
@@ -72,6 +76,26 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
 
             channels.ReleaseChannelReference(channelId);
             Assert.NotSame(channel, channels.GetChannelReference(channelId));
+        }
+
+        [Fact]
+        public void ADisconnectResponseWithoutAReferenceGoesToItsRequestAndLeavesAnotherDtmsPendingConnect()
+        {
+            IEnvironmentCommChannels channels = s_channels.Value;
+            object channel = channels.GetChannelReference(Guid.NewGuid().ToString());
+            var communication = (IFdtCommunication)channel;
+            var connected = new Dtm();
+            var pending = new Dtm();
+            Assert.True(communication.ConnectRequest(connected, "1", LoopbackServiceFactory.BUS_CATEGORY.ToString(), "<Connect/>"));
+            Assert.True(communication.ConnectRequest(pending, "2", LoopbackServiceFactory.BUS_CATEGORY.ToString(), "<ConnectLater/>"));
+            Assert.True(communication.DisconnectRequest("3", "<DisconnectLater communicationReference=\"" + LoopbackService.COMREF + "\"/>"));
+
+            // The bus answers the disconnect with a frame whose reference is no guid, then the pending connect.
+            ((IFdtCommunicationEvents)channel).OnDisconnectResponse("3", "<DisconnectResponse communicationReference=\"none\"/>");
+            ((IFdtCommunicationEvents)channel).OnConnectResponse("2", "<ConnectResponse communicationReference=\"{00000000-0000-0000-0000-000000000002}\"/>");
+
+            Assert.Equal("disconnect 3", connected.Answers.Last());
+            Assert.Equal(new[] { "connect 2 <ConnectResponse communicationReference=\"{00000000-0000-0000-0000-000000000002}\"/>" }, pending.Answers);
         }
 
         /// <summary>

@@ -6,7 +6,10 @@ using PELTELOR.ElreVia.FdtCommunicationManager;
 
 namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
 {
-    /// <summary>A bus protocol whose communication service answers every request at once, through the channel.</summary>
+    /// <summary>
+    /// A bus protocol whose communication service answers every request at once, through the channel; a connect or
+    /// disconnect frame with "Later" in it is left for the test to answer.
+    /// </summary>
     [TypeGuid("{2C7E5A19-6B3D-4F80-9E14-8A5D7C3B1F62}")]
     public class LoopbackServiceFactory : IFdtServiceFactory
     {
@@ -43,13 +46,15 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager.Tests
         public bool ConnectRequest(object callback, string invokeId, string fieldbusFrame)
         {
             _channel = (IFdtCommunicationEvents)callback;
-            _channel.OnConnectResponse(invokeId, "<ConnectResponse communicationReference=\"" + COMREF + "\"/>");
+            if (!fieldbusFrame.Contains("Later"))
+                _channel.OnConnectResponse(invokeId, "<ConnectResponse communicationReference=\"" + COMREF + "\"/>");
             return true;
         }
 
         public bool DisConnectRequest(string invokeId, string fieldbusFrame)
         {
-            _channel.OnDisconnectResponse(invokeId, fieldbusFrame);
+            if (!fieldbusFrame.Contains("Later"))
+                _channel.OnDisconnectResponse(invokeId, fieldbusFrame);
             return true;
         }
 

@@ -45,6 +45,24 @@ namespace Navigator.Tests
         }
 
         [Fact]
+        public void CombinedModel_PastesIntoTheDestinationNode()
+        {
+            int handle = Host.NewProject();
+            Guid folder = Host.Add(handle, Guid.Empty, "Folder");
+            Guid pou = Host.Add(handle, Guid.Empty, "Pou", "x := 1;");
+            IProjectModel model = Create<IProjectModelProvider>("{946F754D-85B8-4999-8901-BCBEAA61E889}").CreateProjectModel(null, handle, Guid.Empty);
+            var stream = new System.IO.MemoryStream();
+            model.CopyToStream(new[] { model.GetNode(pou) }, stream, false, true);
+            stream.Position = 0;
+
+            model.PasteFromStream(model.GetNode(folder), stream, false, out bool skipped);
+
+            Guid copied = Host.ObjectMgr.GetMetaObjectStub(handle, folder).SubObjectGuids.Single();
+            Assert.Equal("x := 1;", ((TestPou)Host.ObjectMgr.GetObjectToRead(handle, copied).Object).Code);
+            Assert.False(skipped);
+        }
+
+        [Fact]
         public void TreeModel_ShowsSortedObjectsWithTheirMessagesAndRenamesInline()
         {
             int handle = Host.NewProject();

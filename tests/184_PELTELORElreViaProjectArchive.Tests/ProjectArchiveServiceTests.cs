@@ -152,5 +152,18 @@ namespace PELTELOR.ElreVia.ProjectArchive.Tests
             Assert.Equal(new[] { "AuxiliaryFileEntries/__shared_data_storage_plc" }, project.Cast<ZipEntry>().Select(entry => entry.Name));
             Assert.True(SystemInstances.ObjectMgr.ExistsAuxiliaryFileEntry(nHandle, "other"));
         }
+
+        [Fact]
+        public void CompactArchiveClosesItsTemporaryProject()
+        {
+            int nHandle = PrimaryProject(NewFolder());
+            Guid plc = SystemInstances.ObjectMgr.AddObject(nHandle, Guid.Empty, Guid.NewGuid(), new Plc(), "PLC", -1);
+            var service = ComponentManager.Singleton.CreateInstance<IProjectArchiveService5>(SERVICE);
+            IProject[] before = SystemInstances.Engine.Projects.Projects;
+
+            Assert.True(service.CreateCompactPlcArchiveFile(nHandle, plc, new List<Guid>(), true, null, null, new MemoryStream()));
+
+            Assert.Equal(before, SystemInstances.Engine.Projects.Projects);
+        }
     }
 }

@@ -350,6 +350,27 @@ namespace ProjectCompare.Tests
         }
 
         [Fact]
+        public void CommandLineCompare_AHiddenAbortRetryIgnorePromptIsAnsweredIgnore()
+        {
+            Type type = typeof(DiffEngine).Assembly.GetType("PELTELOR.ElreVia.ProjectCompare.FilteringMessageService");
+            var service = (IMessageService3)Activator.CreateInstance(type, new MessageRecorder(), new[] { "UnserializableDataError" });
+
+            Assert.Equal(PromptResult.Ignore, service.Prompt("Data can't be read.", PromptChoice.AbortRetryIgnore, PromptResult.Abort, "UnserializableDataError"));
+        }
+
+        [Fact]
+        public void DiffEngine_ReversesAndExpandsADiff()
+        {
+            var engine = (DiffEngine)ComponentManager.Singleton.CreateInstance<IDiffEngine>(GUID_DIFFENGINE);
+            IDiffItem[] diff = engine.Compare(new[] { "a", "b", "c", "d" }, new[] { "a", "x", "c" }, new TextComparer(), false, false, false, true);
+            var compact = engine.CompactDiff(diff, -1, false);
+
+            Assert.Equal(new[] { "=a|a", "~x|b", "=c|c", "-|d" }, Items(engine.ReverseDiff(diff).ToArray()));
+            Assert.Equal(new[] { "=a|a", "~b|x", "=c|c", "+d|" }, Items(engine.ExpandDiff(compact).ToArray()));
+            Assert.Equal(new[] { "=a|a", "~x|b", "=c|c", "-|d" }, Items(engine.ExpandDiff(engine.ReverseDiff(compact)).ToArray()));
+        }
+
+        [Fact]
         public void SnapShotService_KeepsTheObjectsAsTheyWereWhenTheSourceChanges()
         {
             Host.Start();

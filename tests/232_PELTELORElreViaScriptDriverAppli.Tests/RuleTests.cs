@@ -109,6 +109,32 @@ namespace PELTELOR.ElreVia.ScriptDriverApplicationComposer.Tests
             Assert.True(declaration.is_fb);
         }
 
+        [Fact]
+        public void IecDeclaration_OfAModuleImplementedByAnInterface_IsAnInterfaceOnly()
+        {
+            var pou = new PELTELOR.ElreVia.StandIn.POUObject();
+            ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)pou.Interface).TextDocument.Text = "INTERFACE I_Valve\n";
+            SystemInstances.ObjectMgr.AddObject(_nProject, Guid.Empty, Guid.NewGuid(), pou, "I_Valve", -1);
+            _repository.create_module_declaration_object("Valve", "MODULE Valve IMPLEMENTED_BY I_Valve\n");
+
+            IScriptModuleIECDecl declaration = _repository.find_module("Valve").BaseObject.iec_declaration;
+            Assert.True(declaration.is_interface);
+            Assert.False(declaration.is_method);
+            Assert.False(declaration.is_other);
+        }
+
+        [Fact]
+        public void IsSubmodule_OfAnInstanceInASlot_IsTrue_OfAToplevelInstance_False()
+        {
+            _repository.create_module_declaration_object("Valve", VALVE + "SEC std.Slots\n SEC Slot : Drives\n  Variable := aDrives;\n END_SEC\nEND_SEC\n");
+            _repository.create_module_declaration_object("Drive", "MODULE Drive\n");
+            IScriptModuleInstanceObject v1 = Instance(_repository.add_toplevel_instance("V1", _repository.find_module("Valve")));
+            IScriptModuleInstanceObject d1 = Instance(_repository.add_submodule_instance("D1", _repository.find_module("Drive"), v1.slots[0], -1));
+
+            Assert.False(((IScriptModuleInstanceObject2)v1).is_submodule);
+            Assert.True(((IScriptModuleInstanceObject2)d1).is_submodule);
+        }
+
         sealed class Executor : IScriptExecutor
         {
             public readonly Dictionary<string, object> Objects = new Dictionary<string, object>();

@@ -140,6 +140,65 @@ namespace TestDriverDevices.Tests
             Assert.Equal("500", step.Configuration["Timeout"].Value);
         }
 
+        [Fact]
+        public void TheReadParameterPageChoosesAParameterOfAnExplicitConnectorFromThatConnectorsHostParameters()
+        {
+            IParameterSet parameters = ((IDeviceObject)AddDevice().Object).DeviceParameterSet;
+            parameters.AddParameter(1000, "Speed", AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, "std:INT");
+            parameters.AddParameter(1001, "Torque", AccessRight.ReadWrite, AccessRight.ReadWrite, ChannelType.None, "std:INT");
+            string stName = "Con" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ObjectMgr.AddObject(Project, Guid.Empty, Guid.NewGuid(), new ExplicitConnector(parameters), stName, -1);
+            ITestCaseConfigurator configurator = ComponentManager.Singleton.PlugInCache.GetTypes(typeof(ITestCaseConfigurator).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<ITestCaseConfigurator>(g))
+                .Single(c => c.Name == DRIVER);
+            ITestCaseConfiguratorPage page = configurator.CreateConfigPages(Step("ReadOfflineDeviceParameter")).Single();
+            page.Reload();
+            using (var form = new System.Windows.Forms.Form())
+            {
+                form.Controls.Add(page.Control);
+                form.Show();
+                System.Collections.Generic.List<System.Windows.Forms.Control> controls = Controls(page.Control).ToList();
+                controls.OfType<PELTELOR.ElreVia.TestManager.Controls.ISelectObjectControl>().Single().ObjectPath = stName;
+
+                // The user picks the second host parameter in the dialog (cancels it when the dialog lists none).
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<PELTELOR.ElreVia.TestDriverDevices.ConfigPages.SelectParameterForm>().FirstOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    var tree = dialog.Controls.OfType<PELTELOR.ElreVia.Controls.Controls.TreeTableView>().Single();
+                    if (tree.Nodes.Count == 1)
+                    {
+                        tree.Nodes[0].Expand();
+                        tree.Nodes[0].Nodes[1].Selected = true;
+                    }
+                    dialog.DialogResult = tree.Nodes.Count == 1 ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+                };
+                timer.Start();
+                ((System.Windows.Forms.Button)controls.Single(c => c.Name == "_chooseParameterButton")).PerformClick();
+
+                Assert.Equal("1001", controls.Single(c => c.Name == "_parameterIdTextBox").Text);
+            }
+        }
+
+        /// <summary>A connector that stands as an object of its own in the device tree.</summary>
+        class ExplicitConnector : IExplicitConnector
+        {
+            internal ExplicitConnector(IParameterSet hostParameters) => HostParameterSet = hostParameters;
+            public IMetaObject MetaObject { get; set; }
+            public int ConnectorId => 3;
+            public int HostPath => -1;
+            public int ModuleType => 0;
+            public string Interface => "Bus";
+            public string VisibleInterfaceName => "Bus";
+            public ConnectorRole ConnectorRole => ConnectorRole.Parent;
+            public bool IsExplicit => true;
+            public IParameterSet HostParameterSet { get; }
+            public IDeviceObject GetDeviceObject() => null;
+        }
+
         static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent)
             => parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 

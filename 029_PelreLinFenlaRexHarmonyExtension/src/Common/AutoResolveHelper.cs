@@ -575,9 +575,9 @@ namespace PelreLin.FenlaRex.HarmonyExtension.DeviceScanPatch.Common
             }
             else
             {
-                // Non-junction children whose result is not Added are skipped along with their
-                // whole subtree, because they are already configured.
-                if (scannedDevice.ComparisonResult != Result.Added)
+                // Non-junction devices whose result, Disabled aside, is not Added are skipped
+                // along with their whole subtree, because they are already configured.
+                if ((scannedDevice.ComparisonResult & ~Result.Disabled) != Result.Added)
                 {
                     return;
                 }

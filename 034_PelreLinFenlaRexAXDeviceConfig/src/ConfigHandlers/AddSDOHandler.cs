@@ -102,8 +102,8 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
 
         /// <summary>
         /// Each parameter set names a connector, a JSON list of SDOs and an optional JSON list of
-        /// index increment ranges. Any exception ends processing silently, but the device is still
-        /// saved in finally, so earlier changes are kept.
+        /// index increment ranges. Any exception ends processing and goes on to the caller; the
+        /// device is still saved in finally, so earlier changes are kept.
         /// </summary>
         public void Process(int projectHandle, IDeviceObject16 deviceObject, IConfigOperation op)
         {
@@ -227,7 +227,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.ConfigHandlers
             }
             catch (Exception)
             {
-                return;
+                throw;
             }
             finally
             {

@@ -574,23 +574,24 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.RemoteAlarms
 			foreach (IDiffGenericListMemberNode child in ChildNodes)
 				list.Add(child.VirtualIndex, child);
 
-			// add the items to insert
-			foreach (var child in insertions)
-				list.Add(child.VirtualIndex, child);
-
 			// actually delete the nodes to delete
 			foreach (var toDelete in deletions)
 			{
 				// Each device is removed from the project object at its current position among the
-				// remaining list entries, and the entry is dropped afterwards. This keeps the
-				// positions used by later deletions and insertions matching the project list as it
-				// shrinks.
+				// remaining existing devices, and the entry is dropped afterwards. This keeps the
+				// positions used by later deletions matching the project list as it shrinks.
 				acc.RemoveRemoteDevice(list.IndexOfKey(toDelete.VirtualIndex));
 				list.Remove(toDelete.VirtualIndex);
 			}
 
-			// actually insert the items to insert
-			foreach (var toInsert in insertions)
+			// add the items to insert (only now, so the deletion positions above count only the
+			// devices the project has)
+			foreach (var child in insertions)
+				list.Add(child.VirtualIndex, child);
+
+			// actually insert the items to insert, in list order, so that each position counts only
+			// devices already in place
+			foreach (var toInsert in insertions.OrderBy(n => n.VirtualIndex))
 			{
 				// Only the device name and the alarm configuration are passed to
 				// InsertRemoteDevice. The counters, classes and groups are then copied one by one

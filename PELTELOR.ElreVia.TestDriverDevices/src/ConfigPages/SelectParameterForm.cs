@@ -12,9 +12,10 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
     {
         readonly TreeTableView _tree = new TreeTableView();
 
-        /// <param name="device">The device; null when none is chosen (the tree stays empty).</param>
+        /// <param name="device">The device; null when none is chosen (the tree stays empty unless a connector is given).</param>
+        /// <param name="connector">An explicit connector chosen instead of a device: the tree lists it with its host parameters.</param>
         /// <param name="bDeviceParameter">The device's parameters; else its connectors with their host parameters.</param>
-        internal SelectParameterForm(IDeviceObject device, bool bDeviceParameter)
+        internal SelectParameterForm(IDeviceObject device, IConnector connector, bool bDeviceParameter)
         {
             Text = Strings.SelectParameter_Column_Name;
             Size = new Size(420, 480);
@@ -28,8 +29,8 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
             _tree.Dock = DockStyle.Fill;
             _tree.ReadOnly = true;
             _tree.MultiSelect = false;
-            if (device != null)
-                _tree.Model = new SelectParameterModel(device, bDeviceParameter);
+            if (device != null || connector != null)
+                _tree.Model = new SelectParameterModel(device, connector, bDeviceParameter);
             Controls.Add(_tree);
             Controls.Add(buttons);
             AcceptButton = ok;

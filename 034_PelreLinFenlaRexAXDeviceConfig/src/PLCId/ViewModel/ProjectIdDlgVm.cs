@@ -106,8 +106,13 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
                 }
             }
 
-            // Only reached when the controller step succeeded or was skipped.
-            ProjectIdVm.UpdateId(newId);
+            // Only reached when the controller step succeeded or was skipped. A project identifier
+            // that is not set is a failure of the project side alone.
+            if (!ProjectIdVm.UpdateId(newId))
+            {
+                msgCode = (int)FailedMsgType.SetProjectIdFailed;
+                return false;
+            }
             return base.UpdateId(newId, ref msgCode);
         }
 

@@ -60,7 +60,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
 
         /// <summary>
         /// Success means the new identifier reads back through VerifyProjectId after the write, not
-        /// just that the write call returned.
+        /// just that the write call returned; for a clear (empty newId), that no identifier is left.
         /// </summary>
         public override bool UpdateId(string newId)
         {
@@ -68,7 +68,7 @@ namespace PelreLin.FenlaRex.AXDeviceConfig.PLCId.ViewModel
                 return false;
 
             GetService().SetProjectId(DevObj, newId);
-            return GetService().VerifyProjectId(DevObj, newId);
+            return newId.Length == 0 ? !IsIdExist : GetService().VerifyProjectId(DevObj, newId);
         }
 
         /// <summary>

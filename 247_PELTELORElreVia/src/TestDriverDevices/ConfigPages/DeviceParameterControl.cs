@@ -181,9 +181,9 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 
 		private void _chooseParameterButton_Click(object sender, EventArgs e)
 		{
-			// A null device is passed when no device is resolved or the path names an explicit
-			// connector.
-			SelectParameterForm dlg = new SelectParameterForm(_device, _deviceParameterRadioButton.Checked);
+			// When the path names an explicit connector, the device is null and the dialog lists
+			// that connector's host parameters.
+			SelectParameterForm dlg = new SelectParameterForm(_device, _explicitConnector, _deviceParameterRadioButton.Checked);
 			dlg.ShowDialog(this);
 			if (dlg.DialogResult == DialogResult.OK)
 			{

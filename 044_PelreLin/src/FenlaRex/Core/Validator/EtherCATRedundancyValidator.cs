@@ -76,7 +76,7 @@ namespace PelreLin.FenlaRex.Core.Validator
             {
                 return true;
             }
-            var dev = APEnvironment.DeviceObjectHelper.GetDeviceObject(parentNode) as IDeviceObject5;
+            var dev = APEnvironment.DeviceObjectHelper.GetDeviceObject(parentUid, parentNode.ProjectHandle) as IDeviceObject5;
             int ethercatRedundancyNum = Utility.GetEthercatRedundancyNum(dev);
             if (ethercatRedundancyNum > 0)
             {

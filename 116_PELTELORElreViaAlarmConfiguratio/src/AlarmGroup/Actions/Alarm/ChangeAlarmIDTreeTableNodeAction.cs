@@ -226,15 +226,18 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
                             break;
                     }
                 }
-                UpdateAlarmIDGenerator();
-                // References are updated only after the rename, so higher priority links follow
-                // the ID that is now in use.
-                UpdateAlarmReferences(_stNewIDs[DEFAULT_MESSAGE], _stOldIDs[DEFAULT_MESSAGE]);
-                _alarmGroupObjectModel.AlarmTreeTableModel.RaiseChanged(_node);
             }
-            catch (NonEditableTextListException)
+            catch (NonEditableTextListException exc)
             {
+                // The alarm and its references still take the ID; only the text list can't follow, and
+                // that is reported.
+                APEnvironment.MessageService.Error(exc.Message, string.Empty);
             }
+            UpdateAlarmIDGenerator();
+            // References are updated only after the rename, so higher priority links follow
+            // the ID that is now in use.
+            UpdateAlarmReferences(_stNewIDs[DEFAULT_MESSAGE], _stOldIDs[DEFAULT_MESSAGE]);
+            _alarmGroupObjectModel.AlarmTreeTableModel.RaiseChanged(_node);
             // The position is worked out from the ID in effect after the step, so the renamed row
             // can be selected again.
             return GetEditorPosition(_stOldIDs[DEFAULT_MESSAGE]);
@@ -283,13 +286,14 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
                             break;
                     }
                 }
-                UpdateAlarmIDGenerator();
-                UpdateAlarmReferences(_stOldIDs[DEFAULT_MESSAGE], _stNewIDs[DEFAULT_MESSAGE]);
-                _alarmGroupObjectModel.AlarmTreeTableModel.RaiseChanged(_node);
             }
-            catch (NonEditableTextListException)
+            catch (NonEditableTextListException exc)
             {
+                APEnvironment.MessageService.Error(exc.Message, string.Empty);
             }
+            UpdateAlarmIDGenerator();
+            UpdateAlarmReferences(_stOldIDs[DEFAULT_MESSAGE], _stNewIDs[DEFAULT_MESSAGE]);
+            _alarmGroupObjectModel.AlarmTreeTableModel.RaiseChanged(_node);
             return GetEditorPosition(_stNewIDs[DEFAULT_MESSAGE]);
         }
 

@@ -92,12 +92,12 @@ namespace PELTELOR.ElreVia.Codex86_64
                                 Register rsrc = TopOfStack.Register;
                                 PopAttributes();
                                 // The left operand yields an address, not a value: the addition is
-                                // done as a 64-bit read-modify-write through rdest at scale 2 and
-                                // offset -1, and the address register is returned as the result.
+                                // done as a 64-bit read-modify-write at the address in rdest (no
+                                // index, offset 0), and the address register is returned as the result.
                                 Register rWork = m_cpu.AllocateRegister(false);
-                                m_cpu.CodeLoad(TypeClass.LWORD, rdest, null, 2, rWork, -1);
+                                m_cpu.CodeLoad(TypeClass.LWORD, rdest, null, 2, rWork, 0);
                                 m_cpu.CodeOperator(Operator.ADD, TypeClass.LWORD, rWork, rsrc);
-                                m_cpu.CodeStore(TypeClass.LWORD, rdest, null, 2, rWork, -1);
+                                m_cpu.CodeStore(TypeClass.LWORD, rdest, null, 2, rWork, 0);
                                 m_cpu.FreeRegister(rWork);
                                 m_cpu.FreeRegister(rsrc);
                                 TopOfStack.Register = rdest;

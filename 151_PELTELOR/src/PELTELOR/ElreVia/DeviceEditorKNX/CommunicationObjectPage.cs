@@ -133,14 +133,16 @@ namespace PELTELOR.ElreVia.DeviceEditorKNX {
         /// Save the changed configuration to the connector
         /// </summary>
         public void Save(bool bCommit) {
-            // Writes only on commit and only after an add, edit or delete. Exceptions while saving
-            // are swallowed, so a failed save is not reported.
+            // Writes only on commit and only after an add, edit or delete. A failed save is
+            // reported to the user through the message service.
             if(bCommit && _bChange) {
                 try {
                     var connector = _parentFrame.GetConnector(ConnectorId, true);
                     if(connector != null)
                         Editor.Config.SaveConfiguration(connector);
-                } catch { }
+                } catch (Exception ex) {
+                    APEnvironment.MessageService.Error(ex.Message);
+                }
             }
         }
         #endregion

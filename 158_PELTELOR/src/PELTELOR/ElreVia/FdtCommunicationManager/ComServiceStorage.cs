@@ -48,8 +48,9 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
             {
                 // Removes only the first entry with this reference; return right after Remove
                 // avoids continuing the enumeration over a changed list. An unparseable frame
-                // gives an empty reference, which matches entries never given one.
-                if (element.CommunicationReference == comRef)
+                // gives an empty reference, which removes nothing (entries never given one are
+                // still pending).
+                if (comRef != string.Empty && element.CommunicationReference == comRef)
                 {
                     _comServices.Remove(element);
                     return;
@@ -70,14 +71,14 @@ namespace PELTELOR.ElreVia.FdtCommunicationManager
         }
 
         /// <summary>
-        /// First tries the communication reference; if none matches, falls back to invoke IDs and
-        /// consumes the matched ID so it is not found again.
+        /// First tries the communication reference (an empty one matches no entry); if none
+        /// matches, falls back to invoke IDs and consumes the matched ID so it is not found again.
         /// </summary>
         internal IFdtCommunicationEvents FindCallbackByComRef(string stInvokeID, string stComRef)
         {
             foreach (ComServiceStorageElement element in _comServices)
             {
-                if (element.CommunicationReference == stComRef)
+                if (stComRef != string.Empty && element.CommunicationReference == stComRef)
                 {
                     return element.Callback;
                 }

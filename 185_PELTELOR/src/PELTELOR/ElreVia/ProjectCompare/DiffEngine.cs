@@ -534,7 +534,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 		/// <returns>Returns a list of <see cref="IDiffItem" /> objects which can be applied to the right list to transform it back to the left list.</returns>
 		public IList<IDiffItem> ReverseDiff(IList<IDiffItem> diffList)
 		{
-			LList<IDiffItem> reverseDiffList = new LList<IDiffItem>(diffList.Count);
+			LList<IDiffItem> reverseDiffList = new LList<IDiffItem>(new IDiffItem[diffList.Count]);
 			for (int i = 0; i < diffList.Count; i++)
 			{
 				IDiffItem diffItem = diffList[i];
@@ -571,12 +571,12 @@ namespace PELTELOR.ElreVia.ProjectCompare
 		/// <returns>Returns a list of <see cref="ICompactDiffItem" /> objects which can be applied to the right list to transform it back to the left list.</returns>
 		public IList<ICompactDiffItem> ReverseDiff(IList<ICompactDiffItem> diffList)
 		{
-			LList<ICompactDiffItem> reverseDiffList = new LList<ICompactDiffItem>(diffList.Count);
+			LList<ICompactDiffItem> reverseDiffList = new LList<ICompactDiffItem>(new ICompactDiffItem[diffList.Count]);
 			for (int i = 0; i < diffList.Count; i++)
 			{
 				ICompactDiffItem diffItem = diffList[i];
-				// The compact form reverses Unchanged, Skipped, Inserted and Deleted blocks. Any
-				// other state, including Changed, throws ArgumentException.
+				// The compact form reverses Unchanged, Skipped, Inserted, Deleted and Changed
+				// blocks. Any other state throws ArgumentException.
 				switch (diffItem.DiffState)
 				{
 				case DiffState.Unchanged:
@@ -588,6 +588,9 @@ namespace PELTELOR.ElreVia.ProjectCompare
 					break;
 				case DiffState.Deleted:
 					reverseDiffList[i] = new CompactDiffItem(diffItem.RightItems, diffItem.LeftItems, DiffState.Inserted);
+					break;
+				case DiffState.Changed:
+					reverseDiffList[i] = new CompactDiffItem(diffItem.RightItems, diffItem.LeftItems, DiffState.Changed);
 					break;
 				default:
 					throw new ArgumentException("Invalid DiffState for reversion: " + diffItem.DiffState, "diffList");
@@ -634,32 +637,30 @@ namespace PELTELOR.ElreVia.ProjectCompare
 					}
 					iCurrentIndex += compactDiffItem.LeftItems.Count;
 					break;
-				// Inserted items are emitted as Unchanged pairs of the left item with itself, so
-				// the expanded list carries the left content through.
+				// Inserted items are emitted as Inserted items with no right counterpart.
 				case DiffState.Inserted:
 					System.Diagnostics.Debug.Assert(compactDiffItem.LeftItems.Count > 0);
 					System.Diagnostics.Debug.Assert(compactDiffItem.RightItems.Count == 0);
 					foreach (object leftItem in compactDiffItem.LeftItems) {
-						diffList2.Add(new DiffItem(leftItem, leftItem, DiffState.Unchanged));
+						diffList2.Add(new DiffItem(leftItem, null, DiffState.Inserted));
 					}
 					iCurrentIndex += compactDiffItem.LeftItems.Count;
 					break;
-				// Deleted blocks are emitted as Unchanged pairs of the right item with itself.
+				// Deleted blocks are emitted as Deleted items with no left counterpart.
 				// Since they have no left items, iCurrentIndex is not advanced.
 				case DiffState.Deleted:
 					System.Diagnostics.Debug.Assert(compactDiffItem.RightItems.Count > 0);
 					System.Diagnostics.Debug.Assert(compactDiffItem.LeftItems.Count == 0);
 					foreach (object rightItem in compactDiffItem.RightItems) {
-						diffList2.Add(new DiffItem(rightItem, rightItem, DiffState.Unchanged));
+						diffList2.Add(new DiffItem(null, rightItem, DiffState.Deleted));
 					}
 					break;
 				case DiffState.Changed:
 					System.Diagnostics.Debug.Assert(compactDiffItem.LeftItems.Count > 0 && compactDiffItem.RightItems.Count > 0);
-					// Here bOpposeChanges gives the split form: all left items as Inserted, then
-					// all right items as Deleted. Without it, items are paired by position and the
-					// shorter side is padded with null. This is the reverse of how Compare uses
-					// the flag.
-					if (bOpposeChanges) {
+					// Without bOpposeChanges this gives the split form: all left items as Inserted,
+					// then all right items as Deleted. With it, items are paired by position and the
+					// shorter side is padded with null, as Compare uses the flag.
+					if (!bOpposeChanges) {
 						foreach (object leftItem in compactDiffItem.LeftItems) {
 							diffList2.Add(new DiffItem(leftItem, null, DiffState.Inserted));
 						}

@@ -158,7 +158,7 @@ namespace PELTELOR.ElreVia.ProjectCompare
 				case PromptChoice.OKCancel:
 					return PromptResult.OK;
 				case PromptChoice.AbortRetryIgnore:
-					return PromptResult.Abort;
+					return PromptResult.Ignore;
 				case PromptChoice.RetryCancel:
 					return PromptResult.Retry;
 				default:

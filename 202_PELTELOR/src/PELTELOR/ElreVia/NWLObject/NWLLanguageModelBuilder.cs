@@ -324,7 +324,7 @@ namespace PELTELOR.ElreVia.NWLObject
 
 			// Position must be added before the callee expression
 			// It would not be beautiful to remove the position after the expression is created..
-			string str = "{p " + CurrentPosition.Position.ToString() + "}" + callee;
+			string str = (CurrentPosition != null ? "{p " + CurrentPosition.Position.ToString() + "}" : "") + callee;
 
 			IExpression calleeExp = null;
 			if (APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 5, 12, 0))

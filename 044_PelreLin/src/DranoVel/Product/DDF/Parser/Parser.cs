@@ -777,11 +777,8 @@ namespace PelreLin.DranoVel.Product.DDF.Parser
             {
                 if (xElem != null)
                 {
-                    // Substring throws for attribute names shorter than four characters. The query
-                    // is lazy, so this happens only for the Chinese cases. By then earlier matches
-                    // are already rewritten, and the method returns false.
                     var name_Attrs = from el in xElem.Descendants().Attributes()
-                                     where el.Name.ToString().Substring(el.Name.ToString().Length - 4, 4).ToLower() == "name"
+                                     where el.Name.ToString().EndsWith("name", StringComparison.OrdinalIgnoreCase)
                                      select el;
 
                     switch (languageType)

@@ -11,11 +11,10 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
     public abstract class ShellCmdServiceBase : IShellCmdService
     {
         /// <summary>
-        /// Kept from Begin so the completion callback can end the service on the same device, which
+        /// Kept from Begin so EndExecuteShellCommand can end the service on the same device, which
         /// means one instance runs one command at a time.
         /// </summary>
         private IOnlineDevice _onlineDevice;
-        private AsyncCallback _callback;
 
         public abstract string ServiceName { get; }
         public abstract int ServiceGroupID { get; }
@@ -54,7 +53,6 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             Exception = null;
             ServiceErrorCode = 0;
             _onlineDevice = onlineDevice;
-            _callback = callback;
             ITaggedServiceWriter serviceWriter = onlineDevice.CreateService(GenerateCommandGroupID(ServiceGroupID),
                 ServiceCommandID, 52565);
 
@@ -63,12 +61,9 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
             if (parameters.Length > 0)
                 AddTagsField(serviceWriter, parameters);
 
-            // The device's callback handles only a service that finishes later; one that finishes at
-            // once is parsed here (whether or not the device also calls back), so it is ended once
-            // and the results are ready before returning.
-            IAsyncResult ar = onlineDevice.BeginExecuteService(serviceWriter, r => { if (!r.CompletedSynchronously) CBExecuteShellCommand(r); }, null);
-            if (ar.CompletedSynchronously) CBExecuteShellCommand(ar);
-            return ar;
+            // The device calls the caller's callback once the reply is in; the reply is ended and
+            // parsed (once) by EndExecuteShellCommand.
+            return onlineDevice.BeginExecuteService(serviceWriter, callback, null);
         }
 
         private void CBExecuteShellCommand(IAsyncResult asyncResult)
@@ -92,13 +87,12 @@ namespace PelreLin.FenlaRex.Core.ShellCmds.ShellCmdsServices
         {
             if (asyncResult == null)
                 throw new AlignmentException("AsyncResult is null");
-            // Blocks until the reply has been parsed, so Result and Exception are read only after
-            // the callback has run.
+            // Blocks until the reply is in and parses it here, so Result and Exception are read only
+            // after parsing.
             if (!asyncResult.IsCompleted)
                 asyncResult.AsyncWaitHandle.WaitOne();
 
-            // The caller's callback runs here, after completion, and not from the device callback.
-            _callback?.Invoke(asyncResult);
+            CBExecuteShellCommand(asyncResult);
 
             if (Exception != null) { throw Exception; }
 

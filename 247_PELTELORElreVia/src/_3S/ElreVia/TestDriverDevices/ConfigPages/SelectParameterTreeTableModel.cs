@@ -8,11 +8,11 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
 {
     /// <summary>
     /// Tree model for choosing a parameter: two read-only columns (ID, name), with roots that are
-    /// either the device parameters or the connectors of one device.
+    /// either the device parameters, the connectors of one device, or one explicit connector.
     /// </summary>
     class SelectParameterModel : AbstractTreeTableModel
     {
-        internal SelectParameterModel(IDeviceObject device, bool isDeviceParameter)
+        internal SelectParameterModel(IDeviceObject device, IConnector connector, bool isDeviceParameter)
         {
             UnderlyingModel.AddColumn(
                 Strings.SelectParameter_Column_Id,
@@ -27,9 +27,11 @@ namespace PELTELOR.ElreVia.TestDriverDevices.ConfigPages
                 TextBoxTreeTableViewEditor.TextBox,
                 false);
 
-            // The flag picks the root kind. Parameter roots expand to sub-elements, and connector
-            // roots expand to host parameters.
-            if (isDeviceParameter)
+            // An explicit connector is the only root; otherwise the flag picks the root kind.
+            // Parameter roots expand to sub-elements, and connector roots expand to host parameters.
+            if (connector != null)
+                UnderlyingModel.AddRootNode(new SelectParameterNode(null, connector));
+            else if (isDeviceParameter)
             {
                 foreach (IParameter p in device.DeviceParameterSet)
                 {
