@@ -12,6 +12,5 @@ namespace PELTELOR.ElreVia.Composer
         Struct = 0x02,
         Union = 0x04,
         Other = 0x08,
-        Method = 0x10,
     }
 }
